@@ -1,0 +1,2 @@
+internal sealed partial class KnownNameChecker : CheckerBase {
+}

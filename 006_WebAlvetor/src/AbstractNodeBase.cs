@@ -1,0 +1,8 @@
+#nullable disable
+
+	/// <summary>
+	/// Empty abstract base with no members.
+	/// </summary>
+	internal abstract class AbstractNodeBase
+	{
+	}

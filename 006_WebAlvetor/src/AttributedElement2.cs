@@ -1,0 +1,142 @@
+internal class AttributedElement2 : WebAlvetor.IG.Elements.Element
+{
+    public AttributedElement2()
+    {
+    }
+    public AttributedElement2(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner) : this()
+    {
+        // Rejects an atom that is not a dictionary, as the override below requires.
+        if (!__nc7bbc7ddab846c397055ac3e(atom, owner))
+        {
+            throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
+        }
+    }
+
+    public AttributedElement2(IndirectObject owner) : this()
+    {
+        if (!__nc7bbc7ddab846c397055ac3e(owner))
+        {
+            throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
+        }
+    }
+
+    /// <summary>
+    /// Any other mode leaves atom ownership unchanged.
+    /// </summary>
+    public AttributedElement2(WebAlvetor.IG.Elements.Element e, CreateMode a = 0) : this()
+    {
+        if (a == CreateMode.Owned)
+        {
+            SetOwnsAtom(true);
+        }
+        if (a == CreateMode.Shared)
+        {
+            SetOwnsAtom(false);
+        }
+        AttachDocument(e.GetDocument());
+    }
+
+    public override bool __nc7bbc7ddab846c397055ac3e(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner)
+    {
+        return base.__nc7bbc7ddab846c397055ac3e(atom, owner) && GetAtom() is DictAtom;
+    }
+
+    internal override void CollectKeys(System.Collections.Generic.List<string> atoms)
+    {
+        base.CollectKeys(atoms);
+        atoms.AddRange(new string[] { ManifestStrings.ResolveString(-42045496) });
+    }
+
+    public override ElementFlags GetKeyKind(string type)
+    {
+        ElementFlags result = base.GetKeyKind(type);
+        if (result != 0)
+        {
+            return result;
+        }
+
+        if (type == ManifestStrings.ResolveString(-42045466))
+        {
+            result = ElementFlags.Simple;
+        }
+        else if (type == ManifestStrings.ResolveString(-42045496))
+        {
+            result = ElementFlags.Simple;
+        }
+        else if (type == ManifestStrings.ResolveString(-42059125))
+        {
+            result = ElementFlags.Simple;
+        }
+        return result;
+    }
+
+    public override void Accept(ContentVisitor context)
+    {
+        // Errors are reported to the visitor instead of thrown, and the finally always clears the
+        // visitor and ends the element.
+        try
+        {
+            if (!context.__nc7f2f9e2456c529f880eaff1(this))
+            {
+                return;
+            }
+            base.Accept(context);
+            SetVisitor(context);
+            context.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045466));
+            string sta = GetTitle();
+            if (ManifestStrings.ResolveString(-42018307) != sta
+                && sta != null)
+            {
+                context.ProcessOperator(sta);
+            }
+            context.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045496));
+            string stb = GetDescription();
+            // A missing description begins a block before the check below skips processing it.
+            if (stb == null)
+            {
+                context.BeginBlock();
+            }
+            if (ManifestStrings.ResolveString(-42021068) != stb
+                 && ManifestStrings.ResolveString(-42021118) != stb
+                 && stb != null)
+            {
+                context.ProcessOperator(stb);
+            }
+
+            context.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42059125));
+            GetSummary();
+        }
+        catch (System.Exception exc)
+        {
+            context.ReportError(this, exc);
+        }
+        finally
+        {
+            SetVisitor(null!);
+            context.EndElement(this);
+        }
+    }
+
+    public string GetTitle()
+        => GetStringValue(ManifestStrings.ResolveString(-42045466));
+
+    public void SetTitle(string b)
+        => SetStringValue(ManifestStrings.ResolveString(-42045466), b);
+
+    public string GetDescription()
+        => GetStringValue(ManifestStrings.ResolveString(-42045496));
+
+    public void SetDescription(string b)
+        => SetStringValue(ManifestStrings.ResolveString(-42045496), b);
+
+    public string GetSummary()
+        => GetNameValue(ManifestStrings.ResolveString(-42059125));
+
+    public void SetSummary(string b)
+        => SetNameValue(ManifestStrings.ResolveString(-42059125), b);
+
+    public override void __nabafefce17067d440d36972f()
+    {
+        base.__nabafefce17067d440d36972f();
+    }
+}

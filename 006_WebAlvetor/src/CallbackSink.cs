@@ -1,0 +1,7 @@
+/// <summary>
+/// Receives refresh notifications, and implementations decide what refreshing does.
+/// </summary>
+internal interface CallbackSink
+{
+	void Refresh();
+}

@@ -1,0 +1,16 @@
+using WebAlvetor.IG.Atoms;
+
+internal sealed class ChartWidget : ResourceContainer {
+	/// <summary>
+	/// Sets rectangle, action, a single-component colour and the text on the widget's resource
+	/// context.
+	/// </summary>
+	public ChartWidget(Document2 doc, XRect2 rect, string text) : base(doc) {
+		GetResourceContext().SetRect(new RectangleElement((Atom)ArrayAtom.FindArray(rect), (IndirectObject)this));
+		GetResourceContext().SetAction(new ActionElement((IndirectObject)this));
+		GetResourceContext().GetStyle().SetColor(new double[] {0.75293});
+		GetResourceContext().GetStyle().SetContents(text);
+	}
+	internal ChartWidget(NativeThingHandle a, ObjectCollection b) : base(a, b) {
+	}
+}

@@ -1,0 +1,28 @@
+using System;
+using WebAlvetor.IG.Atoms;
+
+/// <summary>
+/// Callback surface for a content walk; implementations receive elements, text, values, resources
+/// and operators in document order and a final Finish.
+/// </summary>
+internal abstract class ContentVisitor
+{
+    public abstract bool __nc7f2f9e2456c529f880eaff1(WebAlvetor.IG.Elements.Element element);
+    public abstract void __nc7f2f9e2456c529f880eaff1(string text);
+    public abstract void __nc7f2f9e2456c529f880eaff1(int value);
+    public abstract void EndElement(WebAlvetor.IG.Elements.Element element);
+    public abstract void ProcessResource(ReferenceAtom2 reference);
+    public abstract void SetProperty(string name, ElementFlags flags);
+    public abstract void __n3fb3067074930ceedc941da0(string text);
+    public abstract void ProcessOperator(string op);
+    public abstract void BeginBlock();
+    public abstract void EndBlock();
+    public abstract void __n4f4acca12827de22c8823ee7(string first, string second, Atom atom);
+    public abstract void SetSize(int width, int height);
+    public abstract void ReportError(WebAlvetor.IG.Elements.Element element, Exception error);
+    public abstract void Finish();
+
+    public ContentVisitor()
+    {
+    }
+}

@@ -1,0 +1,19 @@
+/// <summary>
+/// Holds two fixed-point values, exposed as doubles through IAngleProvider.
+/// </summary>
+internal abstract class DualMeasureBase : DimensionedElement, IAngleProvider, IPageSettings, IDocumentHolder
+{
+	public FixedPoint2 Primary;
+
+	public FixedPoint2 Secondary;
+
+	double IAngleProvider.__n2336061e1c3a99aeebbd393f()
+	{
+		return Primary.ToDouble();
+	}
+
+	double IAngleProvider.__n403c097cdf0d67bcec41e824()
+	{
+		return Secondary.ToDouble();
+	}
+}

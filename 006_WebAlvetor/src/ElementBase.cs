@@ -1,0 +1,10 @@
+/// <summary>
+/// Base type for indexed elements that add nothing to IndexedObjectBase.
+/// </summary>
+internal abstract class ElementBase
+    : IndexedObjectBase
+{
+    protected ElementBase()
+    {
+    }
+}

@@ -1,0 +1,40 @@
+using System;
+
+internal sealed class FrameWaitRule : Operation
+{
+	public byte Index;
+
+	/// <summary>
+	/// Builds the display text from resource strings around the index.
+	/// </summary>
+	public override string ToString()
+	{
+		return ManifestStrings.ResolveString(-42058175) + this.Index.ToString() + ManifestStrings.ResolveString(-42041671);
+	}
+
+	public override OperatorKind Kind()
+	{
+		return OperatorKind.WaitForFrame2;
+	}
+
+	/// <summary>
+	/// Returns the result from aezb unchanged when it is non-null or when no sequence was found.
+	/// The cursor advances by Index only once the frame has reached the threshold from aaep.
+	/// Otherwise it returns null.
+	/// </summary>
+	public override Expression2 Accept(Evaluator2 evaluator)
+	{
+		SequenceNode sequence;
+		int frame;
+		Expression2 result = PageLocation.aezb(evaluator, out sequence, out frame);
+		if (result != null || sequence == null)
+		{
+			return result;
+		}
+		if (frame >= evaluator.GetCurrentObject().GetStyle().aaep())
+		{
+			return evaluator.AdvanceCursor(this.Index);
+		}
+		return null;
+	}
+}

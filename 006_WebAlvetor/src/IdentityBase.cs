@@ -1,0 +1,9 @@
+using System.Diagnostics.CodeAnalysis;
+using WebAlvetor.IG.Atoms;
+using WebAlvetor.IG.Elements;
+/// <summary>Base class for objects that are compared by identity.</summary>
+internal abstract class IdentityBase {
+	protected IdentityBase() { }
+	//[[Description("Compares to another style argument used by some functions.")]]
+	public virtual bool __n4d611b71f6cefb23801ff9b7(IdentityBase style) { return (object)style==(object)this; }
+}

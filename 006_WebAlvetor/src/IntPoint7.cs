@@ -1,0 +1,8 @@
+/// <summary>
+/// Default layout is sequential, so X precedes Y in memory.
+/// </summary>
+internal struct IntPoint7
+{
+	public int X;
+	public int Y;
+}

@@ -1,0 +1,19 @@
+/// <summary>
+/// Holds two references fixed at construction; Stream and Reference stay open for callers to set.
+/// </summary>
+internal sealed class ItemPair {
+    private IndirectObject first;
+    private IndirectObject second;
+    public StreamObject Stream;
+    public IndirectObject Reference;
+    public ItemPair(IndirectObject first, IndirectObject second) {
+        this.first = first;
+        this.second = second;
+    }
+    public IndirectObject GetFirst() {
+        return first;
+    }
+    public IndirectObject GetSecond() {
+        return second;
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using WebAlvetor.IG;
+using WebAlvetor.IG.Atoms;
+using WebAlvetor.IG.Elements;
+
+sealed internal class PageLayerFactory : ResourceContainer {
+  /// <summary>
+  /// Registers the two appearance streams under two state names. The initial state is the first
+  /// when usePrimary is true, otherwise the second.
+  /// </summary>
+  public PageLayerFactory(Document2 document, XRect2 bounds, Boolean usePrimary): base(document) { GetResourceContext().SetRectangle(new RectangleElement((Atom)ArrayAtom.FindArray(bounds), this)); var streams = new DictElement<AppearanceStream>(GetResourceContext()); streams[ManifestStrings.ResolveString(-42028786)] = ObjectSoup.GetRootHandle().FormFields.GetPrimaryStream(); streams[ManifestStrings.ResolveString(-42028752)] = ObjectSoup.GetRootHandle().FormFields.GetSecondaryStream(); GetResourceContext().SetSequence(new SequenceElement2(GetResourceContext())); GetResourceContext().GetSequence().Add(streams); GetResourceContext().SetAction(new ActionElement(GetResourceContext())); GetResourceContext().GetAction().SetTarget(ObjectSoup.GetRootHandle().FormFields.SharedAction); GetResourceContext().SetCurrentState((usePrimary ? ManifestStrings.ResolveString(-42028786) : ManifestStrings.ResolveString(-42028752))); }
+  internal PageLayerFactory(NativeThingHandle handle, ObjectCollection collection): base(handle, collection) { }
+}

@@ -1,0 +1,105 @@
+using System;
+using WebAlvetor.IG.Atoms;
+using WebAlvetor.IG.Elements;
+
+sealed partial class PatternCS : ColorSpaceElement2
+{
+	static class ContainerStyleHolder
+	{
+		public static Element.ElementFactory Style;
+	}
+
+	public PatternCS() : base()
+	{
+	}
+
+	/// <summary>
+	/// Accepts an array or a name atom, unlike the dictionary-only elements.
+	/// </summary>
+	public PatternCS(Atom atom, IndirectObject owner) : this()
+	{
+		if (!__nc7bbc7ddab846c397055ac3e(atom, owner))
+		{
+			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
+		}
+	}
+
+	public PatternCS(IndirectObject owner) : this()
+	{
+		if (!base.__nc7bbc7ddab846c397055ac3e(owner))
+		{
+			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
+		}
+	}
+
+	public PatternCS(Element source, CreateMode mode = 0) : this()
+	{
+		if (mode == CreateMode.Copy)
+		{
+			base.SetOwnsAtom(true);
+		}
+
+		if (mode == CreateMode.Reference)
+		{
+			base.SetOwnsAtom(false);
+		}
+
+		AttachDocument(source.GetDocument());
+	}
+
+	public override bool __nc7bbc7ddab846c397055ac3e(Atom atom, IndirectObject owner)
+	{
+		return (base.__nc7bbc7ddab846c397055ac3e(atom, owner)) && (((base.GetAtom()) is ArrayAtom) || ((base.GetAtom()) is NameAtom));
+	}
+
+	/// <summary>
+	/// Any key the base does not classify gets flag 4, so this element never reports a key as
+	/// unknown.
+	/// </summary>
+	public override ElementFlags GetKeyKind(string key)
+	{
+		var query = base.GetKeyKind(key);
+
+		if (query != (ElementFlags)(0))
+		{
+			return query;
+		}
+
+		return ((ElementFlags)(4));
+	}
+
+	public override void Accept(ContentVisitor visitor)
+	{
+		try
+		{
+			if (!visitor.__nc7f2f9e2456c529f880eaff1(this))
+			{
+				return;
+			}
+
+			base.Accept(visitor);
+
+			SetVisitor(visitor);
+
+			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42018981));
+
+			// Visits the single child, if present, under its one key.
+			var query = aixr();
+
+			if (query != null)
+			{
+				query.Accept(visitor);
+			}
+		}
+		catch (Exception ex)
+		{
+			visitor.ReportError(this, ex);
+		}
+		finally
+		{
+			SetVisitor(null);
+
+			visitor.EndElement(this);
+		}
+	}
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// Has no members. It only serves as a common base type.
+/// </summary>
+internal abstract class ResourceBase
+{
+    /// <summary>
+    /// Constructor
+    /// </summary>
+    protected ResourceBase()
+    {
+    }
+}

@@ -1,0 +1,18 @@
+internal sealed partial class ResourceElement : StyledBase {
+    public ResourceLoader Loader;
+
+    public ResourceElement() {
+    }
+
+    /// <summary>
+    /// Decoding is delegated to RecordParser starting at offset.
+    /// </summary>
+    public static Color32 FromBytes(byte[] data, int offset) {
+        return RecordParser.ReadColor(data, offset);
+    }
+
+    [System.Runtime.CompilerServices.SpecialName]
+    public override ElementKind2 Holder() {
+        return ElementKind2.Resource;
+    }
+}

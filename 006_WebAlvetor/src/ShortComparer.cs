@@ -1,0 +1,28 @@
+internal sealed class ShortComparer : PrimitiveComparer<short>
+{
+    /// <summary>
+    /// Subtraction cannot overflow, since both shorts widen to int; -32768 - 32767 gives -65535.
+    /// </summary>
+    public override int __n305af6874c645aa2fe5caef5(short x, short y)
+    {
+        return x - y;
+    }
+
+    public override int CompareValues(short x, short y)
+    {
+        return x - y;
+    }
+
+    /// <summary>
+    /// Wraps on overflow: 32767 plus 1 gives -32768.
+    /// </summary>
+    public override short Offset(short value, int delta)
+    {
+        return (short)(value + delta);
+    }
+
+    public override int Compare(short x, short y)
+    {
+        return x - y;
+    }
+}

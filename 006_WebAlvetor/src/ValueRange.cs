@@ -1,0 +1,15 @@
+using System.Runtime.InteropServices;
+
+
+
+[StructLayout(LayoutKind.Auto)]
+internal struct ValueRange
+{
+	public byte Low;
+	public byte High;
+	/// <summary>
+	/// The byte bounds are widened to double before interpolating at the given position.
+	/// </summary>
+	public double Interpolate(ushort position)
+		=> Interpolator.Interpolate(position, (double)Low, (double)High);
+}

@@ -1,0 +1,8 @@
+internal sealed class ConstantKindProvider : KindProvider {
+    public ConstantKindProvider() {
+    }
+
+    public override CodecKind GetKind() {
+        return CodecKind.Native;
+    }
+}

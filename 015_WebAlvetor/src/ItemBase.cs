@@ -1,0 +1,9 @@
+/// <summary>
+/// Empty base holding no state; subclasses supply everything.
+/// </summary>
+internal abstract class ItemBase
+{
+	protected ItemBase()
+	{
+	}
+}

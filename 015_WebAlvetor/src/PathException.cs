@@ -1,0 +1,12 @@
+using System;
+using System.Security.Cryptography;
+
+/// <summary>
+/// Raised for errors while building a path.
+/// </summary>
+internal sealed class PathException : Exception
+{
+  public PathException(string a) : base(a)
+  {
+  }
+}

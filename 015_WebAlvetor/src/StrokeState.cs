@@ -1,0 +1,76 @@
+using System; 
+
+internal struct StrokeState
+{
+	private StrokeFlags flags;
+
+	private void SetFlag(StrokeFlags a, bool b)
+	{
+		if (b)
+		{
+			flags |= a;
+		}
+		else
+		{
+			// Clearing builds the mask in byte width so the complement of a single flag keeps only
+			// the other defined bits; for example clearing HasScalingStrokes (1) from 3 leaves 2.
+			flags = (StrokeFlags)((byte)((uint)flags & (uint)(byte)(~(byte)a)));
+		}
+	}
+
+	public override string ToString()
+	{
+		return flags.ToString();
+	}
+
+	/// <summary>
+	/// Raw byte form of the flags, so SetBits(GetBits()) restores the same state and unknown bits
+	/// pass through unchanged.
+	/// </summary>
+	public byte GetBits()
+	{
+		return (byte)flags;
+	}
+
+	/// <summary>
+	/// Any byte is accepted as is, including bits outside the two named flags; those bits show up
+	/// in ToString as a number.
+	/// </summary>
+	public void SetBits(byte a)
+	{
+		flags = (StrokeFlags)a;
+	}
+
+	/// <summary>
+	/// True when bit 1 is set, whatever the other bits hold.
+	/// </summary>
+	public bool GetScalingStrokes()
+	{
+		return 0 != (flags & StrokeFlags.HasScalingStrokes);
+	}
+
+	public void SetScalingStrokes(bool a)
+	{
+		SetFlag(StrokeFlags.HasScalingStrokes, a);
+	}
+
+	/// <summary>
+	/// True when bit 2 is set; both flags can be set at once, for example bits value 3.
+	/// </summary>
+	public bool GetNonScalingStrokes()
+	{
+		return 0 != (flags & StrokeFlags.HasNonScalingStrokes);
+	}
+
+	public void SetNonScalingStrokes(bool a)
+	{
+		SetFlag(StrokeFlags.HasNonScalingStrokes, a);
+	}
+
+	[Flags]
+	private enum StrokeFlags : byte
+	{
+		HasScalingStrokes = 1,
+		HasNonScalingStrokes = 2
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Resource content that also reports opacity.
+/// </summary>
+internal interface ICompositeContent : IResourceContent, IContentNode, IResourceHolder
+{
+	double GetOpacity();
+}

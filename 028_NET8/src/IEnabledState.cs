@@ -1,0 +1,7 @@
+/// <summary>
+/// Single enabled check.
+/// </summary>
+internal interface IEnabledState
+{
+	bool IsEnabled();
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Produces a result value on demand.
+/// </summary>
+internal delegate ResultValue ResultFactory();

@@ -1,0 +1,28 @@
+using System.ComponentModel;
+#pragma warning disable 1591
+namespace WebAlvetor.ABCpdf10 {
+    #region CryptMethodType Enumeration
+    /// <summary>
+    /// Values count up from None = 0, so inserting a member renumbers every later one.
+    /// </summary>
+    [Category("Settings")]
+    [Description("EncryptionMethodType Enumeration.")]
+    internal enum CryptMethodType {
+        [Category("Settings")]
+        [Description("(Not supported.)")]
+        None = 0,
+        [Category("Settings")]
+        [Description("No encryption.")]
+        Identity,
+        [Category("Settings")]
+        [Description("Uses the RC4 algorithm.")]
+        V2,
+        [Category("Settings")]
+        [Description("Uses the 128-bit AES algorithm.")]
+        AESV2,
+        [Category("Settings")]
+        [Description("Uses the 256-bit AES algorithm.")]
+        AESV3,
+    }
+    #endregion
+}

@@ -1,0 +1,3 @@
+namespace WebAlvetor.ABCpdf5.Objects
+{
+}

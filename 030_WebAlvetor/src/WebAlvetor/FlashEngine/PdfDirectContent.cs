@@ -1,0 +1,1 @@
+namespace WebAlvetor.FlashEngine{internal sealed class PdfDirectContent:PdfContent{string _content;public PdfDirectContent(string content){_content=content;}public override string ToString(){return _content;}}}

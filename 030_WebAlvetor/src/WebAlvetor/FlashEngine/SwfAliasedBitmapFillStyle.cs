@@ -1,0 +1,11 @@
+namespace WebAlvetor.FlashEngine {
+  // ------------------------------------------------------------------------
+  internal sealed class SwfAliasedBitmapFillStyle : SwfBitmapFillStyle {
+    // ----------------------------------------------------------------------
+    public SwfAliasedBitmapFillStyle()
+      {}
+
+    // ----------------------------------------------------------------------
+    public override SwfFillStyleType StyleType {get {return SwfFillStyleType.AliasedBitmap;}}
+  }
+}

@@ -1,0 +1,25 @@
+using Execution = WebAlvetor.FlashEngine.Execution;
+
+namespace WebAlvetor.FlashEngine {
+    internal sealed class SwfStringLessAction : SwfAction {
+        public SwfStringLessAction() {
+        }
+
+        public override string ToString() {
+            return "STRINGLESS";
+        }
+
+        public override SwfActionType ActionType {
+            get { return SwfActionType.StringLess; }
+        }
+
+        public override SwfData Execute( Execution.SwfContext context ) {
+            string str1;
+            string str2;
+            SwfData r = context.PopTwoString( out str1, out str2 );
+            if ( r != null ) return context.PushUndefinedIfSilent( r );
+            // The comparison is ordinal by UTF-16 code unit, matching the greater-than step.
+            return context.Push( string.CompareOrdinal( str1, str2 ) < 0 );
+        }
+    }
+}

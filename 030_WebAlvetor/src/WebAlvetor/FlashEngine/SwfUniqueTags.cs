@@ -1,0 +1,10 @@
+namespace WebAlvetor.FlashEngine
+{
+    /// <summary>
+    /// Holds tags that may occur only once per movie.
+    /// </summary>
+    sealed class SwfUniqueTags
+    {
+        public SwfJpegTablesTag JpegTablesTag;
+    }
+}

@@ -1,0 +1,9 @@
+namespace ImageStoreNET.Developer.Core
+{
+    /// <summary>
+    /// Has no members; it only stands for the namespace.
+    /// </summary>
+    internal class NamespaceDoc
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace ImageStoreNET.Developer.Filters
+{
+	/// <summary>
+	/// Empty type that holds documentation for its namespace. It has no behaviour.
+	/// </summary>
+	internal class NamespaceDoc
+	{
+	}
+}

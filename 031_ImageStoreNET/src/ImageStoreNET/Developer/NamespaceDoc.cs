@@ -1,0 +1,10 @@
+namespace ImageStoreNET.Developer
+{
+    /// <summary>
+    /// This class has no members.
+    /// </summary>
+    class NamespaceDoc
+    {
+	
+    }
+}

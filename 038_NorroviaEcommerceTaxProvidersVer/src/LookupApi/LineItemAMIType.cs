@@ -1,0 +1,896 @@
+using System;
+using System.CodeDom.Compiler;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Xml.Serialization;
+
+namespace Norrovia.Ecommerce.TaxProviders.VertexTaxProvider.LookupApi
+{
+    /// <remarks/>
+    [GeneratedCodeAttribute("System.Xml", "4.8.3761.0")]
+    [SerializableAttribute()]
+    [DebuggerStepThroughAttribute()]
+    [DesignerCategoryAttribute("code")]
+    [XmlType(Namespace="urn:vertexinc:o-series:tps:7:0")]
+    public class LineItemAMIType : object, INotifyPropertyChanged {
+        
+        private OwnerType ownerField;
+        
+        private TaxOverride taxOverrideField;
+        
+        private ImpositionToProcess[] impositionToProcessField;
+        
+        private JurisdictionOverride[] jurisdictionOverrideField;
+        
+        private SitusOverride situsOverrideField;
+        
+        private Purchase purchaseField;
+        
+        private CommodityCode commodityCodeField;
+        
+        private MeasureType quantityField;
+        
+        private MeasureType weightField;
+        
+        private MeasureType volumeField;
+        
+        private SupplementaryUnitType supplementaryUnitField;
+        
+        private CurrencyAmountType statisticalValueField;
+        
+        private decimal previousTaxPaidField;
+        
+        private bool previousTaxPaidFieldSpecified;
+        
+        private decimal costField;
+        
+        private bool costFieldSpecified;
+        
+        private decimal netBookValueField;
+        
+        private bool netBookValueFieldSpecified;
+        
+        private decimal totalCostField;
+        
+        private bool totalCostFieldSpecified;
+        
+        private decimal fairMarketValueField;
+        
+        private bool fairMarketValueFieldSpecified;
+        
+        private decimal fairRentalValueField;
+        
+        private bool fairRentalValueFieldSpecified;
+        
+        private decimal extendedPriceField;
+        
+        private bool extendedPriceFieldSpecified;
+        
+        private FlexibleFields flexibleFieldsField;
+        
+        private ReturnsFields returnsFieldsField;
+        
+        private LineItemAMIType[] lineItemField;
+        
+        private string lineItemNumberField;
+        
+        private System.DateTime taxDateField;
+        
+        private bool taxDateFieldSpecified;
+        
+        private bool isMulticomponentField;
+        
+        private bool isMulticomponentFieldSpecified;
+        
+        private string locationCodeField;
+        
+        private DeliveryTermCodeType deliveryTermField;
+        
+        private bool deliveryTermFieldSpecified;
+        
+        private System.DateTime postingDateField;
+        
+        private bool postingDateFieldSpecified;
+        
+        private string costCenterField;
+        
+        private string departmentCodeField;
+        
+        private string generalLedgerAccountField;
+        
+        private string materialCodeField;
+        
+        private string projectNumberField;
+        
+        private string usageField;
+        
+        private string usageClassField;
+        
+        private string vendorSKUField;
+        
+        private string countryOfOriginISOCodeField;
+        
+        private string modeOfTransportField;
+        
+        private string natureOfTransactionField;
+        
+        private string intrastatCommodityCodeField;
+        
+        private string netMassKilogramsField;
+        
+        private string lineItemIdField;
+        
+        private string exportProcedureField;
+        
+        private MovementMethodCodeType movementMethodField;
+        
+        private bool movementMethodFieldSpecified;
+        
+        private System.DateTime recoverableDateField;
+        
+        private bool recoverableDateFieldSpecified;
+        
+        private decimal blockingOverridePercentField;
+        
+        private bool blockingOverridePercentFieldSpecified;
+        
+        private decimal partialExemptRecoverableOverridePercentField;
+        
+        private bool partialExemptRecoverableOverridePercentFieldSpecified;
+        
+        /// <remarks/>
+        [XmlElement(Order=0)]
+        public OwnerType Owner {
+            get {
+                return this.ownerField;
+            }
+            set {
+                this.ownerField = value;
+                this.RaisePropertyChanged("Owner");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlElement(Order=1)]
+        public TaxOverride TaxOverride {
+            get {
+                return this.taxOverrideField;
+            }
+            set {
+                this.taxOverrideField = value;
+                this.RaisePropertyChanged("TaxOverride");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlElement("ImpositionToProcess", Order=2)]
+        public ImpositionToProcess[] ImpositionToProcess {
+            get {
+                return this.impositionToProcessField;
+            }
+            set {
+                this.impositionToProcessField = value;
+                this.RaisePropertyChanged("ImpositionToProcess");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlElement("JurisdictionOverride", Order=3)]
+        public JurisdictionOverride[] JurisdictionOverride {
+            get {
+                return this.jurisdictionOverrideField;
+            }
+            set {
+                this.jurisdictionOverrideField = value;
+                this.RaisePropertyChanged("JurisdictionOverride");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlElement(Order=4)]
+        public SitusOverride SitusOverride {
+            get {
+                return this.situsOverrideField;
+            }
+            set {
+                this.situsOverrideField = value;
+                this.RaisePropertyChanged("SitusOverride");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlElement(Order=5)]
+        public Purchase Purchase {
+            get {
+                return this.purchaseField;
+            }
+            set {
+                this.purchaseField = value;
+                this.RaisePropertyChanged("Purchase");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlElement(Order=6)]
+        public CommodityCode CommodityCode {
+            get {
+                return this.commodityCodeField;
+            }
+            set {
+                this.commodityCodeField = value;
+                this.RaisePropertyChanged("CommodityCode");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlElement(Order=7)]
+        public MeasureType Quantity {
+            get {
+                return this.quantityField;
+            }
+            set {
+                this.quantityField = value;
+                this.RaisePropertyChanged("Quantity");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlElement(Order=8)]
+        public MeasureType Weight {
+            get {
+                return this.weightField;
+            }
+            set {
+                this.weightField = value;
+                this.RaisePropertyChanged("Weight");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlElement(Order=9)]
+        public MeasureType Volume {
+            get {
+                return this.volumeField;
+            }
+            set {
+                this.volumeField = value;
+                this.RaisePropertyChanged("Volume");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlElement(Order=10)]
+        public SupplementaryUnitType SupplementaryUnit {
+            get {
+                return this.supplementaryUnitField;
+            }
+            set {
+                this.supplementaryUnitField = value;
+                this.RaisePropertyChanged("SupplementaryUnit");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlElement(Order=11)]
+        public CurrencyAmountType StatisticalValue {
+            get {
+                return this.statisticalValueField;
+            }
+            set {
+                this.statisticalValueField = value;
+                this.RaisePropertyChanged("StatisticalValue");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlElement(Order=12)]
+        public decimal PreviousTaxPaid {
+            get {
+                return this.previousTaxPaidField;
+            }
+            set {
+                this.previousTaxPaidField = value;
+                this.RaisePropertyChanged("PreviousTaxPaid");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlIgnoreAttribute()]
+        public bool PreviousTaxPaidSpecified {
+            get {
+                return this.previousTaxPaidFieldSpecified;
+            }
+            set {
+                this.previousTaxPaidFieldSpecified = value;
+                this.RaisePropertyChanged("PreviousTaxPaidSpecified");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlElement(Order=13)]
+        public decimal Cost {
+            get {
+                return this.costField;
+            }
+            set {
+                this.costField = value;
+                this.RaisePropertyChanged("Cost");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlIgnoreAttribute()]
+        public bool CostSpecified {
+            get {
+                return this.costFieldSpecified;
+            }
+            set {
+                this.costFieldSpecified = value;
+                this.RaisePropertyChanged("CostSpecified");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlElement(Order=14)]
+        public decimal NetBookValue {
+            get {
+                return this.netBookValueField;
+            }
+            set {
+                this.netBookValueField = value;
+                this.RaisePropertyChanged("NetBookValue");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlIgnoreAttribute()]
+        public bool NetBookValueSpecified {
+            get {
+                return this.netBookValueFieldSpecified;
+            }
+            set {
+                this.netBookValueFieldSpecified = value;
+                this.RaisePropertyChanged("NetBookValueSpecified");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlElement(Order=15)]
+        public decimal TotalCost {
+            get {
+                return this.totalCostField;
+            }
+            set {
+                this.totalCostField = value;
+                this.RaisePropertyChanged("TotalCost");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlIgnoreAttribute()]
+        public bool TotalCostSpecified {
+            get {
+                return this.totalCostFieldSpecified;
+            }
+            set {
+                this.totalCostFieldSpecified = value;
+                this.RaisePropertyChanged("TotalCostSpecified");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlElement(Order=16)]
+        public decimal FairMarketValue {
+            get {
+                return this.fairMarketValueField;
+            }
+            set {
+                this.fairMarketValueField = value;
+                this.RaisePropertyChanged("FairMarketValue");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlIgnoreAttribute()]
+        public bool FairMarketValueSpecified {
+            get {
+                return this.fairMarketValueFieldSpecified;
+            }
+            set {
+                this.fairMarketValueFieldSpecified = value;
+                this.RaisePropertyChanged("FairMarketValueSpecified");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlElement(Order=17)]
+        public decimal FairRentalValue {
+            get {
+                return this.fairRentalValueField;
+            }
+            set {
+                this.fairRentalValueField = value;
+                this.RaisePropertyChanged("FairRentalValue");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlIgnoreAttribute()]
+        public bool FairRentalValueSpecified {
+            get {
+                return this.fairRentalValueFieldSpecified;
+            }
+            set {
+                this.fairRentalValueFieldSpecified = value;
+                this.RaisePropertyChanged("FairRentalValueSpecified");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlElement(Order=18)]
+        public decimal ExtendedPrice {
+            get {
+                return this.extendedPriceField;
+            }
+            set {
+                this.extendedPriceField = value;
+                this.RaisePropertyChanged("ExtendedPrice");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlIgnoreAttribute()]
+        public bool ExtendedPriceSpecified {
+            get {
+                return this.extendedPriceFieldSpecified;
+            }
+            set {
+                this.extendedPriceFieldSpecified = value;
+                this.RaisePropertyChanged("ExtendedPriceSpecified");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlElement(Order=19)]
+        public FlexibleFields FlexibleFields {
+            get {
+                return this.flexibleFieldsField;
+            }
+            set {
+                this.flexibleFieldsField = value;
+                this.RaisePropertyChanged("FlexibleFields");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlElement(Order=20)]
+        public ReturnsFields ReturnsFields {
+            get {
+                return this.returnsFieldsField;
+            }
+            set {
+                this.returnsFieldsField = value;
+                this.RaisePropertyChanged("ReturnsFields");
+            }
+        }
+
+        /// <remarks/>
+        [XmlElement("LineItem", Order=21)]
+        public LineItemAMIType[] LineItem {
+            get {
+                return this.lineItemField;
+            }
+            set {
+                this.lineItemField = value;
+                this.RaisePropertyChanged("LineItem");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlAttributeAttribute(DataType="integer")]
+        public string lineItemNumber {
+            get {
+                return this.lineItemNumberField;
+            }
+            set {
+                this.lineItemNumberField = value;
+                this.RaisePropertyChanged("lineItemNumber");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlAttributeAttribute(DataType="date")]
+        public System.DateTime taxDate {
+            get {
+                return this.taxDateField;
+            }
+            set {
+                this.taxDateField = value;
+                this.RaisePropertyChanged("taxDate");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlIgnoreAttribute()]
+        public bool taxDateSpecified {
+            get {
+                return this.taxDateFieldSpecified;
+            }
+            set {
+                this.taxDateFieldSpecified = value;
+                this.RaisePropertyChanged("taxDateSpecified");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlAttributeAttribute()]
+        public bool isMulticomponent {
+            get {
+                return this.isMulticomponentField;
+            }
+            set {
+                this.isMulticomponentField = value;
+                this.RaisePropertyChanged("isMulticomponent");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlIgnoreAttribute()]
+        public bool isMulticomponentSpecified {
+            get {
+                return this.isMulticomponentFieldSpecified;
+            }
+            set {
+                this.isMulticomponentFieldSpecified = value;
+                this.RaisePropertyChanged("isMulticomponentSpecified");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlAttributeAttribute()]
+        public string locationCode {
+            get {
+                return this.locationCodeField;
+            }
+            set {
+                this.locationCodeField = value;
+                this.RaisePropertyChanged("locationCode");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlAttributeAttribute()]
+        public DeliveryTermCodeType deliveryTerm {
+            get {
+                return this.deliveryTermField;
+            }
+            set {
+                this.deliveryTermField = value;
+                this.RaisePropertyChanged("deliveryTerm");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlIgnoreAttribute()]
+        public bool deliveryTermSpecified {
+            get {
+                return this.deliveryTermFieldSpecified;
+            }
+            set {
+                this.deliveryTermFieldSpecified = value;
+                this.RaisePropertyChanged("deliveryTermSpecified");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlAttributeAttribute(DataType="date")]
+        public System.DateTime postingDate {
+            get {
+                return this.postingDateField;
+            }
+            set {
+                this.postingDateField = value;
+                this.RaisePropertyChanged("postingDate");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlIgnoreAttribute()]
+        public bool postingDateSpecified {
+            get {
+                return this.postingDateFieldSpecified;
+            }
+            set {
+                this.postingDateFieldSpecified = value;
+                this.RaisePropertyChanged("postingDateSpecified");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlAttributeAttribute()]
+        public string costCenter {
+            get {
+                return this.costCenterField;
+            }
+            set {
+                this.costCenterField = value;
+                this.RaisePropertyChanged("costCenter");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlAttributeAttribute()]
+        public string departmentCode {
+            get {
+                return this.departmentCodeField;
+            }
+            set {
+                this.departmentCodeField = value;
+                this.RaisePropertyChanged("departmentCode");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlAttributeAttribute()]
+        public string generalLedgerAccount {
+            get {
+                return this.generalLedgerAccountField;
+            }
+            set {
+                this.generalLedgerAccountField = value;
+                this.RaisePropertyChanged("generalLedgerAccount");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlAttributeAttribute()]
+        public string materialCode {
+            get {
+                return this.materialCodeField;
+            }
+            set {
+                this.materialCodeField = value;
+                this.RaisePropertyChanged("materialCode");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlAttributeAttribute()]
+        public string projectNumber {
+            get {
+                return this.projectNumberField;
+            }
+            set {
+                this.projectNumberField = value;
+                this.RaisePropertyChanged("projectNumber");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlAttributeAttribute()]
+        public string usage {
+            get {
+                return this.usageField;
+            }
+            set {
+                this.usageField = value;
+                this.RaisePropertyChanged("usage");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlAttributeAttribute()]
+        public string usageClass {
+            get {
+                return this.usageClassField;
+            }
+            set {
+                this.usageClassField = value;
+                this.RaisePropertyChanged("usageClass");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlAttributeAttribute()]
+        public string vendorSKU {
+            get {
+                return this.vendorSKUField;
+            }
+            set {
+                this.vendorSKUField = value;
+                this.RaisePropertyChanged("vendorSKU");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlAttributeAttribute()]
+        public string countryOfOriginISOCode {
+            get {
+                return this.countryOfOriginISOCodeField;
+            }
+            set {
+                this.countryOfOriginISOCodeField = value;
+                this.RaisePropertyChanged("countryOfOriginISOCode");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlAttributeAttribute(DataType="positiveInteger")]
+        public string modeOfTransport {
+            get {
+                return this.modeOfTransportField;
+            }
+            set {
+                this.modeOfTransportField = value;
+                this.RaisePropertyChanged("modeOfTransport");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlAttributeAttribute(DataType="positiveInteger")]
+        public string natureOfTransaction {
+            get {
+                return this.natureOfTransactionField;
+            }
+            set {
+                this.natureOfTransactionField = value;
+                this.RaisePropertyChanged("natureOfTransaction");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlAttributeAttribute()]
+        public string intrastatCommodityCode {
+            get {
+                return this.intrastatCommodityCodeField;
+            }
+            set {
+                this.intrastatCommodityCodeField = value;
+                this.RaisePropertyChanged("intrastatCommodityCode");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlAttributeAttribute(DataType="integer")]
+        public string netMassKilograms {
+            get {
+                return this.netMassKilogramsField;
+            }
+            set {
+                this.netMassKilogramsField = value;
+                this.RaisePropertyChanged("netMassKilograms");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlAttributeAttribute()]
+        public string lineItemId {
+            get {
+                return this.lineItemIdField;
+            }
+            set {
+                this.lineItemIdField = value;
+                this.RaisePropertyChanged("lineItemId");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlAttributeAttribute()]
+        public string exportProcedure {
+            get {
+                return this.exportProcedureField;
+            }
+            set {
+                this.exportProcedureField = value;
+                this.RaisePropertyChanged("exportProcedure");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlAttributeAttribute()]
+        public MovementMethodCodeType movementMethod {
+            get {
+                return this.movementMethodField;
+            }
+            set {
+                this.movementMethodField = value;
+                this.RaisePropertyChanged("movementMethod");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlIgnoreAttribute()]
+        public bool movementMethodSpecified {
+            get {
+                return this.movementMethodFieldSpecified;
+            }
+            set {
+                this.movementMethodFieldSpecified = value;
+                this.RaisePropertyChanged("movementMethodSpecified");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlAttributeAttribute(DataType="date")]
+        public System.DateTime recoverableDate {
+            get {
+                return this.recoverableDateField;
+            }
+            set {
+                this.recoverableDateField = value;
+                this.RaisePropertyChanged("recoverableDate");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlIgnoreAttribute()]
+        public bool recoverableDateSpecified {
+            get {
+                return this.recoverableDateFieldSpecified;
+            }
+            set {
+                this.recoverableDateFieldSpecified = value;
+                this.RaisePropertyChanged("recoverableDateSpecified");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlAttributeAttribute()]
+        public decimal blockingOverridePercent {
+            get {
+                return this.blockingOverridePercentField;
+            }
+            set {
+                this.blockingOverridePercentField = value;
+                this.RaisePropertyChanged("blockingOverridePercent");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlIgnoreAttribute()]
+        public bool blockingOverridePercentSpecified {
+            get {
+                return this.blockingOverridePercentFieldSpecified;
+            }
+            set {
+                this.blockingOverridePercentFieldSpecified = value;
+                this.RaisePropertyChanged("blockingOverridePercentSpecified");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlAttributeAttribute()]
+        public decimal partialExemptRecoverableOverridePercent {
+            get {
+                return this.partialExemptRecoverableOverridePercentField;
+            }
+            set {
+                this.partialExemptRecoverableOverridePercentField = value;
+                this.RaisePropertyChanged("partialExemptRecoverableOverridePercent");
+            }
+        }
+        
+        /// <remarks/>
+        [XmlIgnoreAttribute()]
+        public bool partialExemptRecoverableOverridePercentSpecified {
+            get {
+                return this.partialExemptRecoverableOverridePercentFieldSpecified;
+            }
+            set {
+                this.partialExemptRecoverableOverridePercentFieldSpecified = value;
+                this.RaisePropertyChanged("partialExemptRecoverableOverridePercentSpecified");
+            }
+        }
+
+        /// <remarks/>
+        public event PropertyChangedEventHandler PropertyChanged;
+        
+        /// <remarks/>
+        protected void RaisePropertyChanged(string propertyName) {
+            PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
+            if ((propertyChanged != null)) {
+                propertyChanged(this, new PropertyChangedEventArgs(propertyName));
+            }
+        }
+    }
+}

@@ -1,0 +1,411 @@
+using System;
+using System.Xml.Serialization;
+
+namespace Norrovia.Ecommerce.TaxProviders.VertexTaxProvider.WebApi
+{
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.8.3761.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace = "urn:vertexinc:o-series:tps:7:0")]
+    public  class BuyerInputTaxResponseType : TaxTransactionResponseType {
+        
+        private CurrencyType currencyField;
+        
+        private CurrencyType originalCurrencyField;
+        
+        private BuyerType buyerField;
+        
+        private VendorType vendorField;
+        
+        private LineItemBITOType[] lineItemField;
+        
+        private string documentNumberField;
+        
+        private string documentTypeField;
+        
+        private string billingTypeField;
+        
+        private string orderTypeField;
+        
+        private System.DateTime postingDateField;
+        
+        private bool postingDateFieldSpecified;
+        
+        private string locationCodeField;
+        
+        private bool returnAssistedParametersIndicatorField;
+        
+        private bool returnAssistedParametersIndicatorFieldSpecified;
+        
+        private bool returnGeneratedLineItemsIndicatorField;
+        
+        private bool returnGeneratedLineItemsIndicatorFieldSpecified;
+        
+        private DeliveryTermCodeType deliveryTermField;
+        
+        private bool deliveryTermFieldSpecified;
+        
+        private System.DateTime documentDateField;
+        
+        private string transactionIdField;
+        
+        private System.DateTime recoverableDateField;
+
+        private bool recoverableDateFieldSpecified;
+        
+        private bool postToJournalField;
+        
+        private bool roundAtLineLevelField;
+        
+        private bool roundAtLineLevelFieldSpecified;
+        
+        private System.DateTime paymentDateField;
+        
+        private bool paymentDateFieldSpecified;
+        
+        private string documentSequenceIdField;
+        
+        public BuyerInputTaxResponseType() {
+            this.postToJournalField = true;
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute(Order=0)]
+        public CurrencyType Currency {
+            get {
+                return this.currencyField;
+            }
+            set {
+                this.currencyField = value;
+                this.RaisePropertyChanged("Currency");
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute(Order=1)]
+        public CurrencyType OriginalCurrency {
+            get {
+                return this.originalCurrencyField;
+            }
+            set {
+                this.originalCurrencyField = value;
+                this.RaisePropertyChanged("OriginalCurrency");
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute(Order=2)]
+        public BuyerType Buyer {
+            get {
+                return this.buyerField;
+            }
+            set {
+                this.buyerField = value;
+                this.RaisePropertyChanged("Buyer");
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute(Order=3)]
+        public VendorType Vendor {
+            get {
+                return this.vendorField;
+            }
+            set {
+                this.vendorField = value;
+                this.RaisePropertyChanged("Vendor");
+            }
+        }
+
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute("LineItem", Order=4)]
+        public LineItemBITOType[] LineItem {
+            get {
+                return this.lineItemField;
+            }
+            set {
+                this.lineItemField = value;
+                this.RaisePropertyChanged("LineItem");
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string documentNumber {
+            get {
+                return this.documentNumberField;
+            }
+            set {
+                this.documentNumberField = value;
+                this.RaisePropertyChanged("documentNumber");
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string documentType {
+            get {
+                return this.documentTypeField;
+            }
+            set {
+                this.documentTypeField = value;
+                this.RaisePropertyChanged("documentType");
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string billingType {
+            get {
+                return this.billingTypeField;
+            }
+            set {
+                this.billingTypeField = value;
+                this.RaisePropertyChanged("billingType");
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string orderType {
+            get {
+                return this.orderTypeField;
+            }
+            set {
+                this.orderTypeField = value;
+                this.RaisePropertyChanged("orderType");
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlAttributeAttribute(DataType="date")]
+        public System.DateTime postingDate {
+            get {
+                return this.postingDateField;
+            }
+            set {
+                this.postingDateField = value;
+                this.RaisePropertyChanged("postingDate");
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool postingDateSpecified {
+            get {
+                return this.postingDateFieldSpecified;
+            }
+            set {
+                this.postingDateFieldSpecified = value;
+                this.RaisePropertyChanged("postingDateSpecified");
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string locationCode {
+            get {
+                return this.locationCodeField;
+            }
+            set {
+                this.locationCodeField = value;
+                this.RaisePropertyChanged("locationCode");
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public bool returnAssistedParametersIndicator {
+            get {
+                return this.returnAssistedParametersIndicatorField;
+            }
+            set {
+                this.returnAssistedParametersIndicatorField = value;
+                this.RaisePropertyChanged("returnAssistedParametersIndicator");
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool returnAssistedParametersIndicatorSpecified {
+            get {
+                return this.returnAssistedParametersIndicatorFieldSpecified;
+            }
+            set {
+                this.returnAssistedParametersIndicatorFieldSpecified = value;
+                this.RaisePropertyChanged("returnAssistedParametersIndicatorSpecified");
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public bool returnGeneratedLineItemsIndicator {
+            get {
+                return this.returnGeneratedLineItemsIndicatorField;
+            }
+            set {
+                this.returnGeneratedLineItemsIndicatorField = value;
+                this.RaisePropertyChanged("returnGeneratedLineItemsIndicator");
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool returnGeneratedLineItemsIndicatorSpecified {
+            get {
+                return this.returnGeneratedLineItemsIndicatorFieldSpecified;
+            }
+            set {
+                this.returnGeneratedLineItemsIndicatorFieldSpecified = value;
+                this.RaisePropertyChanged("returnGeneratedLineItemsIndicatorSpecified");
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public DeliveryTermCodeType deliveryTerm {
+            get {
+                return this.deliveryTermField;
+            }
+            set {
+                this.deliveryTermField = value;
+                this.RaisePropertyChanged("deliveryTerm");
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool deliveryTermSpecified {
+            get {
+                return this.deliveryTermFieldSpecified;
+            }
+            set {
+                this.deliveryTermFieldSpecified = value;
+                this.RaisePropertyChanged("deliveryTermSpecified");
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlAttributeAttribute(DataType="date")]
+        public System.DateTime documentDate {
+            get {
+                return this.documentDateField;
+            }
+            set {
+                this.documentDateField = value;
+                this.RaisePropertyChanged("documentDate");
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string transactionId {
+            get {
+                return this.transactionIdField;
+            }
+            set {
+                this.transactionIdField = value;
+                this.RaisePropertyChanged("transactionId");
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlAttributeAttribute(DataType="date")]
+        public System.DateTime recoverableDate {
+            get {
+                return this.recoverableDateField;
+            }
+            set {
+                this.recoverableDateField = value;
+                this.RaisePropertyChanged("recoverableDate");
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool recoverableDateSpecified {
+            get {
+                return this.recoverableDateFieldSpecified;
+            }
+            set {
+                this.recoverableDateFieldSpecified = value;
+                this.RaisePropertyChanged("recoverableDateSpecified");
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        [System.ComponentModel.DefaultValueAttribute(true)]
+        public bool postToJournal {
+            get {
+                return this.postToJournalField;
+            }
+            set {
+                this.postToJournalField = value;
+                this.RaisePropertyChanged("postToJournal");
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public bool roundAtLineLevel {
+            get {
+                return this.roundAtLineLevelField;
+            }
+            set {
+                this.roundAtLineLevelField = value;
+                this.RaisePropertyChanged("roundAtLineLevel");
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool roundAtLineLevelSpecified {
+            get {
+                return this.roundAtLineLevelFieldSpecified;
+            }
+            set {
+                this.roundAtLineLevelFieldSpecified = value;
+                this.RaisePropertyChanged("roundAtLineLevelSpecified");
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlAttributeAttribute(DataType="date")]
+        public System.DateTime paymentDate {
+            get {
+                return this.paymentDateField;
+            }
+            set {
+                this.paymentDateField = value;
+                this.RaisePropertyChanged("paymentDate");
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool paymentDateSpecified {
+            get {
+                return this.paymentDateFieldSpecified;
+            }
+            set {
+                this.paymentDateFieldSpecified = value;
+                this.RaisePropertyChanged("paymentDateSpecified");
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string documentSequenceId {
+            get {
+                return this.documentSequenceIdField;
+            }
+            set {
+                this.documentSequenceIdField = value;
+                this.RaisePropertyChanged("documentSequenceId");
+            }
+        }
+    }
+}

@@ -1,0 +1,23 @@
+namespace Norrovia.Ecommerce.TaxProviders.VertexTaxProvider.WebApi {
+    
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vertexinc:o-series:tps:7:0")]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.8.3761.0")]
+    public class RollbackRequestType : TaxSynchronizationRequestType {
+        
+        private string transactionIdField;
+
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string transactionId {
+            get {
+                return this.transactionIdField;
+            }
+            set {
+                this.transactionIdField = value;
+                this.RaisePropertyChanged("transactionId");
+            }
+        }
+    }
+}

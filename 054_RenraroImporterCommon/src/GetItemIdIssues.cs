@@ -1,0 +1,15 @@
+using System;
+
+namespace Renraro.ImporterCommon
+{
+    /// <summary>
+    /// Flags with NotFound as 1 and AmbiguousValue as 2, so both issues can be combined.
+    /// </summary>
+    [Flags]
+    public enum GetItemIdIssues
+    {
+        None,
+        NotFound,
+        AmbiguousValue
+    }
+}

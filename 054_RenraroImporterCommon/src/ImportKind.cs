@@ -1,0 +1,11 @@
+namespace Renraro.ImporterCommon
+{
+    /// <summary>
+    /// The kind of data being imported.
+    /// </summary>
+    public enum ImportKind
+    {
+        Standard,
+        SupplierItems
+    }
+}

@@ -1,0 +1,10 @@
+namespace Renraro.ImporterCommon
+{
+    /// <summary>
+    /// Which importer is running.
+    /// </summary>
+    public enum ImporterKind
+    {
+        StandardImport, SupplierImport
+    }
+}

@@ -1,0 +1,14 @@
+namespace Renraro.ImporterCommon
+{
+    /// <summary>
+    /// Operation to apply to an existing value.
+    /// </summary>
+    public enum OperationKind
+    {
+        Keep,
+        Add,
+        Replace,
+        Delete,
+        Ignore
+    }
+}

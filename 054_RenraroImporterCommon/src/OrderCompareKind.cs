@@ -1,0 +1,10 @@
+namespace Renraro.ImporterCommon
+{
+    /// <summary>
+    /// Whether order matters when values are compared.
+    /// </summary>
+    public enum OrderCompareKind
+    {
+        IncludeOrder, IgnoreOrder
+    }
+}

@@ -1,0 +1,10 @@
+namespace Renraro.ImporterCommon
+{
+    /// <summary>
+    /// Whether a feature holds explicit values or chooses from selectable items.
+    /// </summary>
+    public enum SelectableExplicitKind
+    {
+        Explicit, Selectable
+    }
+}

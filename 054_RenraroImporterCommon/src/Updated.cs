@@ -1,0 +1,10 @@
+namespace Renraro.ImporterCommon
+{
+    /// <summary>
+    /// Tells whether an update took place.
+    /// </summary>
+    public enum Updated
+    {
+        Updated, NotUpdated
+    }
+}

@@ -1,0 +1,8 @@
+namespace Renraro.Model
+{
+    public enum CompareKind
+    {
+        IgnoreId,
+        IncludeId
+    }
+}

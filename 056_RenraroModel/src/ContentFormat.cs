@@ -1,0 +1,8 @@
+namespace Renraro.Model
+{
+    public enum ContentFormat
+    {
+        Names = 0,
+        Ids = 1
+    }
+}

@@ -1,0 +1,9 @@
+namespace Renraro.Model
+{
+    public enum DashboardWidgetActions
+    {
+        GroupBy = 1,
+        HasValue = 2,
+        TotalCount = 3
+    }
+}

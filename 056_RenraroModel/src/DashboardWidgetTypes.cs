@@ -1,0 +1,11 @@
+namespace Renraro.Model
+{
+    public enum DashboardWidgetTypes
+    {
+        BarChart,
+        HorizontalBarChart,
+        PieChart,
+        DoughnutChart,
+        Count
+    }
+}

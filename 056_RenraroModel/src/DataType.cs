@@ -1,0 +1,49 @@
+namespace Renraro.Model
+{
+    public enum DataType
+    {
+        /// <summary>
+        /// Values start at 1, so 0 is no valid data type.
+        /// </summary>
+        Number = 1,
+        String = 2,
+        Date = 3,
+        Text = 4,
+        /// <summary>
+        /// Value 7 is skipped; do not reuse it, since stored data may still hold it.
+        /// </summary>
+        Image = 5, //Specific enum value for "Binary of Image type"
+
+        /// <summary>
+        /// To be used as BaseFeature's DefaultValueType.
+        /// </summary>
+        File = 6, //Specific enum value to group the Image and File BinaryItemType's
+
+        // Value 7 is skipped. It was used as 'Html' datatype earlier. (!For reference only!).
+
+        /// <summary>
+        /// Table DataType
+        /// </summary>
+        Table = 8,
+
+        /// <summary>
+        /// Search DataType
+        /// </summary>
+        Search = 9,
+
+        /// <summary>
+        /// Link DataType
+        /// </summary>
+        Link = 10,
+
+        /// <summary>
+        /// Used for a RelatedFeature|CItem value.
+        /// </summary>
+        RelatedValue = 11,
+
+        /// <summary>
+        /// Boolean datatype
+        /// </summary>
+        Boolean = 12
+    }
+}

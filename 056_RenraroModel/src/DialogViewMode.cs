@@ -1,0 +1,9 @@
+namespace Renraro.Model
+{
+    public enum DialogViewMode
+    {
+        Condensed,
+        Expanded,
+        Debug
+    }
+}

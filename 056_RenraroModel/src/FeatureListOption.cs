@@ -1,0 +1,8 @@
+namespace Renraro.Model
+{
+    public enum FeatureListOption
+    {
+        FromBaseFeatureConfig,
+        All
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace Renraro.Model
+{
+    public interface ICFeatureGroupIdUserCacheKey
+    {
+        string UserId { get; }
+        Guid SecurityGroupId { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Renraro.Model.ImporterCommon
+{
+    /// <summary>
+    /// DataTable is 0 and Excel is 1.
+    /// </summary>
+    public enum CellKind { DataTable, Excel }
+}

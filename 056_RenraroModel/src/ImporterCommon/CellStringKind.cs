@@ -1,0 +1,12 @@
+namespace Renraro.Model.ImporterCommon
+{
+    /// <summary>
+    /// Uri is 0, Path is 1 and FileName is 2.
+    /// </summary>
+    public enum CellStringKind
+    {
+        Uri,
+        Path,
+        FileName,
+    }
+}

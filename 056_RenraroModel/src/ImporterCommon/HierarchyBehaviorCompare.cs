@@ -1,0 +1,11 @@
+namespace Renraro.Model.ImporterCommon
+{
+    /// <summary>
+    /// Enforce is 0 and is the default value.
+    /// </summary>
+    public enum HierarchyBehaviorCompare
+    {
+        Enforce,
+        Ignore
+    }
+}

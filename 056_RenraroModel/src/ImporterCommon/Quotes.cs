@@ -1,0 +1,11 @@
+namespace Renraro.Model.ImporterCommon
+{
+    /// <summary>
+    /// WithQuotes is 0 and is the default value.
+    /// </summary>
+    public enum Quotes
+    {
+        WithQuotes,
+        WithoutQuotes
+    }
+}

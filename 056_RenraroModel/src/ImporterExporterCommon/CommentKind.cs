@@ -1,0 +1,11 @@
+namespace Renraro.Model.ImporterExporterCommon
+{
+    /// <summary>
+    /// NotCommentedOut is 0 and is the default value.
+    /// </summary>
+    public enum CommentKind
+    { 
+        NotCommentedOut,
+        CommentedOut,
+    }
+}

@@ -1,0 +1,11 @@
+namespace Renraro.Model.ImporterExporterCommon
+{
+    /// <summary>
+    /// NoIdDesignator is 0 and is the default value.
+    /// </summary>
+    public enum IdDesignator
+    {
+        NoIdDesignator,
+        HasIdDesignator
+    }
+}

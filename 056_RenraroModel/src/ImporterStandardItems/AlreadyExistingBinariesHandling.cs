@@ -1,0 +1,11 @@
+namespace Renraro.Model.ImporterStandardItems
+{
+    /// <summary>
+    /// DoNotUseExistingBinaries is 0 and is the default value.
+    /// </summary>
+    public enum AlreadyExistingBinariesHandling
+    {
+        DoNotUseExistingBinaries,
+        DoUseExistingBinaries
+    }
+}

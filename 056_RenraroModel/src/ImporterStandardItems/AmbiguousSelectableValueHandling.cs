@@ -1,0 +1,12 @@
+namespace Renraro.Model.ImporterStandardItems
+{
+    /// <summary>
+    /// Create is 0, so creating is the default value.
+    /// </summary>
+    public enum AmbiguousSelectableValueHandling
+    {
+        Create,
+        Ignore,
+        Fail
+    }
+}

@@ -1,0 +1,12 @@
+namespace Renraro.Model.ImporterStandardItems
+{
+    /// <summary>
+    /// CreateValue is 0 and is the default value.
+    /// </summary>
+    public enum ValidationViolationHandling
+    {
+        CreateValue,
+        IgnoreValue,
+        Fail
+    }
+}

@@ -1,0 +1,61 @@
+namespace Renraro.Actions
+{
+    /// <summary>
+    /// Members are in alphabetical order; if stored as numbers, inserting one shifts all later
+    /// values, so add new members only at the end.
+    /// </summary>
+    public enum ActionCommandType
+    {
+        ExecuteAction,
+        ExecuteActionLoop,
+        ExecuteScript,
+        ExecuteSupportJob,
+        ExecuteTask,
+        FtpDelete,
+        FtpDownload,
+        FtpFileList,
+        FtpUpload,
+        GetFileList,
+        Import,
+        ImportFeatureData,
+        ImportFilteredValues,
+        ImportSupplier,
+        ImportSupplierOrganization,
+        ImportSupplierUser,
+        ImportXliff,
+        Join,
+        JoinFull,
+        JoinInner,
+        JoinLeft,
+        JoinRight,
+        ReadFile,
+        Report,
+        Select,
+        SelectApi,
+        SelectBinaryMetadata,
+        SelectCsv,
+        SelectExcel,
+        SelectFixedWidth,
+        SelectGpt,
+        SelectJson,
+        SelectJsonDeprecated,
+        SelectOData,
+        SelectRenraro,
+        SelectRenraroFromTable,
+        SelectRenraroReportData,
+        SelectSql,
+        SelectUnique,
+        SelectXliff,
+        SelectXml,
+        SelectXslt,
+        SelectXsltToTable,
+        SendMail,
+        Set,
+        WriteCsv,
+        WriteExcel,
+        WriteFile,
+        WriteFixedWidth,
+        WriteJson,
+        WriteXml
+    }
+}
