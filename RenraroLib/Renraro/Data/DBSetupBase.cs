@@ -1,0 +1,110 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Npgsql;
+
+namespace Renraro.Data
+{
+    /// <summary>
+    /// Installs a new database or upgrades an existing one: runs the schema scripts (embedded
+    /// "Schema.*.sql", in name order; each can run again on an existing schema) and records the version.
+    /// </summary>
+    public class DBSetupBase
+    {
+        private readonly DatabaseProperties _properties;
+        private readonly CancellationToken _token;
+        private readonly SqlDatabaseCreator _creator;
+
+        public DBSetupBase(IDictionary args, CancellationToken token)
+        {
+            _properties = (DatabaseProperties)args["DatabaseProperties"];
+            _token = token;
+            _creator = new SqlDatabaseCreator(_properties.ConnectionString, token);
+        }
+
+        /// <summary>
+        /// Creates the database and its schema at <paramref name="version"/>.
+        /// </summary>
+        public void MasterSetup(Action<string> trace, Version version)
+        {
+            var name = _properties.DatabaseName;
+            if (_creator.DatabaseExists(name))
+                throw new InvalidOperationException("Database " + name + " already exists.");
+
+            trace("Creating database " + name);
+            _creator.CreateDatabase(name);
+
+            using var connection = Open();
+            RunSchemaScripts(connection, trace);
+            using (var command = new NpgsqlCommand("INSERT INTO Metadata (DatabaseVersion, SystemIdentity) VALUES (@version, @identity)", connection))
+            {
+                command.Parameters.AddWithValue("version", version.ToString());
+                command.Parameters.AddWithValue("identity", Guid.NewGuid());
+                command.ExecuteNonQuery();
+            }
+            TraceServerOnlySettings(trace);
+        }
+
+        /// <summary>
+        /// Brings an existing database from its version (or <see cref="DatabaseProperties.SourceVersion"/>)
+        /// to <paramref name="version"/>.
+        /// </summary>
+        public void MasterUpgrade(Action<string> trace, Version version)
+        {
+            var name = _properties.DatabaseName;
+            if (!_creator.DatabaseExists(name))
+                throw new InvalidOperationException("Database " + name + " does not exist.");
+
+            using var connection = Open();
+            var fromVersion = !String.IsNullOrEmpty(_properties.SourceVersion)
+                ? new Version(_properties.SourceVersion)
+                : ReadVersion(connection);
+            if (fromVersion > version)
+                throw new InvalidOperationException("Database " + name + " is at version " + fromVersion + " and cannot be downgraded to " + version + ".");
+
+            trace("Upgrading database " + name + " from version " + fromVersion);
+            RunSchemaScripts(connection, trace);
+            using var command = new NpgsqlCommand("UPDATE Metadata SET DatabaseVersion = @version", connection);
+            command.Parameters.AddWithValue("version", version.ToString());
+            command.ExecuteNonQuery();
+        }
+
+        private NpgsqlConnection Open()
+        {
+            var connection = new NpgsqlConnection(_creator.ConnectionStringFor(_properties.DatabaseName));
+            connection.OpenAsync(_token).GetAwaiter().GetResult();
+            return connection;
+        }
+
+        private static Version ReadVersion(NpgsqlConnection connection)
+        {
+            using var command = new NpgsqlCommand("SELECT DatabaseVersion FROM Metadata", connection);
+            var value = command.ExecuteScalar() as string;
+            if (value == null)
+                throw new InvalidOperationException("Database " + connection.Database + " holds no version.");
+            return new Version(value);
+        }
+
+        private void RunSchemaScripts(NpgsqlConnection connection, Action<string> trace)
+        {
+            var assembly = typeof(DBSetupBase).Assembly;
+            foreach (var resource in assembly.GetManifestResourceNames().Where(n => n.StartsWith("Schema.") && n.EndsWith(".sql")).OrderBy(n => n, StringComparer.Ordinal))
+            {
+                _token.ThrowIfCancellationRequested();
+                trace("Running " + resource.Substring("Schema.".Length));
+                using var reader = new StreamReader(assembly.GetManifestResourceStream(resource));
+                using var command = new NpgsqlCommand(reader.ReadToEnd(), connection);
+                command.ExecuteNonQuery();
+            }
+        }
+
+        private void TraceServerOnlySettings(Action<string> trace)
+        {
+            // PostgreSQL has no recovery models; its write-ahead log always works as the Full model.
+            if (!String.IsNullOrEmpty(_properties.RecoveryModel) && _properties.RecoveryModel != "Full")
+                trace("Recovery model " + _properties.RecoveryModel + " does not apply to PostgreSQL");
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using System;
+using System.Collections.Generic;
+using Serilog;
+using Serilog.Events;
+
+namespace Renraro.Logging
+{
+    /// <summary>
+    /// A Serilog logger for <typeparamref name="TLogger"/> whose writes derived loggers can
+    /// intercept; by default every event goes to the factory's logger for that class.
+    /// </summary>
+    public abstract class LoggerBase<TLogger> : ILogger
+    {
+        private readonly ILogger _inner = LoggerFactory.Instance.CreateLogger<TLogger>();
+
+        public virtual void Write(LogEvent logEvent)
+        {
+            _inner.Write(logEvent);
+        }
+
+        public virtual void Write(LogEventLevel level, Exception exception, string messageTemplate, params object[] propertyValues)
+        {
+            _inner.Write(level, exception, messageTemplate, propertyValues);
+        }
+
+        public bool IsEnabled(LogEventLevel level)
+        {
+            return _inner.IsEnabled(level);
+        }
+
+        public bool BindMessageTemplate(string messageTemplate, object[] propertyValues, out MessageTemplate parsedTemplate, out IEnumerable<LogEventProperty> boundProperties)
+        {
+            return _inner.BindMessageTemplate(messageTemplate, propertyValues, out parsedTemplate, out boundProperties);
+        }
+    }
+}

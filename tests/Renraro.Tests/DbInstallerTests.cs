@@ -1,0 +1,92 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Npgsql;
+using Xunit;
+
+namespace Renraro.Tests
+{
+    /// <summary>
+    /// The DB installer (013) run as its command line is run, against the local PostgreSQL.
+    /// </summary>
+    public class DbInstallerTests : IDisposable
+    {
+        private const string Server = "Host=localhost;Username=postgres;Password=postgres";
+        private readonly string _database = "renraro_test_installer_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+        private static (int ExitCode, string Output) RunInstaller(params string[] args)
+        {
+            var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true };
+            start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Pims.DBInstaller.CommandLine.dll"));
+            foreach (var arg in args) start.ArgumentList.Add(arg);
+            using var process = Process.Start(start);
+            var output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
+            process.WaitForExit();
+            return (process.ExitCode, output);
+        }
+
+        private object Query(string sql)
+        {
+            using var connection = new NpgsqlConnection(Server + ";Database=" + _database);
+            connection.Open();
+            using var command = new NpgsqlCommand(sql, connection);
+            return command.ExecuteScalar();
+        }
+
+        [Fact]
+        public void InstallCreatesTheDatabaseWithItsVersionAndNoLicence()
+        {
+            var (code, output) = RunInstaller("-s", "localhost", "-d", _database, "-u", "postgres", "-p", "postgres", "-m", "Install", "--ToVersion", "1.0");
+
+            Assert.Equal(0, code);
+            Assert.Contains("Database " + _database + " is created to version 1.0", output);
+            Assert.Equal("1.0", Query("SELECT DatabaseVersion FROM Metadata"));
+            Assert.Equal(DBNull.Value, Query("SELECT License FROM Metadata"));
+
+            // A second install of the same database is refused.
+            Assert.Equal(1, RunInstaller("-s", "localhost", "-d", _database, "-u", "postgres", "-p", "postgres", "-m", "install").ExitCode);
+        }
+
+        [Fact]
+        public void UpgradeIsTheDefaultModeAndRefusesADowngrade()
+        {
+            Assert.Equal(0, RunInstaller("-s", "localhost", "-d", _database, "-u", "postgres", "-p", "postgres", "-m", "Install", "--ToVersion", "1.0").ExitCode);
+
+            var (code, output) = RunInstaller("-s", "localhost", "-d", _database, "-u", "postgres", "-p", "postgres", "--ToVersion", "1.2");
+            Assert.Equal(0, code);
+            Assert.Contains("is upgraded to version 1.2", output);
+            Assert.Equal("1.2", Query("SELECT DatabaseVersion FROM Metadata"));
+
+            var downgrade = RunInstaller("-s", "localhost", "-d", _database, "-u", "postgres", "-p", "postgres", "--ToVersion", "1.1");
+            Assert.Equal(1, downgrade.ExitCode);
+            Assert.Equal("1.2", Query("SELECT DatabaseVersion FROM Metadata"));
+        }
+
+        [Fact]
+        public void UpgradeOfAMissingDatabaseFails()
+        {
+            var (code, output) = RunInstaller("-s", "localhost", "-d", _database, "-u", "postgres", "-p", "postgres");
+            Assert.Equal(1, code);
+            Assert.Contains("does not exist", output);
+        }
+
+        [Theory]
+        [InlineData("--help")]
+        [InlineData("-s", "localhost", "-d", "x", "-i", "-u", "postgres", "-p", "postgres")]
+        [InlineData("-s", "localhost", "-d", "x", "-u", "postgres", "-p", "postgres", "--Bogus")]
+        [InlineData("-s", "localhost", "-d", "x", "-u", "postgres", "-p", "postgres", "-m", "Reinstall")]
+        [InlineData("-s", "localhost", "-d", "x", "-u", "postgres", "-p", "postgres", "--ToVersion", "latest")]
+        public void HelpAndBadOptionsExitWithOne(params string[] args)
+        {
+            Assert.Equal(1, RunInstaller(args).ExitCode);
+        }
+
+        public void Dispose()
+        {
+            using var connection = new NpgsqlConnection(Server + ";Database=postgres");
+            connection.Open();
+            using var command = new NpgsqlCommand("DROP DATABASE IF EXISTS \"" + _database + "\" WITH (FORCE)", connection);
+            command.ExecuteNonQuery();
+        }
+    }
+}
