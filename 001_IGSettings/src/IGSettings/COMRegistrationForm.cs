@@ -4,11 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Globalization;
 
-using ImageGlue7;
-
-using CSCommon;
-using Interop.COMAdmin;
-
 namespace IGSettings
 {
 	/// <summary>

@@ -97,7 +97,7 @@ namespace IGSettings
 
 			// The value is a wide string because the W entry points are used; only the first
 			// translation's product version is returned, even when the file has several.
-			return Marshal.PtrToStringAuto(pVersion);
+			return Marshal.PtrToStringUni(pVersion);
 		}
 	}
 }
