@@ -1,0 +1,10 @@
+using System;
+using System.Collections.Generic;
+
+namespace ImageStoreNET.Classes.Data
+{
+    [Serializable]
+    public class UsedImageList : List<UsedImage>
+    {
+    }
+}

@@ -1,0 +1,4 @@
+namespace ImageStoreNET.Developer.Filters
+{
+    public delegate void IVAlbumFilterEventHandler(object sender, IVAlbumFilterEventArgs e);
+}

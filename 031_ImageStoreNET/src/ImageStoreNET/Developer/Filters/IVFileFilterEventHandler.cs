@@ -1,0 +1,4 @@
+namespace ImageStoreNET.Developer.Filters
+{
+    public delegate void IVFileFilterEventHandler(object sender, IVFileFilterEventArgs e);
+}

@@ -1,0 +1,8 @@
+namespace ImageStoreNET.Developer.Filters
+{
+    public enum IVSortDirection
+    {
+        Ascending,
+        Descending
+    }
+}

@@ -1,0 +1,9 @@
+namespace ImageStoreNET.Scheduler
+{
+    public enum ShoppingOrderStatus
+    {
+        Open,
+        Processed,
+        Failed
+    }
+}
