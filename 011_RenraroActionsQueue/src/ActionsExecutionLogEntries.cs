@@ -17,7 +17,7 @@ namespace Renraro.ActionsQueue
             new List<ActionsExecutionQueueLog>();
 
         public LogLevel MasterLogLevel =>
-            SingletonJobGlobalSetting.Instance.Log_MasterLogLevel;
+            (LogLevel)SingletonJobGlobalSetting.Instance.Log_MasterLogLevel;
 
         public void AddIfLogLevelFulfilled(
             LogLevel logLevel,

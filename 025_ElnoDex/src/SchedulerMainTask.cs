@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Renraro.DateTimeUtil;
+using ElnoDex.WorkerTasks;
 using Task = System.Threading.Tasks.Task;
 using SchedulingTask = Renraro.Scheduling.Task;
 

@@ -21,13 +21,13 @@ namespace Renraro.Model
     /// <summary>
     /// Backed by a byte. Main is 0, View is 1 and TopView is 2.
     /// </summary>
-    public enum InformationGroupType : byte { Main, View, TopView }
+    public enum InformationGroupType : byte { Main, View, TopView, System }
 
     /// <summary>
     /// Values are spaced by 10, so a new state can go between two existing ones without
     /// renumbering. Succes is spelled as it stands.
     /// </summary>
-    public enum JobStatus { None = 0, Created = 10, Pending = 20, Running = 30, Failed = 40, Warning = 50, Succes = 60 }
+    public enum JobStatus { None = 0, Created = 10, Pending = 20, Running = 30, Failed = 40, Warning = 50, Succes = 60, Waiting = Pending, Succeed = Succes }
 
     public enum LineHeight { SingleLine, Small, Large, FitContent }
 
@@ -45,7 +45,14 @@ namespace Renraro.Model
         /// Has no explicit value, so it takes the next ordinal, which is 3. Moving it would change
         /// its number.
         /// </summary>
-        SupplierPortal_MultiFactorAuthentication
+        SupplierPortal_MultiFactorAuthentication,
+        NotificationMention = Notification_NewMention,
+        SupplierPortalSendMultiFactorAuthenticationCode = SupplierPortal_MultiFactorAuthentication,
+        AcceptedMail,
+        Supplier,
+        Collaborator,
+        Notification,
+        MFADelivery
     }
 
     /// <summary>
@@ -72,7 +79,10 @@ namespace Renraro.Model
         /// <summary>If there is an error when sending, the reason is added to the notification, set to this status, also used for to high failure count</summary>
         Error,
         /// <summary>Notification has no userId associated with it. Support for email notification retirement</summary>
-        UserDoesNotExist
+        UserDoesNotExist,
+        DisabledInUserSettings = NotSetToReceiveEmails,
+        Failed = Error,
+        NoUser = UserDoesNotExist
     }
 
     /// <summary> Read status when fetching mentions </summary>
@@ -145,6 +155,9 @@ namespace Renraro.Model
         ResetPasswordMailSent    = 37,
         Activated                = 40,
         ActivationFailed         = 50,
+        EmailSuccessed_Initial   = WelcomeMailSent,
+        EmailSuccessed_Accepted  = 60,
+        EmailFailed              = 70,
     }
 
     /// <summary>
@@ -176,11 +189,14 @@ namespace Renraro.Model
         CanEditFeatureValuesAlways = 128,
         CanSelectValue = 256,
         CanDeSelectValue = 512,
+        CanChangeTypeVariant = 1024,
+        Read = CanRead | CanReadFeatureValues,
         /// <summary>
         /// Any new permit bit of 1024 or more is not included in FullAccess unless this value is
         /// raised.
         /// </summary>
-        FullAccess = 1023
+        FullAccess = 1023,
+        DefaultForNewRow = FullAccess
     }
 
     /// <summary>
@@ -259,6 +275,8 @@ namespace Renraro.Model
         None            = 0,
         KeepAspectRatio = 1 << 0,
         AllowUpsizing   = 1 << 1,
+        KeepAspectRatioIgnoreDestination = 1 << 2,
+        Portrait = 1 << 3,
     }
 
 
@@ -320,7 +338,9 @@ namespace Renraro.Model
         /// The application determining which element type to use, is Renraro.Client.
         /// </summary>
         Categorizer,
-        Search
+        Search,
+        Feature,
+        Filter
     }
 
 
@@ -416,7 +436,8 @@ namespace Renraro.Model
         /// <summary>
         /// 1 | 2 | 4 gives 7.
         /// </summary>
-        All = Standard | Status | Password
+        All = Standard | Status | Password,
+        Save = Standard | Status
     }
 
     public enum UserAccessType
@@ -429,6 +450,11 @@ namespace Renraro.Model
         ClientUser,
         ServiceUser,        // *not* allowed to use the client
         OrgUser,            // *not* allowed to use the client
+        // Access kinds named by session creators:
+        Standard = ClientAndServiceUser,
+        Default = ClientAndServiceUser,
+        API = ServiceUser,
+        Read = ClientUser,
     }
 
     /// <summary>

@@ -82,7 +82,7 @@ namespace Renraro.Model
             var imageDisplayFileNameShowSupplied = gridClientSettingsInitEnum.HasFlagFast(GridClientSettingsInitEnum.FileNamesShowSupplied);
             var imageDisplayFileNameShowInSeparateRow = gridClientSettingsInitEnum.HasFlagFast(GridClientSettingsInitEnum.FileNamesShowInSeparateRow);
             gridClientSetting.ImageDisplayFileNames = imageDisplayFileNameShowSupplied || imageDisplayFileNameShowInSeparateRow ?
-                            ImageDisplayFileNames.ShowAllFileNames : ImageDisplayFileNames.DoNotShowFileNames;
+                            ImageDisplayFileNames.ShowFileNames : ImageDisplayFileNames.DoNotShowFileNames;
             return gridClientSetting;
         }
 
@@ -110,7 +110,7 @@ namespace Renraro.Model
         {
             // Every pointer kind other than Scene is treated as a feature pointer and only
             // FeatureID is used.
-            if (pointer.Kind == GridClientSettingsPointerKind.Scene)
+            if (pointer.Kind == PointerKind.Scene)
             {
                 var sSide = getOrCreateSSideFromScene(pointer);
                 sSide.Grid = gridClientSettings;
@@ -196,8 +196,8 @@ namespace Renraro.Model
                 sectionSetting.AddScene(sceneSetting);
             }
 
-            // Any side value other than LHS selects the right-hand side.
-            var sSideSetting = pointer.SceneSide == SceneSide.LHS ? sceneSetting.LeftHandSide : sceneSetting.RightHandSide;
+            // Any side value other than LeftHandSide selects the right-hand side.
+            var sSideSetting = pointer.SceneSide == SceneSide.LeftHandSide ? sceneSetting.LeftHandSide : sceneSetting.RightHandSide;
             if (sSideSetting == null)
             {
                 sSideSetting = new SceneSideClientSettings();
@@ -219,7 +219,7 @@ namespace Renraro.Model
             // Reads can return null for a grid that was never assigned. The Assign methods for
             // line height, image size, file names and languages then do nothing instead of
             // creating a grid.
-            return pointer.Kind == GridClientSettingsPointerKind.Scene ? getGridFromScene(pointer) : getGridFromFeatureID(pointer.FeatureID);
+            return pointer.Kind == PointerKind.Scene ? getGridFromScene(pointer) : getGridFromFeatureID(pointer.FeatureID);
         }
 
         /// <summary>

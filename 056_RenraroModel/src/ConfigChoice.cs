@@ -85,6 +85,16 @@ namespace Renraro.Model
         ExposeReadOnly = 1U << 15, // = 32768
         #endregion
 
+        #region ConfigurationChoicesStart
+        HideableOnly = 1U << 16,
+        SetReadOnlyOnly = 1U << 17,
+        SetReadOnlyInApiSelectionOnly = 1U << 18,
+        SetReadOnlyRelationChoices = 1U << 19,
+        IsExposedBaseFeature = 1U << 20,
+        IsExposedForSuppliers = 1U << 21,
+        IsExposedForSuppliersExternally = 1U << 22,
+        #endregion
+
         #region FeatureStateIndicatorChoicesStart
 
         /// <summary>

@@ -44,6 +44,22 @@ namespace Renraro.Model
         /// <summary>
         /// Boolean datatype
         /// </summary>
-        Boolean = 12
+        Boolean = 12,
+
+        // Names the feature definitions (ICFeature.DataType) use:
+        Label = 13,
+        Int = 14,
+        Decimal = 15,
+        DateTime = 16,
+        Query = 17,
+        RichText = 18,
+        CrossLink = 19,
+        Category = 20,
+        Hierarchy = 21,
+        Obj = 22,
+        STRINGML = 23,
+        STRING = String,
+        IMAGE = Image,
+        FILE = File
     }
 }

@@ -11,6 +11,9 @@ namespace Renraro.Model
         None = 0,
         HasDataTakingMoreSpace = 1,
         HasImageAsBaseFeature = 2,
-        HasAnyFileFeature = 4
+        HasAnyFileFeature = 4,
+        SmallLineHeight = 8,
+        FileNamesShowSupplied = 16,
+        FileNamesShowInSeparateRow = 32
     }
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Renraro.Model.TempOldModels;
 
 namespace Renraro.Model
 {

@@ -1,6 +1,5 @@
 using System;
 using Renraro.Localization;
-using Renraro.Lib.Standard;
 
 namespace Renraro.Model
 {

@@ -1,5 +1,4 @@
 using Renraro.Localization;
-using Renraro.Lib.Standard;
 
 namespace Renraro.Model
 {

@@ -15,7 +15,7 @@ namespace Renraro.Model
         /// <summary>
         /// A null element gives an empty storage; loaded settings are not validated here.
         /// </summary>
-        public SettingStorage(XElement storageElements)
+        public SettingStorage(XElement storageElements = null)
         {
             if (storageElements != null)
             {

@@ -1,5 +1,4 @@
 using Renraro.Localization;
-using Renraro.Model.Search;
 using System;
 using System.Collections.Generic;
 using System.Linq;

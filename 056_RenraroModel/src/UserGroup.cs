@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Renraro.Localization;
-using Renraro.Model.Search;
 
 namespace Renraro.Model
 {
@@ -22,6 +21,10 @@ namespace Renraro.Model
             Id = id;
             Name = name ?? "";
             Description = description;
+        }
+
+        public UserGroup(string id) : this(id, id, null)
+        {
         }
 
         /// <summary>

@@ -1,5 +1,4 @@
 using Renraro.Lib.Exceptions;
-using Renraro.Model.Search;
 
 namespace Renraro.Model
 {

@@ -1,7 +1,6 @@
 using System;
 
 using Renraro.Localization;
-using Renraro.Localization.Query;
 
 namespace Renraro.Model
 {

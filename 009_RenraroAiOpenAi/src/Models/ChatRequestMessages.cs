@@ -12,9 +12,9 @@ public class ChatRequestMessages
     [JsonPropertyName("input")]
     public List<ChatMessage> Input { get; set; }
     [JsonPropertyName("max_output_tokens")]
-    public int MaxTokens { get; set; }
+    public int? MaxTokens { get; set; }
     [JsonPropertyName("temperature")]
-    public double Temperature { get; set; }
+    public double? Temperature { get; set; }
 }
     
 public class ChatMessage

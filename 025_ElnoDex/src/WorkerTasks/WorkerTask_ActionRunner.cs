@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Renraro.Actions;
 using Renraro.Api;
+using Renraro;
 using Renraro.Data;
 using Pims;
 

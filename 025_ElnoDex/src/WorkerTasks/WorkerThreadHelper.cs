@@ -81,7 +81,7 @@ namespace ElnoDex.WorkerTasks
                 TaskInfoDictionary.Instance.SetIsRunning(taskId, startType);
                 TaskInfoDictionary.Instance.AddWorkerTask(taskId, worker);
                 worker.Start();
-                string startMsg = startType == StartType.Scheduler ? "Task " + task.DisplayName + " started according to schedule." : "Task " + task.DisplayName + " started manually.";
+                string startMsg = startType == StartType.Scheduled ? "Task " + task.DisplayName + " started according to schedule." : "Task " + task.DisplayName + " started manually.";
                 doLog(startType, LogLevel.Info, LogMessageKind.TaskStarted, startMsg);
                 return;
             }

@@ -1,13 +1,8 @@
 using Renraro.Localization;
-using Renraro.Logic.ClientLinks;
 using Renraro.Model;
-using Renraro.Model.Api;
-using Renraro.Model.ClientLinks;
-using Renraro.Model.RuleManager;
 using Pims;
 using Pims.Api;
 using Pims.Dal;
-using Pims.OData;
 
 namespace Renraro.Logic.CommonLogic
 {

@@ -8,6 +8,9 @@ namespace Renraro.Model.AuditLog
         User = 0,
         Session = 1,
         OrganizationUser = 2,
-        UserGroup = 3
+        UserGroup = 3,
+        System = 4,
+        Authentication = 5,
+        Group = UserGroup
     }
 }

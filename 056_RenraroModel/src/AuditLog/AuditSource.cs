@@ -10,6 +10,7 @@ namespace Renraro.Model.AuditLog
         WebClient = 2,
         RenraroApi = 3,
         System = 4,
-        Service = 5
+        Service = 5,
+        JobSendingEmail = 6
     }
 }

@@ -6,6 +6,8 @@ namespace Renraro.Model.ImporterCommon
     public enum HierarchyBehaviorCompare
     {
         Enforce,
-        Ignore
+        Ignore,
+        UseComparer = Enforce,
+        Compare = Enforce
     }
 }

@@ -76,7 +76,7 @@ namespace Renraro.Model.ImporterStandardItems {
         /// <summary>
         /// A single shared instance; callers that may change it should work on a clone.
         /// </summary>
-        public static NumberFormatParams NumberFormat = new NumberFormatParams(decimalSeparator: ".", thousandsSeparator: ",");
+        public static NumberFormatParams NumberFormat = new NumberFormatParams(decimalSeparator: ".", groupSeparator: ",");
         public static EmptyDataTableHandling EmptyDataTableHandling = EmptyDataTableHandling.Ignore;
         public static OperatingMode OperatingMode = OperatingMode.Normal;
     }

@@ -13,6 +13,7 @@ namespace Renraro.Model.SupplierPortal
         /// <summary>
         /// Highest value at 40.
         /// </summary>
+        Available = 50,
         Locked = 40 // automatically set on IsActive=True
     }
 }

@@ -13,6 +13,9 @@ namespace Renraro.Logging
     {
         private readonly ILogger _inner = LoggerFactory.Instance.CreateLogger<TLogger>();
 
+        /// <summary>The factory's logger for the class, for derived loggers that write events themselves.</summary>
+        protected ILogger _innerLogger => _inner;
+
         public virtual void Write(LogEvent logEvent)
         {
             _inner.Write(logEvent);
@@ -21,6 +24,11 @@ namespace Renraro.Logging
         public virtual void Write(LogEventLevel level, Exception exception, string messageTemplate, params object[] propertyValues)
         {
             _inner.Write(level, exception, messageTemplate, propertyValues);
+        }
+
+        public void Debug(string messageTemplate, params object[] propertyValues)
+        {
+            Write(LogEventLevel.Debug, null, messageTemplate, propertyValues);
         }
 
         public bool IsEnabled(LogEventLevel level)

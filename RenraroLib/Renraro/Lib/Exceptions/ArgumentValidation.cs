@@ -18,6 +18,12 @@ namespace Renraro.Lib.Exceptions
             if (value.Length == 0) throw new ArgumentException("Value cannot be empty.", paramName);
         }
 
+        public static void ThrowIfNullOrEmpty(Guid? value, string paramName)
+        {
+            if (value == null) throw new ArgumentNullException(paramName);
+            if (value.Value == Guid.Empty) throw new ArgumentException("Value cannot be empty.", paramName);
+        }
+
         public static void ThrowIfNullOrWhitespace(string value, string paramName)
         {
             if (value == null) throw new ArgumentNullException(paramName);
@@ -27,6 +33,27 @@ namespace Renraro.Lib.Exceptions
         public static void ThrowIf(bool condition, string paramName, string message)
         {
             if (condition) throw new ArgumentException(message, paramName);
+        }
+
+        public static void ThrowIfNull(object value)
+        {
+            ThrowIfNull(value, nameof(value));
+        }
+
+        public static void ThrowIfNullOrEmpty(string value)
+        {
+            ThrowIfNullOrEmpty(value, nameof(value));
+        }
+
+        public static void ThrowIfNullOrWhitespace(string value)
+        {
+            ThrowIfNullOrWhitespace(value, nameof(value));
+        }
+
+        public static void ThrowIfNullOrEmpty<T>(System.Collections.Generic.IEnumerable<T> value, string paramName = "value")
+        {
+            if (value == null) throw new ArgumentNullException(paramName);
+            if (!System.Linq.Enumerable.Any(value)) throw new ArgumentException("Value cannot be empty.", paramName);
         }
     }
 }

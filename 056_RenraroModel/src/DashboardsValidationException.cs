@@ -1,0 +1,14 @@
+using System;
+
+namespace Renraro.Model
+{
+    /// <summary>
+    /// Exception that indicates that there is a validation-rule violation in a dashboard.
+    /// </summary>
+    public class DashboardsValidationException : Exception
+    {
+        public DashboardsValidationException(string message) : base(message)
+        {
+        }
+    }
+}

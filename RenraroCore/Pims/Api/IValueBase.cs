@@ -1,0 +1,21 @@
+namespace Pims.Api
+{
+    /// <summary>
+    /// A feature value of an item: one value, one per language (variant), several, or several per
+    /// language.
+    /// </summary>
+    public interface IValueBase
+    {
+        IFeature Feature { get; }
+        bool IsValueSingle { get; }
+        bool IsValueSingleVariant { get; }
+        bool IsValueMultiple { get; }
+        bool IsValueMultiVariant { get; }
+        ValueSingle AsValueSingle { get; }
+        ValueSingleVariant AsValueSingleVariant { get; }
+        ValueMultiple AsValueMultiple { get; }
+        ValueMultiVariant AsValueMultiVariant { get; }
+        /// <summary>The text of the value in the language (the default value for non-localizable ones).</summary>
+        string GetString(string language);
+    }
+}

@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Renraro.Model.SupplierPortal;
+
+namespace Pims.Api
+{
+    /// <summary>
+    /// The result of a query: its features (columns, by name) and rows. Rows added here get
+    /// negative ids until the table is saved (DAL.Table.Update maps them to the stored ids).
+    /// </summary>
+    public class PTable : IPTable
+    {
+        private int updateLevel;
+        private int nextNewId = -1;
+
+        public List<PRow> Rows { get; } = new List<PRow>();
+
+        public PColumns Columns { get; } = new PColumns();
+
+        public bool IsUpdating => updateLevel > 0;
+
+        public void BeginUpdate() => updateLevel++;
+
+        public void EndUpdate() => updateLevel = Math.Max(0, updateLevel - 1);
+
+        /// <summary>Adds a row (as added, not in focus) for a new item of the product feature.</summary>
+        public PRow AddNewRow(int id, int parentId, int? supplierId, SupplierItemStatus status, int? linkItemId, IFeature productFeature,
+            IValueBase productValue, ItemBrand brand, int permitId, string createdBy, string modifiedBy)
+        {
+            if (id >= 0)
+                id = nextNewId;
+            nextNewId = Math.Min(nextNewId, id) - 1;
+            var row = new PRow(id, productFeature, productValue, inFocus: true)
+            {
+                ParentID = parentId,
+                SupplierId = supplierId,
+                PermitID = permitId,
+                Table = this,
+                RowState = System.Data.DataRowState.Added
+            };
+            Rows.Add(row);
+            return row;
+        }
+
+        /// <summary>Adds a row as read from the database.</summary>
+        public void AddRow(PRow row)
+        {
+            row.Table = this;
+            Rows.Add(row);
+        }
+
+        /// <summary>After a save: gives the new rows their stored ids and marks all rows unchanged (deleted ones leave).</summary>
+        public void AcceptChanges(IDictionary<int, int> storedIdByNewId)
+        {
+            Rows.RemoveAll(r => r.RowState == System.Data.DataRowState.Deleted);
+            foreach (PRow row in Rows)
+            {
+                if (row.ItemID < 0 && storedIdByNewId.TryGetValue(row.ItemID, out int storedId))
+                    row.ItemID = storedId;
+                row.RowState = System.Data.DataRowState.Unchanged;
+            }
+        }
+
+        public IEnumerable<PRow> ChangedRows => Rows.Where(r => r.RowState != System.Data.DataRowState.Unchanged);
+    }
+}

@@ -1,0 +1,23 @@
+namespace Pims.Api
+{
+    /// <summary>Common part of the value kinds.</summary>
+    public abstract class ValueBase : IValueBase
+    {
+        protected ValueBase(IFeature feature)
+        {
+            Feature = feature;
+        }
+
+        public IFeature Feature { get; }
+        public bool IsValueSingle => this is ValueSingle;
+        public bool IsValueSingleVariant => this is ValueSingleVariant;
+        public bool IsValueMultiple => this is ValueMultiple;
+        public bool IsValueMultiVariant => this is ValueMultiVariant;
+        public ValueSingle AsValueSingle => this as ValueSingle;
+        public ValueSingleVariant AsValueSingleVariant => this as ValueSingleVariant;
+        public ValueMultiple AsValueMultiple => this as ValueMultiple;
+        public ValueMultiVariant AsValueMultiVariant => this as ValueMultiVariant;
+
+        public abstract string GetString(string language);
+    }
+}

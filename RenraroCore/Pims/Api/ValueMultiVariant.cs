@@ -1,0 +1,26 @@
+using System;
+using System.Collections.Generic;
+
+namespace Pims.Api
+{
+    /// <summary>Several values per language.</summary>
+    public class ValueMultiVariant : ValueBase
+    {
+        private readonly Dictionary<string, ValueMultiple> values = new Dictionary<string, ValueMultiple>(StringComparer.OrdinalIgnoreCase);
+
+        public ValueMultiVariant(IFeature feature) : base(feature)
+        {
+        }
+
+        public IEnumerable<ValueMultiple> Values => values.Values;
+
+        public ValueMultiple Get(string language, bool create = false)
+        {
+            if (!values.TryGetValue(language, out ValueMultiple multiple) && create)
+                values[language] = multiple = new ValueMultiple(Feature);
+            return multiple;
+        }
+
+        public override string GetString(string language) => Get(language)?.GetString(language);
+    }
+}

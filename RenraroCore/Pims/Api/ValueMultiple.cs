@@ -1,0 +1,24 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Pims.Api
+{
+    /// <summary>Several values, in order.</summary>
+    public class ValueMultiple : ValueBase, IEnumerable<ValueSingle>
+    {
+        private readonly List<ValueSingle> values = new List<ValueSingle>();
+
+        public ValueMultiple(IFeature feature) : base(feature)
+        {
+        }
+
+        public void Add(ValueSingle value) => values.Add(value);
+
+        public override string GetString(string language) => string.Join(", ", values.Select(v => v.GetString(language)));
+
+        public IEnumerator<ValueSingle> GetEnumerator() => values.GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+}

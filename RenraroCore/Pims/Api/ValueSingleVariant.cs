@@ -1,0 +1,34 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Pims.Api
+{
+    /// <summary>One value per language.</summary>
+    public class ValueSingleVariant : ValueBase, IEnumerable<KeyValuePair<string, ValueSingle>>
+    {
+        private readonly Dictionary<string, ValueSingle> values = new Dictionary<string, ValueSingle>(StringComparer.OrdinalIgnoreCase);
+
+        public ValueSingleVariant(IFeature feature) : base(feature)
+        {
+        }
+
+        public void Set(string language, string text)
+        {
+            values[language] = new ValueSingle(Feature) { Default = text };
+        }
+
+        public void Set(string language, ValueSingle value)
+        {
+            values[language] = value;
+        }
+
+        public ValueSingle Get(string language) => values.TryGetValue(language ?? "", out ValueSingle v) ? v : null;
+
+        public override string GetString(string language) => Get(language)?.GetString(language);
+
+        public IEnumerator<KeyValuePair<string, ValueSingle>> GetEnumerator() => values.GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+}

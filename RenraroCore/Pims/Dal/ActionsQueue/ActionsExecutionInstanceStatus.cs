@@ -1,0 +1,8 @@
+namespace Pims.Dal.ActionsQueue
+{
+    public enum ActionsExecutionInstanceStatus
+    {
+        Running = 0,
+        AbnormalTermination = 1,
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Linq;
+using Renraro.MailAPI;
+using Renraro.Model;
+
+namespace Pims.Dal.Admin
+{
+    /// <summary>Multi-factor sign-in: where it is used and which SMTP connection sends the codes.</summary>
+    public class MultiFactorAuthenticationSettings
+    {
+        public bool UseMultiFactorAuthenticationRenraroClient { get; set; }
+        public bool UseMultiFactorAuthenticationSupplierPortal { get; set; }
+        public Guid? SmtpConnectionId { get; set; }
+
+        /// <summary>The SMTP connection the codes are sent through; throws when it is not configured.</summary>
+        public SmtpConnectionString GetSmtpConnection(ICRemoteConnections remoteConnections)
+        {
+            if (SmtpConnectionId == null || remoteConnections == null || !remoteConnections.TryGetValue(SmtpConnectionId.Value, out ICRemoteConnection connection))
+                throw new InvalidOperationException("No SMTP connection is configured for multi-factor authentication.");
+            return SmtpConnectionString.Parse(connection.ConnectionInfo);
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+
+namespace Pims.Dal
+{
+    public class BinaryDataInfo : IBinaryDataInfo
+    {
+        public BinaryDataInfo(Guid guid, string fileName, byte[] data)
+        {
+            Guid = guid;
+            FileName = fileName;
+            Data = data;
+        }
+
+        public Guid Guid { get; }
+
+        public string FileName { get; }
+
+        public long FileSize => Data.LongLength;
+
+        public byte[] Data { get; }
+    }
+}

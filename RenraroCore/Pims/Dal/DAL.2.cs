@@ -1,0 +1,54 @@
+using Pims.Dal.MultiFactorAuthentications;
+
+namespace Pims.Dal
+{
+    /// <summary>
+    /// Data access of the logic layer (users, permits, notifications, sign-in codes). The ones
+    /// without a PostgreSQL implementation in this build stay unset (null).
+    /// </summary>
+    public partial class DAL
+    {
+        private IMultiFactorAuthentications multiFactorAuthentications;
+        private INotificationCommentsDb notificationCommentsDb;
+        private INotificationMentionsDb notificationMentionsDb;
+
+        public IMultiFactorAuthentications MultiFactorAuthentications
+        {
+            get => multiFactorAuthentications ??= new MultiFactorAuthenticationsDb(ConnectionString);
+            set => multiFactorAuthentications = value;
+        }
+
+        public INotificationCommentsDb NotificationCommentsDb
+        {
+            get => notificationCommentsDb ??= new NotificationCommentsDb(ConnectionString);
+            set => notificationCommentsDb = value;
+        }
+
+        public INotificationMentionsDb NotificationMentionsDb
+        {
+            get => notificationMentionsDb ??= new NotificationMentionsDb(ConnectionString);
+            set => notificationMentionsDb = value;
+        }
+
+        public IUsersDB Users { get; set; }
+        public IUserGroupsDB UserGroups { get; set; }
+        public ILegacyUsers LegacyUsers { get; set; }
+        public IUserPermitsDB UserPermits { get; set; }
+        public IRenraroLanguagesDB RenraroLanguages { get; set; }
+        public IUniqueValuesDB UniqueValues { get; set; }
+        public IRemotesDB Remotes { get; set; }
+        public ITypesDB Types { get; set; }
+        public ITable Table { get; set; }
+        public IListSortingDb ListSorting { get; set; }
+        private SupplierPortalMailTemplateDb supplierPortalMailTemplates;
+
+        public SupplierPortalMailTemplateDb SupplierPortalMailTemplates
+        {
+            get => supplierPortalMailTemplates ??= new SupplierPortalMailTemplateDb(ConnectionString);
+            set => supplierPortalMailTemplates = value;
+        }
+        public IOrganizationsDB Organizations { get; set; }
+        public IOrganizationUsersDB OrganizationUsers { get; set; }
+        public IAuditLogDB AuditLogDB { get; set; }
+    }
+}

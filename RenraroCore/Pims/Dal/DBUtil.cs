@@ -1,0 +1,42 @@
+using System.Data;
+using Npgsql;
+
+namespace Pims.Dal
+{
+    /// <summary>A PostgreSQL connection with one transaction.</summary>
+    public class DBUtil : DalBase, IDBUtil
+    {
+        private NpgsqlConnection connection;
+        private NpgsqlTransaction transaction;
+
+        public DBUtil(string connectionString) : base(connectionString)
+        {
+        }
+
+        public string UserId { get; private set; }
+
+        public IDbTransaction OpenConnection(string userId)
+        {
+            UserId = userId;
+            connection = Open();
+            transaction = connection.BeginTransaction();
+            return transaction;
+        }
+
+        public void Rollback()
+        {
+            transaction?.Rollback();
+            transaction?.Dispose();
+            transaction = null;
+        }
+
+        public void CloseConnection()
+        {
+            transaction?.Commit();
+            transaction?.Dispose();
+            transaction = null;
+            connection?.Dispose();
+            connection = null;
+        }
+    }
+}

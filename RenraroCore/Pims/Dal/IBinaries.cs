@@ -1,0 +1,37 @@
+using System;
+
+namespace Pims.Dal
+{
+    /// <summary>The stored binaries (files), by id.</summary>
+    public interface IBinaries
+    {
+        /// <summary>Stores (or replaces) the binary under the id.</summary>
+        void SaveBinaryData(Guid id, string fileName, byte[] data);
+
+        /// <summary>The binary, or null when there is none under the id.</summary>
+        IBinaryDataInfo GetBinaryData(Guid id);
+
+        /// <summary>
+        /// The binary split into name and extension; data only when getData. Images are stored in
+        /// one rendition, so every imageSize reads that one. Null when there is none under the id.
+        /// </summary>
+        BinaryData GetBinaryData(Guid id, bool getData, ImageSize imageSize);
+
+        void DeleteBinaryData(Guid id);
+
+        /// <summary>Where the database keeps its binaries (Metadata.BinaryStorage/BinaryStorageServer).</summary>
+        BinaryStorage GetBinaryStorage(out string storageServer);
+
+        /// <summary>Up to maxCount ids of binaries kept elsewhere than in this storage.</summary>
+        System.Collections.Generic.List<Guid> GetBinaryIdsNotInStorage(BinaryStorage storage, int maxCount);
+
+        /// <summary>Moves one binary's data into this storage (storageServer: the folder of FileSystem).</summary>
+        void MoveBinaryToStorage(Guid id, BinaryStorage storage, string storageServer);
+
+        /// <summary>
+        /// Deletes the binaries whose stored data does not match their recorded size; error is
+        /// set when that fails, msg tells what was done.
+        /// </summary>
+        void CleanupInvalidBinaries(Renraro.API.ILongJobInformer longJobInformer, out string error, out string msg, int commandTimeout);
+    }
+}

@@ -1,0 +1,27 @@
+using System.Data;
+using Pims.Api;
+using Pims.Api.Queries;
+using Pims.Dal.Stats;
+using Pims.Dal.Update;
+
+namespace Pims.Dal
+{
+    /// <summary>Runs queries on the items and saves the changes made to a query result.</summary>
+    public interface ITable
+    {
+        /// <summary>Runs the query with the user's permits applied (SecurityHandling.Secure).</summary>
+        PTable ExecuteQuery(PXmlQuery query);
+
+        PTable ExecuteQuery(PXmlQuery query, SecurityHandling securityHandling);
+
+        PTable ExecuteQuery(PXmlQuery query, SecurityHandling securityHandling, IDbTransaction transaction);
+
+        /// <summary>The connection and transaction helper the table's work runs on.</summary>
+        IDBUtil DBU { get; }
+
+        void Update(PTable table, IDbTransaction transaction);
+
+        /// <summary>Saves the table; itemIdMap maps the new rows' negative ids to the stored ids.</summary>
+        void Update(PTable table, out ItemIdMap itemIdMap, out TableQueryStats stats, IDbTransaction transaction);
+    }
+}

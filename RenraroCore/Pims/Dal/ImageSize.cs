@@ -1,0 +1,11 @@
+namespace Pims.Dal
+{
+    /// <summary>Which rendition of an image binary to read.</summary>
+    public enum ImageSize
+    {
+        Original,
+        Normal,
+        Small,
+        Thumbnail
+    }
+}

@@ -1,0 +1,8 @@
+namespace Pims.Dal.MediaService
+{
+    /// <summary>Where the media service reads binaries.</summary>
+    public class BinaryHandlerSettings
+    {
+        public string RenraroDBConnectionString { get; set; }
+    }
+}

@@ -1,0 +1,32 @@
+using System.IO;
+using Renraro.Model.Binaries;
+
+namespace Pims.Dal.MediaService
+{
+    /// <summary>A binary's data in memory.</summary>
+    public class BinaryStream : IBinaryStream
+    {
+        public BinaryStream(byte[] data)
+        {
+            Data = new MemoryStream(data, false);
+        }
+
+        public Stream Data { get; }
+
+        public bool ResetPosition()
+        {
+            Data.Position = 0;
+            return true;
+        }
+
+        public void CopyTo(Stream destination)
+        {
+            Data.CopyTo(destination);
+        }
+
+        public void Dispose()
+        {
+            Data.Dispose();
+        }
+    }
+}

@@ -1,0 +1,42 @@
+using System;
+using System.Xml.Linq;
+using Npgsql;
+using Renraro.Model;
+
+namespace Pims.Dal
+{
+    /// <summary>The supplier portal's general settings: one row in table SupplierPortal.</summary>
+    public class SupplierPortalDb : DalBase
+    {
+        public SupplierPortalDb(string connectionString) : base(connectionString)
+        {
+        }
+
+        /// <summary>The stored settings; when none are stored, the defaults are stored and returned.</summary>
+        public ISupplierPortalGeneralSettings GetOrCreate(ICFeatures features)
+        {
+            using var connection = Open();
+            using (var select = new NpgsqlCommand("SELECT Id, WebClientUrl, SmtpServerId, ServiceUrl, SupplierIdentifierFeatureId, PrimaryColor, SecondaryColor, Settings FROM SupplierPortal ORDER BY Id LIMIT 1", connection))
+            using (var reader = select.ExecuteReader())
+            {
+                if (reader.Read())
+                    return new SupplierPortalGeneralSettings(reader.GetInt32(0), reader.IsDBNull(1) ? null : reader.GetString(1),
+                        reader.IsDBNull(2) ? null : reader.GetGuid(2), reader.IsDBNull(3) ? null : reader.GetString(3),
+                        reader.IsDBNull(4) ? null : reader.GetInt32(4), reader.IsDBNull(5) ? null : reader.GetString(5),
+                        reader.IsDBNull(6) ? null : reader.GetString(6), reader.IsDBNull(7) ? null : XDocument.Parse(reader.GetString(7)));
+            }
+
+            ISupplierPortalGeneralSettings defaults = SupplierPortalGeneralSettings.CreateWithDefaults();
+            using var insert = new NpgsqlCommand("INSERT INTO SupplierPortal (WebClientUrl, SmtpServerId, ServiceUrl, SupplierIdentifierFeatureId, PrimaryColor, SecondaryColor) " +
+                "VALUES (@web, @smtp, @service, @feature, @primary, @secondary) RETURNING Id", connection);
+            insert.Parameters.AddWithValue("web", (object)defaults.WebClientUrl ?? DBNull.Value);
+            insert.Parameters.AddWithValue("smtp", (object)defaults.SmtpServerId ?? DBNull.Value);
+            insert.Parameters.AddWithValue("service", (object)defaults.ServiceUrl ?? DBNull.Value);
+            insert.Parameters.AddWithValue("feature", (object)defaults.SupplierIdentifierFeatureId ?? DBNull.Value);
+            insert.Parameters.AddWithValue("primary", (object)defaults.PrimaryColor ?? DBNull.Value);
+            insert.Parameters.AddWithValue("secondary", (object)defaults.SecondaryColor ?? DBNull.Value);
+            defaults.SetId((int)insert.ExecuteScalar());
+            return defaults;
+        }
+    }
+}

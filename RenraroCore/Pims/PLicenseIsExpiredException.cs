@@ -1,0 +1,10 @@
+namespace Pims
+{
+    /// <summary>The installed license has expired.</summary>
+    public class PLicenseIsExpiredException : PLicenseException
+    {
+        public PLicenseIsExpiredException(string message) : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+using System.Linq;
+using Pims.Dal;
+using Renraro.Model;
+
+namespace Renraro.Api
+{
+    /// <summary>The cached definitions and settings of a session's database, as loaded at connect.</summary>
+    public class Cache : ICache
+    {
+        public Cache(ICFeatures features, ICLanguages languages, ISettingsCache settings)
+        {
+            Features = features;
+            Languages = languages;
+            Settings = settings;
+        }
+
+        public ICFeatures Features { get; }
+        public ICConfigs Configs { get; set; }
+        public ICLanguages Languages { get; }
+        public IEnumerable<ICLanguage> ActiveLanguages => Languages.Where(l => l.IsActive);
+        public ISettingsCache Settings { get; }
+        public IDictionary<System.Guid, ICFeatureGroup> Groups { get; set; } = new Dictionary<System.Guid, ICFeatureGroup>();
+        public ICRemoteConnections RemoteConnections { get; set; }
+        public ISupplierPortalCache SupplierPortal { get; set; }
+        public ISupplierPortalExposedBaseFeaturesCache SupplierPortalExposedBaseFeatures { get; set; }
+    }
+}

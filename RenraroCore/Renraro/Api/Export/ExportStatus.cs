@@ -1,0 +1,11 @@
+namespace Renraro.Api.Export
+{
+    public enum ExportStatus
+    {
+        NotStarted,
+        Running,
+        Succeeded,
+        Failed,
+        Stopped
+    }
+}

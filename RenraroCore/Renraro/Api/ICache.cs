@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using Pims.Dal;
+using Renraro.Model;
+
+namespace Renraro.Api
+{
+    /// <summary>The cached definitions and settings of a session's database.</summary>
+    public interface ICache
+    {
+        ICFeatures Features { get; }
+        ICConfigs Configs { get; }
+        ICLanguages Languages { get; }
+        IEnumerable<ICLanguage> ActiveLanguages { get; }
+        ISettingsCache Settings { get; }
+        /// <summary>The feature groups, by id.</summary>
+        IDictionary<System.Guid, ICFeatureGroup> Groups { get; }
+        ICRemoteConnections RemoteConnections { get; }
+        ISupplierPortalCache SupplierPortal { get; }
+        ISupplierPortalExposedBaseFeaturesCache SupplierPortalExposedBaseFeatures { get; }
+    }
+}

@@ -1,0 +1,10 @@
+using Renraro.Model;
+
+namespace Renraro.Api
+{
+    /// <summary>The supplier-portal settings.</summary>
+    public interface ISupplierPortalCache
+    {
+        SupplierPortalGeneralSettings Get();
+    }
+}

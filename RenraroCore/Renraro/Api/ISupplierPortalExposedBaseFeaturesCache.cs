@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using Renraro.Model;
+
+namespace Renraro.Api
+{
+    /// <summary>The base features exposed in the supplier portal.</summary>
+    public interface ISupplierPortalExposedBaseFeaturesCache : IEnumerable<ISupplierPortalExposedBaseFeature>
+    {
+        ISupplierPortalExposedBaseFeature GetByBaseFeatureId(int baseFeatureId);
+    }
+}

@@ -1,0 +1,11 @@
+namespace Renraro.Api.Import
+{
+    public enum ImportStatus
+    {
+        NotStarted,
+        Running,
+        Succeeded,
+        Failed,
+        Stopped
+    }
+}

@@ -1,0 +1,69 @@
+using System;
+using System.Net;
+using System.Net.Mail;
+
+namespace Renraro.MailAPI
+{
+    /// <summary>Sends e-mails through an SMTP server.</summary>
+    public class PSmtpClient : IPSmtpClient
+    {
+        private readonly SmtpConnectionString connection;
+
+        public PSmtpClient(SmtpConnectionString connection)
+        {
+            this.connection = connection ?? throw new ArgumentNullException(nameof(connection));
+        }
+
+        public void SendEmail(string toAddresses, string subject, string body, bool isHtml, string ccAddresses, string bccAddresses, string replyTo, string[] attachmentPaths)
+        {
+            using var message = new MailMessage
+            {
+                From = new MailAddress(string.IsNullOrEmpty(connection.From) ? connection.UserName ?? "noreply@localhost" : connection.From),
+                Subject = subject,
+                Body = body,
+                IsBodyHtml = isHtml
+            };
+            addAddresses(message.To, toAddresses);
+            addAddresses(message.CC, ccAddresses);
+            addAddresses(message.Bcc, bccAddresses);
+            addAddresses(message.ReplyToList, replyTo);
+            foreach (string path in attachmentPaths ?? Array.Empty<string>())
+                message.Attachments.Add(new Attachment(path));
+
+            using var client = new SmtpClient(connection.Host, connection.Port) { EnableSsl = connection.EnableSsl };
+            if (!string.IsNullOrEmpty(connection.UserName))
+                client.Credentials = new NetworkCredential(connection.UserName, connection.Password);
+            client.Send(message);
+        }
+
+        private static void addAddresses(MailAddressCollection collection, string addresses)
+        {
+            foreach (string address in (addresses ?? "").Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries))
+                collection.Add(address.Trim());
+        }
+
+        /// <summary>Sends a plain-text e-mail.</summary>
+        public void SendEmail(string toAddresses, string subject, string body)
+        {
+            SendEmail(toAddresses, subject, body, false);
+        }
+
+        public void SendEmail(string toAddresses, string subject, string body, bool isHtml)
+        {
+            using var message = new MailMessage
+            {
+                From = new MailAddress(string.IsNullOrEmpty(connection.From) ? connection.UserName ?? "noreply@localhost" : connection.From),
+                Subject = subject,
+                Body = body,
+                IsBodyHtml = isHtml
+            };
+            foreach (string address in (toAddresses ?? "").Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries))
+                message.To.Add(address.Trim());
+
+            using var client = new SmtpClient(connection.Host, connection.Port) { EnableSsl = connection.EnableSsl };
+            if (!string.IsNullOrEmpty(connection.UserName))
+                client.Credentials = new NetworkCredential(connection.UserName, connection.Password);
+            client.Send(message);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Renraro.Scheduling
+{
+    public enum MonthlySchedulingKind
+    {
+        None = 0,
+        DaysOfMonth,
+        WeekdayOccurrences,
+    }
+}

@@ -1,0 +1,10 @@
+namespace Renraro.Scheduling
+{
+    public enum TaskGlobalSettingType
+    {
+        LogLevel,
+        SleepDurationInMillisecondsForSchedulerTask,
+        LogFlushInterval,
+        MaxDaysKeepLog,
+    }
+}

@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+
+namespace Renraro.Scheduling
+{
+    public class TaskTriggerList : List<TaskTrigger>
+    {
+        public static TaskTriggerList CreateEmptyTaskTriggerList()
+        {
+            return new TaskTriggerList();
+        }
+    }
+}

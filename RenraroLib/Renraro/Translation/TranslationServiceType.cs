@@ -1,0 +1,12 @@
+namespace Renraro.Translation
+{
+	/// <summary>
+	/// Machine-translation service used for feature values.
+	/// </summary>
+	public enum TranslationServiceType
+	{
+		None,
+		GoogleTranslate,
+		DeepL
+	}
+}
