@@ -95,7 +95,7 @@ namespace Norrovia.Scheduling.Providers.ProductVersionsCleanupAddIn
                 // Counting active tasks before and after the save lets the scheduler be started
                 // only when this task is the first active one; if other tasks were already active
                 // it is assumed to be running.
-                int nProcsBefore = Task.GetActiveTasksCount();
+                int nProcsBefore = Scheduling.Task.GetActiveTasksCount();
 
                 Task Task = new Task();
                 Task.Name = TaskName;

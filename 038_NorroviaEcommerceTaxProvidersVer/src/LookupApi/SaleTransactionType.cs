@@ -1,0 +1,10 @@
+// Written for the build: a type of the Vertex O-Series 7.0 proxy that svcutil's output here lacks, with the
+// members its callers use.
+namespace Norrovia.Ecommerce.TaxProviders.VertexTaxProvider.LookupApi {
+    
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vertexinc:o-series:tps:7:0")]
+    public enum SaleTransactionType {
+        SALE
+    }
+}

@@ -1,0 +1,43 @@
+// Written for the build: the purchase-class type, as the LookupApi copy of the proxy declares it (Purchase.cs there).
+namespace Norrovia.Ecommerce.TaxProviders.VertexTaxProvider.WebApi {
+    
+    [System.SerializableAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vertexinc:o-series:tps:7:0")]
+    public partial class Purchase : object, System.ComponentModel.INotifyPropertyChanged {
+        private string purchaseClassField;
+        
+        private string valueField;
+        
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string purchaseClass {
+            get {
+                return this.purchaseClassField;
+            }
+            set {
+                this.purchaseClassField = value;
+                this.RaisePropertyChanged("purchaseClass");
+            }
+        }
+        
+        [System.Xml.Serialization.XmlTextAttribute()]
+        public string Value {
+            get {
+                return this.valueField;
+            }
+            set {
+                this.valueField = value;
+                this.RaisePropertyChanged("Value");
+            }
+        }
+        
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        
+        protected void RaisePropertyChanged(string propertyName) {
+            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
+            if ((propertyChanged != null)) {
+                propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+            }
+        }
+    }
+}

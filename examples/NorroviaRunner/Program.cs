@@ -1,0 +1,76 @@
+// Example runner doing the Norrovia host's part for a scheduled-task add-in: it finds the add-in
+// class (assembly-qualified, full or short name, among the add-in assemblies beside it), sets its
+// parameters from name=value arguments (AddInParameter name or property name), runs it and
+// prints the result. The web root (/Files/...) is NORROVIA_ROOT or the current directory.
+//   NorroviaRunner <add-in class> [name=value ...]
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Norrovia.Extensibility.AddIns;
+using Norrovia.Logging;
+using Norrovia.Scheduling;
+
+namespace NorroviaRunner
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            if (args.Length == 0)
+            {
+                Console.Error.WriteLine("usage: NorroviaRunner <add-in class> [name=value ...]");
+                return 2;
+            }
+
+            Type type = FindAddIn(args[0]);
+            if (type == null)
+            {
+                Console.Error.WriteLine("Add-in not found: " + args[0]);
+                return 2;
+            }
+
+            var addIn = (BaseScheduledTaskAddIn)Activator.CreateInstance(type);
+            addIn.ScheduledTaskName = type.Name;
+            foreach (string argument in args.Skip(1))
+            {
+                int split = argument.IndexOf('=');
+                string name = split > 0 ? argument.Substring(0, split) : argument;
+                PropertyInfo property = type.GetProperties().FirstOrDefault(p => p.GetCustomAttribute<AddInParameterAttribute>()?.Name == name)
+                    ?? type.GetProperty(name);
+                if (property == null || split < 0)
+                {
+                    Console.Error.WriteLine("Unknown parameter: " + argument);
+                    return 2;
+                }
+
+                property.SetValue(addIn, Convert.ChangeType(argument.Substring(split + 1), property.PropertyType));
+            }
+
+            LogManager.EchoToConsole = true;
+            bool result = addIn.Run();
+            Console.WriteLine("Result: " + result);
+            return result ? 0 : 1;
+        }
+
+        private static Type FindAddIn(string name)
+        {
+            Type type = Type.GetType(name);
+            if (type != null)
+            {
+                return type;
+            }
+
+            foreach (string file in Directory.GetFiles(AppContext.BaseDirectory, "Norrovia.*.dll"))
+            {
+                type = Assembly.LoadFrom(file).GetTypes().FirstOrDefault(t => typeof(BaseScheduledTaskAddIn).IsAssignableFrom(t) && !t.IsAbstract && (t.FullName == name || t.Name == name));
+                if (type != null)
+                {
+                    return type;
+                }
+            }
+
+            return null;
+        }
+    }
+}

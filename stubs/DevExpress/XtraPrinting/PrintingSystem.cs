@@ -1,0 +1,7 @@
+// Stand-in for DevExpress XtraPrinting: a document of printed pages.
+namespace DevExpress.XtraPrinting
+{
+    public class PrintingSystem
+    {
+    }
+}

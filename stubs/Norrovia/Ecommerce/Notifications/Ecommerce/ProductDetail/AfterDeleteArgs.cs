@@ -1,0 +1,12 @@
+// Stand-in for the Norrovia host API: arguments of the product asset after-delete notification.
+using System.Collections.Generic;
+using Norrovia.Ecommerce.Products;
+using Norrovia.Extensibility.Notifications;
+
+namespace Norrovia.Ecommerce.Notifications.Ecommerce.ProductDetail
+{
+    public class AfterDeleteArgs : NotificationArgs
+    {
+        public Detail Detail { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for the Norrovia host API: add-in attribute read by the host's add-in manager.
+using System;
+
+namespace Norrovia.Extensibility.AddIns
+{
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property, AllowMultiple = false)]
+    public class AddInDescriptionAttribute : Attribute
+    {
+        public AddInDescriptionAttribute(string value)
+        {
+            Value = value;
+        }
+
+        public string Value { get; }
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for OWIN/Katana (not served): the response being built.
+
+namespace Microsoft.Owin
+{
+    public interface IOwinResponse
+    {
+        int StatusCode { get; set; }
+
+        string Location { get; }
+
+        void Redirect(string location);
+    }
+}

@@ -1,0 +1,55 @@
+using System;
+using System.IO;
+using Xunit;
+
+namespace NorroviaProviders.Tests
+{
+    public class RazorRenderingTests : IDisposable
+    {
+        private readonly string root = Path.Combine(Path.GetTempPath(), "norrovia-render-" + Guid.NewGuid().ToString("N"));
+
+        public RazorRenderingTests()
+        {
+            string designs = Path.Combine(root, "Files", "Templates", "Designs");
+            Directory.CreateDirectory(designs);
+            File.WriteAllText(Path.Combine(designs, "Hello.cshtml"), "Hello @GetString(\"Name\")!\n@foreach (var item in GetLoop(\"Items\")) {<li>@item.GetString(\"Title\")</li>}\n");
+            File.WriteAllText(Path.Combine(designs, "Greeting.cshtml"), "@inherits Norrovia.Rendering.ViewModelTemplate<NorroviaProviders.Probe.GreetingViewModel>\nHi @Model.Name\n");
+            File.WriteAllText(Path.Combine(designs, "Broken.cshtml"), "Broken @DoesNotExist()\n");
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(root, true);
+        }
+
+        [Fact]
+        public void Razor_template_renders_its_tags_and_loops()
+        {
+            var result = MonoProbe.Run(root, "render", "Designs/Hello.cshtml", "Name=<b>World</b>", "Items=a,b");
+
+            Assert.True(result.ExitCode == 0, result.Output);
+            Assert.Contains("SUPPORTED True", result.Output);
+            Assert.Contains("Hello <b>World</b>!", result.Output);
+            Assert.Contains("<li>a</li><li>b</li>", result.Output);
+        }
+
+        [Fact]
+        public void View_model_template_renders_its_model()
+        {
+            var result = MonoProbe.Run(root, "renderviewmodel", "Designs/Greeting.cshtml", "Anna");
+
+            Assert.True(result.ExitCode == 0, result.Output);
+            Assert.Contains("Hi Anna", result.Output);
+        }
+
+        [Fact]
+        public void Compile_errors_come_as_the_hosts_compilation_exception()
+        {
+            var result = MonoProbe.Run(root, "render", "Designs/Broken.cshtml");
+
+            Assert.Equal(1, result.ExitCode);
+            Assert.Contains("ERROR Norrovia.Rendering.TemplateCompilationException", result.Output);
+            Assert.Contains("DoesNotExist", result.Output);
+        }
+    }
+}

@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading.Tasks;
+using VertexTaxService;
+using Xunit;
+
+namespace NorroviaProviders.Tests
+{
+    public class VertexTaxTests : IAsyncLifetime
+    {
+        private readonly string configFile = Path.Combine(Path.GetTempPath(), "norrovia-vertex-" + Guid.NewGuid().ToString("N") + ".config");
+        private VertexStandInServer server;
+
+        public async Task InitializeAsync()
+        {
+            server = new VertexStandInServer("TRUST1", new Dictionary<string, decimal> { ["PA"] = 0.06m }, new[]
+            {
+                new TaxArea { TaxAreaId = "390030000", StreetAddress1 = "100 Main Street", City = "Pittsburgh", State = "PA", PostalCode = "15213" }
+            });
+            await server.StartAsync();
+            File.WriteAllText(configFile,
+                "<?xml version=\"1.0\" encoding=\"utf-8\"?><configuration><system.serviceModel><client>" +
+                "<endpoint address=\"" + server.BaseUrl + "CalculateTax70\" binding=\"basicHttpBinding\" contract=\"Vertex.CalculateTaxWS70\" name=\"CalculateTax70\" />" +
+                "<endpoint address=\"" + server.BaseUrl + "LookupTaxAreas70\" binding=\"basicHttpBinding\" contract=\"Vertex.LookupTaxAreasWS70\" name=\"LookupTaxAreas70\" />" +
+                "</client></system.serviceModel></configuration>");
+        }
+
+        public async Task DisposeAsync()
+        {
+            File.Delete(configFile);
+            await server.DisposeAsync();
+        }
+
+        private string Run(string job, string trustedId = "TRUST1", string postalCode = "15213")
+        {
+            var result = MonoProbe.Run(Path.GetTempPath(), "vertex", configFile, job, trustedId, "PA", postalCode);
+            Assert.True(result.ExitCode == 0, result.Output);
+            return result.Output;
+        }
+
+        [Fact]
+        public void Quote_adds_a_tax_line_per_taxed_line_including_shipping()
+        {
+            string output = Run("quote");
+
+            Assert.Contains("TAXLINE L1 PA Sales and Use Tax 2.4", output);
+            Assert.Contains("TAXLINE L2 PA Sales and Use Tax 0.3", output);
+            Assert.Contains("TAXLINE SHIPPING PA Sales and Use Tax 0.6", output);
+            Assert.Contains("ERRORS " + Environment.NewLine, output);
+        }
+
+        [Fact]
+        public void Commit_sends_the_invoice_under_a_new_transaction_number()
+        {
+            string output = Run("commit");
+
+            Assert.Contains("TRANSACTION TR1", output);
+            Assert.Contains("DEBUG Commited; TransactionId #TR1", output);
+            Assert.Equal(3.3m, server.Invoices["TR1"]);
+        }
+
+        [Fact]
+        public void Wrong_trusted_id_becomes_an_order_error_and_no_tax_line()
+        {
+            string output = Run("quote", "WRONG");
+
+            Assert.DoesNotContain("TAXLINE", output);
+            Assert.Contains("ERRORS The Trusted ID could not be validated", output);
+        }
+
+        [Fact]
+        public void Address_validation_reports_the_corrected_fields()
+        {
+            string output = Run("validate");
+
+            Assert.Contains("RESULT ShippingAddress error=False", output);
+            Assert.Contains("FIELD Address1 100 Main St -> 100 Main Street", output);
+            Assert.DoesNotContain("FIELD City", output);
+        }
+
+        [Fact]
+        public void Address_validation_reports_the_services_fault_for_an_unknown_postal_code()
+        {
+            string output = Run("validate", postalCode: "99999");
+
+            Assert.Contains("RESULT ShippingAddress error=True Validation failed with following errors - 9200:The postal code 99999 was not found.;", output);
+        }
+    }
+}
