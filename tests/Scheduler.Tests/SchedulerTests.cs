@@ -57,13 +57,14 @@ namespace Scheduler.Tests
         }
 
         [Fact]
-        public void RebuildIndicesTaskFailsOnPostgreSqlAndRecordsTheFailure()
+        public void RebuildIndicesTaskReindexesWhatPassesTheThresholds()
         {
+            // With both thresholds at 0 every index is past the rebuild threshold.
             var task = host.AddTask(new TaskAction
             {
                 ActionType = TaskActionType.System_RebuildIndices,
-                ReorganizeFragmentationPercentage = 10,
-                RebuildFragmentationPercentage = 30,
+                ReorganizeFragmentationPercentage = 0,
+                RebuildFragmentationPercentage = 0,
                 LeastPageCount = 0,
                 ReworkIndexCommandTimeout = 30
             });
@@ -71,11 +72,9 @@ namespace Scheduler.Tests
             host.StartManually(task.Id.Value);
             var done = host.WaitForLastResult(task.Id.Value);
 
-            Assert.Equal(TaskLastRunResult.Failed, done.LastResult);
-            var log = host.WaitForLog(task.Id.Value, LogMessageKind.TaskCompletedWithError);
-            var error = log.Single(e => e.LogMessageKind == LogMessageKind.TaskCompletedWithError);
-            // The index lookup is T-SQL; PostgreSQL rejects it (function db_id() does not exist).
-            Assert.Contains("ended with an exception: '42883", error.Message);
+            Assert.Equal(TaskLastRunResult.Succeeded, done.LastResult);
+            var log = host.WaitForLog(task.Id.Value, LogMessageKind.TaskCompleted);
+            Assert.Contains(log, e => e.Message.StartsWith("Successfully REORGANIZED 0 and REBUILT") && !e.Message.Contains("REBUILT 0 "));
         }
 
         [Fact]
@@ -95,17 +94,15 @@ namespace Scheduler.Tests
         }
 
         [Fact]
-        public void UpdateStatisticsTaskFailsOnPostgreSqlAndRecordsTheFailure()
+        public void UpdateStatisticsTaskAnalyzesTheIndexedTables()
         {
             var task = host.AddTask(new TaskAction { ActionType = TaskActionType.System_UpdateStatistics, SamplePercentage = 50, UpdateStatsCommandTimeout = 30 });
 
             host.StartManually(task.Id.Value);
             var done = host.WaitForLastResult(task.Id.Value);
 
-            Assert.Equal(TaskLastRunResult.Failed, done.LastResult);
-            var log = host.WaitForLog(task.Id.Value, LogMessageKind.TaskCompletedWithError);
-            // The index lookup is T-SQL; PostgreSQL rejects it (relation "sys.indexes" does not exist).
-            Assert.Contains(log, e => e.LogMessageKind == LogMessageKind.TaskCompletedWithError && e.Message.Contains("42P01"));
+            Assert.Equal(TaskLastRunResult.Succeeded, done.LastResult);
+            Assert.Contains(host.WaitForLog(task.Id.Value, LogMessageKind.TaskCompleted), e => e.Message.StartsWith("Successfully Updated Statistics for all"));
         }
 
         [Fact]

@@ -8,18 +8,21 @@ using Serilog;
 namespace Pims.DbMaintenanceUtility
 {
     /// <summary>
-    /// Reorganizes or rebuilds the database's indexes by their fragmentation (SQL Server, T-SQL):
-    /// an index of at most LeastPageCount pages is left alone; otherwise below the reorganize
-    /// threshold nothing is done, below the rebuild threshold it is reorganized, else rebuilt. Any
-    /// failed index fails the run after all were tried.
+    /// Reorganizes or rebuilds the database's B-tree indexes by their leaf fragmentation
+    /// (PostgreSQL's pgstatindex, extension pgstattuple): an index of at most LeastPageCount pages
+    /// is left alone; otherwise below the reorganize threshold nothing is done, below the rebuild
+    /// threshold it is reindexed concurrently (online, like a reorganize), else reindexed. Any failed
+    /// index fails the run after all were tried.
     /// </summary>
     public static class RebuildIndicesUtility
     {
         const string indexLookupSql =
-            "SELECT OBJECT_NAME(ips.object_id) AS TableName, i.name AS IndexName, ips.avg_fragmentation_in_percent, ips.page_count " +
-            "FROM sys.dm_db_index_physical_stats(DB_ID(), NULL, NULL, NULL, 'LIMITED') ips " +
-            "JOIN sys.indexes i ON i.object_id = ips.object_id AND i.index_id = ips.index_id " +
-            "WHERE i.name IS NOT NULL ORDER BY TableName, IndexName";
+            "SELECT t.relname AS TableName, i.oid::regclass::text AS IndexName, coalesce(s.leaf_fragmentation, 0), " +
+            "pg_relation_size(i.oid) / current_setting('block_size')::int " +
+            "FROM pg_index x JOIN pg_class i ON i.oid = x.indexrelid JOIN pg_class t ON t.oid = x.indrelid " +
+            "JOIN pg_am a ON a.oid = i.relam AND a.amname = 'btree' " +
+            "JOIN pg_namespace n ON n.oid = i.relnamespace AND n.nspname NOT IN ('pg_catalog', 'information_schema', 'pg_toast') " +
+            "CROSS JOIN LATERAL pgstatindex(i.oid::regclass) s ORDER BY TableName, IndexName";
 
         public static void RebuildIndices(RebuildIndexParameters parameters, ILogger logger, IRenraroConnectionStringSettings connectionString, CancellationToken token)
         {
@@ -47,6 +50,8 @@ namespace Pims.DbMaintenanceUtility
                 var description = $"INDEX {index.IndexName} ON TABLE {index.TableName}";
                 var operation = index.PageCount <= parameters.LeastPageCount || index.Fragmentation < parameters.ReorganizeFragmentationPercentage ? null
                     : index.Fragmentation < parameters.RebuildFragmentationPercentage ? "REORGANIZE" : "REBUILD";
+                // IndexName is the index's schema-qualified, quoted name as PostgreSQL prints it.
+                var statement = operation == "REORGANIZE" ? $"REINDEX INDEX CONCURRENTLY {index.IndexName}" : $"REINDEX INDEX {index.IndexName}";
                 if (operation == null)
                 {
                     logger.Debug("No need to REBUILD/REORGANIZE {Index} (fragmentation {Fragmentation:0.00}%, {Pages} pages)", description, index.Fragmentation, index.PageCount);
@@ -56,7 +61,7 @@ namespace Pims.DbMaintenanceUtility
                 try
                 {
                     logger.Information("Calling {Operation} ON {Index} (Timeout {Timeout})", operation, description, parameters.CommandTimeout);
-                    using var command = new NpgsqlCommand($"ALTER INDEX [{index.IndexName.Replace("]", "]]")}] ON [{index.TableName.Replace("]", "]]")}] {operation}", connection);
+                    using var command = new NpgsqlCommand(statement, connection);
                     command.CommandTimeout = parameters.CommandTimeout;
                     command.ExecuteNonQuery();
                     if (operation == "REBUILD") rebuilt++; else reorganized++;

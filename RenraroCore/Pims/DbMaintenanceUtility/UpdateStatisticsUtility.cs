@@ -8,14 +8,15 @@ using Serilog;
 namespace Pims.DbMaintenanceUtility
 {
     /// <summary>
-    /// Updates the statistics of every index of the database (SQL Server, T-SQL) with the sample
-    /// percentage. Every index is tried; any failure fails the run at the end.
+    /// Updates the statistics of every table that has an index (PostgreSQL's ANALYZE works per
+    /// table, and samples by the statistics target rather than a percentage). Every table is tried;
+    /// any failure fails the run at the end.
     /// </summary>
     public static class UpdateStatisticsUtility
     {
         const string indexLookupSql =
-            "SELECT OBJECT_NAME(i.object_id) AS TableName, i.name AS IndexName FROM sys.indexes i " +
-            "WHERE i.name IS NOT NULL AND OBJECTPROPERTY(i.object_id, 'IsUserTable') = 1 ORDER BY TableName, IndexName";
+            "SELECT DISTINCT t.oid::regclass::text AS TableName, '' FROM pg_index x JOIN pg_class t ON t.oid = x.indrelid " +
+            "JOIN pg_namespace n ON n.oid = t.relnamespace AND n.nspname NOT IN ('pg_catalog', 'information_schema', 'pg_toast') ORDER BY TableName";
 
         public static void UpdateStatistics(UpdateStatisticsParameters parameters, ILogger logger, IRenraroConnectionStringSettings connectionString, CancellationToken token)
         {
@@ -42,23 +43,24 @@ namespace Pims.DbMaintenanceUtility
                 token.ThrowIfCancellationRequested();
                 try
                 {
-                    logger.Information("Calling UPDATE STATISTICS for INDEX {Index} ON TABLE {Table} (Timeout {Timeout})", index.IndexName, index.TableName, parameters.CommandTimeout);
-                    using var command = new NpgsqlCommand($"UPDATE STATISTICS [{index.TableName.Replace("]", "]]")}] [{index.IndexName.Replace("]", "]]")}] WITH SAMPLE {parameters.SamplePercentage} PERCENT", connection);
+                    logger.Information("Calling ANALYZE ON TABLE {Table} (Timeout {Timeout})", index.TableName, parameters.CommandTimeout);
+                    // TableName is the table's schema-qualified, quoted name as PostgreSQL prints it.
+                    using var command = new NpgsqlCommand($"ANALYZE {index.TableName}", connection);
                     command.CommandTimeout = parameters.CommandTimeout;
                     command.ExecuteNonQuery();
                 }
                 catch (Exception exception) when (!(exception is OperationCanceledException))
                 {
                     failures.Add(exception);
-                    logger.Warning(exception, "Error calling Update Statistics for INDEX {Index} ON TABLE {Table}", index.IndexName, index.TableName);
+                    logger.Warning(exception, "Error calling ANALYZE ON TABLE {Table}", index.TableName);
                 }
             }
 
             if (failures.Count > 0)
             {
-                throw new AggregateException($"{failures.Count} out of {indices.Count} indices failed to have their statistics updated. Check log for details.", failures);
+                throw new AggregateException($"{failures.Count} out of {indices.Count} tables failed to have their statistics updated. Check log for details.", failures);
             }
-            logger.Information("Successfully Updated Statistics for all {Count} indices.", indices.Count);
+            logger.Information("Successfully Updated Statistics for all {Count} tables.", indices.Count);
         }
     }
 }

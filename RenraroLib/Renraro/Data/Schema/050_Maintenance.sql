@@ -1,0 +1,2 @@
+-- Index statistics (pgstatindex) for the scheduler's rebuild-indices task.
+CREATE EXTENSION IF NOT EXISTS pgstattuple;
