@@ -42,6 +42,7 @@ namespace Renraro.Tests
             Assert.Contains("Database " + _database + " is created to version 1.0", output);
             Assert.Equal("1.0", Query("SELECT DatabaseVersion FROM Metadata"));
             Assert.Equal(DBNull.Value, Query("SELECT License FROM Metadata"));
+            Assert.Equal("Rebuild indices, Update license, Update statistics", Query("SELECT string_agg(Name, ', ' ORDER BY Name) FROM Tasks"));
 
             // A second install of the same database is refused.
             Assert.Equal(1, RunInstaller("-s", "localhost", "-d", _database, "-u", "postgres", "-p", "postgres", "-m", "install").ExitCode);
@@ -50,7 +51,8 @@ namespace Renraro.Tests
         [Fact]
         public void UpgradeIsTheDefaultModeAndRefusesADowngrade()
         {
-            Assert.Equal(0, RunInstaller("-s", "localhost", "-d", _database, "-u", "postgres", "-p", "postgres", "-m", "Install", "--ToVersion", "1.0").ExitCode);
+            Assert.Equal(0, RunInstaller("-s", "localhost", "-d", _database, "-u", "postgres", "-p", "postgres", "-m", "Install", "--ToVersion", "1.0", "--SkipUpdateLicenseTask", "--SkipRebuildIndicesTask").ExitCode);
+            Assert.Equal("Update statistics", Query("SELECT string_agg(Name, ', ') FROM Tasks"));
 
             var (code, output) = RunInstaller("-s", "localhost", "-d", _database, "-u", "postgres", "-p", "postgres", "--ToVersion", "1.2");
             Assert.Equal(0, code);

@@ -4,12 +4,14 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using Npgsql;
+using Renraro.Scheduling;
 
 namespace Renraro.Data
 {
     /// <summary>
-    /// Installs a new database or upgrades an existing one: runs the schema scripts (embedded
-    /// "Schema.*.sql", in name order; each can run again on an existing schema) and records the version.
+    /// Installs a new database or upgrades an existing one: runs the schema scripts (embedded in
+    /// Renraro.Lib as "Schema.*.sql", in name order; each can run again on an existing schema) and
+    /// records the version. A new database also gets the scheduler's system tasks that are enabled.
     /// </summary>
     public class DBSetupBase
     {
@@ -45,6 +47,7 @@ namespace Renraro.Data
                 command.ExecuteNonQuery();
             }
             TraceServerOnlySettings(trace);
+            CreateSystemTasks(trace);
         }
 
         /// <summary>
@@ -89,7 +92,7 @@ namespace Renraro.Data
 
         private void RunSchemaScripts(NpgsqlConnection connection, Action<string> trace)
         {
-            var assembly = typeof(DBSetupBase).Assembly;
+            var assembly = typeof(ConString).Assembly;
             foreach (var resource in assembly.GetManifestResourceNames().Where(n => n.StartsWith("Schema.") && n.EndsWith(".sql")).OrderBy(n => n, StringComparer.Ordinal))
             {
                 _token.ThrowIfCancellationRequested();
@@ -98,6 +101,40 @@ namespace Renraro.Data
                 using var command = new NpgsqlCommand(reader.ReadToEnd(), connection);
                 command.ExecuteNonQuery();
             }
+        }
+
+        private void CreateSystemTasks(Action<string> trace)
+        {
+            var tasks = new Pims.Dal.Tasks(_creator.ConnectionStringFor(_properties.DatabaseName));
+            if (_properties.EnableUpdateLicenseTask)
+                AddSystemTask(tasks, trace, "Update license", TaskActionType.System_UpdateLicense, new TimeSpan(1, 0, 0));
+            if (_properties.EnableRebuildDatabaseIndicesTask)
+                AddSystemTask(tasks, trace, "Rebuild indices", TaskActionType.System_RebuildIndices, new TimeSpan(2, 0, 0));
+            if (_properties.EnableUpdateDatabaseStatisticsTask)
+                AddSystemTask(tasks, trace, "Update statistics", TaskActionType.System_UpdateStatistics, new TimeSpan(3, 0, 0));
+        }
+
+        /// <summary>
+        /// A task that runs its one action every night at <paramref name="at"/> (UTC), with the
+        /// action's default settings.
+        /// </summary>
+        private static void AddSystemTask(Pims.Dal.Tasks tasks, Action<string> trace, string name, TaskActionType actionType, TimeSpan at)
+        {
+            trace("Creating the task '" + name + "'");
+            var schedule = new Schedule { Frequency = Frequency.DailyHourMinute, RecurEveryXDays = 1, StartTime = new DateTimeOffset(DateTime.UtcNow.Date + at, TimeSpan.Zero), TimeZone = "UTC" };
+            var triggers = TaskTriggerList.CreateEmptyTaskTriggerList();
+            triggers.Add(TaskTrigger.CreateOnAScheduleTrigger(true, schedule));
+            var actions = TaskActionList.CreateEmptyTaskActionList();
+            actions.Add(new TaskAction
+            {
+                ActionType = actionType,
+                ReorganizeFragmentationPercentage = TaskActionDefaults.ReorganizeFragmentationPercentage,
+                RebuildFragmentationPercentage = TaskActionDefaults.RebuildFragmentationPercentage,
+                LeastPageCount = TaskActionDefaults.LeastPageCount,
+                ReworkIndexCommandTimeout = TaskActionDefaults.ReworkIndexCommandTimeout
+            });
+            tasks.InsertTask(Task.CreateTask(null, null, true, name, null, triggers, TaskStatus.Idle, actions, TaskSettings.CreateSettings(0, 0),
+                default, null, null, DateTime.UtcNow, "Installer", null, null));
         }
 
         private void TraceServerOnlySettings(Action<string> trace)
