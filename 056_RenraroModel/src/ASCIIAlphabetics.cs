@@ -262,7 +262,11 @@ namespace Renraro.Model
         Constant = 6,
 
         /// <summary>Some job that imports binaries can handle Uris, will not be available as a RemoteInfo in formula feature.</summary>
-        Url = 7
+        Url = 7,
+        /// <summary>The client API's name for <see cref="SMTP"/>.</summary>
+        Smtp = SMTP,
+        /// <summary>The client API stores the SMTP connections it creates under this name: they are SMTP connections.</summary>
+        Local = SMTP
     }
 
 

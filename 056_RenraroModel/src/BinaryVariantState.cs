@@ -24,5 +24,7 @@ namespace Renraro.Model
 
         Versioned = 1,
         ApplicationServer = 2,
+
+        Original = CurrentVersion,
     }
 }

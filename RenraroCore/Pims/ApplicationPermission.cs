@@ -15,7 +15,7 @@ namespace Pims
             _roles = roles;
         }
 
-        private static Access of(UserRoleBase role) => role != null && role.HasRole ? Access.Granted : Access.Denied;
+        private static Access of(UserRoleBase role) => role != null && role.HasRole ? Access.Allow : Access.Deny;
 
         public Access CanExecuteReports => of(_roles?.ExecuteReports);
         public Access CanDesignReports => of(_roles?.DesignReports);

@@ -6,6 +6,7 @@ namespace Renraro.Model.ImporterExporterCommon
     public enum FeatureNameLanguageCompareKind
     {
         BothFeatureNameAndLanguage,
-        OnlyFeatureName
+        OnlyFeatureName,
+        BaseElseLocal
     }
 }

@@ -7,6 +7,7 @@ namespace Renraro.Model.ImporterExporterCommon
     {
         BaseFeature,
         StageFeature,
-        NormalFeature
+        NormalFeature,
+        InputAndOutput
     }
 }

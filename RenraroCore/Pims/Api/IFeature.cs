@@ -13,5 +13,7 @@ namespace Pims.Api
         bool MultiValues { get; }
         bool LocalizableValues { get; }
         ICFeature CFeature { get; }
+        /// <summary>Images and files: values are binaries.</summary>
+        bool IsBinary => DataType == DataType.Image || DataType == DataType.File;
     }
 }

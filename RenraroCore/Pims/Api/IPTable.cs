@@ -8,5 +8,16 @@ namespace Pims.Api
         List<PRow> Rows { get; }
 
         PColumns Columns { get; }
+
+        /// <summary>The base features of the items (the query's From).</summary>
+        List<Feature> BaseFeatures { get; }
+
+        Queries.PXmlQuery LastQuery { get; }
+
+        PTableContext InContextOf { get; }
+
+        QueryOutputOptions QueryOutputOptions { get; }
+
+        Repository Repository { get; }
     }
 }

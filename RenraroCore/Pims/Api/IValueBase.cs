@@ -17,5 +17,9 @@ namespace Pims.Api
         ValueMultiVariant AsValueMultiVariant { get; }
         /// <summary>The text of the value in the language (the default value for non-localizable ones).</summary>
         string GetString(string language);
+        /// <summary>The single values of the language (of a language-invariant value: all of them).</summary>
+        System.Collections.Generic.IEnumerable<ValueSingle> GetSingles(string language);
+        /// <summary>The single values of a language-invariant value (none of a localized one).</summary>
+        System.Collections.Generic.IEnumerable<ValueSingle> GetSinglesLanguageInvariant();
     }
 }

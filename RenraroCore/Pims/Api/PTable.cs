@@ -18,6 +18,16 @@ namespace Pims.Api
 
         public PColumns Columns { get; } = new PColumns();
 
+        public List<Feature> BaseFeatures { get; } = new List<Feature>();
+
+        public Queries.PXmlQuery LastQuery { get; set; }
+
+        public PTableContext InContextOf { get; set; }
+
+        public QueryOutputOptions QueryOutputOptions { get; } = new QueryOutputOptions();
+
+        public Repository Repository { get; set; }
+
         public bool IsUpdating => updateLevel > 0;
 
         public void BeginUpdate() => updateLevel++;

@@ -19,5 +19,9 @@ namespace Pims.Api
         public ValueMultiVariant AsValueMultiVariant => this as ValueMultiVariant;
 
         public abstract string GetString(string language);
+
+        public abstract System.Collections.Generic.IEnumerable<ValueSingle> GetSingles(string language);
+
+        public abstract System.Collections.Generic.IEnumerable<ValueSingle> GetSinglesLanguageInvariant();
     }
 }

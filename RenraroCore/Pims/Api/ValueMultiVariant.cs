@@ -21,6 +21,10 @@ namespace Pims.Api
             return multiple;
         }
 
+        public override IEnumerable<ValueSingle> GetSingles(string language) => (IEnumerable<ValueSingle>)Get(language ?? "") ?? Array.Empty<ValueSingle>();
+
+        public override IEnumerable<ValueSingle> GetSinglesLanguageInvariant() => Array.Empty<ValueSingle>();
+
         public override string GetString(string language) => Get(language)?.GetString(language);
     }
 }

@@ -15,6 +15,10 @@ namespace Pims.Api
 
         public void Add(ValueSingle value) => values.Add(value);
 
+        public override IEnumerable<ValueSingle> GetSingles(string language) => values;
+
+        public override IEnumerable<ValueSingle> GetSinglesLanguageInvariant() => values;
+
         public override string GetString(string language) => string.Join(", ", values.Select(v => v.GetString(language)));
 
         public IEnumerator<ValueSingle> GetEnumerator() => values.GetEnumerator();

@@ -32,6 +32,10 @@ namespace Pims.Api
         public string FileName { get; set; }
         public string FileExtension { get; set; }
 
+        public override System.Collections.Generic.IEnumerable<ValueSingle> GetSingles(string language) => new[] { this };
+
+        public override System.Collections.Generic.IEnumerable<ValueSingle> GetSinglesLanguageInvariant() => new[] { this };
+
         public override string GetString(string language) => BinaryID.HasValue && Default == null ? BinaryID.Value.ToString() : Default;
     }
 }

@@ -25,6 +25,10 @@ namespace Pims.Api
 
         public ValueSingle Get(string language) => values.TryGetValue(language ?? "", out ValueSingle v) ? v : null;
 
+        public override IEnumerable<ValueSingle> GetSingles(string language) => Get(language) is ValueSingle single ? new[] { single } : Array.Empty<ValueSingle>();
+
+        public override IEnumerable<ValueSingle> GetSinglesLanguageInvariant() => Array.Empty<ValueSingle>();
+
         public override string GetString(string language) => Get(language)?.GetString(language);
 
         public IEnumerator<KeyValuePair<string, ValueSingle>> GetEnumerator() => values.GetEnumerator();

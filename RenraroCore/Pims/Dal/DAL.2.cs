@@ -30,6 +30,10 @@ namespace Pims.Dal
             set => notificationMentionsDb = value;
         }
 
+        public Settings.SettingsDb SettingsDb => new Settings.SettingsDb(ConnectionString);
+
+        public RemoteConnectionsDb RemoteConnections => new RemoteConnectionsDb(ConnectionString);
+
         public IUsersDB Users { get; set; }
         public IUserGroupsDB UserGroups { get; set; }
         public ILegacyUsers LegacyUsers { get; set; }

@@ -17,6 +17,13 @@ namespace Pims.Dal
         /// </summary>
         BinaryData GetBinaryData(Guid id, bool getData, ImageSize imageSize);
 
+        /// <summary>
+        /// The binary with its size (its data too, whatever getData says: one rendition and one
+        /// version are stored). Null when there is none under the id.
+        /// </summary>
+        IBinaryDataInfo GetBinaryData(Guid id, bool getData, ImageSize imageSize, Renraro.Model.BinaryVariantState variantState, System.Data.IDbTransaction transaction)
+            => GetBinaryData(id);
+
         void DeleteBinaryData(Guid id);
 
         /// <summary>Where the database keeps its binaries (Metadata.BinaryStorage/BinaryStorageServer).</summary>

@@ -10,7 +10,7 @@ namespace Pims.Dal
     public interface ITable
     {
         /// <summary>Runs the query with the user's permits applied (SecurityHandling.Secure).</summary>
-        PTable ExecuteQuery(PXmlQuery query);
+        PTable ExecuteQuery(PXmlQuery query) => ExecuteQuery(query, SecurityHandling.Secure);
 
         PTable ExecuteQuery(PXmlQuery query, SecurityHandling securityHandling);
 

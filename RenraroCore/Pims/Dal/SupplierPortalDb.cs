@@ -38,5 +38,16 @@ namespace Pims.Dal
             defaults.SetId((int)insert.ExecuteScalar());
             return defaults;
         }
+
+        /// <summary>Sets the portal's web address and the SMTP connection its mails go through.</summary>
+        public void UpdateMailSettings(int supplierPortalId, string webClientUrl, Guid? smtpServerId)
+        {
+            using var connection = Open();
+            using var command = new NpgsqlCommand("UPDATE SupplierPortal SET WebClientUrl = @web, SmtpServerId = @smtp WHERE Id = @id", connection);
+            command.Parameters.AddWithValue("web", (object)webClientUrl ?? DBNull.Value);
+            command.Parameters.AddWithValue("smtp", smtpServerId.HasValue ? smtpServerId.Value : DBNull.Value);
+            command.Parameters.AddWithValue("id", supplierPortalId);
+            command.ExecuteNonQuery();
+        }
     }
 }

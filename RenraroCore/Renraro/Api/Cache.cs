@@ -22,7 +22,9 @@ namespace Renraro.Api
         public ISettingsCache Settings { get; }
         public IDictionary<System.Guid, ICFeatureGroup> Groups { get; set; } = new Dictionary<System.Guid, ICFeatureGroup>();
         public ICRemoteConnections RemoteConnections { get; set; }
+        public IEnvironmentDefinitions Environments { get; set; }
         public ISupplierPortalCache SupplierPortal { get; set; }
         public ISupplierPortalExposedBaseFeaturesCache SupplierPortalExposedBaseFeatures { get; set; }
+        public IOrganizationsCache Organizations { get; set; }
     }
 }

@@ -15,7 +15,11 @@ namespace Renraro.Api
         /// <summary>The feature groups, by id.</summary>
         IDictionary<System.Guid, ICFeatureGroup> Groups { get; }
         ICRemoteConnections RemoteConnections { get; }
+        /// <summary>The environments (deployments) the database knows, with the active one.</summary>
+        IEnvironmentDefinitions Environments { get; }
         ISupplierPortalCache SupplierPortal { get; }
         ISupplierPortalExposedBaseFeaturesCache SupplierPortalExposedBaseFeatures { get; }
+        /// <summary>The organizations (suppliers), by id.</summary>
+        IOrganizationsCache Organizations => null;
     }
 }

@@ -7,5 +7,8 @@ namespace Renraro.Api
     public interface ISupplierPortalExposedBaseFeaturesCache : IEnumerable<ISupplierPortalExposedBaseFeature>
     {
         ISupplierPortalExposedBaseFeature GetByBaseFeatureId(int baseFeatureId);
+
+        /// <summary>None for no base feature.</summary>
+        ISupplierPortalExposedBaseFeature GetByBaseFeatureId(int? baseFeatureId) => baseFeatureId.HasValue ? GetByBaseFeatureId(baseFeatureId.Value) : null;
     }
 }

@@ -5,7 +5,7 @@ namespace Renraro.Model
     /// </summary>
     public enum Access
     {
-        Denied = 0,
-        Granted = 1
+        Deny = 0,
+        Allow = 1
     }
 }

@@ -1,6 +1,4 @@
 using Renraro.Actions;
-using Renraro.Api.Filtering;
-using Renraro.Api.Queries;
 using Renraro.Jobs;
 using Renraro.JobsUtil;
 using Pims.Api;

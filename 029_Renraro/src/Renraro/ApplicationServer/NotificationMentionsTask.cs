@@ -1,7 +1,5 @@
 using Renraro.Actions;
 using Renraro.Api;
-using Renraro.Api.Filtering;
-using Renraro.Api.Queries;
 using Renraro.Jobs;
 using Renraro.JobsUtil;
 using Renraro.MailTemplateHandling;

@@ -11,7 +11,6 @@ using Renraro.Lib.Exceptions;
 using Renraro.Localization;
 using Renraro.Logic.AiIntegration;
 using Renraro.Model;
-using Renraro.Pims.Forks.Interfaces;
 using Renraro.Utils;
 using Pims;
 using Pims.Api;

@@ -120,7 +120,7 @@ public class WorkerTask_SendOrganizationUserEmail : IWorkerTask
     {
         var organizationUser = _sesInfo.DAL.OrganizationUsers.GetOrganizationUserById(organizationUserId);
         var newOrgUser = OrganizationUser.CreateOrganizationUserStatusAndActivation(id: organizationUserId,
-                                                                                    status: status,
+                                                                                    organizationUserStatus: status,
                                                                                     activationGuid: organizationUser.ActivationGuid,
                                                                                     activationGuidExpiry: organizationUser.ActivationGuidExpiry,
                                                                                     interfaceLanguage: organizationUser.InterfaceLanguage,

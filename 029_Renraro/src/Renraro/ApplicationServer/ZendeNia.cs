@@ -6,7 +6,6 @@ using System.Diagnostics;
 using Renraro.Api;
 using Pims.Dal;
 using Renraro.Actions;
-using Renraro.Actions.Logging;
 using Renraro.ActionsQueue;
 using Renraro.Model;
 using System.ComponentModel.Design;
@@ -26,7 +25,7 @@ namespace Renraro.ApplicationServer
 
         public static ApplicationServer ApplicationServer { get; private set; }
         
-        public static Scheduler.Scheduler Scheduler { get; private set; }
+        public static ElnoDex.Scheduler Scheduler { get; private set; }
         
         public static ActionsQueue.ActionsQueue ActionsQueue { get; private set; }
         

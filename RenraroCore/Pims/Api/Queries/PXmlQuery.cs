@@ -28,6 +28,9 @@ namespace Pims.Api.Queries
 
         public XElement Query { get; }
 
+        /// <summary>The From as resolved when the query ran (null before).</summary>
+        public PXmlQueryFrom From { get; set; }
+
         public override string ToString() => Query.ToString();
     }
 }

@@ -12,7 +12,7 @@ namespace Renraro.Api.Export
     /// Exports stored actions to an XML file (Actions/Action with caption and definition), with
     /// their ids when ExportWithIds is set (so an import replaces them), else without.
     /// </summary>
-    public class ActionExporter : RenraroExporterBase
+    public class ActionExporter : RenraroExporterBase, IRenraroActionExporter
     {
         private XDocument result;
 

@@ -15,7 +15,7 @@ namespace Renraro.Api.Import
     /// definition). An action with an id replaces the stored action of that id; one without is
     /// added. All are written in one transaction.
     /// </summary>
-    public class ActionImporter : RenraroImporterBase
+    public class ActionImporter : RenraroImporterBase, IRenraroActionImporter
     {
         private List<XElement> actions;
 

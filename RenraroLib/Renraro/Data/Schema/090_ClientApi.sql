@@ -22,3 +22,16 @@ CREATE TABLE IF NOT EXISTS GlobalSectionSearches (
     ModifiedBy varchar(200) NULL,
     ModifiedDate timestamp NULL
 );
+
+-- Connections to remote systems (SMTP servers, web services, ...).
+CREATE TABLE IF NOT EXISTS RemoteConnections (
+    Id uuid PRIMARY KEY,
+    DeploymentId uuid NULL,
+    Type int NOT NULL,
+    Name varchar(500) NULL,
+    ConnectionInfo text NULL,
+    CreatedBy varchar(200) NULL,
+    CreatedDate timestamp NOT NULL DEFAULT now(),
+    ModifiedBy varchar(200) NULL,
+    ModifiedDate timestamp NOT NULL DEFAULT now()
+);

@@ -1,0 +1,10 @@
+namespace Pims.Api
+{
+    /// <summary>The limits an import or export is held to.</summary>
+    public enum MaxKind
+    {
+        ExportNonEmptyCells,
+        ExportUncompressedAssetSize,
+        ExportCompressedBinarySize
+    }
+}

@@ -1,0 +1,241 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
+using System.Linq;
+using System.Xml.Linq;
+using Npgsql;
+using Pims.Api;
+using Pims.Api.Queries;
+using Pims.Dal.Stats;
+using Pims.Dal.Update;
+
+namespace Pims.Dal
+{
+    /// <summary>
+    /// The items (table Items) and their values (ItemValues) as query results. A query is
+    /// Query/Select(languages)/Feature*, From(id, repository), Where/Clause*(id, operator, value
+    /// or Value*): a clause on "ID" filters item ids, one on "_SupplierId" the supplier, any
+    /// other on a feature's value (operators Equal/= and In).
+    /// </summary>
+    public class TableDb : DalBase, ITable
+    {
+        private readonly ICFeatures features;
+
+        public TableDb(string connectionString, ICFeatures features) : base(connectionString)
+        {
+            this.features = features;
+            DBU = new DBUtil(connectionString);
+        }
+
+        public IDBUtil DBU { get; }
+
+        public PTable ExecuteQuery(PXmlQuery query, SecurityHandling securityHandling) => ExecuteQuery(query, securityHandling, null);
+
+        public PTable ExecuteQuery(PXmlQuery query, SecurityHandling securityHandling, IDbTransaction transaction)
+        {
+            XElement root = query.Query;
+            XElement select = root.Element("Select");
+            List<string> languages = ((string)select?.Attribute("languages") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)
+                .Where(l => l != "*").ToList();
+            XElement from = root.Element("From");
+            ICFeature fromFeature = features.GetCFeatureByNameOrId((string)from?.Attribute("id"));
+            Repository repository = Enum.TryParse((string)from?.Attribute("repository"), true, out Repository r) ? r : Repository.StandardItems;
+            if (repository == Repository.EntityView)
+                repository = Repository.SupplierItems;
+            query.From = new PXmlQueryFrom(fromFeature);
+
+            var table = new PTable { Repository = repository, LastQuery = query, InContextOf = new PTableContext(fromFeature) };
+            table.Columns.CacheLanguagesWanted.AddRange(languages);
+            foreach (XElement element in select?.Elements("Feature") ?? Enumerable.Empty<XElement>())
+            {
+                ICFeature cFeature = features.GetCFeatureByNameOrId((string)element.Attribute("id"))
+                    ?? throw new ArgumentException($"The query names an unknown feature '{(string)element.Attribute("id")}'.");
+                table.Columns.Add(new Feature(cFeature, languages));
+            }
+            Feature baseFeature = fromFeature == null ? null : new Feature(fromFeature, languages);
+            if (baseFeature != null)
+                table.BaseFeatures.Add(baseFeature);
+
+            var sql = new System.Text.StringBuilder("SELECT i.Id, i.ParentId, i.SupplierId, i.PermitId, i.BaseFeatureId FROM Items i WHERE i.Repository = @repository");
+            var command = new NpgsqlCommand { Connection = null };
+            command.Parameters.AddWithValue("repository", (int)repository);
+            if (fromFeature != null)
+            {
+                sql.Append(" AND i.BaseFeatureId = @base");
+                command.Parameters.AddWithValue("base", fromFeature.ID);
+            }
+            int n = 0;
+            foreach (XElement clause in root.Element("Where")?.Elements("Clause") ?? Enumerable.Empty<XElement>())
+            {
+                string id = (string)clause.Attribute("id");
+                string op = ((string)clause.Attribute("operator") ?? "Equal").ToLowerInvariant();
+                List<string> values = clause.Attribute("value") != null ? new List<string> { (string)clause.Attribute("value") } : clause.Elements("Value").Select(v => v.Value).ToList();
+                if (op != "equal" && op != "=" && op != "in")
+                    throw new NotSupportedException($"Clause operator '{op}' is not supported.");
+                string p = "p" + n++;
+                if (string.Equals(id, "ID", StringComparison.OrdinalIgnoreCase) || string.Equals(id, "_SupplierId", StringComparison.OrdinalIgnoreCase))
+                {
+                    sql.Append(string.Equals(id, "ID", StringComparison.OrdinalIgnoreCase) ? $" AND i.Id = ANY(@{p})" : $" AND i.SupplierId = ANY(@{p})");
+                    command.Parameters.AddWithValue(p, values.Select(v => int.Parse(v, CultureInfo.InvariantCulture)).ToArray());
+                }
+                else
+                {
+                    ICFeature clauseFeature = features.GetCFeatureByNameOrId(id) ?? throw new ArgumentException($"The query names an unknown feature '{id}'.");
+                    sql.Append($" AND EXISTS (SELECT 1 FROM ItemValues v WHERE v.ItemId = i.Id AND v.FeatureId = @{p}f AND v.Value = ANY(@{p}))");
+                    command.Parameters.AddWithValue(p + "f", clauseFeature.ID);
+                    command.Parameters.AddWithValue(p, values.ToArray());
+                }
+            }
+            sql.Append(" ORDER BY i.Id");
+
+            using NpgsqlConnection connection = transaction == null ? Open() : null;
+            command.Connection = (NpgsqlConnection)transaction?.Connection ?? connection;
+            command.Transaction = (NpgsqlTransaction)transaction;
+            command.CommandText = sql.ToString();
+            var rows = new Dictionary<int, PRow>();
+            using (command)
+            using (NpgsqlDataReader reader = command.ExecuteReader())
+                while (reader.Read())
+                {
+                    var row = new PRow(reader.GetInt32(0), baseFeature ?? new Feature(features.GetByID(reader.GetInt32(4)), languages), null)
+                    {
+                        ParentID = reader.GetInt32(1),
+                        SupplierId = reader.IsDBNull(2) ? null : reader.GetInt32(2),
+                        PermitID = reader.GetInt32(3)
+                    };
+                    table.AddRow(row);
+                    rows[row.ItemID] = row;
+                }
+            if (rows.Count > 0 && table.Columns.Count > 0)
+                readValues(command.Connection, command.Transaction, table, rows);
+            return table;
+        }
+
+        private static void readValues(NpgsqlConnection connection, NpgsqlTransaction transaction, PTable table, Dictionary<int, PRow> rows)
+        {
+            using var command = new NpgsqlCommand("SELECT v.ItemId, v.FeatureId, v.Language, v.Value, v.BinaryId, v.SelectedItemId, b.FileName FROM ItemValues v " +
+                "LEFT JOIN Binaries b ON b.Id = v.BinaryId WHERE v.ItemId = ANY(@items) AND v.FeatureId = ANY(@features) ORDER BY v.ItemId, v.FeatureId, v.Language, v.Sequence", connection, transaction);
+            command.Parameters.AddWithValue("items", rows.Keys.ToArray());
+            command.Parameters.AddWithValue("features", table.Columns.Select(f => f.ID).ToArray());
+            using NpgsqlDataReader reader = command.ExecuteReader();
+            while (reader.Read())
+            {
+                PRow row = rows[reader.GetInt32(0)];
+                Feature feature = table.Columns.First(f => f.ID == reader.GetInt32(1));
+                string language = reader.GetString(2);
+                if (feature.LocalizableValues && !feature.SelectValues && feature.Languages.Count > 0 && !feature.Languages.Contains(language, StringComparer.OrdinalIgnoreCase))
+                    continue;
+                var single = new ValueSingle(feature, reader.IsDBNull(3) ? null : reader.GetString(3))
+                {
+                    Item = reader.IsDBNull(5) ? null : reader.GetInt32(5)
+                };
+                if (!reader.IsDBNull(4))
+                {
+                    single.BinaryID = reader.GetGuid(4);
+                    string fileName = reader.IsDBNull(6) ? single.Default : reader.GetString(6);
+                    single.FileExtension = System.IO.Path.GetExtension(fileName ?? "").TrimStart('.');
+                    single.String = System.IO.Path.GetFileNameWithoutExtension(fileName);
+                    single.FileName = fileName;
+                }
+                addValue(row, feature, language, single);
+            }
+        }
+
+        /// <summary>Adds the single to the row's value of the feature, in the value kind the feature's rules give.</summary>
+        private static void addValue(PRow row, Feature feature, string language, ValueSingle single)
+        {
+            bool localized = feature.LocalizableValues && !feature.SelectValues;
+            if (!feature.MultiValues && !localized)
+                row[feature] = single;
+            else if (!feature.MultiValues)
+                ((ValueSingleVariant)(row[feature] ??= new ValueSingleVariant(feature))).Set(language, single);
+            else if (!localized)
+                ((ValueMultiple)(row[feature] ??= new ValueMultiple(feature))).Add(single);
+            else
+                ((ValueMultiVariant)(row[feature] ??= new ValueMultiVariant(feature))).Get(language, true).Add(single);
+        }
+
+        public void Update(PTable table, IDbTransaction transaction) => Update(table, out _, out _, transaction);
+
+        /// <summary>
+        /// Writes the changed rows: new rows are inserted (their negative ids mapped to the stored
+        /// ones), changed rows get their column values rewritten, deleted rows are removed.
+        /// </summary>
+        public void Update(PTable table, out ItemIdMap itemIdMap, out TableQueryStats stats, IDbTransaction transaction)
+        {
+            itemIdMap = new ItemIdMap();
+            stats = new TableQueryStats();
+            using NpgsqlConnection own = transaction == null ? Open() : null;
+            var connection = (NpgsqlConnection)transaction?.Connection ?? own;
+            var trans = (NpgsqlTransaction)transaction;
+            foreach (PRow row in table.ChangedRows.ToList())
+            {
+                int id = row.ItemID;
+                if (row.RowState == DataRowState.Deleted)
+                {
+                    using var delete = new NpgsqlCommand("DELETE FROM Items WHERE Id = @id", connection, trans);
+                    delete.Parameters.AddWithValue("id", id);
+                    stats.DeletedRows += delete.ExecuteNonQuery();
+                    continue;
+                }
+                if (row.RowState == DataRowState.Added)
+                {
+                    using var insert = new NpgsqlCommand("INSERT INTO Items (BaseFeatureId, ParentId, SupplierId, Repository, PermitId) VALUES (@base, @parent, @supplier, @repository, @permit) RETURNING Id", connection, trans);
+                    insert.Parameters.AddWithValue("base", row.FeatureBase.ID);
+                    insert.Parameters.AddWithValue("parent", row.ParentID);
+                    insert.Parameters.AddWithValue("supplier", (object)row.SupplierId ?? DBNull.Value);
+                    insert.Parameters.AddWithValue("repository", (int)table.Repository);
+                    insert.Parameters.AddWithValue("permit", row.PermitID);
+                    id = (int)insert.ExecuteScalar();
+                    itemIdMap[row.ItemID] = id;
+                    stats.InsertedRows++;
+                }
+                else
+                    stats.UpdatedRows++;
+                IEnumerable<Feature> written = table.Columns.Concat(row.FeatureBase is Feature f && !table.Columns.Contains(f) ? new[] { f } : Array.Empty<Feature>());
+                foreach (Feature feature in written)
+                {
+                    using var clear = new NpgsqlCommand("DELETE FROM ItemValues WHERE ItemId = @id AND FeatureId = @feature", connection, trans);
+                    clear.Parameters.AddWithValue("id", id);
+                    clear.Parameters.AddWithValue("feature", feature.ID);
+                    clear.ExecuteNonQuery();
+                    IValueBase value = row.GetValue(feature);
+                    if (value == null)
+                        continue;
+                    foreach ((string language, ValueSingle single, int sequence) in singlesOf(value))
+                    {
+                        using var insert = new NpgsqlCommand("INSERT INTO ItemValues (ItemId, FeatureId, Language, Sequence, Value, BinaryId, SelectedItemId) VALUES (@id, @feature, @language, @sequence, @value, @binary, @item)", connection, trans);
+                        insert.Parameters.AddWithValue("id", id);
+                        insert.Parameters.AddWithValue("feature", feature.ID);
+                        insert.Parameters.AddWithValue("language", language ?? "");
+                        insert.Parameters.AddWithValue("sequence", sequence);
+                        insert.Parameters.AddWithValue("value", (object)single.Default ?? DBNull.Value);
+                        insert.Parameters.AddWithValue("binary", (object)single.BinaryID ?? DBNull.Value);
+                        insert.Parameters.AddWithValue("item", (object)single.Item ?? DBNull.Value);
+                        insert.ExecuteNonQuery();
+                        stats.ValuesWritten++;
+                    }
+                }
+            }
+            table.AcceptChanges(itemIdMap);
+        }
+
+        private static IEnumerable<(string, ValueSingle, int)> singlesOf(IValueBase value)
+        {
+            if (value.IsValueSingle)
+                yield return ("", value.AsValueSingle, 0);
+            else if (value.IsValueSingleVariant)
+                foreach (KeyValuePair<string, ValueSingle> pair in value.AsValueSingleVariant)
+                    yield return (pair.Key, pair.Value, 0);
+            else if (value.IsValueMultiple)
+            {
+                int sequence = 0;
+                foreach (ValueSingle single in value.AsValueMultiple)
+                    yield return ("", single, sequence++);
+            }
+            else
+                throw new NotSupportedException("Values per language with several values each are read only.");
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Renraro.Api.Export
+{
+    /// <summary>The exporter of export type RelatedSortOrder.</summary>
+    public interface IRenraroRelatedSortOrderExporter : IRenraroExporter
+    {
+    }
+}

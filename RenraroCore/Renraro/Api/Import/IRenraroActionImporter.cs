@@ -1,0 +1,7 @@
+namespace Renraro.Api.Import
+{
+    /// <summary>The importer of import type Action.</summary>
+    public interface IRenraroActionImporter : IRenraroImporter
+    {
+    }
+}
