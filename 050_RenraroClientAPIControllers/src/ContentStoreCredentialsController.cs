@@ -7,7 +7,6 @@ using Pims.Web.APIServices;
 using Pims.Web.Authentication;
 using Renraro.ClientAPI.Models.ContentStores;
 using Renraro.Lib;
-using Renraro.Lib.EntityFrameworkExtensions;
 using Renraro.Lib.Exceptions;
 using Renraro.Model;
 using Renraro.ContentStore;

@@ -10,7 +10,7 @@ namespace Renraro.Model
     /// <summary>
     /// none is 0 and so it is the default value. The other names list the order of the date parts.
     /// </summary>
-    public enum ImportDateFormat { none, ddMMyy, ddMMyyyy, MMddyy, MMddyyyy, yyddMM, yyMMdd, yyyyddMM, yyyyMMdd, yyyyMMddHHmmss }
+    public enum ImportDateFormat { none, ddMMyy, ddMMyyyy, MMddyy, MMddyyyy, yyddMM, yyMMdd, yyyyddMM, yyyyMMdd, yyyyMMddHHmmss, IsoUtcSpace }
 
     public enum ImportErrorType { Error, Warning }
 

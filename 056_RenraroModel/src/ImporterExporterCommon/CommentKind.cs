@@ -7,5 +7,6 @@ namespace Renraro.Model.ImporterExporterCommon
     { 
         NotCommentedOut,
         CommentedOut,
+        No = NotCommentedOut,
     }
 }

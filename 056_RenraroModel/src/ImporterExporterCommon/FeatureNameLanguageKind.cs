@@ -8,6 +8,7 @@ namespace Renraro.Model.ImporterExporterCommon
         BaseFeature,
         StageFeature,
         NormalFeature,
-        InputAndOutput
+        InputAndOutput = NormalFeature,
+        Generic = NormalFeature
     }
 }

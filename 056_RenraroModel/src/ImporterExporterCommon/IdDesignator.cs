@@ -6,6 +6,7 @@ namespace Renraro.Model.ImporterExporterCommon
     public enum IdDesignator
     {
         NoIdDesignator,
-        HasIdDesignator
+        HasIdDesignator,
+        No = NoIdDesignator
     }
 }

@@ -7,6 +7,7 @@ namespace Renraro.Model.ImporterExporterCommon
     public enum ValidateKind
     {
         DoNotValidate,
-        DoValidate
+        DoValidate,
+        No = DoNotValidate
     }
 }

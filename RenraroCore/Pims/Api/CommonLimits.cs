@@ -13,6 +13,8 @@ namespace Pims.Api
                     return repository == Repository.SupplierItems ? 1_000_000 : 5_000_000;
                 case MaxKind.ExportUncompressedAssetSize:
                     return 100L * 1024 * 1024;
+                case MaxKind.NumberOfImportedValues:
+                    return 10_000_000;
                 case MaxKind.ExportCompressedBinarySize:
                     return 2L * 1024 * 1024 * 1024;
                 default:

@@ -4,9 +4,9 @@ using Renraro.Model;
 namespace Pims.Api
 {
     /// <summary>A feature (column) of a query result.</summary>
-    public interface IFeature
+    public interface IFeature : IFeatureBase
     {
-        int ID { get; }
+        new int ID { get; }
         string Name { get; }
         DataType DataType { get; }
         bool SelectValues { get; }
@@ -14,6 +14,10 @@ namespace Pims.Api
         bool LocalizableValues { get; }
         ICFeature CFeature { get; }
         /// <summary>Images and files: values are binaries.</summary>
+        /// <summary>0 for features that hold no stored values (actions); 1 for all others.</summary>
+        int SRDKind => CFeature != null && CFeature.IsAction ? 0 : 1;
+        /// <summary>Whether the user orders the values (else they are sorted).</summary>
+        bool CustomOrdering => CFeature != null && CFeature.CanOrderValues;
         bool IsBinary => DataType == DataType.Image || DataType == DataType.File;
     }
 }

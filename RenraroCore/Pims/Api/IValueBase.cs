@@ -7,6 +7,8 @@ namespace Pims.Api
     public interface IValueBase
     {
         IFeature Feature { get; }
+        /// <summary>The feature of the value (as Feature).</summary>
+        IFeature CommonFeature => Feature;
         bool IsValueSingle { get; }
         bool IsValueSingleVariant { get; }
         bool IsValueMultiple { get; }

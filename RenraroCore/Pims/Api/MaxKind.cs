@@ -5,6 +5,7 @@ namespace Pims.Api
     {
         ExportNonEmptyCells,
         ExportUncompressedAssetSize,
-        ExportCompressedBinarySize
+        ExportCompressedBinarySize,
+        NumberOfImportedValues
     }
 }

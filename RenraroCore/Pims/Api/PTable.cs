@@ -14,7 +14,7 @@ namespace Pims.Api
         private int updateLevel;
         private int nextNewId = -1;
 
-        public List<PRow> Rows { get; } = new List<PRow>();
+        public PRows Rows { get; } = new PRows();
 
         public PColumns Columns { get; } = new PColumns();
 

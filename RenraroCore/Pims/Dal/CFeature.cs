@@ -44,6 +44,22 @@ namespace Pims.Dal
             return string.IsNullOrEmpty(caption) ? Name : caption;
         }
 
+        public bool AllowTriStateBoolean { get; set; }
+        public Guid ControlType { get; set; }
+        public int KeyType { get; set; }
+        public int ViewType { get; set; }
+        public int FilterType { get; set; }
+        public bool IsComplex { get; set; }
+        /// <summary>A selectable feature that takes its identity (values) from another feature's items.</summary>
+        public bool IsIdentityChildFeature => SelectValues && BaseFeatureID != 0 && BaseFeatureID != ID;
+        public SearchProperty DefaultProperty { get; set; }
+        public Guid GroupMainID { get; set; }
+        public Guid GroupViewID { get; set; }
+        public Guid GroupTopViewID { get; set; }
+        public ICFeatureInfoLocals InfoLocals { get; set; }
+        byte IFeatureBase.PermitsControl => (byte)PermitsControl;
+        int IFeatureBase.StageType => (int)StageType;
+
         public string GetCaption(string language)
         {
             return language != null && Captions.TryGetValue(language, out string caption) ? caption : null;

@@ -6,9 +6,9 @@ namespace Pims.Dal
     /// <summary>
     /// A feature definition (a "type"): its name, data type and value rules.
     /// </summary>
-    public interface ICFeature
+    public interface ICFeature : IFeatureBase
     {
-        int ID { get; }
+        new int ID { get; }
         string Name { get; }
         int ParentID { get; }
         int BaseFeatureID { get; }

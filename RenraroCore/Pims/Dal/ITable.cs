@@ -16,6 +16,13 @@ namespace Pims.Dal
 
         PTable ExecuteQuery(PXmlQuery query, SecurityHandling securityHandling, IDbTransaction transaction);
 
+        /// <summary>Runs the query unless the token is already cancelled.</summary>
+        PTable ExecuteQuery(PXmlQuery query, SecurityHandling securityHandling, IDbTransaction transaction, System.Threading.CancellationToken token)
+        {
+            token.ThrowIfCancellationRequested();
+            return ExecuteQuery(query, securityHandling, transaction);
+        }
+
         /// <summary>The connection and transaction helper the table's work runs on.</summary>
         IDBUtil DBU { get; }
 

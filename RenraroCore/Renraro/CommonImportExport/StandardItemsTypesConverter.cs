@@ -37,6 +37,7 @@ namespace Renraro.CommonImportExport
                 ImportDateFormat.yyMMdd => "yy-MM-dd",
                 ImportDateFormat.yyyyddMM => "yyyy-dd-MM",
                 ImportDateFormat.yyyyMMddHHmmss => "yyyy-MM-dd HH:mm:ss",
+                ImportDateFormat.IsoUtcSpace => "yyyy-MM-dd HH:mm:ss",
                 _ => "yyyy-MM-dd"
             };
             return value.ToString(format, CultureInfo.InvariantCulture);

@@ -1,0 +1,9 @@
+namespace Renraro.ContentStore
+{
+    public enum CategoryAccess
+    {
+        All,
+        Selected,
+        None
+    }
+}

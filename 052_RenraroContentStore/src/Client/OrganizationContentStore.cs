@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+
+namespace Renraro.ContentStore
+{
+    public class OrganizationContentStore
+    {
+        public Guid Id { get; set; }
+        public CategoryAccess CategoryAccess { get; set; }
+        public ICollection<Guid> Categories { get; set; }
+        public bool EnableCollections { get; set; }
+    }
+}

@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Pims.Dal.Settings;
+using Renraro.ClientAPI.Models.Translations;
+using Renraro.Model;
+using Renraro.Translation;
+using TranslationServiceStandIn;
+using Xunit;
+
+namespace Api.Tests
+{
+    public class TranslationTests : IClassFixture<ApiFixture>, IDisposable
+    {
+        private readonly ApiFixture _api;
+        private readonly TranslationServer _service;
+
+        public TranslationTests(ApiFixture api)
+        {
+            _api = api;
+            string address = "http://127.0.0.1:" + ContentStoreTests.FreePort() + "/";
+            _service = new TranslationServer(address, "deepl-test-key");
+            _service.Start();
+            Environment.SetEnvironmentVariable(DeepLTranslationHandler.AddressVariable, address);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable(DeepLTranslationHandler.AddressVariable, null);
+            _service.Dispose();
+        }
+
+        [Fact]
+        public async Task Translation_settings_are_saved_and_read()
+        {
+            string token = _api.Token();
+            var saved = await _api.SendAsync(new HttpMethod("PATCH"), "settings/translations",
+                new { TranslationService = (int)TranslationServiceType.DeepL, DeepLAPIKey = "deepl-test-key", DeepLAccountType = (int)TranslationDeepLAccountType.Pro }, token);
+            Assert.Equal(200, saved.Status);
+
+            var read = await _api.SendAsync(HttpMethod.Get, "settings/translations", token: token);
+            Assert.Equal((int)TranslationServiceType.DeepL, (int)read.Body["TranslationService"]);
+            Assert.Equal("deepl-test-key", (string)read.Body["DeepLAPIKey"]);
+            Assert.Equal(403, (await _api.SendAsync(HttpMethod.Get, "settings/translations/glossaries", token: token)).Status);
+        }
+
+        /// <summary>
+        /// The glossary routes and the translate routes need a licensed session; behind the check
+        /// they hand the stored settings to the DeepL handler, here against the service stand-in.
+        /// </summary>
+        [Fact]
+        public void Glossaries_are_kept_and_used_by_the_translation_service()
+        {
+            new SettingsDb(_api.Database.ConnectionString).SavePatch(new TranslationSettings { TranslationService = TranslationServiceType.DeepL, DeepLAPIKey = "deepl-test-key" });
+            var settings = new SettingsDb(_api.Database.ConnectionString).Get<TranslationSettings>();
+            var handler = new DeepLTranslationHandler
+            {
+                TranslationService = settings.TranslationService,
+                GoogleTranslateAPIKey = settings.GoogleTranslateAPIKey,
+                DeepLAPIKey = settings.DeepLAPIKey,
+                DeepLAccountType = settings.DeepLAccountType
+            };
+
+            var glossary = new ApiTranslationGlossary { Name = "Furniture", SourceLanguage = "en", TargetLanguage = "sv", Entries = new Dictionary<string, string> { ["chair"] = "stol", ["table"] = "bord" } };
+            handler.CreateGlossaryAndDictionary(glossary.ToModel());
+            var listed = new ApiTranslationGlossaries(handler.GetGlossaries());
+            var stored = new ApiTranslationGlossary(handler.GetGlossary(listed.Translations.Single().Id.Value));
+            Assert.Equal("stol", stored.Entries["chair"]);
+
+            Assert.Equal(new List<string> { "red stol", "bord" }, handler.TranslateValues(new[] { "red chair", "table" }, "en", "sv"));
+
+            handler.DeleteGlossary(stored.Id.Value);
+            Assert.Empty(handler.GetGlossaries().Glossaries);
+        }
+    }
+}
