@@ -1,5 +1,3 @@
-using Pims.Dal.Security.Clients.Security;
-using Pims.Dal.Security;
 
 namespace Renraro.ExporterCommon
 {

@@ -10,10 +10,10 @@ using Pims.Api.Queries;
 using Pims.Dal;
 using Renraro.Model;
 using Renraro.CommonImportExport;
-using Renraro.CommonStandardItemsImporterExporter;
 using Renraro.ExporterCommon;
 using Renraro.Model.ImporterExporterCommon;
 using Renraro.Utils;
+using ValidateKind = Renraro.Model.ImporterExporterCommon.ValidateKind;
 
 namespace Renraro.ExporterStandardItems
 {

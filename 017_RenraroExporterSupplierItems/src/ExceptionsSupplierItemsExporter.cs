@@ -1,5 +1,4 @@
 using System;
-using Renraro.Lib.Utility;
 
 namespace Renraro.ExporterSupplierItems
 {

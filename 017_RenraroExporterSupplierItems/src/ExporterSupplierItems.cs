@@ -2,8 +2,6 @@ using System.IO;
 using System.Globalization;
 using Pims.Api;
 using Renraro.ExporterCommon;
-using Renraro.PTableImporterExporterCommon;
-using Renraro.Lib.Utility;
 using Pims;
 
 namespace Renraro.ExporterSupplierItems

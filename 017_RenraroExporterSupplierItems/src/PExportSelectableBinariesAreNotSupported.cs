@@ -1,5 +1,4 @@
 using Renraro.ExporterCommon;
-using Renraro.PTableImporterExporterCommon;
 
 namespace Renraro.ExporterSupplierItems
 {

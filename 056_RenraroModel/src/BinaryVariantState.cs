@@ -25,6 +25,6 @@ namespace Renraro.Model
         Versioned = 1,
         ApplicationServer = 2,
 
-        Original = CurrentVersion,
+        Original = 3,
     }
 }

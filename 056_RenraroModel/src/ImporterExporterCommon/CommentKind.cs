@@ -7,6 +7,6 @@ namespace Renraro.Model.ImporterExporterCommon
     { 
         NotCommentedOut,
         CommentedOut,
-        No = NotCommentedOut,
+        No,
     }
 }

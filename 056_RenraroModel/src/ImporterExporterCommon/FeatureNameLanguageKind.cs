@@ -8,7 +8,7 @@ namespace Renraro.Model.ImporterExporterCommon
         BaseFeature,
         StageFeature,
         NormalFeature,
-        InputAndOutput = NormalFeature,
-        Generic = NormalFeature
+        InputAndOutput,
+        Generic
     }
 }

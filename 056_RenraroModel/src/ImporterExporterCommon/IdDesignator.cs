@@ -7,6 +7,6 @@ namespace Renraro.Model.ImporterExporterCommon
     {
         NoIdDesignator,
         HasIdDesignator,
-        No = NoIdDesignator
+        No
     }
 }

@@ -42,7 +42,14 @@ namespace Pims.Dal
         public IUniqueValuesDB UniqueValues { get; set; }
         public IRemotesDB Remotes { get; set; }
         public ITypesDB Types { get; set; }
-        public ITable Table { get; set; }
+        private ITable table;
+
+        /// <summary>The item store (tables Items, ItemValues), with the database's feature definitions.</summary>
+        public ITable Table
+        {
+            get => table ??= new TableDb(ConnectionString);
+            set => table = value;
+        }
         public IListSortingDb ListSorting { get; set; }
         private SupplierPortalMailTemplateDb supplierPortalMailTemplates;
 

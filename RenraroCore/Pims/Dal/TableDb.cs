@@ -20,13 +20,20 @@ namespace Pims.Dal
     /// </summary>
     public class TableDb : DalBase, ITable
     {
-        private readonly ICFeatures features;
+        private ICFeatures features;
 
         public TableDb(string connectionString, ICFeatures features) : base(connectionString)
         {
             this.features = features;
             DBU = new DBUtil(connectionString);
         }
+
+        /// <summary>With the feature definitions read from the database at first use.</summary>
+        public TableDb(string connectionString) : this(connectionString, null)
+        {
+        }
+
+        private ICFeatures Features => features ??= new CFeaturesDb(ConnectionString).Load();
 
         public IDBUtil DBU { get; }
 
@@ -39,7 +46,7 @@ namespace Pims.Dal
             List<string> languages = ((string)select?.Attribute("languages") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)
                 .Where(l => l != "*").ToList();
             XElement from = root.Element("From");
-            ICFeature fromFeature = features.GetCFeatureByNameOrId((string)from?.Attribute("id"));
+            ICFeature fromFeature = Features.GetCFeatureByNameOrId((string)from?.Attribute("id"));
             Repository repository = Enum.TryParse((string)from?.Attribute("repository"), true, out Repository r) ? r : Repository.StandardItems;
             if (repository == Repository.EntityView)
                 repository = Repository.SupplierItems;
@@ -49,7 +56,7 @@ namespace Pims.Dal
             table.Columns.CacheLanguagesWanted.AddRange(languages);
             foreach (XElement element in select?.Elements("Feature") ?? Enumerable.Empty<XElement>())
             {
-                ICFeature cFeature = features.GetCFeatureByNameOrId((string)element.Attribute("id"))
+                ICFeature cFeature = Features.GetCFeatureByNameOrId((string)element.Attribute("id"))
                     ?? throw new ArgumentException($"The query names an unknown feature '{(string)element.Attribute("id")}'.");
                 table.Columns.Add(new Feature(cFeature, languages));
             }
@@ -81,7 +88,7 @@ namespace Pims.Dal
                 }
                 else
                 {
-                    ICFeature clauseFeature = features.GetCFeatureByNameOrId(id) ?? throw new ArgumentException($"The query names an unknown feature '{id}'.");
+                    ICFeature clauseFeature = Features.GetCFeatureByNameOrId(id) ?? throw new ArgumentException($"The query names an unknown feature '{id}'.");
                     sql.Append($" AND EXISTS (SELECT 1 FROM ItemValues v WHERE v.ItemId = i.Id AND v.FeatureId = @{p}f AND v.Value = ANY(@{p}))");
                     command.Parameters.AddWithValue(p + "f", clauseFeature.ID);
                     command.Parameters.AddWithValue(p, values.ToArray());
@@ -98,7 +105,7 @@ namespace Pims.Dal
             using (NpgsqlDataReader reader = command.ExecuteReader())
                 while (reader.Read())
                 {
-                    var row = new PRow(reader.GetInt32(0), baseFeature ?? new Feature(features.GetByID(reader.GetInt32(4)), languages), null)
+                    var row = new PRow(reader.GetInt32(0), baseFeature ?? new Feature(Features.GetByID(reader.GetInt32(4)), languages), null)
                     {
                         ParentID = reader.GetInt32(1),
                         SupplierId = reader.IsDBNull(2) ? null : reader.GetInt32(2),

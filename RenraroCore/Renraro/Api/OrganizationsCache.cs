@@ -15,5 +15,7 @@ namespace Renraro.Api
         }
 
         public IOrganization Get(int id) => byId.TryGetValue(id, out IOrganization organization) ? organization : null;
+
+        public IOrganization GetBySupplierIdentifierItemId(int itemId) => byId.Values.FirstOrDefault(o => o.SupplierIdentifierItemId == itemId);
     }
 }
