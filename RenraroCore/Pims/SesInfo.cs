@@ -28,6 +28,7 @@ namespace Pims
             ConnectionString = connectionString;
             UserId = userId;
             DAL = new Dal.DAL(connectionString);
+            Cache = Renraro.Api.Cache.Load(connectionString);
         }
 
         /// <summary>

@@ -19,6 +19,12 @@ namespace Pims
             return sesInfo;
         }
 
+        /// <summary>A session without a signed-in user on the configured database (same licence check).</summary>
+        public static ISesInfo CreateSesInfoNoAuth()
+        {
+            return CreateSesInfo(new RenraroConnectionStringSettings(), null);
+        }
+
         /// <summary>A session for the user, with the kind of access the caller names.</summary>
         public static ISesInfo CreateSesInfo(IRenraroConnectionStringSettings connectionStringSettings, string userId, Renraro.Model.UserAccessType userAccessType)
         {

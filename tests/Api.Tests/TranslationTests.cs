@@ -74,5 +74,37 @@ namespace Api.Tests
             handler.DeleteGlossary(stored.Id.Value);
             Assert.Empty(handler.GetGlossaries().Glossaries);
         }
+
+        /// <summary>
+        /// The translate routes open a session (403 without a licence); behind the check the item
+        /// data layer translates a feature's stored values into the destination language.
+        /// </summary>
+        [Fact]
+        public async Task Item_values_are_translated_and_stored()
+        {
+            Assert.Equal(403, (await _api.SendAsync(HttpMethod.Get, "translation/translationEnabled", token: _api.Token())).Status);
+
+            new SettingsDb(_api.Database.ConnectionString).SavePatch(new TranslationSettings { TranslationService = TranslationServiceType.DeepL, DeepLAPIKey = "deepl-test-key" });
+            var handler = new DeepLTranslationHandler { TranslationService = TranslationServiceType.DeepL, DeepLAPIKey = "deepl-test-key" };
+            handler.CreateGlossaryAndDictionary(new ApiTranslationGlossary { Name = "Colours", SourceLanguage = "en", TargetLanguage = "sv", Entries = new Dictionary<string, string> { ["red"] = "röd" } }.ToModel());
+            using var connection = new Npgsql.NpgsqlConnection(_api.Database.ConnectionString);
+            connection.Open();
+            using var insert = new Npgsql.NpgsqlCommand("INSERT INTO Items (BaseFeatureId) VALUES (900) RETURNING Id", connection);
+            int itemId = (int)insert.ExecuteScalar();
+            using (var value = new Npgsql.NpgsqlCommand("INSERT INTO ItemValues (ItemId, FeatureId, Language, Value) VALUES (@id, 901, 'en', 'red')", connection))
+            {
+                value.Parameters.AddWithValue("id", itemId);
+                value.ExecuteNonQuery();
+            }
+
+            var request = new ApiTranslationItemIdValues { BaseFeatureId = 900, FeatureId = 901, ItemIds = new List<int> { itemId }, SourceLanguage = "en", DestinationLanguage = "sv" };
+            request.ValidateRequest();
+            var items = new Pims.Dal.DAL(_api.Database.ConnectionString).Items;
+            Assert.Equal(new List<int> { itemId }, items.TranslateItemIDValues(request.BaseFeatureId, request.FeatureId, request.ItemIds, request.SourceLanguage, request.DestinationLanguage, request.Repository, Pims.Dal.SecurityHandling.InheritedWorkflowPermits));
+            using var read = new Npgsql.NpgsqlCommand("SELECT Value FROM ItemValues WHERE ItemId = @id AND Language = 'sv'", connection);
+            read.Parameters.AddWithValue("id", itemId);
+            Assert.Equal("röd", read.ExecuteScalar());
+            Assert.Empty(items.TranslateItemIDValues(900, 901, request.ItemIds, "en", "sv", null, Pims.Dal.SecurityHandling.InheritedWorkflowPermits));
+        }
     }
 }

@@ -14,7 +14,8 @@ namespace AppServer.Tests
     /// <summary>
     /// Starts the Application Server behind the licence check: wired to the job tables the way
     /// ApplicationServerStartStopHelper.Start wires it, but on DAL objects made from the connection
-    /// string instead of a (licensed) session. Queues jobs as a client does and waits for them.
+    /// string instead of a (licensed) session, with the cache a session loads at connect. Queues jobs
+    /// as a client does and waits for them.
     /// </summary>
     public class ApplicationServerHost : IDisposable
     {
@@ -50,8 +51,8 @@ namespace AppServer.Tests
                 chunkSize => JobsDALApplicationServerHelper.CleanUpCompletedJobOperations(JobOperations, chunkSize),
                 (maxDays, chunkSize) => JobsDALApplicationServerHelper.CleanUpSystemLogEntries(JobLog, maxDays, chunkSize),
                 (maxDays, chunkSize) => JobsDALApplicationServerHelper.CleanUpJobs(Jobs, maxDays, chunkSize),
-                // Mentions and items are not wired: a fresh database has none.
-                new Pims.Dal.MultiFactorAuthentications.MultiFactorAuthenticationsDb(connection), null, null, multiFactorAuthenticationSettings, cache, null, null, Binaries);
+                new Pims.Dal.MultiFactorAuthentications.MultiFactorAuthenticationsDb(connection), new NotificationMentionsDb(connection), new UsersDB(connection),
+                multiFactorAuthenticationSettings, cache ?? Renraro.Api.Cache.Load(connection), new TableDb(connection), new SupplierPortalMailTemplateDb(connection), Binaries);
             Server.Start();
         }
 

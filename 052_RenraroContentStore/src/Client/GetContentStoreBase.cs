@@ -7,5 +7,6 @@ namespace Renraro.ContentStore
     {
         public Guid Id { get; set; }
         public string Name { get; set; }
+        public int? CategoryFeatureId { get; set; }
     }
 }

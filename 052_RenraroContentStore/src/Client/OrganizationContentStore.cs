@@ -7,7 +7,7 @@ namespace Renraro.ContentStore
     {
         public Guid Id { get; set; }
         public CategoryAccess CategoryAccess { get; set; }
-        public ICollection<Guid> Categories { get; set; }
+        public ICollection<int> Categories { get; set; }
         public bool EnableCollections { get; set; }
     }
 }

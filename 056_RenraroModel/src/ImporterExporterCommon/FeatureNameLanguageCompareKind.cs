@@ -7,6 +7,10 @@ namespace Renraro.Model.ImporterExporterCommon
     {
         BothFeatureNameAndLanguage,
         OnlyFeatureName,
-        BaseElseLocal
+        BaseElseLocal,
+        // The names the importers' common base (054) uses.
+        FeatureName = OnlyFeatureName,
+        FeatureOnly = OnlyFeatureName,
+        FeatureNameAndLanguage = BothFeatureNameAndLanguage
     }
 }

@@ -7,6 +7,8 @@ namespace Renraro.Model.ImporterExporterCommon
     {
         NoIdDesignator,
         HasIdDesignator,
-        No
+        No,
+        // The name the importers' common base (054) uses.
+        Id = HasIdDesignator
     }
 }

@@ -8,6 +8,11 @@ namespace Renraro.Model.ImporterStandardItems
         Normal,
         QuickValidate,
         FullValidate,
-        ValidateOnly
+        ValidateOnly,
+        // The names the importers' common base (054) uses.
+        ImportData = Normal,
+        QuickValidation = QuickValidate,
+        FullValidation = FullValidate,
+        InitialImportFullValidation
     }
 }

@@ -42,6 +42,12 @@ namespace Pims.Api
 
         public IValueBase GetValue(IFeature feature) => feature == null ? null : this[feature];
 
+        /// <summary>The value of the row's base feature, in the given version.</summary>
+        public IValueBase GetFeatureValue(PRowVersion version) => FeatureValue;
+
+        /// <summary>Items of a supplier come from the supplier portal.</summary>
+        public ItemBrand Brand => SupplierId.HasValue ? ItemBrand.SupplierPortal : ItemBrand.Default;
+
         /// <summary>Sets the value of its feature (marks the row modified).</summary>
         public void SetValue(IValueBase value)
         {

@@ -6,6 +6,8 @@ namespace Pims.Api
         StandardItems,
         SupplierItems,
         Entity,
-        EntityView
+        EntityView,
+        /// <summary>The value lists of select features (category trees).</summary>
+        Master
     }
 }

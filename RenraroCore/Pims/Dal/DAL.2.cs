@@ -34,7 +34,13 @@ namespace Pims.Dal
 
         public RemoteConnectionsDb RemoteConnections => new RemoteConnectionsDb(ConnectionString);
 
-        public IUsersDB Users { get; set; }
+        private IUsersDB users;
+
+        public IUsersDB Users
+        {
+            get => users ??= new UsersDB(ConnectionString);
+            set => users = value;
+        }
         public IUserGroupsDB UserGroups { get; set; }
         public ILegacyUsers LegacyUsers { get; set; }
         public IUserPermitsDB UserPermits { get; set; }
@@ -58,8 +64,36 @@ namespace Pims.Dal
             get => supplierPortalMailTemplates ??= new SupplierPortalMailTemplateDb(ConnectionString);
             set => supplierPortalMailTemplates = value;
         }
-        public IOrganizationsDB Organizations { get; set; }
-        public IOrganizationUsersDB OrganizationUsers { get; set; }
+        private Items items;
+
+        /// <summary>Item values and their translation.</summary>
+        public Items Items
+        {
+            get => items ??= new Items(ConnectionString);
+            set => items = value;
+        }
+        private SupplierPortalExposeBoth.SupplierPortalExposedBaseFeatureDb supplierPortalExposedBaseFeature;
+
+        /// <summary>The base features exposed to the supplier portal.</summary>
+        public SupplierPortalExposeBoth.SupplierPortalExposedBaseFeatureDb SupplierPortalExposedBaseFeature
+        {
+            get => supplierPortalExposedBaseFeature ??= new SupplierPortalExposeBoth.SupplierPortalExposedBaseFeatureDb(ConnectionString);
+            set => supplierPortalExposedBaseFeature = value;
+        }
+        private IOrganizationsDB organizations;
+        private IOrganizationUsersDB organizationUsers;
+
+        public IOrganizationsDB Organizations
+        {
+            get => organizations ??= new OrganizationsDB(ConnectionString);
+            set => organizations = value;
+        }
+
+        public IOrganizationUsersDB OrganizationUsers
+        {
+            get => organizationUsers ??= new OrganizationUsersDB(ConnectionString);
+            set => organizationUsers = value;
+        }
         public IAuditLogDB AuditLogDB { get; set; }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Xml.Linq;
 using Npgsql;
 using Renraro.Model;
@@ -37,6 +38,39 @@ namespace Pims.Dal
             insert.Parameters.AddWithValue("secondary", (object)defaults.SecondaryColor ?? DBNull.Value);
             defaults.SetId((int)insert.ExecuteScalar());
             return defaults;
+        }
+
+        /// <summary>The stored settings with the id, or null.</summary>
+        public ISupplierPortalGeneralSettings GetById(ICFeatures features, int id)
+        {
+            using var connection = Open();
+            using var select = new NpgsqlCommand("SELECT Id, WebClientUrl, SmtpServerId, ServiceUrl, SupplierIdentifierFeatureId, PrimaryColor, SecondaryColor, Settings FROM SupplierPortal WHERE Id = @id", connection);
+            select.Parameters.AddWithValue("id", id);
+            using var reader = select.ExecuteReader();
+            if (!reader.Read())
+                return null;
+            return new SupplierPortalGeneralSettings(reader.GetInt32(0), reader.IsDBNull(1) ? null : reader.GetString(1),
+                reader.IsDBNull(2) ? null : reader.GetGuid(2), reader.IsDBNull(3) ? null : reader.GetString(3),
+                reader.IsDBNull(4) ? null : reader.GetInt32(4), reader.IsDBNull(5) ? null : reader.GetString(5),
+                reader.IsDBNull(6) ? null : reader.GetString(6), reader.IsDBNull(7) ? null : XDocument.Parse(reader.GetString(7)));
+        }
+
+        /// <summary>Validates the settings against the features and stores them in the row of their id.</summary>
+        public void UpdateSupplierPortal(ICFeatures features, ISupplierPortalGeneralSettings settings)
+        {
+            settings.Validate(features.Select(f => f.ID).ToList());
+            using var connection = Open();
+            using var command = new NpgsqlCommand("UPDATE SupplierPortal SET WebClientUrl = @web, SmtpServerId = @smtp, ServiceUrl = @service, SupplierIdentifierFeatureId = @feature, " +
+                "PrimaryColor = @primary, SecondaryColor = @secondary, Settings = @settings WHERE Id = @id", connection);
+            command.Parameters.AddWithValue("web", (object)settings.WebClientUrl ?? DBNull.Value);
+            command.Parameters.AddWithValue("smtp", settings.SmtpServerId.HasValue ? settings.SmtpServerId.Value : DBNull.Value);
+            command.Parameters.AddWithValue("service", (object)settings.ServiceUrl ?? DBNull.Value);
+            command.Parameters.AddWithValue("feature", (object)settings.SupplierIdentifierFeatureId ?? DBNull.Value);
+            command.Parameters.AddWithValue("primary", (object)settings.PrimaryColor ?? DBNull.Value);
+            command.Parameters.AddWithValue("secondary", (object)settings.SecondaryColor ?? DBNull.Value);
+            command.Parameters.AddWithValue("settings", (object)settings.Settings?.ToString() ?? DBNull.Value);
+            command.Parameters.AddWithValue("id", settings.Id.Value);
+            command.ExecuteNonQuery();
         }
 
         /// <summary>Sets the portal's web address and the SMTP connection its mails go through.</summary>

@@ -50,6 +50,13 @@ namespace Pims.Dal
             Repository repository = Enum.TryParse((string)from?.Attribute("repository"), true, out Repository r) ? r : Repository.StandardItems;
             if (repository == Repository.EntityView)
                 repository = Repository.SupplierItems;
+            if (repository == Repository.Master)
+            {
+                // A select feature's value list: the items of its base feature, kept with the standard items.
+                repository = Repository.StandardItems;
+                if (fromFeature != null && fromFeature.SelectValues && fromFeature.BaseFeatureID > 0)
+                    fromFeature = Features.GetByID(fromFeature.BaseFeatureID);
+            }
             query.From = new PXmlQueryFrom(fromFeature);
 
             var table = new PTable { Repository = repository, LastQuery = query, InContextOf = new PTableContext(fromFeature) };
@@ -57,6 +64,7 @@ namespace Pims.Dal
             foreach (XElement element in select?.Elements("Feature") ?? Enumerable.Empty<XElement>())
             {
                 ICFeature cFeature = Features.GetCFeatureByNameOrId((string)element.Attribute("id"))
+                    ?? ((string)element.Attribute("id") == "Value" ? fromFeature : null)
                     ?? throw new ArgumentException($"The query names an unknown feature '{(string)element.Attribute("id")}'.");
                 table.Columns.Add(new Feature(cFeature, languages));
             }

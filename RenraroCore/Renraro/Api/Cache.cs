@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Pims.Dal;
@@ -26,5 +27,24 @@ namespace Renraro.Api
         public ISupplierPortalCache SupplierPortal { get; set; }
         public ISupplierPortalExposedBaseFeaturesCache SupplierPortalExposedBaseFeatures { get; set; }
         public IOrganizationsCache Organizations { get; set; }
+
+        /// <summary>
+        /// The cache of the database: its features, its settings (read from table Settings when
+        /// asked), its remote connections and the supplier portal's settings. The database keeps no
+        /// language list, so the languages are empty.
+        /// </summary>
+        public static Cache Load(string connectionString)
+        {
+            var features = new CFeaturesDb(connectionString).Load();
+            var remoteConnectionsDb = new RemoteConnectionsDb(connectionString);
+            var remoteConnections = new List<ICRemoteConnection>();
+            foreach (RemoteOrigin origin in Enum.GetValues<RemoteOrigin>())
+                remoteConnections.AddRange(remoteConnectionsDb.GetAllRemoteConnections(origin));
+            return new Cache(features, new CLanguages(new List<ICLanguage>()), new Pims.Dal.Settings.SettingsDb(connectionString))
+            {
+                RemoteConnections = new CRemoteConnections(remoteConnections),
+                SupplierPortal = new SupplierPortalCache((SupplierPortalGeneralSettings)new SupplierPortalDb(connectionString).GetOrCreate(features))
+            };
+        }
     }
 }
