@@ -1,4 +1,3 @@
-using CN.Com;
 using NativeExcel;
 using Pims;
 using Pims.Api;
@@ -6,14 +5,10 @@ using Pims.Api.Queries;
 using Renraro.Api;
 using Renraro.CommonImportExport;
 using Pims.Dal;
-using Pims.FileSystem;
-using Pims.FileSystem.Files;
 using Renraro.Model;
 using Renraro.Model.ImporterCommon;
 using Renraro.Model.ImporterExporterCommon;
 using Renraro.Model.ImporterStandardItems;
-using Renraro.Model.QueryParsing.QueryConditions.ConditionActions;
-using Renraro.Model.QueryParsing.QueryFeatureReferences;
 using Renraro.ImporterCommon.Statistics;
 using System;
 using System.Collections.Generic;
@@ -22,9 +17,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Xml.Linq;
-using Pims.Assets;
-using Pims.Api.Compare;
-using Pims.Dal.Security;
 
 namespace Renraro.ImporterCommon
 {
@@ -105,7 +97,7 @@ namespace Renraro.ImporterCommon
             _cancellationToken.ThrowIfCancellationRequested();
         }
 
-        protected ItemCountEvaluater getItemCountEvaluater(IDbTransaction trans, Table tableDal, DataTable importDataTable)
+        protected ItemCountEvaluater getItemCountEvaluater(IDbTransaction trans, ITable tableDal, DataTable importDataTable)
         {
             return new ItemCountEvaluater(
                 importDataTable,

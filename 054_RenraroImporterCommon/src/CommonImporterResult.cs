@@ -1,7 +1,5 @@
 using Renraro.Lib;
-using Renraro.Lib.Json;
 using Renraro.Model.ImporterCommon;
-using RenraroScript.PObject;
 
 namespace Renraro.ImporterCommon
 {

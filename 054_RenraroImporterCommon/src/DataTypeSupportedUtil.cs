@@ -1,9 +1,8 @@
 using Renraro.Assets;
+using Pims.Dal;
 using Renraro.Lib;
 using Renraro.Model;
-using Renraro.Model.Importer;
 using Renraro.Model.ImporterCommon;
-using RenraroScript.PObject;
 using System;
 using System.Collections.Generic;
 using System.Linq;

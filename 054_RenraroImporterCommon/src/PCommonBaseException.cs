@@ -1,7 +1,6 @@
 using System;
 using Renraro.Lib;
 using Renraro.Model.ImporterCommon;
-using RenraroScript.PObject;
 
 namespace Renraro.ImporterCommon
 {

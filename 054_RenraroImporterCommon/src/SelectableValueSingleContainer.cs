@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Pims.Api;
 using Pims.Dal;
-using static Renraro.Model.ImporterStandardItems;
+using Renraro.Model.ImporterStandardItems;
 
 namespace Renraro.ImporterCommon {
     /// <summary>

@@ -1,4 +1,5 @@
 using Renraro.CommonImportExport;
+using Pims.Api;
 using Pims.Api.Queries;
 using Pims.Dal;
 using Renraro.Utils;

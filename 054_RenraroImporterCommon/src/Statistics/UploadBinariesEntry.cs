@@ -1,4 +1,5 @@
 using System;
+using Renraro.Jobs;
 using Renraro.Utils;
 
 namespace Renraro.ImporterCommon.Statistics

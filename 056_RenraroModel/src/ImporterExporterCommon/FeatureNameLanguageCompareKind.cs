@@ -8,9 +8,7 @@ namespace Renraro.Model.ImporterExporterCommon
         BothFeatureNameAndLanguage,
         OnlyFeatureName,
         BaseElseLocal,
-        // The names the importers' common base (054) uses.
-        FeatureName = OnlyFeatureName,
-        FeatureOnly = OnlyFeatureName,
-        FeatureNameAndLanguage = BothFeatureNameAndLanguage
+        // The name the importers' common base (054) uses.
+        FeatureOnly = OnlyFeatureName
     }
 }

@@ -37,11 +37,6 @@ namespace Pims.Dal.Stats
             };
         }
 
-        public bool IsAnythingChanged()
-        {
-            return InsertedRows + UpdatedRows + DeletedRows + ValuesWritten > 0;
-        }
-
         public int GetAggregateCount(SummaryAggregateKind summaryAggregateKind)
         {
             switch (summaryAggregateKind)
