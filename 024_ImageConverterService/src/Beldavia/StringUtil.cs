@@ -1,0 +1,13 @@
+namespace Beldavia
+{
+    /// <summary>String conversions.</summary>
+    public static class StringUtil
+    {
+        /// <summary>The whole number in value, 0 when there is none.</summary>
+        public static int ToInt(string value)
+        {
+            int result;
+            return int.TryParse((value ?? "").Trim(), out result) ? result : 0;
+        }
+    }
+}

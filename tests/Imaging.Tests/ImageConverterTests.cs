@@ -1,0 +1,48 @@
+using System;
+using System.IO;
+using ImageConverterService;
+using ImageMagick;
+using Xunit;
+
+namespace Imaging.Tests
+{
+    public class ImageConverterTests : IDisposable
+    {
+        private readonly string mDir = Directory.CreateTempSubdirectory("converter-").FullName;
+
+        public void Dispose()
+        {
+            Directory.Delete(mDir, true);
+        }
+
+        // The Leadtools path: load, run the effect's command, save in the loaded format.
+        [Fact]
+        public void ApplyImageEffect_Brightness_BrightensAndKeepsTheFormat()
+        {
+            string source = Path.Combine(mDir, "grey.png");
+            using (var image = new MagickImage(new MagickColor("#404040"), 20, 20))
+                image.Write(source, MagickFormat.Png24);
+            string target = Path.Combine(mDir, "bright.png");
+
+            Assert.Equal(target, new ImageConverter().ApplyImageEffect("brightness", "brightness=50", source, target));
+
+            using (var result = new MagickImage(target))
+            {
+                Assert.Equal(MagickFormat.Png, result.Format);
+                Assert.Equal("#C0C0C0FF", result.GetPixels().GetPixel(5, 5).ToColor().ToString());
+            }
+        }
+
+        [Fact]
+        public void ApplyImageEffect_UnknownEffect_ThrowsAndWritesNothing()
+        {
+            string source = Path.Combine(mDir, "grey.png");
+            using (var image = new MagickImage(MagickColors.Gray, 4, 4))
+                image.Write(source);
+            string target = Path.Combine(mDir, "out.png");
+
+            Assert.Throws<NotImplementedException>(() => new ImageConverter().ApplyImageEffect("blur", "", source, target));
+            Assert.False(File.Exists(target));
+        }
+    }
+}
