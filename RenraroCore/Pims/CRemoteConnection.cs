@@ -5,9 +5,8 @@ using Renraro.Model;
 namespace Pims
 {
     /// <summary>
-    /// A connection to a remote system (table RemoteConnections), e.g. an SMTP server, as the
-    /// client API's models build it (Pims.Dal.CRemoteConnection is the same record for the
-    /// data layer's callers).
+    /// A connection to a remote system (table RemoteConnections), e.g. an SMTP server or a
+    /// content store, as stored and as the client API's models build it.
     /// </summary>
     public class CRemoteConnection : ICRemoteConnection
     {

@@ -19,7 +19,7 @@ namespace AppServer.Tests
             var smtpId = Guid.NewGuid();
             var cache = new Cache(null, null, null)
             {
-                RemoteConnections = new CRemoteConnections(new[] { new CRemoteConnection { ID = smtpId, ConnectionInfo = $"Host=127.0.0.1;Port={smtp.Port};From=renraro@localhost" } })
+                RemoteConnections = new CRemoteConnections(new[] { new Pims.CRemoteConnection { ID = smtpId, ConnectionInfo = $"Host=127.0.0.1;Port={smtp.Port};From=renraro@localhost" } })
             };
             var settings = new MultiFactorAuthenticationSettings { UseMultiFactorAuthenticationRenraroClient = true, SmtpConnectionId = smtpId };
             using var host = new ApplicationServerHost("renraro_test_appserver_mfa", settings, cache);

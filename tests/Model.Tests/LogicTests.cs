@@ -130,7 +130,7 @@ namespace Model.Tests
             var s = session();
             ((SettingsCache)s.Cache.Settings).Set(new ClientApiSecret("a-test-secret-of-at-least-32-bytes!!"));
             Guid smtpId = Guid.NewGuid();
-            ((Cache)s.Cache).RemoteConnections = new CRemoteConnections(new[] { new CRemoteConnection { ID = smtpId, Name = "smtp", ConnectionInfo = $"Host=127.0.0.1;Port={smtp.Port};From=renraro@example.com" } });
+            ((Cache)s.Cache).RemoteConnections = new CRemoteConnections(new[] { new Pims.CRemoteConnection { ID = smtpId, Name = "smtp", ConnectionInfo = $"Host=127.0.0.1;Port={smtp.Port};From=renraro@example.com" } });
             s.Settings.ADIntegration.MultiFactorAuthentication = new MultiFactorAuthenticationSettings { UseMultiFactorAuthenticationRenraroClient = true, SmtpConnectionId = smtpId };
             var helper = new TokenHelper(s, "renraro", "api");
 
