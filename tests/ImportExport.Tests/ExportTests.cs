@@ -11,6 +11,7 @@ using Pims.Dal;
 using Renraro.Api;
 using Renraro.Model;
 using Xunit;
+using Model.Tests;
 
 namespace ImportExport.Tests
 {

@@ -16,6 +16,7 @@ using Renraro.Model.ImporterStandardItems;
 using Renraro.Model.ImporterSupplierItems;
 using Renraro.Model.SupplierPortal;
 using Xunit;
+using Model.Tests;
 
 namespace ImportExport.Tests
 {
