@@ -107,32 +107,32 @@ namespace Renraro.Data
         {
             var tasks = new Pims.Dal.Tasks(_creator.ConnectionStringFor(_properties.DatabaseName));
             if (_properties.EnableUpdateLicenseTask)
-                AddSystemTask(tasks, trace, "Update license", TaskActionType.System_UpdateLicense, new TimeSpan(1, 0, 0));
+                AddSystemTask(tasks, trace, "Update license", new TaskAction { ActionType = TaskActionType.System_UpdateLicense }, new TimeSpan(1, 0, 0));
+            // The rebuild task reads all four of its settings without defaults, so they are set here.
             if (_properties.EnableRebuildDatabaseIndicesTask)
-                AddSystemTask(tasks, trace, "Rebuild indices", TaskActionType.System_RebuildIndices, new TimeSpan(2, 0, 0));
+                AddSystemTask(tasks, trace, "Rebuild indices", new TaskAction
+                {
+                    ActionType = TaskActionType.System_RebuildIndices,
+                    ReorganizeFragmentationPercentage = TaskActionDefaults.ReorganizeFragmentationPercentage,
+                    RebuildFragmentationPercentage = TaskActionDefaults.RebuildFragmentationPercentage,
+                    LeastPageCount = TaskActionDefaults.LeastPageCount,
+                    ReworkIndexCommandTimeout = TaskActionDefaults.ReworkIndexCommandTimeout
+                }, new TimeSpan(2, 0, 0));
             if (_properties.EnableUpdateDatabaseStatisticsTask)
-                AddSystemTask(tasks, trace, "Update statistics", TaskActionType.System_UpdateStatistics, new TimeSpan(3, 0, 0));
+                AddSystemTask(tasks, trace, "Update statistics", new TaskAction { ActionType = TaskActionType.System_UpdateStatistics }, new TimeSpan(3, 0, 0));
         }
 
         /// <summary>
-        /// A task that runs its one action every night at <paramref name="at"/> (UTC), with the
-        /// action's default settings.
+        /// A task that runs its one action every night at <paramref name="at"/> (UTC).
         /// </summary>
-        private static void AddSystemTask(Pims.Dal.Tasks tasks, Action<string> trace, string name, TaskActionType actionType, TimeSpan at)
+        private static void AddSystemTask(Pims.Dal.Tasks tasks, Action<string> trace, string name, TaskAction action, TimeSpan at)
         {
             trace("Creating the task '" + name + "'");
             var schedule = new Schedule { Frequency = Frequency.DailyHourMinute, RecurEveryXDays = 1, StartTime = new DateTimeOffset(DateTime.UtcNow.Date + at, TimeSpan.Zero), TimeZone = "UTC" };
             var triggers = TaskTriggerList.CreateEmptyTaskTriggerList();
             triggers.Add(TaskTrigger.CreateOnAScheduleTrigger(true, schedule));
             var actions = TaskActionList.CreateEmptyTaskActionList();
-            actions.Add(new TaskAction
-            {
-                ActionType = actionType,
-                ReorganizeFragmentationPercentage = TaskActionDefaults.ReorganizeFragmentationPercentage,
-                RebuildFragmentationPercentage = TaskActionDefaults.RebuildFragmentationPercentage,
-                LeastPageCount = TaskActionDefaults.LeastPageCount,
-                ReworkIndexCommandTimeout = TaskActionDefaults.ReworkIndexCommandTimeout
-            });
+            actions.Add(action);
             tasks.InsertTask(Task.CreateTask(null, null, true, name, null, triggers, TaskStatus.Idle, actions, TaskSettings.CreateSettings(0, 0),
                 default, null, null, DateTime.UtcNow, "Installer", null, null));
         }
