@@ -14,8 +14,8 @@ namespace Pims.DbMaintenanceUtility
     /// </summary>
     public static class UpdateStatisticsUtility
     {
-        const string indexLookupSql =
-            "SELECT DISTINCT t.oid::regclass::text AS TableName, '' FROM pg_index x JOIN pg_class t ON t.oid = x.indrelid " +
+        const string tableLookupSql =
+            "SELECT DISTINCT t.oid::regclass::text AS TableName FROM pg_index x JOIN pg_class t ON t.oid = x.indrelid " +
             "JOIN pg_namespace n ON n.oid = t.relnamespace AND n.nspname NOT IN ('pg_catalog', 'information_schema', 'pg_toast') ORDER BY TableName";
 
         public static void UpdateStatistics(UpdateStatisticsParameters parameters, ILogger logger, IRenraroConnectionStringSettings connectionString, CancellationToken token)
@@ -25,42 +25,42 @@ namespace Pims.DbMaintenanceUtility
             connection.Open();
             token.ThrowIfCancellationRequested();
 
-            logger.Debug("Getting index information");
-            var indices = new List<IndexInfo>();
-            using (var command = new NpgsqlCommand(indexLookupSql, connection))
+            logger.Debug("Getting the indexed tables");
+            var tables = new List<string>();
+            using (var command = new NpgsqlCommand(tableLookupSql, connection))
             {
                 command.CommandTimeout = parameters.CommandTimeout;
                 using var reader = command.ExecuteReader();
                 while (reader.Read())
                 {
-                    indices.Add(new IndexInfo { TableName = reader.GetString(0), IndexName = reader.GetString(1) });
+                    tables.Add(reader.GetString(0));
                 }
             }
 
             var failures = new List<Exception>();
-            foreach (var index in indices)
+            foreach (var table in tables)
             {
                 token.ThrowIfCancellationRequested();
                 try
                 {
-                    logger.Information("Calling ANALYZE ON TABLE {Table} (Timeout {Timeout})", index.TableName, parameters.CommandTimeout);
+                    logger.Information("Calling ANALYZE ON TABLE {Table} (Timeout {Timeout})", table, parameters.CommandTimeout);
                     // TableName is the table's schema-qualified, quoted name as PostgreSQL prints it.
-                    using var command = new NpgsqlCommand($"ANALYZE {index.TableName}", connection);
+                    using var command = new NpgsqlCommand($"ANALYZE {table}", connection);
                     command.CommandTimeout = parameters.CommandTimeout;
                     command.ExecuteNonQuery();
                 }
                 catch (Exception exception) when (!(exception is OperationCanceledException))
                 {
                     failures.Add(exception);
-                    logger.Warning(exception, "Error calling ANALYZE ON TABLE {Table}", index.TableName);
+                    logger.Warning(exception, "Error calling ANALYZE ON TABLE {Table}", table);
                 }
             }
 
             if (failures.Count > 0)
             {
-                throw new AggregateException($"{failures.Count} out of {indices.Count} tables failed to have their statistics updated. Check log for details.", failures);
+                throw new AggregateException($"{failures.Count} out of {tables.Count} tables failed to have their statistics updated. Check log for details.", failures);
             }
-            logger.Information("Successfully Updated Statistics for all {Count} tables.", indices.Count);
+            logger.Information("Successfully Updated Statistics for all {Count} tables.", tables.Count);
         }
     }
 }
