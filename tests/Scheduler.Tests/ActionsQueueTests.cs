@@ -123,7 +123,8 @@ namespace Scheduler.Tests
 
             Assert.Equal(1, left);
             Assert.NotNull(queue.GetById(newId));
-            Assert.Empty(queueLog.GetByActionsExecutionQueueId(oldId));
+            // The cleanup removes the old log rows after the queue rows.
+            Assert.Empty(waitFor(() => queueLog.GetByActionsExecutionQueueId(oldId), rows => rows.Count == 0));
         }
     }
 }
