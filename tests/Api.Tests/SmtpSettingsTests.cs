@@ -1,7 +1,7 @@
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
-using CRemoteConnection = Pims.CRemoteConnection;
+using Pims;
 using Pims.Dal;
 using Renraro.ClientAPI.Models.Settings;
 using Renraro.Model;
@@ -29,8 +29,6 @@ namespace Api.Tests
             string info = SmtpConnectionStringParser.ToConnectionString(new SmtpConnectionString { Host = "127.0.0.1", Port = 2525, FromAddress = "pim@example.org", FromName = "PIM" });
             var id = Guid.NewGuid();
             new RemoteConnectionsDb(_api.Database.ConnectionString).Insert(new CRemoteConnection(id, Guid.NewGuid(), RemoteOrigin.Local, "Office mail", info, null, "tester", null, "tester", null));
-            // The application server reads the same connection info.
-            Assert.Equal(2525, Renraro.MailAPI.SmtpConnectionString.Parse(info).Port);
 
             var listed = await _api.SendAsync(HttpMethod.Get, "settings/smtp", token: token);
             Assert.Equal("Office mail", (string)Assert.Single(listed.Body)["Name"]);

@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using System.Net.Mail;
+using Pims;
 
 namespace Renraro.MailAPI
 {
@@ -18,7 +19,7 @@ namespace Renraro.MailAPI
         {
             using var message = new MailMessage
             {
-                From = new MailAddress(string.IsNullOrEmpty(connection.From) ? connection.UserName ?? "noreply@localhost" : connection.From),
+                From = fromAddress(),
                 Subject = subject,
                 Body = body,
                 IsBodyHtml = isHtml
@@ -30,11 +31,14 @@ namespace Renraro.MailAPI
             foreach (string path in attachmentPaths ?? Array.Empty<string>())
                 message.Attachments.Add(new Attachment(path));
 
-            using var client = new SmtpClient(connection.Host, connection.Port) { EnableSsl = connection.EnableSsl };
-            if (!string.IsNullOrEmpty(connection.UserName))
-                client.Credentials = new NetworkCredential(connection.UserName, connection.Password);
+            using var client = new SmtpClient(connection.Host, connection.Port) { EnableSsl = connection.UseSSL };
+            if (!string.IsNullOrEmpty(connection.Username))
+                client.Credentials = new NetworkCredential(connection.Username, connection.Password);
             client.Send(message);
         }
+
+        private MailAddress fromAddress() =>
+            new MailAddress(string.IsNullOrEmpty(connection.FromAddress) ? connection.Username ?? "noreply@localhost" : connection.FromAddress, connection.FromName);
 
         private static void addAddresses(MailAddressCollection collection, string addresses)
         {
@@ -52,7 +56,7 @@ namespace Renraro.MailAPI
         {
             using var message = new MailMessage
             {
-                From = new MailAddress(string.IsNullOrEmpty(connection.From) ? connection.UserName ?? "noreply@localhost" : connection.From),
+                From = fromAddress(),
                 Subject = subject,
                 Body = body,
                 IsBodyHtml = isHtml
@@ -60,9 +64,9 @@ namespace Renraro.MailAPI
             foreach (string address in (toAddresses ?? "").Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries))
                 message.To.Add(address.Trim());
 
-            using var client = new SmtpClient(connection.Host, connection.Port) { EnableSsl = connection.EnableSsl };
-            if (!string.IsNullOrEmpty(connection.UserName))
-                client.Credentials = new NetworkCredential(connection.UserName, connection.Password);
+            using var client = new SmtpClient(connection.Host, connection.Port) { EnableSsl = connection.UseSSL };
+            if (!string.IsNullOrEmpty(connection.Username))
+                client.Credentials = new NetworkCredential(connection.Username, connection.Password);
             client.Send(message);
         }
     }

@@ -1,4 +1,6 @@
+using System;
 using System.Net.Mail;
+using Pims;
 using Renraro.MailAPI;
 
 namespace Renraro.Actions
@@ -10,9 +12,10 @@ namespace Renraro.Actions
     {
         public ActSmtpClient(string connectionInfo)
         {
-            SmtpConnectionString connection = SmtpConnectionString.Parse(connectionInfo);
+            if (!SmtpConnectionStringParser.TryParse(connectionInfo, out SmtpConnectionString connection))
+                throw new FormatException("The SMTP connection has no valid Host, Port or EnableSsl.");
             Client = new PSmtpClient(connection);
-            FromAddress = new MailAddress(string.IsNullOrEmpty(connection.From) ? connection.UserName ?? "noreply@localhost" : connection.From);
+            FromAddress = new MailAddress(string.IsNullOrEmpty(connection.FromAddress) ? connection.Username ?? "noreply@localhost" : connection.FromAddress, connection.FromName);
             IsBodyHtml = true;
         }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Renraro.MailAPI;
 using Renraro.Model;
 
 namespace Pims.Dal.Admin
@@ -17,7 +16,9 @@ namespace Pims.Dal.Admin
         {
             if (SmtpConnectionId == null || remoteConnections == null || !remoteConnections.TryGetValue(SmtpConnectionId.Value, out ICRemoteConnection connection))
                 throw new InvalidOperationException("No SMTP connection is configured for multi-factor authentication.");
-            return SmtpConnectionString.Parse(connection.ConnectionInfo);
+            if (!SmtpConnectionStringParser.TryParse(connection.ConnectionInfo, out SmtpConnectionString smtpConnection))
+                throw new FormatException("The SMTP connection for multi-factor authentication has no valid Host, Port or EnableSsl.");
+            return smtpConnection;
         }
     }
 }

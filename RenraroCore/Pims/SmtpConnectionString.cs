@@ -1,8 +1,8 @@
 using Duende.IdentityModel.Client;
 
-namespace Renraro.ClientAPI.Models.Settings
+namespace Pims
 {
-    /// <summary>The parts of an SMTP connection as the client API shows and edits them.</summary>
+    /// <summary>The parts of an SMTP connection kept in a remote connection's ConnectionInfo: the client API shows and edits them, the mail clients send through them.</summary>
     public class SmtpConnectionString
     {
         public string Host { get; set; }

@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Linq;
 using Duende.IdentityModel.Client;
 
-namespace Renraro.ClientAPI.Models.Settings
+namespace Pims
 {
     /// <summary>
     /// Reads and writes an SMTP connection's ConnectionInfo, "Host=...;Port=...;EnableSsl=...;
