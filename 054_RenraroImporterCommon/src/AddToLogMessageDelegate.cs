@@ -5,5 +5,5 @@ namespace Renraro.ImporterCommon
     /// <summary>
     /// Callback that adds a message tied to an import key and cell.
     /// </summary>
-    public delegate void AddToLogMessageDelegate(LogLevel logLevel, string message, CommonImportKey key, Cell cell);
+    public delegate void AddToLogMessageDelegate(LogLevel logLevel, string message, CommonImportKey key = null, Cell cell = null);
 }

@@ -86,7 +86,7 @@ namespace Renraro.ImporterCommon {
             return feature;
         }
 
-        public static MultiValueHierarchyKind GetMultiValueHierarchyKind(IFeatureBase featureBase) {
+        public static MultiValueHierarchyKind GetMultiValueHierarchyKind(this IFeatureBase featureBase) {
             return TypeConversionUtil.GetMultiValueHierarchyKind(featureBase.MultiValues, featureBase.SelectValues && featureBase.AllowHierarchy);
         }
 

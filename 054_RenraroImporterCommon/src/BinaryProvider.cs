@@ -6,10 +6,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Renraro.CommonImportExport;
-using Renraro.CommonImportExport.CommonStandardItems;
 using Renraro.Logic;
-using Renraro.Logic.CommonImportExport;
-using Renraro.Logic.Utils;
 using Renraro.Model;
 using Renraro.Model.Binaries;
 using Renraro.Model.ImporterCommon;
@@ -167,7 +164,7 @@ namespace Renraro.ImporterCommon {
 
         private async Task<IBinaryData> generatePreviews(IBinaryCellString binaryCellString, IBinaryData binaryData, AddToLogMessageDelegate addToLogMessage) {
             try {
-                var dataType = binaryCellString.DataType;
+                var dataType = (BinaryDataType)binaryCellString.DataType;
                 // The whole stream is read into memory so its length and bytes can be passed to
                 // preview generation and stored on the new record.
                 var data = Utils.JobBinaryReadUtil.ToByteArray(binaryData.BinaryStream.Data, true);

@@ -44,7 +44,7 @@ namespace Renraro.ImporterCommon {
       // The trans argument is not passed on; null is passed instead, so this overload saves
       // outside the caller's transaction.
       UploadFileToRenraro(binaries, binaryData.BinaryId.Value, binaryData.FileNameWithExtension,
-        binaryData.BinaryStream.Data, binaryData.DataType, null);
+        binaryData.BinaryStream.Data, (BinaryDataType)binaryData.DataType, null);
     }
 
     /// <summary>

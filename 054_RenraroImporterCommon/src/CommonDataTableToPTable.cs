@@ -773,7 +773,7 @@ namespace Renraro.ImporterCommon
                     ValueSingle valueSingle = featureNameLanguageExt.HasIdDesignator ? valueSingleVariant.Values.FirstOrDefault(vs => vs.Item == importValueList.FirstOrDefault()?.Item) : valueSingleVariant.Get(language);
                     if (valueSingle == null)
                     {
-                        valueSingle = valueSingleVariant.Set(language, null);
+                        valueSingle = valueSingleVariant.Set(language, (string)null);
                     }
                     result = assignValueSingle(
                         featureNameLanguageExt,
@@ -1108,7 +1108,7 @@ namespace Renraro.ImporterCommon
                 {
                     if (valueModifiedChecker.IsExplicitValueSingleModified(valueSingle, importValue))
                     {
-                        valueSingle.Default = importValue.Default;
+                        valueSingle.Default = ValueSingle.ToDefaultText(importValue.Default);
                         result = Updated.Updated;
                     }
                 }
@@ -1146,7 +1146,7 @@ namespace Renraro.ImporterCommon
 
         protected void assignBinaryIdAndFileNameToValueSingle(ValueSingle valueSingle, string fileName, Guid binaryId)
         {            
-            valueSingle.Default = binaryId;
+            valueSingle.BinaryID = binaryId;
             // file name has a . and an extension, but the string must 'naturally' be without _extension:
             valueSingle.String = Path.GetFileNameWithoutExtension(fileName);
         }

@@ -10,6 +10,9 @@ namespace Renraro.ImporterCommon
     {
         None,
         NotFound,
-        AmbiguousValue
+        AmbiguousValue,
+        NoIssues = None,
+        MultipleMatch = AmbiguousValue,
+        DuplicateInHierarcy = 4
     }
 }

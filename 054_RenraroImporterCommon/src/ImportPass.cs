@@ -5,6 +5,6 @@ namespace Renraro.ImporterCommon
     /// </summary>
     public enum ImportPass
     {
-        Normal, BaseIdentityInherentFeatures
+        Normal, BaseIdentityInherentFeatures, CreateAndReferenceInDependingLevel, SkipDependentItems
     }
 }

@@ -9,6 +9,9 @@ namespace Renraro.ImporterCommon
         Add,
         Replace,
         Delete,
-        Ignore
+        Ignore,
+        None = Keep,
+        Overwrite = Replace,
+        Missing = 5
     }
 }

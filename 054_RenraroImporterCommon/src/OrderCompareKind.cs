@@ -5,6 +5,6 @@ namespace Renraro.ImporterCommon
     /// </summary>
     public enum OrderCompareKind
     {
-        IncludeOrder, IgnoreOrder
+        IncludeOrder, IgnoreOrder, OrderedCompareValueOnly = IncludeOrder, UnorderedCompareValueOnly = IgnoreOrder
     }
 }

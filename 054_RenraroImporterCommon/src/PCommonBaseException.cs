@@ -634,6 +634,11 @@ namespace Renraro.ImporterCommon
       public PImportInternalCellException(string message, Cell cell, CommonImportKey key = null)
          : base(message, cell, key)
       { }
+
+      /// <summary>An internal error found before any cell is read.</summary>
+      public PImportInternalCellException(string message)
+         : this(message, null)
+      { }
    }
 
    #endregion

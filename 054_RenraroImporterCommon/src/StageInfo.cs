@@ -48,7 +48,7 @@ namespace Renraro.ImporterCommon {
     /// Only an Id designator means lookup by id; every other designator falls back to lookup by
     /// value.
     /// </summary>
-    public static LookupKind GetLookupKind(FeatureNameLanguageExt featureNameLanguageExt) {
+    public static LookupKind GetLookupKind(this FeatureNameLanguageExt featureNameLanguageExt) {
       return (featureNameLanguageExt.IdDesignator == IdDesignator.Id) ? LookupKind.ById : LookupKind.ByValue;
     }
 

@@ -2,7 +2,8 @@ namespace Renraro.ImporterCommon
 {
     /// <summary>
     /// The outcome of validating import values against a feature, and what the importer does when
-    /// they do not validate.
+    /// they do not validate. The importer's two generations name the same outcomes twice: nothing
+    /// validated (Unset), all values valid (Ok), a value invalid for the feature (Failed).
     /// </summary>
     public enum StateOfValidation
     {
@@ -10,9 +11,9 @@ namespace Renraro.ImporterCommon
         Ok,
         Failed,
         BreaksTextLengthRestriction,
-        InvalidValueForFeature,
-        DoesNotValidateSoSkip,
-        ImportAllOrSkipIfAnyDoesNotValidate,
-        NotValidatedSoFail
+        InvalidValueForFeature = Failed,
+        DoesNotValidateSoSkip = Unset,
+        ImportAllOrSkipIfAnyDoesNotValidate = Ok,
+        NotValidatedSoFail = Failed
     }
 }

@@ -4,7 +4,6 @@ using System.Linq;
 using Renraro.CommonImportExport;
 using Renraro.CommonStandardItemsImportExport;
 using Renraro.Model;
-using Renraro.Model.DataDB;
 using Renraro.Model.ImporterCommon;
 using Renraro.Model.ImporterExporterCommon;
 using Renraro.Model.ImporterStandardItems;

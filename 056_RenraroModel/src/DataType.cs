@@ -60,6 +60,19 @@ namespace Renraro.Model
         STRINGML = 23,
         STRING = String,
         IMAGE = Image,
-        FILE = File
+        FILE = File,
+        Numeric = Decimal,
+        Bool = Boolean,
+        StringMultiLang = String,
+        Html = RichText,
+        Memo = Text,
+        LongString = Text,
+        Url = Link,
+        HierarchyReference = Hierarchy,
+        Path = 24,
+        Picklist = 25,
+        Controlled = 26,
+        TextList = 27,
+        HierarchyReferenceList = 28
     }
 }

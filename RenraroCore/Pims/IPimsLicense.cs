@@ -12,6 +12,11 @@ namespace Pims
         /// <summary>The Content Store tenant the license grants; null when it grants none.</summary>
         System.Guid? ContentStoreTenantId { get; }
         /// <summary>The legacy-import module; a licence that does not name it does not hold it.</summary>
-        bool LegacyImport => false;
+        bool LegacyImport
+#if NETFRAMEWORK
+            { get; } // .NET Framework has no default interface members.
+#else
+            => false;
+#endif
     }
 }

@@ -41,6 +41,14 @@ namespace Renraro
 			return true;
 		}
 
+		/// <summary>Removes the items (those not in the list are passed over).</summary>
+		public void RemoveRange(IEnumerable<T> items)
+		{
+			foreach (T item in new List<T>(items))
+				if (_set.Remove(item))
+					RemoveAll(x => _set.Comparer.Equals(x, item));
+		}
+
 		public new void AddRange(IEnumerable<T> items)
 		{
 			foreach (T item in items)

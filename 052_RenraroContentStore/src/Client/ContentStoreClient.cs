@@ -19,6 +19,8 @@ namespace Renraro.ContentStore
     public partial class ContentStoreClient
     {
         private readonly HttpClient _httpClient;
+        // HttpMethod.Patch is not in .NET Framework.
+        private static readonly HttpMethod HttpPatch = new HttpMethod("PATCH");
         private static readonly JsonSerializerSettings _settings = new JsonSerializerSettings
         {
             ContractResolver = new CamelCasePropertyNamesContractResolver(),
@@ -38,13 +40,13 @@ namespace Renraro.ContentStore
         public Task<TenantStores> StoresAsync(Guid tenantId, CancellationToken cancellationToken = default) => SendAsync<TenantStores>(HttpMethod.Get, $"api/tenants/{tenantId}/stores", null, cancellationToken);
         public Task<GetContentStore> ContentStoresGETAsync(Guid id, CancellationToken cancellationToken = default) => SendAsync<GetContentStore>(HttpMethod.Get, $"api/content-stores/{id}", null, cancellationToken);
         public Task<Guid> ContentStoresPOSTAsync(ContentStore body, CancellationToken cancellationToken = default) => SendForIdAsync("api/content-stores", body, cancellationToken);
-        public Task ContentStoresPATCHAsync(Guid id, ContentStore body, CancellationToken cancellationToken = default) => SendAsync<JToken>(HttpMethod.Patch, $"api/content-stores/{id}", body, cancellationToken);
+        public Task ContentStoresPATCHAsync(Guid id, ContentStore body, CancellationToken cancellationToken = default) => SendAsync<JToken>(HttpPatch, $"api/content-stores/{id}", body, cancellationToken);
         public Task ContentStoresDELETEAsync(Guid id, CancellationToken cancellationToken = default) => SendAsync<JToken>(HttpMethod.Delete, $"api/content-stores/{id}", null, cancellationToken);
-        public Task LogoPATCHAsync(Guid id, FileParameter file, CancellationToken cancellationToken = default) => SendFileAsync(HttpMethod.Patch, $"api/content-stores/{id}/logo", file, null, cancellationToken);
+        public Task LogoPATCHAsync(Guid id, FileParameter file, CancellationToken cancellationToken = default) => SendFileAsync(HttpPatch, $"api/content-stores/{id}/logo", file, null, cancellationToken);
         public Task LogoDELETEAsync(Guid id, CancellationToken cancellationToken = default) => SendAsync<JToken>(HttpMethod.Delete, $"api/content-stores/{id}/logo", null, cancellationToken);
-        public Task HeaderPATCHAsync(Guid id, FileParameter file, CancellationToken cancellationToken = default) => SendFileAsync(HttpMethod.Patch, $"api/content-stores/{id}/header", file, null, cancellationToken);
+        public Task HeaderPATCHAsync(Guid id, FileParameter file, CancellationToken cancellationToken = default) => SendFileAsync(HttpPatch, $"api/content-stores/{id}/header", file, null, cancellationToken);
         public Task HeaderDELETEAsync(Guid id, CancellationToken cancellationToken = default) => SendAsync<JToken>(HttpMethod.Delete, $"api/content-stores/{id}/header", null, cancellationToken);
-        public Task BackgroundPATCHAsync(Guid id, FileParameter file, CancellationToken cancellationToken = default) => SendFileAsync(HttpMethod.Patch, $"api/content-stores/{id}/background", file, null, cancellationToken);
+        public Task BackgroundPATCHAsync(Guid id, FileParameter file, CancellationToken cancellationToken = default) => SendFileAsync(HttpPatch, $"api/content-stores/{id}/background", file, null, cancellationToken);
         public Task BackgroundDELETEAsync(Guid id, CancellationToken cancellationToken = default) => SendAsync<JToken>(HttpMethod.Delete, $"api/content-stores/{id}/background", null, cancellationToken);
         #endregion
 
@@ -53,11 +55,11 @@ namespace Renraro.ContentStore
         public Task<TenantSettings> SettingsPOSTAsync(Guid tenantId, TenantSettings body, CancellationToken cancellationToken = default) => SendAsync<TenantSettings>(HttpMethod.Post, $"api/tenants/{tenantId}/settings", body, cancellationToken);
         public Task SettingsPUTAsync(Guid tenantId, TenantSettings body, CancellationToken cancellationToken = default) => SendAsync<JToken>(HttpMethod.Put, $"api/tenants/{tenantId}/settings", body, cancellationToken);
         public Task SettingsDELETEAsync(Guid tenantId, CancellationToken cancellationToken = default) => SendAsync<JToken>(HttpMethod.Delete, $"api/tenants/{tenantId}/settings", null, cancellationToken);
-        public Task LogoPATCH2Async(Guid tenantId, FileParameter file, CancellationToken cancellationToken = default) => SendFileAsync(HttpMethod.Patch, $"api/tenants/{tenantId}/logo", file, null, cancellationToken);
+        public Task LogoPATCH2Async(Guid tenantId, FileParameter file, CancellationToken cancellationToken = default) => SendFileAsync(HttpPatch, $"api/tenants/{tenantId}/logo", file, null, cancellationToken);
         public Task LogoDELETE2Async(Guid tenantId, CancellationToken cancellationToken = default) => SendAsync<JToken>(HttpMethod.Delete, $"api/tenants/{tenantId}/logo", null, cancellationToken);
-        public Task FavIconPATCHAsync(Guid tenantId, FileParameter file, CancellationToken cancellationToken = default) => SendFileAsync(HttpMethod.Patch, $"api/tenants/{tenantId}/fav-icon", file, null, cancellationToken);
+        public Task FavIconPATCHAsync(Guid tenantId, FileParameter file, CancellationToken cancellationToken = default) => SendFileAsync(HttpPatch, $"api/tenants/{tenantId}/fav-icon", file, null, cancellationToken);
         public Task FavIconDELETEAsync(Guid tenantId, CancellationToken cancellationToken = default) => SendAsync<JToken>(HttpMethod.Delete, $"api/tenants/{tenantId}/fav-icon", null, cancellationToken);
-        public Task BackgroundPATCH2Async(Guid tenantId, FileParameter file, CancellationToken cancellationToken = default) => SendFileAsync(HttpMethod.Patch, $"api/tenants/{tenantId}/background", file, null, cancellationToken);
+        public Task BackgroundPATCH2Async(Guid tenantId, FileParameter file, CancellationToken cancellationToken = default) => SendFileAsync(HttpPatch, $"api/tenants/{tenantId}/background", file, null, cancellationToken);
         public Task BackgroundDELETE2Async(Guid tenantId, CancellationToken cancellationToken = default) => SendAsync<JToken>(HttpMethod.Delete, $"api/tenants/{tenantId}/background", null, cancellationToken);
         public Task<ICollection<FileMetadata>> FilesAllAsync(Guid tenantId, CancellationToken cancellationToken = default) => SendAsync<ICollection<FileMetadata>>(HttpMethod.Get, $"api/tenants/{tenantId}/files", null, cancellationToken);
         public Task FilesPOSTAsync(Guid tenantId, Guid? id, Guid? fileId, string fileName, string syncToken, int pointOfInterestX, int pointOfInterestY, FileParameter body, CancellationToken cancellationToken = default)
@@ -80,7 +82,7 @@ namespace Renraro.ContentStore
         public Task<ICollection<GetItemConfiguration>> ItemConfigurationsAllAsync(Guid contentStoreId, CancellationToken cancellationToken = default) => SendAsync<ICollection<GetItemConfiguration>>(HttpMethod.Get, $"api/content-stores/{contentStoreId}/item-configurations", null, cancellationToken);
         public Task<GetItemConfiguration> ItemConfigurationsGETAsync(Guid contentStoreId, Guid id, CancellationToken cancellationToken = default) => SendAsync<GetItemConfiguration>(HttpMethod.Get, $"api/content-stores/{contentStoreId}/item-configurations/{id}", null, cancellationToken);
         public Task<Guid> ItemConfigurationsPOSTAsync(Guid contentStoreId, ItemConfiguration body, CancellationToken cancellationToken = default) => SendForIdAsync($"api/content-stores/{contentStoreId}/item-configurations", body, cancellationToken);
-        public Task ItemConfigurationsPATCHAsync(Guid contentStoreId, Guid id, ItemConfiguration body, CancellationToken cancellationToken = default) => SendAsync<JToken>(HttpMethod.Patch, $"api/content-stores/{contentStoreId}/item-configurations/{id}", body, cancellationToken);
+        public Task ItemConfigurationsPATCHAsync(Guid contentStoreId, Guid id, ItemConfiguration body, CancellationToken cancellationToken = default) => SendAsync<JToken>(HttpPatch, $"api/content-stores/{contentStoreId}/item-configurations/{id}", body, cancellationToken);
         public Task ItemConfigurationsDELETEAsync(Guid contentStoreId, Guid id, CancellationToken cancellationToken = default) => SendAsync<JToken>(HttpMethod.Delete, $"api/content-stores/{contentStoreId}/item-configurations/{id}", null, cancellationToken);
         public Task<ICollection<GetCustomPage>> CustomPagesAllAsync(Guid contentStoreId, CancellationToken cancellationToken = default) => SendAsync<ICollection<GetCustomPage>>(HttpMethod.Get, $"api/content-stores/{contentStoreId}/custom-pages", null, cancellationToken);
         public Task<GetCustomPage> CustomPagesGETAsync(Guid contentStoreId, Guid id, CancellationToken cancellationToken = default) => SendAsync<GetCustomPage>(HttpMethod.Get, $"api/content-stores/{contentStoreId}/custom-pages/{id}", null, cancellationToken);
@@ -156,7 +158,7 @@ namespace Renraro.ContentStore
             using (request)
             using (HttpResponseMessage response = await _httpClient.SendAsync(request, HttpCompletionOption.ResponseContentRead, cancellationToken).ConfigureAwait(false))
             {
-                string text = response.Content == null ? null : await response.Content.ReadAsStringAsync(cancellationToken).ConfigureAwait(false);
+                string text = response.Content == null ? null : await response.Content.ReadAsStringAsync().ConfigureAwait(false);
                 if (!response.IsSuccessStatusCode)
                 {
                     throw new ApiException("The HTTP status code of the response was not expected (" + (int)response.StatusCode + ").", (int)response.StatusCode, text);

@@ -9,7 +9,7 @@ namespace Renraro.ContentStore
     public class TransientHttpRequestException : HttpRequestException
     {
         public TransientHttpRequestException(HttpStatusCode statusCode)
-            : base("Transient HTTP status " + (int)statusCode, null, statusCode)
+            : base("Transient HTTP status " + (int)statusCode)
         {
         }
     }

@@ -8,5 +8,8 @@ namespace Renraro.Model.ImporterCommon
         Uri,
         Path,
         FileName,
+        FilePathOrUrl = Uri,
+        FilePathInZipFile = FileName,
+        Base64Data
     }
 }

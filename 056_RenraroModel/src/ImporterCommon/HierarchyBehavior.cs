@@ -7,6 +7,9 @@ namespace Renraro.Model.ImporterCommon
     {
        Indetermined,
        FullPath,
-       SinglePathElement
+       SinglePathElement,
+       AllowHierarchy = FullPath,
+       MustBeFlat = SinglePathElement,
+       UsePathFromStructure
     }
 }

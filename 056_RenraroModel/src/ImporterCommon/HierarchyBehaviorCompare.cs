@@ -8,6 +8,9 @@ namespace Renraro.Model.ImporterCommon
         Enforce,
         Ignore,
         UseComparer = Enforce,
-        Compare = Enforce
+        Compare = Enforce,
+        HierarchyIncludedInCompareValue = Enforce,
+        OnlyImportValue = Ignore,
+        IgnoreByIdKeepName
     }
 }

@@ -6,6 +6,8 @@ namespace Renraro.Model.ImporterCommon
     public enum Quotes
     {
         WithQuotes,
-        WithoutQuotes
+        WithoutQuotes,
+        No = WithoutQuotes,
+        NotUsed = WithoutQuotes
     }
 }

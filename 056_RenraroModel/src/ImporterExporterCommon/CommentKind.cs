@@ -8,5 +8,6 @@ namespace Renraro.Model.ImporterExporterCommon
         NotCommentedOut,
         CommentedOut,
         No,
+        RowComment = CommentedOut
     }
 }

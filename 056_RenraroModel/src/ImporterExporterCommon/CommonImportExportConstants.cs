@@ -123,7 +123,10 @@ namespace Renraro.Model.ImporterExporterCommon {
         }
     }
 
-    public class FeatureNameLanguageEqualityComparer : IEqualityComparer<FeatureNameLanguage> {
+    /// <summary>
+    /// Also a comparer of FeatureNameLanguageExt, so Distinct over those keeps their type.
+    /// </summary>
+    public class FeatureNameLanguageEqualityComparer : IEqualityComparer<FeatureNameLanguage>, IEqualityComparer<FeatureNameLanguageExt> {
         private readonly FeatureNameLanguageCompareKind compareKind;
         public FeatureNameLanguageEqualityComparer(FeatureNameLanguageCompareKind compareKind = FeatureNameLanguageCompareKind.BothFeatureNameAndLanguage) {
             this.compareKind = compareKind;
@@ -151,6 +154,10 @@ namespace Renraro.Model.ImporterExporterCommon {
             }
             return HashUtil.CombineHashCodes(StringComparer.OrdinalIgnoreCase.GetHashCode(x.Name), StringComparer.OrdinalIgnoreCase.GetHashCode(x.Language));
         }
+
+        bool IEqualityComparer<FeatureNameLanguageExt>.Equals(FeatureNameLanguageExt x, FeatureNameLanguageExt y) => Equals(x, y);
+
+        int IEqualityComparer<FeatureNameLanguageExt>.GetHashCode(FeatureNameLanguageExt x) => GetHashCode(x);
     }
     public class FeatureNameLanguageExt : FeatureNameLanguage {
         public FeatureNameLanguageKind FeatureNameLanguageKind { get; }

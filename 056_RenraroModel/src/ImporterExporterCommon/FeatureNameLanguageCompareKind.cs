@@ -9,6 +9,10 @@ namespace Renraro.Model.ImporterExporterCommon
         OnlyFeatureName,
         BaseElseLocal,
         // The name the importers' common base (054) uses.
-        FeatureOnly = OnlyFeatureName
+        FeatureOnly = OnlyFeatureName,
+        FeatureName = OnlyFeatureName,
+        FeatureNameAndLanguage = BothFeatureNameAndLanguage,
+        ConsiderNameAndLanguage = BothFeatureNameAndLanguage,
+        CompareNameLanguageAndColIndexIfApplicable = BothFeatureNameAndLanguage
     }
 }

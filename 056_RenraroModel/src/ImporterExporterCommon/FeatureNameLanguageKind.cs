@@ -9,6 +9,7 @@ namespace Renraro.Model.ImporterExporterCommon
         StageFeature,
         NormalFeature,
         InputAndOutput,
-        Generic
+        Generic,
+        FeatureNameLanguage = NormalFeature
     }
 }

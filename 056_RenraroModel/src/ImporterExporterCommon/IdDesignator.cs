@@ -9,6 +9,7 @@ namespace Renraro.Model.ImporterExporterCommon
         HasIdDesignator,
         No,
         // The name the importers' common base (054) uses.
-        Id = HasIdDesignator
+        Id = HasIdDesignator,
+        IsAllIdDesignator = HasIdDesignator
     }
 }

@@ -6,6 +6,7 @@ namespace Renraro.Model.ImporterStandardItems
     public enum AlreadyExistingBinariesHandling
     {
         DoNotUseExistingBinaries,
-        DoUseExistingBinaries
+        DoUseExistingBinaries,
+        Replace = DoUseExistingBinaries
     }
 }

@@ -7,6 +7,9 @@ namespace Renraro.Model.ImporterStandardItems
     {
         Create,
         Ignore,
-        Fail
+        Fail,
+        AssignRandomButConsistentItemId = Create,
+        AssignNullItemId = Ignore,
+        FailImport = Fail
     }
 }

@@ -6,6 +6,8 @@ namespace Renraro.Model.ImporterStandardItems
     public enum BinaryCantRetrieveHandling
     {
         Fail,
-        Skip
+        Skip,
+        ThrowException = Fail,
+        LogMessage = Skip
     }
 }

@@ -6,6 +6,8 @@ namespace Renraro.Model.ImporterStandardItems
     public enum EmptyCellHandling
     {
         KeepValues,
-        DeleteValues
+        DeleteValues,
+        Ignore = KeepValues,
+        Delete = DeleteValues
     }
 }

@@ -6,6 +6,7 @@ namespace Renraro.Model.ImporterStandardItems
     public enum MultiValueHandling
     {
         Merge,
-        Replace
+        Replace,
+        Overwrite = Replace
     }
 }

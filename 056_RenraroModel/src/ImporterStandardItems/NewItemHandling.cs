@@ -7,6 +7,8 @@ namespace Renraro.Model.ImporterStandardItems
     {
         CreateItem,
         IgnoreItem,
-        Fail
+        Fail,
+        Create = CreateItem,
+        IgnoreValue = IgnoreItem
     }
 }

@@ -13,6 +13,7 @@ namespace Renraro.Model.ImporterStandardItems
         ImportData = Normal,
         QuickValidation = QuickValidate,
         FullValidation = FullValidate,
-        InitialImportFullValidation
+        InitialImportFullValidation,
+        UploadAndCreateXmlInDb = Normal
     }
 }

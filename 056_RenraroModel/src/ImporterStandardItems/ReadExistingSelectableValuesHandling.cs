@@ -8,5 +8,7 @@ namespace Renraro.Model.ImporterStandardItems
         Automatic,
         ForceReadOnlyImportedValues,
         ForceReadAllItems,
+        ReadOnlySelectablesForBaseValuesInImportFile = ForceReadOnlyImportedValues,
+        ReadAllExistingSelectableValues = ForceReadAllItems
     }
 }

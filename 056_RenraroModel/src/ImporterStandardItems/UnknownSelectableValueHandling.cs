@@ -7,6 +7,8 @@ namespace Renraro.Model.ImporterStandardItems
     {
         Create,
         Ignore,
-        Fail
+        Fail,
+        CreateSelectableValues = Create,
+        IgnoreValue = Ignore
     }
 }

@@ -7,6 +7,10 @@ namespace Renraro.Model.ImporterStandardItems
     {
         CreateValue,
         IgnoreValue,
-        Fail
+        Fail,
+        FailWithError = Fail,
+        Warn = IgnoreValue,
+        Nothing = CreateValue,
+        None = 3
     }
 }

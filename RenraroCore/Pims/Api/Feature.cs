@@ -24,6 +24,13 @@ namespace Pims.Api
         public bool AllowHierarchy => CFeature.AllowHierarchy;
         public int BaseFeatureID => CFeature.BaseFeatureID;
         public bool IsRemote => CFeature.IsRemote;
+#if NETFRAMEWORK
+        // IFeature's default members, which .NET Framework lacks.
+        int IFeature.SRDKind => CFeature != null && CFeature.IsAction ? 0 : 1;
+        bool IFeature.CustomOrdering => CFeature != null && CFeature.CanOrderValues;
+        bool IFeature.IsBinary => DataType == DataType.Image || DataType == DataType.File;
+        bool IFeature.Sortable => CFeature != null && CFeature.CanOrderValues;
+#endif
 
         int IFeatureBase.ID { get => ID; set => throw new System.NotSupportedException("A query result's feature keeps its definition's id."); }
         bool IFeatureBase.LocalizableValues { get => LocalizableValues; set => throw new System.NotSupportedException("A query result's feature keeps its definition's rules."); }

@@ -8,7 +8,12 @@ namespace Pims.Api
     {
         IFeature Feature { get; }
         /// <summary>The feature of the value (as Feature).</summary>
+#if NETFRAMEWORK
+        // .NET Framework has no default interface members: ValueBase gives this there.
+        IFeature CommonFeature { get; }
+#else
         IFeature CommonFeature => Feature;
+#endif
         bool IsValueSingle { get; }
         bool IsValueSingleVariant { get; }
         bool IsValueMultiple { get; }

@@ -6,6 +6,8 @@ namespace Pims.Api
         ExportNonEmptyCells,
         ExportUncompressedAssetSize,
         ExportCompressedBinarySize,
-        NumberOfImportedValues
+        NumberOfImportedValues,
+        MaxImportFileSize,
+        MaxImportAssetFileSize
     }
 }

@@ -28,6 +28,8 @@ namespace Pims.Api
         public PTable Table { get; internal set; }
         public System.Data.DataRowState RowState { get; internal set; } = System.Data.DataRowState.Unchanged;
         public int PermitID { get; set; }
+        /// <summary>What the session's user may do with the item.</summary>
+        public Renraro.Model.Permits PermitsOnRow { get; set; }
         /// <summary>False for rows the query only brought along (e.g. related items).</summary>
         public bool InFocus { get; }
         public IFeature FeatureBase { get; }
@@ -54,6 +56,20 @@ namespace Pims.Api
             values[value.Feature.ID] = value;
             markModified();
         }
+
+        /// <summary>Sets a localized value after a change in the language (the value holds all its languages).</summary>
+        public void SetValue(IValueBase value, string language) => SetValue(value);
+
+        /// <summary>The row's ancestors in its table, from the root down to its parent.</summary>
+        public System.Collections.Generic.List<PRow> GetParents()
+        {
+            var parents = new System.Collections.Generic.List<PRow>();
+            for (PRow parent = findInTable(ParentID); parent != null && !parents.Contains(parent) && parent != this; parent = findInTable(parent.ParentID))
+                parents.Insert(0, parent);
+            return parents;
+        }
+
+        private PRow findInTable(int itemId) => itemId == 0 || Table == null ? null : System.Linq.Enumerable.FirstOrDefault(Table.Rows, r => r.ItemID == itemId);
 
         public void DeleteValue(IFeature feature)
         {

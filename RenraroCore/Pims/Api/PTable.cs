@@ -53,6 +53,25 @@ namespace Pims.Api
             return row;
         }
 
+        /// <summary>
+        /// Adds a row for a new item with the user's permits on it. With ApplyDefaultValues.Yes a
+        /// new item given no base value gets an empty one to fill in. The item store keeps no link,
+        /// order or version data, nor permits on related items and values.
+        /// </summary>
+        public PRow AddNewRow(int id, int parentId, int? supplierId, SupplierItemStatus status, int? linkItemId, IFeature productFeature,
+            IValueBase productValue, ItemBrand brand, int permitId, string createdBy, string modifiedBy, bool isLink, int linkType,
+            Renraro.Model.Permits permitsOnRow, Renraro.Model.Permits permitsOnRelated, Renraro.Model.Permits permitsOnValues, int sortIndex, int versionId,
+            Dal.ApplyDefaultValues applyDefaultValues)
+        {
+            if (productValue == null && applyDefaultValues == Dal.ApplyDefaultValues.Yes)
+                productValue = new ValueSingle(productFeature);
+            PRow row = AddNewRow(id, parentId, supplierId, status, linkItemId, productFeature, productValue, brand, permitId, createdBy, modifiedBy);
+            row.PermitsOnRow = permitsOnRow;
+            return row;
+        }
+
+        public PRow FindByID(int itemId) => Rows.FirstOrDefault(r => r.ItemID == itemId);
+
         /// <summary>Adds a row as read from the database.</summary>
         public void AddRow(PRow row)
         {

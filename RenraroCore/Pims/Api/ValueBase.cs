@@ -9,6 +9,12 @@ namespace Pims.Api
         }
 
         public IFeature Feature { get; }
+#if NETFRAMEWORK
+        // IValueBase's default member, which .NET Framework lacks.
+        IFeature IValueBase.CommonFeature => Feature;
+#endif
+        /// <summary>The feature of the value.</summary>
+        public IFeature CommonFeature => Feature;
         public bool IsValueSingle => this is ValueSingle;
         public bool IsValueSingleVariant => this is ValueSingleVariant;
         public bool IsValueMultiple => this is ValueMultiple;

@@ -14,6 +14,15 @@ namespace Pims.Api
 
         public IEnumerable<ValueMultiple> Values => values.Values;
 
+        public IEnumerable<string> Languages => values.Keys;
+
+        public int Count => values.Count;
+
+        /// <summary>Removes the language's values; false when it had none.</summary>
+        public bool Remove(string language) => values.Remove(language ?? "");
+
+        public ValueMultiple GetOrCreateValueMultiple(string language) => Get(language ?? "", true);
+
         public ValueMultiple Get(string language, bool create = false)
         {
             if (!values.TryGetValue(language, out ValueMultiple multiple) && create)

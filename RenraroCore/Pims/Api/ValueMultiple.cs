@@ -15,6 +15,16 @@ namespace Pims.Api
 
         public void Add(ValueSingle value) => values.Add(value);
 
+        /// <summary>Adds an empty value and returns it.</summary>
+        public ValueSingle AddNew()
+        {
+            var value = new ValueSingle(Feature);
+            values.Add(value);
+            return value;
+        }
+
+        public void Clear() => values.Clear();
+
         public override IEnumerable<ValueSingle> GetSingles(string language) => values;
 
         public override IEnumerable<ValueSingle> GetSinglesLanguageInvariant() => values;

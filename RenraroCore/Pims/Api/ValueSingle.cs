@@ -20,8 +20,13 @@ namespace Pims.Api
             Default = value ? "1" : "0";
         }
 
-        /// <summary>The text of a text value (long texts, scripts).</summary>
-        public string Text { get => Default; set => Default = value; }
+        private string text;
+
+        /// <summary>
+        /// The text of a text value (long texts, scripts): the value's text unless a text is set
+        /// beside it (a named query keeps its name in String and its query in Text).
+        /// </summary>
+        public string Text { get => text ?? Default; set => text = value; }
         public bool? Boolean { get; set; }
         /// <summary>For selectable values: the selected item's id.</summary>
         public int? Item { get; set; }
@@ -31,6 +36,41 @@ namespace Pims.Api
         public Guid? BinaryID { get; set; }
         public string FileName { get; set; }
         public string FileExtension { get; set; }
+        /// <summary>A binary's size in bytes and checksum, when known.</summary>
+        public long? FileSize { get; set; }
+        public int? CheckSum { get; set; }
+        public DateTime? ModifiedDate { get; set; }
+        /// <summary>The value's place among the values of a sortable multi-value feature.</summary>
+        public int? Sequence { get; set; }
+
+        /// <summary>A number value (its text read in the invariant culture), else null.</summary>
+        public double? Number => double.TryParse(Default, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double number) ? number : null;
+
+        /// <summary>A date value (its text read as an ISO date), else null.</summary>
+        public DateTime? Date => DateTime.TryParse(Default, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime date) ? date : null;
+
+        /// <summary>
+        /// The text a value is kept as: numbers round-trip in the invariant culture, dates as
+        /// yyyy-MM-dd (with the time when there is one), yes/no as 1/0.
+        /// </summary>
+        public static string ToDefaultText(object value)
+        {
+            switch (value)
+            {
+                case null:
+                    return null;
+                case string text:
+                    return text;
+                case double number:
+                    return number.ToString("R", System.Globalization.CultureInfo.InvariantCulture);
+                case DateTime date:
+                    return date.ToString(date.TimeOfDay == TimeSpan.Zero ? "yyyy-MM-dd" : "yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+                case bool yes:
+                    return yes ? "1" : "0";
+                default:
+                    return Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+            }
+        }
 
         public override System.Collections.Generic.IEnumerable<ValueSingle> GetSingles(string language) => new[] { this };
 

@@ -13,10 +13,20 @@ namespace Pims.Api
         {
         }
 
-        public void Set(string language, string text)
+        /// <summary>Sets the language's text and returns its value.</summary>
+        public ValueSingle Set(string language, string text)
         {
-            values[language] = new ValueSingle(Feature) { Default = text };
+            return values[language] = new ValueSingle(Feature) { Default = text };
         }
+
+        /// <summary>Removes the language's value; false when it had none.</summary>
+        public bool Remove(string language) => values.Remove(language ?? "");
+
+        public int Count => values.Count;
+
+        public IEnumerable<ValueSingle> Values => values.Values;
+
+        public IEnumerable<string> Languages => values.Keys;
 
         public void Set(string language, ValueSingle value)
         {

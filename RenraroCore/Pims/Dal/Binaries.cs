@@ -24,6 +24,77 @@ namespace Pims.Dal
             command.ExecuteNonQuery();
         }
 
+        public IBinaryProcessingStatus SaveBinaryData(Guid id, Renraro.Model.BinaryVariantState variantState, System.IO.Stream data, Renraro.Model.Binaries.BinaryDataType binaryDataType, BinaryInfo binaryInfo, System.Data.IDbTransaction trans = null)
+        {
+            try
+            {
+                byte[] bytes = Renraro.Utils.StreamUtils.GetBinaryData(data);
+                NpgsqlConnection connection = (NpgsqlConnection)trans?.Connection ?? Open();
+                try
+                {
+                    using var command = new NpgsqlCommand("INSERT INTO Binaries (Id, FileName, FileSize, Data) VALUES (@id, @fileName, @fileSize, @data) " +
+                        "ON CONFLICT (Id) DO UPDATE SET FileName = EXCLUDED.FileName, FileSize = EXCLUDED.FileSize, Data = EXCLUDED.Data", connection, (NpgsqlTransaction)trans);
+                    command.Parameters.AddWithValue("id", id);
+                    command.Parameters.AddWithValue("fileName", (object)System.IO.Path.GetFileName(binaryInfo?.FileName) ?? DBNull.Value);
+                    command.Parameters.AddWithValue("fileSize", bytes.LongLength);
+                    command.Parameters.AddWithValue("data", bytes);
+                    command.ExecuteNonQuery();
+                }
+                finally
+                {
+                    if (trans == null)
+                        connection.Dispose();
+                }
+                return new BinaryProcessingStatus(ProgressUpdateState.Completed);
+            }
+            catch (Exception e)
+            {
+                return new BinaryProcessingStatus(ProgressUpdateState.Failed, e.Message);
+            }
+        }
+
+        public IBinaryDataInfo GetBinaryData(Guid id, bool getData) => GetBinaryData(id);
+
+        public System.Threading.Tasks.Task CopyBinaryToThrowsExceptions(Guid sourceBinaryId, Guid targetBinaryId, System.Data.IDbTransaction trans, Renraro.Model.BinaryVariantState sourceBinaryVariantState, int? commandTimeout, System.Threading.CancellationToken cancellationToken)
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+            NpgsqlConnection connection = (NpgsqlConnection)trans?.Connection ?? Open();
+            try
+            {
+                using var command = new NpgsqlCommand("INSERT INTO Binaries (Id, FileName, FileSize, Data, Storage, StoragePath) " +
+                    "SELECT @target, FileName, FileSize, Data, Storage, StoragePath FROM Binaries WHERE Id = @source " +
+                    "ON CONFLICT (Id) DO UPDATE SET FileName = EXCLUDED.FileName, FileSize = EXCLUDED.FileSize, Data = EXCLUDED.Data, Storage = EXCLUDED.Storage, StoragePath = EXCLUDED.StoragePath", connection, (NpgsqlTransaction)trans);
+                command.Parameters.AddWithValue("source", sourceBinaryId);
+                command.Parameters.AddWithValue("target", targetBinaryId);
+                if (commandTimeout.HasValue)
+                    command.CommandTimeout = commandTimeout.Value;
+                if (command.ExecuteNonQuery() == 0)
+                    throw new InvalidOperationException($"There is no binary {sourceBinaryId} to copy.");
+            }
+            finally
+            {
+                if (trans == null)
+                    connection.Dispose();
+            }
+            return System.Threading.Tasks.Task.CompletedTask;
+        }
+
+        public System.Collections.Generic.List<Renraro.Model.ImporterCommon.IBinaryData> GetBinaryDataForImportFromBinaries()
+        {
+            var result = new System.Collections.Generic.List<Renraro.Model.ImporterCommon.IBinaryData>();
+            using var connection = Open();
+            using var command = new NpgsqlCommand("SELECT Id, FileName, FileSize FROM Binaries", connection);
+            using var reader = command.ExecuteReader();
+            while (reader.Read())
+            {
+                string fileName = reader.IsDBNull(1) ? "" : reader.GetString(1);
+                string extension = System.IO.Path.GetExtension(fileName);
+                result.Add(new Renraro.ImporterCommon.BinaryData(Renraro.Model.ImporterCommon.BinaryOrigin.InRenraro, reader.GetGuid(0),
+                    fileName.Substring(0, fileName.Length - extension.Length), extension.TrimStart('.'), Renraro.Model.DataType.File, reader.IsDBNull(2) ? 0 : reader.GetInt64(2), null, null));
+            }
+            return result;
+        }
+
         public BinaryData GetBinaryData(Guid id, bool getData, ImageSize imageSize)
         {
             IBinaryDataInfo info = GetBinaryData(id);
@@ -34,6 +105,12 @@ namespace Pims.Dal
             return new BinaryData(id, name, extension.TrimStart('.'), getData ? info.Data : null);
         }
 
+#if NETFRAMEWORK
+        // IBinaries' default member, which .NET Framework lacks.
+        IBinaryDataInfo IBinaries.GetBinaryData(Guid id, bool getData, ImageSize imageSize, Renraro.Model.BinaryVariantState variantState, System.Data.IDbTransaction transaction)
+            => GetBinaryData(id);
+
+#endif
         public IBinaryDataInfo GetBinaryData(Guid id)
         {
             using var connection = Open();

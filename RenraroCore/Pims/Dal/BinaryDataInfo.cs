@@ -18,5 +18,7 @@ namespace Pims.Dal
         public long FileSize => Data.LongLength;
 
         public byte[] Data { get; }
+
+        public int Checksum => Renraro.Utils.ByteArrayUtils.GetSqlServerBinaryChecksum(Data ?? Array.Empty<byte>());
     }
 }

@@ -30,6 +30,23 @@ namespace Pims.Dal
             transaction = null;
         }
 
+        public void Fill(Renraro.Data.SqlBuilder sql, DataTable table, IDbTransaction transaction = null)
+        {
+            var npgsqlTransaction = (NpgsqlTransaction)(transaction ?? this.transaction);
+            NpgsqlConnection fillConnection = npgsqlTransaction?.Connection ?? Open();
+            try
+            {
+                using (var command = new NpgsqlCommand(sql.ToString(), fillConnection, npgsqlTransaction))
+                using (NpgsqlDataReader reader = command.ExecuteReader())
+                    table.Load(reader);
+            }
+            finally
+            {
+                if (npgsqlTransaction == null)
+                    fillConnection.Dispose();
+            }
+        }
+
         public void CloseConnection()
         {
             transaction?.Commit();

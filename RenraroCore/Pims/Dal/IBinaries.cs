@@ -8,6 +8,18 @@ namespace Pims.Dal
         /// <summary>Stores (or replaces) the binary under the id.</summary>
         void SaveBinaryData(Guid id, string fileName, byte[] data);
 
+        /// <summary>Stores (or replaces) the stream's bytes under the id, in the transaction when one is given; a failure comes back as the status.</summary>
+        IBinaryProcessingStatus SaveBinaryData(Guid id, Renraro.Model.BinaryVariantState variantState, System.IO.Stream data, Renraro.Model.Binaries.BinaryDataType binaryDataType, BinaryInfo binaryInfo, System.Data.IDbTransaction trans = null);
+
+        /// <summary>The binary (its bytes are always read).</summary>
+        IBinaryDataInfo GetBinaryData(Guid id, bool getData);
+
+        /// <summary>Stores a copy of the source binary under the target id; throws when there is no source.</summary>
+        System.Threading.Tasks.Task CopyBinaryToThrowsExceptions(Guid sourceBinaryId, Guid targetBinaryId, System.Data.IDbTransaction trans, Renraro.Model.BinaryVariantState sourceBinaryVariantState, int? commandTimeout, System.Threading.CancellationToken cancellationToken);
+
+        /// <summary>Every stored binary by id, name and size (no bytes), for an import to reuse identical files.</summary>
+        System.Collections.Generic.List<Renraro.Model.ImporterCommon.IBinaryData> GetBinaryDataForImportFromBinaries();
+
         /// <summary>The binary, or null when there is none under the id.</summary>
         IBinaryDataInfo GetBinaryData(Guid id);
 
@@ -22,7 +34,11 @@ namespace Pims.Dal
         /// version are stored). Null when there is none under the id.
         /// </summary>
         IBinaryDataInfo GetBinaryData(Guid id, bool getData, ImageSize imageSize, Renraro.Model.BinaryVariantState variantState, System.Data.IDbTransaction transaction)
+#if NETFRAMEWORK
+            ; // .NET Framework has no default interface members: Binaries gives this there.
+#else
             => GetBinaryData(id);
+#endif
 
         void DeleteBinaryData(Guid id);
 

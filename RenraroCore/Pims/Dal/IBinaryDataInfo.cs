@@ -12,5 +12,8 @@ namespace Pims.Dal
         long FileSize { get; }
 
         byte[] Data { get; }
+
+        /// <summary>The checksum of the bytes (Renraro.Utils.ByteArrayUtils.GetSqlServerBinaryChecksum).</summary>
+        int Checksum { get; }
     }
 }

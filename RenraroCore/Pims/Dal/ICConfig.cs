@@ -10,5 +10,11 @@ namespace Pims.Dal
         CConfigNodeType NodeType { get; }
         ICFeature RefFeature { get; }
         ConfigChoice Choices { get; }
+        /// <summary>The node's feature and language (nodes here are for all languages).</summary>
+#if NETFRAMEWORK
+        ICConfigSpec Spec { get; }
+#else
+        ICConfigSpec Spec => new CConfigSpec(RefFeature, "");
+#endif
     }
 }

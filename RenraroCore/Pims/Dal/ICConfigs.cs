@@ -16,6 +16,9 @@ namespace Pims.Dal
         /// predicate accepts (all, without one), each feature once.
         /// </summary>
         IEnumerable<ICFeature> GetAllFeaturesMatchingConfigChoices(List<int> baseFeatureIds, List<ConfigChoice> rootChoices, List<int> featureIds, System.Func<ICConfig, bool> predicate)
+#if NETFRAMEWORK
+            ; // .NET Framework has no default interface members.
+#else
         {
             var nodes = this.ToList();
             var roots = nodes.Where(n => n.ParentID == 0 && n.RefFeature != null && baseFeatureIds.Contains(n.RefFeature.ID)
@@ -35,5 +38,6 @@ namespace Pims.Dal
             }
             return result;
         }
+#endif
     }
 }

@@ -9,5 +9,8 @@ namespace Pims.Dal
         void Rollback();
         /// <summary>Commits what was not rolled back and closes the connection.</summary>
         void CloseConnection();
+
+        /// <summary>Runs the query (in the transaction, when one is given) and loads its rows into the table.</summary>
+        void Fill(Renraro.Data.SqlBuilder sql, DataTable table, IDbTransaction transaction = null);
     }
 }

@@ -50,7 +50,7 @@ namespace Pims.Dal
                     Source = (JobLogSource)reader.GetInt32(1),
                     JobId = reader.IsDBNull(2) ? null : reader.GetInt32(2),
                     LogLevel = (LogLevel)reader.GetInt32(3),
-                    LogMessageKind = Enum.Parse<LogMessageKind>(reader.GetString(4)),
+                    LogMessageKind = (LogMessageKind)Enum.Parse(typeof(LogMessageKind), reader.GetString(4)),
                     Message = reader.IsDBNull(5) ? null : reader.GetString(5),
                     Details = reader.IsDBNull(6) ? null : reader.GetString(6)
                 });

@@ -15,8 +15,10 @@ namespace Pims.Dal
     /// <summary>
     /// The items (table Items) and their values (ItemValues) as query results. A query is
     /// Query/Select(languages)/Feature*, From(id, repository), Where/Clause*(id, operator, value
-    /// or Value*): a clause on "ID" filters item ids, one on "_SupplierId" the supplier, any
-    /// other on a feature's value (operators Equal/= and In).
+    /// or Value*): a clause on "ID" filters item ids, "parent" the parent item, "_SupplierId" the supplier, any
+    /// other on a feature's value (operators Equal/= and In). An Update/Item element writes its
+    /// feature values to the selected items. Feature id="*" (or "**") selects the base feature and
+    /// every feature the items found hold values of.
     /// </summary>
     public class TableDb : DalBase, ITable
     {
@@ -39,12 +41,24 @@ namespace Pims.Dal
 
         public PTable ExecuteQuery(PXmlQuery query, SecurityHandling securityHandling) => ExecuteQuery(query, securityHandling, null);
 
+#if NETFRAMEWORK
+        // ITable's default members, which .NET Framework lacks.
+        PTable ITable.ExecuteQuery(PXmlQuery query) => ExecuteQuery(query, SecurityHandling.Secure);
+
+        PTable ITable.ExecuteQuery(PXmlQuery query, SecurityHandling securityHandling, IDbTransaction transaction, System.Threading.CancellationToken token)
+        {
+            token.ThrowIfCancellationRequested();
+            return ExecuteQuery(query, securityHandling, transaction);
+        }
+
+#endif
+
         public PTable ExecuteQuery(PXmlQuery query, SecurityHandling securityHandling, IDbTransaction transaction)
         {
             XElement root = query.Query;
             XElement select = root.Element("Select");
-            List<string> languages = ((string)select?.Attribute("languages") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)
-                .Where(l => l != "*").ToList();
+            List<string> languages = ((string)select?.Attribute("languages") ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(l => l.Trim())
+                .Where(l => l.Length > 0 && l != "*").ToList();
             XElement from = root.Element("From");
             ICFeature fromFeature = Features.GetCFeatureByNameOrId((string)from?.Attribute("id"));
             Repository repository = Enum.TryParse((string)from?.Attribute("repository"), true, out Repository r) ? r : Repository.StandardItems;
@@ -61,8 +75,14 @@ namespace Pims.Dal
 
             var table = new PTable { Repository = repository, LastQuery = query, InContextOf = new PTableContext(fromFeature) };
             table.Columns.CacheLanguagesWanted.AddRange(languages);
+            bool allFeatures = false;
             foreach (XElement element in select?.Elements("Feature") ?? Enumerable.Empty<XElement>())
             {
+                if ((string)element.Attribute("id") == "*" || (string)element.Attribute("id") == "**")
+                {
+                    allFeatures = true;
+                    continue;
+                }
                 ICFeature cFeature = Features.GetCFeatureByNameOrId((string)element.Attribute("id"))
                     ?? ((string)element.Attribute("id") == "Value" ? fromFeature : null)
                     ?? throw new ArgumentException($"The query names an unknown feature '{(string)element.Attribute("id")}'.");
@@ -89,9 +109,10 @@ namespace Pims.Dal
                 if (op != "equal" && op != "=" && op != "in")
                     throw new NotSupportedException($"Clause operator '{op}' is not supported.");
                 string p = "p" + n++;
-                if (string.Equals(id, "ID", StringComparison.OrdinalIgnoreCase) || string.Equals(id, "_SupplierId", StringComparison.OrdinalIgnoreCase))
+                if (string.Equals(id, "ID", StringComparison.OrdinalIgnoreCase) || string.Equals(id, "_SupplierId", StringComparison.OrdinalIgnoreCase) || string.Equals(id, "parent", StringComparison.OrdinalIgnoreCase))
                 {
-                    sql.Append(string.Equals(id, "ID", StringComparison.OrdinalIgnoreCase) ? $" AND i.Id = ANY(@{p})" : $" AND i.SupplierId = ANY(@{p})");
+                    sql.Append(string.Equals(id, "ID", StringComparison.OrdinalIgnoreCase) ? $" AND i.Id = ANY(@{p})"
+                        : string.Equals(id, "parent", StringComparison.OrdinalIgnoreCase) ? $" AND i.ParentId = ANY(@{p})" : $" AND i.SupplierId = ANY(@{p})");
                     command.Parameters.AddWithValue(p, values.Select(v => int.Parse(v, CultureInfo.InvariantCulture)).ToArray());
                 }
                 else
@@ -117,19 +138,60 @@ namespace Pims.Dal
                     {
                         ParentID = reader.GetInt32(1),
                         SupplierId = reader.IsDBNull(2) ? null : reader.GetInt32(2),
-                        PermitID = reader.GetInt32(3)
+                        PermitID = reader.GetInt32(3),
+                        // The item store keeps no permits per user and item.
+                        PermitsOnRow = Renraro.Model.Permits.FullAccess
                     };
                     table.AddRow(row);
                     rows[row.ItemID] = row;
                 }
+            XElement update = root.Element("Update")?.Element("Item");
+            if (update != null && rows.Count > 0)
+                writeUpdate(command.Connection, command.Transaction, update, rows.Keys.ToArray());
+            if (allFeatures && rows.Count > 0)
+                addFeaturesWithValues(command.Connection, command.Transaction, table, baseFeature, rows, languages);
             if (rows.Count > 0 && table.Columns.Count > 0)
                 readValues(command.Connection, command.Transaction, table, rows);
             return table;
         }
 
+        /// <summary>
+        /// Query/Update/Item/{feature name}(language) value: sets the feature's value on every item
+        /// the query selected, in the language for localizable features.
+        /// </summary>
+        private void writeUpdate(NpgsqlConnection connection, NpgsqlTransaction transaction, XElement item, int[] itemIds)
+        {
+            foreach (XElement element in item.Elements())
+            {
+                ICFeature feature = Features.GetCFeatureByNameOrId(element.Name.LocalName) ?? throw new ArgumentException($"The query names an unknown feature '{element.Name.LocalName}'.");
+                string language = feature.LocalizableValues && !feature.SelectValues ? (string)element.Attribute("language") ?? "" : "";
+                using var write = new NpgsqlCommand("DELETE FROM ItemValues WHERE ItemId = ANY(@items) AND FeatureId = @feature AND Language = @language; " +
+                    "INSERT INTO ItemValues (ItemId, FeatureId, Language, Value) SELECT unnest(@items), @feature, @language, @value", connection, transaction);
+                write.Parameters.AddWithValue("items", itemIds);
+                write.Parameters.AddWithValue("feature", feature.ID);
+                write.Parameters.AddWithValue("language", language);
+                write.Parameters.AddWithValue("value", element.Value);
+                write.ExecuteNonQuery();
+            }
+        }
+
+        private void addFeaturesWithValues(NpgsqlConnection connection, NpgsqlTransaction transaction, PTable table, Feature baseFeature, Dictionary<int, PRow> rows, List<string> languages)
+        {
+            if (baseFeature != null && !table.Columns.Any(f => f.ID == baseFeature.ID))
+                table.Columns.Add(baseFeature);
+            using var command = new NpgsqlCommand("SELECT DISTINCT FeatureId FROM ItemValues WHERE ItemId = ANY(@items) ORDER BY FeatureId", connection, transaction);
+            command.Parameters.AddWithValue("items", rows.Keys.ToArray());
+            var ids = new List<int>();
+            using (NpgsqlDataReader reader = command.ExecuteReader())
+                while (reader.Read())
+                    ids.Add(reader.GetInt32(0));
+            foreach (ICFeature cFeature in ids.Select(Features.GetByID).Where(f => f != null && !table.Columns.Any(c => c.ID == f.ID)))
+                table.Columns.Add(new Feature(cFeature, languages));
+        }
+
         private static void readValues(NpgsqlConnection connection, NpgsqlTransaction transaction, PTable table, Dictionary<int, PRow> rows)
         {
-            using var command = new NpgsqlCommand("SELECT v.ItemId, v.FeatureId, v.Language, v.Value, v.BinaryId, v.SelectedItemId, b.FileName FROM ItemValues v " +
+            using var command = new NpgsqlCommand("SELECT v.ItemId, v.FeatureId, v.Language, v.Value, v.BinaryId, v.SelectedItemId, b.FileName, v.Text FROM ItemValues v " +
                 "LEFT JOIN Binaries b ON b.Id = v.BinaryId WHERE v.ItemId = ANY(@items) AND v.FeatureId = ANY(@features) ORDER BY v.ItemId, v.FeatureId, v.Language, v.Sequence", connection, transaction);
             command.Parameters.AddWithValue("items", rows.Keys.ToArray());
             command.Parameters.AddWithValue("features", table.Columns.Select(f => f.ID).ToArray());
@@ -145,6 +207,8 @@ namespace Pims.Dal
                 {
                     Item = reader.IsDBNull(5) ? null : reader.GetInt32(5)
                 };
+                if (!reader.IsDBNull(7))
+                    single.Text = reader.GetString(7);
                 if (!reader.IsDBNull(4))
                 {
                     single.BinaryID = reader.GetGuid(4);
@@ -220,7 +284,7 @@ namespace Pims.Dal
                         continue;
                     foreach ((string language, ValueSingle single, int sequence) in singlesOf(value))
                     {
-                        using var insert = new NpgsqlCommand("INSERT INTO ItemValues (ItemId, FeatureId, Language, Sequence, Value, BinaryId, SelectedItemId) VALUES (@id, @feature, @language, @sequence, @value, @binary, @item)", connection, trans);
+                        using var insert = new NpgsqlCommand("INSERT INTO ItemValues (ItemId, FeatureId, Language, Sequence, Value, BinaryId, SelectedItemId, Text) VALUES (@id, @feature, @language, @sequence, @value, @binary, @item, @text)", connection, trans);
                         insert.Parameters.AddWithValue("id", id);
                         insert.Parameters.AddWithValue("feature", feature.ID);
                         insert.Parameters.AddWithValue("language", language ?? "");
@@ -228,6 +292,7 @@ namespace Pims.Dal
                         insert.Parameters.AddWithValue("value", (object)single.Default ?? DBNull.Value);
                         insert.Parameters.AddWithValue("binary", (object)single.BinaryID ?? DBNull.Value);
                         insert.Parameters.AddWithValue("item", (object)single.Item ?? DBNull.Value);
+                        insert.Parameters.AddWithValue("text", single.Text == single.Default ? DBNull.Value : (object)single.Text);
                         insert.ExecuteNonQuery();
                         stats.ValuesWritten++;
                     }

@@ -182,8 +182,8 @@ namespace Renraro.Actions
             {
                 csv.AppendLine(string.Join(",", row.ItemArray.Select(v => csvField(Convert.ToString(v)))));
             }
-            await File.WriteAllTextAsync(command.To, csv.ToString(), cancellationToken);
-            DataSources.JobOutputs.Add(new Renraro.Jobs.JobOutput_File(Path.GetFileName(command.To), await File.ReadAllBytesAsync(command.To, cancellationToken)));
+            File.WriteAllText(command.To, csv.ToString());
+            DataSources.JobOutputs.Add(new Renraro.Jobs.JobOutput_File(Path.GetFileName(command.To), File.ReadAllBytes(command.To)));
         }
 
         static string csvField(string value)

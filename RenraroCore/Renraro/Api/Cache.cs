@@ -27,23 +27,25 @@ namespace Renraro.Api
         public ISupplierPortalCache SupplierPortal { get; set; }
         public ISupplierPortalExposedBaseFeaturesCache SupplierPortalExposedBaseFeatures { get; set; }
         public IOrganizationsCache Organizations { get; set; }
+        public BinaryStorageCache BinaryStorage { get; set; }
 
         /// <summary>
         /// The cache of the database: its features, its settings (read from table Settings when
-        /// asked), its remote connections and the supplier portal's settings. The database keeps no
-        /// language list, so the languages are empty.
+        /// asked), its remote connections, the supplier portal's settings and where it keeps its
+        /// binaries. The database keeps no language list, so the languages are empty.
         /// </summary>
         public static Cache Load(string connectionString)
         {
             var features = new CFeaturesDb(connectionString).Load();
             var remoteConnectionsDb = new RemoteConnectionsDb(connectionString);
             var remoteConnections = new List<ICRemoteConnection>();
-            foreach (RemoteOrigin origin in Enum.GetValues<RemoteOrigin>())
+            foreach (RemoteOrigin origin in (RemoteOrigin[])Enum.GetValues(typeof(RemoteOrigin)))
                 remoteConnections.AddRange(remoteConnectionsDb.GetAllRemoteConnections(origin));
             return new Cache(features, new CLanguages(new List<ICLanguage>()), new Pims.Dal.Settings.SettingsDb(connectionString))
             {
                 RemoteConnections = new CRemoteConnections(remoteConnections),
-                SupplierPortal = new SupplierPortalCache((SupplierPortalGeneralSettings)new SupplierPortalDb(connectionString).GetOrCreate(features))
+                SupplierPortal = new SupplierPortalCache((SupplierPortalGeneralSettings)new SupplierPortalDb(connectionString).GetOrCreate(features)),
+                BinaryStorage = BinaryStorageCache.Load(connectionString)
             };
         }
     }

@@ -19,7 +19,14 @@ namespace Renraro.Api
         IEnvironmentDefinitions Environments { get; }
         ISupplierPortalCache SupplierPortal { get; }
         ISupplierPortalExposedBaseFeaturesCache SupplierPortalExposedBaseFeatures { get; }
+        /// <summary>Where the database keeps its binaries.</summary>
+        BinaryStorageCache BinaryStorage { get; }
         /// <summary>The organizations (suppliers), by id.</summary>
-        IOrganizationsCache Organizations => null;
+        IOrganizationsCache Organizations
+#if NETFRAMEWORK
+            { get; } // .NET Framework has no default interface members.
+#else
+            => null;
+#endif
     }
 }

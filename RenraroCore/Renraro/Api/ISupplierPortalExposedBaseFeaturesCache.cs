@@ -9,6 +9,11 @@ namespace Renraro.Api
         ISupplierPortalExposedBaseFeature GetByBaseFeatureId(int baseFeatureId);
 
         /// <summary>None for no base feature.</summary>
-        ISupplierPortalExposedBaseFeature GetByBaseFeatureId(int? baseFeatureId) => baseFeatureId.HasValue ? GetByBaseFeatureId(baseFeatureId.Value) : null;
+        ISupplierPortalExposedBaseFeature GetByBaseFeatureId(int? baseFeatureId)
+#if NETFRAMEWORK
+            ; // .NET Framework has no default interface members: SupplierPortalExposedBaseFeaturesCache gives this there.
+#else
+            => baseFeatureId.HasValue ? GetByBaseFeatureId(baseFeatureId.Value) : null;
+#endif
     }
 }

@@ -17,6 +17,11 @@ namespace Renraro.Api
 
         public ISupplierPortalExposedBaseFeature GetByBaseFeatureId(int baseFeatureId) => exposedBaseFeatures.FirstOrDefault(e => e.BaseFeatureId == baseFeatureId);
 
+#if NETFRAMEWORK
+        // The interface's default member, which .NET Framework lacks.
+        ISupplierPortalExposedBaseFeature ISupplierPortalExposedBaseFeaturesCache.GetByBaseFeatureId(int? baseFeatureId) => baseFeatureId.HasValue ? GetByBaseFeatureId(baseFeatureId.Value) : null;
+
+#endif
         public IEnumerator<ISupplierPortalExposedBaseFeature> GetEnumerator() => exposedBaseFeatures.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();

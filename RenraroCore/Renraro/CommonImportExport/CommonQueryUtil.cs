@@ -1,4 +1,9 @@
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using Renraro.Model;
+using Renraro.Model.ImporterCommon;
+using Renraro.Model.ImporterExporterCommon;
 using System.Xml.Linq;
 using Pims.Api;
 using Pims.Dal;
@@ -18,6 +23,21 @@ namespace Renraro.CommonImportExport
                 new XElement("Select", languages == null ? null : new XAttribute("languages", string.Join(",", languages)),
                     new XElement("Feature", new XAttribute("id", featureName))),
                 new XElement("From", new XAttribute("id", baseCFeature.BaseFeatureID != 0 ? baseCFeature.BaseFeatureID : baseCFeature.ID), new XAttribute("repository", Repository.StandardItems))));
+        }
+
+        /// <summary>
+        /// The selectable items of the base feature whose value (with an id designator: whose item
+        /// id) is one of the base values, with their value in the languages.
+        /// </summary>
+        public static XDocument GetAllSelectableValuesForFeatureLanguageAndBaseValues(IFeatureBase baseFeature, List<string> languages, IdDesignator commonIdDesignator, List<ImportValue> baseValues, string importBaseFeatureName)
+        {
+            bool byId = commonIdDesignator == IdDesignator.HasIdDesignator;
+            return new XDocument(new XElement("Query",
+                new XElement("Select", languages == null || languages.Count == 0 ? null : new XAttribute("languages", string.Join(",", languages)),
+                    new XElement("Feature", new XAttribute("id", baseFeature.Name))),
+                new XElement("From", new XAttribute("id", baseFeature.BaseFeatureID != 0 ? baseFeature.BaseFeatureID : baseFeature.ID), new XAttribute("repository", Repository.StandardItems)),
+                new XElement("Where", new XElement("Clause", new XAttribute("id", byId ? "ID" : baseFeature.Name), new XAttribute("operator", "In"),
+                    baseValues.Select(v => new XElement("Value", byId ? v.Item.ToString(CultureInfo.InvariantCulture) : ValueSingle.ToDefaultText(v.Default)))))));
         }
     }
 }

@@ -8,5 +8,11 @@ namespace Renraro.CommonImportExport
         string DoubleToString(double value);
 
         string DateToToString(DateTime value);
+
+        /// <summary>A number in the import's number format (FormatException if it is none).</summary>
+        double StringToDouble(string value);
+
+        /// <summary>A date in the import's date format (NoFormatChosenException if none is chosen).</summary>
+        DateTime StringToDate(string value);
     }
 }

@@ -27,7 +27,16 @@ namespace Renraro.CommonImportExport
 
         public string DateToToString(DateTime value)
         {
-            string format = dateFormat switch
+            return value.ToString(getDateFormatString(), CultureInfo.InvariantCulture);
+        }
+
+        public double StringToDouble(string value) => double.Parse(value, NumberStyles.Float | NumberStyles.AllowThousands, numberFormat);
+
+        public DateTime StringToDate(string value) => DateTime.ParseExact(value.Trim(), getDateFormatString(), CultureInfo.InvariantCulture);
+
+        private string getDateFormatString()
+        {
+            return dateFormat switch
             {
                 ImportDateFormat.ddMMyy => "dd-MM-yy",
                 ImportDateFormat.ddMMyyyy => "dd-MM-yyyy",
@@ -40,7 +49,6 @@ namespace Renraro.CommonImportExport
                 ImportDateFormat.IsoUtcSpace => "yyyy-MM-dd HH:mm:ss",
                 _ => "yyyy-MM-dd"
             };
-            return value.ToString(format, CultureInfo.InvariantCulture);
         }
     }
 }

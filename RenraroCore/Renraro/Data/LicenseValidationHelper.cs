@@ -26,7 +26,7 @@ namespace Renraro.Data
             await connection.OpenAsync(cancellationToken);
 
             string license;
-            await using (var command = new NpgsqlCommand("SELECT License FROM Metadata", connection))
+            using (var command = new NpgsqlCommand("SELECT License FROM Metadata", connection))
             {
                 license = await command.ExecuteScalarAsync(cancellationToken) as string;
             }
@@ -47,7 +47,7 @@ namespace Renraro.Data
             }
 
             var renewed = await response.Content.ReadAsStringAsync(cancellationToken);
-            await using (var command = new NpgsqlCommand("UPDATE Metadata SET License = @license", connection))
+            using (var command = new NpgsqlCommand("UPDATE Metadata SET License = @license", connection))
             {
                 command.Parameters.AddWithValue("license", renewed);
                 await command.ExecuteNonQueryAsync(cancellationToken);

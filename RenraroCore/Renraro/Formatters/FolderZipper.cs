@@ -22,7 +22,7 @@ namespace Renraro.Formatters
             {
                 foreach (var file in Directory.GetFiles(folder, "*", searchOption))
                 {
-                    archive.CreateEntryFromFile(file, Path.GetRelativePath(folder, file).Replace('\\', '/'));
+                    archive.CreateEntryFromFile(file, file.Substring(folder.TrimEnd('/', '\\').Length + 1).Replace('\\', '/'));
                 }
             }
             return memoryStream.ToArray();

@@ -36,7 +36,7 @@ namespace Renraro.Jobs
             var e = root.Element(nameof(Main_DelayBeforeNextIteration));
             if (e != null) value.Main_DelayBeforeNextIteration = int.Parse(e.Value);
             e = root.Element(nameof(Log_MasterLogLevel));
-            if (e != null) value.Log_MasterLogLevel = Enum.Parse<LogLevel>(e.Value);
+            if (e != null) value.Log_MasterLogLevel = (LogLevel)Enum.Parse(typeof(LogLevel), e.Value);
             e = root.Element(nameof(Log_DeleteCompletedJobsAfter));
             if (e != null) value.Log_DeleteCompletedJobsAfter = int.Parse(e.Value);
             e = root.Element(nameof(Log_TimeBetweenFlushLogToDatabase));

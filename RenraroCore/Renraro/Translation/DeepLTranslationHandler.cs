@@ -126,7 +126,7 @@ namespace Renraro.Translation
             string text = new System.IO.StreamReader(response.Content.ReadAsStream(), Encoding.UTF8).ReadToEnd();
             if (!response.IsSuccessStatusCode)
             {
-                throw new HttpRequestException($"DeepL answered {(int)response.StatusCode}: {text}", null, response.StatusCode);
+                throw new HttpRequestException($"DeepL answered {(int)response.StatusCode}: {text}");
             }
             return text;
         }

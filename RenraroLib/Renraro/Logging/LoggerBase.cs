@@ -9,7 +9,7 @@ namespace Renraro.Logging
     /// A Serilog logger for <typeparamref name="TLogger"/> whose writes derived loggers can
     /// intercept; by default every event goes to the factory's logger for that class.
     /// </summary>
-    public abstract class LoggerBase<TLogger> : ILogger
+    public abstract partial class LoggerBase<TLogger> : ILogger
     {
         private readonly ILogger _inner = LoggerFactory.Instance.CreateLogger<TLogger>();
 

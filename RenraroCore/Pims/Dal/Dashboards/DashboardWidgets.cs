@@ -68,11 +68,11 @@ namespace Pims.Dal.Dashboards
             int? number(string name) => value(name) == null ? null : int.Parse(value(name));
 
             return new DashboardWidgetSettings(
-                value(nameof(DashboardWidgetSettings.Action)) == null ? DashboardWidgetActions.NotSelected : Enum.Parse<DashboardWidgetActions>(value(nameof(DashboardWidgetSettings.Action))),
+                value(nameof(DashboardWidgetSettings.Action)) == null ? DashboardWidgetActions.NotSelected : (DashboardWidgetActions)Enum.Parse(typeof(DashboardWidgetActions), value(nameof(DashboardWidgetSettings.Action))),
                 settings.Element(nameof(DashboardWidgetSettings.BaseFeatureIDs))?.Elements("ID").Select(id => int.Parse(id.Value)).ToList(),
                 number(nameof(DashboardWidgetSettings.FeatureID)),
                 number(nameof(DashboardWidgetSettings.FilterItemID)),
-                value(nameof(DashboardWidgetSettings.ViewType)) == null ? null : Enum.Parse<GridViewType>(value(nameof(DashboardWidgetSettings.ViewType))),
+                value(nameof(DashboardWidgetSettings.ViewType)) == null ? null : (GridViewType)Enum.Parse(typeof(GridViewType), value(nameof(DashboardWidgetSettings.ViewType))),
                 value(nameof(DashboardWidgetSettings.SystemView)),
                 value(nameof(DashboardWidgetSettings.GroupGuidView)) == null ? null : Guid.Parse(value(nameof(DashboardWidgetSettings.GroupGuidView))),
                 number(nameof(DashboardWidgetSettings.PersonalizedViewID)),

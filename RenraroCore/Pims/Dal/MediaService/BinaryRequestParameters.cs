@@ -87,15 +87,15 @@ namespace Pims.Dal.MediaService
                 Format = FormatRequest.Trim().TrimStart('.').ToLowerInvariant();
             }
             Dpi = parse(DpiRequest, s => float.Parse(s, CultureInfo.InvariantCulture), "DPI");
-            Fit = parse(FitRequest, s => Enum.Parse<ImageFit>(s, true), "fit");
+            Fit = parse(FitRequest, s => (ImageFit)Enum.Parse(typeof(ImageFit), s, true), "fit");
             UsePoi = parse(UsePoiRequest, bool.Parse, "point of interest");
             PoiX = parse(PoiXRequest, s => float.Parse(s, CultureInfo.InvariantCulture), "point of interest X");
             PoiY = parse(PoiYRequest, s => float.Parse(s, CultureInfo.InvariantCulture), "point of interest Y");
             Quality = parse(QualityRequest, s => int.Parse(s, CultureInfo.InvariantCulture), "quality");
             if (Quality is < 1 or > 100)
                 throw new ArgumentException($"Invalid quality '{QualityRequest}' (1-100).");
-            ColorProfile = parse(ColorProfileRequest, s => Enum.Parse<ColorProfile>(s, true), "colour profile");
-            TiffCompression = parse(TiffCompressionRequest, s => Enum.Parse<TiffCompression>(s, true), "TIFF compression");
+            ColorProfile = parse(ColorProfileRequest, s => (ColorProfile)Enum.Parse(typeof(ColorProfile), s, true), "colour profile");
+            TiffCompression = parse(TiffCompressionRequest, s => (TiffCompression)Enum.Parse(typeof(TiffCompression), s, true), "TIFF compression");
             UseBinaryIdAsFileName = parse(UseBinaryIdAsFileNameRequest, bool.Parse, "use binary id as file name");
             CanvasColor = parse(CanvasColorRequest, ColorTranslator.FromHtml, "canvas colour");
             BackgroundColor = parse(BackgroundColorRequest, ColorTranslator.FromHtml, "background colour");

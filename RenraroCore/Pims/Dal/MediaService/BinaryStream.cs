@@ -11,6 +11,12 @@ namespace Pims.Dal.MediaService
             Data = new MemoryStream(data, false);
         }
 
+        /// <summary>Over a stream the caller hands over (disposed with this).</summary>
+        public BinaryStream(Stream data)
+        {
+            Data = data;
+        }
+
         public Stream Data { get; }
 
         public bool ResetPosition()

@@ -46,10 +46,32 @@ namespace Pims.Dal.MultiFactorAuthentications
         /// <summary>Sets a new random code (and backup code) and restarts its validity.</summary>
         public void SetSignInCode()
         {
-            SignInCode = RandomNumberGenerator.GetInt32(100000, 1000000);
-            BackupSignInCode = RandomNumberGenerator.GetInt32(100000, 1000000);
+            SignInCode = getInt32(100000, 1000000);
+            BackupSignInCode = getInt32(100000, 1000000);
             SignInCodeCreated = DateTimeOffset.UtcNow;
             NumberOfAttempts = 0;
+        }
+
+        private static int getInt32(int fromInclusive, int toExclusive)
+        {
+#if NETFRAMEWORK
+            // RandomNumberGenerator.GetInt32 is not in .NET Framework: the same unbiased draw from random bytes.
+            uint range = (uint)(toExclusive - fromInclusive);
+            uint limit = uint.MaxValue - uint.MaxValue % range;
+            byte[] bytes = new byte[4];
+            using (RandomNumberGenerator rng = RandomNumberGenerator.Create())
+            {
+                uint value;
+                do
+                {
+                    rng.GetBytes(bytes);
+                    value = BitConverter.ToUInt32(bytes, 0);
+                } while (value >= limit);
+                return fromInclusive + (int)(value % range);
+            }
+#else
+            return RandomNumberGenerator.GetInt32(fromInclusive, toExclusive);
+#endif
         }
     }
 }

@@ -32,7 +32,7 @@ namespace Renraro.Lib.Helper
         public List<string> FormulaFeatures(IValueBase formula)
         {
             List<string> names = texts(formula)
-                .SelectMany(t => reference.Matches(t.text ?? "").Select(m => m.Groups[1].Value.Trim()))
+                .SelectMany(t => reference.Matches(t.text ?? "").Cast<System.Text.RegularExpressions.Match>().Select(m => m.Groups[1].Value.Trim()))
                 .Where(n => sesInfo.Cache.Features.TryGetValue(n, out _))
                 .Distinct()
                 .ToList();

@@ -13,8 +13,13 @@ namespace Renraro.Lib.Http
 	{
 		public static readonly PHttpClientFactory Instance = new PHttpClientFactory();
 
+#if NETFRAMEWORK
+		private readonly HttpClientHandler _sharedHandler = new HttpClientHandler();
+		private readonly HttpClientHandler _credentialsHandler = new HttpClientHandler { Credentials = CredentialCache.DefaultCredentials };
+#else
 		private readonly SocketsHttpHandler _sharedHandler = new SocketsHttpHandler { PooledConnectionLifetime = TimeSpan.FromMinutes(5) };
 		private readonly SocketsHttpHandler _credentialsHandler = new SocketsHttpHandler { PooledConnectionLifetime = TimeSpan.FromMinutes(5), Credentials = CredentialCache.DefaultCredentials };
+#endif
 
 		private PHttpClientFactory()
 		{

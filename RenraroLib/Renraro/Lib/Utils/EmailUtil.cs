@@ -1,3 +1,4 @@
+using System;
 using System.Net.Mail;
 
 namespace Renraro.Lib.Utils
@@ -10,7 +11,22 @@ namespace Renraro.Lib.Utils
         {
             if (string.IsNullOrWhiteSpace(address))
                 return false;
-            return MailAddress.TryCreate(address, out MailAddress parsed) && parsed.Address == address.Trim() && address.Contains('@') && parsed.Host.Contains('.');
+            return tryCreate(address, out MailAddress parsed) && parsed.Address == address.Trim() && address.Contains("@") && parsed.Host.Contains(".");
+        }
+
+        // MailAddress.TryCreate is not in .NET Framework.
+        private static bool tryCreate(string address, out MailAddress parsed)
+        {
+            try
+            {
+                parsed = new MailAddress(address);
+                return true;
+            }
+            catch (FormatException)
+            {
+                parsed = null;
+                return false;
+            }
         }
     }
 }

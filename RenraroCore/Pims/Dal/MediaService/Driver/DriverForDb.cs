@@ -103,8 +103,8 @@ namespace Pims.Dal.MediaService.Driver
                     // Crops around the point of interest (fractions 0-1 of width and height), else the centre.
                     int x = (int)Math.Round(((poiX ?? 0.5f) * image.Width) - (width / 2.0));
                     int y = (int)Math.Round(((poiY ?? 0.5f) * image.Height) - (height / 2.0));
-                    x = Math.Clamp(x, 0, (int)Math.Max(0, image.Width - width));
-                    y = Math.Clamp(y, 0, (int)Math.Max(0, image.Height - height));
+                    x = Math.Min(Math.Max(x, 0), (int)Math.Max(0, image.Width - width));
+                    y = Math.Min(Math.Max(y, 0), (int)Math.Max(0, image.Height - height));
                     image.Crop(new MagickGeometry(x, y, width, height));
                     image.ResetPage();
                     return;

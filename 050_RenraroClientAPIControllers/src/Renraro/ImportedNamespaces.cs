@@ -1,0 +1,10 @@
+// Namespaces CustomizedFiltersController imports of which it uses no type: declared here so the
+// imports resolve.
+namespace Renraro.ClientAPI.Models.API { }
+namespace Renraro.ClientAPI.Models.Serialization.SerializationHandlers { }
+namespace Renraro.Dal.StandardQueries { }
+namespace Renraro.DBEngine.Model { }
+namespace Renraro.Model.DSL { }
+namespace Renraro.Util.PPath { }
+namespace Renraro.Attributes { }
+namespace Renraro.Authentication.Session { }

@@ -1,0 +1,17 @@
+using System;
+
+namespace Pims.Dal
+{
+    /// <summary>What is stored with a binary besides its bytes.</summary>
+    public class BinaryInfo
+    {
+        public BinaryInfo(string fileName)
+        {
+            FileName = fileName;
+        }
+
+        public string FileName { get; }
+        public string FileExtension { get; set; }
+        public DateTime ModifiedDate { get; set; }
+    }
+}

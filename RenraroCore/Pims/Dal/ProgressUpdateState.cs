@@ -1,0 +1,9 @@
+namespace Pims.Dal
+{
+    public enum ProgressUpdateState
+    {
+        Running,
+        Completed,
+        Failed
+    }
+}

@@ -1,0 +1,184 @@
+using System;
+using System.Collections;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using ImageMagick;
+using Npgsql;
+using Renraro.Data;
+using Xunit;
+
+namespace Desktop.Tests
+{
+    // Runs the image fix tool (053) under mono through tests/ImageFixTool.Probe on a fresh database without a
+    // licence. Behind the licence check the probe opens the tool's window with the session the tool holds after
+    // a successful check, clicks its buttons and answers its dialogs with Yes.
+    public class ImageFixToolTests : IDisposable
+    {
+        private const string Server = "Host=localhost;Username=postgres;Password=postgres";
+        private static readonly string Root = FindRoot();
+        private static readonly string Configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
+        private static readonly string Probe = Path.Combine(Root, "tests", "ImageFixTool.Probe", "bin", Configuration, "net48", "ImageFixTool.Probe.exe");
+
+        private readonly string mDatabase = "renraro_test_imagefix_" + Guid.NewGuid().ToString("N").Substring(0, 12);
+        private readonly string mFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "imagefix-" + Guid.NewGuid().ToString("N"))).FullName;
+
+        public ImageFixToolTests()
+        {
+            var properties = new DatabaseProperties { DatabaseName = mDatabase, ConnectionString = Server };
+            new DBSetupBase(new Hashtable { { "DatabaseProperties", properties } }, CancellationToken.None).MasterSetup(_ => { }, new Version(1, 0));
+            Sql("INSERT INTO Features (Id, Name, DataType) VALUES (1, 'Picture', 5); INSERT INTO Items (Id, BaseFeatureId) VALUES (1, 1)");
+        }
+
+        private string ConnectionString => Server + ";Database=" + mDatabase;
+
+        public void Dispose()
+        {
+            NpgsqlConnection.ClearAllPools();
+            using var connection = new NpgsqlConnection(Server + ";Database=postgres");
+            connection.Open();
+            using var command = new NpgsqlCommand($"DROP DATABASE IF EXISTS {mDatabase} WITH (FORCE)", connection);
+            command.ExecuteNonQuery();
+            Directory.Delete(mFolder, true);
+        }
+
+        [Fact]
+        public void Start_WithoutLicence_IsRefused()
+        {
+            string output = Run("-");
+
+            Assert.Contains($"MessageBox: Pims.PLicenseException: No license is installed in database '{mDatabase}'.", output);
+            Assert.DoesNotContain("Processing", output);
+        }
+
+        [Fact]
+        public void DbImages_AreFoundFixedCountedAndReported()
+        {
+            Guid valid = AddImage("ok.jpg", Image(MagickFormat.Jpeg));
+            Guid wrongFormat = AddImage("photo.jpg", Image(MagickFormat.Png));
+            AddImage("broken.png", new byte[] { 1, 2, 3 });
+            AddImage("empty.png", new byte[0]);
+            AddImage("picture.unknown", Image(MagickFormat.Png));
+
+            string output = Run("Fix images in DB", "Show report");
+
+            Assert.Contains("MessageBox: Found 1 invalid images in DB.", output);
+            Assert.Contains(" - Unfixable empty: 1 / 0", output);
+            Assert.Contains(" - Unfixable but loading: 1 / 0", output);
+            Assert.Contains(" - Unfixable not loading: 1 / 0", output);
+            Assert.Contains(" - Fixable: 0 / 0", output);
+            Assert.Contains(" - Fixed: 1 / 0", output);
+            using (var fixedImage = new MagickImage(Data(wrongFormat)))
+            {
+                Assert.Equal(MagickFormat.Jpeg, fixedImage.Format);
+            }
+            Assert.Equal(Data(wrongFormat).LongLength, Sql("SELECT FileSize FROM Binaries WHERE Id = @id", ("id", wrongFormat)));
+            string report = File.ReadAllText(Directory.GetFiles(Path.Combine(mFolder, "Renraro"), "*.html")[0]);
+            Assert.Contains("<td>photo.jpg</td><td>Fixed</td>", report);
+            Assert.Contains("<td>broken.png</td><td>UnfixableNotLoading</td>", report);
+            Assert.DoesNotContain(valid.ToString(), report);
+        }
+
+        [Fact]
+        public void CloudImages_AreFixedInTheirFiles()
+        {
+            Sql("UPDATE Metadata SET BinaryStorage = 1, BinaryStorageServer = @folder", ("folder", mFolder));
+            string path = Path.Combine(mFolder, "photo.jpg");
+            File.WriteAllBytes(path, Image(MagickFormat.Png));
+            Guid id = AddImage("photo.jpg", new byte[0], path);
+
+            string output = Run("Fix images in cloud", "Show report");
+
+            Assert.Contains("MessageBox: Found 1 invalid images in Cloud.", output);
+            Assert.Contains(" - Fixed: 0 / 1", output);
+            using (var fixedImage = new MagickImage(File.ReadAllBytes(path)))
+            {
+                Assert.Equal(MagickFormat.Jpeg, fixedImage.Format);
+            }
+            Assert.Equal(new FileInfo(path).Length, Sql("SELECT FileSize FROM Binaries WHERE Id = @id", ("id", id)));
+        }
+
+        private static byte[] Image(MagickFormat format)
+        {
+            using var image = new MagickImage(MagickColors.Red, 8, 8);
+            return image.ToByteArray(format);
+        }
+
+        // A binary of the image feature's value on the item; with a storage path it is kept in that file.
+        private Guid AddImage(string fileName, byte[] data, string storagePath = null)
+        {
+            Guid id = Guid.NewGuid();
+            Sql("INSERT INTO Binaries (Id, FileName, FileSize, Data, Storage, StoragePath) VALUES (@id, @name, @size, @data, @storage, @path); " +
+                "INSERT INTO ItemValues (ItemId, FeatureId, BinaryId) VALUES (1, 1, @id)",
+                ("id", id), ("name", fileName), ("size", (long)data.Length), ("data", data), ("storage", storagePath == null ? 0 : 1), ("path", (object)storagePath ?? DBNull.Value));
+            return id;
+        }
+
+        private byte[] Data(Guid id) => (byte[])Sql("SELECT Data FROM Binaries WHERE Id = @id", ("id", id));
+
+        private object Sql(string sql, params (string Name, object Value)[] parameters)
+        {
+            using var connection = new NpgsqlConnection(ConnectionString);
+            connection.Open();
+            using var command = new NpgsqlCommand(sql, connection);
+            foreach ((string name, object value) in parameters)
+            {
+                command.Parameters.AddWithValue(name, value);
+            }
+            return command.ExecuteScalar();
+        }
+
+        private string Run(params string[] args)
+        {
+            var start = new ProcessStartInfo("mono") { RedirectStandardOutput = true, RedirectStandardError = true };
+            start.ArgumentList.Add(Probe);
+            foreach (string arg in args)
+            {
+                start.ArgumentList.Add(arg);
+            }
+            start.Environment["RENRARO_CONN"] = ConnectionString;
+            start.Environment["DISPLAY"] = Display();
+            // The tool writes its report into the Renraro folder of the temporary folder.
+            start.Environment["TMPDIR"] = mFolder;
+            Process process = Process.Start(start);
+            process.ErrorDataReceived += (s, e) => { };
+            process.BeginErrorReadLine();
+            var output = process.StandardOutput.ReadToEndAsync();
+            if (!process.WaitForExit(60000))
+            {
+                process.Kill();
+                throw new TimeoutException(string.Join(" ", args));
+            }
+            return output.Result;
+        }
+
+        // Windows Forms under mono needs an X display: Xvfb :99 unless DISPLAY is set.
+        private static string Display()
+        {
+            string display = Environment.GetEnvironmentVariable("DISPLAY");
+            if (!string.IsNullOrEmpty(display))
+            {
+                return display;
+            }
+            if (!File.Exists("/tmp/.X11-unix/X99"))
+            {
+                Process.Start(new ProcessStartInfo("Xvfb", ":99") { RedirectStandardError = true });
+                for (int i = 0; i < 50 && !File.Exists("/tmp/.X11-unix/X99"); i++)
+                {
+                    Thread.Sleep(100);
+                }
+            }
+            return ":99";
+        }
+
+        private static string FindRoot()
+        {
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(dir.FullName, "053_RenraroImageFixTool")))
+            {
+                dir = dir.Parent;
+            }
+            return dir.FullName;
+        }
+    }
+}
