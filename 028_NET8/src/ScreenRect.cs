@@ -1,4 +1,3 @@
-using WebAlvetor.IG.Atoms;
 
 /// <summary>
 /// The field order Left, Top, Right, Bottom matches the native RECT that COM marshals. Do not

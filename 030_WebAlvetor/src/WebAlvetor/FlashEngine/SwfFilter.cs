@@ -1,4 +1,3 @@
-using WebAlvetor.FlashEngine.Internal;
 
 namespace WebAlvetor.FlashEngine
 {

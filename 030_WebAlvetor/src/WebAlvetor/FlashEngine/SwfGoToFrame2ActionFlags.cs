@@ -1,6 +1,5 @@
 using System;
 
-using WebAlvetor.FlashEngine.Execution;
 
 namespace WebAlvetor.FlashEngine {
 	// bit flags

@@ -1,4 +1,3 @@
-using WebAlvetor.FlashEngine.Execution;
 
 namespace WebAlvetor.FlashEngine {
 	/// <summary>

@@ -1,6 +1,5 @@
 using System.Drawing;
 
-using WebAlvetor.FlashEngine.Execution;
 namespace WebAlvetor.FlashEngine {
 	/// <summary>
 	/// Control tag that carries the movie's background colour.

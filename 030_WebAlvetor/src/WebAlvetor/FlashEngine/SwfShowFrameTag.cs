@@ -1,4 +1,3 @@
-using WebAlvetor.FlashEngine.Execution;
 namespace WebAlvetor.FlashEngine {
 	/// <summary>
 	/// Tag that marks the end of a frame; it carries no data, so one shared instance is used.

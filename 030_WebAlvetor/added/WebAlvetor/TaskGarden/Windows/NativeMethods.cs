@@ -1,0 +1,14 @@
+// Restored for the build: the worker-process core's Win32 bridge is in no copy. Only the call that the safe
+// handles make is written: it closes a process handle through the Windows API of the same name.
+using System;
+using System.Runtime.InteropServices;
+
+namespace WebAlvetor.TaskGarden.Windows
+{
+	internal static class NativeMethods
+	{
+		[DllImport("kernel32.dll", SetLastError = true)]
+		[return: MarshalAs(UnmanagedType.Bool)]
+		public static extern bool CloseHandle(IntPtr handle);
+	}
+}
