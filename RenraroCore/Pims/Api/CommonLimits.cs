@@ -17,6 +17,10 @@ namespace Pims.Api
                     return 10_000_000;
                 case MaxKind.ExportCompressedBinarySize:
                     return 2L * 1024 * 1024 * 1024;
+                case MaxKind.MaxImportFileSize:
+                    return 2L * 1024 * 1024 * 1024;
+                case MaxKind.MaxImportAssetFileSize:
+                    return 100L * 1024 * 1024;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(maxKind), maxKind, null);
             }

@@ -15,14 +15,18 @@ namespace Renraro.CommonImportExport
     {
         /// <summary>
         /// All items of the selectable feature's base feature (its selectable values) with their
-        /// value of the feature, in the languages (none: language-invariant).
+        /// value of the feature, in the languages (none: language-invariant). The feature named is
+        /// the selectable feature itself (given as baseCFeature too) or, for the importers, the
+        /// base feature of the selectable values (baseCFeature then is the import's base).
         /// </summary>
         public static XDocument GetAllSelectableValuesForFeatureLanguage(string featureName, ICFeature baseCFeature, List<string> languages)
         {
             return new XDocument(new XElement("Query",
                 new XElement("Select", languages == null ? null : new XAttribute("languages", string.Join(",", languages)),
                     new XElement("Feature", new XAttribute("id", featureName))),
-                new XElement("From", new XAttribute("id", baseCFeature.BaseFeatureID != 0 ? baseCFeature.BaseFeatureID : baseCFeature.ID), new XAttribute("repository", Repository.StandardItems))));
+                new XElement("From", string.Equals(featureName, baseCFeature.Name, System.StringComparison.OrdinalIgnoreCase)
+                    ? new XAttribute("id", baseCFeature.BaseFeatureID != 0 ? baseCFeature.BaseFeatureID : baseCFeature.ID)
+                    : new XAttribute("id", featureName), new XAttribute("repository", Repository.StandardItems))));
         }
 
         /// <summary>

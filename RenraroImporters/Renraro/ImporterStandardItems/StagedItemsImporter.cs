@@ -130,8 +130,7 @@ namespace Renraro.ImporterStandardItems
                 ColumnNameUtil.SplitColumnName(dataColumn.ColumnName, out string featureNameOrId, out _, out CommentKind commentKind, out _);
                 if (commentKind == CommentKind.CommentedOut)
                     continue;
-                column.CFeature = CommonImportExportUtil.IsValidFeatureId(featureNameOrId) ? _featureCache.GetByID(int.Parse(featureNameOrId)) : _featureCache.GetCFeatureByNameOrId(featureNameOrId);
-                if (column.CFeature == null && !ColumnNameUtil.IsCleanBaseFeatureDesignator(featureNameOrId))
+                if (_featureCache.GetCFeatureByNameOrId(featureNameOrId) == null && !ColumnNameUtil.IsCleanBaseFeatureDesignator(featureNameOrId))
                     throw new PImportColumnCouldNotBeRecognized($"The column '{dataColumn.ColumnName}' names no feature.", dataColumn.Ordinal + 1);
                 column.FeatureNameLanguage = FeatureNameLanguageUtil.CreateFeatureNameLanguageFromColumnName(_featureCache, dataColumn.ColumnName, _settings.BaseFeatureName);
                 column.CFeature = _featureCache.GetCFeatureByNameOrId(column.FeatureNameLanguage.Name);
@@ -262,11 +261,81 @@ namespace Renraro.ImporterStandardItems
 
             if (operatingMode == OperatingMode.UploadAndCreateXmlInDb)
             {
+                if (selectableFeatureContainer != null)
+                    writeNewSelectableItems(items, selectableFeatureContainer, tableDal, trans);
                 applyImportPhase(_importKind == ImportKind.SupplierItems ? ImportPhase.WriteSupplierItems : ImportPhase.WriteStandardItems);
                 tableDal.Update(items, trans);
                 applyImportPhase(ImportPhase.UploadBinaries);
                 uploadBinaries(zipBinaryContainer, _sesInfo.DAL.Binaries, trans);
                 BinariesUploaded = zipBinaryContainer?.NoOfFiles(ZipFileKind.ToUpload) ?? 0;
+            }
+        }
+
+        /// <summary>
+        /// The selectable values the import made (UnknownSelectableValueHandling.Create) got
+        /// temporary (negative) ids: they are written as items of their base feature, parents
+        /// before children, and the items' values then name their stored ids.
+        /// </summary>
+        private void writeNewSelectableItems(PTable items, SelectableFeatureContainer selectableFeatureContainer, ITable tableDal, IDbTransaction trans)
+        {
+            applyImportPhase(ImportPhase.WriteMissingSelectableItems);
+            var newItems = new List<(Feature BaseFeature, int Id, int ParentId, string Language, string Text)>();
+            foreach (IFeature baseFeature in selectableFeatureContainer)
+            {
+                SelectableValueSingleContainer singleContainer = selectableFeatureContainer.GetSelectableValueSingleContainer(baseFeature);
+                foreach (string language in singleContainer)
+                {
+                    SelectableImportValueContainer valueContainer = singleContainer[language];
+                    foreach (int id in valueContainer.Where(id => id < 0).ToList())
+                    {
+                        ImportValue importValue = valueContainer.GetImportValueForItemId(id);
+                        newItems.Add(((Feature)baseFeature, id, valueContainer.IsHierarchical ? importValue.RowParentItemId : 0,
+                            language == "NoLanguage" ? "" : language, ValueSingle.ToDefaultText(importValue.Default)));
+                    }
+                }
+            }
+            var storedIds = new Dictionary<int, int>();
+            while (newItems.Count > 0)
+            {
+                var level = newItems.Where(n => n.ParentId >= 0 || storedIds.ContainsKey(n.ParentId)).ToList();
+                if (level.Count == 0)
+                    throw new PImportInternalException("New selectable values name parents that are not made.");
+                var table = new PTable { Repository = Repository.StandardItems };
+                foreach (var newItem in level)
+                {
+                    IValueBase value = newItem.BaseFeature.LocalizableValues && newItem.Language.Length > 0 ? new ValueSingleVariant(newItem.BaseFeature) : new ValueSingle(newItem.BaseFeature, newItem.Text);
+                    (value as ValueSingleVariant)?.Set(newItem.Language, newItem.Text);
+                    if (!table.Columns.Contains(newItem.BaseFeature))
+                        table.Columns.Add(newItem.BaseFeature);
+                    table.AddNewRow(newItem.Id, newItem.ParentId < 0 ? storedIds[newItem.ParentId] : newItem.ParentId, null, default, null, newItem.BaseFeature, value,
+                        ItemBrand.Default, 0, _commonUserInfo?.UserId, _commonUserInfo?.UserId);
+                }
+                tableDal.Update(table, out Pims.Dal.Update.ItemIdMap itemIdMap, out _, trans);
+                foreach (KeyValuePair<int, int> stored in itemIdMap)
+                    storedIds[stored.Key] = stored.Value;
+                newItems.RemoveAll(level.Contains);
+            }
+            foreach (PRow row in items.Rows)
+                foreach (Feature feature in items.Columns.Where(f => f.SelectValues))
+                    foreach (ValueSingle single in allSingles(row.GetValue(feature)))
+                        if (single.Item < 0)
+                            single.Item = storedIds[single.Item.Value];
+        }
+
+        private static IEnumerable<ValueSingle> allSingles(IValueBase value)
+        {
+            switch (value)
+            {
+                case ValueSingle single:
+                    return new[] { single };
+                case ValueMultiple multiple:
+                    return multiple;
+                case ValueSingleVariant singleVariant:
+                    return singleVariant.Values;
+                case ValueMultiVariant multiVariant:
+                    return multiVariant.Values.SelectMany(m => m);
+                default:
+                    return Enumerable.Empty<ValueSingle>();
             }
         }
 

@@ -30,7 +30,7 @@ namespace Renraro.ImporterSupplierItems
         public static Task ImportFromExcelFileWithBinaries(ISesInfo sesInfo, Stream excelStream, Stream assetStream, ImportSupplierItemsSettings settings, Invoker invoker)
         {
             string language = settings.Culture?.TwoLetterISOLanguageName.ToUpperInvariant();
-            var importer = new StagedItemsImporter(ImportKind.SupplierItems, sesInfo, settings, new StandardItemsTypesConverter(ImportDateFormat.yyyyMMdd, new NumberFormatParams(settings.Culture?.NumberFormat.NumberDecimalSeparator, null)),
+            var importer = new StagedItemsImporter(ImportKind.SupplierItems, sesInfo, settings, new StandardItemsTypesConverter(ImportDateFormat.yyyyMMdd, new NumberFormatParams(settings.Culture?.NumberFormat.NumberDecimalSeparator, settings.Culture?.NumberFormat.NumberGroupSeparator)),
                 Repository.SupplierItems, Renraro.Model.ImporterStandardItems.OperatingMode.Normal, language, (Renraro.Invoker)Enum.Parse(typeof(Renraro.Invoker), invoker.ToString()), CancellationToken.None)
             {
                 NewItemStatus = settings.WantedNewItemStatus
