@@ -92,7 +92,8 @@ namespace Desktop.Tests
             start.Environment["RENRARO_CONN"] = ConnectionString;
             start.Environment["DISPLAY"] = Display();
             Process process = Process.Start(start);
-            process.ErrorDataReceived += (s, e) => { };
+            var errors = new System.Text.StringBuilder();
+            process.ErrorDataReceived += (s, e) => { lock (errors) errors.AppendLine(e.Data); };
             process.BeginErrorReadLine();
             var output = process.StandardOutput.ReadToEndAsync();
             if (!process.WaitForExit(60000))
@@ -100,7 +101,9 @@ namespace Desktop.Tests
                 process.Kill();
                 throw new TimeoutException(string.Join(" ", args));
             }
-            return output.Result;
+            process.WaitForExit();
+            // stderr comes after, for a failure's message.
+            lock (errors) return output.Result + errors;
         }
 
         // Windows Forms under mono needs an X display: Xvfb :99 unless DISPLAY is set.
