@@ -1,5 +1,6 @@
 using System;
 using WebAlvetor.IG;
+using WebAlvetor.IG.Atoms;
 using WebAlvetor.IG.Elements;
 
 #pragma warning disable CS0169, CS0414, CS0108, CS0219

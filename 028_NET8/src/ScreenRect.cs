@@ -1,3 +1,4 @@
+using WebAlvetor.IG.Atoms;
 
 /// <summary>
 /// The field order Left, Top, Right, Bottom matches the native RECT that COM marshals. Do not

@@ -1,3 +1,4 @@
+using WebAlvetor.FlashEngine.Internal;
 
 namespace WebAlvetor.FlashEngine
 {

@@ -1,5 +1,6 @@
 using System;
 
+using WebAlvetor.FlashEngine.Execution;
 
 namespace WebAlvetor.FlashEngine {
 	// bit flags

@@ -1,3 +1,4 @@
+using WebAlvetor.FlashEngine.Execution;
 
 namespace WebAlvetor.FlashEngine {
 	internal sealed class SwfJpegTablesTag : SwfTag {

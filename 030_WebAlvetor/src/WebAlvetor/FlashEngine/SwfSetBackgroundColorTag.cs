@@ -1,5 +1,6 @@
 using System.Drawing;
 
+using WebAlvetor.FlashEngine.Execution;
 namespace WebAlvetor.FlashEngine {
 	/// <summary>
 	/// Control tag that carries the movie's background colour.

@@ -1,3 +1,4 @@
+using WebAlvetor.FlashEngine.Execution;
 namespace WebAlvetor.FlashEngine {
 	/// <summary>
 	/// Tag that marks the end of a frame; it carries no data, so one shared instance is used.

@@ -5,6 +5,7 @@ using System.IO.IsolatedStorage;
 using System.Xml.Serialization;
 using Microsoft.Win32;
 using System.Security.Permissions;
+using System.Web.Configuration;
 
 namespace WebAlvetor.ImageGlue.Internal.Config
 {
