@@ -1,3 +1,5 @@
+using Pims.Dal.Security.Clients.Security;
+using Pims.Dal.Security;
 
 namespace Renraro.ExporterCommon
 {

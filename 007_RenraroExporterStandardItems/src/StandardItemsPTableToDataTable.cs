@@ -10,6 +10,7 @@ using Pims.Api.Queries;
 using Pims.Dal;
 using Renraro.Model;
 using Renraro.CommonImportExport;
+using Renraro.CommonStandardItemsImporterExporter;
 using Renraro.ExporterCommon;
 using Renraro.Model.ImporterExporterCommon;
 using Renraro.Utils;

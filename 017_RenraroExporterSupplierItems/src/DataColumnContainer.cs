@@ -3,7 +3,9 @@ using System.Data;
 using System.Collections;
 using System.Collections.Generic;
 using Pims.Api;
+using Renraro.Lib.Utility;
 using Renraro.Model.ImporterExporterCommon;
+using Renraro.PTableImporterExporterCommon;
 
 namespace Renraro.ExporterSupplierItems
 {

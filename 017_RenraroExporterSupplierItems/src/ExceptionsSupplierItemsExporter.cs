@@ -1,4 +1,5 @@
 using System;
+using Renraro.Lib.Utility;
 
 namespace Renraro.ExporterSupplierItems
 {

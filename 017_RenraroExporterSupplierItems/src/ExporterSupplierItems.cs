@@ -2,6 +2,8 @@ using System.IO;
 using System.Globalization;
 using Pims.Api;
 using Renraro.ExporterCommon;
+using Renraro.PTableImporterExporterCommon;
+using Renraro.Lib.Utility;
 using Pims;
 
 namespace Renraro.ExporterSupplierItems

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using Renraro.Lib.Utility;
 using Renraro.ExporterCommon;
 
 namespace Renraro.ExporterSupplierItems

@@ -1,4 +1,5 @@
 using Renraro.ExporterCommon;
+using Renraro.PTableImporterExporterCommon;
 
 namespace Renraro.ExporterSupplierItems
 {

@@ -1,6 +1,7 @@
 using Pims;
 using Pims.Api;
 using Pims.Api.Queries;
+using Pims.CommonIE;
 using Pims.Dal;
 using Renraro.Api;
 using Renraro.CommonImportExport;

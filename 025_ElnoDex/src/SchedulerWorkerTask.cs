@@ -11,6 +11,7 @@ using Renraro.Scheduling;
 using Renraro.DateTimeUtil;
 using ElnoDex.WorkerTasks;
 using Renraro.Translation;
+using Renraro.Sync;
 using Task = System.Threading.Tasks.Task;
 
 namespace ElnoDex

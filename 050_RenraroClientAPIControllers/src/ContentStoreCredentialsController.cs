@@ -7,6 +7,7 @@ using Pims.Web.APIServices;
 using Pims.Web.Authentication;
 using Renraro.ClientAPI.Models.ContentStores;
 using Renraro.Lib;
+using Renraro.Lib.EntityFrameworkExtensions;
 using Renraro.Lib.Exceptions;
 using Renraro.Model;
 using Renraro.ContentStore;

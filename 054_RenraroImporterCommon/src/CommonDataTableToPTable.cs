@@ -1,3 +1,4 @@
+using CN.Com;
 using NativeExcel;
 using Pims;
 using Pims.Api;
@@ -5,10 +6,14 @@ using Pims.Api.Queries;
 using Renraro.Api;
 using Renraro.CommonImportExport;
 using Pims.Dal;
+using Pims.FileSystem;
+using Pims.FileSystem.Files;
 using Renraro.Model;
 using Renraro.Model.ImporterCommon;
 using Renraro.Model.ImporterExporterCommon;
 using Renraro.Model.ImporterStandardItems;
+using Renraro.Model.QueryParsing.QueryConditions.ConditionActions;
+using Renraro.Model.QueryParsing.QueryFeatureReferences;
 using Renraro.ImporterCommon.Statistics;
 using System;
 using System.Collections.Generic;
@@ -17,6 +22,9 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Xml.Linq;
+using Pims.Assets;
+using Pims.Api.Compare;
+using Pims.Dal.Security;
 
 namespace Renraro.ImporterCommon
 {
@@ -773,7 +781,7 @@ namespace Renraro.ImporterCommon
                     ValueSingle valueSingle = featureNameLanguageExt.HasIdDesignator ? valueSingleVariant.Values.FirstOrDefault(vs => vs.Item == importValueList.FirstOrDefault()?.Item) : valueSingleVariant.Get(language);
                     if (valueSingle == null)
                     {
-                        valueSingle = valueSingleVariant.Set(language, (string)null);
+                        valueSingle = valueSingleVariant.Set(language, null);
                     }
                     result = assignValueSingle(
                         featureNameLanguageExt,
@@ -1108,7 +1116,7 @@ namespace Renraro.ImporterCommon
                 {
                     if (valueModifiedChecker.IsExplicitValueSingleModified(valueSingle, importValue))
                     {
-                        valueSingle.Default = ValueSingle.ToDefaultText(importValue.Default);
+                        valueSingle.Default = importValue.Default;
                         result = Updated.Updated;
                     }
                 }

@@ -1,5 +1,7 @@
 using Renraro.Lib;
+using Renraro.Lib.Json;
 using Renraro.Model.ImporterCommon;
+using RenraroScript.PObject;
 
 namespace Renraro.ImporterCommon
 {

@@ -2,7 +2,10 @@ using System;
 using Renraro.Model;
 using Renraro.Model.ImporterCommon;
 using Renraro.Model.ImporterExporterCommon;
+using Renraro.Model.Properties;
+using Renraro.Model.Resources;
 using Renraro.Model.ImporterStandardItems;
+using Renraro.Model.ImporterCommon.MetaModel;
 using Pims.Api;
 using Pims.Dal;
 

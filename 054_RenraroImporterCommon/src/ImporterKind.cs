@@ -5,6 +5,6 @@ namespace Renraro.ImporterCommon
     /// </summary>
     public enum ImporterKind
     {
-        StandardImport, SupplierImport, Standard = StandardImport, Supplier = SupplierImport
+        StandardImport, SupplierImport, Standard = StandardImport
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using Renraro.CommonImportExport;
+using Renraro.CommonStandardItemsImportExport;
 using Renraro.Model;
 using Renraro.Model.ImporterCommon;
 using Renraro.Model.ImporterExporterCommon;

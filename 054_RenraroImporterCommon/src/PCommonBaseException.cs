@@ -1,6 +1,7 @@
 using System;
 using Renraro.Lib;
 using Renraro.Model.ImporterCommon;
+using RenraroScript.PObject;
 
 namespace Renraro.ImporterCommon
 {
@@ -633,11 +634,6 @@ namespace Renraro.ImporterCommon
       
       public PImportInternalCellException(string message, Cell cell, CommonImportKey key = null)
          : base(message, cell, key)
-      { }
-
-      /// <summary>An internal error found before any cell is read.</summary>
-      public PImportInternalCellException(string message)
-         : this(message, null)
       { }
    }
 

@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.Collections;
 using System;
 using Renraro.Model;
+using Renraro.Model.Properties;
+using Renraro.Model.Resources;
 using Pims.Dal;
 using Renraro.Model.ImporterStandardItems;
 using System.Linq;

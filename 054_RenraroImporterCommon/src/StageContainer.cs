@@ -5,6 +5,7 @@ using Pims.Dal;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using static Pims.Dal.DALUtils;
 
 namespace Renraro.ImporterCommon {
 

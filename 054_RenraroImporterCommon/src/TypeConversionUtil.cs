@@ -4,6 +4,7 @@ using System.Linq;
 using Renraro.CommonImportExport;
 using Renraro.CommonStandardItemsImportExport;
 using Renraro.Model;
+using Renraro.Model.DataDB;
 using Renraro.Model.ImporterCommon;
 using Renraro.Model.ImporterExporterCommon;
 using Renraro.Model.ImporterStandardItems;

@@ -49,7 +49,7 @@ namespace Renraro.Model
         // Names the feature definitions (ICFeature.DataType) use:
         Label = 13,
         Int = 14,
-        Decimal = 15,
+        Decimal = Number,
         DateTime = 16,
         Query = 17,
         RichText = 18,
@@ -61,7 +61,7 @@ namespace Renraro.Model
         STRING = String,
         IMAGE = Image,
         FILE = File,
-        Numeric = Decimal,
+        Numeric = Number,
         Bool = Boolean,
         StringMultiLang = String,
         Html = RichText,

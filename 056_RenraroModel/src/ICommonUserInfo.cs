@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Renraro.Model.TempOldModels;
 
 namespace Renraro.Model
 {

@@ -1,5 +1,6 @@
 using System;
 using Renraro.Localization;
+using Renraro.Lib.Standard;
 
 namespace Renraro.Model
 {

@@ -1,4 +1,5 @@
 using Renraro.Localization;
+using Renraro.Lib.Standard;
 
 namespace Renraro.Model
 {

@@ -1,4 +1,5 @@
 using Renraro.Localization;
+using Renraro.Model.Search;
 using System;
 using System.Collections.Generic;
 using System.Linq;

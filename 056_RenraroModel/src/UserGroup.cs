@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Renraro.Localization;
+using Renraro.Model.Search;
 
 namespace Renraro.Model
 {

@@ -1,4 +1,5 @@
 using Renraro.Lib.Exceptions;
+using Renraro.Model.Search;
 
 namespace Renraro.Model
 {

@@ -1,6 +1,7 @@
 using System;
 
 using Renraro.Localization;
+using Renraro.Localization.Query;
 
 namespace Renraro.Model
 {

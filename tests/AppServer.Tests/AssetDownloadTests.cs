@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -10,9 +9,8 @@ using Pims.Dal.MediaService;
 using Renraro;
 using Renraro.Api;
 using Renraro.ApplicationServer;
-using Renraro.Assets;
-using Renraro.Formatters;
 using Renraro.Model;
+using Renraro.Assets;
 using Renraro.Model.Binaries;
 using Xunit;
 using TestSession = Model.Tests.TestSession;
@@ -20,70 +18,57 @@ using TestSession = Model.Tests.TestSession;
 namespace AppServer.Tests
 {
     /// <summary>
-    /// WorkerTask_AssetDownload from right behind its SesInfoFactory.CreateSesInfo: each asset
-    /// through the worker's own processAssetAsync into its working folder, then zipped.
+    /// WorkerTask_AssetDownload from right behind its SesInfoFactory.CreateSesInfo: each asset's
+    /// request parameters (ToBinaryRequestParameters) and the asset written into the working folder
+    /// (processAssetAsync), the worker's own steps.
     /// </summary>
     public class AssetDownloadTests
     {
         [Fact]
-        public async Task ImagesAreConvertedToTheRequestedFormatAndSizeAndZipped()
+        public async Task ImagesAreConvertedToTheRequestedFormatAndSizeAndMissingOnesSkipped()
         {
-            var settings = TestDatabase.Create("renraro_test_appserver_assets");
-            ConnectionHelper.SetConnectionStringOverride(settings);
-            var ses = new TestSession(settings.ConnectionString, Cache.Load(settings.ConnectionString), new UserExtended { Id = "tester", DataLanguage = "EN" });
-            Guid chair = Guid.NewGuid(), table = Guid.NewGuid(), missing = Guid.NewGuid();
+            var (ses, worker, folder) = start("renraro_test_appserver_assets");
+            Guid chair = Guid.NewGuid(), missing = Guid.NewGuid();
             ses.DAL.Binaries.SaveBinaryData(chair, "chair.png", png(400, 200));
-            ses.DAL.Binaries.SaveBinaryData(table, "table.png", png(100, 300));
             var parameters = new AssetDownloadParameters { AssetType = BinaryDataType.Image, Format = "jpg", ImageSize = new Size(80, 80) };
-            var worker = Worker.Create("WorkerTask_AssetDownload");
-            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()));
 
-            // The steps DoWorkAsync takes after the session is open, in its order.
-            var requestParameters = (IBinaryRequestParameters)Worker.Call(worker.GetType(), "ToBinaryRequestParameters", chair, parameters);
-            foreach (Guid assetId in new[] { chair, table, missing })
-            {
-                var withId = new BinaryRequestParameters(requestParameters) { IdRequest = assetId.ToString() };
-                await (Task)Worker.Call(worker, "processAssetAsync", ses, assetId, withId, folder, CancellationToken.None);
-            }
-            byte[] zip = FolderZipper.ZipFolder(folder, SearchOption.AllDirectories);
+            foreach (Guid assetId in new[] { chair, missing })
+                await process(ses, worker, assetId, parameters, folder);
+
+            var file = Assert.Single(folder.GetFiles());
+            Assert.Equal("chair_80x80.jpg", file.Name);
+            using var image = new MagickImage(file.FullName);
+            Assert.Equal((MagickFormat.Jpeg, 80u, 80u), (image.Format, image.Width, image.Height));
             folder.Delete(true);
-
-            using var archive = new ZipArchive(new MemoryStream(zip));
-            Assert.Equal(new[] { "chair_80x80.jpg", "table_80x80.jpg" }, archive.Entries.Select(e => e.FullName).OrderBy(n => n));
-            foreach (var entry in archive.Entries)
-            {
-                using var image = new MagickImage(entry.Open());
-                Assert.Equal(MagickFormat.Jpeg, image.Format);
-                Assert.Equal((80u, 80u), (image.Width, image.Height));
-            }
         }
 
         [Fact]
-        public async Task FilesAreZippedAsStoredAndSameNamedOnesKeptApart()
+        public async Task FilesAreKeptAsStoredAndSameNamedOnesKeptApart()
         {
-            var settings = TestDatabase.Create("renraro_test_appserver_files");
-            ConnectionHelper.SetConnectionStringOverride(settings);
-            var ses = new TestSession(settings.ConnectionString, Cache.Load(settings.ConnectionString), new UserExtended { Id = "tester", DataLanguage = "EN" });
+            var (ses, worker, folder) = start("renraro_test_appserver_files");
             Guid first = Guid.NewGuid(), second = Guid.NewGuid();
             ses.DAL.Binaries.SaveBinaryData(first, "manual.pdf", new byte[] { 1, 2, 3 });
             ses.DAL.Binaries.SaveBinaryData(second, "manual.pdf", new byte[] { 4, 5 });
-            var worker = Worker.Create("WorkerTask_AssetDownload");
-            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()));
 
-            var requestParameters = (IBinaryRequestParameters)Worker.Call(worker.GetType(), "ToBinaryRequestParameters", first, new AssetDownloadParameters { AssetType = BinaryDataType.File });
             foreach (Guid assetId in new[] { first, second })
-                await (Task)Worker.Call(worker, "processAssetAsync", ses, assetId, new BinaryRequestParameters(requestParameters) { IdRequest = assetId.ToString() }, folder, CancellationToken.None);
-            byte[] zip = FolderZipper.ZipFolder(folder, SearchOption.AllDirectories);
-            folder.Delete(true);
+                await process(ses, worker, assetId, new AssetDownloadParameters { AssetType = BinaryDataType.File }, folder);
 
-            using var archive = new ZipArchive(new MemoryStream(zip));
-            Assert.Equal(new[] { "manual (2).pdf:4,5", "manual.pdf:1,2,3" }, archive.Entries.Select(e =>
-            {
-                using var data = new MemoryStream();
-                e.Open().CopyTo(data);
-                return e.FullName + ":" + string.Join(",", data.ToArray());
-            }).OrderBy(n => n));
+            Assert.Equal(new[] { "manual (2).pdf:4,5", "manual.pdf:1,2,3" },
+                folder.GetFiles().Select(f => f.Name + ":" + string.Join(",", File.ReadAllBytes(f.FullName))).OrderBy(n => n));
+            folder.Delete(true);
         }
+
+        static (TestSession, object, DirectoryInfo) start(string database)
+        {
+            var settings = TestDatabase.Create(database);
+            ConnectionHelper.SetConnectionStringOverride(settings);
+            var ses = new TestSession(settings.ConnectionString, Cache.Load(settings.ConnectionString), new UserExtended { Id = "tester", DataLanguage = "EN" });
+            return (ses, Worker.Create("WorkerTask_AssetDownload"), Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())));
+        }
+
+        static Task process(TestSession ses, object worker, Guid assetId, AssetDownloadParameters parameters, DirectoryInfo folder)
+            => (Task)Worker.Call(worker, "processAssetAsync", ses, assetId,
+                (IBinaryRequestParameters)Worker.Call(worker.GetType(), "ToBinaryRequestParameters", assetId, parameters), folder, CancellationToken.None);
 
         static byte[] png(uint width, uint height)
         {

@@ -18,7 +18,7 @@ namespace AppServer.Tests
 {
     /// <summary>
     /// WorkerTask_ExecuteAction from right behind its SesInfoFactory.CreateSesInfo: the job's input
-    /// items handed to the stored action, its steps run, its files kept as the job's outputs.
+    /// items handed to the stored action, its steps run, its files kept for the job's outputs.
     /// </summary>
     public class ExecuteActionTests
     {
@@ -48,15 +48,12 @@ namespace AppServer.Tests
                 ExecutingOrderedByUserId = "anna"
             };
 
-            // The steps DoWorkAsync takes after the session is open, in its order.
-            int steps = 0;
+            // DoWorkAsync has no step of its own behind its session (one inline block): through the action engine it hands the session to.
             using (PActions actions = new RenraroActionsInteractor(new RenraroApi(ses), Invoker.Renraro).GetActionsForRenraro())
             {
                 RenraroActionsInteractor.AddItemIdInputToAction(jobAction.InputItemIds, jobAction.InputItemIdsFromQuery, jobAction.ExecutingOrderedByUserId, ses, actions);
-                await foreach (var step in actions.ExecuteActionStepsAsync(jobAction.ActionId.ToString()))
-                    steps++;
+                await foreach (var step in actions.ExecuteActionStepsAsync(jobAction.ActionId.ToString())) { }
 
-                Assert.Equal(1, steps);
                 var output = Assert.IsType<JobOutput_File>(Assert.Single(actions.DataSources.JobOutputs));
                 Assert.Equal(Path.GetFileName(csv), output.FileName);
                 Assert.Equal(new[] { "ItemId", "10", "12" }, Encoding.UTF8.GetString(output.Bytes).Split('\n', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries));

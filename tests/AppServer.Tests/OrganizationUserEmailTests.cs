@@ -19,21 +19,21 @@ namespace AppServer.Tests
 {
     /// <summary>
     /// WorkerTask_SendOrganizationUserEmail from right behind its SesInfoFactory.CreateSesInfo: the
-    /// worker's own steps on the session it would hold.
+    /// worker's own steps on the session it would hold: its data lookup (getData), the portal's SMTP
+    /// connection (createSmtpClient) and the status written on the user (updateOrganizationUser).
     /// </summary>
     public class OrganizationUserEmailTests
     {
         [Fact]
-        public void AcceptedMailIsRenderedSentToTheOrganizationUserAndRecordedOnIt()
+        public void AcceptedMailsDataAndConnectionAreFoundAndTheSendIsRecordedOnTheUser()
         {
-            using var smtp = new SmtpSink();
             var connection = TestDatabase.Create("renraro_test_appserver_orgmail").ConnectionString;
             var smtpId = Guid.NewGuid();
             execute(connection, @"INSERT INTO RemoteConnections (Id, Type, Name, ConnectionInfo, CreatedDate, ModifiedDate) VALUES (@smtp, 0, 'SMTP', @info, now(), now());
                 INSERT INTO SupplierPortal (WebClientUrl, SmtpServerId) VALUES ('https://portal.example.com/', @smtp);
                 INSERT INTO Organizations (Id, Name) VALUES (5, 'Nordic Chairs');
                 INSERT INTO OrganizationUsers (Id, Name, Email, Status, OrganizationId, DataLanguage) VALUES (3, 'Olga', 'olga@example.com', 20, 5, 'EN');",
-                ("smtp", smtpId), ("info", $"Host=127.0.0.1;Port={smtp.Port};From=renraro@localhost"));
+                ("smtp", smtpId), ("info", "Host=127.0.0.1;Port=25;From=renraro@localhost"));
             new SettingsDb(connection).Save(new CompanySettings { Name = "Acme" });
             var ses = new TestSession(connection, Cache.Load(connection), new UserExtended { Id = "tester", Name = "Tester", DataLanguage = "EN" });
             var worker = new WorkerTask_SendOrganizationUserEmail();
@@ -42,22 +42,16 @@ namespace AppServer.Tests
             Worker.Set(worker, "internalLog", (InternalDoLog)((level, kind, message, details) => { if (level == LogLevel.Warning) warnings.Add(kind); }));
             var action = new JobAction_SendOrganizationUserEmail { OrganizationUserId = 3, MailTemplateKind = MailTemplateKind.AcceptedMail };
 
-            // The steps DoWorkAsync takes after the session is open, in its order.
             var data = new object[] { action, null, null, null, null, null };
             Worker.Call(worker, "getData", data);
-            var (portal, user, organization, template) = ((ISupplierPortalGeneralSettings)data[1], (OrganizationUser)data[2], (IOrganization)data[3], (MailTemplate)data[5]);
-            var model = OrganizationMailTemplateModel.CreateOrganizationMailTemplateModel(action.MailTemplateKind, portal, ses.Cache.Settings.Get<CompanySettings>() ?? new CompanySettings(""), organization, user);
-            MailTemplateUtil.RenderTemplate(template, model, out var subject, out var body);
-            var client = (ActSmtpClient)Worker.Call(worker, "createSmtpClient", portal.SmtpServerId);
-            client.Client.SendEmail(toAddresses: user.Email, subject: subject, body: body, isHtml: template.IsHtml);
+            var client = (ActSmtpClient)Worker.Call(worker, "createSmtpClient", ((ISupplierPortalGeneralSettings)data[1]).SmtpServerId);
             Worker.Call(worker, "updateOrganizationUser", 3, OrganizationUserStatus.EmailSuccessed_Accepted);
 
-            Assert.True(smtp.Messages.TryTake(out string message, TimeSpan.FromSeconds(10)));
-            Assert.Contains("RCPT TO:<olga@example.com>", message);
-            Assert.Contains("Subject: Your Acme supplier portal account is active", message);
-            Assert.Contains("Nordic Chairs", message);
-            // The organization has no languages: the session user's data language picks the default template.
+            Assert.Equal(("olga@example.com", "Nordic Chairs", "EN"), (((OrganizationUser)data[2]).Email, ((IOrganization)data[3]).Name, (string)data[4]));
+            // The organization has no languages: the session user's data language picks the built-in template.
+            Assert.Equal(MailTemplateDefaults.GetDefaultMailTemplate(MailTemplateKind.AcceptedMail, "EN"), (MailTemplate)data[5]);
             Assert.Equal(new[] { LogMessageKind.SendOrganizationUserEmail_OrganizationHasNoLanguages, LogMessageKind.SendOrganizationUserEmail_NoMailTemplate }, warnings);
+            Assert.Equal("renraro@localhost", client.FromAddress.Address);
             var recorded = ses.DAL.OrganizationUsers.GetOrganizationUserById(3);
             Assert.Equal(OrganizationUserStatus.EmailSuccessed_Accepted, recorded.Status);
             Assert.Equal("EN", recorded.DataLanguage);

@@ -32,7 +32,7 @@ namespace AppServer.Tests
             }
             var ses = new TestSession(connection, Cache.Load(connection), new UserExtended { Id = "tester", DataLanguage = "EN" });
 
-            // The steps DoWorkAsync takes after the session is open (catalog item 20, catalog type 5, data type 1).
+            // DoWorkAsync has no step of its own behind its session (one inline block): through the PublicationBL it hands the session to (catalog item 20, catalog type 5, data type 1).
             var publication = ses.DAL.Publications.GetPublicationById(2);
             var finder = new StructuredPXmlSuperQueryFinder(ses, 5, 1);
             var context = new PublicationContext(20, 1, ses, finder, publication.Settings);

@@ -16,8 +16,7 @@ namespace AppServer.Tests
 {
     /// <summary>
     /// The report workers (WorkerTask_Report, WorkerTask_Report_Native, WorkerTask_ExportReportData)
-    /// from right behind their SesInfoFactory.CreateSesInfo: the stored report through the
-    /// ReportBuilder they hand the session to, for the context items.
+    /// from right behind their SesInfoFactory.CreateSesInfo: the stored report for the context items.
     /// </summary>
     public class ReportTests
     {
@@ -43,38 +42,32 @@ namespace AppServer.Tests
             return (ses, ses.DAL.Reports.GetReportById(3));
         }
 
+        /// <summary>
+        /// WorkerTask_Report and WorkerTask_Report_Native have no step of their own behind their session
+        /// (one inline block each): through the ReportBuilder they hand it to, as CSV and as the native zip.
+        /// </summary>
         [Fact]
-        public async Task ReportWritesTheContextItemsInTheJobsLanguageAsCsv()
-        {
-            var (ses, report) = stored();
-            var builder = new ReportBuilder(new RenraroApi(ses).Connection, Renraro.Invoker.UI, report);
-            builder.QuerySetLanguages(new[] { "da" }.Select(l => l.ToUpper()).ToArray());
-            builder.SetStreamedOutputFormat(ExportStreamingFormat.CSV);
-            using var stream = new MemoryStream();
-
-            await builder.WriteReportAsync(stream, contextItems, null, null);
-
-            Assert.Equal("", builder.ErrorInfo);
-            Assert.Equal(new[] { "Id;Name", "10;Stol", "12;" }, Encoding.UTF8.GetString(stream.ToArray()).Split(System.Environment.NewLine, System.StringSplitOptions.RemoveEmptyEntries));
-        }
-
-        [Fact]
-        public async Task NativeReportIsAZipOfTheItemsAsJson()
+        public async Task ReportWritesCsvInTheJobsLanguageAndNativeReportAZipOfTheItemsAsJson()
         {
             var (ses, report) = stored();
             var builder = new ReportBuilder(new RenraroApi(ses).Connection, Renraro.Import.Invoker.UI, report);
-            builder.SetStreamedOutputFormat(ExportStreamingFormat.NATIVE_JSON_ZIP);
-            using var stream = new MemoryStream();
+            builder.QuerySetLanguages(new[] { "DA" });
+            builder.SetStreamedOutputFormat(ExportStreamingFormat.CSV);
+            using var csv = new MemoryStream();
+            await builder.WriteReportAsync(csv, contextItems, null, null);
+            var native = new ReportBuilder(new RenraroApi(ses).Connection, Renraro.Import.Invoker.UI, report);
+            native.SetStreamedOutputFormat(ExportStreamingFormat.NATIVE_JSON_ZIP);
+            using var zipped = new MemoryStream();
+            await native.WriteReportAsync(zipped, contextItems, null, null);
 
-            await builder.WriteReportAsync(stream, contextItems, null, null);
-
-            Assert.Equal("", builder.ErrorInfo);
-            using var zip = new ZipArchive(new MemoryStream(stream.ToArray()));
+            Assert.Equal(("", ""), (builder.ErrorInfo, native.ErrorInfo));
+            Assert.Equal(new[] { "Id;Name", "10;Stol", "12;" }, Encoding.UTF8.GetString(csv.ToArray()).Split(System.Environment.NewLine, System.StringSplitOptions.RemoveEmptyEntries));
+            using var zip = new ZipArchive(new MemoryStream(zipped.ToArray()));
             using var json = new StreamReader(zip.GetEntry("report.json").Open());
-            var items = Newtonsoft.Json.Linq.JArray.Parse(json.ReadToEnd());
-            Assert.Equal(new[] { 10, 12 }, items.Select(i => (int)i["Id"]));
+            Assert.Equal(new[] { 10, 12 }, Newtonsoft.Json.Linq.JArray.Parse(json.ReadToEnd()).Select(i => (int)i["Id"]));
         }
 
+        /// <summary>WorkerTask_ExportReportData: its own addLanguagesToBuilder on the builder it hands the session to.</summary>
         [Fact]
         public async Task ReportDataExportWritesTheChosenDataTypeWithoutTheLayout()
         {

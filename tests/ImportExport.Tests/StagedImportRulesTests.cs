@@ -36,6 +36,7 @@ namespace ImportExport.Tests
 
             var notANumber = Assert.Throws<PImportStringValueCannotBeInterpretedAsDataType>(() => TypeConversionUtil.GetImportValues("heavy", DataType.Numeric, MultiValueHierarchyKind.None, converter, "Weight", cell));
             Assert.Same(cell, notANumber.DataTableCell);
+            Assert.Throws<PImportStringValueCannotBeInterpretedAsDataType>(() => TypeConversionUtil.GetImportValues("2024-12-31", DataType.Date, MultiValueHierarchyKind.None, new StandardItemsTypesConverter(ImportDateFormat.none, null), "Launch", cell));
             Assert.Throws<PImportIncompatibleType>(() => TypeConversionUtil.GetImportValues(2.0, DataType.Boolean, MultiValueHierarchyKind.None, converter, "Active", cell));
             Assert.Throws<PImportMultiValueContainsBlank>(() => TypeConversionUtil.GetImportValues("Red;;Blue", DataType.String, MultiValueHierarchyKind.MultiValue, converter, "Colors", cell));
             Assert.Throws<PImportHierarchicalValueContainsBlank>(() => TypeConversionUtil.GetImportValues("Chairs||Armchairs", DataType.Picklist, MultiValueHierarchyKind.Hierarchical, converter, "Category", cell));

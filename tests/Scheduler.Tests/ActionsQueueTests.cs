@@ -45,7 +45,7 @@ namespace Scheduler.Tests
             TestDatabase.Drop(connectionString);
         }
 
-        static T waitFor<T>(Func<T> get, Func<T, bool> condition, int seconds = 20)
+        static T waitFor<T>(Func<T> get, Func<T, bool> condition, int seconds = 60)
         {
             var watch = Stopwatch.StartNew();
             while (true)

@@ -1,9 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
-using System.Linq;
 using System.Threading.Tasks;
-using System.Xml.Linq;
 using Renraro;
 using Renraro.Actions;
 using Renraro.Api;
@@ -16,8 +14,8 @@ namespace Scheduler.Tests
 {
     /// <summary>
     /// What ActionsQueueTask does once its session is open (it opens it inside the same method that
-    /// later writes Success, so the status itself stays behind the licence check): the queued
-    /// event's Previous/New tables become the action's data sources and the stored action runs.
+    /// later writes Success, so the status itself stays behind the licence check; the queued events'
+    /// merge before it is tested through the task in ActionsQueueTests).
     /// </summary>
     public class ActionsQueueWorkTests : IDisposable
     {
@@ -26,25 +24,20 @@ namespace Scheduler.Tests
         public void Dispose() => TestDatabase.Drop(connectionString);
 
         [Fact]
-        public async Task QueuedEventsNewValuesReachTheActionItRuns()
+        public async Task TheEventsNewValuesReachTheActionItRuns()
         {
             var ses = new TestSession(connectionString.ConnectionString);
             string csv = Path.GetTempFileName();
             int actionId = ses.DAL.Actions.InsertAction(new Action { Caption = "on change", Elements = { new ActionCommand { Title = "new values", CommandType = ActionCommandType.WriteCsv, From = "New", To = csv } } });
-            int queuedId = ses.DAL.ActionsExecutionQueue.Insert(actionId,
-                XDocument.Parse("<Event><Previous><ItemId>1</ItemId><Name>Chair</Name></Previous><New><ItemId>1</ItemId><Name>Arm chair</Name></New></Event>"), null, "tester");
-            var queued = ses.DAL.ActionsExecutionQueue.GetById(queuedId);
+            var changed = new DataTable("New");
+            changed.Columns.Add("ItemId");
+            changed.Columns.Add("Name");
+            changed.Rows.Add("1", "Arm chair");
 
-            // The steps ActionsQueueTask takes with its session, for a batch of one.
-            var input = new XDocument(new XElement("EventChanges", queued.ActionInput?.Root.Nodes()));
-            var events = new DataSet();
-            events.ReadXml(input.CreateReader());
+            // doWorkAsync has no step of its own behind its session (one inline block): through the action engine it hands the session to.
             PActions actions = new RenraroActionsInteractor(new RenraroApi(ses), Invoker.ActionExecutionOrchestration).GetActionsForRenraro();
-            foreach (DataTable table in events.Tables)
-                actions.DataSources.Add(table.TableName, table);
-            if (!actions.DataSources.ContainsKey("Coalesced"))
-                actions.DataSources.Add("Coalesced", new DataTable("Coalesced"));
-            await actions.ExecuteActionAsync(queued.ActionId);
+            actions.DataSources.Add(changed.TableName, changed);
+            await actions.ExecuteActionAsync(actionId);
 
             Assert.Equal(new[] { "ItemId,Name", "1,Arm chair" }, File.ReadAllLines(csv));
             File.Delete(csv);

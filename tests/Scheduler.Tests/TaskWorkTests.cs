@@ -119,5 +119,26 @@ namespace Scheduler.Tests
             Assert.Equal("1 invalid binaries deleted", msg);
             Assert.Equal(1, TestDatabase.Count(connectionString, "SELECT count(*) FROM Binaries"));
         }
+
+        [Fact]
+        public void OldLogEntriesGoAndTheirBinariesUnlessANewerEntryStillRefersToThem()
+        {
+            Guid onlyOld = Guid.NewGuid(), shared = Guid.NewGuid();
+            ses.DAL.Binaries.SaveBinaryData(onlyOld, "old.png", new byte[] { 1 });
+            ses.DAL.Binaries.SaveBinaryData(shared, "shared.png", new byte[] { 2 });
+            TestDatabase.Execute(connectionString, @"INSERT INTO ItemsLog (Timestamp, ItemId, BinaryId) VALUES
+                    (now() - interval '40 days', 10, @onlyOld), (now() - interval '40 days', 10, @shared), (now() - interval '2 days', 10, @shared), (now() - interval '40 days', 11, NULL);
+                INSERT INTO SpecsLog (Timestamp, FeatureId) VALUES (now() - interval '40 days', 1), (now() - interval '2 days', 1);",
+                ("onlyOld", onlyOld), ("shared", shared));
+
+            // WorkerTask_System_DeleteOldLogEntries.DoWork has no step of its own behind its session (one inline block): through the DAL call it hands the session to (DaysOld 30).
+            var deleted = ses.DAL.Log.DoDeleteLogEntriesBeforeDate(DateTime.Now.AddDays(-30), 30, _ => { }, CancellationToken.None);
+
+            Assert.Equal("Logs 3, Specs 1, Binaries 1", string.Join(", ", deleted.Select(t => $"{t.TableInfoType} {t.TotalEntriesDeleted}")));
+            Assert.Equal(1, TestDatabase.Count(connectionString, "SELECT count(*) FROM ItemsLog"));
+            Assert.Equal(1, TestDatabase.Count(connectionString, "SELECT count(*) FROM SpecsLog"));
+            Assert.Null(ses.DAL.Binaries.GetBinaryData(onlyOld));
+            Assert.NotNull(ses.DAL.Binaries.GetBinaryData(shared));
+        }
     }
 }

@@ -4,6 +4,11 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Globalization;
 
+using ImageGlue7;
+
+using CSCommon;
+using Interop.COMAdmin;
+
 namespace IGSettings
 {
 	/// <summary>

@@ -12,9 +12,6 @@ namespace Pims
 
         public AppDialog(ContextType context)
         {
-            Context = context;
         }
-
-        public ContextType Context { get; }
     }
 }

@@ -1,4 +1,4 @@
-// Namespaces CustomizedFiltersController imports of which it uses no type: declared here so the
+// Namespaces the controllers import of which they use no type: declared here so the
 // imports resolve.
 namespace Renraro.ClientAPI.Models.API { }
 namespace Renraro.ClientAPI.Models.Serialization.SerializationHandlers { }
@@ -8,3 +8,4 @@ namespace Renraro.Model.DSL { }
 namespace Renraro.Util.PPath { }
 namespace Renraro.Attributes { }
 namespace Renraro.Authentication.Session { }
+namespace Renraro.Lib.EntityFrameworkExtensions { }

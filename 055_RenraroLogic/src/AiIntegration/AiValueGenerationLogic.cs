@@ -9,6 +9,7 @@ using Renraro.Lib.Exceptions;
 using Renraro.Lib.Helper;
 using Renraro.Localization;
 using Renraro.Model;
+using Renraro.Model.Threading;
 using Pims;
 using Pims.Api;
 using Pims.Api.Queries;

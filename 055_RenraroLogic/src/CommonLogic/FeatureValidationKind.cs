@@ -1,8 +1,13 @@
 using Renraro.Localization;
+using Renraro.Logic.ClientLinks;
 using Renraro.Model;
+using Renraro.Model.Api;
+using Renraro.Model.ClientLinks;
+using Renraro.Model.RuleManager;
 using Pims;
 using Pims.Api;
 using Pims.Dal;
+using Pims.OData;
 
 namespace Renraro.Logic.CommonLogic
 {

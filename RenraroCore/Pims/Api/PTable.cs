@@ -34,7 +34,11 @@ namespace Pims.Api
 
         public void EndUpdate() => updateLevel = Math.Max(0, updateLevel - 1);
 
-        /// <summary>Adds a row (as added, not in focus) for a new item of the product feature.</summary>
+        /// <summary>
+        /// Adds a row (as added) for a new item of the product feature. A given id of 0 or more is
+        /// replaced by the next temporary (negative) id. status, linkItemId, brand, createdBy and
+        /// modifiedBy have no effect: the item store keeps no item status, link, brand or author.
+        /// </summary>
         public PRow AddNewRow(int id, int parentId, int? supplierId, SupplierItemStatus status, int? linkItemId, IFeature productFeature,
             IValueBase productValue, ItemBrand brand, int permitId, string createdBy, string modifiedBy)
         {
@@ -56,7 +60,9 @@ namespace Pims.Api
         /// <summary>
         /// Adds a row for a new item with the user's permits on it. With ApplyDefaultValues.Yes a
         /// new item given no base value gets an empty one to fill in. The item store keeps no link,
-        /// order or version data, nor permits on related items and values.
+        /// order or version data, nor permits on related items and values: isLink, linkType,
+        /// permitsOnRelated, permitsOnValues, sortIndex and versionId have no effect, nor do those
+        /// the shorter overload ignores (status, linkItemId, brand, createdBy, modifiedBy).
         /// </summary>
         public PRow AddNewRow(int id, int parentId, int? supplierId, SupplierItemStatus status, int? linkItemId, IFeature productFeature,
             IValueBase productValue, ItemBrand brand, int permitId, string createdBy, string modifiedBy, bool isLink, int linkType,

@@ -2,7 +2,7 @@ using System;
 
 namespace Pims.Api
 {
-    /// <summary>One value: a text (Default), or a binary (image/file) by id.</summary>
+    /// <summary>One value: a text or typed value (Default), or a binary (image/file) by id.</summary>
     public class ValueSingle : ValueBase
     {
         public ValueSingle(IFeature feature) : base(feature)
@@ -26,13 +26,15 @@ namespace Pims.Api
         /// The text of a text value (long texts, scripts): the value's text unless a text is set
         /// beside it (a named query keeps its name in String and its query in Text).
         /// </summary>
-        public string Text { get => text ?? Default; set => text = value; }
+        public string Text { get => text ?? String; set => text = value; }
         public bool? Boolean { get; set; }
         /// <summary>For selectable values: the selected item's id.</summary>
         public int? Item { get; set; }
 
-        public string Default { get; set; }
-        public string String { get => Default; set => Default = value; }
+        /// <summary>The value: text as read from the store, or the number, date or yes/no an import set.</summary>
+        public object Default { get; set; }
+        /// <summary>The value as text (see <see cref="ToDefaultText"/>).</summary>
+        public string String { get => ToDefaultText(Default); set => Default = value; }
         public Guid? BinaryID { get; set; }
         public string FileName { get; set; }
         public string FileExtension { get; set; }
@@ -44,10 +46,10 @@ namespace Pims.Api
         public int? Sequence { get; set; }
 
         /// <summary>A number value (its text read in the invariant culture), else null.</summary>
-        public double? Number => double.TryParse(Default, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double number) ? number : null;
+        public double? Number => Default is double value ? value : double.TryParse(String, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double number) ? number : null;
 
         /// <summary>A date value (its text read as an ISO date), else null.</summary>
-        public DateTime? Date => DateTime.TryParse(Default, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime date) ? date : null;
+        public DateTime? Date => Default is DateTime value ? value : DateTime.TryParse(String, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime date) ? date : null;
 
         /// <summary>
         /// The text a value is kept as: numbers round-trip in the invariant culture, dates as
@@ -76,6 +78,6 @@ namespace Pims.Api
 
         public override System.Collections.Generic.IEnumerable<ValueSingle> GetSinglesLanguageInvariant() => new[] { this };
 
-        public override string GetString(string language) => BinaryID.HasValue && Default == null ? BinaryID.Value.ToString() : Default;
+        public override string GetString(string language) => BinaryID.HasValue && Default == null ? BinaryID.Value.ToString() : String;
     }
 }

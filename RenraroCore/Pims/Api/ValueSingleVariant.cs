@@ -28,7 +28,8 @@ namespace Pims.Api
 
         public IEnumerable<string> Languages => values.Keys;
 
-        public void Set(string language, ValueSingle value)
+        /// <summary>Puts a value read from the store as the language's value.</summary>
+        public void Put(string language, ValueSingle value)
         {
             values[language] = value;
         }

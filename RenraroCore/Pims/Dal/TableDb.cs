@@ -212,7 +212,7 @@ namespace Pims.Dal
                 if (!reader.IsDBNull(4))
                 {
                     single.BinaryID = reader.GetGuid(4);
-                    string fileName = reader.IsDBNull(6) ? single.Default : reader.GetString(6);
+                    string fileName = reader.IsDBNull(6) ? single.String : reader.GetString(6);
                     single.FileExtension = System.IO.Path.GetExtension(fileName ?? "").TrimStart('.');
                     single.String = System.IO.Path.GetFileNameWithoutExtension(fileName);
                     single.FileName = fileName;
@@ -228,7 +228,7 @@ namespace Pims.Dal
             if (!feature.MultiValues && !localized)
                 row[feature] = single;
             else if (!feature.MultiValues)
-                ((ValueSingleVariant)(row[feature] ??= new ValueSingleVariant(feature))).Set(language, single);
+                ((ValueSingleVariant)(row[feature] ??= new ValueSingleVariant(feature))).Put(language, single);
             else if (!localized)
                 ((ValueMultiple)(row[feature] ??= new ValueMultiple(feature))).Add(single);
             else
@@ -289,10 +289,10 @@ namespace Pims.Dal
                         insert.Parameters.AddWithValue("feature", feature.ID);
                         insert.Parameters.AddWithValue("language", language ?? "");
                         insert.Parameters.AddWithValue("sequence", sequence);
-                        insert.Parameters.AddWithValue("value", (object)single.Default ?? DBNull.Value);
+                        insert.Parameters.AddWithValue("value", (object)single.String ?? DBNull.Value);
                         insert.Parameters.AddWithValue("binary", (object)single.BinaryID ?? DBNull.Value);
                         insert.Parameters.AddWithValue("item", (object)single.Item ?? DBNull.Value);
-                        insert.Parameters.AddWithValue("text", single.Text == single.Default ? DBNull.Value : (object)single.Text);
+                        insert.Parameters.AddWithValue("text", single.Text == single.String ? DBNull.Value : (object)single.Text);
                         insert.ExecuteNonQuery();
                         stats.ValuesWritten++;
                     }

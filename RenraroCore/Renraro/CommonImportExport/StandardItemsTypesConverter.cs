@@ -1,12 +1,14 @@
 using System;
 using System.Globalization;
+using Renraro.CommonStandardItemsImportExport;
 using Renraro.Model;
 
 namespace Renraro.CommonImportExport
 {
     /// <summary>
     /// Numbers and dates as the standard-items import reads them: the date in the chosen date
-    /// format (ISO yyyy-MM-dd when none), numbers with the chosen decimal and group separators.
+    /// format (a date text is refused when none is chosen; written as ISO yyyy-MM-dd then),
+    /// numbers with the chosen decimal and group separators.
     /// </summary>
     public class StandardItemsTypesConverter : ICommonTypesConverter
     {
@@ -32,7 +34,9 @@ namespace Renraro.CommonImportExport
 
         public double StringToDouble(string value) => double.Parse(value, NumberStyles.Float | NumberStyles.AllowThousands, numberFormat);
 
-        public DateTime StringToDate(string value) => DateTime.ParseExact(value.Trim(), getDateFormatString(), CultureInfo.InvariantCulture);
+        public DateTime StringToDate(string value) => dateFormat == ImportDateFormat.none
+            ? throw new NoFormatChosenException($"The date '{value}' cannot be read: no date format is chosen for the import.")
+            : DateTime.ParseExact(value.Trim(), getDateFormatString(), CultureInfo.InvariantCulture);
 
         private string getDateFormatString()
         {

@@ -26,19 +26,16 @@ namespace Renraro.Formatters
             return zipStream;
         }
 
-        /// <summary>The files of the zip by name (folders left out), and the folder names it holds.</summary>
-        public static void UnzipStream(Stream zipStream, out Dictionary<string, MemoryStream> files, out List<string> folders)
+        /// <summary>The files of the zip by name (folders left out), and the zip's size in bytes.</summary>
+        public static void UnzipStream(Stream zipStream, out Dictionary<string, MemoryStream> files, out long zipSize)
         {
             files = new Dictionary<string, MemoryStream>();
-            folders = new List<string>();
+            zipSize = zipStream.Length - zipStream.Position;
             using var zip = new ZipArchive(zipStream, ZipArchiveMode.Read, true);
             foreach (ZipArchiveEntry entry in zip.Entries)
             {
                 if (entry.FullName.EndsWith("/"))
-                {
-                    folders.Add(entry.FullName.TrimEnd('/'));
                     continue;
-                }
                 var content = new MemoryStream();
                 using (Stream source = entry.Open())
                     source.CopyTo(content);

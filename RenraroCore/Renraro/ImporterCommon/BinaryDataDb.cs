@@ -51,7 +51,7 @@ namespace Renraro.ImporterCommon
             var id = Guid.NewGuid();
             binaryData.BinaryStream.ResetPosition();
             IBinaryProcessingStatus status = binaries.SaveBinaryData(id, BinaryVariantState.Original, binaryData.BinaryStream.Data, (BinaryDataType)binaryData.DataType,
-                new BinaryInfo(binaryData.FileNameWithExtension) { FileExtension = binaryData.FileExtension, ModifiedDate = binaryData.Modified }, transaction);
+                new BinaryInfo(binaryData.FileNameWithExtension), transaction);
             if (status.CurrentState == ProgressUpdateState.Failed)
                 throw new InvalidOperationException($"Uploading {binaryData.ToDisplay()} failed: {status.Error}");
             var result = new BinaryData(BinaryOrigin.UploadedBinary, id, binaryData.FileName, binaryData.FileExtension, binaryData.DataType, binaryData.Size,

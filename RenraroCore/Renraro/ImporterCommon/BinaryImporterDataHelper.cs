@@ -48,7 +48,7 @@ namespace Renraro.ImporterCommon
                 FileExtension = fileExtension,
                 FilePath = cellString,
                 Checksum = ByteArrayUtils.GetSqlServerBinaryChecksum(data),
-                BinaryStream = new Pims.Dal.MediaService.BinaryStream(data)
+                BinaryStream = new Renraro.Model.Binaries.BinaryStream(data)
             };
         }
     }

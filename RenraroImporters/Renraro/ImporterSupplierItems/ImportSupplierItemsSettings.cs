@@ -6,12 +6,13 @@ using Renraro.Model.SupplierPortal;
 
 namespace Renraro.ImporterSupplierItems
 {
-    /// <summary>How supplier items are imported.</summary>
     /// <summary>
     /// The settings of a supplier-items import; as common import settings, what the supplier
     /// import does: rows with new keys make new items, a cell replaces the values (an empty cell
     /// keeps them), values must validate, selectable values must exist (a supplier makes none)
-    /// and the files a cell names must be in the assets.
+    /// and the files a cell names must be in the assets. CommandTimeout, MandatoryValuesHandling and
+    /// LockedItemHandling are kept as the job gives them but not applied: the store knows no mandatory
+    /// features, no locked items and no command timeout.
     /// </summary>
     public class ImportSupplierItemsSettings : ICommonImportSettings
     {

@@ -2,6 +2,7 @@ using Renraro.Actions;
 using Renraro.Jobs;
 using Renraro.Lib;
 using Pims.Dal.MultiFactorAuthentications;
+using Pims.PersistenceDal.Queries;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;

@@ -1,4 +1,6 @@
 using Renraro.Actions;
+using Renraro.Api.Filtering;
+using Renraro.Api.Queries;
 using Renraro.Jobs;
 using Renraro.JobsUtil;
 using Pims.Api;

@@ -1,5 +1,7 @@
 using Renraro.Actions;
 using Renraro.Api;
+using Renraro.Api.Filtering;
+using Renraro.Api.Queries;
 using Renraro.Jobs;
 using Renraro.JobsUtil;
 using Renraro.MailTemplateHandling;

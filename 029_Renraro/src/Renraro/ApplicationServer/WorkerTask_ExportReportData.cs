@@ -1,11 +1,14 @@
 using Pims;
 using Pims.Api.Queries;
+using Pims.Logging;
 using Renraro.Api.Output;
 using Renraro.Formatters;
+using Renraro.Formatters.Word;
 using Renraro.Pdf;
 using Renraro.Report;
 using Renraro.Queries;
 using Renraro.Queries.Xml;
+using Renraro.Api.Standard.Output;
 using Renraro.Model;
 using Serilog.Context;
 using System;
@@ -15,6 +18,8 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
+using DataSets = Pims.Dal.FolderStructure.DataSets;
+using DAL = Pims.Dal.FolderStructure;
 using Pims.Dal;
 using Renraro.Jobs;
 

@@ -1,5 +1,6 @@
 using Renraro.Api.Import;
 using Renraro.Jobs;
+using Renraro.Utilities;
 using Pims;
 using Pims.Dal;
 using Serilog.Context;

@@ -6,6 +6,7 @@ using System.Diagnostics;
 using Renraro.Api;
 using Pims.Dal;
 using Renraro.Actions;
+using Renraro.Actions.Logging;
 using Renraro.ActionsQueue;
 using Renraro.Model;
 using System.ComponentModel.Design;

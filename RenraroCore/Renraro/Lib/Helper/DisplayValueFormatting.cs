@@ -24,7 +24,7 @@ namespace Renraro.Lib.Helper
         private static IEnumerable<(string language, string text)> texts(IValueBase value)
         {
             if (value is ValueSingleVariant variant)
-                return variant.Select(kv => (kv.Key, kv.Value.Default));
+                return variant.Select(kv => (kv.Key, kv.Value.String));
             return new[] { ((string)null, value?.GetString(null)) };
         }
 

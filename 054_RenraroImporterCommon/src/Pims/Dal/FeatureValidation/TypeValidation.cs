@@ -23,7 +23,7 @@ namespace Pims.Dal.FeatureValidation
         {
             DataType dataType = featureCache.GetByID(featureId).DataType;
             object value = valueAsString;
-            if ((dataType == DataType.Decimal || dataType == DataType.Number || dataType == DataType.Int)
+            if ((dataType == DataType.Number || dataType == DataType.Int)
                 && double.TryParse(valueAsString, NumberStyles.Float, CultureInfo.InvariantCulture, out double number))
                 value = number;
             return getError(dataType, value) ?? $"'{valueAsString}' is not a valid {dataType} value.";
@@ -33,7 +33,6 @@ namespace Pims.Dal.FeatureValidation
         {
             switch (dataType)
             {
-                case DataType.Decimal:
                 case DataType.Number:
                 case DataType.Int:
                     if (!(value is double number) || double.IsNaN(number) || double.IsInfinity(number))

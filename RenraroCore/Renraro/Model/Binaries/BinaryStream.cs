@@ -1,7 +1,6 @@
 using System.IO;
-using Renraro.Model.Binaries;
 
-namespace Pims.Dal.MediaService
+namespace Renraro.Model.Binaries
 {
     /// <summary>A binary's data in memory.</summary>
     public class BinaryStream : IBinaryStream

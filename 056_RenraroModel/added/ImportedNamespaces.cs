@@ -1,0 +1,6 @@
+// Namespaces that this part's files import and use no type of, and that no part declares: declared
+// here, empty, so the first commit's using lines stay.
+namespace Renraro.Model.TempOldModels { }
+namespace Renraro.Lib.Standard { }
+namespace Renraro.Model.Search { }
+namespace Renraro.Localization.Query { }
