@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Renraro.Model.ImporterCommon;
 using Renraro.Model;
-using Renraro.ExporterCommon;
 using Renraro.ImporterCommon;
 
 namespace Renraro.ImporterCommon

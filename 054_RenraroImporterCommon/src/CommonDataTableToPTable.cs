@@ -1154,7 +1154,7 @@ namespace Renraro.ImporterCommon
 
         protected void assignBinaryIdAndFileNameToValueSingle(ValueSingle valueSingle, string fileName, Guid binaryId)
         {            
-            valueSingle.BinaryID = binaryId;
+            valueSingle.Default = binaryId;
             // file name has a . and an extension, but the string must 'naturally' be without _extension:
             valueSingle.String = Path.GetFileNameWithoutExtension(fileName);
         }

@@ -77,7 +77,7 @@ namespace Renraro.ImporterCommon
 
         public static bool TryCreateBinaryDataFromValueSingle(ValueSingle valueSingle, out IBinaryData binaryData)
         {
-            // The casts to long unwrap the nullable fields; BinaryID and CheckSum are checked just
+            // The casts to long and .Value unwrap the nullable fields; BinaryID and CheckSum are checked just
             // before, but FileSize is not, so a missing size throws here.
             binaryData = HoldsValidImportValue(valueSingle) ? new BinaryData(BinaryOrigin.Idx,
                 valueSingle.BinaryID.Value, valueSingle.String, valueSingle.FileExtension, valueSingle.Feature.DataType, (long)valueSingle.FileSize, (long)valueSingle.CheckSum,

@@ -7,7 +7,7 @@ namespace Renraro.Model.ImporterCommon
     {
         ExplicitValue,
         ItemId,     // Hack, replaces ExplicitValue if it's an ItemId column, and any stage column name does not start with "P-#-"
-        ParentId,   // Hack, replaces ExplicitValue if it's a ParentId column,
+        ParentId,   // Hack, replaces ExplicitValue if it's a ParentId column
         Id = ItemId
     }
 }

@@ -7,7 +7,7 @@ namespace Renraro.Model.ImporterExporterCommon
     { 
         NotCommentedOut,
         CommentedOut,
-        No,
+        No = NotCommentedOut,
         RowComment = CommentedOut
     }
 }

@@ -7,7 +7,7 @@ namespace Renraro.Model.ImporterExporterCommon
     {
         NoIdDesignator,
         HasIdDesignator,
-        No,
+        No = NoIdDesignator,
         // The name the importers' common base (054) uses.
         Id = HasIdDesignator,
         IsAllIdDesignator = HasIdDesignator

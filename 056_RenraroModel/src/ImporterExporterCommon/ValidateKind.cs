@@ -8,6 +8,6 @@ namespace Renraro.Model.ImporterExporterCommon
     {
         DoNotValidate,
         DoValidate,
-        No
+        No = DoNotValidate
     }
 }

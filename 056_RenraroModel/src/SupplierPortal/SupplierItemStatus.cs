@@ -10,10 +10,10 @@ namespace Renraro.Model.SupplierPortal
         Submitted = 10,
         Accepted = 20,
         Rejected = 30,
+        Available = 50,
         /// <summary>
         /// Highest value at 40.
         /// </summary>
-        Available = 50,
         Locked = 40 // automatically set on IsActive=True
     }
 }

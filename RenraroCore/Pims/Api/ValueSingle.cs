@@ -31,8 +31,22 @@ namespace Pims.Api
         /// <summary>For selectable values: the selected item's id.</summary>
         public int? Item { get; set; }
 
-        /// <summary>The value: text as read from the store, or the number, date or yes/no an import set.</summary>
-        public object Default { get; set; }
+        /// <summary>
+        /// The value: text as read from the store, or the number, date or yes/no an import set; a binary's
+        /// id (a Guid) goes to <see cref="BinaryID"/>, and is the value while no text is set.
+        /// </summary>
+        public object Default
+        {
+            get => mDefault ?? BinaryID;
+            set
+            {
+                if (value is Guid binaryId)
+                    BinaryID = binaryId;
+                else
+                    mDefault = value;
+            }
+        }
+        private object mDefault;
         /// <summary>The value as text (see <see cref="ToDefaultText"/>).</summary>
         public string String { get => ToDefaultText(Default); set => Default = value; }
         public Guid? BinaryID { get; set; }

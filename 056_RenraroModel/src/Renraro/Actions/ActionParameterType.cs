@@ -175,5 +175,5 @@ namespace Renraro.Actions
         Ai_Template,
         Ai_Source,
         Ai_TargetLanguages
-    }
+	}
 }

@@ -125,7 +125,7 @@ namespace Pims.DBInstaller.CommandLine
 
             var dbSetup = new DBSetupBase(args, cts.Token);
 
-            var logger = Renraro.Logging.LoggerFactory.Instance.CreateLogger<Program>();
+            var logger = LoggerFactory.Instance.CreateLogger<Program>();
             Action<string> trace2Installer = (string message) =>
             {
                 logger.LogInformation(message);
