@@ -105,7 +105,7 @@ namespace Renraro.ImporterCommon
             _cancellationToken.ThrowIfCancellationRequested();
         }
 
-        protected ItemCountEvaluater getItemCountEvaluater(IDbTransaction trans, ITable tableDal, DataTable importDataTable)
+        protected ItemCountEvaluater getItemCountEvaluater(IDbTransaction trans, Table tableDal, DataTable importDataTable)
         {
             return new ItemCountEvaluater(
                 importDataTable,

@@ -52,7 +52,7 @@ namespace AppServer.Tests
                 (maxDays, chunkSize) => JobsDALApplicationServerHelper.CleanUpSystemLogEntries(JobLog, maxDays, chunkSize),
                 (maxDays, chunkSize) => JobsDALApplicationServerHelper.CleanUpJobs(Jobs, maxDays, chunkSize),
                 new Pims.Dal.MultiFactorAuthentications.MultiFactorAuthenticationsDb(connection), new NotificationMentionsDb(connection), new UsersDB(connection),
-                multiFactorAuthenticationSettings, cache ?? Renraro.Api.Cache.Load(connection), new TableDb(connection), new SupplierPortalMailTemplateDb(connection), Binaries);
+                multiFactorAuthenticationSettings, cache ?? Renraro.Api.Cache.Load(connection), new Table(connection), new SupplierPortalMailTemplateDb(connection), Binaries);
             Server.Start();
         }
 

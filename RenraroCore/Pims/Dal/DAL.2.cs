@@ -53,7 +53,7 @@ namespace Pims.Dal
         /// <summary>The item store (tables Items, ItemValues), with the database's feature definitions.</summary>
         public ITable Table
         {
-            get => table ??= new TableDb(ConnectionString);
+            get => table ??= new Table(ConnectionString);
             set => table = value;
         }
         public IListSortingDb ListSorting { get; set; }

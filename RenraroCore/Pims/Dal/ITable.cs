@@ -12,7 +12,7 @@ namespace Pims.Dal
         /// <summary>Runs the query with the user's permits applied (SecurityHandling.Secure).</summary>
         PTable ExecuteQuery(PXmlQuery query)
 #if NETFRAMEWORK
-            ; // .NET Framework has no default interface members: TableDb gives these there.
+            ; // .NET Framework has no default interface members: Table gives these there.
 #else
             => ExecuteQuery(query, SecurityHandling.Secure);
 #endif

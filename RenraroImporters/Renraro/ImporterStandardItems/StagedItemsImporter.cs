@@ -146,7 +146,7 @@ namespace Renraro.ImporterStandardItems
 
         private void importRows(DataTable importDataTable, List<Column> columns, Column keyColumn, Column supplierColumn, ICFeature baseCFeature, IDbTransaction trans)
         {
-            ITable tableDal = _sesInfo.DAL.Table;
+            var tableDal = (Table)_sesInfo.DAL.Table;
 
             // The keys, each once: a key twice in the workbook is refused.
             applyImportPhase(ImportPhase.PreValidateImportedData);

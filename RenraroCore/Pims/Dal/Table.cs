@@ -20,18 +20,18 @@ namespace Pims.Dal
     /// feature values to the selected items. Feature id="*" (or "**") selects the base feature and
     /// every feature the items found hold values of.
     /// </summary>
-    public class TableDb : DalBase, ITable
+    public class Table : DalBase, ITable
     {
         private ICFeatures features;
 
-        public TableDb(string connectionString, ICFeatures features) : base(connectionString)
+        public Table(string connectionString, ICFeatures features) : base(connectionString)
         {
             this.features = features;
             DBU = new DBUtil(connectionString);
         }
 
         /// <summary>With the feature definitions read from the database at first use.</summary>
-        public TableDb(string connectionString) : this(connectionString, null)
+        public Table(string connectionString) : this(connectionString, null)
         {
         }
 
