@@ -41,9 +41,8 @@ namespace ImportExport.Tests
                 INSERT INTO ItemValues (ItemId, FeatureId, Language, Sequence, Value) VALUES
                 (100, 3, '', 0, 'SUP-1'), (201, 2, '', 0, 'K1'), (202, 2, '', 0, 'K2'), (201, 4, 'EN', 0, 'Chair'), (201, 4, 'SV', 0, 'Stol'),
                 (201, 6, '', 0, 'Red'), (201, 6, '', 1, 'Blue'), (202, 6, '', 0, 'Green');");
-            var session = Session(conn);
             Guid picture = Guid.NewGuid();
-            session.DAL.Binaries.SaveBinaryData(picture, "chair.jpg", new byte[] { 1, 2, 3 });
+            new Pims.Dal.DAL(conn).Binaries.SaveBinaryData(picture, "chair.jpg", new byte[] { 1, 2, 3 });
             TestDatabase.Execute(conn, "INSERT INTO ItemValues (ItemId, FeatureId, BinaryId) VALUES (201, 5, @b)", ("b", picture));
             return conn;
         }

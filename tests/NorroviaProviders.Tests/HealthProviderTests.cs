@@ -11,7 +11,6 @@ namespace NorroviaProviders.Tests
     {
         public HealthProviderTests()
         {
-            NorroviaHost.EnsureSettings();
             NorroviaHost.Execute("TRUNCATE AccessUser, AccessUserAddress, EcomProducts");
             NorroviaHost.Execute("INSERT INTO AccessUser (AccessUserID) VALUES (7)");
             NorroviaHost.Execute("INSERT INTO AccessUserAddress VALUES (1, 7, 'Aarhus'), (2, 99, 'Nowhere')");

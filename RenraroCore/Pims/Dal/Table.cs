@@ -195,11 +195,12 @@ namespace Pims.Dal
                 "LEFT JOIN Binaries b ON b.Id = v.BinaryId WHERE v.ItemId = ANY(@items) AND v.FeatureId = ANY(@features) ORDER BY v.ItemId, v.FeatureId, v.Language, v.Sequence", connection, transaction);
             command.Parameters.AddWithValue("items", rows.Keys.ToArray());
             command.Parameters.AddWithValue("features", table.Columns.Select(f => f.ID).ToArray());
+            Dictionary<int, Feature> columns = table.Columns.GroupBy(f => f.ID).ToDictionary(g => g.Key, g => g.First());
             using NpgsqlDataReader reader = command.ExecuteReader();
             while (reader.Read())
             {
                 PRow row = rows[reader.GetInt32(0)];
-                Feature feature = table.Columns.First(f => f.ID == reader.GetInt32(1));
+                Feature feature = columns[reader.GetInt32(1)];
                 string language = reader.GetString(2);
                 if (feature.LocalizableValues && !feature.SelectValues && feature.Languages.Count > 0 && !feature.Languages.Contains(language, StringComparer.OrdinalIgnoreCase))
                     continue;

@@ -19,7 +19,7 @@ namespace Renraro.MailAPI
         {
             using var message = new MailMessage
             {
-                From = fromAddress(),
+                From = FromAddress,
                 Subject = subject,
                 Body = body,
                 IsBodyHtml = isHtml
@@ -37,7 +37,8 @@ namespace Renraro.MailAPI
             client.Send(message);
         }
 
-        private MailAddress fromAddress() =>
+        /// <summary>The sender: the connection's from address, else its user name.</summary>
+        public MailAddress FromAddress =>
             new MailAddress(string.IsNullOrEmpty(connection.FromAddress) ? connection.Username ?? "noreply@localhost" : connection.FromAddress, connection.FromName);
 
         private static void addAddresses(MailAddressCollection collection, string addresses)
@@ -54,20 +55,7 @@ namespace Renraro.MailAPI
 
         public void SendEmail(string toAddresses, string subject, string body, bool isHtml)
         {
-            using var message = new MailMessage
-            {
-                From = fromAddress(),
-                Subject = subject,
-                Body = body,
-                IsBodyHtml = isHtml
-            };
-            foreach (string address in (toAddresses ?? "").Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries))
-                message.To.Add(address.Trim());
-
-            using var client = new SmtpClient(connection.Host, connection.Port) { EnableSsl = connection.UseSSL };
-            if (!string.IsNullOrEmpty(connection.Username))
-                client.Credentials = new NetworkCredential(connection.Username, connection.Password);
-            client.Send(message);
+            SendEmail(toAddresses, subject, body, isHtml, null, null, null, null);
         }
     }
 }

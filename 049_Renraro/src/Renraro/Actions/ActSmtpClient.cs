@@ -14,8 +14,9 @@ namespace Renraro.Actions
         {
             if (!SmtpConnectionStringParser.TryParse(connectionInfo, out SmtpConnectionString connection))
                 throw new FormatException("The SMTP connection has no valid Host, Port or EnableSsl.");
-            Client = new PSmtpClient(connection);
-            FromAddress = new MailAddress(string.IsNullOrEmpty(connection.FromAddress) ? connection.Username ?? "noreply@localhost" : connection.FromAddress, connection.FromName);
+            var client = new PSmtpClient(connection);
+            Client = client;
+            FromAddress = client.FromAddress;
             IsBodyHtml = true;
         }
 
