@@ -4,6 +4,7 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
 using System.Threading.Tasks;
+using Model.Tests;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Pims.Dal.Settings;
@@ -12,6 +13,9 @@ using Renraro.ApiHost;
 using Renraro.Authentication;
 using Renraro.Data;
 using Renraro.Model;
+
+// The API reads its database from the process environment (RENRARO_CONN): one test at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Api.Tests
 {

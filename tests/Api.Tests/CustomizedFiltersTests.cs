@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading.Tasks;
 using System.Xml.Linq;
+using Model.Tests;
 using Pims;
 using Pims.Api;
 using Pims.Api.Queries;

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
+using Model.Tests;
 using Newtonsoft.Json.Linq;
 using Pims.Dal;
 using Pims.Dal.JobsHelper;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
+using Model.Tests;
 using Pims.Dal;
 using Renraro.ClientAPI.Models.Scheduling;
 using OperationType = Renraro.Scheduling.OperationType;

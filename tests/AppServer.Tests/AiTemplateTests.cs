@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Model.Tests;
 using Npgsql;
 using Renraro.Api;
 using Renraro.Jobs;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading;
+using Model.Tests;
 using Pims.Dal;
 using Pims.Dal.JobsHelper;
 using Renraro;

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using ImageMagick;
+using Model.Tests;
 using Pims.Dal.MediaService;
 using Renraro;
 using Renraro.Api;

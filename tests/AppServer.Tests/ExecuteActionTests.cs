@@ -3,6 +3,7 @@ using System.IO;
 using System.Text;
 using System.Threading.Tasks;
 using System.Xml.Linq;
+using Model.Tests;
 using Npgsql;
 using Renraro;
 using Renraro.Actions;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Model.Tests;
 using Npgsql;
 using Pims.Dal;
 using Pims.Dal.Settings;

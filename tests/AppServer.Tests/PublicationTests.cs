@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Model.Tests;
 using Npgsql;
 using Pims.Api.Reporting;
 using Pims.Api.Reporting.Publications;

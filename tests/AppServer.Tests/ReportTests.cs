@@ -4,6 +4,7 @@ using System.IO.Compression;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
+using Model.Tests;
 using Npgsql;
 using Pims;
 using Renraro.Api;

@@ -1,9 +1,8 @@
 using System;
-using System.Collections;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
-using Npgsql;
+using Model.Tests;
 using Renraro.Data;
 using Xunit;
 
@@ -14,35 +13,26 @@ namespace Desktop.Tests
     // after a successful check, for a user stored with the interface language German.
     public class DesktopClientStartTests : IDisposable
     {
-        private const string Server = "Host=localhost;Username=postgres;Password=postgres";
         private static readonly string Root = FindRoot();
         private static readonly string Configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
         private static readonly string Probe = Path.Combine(Root, "tests", "DesktopClient.Probe", "bin", Configuration, "net48", "DesktopClient.Probe.exe");
 
         private readonly string mDatabase = "renraro_test_desktop_" + Guid.NewGuid().ToString("N").Substring(0, 12);
 
+        private readonly RenraroConnectionStringSettings mSettings;
+
         public DesktopClientStartTests()
         {
-            var properties = new DatabaseProperties { DatabaseName = mDatabase, ConnectionString = Server };
-            new DBSetupBase(new Hashtable { { "DatabaseProperties", properties } }, CancellationToken.None).MasterSetup(_ => { }, new Version(1, 0));
-            using var connection = new NpgsqlConnection(ConnectionString);
-            connection.Open();
-            using var command = new NpgsqlCommand("INSERT INTO Users (UserId, Name, InterfaceLanguage) VALUES (@id, @name, @language)", connection);
-            command.Parameters.AddWithValue("id", "tester");
-            command.Parameters.AddWithValue("name", "Tester");
-            command.Parameters.AddWithValue("language", "de");
-            command.ExecuteNonQuery();
+            mSettings = TestDatabase.Create(mDatabase);
+            TestDatabase.Execute(mSettings, "INSERT INTO Users (UserId, Name, InterfaceLanguage) VALUES (@id, @name, @language)",
+                ("id", "tester"), ("name", "Tester"), ("language", "de"));
         }
 
-        private string ConnectionString => Server + ";Database=" + mDatabase;
+        private string ConnectionString => mSettings.ConnectionString;
 
         public void Dispose()
         {
-            NpgsqlConnection.ClearAllPools();
-            using var connection = new NpgsqlConnection(Server + ";Database=postgres");
-            connection.Open();
-            using var command = new NpgsqlCommand($"DROP DATABASE IF EXISTS {mDatabase} WITH (FORCE)", connection);
-            command.ExecuteNonQuery();
+            TestDatabase.Drop(mSettings);
         }
 
         [Fact]

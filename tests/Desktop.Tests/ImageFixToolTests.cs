@@ -1,9 +1,9 @@
 using System;
-using System.Collections;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using ImageMagick;
+using Model.Tests;
 using Npgsql;
 using Renraro.Data;
 using Xunit;
@@ -15,7 +15,6 @@ namespace Desktop.Tests
     // a successful check, clicks its buttons and answers its dialogs with Yes.
     public class ImageFixToolTests : IDisposable
     {
-        private const string Server = "Host=localhost;Username=postgres;Password=postgres";
         private static readonly string Root = FindRoot();
         private static readonly string Configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
         private static readonly string Probe = Path.Combine(Root, "tests", "ImageFixTool.Probe", "bin", Configuration, "net48", "ImageFixTool.Probe.exe");
@@ -23,22 +22,19 @@ namespace Desktop.Tests
         private readonly string mDatabase = "renraro_test_imagefix_" + Guid.NewGuid().ToString("N").Substring(0, 12);
         private readonly string mFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "imagefix-" + Guid.NewGuid().ToString("N"))).FullName;
 
+        private readonly RenraroConnectionStringSettings mSettings;
+
         public ImageFixToolTests()
         {
-            var properties = new DatabaseProperties { DatabaseName = mDatabase, ConnectionString = Server };
-            new DBSetupBase(new Hashtable { { "DatabaseProperties", properties } }, CancellationToken.None).MasterSetup(_ => { }, new Version(1, 0));
+            mSettings = TestDatabase.Create(mDatabase);
             Sql("INSERT INTO Features (Id, Name, DataType) VALUES (1, 'Picture', 5); INSERT INTO Items (Id, BaseFeatureId) VALUES (1, 1)");
         }
 
-        private string ConnectionString => Server + ";Database=" + mDatabase;
+        private string ConnectionString => mSettings.ConnectionString;
 
         public void Dispose()
         {
-            NpgsqlConnection.ClearAllPools();
-            using var connection = new NpgsqlConnection(Server + ";Database=postgres");
-            connection.Open();
-            using var command = new NpgsqlCommand($"DROP DATABASE IF EXISTS {mDatabase} WITH (FORCE)", connection);
-            command.ExecuteNonQuery();
+            TestDatabase.Drop(mSettings);
             Directory.Delete(mFolder, true);
         }
 

@@ -5,20 +5,20 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using ClosedXML.Excel;
+using Model.Tests;
 using Pims.Api;
 using Pims.Api.Queries;
 using Pims.Dal;
 using Renraro.Api;
 using Renraro.Model;
 using Xunit;
-using Model.Tests;
 
 namespace ImportExport.Tests
 {
     [Collection("database")]
     public class ExportTests
     {
-        private static readonly Lazy<string> database = new Lazy<string>(() => CreateItems(TestDatabase.Create("renraro_importexport_tests")));
+        private static readonly Lazy<string> database = new Lazy<string>(() => CreateItems(TestDatabase.Create("renraro_importexport_tests").ConnectionString));
 
         /// <summary>
         /// Features: Product (base), SupplierKey, SupplierIdentifier, Name (per language), Picture

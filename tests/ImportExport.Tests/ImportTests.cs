@@ -6,6 +6,7 @@ using System.IO.Compression;
 using System.Linq;
 using System.Threading;
 using ClosedXML.Excel;
+using Model.Tests;
 using Pims.Api;
 using Pims.Api.Queries;
 using Pims.Dal;
@@ -16,14 +17,13 @@ using Renraro.Model.ImporterStandardItems;
 using Renraro.Model.ImporterSupplierItems;
 using Renraro.Model.SupplierPortal;
 using Xunit;
-using Model.Tests;
 
 namespace ImportExport.Tests
 {
     [Collection("database")]
     public class ImportTests
     {
-        private static readonly Lazy<string> database = new Lazy<string>(() => ExportTests.CreateItems(TestDatabase.Create("renraro_import_tests")));
+        private static readonly Lazy<string> database = new Lazy<string>(() => ExportTests.CreateItems(TestDatabase.Create("renraro_import_tests").ConnectionString));
 
         private static MemoryStream workbook(params string[][] rows)
         {

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using Model.Tests;
 using Pims;
 using Renraro.Api.Export;
 using Renraro.Api.Import;
@@ -14,7 +15,7 @@ namespace ImportExport.Tests
     [Collection("database")]
     public class IntegrationFactoryTests
     {
-        private static readonly Lazy<string> database = new Lazy<string>(() => ExportTests.CreateItems(TestDatabase.Create("renraro_integration_tests")));
+        private static readonly Lazy<string> database = new Lazy<string>(() => ExportTests.CreateItems(TestDatabase.Create("renraro_integration_tests").ConnectionString));
 
         [Fact]
         public void Factories_HandOutTheActionImporterAndExporter_AndRefuseKindsWithoutAnEngine()

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using ClosedXML.Excel;
+using Model.Tests;
 using Pims.Api;
 using Pims.Api.Queries;
 using Pims.Dal;
@@ -12,7 +13,6 @@ using Renraro.ImporterStandardItems.Statistics;
 using Renraro.Model;
 using Renraro.Model.ImporterStandardItems;
 using Xunit;
-using Model.Tests;
 
 namespace ImportExport.Tests
 {
@@ -23,7 +23,7 @@ namespace ImportExport.Tests
         /// <summary>The export tests' items, and Material (base of the selectable ProductMaterial: item 400 "Oak") and Homepage (a link).</summary>
         private static readonly Lazy<string> database = new Lazy<string>(() =>
         {
-            string conn = ExportTests.CreateItems(TestDatabase.Create("renraro_staged_import_tests"));
+            string conn = ExportTests.CreateItems(TestDatabase.Create("renraro_staged_import_tests").ConnectionString);
             TestDatabase.Execute(conn, @"INSERT INTO Features (Id, Name, DataType) VALUES (10, 'Material', 2), (12, 'Homepage', 10);
                 INSERT INTO Features (Id, Name, DataType, SelectValues, BaseFeatureId) VALUES (11, 'ProductMaterial', 2, true, 10);
                 INSERT INTO Items (Id, BaseFeatureId, ParentId, Repository) VALUES (400, 10, 0, 0);

@@ -14,7 +14,7 @@ namespace Model.Tests
     [Collection("database")]
     public class ActionParameterTests
     {
-        private static readonly System.Lazy<string> database = new System.Lazy<string>(() => TestDatabase.Create("renraro_model_actions"));
+        private static readonly System.Lazy<string> database = new System.Lazy<string>(() => TestDatabase.Create("renraro_model_actions").ConnectionString);
 
         private static (TestSession session, TestTable table, TestListSorting sorting) setup()
         {

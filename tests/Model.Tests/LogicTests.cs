@@ -31,7 +31,7 @@ namespace Model.Tests
     [Collection("database")]
     public class LogicTests
     {
-        private static readonly Lazy<string> database = new Lazy<string>(() => TestDatabase.Create("renraro_model_tests"));
+        private static readonly Lazy<string> database = new Lazy<string>(() => TestDatabase.Create("renraro_model_tests").ConnectionString);
 
         private static UserExtended anna() => new UserExtended { Id = "anna", Name = "Anna", Email = "anna@example.com", DataLanguage = "en" };
 

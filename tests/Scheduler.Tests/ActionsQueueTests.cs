@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using System.Xml.Linq;
+using Model.Tests;
 using Pims.Dal;
 using Pims.Dal.ActionsQueue;
 using Renraro.ActionsQueue;

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.IO;
 using System.Threading.Tasks;
+using Model.Tests;
 using Renraro;
 using Renraro.Actions;
 using Renraro.Api;

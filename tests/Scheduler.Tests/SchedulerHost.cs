@@ -4,11 +4,15 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using ElnoDex;
+using Model.Tests;
 using Pims;
 using Pims.Dal;
 using Renraro.Data;
 using Renraro.Scheduling;
 using Task = Renraro.Scheduling.Task;
+
+// The scheduler and the actions queue keep process-wide singletons: one runs at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Scheduler.Tests
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Model.Tests;
 using Renraro.Scheduling;
 using Xunit;
 

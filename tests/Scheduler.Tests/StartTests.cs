@@ -1,4 +1,5 @@
 using ElnoDex;
+using Model.Tests;
 using Pims;
 using Renraro.ActionsQueue;
 using Xunit;

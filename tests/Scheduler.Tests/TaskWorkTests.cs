@@ -7,6 +7,7 @@ using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using ContentStoreStandIn;
+using Model.Tests;
 using Pims.Dal.Dashboards;
 using Renraro;
 using Renraro.Actions;
