@@ -1,11 +1,13 @@
 using System;
 using System.Linq;
+using System.Threading;
 using Pims.Dal;
 using Pims.Dal.Admin;
 using Pims.Dal.MultiFactorAuthentications;
 using Renraro;
 using Renraro.Api;
 using Renraro.Jobs;
+using SmtpStandIn;
 using Xunit;
 
 namespace AppServer.Tests
@@ -15,7 +17,7 @@ namespace AppServer.Tests
         [Fact]
         public void SignInCodeTaskMailsPendingCodesAndMarksThemSent()
         {
-            using var smtp = new SmtpSink();
+            using var smtp = new SmtpStandInServer();
             var smtpId = Guid.NewGuid();
             var cache = new Cache(null, null, null)
             {
@@ -26,9 +28,10 @@ namespace AppServer.Tests
             var codes = new MultiFactorAuthenticationsDb(host.ConnectionString.ConnectionString);
             int id = codes.DeleteAndInsertForUserId(new MultiFactorAuthentication("user1", MultiFactorAuthenticationStatus.Pending) { UserEmail = "user1@example.com", Language = "EN" }).Value;
 
-            Assert.True(smtp.Messages.TryTake(out string message, TimeSpan.FromSeconds(20)));
-            Assert.Contains("RCPT TO:<user1@example.com>", message);
-            Assert.Contains("From: renraro@localhost", message);
+            ReceivedMail mail = null;
+            Assert.True(SpinWait.SpinUntil(() => smtp.Mails.TryDequeue(out mail), TimeSpan.FromSeconds(20)));
+            Assert.Contains("user1@example.com", mail.To);
+            Assert.Contains("From: renraro@localhost", mail.Data);
             var sent = codes.Get(id);
             for (int i = 0; i < 50 && sent.Status != MultiFactorAuthenticationStatus.Send; i++)
             {
@@ -42,7 +45,7 @@ namespace AppServer.Tests
         [Fact]
         public void SendTestEmailJobOpensASessionSoWithoutALicenceItFailsAndSendsNothing()
         {
-            using var smtp = new SmtpSink();
+            using var smtp = new SmtpStandInServer();
             using var host = new ApplicationServerHost("renraro_test_appserver_testmail");
             var job = host.Queue(new JobAction_SendTestEmail { SmtpServerId = Guid.NewGuid(), SendToEmail = "admin@example.com", SubjectTemplate = "Test", BodyTemplate = "Hello", IsHtml = false });
 
@@ -50,7 +53,7 @@ namespace AppServer.Tests
 
             Assert.Equal(JobStatus.Failed, done.Status);
             Assert.Contains("No license is installed", done.ErrorMessage);
-            Assert.False(smtp.Messages.TryTake(out _, TimeSpan.FromSeconds(1)));
+            Assert.Empty(smtp.Mails);
         }
     }
 }

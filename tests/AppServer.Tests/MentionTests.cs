@@ -1,8 +1,10 @@
 using System;
 using System.Linq;
+using System.Threading;
 using Npgsql;
 using Pims.Dal;
 using Renraro.Model;
+using SmtpStandIn;
 using Xunit;
 
 namespace AppServer.Tests
@@ -12,7 +14,7 @@ namespace AppServer.Tests
         [Fact]
         public void MentionTaskMailsTheMentionedUserAndRecordsEachMentionsStatus()
         {
-            using var smtp = new SmtpSink();
+            using var smtp = new SmtpStandInServer();
             using var host = new ApplicationServerHost("renraro_test_appserver_mentions", prepareDatabase: connectionString =>
             {
                 var smtpId = Guid.NewGuid();
@@ -30,14 +32,15 @@ namespace AppServer.Tests
                 users.UpdateUser(user("carl", "carl@example.com", false), null, "tester", default, "test");
             });
 
-            Assert.True(smtp.Messages.TryTake(out string message, TimeSpan.FromSeconds(20)));
-            Assert.Contains("RCPT TO:<anna@example.com>", message);
+            ReceivedMail mail = null;
+            Assert.True(SpinWait.SpinUntil(() => smtp.Mails.TryDequeue(out mail), TimeSpan.FromSeconds(20)));
+            Assert.Contains("anna@example.com", mail.To);
             var mentions = new NotificationMentionsDb(host.ConnectionString.ConnectionString);
             for (int i = 0; i < 50 && mentions.GetAllUnprocessedItemMentions().Any(); i++)
                 System.Threading.Thread.Sleep(200);
             var statuses = mentions.GetAllMentionsForComment(1).OrderBy(m => m.Id).Select(m => m.EmailStatus).ToList();
             Assert.Equal(new[] { NotificationMentionEmailStatus.Sent, NotificationMentionEmailStatus.DisabledInUserSettings, NotificationMentionEmailStatus.NoUser }, statuses);
-            Assert.False(smtp.Messages.TryTake(out _, TimeSpan.FromSeconds(1)));
+            Assert.Empty(smtp.Mails);
         }
 
         static UserExtended user(string id, string email, bool sendEmailNotification)
