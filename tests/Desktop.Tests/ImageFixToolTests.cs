@@ -1,7 +1,6 @@
 using System;
-using System.Diagnostics;
+using System.Collections.Generic;
 using System.IO;
-using System.Threading;
 using ImageMagick;
 using Model.Tests;
 using Npgsql;
@@ -15,10 +14,6 @@ namespace Desktop.Tests
     // a successful check, clicks its buttons and answers its dialogs with Yes.
     public class ImageFixToolTests : IDisposable
     {
-        private static readonly string Root = FindRoot();
-        private static readonly string Configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
-        private static readonly string Probe = Path.Combine(Root, "tests", "ImageFixTool.Probe", "bin", Configuration, "net48", "ImageFixTool.Probe.exe");
-
         private readonly string mDatabase = "renraro_test_imagefix_" + Guid.NewGuid().ToString("N").Substring(0, 12);
         private readonly string mFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "imagefix-" + Guid.NewGuid().ToString("N"))).FullName;
 
@@ -126,55 +121,8 @@ namespace Desktop.Tests
 
         private string Run(params string[] args)
         {
-            var start = new ProcessStartInfo("mono") { RedirectStandardOutput = true, RedirectStandardError = true };
-            start.ArgumentList.Add(Probe);
-            foreach (string arg in args)
-            {
-                start.ArgumentList.Add(arg);
-            }
-            start.Environment["RENRARO_CONN"] = ConnectionString;
-            start.Environment["DISPLAY"] = Display();
             // The tool writes its report into the Renraro folder of the temporary folder.
-            start.Environment["TMPDIR"] = mFolder;
-            Process process = Process.Start(start);
-            process.ErrorDataReceived += (s, e) => { };
-            process.BeginErrorReadLine();
-            var output = process.StandardOutput.ReadToEndAsync();
-            if (!process.WaitForExit(60000))
-            {
-                process.Kill();
-                throw new TimeoutException(string.Join(" ", args));
-            }
-            return output.Result;
-        }
-
-        // Windows Forms under mono needs an X display: Xvfb :99 unless DISPLAY is set.
-        private static string Display()
-        {
-            string display = Environment.GetEnvironmentVariable("DISPLAY");
-            if (!string.IsNullOrEmpty(display))
-            {
-                return display;
-            }
-            if (!File.Exists("/tmp/.X11-unix/X99"))
-            {
-                Process.Start(new ProcessStartInfo("Xvfb", ":99") { RedirectStandardError = true });
-                for (int i = 0; i < 50 && !File.Exists("/tmp/.X11-unix/X99"); i++)
-                {
-                    Thread.Sleep(100);
-                }
-            }
-            return ":99";
-        }
-
-        private static string FindRoot()
-        {
-            var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(dir.FullName, "053_RenraroImageFixTool")))
-            {
-                dir = dir.Parent;
-            }
-            return dir.FullName;
+            return MonoProbe.Run("ImageFixTool.Probe", ConnectionString, new Dictionary<string, string> { ["TMPDIR"] = mFolder }, args);
         }
     }
 }

@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using System.Threading;
+
+namespace Desktop.Tests
+{
+    /// <summary>
+    /// Runs a net48 probe of tests/ (built beside this project) under mono on an X display, with
+    /// RENRARO_CONN set, and returns what it printed (standard output, then standard error).
+    /// </summary>
+    public static class MonoProbe
+    {
+        private static readonly string Configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
+
+        public static string Run(string probe, string connectionString, IDictionary<string, string> environment, params string[] args)
+        {
+            var start = new ProcessStartInfo("mono") { RedirectStandardOutput = true, RedirectStandardError = true };
+            start.ArgumentList.Add(Path.Combine(FindTests(), probe, "bin", Configuration, "net48", probe + ".exe"));
+            foreach (string arg in args)
+            {
+                start.ArgumentList.Add(arg);
+            }
+            start.Environment["RENRARO_CONN"] = connectionString;
+            start.Environment["DISPLAY"] = Display();
+            foreach (var variable in environment)
+            {
+                start.Environment[variable.Key] = variable.Value;
+            }
+            Process process = Process.Start(start);
+            var errors = new StringBuilder();
+            process.ErrorDataReceived += (s, e) => { lock (errors) errors.AppendLine(e.Data); };
+            process.BeginErrorReadLine();
+            var output = process.StandardOutput.ReadToEndAsync();
+            if (!process.WaitForExit(60000))
+            {
+                process.Kill();
+                throw new TimeoutException(string.Join(" ", args));
+            }
+            process.WaitForExit();
+            // stderr comes after, for a failure's message.
+            lock (errors) return output.Result + errors;
+        }
+
+        // Windows Forms under mono needs an X display: Xvfb :99 unless DISPLAY is set.
+        private static string Display()
+        {
+            string display = Environment.GetEnvironmentVariable("DISPLAY");
+            if (!string.IsNullOrEmpty(display))
+            {
+                return display;
+            }
+            if (!File.Exists("/tmp/.X11-unix/X99"))
+            {
+                Process.Start(new ProcessStartInfo("Xvfb", ":99") { RedirectStandardError = true });
+                for (int i = 0; i < 50 && !File.Exists("/tmp/.X11-unix/X99"); i++)
+                {
+                    Thread.Sleep(100);
+                }
+            }
+            return ":99";
+        }
+
+        private static string FindTests()
+        {
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(dir.FullName, "tests", "Desktop.Tests")))
+            {
+                dir = dir.Parent;
+            }
+            return Path.Combine(dir.FullName, "tests");
+        }
+    }
+}
