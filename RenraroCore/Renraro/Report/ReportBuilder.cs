@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
@@ -11,6 +10,7 @@ using Pims;
 using Pims.Api;
 using Pims.Api.Queries;
 using Pims.Dal;
+using Renraro.Formatters;
 using Renraro.Pdf;
 using Renraro.Queries.Xml;
 
@@ -98,14 +98,9 @@ namespace Renraro.Report
             byte[] content;
             if (outputFormat == ExportStreamingFormat.NATIVE_JSON_ZIP && outputParams == null)
             {
-                using var zipStream = new MemoryStream();
-                using (var zip = new ZipArchive(zipStream, ZipArchiveMode.Create, true))
-                {
-                    ZipArchiveEntry entry = zip.CreateEntry("report.json");
-                    using var writer = new StreamWriter(entry.Open(), new UTF8Encoding(false));
-                    writer.Write(toJson(columns, rows, language));
-                }
-                content = zipStream.ToArray();
+                var json = new MemoryStream(new UTF8Encoding(false).GetBytes(toJson(columns, rows, language)));
+                using (var zip = (MemoryStream)StreamZipper.ZipStream(new Dictionary<string, Stream> { ["report.json"] = json }))
+                    content = zip.ToArray();
             }
             else
             {
