@@ -3,6 +3,7 @@ using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using Npgsql;
+using Renraro.Lib.Http;
 using Serilog;
 
 namespace Renraro.Data
@@ -38,7 +39,7 @@ namespace Renraro.Data
             }
 
             var url = Environment.GetEnvironmentVariable(RenewalUrlEnvironmentVariable) is { Length: > 0 } fromEnvironment ? fromEnvironment : DefaultRenewalUrl;
-            using var client = new HttpClient();
+            using var client = PHttpClientFactory.Instance.CreateClient(null);
             using var response = await client.PostAsync(url, new StringContent(license), cancellationToken);
             if (!response.IsSuccessStatusCode)
             {

@@ -3,6 +3,7 @@ using System.IO;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
+using Renraro.Lib.Http;
 using Renraro.Model;
 using Renraro.Utils;
 
@@ -11,7 +12,7 @@ namespace Renraro.ImporterCommon
     /// <summary>Reads the file a binary cell names by url (http, https, file), path on disk or base64 data ("data:image/png;base64,...").</summary>
     public static class BinaryImporterDataHelper
     {
-        private static readonly HttpClient httpClient = new HttpClient();
+        private static readonly HttpClient httpClient = PHttpClientFactory.Instance.CreateClient(null);
 
         public static async Task<ImportBinaryData> GetBinaryData(Guid binaryId, DataType dataType, string cellString, CancellationToken cancellationToken)
         {

@@ -6,6 +6,7 @@ using System.Net.Http.Headers;
 using System.Text;
 using Newtonsoft.Json.Linq;
 using Pims.Dal.Translation;
+using Renraro.Lib.Http;
 
 namespace Renraro.Translation
 {
@@ -118,7 +119,7 @@ namespace Renraro.Translation
             {
                 throw new InvalidOperationException("DeepL is not configured as the translation service.");
             }
-            using var client = new HttpClient();
+            using var client = PHttpClientFactory.Instance.CreateClient(null);
             using var request = new HttpRequestMessage(method, baseAddress + path) { Content = content };
             request.Headers.Authorization = new AuthenticationHeaderValue("DeepL-Auth-Key", DeepLAPIKey);
             request.Headers.Accept.Add(new MediaTypeWithQualityHeaderValue(accept));
