@@ -11,7 +11,7 @@ using WebAlvetor.IG.Internal;
 /// Packs three independent booleans into one byte; GetValue and SetValue expose that byte as it is
 /// stored.
 /// </summary>
-internal struct ExceptionBlockFlags
+internal partial struct ExceptionBlockFlags
 {
 	[Flags]
 	private enum ExceptionBlockFlag : byte
@@ -87,7 +87,7 @@ internal struct ExceptionBlockFlags
 	}
 }
 [StructLayout(LayoutKind.Auto)]
-internal struct IntPair : IEquatable<IntPair>
+internal partial struct IntPair : IEquatable<IntPair>
 {
 	public int First;
 
@@ -147,7 +147,7 @@ internal struct IntPair : IEquatable<IntPair>
 /// Readonly fields are set only by the constructors; each private constructor leaves the fields it
 /// does not take at their defaults.
 /// </summary>
-internal sealed class FontResource : ColorSpaceBase2
+internal sealed partial class FontResource : ColorSpaceBase2
 {
 	public readonly DefinitionKind Mode;
 
@@ -258,7 +258,7 @@ internal sealed class FontResource : ColorSpaceBase2
 		FormAlternate = Create(ColorSpaceBase2.CreateMinValue(), ManifestStrings.ResolveString(-42206414), AtomFlag.Indirect, LookupTableNode.Secondary, new DerivedStyleNode(ColorSpaceBase2.CreateMinValue(), PdfObjectKind.FormXObject, AtomFlag.Indirect, null, null));
 	}
 }
-internal class StringStreamSource : ByteRangeLocatorBase
+internal partial class StringStreamSource : ByteRangeLocatorBase
 {
 	private string text;
 
@@ -282,7 +282,7 @@ internal class StringStreamSource : ByteRangeLocatorBase
 /// </summary>
 [StructLayout(LayoutKind.Auto)]
 [SecuritySafeCritical]
-internal struct IptcHandle : IStateCommittable, IValidatable
+internal partial struct IptcHandle : IStateCommittable, IValidatable
 {
 	[SuppressUnmanagedCodeSecurity]
 	private static class NativeMethods

@@ -30,7 +30,7 @@ internal sealed partial class ActionElement2 : Element {
 	/// <summary>
 	/// Load fails unless the underlying atom is a dictionary.
 	/// </summary>
-	public override bool TryLoad(Atom atom, IndirectObject document) { return base.TryLoad(atom, document) && (GetAtom() is DictAtom); }
+	public override bool Initialize(Atom atom, IndirectObject document) { return base.Initialize(atom, document) && (GetAtom() is DictAtom); }
 
 	internal override void CollectKeys(List<string> keys) {
 		base.CollectKeys(keys);
@@ -126,8 +126,8 @@ internal sealed partial class ActionElement2 : Element {
 	/// <summary>
 	/// Clears all three cached children so they are rebuilt from the atom on the next access.
 	/// </summary>
-	public override void ResetCache() {
-		base.ResetCache();
+	public override void __nabafefce17067d440d36972f() {
+		base.__nabafefce17067d440d36972f();
 		Owner = null;
 		Items = null;
 		Fallback = null;

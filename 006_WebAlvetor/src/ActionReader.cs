@@ -82,7 +82,7 @@ internal sealed class ActionReader
             table[40] = new dca();
             table[41] = new StringLessThanOperator();
             table[42] = new ThrowOperator();
-            table[43] = new bdn();
+            table[43] = new CastOperation();
             table[44] = new ImplementsOperator();
             table[45] = new FSCommand2Action();
             table[48] = new RandomNode();
@@ -593,7 +593,7 @@ internal sealed class ActionReader
         }
         ushort length = BitStreamReader.GetUInt16LittleEndian(buffer, 0);
         var operand = new StoreRegisterOperand();
-        operand.agaw = buffer[2];
+        operand.Register = buffer[2];
         action = operand;
         return owner.FinishAction(1, length);
     }
@@ -760,7 +760,7 @@ internal sealed class ActionReader
         }
         parameterCount = BitStreamReader.GetUInt16LittleEndian(buffer, 0);
         context.target.Arity = buffer[2];
-        context.target.Kind2.ahys(BitStreamReader.GetUInt16LittleEndian(buffer, 3));
+        context.target.Kind2.SetRawValue(BitStreamReader.GetUInt16LittleEndian(buffer, 3));
         registers = new byte[(int)parameterCount];
         names = new string[(int)parameterCount];
         for (index = 0; index < parameterCount; index++)
@@ -1127,7 +1127,7 @@ internal sealed class ActionReader
         }
         ushort length = BitStreamReader.GetUInt16LittleEndian(buffer, 0);
         var urlNode = new UrlNode();
-        urlNode.target.luv(buffer[2]);
+        urlNode.target.SetByte(buffer[2]);
         action = urlNode;
         return owner.FinishAction(1, length);
     }
@@ -1211,10 +1211,10 @@ internal sealed class ActionReader
         ushort length = BitStreamReader.GetUInt16LittleEndian(buffer, 0);
         consumed = 1;
         location = new PageLocation();
-        location.target.ftz(buffer[2]);
+        location.target.SetRaw(buffer[2]);
         // The 2-byte extra field is present only when the flag byte says so, and it is counted in
         // consumed.
-        if (location.target.fuc())
+        if (location.target.HasSceneBias2())
         {
             if (!recordParser.jhc(ref location.offset))
             {
@@ -1347,11 +1347,11 @@ internal sealed class StageSettings
         // values.
         if (stageAlign.HasValue)
         {
-            resolvers.SetFillStyle((Expression2.AnchorFlags)stageAlign.Value);
+            resolvers.SetFillStyle((AnchorFlags)stageAlign.Value);
         }
         if (scaleMode.HasValue)
         {
-            resolvers.SetStrokeStyle((Expression2.ScaleMode)scaleMode.Value);
+            resolvers.SetStrokeStyle((ScaleMode)scaleMode.Value);
         }
         // A null variable set leaves the resolvers' variables untouched.
         if (flashVariables != null)

@@ -322,9 +322,9 @@ internal sealed partial class ActionResolver : PdfLexerBase
             {
                 // A matching label can attach bounds to the state; any sub-parts of that label are
                 // then checked with their outcome ignored.
-                if (ColorSpaceBase2.MatchesBounds(in pair.Bounds, ColorSpaceContext, GraphicsState))
+                if (ColorSpaceBase2.MatchesBounds(in pair.Version, ColorSpaceContext, GraphicsState))
                 {
-                    writer.WriteValue(this, pair.Bounds, number.ToString(GetInvariantNumberFormat()));
+                    writer.WriteValue(this, pair.Version, number.ToString(GetInvariantNumberFormat()));
                 }
                 if (pair.Parts != null)
                 {
@@ -571,7 +571,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
                 ColorEntry entry = new ColorEntry(writer.Context, queues.ToArray(), baseWriter.Target.GetLayerIndex(), baseWriter.Target.GetResource(), writer.Target.GetResourceName(), baseWriter.Target.GetResourceAtom() as DictAtom);
                 // Arrays with the same content streams share one cached entry. A later match
                 // merges in its nonzero layer index rather than adding a duplicate.
-                int found = CachedStreams == null ? -1 : CachedStreams.FindIndex(new ColorEntry.Matcher(ref entry).Matches);
+                int found = CachedStreams == null ? -1 : CachedStreams.FindIndex(new ColorEntry.EntryComparer(ref entry).Matches);
                 if (found < 0)
                 {
                     if (CachedStreams == null)
@@ -640,10 +640,10 @@ internal sealed partial class ActionResolver : PdfLexerBase
             else
             {
                 link = AtomLink.ForAtom(dictionary, queue);
-                // The sentinel state is queued and flushed before the record is added, so the
+                // The sentinel state is queued and its queue made pending before the record is added, so the
                 // stream's content check is in place ahead of the record.
                 queue.Enqueue(new ImageState(FormulaBuilder.Sentinel, in link));
-                FlushQueue(queue);
+                EnqueuePending(queue);
                 switch (resource.ValueType)
                 {
                     case PdfObjectKind.ContentStream:
@@ -738,7 +738,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
                         if (queue != null)
                         {
                             queue.Enqueue(derivedState);
-                            FlushQueue(queue);
+                            EnqueuePending(queue);
                         }
                         else
                         {

@@ -10,7 +10,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 	/// when any problem was found, and logs each problem through writer. When neither flag five nor
 	/// flag two is set, nothing is checked and the result is true.
 	/// </summary>
-	private bool ValidateFileRule(ref AtomWriter<WidgetNode> writer, DictAtom dict, OperationQueue queue)
+	private bool ValidateFileRule(ref AtomWriter<FontResource> writer, DictAtom dict, OperationQueue queue)
 	{
 		// Created before the early return so the native callback below always has a state object.
 		// Its isValid flag stays at its default until the naming checks start.
@@ -135,7 +135,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 			{
 				// With no queue, the lookup key is built from the dictionary, the current object
 				// id and the definition name. Otherwise the queue's source is used.
-				AtomReference reference = queue == null ? new AtomReference(dict, writer.Context.ObjectId, this.ReadDefinitionName<WidgetNode>(ref writer)) : new AtomReference(queue.Source);
+				AtomReference reference = queue == null ? new AtomReference(dict, writer.Context.ObjectId, this.ReadDefinitionName<FontResource>(ref writer)) : new AtomReference(queue.Source);
 				// These offsets tell the probe where to read fields in the native callback's data.
 				// They depend on the native sizes of int and IntPtr (for example 4 and 8 in a
 				// 64-bit process).
@@ -154,7 +154,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 
 		if (!probe.isValid)
 		{
-			writer.WriteEntry(this, IsFlagFive() ? OperatorToken.MissingEntryError() : OperatorToken.MissingEntryWarning(), this.FormatMessage(ManifestStrings.ResolveString(-42269538), new object[] { ManifestStrings.ResolveString(-42031258) }));
+			writer.WriteEntry(this, IsFlagFive() ? OperatorToken.MissingEntryError() : OperatorToken.MissingEntryWarning(), FormatMessage(ManifestStrings.ResolveString(-42269538), new object[] { ManifestStrings.ResolveString(-42031258) }));
 			result = false;
 		}
 
@@ -166,7 +166,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 	/// the entry as indexed, and an indexed entry skips the final missing-entry check unless flag
 	/// two is set.
 	/// </summary>
-	private bool ValidateDirectoryRule(ref AtomWriter<WidgetNode> writer, DictAtom dict, OperationQueue queue)
+	private bool ValidateDirectoryRule(ref AtomWriter<FontResource> writer, DictAtom dict, OperationQueue queue)
 	{
 		if (!IsFlagFive() && !IsFlagTwo()) return true;
 
@@ -237,7 +237,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 						}
 						if (target != null)
 						{
-							AtomReference reference = queue == null ? new AtomReference(dict, writer.Context.ObjectId, this.ReadDefinitionName<WidgetNode>(ref writer)) : new AtomReference(queue.Source);
+							AtomReference reference = queue == null ? new AtomReference(dict, writer.Context.ObjectId, this.ReadDefinitionName<FontResource>(ref writer)) : new AtomReference(queue.Source);
 							int entryValue;
 							// The stored entry value must be 1 when it can be read. A failed
 							// lookup is not reported.
@@ -258,7 +258,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 		if (!IsFlagTwo() & indexed) return result;
 		if (PdfLexerBase.IsNullOrReferenceAtom(this.ResolveAtom(dict[ManifestStrings.ResolveString(-42031258)], null)) && !this.IsStandardFontDictionary(ref writer, dict))
 		{
-			writer.WriteEntry(this, IsFlagFive() ? OperatorToken.MissingEntryError() : OperatorToken.MissingEntryWarning(), this.FormatMessage(ManifestStrings.ResolveString(-42269538), new object[] { ManifestStrings.ResolveString(-42031258) }));
+			writer.WriteEntry(this, IsFlagFive() ? OperatorToken.MissingEntryError() : OperatorToken.MissingEntryWarning(), FormatMessage(ManifestStrings.ResolveString(-42269538), new object[] { ManifestStrings.ResolveString(-42031258) }));
 			result = false;
 		}
 		return result;
@@ -269,7 +269,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 	/// into a ResourceMap, and optionally checks the lookup table keys. count becomes 0 whenever
 	/// the range cannot be used, and that disables the enumeration.
 	/// </summary>
-	private bool ValidatePortRange(ref AtomWriter<WidgetNode> writer, DictAtom dict, OperationQueue queue)
+	private bool ValidatePortRange(ref AtomWriter<FontResource> writer, DictAtom dict, OperationQueue queue)
 	{
 		// The owner and fallback source are set before the early return, so the callbacks always
 		// have their context.
@@ -348,7 +348,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 		}
 		if (count > 0)
 		{
-			AtomReference reference = state.fallbackSource == null ? new AtomReference(dict, writer.Context.ObjectId, this.ReadDefinitionName<WidgetNode>(ref writer)) : new AtomReference(state.fallbackSource.Source);
+			AtomReference reference = state.fallbackSource == null ? new AtomReference(dict, writer.Context.ObjectId, this.ReadDefinitionName<FontResource>(ref writer)) : new AtomReference(state.fallbackSource.Source);
 			state.offsetStart = System.Runtime.InteropServices.Marshal.SizeOf(typeof(int));
 			state.offsetLength = System.Runtime.InteropServices.Marshal.SizeOf(typeof(IntPtr));
 			int expected = last - first + 1;
@@ -383,7 +383,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 		}
 		if (!valid)
 		{
-			writer.WriteEntry(this, IsFlagFive() ? OperatorToken.MissingEntryError() : OperatorToken.MissingEntryWarning(), this.FormatMessage(ManifestStrings.ResolveString(-42269538), new object[] { ManifestStrings.ResolveString(-42031258) }));
+			writer.WriteEntry(this, IsFlagFive() ? OperatorToken.MissingEntryError() : OperatorToken.MissingEntryWarning(), FormatMessage(ManifestStrings.ResolveString(-42269538), new object[] { ManifestStrings.ResolveString(-42031258) }));
 			result = false;
 		}
 		return result;
@@ -393,7 +393,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 	/// Compares the numeric process name stored on the stream source with the dictionary's number,
 	/// which counts as 0 when absent. A missing name fails. A name that is not numeric passes.
 	/// </summary>
-	private bool ValidateProcessName(ref AtomWriter<WidgetNode> writer, DictAtom dict, OperationQueue queue)
+	private bool ValidateProcessName(ref AtomWriter<FontResource> writer, DictAtom dict, OperationQueue queue)
 	{
 
 		if (!IsFlagFive() && !IsFlagTwo()) return true;
@@ -428,7 +428,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 	/// Checks only the first item of the array. An empty array, or a first item that is not a
 	/// dictionary, passes.
 	/// </summary>
-	private bool ValidateHostHeader(ref AtomWriter<WidgetNode> writer, DictAtom dict)
+	private bool ValidateHostHeader(ref AtomWriter<FontResource> writer, DictAtom dict)
 	{
 
 		if (!IsFlagFive() && !IsFlagTwo()) return true;
@@ -606,7 +606,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 		}
 		if (!lenient)
 		{
-			writer.WriteEntry(this, IsFlagFive() ? OperatorToken.MissingEntryError() : OperatorToken.MissingEntryWarning(), this.FormatMessage(ManifestStrings.ResolveString(-42269538), new object[] { ManifestStrings.ResolveString(-42031258) }));
+			writer.WriteEntry(this, IsFlagFive() ? OperatorToken.MissingEntryError() : OperatorToken.MissingEntryWarning(), FormatMessage(ManifestStrings.ResolveString(-42269538), new object[] { ManifestStrings.ResolveString(-42031258) }));
 			result = false;
 		}
 		return result;
@@ -617,7 +617,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 	/// 12-character token stops the scan unmarked. An unrecognised list ends the method early; with
 	/// flag four it fails with a report. Duplicates keep one entry, and marking is only ever added.
 	/// </summary>
-	private bool RegisterPathRule(ref AtomWriter<WidgetNode> writer, DictAtom dict, OperationQueue queue)
+	private bool RegisterPathRule(ref AtomWriter<FontResource> writer, DictAtom dict, OperationQueue queue)
 	{
 		int start;
 

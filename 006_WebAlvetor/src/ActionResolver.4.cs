@@ -263,7 +263,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 		this.ReportError(OperatorToken.General(), ManifestStrings.ResolveString(-42264243), new object[4] { obj.ObjectId, obj.Generation, string.IsNullOrEmpty(detail) ? string.Empty : ManifestStrings.ResolveString(-42056028), detail ?? string.Empty });
 	}
 
-	public override void ReportInvalidObject(IndirectObject obj)
+	public override void OnBeginContent(IndirectObject obj)
 	{
 		this.ReportInvalidObject(obj, null);
 	}
@@ -405,7 +405,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 		}
 	}
 
-	public override void OnTrailerDict(ulong offset, DictAtom trailer, bool isFirst)
+	public override void OnDictionaryBegin(ulong offset, DictAtom trailer, bool isFirst)
 	{
 		// The counter is capped at 3. It counts every non-null trailer, plus a later call even
 		// when its trailer is null, but a first call with a null trailer is not counted.
@@ -431,7 +431,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 				this.dataAtom = atom;
 				this.isDirty = flag;
 			}
-			base.OnTrailerDict(offset, trailer, isFirst);
+			base.OnDictionaryBegin(offset, trailer, isFirst);
 		}
 	}
 
@@ -489,7 +489,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 		}
 	}
 
-	public override void OnXrefData(nint data, ulong length, int first, int count)
+	public override void OnStreamData(nint data, ulong length, int first, int count)
 	{
 		// Lengths above long.MaxValue are reported and clamped so the signed position arithmetic
 		// below cannot overflow.
@@ -626,7 +626,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 		}
 	}
 
-	public override void OnStreamBody(int objectNumber, int generation, DictAtom dict, nint data, ulong length)
+	public override void OnIndexedDictionary(int objectNumber, int generation, DictAtom dict, nint data, ulong length)
 	{
 		long bodyEnd = (long)length;
 		// position starts at the full length so the backward scan for the closing keyword begins
@@ -713,7 +713,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 				}
 			}
 		}
-		base.OnStreamBody(objectNumber, generation, dict, data, length);
+		base.OnIndexedDictionary(objectNumber, generation, dict, data, length);
 	}
 
 	private static string GetObjectKindText(ObjectKind kind)
@@ -836,7 +836,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 		}
 	}
 
-	public override void OnObjectSize(IndirectObject obj, ulong start, ulong size)
+	public override void OnObjectRange(IndirectObject obj, ulong start, ulong size)
 	{
 		DictAtom dict = ((obj != null) ? (obj.Content as DictAtom) : null);
 		NumberAtom number = ((dict != null) ? (dict[ManifestStrings.ResolveString(-42021823)] as NumberAtom) : null);
@@ -852,7 +852,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 				this.AddError(OperatorToken.General(), ManifestStrings.ResolveString(-42209633));
 			}
 		}
-		base.OnObjectSize(obj, start, size);
+		base.OnObjectRange(obj, start, size);
 	}
 
 	private static bool IsRequiredKey(FontResource resource, string key)
@@ -871,7 +871,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 		return false;
 	}
 
-	public override void OnKeyChecked(IndirectObject obj, PdfObjectKind kind, string key)
+	public override void OnOperator(IndirectObject obj, PdfObjectKind kind, string key)
 	{
 		// A null object is reported only for the catalog. For other kinds the base handler is
 		// still called with null.
@@ -919,10 +919,10 @@ internal sealed partial class ActionResolver : PdfLexerBase
 				}
 			}
 		}
-		base.OnKeyChecked(obj, kind, key);
+		base.OnOperator(obj, kind, key);
 	}
 
-	public override void OnKeyChecked(IndirectObject obj, PdfObjectKind kind, string key, string expected)
+	public override void OnOperator(IndirectObject obj, PdfObjectKind kind, string key, string expected)
 	{
 		// These overloads require a non-null object whose content is a dictionary. They do not
 		// guard against null the way the first overload does.
@@ -944,10 +944,10 @@ internal sealed partial class ActionResolver : PdfLexerBase
 				this.ReportError(OperatorToken.General(), FormatMessage(FormulaBuilder.Find(kind).DisplayName), new object[] { obj.ObjectId, null, ActionResolver.FormatMessage(ManifestStrings.ResolveString(-42209526), new object[2] { key, expected }) });
 			}
 		}
-		base.OnKeyChecked(obj, kind, key, expected);
+		base.OnOperator(obj, kind, key, expected);
 	}
 
-	public override void OnKeyChecked(IndirectObject obj, PdfObjectKind kind, string key, int expected)
+	public override void OnOperator(IndirectObject obj, PdfObjectKind kind, string key, int expected)
 	{
 		DictAtom dict = (DictAtom)obj.Content;
 		Atom atom = obj.ResolveAtom(dict[key]);
@@ -967,10 +967,10 @@ internal sealed partial class ActionResolver : PdfLexerBase
 				this.ReportError(OperatorToken.General(), FormatMessage(FormulaBuilder.Find(kind).DisplayName), new object[] { obj.ObjectId, null, ActionResolver.FormatMessage(ManifestStrings.ResolveString(-42209526), new object[2] { key, expected }) });
 			}
 		}
-		base.OnKeyChecked(obj, kind, key, expected);
+		base.OnOperator(obj, kind, key, expected);
 	}
 
-	public override void OnKeyChecked(IndirectObject obj, PdfObjectKind kind, string key, double expected)
+	public override void OnOperator(IndirectObject obj, PdfObjectKind kind, string key, double expected)
 	{
 		DictAtom dict = (DictAtom)obj.Content;
 		Atom atom = obj.ResolveAtom(dict[key]);
@@ -992,7 +992,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 				this.ReportError(OperatorToken.General(), FormatMessage(FormulaBuilder.Find(kind).DisplayName), new object[] { obj.ObjectId, null, ActionResolver.FormatMessage(ManifestStrings.ResolveString(-42209526), new object[2] { key, expected }) });
 			}
 		}
-		base.OnKeyChecked(obj, kind, key, expected);
+		base.OnOperator(obj, kind, key, expected);
 	}
 
 	public override void OnOperatorInvoked(IndirectObject obj, PdfObjectKind kind, string key, int objectNumber, int generation)

@@ -44,12 +44,12 @@ internal sealed partial class ActionResolver : PdfLexerBase
 			i.Prepare(false);
 			if (b.GetActiveSet() != null)
 			{
-				i.GetActiveSet().hot(b.GetActiveSet());
-				if (!i.HasStarted()) i.GetInactiveSet().hot(i.GetActiveSet());
+				i.GetActiveSet().AddChild(b.GetActiveSet());
+				if (!i.HasStarted()) i.GetInactiveSet().AddChild(i.GetActiveSet());
 			}
 			if (!i.HasStarted() && b.GetInactiveSet() != null)
 			{
-				i.GetInactiveSet().hot(b.GetInactiveSet());
+				i.GetInactiveSet().AddChild(b.GetInactiveSet());
 			}
 		}
 		return i;
@@ -57,7 +57,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 
 	public void Release()
 	{
-		this.EnsureSupported();
+		EnsureSupported();
 		this.ReleaseHandles();
 		FormulaBuilder.RemoveDuplicates(this.tan);
 		FormulaBuilder.RemoveDuplicates(this.resultSegments);
@@ -143,7 +143,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 		}
 		if (a == ManifestStrings.ResolveString(-42212726))
 		{
-			teh(e.Source, a);
+			ReportInvalidObject(e.Source, a);
 			return;
 		}
 		ReportError(OperatorToken.oya(), ManifestStrings.ResolveString(-42212639), new object[] { e.Source.ObjectId, e.Source.Generation, a.Length <= 0 ? string.Empty : ManifestStrings.ResolveString(-42056028), a });

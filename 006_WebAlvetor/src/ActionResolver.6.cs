@@ -81,7 +81,7 @@ internal sealed partial class ActionResolver : PdfLexerBase {
 			|| (GraphicsState.VersionMajor == 1 && GraphicsState.VersionMinor < 5)
 		) {
 			catalog.Enqueue(new ImageState(FormulaBuilder.Find(PdfObjectKind.Catalog), new AtomLink(catalog.Source, catalog.RootAtom)));
-			EnqueueRoot(catalog, isExternal);
+			EnqueuePending(catalog, isExternal);
 
 		} else {
 			StreamObject xref = DocumentSource.IndirectObjectStore.GetCrossReference(Context.Callback);
@@ -90,7 +90,7 @@ internal sealed partial class ActionResolver : PdfLexerBase {
 			} else {
 				xrefHolder = new OperationQueue(xref);
 				xrefHolder.Enqueue(new ImageState(FormulaBuilder.Find(PdfObjectKind.XRef), new AtomLink(null, xrefHolder.RootAtom)));
-				EnqueueRoot(xrefHolder, true);
+				EnqueuePending(xrefHolder, true);
 			}
 
 			DictAtom trailer = xrefHolder == null ? null : xrefHolder.RootAtom as DictAtom;
@@ -104,7 +104,7 @@ internal sealed partial class ActionResolver : PdfLexerBase {
 				} else {
 					AddError(OperatorToken.Error(), ManifestStrings.ResolveString(-42212367));
 					catalog.Enqueue(new ImageState(FormulaBuilder.Find(PdfObjectKind.Catalog), new AtomLink(catalog.Source, catalog.RootAtom)));
-					EnqueueRoot(catalog, isExternal);
+					EnqueuePending(catalog, isExternal);
 				}
 			}
 		}
@@ -117,7 +117,7 @@ internal sealed partial class ActionResolver : PdfLexerBase {
 			OperationQueue pending = PeekPending();
 			ImageState state;
 			while (pending.TryPeek(out state)) {
-				ColorSpaceBase2 resolved = ResolveRoot(state.Filter, CreateContext(state), pending.Source, pending.RootAtom, state.GetClipState() == null ? null : state.GetClipState().Value);
+				ColorSpaceBase2 resolved = ResolveRoot(state.Filter, CreateContext(state), pending.Source, pending.RootAtom, state.GetClipState() == null ? null : state.GetClipState().StartAtom);
 				if (!ReferenceEquals(resolved, state.Filter)) {
 					pending.Enqueue(new ImageState(state, resolved));
 				} else {
@@ -645,7 +645,7 @@ internal sealed partial class ActionResolver : PdfLexerBase {
 			for (int j = 0; j < chunkHandlers.Count; j++) {
 				ResourceMap map = chunkHandlers[j];
 				if (map.IsNamed || map.Cache.Count > 0) {
-					map.Writer.Write(this, IsFlagFive() ? OperatorToken.Notice() : OperatorToken.Info(), ManifestStrings.ResolveString(-42269602));
+					map.Writer.WriteEntry(this, IsFlagFive() ? OperatorToken.Notice() : OperatorToken.Info(), ManifestStrings.ResolveString(-42269602));
 				}
 			}
 		}
@@ -676,7 +676,7 @@ internal sealed partial class ActionResolver : PdfLexerBase {
 					}
 					else {
 						string error = null;
-						document.nativeDocument.ReadStream(buffer.Pointer, buffer.Length, null, 0, offset, (NativeCallDispatcher.DispatchCallback)null, out error);
+						document.nativeDocument.ReadFromData(buffer.Pointer, buffer.Length, null, 0, offset, (NativeCallDispatcher.DispatchCallback)null, out error);
 						if (error != null) {
 							if (entry.IsDeclared || IsFlagFour()) {
 								ReportError(IsFlagFour() ? OperatorToken.Sandbox() : OperatorToken.Error(), className, new object[] { entry.Value.Source.ObjectId.ToString(PdfLexerBase.GetInvariantNumberFormat()) + ManifestStrings.ResolveString(-42303190), null, error });
@@ -743,10 +743,10 @@ internal sealed partial class ActionResolver : PdfLexerBase {
 							if (messagePrefix != null) {
 								nested.messagePrefix = messagePrefix + ManifestStrings.ResolveString(-42303190) + nested.messagePrefix;
 							}
-							nested.settings = settings;
+							nested.tan = tan;
 							nested.resultSegments = resultSegments;
 
-							document.nativeDocument.ReadStream(buffer.Pointer, buffer.Length, null, 0, offset, nested.Context.Callback, out error);
+							document.nativeDocument.ReadFromData(buffer.Pointer, buffer.Length, null, 0, offset, nested.Context.Callback, out error);
 							GC.KeepAlive(document);
 
 							if (error != null) {
@@ -784,7 +784,7 @@ internal sealed partial class ActionResolver : PdfLexerBase {
 			uint[] codes = null;
 			foreach (ContentStreamInterpreter.CacheEntry cacheEntry in patternCache.Values) {
 				AtomReference reference;
-				if (cacheEntry.Usages == null) {
+				if (cacheEntry.Values == null) {
 					reference = cacheEntry.Reference;
 					if (reference.GetSource() != null) {
 						ReportError(IsFlagFive() ? OperatorToken.Unused() : OperatorToken.UnusedInfo(), FormatMessage(ManifestStrings.ResolveString(-42072043)), new object[] { reference.GetSource().ObjectId, null, ManifestStrings.ResolveString(-42213022) });
@@ -792,7 +792,7 @@ internal sealed partial class ActionResolver : PdfLexerBase {
 						ReportError(IsFlagFive() ? OperatorToken.Unused() : OperatorToken.UnusedInfo(), FormatMessage(ManifestStrings.ResolveString(-42213051), new object[] { ManifestStrings.ResolveString(-42044517) }), new object[] { reference.GetIndex(), reference.GetName(), ManifestStrings.ResolveString(-42213022) });
 					}
 				} else {
-					int count = cacheEntry.Usages.GetUsedCount();
+					int count = cacheEntry.Values.GetSlotCount();
 					if (count > 0) {
 						if (codes == null) {
 							// codes holds (code, value) pairs, so it needs 2 * count slots. For
@@ -804,7 +804,7 @@ internal sealed partial class ActionResolver : PdfLexerBase {
 							codes = new uint[2 * Math.Max(codes.Length, count)];
 						}
 						for (int j = 0; j < count; j++) {
-							codes[2 * j] = cacheEntry.Usages.GetEntry(j, out codes[2 * j + 1]);
+							codes[2 * j] = cacheEntry.Values.GetRangeAt(j, out codes[2 * j + 1]);
 						}
 
 						reference = cacheEntry.Reference;
@@ -819,7 +819,7 @@ internal sealed partial class ActionResolver : PdfLexerBase {
 
 						// ReadCodes returns how many pairs it matched. Fewer than the recorded
 						// usages is reported as an overflow.
-						if (count < cacheEntry.Usages.Count) {
+						if (count < cacheEntry.Values.Count) {
 							if (reference.GetSource() != null) {
 								ReportError(IsFlagFive() ? OperatorToken.Overflow() : OperatorToken.OverflowInfo(), FormatMessage(ManifestStrings.ResolveString(-42072043)), new object[] { reference.GetSource().ObjectId, null, ManifestStrings.ResolveString(-42212954) });
 							}

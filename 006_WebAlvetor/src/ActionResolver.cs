@@ -17,7 +17,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 
 	private	string						messagePrefix;
 
-	private	List<FormulaBuilder.ParsedLine>					availableSegments;
+	private	List<FormulaBuilder.ParsedLine>					tan;
 
 	private	List<FormulaBuilder.ParsedLine>					resultSegments;
 
@@ -127,11 +127,11 @@ internal sealed partial class ActionResolver : PdfLexerBase
 		// receives this instance during construction.
 		FormulaBuilder.Initialize();
 		this.Context = new DecoderContext(this);
-		// When e is true the two segment lists stay null, so code using availableSegments or
+		// When e is true the two segment lists stay null, so code using tan or
 		// resultSegments must allow for null; the public constructor always passes false.
 		if (!e)
 		{
-			this.availableSegments = new List<FormulaBuilder.ParsedLine>();
+			this.tan = new List<FormulaBuilder.ParsedLine>();
 			this.resultSegments = new List<FormulaBuilder.ParsedLine>();
 		}
 		// A version of -1, -1, -1 means no graphics state version has been read yet.
@@ -146,7 +146,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 	/// Matches by exact, case-sensitive string equality against three resolved names; null matches
 	/// none of them.
 	/// </summary>
-	static private bool IsTagName(string a)
+	static private bool IsStandardEncodingName(string a)
 	{
 		return a == ManifestStrings.ResolveString(-42021410) || a == ManifestStrings.ResolveString(-42021393) || a == ManifestStrings.ResolveString(-42021386);
 	}
@@ -157,7 +157,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 	/// in a bucket but differs in text, returns false. The hash is computed before any comparison,
 	/// so a must not be null unless ComputeFnv1aHash accepts it.
 	/// </summary>
-	static private bool IsKnownPrefix(string a)
+	static private bool IsStandardFontName(string a)
 	{
 		// When adding a prefix, its case label must equal this hash of the exact string, or the
 		// prefix will never be recognised.

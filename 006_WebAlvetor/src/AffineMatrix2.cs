@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 /// new Y from x, and ShearX feeds the new X from y.
 /// </summary>
 [StructLayout(LayoutKind.Auto)]
-internal struct AffineMatrix2 : IGeometry
+internal partial struct AffineMatrix2 : IGeometry
 {
 	public double ScaleX;
 	public double ShearY;

@@ -605,7 +605,7 @@ sealed partial class AffineTransform : IDisposable, IEquatable<AffineTransform>,
 	internal PointD GetMatrixNorm()
 	{
 		PointD result = default(PointD);
-		result.x = this._nativeXTransform.GetElement(2, 0, 2, 1, ref result.y);
+		result.X = this._nativeXTransform.GetElement(2, 0, 2, 1, ref result.Y);
 		GC.KeepAlive(this);
 		return result;
 	}

@@ -54,9 +54,9 @@ internal sealed partial class AlignedElement : Element
     /// <summary>
     /// Valid only when the base accepts it and its atom is a dictionary.
     /// </summary>
-    public override bool IsValid(Atom atom, IndirectObject obj)
+    public override bool Initialize(Atom atom, IndirectObject obj)
     {
-        return base.IsValid(atom, obj) && GetAtom() is DictAtom;
+        return base.Initialize(atom, obj) && GetAtom() is DictAtom;
     }
 
     /// <summary>
@@ -118,9 +118,9 @@ internal sealed partial class AlignedElement : Element
         }
     }
 
-    public override void Reset()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.Reset();
+        base.__nabafefce17067d440d36972f();
         FirstChild = null;
         SecondChild = null;
     }

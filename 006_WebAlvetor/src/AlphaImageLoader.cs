@@ -648,6 +648,7 @@ internal partial class ManagedImage : IDisposable
 	[Category("Settings"), Description("The currently selected frame.")]
 	public virtual int CurrentFrame
 	{
+		get { return this.ReadCurrentFrame(); }
 		set {
 			// In non-image mode the value is always stored, but Frames moves only for a page in
 			// 1..PageCount. Labels are 0-based, so for example frame 3 reads FrameLabels[2].

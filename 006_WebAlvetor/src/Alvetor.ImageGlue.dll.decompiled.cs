@@ -755,7 +755,7 @@ internal sealed class ImageState
 		return state;
 	}
 }
-internal sealed class RootFilter : ColorSpaceBase2
+internal sealed partial class RootFilter : ColorSpaceBase2
 {
 	public static readonly ExpressionBuilder3 DefaultInstance = new ColorSpaceWrapper(new RootFilter(CreateMinValue()), default(AtomFlag));
 

@@ -555,6 +555,7 @@ internal partial class Annotation2 : IndirectObject, IEquatable<Annotation2>
 	[Category("Settings"), Description("The value of any form field associated with this annotation.")]
 	public string FieldValue
 	{
+		get { string value = NativeBridge.GetPropString(LookupKeys3.LookupKey020, 0); GC.KeepAlive(this); return value; }
 		set
 		{
 			NativeBridge.SetPropString(LookupKeys3.LookupKey020, 0, value);
@@ -825,7 +826,7 @@ internal partial class Annotation2 : IndirectObject, IEquatable<Annotation2>
 	/// <summary> Dispose of the Annotation.
 	/// </summary>
 	[Category("Settings"), Description("Dispose of the Annotation.")]
-	protected override void EXDispose(bool releaseManagedResources)
+	protected override void Dispose(bool releaseManagedResources)
 	{
 		// The rectangle is disposed and cleared before the base class disposes, so that a second
 		// dispose call skips it.
@@ -834,7 +835,7 @@ internal partial class Annotation2 : IndirectObject, IEquatable<Annotation2>
 			Rectangle.Dispose();
 			Rectangle = null;
 		}
-		base.EXDispose(releaseManagedResources);
+		base.Dispose(releaseManagedResources);
 	}
 }
 
@@ -878,9 +879,9 @@ internal sealed class TextElement4 : Element
 		AttachDocument(contents.GetDocument());
 	}
 
-	public override bool Load(Atom atom, IndirectObject owner)
+	public override bool Initialize(Atom atom, IndirectObject owner)
 	{
-		return base.Load(atom, owner) && (GetAtom() is DictAtom);
+		return base.Initialize(atom, owner) && (GetAtom() is DictAtom);
 	}
 
 	public override ElementFlags GetKeyKind(string e)
@@ -941,9 +942,9 @@ internal sealed class TextElement4 : Element
 		SetStringValue(ManifestStrings.ResolveString(-42045466), link);
 	}
 
-	public override void Validate()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.Validate();
+		base.__nabafefce17067d440d36972f();
 	}
 }
 
@@ -970,7 +971,7 @@ internal sealed class TriangleColorShaderWriter : ShaderCodeWriter
 		o.Append(indenter.ItemText(1, '}'));
 	}
 
-	public override void AppendFragmentDeclarations(StringBuilder o, in Indenter indenter)
+	public override void __n86b856af0fedd97d827a37d7(StringBuilder o, in Indenter indenter)
 	{
 		o.Append(indenter.GetIndent()).Append(ManifestStrings.ResolveString(-42463958)).Append(indenter.Bullet).Append(indenter.Bullet);
 		o.Append(indenter.GetIndent()).Append(ManifestStrings.ResolveString(-42463843)).Append(indenter.Bullet).Append(indenter.Bullet);

@@ -243,7 +243,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
                     var derivedState = session.Derive(space, derivedFlags, in link, true);
                     derivedState.SetLayerIndex(trace.GetSession().GetLayerIndex());
                     queue.Enqueue(derivedState);
-                    CommitQueue(queue, chained);
+                    EnqueuePending(queue, chained);
                 }
                 else
                 {
@@ -505,7 +505,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
             switch (node.CreateNode())
             {
                 case ActionKind2.Group:
-                    var items = ((ChildGroup) node).Items;
+                    var items = ((ChildGroup) node).Children;
                     for (var index = 0; index < items.Length; index++)
                     {
                         // A group matches only when every child is already enabled or matches
@@ -532,7 +532,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
                                                scaled.RealValue == ((ScaledNumericNode) node).Scale);
                 case ActionKind2.Mask:
                     return node.TestSecondFlag(atom is NumberAtom masked &&
-                                               (masked.IntValue & ((IndexedAtom) node).Mask) != 0);
+                                               (masked.IntValue & ((IndexedAtom) node).Index) != 0);
                 // This matches a rectangle with zero width or zero height: array[0] equals
                 // array[2], or array[1] equals array[3]. For [5 0 5 10], the width is zero, so it
                 // matches. Entries that are not numbers never match.
@@ -991,8 +991,8 @@ internal sealed partial class ActionResolver : PdfLexerBase
                     continue;
                 var operand = def as TypedOperand;
                 if (stateName is null)
-                    stateName = accessor.GetStateName();
-                var description = accessor.DescribeState(stateName);
+                    stateName = accessor.GetText();
+                var description = accessor.Describe(stateName);
                 writer.WriteEntry(this, operand == null ? token : operand.operand, stopOnAbort || description is null
                     ? ManifestStrings.ResolveString(-42264263)
                     : FormatMessage(ManifestStrings.ResolveString(-42264280), new object[] { description }));
@@ -1093,10 +1093,10 @@ internal sealed partial class ActionResolver : PdfLexerBase
             {
                 case BuildKind.Values:
                     // A value set on an accessor that cannot supply values throws.
-                    if (!accessor.SupportsValues())
+                    if (!accessor.IsTextual())
                         throw new System.NotSupportedException(ManifestStrings.ResolveString(-42264320));
                     if (stateName is null)
-                        stateName = accessor.GetStateName();
+                        stateName = accessor.GetText();
                     if (stateName is not null)
                     {
                         var values = ((KeyedStringSet)operand).Values;
@@ -1111,11 +1111,11 @@ internal sealed partial class ActionResolver : PdfLexerBase
                     }
                     break;
                 case BuildKind.Contextual:
-                    if (accessor.HasContext())
+                    if (accessor.HasTable())
                     {
                         if (stateName is null)
-                            stateName = accessor.GetStateName();
-                        if (accessor.MatchesContext(stateName, ColorSpaceContext, ((ContextualElement)operand).Context))
+                            stateName = accessor.GetText();
+                        if (accessor.IsUnsupported(stateName, ColorSpaceContext, ((ContextualElement)operand).Context))
                             enabled = false;
                     }
                     break;
@@ -1216,13 +1216,13 @@ internal sealed partial class ActionResolver : PdfLexerBase
         /// Returns fixed flag sets for the two modes. Any other mode gets the base set after
         /// adjustment.
         /// </summary>
-        public VisibilityFlags GetTargetKind()
+        public ConformanceFlags GetTargetKind()
         {
             if (IsFlagFive())
-                return (VisibilityFlags) 1026031615;
+                return (ConformanceFlags) 1026031615;
             if (IsFlagTwo())
-                return (VisibilityFlags) 956301311;
-            return AdjustFlags((VisibilityFlags) 942145533);
+                return (ConformanceFlags) 956301311;
+            return AdjustFlags((ConformanceFlags) 942145533);
         }
 
         #endregion
@@ -1236,7 +1236,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
         /// Only kinds 1 and 2 have a source object. Any other kind returns false with zeros and
         /// Unknown.
         /// </summary>
-        public override bool TryGetPageNumber(out int number, out int generation, out PdfLexerBase.ObjectKind kind)
+        public override bool TryReadObject(out int number, out int generation, out PdfLexerBase.ObjectKind kind)
         {
             IndirectObject reference;
             switch (this.kind)

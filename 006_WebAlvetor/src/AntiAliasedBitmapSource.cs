@@ -34,7 +34,7 @@ internal abstract class DimensionedElement : IPageSettings, IDocumentHolder {
     int IPageSettings.GetPageIndex() { return Flags.GetPassCount(); }
     bool IPageSettings.IsLandscape() { return Flags.IsKnockOut(); }
 }
-internal sealed class RenderOptions {
+internal sealed partial class RenderOptions {
     private Slot<IndirectObject> entries;
     private AffineMatrix3 overlay;
     private AffineMatrix3 baseLayer;
@@ -170,10 +170,10 @@ internal partial class CompositeElement5 : global::WebAlvetor.IG.Elements.Elemen
         if (mode == CreateMode.Borrowed) base.SetOwnsAtom(false);
         AttachDocument(source.GetDocument());
     }
-    public override bool TryLoad(global::WebAlvetor.IG.Atoms.Atom atom, IndirectObject indirect) {
+    public override bool Initialize(global::WebAlvetor.IG.Atoms.Atom atom, IndirectObject indirect) {
         // The load fails unless the atom is a dictionary. The constructors that take an atom then
         // turn this failure into an ArgumentException.
-        return base.TryLoad(atom, indirect) && (base.GetAtom() is DictAtom);
+        return base.Initialize(atom, indirect) && (base.GetAtom() is DictAtom);
     }
     internal override void CollectKeys(global::System.Collections.Generic.List<string> keys) {
         base.CollectKeys(keys);
@@ -443,8 +443,8 @@ internal partial class CompositeElement5 : global::WebAlvetor.IG.Elements.Elemen
     /// This clears only the cached child wrappers. The values stored in the underlying dictionary
     /// stay as they are, and the next getter call rebuilds each wrapper.
     /// </summary>
-    public override void ClearCache() {
-        base.ClearCache();
+    public override void __nabafefce17067d440d36972f() {
+        base.__nabafefce17067d440d36972f();
         LinkedNode = null;
         ChildItems = null;
         FirstLink = null;
@@ -589,8 +589,8 @@ internal sealed partial class ValueListElement2 : PageElement2 {
     public void SetFormat(string value) {
         base.SetStringValue(ManifestStrings.ResolveString(-42072751), value);
     }
-    public override void ClearCache() {
-        base.ClearCache();
+    public override void __nabafefce17067d440d36972f() {
+        base.__nabafefce17067d440d36972f();
         LeadChild = null;
         Operand = null;
         FlagItem = null;
@@ -695,8 +695,8 @@ internal sealed partial class SequenceElement3 : GroupElement15 {
             visitor.EndElement(this);
         }
     }
-    public override void ClearCache() {
-        base.ClearCache();
+    public override void __nabafefce17067d440d36972f() {
+        base.__nabafefce17067d440d36972f();
         PairItem = null;
         TypedItem = null;
         CaptionedItem = null;
@@ -717,8 +717,8 @@ internal class LeafElement : global::WebAlvetor.IG.Elements.Element {
         if (mode == CreateMode.Borrowed) base.SetOwnsAtom(false);
         AttachDocument(source.GetDocument());
     }
-    public override bool TryLoad(global::WebAlvetor.IG.Atoms.Atom atom, IndirectObject indirect) {
-        return base.TryLoad(atom, indirect) && (base.GetAtom() is DictAtom);
+    public override bool Initialize(global::WebAlvetor.IG.Atoms.Atom atom, IndirectObject indirect) {
+        return base.Initialize(atom, indirect) && (base.GetAtom() is DictAtom);
     }
     public override ElementFlags GetKeyKind(string key) {
         ElementFlags kind = base.GetKeyKind(key);
@@ -793,7 +793,7 @@ internal class LeafElement : global::WebAlvetor.IG.Elements.Element {
     public void SetIndex(int? value) {
         base.SetIntValue(ManifestStrings.ResolveString(-42008816), value);
     }
-    public override void ClearCache() {
-        base.ClearCache();
+    public override void __nabafefce17067d440d36972f() {
+        base.__nabafefce17067d440d36972f();
     }
 }

@@ -358,7 +358,7 @@ partial class AppearanceStream : FormField2
                 channel.Accept(visitor);
             }
             visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42073780));
-            UriAction action = alin();
+            UriAction action = GetUriAction();
             if (action != null)
             {
                 // An action with no reference makes the stored visitor end a block before the

@@ -461,7 +461,7 @@ internal sealed partial class ArrayAtom : Atom, IList<Atom>, IList, IEquatable<A
         GC.KeepAlive(this);
     }
     [Category("Settings"), Description("Determines whether the ArrayAtom represents a content stream or not.")]
-    public bool ContentStream { set { Handle.SetInt32Prop(LookupKeys.LookupKey30, 0, value?1:0); GC.KeepAlive(this); } }
+    public bool ContentStream { get { return Handle.GetInt32Prop(LookupKeys.LookupKey30, 0) != 0; } set { Handle.SetInt32Prop(LookupKeys.LookupKey30, 0, value?1:0); GC.KeepAlive(this); } }
     [Category("Settings"), Description("Determines the number of items that will be output per line when serializing an array.")]
     public int ItemsPerLine { set { Handle.SetInt32Prop(LookupKeys.LookupKey29, 0, value); GC.KeepAlive(this); } }
 }

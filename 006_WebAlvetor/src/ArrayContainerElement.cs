@@ -35,8 +35,8 @@ internal sealed partial class ArrayContainerElement : Element {
 		AttachDocument(that.GetDocument());
 	}
 	
-	public override bool TryLoad(Atom atom0, IndirectObject options) {
-		return base.TryLoad(atom0, options) && (GetAtom() is DictAtom);
+	public override bool Initialize(Atom atom0, IndirectObject options) {
+		return base.Initialize(atom0, options) && (GetAtom() is DictAtom);
 	}
 	
 	internal override void CollectKeys(System.Collections.Generic.List<string> v) {
@@ -130,8 +130,8 @@ internal sealed partial class ArrayContainerElement : Element {
 		}
 	}
 	
-	public override void Reset() {
-		base.Reset();
+	public override void __nabafefce17067d440d36972f() {
+		base.__nabafefce17067d440d36972f();
 		// Dropping the cached arrays and child forces them to be read again from the atom.
 		ItemsElement = null;
 		SingleElement = null;

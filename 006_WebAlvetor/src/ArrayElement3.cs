@@ -60,9 +60,9 @@ internal sealed partial class ArrayElement3 : Element
 	/// Attaching succeeds only if the base attach works and the attached atom is a DictAtom. A base
 	/// success on any other atom still returns false.
 	/// </summary>
-	public override bool TryAttach(Atom a, IndirectObject b)
+	public override bool Initialize(Atom a, IndirectObject b)
 	{
-		if (base.TryAttach(a, b))
+		if (base.Initialize(a, b))
 		{
 			return (object)GetAtom() is DictAtom;
 		}
@@ -313,9 +313,9 @@ internal sealed partial class ArrayElement3 : Element
 	/// <summary>
 	/// Drops both cached arrays along with the base cache, so they are obtained again on next use.
 	/// </summary>
-	public override void ClearCache()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.ClearCache();
+		base.__nabafefce17067d440d36972f();
 		IntValues = null;
 		TextValues = null;
 	}

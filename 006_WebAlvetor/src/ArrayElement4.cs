@@ -157,9 +157,9 @@ internal sealed partial class ArrayElement4 : LeafElement
         }
     }
 
-    public override void Release()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.Release();
+        base.__nabafefce17067d440d36972f();
         _kids = null;
     }
 }

@@ -137,9 +137,9 @@ internal sealed partial class ArrayGroupElement:GroupElement15 {
       SetBoolValue(ManifestStrings.ResolveString(-42030898),a);
     }
     // Free resources.
-    public override void Release(){
+    public override void __nabafefce17067d440d36972f(){
       // The base release runs first, and then the reference to the child array is dropped.
-      base.Release();
+      base.__nabafefce17067d440d36972f();
       Children=null;
     }
     private static class TypeCache{

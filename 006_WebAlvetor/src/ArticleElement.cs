@@ -35,9 +35,9 @@ internal sealed partial class ArticleElement: Element {
     }
     AttachDocument(source.GetDocument());
   }
-  public override bool TryLoad(Atom atom, IndirectObject document) {
+  public override bool Initialize(Atom atom, IndirectObject document) {
     // A dictionary atom is required because every accessor reads and writes keyed entries.
-    return (base.TryLoad(atom, document) && GetAtom()is DictAtom);
+    return (base.Initialize(atom, document) && GetAtom()is DictAtom);
   }
   public override ElementFlags GetKeyKind(string key) {
     ElementFlags flags;
@@ -122,8 +122,8 @@ internal sealed partial class ArticleElement: Element {
   public void SetFooter(string value) {
     SetNameValue(ManifestStrings.ResolveString(-42021670), value);
   }
-  public override void ClearCache() {
-    base.ClearCache();
+  public override void __nabafefce17067d440d36972f() {
+    base.__nabafefce17067d440d36972f();
     // Drops the cached child so it is rebuilt from the atom on next access.
     ChildElement=null;
   }

@@ -113,23 +113,18 @@ internal sealed partial class ValueListElement3 : ElementBase3 {
 
 	}
 
-	[System.Runtime.CompilerServices.SpecialName]
-	public override string GetText () {
-		return GetStringValue(ManifestStrings.ResolveString (-42074012));
-	}
-	
-	[System.Runtime.CompilerServices.SpecialName]
-	public override void SetText (
-		string value) {
-		SetStringValue(ManifestStrings.ResolveString (-42074012), value);
+	public override string Text
+	{
+		get { return GetStringValue(ManifestStrings.ResolveString (-42074012)); }
+		set { SetStringValue(ManifestStrings.ResolveString (-42074012), value); }
 	}
 	
 	/// <summary>
 	/// Drops the cached child elements so they are created again from the atom the next time they
 	/// are used.
 	/// </summary>
-	public override void ResetFields() {
-		base.ResetFields ();
+	public override void __nabafefce17067d440d36972f() {
+		base.__nabafefce17067d440d36972f ();
 		Values = null;
 	}
 
@@ -160,10 +155,10 @@ internal sealed partial class CompositeElement7 : Element {
 		AttachDocument (twin.GetDocument ());
 	}
 
-		public override bool Validate (Atom atom, IndirectObject eparent) {
+		public override bool Initialize (Atom atom, IndirectObject eparent) {
 		// The atom must also be a dictionary; any other atom kind fails validation, and the
 		// constructor then throws.
-		return base.Validate (atom, eparent) && GetAtom () is DictAtom;
+		return base.Initialize (atom, eparent) && GetAtom () is DictAtom;
 	}
 	
 
@@ -261,8 +256,8 @@ internal sealed partial class CompositeElement7 : Element {
 		SetStringValue(ManifestStrings.ResolveString (-42071027), value);
 	}
 	
-	public override void ResetFields() {
-		base.ResetFields ();
+	public override void __nabafefce17067d440d36972f() {
+		base.__nabafefce17067d440d36972f ();
 		Items = null;
 		Children = null;
 	}
@@ -422,15 +417,10 @@ internal sealed partial class SeriesElement : ElementBase3 {
 		SetNameValue(ManifestStrings.ResolveString (-42010781), value);
 	}
 	
-	[System.Runtime.CompilerServices.SpecialName]
-	public override string GetText () {
-		return GetStringValue(ManifestStrings.ResolveString (-42074012));
-	}
-	
-	[System.Runtime.CompilerServices.SpecialName]
-	public override void SetText (
-		string value) {
-		SetStringValue(ManifestStrings.ResolveString (-42074012), value);
+	public override string Text
+	{
+		get { return GetStringValue(ManifestStrings.ResolveString (-42074012)); }
+		set { SetStringValue(ManifestStrings.ResolveString (-42074012), value); }
 	}
 
 	public string GetKind () {
@@ -442,8 +432,8 @@ internal sealed partial class SeriesElement : ElementBase3 {
 		SetStringValue(ManifestStrings.ResolveString (-42023202), value);
 	}
 
-	public override void ResetFields() {
-		base.ResetFields ();
+	public override void __nabafefce17067d440d36972f() {
+		base.__nabafefce17067d440d36972f ();
 		Samples = null;
 		FillStyle = null;
 		Shape = null;
@@ -478,8 +468,8 @@ internal sealed partial class WrapperElement2 : Element {
 		AttachDocument (twin.GetDocument ());
 	}
 
-		public override bool Validate (Atom atom, IndirectObject eparent) {
-		return base.Validate (atom, eparent) && GetAtom () is DictAtom;
+		public override bool Initialize (Atom atom, IndirectObject eparent) {
+		return base.Initialize (atom, eparent) && GetAtom () is DictAtom;
 	}
 
 		public override ElementFlags GetKeyKind (string name) {
@@ -630,19 +620,14 @@ internal sealed partial class ContainerElement14 : ElementBase3 {
 
 	}
 
-	[System.Runtime.CompilerServices.SpecialName]
-	public override string GetText () {
-		return GetStringValue(ManifestStrings.ResolveString (-42074012));
+	public override string Text
+	{
+		get { return GetStringValue(ManifestStrings.ResolveString (-42074012)); }
+		set { SetStringValue(ManifestStrings.ResolveString (-42074012), value); }
 	}
 	
-	[System.Runtime.CompilerServices.SpecialName]
-	public override void SetText (
-		string value) {
-		SetStringValue(ManifestStrings.ResolveString (-42074012), value);
-	}
-	
-	public override void ResetFields() {
-		base.ResetFields ();
+	public override void __nabafefce17067d440d36972f() {
+		base.__nabafefce17067d440d36972f ();
 		Parts = null;
 		Footer = null;
 		Notes = null;

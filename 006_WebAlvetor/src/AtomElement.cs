@@ -3,7 +3,6 @@ using WebAlvetor.ImageGlue.Internal;
 using WebAlvetor.IG;
 using WebAlvetor.IG.Atoms;
 using WebAlvetor.IG.Elements;
-using WebAlvetor.IG.Providers;
 
 internal sealed class AtomElement : Annotation2
 {

@@ -2,7 +2,6 @@ using WebAlvetor.ImageGlue.Internal;
 using WebAlvetor.IG;
 using WebAlvetor.IG.Atoms;
 using WebAlvetor.IG.Elements;
-using WebAlvetor.IG.Providers;
 
 /// <summary>
 /// Pairs an atom key with the indirect object that holds it.

@@ -6,7 +6,7 @@ using WebAlvetor.IG.Atoms;
 /// Finds named resources for an object, walking up parent pages, and caches each answer per object
 /// id, kind and name.
 /// </summary>
-internal sealed class AtomResolver
+internal sealed partial class AtomResolver
 {
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
     private static string[] ResourceKeys;

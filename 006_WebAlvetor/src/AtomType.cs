@@ -1,4 +1,4 @@
-internal sealed class AtomType : ColorSpaceBase2
+internal sealed partial class AtomType : ColorSpaceBase2
 {
     public readonly NumericOrdering Flags;
     public readonly double Offset;

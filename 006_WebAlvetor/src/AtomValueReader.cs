@@ -4,7 +4,7 @@ using System.ComponentModel;
 using WebAlvetor.IG.Atoms;
 
 [Category("Component")]
-internal sealed class AtomValueReader
+internal sealed partial class AtomValueReader
 {
     private ObjectCollection source = null;
     private AtomValueReader() { /* nop */ }

@@ -90,12 +90,12 @@ internal struct AtomWriter<T0> where T0 : ColorSpaceBase2
 
 	public void WriteEntry(ActionResolver resolver, OperatorToken token, string message)
 	{
-		resolver.ReportError(token, GetKey(), Context.ObjectId, Prefix, message);
+		resolver.ReportError(token, GetKey(), new object[] { Context.ObjectId, Prefix, message });
 	}
 
 	public void WriteMessage(ActionResolver resolver, string message)
 	{
-		resolver.ReportWarning(GetKey(), Context.ObjectId, Prefix, message);
+		resolver.ReportWarning(GetKey(), new object[] { Context.ObjectId, Prefix, message });
 	}
 
 	public void WriteAtom(ActionResolver resolver, OperatorToken token)

@@ -39,10 +39,10 @@ internal sealed partial class AttributeElement : Element
 		AttachDocument(a.GetDocument());
 	}
 
-	public override bool TryAttach(Atom a, IndirectObject b)
+	public override bool Initialize(Atom a, IndirectObject b)
 	{
 		// Attaching succeeds only when the underlying atom is a dictionary.
-		return base.TryAttach(a, b) && GetAtom() is DictAtom;
+		return base.Initialize(a, b) && GetAtom() is DictAtom;
 	}
 
 	public override ElementFlags GetKeyKind(String a)
@@ -152,9 +152,9 @@ internal sealed partial class AttributeElement : Element
 	{
 		SetBoolValue(ManifestStrings.ResolveString(-42023433), a);
 	}
-	public override void Reset()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.Reset();
+		base.__nabafefce17067d440d36972f();
 		ArrayValues = null;
 	}
 }

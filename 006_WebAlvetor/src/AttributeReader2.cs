@@ -44,7 +44,7 @@ internal sealed class AttributeReader2
 		if (attributes.TryGetValue(args1, out var_out)) {
 			return var_out; }
 		attributes.TryGetValue(ManifestStrings.ResolveString(-42292218), out var_out);
-		return context.processingInstructions.Resolve(
+		return context.processingInstructions.FindValue(
 			elementName, var_out, args1); }
 	/// <summary>
 	/// Reads the known attributes of the current element.

@@ -36,9 +36,9 @@ internal class AttributedElement2 : WebAlvetor.IG.Elements.Element
         AttachDocument(e.GetDocument());
     }
 
-    public override bool __nc7bbc7ddab846c397055ac3e(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner)
+    public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner)
     {
-        return base.__nc7bbc7ddab846c397055ac3e(atom, owner) && GetAtom() is DictAtom;
+        return base.Initialize(atom, owner) && GetAtom() is DictAtom;
     }
 
     internal override void CollectKeys(System.Collections.Generic.List<string> atoms)

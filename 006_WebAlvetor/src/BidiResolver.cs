@@ -11,7 +11,8 @@ internal sealed class BidiResolver
 	public enum TextDirection
 	{
 		LeftToRight = 0,
-		RightToLeft = 1
+		RightToLeft = 1,
+		Mixed = 2
 	}
 
 	public enum EmbeddingLevel

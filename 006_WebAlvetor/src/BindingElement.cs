@@ -164,9 +164,9 @@ internal sealed partial class BindingElement : Element
         return Target;
     }
 
-    public override void ClearCache()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.ClearCache();
+        base.__nabafefce17067d440d36972f();
         Entries = null;
         Target = null;
         Nodes = null;

@@ -20,4 +20,8 @@ internal enum BlendMode : byte
 	Color = 14,
 	Luminosity = 15,
 	Max = 16,
+	Miter = 0,
+	Round = 1,
+	Bevel = 2,
+	Square = 2,
 }

@@ -4,7 +4,7 @@ using System.Diagnostics;
 /// Gradient blend settings. Factors are stored in the coefficients' Numerator and positions in the
 /// Denominator.
 /// </summary>
-internal sealed class BlendSettings
+internal sealed partial class BlendSettings
 {
    [DebuggerBrowsable(DebuggerBrowsableState.Never)]
    internal TransferCoefficients _coefficients;

@@ -18,7 +18,7 @@ internal sealed partial class OptionalFlagElement : WebAlvetor.IG.Elements.Eleme
 	}
 	public OptionalFlagElement(IndirectObject source) : this() {
 		// Only the base check applies to an indirect source, with no dictionary requirement.
-		if (!base.IsCompatible(source)) {
+		if (!base.Initialize(source)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 	}
@@ -36,10 +36,10 @@ internal sealed partial class OptionalFlagElement : WebAlvetor.IG.Elements.Eleme
 		}
 		base.AttachDocument(other.GetDocument());
 	}
-	public override bool IsCompatible(WebAlvetor.IG.Atoms.Atom atom, IndirectObject source){
+	public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject source){
 		// The base check must pass first, and the atom must then be a dictionary. A non-dictionary
 		// atom makes the element incompatible.
-		return base.IsCompatible(atom, source) && GetAtom() is DictAtom;
+		return base.Initialize(atom, source) && GetAtom() is DictAtom;
 	}
 	internal override void CollectKeys(System.Collections.Generic.List<string> keys) {
 		// Base keys are added first, so this element's keys always follow them in the list.
@@ -107,8 +107,8 @@ internal sealed partial class OptionalFlagElement : WebAlvetor.IG.Elements.Eleme
 	/// The cached child fields are reset along with the base properties, so no old child is kept
 	/// after a clear.
 	/// </summary>
-	public override void ClearProperties(){
-		base.ClearProperties();
+	public override void __nabafefce17067d440d36972f(){
+		base.__nabafefce17067d440d36972f();
 		Inner=null;
 		Extra=null;
 	}
@@ -122,7 +122,7 @@ internal sealed class TextFieldElement : WebAlvetor.IG.Elements.Element{
 		}
 	}
 	public TextFieldElement(IndirectObject source) : this() {
-		if (!base.IsCompatible(source)) {
+		if (!base.Initialize(source)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 	}
@@ -135,8 +135,8 @@ internal sealed class TextFieldElement : WebAlvetor.IG.Elements.Element{
 		}
 		base.AttachDocument(other.GetDocument());
 	}
-	public override bool IsCompatible(WebAlvetor.IG.Atoms.Atom atom, IndirectObject source){
-		return base.IsCompatible(atom, source) && GetAtom() is DictAtom;
+	public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject source){
+		return base.Initialize(atom, source) && GetAtom() is DictAtom;
 	}
 	internal override void CollectKeys(System.Collections.Generic.List<string> keys) {
 		base.CollectKeys(keys);
@@ -254,8 +254,8 @@ internal sealed class TextFieldElement : WebAlvetor.IG.Elements.Element{
 	public void SetMask(string value) {base.SetNameValue(ManifestStrings.ResolveString(-42020077), value);}
 	public string GetTooltip() {return base.GetStringValue(ManifestStrings.ResolveString(-42070639));}
 	public void SetTooltip(string value) {base.SetStringValue(ManifestStrings.ResolveString(-42070639), value);}
-	public override void ClearProperties(){
-		base.ClearProperties();
+	public override void __nabafefce17067d440d36972f(){
+		base.__nabafefce17067d440d36972f();
 	}
 }
 
@@ -375,8 +375,8 @@ internal sealed partial class LinkedElement : DataElement3{
 	/// <summary>
 	/// The target and reference caches are reset along with the base properties.
 	/// </summary>
-	public override void ClearProperties(){
-		base.ClearProperties();
+	public override void __nabafefce17067d440d36972f(){
+		base.__nabafefce17067d440d36972f();
 		Target=null;
 		Reference=null;
 	}
@@ -403,7 +403,7 @@ internal sealed partial class CollectionElement2 : WebAlvetor.IG.Elements.Elemen
 		}
 	}
 	public CollectionElement2(IndirectObject source) : this() {
-		if (!base.IsCompatible(source)) {
+		if (!base.Initialize(source)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 	}
@@ -416,8 +416,8 @@ internal sealed partial class CollectionElement2 : WebAlvetor.IG.Elements.Elemen
 		}
 		base.AttachDocument(other.GetDocument());
 	}
-	public override bool IsCompatible(WebAlvetor.IG.Atoms.Atom atom, IndirectObject source){
-		return base.IsCompatible(atom, source) && GetAtom() is DictAtom;
+	public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject source){
+		return base.Initialize(atom, source) && GetAtom() is DictAtom;
 	}
 	public override ElementFlags GetKeyKind(string key){
 		// A null key returns Unknown. Single-character keys in the listed set, and the one named
@@ -554,8 +554,8 @@ internal sealed partial class CollectionElement2 : WebAlvetor.IG.Elements.Elemen
 	/// Every cached child, including the header, footer, items, tags and keys, is reset so none
 	/// survives a clear.
 	/// </summary>
-	public override void ClearProperties(){
-		base.ClearProperties();
+	public override void __nabafefce17067d440d36972f(){
+		base.__nabafefce17067d440d36972f();
 		Header=null;
 		Footer=null;
 		Items=null;

@@ -23,7 +23,7 @@ internal sealed class BooleanAtom : Atom, IEquatable<BooleanAtom>, IComparable<B
 	[Category("Settings")]
 	[Description("Whether the boolean is true or false.")]
 	public bool Value {
-		set {
+		get { return handle.GetInt32Prop(LookupKeys.LookupKey9, 0) != 0; } set {
 			handle.SetInt32Prop(LookupKeys.LookupKey9, 0, value ? 1 : 0);
 			GC.KeepAlive(this);
 		}

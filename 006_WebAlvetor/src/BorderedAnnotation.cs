@@ -54,9 +54,9 @@ protected override void AttachDocument (IndirectObject document)
 /// Binding succeeds only when the owning object is a stream, so a non-stream object makes the
 /// constructors throw.
 /// </summary>
-public override bool Use (Atom atom , IndirectObject obj) 
+public override bool Initialize (Atom atom , IndirectObject obj) 
 {
- return (base .Use (atom , obj) &&(GetOwningDocument ()is StreamObject )) ;
+ return (base .Initialize (atom , obj) &&(GetOwningDocument ()is StreamObject )) ;
 }
 internal override void CollectKeys (List<string> keys) 
 {
@@ -237,9 +237,9 @@ SetIntValue (ManifestStrings .ResolveString (-42031638) ,value) ;
  /// <summary>
  /// Clears cached array wrappers so they are rebuilt on next access.
  /// </summary>
- public override void ClearCache () 
+ public override void __nabafefce17067d440d36972f () 
 {
-base .ClearCache () ;
+base .__nabafefce17067d440d36972f () ;
 Coordinates =null ;
 Samples =null ;
 }

@@ -13,7 +13,7 @@ internal sealed class BoundedLayout : StyledElementBase
     public BoundedLayout(ElementNode2 a)
         : base(a, new StyledElementBase.StyleData())
     {
-        ElementName = ManifestStrings.ResolveString(-42243857);
+        TagName = ManifestStrings.ResolveString(-42243857);
         Load();
     }
 

@@ -5,7 +5,7 @@ using WebAlvetor.ImageGlue.Internal;
 /// An axis-aligned box kept as a min corner (left, top) and a max corner (right, bottom); width and
 /// height are always derived from these.
 /// </summary>
-sealed class BoundingBox {
+sealed partial class BoundingBox {
 	public BoundingBox () {
 		SetMinPoint (new Vector2 ());
 		SetMaxPoint (new Vector2 ());

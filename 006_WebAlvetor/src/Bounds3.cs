@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 /// 图元边框
 /// </summary>
 [StructLayout( LayoutKind.Auto )]
-internal struct Bounds3 : IEquatable<Bounds3> {
+internal partial struct Bounds3 : IEquatable<Bounds3> {
     /// <summary>
     /// 左上角，X坐标
     /// </summary>

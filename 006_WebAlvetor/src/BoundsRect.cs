@@ -1,7 +1,7 @@
 using WebAlvetor.IG.Atoms;
 using WebAlvetor.IG.Elements;
 /// <summary>A simple rectangle class.</summary>
-internal sealed class BoundsRect {
+internal sealed partial class BoundsRect {
 
 	#region Fields
 	//[[Description("The left coordinate.")]]

@@ -140,9 +140,9 @@ internal sealed partial class ColorSpaceElement : Element
     /// Loading fails unless the base load succeeds and the atom is a dictionary. The constructors
     /// that take an Atom or an IndirectObject turn a false result into ArgumentException.
     /// </summary>
-    public override bool Load(Atom a, IndirectObject b)
+    public override bool Initialize(Atom a, IndirectObject b)
     {
-        return base.Load(a, b) && GetAtom() is DictAtom;
+        return base.Initialize(a, b) && GetAtom() is DictAtom;
     }
     internal override void CollectKeys(List<string> a)
     {
@@ -529,9 +529,9 @@ internal sealed partial class ColorSpaceElement : Element
     /// <summary>
     /// Clears the cached sub-elements so they are rebuilt from the atom after a reset.
     /// </summary>
-    public override void Reset()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.Reset();
+        base.__nabafefce17067d440d36972f();
         Names = null;
         Flags = null;
         Items = null;
@@ -582,9 +582,9 @@ internal sealed partial class RangedValueElement : Element
         }
         AttachDocument(a.GetDocument());
     }
-    public override bool Load(Atom a, IndirectObject b)
+    public override bool Initialize(Atom a, IndirectObject b)
     {
-        return base.Load(a, b) && GetAtom() is DictAtom;
+        return base.Initialize(a, b) && GetAtom() is DictAtom;
     }
     /// <summary>
     /// Every key the base class recognises also gets the Unordered flag.
@@ -848,9 +848,9 @@ internal sealed partial class RangedValueElement : Element
             SetBoolValue(ManifestStrings.ResolveString(-42017123), value);
         }
     }
-    public override void Reset()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.Reset();
+        base.__nabafefce17067d440d36972f();
         Start = null;
         Finish = null;
         Bounds = null;
@@ -939,7 +939,7 @@ internal sealed class PlatformRecord : FeatureSetBase
         // masks for this level.
         InitializeState();
     }
-    public override string GetName()
+    public override string ReadNext()
     {
         return ManifestStrings.ResolveString(-42041679);
     }

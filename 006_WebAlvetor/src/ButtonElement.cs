@@ -94,9 +94,9 @@ internal sealed partial class ButtonElement : GroupElement15
     }
   }
 
-  public override void Clear()
+  public override void __nabafefce17067d440d36972f()
   {
-    base.Clear();
+    base.__nabafefce17067d440d36972f();
     this.actionTarget = (ImageElement4) null;
   }
 }

@@ -64,7 +64,7 @@ internal sealed partial class ExportSettings3
 	/// </summary>
 	[Category("Settings")]
 	[Description("Whether to use incremental update to preserve the validity of signature fields.")]
-	public bool UseIncrementalUpdate{set{writer.SetSelectable(value);GC.KeepAlive(document);}}
+	public bool UseIncrementalUpdate{get{bool a=writer.GetSelectable();GC.KeepAlive(document);return a;}set{writer.SetSelectable(value);GC.KeepAlive(document);}}
 
 
 	/// <summary>
@@ -104,7 +104,7 @@ internal sealed partial class ExportSettings3
 	/// </summary>
 	[Category("Settings")]
 	[Description("The file extension when the target is specified not with a path or a file name.")]
-	public string DefaultFileExtension{set{writer.SetLabel(value);GC.KeepAlive(document);}}
+	public string DefaultFileExtension{get{string a=writer.GetLabel();GC.KeepAlive(document);return a;}set{writer.SetLabel(value);GC.KeepAlive(document);}}
 
 
 	/// <summary>
@@ -136,7 +136,7 @@ internal sealed partial class ExportSettings3
 	/// </summary>
 	[Category("Settings")]
 	[Description("The quality for lossy image compression (0 to 100).")]
-	public int LossyImageQuality{set{writer.SetLevel(value);GC.KeepAlive(document);}}
+	public int LossyImageQuality{get{int a=writer.GetLevel();GC.KeepAlive(document);return a;}set{writer.SetLevel(value);GC.KeepAlive(document);}}
 
 
 	/// <summary>
@@ -304,9 +304,9 @@ internal sealed partial class ExportSettings3
 		/// </summary>
 		void AttributeStateWrapper.IChangeListener.OnChanged(ChangeInfo a)
 		{target=a;	
-			var info=a as PageChangeInfo;
+			var info=a as IMarkupHost;
 			if(info!=null)
-				writerObject=info.GetWriter();
+				writerObject=info.GetWriterObject();
 			else
 				writerObject=null;
 		}
@@ -328,11 +328,11 @@ internal sealed partial class ExportSettings3
 			if(a<0)
 				throw new System.ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42399417),ManifestStrings.ResolveString(-42399406));
 
-			var info=target as PageChangeInfo;
+			var info=target as IMarkupHost;
 
 			// The page number is only accepted when the latest change is a page change that takes
 			// it; every other case throws NotSupportedException.
-			if(info!=null && info.TrySetPageNumber((uint)a))
+			if(info!=null && info.TryWritePageHeader((uint)a))
 				return;
 
 			throw new System.NotSupportedException(ManifestStrings.ResolveString(-42399298));
@@ -426,9 +426,9 @@ internal sealed partial class ListElement2:WebAlvetor.IG.Elements.Element
 	/// <summary>
 	/// Binding succeeds only when the bound atom is a dictionary.
 	/// </summary>
-	public override bool TryBind(WebAlvetor.IG.Atoms.Atom a,IndirectObject b)
+	public override bool Initialize(WebAlvetor.IG.Atoms.Atom a,IndirectObject b)
 	{return
-		base.TryBind(a,b) &&
+		base.Initialize(a,b) &&
 		GetAtom() is DictAtom;
 	}
 
@@ -496,9 +496,9 @@ internal sealed partial class ListElement2:WebAlvetor.IG.Elements.Element
 }catch(System.Exception ex){(a).ReportError(this,ex);return;}finally{
 SetVisitor(null);(a).EndElement(this);}}
 
-	public override void ClearChildren()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.ClearChildren();
+		base.__nabafefce17067d440d36972f();
 		parentElement=null;			
 		items=null;			
 		content=null;			
@@ -554,9 +554,9 @@ internal sealed partial class ResourceElement2:WebAlvetor.IG.Elements.Element
 		AttachDocument(a.GetDocument());
 	}
 
-	public override bool TryBind(WebAlvetor.IG.Atoms.Atom a,IndirectObject b)
+	public override bool Initialize(WebAlvetor.IG.Atoms.Atom a,IndirectObject b)
 	{return
-		base.TryBind(a,b) &&
+		base.Initialize(a,b) &&
 		GetAtom() is DictAtom;
 	}
 
@@ -646,9 +646,9 @@ SetVisitor(null);(a).EndElement(this);}}
 	public void SetFilter(System.String a)
 	{SetNameValue(ManifestStrings.ResolveString(-42008641),a);}
 
-	public override void ClearChildren()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.ClearChildren();
+		base.__nabafefce17067d440d36972f();
 		resourceRef=null;			
 		filterRef=null;			
 		containerRef=null;			
@@ -822,9 +822,9 @@ SetVisitor(null);(a).EndElement(this);}}
 	public void SetRows(System.Nullable<System.Int32> a)
 	{SetIntValue(ManifestStrings.ResolveString(-42018532),a);}
 
-	public override void ClearChildren()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.ClearChildren();
+		base.__nabafefce17067d440d36972f();
 	}
 };
 
@@ -884,9 +884,9 @@ internal sealed partial class NamedElement3:WebAlvetor.IG.Elements.Element
 	/// <summary>
 	/// Binding succeeds only when the owning document is a stream object.
 	/// </summary>
-	public override bool TryBind(WebAlvetor.IG.Atoms.Atom a,IndirectObject b)
+	public override bool Initialize(WebAlvetor.IG.Atoms.Atom a,IndirectObject b)
 	{return
-		base.TryBind(a,b) &&
+		base.Initialize(a,b) &&
 		GetOwningDocument() is StreamObject;
 	}
 
@@ -1025,9 +1025,9 @@ SetVisitor(null);(a).EndElement(this);}}
 	/// <summary>
 	/// Only the cached inner element is cleared; the stored values stay in the atom.
 	/// </summary>
-	public override void ClearChildren()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.ClearChildren();
+		base.__nabafefce17067d440d36972f();
 		innerElement=null;			
 	}
 };

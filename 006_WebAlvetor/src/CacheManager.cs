@@ -10,7 +10,7 @@ using System.Threading;
 /// Process-wide pool of sessions, at most one current session per kind. Sessions are handed out
 /// locked, and they are shut down on a worker thread with a time limit.
 /// </summary>
-internal sealed class CacheManager : IDisposable
+internal sealed partial class CacheManager : IDisposable
 {
     // Definice tridy Singleton
     public static readonly CacheManager Instance = new CacheManager();
@@ -395,7 +395,7 @@ internal sealed class CacheManager : IDisposable
         }
     }
 
-    private sealed class ItemList : IDisposable, IEnumerable<ISettingsStore>, IEnumerable
+    private sealed partial class ItemList : IDisposable, IEnumerable<ISettingsStore>, IEnumerable
     {
         private List<KeyValuePair<ISettingsStore, SessionResource>> entries;
 

@@ -10,11 +10,11 @@ internal sealed class CaptionElement : GroupElement15
   public CaptionElement() {}
   public CaptionElement(WebAlvetor.IG.Atoms.Atom rule, IndirectObject closure) :this()
   {
-    if (this.AtomApply(rule, closure) == false) {throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));}
+    if (this.Initialize(rule, closure) == false) {throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));}
   }
   public CaptionElement(IndirectObject closure) :this()
   {
-    if (this.AtomApply(closure) == false) {throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));}
+    if (this.Initialize(closure) == false) {throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));}
   }
   public CaptionElement(WebAlvetor.IG.Elements.Element elementToCopy, CreateMode flags = CreateMode.Dependent) :this()
   {
@@ -82,8 +82,8 @@ internal sealed class CaptionElement : GroupElement15
   {
     SetStringValue(ManifestStrings.ResolveString(-42059125), _A);
   }
-  public override void Elt_Reset()
+  public override void __nabafefce17067d440d36972f()
   {
-    base.Elt_Reset();
+    base.__nabafefce17067d440d36972f();
   }
 }

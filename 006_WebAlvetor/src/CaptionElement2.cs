@@ -90,8 +90,8 @@ internal class CaptionElement2 : Element
         SetStringValue(ManifestStrings.ResolveString(-42045466), value);
     }
 
-    public override void Reset()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.Reset();
+        base.__nabafefce17067d440d36972f();
     }
 }

@@ -23,9 +23,9 @@ internal class CaptionElement3 : Element {
 		AttachDocument( a.GetDocument() );
 	}
 	
-	public override bool CanAccept( Atom p0, IndirectObject p1 ){
+	public override bool Initialize( Atom p0, IndirectObject p1 ){
 		// Only dictionary atoms can hold the single text key this element adds.
-		return base.CanAccept( p0, p1 ) && GetAtom() is DictAtom;
+		return base.Initialize( p0, p1 ) && GetAtom() is DictAtom;
 	}
 	internal override void CollectKeys( List<string> a ){
 		base.CollectKeys( a );
@@ -68,7 +68,7 @@ internal class CaptionElement3 : Element {
 		SetStringValue( ManifestStrings.ResolveString( -42045466 ), a);
 	}
 
-	public override void Dispose(){
-		base.Dispose();
+	public override void __nabafefce17067d440d36972f(){
+		base.__nabafefce17067d440d36972f();
 	}
 }

@@ -58,11 +58,11 @@ internal sealed partial class CaptionedElement : Element
         AttachDocument( owner.GetDocument() );
     }
 
-    public override bool OnLoading(Atom atom, IndirectObject source)
+    public override bool Initialize(Atom atom, IndirectObject source)
     {
         // Loading succeeds only if the base accepts the atom and the atom is a dictionary. Any
         // other atom kind makes the loading constructors throw.
-        return base.OnLoading( atom, source ) && (object)GetAtom() is DictAtom;
+        return base.Initialize( atom, source ) && (object)GetAtom() is DictAtom;
     }
 
     internal override void CollectKeys(List<string> what)
@@ -164,9 +164,9 @@ internal sealed partial class CaptionedElement : Element
         this.SetNameValue( ManifestStrings.ResolveString(-42070798), value );
     }
 
-    public override void ClearCache()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.ClearCache();
+        base.__nabafefce17067d440d36972f();
         innerElement = null;
     }
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// Holds consecutive segments whose weights rise by one under identical insets. The head segment's
 /// text store supplies the codes.
 /// </summary>
-internal sealed class ChainTracker : CodeResolver
+internal sealed partial class ChainTracker : CodeResolver
 {
 	public TextOperation Formatter;
 

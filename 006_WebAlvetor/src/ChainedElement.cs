@@ -50,11 +50,11 @@ internal sealed partial class ChainedElement : Element
         AttachDocument( owner.GetDocument() );
     }
 
-    public override bool OnLoading(Atom atom, IndirectObject source)
+    public override bool Initialize(Atom atom, IndirectObject source)
     {
         // Loading accepts only dictionary atoms. Any other atom kind makes the loading
         // constructors throw.
-        return base.OnLoading( atom, source ) && (object)GetAtom() is DictAtom;
+        return base.Initialize( atom, source ) && (object)GetAtom() is DictAtom;
     }
 
     internal override void CollectKeys(List<string> what)
@@ -225,9 +225,9 @@ internal sealed partial class ChainedElement : Element
     /// <summary>
     /// Resets all three cached links so they are rebuilt from the dictionary on next access.
     /// </summary>
-    public override void ClearCache()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.ClearCache();
+        base.__nabafefce17067d440d36972f();
         firstOperand = null;
         secondOperand = null;
         nextLink = null;

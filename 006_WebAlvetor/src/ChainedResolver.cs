@@ -19,20 +19,14 @@ internal sealed class ChainedResolver : ResolverBase
 		_fallback = fallback;
 	}
 
-	public override int Index
-	{
-		get { return _entry.Index; }
-	}
+	public override int Index()
+	{ return _entry.Index; }
 
-	public override string Name
-	{
-		get { return _entry.Label; }
-	}
+	public override string Name()
+	{ return _entry.Label; }
 
-	public override DictAtom Parent
-	{
-		get { return _entry.Target; }
-	}
+	public override DictAtom Parent()
+	{ return _entry.Target; }
 
 	protected override Atom LookupResource(PdfResourceKind kind, string name, out ResourceResolver.ResourceName resourceName)
 	{

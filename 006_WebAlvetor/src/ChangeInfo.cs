@@ -11,13 +11,13 @@ internal interface ChangeInfo : IDisposable
 	void SaveTo(Document2 document, Stream stream);
 	void SetOptions(NativeStateWriter writer);
 	void SetEncoding(LayoutState state);
-	void Flush();
+	void EndDocument();
 	bool IsSupported(ImageOptions options);
 	void AddResource(NativeTextRun run);
 	void AddFilter(DeferredTag tag);
 	void AddLink(RuleSet rules);
-	void Reset();
-	void Close();
+	void SaveState();
+	void RestoreState();
 	bool TryAddFrame(FontDescriptor font);
 	void SetPage(PathSegment2 segment);
 	void SetBlendMode(ImageColor color);

@@ -57,7 +57,7 @@ internal abstract class CharMapBuilder2<T0> : ResourceBase
 						foreach (KeyValuePair<T0, int> pair in result)
 						{
 							char ch;
-							if (treelist.TryUnmapChar(pair.Key, out ch)) remap.Add(ch, pair.Value);
+							if (treelist.TryGetChar(pair.Key, out ch)) remap.Add(ch, pair.Value);
 						}
 					}
 				}

@@ -68,7 +68,7 @@ using System.Diagnostics;
 				char result;
 				// A present key whose value does not map throws KeyNotFoundException, the same as
 				// a missing key.
-				if (!characterMap.TryMapValue(value, out result))
+				if (!characterMap.TryGetChar(value, out result))
 				{
 					string prefix = ManifestStrings.ResolveString(-42301946);
 					T1 missing = key;
@@ -198,7 +198,7 @@ using System.Diagnostics;
 				value = '\0';
 				return false;
 			}
-			return characterMap.TryMapValue(stored, out value);
+			return characterMap.TryGetChar(stored, out value);
 		}
 
 		public void Add(T1 key, char value)
@@ -236,7 +236,7 @@ using System.Diagnostics;
 			int position = index;
 			foreach (KeyValuePair<T1, T2> item in dictionary)
 			{
-				if (characterMap.TryMapValue(item.Value, out var mapped))
+				if (characterMap.TryGetChar(item.Value, out var mapped))
 				{
 					array[position++] = new KeyValuePair<T1, char>(item.Key, mapped);
 				}
@@ -247,7 +247,7 @@ using System.Diagnostics;
 		{
 			foreach (KeyValuePair<T1, T2> item in dictionary)
 			{
-				if (characterMap.TryMapValue(item.Value, out var mapped))
+				if (characterMap.TryGetChar(item.Value, out var mapped))
 				{
 					yield return new KeyValuePair<T1, char>(item.Key, mapped);
 				}
@@ -307,7 +307,7 @@ using System.Diagnostics;
 				if (key is T1)
 				{
 					T1 typedKey = (T1)key;
-					if (dictionary.TryGetValue(typedKey, out var value) && characterMap.TryMapValue(value, out var result))
+					if (dictionary.TryGetValue(typedKey, out var value) && characterMap.TryGetChar(value, out var result))
 					{
 						return result;
 					}
@@ -373,7 +373,7 @@ using System.Diagnostics;
 			{
 				foreach (KeyValuePair<T1, T2> item in dictionary)
 				{
-					if (characterMap.TryMapValue(item.Value, out var v))
+					if (characterMap.TryGetChar(item.Value, out var v))
 					{
 						entries[num++] = new DictionaryEntry(item.Key, v);
 					}
@@ -384,7 +384,7 @@ using System.Diagnostics;
 			{
 				foreach (KeyValuePair<T1, T2> item2 in dictionary)
 				{
-					if (characterMap.TryMapValue(item2.Value, out var mapped))
+					if (characterMap.TryGetChar(item2.Value, out var mapped))
 					{
 						array.SetValue(new KeyValuePair<T1, char>(item2.Key, mapped), num++);
 					}
@@ -519,7 +519,7 @@ using System.Diagnostics;
 				int position = index;
 				foreach (KeyValuePair<T1, T2> item in owner.dictionary)
 				{
-					if (owner.characterMap.TryMapValue(item.Value, out var mapped))
+					if (owner.characterMap.TryGetChar(item.Value, out var mapped))
 					{
 						array[position++] = mapped;
 					}
@@ -530,7 +530,7 @@ using System.Diagnostics;
 			{
 				foreach (KeyValuePair<T1, T2> item in owner.dictionary)
 				{
-					if (owner.characterMap.TryMapValue(item.Value, out var mapped))
+					if (owner.characterMap.TryGetChar(item.Value, out var mapped))
 					{
 						yield return mapped;
 					}
@@ -587,7 +587,7 @@ using System.Diagnostics;
 				{
 					foreach (KeyValuePair<T1, T2> item in owner.dictionary)
 					{
-						if (owner.characterMap.TryMapValue(item.Value, out var value))
+						if (owner.characterMap.TryGetChar(item.Value, out var value))
 						{
 							array.SetValue(value, num++);
 						}

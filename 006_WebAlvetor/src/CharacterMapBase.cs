@@ -568,7 +568,7 @@ internal partial struct StrokeStyle
         this.Geometry = this.Geometry.Clone();
         if (this.CustomDashes != null)
         {
-            CollectionHelpers.CloneArray(ref this.CustomDashes);
+            this.CustomDashes = CollectionHelpers.CloneArray(this.CustomDashes);
         }
     }
 

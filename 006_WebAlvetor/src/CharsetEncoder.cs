@@ -921,7 +921,7 @@ internal sealed class CharsetEncoder
         List<TextRun> runs = new List<TextRun>();
         XmlNode       root;
 
-        using (TextReader reader = entry.afrd.ryq())
+        using (TextReader reader = entry.Text.OpenReader())
         {
             XmlDocument doc = new XmlDocument();
             // Clearing the resolver stops the parser from fetching external entities or DTDs while

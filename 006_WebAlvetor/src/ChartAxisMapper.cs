@@ -77,7 +77,7 @@ internal sealed partial class ChartAxisMapper : ContentInterpreter
         document = a;
 
         documentCache = new GlyphLayoutCache(a);
-        sessionLock = ColorPipeMapHandle.Acquire();
+        sessionLock = ColorPipeMapHandle.Create();
         if (sessionLock.IsSatisfied()) throw IGException.Create(ManifestStrings.ResolveString(-42058646));
 
         imageEntries = new SortedDictionary<int, ImageEntry>();
@@ -1181,7 +1181,7 @@ internal sealed partial class ChartAxisMapper : ContentInterpreter
 
                 break;
 
-            case ContentOperator.Clip:
+            case ContentOperator.ClipNonZero:
             case ContentOperator.ClipOdd:
                 // Clip operators only record the path; it becomes a pending clip and the following
                 // painting operator still applies.
@@ -3113,7 +3113,7 @@ internal sealed partial class ChartAxisMapper : ContentInterpreter
             s = b[b0];
             switch (s.GetKind())
             {
-                case VectorPath.SegmentKind.Move:
+                case VectorPath.SegmentKind.MoveTo:
                     g = true;
 
                     y = false;
@@ -3123,7 +3123,7 @@ internal sealed partial class ChartAxisMapper : ContentInterpreter
                     i.point.Y = s.GetY();
                     break;
 
-                case VectorPath.SegmentKind.Line:
+                case VectorPath.SegmentKind.LineTo:
                     {
                         if (!prepared)
                         {
@@ -3276,7 +3276,7 @@ internal sealed partial class ChartAxisMapper : ContentInterpreter
                         break;
                     }
 
-                case VectorPath.SegmentKind.Curve:
+                case VectorPath.SegmentKind.CurveTo:
                     {
                         if (!prepared)
                         {
@@ -3603,7 +3603,7 @@ internal sealed partial class ChartAxisMapper : ContentInterpreter
     #region classes
 
     [StructLayout(LayoutKind.Auto)]
-    internal struct RenderResources
+    internal partial struct RenderResources
     {
         public readonly StopToken stopToken;
         public readonly PopAction popAction;

@@ -360,9 +360,9 @@ internal sealed partial class ChartHost
                 this.OnProcessed(processed);
             }
 
-            // The next pass is a NextFrame event with the index cleared and the frame count kept.
+            // The next pass is a MultiFrameImage event with the index cleared and the frame count kept.
             ProcessingInfo current = info;
-            OperationSource source = OperationSource.NextFrame;
+            OperationSource source = OperationSource.MultiFrameImage;
             frameIndex = default(System.Nullable<long>);
             info = current.CloneForEvent(source, frameIndex, info.FrameCount, false);
         }
@@ -378,7 +378,7 @@ internal sealed partial class ChartHost
         info.SetFrameIndex(new System.Nullable<long>(1L));
         ScriptDocument document = state.GetModel();
         info.SetFrameCount(new System.Nullable<long>((long)document.GetLayerCount()));
-        info.SetFramesPerSecond(new System.Nullable<double>((double)document.GetStringPool().GetRate()));
+        info.SetFramesPerSecond(new System.Nullable<double>((double)document.GetStringPool().ToFloat()));
         Rectangle2 bounds = state.GetLayout().GetBounds();
         info.SetLocationX(new System.Nullable<double>(bounds.X));
         info.SetLocationY(new System.Nullable<double>(bounds.Y));

@@ -38,10 +38,10 @@ internal sealed partial class ChartLayoutElement : WebAlvetor.IG.Elements.Elemen
         }
         AttachDocument(source.GetDocument());
     }
-    public override bool IsValid(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document) {
+    public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document) {
         // Only dictionary atoms are accepted, so every keyed accessor below can assume dictionary
         // lookup.
-        return base.IsValid(atom, document) && (object)GetAtom() is DictAtom;
+        return base.Initialize(atom, document) && (object)GetAtom() is DictAtom;
     }
     /// <summary>
     /// Adds this type's five keys after the base keys, so the list grows and never replaces what
@@ -191,8 +191,8 @@ internal sealed partial class ChartLayoutElement : WebAlvetor.IG.Elements.Elemen
     /// <summary>
     /// Drops the cached child wrappers so they are rebuilt from the dictionary on next access.
     /// </summary>
-    public override void ClearCache() {
-        base.ClearCache();
+    public override void __nabafefce17067d440d36972f() {
+        base.__nabafefce17067d440d36972f();
         Layout = null;
         Format = null;
         Border = null;

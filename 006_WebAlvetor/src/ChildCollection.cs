@@ -1,7 +1,7 @@
 /// <summary>
 /// Keeps child links and sets itself as each link's owner. The list is created on the first add.
 /// </summary>
-internal sealed class ChildCollection : NodeBase2 {
+internal sealed partial class ChildCollection : NodeBase2 {
     private System.Collections.Generic.List<ParentLink> children;
     public ChildCollection() {
     }

@@ -64,9 +64,9 @@ internal sealed partial class ChildGroupElement : Element
     /// A base attach that succeeds is still rejected when the atom is not a DictAtom, so callers
     /// relying on dictionary access never see a non-dictionary atom.
     /// </summary>
-    public override bool TryAttach(Atom atom, IndirectObject obj)
+    public override bool Initialize(Atom atom, IndirectObject obj)
     {
-        if (base.TryAttach(atom, obj))
+        if (base.Initialize(atom, obj))
         {
             return GetAtom() is DictAtom;
         }
@@ -213,9 +213,9 @@ internal sealed partial class ChildGroupElement : Element
     /// <summary>
     /// Dropping the three cached groups makes the next access rebuild them from the current atom.
     /// </summary>
-    public override void ResetCache()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.ResetCache();
+        base.__nabafefce17067d440d36972f();
         firstChildren = null;
         secondChildren = null;
         thirdChildren = null;

@@ -44,8 +44,8 @@ internal sealed partial class ChildGroupElement2 : Element {
 		this.AttachDocument(a.GetDocument());
 	}
 
-	public override bool TryBind(Atom a, IndirectObject b) {
-		return base.TryBind(a, b) && GetAtom() is DictAtom;
+	public override bool Initialize(Atom a, IndirectObject b) {
+		return base.Initialize(a, b) && GetAtom() is DictAtom;
 	}
 
 	/// <summary>
@@ -109,8 +109,8 @@ internal sealed partial class ChildGroupElement2 : Element {
 	/// <summary>
 	/// Forgets the cached child wrappers so they are rebuilt from the atom on next access.
 	/// </summary>
-	public override void ClearCache() {
-		base.ClearCache();
+	public override void __nabafefce17067d440d36972f() {
+		base.__nabafefce17067d440d36972f();
 		FirstChild = null;
 		SecondChild = null;
 		ThirdChild = null;

@@ -2,7 +2,7 @@
 /// Named PDF object that carries a Label alongside the base name. It always writes itself as a Name
 /// atom.
 /// </summary>
-internal sealed class ChoiceItem : ColorSpaceBase2 {
+internal sealed partial class ChoiceItem : ColorSpaceBase2 {
     public readonly string Label;
     public ChoiceItem(SpecVersion version, PdfObjectKind kind, string name, string label) : base(version, kind, name) {
         Label = label;

@@ -63,13 +63,13 @@ internal sealed class ChunkedView<T> :
       if (this.splits == null || this.splits.Count <= 0)
       {
         if (this.chunks != null && index < this.chunks.Count)
-          return new ArraySlice<T>((IList<T>) this.chunks[index]);
+          return new ArraySlice<T>(this.chunks[index]);
         if (this.tail == null || index != (this.chunks == null ? 0 : this.chunks.Count))
           throw new IndexOutOfRangeException();
         return new ArraySlice<T>(this.tail, 0, this.tailLength);
       }
       if (this.tail == null && (this.chunks == null || this.chunks.Count <= 0))
-        return new ArraySlice<T>((IList<T>) this.splits[index].Value);
+        return new ArraySlice<T>(this.splits[index].Value);
       int splitIndex;
       int chunkIndex;
       PositionedValue2<T[]> previous;
@@ -116,7 +116,7 @@ internal sealed class ChunkedView<T> :
         this.lastIndex = index;
         this.lastSplit = splitIndex;
         if (splitIndex >= 0)
-          return new ArraySlice<T>((IList<T>) this.splits[splitIndex].Value);
+          return new ArraySlice<T>(this.splits[splitIndex].Value);
         splitIndex = ~splitIndex;
         previous = splitIndex > 0 ? this.splits[splitIndex - 1] : new PositionedValue2<T[]>();
       }
@@ -152,7 +152,7 @@ internal sealed class ChunkedView<T> :
         this.lastIndex = index;
         this.lastSplit = splitIndex;
         if (splitIndex >= 0)
-          return new ArraySlice<T>((IList<T>) this.splits[splitIndex].Value);
+          return new ArraySlice<T>(this.splits[splitIndex].Value);
         splitIndex = ~splitIndex;
         previous = splitIndex > 0 ? this.splits[splitIndex - 1] : new PositionedValue2<T[]>();
         // Between splits the chunk index is the previous split's offset plus the distance past
@@ -163,7 +163,7 @@ internal sealed class ChunkedView<T> :
       ArraySlice<T> slice;
       if (this.chunks != null && chunkIndex < this.chunks.Count)
       {
-        slice = new ArraySlice<T>((IList<T>) this.chunks[chunkIndex]);
+        slice = new ArraySlice<T>(this.chunks[chunkIndex]);
       }
       else
       {
@@ -199,7 +199,7 @@ internal sealed class ChunkedView<T> :
       if (view.tail == null && (view.chunks == null || view.chunks.Count <= 0))
       {
         for (int i = 0; i < view.splits.Count; ++i)
-          yield return new ArraySlice<T>((IList<T>) view.splits[i].Value);
+          yield return new ArraySlice<T>(view.splits[i].Value);
       }
       else
       {
@@ -234,7 +234,7 @@ internal sealed class ChunkedView<T> :
             column = (int) split.Length;
           }
           if (index < view.splits.Count)
-            yield return new ArraySlice<T>((IList<T>) split.Value);
+            yield return new ArraySlice<T>(split.Value);
         }
       }
     }
@@ -243,7 +243,7 @@ internal sealed class ChunkedView<T> :
       if (view.chunks != null)
       {
         for (int i = 0; i < view.chunks.Count; ++i)
-          yield return new ArraySlice<T>((IList<T>) view.chunks[i]);
+          yield return new ArraySlice<T>(view.chunks[i]);
       }
       if (view.tail != null)
         yield return new ArraySlice<T>(view.tail, 0, view.tailLength);

@@ -7,7 +7,7 @@ using System.Text;
 /// A node in the layout tree: a leaf wraps one TextLine and has null children, an inner node groups
 /// children as a column (stacked vertically) or a row (side by side).
 /// </summary>
-internal sealed class Cluster
+internal sealed partial class Cluster
 {
 	public int cellSize;
 	public TextLine item;

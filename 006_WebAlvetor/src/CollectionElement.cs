@@ -66,9 +66,9 @@ internal sealed partial class CollectionElement : Element
     /// The base load must succeed and the atom must also be a dictionary. Any other atom kind makes
     /// the load fail, even when the base accepts it.
     /// </summary>
-    public override bool TryLoad(Atom a, IndirectObject b)
+    public override bool Initialize(Atom a, IndirectObject b)
     {
-        return base.TryLoad(a, b) && GetAtom() is DictAtom;
+        return base.Initialize(a, b) && GetAtom() is DictAtom;
     }
     /// <summary>
     /// Classifies a key by its kind flags. Kinds from the base class win, and local keys are
@@ -400,9 +400,9 @@ internal sealed partial class CollectionElement : Element
     /// <summary>
     /// Drops the cached array wrappers so that the next access rebuilds them from the dictionary.
     /// </summary>
-    public override void ClearCache()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.ClearCache();
+        base.__nabafefce17067d440d36972f();
         IndexValues = null;
         LabelValues = null;
     }

@@ -1,9 +1,9 @@
 /// <summary>
-/// Exposes X and Y offsets and a depth alongside document access.
+/// Exposes a width, a height and a count alongside document access.
 /// </summary>
 internal interface ColorAdjustment : IDocumentHolder
 {
-	double GetOffsetX();
-	double GetOffsetY();
-	int GetDepth();
+	double GetWidth();
+	double GetHeight();
+	int GetCount();
 }

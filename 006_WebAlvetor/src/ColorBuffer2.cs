@@ -4,17 +4,14 @@ internal sealed partial class ColorBuffer2 : StyledBase
 
 	public static Color32 FromBytes(byte[] data, int offset)
 	{
-		return RecordParser.ReadColor(data, offset);
+		return RecordParser.DecodeRgb(data, offset);
 	}
 
 	/// <summary>
 	/// Elements of this kind always report the Replicate holder kind.
 	/// </summary>
-	public override ElementKind2 Holder
+	public override ElementKind2 Holder()
 	{
-		get
-		{
 			return ElementKind2.Replicate;
-		}
 	}
 }

@@ -87,10 +87,10 @@ internal sealed partial class ColorCalibrationElement : Element
 		AttachDocument(element.GetDocument());
 	}
 
-	public override bool TryLoad(Atom atom, IndirectObject indirectObject)
+	public override bool Initialize(Atom atom, IndirectObject indirectObject)
 	{
 		// Loading succeeds only when the underlying atom is a dictionary.
-		return base.TryLoad(atom, indirectObject) && (GetAtom() is DictAtom);
+		return base.Initialize(atom, indirectObject) && (GetAtom() is DictAtom);
 	}
 
 	/// <summary>
@@ -209,9 +209,9 @@ internal sealed partial class ColorCalibrationElement : Element
 	/// <summary>
 	/// Dropping the cached arrays forces them to be rebuilt from the atom on next access.
 	/// </summary>
-	public override void ClearCache()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.ClearCache();
+		base.__nabafefce17067d440d36972f();
 		WhitePoint = null;
 		BlackPoint = null;
 		Coefficients = null;

@@ -10,7 +10,7 @@ using WebAlvetor.IG.Internal;
 /// </summary>
 [StructLayout(LayoutKind.Auto)]
 [System.Security.SecuritySafeCritical]
-internal struct ColorHandle : IStateCommittable, IValidatable {
+internal partial struct ColorHandle : IStateCommittable, IValidatable {
 
 	/// <summary>
 	/// Both declarations of each pair must keep the same parameter list. A mismatch would only fail

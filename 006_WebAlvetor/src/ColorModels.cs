@@ -374,6 +374,7 @@ internal sealed partial class ColorModels
 	[Description("Whether to render fields and annotations.")]
     public bool RenderFieldsAndAnnotations
     {
+        get { bool v = handle.GetEmbed(); GC.KeepAlive(parent); return v; }
         set
         {
             handle.SetEmbed(value);
@@ -698,8 +699,7 @@ internal sealed partial class ColorModels
 			ext = null;
 			return false;
 		}
-		// The text output honours RenderFieldsAndAnnotations. Note that this reads that property,
-		// which has no getter.
+		// The text output honours RenderFieldsAndAnnotations.
 		ext = parent.RenderText( textFormat, RenderFieldsAndAnnotations );
 		return true;
 	}

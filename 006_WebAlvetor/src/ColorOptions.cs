@@ -11,7 +11,7 @@ using WebAlvetor.IG.Atoms;
 /// Colour-correction settings with a working region that can be committed into an accumulated
 /// region; rarely used settings live in a lazily created extra block.
 /// </summary>
-internal class ColorOptions
+internal partial class ColorOptions
 {
 
 

@@ -14,7 +14,7 @@ using WebAlvetor.IG.Internal;
 	/// </summary>
 	[ StructLayout( LayoutKind.Auto ) ]
 	[ SecuritySafeCritical() ]
-	internal struct ColorPipeMapHandle : IStateCommittable, IValidatable
+	internal partial struct ColorPipeMapHandle : IStateCommittable, IValidatable
 	{
 		private IntPtr handle;
 

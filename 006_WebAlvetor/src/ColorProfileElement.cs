@@ -53,8 +53,8 @@ internal sealed partial class ColorProfileElement : Element {
 		this.AttachDocument(a.GetDocument());
 	}
 
-	public override bool TryBind(Atom a, IndirectObject b) {
-		return base.TryBind(a, b) && GetAtom() is DictAtom;
+	public override bool Initialize(Atom a, IndirectObject b) {
+		return base.Initialize(a, b) && GetAtom() is DictAtom;
 	}
 
 	/// <summary>
@@ -232,8 +232,8 @@ internal sealed partial class ColorProfileElement : Element {
 	/// <summary>
 	/// Drops the cached vector wrappers so the next getter rebuilds them from the current atom.
 	/// </summary>
-	public override void ClearCache() {
-		base.ClearCache();
+	public override void __nabafefce17067d440d36972f() {
+		base.__nabafefce17067d440d36972f();
 		FirstVector = null;
 		SecondVector = null;
 		ThirdVector = null;

@@ -105,7 +105,7 @@ public bool TryGetStrokeColor(ref ColorResolver.ColorRequest request,out Color32
 return this.ResolveColor(ref request,this.GetEffectiveScaleY(),this.GetDestProfile(),this.GetDestValues(),ref this.strokeCache,out color);}
 private bool ResolveColor(ref ColorResolver.ColorRequest request,double alpha,Atom profile,double[] values,ref ColorResolver.ColorCacheEntry cache,out Color32 color){
 // A missing profile or an empty value array cannot be resolved, so black is returned with false.
-if(profile==null||profile==ColorResolver.num||(values!=null&&values.Length==0)){
+if(profile==null||profile==ColorResolver.AlternateName||(values!=null&&values.Length==0)){
 color=Color32.Black();
 return false;}
 else if(profile==ColorResolver.GrayName){

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using WebAlvetor.IG.Atoms;
 
-internal abstract class ColorSpaceBase2 {
+internal abstract partial class ColorSpaceBase2 {
   public readonly SpecVersion Kind;
   public readonly PdfObjectKind ValueType;
   public readonly string Name;
@@ -104,7 +104,7 @@ internal abstract class ColorSpaceBase2 {
     return new ColorSpaceWrapper(colorSpace, flag);
   }
 
-  protected sealed class ColorSpaceWrapper : ExpressionBuilder3 {
+  protected sealed partial class ColorSpaceWrapper : ExpressionBuilder3 {
     private readonly ColorSpaceBase2 m_ColorSpace;
 
     public ColorSpaceWrapper(ColorSpaceBase2 colorSpace, AtomFlag flag) : base(flag, null, null) {
@@ -114,18 +114,10 @@ internal abstract class ColorSpaceBase2 {
       m_ColorSpace = colorSpace;
     }
 
-    public override SpecVersion CreateRenderer {
-      get { return CreateStyle.Kind; }
-    }
-    public override PdfObjectKind CreateLayout {
-      get { return PdfObjectKind.None; }
-    }
-    public override ColorSpaceBase2 CreateStyle {
-      get { return m_ColorSpace; }
-    }
-    public override AtomKind CreateFormat {
-      get { return m_ColorSpace.CreateWriter(); }
-    }
+    public override SpecVersion CreateRenderer() { return CreateStyle().Kind; }
+    public override PdfObjectKind CreateLayout() { return PdfObjectKind.None; }
+    public override ColorSpaceBase2 CreateStyle() { return m_ColorSpace; }
+    public override AtomKind CreateFormat() { return m_ColorSpace.CreateWriter(); }
 
     /// <summary>
     /// The wrapper is fixed, so applying it always yields the same builder with the state

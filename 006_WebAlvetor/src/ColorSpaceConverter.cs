@@ -79,6 +79,7 @@ sealed class ColorSpaceConverter : IndirectObject, IEquatable<ColorSpaceConverte
     [Description("The type of color space.")]
     public ColorSpaceKind ColorSpaceType
     {
+        get { return ParseColorSpaceType(this, Content); }
         set
         {
             if (value != ColorSpaceType)
@@ -150,7 +151,7 @@ sealed class ColorSpaceConverter : IndirectObject, IEquatable<ColorSpaceConverte
             // array, the getter returns null, and it tries again on the next call.
             if (WhitePointCache == null)
             {
-                string text = abqm(ManifestStrings.ResolveString(-42429918));
+                string text = GetValue(ManifestStrings.ResolveString(-42429918));
                 ArrayAtom array = text.StartsWith(ManifestStrings.ResolveString(-42061193)) ? (Atom.FromString(text) as ArrayAtom) : null;
                 if (array != null)
                 {
@@ -201,7 +202,7 @@ sealed class ColorSpaceConverter : IndirectObject, IEquatable<ColorSpaceConverte
         {
             if (BlackPointCache == null)
             {
-                string text = abqm(ManifestStrings.ResolveString(-42429788));
+                string text = GetValue(ManifestStrings.ResolveString(-42429788));
                 ArrayAtom array = text.StartsWith(ManifestStrings.ResolveString(-42061193)) ? (Atom.FromString(text) as ArrayAtom) : null;
                 if (array != null)
                 {
@@ -285,6 +286,7 @@ sealed class ColorSpaceConverter : IndirectObject, IEquatable<ColorSpaceConverte
     [Description("Any ICC Color Profile associated with this color space.")]
     public IccProfile IccProfile
     {
+        get { if (Soup == null) return null; int objectId = abop.GetPropInt32(LookupKeys3.LookupKey056, 0); GC.KeepAlive(this); return Soup[objectId] as IccProfile; }
         set
         {
             // Setting a different profile requires the object to belong to a document. The profile
@@ -306,7 +308,7 @@ sealed class ColorSpaceConverter : IndirectObject, IEquatable<ColorSpaceConverte
                     objectId = value.ObjectId;
                 }
                 ColorSpaceType = ColorSpaceKind.ICCBased;
-                abop.SetPropInt32(LookupKeys3.agpe, 0, objectId);
+                abop.SetPropInt32(LookupKeys3.LookupKey056, 0, objectId);
                 if (!IccProfile.onj())
                 {
                     throw WebAlvetor.ImageGlue.Internal.IGException.Create(ManifestStrings.ResolveString(-42430440));

@@ -32,10 +32,10 @@ internal class ColorSpaceElement2 : WebAlvetor.IG.Elements.Element {
      protected override void AttachDocument(IndirectObject document) {
           TryInitialize(new ArrayAtom(), document);
      }
-     public override bool TryInitialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document) {
+     public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document) {
           // Base initialisation must succeed first, and the atom is then kept only if it is an
           // array or a name, so other atom types make the call return false.
-          return base.TryInitialize(atom, document) && (GetAtom() is ArrayAtom || GetAtom() is NameAtom);
+          return base.Initialize(atom, document) && (GetAtom() is ArrayAtom || GetAtom() is NameAtom);
      }
      public ColorSpaceKind GetColorSpace() {
           return ResolveColorSpace(GetDocument(), GetAtom());

@@ -48,7 +48,7 @@ internal sealed partial class ColorSpaceElement3 : Element
   }
 
   /// <summary>Returns true if the given atom properties are valid for this element.</summary>
-  public override bool __nc7bbc7ddab846c397055ac3e(Atom aatom, IndirectObject adocument) => base.__nc7bbc7ddab846c397055ac3e(aatom, adocument) && this.GetAtom() is DictAtom;
+  public override bool Initialize(Atom aatom, IndirectObject adocument) => base.Initialize(aatom, adocument) && this.GetAtom() is DictAtom;
 
   internal override void CollectKeys(List<string> asupported)
   {

@@ -20,17 +20,17 @@ internal sealed class ColorTuning : ColorAdjustment, IDocumentHolder
         return ElementKind3.Adjustment;
     }
 
-    double ColorAdjustment.GetHue()
+    double ColorAdjustment.GetWidth()
     {
         return HueCurve.ToDouble();
     }
 
-    double ColorAdjustment.GetSaturation()
+    double ColorAdjustment.GetHeight()
     {
         return SaturationCurve.ToDouble();
     }
 
-    int ColorAdjustment.GetLuminance()
+    int ColorAdjustment.GetCount()
     {
         return LuminanceSource.GetPassCount();
     }

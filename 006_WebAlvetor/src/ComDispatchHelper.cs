@@ -113,7 +113,7 @@ internal static class ComDispatchHelper
 			switch (NativeInterop.ReadInt32At(b, layout.ItemSize + layout.ItemPadding))
 			{
 			case 0:
-				first = a.ReadName();
+				first = a.ReadNext();
 				break;
 			case 1:
 				first = a.ReadToken(out second);
@@ -186,7 +186,7 @@ internal sealed class DefaultKindProvider2 : OpcodeBase
 	}
 
 	[SpecialName]
-	public override ElementKind2 DefaultMode()
+	public override ElementKind2 Holder()
 	{
 		return ElementKind2.MbidPdfDocInfo;
 	}
@@ -236,9 +236,9 @@ internal sealed partial class GroupElement5 : Element
 		AttachDocument(a.GetDocument());
 	}
 
-	public override bool IsValid(Atom a, IndirectObject b)
+	public override bool Initialize(Atom a, IndirectObject b)
 	{
-		return base.IsValid(a, b) && GetAtom() is DictAtom;
+		return base.Initialize(a, b) && GetAtom() is DictAtom;
 	}
 
 	/// <summary>
@@ -357,9 +357,9 @@ internal sealed partial class GroupElement5 : Element
 		SetStringValue(ManifestStrings.ResolveString(-42021494), a);
 	}
 
-	public override void Clear()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.Clear();
+		base.__nabafefce17067d440d36972f();
 		Children = null;
 	}
 
@@ -368,7 +368,7 @@ internal sealed partial class GroupElement5 : Element
 		public static Element.ElementFactory CachedDefinition;
 	}
 }
-internal sealed class LabelledWidthElement : ElementNode2
+internal sealed partial class LabelledWidthElement : ElementNode2
 {
 	public LabelledWidthElement(ElementNode2 a)
 		: base(a, new LabelledWidthState())

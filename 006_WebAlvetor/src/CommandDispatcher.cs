@@ -47,54 +47,54 @@ internal sealed class CommandDispatcher
 				// The flag holder receives one bit per format kind and is written back with
 				// Commit; without Commit the flags are not applied.
 				FlagHolder flags = CreateReader(command).ReadNativeBounds();
-				flags.SetFirstFlag((changeInfo.GetFormatKind() & FormatKind.First) != 0);
-				flags.SetSecondFlag((changeInfo.GetFormatKind() & FormatKind.Second) != 0);
-				flags.SetThirdFlag((changeInfo.GetFormatKind() & FormatKind.Third) != 0);
-				flags.SetFourthFlag((changeInfo.GetFormatKind() & FormatKind.Fourth) != 0);
-				flags.SetFifthFlag((changeInfo.GetFormatKind() & FormatKind.Fifth) != 0);
+				flags.SetFirstFlag((changeInfo.GetResult() & FormatKind.First) != 0);
+				flags.SetSecondFlag((changeInfo.GetResult() & FormatKind.Second) != 0);
+				flags.SetThirdFlag((changeInfo.GetResult() & FormatKind.Third) != 0);
+				flags.SetFourthFlag((changeInfo.GetResult() & FormatKind.Fourth) != 0);
+				flags.SetFifthFlag((changeInfo.GetResult() & FormatKind.Fifth) != 0);
 				flags.Commit();
 				break;
 			}
 			case 0:
-				changeInfo.OnImageRef(CreateReader(command).ReadImageRef());
+				changeInfo.SetOptions(CreateReader(command).ReadImageRef());
 				break;
 			case 1:
-				changeInfo.OnShapeSet(CreateReader(command).ReadShapeSet());
+				changeInfo.SetEncoding(CreateReader(command).ReadShapeSet());
 				break;
 			case 2:
 				// Only glyph runs and image data can report failure through their handler result;
 				// other handlers succeed unless they throw.
-				success = changeInfo.OnGlyphRun(CreateReader(command).ReadGlyphRun());
+				success = changeInfo.IsSupported(CreateReader(command).ReadGlyphRun());
 				break;
 			case 3:
-				changeInfo.OnHeader(CreateReader(command).ReadHeader());
+				changeInfo.AddResource(CreateReader(command).ReadHeader());
 				break;
 			case 4:
-				changeInfo.OnEffect(CreateReader(command).ReadEffect());
+				changeInfo.AddFilter(CreateReader(command).ReadEffect());
 				break;
 			case 6:
-				changeInfo.OnClip(CreateReader(command).ReadClip());
+				changeInfo.AddLink(CreateReader(command).ReadClip());
 				break;
 			case 7:
-				changeInfo.OnSave();
+				changeInfo.SaveState();
 				break;
 			case 8:
-				changeInfo.OnRestore();
+				changeInfo.RestoreState();
 				break;
 			case 9:
-				success = changeInfo.OnImageData(CreateReader(command).ReadImageData());
+				success = changeInfo.TryAddFrame(CreateReader(command).ReadImageData());
 				break;
 			case 10:
-				changeInfo.OnMetrics(CreateReader(command).ReadMetrics());
+				changeInfo.SetPage(CreateReader(command).ReadMetrics());
 				break;
 			case 11:
-				changeInfo.OnTransform(CreateReader(command).ReadTransform());
+				changeInfo.SetBlendMode(CreateReader(command).ReadImageColor());
 				break;
 			case 12:
-				changeInfo.OnColor(CreateReader(command).ReadColor());
+				changeInfo.SetLayer(CreateReader(command).ReadCellOptions());
 				break;
 			case 13:
-				changeInfo.OnStroke(CreateReader(command).ReadStroke());
+				changeInfo.SetStroke(CreateReader(command).ReadStrokeParameters());
 				break;
 			// Codes 5 and 14 are accepted and succeed without any action.
 			case 5:

@@ -12,7 +12,7 @@ using WebAlvetor.IG.Internal;
 /// Maps string keys to an atom plus the context, label and queue stored with it. The table is bound
 /// to the target and key it was built from.
 /// </summary>
-internal sealed class AtomTable
+internal sealed partial class AtomTable
 {
     [StructLayout(LayoutKind.Auto)]
     private struct AtomEntry
@@ -96,7 +96,7 @@ internal sealed class AtomTable
 /// </summary>
 [StructLayout(LayoutKind.Auto)]
 [System.Security.SecuritySafeCriticalAttribute]
-internal struct NativePoint : IStateCommittable, IValidatable
+internal partial struct NativePoint : IStateCommittable, IValidatable
 {
     /// <summary>
     /// The native point handle.
@@ -905,7 +905,7 @@ internal sealed partial class AttributedElement : PageElement2
 
     public CompositeElement5 GetInner()
     {
-        return GetLinkedElement();
+        return GetInnerElement();
     }
 
     public string GetRole()
@@ -918,9 +918,9 @@ internal sealed partial class AttributedElement : PageElement2
         SetStringValue(ManifestStrings.ResolveString(-42072751), value);
     }
 
-    public override void ClearCache()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.ClearCache();
+        base.__nabafefce17067d440d36972f();
 
         // Cached child elements are dropped so that the next getter call reads them again from the
         // underlying data.

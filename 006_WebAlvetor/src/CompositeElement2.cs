@@ -53,9 +53,9 @@ internal sealed partial class CompositeElement2 : Element
         AttachDocument(parent.GetDocument());
     }
 
-    public override bool TryLoad(Atom atom, IndirectObject document)
+    public override bool Initialize(Atom atom, IndirectObject document)
     {
-        return base.TryLoad(atom, document) && GetAtom() is DictAtom;
+        return base.Initialize(atom, document) && GetAtom() is DictAtom;
     }
 
     /// <summary>
@@ -241,9 +241,9 @@ internal sealed partial class CompositeElement2 : Element
     /// <summary>
     /// Clears every cached child so they are rebuilt on next access after the dictionary changes.
     /// </summary>
-    public override void ClearCache()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.ClearCache();
+        base.__nabafefce17067d440d36972f();
         Header = null;
         Children = null;
         Start = null;

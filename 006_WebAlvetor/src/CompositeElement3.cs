@@ -41,10 +41,10 @@ internal sealed partial class CompositeElement3 : WebAlvetor.IG.Elements.Element
         }
         AttachDocument(source.GetDocument());
     }
-    public override bool __nc7bbc7ddab846c397055ac3e(WebAlvetor.IG.Atoms.Atom atom, IndirectObject reference)
+    public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject reference)
     {
         // Besides the base checks, the atom must be a DictAtom.
-        return base.__nc7bbc7ddab846c397055ac3e(atom, reference) && (!((GetAtom() is DictAtom) == false));
+        return base.Initialize(atom, reference) && (!((GetAtom() is DictAtom) == false));
     }
     public override ElementFlags GetKeyKind(string key)
     {

@@ -122,9 +122,9 @@ internal sealed partial class CompositeElement4 : Element
 	/// <summary>
 	/// The secondary child is kept when the cache is cleared.
 	/// </summary>
-	public override void ClearCache()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.ClearCache();
+		base.__nabafefce17067d440d36972f();
 		primaryChild = null;
 		tertiaryChild = null;
 	}

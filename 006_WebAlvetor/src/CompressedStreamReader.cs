@@ -11,7 +11,7 @@ using Rectangle = System.Drawing.Rectangle;
 /// Holds a zlib-wrapped buffer and inflates it. The preset data is stored here but is not read by
 /// Inflate.
 /// </summary>
-internal sealed class CompressedStreamReader {
+internal sealed partial class CompressedStreamReader {
 	private byte[]? data;
 	private byte[]? presetData;
 	

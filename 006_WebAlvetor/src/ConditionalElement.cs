@@ -43,9 +43,9 @@ internal sealed partial class ConditionalElement : Element
 	/// <summary>
 	/// Rejects atoms that are not dictionaries, so the constructors throw.
 	/// </summary>
-	public override bool ImportElement(Atom a, IndirectObject b)
+	public override bool Initialize(Atom a, IndirectObject b)
 	{
-		return base.ImportElement(a, b) && GetAtom() is DictAtom;
+		return base.Initialize(a, b) && GetAtom() is DictAtom;
 	}
 
 	internal override void CollectKeys(List<string> a)
@@ -149,9 +149,9 @@ internal sealed partial class ConditionalElement : Element
 	/// <summary>
 	/// Clears the cached child so it is re-read after reset.
 	/// </summary>
-	public override void ResetObject()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.ResetObject();
+		base.__nabafefce17067d440d36972f();
 		child = null;
 	}
 }

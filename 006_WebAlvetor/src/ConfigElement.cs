@@ -61,9 +61,9 @@ internal sealed partial class ConfigElement:Element {
     /// <summary>
     /// Returns a value indicating whether the given atom and object is valid for this element.
     /// </summary>
-    public override bool IsValid(Atom a,IndirectObject b){
+    public override bool Initialize(Atom a,IndirectObject b){
       // Beyond the base check, the element's atom must be a dictionary.
-      return base.IsValid(a,b) && GetAtom() is DictAtom;
+      return base.Initialize(a,b) && GetAtom() is DictAtom;
     }
     /// <summary>
     /// Returns a flag defining the rules around the named attribute.
@@ -761,10 +761,10 @@ internal sealed partial class ConfigElement:Element {
       SetStringValue(ManifestStrings.ResolveString(-42023662),a);
     }
     // Free resources.
-    public override void Release(){
+    public override void __nabafefce17067d440d36972f(){
       // After the base release, every child reference is dropped so that the released element
       // holds no subtree.
-      base.Release();
+      base.__nabafefce17067d440d36972f();
       Children=null;
       Extras=null;
       Kind=null;

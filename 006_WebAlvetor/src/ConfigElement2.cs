@@ -38,10 +38,10 @@ internal sealed class ConfigElement2 : Element{
 		if(in_Proc == CreateMode.Borrowed ) SetOwnsAtom(false);
 		AttachDocument(in_Element.GetDocument());
 		}
-	public override bool TryLoad(Atom in_Atom,IndirectObject in_Parent){
+	public override bool Initialize(Atom in_Atom,IndirectObject in_Parent){
 		// A successful base load is not enough: the atom must also be a DictAtom, or the element
 		// is rejected.
-		return base.TryLoad(in_Atom,in_Parent) && GetAtom() is DictAtom;
+		return base.Initialize(in_Atom,in_Parent) && GetAtom() is DictAtom;
 		}
 	internal override void CollectKeys(List<string> in_Keys) {
 		base.CollectKeys(in_Keys);
@@ -101,7 +101,7 @@ internal sealed class ConfigElement2 : Element{
 	public void SetOrder(int? in_Value) {
 		SetIntValue(ManifestStrings.ResolveString(-42073106), in_Value);
 		}
-	public override void Invalidate() {
-		base.Invalidate();
+	public override void __nabafefce17067d440d36972f() {
+		base.__nabafefce17067d440d36972f();
 		}
 	}

@@ -22,7 +22,7 @@ internal sealed partial class ConfigurationStore
 			// A null path with fallback enabled reaches the application configuration, because
 			// File.Exists returns false for null.
 			OpenConfiguration(GetCustomConfigPath(useCustomFile), true);
-			Initialize();
+			LoadSection();
 		}
 	}
 
@@ -33,7 +33,7 @@ internal sealed partial class ConfigurationStore
 		}
 		lock (syncRoot) {
 			OpenConfiguration(path, false);
-			Initialize();
+			LoadSection();
 		}
 	}
 
@@ -44,7 +44,7 @@ internal sealed partial class ConfigurationStore
 		}
 		lock (syncRoot) {
 			this.configuration = configuration;
-			Initialize();
+			LoadSection();
 		}
 	}
 
@@ -66,7 +66,7 @@ internal sealed partial class ConfigurationStore
 				string path = configuration.FilePath;
 				configuration = null;
 				OpenConfiguration(path, false);
-				Initialize();
+				LoadSection();
 				result = true;
 				if (clearCustomFile) {
 					ImageGlueSettings.RemoveValue(ManifestStrings.ResolveString(-42398428));

@@ -1,4 +1,4 @@
-internal sealed class ConnectionOptions
+internal sealed partial class ConnectionOptions
 {
     public string Endpoint;
 

@@ -5,13 +5,13 @@ using System.Runtime.CompilerServices;
 /// A connector figure made of a start anchor and a list of segments; the figure's current point is
 /// the end of its last segment.
 /// </summary>
-internal sealed class ConnectorPath : IPathFigure<ItemAccessBase, ValueNode2, ConnectorPath.SegmentBase, ColorSpacePair>
+internal sealed partial class ConnectorPath : IPathFigure<ItemAccessBase, ValueNode2, ConnectorPath.SegmentBase, ColorSpacePair>
 {
 	/// <summary>
 	/// Base for all segments. End is the segment's end pair, and the index-based lookups read
 	/// points from it.
 	/// </summary>
-	internal abstract class SegmentBase : IEndpointProvider<ColorSpacePair>
+	internal abstract partial class SegmentBase : IEndpointProvider<ColorSpacePair>
 	{
 		public ColorSpacePair End;
 

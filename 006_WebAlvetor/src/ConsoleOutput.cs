@@ -3,7 +3,7 @@ using System;
 /// <summary>
 /// Opens a console device and makes it the standard output.
 /// </summary>
-internal static class ConsoleOutput {
+internal static partial class ConsoleOutput {
 	#region static fields
 
 	// Handle of the opened output device.

@@ -43,9 +43,9 @@ internal sealed partial class ContainerBlock : WebAlvetor.IG.Elements.Element
             AttachDocument(element.GetDocument());
         }
 
-        public override bool __nc7bbc7ddab846c397055ac3e(WebAlvetor.IG.Atoms.Atom atom, IndirectObject obj)
+        public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject obj)
         {
-            return base.__nc7bbc7ddab846c397055ac3e(atom, obj) && GetAtom() is DictAtom;
+            return base.Initialize(atom, obj) && GetAtom() is DictAtom;
         }
 
         internal override void CollectKeys(System.Collections.Generic.List<string> keys)

@@ -52,9 +52,9 @@ internal sealed partial class ContainerElement
     /// <summary>
     /// Binding succeeds only when the base binding works and the bound atom is a dictionary.
     /// </summary>
-    public override bool TryBind(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner)
+    public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner)
     {
-        return base.TryBind(atom, owner) && this.GetAtom() is DictAtom;
+        return base.Initialize(atom, owner) && this.GetAtom() is DictAtom;
     }
 
     /// <summary>
@@ -198,9 +198,9 @@ internal sealed partial class ContainerElement
     /// <summary>
     /// Clears the cached parent and source so they are read again from the atom.
     /// </summary>
-    public override void ResetCache()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.ResetCache();
+        base.__nabafefce17067d440d36972f();
         this.parentElement = null;
         this.sourceRef = null;
     }

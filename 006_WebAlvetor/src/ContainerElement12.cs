@@ -63,9 +63,9 @@ using WebAlvetor.IG.Elements;
 		/// 
 		/// </summary>
 		/// <returns>true if and only if the element is derived from the provided source</returns>
-		public override bool __nc7bbc7ddab846c397055ac3e( Atom atom, IndirectObject source )
+		public override bool Initialize( Atom atom, IndirectObject source )
 		{
-			return base.__nc7bbc7ddab846c397055ac3e(atom,source) && GetAtom() is DictAtom;
+			return base.Initialize(atom,source) && GetAtom() is DictAtom;
 		}
 
 		/// <summary>

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 
-internal abstract class ContainerElement13 : ElementNode2
+internal abstract partial class ContainerElement13 : ElementNode2
 {
     public sealed class LayoutData : ElementNode2.PendingState
     {

@@ -72,7 +72,7 @@ internal sealed partial class ContainerElement15 : WebAlvetor.IG.Elements.Elemen
 	/// <summary>
 	/// Valid only when the base check passes and the atom is a dictionary.
 	/// </summary>
-	public override bool __nc7bbc7ddab846c397055ac3e(Atom a, IndirectObject b) => base.__nc7bbc7ddab846c397055ac3e(a, b) && GetAtom() is DictAtom;
+	public override bool Initialize(Atom a, IndirectObject b) => base.Initialize(a, b) && GetAtom() is DictAtom;
 
 	public override ElementFlags GetKeyKind(string a)
 	{

@@ -59,10 +59,10 @@ internal sealed partial class ContainerElement19 : Element {
 		AttachDocument(that.GetDocument());
 	}
 	
-	public override bool TryLoad(Atom atom0, IndirectObject options) {
+	public override bool Initialize(Atom atom0, IndirectObject options) {
 		// The base load must succeed first, and the loaded atom must be a dictionary, or the
 		// element is rejected.
-		return base.TryLoad(atom0, options) && (GetAtom() is DictAtom);
+		return base.Initialize(atom0, options) && (GetAtom() is DictAtom);
 	}
 	
 	public override ElementFlags GetKeyKind(string name) {
@@ -179,8 +179,8 @@ internal sealed partial class ContainerElement19 : Element {
 		}
 	}
 	
-	public override void Reset() {
-		base.Reset();
+	public override void __nabafefce17067d440d36972f() {
+		base.__nabafefce17067d440d36972f();
 		// Cached children are dropped so they are read again from the atom on next access.
 		ChildElementOne = null;
 		ChildElementTwo = null;

@@ -52,11 +52,11 @@ internal sealed partial class ContainerElement2 :
     }
     AttachDocument(a.GetDocument());
   }
-  public override bool IsValid(
+  public override bool Initialize(
     WebAlvetor.IG.Atoms.Atom a,
     IndirectObject b)
   {
-    return (base.IsValid(a, b) && ((object) GetAtom() is DictAtom));
+    return (base.Initialize(a, b) && ((object) GetAtom() is DictAtom));
   }
   /// <summary>
   /// The four keys added here must stay in step with GetKeyKind and with the order Accept visits
@@ -210,9 +210,9 @@ internal sealed partial class ContainerElement2 :
   /// <summary>
   /// Dropping both caches here means later visits must rebuild them before use.
   /// </summary>
-  public override void ClearCaches(
+  public override void __nabafefce17067d440d36972f(
     ) {
-    base.ClearCaches();
+    base.__nabafefce17067d440d36972f();
     StringCache = null;
     ElementCache = null;
   }

@@ -53,9 +53,9 @@ internal sealed partial class ContainerElement20 : Element
         AttachDocument(element.GetDocument());
     }
 
-    public override bool Load(Atom atom, IndirectObject document)
+    public override bool Initialize(Atom atom, IndirectObject document)
     {
-        if (!(base.Load(atom, document) && GetAtom() is DictAtom))
+        if (!(base.Initialize(atom, document) && GetAtom() is DictAtom))
         {
             return false;
         }
@@ -154,9 +154,9 @@ internal sealed partial class ContainerElement20 : Element
         SetStringValue(ManifestStrings.ResolveString(-42045466), value);
     }
 
-    public override void ClearCache()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.ClearCache();
+        base.__nabafefce17067d440d36972f();
         // Clears all three cached parts, so they are reloaded from the atom.
         LeftPart = null;
         RightPart = null;

@@ -46,8 +46,8 @@ internal sealed partial class ContainerElement21 : Element {
 		Load(new StreamObject(input.ObjectSoup));
 	}
 
-	public override bool Load(Atom atom, IndirectObject obj) {
-		if (base.Load(atom, obj)) {
+	public override bool Initialize(Atom atom, IndirectObject obj) {
+		if (base.Initialize(atom, obj)) {
 			// A successful base load still fails unless the owning document is a stream object.
 			return GetOwningDocument() is StreamObject;
 		}
@@ -174,8 +174,8 @@ internal sealed partial class ContainerElement21 : Element {
 		SetIntValue(ManifestStrings.ResolveString(-42019971), value);
 	}
 
-	public override void Reset() {
-		base.Reset();
+	public override void __nabafefce17067d440d36972f() {
+		base.__nabafefce17067d440d36972f();
 		// Clears the parent link along with the base state.
 		parent = null;
 	}

@@ -35,9 +35,9 @@ internal sealed partial class ContainerElement22 : Element
 			SetOwnsAtom (false);
 		AttachDocument (source.GetDocument ());
 	}
-	public override bool Bind (Atom atom, IndirectObject owner)
+	public override bool Initialize (Atom atom, IndirectObject owner)
 	{
-		return base.Bind (atom, owner) && (object)GetAtom () is DictAtom;
+		return base.Initialize (atom, owner) && (object)GetAtom () is DictAtom;
 	}
 	internal override void CollectKeys (List<string> keys)
 	{
@@ -116,9 +116,9 @@ internal sealed partial class ContainerElement22 : Element
 	{
 		SetStringValue (ManifestStrings.ResolveString (-42070989), value);
 	}
-	public override void Reset ()
+	public override void __nabafefce17067d440d36972f ()
 	{
-		base.Reset ();
+		base.__nabafefce17067d440d36972f ();
 		// Cached children are dropped so they are read again from the atom on the next access.
 		childElements = null;
 		contentStyle = null;

@@ -39,7 +39,7 @@ internal sealed partial class ContainerElement4 : Element {
 	#endregion Constructors
 	#region Overrides
 	//=  valid only when the common validation passes and the atom is a dictionary.
-	public override bool __nc7bbc7ddab846c397055ac3e(Atom atom,IndirectObject store) { return base.__nc7bbc7ddab846c397055ac3e(atom,store) && GetAtom() is DictAtom; }
+	public override bool Initialize(Atom atom,IndirectObject store) { return base.Initialize(atom,store) && GetAtom() is DictAtom; }
 	//[[Description("[Internal Use Only] Determines whether a child object is fixed, unique, or can be duplicated.")]]
 	public override ElementFlags GetKeyKind(string childName) {
 		ElementFlags result = base.GetKeyKind(childName);

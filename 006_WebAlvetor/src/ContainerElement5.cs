@@ -107,8 +107,8 @@ internal sealed partial class ContainerElement5 : AnnotatedElement {
 		}
 	}
 
-	public override void ReleaseReferences() {
-		base.ReleaseReferences();
+	public override void __nabafefce17067d440d36972f() {
+		base.__nabafefce17067d440d36972f();
 		children = null;
 	}
 }

@@ -32,10 +32,10 @@ internal sealed partial class ContainerElement6 : Element {
   #endregion
 
   #region Element Member Functions
-  public override bool TryInitialize(Atom _attribname, IndirectObject _namespace) {
+  public override bool Initialize(Atom _attribname, IndirectObject _namespace) {
     // Initialization fails unless the underlying atom is a dictionary, and the constructors then
     // throw ArgumentException.
-    return base.TryInitialize(_attribname, _namespace) && GetAtom() is DictAtom;
+    return base.Initialize(_attribname, _namespace) && GetAtom() is DictAtom;
   }
   public override ElementFlags GetKeyKind(string _name) {
     ElementFlags _rslt = base.GetKeyKind(_name);
@@ -107,8 +107,8 @@ internal sealed partial class ContainerElement6 : Element {
   public void SetTitle(string _value) {
     SetStringValue(ManifestStrings.ResolveString(-42070989), _value);
   }
-  public override void Reset() {
-    base.Reset();
+  public override void __nabafefce17067d440d36972f() {
+    base.__nabafefce17067d440d36972f();
     // Cached child wrappers are dropped so they are fetched again after a reset.
     Content = null;
     Children = null;

@@ -50,8 +50,8 @@ internal sealed partial class ContainerElement7 : Element {
 	/// Binding also requires the underlying atom to be a dictionary, so a non-dictionary atom makes
 	/// the object-based constructors throw.
 	/// </summary>
-	public override bool __nc7bbc7ddab846c397055ac3e(Atom atom, IndirectObject obj) {
-		return base.__nc7bbc7ddab846c397055ac3e(atom, obj) && GetAtom() is DictAtom;
+	public override bool Initialize(Atom atom, IndirectObject obj) {
+		return base.Initialize(atom, obj) && GetAtom() is DictAtom;
 	}
 
 	/// <summary>

@@ -11,7 +11,7 @@ private List<ElementNode2> children = new List<ElementNode2>();
 		{
 Load();
 // Cleared after Load so the base setting does not apply to this node.
-aesh = false;
+Enabled = false;
 		}
 
 	public override void Load()

@@ -137,9 +137,9 @@ internal sealed partial class ContentElement : AnnotatedElement
         SetStringValue(ManifestStrings.ResolveString(-42070989), value);
     }
 
-    public override void Reset()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.Reset();
+        base.__nabafefce17067d440d36972f();
         // The child rectangle is dropped on reset.
         childElement = null;
     }

@@ -161,7 +161,7 @@ abstract partial class ContentInterpreter : IDisposable {
 		if (stream == null) {
 			return false;
 		}
-		ObjectKind2 kind = stream.Header.GetDescriptor().Kind;
+		ObjectKind2 kind = stream.Handle.GetObjectType().Kind;
 		// This keeps the stream alive until its header has been read.
 		GC.KeepAlive(stream);
 		return kind == ObjectKind2.Form;
@@ -545,7 +545,7 @@ abstract partial class ContentInterpreter : IDisposable {
 						ReportValue(parser, token.OperatorText, x2, y2);
 					}
 					if ((processFlags & ProcessFlag.Path) != 0) {
-						pathBuilder.SmoothCurveTo(VectorPath.ControlMode.SecondFromEnd, x1, y1, x2, y2);
+						pathBuilder.SmoothCurveTo(VectorPath.ControlMode.SecondAtEnd, x1, y1, x2, y2);
 					}
 				}
 			}
@@ -706,7 +706,7 @@ abstract partial class ContentInterpreter : IDisposable {
 						lineOffset.Y = 0d;
 						// Setting the text matrix replaces the previous one, and it clears both
 						// the line offset and the cursor.
-						scratchMatrix.CopyTo(textMatrix);
+						textMatrix.SetIdentity(); textMatrix.Append(scratchMatrix);
 					}
 				}
 			}

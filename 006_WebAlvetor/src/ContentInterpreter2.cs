@@ -9,7 +9,7 @@ using WebAlvetor.IG.Atoms;
 /// <summary>
 /// Helper service for interpreting Pdf content streams.
 /// </summary>
-internal class ContentInterpreter2
+internal partial class ContentInterpreter2
 {
     #region Private Fields
 
@@ -1050,7 +1050,7 @@ internal class ContentInterpreter2
     /// <summary>
     /// The text and line matrices of a text object.
     /// </summary>
-    internal sealed class TextContext
+    internal sealed partial class TextContext
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal AffineTransform defaultTextMatrix;
@@ -1145,7 +1145,7 @@ internal class ContentInterpreter2
     /// <summary>
     /// The graphics state of a content stream.
     /// </summary>
-    internal sealed class GraphicsState
+    internal sealed partial class GraphicsState
     {
         private string _strokeColorSpace;
         private string _fillColorSpace;

@@ -545,7 +545,7 @@ internal abstract class ContentStateManager
             try
             {
                   Slot<IndirectObject> resource = default(Slot<IndirectObject>);
-                  if (viewport.GetCamera().zcm() != null)
+                  if (viewport.GetCamera().GetSecond() != null)
                   {
                         bool applyImmediately;
                         resource = this.LoadResource(viewport, out applyImmediately);
@@ -803,7 +803,7 @@ internal abstract class ContentStateManager
                               return false;
                         Slot<IndirectObject> resource;
                         resource = default(Slot<IndirectObject>);
-                        if (provider.GetSecondValue().adey() != null)
+                        if (provider.GetSecondValue().GetSecond() != null)
                         {
                               resource = this.LoadResource(provider, bounds);
                               if (resource.IsNull())
@@ -902,7 +902,7 @@ internal abstract class ContentStateManager
                               return false;
                         Slot<IndirectObject> resource;
                         resource = default(Slot<IndirectObject>);
-                        if (provider.GetSecondValue().adey() != null)
+                        if (provider.GetSecondValue().GetSecond() != null)
                         {
                               resource = this.LoadResource(provider, bounds);
                               if (resource.IsNull())

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using WebAlvetor.IG.Atoms;
-using IGException = WebAlvetor.ImageGlue.Internal.IGException;
 
 /// <summary>
 /// Walks one content stream at a time, tracking paint state, transparency, collected images and
@@ -42,7 +41,7 @@ internal sealed class ContentStreamInterpreter : ContentInterpreter
 		_documentContext = a;
 	}
 
-	protected override void OnDispose(bool a)
+	protected override void Dispose(bool a)
 	{
 		if (a && _nameAtom != null)
 		{
@@ -57,7 +56,7 @@ internal sealed class ContentStreamInterpreter : ContentInterpreter
 			_fontSet.Commit();
 			_fontSet = default(FontDecoderHandle);
 		}
-		base.OnDispose(a);
+		base.Dispose(a);
 	}
 
 	protected override PageRef CreateTokenizer()
@@ -287,7 +286,7 @@ internal sealed class ContentStreamInterpreter : ContentInterpreter
 		return r;
 	}
 
-	protected override String DoPreVisitInlineImage(String a)
+	protected override String HandleRenderingIntent(String a)
 	{
 		if (_renderingIntentKind == null)
 		{
@@ -306,10 +305,10 @@ internal sealed class ContentStreamInterpreter : ContentInterpreter
 
 		GetActionResolver().ValidateOperands(_renderingIntentKind, string.Format(ManifestStrings.ResolveString(-42252550), _element.Name, pdfWriterOffset), _renderingIntentKind.Name,
 			target, _nameAtom, null, ((IOptionsProvider)_parser).GetOptions());
-		return base.DoPreVisitInlineImage(a);
+		return base.HandleRenderingIntent(a);
 	}
 
-	protected override String DoPreVisitImage(DictAtom a)
+	protected override String HandleInlineImageDictionary(DictAtom a)
 	{
 		if (_inlineImageKind == null)
 		{

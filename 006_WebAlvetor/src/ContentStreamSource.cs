@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-internal sealed class ContentStreamSource:StreamBase{
+internal sealed partial class ContentStreamSource:StreamBase{
 public DataBuffer Buffer;
 public int BufferOffset;
 public int BufferLength;
@@ -22,12 +22,12 @@ if(buffer==null){{
 return null;}
 }
 // A zero length means the range is not yet prepared, so preparation runs once here.
-if(buffer.acan<=0){
-if(buffer.acan<0){{
+if(buffer.size<=0){
+if(buffer.size<0){{
 return null;}
 }
-if(buffer.acal.Length!=0&&!StreamBase.jno(buffer.acal,0,ref buffer.acam,ref buffer.acan)){{
-buffer.acan=-1;
+if(buffer.vec.Length!=0&&!StreamBase.jno(buffer.vec,0,ref buffer.offset,ref buffer.size)){{
+buffer.size=-1;
 return null;}
 }
 }
@@ -41,8 +41,8 @@ this.BufferLength=-1;
 return null;}
 }
 }
-if(buffer.acan>0){{
-return new StreamBase.DecodingStream(buffer.acal,buffer.acam,buffer.acan,this.jnn,this.BufferOffset,this.BufferLength);}
+if(buffer.size>0){{
+return new StreamBase.DecodingStream(buffer.vec,buffer.offset,buffer.size,this.jnn,this.BufferOffset,this.BufferLength);}
 }
 // The end position is treated as exclusive, so the stream length is BufferLength minus
 // BufferOffset.

@@ -5,7 +5,7 @@ using WebAlvetor.IG.Atoms;
 /// Callback surface for a content walk; implementations receive elements, text, values, resources
 /// and operators in document order and a final Finish.
 /// </summary>
-internal abstract class ContentVisitor
+internal abstract partial class ContentVisitor
 {
     public abstract bool __nc7f2f9e2456c529f880eaff1(WebAlvetor.IG.Elements.Element element);
     public abstract void __nc7f2f9e2456c529f880eaff1(string text);

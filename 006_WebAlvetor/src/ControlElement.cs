@@ -49,9 +49,9 @@ internal sealed partial class ControlElement : Element
         AttachDocument(element.GetDocument());
     }
 
-    public override bool Load(Atom atom, IndirectObject document)
+    public override bool Initialize(Atom atom, IndirectObject document)
     {
-        if (!(base.Load(atom, document) && GetAtom() is DictAtom))
+        if (!(base.Initialize(atom, document) && GetAtom() is DictAtom))
         {
             return false;
         }
@@ -207,9 +207,9 @@ internal sealed partial class ControlElement : Element
         SetBoolValue(ManifestStrings.ResolveString(-42031019), value);
     }
 
-    public override void ClearCache()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.ClearCache();
+        base.__nabafefce17067d440d36972f();
         // Clears the cached child group, so it is resolved again on the next access.
         ChildGroup = null;
     }

@@ -6,7 +6,7 @@ internal sealed class ConvertibleComparer<T0> : PrimitiveComparer<T0> where T0 :
 		return CompareValues(x, y);
 	}
 
-	public override int __n305af6874c645aa2fe5caef5(T0 x, T0 y) {
+	public override int Difference(T0 x, T0 y) {
 		return CompareValues(x, y);
 	}
 

@@ -16,7 +16,7 @@ internal sealed class CookieAwareWebClient : WebClient {
 
 	private WebResponse lastResponse = null;
 
-	private PropertyBag settings = null;
+	private PropertyBag settings = default;
 
 	private bool useCookies = true;
 

@@ -142,8 +142,8 @@ internal sealed partial class CoordinateElement : DoubleArrayElement {
     /// <summary>
     /// Drops all three cached array wrappers.
     /// </summary>
-    public override void ClearCache() {
-        base.ClearCache();
+    public override void __nabafefce17067d440d36972f() {
+        base.__nabafefce17067d440d36972f();
         XValues = null;
         YValues = null;
         Points = null;

@@ -1,7 +1,7 @@
 /// <summary>
 /// Converts coordinates between flipped and default PDF page space.
 /// </summary>
-internal static class CoordinateTransform {
+internal static partial class CoordinateTransform {
 	#region static fields
 
 	// If true, the vertical axis is flipped against a page height of 792 points.

@@ -1,6 +1,6 @@
 using System;
 
-internal sealed class CursorState
+internal sealed partial class CursorState
 {
 	public double X;
 	public double Y;

@@ -39,9 +39,9 @@ sealed class CustomElement : Element
         AttachDocument(a.GetDocument());
     }
 
-    public override bool TryAttach(Atom a, IndirectObject b)
+    public override bool Initialize(Atom a, IndirectObject b)
     {
-        return base.TryAttach(a, b) && GetAtom() is DictAtom;
+        return base.Initialize(a, b) && GetAtom() is DictAtom;
     }
 
     public override ElementFlags GetKeyKind(string a)
@@ -154,8 +154,8 @@ sealed class CustomElement : Element
         SetDoubleValue(ManifestStrings.ResolveString(-42030328), a);
     }
 
-    public override void Invalidate()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.Invalidate();
+        base.__nabafefce17067d440d36972f();
     }
 }

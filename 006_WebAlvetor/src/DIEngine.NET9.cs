@@ -21,7 +21,7 @@ internal sealed partial class ContentElement3 : ColorSpaceElement2 {
     /// be applied, so a constructed instance always has contents.
     /// </summary>
     public ContentElement3(Atom contents, IndirectObject document) : this() {
-        if (!ApplyContents(contents, document)) {
+        if (!Initialize(contents, document)) {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
     }
@@ -29,7 +29,7 @@ internal sealed partial class ContentElement3 : ColorSpaceElement2 {
     /// Same rule as above, but the contents come from the document object alone.
     /// </summary>
     public ContentElement3(IndirectObject document) : this() {
-        if (!ApplyContents(document)) {
+        if (!Initialize(document)) {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
     }

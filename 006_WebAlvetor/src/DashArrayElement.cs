@@ -162,9 +162,9 @@ internal sealed partial class DashArrayElement : SampleElement
 	/// <summary>
 	/// Clears both cached arrays so they reload on the next access.
 	/// </summary>
-	public override void ClearCache()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.ClearCache();
+		base.__nabafefce17067d440d36972f();
 		this.Dashes = null;
 		this.DashPhases = null;
 	}

@@ -62,11 +62,11 @@ internal sealed partial class DashStyleElement : CaptionElement2
 		Load(new StreamObject(a.ObjectSoup));
 	}
 
-	public override bool Load(Atom a, IndirectObject b)
+	public override bool Initialize(Atom a, IndirectObject b)
 	{
 		// Loading succeeds only if the base load succeeds and the owning document is a
 		// StreamObject.
-		return base.Load(a, b) && GetOwningDocument() is StreamObject;
+		return base.Initialize(a, b) && GetOwningDocument() is StreamObject;
 	}
 
 	internal override void CollectKeys(List<string> a)
@@ -298,9 +298,9 @@ internal sealed partial class DashStyleElement : CaptionElement2
 	}
 
 	/// Force cached children to release resources
-	public override void ReleaseChildren()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.ReleaseChildren();
+		base.__nabafefce17067d440d36972f();
 		rectElement = null;
 		resourcesElement = null;
 		matrixElement = null;

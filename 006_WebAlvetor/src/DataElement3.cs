@@ -50,10 +50,10 @@ internal partial class DataElement3 : Element
         AttachDocument(element.GetDocument());
     }
 
-    public override bool Load(Atom atom, IndirectObject document)
+    public override bool Initialize(Atom atom, IndirectObject document)
     {
         // Load succeeds only if the base load succeeds and the atom is a dictionary.
-        if (!(base.Load(atom, document) && GetAtom() is DictAtom))
+        if (!(base.Initialize(atom, document) && GetAtom() is DictAtom))
         {
             return false;
         }
@@ -172,9 +172,9 @@ internal partial class DataElement3 : Element
         public static Element.ElementFactory Instance;
     }
 
-    public override void ClearCache()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.ClearCache();
+        base.__nabafefce17067d440d36972f();
         // Clears the cached metadata, so the next read comes from the atom again.
         Body = null;
     }

@@ -41,7 +41,7 @@ sealed class DeferredTag:PatternBase {
 			// The argument picks which data the next ResolvePointer returns. The call and the read
 			// must stay in the same lock.
 			nativeSite.InvokeNative (1);
-			names_ = NativeReader.ReadNames (nativeSite.ResolvePointer ());
+			names_ = NativeReader.ReadUnicodeStrings (nativeSite.ResolvePointer ());
 		}
 		return names_;
 	}
@@ -49,7 +49,7 @@ sealed class DeferredTag:PatternBase {
 		PixelBuffer2 result_ = null;
 		lock (nativeSite.AsObject ()) {
 			nativeSite.InvokeNative (2);
-			NativeReader? reader_ = NativeReader.Open (nativeSite.ResolvePointer ());
+			NativeReader? reader_ = NativeReader.FromPointer (nativeSite.ResolvePointer ());
 			// A missing reader gives a null source here, whereas GetResources and HasPatternFlag
 			// throw.
 			if (reader_.HasValue) result_ = reader_.GetValueOrDefault ().ReadMatrix ();
@@ -69,7 +69,7 @@ sealed class DeferredTag:PatternBase {
 		if (bytes == null) {
 			lock (nativeSite.AsObject ()) {
 				nativeSite.InvokeNative (3);
-				bytes = NativeReader.ReadBytes (nativeSite.ResolvePointer ());
+				bytes = NativeReader.ReadByteArray (nativeSite.ResolvePointer ());
 			}
 		}
 		return bytes;
@@ -93,7 +93,7 @@ sealed class DeferredTag:PatternBase {
 		if (resources == null) {
 			lock (nativeSite.AsObject ()) {
 				nativeSite.InvokeNative (5);
-				NativeReader? reader_ = NativeReader.Open (nativeSite.ResolvePointer ());
+				NativeReader? reader_ = NativeReader.FromPointer (nativeSite.ResolvePointer ());
 				if (!reader_.HasValue) throw new DataSourceException (ManifestStrings.ResolveString (-42025472));
 				resources = reader_.GetValueOrDefault ().ReadFrame ();
 			}
@@ -118,7 +118,7 @@ sealed class DeferredTag:PatternBase {
 		}
 		lock (nativeSite.AsObject ()) {
 			nativeSite.InvokeNative (4);
-			NativeReader? reader_ = NativeReader.Open (nativeSite.ResolvePointer ());
+			NativeReader? reader_ = NativeReader.FromPointer (nativeSite.ResolvePointer ());
 			if (!reader_.HasValue) throw new DataSourceException (ManifestStrings.ResolveString (-42025472));
 			patternFlag = new bool? (result_ = reader_.GetValueOrDefault ().ReadBool ());
 		}

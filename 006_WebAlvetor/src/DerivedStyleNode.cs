@@ -3,7 +3,7 @@
 	/// <summary>
 	/// Leaf node carrying a fixed version and object kind; it has no style and no format.
 	/// </summary>
-	internal sealed class DerivedStyleNode : ExpressionBuilder3
+	internal sealed partial class DerivedStyleNode : ExpressionBuilder3
 	{
 		private readonly SpecVersion version;
 

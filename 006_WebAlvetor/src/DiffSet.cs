@@ -972,7 +972,7 @@ internal sealed partial class DiffSet : IEnumerable<KeyValuePair<int, IClipRegio
 			{
 				if (!(atom._painter is StubResolver))
 					return;
-				if (!state.Header.aarc())
+				if (!state.Header.HasUnload2())
 				{
 					int index = blocks.Count;
 					while (index > 0)

@@ -34,7 +34,7 @@ internal class DisplayElement : Element {
       settings=a;
     }
 
-    public override bool Bind(Atom a,IndirectObject b) {
+    public override bool Initialize(Atom a,IndirectObject b) {
       DictAtom dict = b.ResolveAtom(a) as DictAtom;
       if (dict!=null && dict.Count>0) {
         if (dict.HasKey(ManifestStrings.ResolveString(-42021727))||
@@ -44,7 +44,7 @@ internal class DisplayElement : Element {
             SetOwnsAtom(false);
         }
       }
-      return base.Bind(a,b) && GetAtom() is DictAtom;
+      return base.Initialize(a,b) && GetAtom() is DictAtom;
     }
 
     public bool IsUnset() {

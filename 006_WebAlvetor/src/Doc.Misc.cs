@@ -116,7 +116,7 @@ internal partial class Document2 : IDisposable
 		UpdateUnits();
 		ApplyDefaults();
 		ScriptEngineLoader.EnsureLoaded();
-		NativeLicensing.foj();
+		NativeLicensing.KeepLicenseAlive();
 		// This keeps the object alive until the native-backed initialisation has finished.
 		GC.KeepAlive(this);
 	}
@@ -133,7 +133,7 @@ internal partial class Document2 : IDisposable
 		SetInfo(0,ManifestStrings.ResolveString(-42059955),true);
 		SetInfo(0,ManifestStrings.ResolveString(-42059939),true);
 		SetInfo(0,ManifestStrings.ResolveString(-42059859),true);
-		TextStyle.SyntheticBoldMethod = TextStyle3.yo.YLine;
+		TextStyle.SyntheticBoldMethod = SyntheticBold.YLine;
 	}
 
 	/// <summary>
@@ -275,6 +275,7 @@ internal partial class Document2 : IDisposable
 	[Description("The ID of the current page.")]
 	public virtual int CurrentPage
 	{
+		get { return nativeDocument.GetCount(); }
 		set
 		{
 			nativeDocument.SetCount(value);
@@ -290,9 +291,10 @@ internal partial class Document2 : IDisposable
 	[Description("The ID of the current font.")]
 	public virtual int CurrentFontId
 	{
+		get { return textStyle.nativeStyle.GetInt5(); }
 		set
 		{
-			textStyle.nativeStyle.qmn(value);
+			textStyle.nativeStyle.SetInt5(value);
 			GC.KeepAlive(textStyle);
 		}
 	}
@@ -304,6 +306,7 @@ internal partial class Document2 : IDisposable
 	[Description("The current text size (points).")]
 	public virtual int TextSize
 	{
+		get { return (int)textStyle.Size; }
 		set
 		{
 			textStyle.Size = value;
@@ -317,6 +320,7 @@ internal partial class Document2 : IDisposable
 	[Description("The current line width (points).")]
 	public virtual double LineWidth
 	{
+		get { return nativeDocument.GetDoubleValue(); }
 		set
 		{
 			nativeDocument.SetDoubleValue(value);
@@ -327,12 +331,12 @@ internal partial class Document2 : IDisposable
 	[Category("Settings")]
 	[Description("The horizontal positioning factor (0 to 1).")]
 	[System.Obsolete("Use 'Doc.TextStyle.HPos' instead.")]
-	public virtual double HorizontalPosition { set { textStyle.nativeStyle.qmp(value); GC.KeepAlive(textStyle); } }
+	public virtual double HorizontalPosition { set { textStyle.nativeStyle.SetDouble10(value); GC.KeepAlive(textStyle); } }
 	
 	[Category("Settings")]
 	[Description("The vertical positioning factor (0 to 1).")]
 	[System.Obsolete("Use 'Doc.TextStyle.VPos' instead.")]
-	public virtual double VerticalPosition { set { textStyle.nativeStyle.qmr(value); GC.KeepAlive(textStyle); } }		
+	public virtual double VerticalPosition { set { textStyle.nativeStyle.SetDouble11(value); GC.KeepAlive(textStyle); } }		
 
 	/// <summary>
 	/// The current drawing color.
@@ -496,14 +500,14 @@ internal partial class Document2 : IDisposable
 	[Category("Settings")]
 	[Description("The current license details.")]
 	[System.Obsolete("Use 'XSettings.LicenseDescription' instead.")]
-	public virtual string LicenseDetails { get; }
+	public virtual string LicenseDetails { get { return nativeDocument.GetLicense(); } }
 
 	/// <summary>
 	/// The ID of the root catalog.
 	/// </summary>
 	[Category("Settings")]
 	[Description("The ID of the root catalog.")]
-	public virtual int RootCatalogId { get; }
+	public virtual int RootCatalogId { get { return nativeDocument.GetRoot(); } }
 	
 	/// <summary>
 	/// The content insertion position (one is top).
@@ -512,6 +516,7 @@ internal partial class Document2 : IDisposable
 	[Description("The content insertion position (one is top).")]
 	public virtual int InsertionPosition
 	{
+		get { return nativeDocument.GetWidth(); }
 		set
 		{
 			nativeDocument.SetWidth(value);
@@ -524,7 +529,7 @@ internal partial class Document2 : IDisposable
 	/// </summary>
 	[Category("Settings")]
 	[Description("The number of layers in the current page.")]
-	public virtual int LayerCount { get; }
+	public virtual int LayerCount { get { return nativeDocument.GetLayerCount(); } }
 
 	/// <summary>
 	/// Perform layout on the text using the current text style.
@@ -1007,22 +1012,22 @@ internal partial class Document2 : IDisposable
 		switch (htmlOptions.Engine)
 		{
 		case HtmlEngine.MSHtml:
-			if (htmlOptions.aibm!=null) htmlOptions.aibm.sfp();
+			if (htmlOptions.workerOptions!=null) htmlOptions.workerOptions.ValidateEngine();
 			UpdateCallbacks();
-			ImageUrlLoader yw = new ImageUrlLoader(nativeDocument,htmlOptions.aibl,e,g,i);
+			ImageUrlLoader yw = new ImageUrlLoader(nativeDocument,htmlOptions.connectionOptions,e,g,i);
 			r = b ? yw.LoadPath(a) : yw.LoadUrl(a);
 			GC.KeepAlive(this);
 			if (yw.GetErrorMessage()!=null) throw yw.GetException();
 			break;
 		case HtmlEngine.Gecko:
-			if (htmlOptions.aibm!=null) htmlOptions.aibm.sfp();
-			GeckoRenderer de = new GeckoRenderer(nativeDocument,htmlOptions.aibl,g);
+			if (htmlOptions.workerOptions!=null) htmlOptions.workerOptions.ValidateEngine();
+			GeckoRenderer de = new GeckoRenderer(nativeDocument,htmlOptions.connectionOptions,g);
 			r = b ? de.RenderHtml(a) : de.RenderUrl(a);
 			GC.KeepAlive(this);
 			if (de.GetError()!=null) throw de.GetError();
 			break;
 		default:
-			if (htmlOptions.aibm!=null) htmlOptions.aibm.sfp();
+			if (htmlOptions.workerOptions!=null) htmlOptions.workerOptions.ValidateEngine();
 			if (webRenderer==null) webRenderer = new PageRenderer(this,false);
 			webRenderer.UsePrintLayout = htmlOptions.GetThemeFlag();
 			// A negative width means the configured virtual width is used.
@@ -1073,7 +1078,7 @@ internal partial class Document2 : IDisposable
 					// cache is cleared.
 					tempFileCache.RegisterPath(r);
 					t.SaveAll(a,r,true,true);
-					tempFileCache.RegisterPath(t.akky);
+					tempFileCache.RegisterPath(t.mainFilePath);
 					tempFileCache.RegisterPath(t.resourceFolderPath);
 					if (File.Exists(r))
 					{
@@ -1726,6 +1731,7 @@ internal partial class Document2 : IDisposable
 	[Description("The page number (one is the first page).")]
 	public virtual int PageNumber
 	{
+		get { return nativeDocument.GetPageNumber(); }
 		set
 		{
 			nativeDocument.ambl(value);
@@ -1739,7 +1745,7 @@ internal partial class Document2 : IDisposable
 	/// </summary>
 	[Category("Settings")]
 	[Description("The number of pages in the document.")]
-	public virtual int PageCount { get; }
+	public virtual int PageCount { get { return nativeDocument.GetPageCount(); } }
 	
 	/// <summary>
 	/// Copy from another document.
@@ -1754,6 +1760,7 @@ internal partial class Document2 : IDisposable
 	[Description("The current line options.")]
 	public virtual string LineOptions
 	{
+		get { return nativeDocument.GetOptions(); }
 		set
 		{
 			nativeDocument.LoadUrl(value);
@@ -1768,6 +1775,7 @@ internal partial class Document2 : IDisposable
 	[Description("The current measurement units.")]
 	public virtual UnitType MeasurementUnits
 	{
+		get { return (UnitType)Enum.Parse(typeof(UnitType), nativeDocument.ambu()); }
 		set
 		{
 			string s = value.ToString();
@@ -1787,6 +1795,7 @@ internal partial class Document2 : IDisposable
 	[Description("Whether to measure from the top of the page.")]
 	public virtual bool MeasureFromTop
 	{
+		get { return nativeDocument.IsLoaded(); }
 		set
 		{
 			// The geometry is updated only when the orientation actually changes.
@@ -1814,6 +1823,7 @@ internal partial class Document2 : IDisposable
 	[Description("The ID of the current color space.")]
 	public virtual int ColorSpaceId
 	{
+		get { return nativeDocument.GetSize(); }
 		set
 		{
 			nativeDocument.SetFlags(value);

@@ -129,7 +129,7 @@ internal sealed class DocumentExporter2
 			{
 				this.toDispose.Add(doc);
 
-				XpsDocumentWriter writer = XpsDocument.CreateXpsDocumentWriter(doc);
+				System.Windows.Xps.XpsDocumentWriter writer = XpsDocument.CreateXpsDocumentWriter(doc);
 				writer.Write(this.fdpv.Document.DocumentPaginator);
 
 				// The document and package are closed before disposal so the XPS parts are written

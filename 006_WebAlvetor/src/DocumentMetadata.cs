@@ -50,7 +50,7 @@ internal sealed class DocumentMetadata : StreamObject, IEquatable<DocumentMetada
     public DocumentMetadata(ObjectCollection collection, byte[] data)
         : base(ManifestStrings.ResolveString(-42374056))
     {
-        LoadData(data);
+        SetData(data);
         if (collection != null)
         {
             collection.AddObject(this);

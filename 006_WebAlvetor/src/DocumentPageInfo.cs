@@ -2,7 +2,7 @@
 
 	/// <summary>
 	/// Page-level element whose marker style draws its outline in the Frame color and whose
-	/// visibility follows PageVisibility.
+	/// outline flag follows the Inner bit of its filter flags.
 	/// </summary>
 	internal sealed class DocumentPageInfo : DimensionedElement, IMarkerStyle, IPageSettings, IDocumentHolder
 	{
@@ -13,12 +13,12 @@
 			return ElementKind3.PageInfo;
 		}
 
-		bool IMarkerStyle.IsVisible()
+		bool IMarkerStyle.GetIsOutlined()
 		{
-			return PageVisibility.IsVisible();
+			return Flags.IsInner();
 		}
 
-		Color32 IMarkerStyle.GetColor()
+		Color32 IMarkerStyle.GetProfile()
 		{
 			return Frame;
 		}
@@ -26,7 +26,7 @@
 		/// <summary>
 		/// Returns only the red channel of Frame, as a double.
 		/// </summary>
-		double IMarkerStyle.GetRed()
+		double IMarkerStyle.GetScale()
 		{
 			return Frame.R;
 		}

@@ -60,10 +60,10 @@ internal partial class DoubleArrayElement
         this.AttachDocument(element.GetDocument());
     }
 
-    public override bool TryBind(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner)
+    public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner)
     {
         // Binding succeeds only when the base binding works and the bound atom is a dictionary.
-        return base.TryBind(atom, owner) && this.GetAtom() is DictAtom;
+        return base.Initialize(atom, owner) && this.GetAtom() is DictAtom;
     }
 
     /// <summary>
@@ -228,9 +228,9 @@ internal partial class DoubleArrayElement
     /// <summary>
     /// Clears cached child references so they are fetched again from the atom on next use.
     /// </summary>
-    public override void ResetCache()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.ResetCache();
+        base.__nabafefce17067d440d36972f();
         this.contentRef = null;
         this.numericValues = null;
         this.styleRef = null;

@@ -12,10 +12,8 @@ internal sealed class DragStartCommand : Operation
 		return ManifestStrings.ResolveString(-42059685);
 	}
 
-	public override OperatorKind Kind
-	{
-		get { return OperatorKind.StartDrag; }
-	}
+	public override OperatorKind Kind()
+	{ return OperatorKind.StartDrag; }
 
 	public override Expression2 Accept(Evaluator2 evaluator)
 	{

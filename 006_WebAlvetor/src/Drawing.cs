@@ -6,7 +6,7 @@ using System.Drawing;
 using System.Text;
 using WebAlvetor.IG.Atoms;
 
-internal sealed class ContentStreamWriter : XmlEntryReader {
+internal sealed partial class ContentStreamWriter : XmlEntryReader {
     public System.Collections.Generic.Dictionary<GridPosition, System.Collections.Generic.List<CodeResolver>> ContentsByKey;
     public System.Collections.Generic.IDictionary<int, int> ObjectIdMap;
     public System.Collections.Generic.IDictionary<int, System.Text.StringBuilder> Buffers = new System.Collections.Generic.SortedDictionary<int, System.Text.StringBuilder>();
@@ -28,7 +28,7 @@ internal sealed class ContentStreamWriter : XmlEntryReader {
     /// one and entering an object raises it by one, so each object's lines sit one level deeper
     /// than the surrounding scope. A zero id on either side means there is no object on that side.
     /// </summary>
-    public override void SetObjectScope(int previousId, int nextId) {
+    public override void OnGroupChanged(int previousId, int nextId) {
         if (previousId != 0) {
             MatchCount--;
             var previous = ObjectIdMap[previousId];
@@ -54,7 +54,7 @@ internal sealed class ContentStreamWriter : XmlEntryReader {
         }
     }
 
-    public override void WriteOperator(Document2 document, string text, string op, int row, int column, int index) {
+    public override void OnEntry(Document2 document, string text, string op, int row, int column, int index) {
         GridPosition position = new GridPosition(row, column);
 
         System.Collections.Generic.List<CodeResolver> resolvers = null;
@@ -497,6 +497,7 @@ partial class IndirectObject : System.ICloneable, System.IDisposable, System.IEq
 
     [CategoryAttribute("Settings"), DescriptionAttribute("The minimum version of the PDF specification required to support this object.")]
     public int MinPdfVersion {
+        get { return Handle.GetVersion(); }
         set {
             Handle.SetVersion(value);
             GC.KeepAlive(this);

@@ -373,7 +373,7 @@ internal sealed partial class DrawingRecorder : IRealNumberOps {
     private bool IsNearZeroValue(double n) {
         return n == 0.0 || MathUtil.IsNearMinimum(Quantize(n));
     }
-    private bool IsNearOne(double n) {
+    public bool IsNearOne(double n) {
         return n == 1.0 || MathUtil.IsNearZero(Quantize(n) - 1.0);
     }
     /// <summary>

@@ -9,7 +9,7 @@ using WebAlvetor.IG.Internal;
 /// </summary>
 [StructLayout(LayoutKind.Auto)]
 [SecuritySafeCritical]
-internal struct EffectHandle : IStateCommittable, IValidatable {
+internal partial struct EffectHandle : IStateCommittable, IValidatable {
 
 	private IntPtr p;
 	
@@ -182,7 +182,7 @@ internal sealed class PageScaler
 		
 		GetImage().Merge(LayoutHelpers.NormalizeBounds(box));
 		
-		if (resolution != 1) GetImage().Resize(resolution, resolution);
+		if (resolution != 1) GetImage().Magnify(resolution, resolution);
 	
 		double cw, ch, nw, nh, resX, resY;
 		
@@ -195,7 +195,7 @@ internal sealed class PageScaler
 		if (GetImage().Width > 0 && GetImage().Height > 0 ) {
 			double gcd;
 			gcd = page.GCD();
-			GetImage().Resize(gcd, gcd);
+			GetImage().Magnify(gcd, gcd);
 		}
 		SetTransform(new AffineMatrix3(GetScale() * resolution, 0, 0, 
 			GetScale() * resolution, 0, 0));

@@ -5,7 +5,7 @@ internal abstract partial class ElementBase2 : HashedNameBase, IDisposable  {
 
 	protected bool isActive;
 	protected string label;
-	protected ElementKind kind;
+	protected BlendMode kind;
 	protected IDrawingContext renderer;
 	protected AffineMatrix3 baseTransform;
 	protected AffineMatrix3 transform;
@@ -82,9 +82,9 @@ internal abstract partial class ElementBase2 : HashedNameBase, IDisposable  {
 		// Fields 0 to 5 are the six affine elements; bounds are recomputed from them against the
 		// renderer's scale, so the renderer must already be set.
 		transform=new AffineMatrix3(InvariantNumbers.ParseInvariant(b[0]),InvariantNumbers.ParseInvariant(b[1]),InvariantNumbers.ParseInvariant(b[2]),InvariantNumbers.ParseInvariant(b[3]),InvariantNumbers.ParseInvariant(b[4]),InvariantNumbers.ParseInvariant(b[5]));
-		transform.GetBounds(0,0,renderer.GetScaleX(),renderer.GetScaleY(),out bounds.Left,out bounds.Top,out bounds.Right,out bounds.Bottom);
+		transform.GetBounds(0,0,renderer.GetScaleX(),renderer.GetScaleY(),out bounds.X,out bounds.Y,out bounds.Width,out bounds.Height);
 		scale = InvariantNumbers.ParseInvariant(b[6]);
-		kind= (ElementKind) Enum.Parse(typeof(ElementKind),b[7]);
+		kind= (BlendMode) Enum.Parse(typeof(BlendMode),b[7]);
 	}
 
 	/// <summary>
@@ -93,5 +93,5 @@ internal abstract partial class ElementBase2 : HashedNameBase, IDisposable  {
 	/// </summary>
 	public static string BuildSourceKey(DeferredTag a, PdfImageSupport.ImageFlags b, out PdfImageSupport.ImageEncoderFactory.ColorSettings e) {
 		e=PdfImageSupport.ImageEncoderFactory.ResolveColorSpace(b, a.Descriptor, a);
-		return ComposeKey(a.GetResources().GetName(), new AffineMatrix3(a.GetFilter().Elements, (IDisposable)a.GetFilter()));
+		return ComposeKey(a.GetSpaceName(), new AffineMatrix3(a.GetFilter().Elements, (IDisposable)a.GetFilter()));
 }}

@@ -6,7 +6,7 @@ using Exception = System.Exception;
 /// Script-facing binding over an element. Stroke-paint values are stored scaled: rotation and skew
 /// ×20, scale and opacity as fractions, so 150% is stored as 1.5.
 /// </summary>
-abstract internal class ElementBinding {
+abstract internal partial class ElementBinding {
 	public abstract ScriptDocument GetStyle();
 	public abstract Rectangle2 GetHitResult(Evaluator2 context, AffineMatrix3 p);
 	public abstract bool HitTest(Evaluator2 context, double width, double height);
@@ -48,8 +48,8 @@ abstract internal class ElementBinding {
 	public virtual bool CanRetreat() { return false; }
 	public virtual int32 GetCount() { return 0; }
 	public virtual void SetCount(int32 a) { }
-	public double GetBlurPercent() { return Owner != null && Owner._fillPaint != null ? 100 * Owner._fillPaint.GetAmount() : 100; }
-	public void SetBlurPercent(double a) { if(Owner != null && a >= double.MinValue && a <= double.MaxValue) Owner.EnsureFillPaint().SetAmount(a / 100); }
+	public double GetBlurPercent() { return Owner != null && Owner._fillPaint != null ? 100 * Owner._fillPaint.GetRatio() : 100; }
+	public void SetBlurPercent(double a) { if(Owner != null && a >= double.MinValue && a <= double.MaxValue) Owner.EnsureFillPaint().SetValue(a / 100); }
 	public bool IsVisible() { return Visible; }
 	public void SetVisible(bool a) { Visible = a; }
 	public virtual Expression2 GetWidth(Evaluator2 context, out double size) {
@@ -140,7 +140,7 @@ abstract internal class ElementBinding {
 	/// when the only matrix found was the paint itself, so callers never get the stored instance.
 	/// </summary>
 	public AffineMatrix3 GetEffectiveTransform() { bool allIdentity = true; AffineMatrix3 ctm = null; if(Owner != null && Owner._strokePaint != null) { ctm = Owner._strokePaint.GetBounds(); if((object)ctm != (object)Owner._strokePaint) allIdentity = false; } for(var here = Parent; here != null; here = here.Parent) { if(here.Owner != null && here.Owner._strokePaint != null) { if(ctm == null) { ctm = here.Owner._strokePaint.GetBounds(); if((object)ctm != (object)here.Owner._strokePaint) allIdentity = false; } else ctm = new AffineMatrix3(here.Owner._strokePaint, ctm); } } if(allIdentity && ctm != null) return ctm.Clone(); return ctm; }
-	public Expression2 FindTarget(Evaluator2 context, string key, out Expression2 error) { Expression2.ScriptObject owner; return Context.FindMember(context, Context, key, out error, out owner); }
+	public Expression2 FindTarget(Evaluator2 context, string key, out Expression2 error) { Expression2.ScriptObject owner; return Context.GetValue(context, Context, key, out error, out owner); }
 	public Expression2 ApplyTarget(Evaluator2 context, string key, Expression2 newValue) { return Context.AssignMember(context, key, newValue); }
 	public Expression2 TryFindFlag(Evaluator2 context, string key, out bool had) { had = Context.Delete(key); return null; }
 	public virtual void Render(Evaluator2 context) {}

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Configuration;
 
 // Represents a collection of ExtensionElement objects.
-internal sealed class ElementCollection  : ConfigurationElementCollection, ICloneable 
+internal sealed partial class ElementCollection  : ConfigurationElementCollection, ICloneable 
 
 {
 	/// <summary>

@@ -63,10 +63,10 @@ internal sealed partial class ElementContainer : WebAlvetor.IG.Elements.Element
     /// <summary>
     /// Succeeds only when the base accepts the pair and the resulting atom is a DictAtom.
     /// </summary>
-    public override bool SetAll(Atom atom, IndirectObject obj)
+    public override bool Initialize(Atom atom, IndirectObject obj)
     {
         return
-            base.SetAll(atom, obj) &&
+            base.Initialize(atom, obj) &&
             GetAtom() is DictAtom;
     }
 
@@ -180,11 +180,11 @@ internal sealed partial class ElementContainer : WebAlvetor.IG.Elements.Element
         }
     }
 
-    public override void Clear()
+    public override void __nabafefce17067d440d36972f()
     {
         // Cached sub-entry fields are dropped after the base clears, so later getters start from
         // an empty state.
-        base.Clear();
+        base.__nabafefce17067d440d36972f();
 
         BaseElement = null;
         Descriptors = null;

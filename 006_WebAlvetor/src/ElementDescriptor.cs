@@ -1,4 +1,4 @@
-internal sealed class ElementDescriptor : CodeResolver
+internal sealed partial class ElementDescriptor : CodeResolver
 {
 	private int defaultCode;
 

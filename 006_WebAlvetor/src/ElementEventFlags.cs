@@ -4,7 +4,7 @@ using System;
 /// <summary>
 /// Bit set for element events, which can be read or written as a ushort or a uint.
 /// </summary>
-internal struct ElementEventFlags
+internal partial struct ElementEventFlags
 {
   private ElementEventFlags.ElementEventFlag flags;
 

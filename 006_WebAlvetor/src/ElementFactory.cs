@@ -587,7 +587,7 @@ private static TimedCache<string, Type> TypeCache = new TimedCache<string, Type>
 				// A cached type that no longer binds falls through to the full scan. The result of
 				// that scan then replaces the cache entry.
 				Element e1 = Activator.CreateInstance(kt) as Element;
-				if (e1?.TryBind(a, b) == true)
+				if (e1?.Initialize(a, b) == true)
 					return e1;
 				}
 
@@ -597,7 +597,7 @@ private static TimedCache<string, Type> TypeCache = new TimedCache<string, Type>
 			for (int i = 0; i < LookupTables.TypeTable.Length; i++)
 				{
 				Element ej = Activator.CreateInstance(LookupTables.TypeTable[i]) as Element;
-				if (ej?.TryBind(a, b) == true)
+				if (ej?.Initialize(a, b) == true)
 					{
 					// The fixed flag is cleared while the checks run and restored only on accepted
 					// candidates. Rejected instances are discarded with the flag left cleared.

@@ -54,9 +54,9 @@ internal sealed partial class ElementGroup3 : Element
     /// Loading succeeds only when the atom is a dictionary; any other atom type fails even if the
     /// base load works.
     /// </summary>
-    public override bool Load(Atom atom, IndirectObject document)
+    public override bool Initialize(Atom atom, IndirectObject document)
     {
-        return base.Load(atom, document) && this.GetAtom() is DictAtom;
+        return base.Initialize(atom, document) && this.GetAtom() is DictAtom;
     }
 
     /// <summary>
@@ -180,9 +180,9 @@ internal sealed partial class ElementGroup3 : Element
     /// Clears cached children as well as base state so the next load reads them again from the
     /// atom.
     /// </summary>
-    public override void Reset()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.Reset();
+        base.__nabafefce17067d440d36972f();
         this.firstChild = null;
         this.secondChild = null;
         this.thirdChild = null;

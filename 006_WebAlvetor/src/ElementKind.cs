@@ -12,7 +12,7 @@ internal sealed class ElementKind : OpcodeBase
             {
             }
 
-            public override ElementKind2 GetKind()
+            public override ElementKind2 Holder()
             {
                 return (ElementKind2)2;
             }

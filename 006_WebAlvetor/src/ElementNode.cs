@@ -5,17 +5,17 @@ using System.Xml;
 /// Element that owns text runs and nested elements of the same tag name, loaded eagerly from the
 /// shared reader when constructed.
 /// </summary>
-internal sealed class ElementNode : NodeBase
+internal sealed class ElementNode : StyledElementBase
 {
     public ElementNode(XmlSceneLoader loader) : base(loader, new NodeState())
     {
-        aese = ManifestStrings.ResolveString(-42220002);
+        TagName = ManifestStrings.ResolveString(-42220002);
         Load();
     }
 
     public ElementNode(XmlSceneLoader loader, int level) : base(loader, new NodeState())
     {
-        aese = ManifestStrings.ResolveString(-42220002);
+        TagName = ManifestStrings.ResolveString(-42220002);
         Load();
         // Level is assigned only after Load, so nested children created during Load never see it.
         aidn = level;

@@ -4,7 +4,7 @@ using System.Xml;
 /// Base for an element read from an XML scene; every instance shares the loader's XmlReader, so
 /// attributes must be read while the reader still sits on this element.
 /// </summary>
-internal abstract class ElementNode2
+internal abstract partial class ElementNode2
 {
     protected XmlReader Reader;
     protected XmlSceneLoader Context;
@@ -166,7 +166,7 @@ internal abstract class ElementNode2
 
         // The override is looked up by this element's OverrideKey together with the value of one
         // more attribute on the element.
-        s = Context.processingInstructions.OverrideGenerated(OverrideKey, Reader.GetAttribute(ManifestStrings.ResolveString(-42292218)), a);
+        s = Context.processingInstructions.FindValue(OverrideKey, Reader.GetAttribute(ManifestStrings.ResolveString(-42292218)), a);
 
         if (s != null)
         {

@@ -270,7 +270,7 @@ internal sealed partial class ElementNode3 : ElementBase3
 				ShapeElement shape = GetStyle();
 				shape?.Accept(obj);
 				obj.Enter(ManifestStrings.ResolveString(-42074012));
-				text = Name;
+				text = Text;
 				// Three fixed names and null are skipped; any other name is passed to the visitor.
 				if (!(text == ManifestStrings.ResolveString(-42019812)) && !(text == ManifestStrings.ResolveString(-42019741)) && !(text == ManifestStrings.ResolveString(-42019765)) && text != null)
 				{
@@ -311,7 +311,7 @@ internal sealed partial class ElementNode3 : ElementBase3
 		}
 	}
 
-	public override string Name
+	public override string Text
 	{
 		get
 		{
@@ -326,9 +326,9 @@ internal sealed partial class ElementNode3 : ElementBase3
 	/// <summary>
 	/// Drops cached child elements after the base release so they reload on next access.
 	/// </summary>
-	public override void ReleaseElements()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.ReleaseElements();
+		base.__nabafefce17067d440d36972f();
 		Weights = null;
 		Items = null;
 		Group = null;

@@ -42,10 +42,10 @@ internal sealed partial class ActionElement : Element {
         }
         AttachDocument(source.GetDocument());
     }
-    public override bool Load(Atom atom, IndirectObject document) {
+    public override bool Initialize(Atom atom, IndirectObject document) {
         // Loading fails unless the atom is a dictionary, and the constructors turn that failure
         // into an ArgumentException.
-        return base.Load(atom, document) && GetAtom() is DictAtom;
+        return base.Initialize(atom, document) && GetAtom() is DictAtom;
     }
     public override ElementFlags GetKeyKind(string key) {
         ElementFlags kind = base.GetKeyKind(key);
@@ -253,8 +253,8 @@ internal sealed partial class ActionElement : Element {
     /// The cached child wrappers are dropped after the base teardown so they cannot be reached from
     /// a destroyed element.
     /// </summary>
-    public override void Destroy() {
-        base.Destroy();
+    public override void __nabafefce17067d440d36972f() {
+        base.__nabafefce17067d440d36972f();
         borderColor = null;
         backgroundColor = null;
         normalIcon = null;
@@ -269,9 +269,7 @@ internal sealed class StringLengthFunction2 : Operation {
     public override string ToString() {
         return ManifestStrings.ResolveString(-42059512);
     }
-    public override OperatorKind Kind {
-        get { return OperatorKind.StringLength; }
-    }
+    public override OperatorKind Kind() { return OperatorKind.StringLength; }
     public override Expression2 Accept(Evaluator2 evaluator) {
         return EvaluateLength(evaluator);
     }
@@ -293,9 +291,7 @@ internal sealed class CharCodeFunction : Operation {
     public override string ToString() {
         return ManifestStrings.ResolveString(-42049404);
     }
-    public override OperatorKind Kind {
-        get { return OperatorKind.CharToAscii; }
-    }
+    public override OperatorKind Kind() { return OperatorKind.CharToAscii; }
     public override Expression2 Accept(Evaluator2 evaluator) {
         return EvaluateCharCode(evaluator);
     }

@@ -4,7 +4,7 @@
 /// </summary>
 internal abstract class BaseOperand : AtomBase
 {
-    public PlaceFlags Target = null;
+    public PlaceFlags Target = default;
 
     public ushort Width = 0;
 
@@ -12,7 +12,7 @@ internal abstract class BaseOperand : AtomBase
 
     public ushort Height = 0;
 
-    public ProcessingState Format = null;
+    public ProcessingState Format = default;
 
     public abstract BaseOperand Copy();
 

@@ -59,9 +59,9 @@ internal sealed partial class GroupElement3 : WebAlvetor.IG.Elements.Element
     /// Adds to the base validation that the atom must be a dictionary, since all four keys are read
     /// as dictionary entries.
     /// </summary>
-    public override bool __nc7bbc7ddab846c397055ac3e(WebAlvetor.IG.Atoms.Atom atom, IndirectObject defaults)
+    public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject defaults)
     {
-        return base.__nc7bbc7ddab846c397055ac3e(atom, defaults) && GetAtom() is DictAtom;
+        return base.Initialize(atom, defaults) && GetAtom() is DictAtom;
     }
 
     /// <summary>

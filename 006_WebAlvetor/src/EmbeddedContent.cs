@@ -37,7 +37,7 @@ internal sealed class EmbeddedContent
           HeaderParser.ReadHeaders((TextReader) reader, Properties);
         }
         else
-          Properties = extractor.akla;
+          Properties = extractor.headers;
         // Parameters are split out of the MIME type before the multipart test, which then reads
         // the same property.
         HeaderParser.ParseParameters(Properties, this.GetMimeType());

@@ -9,7 +9,7 @@ using System.ComponentModel;
 /// This class represents an embedded file of an imported image.
 /// </summary>
 [Category("Component")]
-internal sealed class EmbeddedFile : StreamObject, IEquatable<EmbeddedFile>
+internal sealed partial class EmbeddedFile : StreamObject, IEquatable<EmbeddedFile>
 {
     internal EmbeddedFile(NativeThingHandle handle, ObjectCollection collection) : base(handle, collection)
     {

@@ -9,7 +9,7 @@ using WebAlvetor.IG.Internal;
 /// </summary>
 [StructLayout(LayoutKind.Auto)]
 [SecuritySafeCritical]
-internal struct EncryptionHandle : IStateCommittable, IValidatable
+internal partial struct EncryptionHandle : IStateCommittable, IValidatable
 {
 	private IntPtr handle;
 

@@ -1,7 +1,7 @@
 using System.Runtime.InteropServices;
 
 [StructLayout(LayoutKind.Auto)]
-internal struct EndpointPair2
+internal partial struct EndpointPair2
 {
 	public PointD Start;
 

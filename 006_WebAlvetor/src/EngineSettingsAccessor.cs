@@ -216,14 +216,14 @@ internal sealed class EngineSettingsAccessor
 		{
 		case HtmlEngine.Gecko:
 			ValidateEngine();
-			return GeckoRuntime.TryAcquire(settings.ProcessOptions);
+			return GeckoRuntime.TryAcquire(settings.connectionOptions);
 		case HtmlEngine.MSHtml:
 			throw IGException.Create(ManifestStrings.ResolveString(-42387851));
 		case HtmlEngine.WebKit:
 			return NativeSessionPool.IsSupported();
 		default:
 			ValidateEngine();
-			return CodecSessionPool.ActivateShared(settings.ProcessOptions);
+			return CodecSessionPool.ActivateShared(settings.connectionOptions);
 		}
 	}
 }

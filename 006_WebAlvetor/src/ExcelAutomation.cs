@@ -1,7 +1,7 @@
 using System;
 using WebAlvetor.ImageGlue.Internal;
 
-internal sealed class ExcelAutomation : OptionsHandle, ISettingsStore
+internal sealed partial class ExcelAutomation : OptionsHandle, ISettingsStore
 {
 	private ComObjectWrapper application;
 
@@ -71,7 +71,7 @@ internal sealed class ExcelAutomation : OptionsHandle, ISettingsStore
 	/// <summary>
 	/// Later calls do nothing, because application is set to null after it is disposed.
 	/// </summary>
-	public void Quit()
+	public void Shutdown()
 	{
 		if (this.application != null)
 		{
@@ -103,7 +103,7 @@ internal sealed class ExcelAutomation : OptionsHandle, ISettingsStore
 	/// <summary>
 	/// Owns one open workbook until Dispose.
 	/// </summary>
-	private sealed class WorkbookHandle : IScopedSession, IDisposable
+	private sealed partial class WorkbookHandle : IScopedSession, IDisposable
 	{
 		public WorkbookHandle(ExcelAutomation owner, string path, string password, int format)
 		{

@@ -47,9 +47,9 @@ protected override void AttachDocument (IndirectObject document)
 /// <summary>
 /// Only array atoms are accepted, since the accessors below address entries by position.
 /// </summary>
-public override bool Use (Atom atom , IndirectObject obj) 
+public override bool Initialize (Atom atom , IndirectObject obj) 
 {
- return (base .Use (atom , obj) &&(GetAtom ()is ArrayAtom )) ;
+ return (base .Initialize (atom , obj) &&(GetAtom ()is ArrayAtom )) ;
 }
 public override void Accept (ContentVisitor visitor) 
 {
@@ -160,9 +160,9 @@ public void SetZoomValue (double ?value)
 {
 SetDoubleValueAt (GetArray () ,5 ,value) ;
 }
-public override void ClearCache () 
+public override void __nabafefce17067d440d36972f () 
 {
-base .ClearCache () ;
+base .__nabafefce17067d440d36972f () ;
 Destination =null ;
 }
 internal static DestinationFit ParseFit (Atom atom , IndirectObject obj) 

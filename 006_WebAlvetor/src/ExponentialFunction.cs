@@ -47,9 +47,9 @@ internal sealed partial class ExponentialFunction : WebAlvetor.IG.Elements.Eleme
 	/// <summary>
 	/// Loading succeeds only when the base load works and the atom is a dictionary.
 	/// </summary>
-	public override bool TryLoad(WebAlvetor.IG.Atoms.Atom atom, IndirectObject indirectObject)
+	public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject indirectObject)
 	{
-		return base.TryLoad(atom, indirectObject) && this.GetAtom() is DictAtom;
+		return base.Initialize(atom, indirectObject) && this.GetAtom() is DictAtom;
 	}
 
 	internal override void CollectKeys(List<string> keys)
@@ -183,9 +183,9 @@ internal sealed partial class ExponentialFunction : WebAlvetor.IG.Elements.Eleme
 		this.SetDoubleValue(ManifestStrings.ResolveString(-42051099), value);
 	}
 
-	public override void ClearCache()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.ClearCache();
+		base.__nabafefce17067d440d36972f();
 		this.c0Array = null;
 		this.c1Array = null;
 	}

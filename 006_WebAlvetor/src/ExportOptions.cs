@@ -23,7 +23,7 @@ internal sealed class ExportOptions : FeatureSetBase
 		}
 	}
 
-	public override string GetName()
+	public override string ReadNext()
 	{
 		return ManifestStrings.ResolveString(-42206571);
 	}

@@ -14,7 +14,7 @@ internal sealed class ExportOptions2
 
 	public bool CreateBookmarks;
 
-	public bool ExtraFlag;
+	public bool EnableFeature;
 
 	public bool IncludeProperties;
 

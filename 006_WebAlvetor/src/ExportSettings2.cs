@@ -2,7 +2,7 @@
 /// Mutable export options. The defaults are a 96 dpi resolution, visible on, inactive and disabled,
 /// plus one preset alias.
 /// </summary>
-internal sealed class ExportSettings2 {
+internal sealed partial class ExportSettings2 {
     protected bool active;
     protected bool enabled;
     protected XRect2 context = new XRect2();

@@ -71,7 +71,7 @@ sealed class ExportWriter : ExportBase
 			// The rendered bytes are sent as Base64 text.
 			string sContents=System.Convert.ToBase64String(byContents,0,byContents.Length);
 			importer.context=new VisionClient(sContents,this.dtq.GetTitle());
-			importer.context.Feature=VisionClient.FeatureKind.Base64String;
+			importer.context.Feature=VisionClient.FeatureKind.Text;
 			// A custom text resolver replaces the client's poster only when one is set.
 			if(this.dtq.GetTextResolver() != null) importer.context.Poster=this.dtq.GetTextResolver();
 			importer.context.Send();

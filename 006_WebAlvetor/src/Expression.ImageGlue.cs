@@ -314,7 +314,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 	///////////////////////////////////////////////
 	// Expression steps
 
-	private abstract class ExpressionStep : ExpressionBase
+	internal abstract class ExpressionStep : ExpressionBase
 	{
 		protected abstract Expression2 EvaluateStep(Evaluator2 evaluator, ref ArgumentBinding binding);
 
@@ -1084,7 +1084,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 				return element.Attributes[key] != null;
 			}
 
-			public override bool HasProperty(string key)
+			public override bool IsEnumerable(string key)
 			{
 				return HasOwnKey(key);
 			}
@@ -1127,18 +1127,18 @@ internal abstract partial class Expression2 : RegisterOperandBase
 				return null;
 			}
 
-			public override Expression2 EvaluateAttribute(Evaluator2 evaluator, ScriptObject target, string key, ScriptObject scope, out Expression2 value, out ScriptObject holder)
+			public override Expression2 GetValue(Evaluator2 evaluator, ScriptObject target, string key, ScriptObject scope, out Expression2 value, out ScriptObject holder)
 			{
 				AttributeNodeSet attributes = target as AttributeNodeSet;
 				if (attributes == null)
-					return base.EvaluateAttribute(evaluator, target, key, scope, out value, out holder);
+					return base.GetValue(evaluator, target, key, scope, out value, out holder);
 
 				System.Xml.XmlAttribute attribute = attributes.element.Attributes[key];
 				if (attribute == null)
 				{
 					IEqualityComparer<string> comparer = attributes.GetComparer();
 					if (comparer == StringComparer.Ordinal)
-						return base.EvaluateAttribute(evaluator, target, key, scope, out value, out holder);
+						return base.GetValue(evaluator, target, key, scope, out value, out holder);
 
 					foreach (System.Xml.XmlAttribute candidate in attributes.element.Attributes)
 					{
@@ -1150,7 +1150,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 					}
 
 					if (attribute == null)
-						return base.EvaluateAttribute(evaluator, target, key, scope, out value, out holder);
+						return base.GetValue(evaluator, target, key, scope, out value, out holder);
 				}
 
 				value = new StringValue(attribute.Value);

@@ -139,8 +139,8 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 }
 
                 ScriptObject result = new ScriptObject(program.GetEnvironment());
-                result.AddMember(ManifestStrings.ResolveString(-42057665), new NumberValue(metrics.Left));
-                result.AddMember(ManifestStrings.ResolveString(-42057720), new NumberValue(metrics.Top));
+                result.AddMember(ManifestStrings.ResolveString(-42057665), new NumberValue(metrics.Ascent));
+                result.AddMember(ManifestStrings.ResolveString(-42057720), new NumberValue(metrics.Descent));
                 result.AddMember(ManifestStrings.ResolveString(-42042339), new NumberValue(metrics.Width));
                 result.AddMember(ManifestStrings.ResolveString(-42042263), new NumberValue(metrics.Height));
                 // The last two members pad the measured width and height by 4, so a text measuring
@@ -205,7 +205,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
             return 0;
         }
 
-        public override int GetInt32Value()
+        public override int __n0739e73792f7cebec3e07fc2()
         {
             return 0;
         }
@@ -214,7 +214,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
         /// Succeeds with 0, whereas TryGetIndex below refuses, so undefined is never taken as an
         /// array index.
         /// </summary>
-        public override bool TryGetInt32(out int value)
+        public override bool __n2942fd22d19dc86848e9cabc(out int value)
         {
             value = 0;
             return true;
@@ -238,13 +238,13 @@ internal abstract partial class Expression2 : RegisterOperandBase
             return null;
         }
 
-        public override Expression2 ToInt32(Evaluator2 program, out int value)
+        public override Expression2 ToInteger(Evaluator2 program, out int value)
         {
             value = 0;
             return null;
         }
 
-        public override Expression2 ToFlagAndInt32(Evaluator2 program, out bool flag, out int value)
+        public override Expression2 ToFlagAndInteger(Evaluator2 program, out bool flag, out int value)
         {
             value = 0;
             flag = true;
@@ -337,9 +337,9 @@ internal abstract partial class Expression2 : RegisterOperandBase
             return ManifestStrings.ResolveString(-42047718);
         }
 
-        public override Expression2 SetIndexedProperty(Evaluator2 program, uint index, string name, ScriptObject holder, Expression2 value)
+        public override Expression2 SetValue(Evaluator2 program, uint index, string name, ScriptObject holder, Expression2 value)
         {
-            base.SetProperty(program, index, name, holder, value);
+            base.SetValue(program, index, name, holder, value);
             // uint.MaxValue is never counted as an index, so Length stays within range; writing
             // index 7 into a 3-element array makes Length 8 and leaves 3 to 6 as holes.
             if (index < uint.MaxValue && index >= Length)
@@ -349,14 +349,14 @@ internal abstract partial class Expression2 : RegisterOperandBase
             return null;
         }
 
-        public override Expression2 SetNamedProperty(Evaluator2 program, string name, ScriptObject holder, Expression2 value)
+        public override Expression2 SetValue(Evaluator2 program, string name, ScriptObject holder, Expression2 value)
         {
             uint index;
             // AllowLeadingSign lets a name such as "+3" parse as index 3 here; names that do not
             // parse are stored as plain named properties and leave Length alone.
             if (!uint.TryParse(name, NumberStyles.AllowLeadingSign, NumberFormatInfo.InvariantInfo, out index))
             {
-                return base.SetProperty(program, name, holder, value);
+                return base.SetValue(program, name, holder, value);
             }
             return SetProperty(program, index, name, holder, value);
         }

@@ -1076,12 +1076,12 @@ internal abstract partial class Expression2 : RegisterOperandBase
 			return (this.TryParseIndex(name, out index) && index < (uint)this.items.Length) ? (this.items[index] != null) : base.HasOwnKey(name);
 		}
 
-		public override bool IsAccessorProperty(string name)
+		public override bool IsEnumerable(string name)
 		{
 			uint index;
 			// Array-backed indices are never accessor properties. Everything else defers to the
 			// base object.
-			return (!this.TryParseIndex(name, out index) || index >= (uint)this.items.Length) && base.IsAccessorProperty(name);
+			return (!this.TryParseIndex(name, out index) || index >= (uint)this.items.Length) && base.IsEnumerable(name);
 		}
 
 		/// <summary>
@@ -1128,7 +1128,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 		/// This follows the same slot rules as GetOwnValue but also reports the holder. A filled
 		/// slot at or above the known count returns holder set to this and keeps the array value.
 		/// </summary>
-		public override Expression2 GetIndexedSlot(Evaluator2 evaluator, Expression2.ScriptObject receiver, string name, Expression2.ScriptObject start, out Expression2 value, out Expression2.ScriptObject holder)
+		public override Expression2 GetValue(Evaluator2 evaluator, Expression2.ScriptObject receiver, string name, Expression2.ScriptObject start, out Expression2 value, out Expression2.ScriptObject holder)
 		{
 			uint index;
 			if (this.TryParseIndex(name, out index) && index < (uint)this.items.Length)
@@ -1138,7 +1138,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 				{
 					if (index >= this.knownCount)
 					{
-						return base.GetIndexedSlot(evaluator, receiver, name, start, out value, out holder);
+						return base.GetValue(evaluator, receiver, name, start, out value, out holder);
 					}
 					holder = this;
 					value = Expression2.Undefined.Instance;
@@ -1156,7 +1156,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 			}
 			else
 			{
-				return base.GetIndexedSlot(evaluator, receiver, name, start, out value, out holder);
+				return base.GetValue(evaluator, receiver, name, start, out value, out holder);
 			}
 		}
 
@@ -1164,7 +1164,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 		/// This returns the slot itself rather than its value. Parameter-bound indices resolve to
 		/// the parameter map's references, so callers see the same storage the function body uses.
 		/// </summary>
-		internal override Evaluator FindSlot(Expression2.ScriptObject receiver, string name, out Expression2.ScriptObject target, out Expression2.ScriptObject holder)
+		internal override Evaluator FindMember(Expression2.ScriptObject receiver, string name, out Expression2.ScriptObject target, out Expression2.ScriptObject holder)
 		{
 			uint index;
 			if (this.TryParseIndex(name, out index) && index < (uint)this.items.Length)
@@ -1174,7 +1174,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 				{
 					if (index >= this.knownCount)
 					{
-						return base.FindSlot(receiver, name, out target, out holder);
+						return base.FindMember(receiver, name, out target, out holder);
 					}
 					holder = this;
 					target = receiver;
@@ -1193,11 +1193,11 @@ internal abstract partial class Expression2 : RegisterOperandBase
 			}
 			else
 			{
-				return base.FindSlot(receiver, name, out target, out holder);
+				return base.FindMember(receiver, name, out target, out holder);
 			}
 		}
 
-		public override Expression2 PutValue(Evaluator2 evaluator, string name, Expression2 value)
+		public override Expression2 Declare(Evaluator2 evaluator, string name, Expression2 value)
 		{
 			uint index;
 			if (!this.TryParseIndex(name, out index))
@@ -1267,7 +1267,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 		/// write through the parameter map, the other slots inside the array store the value
 		/// directly, and indices past the end go to the base object.
 		/// </summary>
-		public override Expression2 SetPropertyValue(Evaluator2 evaluator, uint index, string name, Expression2.ScriptObject receiver, Expression2 value)
+		public override Expression2 SetValue(Evaluator2 evaluator, uint index, string name, Expression2.ScriptObject receiver, Expression2 value)
 		{
 			if (index < (uint)this.items.Length)
 			{
@@ -1281,18 +1281,18 @@ internal abstract partial class Expression2 : RegisterOperandBase
 			}
 			else
 			{
-				return base.SetPropertyValue(evaluator, index, name, receiver, value);
+				return base.SetValue(evaluator, index, name, receiver, value);
 			}
 		}
 
-		public override Expression2 SetPropertyValue(Evaluator2 evaluator, string name, Expression2.ScriptObject receiver, Expression2 value)
+		public override Expression2 SetValue(Evaluator2 evaluator, string name, Expression2.ScriptObject receiver, Expression2 value)
 		{
 			uint index;
 			if (this.TryParseIndex(name, out index))
 			{
-				return this.SetPropertyValue(evaluator, index, name, receiver, value);
+				return this.SetValue(evaluator, index, name, receiver, value);
 			}
-			return base.SetPropertyValue(evaluator, name, receiver, value);
+			return base.SetValue(evaluator, name, receiver, value);
 		}
 
 		public override bool HasProperty(string name)

@@ -356,14 +356,14 @@ internal abstract partial class Expression2 : RegisterOperandBase
         {
             IPageSource source = pair;
             distance = source.GetScaleX();
-            blur = source.GetBlur();
+            blur = source.GetScaleY();
             spread = source.GetRotation();
             iterations = source.GetPageIndex();
             knockout = source.IsLandscape();
             // Converts a fixed-point radian angle to degrees. A raw value of One() times π gives
             // 180.0.
             angle = pair.Primary.Raw * 180.0 / (FixedPoint2.One().Raw * Math.PI);
-            size = source.GetSize();
+            size = source.__n403c097cdf0d67bcec41e824();
             blendMode = source.GetContentStream();
             // Only the low 24 colour bits are kept. Alpha is stored on its own as an opacity in
             // the range 0 to 1.
@@ -445,7 +445,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
             angle = value;
         }
 
-        double IAngleProvider.GetAngleRadians()
+        double IAngleProvider.__n2336061e1c3a99aeebbd393f()
         {
             // Angle is stored in degrees. 45 gives about 0.785 radians.
             return angle * Math.PI / 180.0;
@@ -481,7 +481,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
             highlightColor = value;
         }
 
-        Color32 IPageSource.GetHighlightColorValue()
+        Color32 IPageSource.GetResources()
         {
             // The stored colour has no alpha bits, so the colour built from it has an alpha of 0.
             // Opacity is carried separately.
@@ -540,7 +540,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
         /// Copies every field. A new field must be added here too, or clones will quietly keep its
         /// default.
         /// </summary>
-        protected override void CopyFrom(DropShadow other)
+        protected override void __nc7bbc7ddab846c397055ac3e(DropShadow other)
         {
             distance = other.distance;
             blur = other.blur;
@@ -878,14 +878,14 @@ internal abstract partial class Expression2 : RegisterOperandBase
             {
                 // A missing root or parent stores undefined rather than null, so a register never
                 // holds null.
-                registers[register] = evaluator.GetRootObject()?.GetScriptValue() ?? Undefined.Instance;
+                registers[register] = (Expression2)evaluator.GetRootObject()?.GetScriptValue() ?? Undefined.Instance;
                 if (++register >= registers.Length)
                     return null;
             }
 
             if (flags.IsPreloadParent())
             {
-                registers[register] = evaluator.GetGlobalObject().GetParent()?.GetScriptValue() ?? Undefined.Instance;
+                registers[register] = (Expression2)evaluator.GetGlobalObject().GetParent()?.GetScriptValue() ?? Undefined.Instance;
                 if (++register >= registers.Length)
                     return null;
             }

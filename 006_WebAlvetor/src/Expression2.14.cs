@@ -404,7 +404,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 			this.engineeringOps = Expression2.DisplayObject.Create(realm, this.nodeFactory, this.rootScope);
 			this.informationOps = Expression2.ColorPropertyNode.Create(realm, this.nodeFactory, this.rootScope);
 			this.databaseOps = Expression2.FontObject.CreateStyle(realm, this.nodeFactory, this.rootScope);
-			this.dateTimeOps = Expression2.XmlAttributeHost.Create(realm, this.nodeFactory, this.rootScope);
+			this.dateTimeOps = Expression2.XmlAttributeHost.CreateFunctions(realm, this.nodeFactory, this.rootScope);
 			this.matrixOps = Expression2.DocumentValue.Create(realm, this.nodeFactory, this.dateTimeOps);
 			this.trigOps = Expression2.Vector2.Create(realm, this.nodeFactory, this.rootScope);
 			this.errorOps = Expression2.RectValue.Create(realm, this.nodeFactory, this.rootScope);
@@ -772,7 +772,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 				// The method form at the end shifts by 3.
 				return (value is Expression2.FunctionObject function) ? (evaluator.PushInt(evaluator.GetDocument().SetTimer(repeat, evaluator.GetGlobalObject(), function, delay, new Expression2.ArgumentList(args.Arguments.GetElements(), args.Arguments.GetRange(), args.Arguments.GetOffset() + 2u)))) : (evaluator.PushNull());
 			}
-			else if (!(value is Expression2.ScriptObject target))
+			if (!(value is Expression2.ScriptObject target))
 			{
 				return evaluator.PushNull();
 			}
@@ -791,7 +791,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 		}
 		private Expression2 GetCellTable(Evaluator2 evaluator, ref Expression2.CallArgs args)
 		{
-			return (this.LookupValue(evaluator, this, ManifestStrings.ResolveString(-42043884), out Expression2 value, out Expression2.ScriptObject owner) is Expression2 error) ? (evaluator.NullToUndefined(error)) : ((value is Expression2.ScriptObject target) ? ((target.Source2 is SequenceNode node) ? (evaluator.PushInt(node.GetStyle().GetLength())) : (evaluator.PushNull())) : (evaluator.PushNull()));
+			return (this.LookupValue(evaluator, this, ManifestStrings.ResolveString(-42043884), out Expression2 value, out Expression2.ScriptObject owner) is Expression2 error) ? (evaluator.NullToUndefined(error)) : ((value is Expression2.ScriptObject target) ? ((target.Source2 is SequenceNode node) ? (evaluator.PushUnsigned(node.GetStyle().GetLength())) : (evaluator.PushNull())) : (evaluator.PushNull()));
 		}
 		private Expression2 GetCellTableAlias(Evaluator2 evaluator, ref Expression2.CallArgs args)
 		{

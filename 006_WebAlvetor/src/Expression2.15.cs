@@ -453,12 +453,12 @@ internal abstract partial class Expression2 : RegisterOperandBase
             return (ushort)Evaluator2.ParseInt32(this.Value);
         }
 
-        public override int ToInt32()
+        public override int __n0739e73792f7cebec3e07fc2()
         {
             return Evaluator2.ParseInt32(this.Value);
         }
 
-        public override bool TryGetInt32(out int a)
+        public override bool __n2942fd22d19dc86848e9cabc(out int a)
         {
             return Evaluator2.TryParseInt32(this.Value, out a);
         }
@@ -484,13 +484,13 @@ internal abstract partial class Expression2 : RegisterOperandBase
             return null;
         }
 
-        public override Expression2 ToInt32(Evaluator2 a, out int b)
+        public override Expression2 ToInteger(Evaluator2 a, out int b)
         {
             b = Evaluator2.ParseInt32(this.Value);
             return null;
         }
 
-        public override Expression2 ToFlagAndInt32(Evaluator2 a, out bool b, out int e)
+        public override Expression2 ToFlagAndInteger(Evaluator2 a, out bool b, out int e)
         {
             b = Evaluator2.TryParseInt32(this.Value, out e);
             return null;
@@ -588,7 +588,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 return 1;
             }
 
-            public override int ToInt32()
+            public override int __n0739e73792f7cebec3e07fc2()
             {
                 return 1;
             }
@@ -596,7 +596,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
             /// <summary>
             /// Conversions from a boolean never fail. True maps to 1 and false to 0.
             /// </summary>
-            public override bool TryGetInt32(out int a)
+            public override bool __n2942fd22d19dc86848e9cabc(out int a)
             {
                 a = 1;
                 return true;
@@ -620,13 +620,13 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 return null;
             }
 
-            public override Expression2 ToInt32(Evaluator2 a, out int b)
+            public override Expression2 ToInteger(Evaluator2 a, out int b)
             {
                 b = 1;
                 return null;
             }
 
-            public override Expression2 ToFlagAndInt32(Evaluator2 a, out bool b, out int e)
+            public override Expression2 ToFlagAndInteger(Evaluator2 a, out bool b, out int e)
             {
                 e = 1;
                 b = true;
@@ -688,12 +688,12 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 return 0;
             }
 
-            public override int ToInt32()
+            public override int __n0739e73792f7cebec3e07fc2()
             {
                 return 0;
             }
 
-            public override bool TryGetInt32(out int a)
+            public override bool __n2942fd22d19dc86848e9cabc(out int a)
             {
                 a = 0;
                 return true;
@@ -717,13 +717,13 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 return null;
             }
 
-            public override Expression2 ToInt32(Evaluator2 a, out int b)
+            public override Expression2 ToInteger(Evaluator2 a, out int b)
             {
                 b = 0;
                 return null;
             }
 
-            public override Expression2 ToFlagAndInt32(Evaluator2 a, out bool b, out int e)
+            public override Expression2 ToFlagAndInteger(Evaluator2 a, out bool b, out int e)
             {
                 e = 0;
                 b = true;

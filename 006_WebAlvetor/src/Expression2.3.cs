@@ -453,7 +453,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
     /// The constructor links the function and its prototype in both directions. The function gets
     /// the prototype as a member, and the prototype gets the function back.
     /// </summary>
-    private abstract class ExpressionBase : FunctionObject {
+    internal abstract class ExpressionBase : FunctionObject {
         protected ExpressionBase(Realm realm, FunctionObject parent, ScriptObject prototype, int argumentCount) : base(realm, parent, null, argumentCount) {
             this.SetMember(ManifestStrings.ResolveString(-42047657), prototype, (ScriptObject.PropertyFlags)7);
             prototype.AddMember(ManifestStrings.ResolveString(-42047577), this, (ScriptObject.PropertyFlags)1);
@@ -467,7 +467,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
         /// This returns empty when there is no first argument, when it is not a script object, or
         /// when the lookup does not find it. Otherwise it returns the argument object itself.
         /// </summary>
-        public override Expression2 __n6bc32919510c2fb9a9c3bedf(Evaluator2 evaluator, ref CallArgs args) {
+        public override Expression2 Invoke(Evaluator2 evaluator, ref CallArgs args) {
             Expression2 argument;
             if (args.GetArgumentCount() <= 0U) {
                 return evaluator.PushEmpty();
@@ -548,7 +548,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
             ScriptObject owner;
             // Indexes past the array fall back to the range, looked up by their invariant decimal
             // string. When elements is null, the range must be set.
-            return this.range.epk(evaluator, this.range, index.ToString(NumberFormatInfo.InvariantInfo), out value, out owner);
+            return this.range.GetValue(evaluator, this.range, index.ToString(NumberFormatInfo.InvariantInfo), out value, out owner);
         }
 
         internal Expression2[] GetElements() {
@@ -589,7 +589,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
         }
     }
 
-    internal abstract class SelfBoundBase<T> : ScriptObject where T : SelfBoundBase<T> {
+    internal abstract partial class SelfBoundBase<T> : ScriptObject where T : SelfBoundBase<T> {
         protected SelfBoundBase(Realm realm, ScriptObject prototype, FunctionObject function) : base(realm, prototype, function) {
         }
 
@@ -726,17 +726,17 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                 this.AddMember(ManifestStrings.ResolveString(-42043354), new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(this.Clone), 0), (ScriptObject.PropertyFlags)7);
                 this.AddMember(ManifestStrings.ResolveString(-42042237), new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(this.ContainsPoint), 2), (ScriptObject.PropertyFlags)7);
                 this.AddMember(ManifestStrings.ResolveString(-42042222), new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(this.efm), 1), (ScriptObject.PropertyFlags)7);
-                this.AddMember(ManifestStrings.ResolveString(-42042138), new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(this.efn), 1), (ScriptObject.PropertyFlags)7);
-                this.AddMember(ManifestStrings.ResolveString(-42041346), new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(this.efo), 1), (ScriptObject.PropertyFlags)7);
-                this.AddMember(ManifestStrings.ResolveString(-42042162), new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(this.efp), 2), (ScriptObject.PropertyFlags)7);
-                this.AddMember(ManifestStrings.ResolveString(-42042152), new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(this.efq), 1), (ScriptObject.PropertyFlags)7);
-                this.AddMember(ManifestStrings.ResolveString(-42042065), new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(this.efr), 1), (ScriptObject.PropertyFlags)7);
-                this.AddMember(ManifestStrings.ResolveString(-42042062), new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(this.efs), 1), (ScriptObject.PropertyFlags)7);
-                this.AddMember(ManifestStrings.ResolveString(-42042109), new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(this.eft), 0), (ScriptObject.PropertyFlags)7);
-                this.AddMember(ManifestStrings.ResolveString(-42041381), new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(this.efu), 2), (ScriptObject.PropertyFlags)7);
-                this.AddMember(ManifestStrings.ResolveString(-42042083), new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(this.efv), 1), (ScriptObject.PropertyFlags)7);
-                this.AddMember(ManifestStrings.ResolveString(-42042013), new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(this.efw), 0), (ScriptObject.PropertyFlags)7);
-                this.AddMember(ManifestStrings.ResolveString(-42041998), new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(this.efx), 1), (ScriptObject.PropertyFlags)7);
+                this.AddMember(ManifestStrings.ResolveString(-42042138), new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(this.ContainsRect), 1), (ScriptObject.PropertyFlags)7);
+                this.AddMember(ManifestStrings.ResolveString(-42041346), new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(this.EqualsRect), 1), (ScriptObject.PropertyFlags)7);
+                this.AddMember(ManifestStrings.ResolveString(-42042162), new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(this.InflateBy), 2), (ScriptObject.PropertyFlags)7);
+                this.AddMember(ManifestStrings.ResolveString(-42042152), new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(this.InflateByVector), 1), (ScriptObject.PropertyFlags)7);
+                this.AddMember(ManifestStrings.ResolveString(-42042065), new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(this.GetIntersection), 1), (ScriptObject.PropertyFlags)7);
+                this.AddMember(ManifestStrings.ResolveString(-42042062), new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(this.IntersectsWith), 1), (ScriptObject.PropertyFlags)7);
+                this.AddMember(ManifestStrings.ResolveString(-42042109), new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(this.IsEmpty), 0), (ScriptObject.PropertyFlags)7);
+                this.AddMember(ManifestStrings.ResolveString(-42041381), new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(this.OffsetBy), 2), (ScriptObject.PropertyFlags)7);
+                this.AddMember(ManifestStrings.ResolveString(-42042083), new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(this.OffsetByVector), 1), (ScriptObject.PropertyFlags)7);
+                this.AddMember(ManifestStrings.ResolveString(-42042013), new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(this.SetEmpty), 0), (ScriptObject.PropertyFlags)7);
+                this.AddMember(ManifestStrings.ResolveString(-42041998), new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(this.GetUnion), 1), (ScriptObject.PropertyFlags)7);
             }
 
             /// <summary>

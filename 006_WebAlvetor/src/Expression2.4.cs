@@ -14,7 +14,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
             /// that is not a Vector2, does not raise an error; the undefined value's number is used
             /// for both coordinates.
             /// </summary>
-            private Expression2 ContainsPoint(Evaluator2 evaluator, ref CallArgs args)
+            private Expression2 efm(Evaluator2 evaluator, ref CallArgs args)
             {
                 RectValue rect = args.GetTarget() as RectValue;
                 // A call on a receiver that is not a RectValue produces an error result rather
@@ -630,7 +630,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
         /// CopyFrom copies all three fields. A field added to this class must be added here too, or
         /// copies will lose it.
         /// </summary>
-        protected override void CopyFrom(DateObject other)
+        protected override void __nc7bbc7ddab846c397055ac3e(DateObject other)
         {
             width = other.width;
             height = other.height;
@@ -1199,7 +1199,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                     return evaluator.CreateQuotedPairError(true, ManifestStrings.ResolveString(-42044358), ManifestStrings.ResolveString(-42045036));
                 }
                 // Reports the length of the node's style collection as an integer.
-                return evaluator.PushInt(node.GetStyle().GetLength());
+                return evaluator.PushUnsigned(node.GetStyle().GetLength());
             }
 
             private Expression2 GetSecondName(Evaluator2 evaluator, ref CallArgs args)
@@ -1209,7 +1209,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 {
                     return evaluator.CreateQuotedPairError(true, ManifestStrings.ResolveString(-42044358), ManifestStrings.ResolveString(-42044936));
                 }
-                return evaluator.PushInt(node.GetStyle().GetLength());
+                return evaluator.PushUnsigned(node.GetStyle().GetLength());
             }
 
             /// <summary>

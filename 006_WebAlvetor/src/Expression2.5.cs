@@ -61,7 +61,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                 Expression2.ArgumentBinding callBinding = new Expression2.ArgumentBinding(prototype, target);
                 // A non-null body result is returned as is. Otherwise the evaluator's pending
                 // value is taken, falling back to the constructed target.
-                result = ExecuteBody(evaluator, ref callBinding);
+                result = Invoke(evaluator, ref callBinding);
                 if (!evaluator.IsNullValue(result)) {
                     return result;
                 }
@@ -95,7 +95,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                 // The binding pairs the looked-up prototype with the target, and args.Arguments is
                 // passed through unchanged.
                 Expression2.CallArgs callArgs = new Expression2.CallArgs(new Expression2.ArgumentBinding(prototype, target), args.Arguments);
-                result = ExecuteBody(evaluator, ref callArgs);
+                result = Invoke(evaluator, ref callArgs);
                 if (!evaluator.IsNullValue(result)) {
                     return result;
                 }
@@ -148,10 +148,10 @@ internal abstract partial class Expression2 : RegisterOperandBase {
             // Only the low 16 bits are kept: 70000 gives 4464, and -1 gives 65535.
             return (ushort)Value;
         }
-        public override int GetIntValue() {
+        public override int __n0739e73792f7cebec3e07fc2() {
             return Value;
         }
-        public override bool TryGetInteger(out int result) {
+        public override bool __n2942fd22d19dc86848e9cabc(out int result) {
             result = Value;
             return true;
         }
@@ -171,7 +171,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
             number = Value;
             return null;
         }
-        public override Expression2 ToInt(Evaluator2 evaluator, out int number) {
+        public override Expression2 ToInteger(Evaluator2 evaluator, out int number) {
             number = Value;
             return null;
         }

@@ -1222,11 +1222,11 @@ internal abstract partial class Expression2 : RegisterOperandBase
         {
             return (ushort)Evaluator2.ToInt32((double)Value);
         }
-        public override int GetIntValue()
+        public override int __n0739e73792f7cebec3e07fc2()
         {
             return Evaluator2.ToInt32((double)Value);
         }
-        public override bool TryGetInteger(out int result)
+        public override bool __n2942fd22d19dc86848e9cabc(out int result)
         {
             return Evaluator2.TryConvertToInt32((double)Value, out result);
         }

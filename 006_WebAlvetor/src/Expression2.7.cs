@@ -309,7 +309,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
             }
             return primitive.ToNumber(context, out number);
         }
-        public override Expression2 ToInt32(Evaluator2 context, out int value)
+        public override Expression2 ToInteger(Evaluator2 context, out int value)
         {
             double number;
             Expression2 error;
@@ -324,7 +324,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
             value = Evaluator2.ToInt32(number);
             return null;
         }
-        public override Expression2 ToInt32Checked(Evaluator2 context, out bool converted, out int value)
+        public override Expression2 ToFlagAndInteger(Evaluator2 context, out bool converted, out int value)
         {
             double number;
             Expression2 error;
@@ -1048,7 +1048,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
         {
             if (args.GetArgumentCount() <= 0u)
             {
-                target = Expression2.Undefined.Instance.GetIntValue();
+                target = Expression2.Undefined.Instance.__n0739e73792f7cebec3e07fc2();
                 return context.PushNull();
             }
             int number = 0;

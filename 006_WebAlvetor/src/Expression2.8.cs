@@ -1,13 +1,13 @@
 internal abstract partial class Expression2 : RegisterOperandBase {
     internal partial class XmlAttributeHost : Expression2.ScriptObject, Expression2.IXmlNodeProvider {
         internal sealed partial class AttributeNodeSet : Expression2.ScriptObject {
-            internal override Evaluator LookupMember(
+            internal override Evaluator FindMember(
                     Expression2.ScriptObject target, string name, out Expression2.ScriptObject owner, out Expression2.ScriptObject holder) {
                 // Only an AttributeNodeSet target is resolved against element attributes. Any
                 // other target goes to the base lookup unchanged.
                 Expression2.XmlAttributeHost.AttributeNodeSet nodeSet = target as Expression2.XmlAttributeHost.AttributeNodeSet;
                 if (nodeSet == null) {
-                    return base.LookupMember(target, name, out owner, out holder);
+                    return base.FindMember(target, name, out owner, out holder);
                 }
 
                 // An exact name match through the attribute collection is tried first. The
@@ -19,7 +19,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                     // falls through to the base lookup without scanning.
                     System.Collections.Generic.IEqualityComparer<string> comparer = nodeSet.GetComparer();
                     if (comparer == System.StringComparer.Ordinal) {
-                        return base.LookupMember(target, name, out owner, out holder);
+                        return base.FindMember(target, name, out owner, out holder);
                     }
 
                     // This is a linear scan with the set's comparer, for example a
@@ -33,7 +33,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                     }
 
                     if (attribute == null) {
-                        return base.LookupMember(target, name, out owner, out holder);
+                        return base.FindMember(target, name, out owner, out holder);
                     }
                 }
 
@@ -50,14 +50,14 @@ internal abstract partial class Expression2 : RegisterOperandBase {
             /// This delegates to the shared SetMemberCore path. It does not go through the
             /// attribute-writing AssignMember below.
             /// </summary>
-            public override Expression2 SetMember(Evaluator2 evaluator, string name, Expression2 value) {
+            public override Expression2 Declare(Evaluator2 evaluator, string name, Expression2 value) {
                 return SetMemberCore(evaluator, name, value);
             }
 
             /// <summary>
             /// The index is ignored. Assignment through this overload is by name only.
             /// </summary>
-            public override Expression2 AssignMember(Evaluator2 evaluator, uint index, string name, Expression2.ScriptObject receiver, Expression2 value) {
+            public override Expression2 SetValue(Evaluator2 evaluator, uint index, string name, Expression2.ScriptObject receiver, Expression2 value) {
                 return SetMemberCore(evaluator, name, receiver, value);
             }
 
@@ -65,7 +65,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
             /// This writes a script value into an element attribute. It updates an existing
             /// attribute when one is found, and otherwise appends a new one.
             /// </summary>
-            public override Expression2 AssignMember(Evaluator2 evaluator, string name, Expression2.ScriptObject receiver, Expression2 value) {
+            public override Expression2 SetValue(Evaluator2 evaluator, string name, Expression2.ScriptObject receiver, Expression2 value) {
                 System.Xml.XmlAttribute attribute;
                 string text;
                 // Conversion to text happens before any lookup. A failing conversion returns its
@@ -565,7 +565,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
 
                 // Multipliers use a magnitude of 100, matching the percentages from
                 // ReadColorChannels.
-                factors.RedMultiplier = NumericHelper.NormalizeByMagnitude(number, 100);
+                factors.RedFactor = NumericHelper.NormalizeByMagnitude(number, 100);
                 error = (channels.GetProperty(
                         evaluator,
                         channels,
@@ -577,7 +577,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                     return evaluator.NullToUndefined(error);
                 }
 
-                factors.GreenMultiplier = NumericHelper.NormalizeByMagnitude(number, 100);
+                factors.GreenFactor = NumericHelper.NormalizeByMagnitude(number, 100);
                 error = (channels.GetProperty(
                         evaluator,
                         channels,
@@ -589,7 +589,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                     return evaluator.NullToUndefined(error);
                 }
 
-                factors.BlueMultiplier = NumericHelper.NormalizeByMagnitude(number, 100);
+                factors.BlueFactor = NumericHelper.NormalizeByMagnitude(number, 100);
                 error = (channels.GetProperty(
                         evaluator,
                         channels,
@@ -601,7 +601,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                     return evaluator.NullToUndefined(error);
                 }
 
-                factors.AlphaMultiplier = NumericHelper.NormalizeByMagnitude(number, 100);
+                factors.AlphaFactor = NumericHelper.NormalizeByMagnitude(number, 100);
                 error = (channels.GetProperty(
                         evaluator,
                         channels,
@@ -713,7 +713,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
         public ArrayObject(Expression2.ConversionContext context, RenderContext source) : base(context.CreateContext(), context.searchOps, context.logFunction) {
             IImageSource image = source;
             size = image.GetScaleX();
-            spread = image.GetSpread();
+            spread = image.GetScaleY();
             strength = image.GetRotation();
             quality = image.GetPageIndex();
             inverted = image.IsLandscape();
@@ -721,7 +721,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
             // FixedPoint2.One() gives 180/π, about 57.3.
             angle = ((source.Primary.Raw * 180) /
                     (FixedPoint2.One().Raw * System.Math.PI));
-            distance = image.GetDistance();
+            distance = image.__n403c097cdf0d67bcec41e824();
             useGlobalLight = image.IsCompressed();
             // Only the low 24 bits of the colour are kept, so the stored colour has no alpha byte.
             color = (uint)(source.Target.ToInt32() &
@@ -787,7 +787,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
             angle = value;
         }
 
-        double IAngleProvider.GetAngleRadians() {
+        double IAngleProvider.__n2336061e1c3a99aeebbd393f() {
             // Degrees are converted to radians: the default of 45 gives about 0.785.
             return (angle * System.Math.PI) / 180;
         }
@@ -846,7 +846,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
         /// Every field is copied. A new setting field must be added here as well, or clones will
         /// lose it.
         /// </summary>
-        protected override void CopyFrom(Expression2.ArrayObject source) {
+        protected override void __nc7bbc7ddab846c397055ac3e(Expression2.ArrayObject source) {
             size = source.size;
             spread = source.spread;
             strength = source.strength;

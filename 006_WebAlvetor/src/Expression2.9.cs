@@ -2,7 +2,7 @@ using System;
 
 abstract partial class Expression2 : RegisterOperandBase {
 	internal partial class Vector2 : Expression2.ScriptObject {
-		internal sealed class OffsetProperties : Vector2 {
+		internal sealed partial class OffsetProperties : Vector2 {
 			Expression2 Format(Evaluator2 m_Interpreter, ref Expression2.CallArgs m_Arguments) {
 				Vector2 m_Arg = m_Arguments.GetTarget() as Vector2;
 				if (m_Arg==null) {
@@ -214,7 +214,7 @@ abstract partial class Expression2 : RegisterOperandBase {
 		/// </summary>
 		private Nullable<double> fontSize;
 		private Nullable<Color32> color;
-		private Nullable<TextVerticalAlign> alignment;
+		private Nullable<ParagraphAlign> alignment;
 		private Nullable<double> marginLeft;
 		private Nullable<double> marginTop;
 		private Nullable<double> marginRight;
@@ -255,8 +255,8 @@ abstract partial class Expression2 : RegisterOperandBase {
 		public Nullable<Color32> GetColor() { return this.color; }
 		public void SetColor(Nullable<Color32> value) { this.color = value; }
 
-		public Nullable<TextVerticalAlign> GetAlignment() { return this.alignment; }
-		public void SetAlignment(Nullable<TextVerticalAlign> value) { this.alignment = value; }
+		public Nullable<ParagraphAlign> GetAlignment() { return this.alignment; }
+		public void SetAlignment(Nullable<ParagraphAlign> value) { this.alignment = value; }
 
 		public Nullable<double> GetMarginLeft() { return this.marginLeft; }
 		public void SetMarginLeft(Nullable<double> value) { this.marginLeft = value; }
@@ -484,19 +484,19 @@ this.alignment = null;
 			bool lowered = false;
 			while (true) {
 				if (v==ManifestStrings.ResolveString(-42042246)) {
-					this.alignment = TextVerticalAlign.Baseline;
+					this.alignment = ParagraphAlign.Left;
 					return null;
 				}
 				if (v==ManifestStrings.ResolveString(-42042289)) {
-					this.alignment = TextVerticalAlign.None;
+					this.alignment = ParagraphAlign.Right;
 					return null;
 				}
 				if (v==ManifestStrings.ResolveString(-42057009)) {
-					this.alignment = TextVerticalAlign.Top;
+					this.alignment = ParagraphAlign.Center;
 					return null;
 				}
 				if (v==ManifestStrings.ResolveString(-42057683)) {
-					this.alignment = TextVerticalAlign.Bottom;
+					this.alignment = ParagraphAlign.Justify;
 					return null;
 				}
 				// The lower-case retry happens only for text of at most 7 characters. Longer text
@@ -738,13 +738,13 @@ this.alignment = null;
 				if (c.alignment == null) {
 					return evaluator.PushEmpty();
 				}
-				// Any enum value not listed, including Baseline, reads back as the baseline name.
+				// Any enum value not listed, including Left, reads back as the left name.
 				switch (c.alignment.Value) {
-				case TextVerticalAlign.None:
+				case ParagraphAlign.Right:
 					return evaluator.PushString(ManifestStrings.ResolveString(-42042289));
-				case TextVerticalAlign.Top:
+				case ParagraphAlign.Center:
 					return evaluator.PushString(ManifestStrings.ResolveString(-42057009));
-				case TextVerticalAlign.Bottom:
+				case ParagraphAlign.Justify:
 					return evaluator.PushString(ManifestStrings.ResolveString(-42057683));
 				default:
 					return evaluator.PushString(ManifestStrings.ResolveString(-42042246));

@@ -24,7 +24,7 @@ internal abstract partial class Expression2
             return 0;
         }
 
-        public override Expression2 Call(Evaluator2 evaluator, ref CallArgs args)
+        public override Expression2 Invoke(Evaluator2 evaluator, ref CallArgs args)
         {
             return evaluator.CreateQuotedError(true, ManifestStrings.ResolveString(-42045421));
         }

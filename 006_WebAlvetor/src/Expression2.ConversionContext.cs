@@ -234,7 +234,7 @@ internal abstract partial class Expression2
                 return 1;
             }
 
-            public override Expression2 Call(Evaluator2 evaluator, ref CallArgs args)
+            public override Expression2 Invoke(Evaluator2 evaluator, ref CallArgs args)
             {
                 // A plain call is made to behave like construction with the receiver discarded, so
                 // both forms build a new object.
@@ -846,7 +846,7 @@ internal abstract partial class Expression2
             /// Calling it as a function returns a primitive boolean, while constructing it returns
             /// a boxed Boolean object. A missing argument counts as undefined.
             /// </summary>
-            public override Expression2 Call(Evaluator2 evaluator, ref CallArgs args)
+            public override Expression2 Invoke(Evaluator2 evaluator, ref CallArgs args)
             {
                 Expression2 value = Undefined.Instance;
                 if (args.GetArgumentCount() > 0)
@@ -895,7 +895,7 @@ internal abstract partial class Expression2
                 return 1;
             }
 
-            public override Expression2 Call(Evaluator2 evaluator, ref CallArgs args)
+            public override Expression2 Invoke(Evaluator2 evaluator, ref CallArgs args)
             {
                 // A call with no argument returns 0. A failed conversion also returns 0 via
                 // NullToZero rather than NaN.
@@ -947,7 +947,7 @@ internal abstract partial class Expression2
             /// Unlike construction, a call with no argument returns undefined and not an empty
             /// string.
             /// </summary>
-            public override Expression2 Call(Evaluator2 evaluator, ref CallArgs args)
+            public override Expression2 Invoke(Evaluator2 evaluator, ref CallArgs args)
             {
                 if (args.GetArgumentCount() == 0)
                 {
@@ -1025,7 +1025,7 @@ internal abstract partial class Expression2
                 return 0;
             }
 
-            public override Expression2 Call(Evaluator2 evaluator, ref CallArgs args)
+            public override Expression2 Invoke(Evaluator2 evaluator, ref CallArgs args)
             {
                 CallArgs call = new CallArgs(default(ArgumentBinding), args.Arguments);
                 return Resolve(evaluator, ref call);
@@ -1105,7 +1105,7 @@ internal abstract partial class Expression2
                 return 1;
             }
 
-            public override Expression2 Call(Evaluator2 evaluator, ref CallArgs args)
+            public override Expression2 Invoke(Evaluator2 evaluator, ref CallArgs args)
             {
                 CallArgs call = new CallArgs(default(ArgumentBinding), args.Arguments);
                 if (args.GetArgumentCount() == 0)
@@ -1264,7 +1264,7 @@ internal abstract partial class Expression2
                 return 0;
             }
 
-            public override Expression2 Call(Evaluator2 evaluator, ref CallArgs args)
+            public override Expression2 Invoke(Evaluator2 evaluator, ref CallArgs args)
             {
                 return evaluator.PushNull();
             }
@@ -1313,7 +1313,7 @@ internal abstract partial class Expression2
                 return 0;
             }
 
-            public override Expression2 Call(Evaluator2 evaluator, ref CallArgs args)
+            public override Expression2 Invoke(Evaluator2 evaluator, ref CallArgs args)
             {
                 return evaluator.PushNull();
             }

@@ -83,7 +83,7 @@ internal abstract partial class Expression2
                 return Parent.GetOwnValue(evaluator, outerScope, name, out found, out value);
             }
 
-            public override Expression2 Rebind(Evaluator2 evaluator, ScriptObject receiver, string name, ScriptObject stop, out Expression2 value, out ScriptObject holder)
+            public override Expression2 GetValue(Evaluator2 evaluator, ScriptObject receiver, string name, ScriptObject stop, out Expression2 value, out ScriptObject holder)
             {
                 // Lookup stops without descending further when there is no parent or when the
                 // parent is the stop object. In that case this scope is reported as the holder,
@@ -97,7 +97,7 @@ internal abstract partial class Expression2
                 return Parent.FindSlot(evaluator, outerScope, name, stop, out value, out holder);
             }
 
-            internal override Evaluator FindEvaluator(ScriptObject receiver, string name, out ScriptObject target, out ScriptObject holder)
+            internal override Evaluator FindMember(ScriptObject receiver, string name, out ScriptObject target, out ScriptObject holder)
             {
                 if (Parent == null)
                 {
@@ -112,17 +112,17 @@ internal abstract partial class Expression2
             /// Assign and both Bind overloads return null without storing anything, so writes
             /// through this scope have no effect.
             /// </summary>
-            public override Expression2 Assign(Evaluator2 evaluator, string name, Expression2 value)
+            public override Expression2 Declare(Evaluator2 evaluator, string name, Expression2 value)
             {
                 return null;
             }
 
-            public override Expression2 Bind(Evaluator2 evaluator, uint index, string name, ScriptObject receiver, Expression2 value)
+            public override Expression2 SetValue(Evaluator2 evaluator, uint index, string name, ScriptObject receiver, Expression2 value)
             {
                 return null;
             }
 
-            public override Expression2 Bind(Evaluator2 evaluator, string name, ScriptObject receiver, Expression2 value)
+            public override Expression2 SetValue(Evaluator2 evaluator, string name, ScriptObject receiver, Expression2 value)
             {
                 return null;
             }
@@ -169,7 +169,7 @@ internal abstract partial class Expression2
             /// outerScope as the binding. An ExpressionStep owner goes through EvaluatePath, and
             /// any other owner goes through Invoke. With no parent or no owner, the result is null.
             /// </summary>
-            public override Expression2 Call(Evaluator2 evaluator, ref ArgumentBinding binding)
+            public override Expression2 Invoke(Evaluator2 evaluator, ref ArgumentBinding binding)
             {
                 if (Parent == null || Parent.Owner == null)
                 {
@@ -189,7 +189,7 @@ internal abstract partial class Expression2
                 return evaluator.CreateBracketError(true, ManifestStrings.ResolveString(-42046490));
             }
 
-            public override Expression2 Call(Evaluator2 evaluator, ref CallArgs args)
+            public override Expression2 Invoke(Evaluator2 evaluator, ref CallArgs args)
             {
                 if (Parent == null || Parent.Owner == null)
                 {
@@ -234,7 +234,7 @@ internal abstract partial class Expression2
                 return definition.Index;
             }
 
-            public override Expression2 Call(Evaluator2 evaluator, ref ArgumentBinding binding)
+            public override Expression2 Invoke(Evaluator2 evaluator, ref ArgumentBinding binding)
             {
                 // If the resolved receiver is itself a FunctionTemplate, the current scope or the
                 // environment is used as the receiver instead.
@@ -252,7 +252,7 @@ internal abstract partial class Expression2
                 return evaluator.InvokeScopedFrame(this, scope);
             }
 
-            public override Expression2 Call(Evaluator2 evaluator, ref CallArgs args)
+            public override Expression2 Invoke(Evaluator2 evaluator, ref CallArgs args)
             {
                 FunctionTemplate template = new FunctionTemplate(evaluator.GetEnvironment().CreateContext(), args.GetTarget() is FunctionTemplate ? evaluator.GetCurrentOrEnvironment() : args.GetTarget(), definition.Parameters);
                 ArgumentsObject arguments;
@@ -303,7 +303,7 @@ internal abstract partial class Expression2
                 return slots;
             }
 
-            public override Expression2 Call(Evaluator2 evaluator, ref ArgumentBinding binding)
+            public override Expression2 Invoke(Evaluator2 evaluator, ref ArgumentBinding binding)
             {
                 FunctionTemplate template = new FunctionTemplate(evaluator.GetEnvironment().CreateContext(), binding.Resolved is FunctionTemplate ? evaluator.GetCurrentOrEnvironment() : binding.Resolved, signature.Parameters);
                 Expression2[] slots = CreateSlots();
@@ -319,7 +319,7 @@ internal abstract partial class Expression2
                 return evaluator.InvokeScopedFrame(this, scope);
             }
 
-            public override Expression2 Call(Evaluator2 evaluator, ref CallArgs args)
+            public override Expression2 Invoke(Evaluator2 evaluator, ref CallArgs args)
             {
                 FunctionTemplate template = new FunctionTemplate(evaluator.GetEnvironment().CreateContext(), args.GetTarget() is FunctionTemplate ? evaluator.GetCurrentOrEnvironment() : args.GetTarget(), signature.Parameters);
                 Expression2[] slots = CreateSlots();
@@ -360,7 +360,7 @@ internal abstract partial class Expression2
             /// Calling it runs the callback in a new frame. Constructing it with new always returns
             /// an error.
             /// </summary>
-            public override Expression2 Call(Evaluator2 evaluator, ref CallArgs args)
+            public override Expression2 Invoke(Evaluator2 evaluator, ref CallArgs args)
             {
                 return evaluator.InvokeFrame(this, ref args);
             }
@@ -388,7 +388,7 @@ internal abstract partial class Expression2
                 return 0;
             }
 
-            public override Expression2 Call(Evaluator2 evaluator, ref CallArgs args)
+            public override Expression2 Invoke(Evaluator2 evaluator, ref CallArgs args)
             {
                 return evaluator.PushNull();
             }

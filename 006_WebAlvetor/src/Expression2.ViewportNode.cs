@@ -10,7 +10,7 @@ internal abstract partial class Expression2
         /// </summary>
         public ViewportNode(ConversionContext context, ScriptDocument document) : base(context, 0)
         {
-            frame = document.GetHeader().Frame;
+            frame = document.GetHeader().Brush;
             start = frame.Start;
             end = frame.End;
             active = true;
@@ -32,7 +32,7 @@ internal abstract partial class Expression2
             return 0;
         }
 
-        public override Expression2 Call(Evaluator2 evaluator, ref CallArgs args)
+        public override Expression2 Invoke(Evaluator2 evaluator, ref CallArgs args)
         {
             return evaluator.CreateQuotedError(true, ManifestStrings.ResolveString(-42045433));
         }

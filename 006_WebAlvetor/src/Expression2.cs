@@ -84,7 +84,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 		{
 			return (ushort)Evaluator2.ToInt32(this.Value);
 		}
-		public override int GetInteger()
+		public override int __n0739e73792f7cebec3e07fc2()
 		{
 			return Evaluator2.ToInt32(this.Value);
 		}
@@ -92,7 +92,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 		/// TryGetInteger uses the converting helper, while TryGetIndex truncates. The two can
 		/// disagree for fractional values, so choose the variant that matches the caller's intent.
 		/// </summary>
-		public override bool TryGetInteger(out int number)
+		public override bool __n2942fd22d19dc86848e9cabc(out int number)
 		{
 			return Evaluator2.TryConvertToInt32(this.Value, out number);
 		}
@@ -264,7 +264,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 		/// The stored colour is passed as a signed ARGB int. Values set from script can carry bits
 		/// above the low 24.
 		/// </summary>
-		Color32 IMarkerStyle.GetColorObject()
+		Color32 IMarkerStyle.GetProfile()
 		{
 			return Color32.FromArgb((int)this.color);
 		}
@@ -280,7 +280,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 		/// Converts the 0..1 opacity back to the 0..255 scale. For example, 0.5 gives 127.5, left
 		/// unrounded.
 		/// </summary>
-		double IMarkerStyle.GetOpacityScaled()
+		double IMarkerStyle.GetScale()
 		{
 			return this.opacity * 255d;
 		}
@@ -288,7 +288,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 		/// Every field must be copied here. A new field that is missed would keep its default in
 		/// copies.
 		/// </summary>
-		protected override void CopyFrom(Expression2.MarkerStyle source)
+		protected override void __nc7bbc7ddab846c397055ac3e(Expression2.MarkerStyle source)
 		{
 			this.width = source.width;
 			this.height = source.height;
@@ -514,11 +514,11 @@ internal abstract partial class Expression2 : RegisterOperandBase
 		{
 			return 0;
 		}
-		public override int GetInteger()
+		public override int __n0739e73792f7cebec3e07fc2()
 		{
 			return 0;
 		}
-		public override bool TryGetInteger(out int number)
+		public override bool __n2942fd22d19dc86848e9cabc(out int number)
 		{
 			// Null converts to zero on every numeric path and always reports success, so
 			// index-taking methods treat null as position 0.

@@ -5,7 +5,7 @@ using WebAlvetor.IG.Atoms;
 
 internal abstract class ExpressionBuilder3 {
 
-	public readonly AtomFlag Flag;
+	public readonly AtomFlag Flags;
 	public readonly FlaggedBase[] Arguments;
 	public readonly FlagBase[] Conditions;
 
@@ -23,7 +23,7 @@ internal abstract class ExpressionBuilder3 {
 	/// WithConditions, which subclasses implement to produce a builder.
 	/// </summary>
 	protected ExpressionBuilder3( AtomFlag a, FlaggedBase[] b, FlagBase[] e ){
-		Flag =a; Arguments =b; Conditions =e;
+		Flags =a; Arguments =b; Conditions =e;
 	}
 	static protected SpecVersion CreateDefaultStyle(){
 		return ColorSpaceBase2.CreateMinValue();

@@ -7,7 +7,7 @@ using WebAlvetor.ImageGlue.Internal;
 /// <summary>
 /// One level of nested clipping; Parent is the enclosing level and the root has none.
 /// </summary>
-internal sealed class ViewportTransform
+internal sealed partial class ViewportTransform
 {
   public ViewportTransform Parent;
   public PathDataReader Path;
@@ -247,7 +247,7 @@ internal sealed class ComObjectWrapper : IDisposable
 /// Per-document cache of index entries keyed by lookup key and by object, plus font size and
 /// encoding tables.
 /// </summary>
-internal sealed class ObjectIndexMap
+internal sealed partial class ObjectIndexMap
 {
   public readonly Document2 abbd;
 
@@ -312,7 +312,7 @@ internal sealed class ObjectIndexMap
     }
   }
 
-  internal sealed class IndexEntry
+  internal sealed partial class IndexEntry
   {
     public int UseCount;
     public Dictionary<int, string> PrimaryStrings = new();

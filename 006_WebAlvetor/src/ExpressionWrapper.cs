@@ -1,4 +1,4 @@
-internal sealed class ExpressionWrapper : SessionBase
+internal sealed partial class ExpressionWrapper : SessionBase
 {
 	public NamedChildContainer Container;
 

@@ -134,9 +134,9 @@ internal sealed class ExtendedPage : Layer
 		}
 		ElementNode2.PendingState pending = ((scopes != null) ? AdvanceState(scopes) : null);
 		writer.Concatenate();
-		if (aesi != null)
+		if (LocalTransform != null)
 		{
-			writer.AppendRawLine(aesi);
+			writer.AppendMatrix(LocalTransform);
 		}
 		for (int i = 0; i < aaah.Count; i++)
 		{

@@ -34,7 +34,7 @@ internal sealed class FieldElement2 : Element {
 	#endregion Constructors
 	#region Overrides
 	//=  valid only when the common validation passes and the atom is a dictionary.
-	public override bool __nc7bbc7ddab846c397055ac3e(Atom atom,IndirectObject store) { return base.__nc7bbc7ddab846c397055ac3e(atom,store) && GetAtom() is DictAtom; }
+	public override bool Initialize(Atom atom,IndirectObject store) { return base.Initialize(atom,store) && GetAtom() is DictAtom; }
 	//[[Description("[Internal Use Only] Gets a list of all possible child objects.")]]
 	internal override void CollectKeys(List<string> childNames) {
 		base.CollectKeys(childNames);

@@ -54,9 +54,9 @@ internal sealed partial class FieldSetElement : Element
         AttachDocument(parent.GetDocument());
     }
 
-    public override bool TryLoad(Atom atom, IndirectObject document)
+    public override bool Initialize(Atom atom, IndirectObject document)
     {
-        return base.TryLoad(atom, document) && GetAtom() is DictAtom;
+        return base.Initialize(atom, document) && GetAtom() is DictAtom;
     }
 
     /// <summary>
@@ -244,9 +244,9 @@ internal sealed partial class FieldSetElement : Element
     /// <summary>
     /// Clears all seven cached children so they are rebuilt from the dictionary on next access.
     /// </summary>
-    public override void ClearCache()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.ClearCache();
+        base.__nabafefce17067d440d36972f();
         Title = null;
         Toolbar = null;
         Icon = null;

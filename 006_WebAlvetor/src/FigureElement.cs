@@ -64,9 +64,9 @@ internal sealed partial class FigureElement : Element
 
     #region Overrides
     /// <include file='all_elements.xml' path='//all/elements[@type="FigureElement"]/__nc7bbc7ddab846c397055ac3e/*'/>
-    override public bool __nc7bbc7ddab846c397055ac3e(Atom o, IndirectObject doc)
+    override public bool Initialize(Atom o, IndirectObject doc)
     {
-        return base.__nc7bbc7ddab846c397055ac3e(o, doc) && GetAtom() is DictAtom;
+        return base.Initialize(o, doc) && GetAtom() is DictAtom;
     }
 
     /// <summary>

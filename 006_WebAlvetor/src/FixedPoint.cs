@@ -5,7 +5,7 @@ using System.Xml.Serialization;
 /// <summary>
 /// 8.8 fixed-point value: Raw is the value times 256, so 1.5 is stored as 384 and 256 is one.
 /// </summary>
-internal struct FixedPoint {
+internal partial struct FixedPoint {
     public Int16 Raw;
     private FixedPoint(Int16 raw) {
         this.Raw = raw;

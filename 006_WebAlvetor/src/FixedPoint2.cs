@@ -3,7 +3,7 @@ using System;
 /// <summary>
 ///   A 16.16 fixed-point number that saturates at the limits of its range.
 /// </summary>
-internal struct FixedPoint2 {
+internal partial struct FixedPoint2 {
 
   /// <summary>
   /// Stored value times 65536, so the range is -32768 to just under 32768 in steps of 1/65536.

@@ -1,7 +1,7 @@
 /// <summary>
 /// Unsigned 8.8 fixed-point number: Raw holds the value times 256, so 1.5 is stored as 384.
 /// </summary>
-internal struct FixedPoint3 {
+internal partial struct FixedPoint3 {
 	public ushort Raw;
 
 	private FixedPoint3(ushort raw) {

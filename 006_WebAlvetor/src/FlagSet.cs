@@ -1,6 +1,6 @@
 using System;
 
-internal struct FlagSet
+internal partial struct FlagSet
 {
 	private FlagBits flags;
 

@@ -1,13 +1,10 @@
 internal sealed class FlagsOperation : OpcodeBase
 {
     /// <summary>
-    /// Fixed priority for every instance.
+    /// Fixed kind for every instance.
     /// </summary>
-    public override ElementKind2 Priority
+    public override ElementKind2 Holder()
     {
-        get
-        {
-            return ElementKind2.Flags;
-        }
+        return ElementKind2.Flags;
     }
 }

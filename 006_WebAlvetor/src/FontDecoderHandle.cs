@@ -4,7 +4,6 @@ using WebAlvetor.ImageGlue.Internal;
 using WebAlvetor.IG;
 using WebAlvetor.IG.Atoms;
 using WebAlvetor.IG.Elements;
-using WebAlvetor.IG.Providers;
 
 /// <summary>
 /// Value type wrapping one native font decoder pointer; equality and hashing go by the pointer
@@ -12,7 +11,7 @@ using WebAlvetor.IG.Providers;
 /// </summary>
 [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto)]
 [System.Security.SecuritySafeCritical]
-internal struct FontDecoderHandle :
+internal partial struct FontDecoderHandle :
 IStateCommittable,
 IValidatable
 {

@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 
 [StructLayout( LayoutKind.Auto )]
-internal struct FontDescriptor2 : IPositionable<FontDescriptor2, FontFace, HandleHolder>, IStyledRun<FontDescriptor2, HandleHolder>
+internal partial struct FontDescriptor2 : IPositionable<FontDescriptor2, FontFace, HandleHolder>, IStyledRun<FontDescriptor2, HandleHolder>
 {
 	static IntPtr regularRoot;
 	static IntPtr boldRoot;

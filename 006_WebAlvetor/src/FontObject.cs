@@ -115,7 +115,7 @@ internal sealed partial class FontObject : IndirectObject, IEquatable<FontObject
 	/// </summary>
 	void EnsureMaps () {
 		if (glyphTables.IsBuilt()) return;
-		glyphTables.LoadMaps(ResourceBase.ResourceType.Font, Soup.GetRootHandle().nativeDocument, Soup.nativeDocument, NativeHandle);
+		glyphTables.LoadMaps(ResourceBase.LoadFlags.Font, Soup.GetRootHandle().nativeDocument, Soup.nativeDocument, NativeHandle);
 		GC.KeepAlive(Soup);
 		GC.KeepAlive(this);
 	}
@@ -125,7 +125,7 @@ internal sealed partial class FontObject : IndirectObject, IEquatable<FontObject
 	/// </summary>
 	void EnsureKerning () {
 		if (glyphTables.HasLigatureMap()) return;
-		glyphTables.LoadLigatureMap(ResourceBase.ResourceType.Font, Soup.GetRootHandle().nativeDocument, Soup.nativeDocument, NativeHandle);
+		glyphTables.LoadLigatureMap(ResourceBase.LoadFlags.Font, Soup.GetRootHandle().nativeDocument, Soup.nativeDocument, NativeHandle);
 		GC.KeepAlive(Soup);
 		GC.KeepAlive(this);
 	}
@@ -566,15 +566,15 @@ internal sealed partial class FontObject : IndirectObject, IEquatable<FontObject
 		/// </summary>
 		public override bool IsKnown(CodePoint code) { return CodePoint2.IsBmp(code.GetValue()); }
 		public override bool TryGetChar(CodePoint code, out char c) { return CodePoint2.TryGetBmpChar(code.GetValue(), out c); }
-		public override KeyPair<CodePoint, CodePoint> MakePair(CodePoint first, CodePoint second) {
+		public override KeyPair<CodePoint, CodePoint> MakePairKey(CodePoint first, CodePoint second) {
 			return new KeyPair<CodePoint, CodePoint>(in first, in second);
 		}
-		public override KeyPair<CodePoint, CodePoint> MakePair(char first, char second) {
+		public override KeyPair<CodePoint, CodePoint> MakePairKey(char first, char second) {
 			CodePoint a = new CodePoint(first);
 			CodePoint b = new CodePoint(second);
 			return new KeyPair<CodePoint, CodePoint>(in a, in b);
 		}
-		public override KeyPair<CodePoint, CodePoint> MakePair(int first, int second) {
+		public override KeyPair<CodePoint, CodePoint> MakePairKey(int first, int second) {
 			CodePoint a = new CodePoint(first);
 			CodePoint b = new CodePoint(second);
 			return new KeyPair<CodePoint, CodePoint>(in a, in b);
@@ -582,8 +582,8 @@ internal sealed partial class FontObject : IndirectObject, IEquatable<FontObject
 	}
 
 	internal struct GlyphOffset {
-		public System.Windows.Vector Origin;
-		public System.Windows.Vector Advance;
+		public System.Windows.Vector pfq;
+		public System.Windows.Vector pfr;
 	}
 
 	private static class DelegateCache {

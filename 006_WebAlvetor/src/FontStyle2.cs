@@ -1,6 +1,6 @@
 using System;
 
-internal struct FontStyle2{
+internal partial struct FontStyle2{
 	 private FontStyleFlags flags ;
 	 private void SetFlag(FontStyleFlags flag, bool value){
 		if (value) flags |= flag; else flags &= ~flag;

@@ -11,7 +11,7 @@ using WebAlvetor.IG.Elements;
     /// generated appearance streams.
     /// </summary>
     [Category("Component")]
-    internal sealed class FormDocument
+    internal sealed partial class FormDocument
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal Document2 Document;
@@ -208,7 +208,7 @@ using WebAlvetor.IG.Elements;
                     if (field == null) {
                         IndirectObject obj = Document.IndirectObjectStore[Document.AddObject(ManifestStrings.ResolveString(-42386428))];
                         field = FormField3.FromObject(obj.ObjectId, obj.ObjectSoup);
-                        collection[array[i]] = field;
+                        collection.SetField(array[i], field);
                     }
                     collection = field.Children;
                 }
@@ -339,7 +339,7 @@ using WebAlvetor.IG.Elements;
         }
 
         /// <summary>
-        /// Renders scratch pages to capture drawing content, then deletes those pages. The drawing
+        /// Draws scratch ovals (outline, then filled) to capture drawing content, then deletes them. The drawing
         /// text and colour are saved first and restored afterwards, so the caller's drawing state
         /// is unchanged.
         /// </summary>
@@ -349,13 +349,13 @@ using WebAlvetor.IG.Elements;
             {
                 var text = Document.DrawRectangle.Text;
                 Document.DrawRectangle.Text = ManifestStrings.ResolveString(-42386349);
-                int id = Document.AddPage(false);
+                int id = Document.AddOval(false);
                 string content = Document.GetInfo(id, ManifestStrings.ResolveString(-42029047));
                 Document.DeletePage(id);
                 var color = Document.DrawColor.Name;
                 Document.DrawColor.Name = ManifestStrings.ResolveString(-42391056);
                 Document.DrawRectangle.Text = ManifestStrings.ResolveString(-42386269);
-                id = Document.AddPage(true);
+                id = Document.AddOval(true);
                 string extra = Document.GetInfo(id, ManifestStrings.ResolveString(-42029047));
                 Document.DeletePage(id);
                 Document.DrawColor.Name = color;
@@ -375,18 +375,18 @@ using WebAlvetor.IG.Elements;
         {
             FormXObject xobject = (FormXObject)Document.IndirectObjectStore[Document.AddObject(ManifestStrings.ResolveString(-42386253))];
             var appearance = new AppearanceStream(xobject);
-            appearance.GetBBox().SetRect(a);
+            appearance.GetBBox().ApplyRect(a);
             if (b != null)
             {
-                appearance.GetResources().SetXObjects(new DictElement<FormField2>(appearance, CreateMode.Default));
+                appearance.GetSub().SetXObjects(new DictElement<FormField2>(appearance, CreateMode.Default));
                 if (b.Length > 0)
-                    appearance.GetResources().GetXObjects()[b] = new FormField2(Document.IndirectObjectStore[c]);
+                    appearance.GetSub().GetXObjects()[b] = new FormField2(Document.IndirectObjectStore[c]);
             }
             if (d != null)
             {
-                appearance.GetResources().SetFonts(new DictElement<CaptionElement3>(appearance, CreateMode.Default));
+                appearance.GetSub().SetFonts(new DictElement<CaptionElement3>(appearance, CreateMode.Default));
                 if (d.Length > 0)
-                    appearance.GetResources().GetFonts()[d] = new CaptionElement3(Document.IndirectObjectStore[e]);
+                    appearance.GetSub().GetFonts()[d] = new CaptionElement3(Document.IndirectObjectStore[e]);
             }
             xobject.WriteText(f);
             // Only content longer than 64 encoded bytes is checked with IsWellFormed.

@@ -40,8 +40,8 @@ internal sealed partial class FormElement : Element {
       AttachDocument(a.GetDocument());
     }
 
-    public override bool Bind(Atom a,IndirectObject b) {
-      return base.Bind(a,b) && GetAtom() is DictAtom;
+    public override bool Initialize(Atom a,IndirectObject b) {
+      return base.Initialize(a,b) && GetAtom() is DictAtom;
     }
 
     internal override void CollectKeys(List<string> a) {
@@ -251,8 +251,8 @@ internal sealed partial class FormElement : Element {
       SetNameValue(ManifestStrings.ResolveString(-42020063),a);
     }
 
-    public override void ClearCache() {
-      base.ClearCache();
+    public override void __nabafefce17067d440d36972f() {
+      base.__nabafefce17067d440d36972f();
       children=null;
       rowStyles=null;
       fieldItems=null;

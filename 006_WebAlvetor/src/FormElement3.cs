@@ -51,9 +51,9 @@ internal sealed partial class FormElement3 : Element
     /// <summary>
     /// Fails unless the base initialization succeeds and the atom is a dictionary.
     /// </summary>
-    public override bool TryInitialize(Atom at, IndirectObject indirect)
+    public override bool Initialize(Atom at, IndirectObject indirect)
     {
-        return base.TryInitialize(at, indirect) && this.GetAtom() is DictAtom;
+        return base.Initialize(at, indirect) && this.GetAtom() is DictAtom;
     }
 
     /// <summary>
@@ -146,9 +146,9 @@ internal sealed partial class FormElement3 : Element
     /// The cached child nodes are dropped along with the base state, so they are looked up again
     /// afterwards.
     /// </summary>
-    public override void Clear()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.Clear();
+        base.__nabafefce17067d440d36972f();
         this.labelNode = null;
         this.leftNode = null;
         this.rightNode = null;

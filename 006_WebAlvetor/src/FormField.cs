@@ -44,11 +44,11 @@ internal sealed partial class FormField : Element
         }
         AttachDocument(element.GetDocument());
     }
-    public override bool TryAssign(Atom atom, IndirectObject document)
+    public override bool Initialize(Atom atom, IndirectObject document)
     {
         // Accepts only when the base assignment succeeds and the resolved atom is a dictionary;
         // any other atom kind makes the public constructors throw.
-        return base.TryAssign(atom, document) && GetAtom() is DictAtom;
+        return base.Initialize(atom, document) && GetAtom() is DictAtom;
     }
     internal override void CollectKeys(List<string> keys)
     {
@@ -224,9 +224,9 @@ internal sealed partial class FormField : Element
     /// Clears the cached child elements so the next getter call reads them again from the
     /// underlying dictionary.
     /// </summary>
-    public override void ResetCache()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.ResetCache();
+        base.__nabafefce17067d440d36972f();
         Header = null;
         Footer = null;
         Body = null;

@@ -76,9 +76,9 @@ using WebAlvetor.IG.Elements;
         /// A bind counts as successful only when the owning document is a StreamObject, so other
         /// object kinds are rejected even when the base bind works.
         /// </summary>
-        public override bool TryBind(Atom a, IndirectObject b)
+        public override bool Initialize(Atom a, IndirectObject b)
         {
-            return base.TryBind(a, b) && GetOwningDocument() is StreamObject;
+            return base.Initialize(a, b) && GetOwningDocument() is StreamObject;
         }
         /// <summary>
         /// Looks up the kind of a key on this element first, then on the parent, and only then
@@ -194,9 +194,9 @@ using WebAlvetor.IG.Elements;
         /// <summary>
         /// Dropping the cached children makes the next access rebuild them from the atoms.
         /// </summary>
-        public override void ReleaseCache()
+        public override void __nabafefce17067d440d36972f()
         {
-            base.ReleaseCache();
+            base.__nabafefce17067d440d36972f();
             Children = null;
         }
     }

@@ -10,7 +10,7 @@ sealed internal partial class FormFieldElement : Element {
   public FormFieldElement(Atom atom, IndirectObject document): this() { if (!TryBind(atom, document)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); }
   public FormFieldElement(IndirectObject document): this() { if (!TryBind(document)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); }
   public FormFieldElement(Element parent, CreateMode mode = CreateMode.Default): this() { if (mode == CreateMode.Owned) SetOwnsAtom(true); if (mode == CreateMode.Unowned) SetOwnsAtom(false); AttachDocument(parent.GetDocument()); }
-  public override Boolean TryBind(Atom atom, IndirectObject document) => base.TryBind(atom, document) && GetAtom() is DictAtom;
+  public override Boolean Initialize(Atom atom, IndirectObject document) => base.Initialize(atom, document) && GetAtom() is DictAtom;
   /// <summary>
   /// Known keys are tried first, then optional keys, then extension keys. A null key or an
   /// unmatched key returns the base kind, which is zero at this point.
@@ -97,5 +97,5 @@ sealed internal partial class FormFieldElement : Element {
   public void SetCode(String value) { SetStringValue(ManifestStrings.ResolveString(-42009552), value); }
   public Boolean? GetFlagThree() => GetBoolValue(ManifestStrings.ResolveString(-42009575));
   public void SetFlagThree(Boolean? value) { SetBoolValue(ManifestStrings.ResolveString(-42009575), value); }
-  public override void ClearCachedElements() { base.ClearCachedElements(); childBlock = null; }
+  public override void __nabafefce17067d440d36972f() { base.__nabafefce17067d440d36972f(); childBlock = null; }
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using WebAlvetor.IG.Atoms;
 using WebAlvetor.IG.Elements;
 
-internal sealed class FormFieldElement2 : Element
+internal sealed partial class FormFieldElement2 : Element
 {
     [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
     protected Element ownerElement;
@@ -282,9 +282,9 @@ internal sealed class FormFieldElement2 : Element
     /// <summary>
     /// Clears the cached owner so it is read again from the dictionary.
     /// </summary>
-    public override void Reset()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.Reset();
+        base.__nabafefce17067d440d36972f();
         ownerElement = null;
     }
 

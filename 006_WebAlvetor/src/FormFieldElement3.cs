@@ -53,9 +53,9 @@ internal sealed class FormFieldElement3 : WebAlvetor.IG.Elements.Element
 		this.AttachDocument(source.GetDocument());
 	}
 
-	public override bool TryAttach(WebAlvetor.IG.Atoms.Atom a, IndirectObject b)
+	public override bool Initialize(WebAlvetor.IG.Atoms.Atom a, IndirectObject b)
 	{
-		return base.TryAttach(a, b) && this.GetAtom() is DictAtom;
+		return base.Initialize(a, b) && this.GetAtom() is DictAtom;
 	}
 
 	public override ElementFlags GetKeyKind(string key)
@@ -124,9 +124,9 @@ internal sealed class FormFieldElement3 : WebAlvetor.IG.Elements.Element
 		base.SetNameValue(ManifestStrings.ResolveString(-42072274), a);
 	}
 
-	public override void Reset()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.Reset();
+		base.__nabafefce17067d440d36972f();
 	}
 }
 

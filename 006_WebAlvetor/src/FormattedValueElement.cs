@@ -29,8 +29,8 @@ internal sealed class FormattedValueElement : Element {
         this.AttachDocument(source.GetDocument());
     }
 
-    public override bool TryInitialize(Atom atom, IndirectObject indirectObject) {
-        return base.TryInitialize(atom, indirectObject) && this.GetAtom() is DictAtom;
+    public override bool Initialize(Atom atom, IndirectObject indirectObject) {
+        return base.Initialize(atom, indirectObject) && this.GetAtom() is DictAtom;
     }
 
     /// <summary>
@@ -126,7 +126,7 @@ internal sealed class FormattedValueElement : Element {
         this.SetIntValue(ManifestStrings.ResolveString(-42019272), value);
     }
 
-    public override void Reset() {
-        base.Reset();
+    public override void __nabafefce17067d440d36972f() {
+        base.__nabafefce17067d440d36972f();
     }
 }

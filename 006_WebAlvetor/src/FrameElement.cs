@@ -51,11 +51,11 @@ internal sealed partial class FrameElement
         this.TryBind(new StreamObject(document.ObjectSoup));
     }
 
-    public override bool TryBind(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner)
+    public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner)
     {
         // Binding succeeds only when the base binding works and the owning document is a stream
         // object.
-        return base.TryBind(atom, owner) && this.GetOwningDocument() is StreamObject;
+        return base.Initialize(atom, owner) && this.GetOwningDocument() is StreamObject;
     }
 
     internal override void CollectKeys(System.Collections.Generic.List<string> keys)
@@ -158,7 +158,7 @@ internal sealed partial class FrameElement
             }
 
             visitor.Enter(ManifestStrings.ResolveString(-42073780));
-            UriAction action = this.GetAction();
+            UriAction action = this.GetUriAction();
             if (action != null)
             {
                 // An action with no reference is inline, so the current block is closed before the
@@ -230,8 +230,8 @@ internal sealed partial class FrameElement
         this.SetStringValue(ManifestStrings.ResolveString(-42070989), value);
     }
 
-    public override void ResetCache()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.ResetCache();
+        base.__nabafefce17067d440d36972f();
     }
 }

@@ -38,10 +38,10 @@ internal sealed class FrameElement2 : Element {
         this.AttachDocument(source.GetDocument());
     }
 
-    public override bool TryInitialize(Atom atom, IndirectObject indirectObject) {
+    public override bool Initialize(Atom atom, IndirectObject indirectObject) {
         // Base initialization runs first, so the dictionary check sees the atom it bound; a
         // non-dictionary atom fails even if the base succeeded.
-        return base.TryInitialize(atom, indirectObject) && this.GetAtom() is DictAtom;
+        return base.Initialize(atom, indirectObject) && this.GetAtom() is DictAtom;
     }
 
     /// <summary>
@@ -166,7 +166,7 @@ internal sealed class FrameElement2 : Element {
         this.SetDoubleValue(ManifestStrings.ResolveString(-42031085), value);
     }
 
-    public override void Reset() {
-        base.Reset();
+    public override void __nabafefce17067d440d36972f() {
+        base.__nabafefce17067d440d36972f();
     }
 }

@@ -18,20 +18,20 @@ internal sealed class FrameWaitRule : Operation
 	}
 
 	/// <summary>
-	/// Returns the result from aezb unchanged when it is non-null or when no sequence was found.
-	/// The cursor advances by Index only once the frame has reached the threshold from aaep.
+	/// Returns the result from ResolveTarget unchanged when it is non-null or when no sequence was found.
+	/// The cursor advances by Index only once the frame has reached the threshold from GetLayerCount (the document's frame count).
 	/// Otherwise it returns null.
 	/// </summary>
 	public override Expression2 Accept(Evaluator2 evaluator)
 	{
 		SequenceNode sequence;
 		int frame;
-		Expression2 result = PageLocation.aezb(evaluator, out sequence, out frame);
+		Expression2 result = PageLocation.ResolveTarget(evaluator, out sequence, out frame);
 		if (result != null || sequence == null)
 		{
 			return result;
 		}
-		if (frame >= evaluator.GetCurrentObject().GetStyle().aaep())
+		if (frame >= evaluator.GetCurrentObject().GetStyle().GetLayerCount())
 		{
 			return evaluator.AdvanceCursor(this.Index);
 		}

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// Name table that puts generated names for four kinds of resources into sub-tables, each created
 /// on first use and added under its own key.
 /// </summary>
-internal sealed class FunctionResolver : NamedTable
+internal sealed partial class FunctionResolver : NamedTable
 {
 	internal delegate bool NameMatchHandler(string p0, string p1);
 

@@ -488,7 +488,7 @@ internal sealed class GeckoRuntime {
 					this.xulRunnerDirectory = GeckoRuntime.ResolvePath(ImageGlueSettings.GetString(ManifestStrings.ResolveString(-42183400)));
 					if (launchSpec != null) {
 						if (string.IsNullOrEmpty(this.xulRunnerDirectory)) {
-							string xulDir = Path.GetDirectoryName(launchSpec.GetExecutablePath());
+							string xulDir = Path.GetDirectoryName(launchSpec.GetSourceName());
 							if (!string.IsNullOrEmpty(xulDir) && Directory.Exists(Path.Combine(xulDir, ManifestStrings.ResolveString(-42183327)))) {
 								this.xulRunnerDirectory = xulDir;
 							} else if (GeckoWorker.SearchOutsideOfFolder) {
@@ -553,7 +553,7 @@ internal sealed class GeckoRuntime {
 			void IDisposable.Dispose()
 			{
 			}
-			public string GetExecutablePath()
+			public string GetSourceName()
 			{
 				return this.executablePath;
 			}
@@ -865,7 +865,7 @@ internal sealed class GeckoRuntime {
 				}
 			}
 		}
-		bool IEnabledState.IsEnabled()
+		bool IEnabledState.IsCancelled()
 		{
 			return false;
 		}
@@ -920,7 +920,7 @@ internal sealed class GeckoRuntime {
 		/// negative state means the stream was disposed (-1) or closed (-2), and the rewind is
 		/// refused.
 		/// </summary>
-		void CallbackSink.Rewind()
+		void CallbackSink.Refresh()
 		{
 			if(this.chunkQueue != null) {
 				// The event must exist before the state can become 1, since the consumer waits on

@@ -1,10 +1,10 @@
 #pragma warning disable 1591
 #pragma warning disable 168
 
-internal sealed class OfficeSession : OptionsHandle, ISettingsStore
+internal sealed partial class OfficeSession : OptionsHandle, ISettingsStore
 {
   // Types
-  private sealed class DocumentHandle : IScopedSession, System.IDisposable
+  private sealed partial class DocumentHandle : IScopedSession, System.IDisposable
   {
    // Types
    internal sealed class RangeGroup
@@ -692,10 +692,10 @@ internal sealed class FillDescriptor
     writer.WriteInt16(this.focalPoint.Raw);
     // The 3 covers the kind byte plus the 2-byte focal point.
     return 3u + size;
-   case PaintKind.RepeatingBitmap:
-   case PaintKind.ClippedBitmap:
-   case PaintKind.NonSmoothedRepeatingBitmap:
-   case PaintKind.NonSmoothedClippedBitmap:
+   case PaintKind.AntiAliasedBitmapTile:
+   case PaintKind.AntiAliasedBitmap:
+   case PaintKind.AliasedBitmapTile:
+   case PaintKind.AliasedBitmap:
     writer.WriteByte((byte)this.kind);
     writer.WriteUInt16(this.patternRef.GetKind());
     TransformState state;

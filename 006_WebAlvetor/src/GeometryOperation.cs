@@ -96,7 +96,7 @@ internal abstract class GeometryOperation : System.IDisposable
         // None or Contains then resets it to default.
         if (codec.IsEmpty(path))
         {
-            path = codec.ApplyTransform(path, Transform);
+            path = codec.CopyTransformed(path, Transform);
             codec.SetBuffer(path, ColorBuffer.Primary);
             ColorComparison comparison = codec.Compare(path, bounds);
             if (comparison == ColorComparison.None || comparison == ColorComparison.Contains)
@@ -233,7 +233,7 @@ internal abstract class GeometryOperation : System.IDisposable
 
             if (pathTransform != null)
             {
-                path = codec.ApplyTransform(path, pathTransform);
+                path = codec.CopyTransformed(path, pathTransform);
             }
         }
 

@@ -3,12 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using WebAlvetor.IG;
-using WebAlvetor.IG.Actions;
 using WebAlvetor.IG.Atoms;
 using WebAlvetor.IG.Elements;
-using WebAlvetor.IG.Mapping;
-using WebAlvetor.IG.Surface;
-using WebAlvetor.IGPrivate;
 
 sealed class GlyphRun
 {

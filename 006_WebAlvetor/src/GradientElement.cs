@@ -20,16 +20,16 @@ sealed internal partial class GradientElement : ElementBase3 {
 	/// </summary>
 	public GradientElement(WebAlvetor.IG.Elements.Element a, CreateMode b = CreateMode.Full) : this() { if(b == CreateMode.ReferenceCopy) SetOwnsAtom(true); if(b == CreateMode.MissingCopy) SetOwnsAtom(false); AttachDocument(a.GetDocument()); }
 
-	internal override void AddChildNames(List<string> p) {
-		base.AddChildNames(p);
+	internal override void CollectKeys(List<string> p) {
+		base.CollectKeys(p);
 		p.AddRange(new string[] { ManifestStrings.ResolveString(-42070989), ManifestStrings.ResolveString(-42023983) });
 	}
 
 	/// <summary>
 	/// Base class flags win; a key is marked Valid here only when the base returns zero for it.
 	/// </summary>
-	public override ElementFlags ResolveAttribute(string a) {
-		ElementFlags ret = base.ResolveAttribute(a); if(ret != 0) return ret;
+	public override ElementFlags GetKeyKind(string a) {
+		ElementFlags ret = base.GetKeyKind(a); if(ret != 0) return ret;
 		if(a == ManifestStrings.ResolveString(-42070989)
 			|| a == ManifestStrings.ResolveString(-42018545)
 			|| a == ManifestStrings.ResolveString(-42072924)
@@ -47,10 +47,10 @@ sealed internal partial class GradientElement : ElementBase3 {
 	/// and the finally block always clears the visitor and ends the element, even on the early
 	/// return.
 	/// </summary>
-	public override void Serialize(ContentVisitor ctx) {
+	public override void Accept(ContentVisitor ctx) {
 		try {
 			if(!ctx.Visit(this)) return;
-			base.Serialize(ctx);
+			base.Accept(ctx);
 			SetVisitor(ctx);
 			ctx.Visit(ManifestStrings.ResolveString(-42070989));
 			// A null name opens a block on the context, while one particular name is skipped and
@@ -125,8 +125,8 @@ sealed internal partial class GradientElement : ElementBase3 {
 	/// <summary>
 	/// Dropping the cached child wrappers makes the next access rebuild them from the atom.
 	/// </summary>
-	public override void ClearCache() {
-		base.ClearCache();
+	public override void __nabafefce17067d440d36972f() {
+		base.__nabafefce17067d440d36972f();
 		Values = null;
 		Channels = null;
 		Mapping = null;

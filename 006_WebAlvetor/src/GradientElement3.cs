@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 #nullable enable
 
-sealed class GradientElement3 : ContainerElement13
+sealed partial class GradientElement3 : ContainerElement13
 {
 	double startX;
 
@@ -117,7 +117,7 @@ sealed class GradientElement3 : ContainerElement13
 		base.Load();
 	}
 
-	public override List<ScaledBox> __n65c3f0137edeeb36268839d4()
+	public override List<ScaledBox> GetNormalizedBoxes()
 	{
 		ScaledBox current;
 		List<ScaledBox> result = new List<ScaledBox>();

@@ -30,7 +30,7 @@ sealed partial class GraphicElement3 : Element
 
 	public GraphicElement3(IndirectObject owner) : this()
 	{
-		if (!base.__nc7bbc7ddab846c397055ac3e(owner))
+		if (!base.Initialize(owner))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
@@ -51,9 +51,9 @@ sealed partial class GraphicElement3 : Element
 		AttachDocument(source.GetDocument());
 	}
 
-	public override bool __nc7bbc7ddab846c397055ac3e(Atom atom, IndirectObject owner)
+	public override bool Initialize(Atom atom, IndirectObject owner)
 	{
-		return (base.__nc7bbc7ddab846c397055ac3e(atom, owner)) && ((base.GetAtom()) is DictAtom);
+		return (base.Initialize(atom, owner)) && ((base.GetAtom()) is DictAtom);
 	}
 
 	/// <summary>

@@ -855,7 +855,7 @@ internal sealed class GraphicsCanvas : IGraphicsContext<HandleHolder>, IDisposab
         deviceTransform.Rotate(angle);
     }
 
-    public void RotateAround(double angle)
+    public void RotateBy(double angle)
     {
         if (MathUtil.IsNearMinimum(angle))
             return;
@@ -1519,7 +1519,7 @@ internal sealed class GraphicsCanvas : IGraphicsContext<HandleHolder>, IDisposab
                 startCap = CapKind.Butt;
             }
 
-            double[] dashes = pen.DashStyle == DashStyle.Solid ? null : pen.GetDashPattern(ref surface.GetGlyphEncoder().DashBuffer);
+            double[] dashes = pen.DashStyle == DashStyleKind.Solid ? null : pen.GetDashPattern(ref surface.GetGlyphEncoder().DashBuffer);
             if (dashes != null && dashes.Length == 0)
                 dashes = null;
 
@@ -1529,7 +1529,7 @@ internal sealed class GraphicsCanvas : IGraphicsContext<HandleHolder>, IDisposab
                 outline.Styles.renderIntent = startCap;
             }
 
-            LineJoinKind join;
+            JoinKind join;
             ColorConversionState.TryGetBlackPoint(pen.Join, out join);
             if (outline.Styles.blackPointMode != join)
             {
@@ -1537,14 +1537,14 @@ internal sealed class GraphicsCanvas : IGraphicsContext<HandleHolder>, IDisposab
                 outline.Styles.blackPointMode = join;
             }
 
-            if (join == LineJoinKind.Miter)
+            if (join == JoinKind.Miter)
             {
                 // Miter limits at or below 1 are written as 1.
                 double miter = pen.MiterLimit > 1d ? DrawingRecorder.Quantize(pen.MiterLimit) : 1d;
-                if (!MathUtil.IsNearMinimum(outline.Styles.miterLimit - miter))
+                if (!MathUtil.IsNearMinimum(outline.Styles.limit - miter))
                 {
                     canvasBuilder.WriteLineWidth(miter);
-                    outline.Styles.miterLimit = miter;
+                    outline.Styles.limit = miter;
                 }
             }
 
@@ -1569,7 +1569,7 @@ internal sealed class GraphicsCanvas : IGraphicsContext<HandleHolder>, IDisposab
 
             double dashOffset = dashes == null ? 0d : DrawingRecorder.Quantize(width * pen.DashOffset);
             if (rescale || outline.Styles.weights != dashes ||
-                dashes != null && !MathUtil.IsNearMinimum(outline.Styles.dashOffset - dashOffset))
+                dashes != null && !MathUtil.IsNearMinimum(outline.Styles.tolerance - dashOffset))
             {
                 if (rescale || outline.Styles.weights != dashes)
                 {
@@ -1597,7 +1597,7 @@ internal sealed class GraphicsCanvas : IGraphicsContext<HandleHolder>, IDisposab
                 }
                 canvasBuilder.WriteDashPattern(dashes, dashOffset);
                 outline.Styles.weights = dashes;
-                outline.Styles.dashOffset = dashOffset;
+                outline.Styles.tolerance = dashOffset;
             }
         }
         return result;
@@ -2407,7 +2407,7 @@ internal sealed class GraphicsCanvas : IGraphicsContext<HandleHolder>, IDisposab
     public void RunWithBuffer(LookupKey key, Func<ManagedImage> imageGetter, [In] ref AffineMatrix2 placement)
     {
         // Nothing to draw if the image has zero size.
-        if (!placement.HasArea())
+        if (!placement.IsInvertible())
             return;
 
         AffineMatrix2 transform;

@@ -30,8 +30,8 @@ internal partial class GroupElement : Element {
       AttachDocument(a.GetDocument());
     }
 
-    public override bool Bind(Atom a,IndirectObject b) {
-      return base.Bind(a,b) && GetAtom() is DictAtom;
+    public override bool Initialize(Atom a,IndirectObject b) {
+      return base.Initialize(a,b) && GetAtom() is DictAtom;
     }
 
     internal override void CollectKeys(List<string> a) {
@@ -119,8 +119,8 @@ internal partial class GroupElement : Element {
       SetNameValue(ManifestStrings.ResolveString(-42059125),a);
     }
 
-    public override void ClearCache() {
-      base.ClearCache();
+    public override void __nabafefce17067d440d36972f() {
+      base.__nabafefce17067d440d36972f();
       parentLink=null;
       childLink=null;
     }

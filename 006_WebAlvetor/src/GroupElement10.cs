@@ -65,11 +65,11 @@ internal sealed partial class GroupElement10 : DoubleArrayElement
         this.Bind(new StreamObject(A_0.ObjectSoup));
     }
 
-    public override bool Bind(Atom A_0, IndirectObject A_1)
+    public override bool Initialize(Atom A_0, IndirectObject A_1)
     {
         // Binding succeeds only when the owning document is a stream object, so a plain dictionary
         // is rejected even if the base bind accepts it.
-        return base.Bind(A_0, A_1) && this.GetOwningDocument() is StreamObject;
+        return base.Initialize(A_0, A_1) && this.GetOwningDocument() is StreamObject;
     }
 
     internal override void CollectKeys(List<string> A_0)
@@ -251,7 +251,7 @@ internal sealed partial class GroupElement10 : DoubleArrayElement
 
     public TypedArrayElement GetChildElement()
     {
-        return base.GetBindingElement<TypedArrayElement>();
+        return base.GetBindingElement();
     }
 
     public int? GetPrimaryIndex()
@@ -287,9 +287,9 @@ internal sealed partial class GroupElement10 : DoubleArrayElement
     /// <summary>
     /// Cached child wrappers are dropped so the next access rebuilds them from the atom.
     /// </summary>
-    public override void Reset()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.Reset();
+        base.__nabafefce17067d440d36972f();
         this.ValueSlots = null;
         this.ChildSlots = null;
     }

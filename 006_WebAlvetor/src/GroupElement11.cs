@@ -27,8 +27,8 @@ this.AttachDocument(source.GetDocument());return;}
 /// <summary>
 /// A group is valid only when the base check passes and its atom is a dictionary.
 /// </summary>
-public override bool __nc7bbc7ddab846c397055ac3e(Atom atom,IndirectObject obj){
-bool valid=base.__nc7bbc7ddab846c397055ac3e(atom,obj);
+public override bool Initialize(Atom atom,IndirectObject obj){
+bool valid=base.Initialize(atom,obj);
 return valid&&this.GetAtom() is DictAtom;}
 /// <summary>
 /// The base classification wins; the extra key is recognised only when the base returns zero.

@@ -39,8 +39,8 @@ internal sealed partial class GroupElement12 : WebAlvetor.IG.Elements.Element {
     /// Base loading alone is not enough: the element is accepted only when its atom is a
     /// dictionary.
     /// </summary>
-    public override bool TryLoad(WebAlvetor.IG.Atoms.Atom atom, IndirectObject reference) {
-        return base.TryLoad(atom, reference) && GetAtom() is DictAtom;
+    public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject reference) {
+        return base.Initialize(atom, reference) && GetAtom() is DictAtom;
     }
     internal override void CollectKeys(System.Collections.Generic.List<string> keys) {
         base.CollectKeys(keys);
@@ -194,8 +194,8 @@ internal sealed partial class GroupElement12 : WebAlvetor.IG.Elements.Element {
     /// <summary>
     /// Drops every cached wrapper so the next access rebuilds them from the underlying atoms.
     /// </summary>
-    public override void ClearCache() {
-        base.ClearCache();
+    public override void __nabafefce17067d440d36972f() {
+        base.__nabafefce17067d440d36972f();
         Items = null;
         Entries = null;
         Container = null;

@@ -57,10 +57,10 @@ internal partial class GroupElement15 : WebAlvetor.IG.Elements.Element
 	/// <param name="args1">Atom passed to Build.</param>
 	/// <param name="args2">Build details passed to Build.</param>
 	/// <returns>True if Build is successful.</returns>
-	public override bool Build(WebAlvetor.IG.Atoms.Atom args1, IndirectObject args2) {
+	public override bool Initialize(WebAlvetor.IG.Atoms.Atom args1, IndirectObject args2) {
 		// Short-circuit evaluation means the atom type is only checked after the base build
 		// succeeds. A non-dictionary atom makes Build false, and the constructors then throw.
-		return base.Build(args1, args2) && GetAtom() is DictAtom; }
+		return base.Initialize(args1, args2) && GetAtom() is DictAtom; }
 	internal override void CollectKeys(List<string> args1) {
 		base.CollectKeys(args1);
 		// Only the kind key is appended here, after the base keys.
@@ -165,9 +165,9 @@ internal partial class GroupElement15 : WebAlvetor.IG.Elements.Element
 	/// <summary>
 	/// Frees hook-ups.
 	/// </summary>
-	public override void ReleaseHooks() {
+	public override void __nabafefce17067d440d36972f() {
 		// The base releases first, then the children reference is dropped.
-		base.ReleaseHooks();
+		base.__nabafefce17067d440d36972f();
 		children = null;
 		return; }
 }

@@ -101,7 +101,7 @@ internal sealed partial class GroupElement19 : ElementBase3
 			// Label and text are read for their side effects only; results are discarded.
 			GetLabel();
 			visitor.Visit(ManifestStrings.ResolveString(-42074012));
-			GetText();
+			_ = Text;
 		}
 		catch (System.Exception ex)
 		{
@@ -124,21 +124,15 @@ internal sealed partial class GroupElement19 : ElementBase3
 		SetStringValue(ManifestStrings.ResolveString(-42008641), value);
 	}
 
-	[System.Runtime.CompilerServices.SpecialName]
-	public override string GetText()
+	public override string Text
 	{
-		return GetStringValue(ManifestStrings.ResolveString(-42074012));
+		get { return GetStringValue(ManifestStrings.ResolveString(-42074012)); }
+		set { SetStringValue(ManifestStrings.ResolveString(-42074012), value); }
 	}
 
-	[System.Runtime.CompilerServices.SpecialName]
-	public override void SetText(string value)
+	public override void __nabafefce17067d440d36972f()
 	{
-		SetStringValue(ManifestStrings.ResolveString(-42074012), value);
-	}
-
-	public override void Reset()
-	{
-		base.Reset();
+		base.__nabafefce17067d440d36972f();
 		// Reset drops the cached header so the next access rebuilds it.
 		Header = null;
 	}

@@ -25,11 +25,11 @@ internal sealed partial class GroupElement4 : Element
         // TryAttach then accepts only a stream owner.
         TryAttach(new StreamObject(document.ObjectSoup));
     }
-    public override bool TryAttach(Atom atom, IndirectObject obj)
+    public override bool Initialize(Atom atom, IndirectObject obj)
     {
         // Attachment succeeds only when the owning object is a StreamObject; any other owner is
         // rejected even if the base attach worked.
-        return base.TryAttach(atom, obj) && GetOwningDocument() is StreamObject;
+        return base.Initialize(atom, obj) && GetOwningDocument() is StreamObject;
     }
     internal override void CollectKeys(List<string> keys)
     {
@@ -107,7 +107,7 @@ internal sealed partial class GroupElement4 : Element
             if (link != null && link.GetAtom() is StringAtom) _ = ((StringAtom)link.GetAtom()).Text;
             if (link != null && link != null) link.Accept(visitor);
             visitor.Enter(ManifestStrings.ResolveString(-42045604));
-            var items = GetItems();
+            var items = GetItemTree();
             if (items != null) items.Accept(visitor);
             visitor.Enter(ManifestStrings.ResolveString(-42011845));
             TypedArrayElement contextElement = GetContextElement();
@@ -148,9 +148,9 @@ internal sealed partial class GroupElement4 : Element
     {
         SetStringValue(ManifestStrings.ResolveString(-42070989), value);
     }
-    public override void ClearCache()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.ClearCache();
+        base.__nabafefce17067d440d36972f();
         // Clearing the cached children forces them to be reloaded from the atom on next use.
         Children = null;
         Link = null;

@@ -39,11 +39,11 @@ if (b == CreateMode.NotOwned) SetOwnsAtom(false);
 AttachDocument(a.GetDocument());
 		}
 
-	public override bool __nc7bbc7ddab846c397055ac3e(Atom a, IndirectObject b)
+	public override bool Initialize(Atom a, IndirectObject b)
 		{
 // The atom must be a dictionary even when the base check passes; any other atom kind fails and the
 // constructors throw.
-return base.__nc7bbc7ddab846c397055ac3e(a, b) ? this.GetAtom()is DictAtom ? true : false : false;
+return base.Initialize(a, b) ? this.GetAtom()is DictAtom ? true : false : false;
 		}
 
 	internal override void CollectKeys(List<string> a)

@@ -37,8 +37,8 @@ internal sealed partial class GroupElement9 : WebAlvetor.IG.Elements.Element {
     /// <summary>
     /// Attaching succeeds only when the atom is a dictionary atom.
     /// </summary>
-    public override bool TryAttach(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document) {
-        return base.TryAttach(atom, document) && GetAtom() is DictAtom;
+    public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document) {
+        return base.Initialize(atom, document) && GetAtom() is DictAtom;
     }
     /// <summary>
     /// A kind reported by the base class always wins. Otherwise ten keys are Known and one key is
@@ -239,8 +239,8 @@ internal sealed partial class GroupElement9 : WebAlvetor.IG.Elements.Element {
     /// <summary>
     /// After this, each getter rebuilds its array from the current atom on next use.
     /// </summary>
-    public override void ClearCache() {
-        base.ClearCache();
+    public override void __nabafefce17067d440d36972f() {
+        base.__nabafefce17067d440d36972f();
         headerItems = null;
         footerItems = null;
         tags = null;

@@ -29,8 +29,8 @@ internal sealed partial class HeaderFooterElement : Element {
   #endregion
 
   #region Element Member Functions
-  public override bool TryInitialize(Atom _attribname, IndirectObject _namespace) {
-    return base.TryInitialize(_attribname, _namespace) && GetAtom() is DictAtom;
+  public override bool Initialize(Atom _attribname, IndirectObject _namespace) {
+    return base.Initialize(_attribname, _namespace) && GetAtom() is DictAtom;
   }
   public override ElementFlags GetKeyKind(string _name) {
     ElementFlags _rslt = base.GetKeyKind(_name);
@@ -73,8 +73,8 @@ internal sealed partial class HeaderFooterElement : Element {
   public void SetLabel(string _value) {
     SetStringValue(ManifestStrings.ResolveString(-42045466), _value);
   }
-  public override void Reset() {
-    base.Reset();
+  public override void __nabafefce17067d440d36972f() {
+    base.__nabafefce17067d440d36972f();
     Header = null;
     Footer = null;
   }

@@ -100,8 +100,8 @@ internal sealed partial class HeaderFooterElement2 : GroupElement
 			visitor.EndElement(this);
 		}
 	}
-	public override void ClearCache() {
-		base.ClearCache();
+	public override void __nabafefce17067d440d36972f() {
+		base.__nabafefce17067d440d36972f();
 		headElement = null;
 		bodyElement = null;
 		footerElement = null;

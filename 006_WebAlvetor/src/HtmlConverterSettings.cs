@@ -122,6 +122,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("The width of the virtual browser in pixels.")]
   public virtual int VirtualWidth {
+    get { return this.Options.Left(); }
     set {
       // Each setter writes into the native-backed bag and then keeps Host alive. Without the
       // KeepAlive, Host could be collected, and its native document released, before the native
@@ -133,6 +134,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("A user name to be used for authentication.")]
   public virtual string UserName3 {
+    get { return this.Options.Title(); }
     set {
       this.Options.SetTitle(value);
       GC.KeepAlive(Host);
@@ -141,6 +143,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("A password to be used for authentication.")]
   public virtual string Password3 {
+    get { return this.Options.Description(); }
     set {
       this.Options.SetDescription(value);
       GC.KeepAlive(Host);
@@ -149,6 +152,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("The base URL to use for all relative URLs in the page.")]
   public virtual string BaseUrl {
+    get { return this.Options.Source(); }
     set {
       this.Options.SetSource(value);
       GC.KeepAlive(Host);
@@ -157,6 +161,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("Whether hyperlinks should be live.")]
   public virtual bool LiveHyperlinks2 {
+    get { return this.Options.IsLocked(); }
     set {
       this.Options.SetIsLocked(value);
       GC.KeepAlive(Host);
@@ -165,6 +170,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("Whether form fields should be live.")]
   public virtual bool LiveFormFields2 {
+    get { return this.Options.IsHidden(); }
     set {
       this.Options.SetIsHidden(value);
       GC.KeepAlive(Host);
@@ -173,6 +179,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("Whether movies and other active content should be live.")]
   public virtual bool LiveActiveContent {
+    get { return this.Options.IsReadOnly(); }
     set {
       this.Options.SetIsReadOnly(value);
       GC.KeepAlive(Host);
@@ -181,6 +188,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("Whether the location of certain tags should be noted.")]
   public virtual bool NoteTagLocations2 {
+    get { return this.Options.IsSelected(); }
     set {
       this.Options.SetIsSelected(value);
       GC.KeepAlive(Host);
@@ -193,8 +201,8 @@ internal partial class HtmlConverterSettings {
       return this.Options.Approved();
     }
     set {
-      // These two nullable flags skip the KeepAlive that the other setters use, and they also have
-      // getters; null passes straight through to the bag.
+      // These two nullable flags skip the KeepAlive that the other setters use; null passes
+      // straight through to the bag.
       this.Options.SetApproved(value);
     }
   }
@@ -211,6 +219,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("Whether hyperlinks with targets should be allowed to open in a new browser window.")]
   public virtual bool AllowTargetWindows {
+    get { return this.Options.IsEnabled(); }
     set {
       this.Options.SetIsEnabled(value);
       GC.KeepAlive(Host);
@@ -219,6 +228,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("Whether the values of form elements, except radio buttons, with the same name are distinct.")]
   public virtual bool DistinctFormValues3 {
+    get { return this.Options.IsVisibleInList(); }
     set {
       this.Options.SetIsVisibleInList(value);
       GC.KeepAlive(Host);
@@ -227,6 +237,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("Whether font substitution should be used to reduce file size.")]
   public virtual bool FontSubstitution2 {
+    get { return this.Options.IsPinned(); }
     set {
       this.Options.SetIsPinned(value);
       GC.KeepAlive(Host);
@@ -235,6 +246,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("Whether fonts should be embedded rather than referenced.")]
   public virtual bool EmbedFonts3 {
+    get { return this.Options.IsFavorite(); }
     set {
       this.Options.SetIsFavorite(value);
       GC.KeepAlive(Host);
@@ -243,6 +255,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("Whether embedded fonts should be subset.")]
   public virtual bool SubsetFonts3 {
+    get { return this.Options.IsArchived(); }
     set {
       this.Options.SetIsArchived(value);
       GC.KeepAlive(Host);
@@ -251,6 +264,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("Whether fonts with restricted licensing should be protected from embedding.")]
   public virtual bool ProtectRestrictedFonts2 {
+    get { return this.Options.IsDirty(); }
     set {
       this.Options.SetIsDirty(value);
       GC.KeepAlive(Host);
@@ -259,6 +273,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("The quality of compression acceptable for continuous tone images such as JPEGs.")]
   public virtual int JpegQuality {
+    get { return this.Options.Rank(); }
     set {
       this.Options.SetRank(value);
       GC.KeepAlive(Host);
@@ -267,6 +282,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("The maximum amount of time allowed for obtaining a page (ms).")]
   public virtual int PageTimeout3 {
+    get { return this.Options.Count(); }
     set {
       this.Options.SetCount(value);
       GC.KeepAlive(Host);
@@ -275,6 +291,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("The minimum number of content items required for a page to be valid.")]
   public virtual int MinContentItems3 {
+    get { return this.Options.Index(); }
     set {
       this.Options.SetIndex(value);
       GC.KeepAlive(Host);
@@ -283,6 +300,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("The number of times a page should be retried if unavailable or invalid.")]
   public virtual int RetryCount3 {
+    get { return this.Options.Depth(); }
     set {
       this.Options.SetDepth(value);
       GC.KeepAlive(Host);
@@ -291,6 +309,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("Whether content should be rendered in multipaged format.")]
   public virtual bool MultiPaged {
+    get { return this.Options.IsDeleted(); }
     set {
       this.Options.SetIsDeleted(value);
       GC.KeepAlive(Host);
@@ -299,6 +318,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("Whether to hide the background color of a page.")]
   public virtual bool HideBackgroundColor {
+    get { return this.Options.IsDefault(); }
     set {
       this.Options.SetIsDefault(value);
       GC.KeepAlive(Host);
@@ -307,6 +327,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("Additional HTTP headers to send in the request.")]
   public virtual string ExtraHeaders {
+    get { return this.Options.Label(); }
     set {
       this.Options.SetLabel(value);
       GC.KeepAlive(Host);
@@ -315,6 +336,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("The user-agent string.")]
   public virtual string UserAgent2 {
+    get { return this.Options.Comment(); }
     set {
       this.Options.SetComment(value);
       GC.KeepAlive(Host);
@@ -323,6 +345,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("A script to be run after the page is loaded.")]
   public virtual string ScriptAfterLoad {
+    get { return this.Options.Tooltip(); }
     set {
       this.Options.SetTooltip(value);
       GC.KeepAlive(Host);
@@ -331,6 +354,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("The request method for URL.")]
   public virtual HttpMethod RequestMethod3 {
+    get { return (HttpMethod) this.Options.Priority(); }
     set {
       // Enum-typed settings are stored as plain ints, so the enum's numeric values must stay
       // stable for stored settings to keep their meaning.
@@ -341,6 +365,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("Whether to disable automatic cookies.")]
   public virtual bool DisableCookies2 {
+    get { return this.Options.IsLoaded(); }
     set {
       this.Options.SetIsLoaded(value);
       GC.KeepAlive(Host);
@@ -349,6 +374,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("Whether to reload page.")]
   public virtual bool ReloadPage2 {
+    get { return this.Options.IsPublic(); }
     set {
       this.Options.SetIsPublic(value);
       GC.KeepAlive(Host);
@@ -373,6 +399,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("The CSS media to use.")]
   public virtual CssMediaType MediaType3 {
+    get { return (CssMediaType) this.Options.Weight(); }
     set {
       this.Options.SetWeight((int) value);
       GC.KeepAlive(Host);
@@ -381,6 +408,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("The conditions under which to coerce a vector output.")]
   public virtual VectorCoercionMode CoerceVectorOutput {
+    get { return (VectorCoercionMode) this.Options.Width(); }
     set {
       this.Options.SetWidth((int) value);
       GC.KeepAlive(Host);
@@ -389,6 +417,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("The conditions under which to disable vector-output coercion.")]
   public virtual VectorCoercionMode DisableVectorCoercion {
+    get { return (VectorCoercionMode) this.Options.Offset(); }
     set {
       this.Options.SetOffset((int) value);
       GC.KeepAlive(Host);
@@ -397,6 +426,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("Whether to host a WebBrowser control.")]
   public virtual bool HostWebBrowser2 {
+    get { return this.Options.IsTemporary(); }
     set {
       this.Options.SetIsTemporary(value);
       GC.KeepAlive(Host);
@@ -405,6 +435,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("Whether to deactivate the WebBrowser.")]
   public virtual bool DeactivateWebBrowser2 {
+    get { return this.Options.IsHeader(); }
     set {
       this.Options.SetIsHeader(value);
       GC.KeepAlive(Host);
@@ -413,6 +444,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("The method for loading URI/HTML.")]
   public virtual LoadMethodType LoadMethod2 {
+    get { return (LoadMethodType) this.Options.Position(); }
     set {
       this.Options.SetPosition((int) value);
       GC.KeepAlive(Host);
@@ -421,6 +453,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("The module for obtaining URI/HTML data.")]
   public virtual ContentSource DataModule {
+    get { return (ContentSource) this.Options.Size(); }
     set {
       this.Options.SetSize((int) value);
       GC.KeepAlive(Host);
@@ -429,6 +462,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("Whether to enable JavaScript and VBScript.")]
   public virtual bool EnableScripting3 {
+    get { return this.Options.IsLinked(); }
     set {
       this.Options.SetIsLinked(value);
       GC.KeepAlive(Host);
@@ -437,6 +471,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("Whether to enable ActiveX.")]
   public virtual bool EnableActiveX2 {
+    get { return this.Options.IsMarked(); }
     set {
       this.Options.SetIsMarked(value);
       GC.KeepAlive(Host);
@@ -445,6 +480,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("Whether to enable Java.")]
   public virtual bool EnableJava2 {
+    get { return this.Options.IsAnimated(); }
     set {
       this.Options.SetIsAnimated(value);
       GC.KeepAlive(Host);
@@ -453,6 +489,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("Whether to enable Video.")]
   public virtual bool EnableVideo2 {
+    get { return this.Options.IsScrollable(); }
     set {
       this.Options.SetIsScrollable(value);
       GC.KeepAlive(Host);
@@ -461,6 +498,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("Whether to resynchronize page.")]
   public virtual bool Resynchronize {
+    get { return this.Options.IsWrapped(); }
     set {
       this.Options.SetIsWrapped(value);
       GC.KeepAlive(Host);
@@ -469,6 +507,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("Whether any proxy servers should re-request items of content.")]
   public virtual bool ProxyRerequest3 {
+    get { return this.Options.IsSticky(); }
     set {
       this.Options.SetIsSticky(value);
       GC.KeepAlive(Host);
@@ -487,6 +526,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("Whether the page cache should be searched first.")]
   public virtual bool SearchCacheFirst2 {
+    get { return this.Options.IsFrozen(); }
     set {
       this.Options.SetIsFrozen(value);
       GC.KeepAlive(Host);
@@ -495,6 +535,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("The length of time that pages can be held in the cache (ms).")]
   public virtual int CacheDuration {
+    get { return this.Options.Shift(); }
     set {
       this.Options.SetShift(value);
       GC.KeepAlive(Host);
@@ -503,6 +544,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("The number of pages that can be held in the cache.")]
   public virtual int CacheCapacity {
+    get { return this.Options.Scale(); }
     set {
       this.Options.SetScale(value);
       GC.KeepAlive(Host);
@@ -511,6 +553,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("The maximum size at which an image may be regarded as atomic.")]
   public virtual int AtomicImageLimit {
+    get { return this.Options.Margin(); }
     set {
       this.Options.SetMargin(value);
       GC.KeepAlive(Host);
@@ -519,6 +562,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("Whether HTML pages are marked up before conversion to PDF.")]
   public virtual bool MarkUpBeforePdf {
+    get { return this.Options.IsCompact(); }
     set {
       this.Options.SetIsCompact(value);
       GC.KeepAlive(Host);
@@ -527,6 +571,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("Whether HTML layout is checked and adjusted for optimal output to PDF.")]
   public virtual bool CheckPdfLayout {
+    get { return this.Options.IsSelectable(); }
     set {
       this.Options.SetIsSelectable(value);
       GC.KeepAlive(Host);
@@ -535,6 +580,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("Whether to automatically clip redundant content at the end of the page.")]
   public virtual bool ClipRedundantContent {
+    get { return this.Options.IsResizable(); }
     set {
       this.Options.SetIsResizable(value);
       GC.KeepAlive(Host);
@@ -543,6 +589,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("Whether to improve the support for page-break-inside of avoid.")]
   public virtual bool AvoidBreakInside2 {
+    get { return this.Options.IsTransparent(); }
     set {
       this.Options.SetIsTransparent(value);
       GC.KeepAlive(Host);
@@ -551,6 +598,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("Whether to improve the support for page break in table to prevent missing rows.")]
   public virtual bool TableRowBreaks {
+    get { return this.Options.IsRounded(); }
     set {
       this.Options.SetIsRounded(value);
       GC.KeepAlive(Host);
@@ -559,6 +607,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("Whether to disable the default background color.")]
   public virtual bool DisableDefaultBackground2 {
+    get { return this.Options.IsBordered(); }
     set {
       this.Options.SetIsBordered(value);
       GC.KeepAlive(Host);
@@ -567,6 +616,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("Whether to disable the snap rounding of coordinates and lengths.")]
   public virtual bool DisableSnapRounding2 {
+    get { return this.Options.IsShadowed(); }
     set {
       this.Options.SetIsShadowed(value);
       GC.KeepAlive(Host);
@@ -575,6 +625,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("The minimum width to be used for auto-sized pages.")]
   public virtual int MinAutoWidth3 {
+    get { return this.Options.Opacity(); }
     set {
       this.Options.SetOpacity(value);
       GC.KeepAlive(Host);
@@ -583,6 +634,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("The percentage of the current drawing area in which HTML breaks can occur.")]
   public virtual int BreakAreaPercent {
+    get { return this.Options.Angle(); }
     set {
       this.Options.SetAngle(value);
       GC.KeepAlive(Host);
@@ -591,6 +643,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("The page break logic for HTML.")]
   public virtual PageBreakMode PageBreakLogic2 {
+    get { return (PageBreakMode) this.Options.Zoom(); }
     set {
       this.Options.SetZoom((int) value);
       GC.KeepAlive(Host);
@@ -599,6 +652,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("Greatest interval we should wait for paint calls before rendering the page. Measured in ms.")]
   public virtual int PaintWaitInterval {
+    get { return this.Options.Padding(); }
     set {
       this.Options.SetPadding(value);
       GC.KeepAlive(Host);
@@ -607,6 +661,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("The maximum amount of time to wait for repaints when using RepaintDelay (ms).")]
   public virtual int RepaintTimeout {
+    get { return this.Options.Tab(); }
     set {
       this.Options.SetTab(value);
       GC.KeepAlive(Host);
@@ -619,6 +674,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("Ignores certificate-related errors. Defaults to true.")]
   public virtual bool IgnoreCertificateErrors {
+    get { return this.Options.IsNested(); }
     set {
       this.Options.SetIsNested(value);
       GC.KeepAlive(Host);
@@ -627,6 +683,7 @@ internal partial class HtmlConverterSettings {
   [Category("Settings")]
   [Description("Whether a proxy server should be used. This property is false by default as the search for proxy server settings can reduce performance.")]
   public virtual bool UseProxyServer {
+    get { return this.Options.IsHighlighted(); }
     set {
       this.Options.SetIsHighlighted(value);
       GC.KeepAlive(Host);
@@ -667,7 +724,7 @@ internal partial class HtmlConverterSettings {
     return this.GetEngineSettings().Authenticator;
   }
 
-  internal void SetOptionF(BoundsRect a) {
+  internal void SetBounds(BoundsRect a) {
     this.GetEngineSettings().Authenticator = a;
   }
 
@@ -675,7 +732,7 @@ internal partial class HtmlConverterSettings {
     return this.GetEngineSettings().Locale;
   }
 
-  internal void SetOptionG(string a) {
+  internal void SetStartAnchor(string a) {
     this.GetEngineSettings().Locale = a;
   }
 
@@ -683,7 +740,7 @@ internal partial class HtmlConverterSettings {
     return this.GetEngineSettings().Region;
   }
 
-  internal void SetOptionH(string a) {
+  internal void SetEndAnchor(string a) {
     this.GetEngineSettings().Region = a;
   }
 
@@ -835,7 +892,7 @@ internal partial class HtmlConverterSettings {
     // The renderer is optional. When it is absent, only the bag's Apply runs, so link conversion
     // still happens through the stored options.
     if(this.Host.webRenderer != null) {
-      this.Host.webRenderer.waf(a);
+      this.Host.webRenderer.ResolveLinks(a);
     }
     this.Options.Apply();
     GC.KeepAlive(Host);
@@ -852,8 +909,8 @@ internal partial class HtmlConverterSettings {
     string[] b;
     // The live renderer is used only when it reports that it has data for page a. Otherwise the
     // tags recorded in the options bag are used.
-    if(this.Host.webRenderer != null && this.Host.webRenderer.wab(a)) {
-      b = this.Host.webRenderer.wap(a);
+    if(this.Host.webRenderer != null && this.Host.webRenderer.HasEntry(a)) {
+      b = this.Host.webRenderer.GetLinkPaths(a);
     }
     else {
       b = this.Options.GetTags(a);
@@ -879,8 +936,8 @@ internal partial class HtmlConverterSettings {
     string[] b;
     // Same source choice as GetPageItems, but this reads the locations from before any transform
     // is applied.
-    if(this.Host.webRenderer != null && this.Host.webRenderer.wab(a)) {
-      b = this.Host.webRenderer.waq(a);
+    if(this.Host.webRenderer != null && this.Host.webRenderer.HasEntry(a)) {
+      b = this.Host.webRenderer.GetLinkHosts(a);
     }
     else {
       b = this.Options.GetAliases(a);
@@ -1418,7 +1475,7 @@ internal partial class HtmlConverterSettings {
   /// and Options bag, so a value written through any engine view lands in the same store as the
   /// parent.
   /// </summary>
-  private sealed class EngineOptionsView : HtmlConverterSettings, ISettingsHost, IRenderSettings, IChromeOptions, IBrowserOptions {
+  private sealed partial class EngineOptionsView : HtmlConverterSettings, ISettingsHost, IRenderSettings, IChromeOptions, IBrowserOptions {
 
     public EngineOptionsView(HtmlConverterSettings a)
     : base(a.Host, a.Options) {

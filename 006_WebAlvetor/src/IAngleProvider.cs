@@ -3,6 +3,6 @@
 /// </summary>
 internal interface IAngleProvider : IPageSettings, IDocumentHolder
 {
-	double GetScaleX2();
-	double GetScaleY2();
+	double __n2336061e1c3a99aeebbd393f();
+	double __n403c097cdf0d67bcec41e824();
 }

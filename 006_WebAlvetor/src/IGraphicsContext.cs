@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 /// A drawing surface whose type argument T0 ties it to the font runs it accepts. It is disposable,
 /// so callers must dispose it when done.
 /// </summary>
-internal interface IGraphicsContext<T0> : System.IDisposable
+internal partial interface IGraphicsContext<T0> : System.IDisposable
 {
     double LineWidth();
     double MiterLimit();
@@ -438,7 +438,7 @@ internal interface ILayoutMetrics
 /// </summary>
 internal interface IOrderedComparer<T0> : System.Collections.Generic.IComparer<T0>
 {
-    int CompareOrder(T0 p0, T0 p1);
+    int __n305af6874c645aa2fe5caef5(T0 p0, T0 p1);
     int CompareValues(T0 p0, T0 p1);
     /// <summary>
     /// Offset takes an int step, so one comparer can move a value forward or back in its own
@@ -702,7 +702,7 @@ internal interface ISettingsStore
     object GetState();
     void Reset();
     void CommitChanges();
-    void DiscardChanges();
+    void Shutdown();
     bool IsCommitted();
 }
 
@@ -911,7 +911,7 @@ internal interface IStringLookup
 /// code or relied on for its field offsets.
 /// </summary>
 [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto)]
-internal struct PositionedValue
+internal partial struct PositionedValue
 {
     public double Position;
     public Color32 Color;
@@ -925,7 +925,7 @@ internal struct ObjectReference2
 {
     public TokenKind Owner;
     public long Offset;
-    public int Generation;
+    public int Length;
     public DictAtom Flags;
 }
 

@@ -3,7 +3,7 @@
 /// </summary>
 internal interface IMarkerStyle : IPageSettings, IDocumentHolder
 {
-	bool IsReady();
+	bool GetIsOutlined();
 	Color32 GetProfile();
 	double GetScale();
 }

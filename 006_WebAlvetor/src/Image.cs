@@ -56,11 +56,11 @@ internal sealed class TextBlockElement : WebAlvetor.IG.Elements.Element
         // throws here.
         AttachDocument(_init_from.GetDocument());
     }
-    public override bool __nc7bbc7ddab846c397055ac3e(Atom _check_a, IndirectObject _check_system)
+    public override bool Initialize(Atom _check_a, IndirectObject _check_system)
     {
         // Besides the base checks, the atom must be a dictionary, since every accessor reads named
         // dictionary entries.
-        return base.__nc7bbc7ddab846c397055ac3e(_check_a, _check_system) && GetAtom() is DictAtom;
+        return base.Initialize(_check_a, _check_system) && GetAtom() is DictAtom;
     }
     internal override void CollectKeys(List<string> keys)
     {
@@ -182,11 +182,11 @@ internal sealed partial class ArrayValueElement : WebAlvetor.IG.Elements.Element
         // document being a StreamObject.
         __nc7bbc7ddab846c397055ac3e(new StreamObject(_load_system.ObjectSoup));
     }
-    public override bool __nc7bbc7ddab846c397055ac3e(Atom _check_a, IndirectObject _check_system)
+    public override bool Initialize(Atom _check_a, IndirectObject _check_system)
     {
         // Besides the base checks, this element is valid only when its owning document is a
         // StreamObject.
-        return base.__nc7bbc7ddab846c397055ac3e(_check_a, _check_system) && GetOwningDocument() is StreamObject;
+        return base.Initialize(_check_a, _check_system) && GetOwningDocument() is StreamObject;
     }
     internal override void CollectKeys(List<string> keys)
     {
@@ -357,9 +357,9 @@ internal sealed class DocumentInfoElement : WebAlvetor.IG.Elements.Element
         }
         AttachDocument(_init_from.GetDocument());
     }
-    public override bool __nc7bbc7ddab846c397055ac3e(Atom _check_a, IndirectObject _check_system)
+    public override bool Initialize(Atom _check_a, IndirectObject _check_system)
     {
-        return base.__nc7bbc7ddab846c397055ac3e(_check_a, _check_system) && GetAtom() is DictAtom;
+        return base.Initialize(_check_a, _check_system) && GetAtom() is DictAtom;
     }
     /// <summary>
     /// Unknown keys return 0, which the callers read as unclassified.

@@ -136,7 +136,7 @@ internal sealed class ImageBitmap : RasterImageBase
 	public void Save(Stream stream, ClassIdEntry classId, ItemHolder holder)
 	{
 		// Only the first holder item's id is written, and a null holder writes no id.
-		int? itemId = holder == null ? (int?)null : holder.Items[0].Id;
+		int? itemId = holder == null ? (int?)null : holder.Items[0].Quality;
 		this.WriteToStream(stream, itemId);
 	}
 }

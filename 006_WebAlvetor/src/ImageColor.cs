@@ -45,7 +45,7 @@ internal sealed class ImageColor
         lock (callSite.AsObject())
         {
             callSite.InvokeNative(1);
-            components = NativeReader.ReadDoubles(callSite.ResolvePointer());
+            components = NativeReader.ReadDoubleArray(callSite.ResolvePointer());
         }
         // The space is read after the lock is released and takes a separate lock on the map's own
         // call site.

@@ -49,7 +49,7 @@ internal sealed partial class ImageElement2 : FormField2
 	{
 		// A default-constructed image element owns its atom; the Element constructor below may
 		// override this with CreateMode.
-		SetOwnsAtom(flag: true);
+		SetOwnsAtom(true);
 	}
 
 	public ImageElement2(Atom atom, IndirectObject indirectObject)
@@ -78,11 +78,11 @@ internal sealed partial class ImageElement2 : FormField2
 		// element stays owning.
 		if (mode == CreateMode.Owned)
 		{
-			SetOwnsAtom(flag: true);
+			SetOwnsAtom(true);
 		}
 		if (mode == CreateMode.Shared)
 		{
-			SetOwnsAtom(flag: false);
+			SetOwnsAtom(false);
 		}
 		// The new element joins the document of the element passed in, so that element must not be
 		// null.
@@ -311,7 +311,7 @@ internal sealed partial class ImageElement2 : FormField2
 			PageContentElement pageContent = seg();
 			pageContent?.Accept(visitor);
 			visitor.Visit(ManifestStrings.ResolveString(-42073780));
-			UriAction action = alin();
+			UriAction action = GetUriAction();
 			if (action != null)
 			{
 				if (action.GetReference() == null && GetVisitor() != null)
@@ -500,9 +500,9 @@ internal sealed partial class ImageElement2 : FormField2
 	/// <summary>
 	/// Drops every cached child so the next getter reloads it from the underlying atom.
 	/// </summary>
-	public override void ResetCache()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.ResetCache();
+		base.__nabafefce17067d440d36972f();
 		contentStream = null;
 		sourceElement = null;
 		filterValues = null;

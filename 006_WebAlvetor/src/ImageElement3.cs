@@ -12,11 +12,11 @@ internal sealed class ImageElement3 : WebAlvetor.IG.Elements.Element
   {
     // Throws when the atom cannot be applied, including when it is not a dictionary, so a
     // constructed element always wraps a DictAtom.
-    if (this.AtomApply(rule, closure) == false) {throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));}
+    if (this.Initialize(rule, closure) == false) {throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));}
   }
   public ImageElement3(IndirectObject closure) :this()
   {
-    if (this.AtomApply(closure) == false) {throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));}
+    if (this.Initialize(closure) == false) {throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));}
   }
   public ImageElement3(WebAlvetor.IG.Elements.Element elementToCopy, CreateMode flags = CreateMode.Dependent) :this()
   {
@@ -25,10 +25,10 @@ internal sealed class ImageElement3 : WebAlvetor.IG.Elements.Element
     // Only the document is taken from the source element; its keys and values are not copied here.
     this.AttachDocument(elementToCopy.GetDocument());
   }
-  public override bool AtomApply(WebAlvetor.IG.Atoms.Atom a, IndirectObject b)
+  public override bool Initialize(WebAlvetor.IG.Atoms.Atom a, IndirectObject b)
   {
     // The base check runs first; the result is false unless the applied atom is a dictionary.
-    return base.AtomApply(a,b) && GetAtom() is DictAtom;
+    return base.Initialize(a,b) && GetAtom() is DictAtom;
   }
   public override ElementFlags GetKeyKind(string name)
   {
@@ -323,9 +323,9 @@ internal sealed class ImageElement3 : WebAlvetor.IG.Elements.Element
   {
     SetNameValue(ManifestStrings.ResolveString(-42018677), _A);
   }
-  public override void Elt_Reset()
+  public override void __nabafefce17067d440d36972f()
   {
-    base.Elt_Reset();
+    base.__nabafefce17067d440d36972f();
   }
 
 }

@@ -34,7 +34,7 @@ internal sealed class ImageElement4 : WebAlvetor.IG.Elements.Element
 	/// Binding succeeds only when the underlying atom is a dictionary, and the constructors throw
 	/// otherwise.
 	/// </summary>
-	public override bool Bind(Atom a, IndirectObject b) => base.Bind(a, b) && this.GetAtom() is DictAtom;
+	public override bool Initialize(Atom a, IndirectObject b) => base.Initialize(a, b) && this.GetAtom() is DictAtom;
 	/// <summary>
 	/// Base key kinds take precedence. Other keys are classified by length first, so the string
 	/// comparison runs only for keys of a candidate length. Unknown keys stay 0.
@@ -257,9 +257,9 @@ internal sealed class ImageElement4 : WebAlvetor.IG.Elements.Element
 	/// <summary>
 	/// The cached target is cleared so it is resolved again after the element is reset.
 	/// </summary>
-	public override void Reset()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.Reset();
+		base.__nabafefce17067d440d36972f();
 		this.childElement = null;
 	}
 

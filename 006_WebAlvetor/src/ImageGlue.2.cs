@@ -11,7 +11,7 @@ internal static class ImageLoader {
     private static Office.ExportFormatKind LoadDocument(IFieldValueStore store, string path, IEngineSettings settings, IBooleanFlags flags, out PageResources resources) {
         ParserOptions parserOptions = new ParserOptions(flags);
         parserOptions.MaxLength = settings.GetRetryCount();
-        parserOptions.Strict = ImageGlueSettings.GetSetting(ManifestStrings.ResolveString(-42301288)) != 0;
+        parserOptions.Flag = ImageGlueSettings.GetSetting(ManifestStrings.ResolveString(-42301288)) != 0;
         for (int attempt = 0; attempt < 5; attempt++) {
             object cacheLock = null;
             bool started = false;
@@ -78,7 +78,7 @@ internal static class ImageLoader {
                     }
                     break;
                 case Office.ExportFormatKind.Xps:
-                    store.ImportFile(worker.reader.GetPath(), settings);
+                    store.WriteText(worker.reader.GetPath(), settings);
                     break;
                 default:
                     throw IGException.Create(ManifestStrings.ResolveString(-42300947));
@@ -134,20 +134,20 @@ internal static class ImageLoader {
                                 rowPair = new ReportWriter.RowPair(store);
                             }
                             NativeRect.NativeRectView view = store.ReadKind();
-                            int headerId = ReportWriter.WriteSeriesHeader(store, item.Bounds.ToRectString(view.GetHeight()), pageId, names.EnsureUniqueName(item.layout.Name), item.layout.Enabled, rowPair);
+                            int headerId = ReportWriter.WriteSeriesHeader(store, item.Bounds.ToRectString(view.GetHeight()), pageId, names.EnsureUniqueName(item.layout.Text), item.layout.IsFlagged, rowPair);
                             buffer.QueueLinkAndId(pageId, headerId);
                         } else if (item.comment != null) {
                             if (pageId == 0) {
                                 pageId = store.ReadInt();
                             }
                             NativeRect.NativeRectView view = store.ReadKind();
-                            buffer.QueueLinkAndId(pageId, ReportWriter.WriteKeyValueRows(store, item.Bounds.ToRectString(view.GetHeight()), item.comment.Value, pageId, names.EnsureUniqueName(item.comment.Name), item.comment.Items));
+                            buffer.QueueLinkAndId(pageId, ReportWriter.WriteKeyValueRows(store, item.Bounds.ToRectString(view.GetHeight()), item.comment.Scale, pageId, names.EnsureUniqueName(item.comment.Label), item.comment.Pairs));
                         } else if (item.style != null) {
                             if (pageId == 0) {
                                 pageId = store.ReadInt();
                             }
                             NativeRect.NativeRectView view = store.ReadKind();
-                            buffer.QueueLinkAndId(pageId, ReportWriter.WriteRangeRow(store, pageId, item.Bounds.ToRectString(view.GetHeight()), item.style.Value, names.EnsureUniqueName(item.style.Name), item.style.Text));
+                            buffer.QueueLinkAndId(pageId, ReportWriter.WriteRangeRow(store, pageId, item.Bounds.ToRectString(view.GetHeight()), item.style.FontSize, names.EnsureUniqueName(item.style.Name), item.style.Value));
                         }
                     }
                 }
@@ -195,7 +195,7 @@ internal static class ImageLoader {
                         string rect = store.ReadName(annotationId, ManifestStrings.ResolveString(-42028820));
                         int id;
                         if (entry.GetAttributes().metadata != null) {
-                            id = ReportWriter.WriteMetadataRow(store, rect, entry.GetAttributes().metadata.Value, ManifestStrings.ResolveString(-42026131), entry.GetAttributes().metadata.Minimum, entry.GetAttributes().metadata.Maximum);
+                            id = ReportWriter.WriteMetadataRow(store, rect, entry.GetAttributes().metadata.Name, ManifestStrings.ResolveString(-42026131), entry.GetAttributes().metadata.Modified, entry.GetAttributes().metadata.Label);
                             buffer.QueueLink(pageId, id);
                             seen.TryGetValue(slot, out ids);
                             if (ids == null) {
@@ -218,7 +218,7 @@ internal static class ImageLoader {
                             }
                         }
                         if (entry.GetAttributes().style != null) {
-                            id = ReportWriter.WriteRangeRow(store, pageId, rect, entry.GetAttributes().style.Value, names.EnsureUniqueName(entry.GetAttributes().style.Name), string.Empty);
+                            id = ReportWriter.WriteRangeRow(store, pageId, rect, entry.GetAttributes().style.FontSize, names.EnsureUniqueName(entry.GetAttributes().style.Name), string.Empty);
                             buffer.QueueLinkAndId(pageId, id);
                         }
                         // Every annotation that was turned into rows is removed at flush time.
@@ -391,8 +391,8 @@ internal static class ImageLoader {
                     input.Reset();
                 }
                 try {
-                    input.Values = settings.GetProperties();
-                    input.Loaded = settings.IsInitialized();
+                    input.set_Values(settings.GetProperties());
+                    input.set_Loaded(settings.IsInitialized());
                     // An empty connection string is passed as null. The retry count is also passed
                     // as the session's limit.
                     session = input.OpenSession(path, settings.GetConnectionString() == string.Empty ? null : settings.GetConnectionString(), settings.GetRetryCount());
@@ -499,8 +499,8 @@ internal partial class AnnotatedElement : Element {
     /// Attaching succeeds only when the base accepts the atom and it is a dictionary. The reference
     /// constructors throw otherwise.
     /// </summary>
-    public override bool TryAttach(Atom atom, IndirectObject reference) {
-        return base.TryAttach(atom, reference) && GetAtom() is DictAtom;
+    public override bool Initialize(Atom atom, IndirectObject reference) {
+        return base.Initialize(atom, reference) && GetAtom() is DictAtom;
     }
 
     internal override void CollectKeys(List<string> keys) {
@@ -590,8 +590,8 @@ internal partial class AnnotatedElement : Element {
     /// This drops the cached content node along with the base cache so it is rebuilt on next
     /// access.
     /// </summary>
-    public override void ClearCache() {
-        base.ClearCache();
+    public override void __nabafefce17067d440d36972f() {
+        base.__nabafefce17067d440d36972f();
         contentNode = null;
     }
 }
@@ -625,8 +625,8 @@ internal partial class StyledElement : Element {
         AttachDocument(source.GetDocument());
     }
 
-    public override bool TryAttach(Atom atom, IndirectObject reference) {
-        return base.TryAttach(atom, reference) && GetAtom() is DictAtom;
+    public override bool Initialize(Atom atom, IndirectObject reference) {
+        return base.Initialize(atom, reference) && GetAtom() is DictAtom;
     }
 
     internal override void CollectKeys(List<string> keys) {
@@ -817,8 +817,8 @@ internal partial class StyledElement : Element {
     /// <summary>
     /// This drops the cached linked node along with the base cache.
     /// </summary>
-    public override void ClearCache() {
-        base.ClearCache();
+    public override void __nabafefce17067d440d36972f() {
+        base.__nabafefce17067d440d36972f();
         linkedNode = null;
     }
 }

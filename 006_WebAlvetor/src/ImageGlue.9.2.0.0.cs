@@ -445,6 +445,7 @@ internal partial class Bookmark : IndirectObject, System.Collections.Generic.ILi
     [Category("Settings")]
     [Description("The destination Page ID associated with this bookmark.")]
     public virtual int DestinationId {
+        get { int id = NativeBridge.GetPropInt32(LookupKeys3.LookupKey002, 0); GC.KeepAlive(this); return id; }
         set {
             NativeBridge.SetPropInt32(LookupKeys3.LookupKey002, 0, value);
             GC.KeepAlive(this);
@@ -453,6 +454,7 @@ internal partial class Bookmark : IndirectObject, System.Collections.Generic.ILi
     [Category("Settings")]
     [Description("The bookmark title to be displayed on screen.")]
     public virtual string Title {
+        get { string title = NativeBridge.GetPropString(LookupKeys3.LookupKey033, 0); GC.KeepAlive(this); return title; }
         set {
             NativeBridge.SetPropString(LookupKeys3.LookupKey033, 0, value);
             GC.KeepAlive(this);

@@ -3,12 +3,12 @@ internal sealed class StatefulNode : NamedChildContainer
 { private LayerSet store; private DiffSet tracker; private PlaneIndex state; private PlaneIndex previousState;
   public StatefulNode(AtomBase a, NamedChildContainer b, Expression2.ScriptObject e, LayerSet g) : base(a, b, e) { store = g; tracker = new DiffSet(); state = (PlaneIndex)4; previousState = (PlaneIndex)0; }
   public override ScriptDocument GetStyle() => store.GetOwner(); public LayerSet GetStore() => store;
-  public override DiffSet GetDiffs() => tracker; public PlaneIndex GetState() => state; public PlaneIndex GetPreviousState() => previousState;
+  public override DiffSet GetChildSet() => tracker; public PlaneIndex GetState() => state; public PlaneIndex GetPreviousState() => previousState;
   /// <summary>
   /// Count of resources is taken before the optional collection below, so RebuildRange receives the
   /// range added during this call.
   /// </summary>
-  protected override void ApplyState(Evaluator2 a, bool b)
+  protected override void SetEnabled(Evaluator2 a, bool b)
   { ParallelKeyValueList<ElementBinding,ProcessingState> e = a.GetResources(); int g = e.Count;
     // When not hidden, every clip region already tracked contributes targets before any state
     // change replaces the tracked diffs.
@@ -22,7 +22,7 @@ internal sealed class StatefulNode : NamedChildContainer
     { PlaneIndex p; DiffSet r = store.GetPlane(previousState, out p); if (p != state)
       { state = p; tracker.ApplyMerge(a, this, r ?? a.GetMarkerObject()); } }
     Hidden = b; RebuildRange(a, b, i, g); }
-  public override bool TryApplyHit(Evaluator2 a, AtomBase b) =>
+  public override bool TryAttach(Evaluator2 a, AtomBase b) =>
     tracker.ApplyHit(a, this, b);
 }
 internal sealed partial class ReferenceResolvers
@@ -38,7 +38,7 @@ internal sealed partial class ReferenceResolvers
     { if (name == string.Empty)
       { Expression2.FunctionObject g = source as Expression2.FunctionObject; if (g == null) return a.PushNull();
         Expression2.ArgumentBinding p = new Expression2.ArgumentBinding(null, a.GetCurrentOrEnvironment()); return CreateAction(a, ref p, g); }
-      Expression2 b = source.FindMember(a, source, name, out Expression2 m, out Expression2.ScriptObject i); if (b != null)
+      Expression2 b = source.GetValue(a, source, name, out Expression2 m, out Expression2.ScriptObject i); if (b != null)
       { if (b is Expression2.LabeledNode) return a.PushNull(); return a.NullToUndefined(b); }
       Expression2.FunctionObject e = m as Expression2.FunctionObject; if (e == null) return a.PushNull();
       Expression2.ArgumentBinding q = new Expression2.ArgumentBinding(i.Parent, source); return CreateAction(a, ref q, e); }

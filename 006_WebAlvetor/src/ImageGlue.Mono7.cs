@@ -566,6 +566,7 @@ sealed class DocumentEncryption : IDisposable {
 	[CategoryAttribute("Settings")]
 	[DescriptionAttribute("The level of encryption to use.")]
 	public int EncryptionLevel {
+		get { int value = txa.GetEncryptionType(); GC.KeepAlive(this); return value; }
 		set {
 			txa.SetEncryptionType(value);
 			GC.KeepAlive(this);
@@ -619,6 +620,7 @@ sealed class DocumentEncryption : IDisposable {
 	[CategoryAttribute("Settings")]
 	[DescriptionAttribute("The user password.")]
 	public string UserPassword {
+		get { string value = txa.GetPassword(); GC.KeepAlive(this); return value; }
 		set {
 			txa.SetPassword(value);
 			GC.KeepAlive(this);
@@ -628,6 +630,7 @@ sealed class DocumentEncryption : IDisposable {
 	[CategoryAttribute("Settings")]
 	[DescriptionAttribute("The owner password.")]
 	public string OwnerPassword {
+		get { string value = txa.GetOwnerPassword(); GC.KeepAlive(this); return value; }
 		set {
 			txa.SetOwnerPassword(value);
 			GC.KeepAlive(this);
@@ -637,6 +640,7 @@ sealed class DocumentEncryption : IDisposable {
 	[CategoryAttribute("Settings")]
 	[DescriptionAttribute("Whether to encrypt the document metadata.")]
 	public bool EncryptMetadata {
+		get { bool value = txa.GetEncryptMetadata(); GC.KeepAlive(this); return value; }
 		set {
 			txa.SetEncryptMetadata(value);
 			GC.KeepAlive(this);
@@ -646,6 +650,7 @@ sealed class DocumentEncryption : IDisposable {
 	[CategoryAttribute("Settings")]
 	[DescriptionAttribute("Whether a user can print the document.")]
 	public bool AllowPrinting {
+		get { bool value = txa.CanPrint(); GC.KeepAlive(this); return value; }
 		set {
 			txa.SetCanPrint(value);
 			GC.KeepAlive(this);
@@ -655,6 +660,7 @@ sealed class DocumentEncryption : IDisposable {
 	[CategoryAttribute("Settings")]
 	[DescriptionAttribute("Whether a user can modify the document.")]
 	public bool AllowModifying {
+		get { bool value = txa.CanChange(); GC.KeepAlive(this); return value; }
 		set {
 			txa.SetCanChange(value);
 			GC.KeepAlive(this);
@@ -664,6 +670,7 @@ sealed class DocumentEncryption : IDisposable {
 	[CategoryAttribute("Settings")]
 	[DescriptionAttribute("Whether a user can copy from the document.")]
 	public bool AllowCopying {
+		get { bool value = txa.CanCopy(); GC.KeepAlive(this); return value; }
 		set {
 			txa.SetCanCopy(value);
 			GC.KeepAlive(this);
@@ -673,6 +680,7 @@ sealed class DocumentEncryption : IDisposable {
 	[CategoryAttribute("Settings")]
 	[DescriptionAttribute("Whether a user can edit the document.")]
 	public bool AllowEditing {
+		get { bool value = txa.CanEdit(); GC.KeepAlive(this); return value; }
 		set {
 			txa.SetCanEdit(value);
 			GC.KeepAlive(this);
@@ -682,6 +690,7 @@ sealed class DocumentEncryption : IDisposable {
 	[CategoryAttribute("Settings")]
 	[DescriptionAttribute("Whether a user can fill forms in the document.")]
 	public bool AllowFormFilling {
+		get { bool value = txa.CanFillForms(); GC.KeepAlive(this); return value; }
 		set {
 			txa.SetCanFillForms(value);
 			GC.KeepAlive(this);
@@ -691,6 +700,7 @@ sealed class DocumentEncryption : IDisposable {
 	[CategoryAttribute("Settings")]
 	[DescriptionAttribute("Whether a user can extract detail from the document.")]
 	public bool AllowExtraction {
+		get { bool value = txa.CanExtract(); GC.KeepAlive(this); return value; }
 		set {
 			txa.SetCanExtract(value);
 			GC.KeepAlive(this);
@@ -700,6 +710,7 @@ sealed class DocumentEncryption : IDisposable {
 	[CategoryAttribute("Settings")]
 	[DescriptionAttribute("Whether a user can assemble the document.")]
 	public bool AllowAssembly {
+		get { bool value = txa.CanAssemble(); GC.KeepAlive(this); return value; }
 		set {
 			txa.SetCanAssemble(value);
 			GC.KeepAlive(this);
@@ -709,6 +720,7 @@ sealed class DocumentEncryption : IDisposable {
 	[CategoryAttribute("Settings")]
 	[DescriptionAttribute("Whether a user can print a high resolution copy of the document.")]
 	public bool AllowHighResPrinting {
+		get { bool value = txa.CanPrintHi(); GC.KeepAlive(this); return value; }
 		set {
 			txa.SetCanPrintHi(value);
 			GC.KeepAlive(this);

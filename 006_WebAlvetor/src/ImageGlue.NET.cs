@@ -64,7 +64,7 @@ internal struct SingleInstanceGuard {
         }
     }
 }
-internal sealed class RegexByteRangeLocator : ByteRangeLocatorBase {
+internal sealed partial class RegexByteRangeLocator : ByteRangeLocatorBase {
     private string replacement;
     private System.Collections.Generic.IEnumerable<System.Text.RegularExpressions.Regex> patterns;
     public RegexByteRangeLocator(System.Collections.Generic.IEnumerable<System.Text.RegularExpressions.Regex> patterns, string replacement) {
@@ -171,8 +171,8 @@ internal sealed partial class ContentElement4 : GroupElement15 {
             visitor.EndElement(this);
         }
     }
-    public override void Reset() {
-        base.Reset();
+    public override void __nabafefce17067d440d36972f() {
+        base.__nabafefce17067d440d36972f();
         element = null;
     }
     private static class SharedStateHolder {
@@ -285,7 +285,7 @@ internal sealed class SectionConfigElement : System.Configuration.ConfigurationE
         return new SectionConfigElement(info, GetName(), GetDescription());
     }
 }
-internal struct PackedValue {
+internal partial struct PackedValue {
     public ObjectKind2 Value;
     public bool HighFlag;
     public PackedValue(long packed) {
@@ -299,7 +299,7 @@ internal sealed partial class PathXmlElement<T0, T1> : ElementWriter<T0, T1> whe
     private ShapeLayout<T0, T1> layout;
     private string pathData;
     public PathXmlElement(PackageExporter<T0, T1> exporter, System.Xml.XmlDocument document, uint sourceId) {
-        layout = new ShapeLayout<T0, T1>(exporter.CreateRegion(), exporter.GetDrawingContext().GetDpiX(), exporter.GetDrawingContext().GetDpiY(), sourceId, exporter.GetResources());
+        layout = new ShapeLayout<T0, T1>(exporter.CreateRegion(), exporter.GetDrawingContext().GetTransform(), exporter.GetDrawingContext().GetInverseTransform(), sourceId, exporter.GetResources());
         Store = exporter;
         Document = document;
         SetDigestFromUint(layout.GetSourceId());
@@ -649,15 +649,15 @@ internal sealed class CodePointRangeFactory : CharacterMapBase<CodePoint2, Pair<
     public override int IndexOf(CodePoint2 codePoint) {
         return codePoint.GetCodePoint();
     }
-    public override Pair<CodePoint2, CodePoint2> CreateRange(CodePoint2 first, CodePoint2 last) {
+    public override Pair<CodePoint2, CodePoint2> MakePairKey(CodePoint2 first, CodePoint2 last) {
         return new Pair<CodePoint2, CodePoint2>(in first, in last);
     }
-    public override Pair<CodePoint2, CodePoint2> CreateRange(char first, char last) {
+    public override Pair<CodePoint2, CodePoint2> MakePairKey(char first, char last) {
         CodePoint2 start = new CodePoint2(first);
         CodePoint2 end = new CodePoint2(last);
         return new Pair<CodePoint2, CodePoint2>(in start, in end);
     }
-    public override Pair<CodePoint2, CodePoint2> CreateRange(int first, int last) {
+    public override Pair<CodePoint2, CodePoint2> MakePairKey(int first, int last) {
         CodePoint2 start = new CodePoint2(first);
         CodePoint2 end = new CodePoint2(last);
         return new Pair<CodePoint2, CodePoint2>(in start, in end);

@@ -58,9 +58,9 @@ internal sealed partial class ContainerElement9 : MeasureElement
 		SetIntValue(ManifestStrings.ResolveString(-42026000), value);
 	}
 
-	public override void ClearCache()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.ClearCache();
+		base.__nabafefce17067d440d36972f();
 		// Dropping the cached children makes the next getter call read them again.
 		ChildRef = null;
 		ChildElements = null;
@@ -301,7 +301,7 @@ internal sealed partial class ContainerElement9 : MeasureElement
 		}
 	}
 }
-internal sealed class TempFileCleaner
+internal sealed partial class TempFileCleaner
 {
 	private string path;
 
@@ -489,9 +489,9 @@ internal sealed partial class ToggleElement : GroupElement15
 		SetBoolValue(ManifestStrings.ResolveString(-42029221), value);
 	}
 
-	public override void ClearCache()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.ClearCache();
+		base.__nabafefce17067d440d36972f();
 		ChildContent = null;
 	}
 
@@ -661,9 +661,9 @@ internal sealed partial class ListContainerElement : Element
 		SetNameValue(ManifestStrings.ResolveString(-42011809), value);
 	}
 
-	public override void ClearCache()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.ClearCache();
+		base.__nabafefce17067d440d36972f();
 		ChildrenMain = null;
 		ChildrenSecondary = null;
 		ChildrenTertiary = null;
@@ -706,11 +706,11 @@ internal sealed partial class ListContainerElement : Element
 		AttachDocument(source.GetDocument());
 	}
 
-	public override bool TryAttach(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document)
+	public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document)
 	{
 		// Attaching succeeds only if the base attach succeeds and the atom is a dictionary.
 		// Otherwise the constructors throw.
-		return base.TryAttach(atom, document) && GetAtom() is DictAtom;
+		return base.Initialize(atom, document) && GetAtom() is DictAtom;
 	}
 
 	internal override void CollectKeys(List<string> keys)

@@ -215,9 +215,9 @@ internal sealed partial class GeometryElement : DoubleArrayElement
   /// Clearing the cached sub-elements makes them resolve again on next access, instead of keeping
   /// objects tied to the previous atom.
   /// </summary>
-  public override void Reset()
+  public override void __nabafefce17067d440d36972f()
   {
-    base.Reset();
+    base.__nabafefce17067d440d36972f();
     this.Samples = (AtomicArrayElement<double>) null;
     this.SamplePair = (AtomicArrayElement<double>) null;
     this.SubElements = (ArrayElement<SampleElement>) null;
@@ -709,9 +709,9 @@ internal sealed partial class StyledTextElement : CaptionElement3
 
   public void SetMaxIndex(int? value) => this.SetIntValue(ManifestStrings.ResolveString(-42031334), value);
 
-  public override void Reset()
+  public override void __nabafefce17067d440d36972f()
   {
-    base.Reset();
+    base.__nabafefce17067d440d36972f();
     this.Offsets = (AtomicArrayElement<double>) null;
     this.Content = (GraphicElement2) null;
     this.Owner = (Element) null;
@@ -766,11 +766,11 @@ internal sealed partial class LayerElement : Element
     this.AttachDocument(parent.GetDocument());
   }
 
-  public override bool TryLoad(Atom atom, IndirectObject document)
+  public override bool Initialize(Atom atom, IndirectObject document)
   {
     // Loading succeeds only when the base load succeeds and the resulting atom is a dictionary.
     // Any other atom kind fails the load, and the constructors then throw.
-    return base.TryLoad(atom, document) && this.GetAtom() is DictAtom;
+    return base.Initialize(atom, document) && this.GetAtom() is DictAtom;
   }
 
   internal override void CollectKeys(List<string> keys)
@@ -859,9 +859,9 @@ internal sealed partial class LayerElement : Element
 
   public void SetOrder(int? value) => this.SetIntValue(ManifestStrings.ResolveString(-42017021), value);
 
-  public override void Reset()
+  public override void __nabafefce17067d440d36972f()
   {
-    base.Reset();
+    base.__nabafefce17067d440d36972f();
     this.Shape = (SimpleElement3) null;
     this.Orders = (AtomicArrayElement<int>) null;
     this.Parent = (Element) null;
@@ -912,10 +912,10 @@ internal sealed partial class OffsetElement : Element
     this.AttachDocument(parent.GetDocument());
   }
 
-  public override bool TryLoad(Atom atom, IndirectObject document)
+  public override bool Initialize(Atom atom, IndirectObject document)
   {
     // As for layers, a non-dictionary atom makes the load fail.
-    return base.TryLoad(atom, document) && this.GetAtom() is DictAtom;
+    return base.Initialize(atom, document) && this.GetAtom() is DictAtom;
   }
 
   public override ElementFlags GetKeyKind(string key)
@@ -977,9 +977,9 @@ internal sealed partial class OffsetElement : Element
 
   public void SetTop(int? value) => this.SetIntValue(ManifestStrings.ResolveString(-42010786), value);
 
-  public override void Reset()
+  public override void __nabafefce17067d440d36972f()
   {
-    base.Reset();
+    base.__nabafefce17067d440d36972f();
     this.Child = (TypedArrayElement) null;
   }
 }

@@ -137,7 +137,7 @@ internal sealed class DeferredInvoker : IScriptInvoker, IDisposable {
 
             // Unused slots stay null at the end of the array, so the loop stops at the first null.
             for (index = 0; index < sinks.Length && sinks[index] != null; index++) {
-                sinks[index].__n488c059f7801e61ba992e531();
+                sinks[index].Refresh();
             }
         }
     }

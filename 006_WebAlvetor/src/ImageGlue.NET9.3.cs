@@ -175,7 +175,7 @@ internal sealed class PolySegment : ToggleBase
 	private System.Collections.Generic.IEnumerable<System.Windows.Point> points = new System.Collections.Generic.List<System.Windows.Point>();
 }
 [StructLayout(LayoutKind.Auto)]
-internal struct VersionNumber
+internal partial struct VersionNumber
 {
 	public VersionNumber(int major, int minor, int build = -1)
 	{
@@ -484,9 +484,9 @@ internal sealed partial class ContentElement2 : Element
 		}
 		AttachDocument(parent.GetDocument());
 	}
-	public override bool __nc7bbc7ddab846c397055ac3e(Atom atom, IndirectObject document)
+	public override bool Initialize(Atom atom, IndirectObject document)
 	{
-		return base.__nc7bbc7ddab846c397055ac3e(atom, document) && GetAtom() is DictAtom;
+		return base.Initialize(atom, document) && GetAtom() is DictAtom;
 	}
 	public override ElementFlags GetKeyKind(string key)
 	{

@@ -61,7 +61,7 @@ internal sealed class TiledImageEncoder<T, T2> : IDisposable
 		transform = new AffineMatrix3();
 		// The plan is set only after opening, because the image's own dimensions become both the
 		// saved size and the padded size (no padding).
-		SetTransformationPlan(imMe.GetLength(), imMe.GetHeight(), false);
+		SetTransformationPlan(imMe.GetLength(), imMe.__nce8ca466ecfed9939f4b7e81(), false);
 	}
 
 	public TiledImageEncoder(DeferredTag tag, PdfImageSupport.ImageFlags flags, StateStack<T, T2>.StackFrame frame, AffineMatrix3 matrix, bool t) {
@@ -186,12 +186,12 @@ internal sealed class TiledImageEncoder<T, T2> : IDisposable
 		return savedHeight;
 	}
 
-	private ValueHolder<T2> CreateOutput(ImageFormat2 format) {
+	internal ValueHolder<T2> CreateOutput(ImageFormat2 format) {
 		T ic = (T)Activator.CreateInstance(typeof(T));
 		// The output always covers the unpadded source size. The padded width and height are
 		// applied only to the output proxy.
 		ValueHolder<T2> io = ic.Create(imMe, new Bounds3(0d, 0d, savedWidth, savedHeight));
-		io.AttachFrame<T>(stackFrame);
+		io.LoadFrom<T>(stackFrame);
 		io.SetParentTransform(parentTransform);
 		// The first flag is set only when no image format is requested.
 		if (format == ImageFormat2.None) {

@@ -358,7 +358,7 @@ internal sealed class ShiftRightExpression : Operation {
 	}
 }
 
-internal sealed class TemplateElement : ElementBase3 {
+internal sealed partial class TemplateElement : ElementBase3 {
 
 	public TemplateElement() {
 		this.SetOwnsAtom(true);
@@ -436,11 +436,11 @@ internal sealed class TemplateElement : ElementBase3 {
 				visitor.ProcessOperator(op);
 			}
 			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42008641));
-			// GetName and GetCaption are called for their effect through the attached visitor;
+			// GetName and Text are read for their effect through the attached visitor;
 			// their return values are not used here.
 			this.GetName();
 			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42074012));
-			this.GetCaption();
+			_ = this.Text;
 		} catch (Exception ex) {
 			visitor.ReportError(this, ex);
 		} finally {
@@ -459,13 +459,9 @@ internal sealed class TemplateElement : ElementBase3 {
 		this.SetStringValue(ManifestStrings.ResolveString(-42008641), value);
 	}
 
-	[global::System.Runtime.CompilerServices.SpecialNameAttribute]
-	public override string GetCaption() {
-		return this.GetStringValue(ManifestStrings.ResolveString(-42074012));
-	}
-
-	[global::System.Runtime.CompilerServices.SpecialNameAttribute]
-	public override void SetCaption(string value) {
-		this.SetStringValue(ManifestStrings.ResolveString(-42074012), value);
+	public override string Text
+	{
+		get { return this.GetStringValue(ManifestStrings.ResolveString(-42074012)); }
+		set { this.SetStringValue(ManifestStrings.ResolveString(-42074012), value); }
 	}
 }

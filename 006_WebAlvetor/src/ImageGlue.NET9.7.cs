@@ -58,14 +58,14 @@ internal sealed partial class GraphicElement2 : WebAlvetor.IG.Elements.Element {
 		}
 		AttachDocument(source.GetDocument());
 	}
-	public override bool TryBind(
+	public override bool Initialize(
 		WebAlvetor.IG.Atoms.Atom atom
 		,
 		IndirectObject obj
 	) {
 		// Binding succeeds only if the base binds and the bound atom is a dictionary. Otherwise
 		// the constructors throw ArgumentException.
-		return base.TryBind(atom, obj) && GetAtom() is DictAtom;
+		return base.Initialize(atom, obj) && GetAtom() is DictAtom;
 	}
 	internal override void CollectKeys(
 		System.Collections.Generic.List<System.String> keys
@@ -495,9 +495,9 @@ internal sealed partial class GraphicElement2 : WebAlvetor.IG.Elements.Element {
 	/// These cached child wrappers are dropped so that the next getter rebuilds them from the
 	/// current atom. Any new cached field must also be cleared here.
 	/// </summary>
-	public override void ResetCache(
+	public override void __nabafefce17067d440d36972f(
 	) {
-		base.ResetCache();
+		base.__nabafefce17067d440d36972f();
 		Bounds = null;
 		Header = null;
 		Footer = null;
@@ -772,9 +772,9 @@ internal sealed partial class GradientElement2 : MetadataElement {
 	) {
 		SetNameValue(ManifestStrings.ResolveString(-42009364), value);
 	}
-	public override void ResetCache(
+	public override void __nabafefce17067d440d36972f(
 	) {
-		base.ResetCache();
+		base.__nabafefce17067d440d36972f();
 		Samples = null;
 		Vector = null;
 		Range = null;
@@ -827,12 +827,12 @@ internal sealed class NoteElement : WebAlvetor.IG.Elements.Element {
 		}
 		AttachDocument(source.GetDocument());
 	}
-	public override bool TryBind(
+	public override bool Initialize(
 		WebAlvetor.IG.Atoms.Atom atom
 		,
 		IndirectObject obj
 	) {
-		return base.TryBind(atom, obj) && GetAtom() is DictAtom;
+		return base.Initialize(atom, obj) && GetAtom() is DictAtom;
 	}
 	public override ElementFlags GetKeyKind(
 		System.String key
@@ -884,9 +884,9 @@ internal sealed class NoteElement : WebAlvetor.IG.Elements.Element {
 	) {
 		SetStringValue(ManifestStrings.ResolveString(-42045466), value);
 	}
-	public override void ResetCache(
+	public override void __nabafefce17067d440d36972f(
 	) {
-		base.ResetCache();
+		base.__nabafefce17067d440d36972f();
 	}
 }
 internal sealed class SessionInfo {
@@ -909,7 +909,7 @@ internal static class VersionInfo {
 	}
 }
 [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto)]
-internal struct Point2D3 {
+internal partial struct Point2D3 {
 	public System.Double X;
 	public System.Double Y;
 	public Point2D3(

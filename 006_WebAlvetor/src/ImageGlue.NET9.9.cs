@@ -474,7 +474,7 @@ internal sealed class FieldCollection : System.Collections.Generic.IList<FormFie
 	}
 }
 
-internal sealed class FieldBinding : GeometryBase {
+internal sealed partial class FieldBinding : GeometryBase {
 	public Bounds2 Operand;
 	public TextFieldFlags Context;
 	public ScannerBase Scope;
@@ -482,20 +482,18 @@ internal sealed class FieldBinding : GeometryBase {
 	public Color32 Color;
 	public ushort SourceKind;
 	public StyleInfo Style;
-	public ushort Alignment;
-	public ushort Flags;
-	public ushort Rotation;
-	public short Offset;
-	public string Text;
-	public string Format;
+	public ushort LeftMargin;
+	public ushort RightMargin;
+	public ushort Indent;
+	public short Leading;
+	public string VariableName;
+	public string InitialText;
 	public ScriptDocument Owner;
 	public FieldBinding() {
 	}
 
-	public override ElementKind2 Holder {
-		get {
+	public override ElementKind2 Holder() {
 			return ElementKind2.FieldBinding;
-		}
 	}
 
 	public override Rectangle2 TransformRect(Evaluator2 a, ushort b, AffineMatrix3 e) {
@@ -744,8 +742,8 @@ internal sealed class ChoiceFieldElement : StyledElement {
 		SetBoolValue(ManifestStrings.ResolveString(-42019626), a);
 	}
 
-	public override void Reset() {
-		base.Reset();
+	public override void __nabafefce17067d440d36972f() {
+		base.__nabafefce17067d440d36972f();
 	}
 }
 
@@ -782,10 +780,10 @@ internal sealed partial class GroupElement16 : WebAlvetor.IG.Elements.Element {
 		AttachDocument(a.GetDocument());
 	}
 
-	public override bool TryLoad(WebAlvetor.IG.Atoms.Atom a, IndirectObject b) {
+	public override bool Initialize(WebAlvetor.IG.Atoms.Atom a, IndirectObject b) {
 		// Loading succeeds only when the underlying atom is a dictionary. Elements built from any
 		// other atom are rejected by the throwing constructors.
-		return base.TryLoad(a, b) && ((object)GetAtom() is DictAtom);
+		return base.Initialize(a, b) && ((object)GetAtom() is DictAtom);
 	}
 
 	public override ElementFlags GetKeyKind(string a) {
@@ -881,8 +879,8 @@ internal sealed partial class GroupElement16 : WebAlvetor.IG.Elements.Element {
 		SetStringValue(ManifestStrings.ResolveString(-42045496), a);
 	}
 
-	public override void Reset() {
-		base.Reset();
+	public override void __nabafefce17067d440d36972f() {
+		base.__nabafefce17067d440d36972f();
 		// The cached child array is dropped so the next read rebuilds it from the atom.
 		Items = null;
 	}
@@ -925,8 +923,8 @@ internal sealed partial class NumericArrayElement2 : WebAlvetor.IG.Elements.Elem
 		AttachDocument(a.GetDocument());
 	}
 
-	public override bool TryLoad(WebAlvetor.IG.Atoms.Atom a, IndirectObject b) {
-		return base.TryLoad(a, b) && ((object)GetAtom() is DictAtom);
+	public override bool Initialize(WebAlvetor.IG.Atoms.Atom a, IndirectObject b) {
+		return base.Initialize(a, b) && ((object)GetAtom() is DictAtom);
 	}
 
 	public override ElementFlags GetKeyKind(string a) {
@@ -1033,8 +1031,8 @@ internal sealed partial class NumericArrayElement2 : WebAlvetor.IG.Elements.Elem
 		SetBoolValue(ManifestStrings.ResolveString(-42009165), a);
 	}
 
-	public override void Reset() {
-		base.Reset();
+	public override void __nabafefce17067d440d36972f() {
+		base.__nabafefce17067d440d36972f();
 		Values = null;
 	}
 }
@@ -1047,10 +1045,8 @@ internal sealed class StringGreaterOperator : Operation {
 		return ManifestStrings.ResolveString(-42059484);
 	}
 
-	public override OperatorKind Kind {
-		get {
+	public override OperatorKind Kind() {
 			return OperatorKind.StringGreater;
-		}
 	}
 
 	public override Expression2 Accept(Evaluator2 a) {

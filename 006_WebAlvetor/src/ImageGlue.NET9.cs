@@ -6,7 +6,7 @@ using WebAlvetor.IG.Elements;
 /// Picks an object's kind from the name stored at a fixed position, KeyIndex, in an array atom, and
 /// reports its values as indirect dictionaries.
 /// </summary>
-internal sealed class GroupFormula : ColorSpaceBase2 {
+internal sealed partial class GroupFormula : ColorSpaceBase2 {
     public readonly int KeyIndex;
     public readonly System.Collections.Generic.SortedList<string, PdfObjectKind> KindsByName;
     public GroupFormula(SpecVersion version, PdfObjectKind valueType, string name, int keyIndex, System.Collections.Generic.KeyValuePair<string, PdfObjectKind>[] kinds) : base(version, valueType, name) {
@@ -44,7 +44,7 @@ internal sealed class GroupFormula : ColorSpaceBase2 {
     /// The fallback argument is never used. When no name maps to a kind, the declared ValueType is
     /// returned instead.
     /// </summary>
-    public override PdfObjectKind GetObjectKind(DocumentContext context, IndirectObject indirect, WebAlvetor.IG.Atoms.Atom atom, WebAlvetor.IG.Atoms.Atom parent, PdfObjectKind fallback) {
+    public override PdfObjectKind ResolveValueType(DocumentContext context, IndirectObject indirect, WebAlvetor.IG.Atoms.Atom atom, WebAlvetor.IG.Atoms.Atom parent, PdfObjectKind fallback) {
         ArrayAtom array = atom as ArrayAtom;
         // Anything but a name at KeyIndex gives ValueType instead of throwing: a non-array atom,
         // an array too short to reach KeyIndex, or an entry that resolves to another atom type.
@@ -175,8 +175,8 @@ internal sealed partial class HideAction : GroupElement15 {
     /// <summary>
     /// Clears the cached target so the next access rebuilds it from the atom.
     /// </summary>
-    public override void Reset() {
-        base.Reset();
+    public override void __nabafefce17067d440d36972f() {
+        base.__nabafefce17067d440d36972f();
         target = null;
     }
     private static class FactoryHolder {
@@ -318,8 +318,8 @@ internal sealed class CcittFaxDecodeParms : ElementNode4 {
     public void SetDamagedRowsBeforeError(System.Nullable<int> value) {
         SetIntValue(ManifestStrings.ResolveString(-42072227), value);
     }
-    public override void Reset() {
-        base.Reset();
+    public override void __nabafefce17067d440d36972f() {
+        base.__nabafefce17067d440d36972f();
     }
 }
 internal sealed partial class PdfAuxObject28 : GroupElement15 {
@@ -403,8 +403,8 @@ internal sealed partial class PdfAuxObject28 : GroupElement15 {
     /// <summary>
     /// Clears the cached child so the next access rebuilds it from the atom.
     /// </summary>
-    public override void Reset() {
-        base.Reset();
+    public override void __nabafefce17067d440d36972f() {
+        base.__nabafefce17067d440d36972f();
         child = null;
     }
 }

@@ -247,11 +247,11 @@ internal sealed partial class DocumentNode : AttributedElement2
         }
     }
 
-    public override void Release()
+    public override void __nabafefce17067d440d36972f()
     {
         // The base releases first, and then the cached references are dropped so that released
         // nodes hold no part of the tree.
-        base.Release();
+        base.__nabafefce17067d440d36972f();
 
         parent = null;
         names = null;

@@ -20,11 +20,11 @@ internal sealed class PooledSource : Document2
         Initialize(options);
     }
 
-    protected override void OnDispose(bool disposing)
+    protected override void Dispose(bool disposing)
     {
         // The handle is cleared before the base disposes, so base cleanup never sees it.
         nativeDocument = default(NativeHandle5);
 
-        base.OnDispose(disposing);
+        base.Dispose(disposing);
     }
 }

@@ -76,9 +76,9 @@ internal sealed partial class ReferenceNode2 : Element
     /// Binding also fails unless the owning document is a StreamObject, which matches what
     /// AttachDocument creates.
     /// </summary>
-    public override Boolean Bind(Atom atom, IndirectObject document)
+    public override Boolean Initialize(Atom atom, IndirectObject document)
     {
-        return (base.Bind(atom, document) && (GetOwningDocument() is StreamObject));
+        return (base.Initialize(atom, document) && (GetOwningDocument() is StreamObject));
     }
 
     internal override void CollectKeys(List<string> list)
@@ -265,9 +265,9 @@ internal sealed partial class ReferenceNode2 : Element
         SetIntValue(ManifestStrings.ResolveString(-42021577), value);
     }
 
-    public override void Release()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.Release();
+        base.__nabafefce17067d440d36972f();
 
         content = null;
     }

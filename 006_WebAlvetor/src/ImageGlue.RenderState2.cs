@@ -18,7 +18,7 @@ sealed class RenderState2
     this.Scale = 1.0;
   }
 
-  public ref ClipRegion GetPageRef() => ref this.Document.Handle.aenv;
+  public ref ClipRegion GetPageRef() => ref this.Document.Handle.Target;
 
   /// <summary>
   /// Releases the shared document handle if one is set. The field itself is not cleared.

@@ -599,13 +599,13 @@ internal sealed class TextPathElement : ShapeElement4
     /// <param name="owner">element</param>
     public TextPathElement(ElementNode2 owner) : base(owner, new ShapeElement4.ElementState())
     {
-        aese = ManifestStrings.ResolveString(-42219907);
+        TagName = ManifestStrings.ResolveString(-42219907);
     }
 
     /// <summary>
     /// Read attributes
     /// </summary>
-    public override void LoadAttributes()
+    public override void Load()
     {
         // aidn is reset before reading, so a value left from an earlier load is not reused.
         aidn = -1;
@@ -626,7 +626,7 @@ internal sealed class TextPathElement : ShapeElement4
         string height = Reader.GetAttribute(ManifestStrings.ResolveString(-42042263));
         if (height != null)
             heightLength = CssLength.Parse(height, fmt);
-        base.LoadAttributes();
+        base.Load();
     }
 
     /// <summary>
@@ -635,7 +635,7 @@ internal sealed class TextPathElement : ShapeElement4
     /// <param name="writer">writer</param>
     /// <param name="context">context</param>
     /// <param name="scopes">scopes</param>
-    public sealed override void ApplyLayout(ContentWriter writer, ContextHolder context, ScopeStack scopes)
+    public sealed override void Write(ContentWriter writer, ContextHolder context, ScopeStack scopes)
     {
         // The host draw rectangle is changed for this element only. It is restored after base
         // layout, so sibling elements keep the outer rectangle.
@@ -655,7 +655,7 @@ internal sealed class TextPathElement : ShapeElement4
             writer.GetHost().TextStyle.amqs = fontSize;
         }
         // ..do normal processing..
-        base.ApplyLayout(writer, context, scopes);
+        base.Write(writer, context, scopes);
         // ..restore old rectangle..
         writer.GetHost().DrawRectangle.Text = oldRect;
     }

@@ -192,7 +192,7 @@ NamedChildContainer container = node;
 do {
 AtomBase owner = container.GetOwner();
 if (owner != null && owner._strokePaint != null) {
-owner._strokePaint.TransformPoint(x, y, out x, out y);
+owner._strokePaint.GetBounds().TransformPoint(x, y, out x, out y);
 }
 container = container.GetParent();
 } while (container != null);

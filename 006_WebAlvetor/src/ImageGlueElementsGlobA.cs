@@ -23,9 +23,9 @@ using WebAlvetor.IG.Elements;
       if (mode==CreateMode.Optional) SetOwnsAtom(false);
       AttachDocument(source.GetDocument());
     }
-    public override bool Setup(Atom atom,IndirectObject obj) {
+    public override bool Initialize(Atom atom,IndirectObject obj) {
       // The element is valid only when the base setup succeeds and the atom is a dictionary.
-      return base.Setup(atom,obj) && GetAtom() is DictAtom;
+      return base.Initialize(atom,obj) && GetAtom() is DictAtom;
     }
     public override ElementFlags GetKeyKind(string atom) {
       ElementFlags result=base.GetKeyKind(atom);
@@ -290,8 +290,8 @@ using WebAlvetor.IG.Elements;
     /// <summary>
     /// The base is disposed first, then the cached sub-elements are dropped so they are not reused.
     /// </summary>
-    public override void Dispose() {
-      base.Dispose();
+    public override void __nabafefce17067d440d36972f() {
+      base.__nabafefce17067d440d36972f();
       startValues=null;
       endValues=null;
       midValues=null;

@@ -6,7 +6,7 @@ using System.Text;
 using WebAlvetor.ImageGlue.Internal;
 using WebAlvetor.TaskGarden;
 
-internal static class ImageGlueHelpers {
+internal static partial class ImageGlueHelpers {
     public static readonly KeyValuePair<string, TextEncoding>[] LanguageTagMap = new KeyValuePair<string, TextEncoding>[] {
         new KeyValuePair<string, TextEncoding>(ManifestStrings.ResolveString(-42263977), TextEncoding.Japanese),
         new KeyValuePair<string, TextEncoding>(ManifestStrings.ResolveString(-42263875), TextEncoding.ChineseS),
@@ -145,18 +145,18 @@ internal static class ImageGlueHelpers {
             }
             NativeCallback callback = new NativeCallback(new CommandDispatcher(info).Dispatch);
             RenderOptionsHandle options = render.GetOptions();
-            info.Begin(document, stream);
-            // The handler's format flags are read only after Begin, so they may depend on the
+            info.SaveTo(document, stream);
+            // The handler's format flags are read only after SaveTo, so they may depend on the
             // document and stream given to it.
-            if ((info.GetFormatKind() & FormatKind.RequiresCrop) != 0) {
+            if ((info.GetResult() & FormatKind.RequiresCrop) != 0) {
                 options.SetCrop(true);
             }
             RenderFlags flags = RenderFlags.None;
-            if ((info.GetFormatKind() & FormatKind.SupportsTransparency) != 0) {
+            if ((info.GetResult() & FormatKind.SupportsTransparency) != 0) {
                 flags |= RenderFlags.Transparent;
             }
             DocumentHandle documentHandle = handle.GetInfo();
-            cropBox = NativeRect.Create();
+            cropBox = NativeRect.aahx();
             // Pages are numbered from 1. Entries that are missing or not pages, or that have no
             // bounds, are skipped without raising an error.
             for (int page = 1, count = handle.GetPageCount(); page <= count; page++) {
@@ -168,7 +168,7 @@ internal static class ImageGlueHelpers {
                         if (collectGarbage) {
                             GC.Collect();
                         }
-                        // The first page error stops the loop, and Finish is then never called;
+                        // The first page error stops the loop, and EndDocument is then never called;
                         // the handler is still disposed.
                         error = pageObject.Render(callback, IntPtr.Zero, render, (int)flags);
                         if (error != null) {
@@ -181,7 +181,7 @@ internal static class ImageGlueHelpers {
                     }
                 }
             }
-            info.Finish();
+            info.EndDocument();
         } catch (Exception ex) {
             error = ex.Message;
         } finally {
@@ -387,7 +387,7 @@ internal static class ImageGlueHelpers {
             XmlSceneLoader loader = new XmlSceneLoader(xml);
             loader.GetSettings().SetEnabled(document.GetIntValue(0, ManifestStrings.ResolveString(-42432202)) != 0);
             if (rectText != null) {
-                loader.GetSettings().GetBounds().Text = rectText;
+                loader.GetSettings().GetContext().Text = rectText;
             }
             loader.GetSettings().SetTransparent(transparent);
             if (baseUrl != null) {
@@ -416,7 +416,7 @@ internal static class ImageGlueHelpers {
         string error = null;
         int flags = flag ? 1 : 0;
         // Native levels are one-based, so level 0 becomes 1.
-        handle.ReadDataRecord(data, -1, options, flags, OffsetByOne(level), null, out error);
+        handle.ReadFromData(data, -1, options, flags, OffsetByOne(level), null, out error);
         return error;
     }
 
@@ -1646,7 +1646,7 @@ internal static class ImageGlueHelpers {
     internal interface ITextOptions {
         bool IsFlagSet();
         TextStyle3.KerningMode GetPrimaryMode();
-        TextRenderMode GetSecondaryMode();
+        UsageLevel GetSecondaryMode();
         TextStyle3.Justification GetTertiaryMode();
     }
 

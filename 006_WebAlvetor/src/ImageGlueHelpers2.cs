@@ -6,7 +6,7 @@ using System.Text;
 using WebAlvetor.ImageGlue;
 using WebAlvetor.ImageGlue.Internal;
 
-internal static class ImageGlueHelpers2 {
+internal static partial class ImageGlueHelpers2 {
   internal sealed class CodePageMaps {
     internal struct CharRange {
       public int Start;
@@ -785,7 +785,7 @@ internal static class ImageGlueHelpers2 {
         PixMap target = layer!=null ? layer.PixMap : (object)item as PixMap;
         // The target must be a PixMap directly or through an ImageLayer.
         if (target==null) throw new Exception(ManifestStrings.ResolveString(-42243005));
-        source.LinkObject(target.ObjectId, ManifestStrings.ResolveString(-42242929),pixMap.ObjectId);
+        source.SetInfo(target.ObjectId, ManifestStrings.ResolveString(-42242929),pixMap.ObjectId);
         return pixMap.ObjectId;
       } finally { if (source!=null) ((IDisposable)source).Dispose(); }
     } catch (Exception ex) {

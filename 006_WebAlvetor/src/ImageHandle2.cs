@@ -12,7 +12,7 @@ using WebAlvetor.IG.Internal;
 /// </summary>
 [StructLayout (LayoutKind.Auto)]
 [SecuritySafeCritical]
-internal struct ImageHandle2 : IStateCommittable, IValidatable, IEquatable<ImageHandle2>
+internal partial struct ImageHandle2 : IStateCommittable, IValidatable, IEquatable<ImageHandle2>
 	{
 	/// <summary>
 	/// Raw native pointer. Zero means the wrapper refers to no image. This is the only state, so

@@ -145,14 +145,14 @@ sealed internal class ImageInfoScanner : ContentInterpreter2
         }
     }
 
-    public override void __n3d946f0e2512a51263abcc5e(
+    public override void ExecuteOperator(
                                                     IndirectObject emitter, ArrayAtom ops,
                                                     string opsymb, int index
                                                     )
     {
         // The base interpreter runs first so the graphics state read below already reflects this
         // operator.
-        base.__n3d946f0e2512a51263abcc5e( emitter, ops, opsymb, index );
+        base.ExecuteOperator( emitter, ops, opsymb, index );
 
         if (opsymb != null)
         {

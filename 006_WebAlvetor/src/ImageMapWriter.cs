@@ -58,11 +58,11 @@ internal sealed class ImageMapWriter<T0,T1>:IMarkupHost,ChangeInfo,IDisposable
 		if(codecResource!=null) codecResource.Dispose();
 	}
 
-	FormatKind ChangeInfo.GetFormatKind() {
+	FormatKind ChangeInfo.GetResult() {
 		return formatKind;
 	}
 
-	void ChangeInfo.BeginDocument(Document2 a, Stream b) {
+	void ChangeInfo.SaveTo(Document2 a, Stream b) {
 		settings = a.SaveOptionsProperty;
 		ReadSettings(a, b);
 		ComputeResolution(a);
@@ -88,7 +88,7 @@ internal sealed class ImageMapWriter<T0,T1>:IMarkupHost,ChangeInfo,IDisposable
 		ReleaseResources();
 	}
 
-	void ChangeInfo.BeginPage(NativeStateWriter a) {
+	void ChangeInfo.SetOptions(NativeStateWriter a) {
 		SetupPage(a);
 		// Element ids restart at 1 each page and elements from the previous page are disposed, so
 		// ids and digests are only meaningful within one page.
@@ -119,7 +119,7 @@ internal sealed class ImageMapWriter<T0,T1>:IMarkupHost,ChangeInfo,IDisposable
 		a.Dispose();
 	}
 
-	void ChangeInfo.EndPage(LayoutState a) {
+	void ChangeInfo.SetEncoding(LayoutState a) {
 		if (settings.writer.GetPageWriter()!=null) settings.writer.GetPageWriter().WritePage(pageNumber);
 		else WritePageHeader(pageNumber);
 		xmlWriter.WriteStartElement(ManifestStrings.ResolveString(-42291362));
@@ -148,7 +148,7 @@ internal sealed class ImageMapWriter<T0,T1>:IMarkupHost,ChangeInfo,IDisposable
 		}
 	}
 
-	bool ChangeInfo.AddImage(ImageOptions a) {
+	bool ChangeInfo.IsSupported(ImageOptions a) {
 		SnapshotReference b = new SnapshotReference(a,nextElementId++);
 		elements.Add(b.GetDigest(),b);
 		AffineMatrix3 p=new AffineMatrix3(a.GetPixelBuffer().Elements,(IDisposable)a.GetPixelBuffer());
@@ -158,7 +158,7 @@ internal sealed class ImageMapWriter<T0,T1>:IMarkupHost,ChangeInfo,IDisposable
 		return true;
 	}
 
-	void ChangeInfo.AddTextRun(NativeTextRun a) {
+	void ChangeInfo.AddResource(NativeTextRun a) {
 		switch (graphicPathMode) {
 		case ExportSettings3.GraphicPathMode.Image: {
 			TemplateRenderer<T0,T1> b=new TemplateRenderer<T0,T1>(GetEntry(),pageMatrix,nextElementId,registry);
@@ -191,7 +191,7 @@ internal sealed class ImageMapWriter<T0,T1>:IMarkupHost,ChangeInfo,IDisposable
 		a.Validate(FormatReference(e.GetDigest(),r));
 	}
 
-	void ChangeInfo.AddPattern(DeferredTag a) {
+	void ChangeInfo.AddFilter(DeferredTag a) {
 		TemplateRenderer<T0,T1> b;
 		string g;
 		PairStoreResultBase<T0,T1> q=GetEntry();
@@ -213,7 +213,7 @@ internal sealed class ImageMapWriter<T0,T1>:IMarkupHost,ChangeInfo,IDisposable
 		a.Validate(FormatReference(b.GetDigest(),g));
 	}
 
-	void ChangeInfo.ApplyRules(RuleSet a) {
+	void ChangeInfo.AddLink(RuleSet a) {
 		stateStack.ApplyFrame(new PdfImageSupport.ValueWrapper<T0,T1>(a,(AffineMatrix3)null));
 	}
 
@@ -225,7 +225,7 @@ internal sealed class ImageMapWriter<T0,T1>:IMarkupHost,ChangeInfo,IDisposable
 		stateStack.Pop();
 	}
 
-	bool ChangeInfo.AddFont(FontDescriptor a) {
+	bool ChangeInfo.TryAddFrame(FontDescriptor a) {
 		// Type3 fonts and fonts without a PostScript name are rejected and disposed; every failure
 		// path disposes the descriptor.
 		if (styleWriter==null|| a.GetPostScriptName()==null || a.GetFontType()==FontDescriptor.FontFileType.Type3 ) {
@@ -272,10 +272,10 @@ internal sealed class ImageMapWriter<T0,T1>:IMarkupHost,ChangeInfo,IDisposable
 		return true;
 	}
 
-	void ChangeInfo.AddPath(PathSegment2 a) {
+	void ChangeInfo.SetPage(PathSegment2 a) {
 	}
 
-	void ChangeInfo.SetColor(ImageColor a) {
+	void ChangeInfo.SetBlendMode(ImageColor a) {
 		if (a.GetSource()==EventKind.Fill) {
 			stateStack.SetPrimaryStyle(new PdfImageSupport.ColorSpaceInfo(a));
 			return ;
@@ -286,7 +286,7 @@ internal sealed class ImageMapWriter<T0,T1>:IMarkupHost,ChangeInfo,IDisposable
 		}
 	}
 
-	void ChangeInfo.SetCellOptions(CellOptions a) {
+	void ChangeInfo.SetLayer(CellOptions a) {
 	}
 
 	void ChangeInfo.SetStroke(StrokeParameters a) {

@@ -4,7 +4,7 @@ using WebAlvetor.ImageGlue;
 /// <summary>
 /// Base for an encoded image result; format naming depends on GetFormat with the given options.
 /// </summary>
-abstract class ImageOutput : IDisposable
+abstract partial class ImageOutput : IDisposable
 {
 	public readonly CodecOptions codec;
 
@@ -14,7 +14,7 @@ abstract class ImageOutput : IDisposable
 
 	public abstract int GetHeight();
 
-	public abstract cpd GetFormat(in ExportOptions options);
+	public abstract EncodedFormat GetFormat(in ExportOptions options);
 
 	public abstract byte[] ToBytes();
 
@@ -35,13 +35,13 @@ abstract class ImageOutput : IDisposable
 	{
 		switch (GetFormat(in options))
 		{
-			case cpd.TIFF_2_24_32_48BitRGB_8_16BitPerSample:
+			case EncodedFormat.Jpeg:
 			return ManifestStrings.ResolveString(-42287510);
 
-			case cpd.TIFF_4_BitPalette:
+			case EncodedFormat.Tiff:
 			return ManifestStrings.ResolveString(-42287492);
 
-			case cpd.TIFF_34675:
+			case EncodedFormat.HdPhoto:
 			return ManifestStrings.ResolveString(-42207424);
 		}
 
@@ -55,27 +55,27 @@ abstract class ImageOutput : IDisposable
 	{
 		switch (GetFormat(in options))
 		{
-			case cpd.TIFF_2_24_32_48BitRGB_8_16BitPerSample:
+			case EncodedFormat.Jpeg:
 			return ManifestStrings.ResolveString(-42207313);
 
-			case cpd.TIFF_4_BitPalette:
+			case EncodedFormat.Tiff:
 			return ManifestStrings.ResolveString(-42207300);
 
-			case cpd.TIFF_34675:
+			case EncodedFormat.HdPhoto:
 			return ManifestStrings.ResolveString(-42207347);
 		}
 
 		return ManifestStrings.ResolveString(-42207393);
 	}
 
-	internal struct ExportOptions
+	internal partial struct ExportOptions
 	{
 		public PdfImageSupport.DisposableResource resource;
-		public cpd? format;
+		public EncodedFormat? format;
 		public int quality;
 		public RenderFlag2 mode;
 
-		public ExportOptions(PdfImageSupport.DisposableResource target, cpd outputFormat, int outputQuality)
+		public ExportOptions(PdfImageSupport.DisposableResource target, EncodedFormat outputFormat, int outputQuality)
 		{
 			resource = target;
 			format = outputFormat;

@@ -29,8 +29,8 @@ internal sealed class ImageRefElement : Element {
         AttachDocument(a.GetDocument());
     }
 
-    public override bool TryLoad(Atom a, IndirectObject b) {
-        return base.TryLoad(a, b) && GetAtom() is DictAtom;
+    public override bool Initialize(Atom a, IndirectObject b) {
+        return base.Initialize(a, b) && GetAtom() is DictAtom;
     }
 
     public override ElementFlags GetKeyKind(string a) {
@@ -73,8 +73,8 @@ internal sealed class ImageRefElement : Element {
         SetNameValue(ManifestStrings.ResolveString(-42018355), a);
     }
 
-    public override void ClearCache() {
-        base.ClearCache();
+    public override void __nabafefce17067d440d36972f() {
+        base.__nabafefce17067d440d36972f();
     }
 
 }

@@ -26,8 +26,8 @@ internal sealed partial class ImageResourceElement : WebAlvetor.IG.Elements.Elem
           }
           AttachDocument(element.GetDocument());
      }
-     public override bool TryInitialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document) {
-          return base.TryInitialize(atom, document) && GetAtom() is DictAtom;
+     public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document) {
+          return base.Initialize(atom, document) && GetAtom() is DictAtom;
      }
      internal override void CollectKeys(System.Collections.Generic.List<string> keys) {
           base.CollectKeys(keys);
@@ -121,10 +121,10 @@ internal sealed partial class ImageResourceElement : WebAlvetor.IG.Elements.Elem
      public void SetLength(System.Nullable<int> length) {
           SetIntValue(ManifestStrings.ResolveString(-42018472), length);
      }
-     public override void ClearCache() {
+     public override void __nabafefce17067d440d36972f() {
           // Clearing the three cached children makes later reads rebuild them from the underlying
           // dictionary.
-          base.ClearCache();
+          base.__nabafefce17067d440d36972f();
           ColorSpace = null;
           Mask = null;
           Resource = null;

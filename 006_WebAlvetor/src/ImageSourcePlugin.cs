@@ -69,7 +69,7 @@ internal sealed class ImageSourcePlugin : StyledElementBase {
         k.DrawRectangle.Height=height.ToPoints(b.Store.Height);
         Bounds.Text=k.DrawRectangle.Text;
         if (Render(a,StyleApplyFlags.Fill,StyleApplyFlags.None)!=StyleApplyFlags.None) {
-          a.AppendRawLine(1,0,0,-1,b.Store.Left,b.Store.Height);
+          a.AppendMatrix(1,0,0,-1,b.Store.Left,b.Store.Height);
           int n=a.GetHost().AddImage(image);
           string content=k.GetImageContent(n, ManifestStrings.ResolveString(-42029047));
           a.AppendContent(content);

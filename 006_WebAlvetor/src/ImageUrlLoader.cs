@@ -280,10 +280,10 @@ internal sealed partial class ImageUrlLoader {
             try {
                 // The worker rebuilds the caller's options from serialized state before loading,
                 // so its requests use the same settings.
-                document.HtmlOptionsProperty.aibk.LoadState(state);
-                document.HtmlOptionsProperty.aibk.SetBottom(bottom);
+                document.HtmlOptionsProperty.Options.LoadState(state);
+                document.HtmlOptionsProperty.Options.SetBottom(bottom);
                 using (System.IO.FileStream output = System.IO.File.OpenWrite(outputPath)) {
-                    ImageUrlLoader loader = new ImageUrlLoader(document.nativeDocument, document.htmlOptions.aibl, flag, mode, extraFlag);
+                    ImageUrlLoader loader = new ImageUrlLoader(document.nativeDocument, document.htmlOptions.connectionOptions, flag, mode, extraFlag);
                     // In the worker the output goes to a file and no array op is attached, unlike
                     // LoadUrl and LoadPath.
                     loader.Load(url, path, output, false);

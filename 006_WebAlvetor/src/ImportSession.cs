@@ -45,12 +45,12 @@ internal sealed class ImportSession<T0, T1> : ChangeInfo, IDisposable where T0 :
   GC.KeepAlive(this);
  }
 
- FormatKind ChangeInfo.GetFormat()
+ FormatKind ChangeInfo.GetResult()
  {
   return this.format;
  }
 
- void ChangeInfo.Begin(Document2? a, Stream? b)
+ void ChangeInfo.SaveTo(Document2? a, Stream? b)
  {
   // The directory and file name are taken from the document or the stream. When the document has
   // no title, the output file name without its extension is used.
@@ -69,35 +69,35 @@ internal sealed class ImportSession<T0, T1> : ChangeInfo, IDisposable where T0 :
   this.pageIds = new List<ushort>();
  }
 
- void ChangeInfo.End()
+ void ChangeInfo.EndDocument()
  {
   this.Finish();
  }
 
- void ChangeInfo.StartPage(NativeStateWriter a)
+ void ChangeInfo.SetOptions(NativeStateWriter a)
  {
   // ushort counter; a page count above 65535 wraps to zero.
   this.pageCount++;
  }
 
- void ChangeInfo.SetLayoutState(LayoutState a)
+ void ChangeInfo.SetEncoding(LayoutState a)
  {
  }
 
- bool ChangeInfo.DrawImage(ImageOptions a)
+ bool ChangeInfo.IsSupported(ImageOptions a)
  {
   return false;
  }
 
- void ChangeInfo.DrawText(NativeTextRun a)
+ void ChangeInfo.AddResource(NativeTextRun a)
  {
  }
 
- void ChangeInfo.AddTag(DeferredTag a)
+ void ChangeInfo.AddFilter(DeferredTag a)
  {
  }
 
- void ChangeInfo.ApplyRules(RuleSet a)
+ void ChangeInfo.AddLink(RuleSet a)
  {
   this.stateStack.ApplyFrame(new PdfImageSupport.ValueWrapper<T0, T1>(a, null));
  }
@@ -116,7 +116,7 @@ internal sealed class ImportSession<T0, T1> : ChangeInfo, IDisposable where T0 :
  /// A descriptor that fails to load is disposed here, so the caller must not use it after false is
  /// returned.
  /// </summary>
- bool ChangeInfo.LoadFont(FontDescriptor a)
+ bool ChangeInfo.TryAddFrame(FontDescriptor a)
  {
   if (!a.TryLoadDescriptor())
   {
@@ -126,15 +126,15 @@ internal sealed class ImportSession<T0, T1> : ChangeInfo, IDisposable where T0 :
   return true;
  }
 
- void ChangeInfo.DrawPath(PathSegment2 a)
+ void ChangeInfo.SetPage(PathSegment2 a)
  {
  }
 
- void ChangeInfo.SetColor(ImageColor a)
+ void ChangeInfo.SetBlendMode(ImageColor a)
  {
  }
 
- void ChangeInfo.SetCellOptions(CellOptions a)
+ void ChangeInfo.SetLayer(CellOptions a)
  {
  }
 

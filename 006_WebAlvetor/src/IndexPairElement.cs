@@ -33,8 +33,8 @@ internal sealed partial class IndexPairElement : Element {
         this.AttachDocument(source.GetDocument());
     }
 
-    public override bool TryInitialize(Atom atom, IndirectObject indirectObject) {
-        return base.TryInitialize(atom, indirectObject) && this.GetAtom() is DictAtom;
+    public override bool Initialize(Atom atom, IndirectObject indirectObject) {
+        return base.Initialize(atom, indirectObject) && this.GetAtom() is DictAtom;
     }
 
     /// <summary>
@@ -141,8 +141,8 @@ internal sealed partial class IndexPairElement : Element {
         this.SetIntValue(ManifestStrings.ResolveString(-42046231), value);
     }
 
-    public override void Reset() {
-        base.Reset();
+    public override void __nabafefce17067d440d36972f() {
+        base.__nabafefce17067d440d36972f();
         // Drops the cached indices wrapper so it is rebuilt after a reset.
         this.Indices = null;
     }

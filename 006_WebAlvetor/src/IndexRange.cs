@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 /// Range between two values.
 /// </summary>
 [StructLayout(LayoutKind.Auto)]
-internal struct IndexRange {
+internal partial struct IndexRange {
 	#region fields
 
 	/// <summary>

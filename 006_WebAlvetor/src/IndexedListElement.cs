@@ -15,7 +15,7 @@ sealed internal partial class IndexedListElement : Element {
   public IndexedListElement(Atom atom, IndirectObject document): this() { if (!TryBind(atom, document)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); }
   public IndexedListElement(IndirectObject document): this() { if (!TryBind(document)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); }
   public IndexedListElement(Element parent, CreateMode mode = CreateMode.Default): this() { if (mode == CreateMode.Owned) SetOwnsAtom(true); if (mode == CreateMode.Unowned) SetOwnsAtom(false); AttachDocument(parent.GetDocument()); }
-  public override Boolean TryBind(Atom atom, IndirectObject document) => base.TryBind(atom, document) && GetAtom() is DictAtom;
+  public override Boolean Initialize(Atom atom, IndirectObject document) => base.Initialize(atom, document) && GetAtom() is DictAtom;
   /// <summary>
   /// Lists the keys this element adds beyond those the base type reports.
   /// </summary>
@@ -93,5 +93,5 @@ sealed internal partial class IndexedListElement : Element {
   /// Drops the cached child wrappers so that they are rebuilt from the current dictionary on next
   /// access.
   /// </summary>
-  public override void ClearCachedElements() { base.ClearCachedElements(); primaryInts = null; secondaryInts = null; labels = null; }
+  public override void __nabafefce17067d440d36972f() { base.__nabafefce17067d440d36972f(); primaryInts = null; secondaryInts = null; labels = null; }
 }

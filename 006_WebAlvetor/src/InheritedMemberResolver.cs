@@ -79,7 +79,7 @@ internal sealed class InheritedMemberResolver : Operation
 				// The object's own keys go in first, so a key redefined lower in the chain takes
 				// the own object's enumerability; ordinal comparison keeps keys case-sensitive.
 				Dictionary<string, bool> dictionary = new Dictionary<string, bool>(System.StringComparer.Ordinal);
-				string[] array = scope.GetKeys();
+				IEnumerable<string> array = scope.GetKeys();
 				foreach (string text in array) {
 					dictionary.Add(text, scope.IsEnumerable(text));
 				}

@@ -12,7 +12,7 @@ internal sealed class IntComparer
 return x < y ? -1 : (x > y ? 1 : 0);
 		}
 
-	public override int __n305af6874c645aa2fe5caef5(int a, int b)
+	public override int Difference(int a, int b)
 		{
 if (a < b)
 	{

@@ -103,8 +103,8 @@ internal sealed partial class IntegerListElement : GroupElement17 {
 		}
 	}
 
-	public override void ClearCache() {
-		base.ClearCache();
+	public override void __nabafefce17067d440d36972f() {
+		base.__nabafefce17067d440d36972f();
 		intValues = null;
 	}
 }

@@ -32,7 +32,7 @@ internal sealed class IntegralComparer<T0> : PrimitiveComparer<T0> where T0 : st
     /// Also gives the distance in rough steps: 0 when equal, ±1 when the values are adjacent, ±2
     /// when further apart. For example, (5,3) gives 2 and (4,3) gives 1.
     /// </summary>
-    public override int __n305af6874c645aa2fe5caef5(T0 x, T0 y)
+    public override int Difference(T0 x, T0 y)
     {
         long num = x.ToInt64(CultureInfo.InvariantCulture);
         long num2 = y.ToInt64(CultureInfo.InvariantCulture);

@@ -46,7 +46,7 @@ return this;
 Bind(a);
 int e;
 // The out value is discarded; only the returned object reaches the caller.
-return handler.__n6bc32919510c2fb9a9c3bedf(binding, targetObject, a, b, out e);
+return handler.Execute(binding, targetObject, a, b, out e);
 		}
 
 	public void Bind(MethodBase a)

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
-using Alvetor;
 using WebAlvetor.IG.Internal.Gecko;
 
 /// <summary>
@@ -153,7 +152,7 @@ internal interface ILookup<T0>
 /// instance has all three fields null.
 /// </summary>
 [StructLayout(LayoutKind.Auto)]
-internal struct Triple<T0, T1> where T0 : class where T1 : class
+internal partial struct Triple<T0, T1> where T0 : class where T1 : class
 {
 	/// <summary>
 	/// First and Second share the type T0. Only Third may be of a different type.

@@ -292,9 +292,9 @@ internal static partial class Interop {
 				INativeObject nativeObject = value as INativeObject;
 				if (nativeObject != null) {
 					switch (nativeObject.GetObjectKind()) {
-					case ObjectKind.Null: return GetNullHandle();
-					case ObjectKind.Undefined: return GetUndefinedHandle();
-					case ObjectKind.Handle: handle = nativeObject.GetNativeHandle(); if (handle == IntPtr.Zero) throw new ArgumentException(ManifestStrings.ResolveString(-42290571)); return handle; }
+					case INativeObject.ObjectKind.Null: return GetNullHandle();
+					case INativeObject.ObjectKind.Undefined: return GetUndefinedHandle();
+					case INativeObject.ObjectKind.Value: handle = nativeObject.GetNativeHandle(); if (handle == IntPtr.Zero) throw new ArgumentException(ManifestStrings.ResolveString(-42290571)); return handle; }
 					throw new ArgumentException(ManifestStrings.ResolveString(-42290571)); }
 				IEnumerable<KeyValuePair<string, object>> properties = value as IEnumerable<KeyValuePair<string, object>>;
 				if (properties != null) {

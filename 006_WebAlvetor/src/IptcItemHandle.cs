@@ -9,7 +9,7 @@ using WebAlvetor.IG.Internal;
 /// </summary>
 [StructLayout(LayoutKind.Auto)]
 [SecuritySafeCritical]
-internal struct IptcItemHandle : IValidatable
+internal partial struct IptcItemHandle : IValidatable
 {
     /// <summary>
     /// Each entry point is declared once per DLL bitness; callers pick the 32-bit or 64-bit import

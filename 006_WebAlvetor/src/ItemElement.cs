@@ -61,11 +61,11 @@ sealed class ItemElement : WebAlvetor.IG.Elements.Element
 	/// <param name="iName">The atom.</param>
 	/// <param name="iObject">The indirect object.</param>
 	/// <returns>True if the element accepts the atom.</returns>
-	public override bool __nc7bbc7ddab846c397055ac3e(Atom iName, IndirectObject iObject)
+	public override bool Initialize(Atom iName, IndirectObject iObject)
 	{
 		// The element is accepted only when the base accepts the atom and the resolved atom is a
 		// dictionary; any other atom type makes the constructors throw.
-		return base.__nc7bbc7ddab846c397055ac3e(iName, iObject) && this.GetAtom() is DictAtom;
+		return base.Initialize(iName, iObject) && this.GetAtom() is DictAtom;
 	}
 
 	/// <summary>

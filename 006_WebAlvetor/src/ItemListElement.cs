@@ -38,7 +38,7 @@ internal sealed partial class ItemListElement : Element {
         AttachDocument( e.GetDocument() );
     }
 
-    public override bool IsValid( Atom atom, IndirectObject type ) => base.IsValid( atom, type ) && GetAtom() is DictAtom;
+    public override bool Initialize( Atom atom, IndirectObject type ) => base.Initialize( atom, type ) && GetAtom() is DictAtom;
 
     internal override void CollectKeys( List<string> s ) {
         base.CollectKeys( s );
@@ -97,8 +97,8 @@ internal sealed partial class ItemListElement : Element {
         }
     }
 
-    public override void Reset() {
-        base.Reset();
+    public override void __nabafefce17067d440d36972f() {
+        base.__nabafefce17067d440d36972f();
         // The cached child elements are dropped so they are rebuilt from the atom on next access.
         Content = null;
         Names = null;

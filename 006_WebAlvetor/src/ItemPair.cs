@@ -1,11 +1,11 @@
 /// <summary>
-/// Holds two references fixed at construction; Stream and Reference stay open for callers to set.
+/// Holds two references fixed at construction; CachedStream and CachedForm stay open for callers to set.
 /// </summary>
 internal sealed class ItemPair {
     private IndirectObject first;
     private IndirectObject second;
-    public StreamObject Stream;
-    public IndirectObject Reference;
+    public StreamObject CachedStream;
+    public IndirectObject CachedForm;
     public ItemPair(IndirectObject first, IndirectObject second) {
         this.first = first;
         this.second = second;

@@ -2,7 +2,7 @@
 /// Holds parallel arrays; index i of weights belongs to index i of items, so both are created with
 /// the same length.
 /// </summary>
-internal sealed class ItemWeightSet
+internal sealed partial class ItemWeightSet
 {
     public ColorValue[] items;
 

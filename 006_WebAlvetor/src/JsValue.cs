@@ -84,7 +84,7 @@ internal sealed partial class JsValue : Interop.INativeObject {
 
     [Category("Settings")]
     public int GetLength() =>
-        this.context.Engine.GetLength(this.handle);
+        this.context.Engine.GetStatus(this.handle);
 
     [Category("Settings")]
     public bool GetBoolean() =>

@@ -32,9 +32,9 @@ internal sealed partial class LabelElement2 : WebAlvetor.IG.Elements.Element {
         }
         AttachDocument(source.GetDocument());
     }
-    public override bool IsValid(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document) {
+    public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document) {
         // Only dictionary atoms are valid for this wrapper.
-        return base.IsValid(atom, document) && (object)GetAtom() is DictAtom;
+        return base.Initialize(atom, document) && (object)GetAtom() is DictAtom;
     }
     internal override void CollectKeys(System.Collections.Generic.List<string> keys) {
         base.CollectKeys(keys);
@@ -106,8 +106,8 @@ internal sealed partial class LabelElement2 : WebAlvetor.IG.Elements.Element {
     /// <summary>
     /// Clears the cached style wrapper so it is re-read next time.
     /// </summary>
-    public override void ClearCache() {
-        base.ClearCache();
+    public override void __nabafefce17067d440d36972f() {
+        base.__nabafefce17067d440d36972f();
         Style = null;
     }
 }

@@ -42,10 +42,10 @@ internal class LabelElement3 : Element {
         AttachDocument (a.GetDocument ());
     }
 
-    public override bool Init (Atom a, IndirectObject b) {
+    public override bool Initialize (Atom a, IndirectObject b) {
         // Base success alone is not enough: a non-dictionary atom makes Init fail and the
         // constructor throw.
-        return base.Init (a, b) && (GetAtom () is DictAtom);
+        return base.Initialize (a, b) && (GetAtom () is DictAtom);
     }
 
     /// <summary>
@@ -100,7 +100,7 @@ internal class LabelElement3 : Element {
         SetStringValue (ManifestStrings.ResolveString (-42045466), a);
     }
 
-    public override void Hide () {
-        base.Hide ();
+    public override void __nabafefce17067d440d36972f () {
+        base.__nabafefce17067d440d36972f ();
     }
 }

@@ -28,8 +28,8 @@ internal sealed partial class LabeledElement : WebAlvetor.IG.Elements.Element {
         }
         AttachDocument(source.GetDocument());
     }
-    public override bool TryLoad(WebAlvetor.IG.Atoms.Atom atom, IndirectObject reference) {
-        return base.TryLoad(atom, reference) && GetAtom() is DictAtom;
+    public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject reference) {
+        return base.Initialize(atom, reference) && GetAtom() is DictAtom;
     }
     internal override void CollectKeys(System.Collections.Generic.List<string> keys) {
         base.CollectKeys(keys);
@@ -98,8 +98,8 @@ internal sealed partial class LabeledElement : WebAlvetor.IG.Elements.Element {
     /// <summary>
     /// Clears the cached content and fallback so that they are read again after a reset.
     /// </summary>
-    public override void Reset() {
-        base.Reset();
+    public override void __nabafefce17067d440d36972f() {
+        base.__nabafefce17067d440d36972f();
         content = null;
         fallbackElement = null;
     }

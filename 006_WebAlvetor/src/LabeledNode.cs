@@ -1,4 +1,4 @@
-internal sealed class LabeledNode(int id, ExpressionBuilder3 builder, string label) : FlaggedBase(ActionGroup.None, id)
+internal sealed partial class LabeledNode(int id, ExpressionBuilder3 builder, string label) : FlaggedBase(ActionGroup.None, id)
 {
     public readonly ExpressionBuilder3 Builder = builder;
     private string nodeLabel = label;

@@ -42,9 +42,9 @@ internal sealed class LabelledElement
     /// <summary>
     /// Binding succeeds only when the base binding works and the bound atom is a dictionary.
     /// </summary>
-    public override bool TryBind(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner)
+    public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner)
     {
-        return base.TryBind(atom, owner) && this.GetAtom() is DictAtom;
+        return base.Initialize(atom, owner) && this.GetAtom() is DictAtom;
     }
 
     internal override void CollectKeys(System.Collections.Generic.List<string> keys)
@@ -162,8 +162,8 @@ internal sealed class LabelledElement
         this.SetIntValue(ManifestStrings.ResolveString(-42046231), value);
     }
 
-    public override void ResetCache()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.ResetCache();
+        base.__nabafefce17067d440d36972f();
     }
 }

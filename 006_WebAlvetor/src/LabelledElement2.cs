@@ -146,9 +146,9 @@ internal sealed partial class LabelledElement2 : FormField2
 	/// <summary>
 	/// Target is cached and rebuilt on next access after this.
 	/// </summary>
-	public override void ClearCache()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.ClearCache();
+		base.__nabafefce17067d440d36972f();
 		Target = null;
 	}
 }

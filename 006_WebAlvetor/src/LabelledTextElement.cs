@@ -41,9 +41,9 @@ internal sealed class LabelledTextElement : Element
     /// Loading succeeds only when the base load works and the atom is a dictionary; any other atom
     /// type counts as a failure.
     /// </summary>
-    public override bool TryLoad(Atom atom, IndirectObject document)
+    public override bool Initialize(Atom atom, IndirectObject document)
     {
-        return base.TryLoad(atom, document) && GetAtom() is DictAtom;
+        return base.Initialize(atom, document) && GetAtom() is DictAtom;
     }
 
     public override ElementFlags GetKeyKind(string key)
@@ -131,8 +131,8 @@ internal sealed class LabelledTextElement : Element
     /// <summary>
     /// Nothing is cached beyond the base, so only the base cache is cleared.
     /// </summary>
-    public override void ClearCache()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.ClearCache();
+        base.__nabafefce17067d440d36972f();
     }
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// A group element. Its bounds and pending state are built from those of its children in the
 /// contained list.
 /// </summary>
-abstract class Layer : ElementNode2
+abstract partial class Layer : ElementNode2
 {
     public Layer( ElementNode2 baseContent, LayerOptions parameters ) : base( baseContent, parameters )
     {

@@ -30,7 +30,7 @@ internal sealed class LayerInfo : NumericSlotBase, IPlaceable, INumericProperty,
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
-	public override bool IsLayer()
+	public override bool IsDefined()
 	{
 		return true;
 	}

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 
 [Category("Component")]
-internal class LayerInfo2 : StreamObject, IEquatable<LayerInfo2> {
+internal partial class LayerInfo2 : StreamObject, IEquatable<LayerInfo2> {
   internal LayerInfo2(NativeThingHandle handle, ObjectCollection collection): base(handle, collection) { }
   [Category("Settings")]
   [System.ComponentModel.Description("Test whether the two Pages are the same.")]
@@ -18,7 +18,7 @@ internal class LayerInfo2 : StreamObject, IEquatable<LayerInfo2> {
   public XRect2 TransformedBounds => XRect2.FromPoints(Transform.TransformPoints(Bounds.GetCorners()));
   [Category("Settings")]
   [System.ComponentModel.Description("The untransformed rect defining the bounds of the visible content on the page.")]
-  public XRect2 Bounds { set { if (value == null) throw new System.NullReferenceException(); SetBounds(value.Left, value.Bottom, value.Width, value.Height); } }
+  public XRect2 Bounds { get { return GetBounds(); } set { if (value == null) throw new System.NullReferenceException(); SetBounds(value.Left, value.Bottom, value.Width, value.Height); } }
   /// <summary>
   /// KeepAlive stops this object from being collected while the native call is still using its
   /// handle.

@@ -334,10 +334,10 @@ internal sealed partial class ThresholdElement : Element
         AttachDocument(parent.GetDocument());
     }
 
-    public override bool TryAttach(Atom atom, IndirectObject owner)
+    public override bool Initialize(Atom atom, IndirectObject owner)
     {
         // Attaching succeeds only when the atom is a dictionary.
-        return base.TryAttach(atom, owner) && GetAtom() is DictAtom;
+        return base.Initialize(atom, owner) && GetAtom() is DictAtom;
     }
 
     internal override void CollectKeys(List<string> keys)
@@ -458,9 +458,9 @@ internal sealed partial class ThresholdElement : Element
         SetIntValue(ManifestStrings.ResolveString(-42046231), value);
     }
 
-    public override void ClearCache()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.ClearCache();
+        base.__nabafefce17067d440d36972f();
         Levels = null;
         Context = null;
     }
@@ -729,7 +729,7 @@ internal sealed class PixelBufferLock : IDisposable
     }
 }
 
-internal sealed class ToneCurveSampler : ContainerElement13
+internal sealed partial class ToneCurveSampler : ContainerElement13
 {
     private double minX;
     private double minY;
@@ -742,7 +742,7 @@ internal sealed class ToneCurveSampler : ContainerElement13
 
     public ToneCurveSampler(string id, ElementNode2 parent) : base(parent, new ContainerElement13.LayoutData())
     {
-        Id = id;
+        referenceId = id;
         Load();
     }
 
@@ -792,7 +792,7 @@ internal sealed class ToneCurveSampler : ContainerElement13
         base.Load();
     }
 
-    public override List<ScaledBox> BuildStops()
+    public override List<ScaledBox> GetNormalizedBoxes()
     {
         ScaledBox stop;
         double spread;
@@ -922,9 +922,9 @@ internal sealed partial class ImageRecordElement : Element
         AttachDocument(parent.GetDocument());
     }
 
-    public override bool TryAttach(Atom atom, IndirectObject owner)
+    public override bool Initialize(Atom atom, IndirectObject owner)
     {
-        return base.TryAttach(atom, owner) && GetAtom() is DictAtom;
+        return base.Initialize(atom, owner) && GetAtom() is DictAtom;
     }
 
     internal override void CollectKeys(List<string> keys)
@@ -1059,9 +1059,9 @@ internal sealed partial class ImageRecordElement : Element
         SetBoolValue(ManifestStrings.ResolveString(-42073366), value);
     }
 
-    public override void ClearCache()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.ClearCache();
+        base.__nabafefce17067d440d36972f();
         Descriptor = null;
         Body = null;
         Trailer = null;

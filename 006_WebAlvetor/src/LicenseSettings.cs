@@ -204,10 +204,10 @@ internal static class LicenseSettings {
 
 
   public static StringBuilder GetExceptionBuffer() {
-    return WebAlvetor.ImageGlue.Internal.IGException.ExceptionFactory.TraceBuffer;
+    return WebAlvetor.ImageGlue.Internal.IGException.ExceptionFactory.Log;
   }
   public static void SetExceptionBuffer(StringBuilder value) {
-    WebAlvetor.ImageGlue.Internal.IGException.ExceptionFactory.TraceBuffer = value;
+    WebAlvetor.ImageGlue.Internal.IGException.ExceptionFactory.Log = value;
   }
   
   internal sealed class LicenseEntry {

@@ -33,7 +33,7 @@ sealed partial class Line2 : Element
 
 	public Line2(IndirectObject owner) : this()
 	{
-		if (!base.__nc7bbc7ddab846c397055ac3e(owner))
+		if (!base.Initialize(owner))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
@@ -58,9 +58,9 @@ sealed partial class Line2 : Element
 		AttachDocument(source.GetDocument());
 	}
 
-	public override bool __nc7bbc7ddab846c397055ac3e(Atom atom, IndirectObject owner)
+	public override bool Initialize(Atom atom, IndirectObject owner)
 	{
-		return (base.__nc7bbc7ddab846c397055ac3e(atom, owner)) && ((base.GetAtom()) is DictAtom);
+		return (base.Initialize(atom, owner)) && ((base.GetAtom()) is DictAtom);
 	}
 
 	internal override void CollectKeys(System.Collections.Generic.List<string> keys)

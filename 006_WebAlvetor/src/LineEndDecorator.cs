@@ -269,7 +269,7 @@ internal sealed class LineEndDecorator : PathRenderer
 		{
 			return;
 		}
-		LineJoin join;
+		JoinKind join;
 		foreach (LineEndDecorator.ArrowMark mark in this.arrowheads)
 		{
 			this.Target.EmitFirstOperator();
@@ -293,7 +293,7 @@ internal sealed class LineEndDecorator : PathRenderer
 				{
 					ColorConversionState.TryGetBlackPoint(mark.cap.Placement.Value, out join);
 					this.Target.WriteLineJoin(join);
-					if (join == LineJoin.Miter && mark.cap.Rotation.HasValue)
+					if (join == JoinKind.Miter && mark.cap.Rotation.HasValue)
 					{
 						double value = mark.cap.Rotation.Value;
 						// Values of 1 or less are written as 1; larger values are quantized first.

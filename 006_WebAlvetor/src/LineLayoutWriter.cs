@@ -1023,7 +1023,7 @@ internal sealed class LineLayoutWriter<T0, T1> : LayoutContainer, IDisposable wh
                 objects = new InlineObject[source.GetSources().Length];
                 for (int i = 0; i < objects.Length; i++)
                 {
-                    objects[i] = new InlineObject(source.GetSources()[i].lup(), owner.Exporter());
+                    objects[i] = new InlineObject(source.GetSources()[i].DocumentName(), owner.Exporter());
                 }
             }
         }
@@ -1152,11 +1152,11 @@ internal sealed class LineLayoutWriter<T0, T1> : LayoutContainer, IDisposable wh
                 double crossLength = Math.Abs(Metric().GetStemV()) + Math.Abs(Metric().GetXMin());
                 if (IsVertical())
                 {
-                    matrix.GetBounds(0, 0, baseLength, crossLength, out bounds.ablh, out bounds.abli, out bounds.ablj, out bounds.ablk);
+                    matrix.GetBounds(0, 0, baseLength, crossLength, out bounds.X, out bounds.Y, out bounds.Width, out bounds.Height);
                 }
                 else
                 {
-                    matrix.GetBounds(0, 0, crossLength, baseLength, out bounds.ablh, out bounds.abli, out bounds.ablj, out bounds.ablk);
+                    matrix.GetBounds(0, 0, crossLength, baseLength, out bounds.X, out bounds.Y, out bounds.Width, out bounds.Height);
                 }
             }
             public string Text()
@@ -1185,17 +1185,17 @@ internal sealed class LineLayoutWriter<T0, T1> : LayoutContainer, IDisposable wh
             }
             public double Start()
             {
-                return bounds.ablh;
+                return bounds.X;
             }
             public double End()
             {
-                return bounds.ablh + bounds.ablj;
+                return bounds.X + bounds.Width;
             }
             public double Baseline()
             {
                 // When the page has a height, the coordinate is flipped against it; otherwise the
                 // raw bound is used.
-                return (pageHeight > 0 ? pageHeight - (IsVertical() ? bounds.abli : bounds.ablh) : (IsVertical() ? bounds.abli : bounds.ablh));
+                return (pageHeight > 0 ? pageHeight - (IsVertical() ? bounds.Y : bounds.X) : (IsVertical() ? bounds.Y : bounds.X));
             }
             public bool IsVertical()
             {
@@ -1381,11 +1381,11 @@ internal sealed class LineLayoutWriter<T0, T1> : LayoutContainer, IDisposable wh
         public string FontName()
         {
             // This needs a run; a StyleKey made without one throws here when FontName is called.
-            return InvariantNumbers.FormatPair(run.IsStartAligned() ? style.GetPrimaryItem() : style.GetSecondaryItem());
+            return InvariantNumbers.FormatTriple(run.IsStartAligned() ? style.GetPrimaryItem() : style.GetSecondaryItem());
         }
         public string FamilyName()
         {
-            return exporter.GetAnchorWriter().sni(style.GetLabelText());
+            return exporter.GetAnchorWriter().GetUniqueName(style.GetLabelText());
         }
         public double Scale()
         {

@@ -49,7 +49,7 @@ internal sealed class LinkBlock : Annotation2 {
             action.SetTitle(file.Name);
             action.SetDescription(file.Name);
             action.SetSlot(new SlotElement((WebAlvetor.IG.Elements.Element)Root(), CreateMode.Direct));
-            action.GetSlot().SetContent(CreateFileContent(file));
+            action.GetSlot().SetContent(CreateEmbeddedFile(file));
         }
         field = new SignatureFieldNode((WebAlvetor.IG.Elements.Element)Root(), CreateMode.Indirect);
         field.SetDescription(ManifestStrings.ResolveString(-42021068));

@@ -39,8 +39,8 @@ internal sealed partial class LinkElement : Element {
         AttachDocument(parent.GetDocument());
     }
 
-    public sealed override bool Load(Atom atom, IndirectObject source) {
-        return base.Load(atom, source) && GetAtom() is DictAtom;
+    public sealed override bool Initialize(Atom atom, IndirectObject source) {
+        return base.Initialize(atom, source) && GetAtom() is DictAtom;
     }
 
     /// <summary>
@@ -120,8 +120,8 @@ internal sealed partial class LinkElement : Element {
     /// <summary>
     /// Resets the cached child and caption so that they are reread from the atom.
     /// </summary>
-    public sealed override void ClearFields() {
-        base.ClearFields();
+    public sealed override void __nabafefce17067d440d36972f() {
+        base.__nabafefce17067d440d36972f();
         LinkChild = null;
         LinkCaption = null;
     }

@@ -28,8 +28,8 @@ internal sealed class LinkElement2 : WebAlvetor.IG.Elements.Element {
         }
         AttachDocument(source.GetDocument());
     }
-    public override bool IsValid(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document) {
-        return base.IsValid(atom, document) && (object)GetAtom() is DictAtom;
+    public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document) {
+        return base.Initialize(atom, document) && (object)GetAtom() is DictAtom;
     }
     /// <summary>
     /// Keys already classified by the base class are returned unchanged. Three keys here become
@@ -119,8 +119,8 @@ internal sealed class LinkElement2 : WebAlvetor.IG.Elements.Element {
     /// <summary>
     /// Resets the cached target so a changed entry is picked up.
     /// </summary>
-    public override void ClearCache() {
-        base.ClearCache();
+    public override void __nabafefce17067d440d36972f() {
+        base.__nabafefce17067d440d36972f();
         Target = null;
     }
     private static class LinkStateCache {

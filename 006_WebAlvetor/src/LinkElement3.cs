@@ -28,8 +28,8 @@ internal sealed class LinkElement3: Element {
     }
     AttachDocument(source.GetDocument());
   }
-  public override bool TryLoad(Atom atom, IndirectObject document) {
-    return (base.TryLoad(atom, document) && GetAtom()is DictAtom);
+  public override bool Initialize(Atom atom, IndirectObject document) {
+    return (base.Initialize(atom, document) && GetAtom()is DictAtom);
   }
   internal override void CollectKeys(List<string> keys) {
     base.CollectKeys(keys);
@@ -105,7 +105,7 @@ internal sealed class LinkElement3: Element {
   public void SetLabel(string value) {
     SetNameValue(ManifestStrings.ResolveString(-42022944), value);
   }
-  public override void ClearCache() {
-    base.ClearCache();
+  public override void __nabafefce17067d440d36972f() {
+    base.__nabafefce17067d440d36972f();
   }
 }

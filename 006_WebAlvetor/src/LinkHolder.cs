@@ -9,7 +9,7 @@ internal sealed class LinkHolder : NumericSlotBase, IRenderTarget, INumericPrope
     /// <summary>
     /// Always false for this type.
     /// </summary>
-    public override bool __n4f33c08b6ca9e0e9ebffffd1()
+    public override bool IsDefined()
     {
         return false;
     }

@@ -60,11 +60,11 @@ internal sealed partial class LinkedElement2 : Element
         Load(new StreamObject(document.ObjectSoup));
     }
 
-    public override bool Load(Atom atom, IndirectObject document)
+    public override bool Initialize(Atom atom, IndirectObject document)
     {
         // Unlike the dictionary-based elements, this one requires a StreamObject owner rather than
         // a dictionary atom.
-        if (!(base.Load(atom, document) && GetOwningDocument() is StreamObject))
+        if (!(base.Initialize(atom, document) && GetOwningDocument() is StreamObject))
         {
             return false;
         }
@@ -236,9 +236,9 @@ internal sealed partial class LinkedElement2 : Element
         public static Element.ElementFactory Instance;
     }
 
-    public override void ClearCache()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.ClearCache();
+        base.__nabafefce17067d440d36972f();
         // Clears both cached children, so they are resolved again on the next access.
         FirstChild = null;
         SecondChild = null;

@@ -134,8 +134,8 @@ internal sealed partial class ListContainerElement2 : PageElement2
 	public void SetText(string value) {
 		SetNameValue(ManifestStrings.ResolveString(-42023255), value);
 	}
-	public override void ClearCache() {
-		base.ClearCache();
+	public override void __nabafefce17067d440d36972f() {
+		base.__nabafefce17067d440d36972f();
 		childElements = null;
 		nameList = null;
 		itemElements = null;

@@ -34,7 +34,7 @@ internal sealed partial class ListElement4 : WebAlvetor.IG.Elements.Element {
     public ListElement4(Element a, CreateMode b = CreateMode.Clone) : this() { if (b==CreateMode.CloneLocalized) { SetOwnsAtom(true); } if (b==CreateMode.CloneUnlocalized) { SetOwnsAtom(false); } AttachDocument(a.GetDocument()); }
     
     /// <remarks/>
-    public override bool TryInitialize(WebAlvetor.IG.Atoms.Atom a, IndirectObject b) { return base.TryInitialize(a, b) && GetAtom() is DictAtom; }
+    public override bool Initialize(WebAlvetor.IG.Atoms.Atom a, IndirectObject b) { return base.Initialize(a, b) && GetAtom() is DictAtom; }
     
     /// <remarks/>
     internal override void CollectKeys(System.Collections.Generic.List<string> a) { base.CollectKeys(a); a.AddRange(new string[]{ManifestStrings.ResolveString(-42070790), ManifestStrings.ResolveString(-42070943)}); }
@@ -120,8 +120,8 @@ internal sealed partial class ListElement4 : WebAlvetor.IG.Elements.Element {
     }
 
     /// <remarks/>
-    public override void ClearCache() {
-       base.ClearCache();
+    public override void __nabafefce17067d440d36972f() {
+       base.__nabafefce17067d440d36972f();
        Prefix = null;
        Target = null;
        Names = null;

@@ -192,8 +192,8 @@ internal sealed class StyledElement2 : Element {
             if ((b==(CreateMode)2)) this.SetOwnsAtom(false);
             this.AttachDocument(a.GetDocument());
   }
-  public override bool __nc7bbc7ddab846c397055ac3e(zm.Atom a,IndirectObject b) {
-            return base.__nc7bbc7ddab846c397055ac3e(a,b)&&(this.GetAtom() is DictAtom);
+  public override bool Initialize(zm.Atom a,IndirectObject b) {
+            return base.Initialize(a,b)&&(this.GetAtom() is DictAtom);
   }
   public override ElementFlags GetKeyKind(string a) {
             var b=base.GetKeyKind(a);
@@ -270,8 +270,8 @@ internal sealed partial class ContainerElement17 : Element {
             if ((b==(CreateMode)2)) this.SetOwnsAtom(false);
             this.AttachDocument(a.GetDocument());
   }
-  public override bool __nc7bbc7ddab846c397055ac3e(zm.Atom a,IndirectObject b) {
-            return base.__nc7bbc7ddab846c397055ac3e(a,b)&&(this.GetAtom() is DictAtom);
+  public override bool Initialize(zm.Atom a,IndirectObject b) {
+            return base.Initialize(a,b)&&(this.GetAtom() is DictAtom);
   }
   internal override void CollectKeys(List<string> a) {
             base.CollectKeys(a);
@@ -368,7 +368,7 @@ internal struct ColorTransform4 : ISystemSnapshot {
 }
 
 [StructLayout(LayoutKind.Auto)]
-internal struct FontFace : IStringAccessor<FontFace> {
+internal partial struct FontFace : IStringAccessor<FontFace> {
   private static string[] familyNamesB,familyNamesC;
   private string name;
   internal FontHandle BaseFace;

@@ -11,12 +11,9 @@ internal sealed class LocalResolver : Operation
 		return ManifestStrings.ResolveString(-42057320);
 	}
 
-	public override OperatorKind Kind
+	public override OperatorKind Kind()
 	{
-		get
-		{
 			return OperatorKind.DefineLocal;
-		}
 	}
 
 	public override Expression2 Accept(Evaluator2 evaluator)

@@ -6,7 +6,7 @@ using System.IO;
 /// Every property getter and setter takes the same lock so one instance can be read and changed
 /// from several threads.
 /// </summary>
-internal sealed class LogSettings : ConfigurationElement, ICloneable {
+internal sealed partial class LogSettings : ConfigurationElement, ICloneable {
 	private object objLock = new object();
 	public LogSettings() {
 	}

@@ -4,7 +4,9 @@ internal sealed partial class LogWriter
 	{
 		CanvasLog,
 		OperationLog,
-		SaveAsLog
+		SaveAsLog,
+		Default = OperationLog,
+		SaveLog = OperationLog
 	}
 
 	private LogKind logKind;

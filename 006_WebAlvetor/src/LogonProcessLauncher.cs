@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Runtime.InteropServices;
 using System.Security;
 
-internal static class LogonProcessLauncher
+internal static partial class LogonProcessLauncher
 {
     /// <summary>
     /// Returns the id of the new process. No handles from ProcessInformation are closed here.

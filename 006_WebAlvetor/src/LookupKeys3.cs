@@ -4,7 +4,7 @@
 /// both use -42243350. Code that switches on these keys, or uses them as dictionary keys, cannot
 /// tell such pairs apart.
 /// </summary>
-internal static class LookupKeys3
+internal static partial class LookupKeys3
 {
 	public static readonly int LookupKey001 = Utilities.ToFourCC(ManifestStrings.ResolveString(-42298214));
 

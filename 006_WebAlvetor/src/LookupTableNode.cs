@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 using WebAlvetor.ImageGlue.Internal;
 
 
-internal sealed class LookupTableNode:ColorSpaceBase2{
+internal sealed partial class LookupTableNode:ColorSpaceBase2{
 	public readonly NamedEntry[] Items;
 	public readonly string Caption;
 	public readonly SortedList<string,LookupEntry> Entries;

@@ -13,11 +13,8 @@ internal sealed class MarkerElement : ElementHolder
     /// <summary>
     /// Always reports the Marker kind, whatever the field values.
     /// </summary>
-    public override ElementKind2 Holder
+    public override ElementKind2 Holder()
     {
-        get
-        {
             return ElementKind2.Marker;
-        }
     }
 }

@@ -46,10 +46,10 @@ sealed class MarkupElement : WebAlvetor.IG.Elements.Element
         this.AttachDocument(((WebAlvetor.IG.Elements.Element)source).GetDocument());
     }
 
-    public override bool __nc7bbc7ddab846c397055ac3e(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner)
+    public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner)
     {
         // The base checks must pass, and the atom must also be a dictionary.
-        return base.__nc7bbc7ddab846c397055ac3e(atom, owner) && this.GetAtom() is DictAtom;
+        return base.Initialize(atom, owner) && this.GetAtom() is DictAtom;
     }
 
     internal override void CollectKeys(List<string> keys)

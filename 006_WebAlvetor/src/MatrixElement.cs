@@ -35,10 +35,10 @@ internal sealed class MatrixElement : WebAlvetor.IG.Elements.Element {
     protected override void AttachDocument(IndirectObject document) {
         TryAttach(new ArrayAtom(), document);
     }
-    public override bool TryAttach(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document) {
+    public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document) {
         // Attaching fails unless the atom is an array atom, so a dictionary or scalar atom is
         // rejected here.
-        return base.TryAttach(atom, document) && GetAtom() is ArrayAtom;
+        return base.Initialize(atom, document) && GetAtom() is ArrayAtom;
     }
     public override void Accept(ContentVisitor visitor) {
         try {

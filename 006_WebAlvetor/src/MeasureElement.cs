@@ -42,10 +42,10 @@ internal class MeasureElement : Element
         this.AttachDocument(A_0.GetDocument());
     }
 
-    public override bool Bind(Atom A_0, IndirectObject A_1)
+    public override bool Initialize(Atom A_0, IndirectObject A_1)
     {
         // This element binds only to a dictionary atom.
-        return base.Bind(A_0, A_1) && this.GetAtom() is DictAtom;
+        return base.Initialize(A_0, A_1) && this.GetAtom() is DictAtom;
     }
 
     internal override void CollectKeys(List<string> A_0)
@@ -131,8 +131,8 @@ internal class MeasureElement : Element
         base.SetDoubleValue(ManifestStrings.ResolveString(-42074043), A_0);
     }
 
-    public override void Reset()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.Reset();
+        base.__nabafefce17067d440d36972f();
     }
 }

@@ -57,10 +57,10 @@ internal sealed partial class MeasureElement2 : WebAlvetor.IG.Elements.Element
 	/// <param name="args1">Atom passed to Build.</param>
 	/// <param name="args2">Build details passed to Build.</param>
 	/// <returns>True if Build is successful.</returns>
-	public override bool Build(WebAlvetor.IG.Atoms.Atom args1, IndirectObject args2) {
+	public override bool Initialize(WebAlvetor.IG.Atoms.Atom args1, IndirectObject args2) {
 		// Build fails unless the base build succeeds and leaves a dictionary atom, so the
 		// constructors throw for any other atom.
-		return base.Build(args1, args2) && GetAtom() is DictAtom; }
+		return base.Initialize(args1, args2) && GetAtom() is DictAtom; }
 	internal override void CollectKeys(List<string> args1) {
 		base.CollectKeys(args1);
 		// Source, scale and child keys are appended after the base keys. Caption and unit are
@@ -174,9 +174,9 @@ internal sealed partial class MeasureElement2 : WebAlvetor.IG.Elements.Element
 	/// <summary>
 	/// Frees hook-ups.
 	/// </summary>
-	public override void ReleaseHooks() {
+	public override void __nabafefce17067d440d36972f() {
 		// The base releases first, then the child reference is dropped.
-		base.ReleaseHooks();
+		base.__nabafefce17067d440d36972f();
 		child = null;
 		return; }
 }

@@ -33,14 +33,14 @@ internal sealed class MemberSetBinding : Operation
 		// are converted to a text member name.
 		Expression2.IntegerValue index = key as Expression2.IntegerValue;
 		if (index != null && index.Value >= 0) {
-			return obj.SetMember(evaluator, (uint)index.Value, value);
+			return obj.SetValue(evaluator, (uint)index.Value, value);
 		}
 		string name;
 		result = key.ToText(evaluator, out name);
 		if (result != null) {
 			return result;
 		}
-		result = obj.SetMember(evaluator, name, value);
+		result = obj.SetValue(evaluator, name, value);
 		if (result == null) {
 			return null;
 		}

@@ -14,7 +14,7 @@ sealed internal class NameAtom : Atom, IEquatable<NameAtom>, IComparable<NameAto
   public NameAtom(String text) { Handle = AtomHandle.Create(AtomFlags.Name); Handle.SetStringProp(LookupKeys.LookupKey16, 0, text); System.GC.KeepAlive(this); }
   [Category("Settings")]
   [System.ComponentModel.Description("The text of the name.")]
-  public String Text { set { Handle.SetStringProp(LookupKeys.LookupKey16, 0, value); System.GC.KeepAlive(this); } }
+  public String Text { get { return Handle.GetStringProp(LookupKeys.LookupKey16, 0); } set { Handle.SetStringProp(LookupKeys.LookupKey16, 0, value); System.GC.KeepAlive(this); } }
   [Category("Settings")]
   [System.ComponentModel.Description("Test whether the two NameAtoms are the same.")]
   public new bool Equals(NameAtom other) => base.Equals(other);

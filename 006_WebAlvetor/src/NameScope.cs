@@ -1,4 +1,4 @@
-internal abstract class NameScope {
+internal abstract partial class NameScope {
 	private NameScope parent;
 	private Expression2.ScriptObject scopeObject;
 	public abstract Expression2 PutValue(Evaluator2 evaluator, string name, Expression2 value);

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// A container whose children are looked up by name. Each registered child is also published as a
 /// member of this container's script context.
 /// </summary>
-internal abstract class NamedChildContainer : ElementBinding
+internal abstract partial class NamedChildContainer : ElementBinding
 {
 	protected Dictionary<string, ElementBinding> Children;
 
@@ -34,7 +34,7 @@ internal abstract class NamedChildContainer : ElementBinding
 	{
 	}
 
-	public override bool IsLocked()
+	public override bool IsConvertible()
 	{
 		return true;
 	}

@@ -30,8 +30,8 @@ sealed partial class NamedElement:Element {
 	/// <summary>
 	/// Rejects atoms that are not dictionaries even when the base attach succeeds.
 	/// </summary>
-	public override bool TryAttach (Atom anchor_, IndirectObject document_) {
-		return base.TryAttach (anchor_, document_) && GetAtom () is DictAtom;
+	public override bool Initialize (Atom anchor_, IndirectObject document_) {
+		return base.Initialize (anchor_, document_) && GetAtom () is DictAtom;
 	}
 	internal override void CollectKeys (List<string> members_) {
 		base.CollectKeys (members_);
@@ -88,8 +88,8 @@ sealed partial class NamedElement:Element {
 	/// <summary>
 	/// Also drops the cached inner node, so it is resolved again on the next use.
 	/// </summary>
-	public override void ClearCache () {
-		base.ClearCache ();
+	public override void __nabafefce17067d440d36972f () {
+		base.__nabafefce17067d440d36972f ();
 		innerNode = null;
 	}
 	[DebuggerBrowsable (DebuggerBrowsableState.Never)]

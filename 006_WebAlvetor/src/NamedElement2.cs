@@ -40,8 +40,8 @@ internal sealed partial class NamedElement2 : Element
     this.AttachDocument(a.GetDocument());
   }
 
-  public override bool TryLoad(Atom a, IndirectObject b)
-    => base.TryLoad(a, b) && this.GetAtom() is DictAtom;
+  public override bool Initialize(Atom a, IndirectObject b)
+    => base.Initialize(a, b) && this.GetAtom() is DictAtom;
 
   /// <summary>
   /// Adds the one extra key that this type lists.
@@ -117,9 +117,9 @@ internal sealed partial class NamedElement2 : Element
 
   public void SetClassName(string a) => this.SetNameValue(ManifestStrings.ResolveString(-42073443), a);
 
-  public override void Clear()
+  public override void __nabafefce17067d440d36972f()
   {
-    base.Clear();
+    base.__nabafefce17067d440d36972f();
     this.contentElement = (SimpleElement3) null;
     this.parentElement = (Element) null;
   }

@@ -44,9 +44,9 @@ internal sealed class NamedElement6 : Element
         this.AttachDocument(element.GetDocument());
     }
 
-    public override bool __nc7bbc7ddab846c397055ac3e(Atom atom, IndirectObject indirect)
+    public override bool Initialize(Atom atom, IndirectObject indirect)
     {
-        return base.__nc7bbc7ddab846c397055ac3e(atom, indirect) && this.GetAtom() is DictAtom;
+        return base.Initialize(atom, indirect) && this.GetAtom() is DictAtom;
     }
 
     internal override void CollectKeys(List<string> keys)

@@ -14,7 +14,5 @@ internal sealed class NamedEntry : FlaggedBase {
     return new NamedEntry(ActionGroup.Explicit, id, label);
   }
 
-  public override ActionKind2 CreateNode {
-    get { return ActionKind2.Named; }
-  }
+  public override ActionKind2 CreateNode() { return ActionKind2.Named; }
 }

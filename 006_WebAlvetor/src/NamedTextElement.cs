@@ -38,8 +38,8 @@ internal class NamedTextElement : Element
     this.AttachDocument(a.GetDocument());
   }
 
-  public override bool TryLoad(Atom a, IndirectObject b)
-    => base.TryLoad(a, b) && this.GetAtom() is DictAtom;
+  public override bool Initialize(Atom a, IndirectObject b)
+    => base.Initialize(a, b) && this.GetAtom() is DictAtom;
 
   internal override void CollectKeys(List<string> a)
   {
@@ -101,5 +101,5 @@ internal class NamedTextElement : Element
 
   public void SetTextValue(string a) => this.SetStringValue(ManifestStrings.ResolveString(-42045496), a);
 
-  public override void Clear() => base.Clear();
+  public override void __nabafefce17067d440d36972f() => base.__nabafefce17067d440d36972f();
 }

@@ -2,7 +2,7 @@
 /// Owns an unmanaged buffer region; Dispose releases it once and clears the handle so repeat calls
 /// do nothing.
 /// </summary>
-internal sealed class NativeBuffer : System.IDisposable
+internal sealed partial class NativeBuffer : System.IDisposable
 {
     private AtomHandle handle;
 

@@ -4,7 +4,7 @@
 /// </summary>
 [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto)]
 [System.Security.SecuritySafeCriticalAttribute]
-internal struct NativeHandle : IStateCommittable, IValidatable
+internal partial struct NativeHandle : IStateCommittable, IValidatable
 {
 	/// <summary>
 	/// Every entry point is declared twice, once per native library bitness; each wrapper method

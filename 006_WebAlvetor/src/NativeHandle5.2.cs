@@ -20,7 +20,7 @@ internal partial struct NativeHandle5 : IStateCommittable, IValidatable
         }
         else
         {
-            NativeMethods.SetInfoIntX64(handle, field, name, value);
+            NativeMethods.SetInfoInt64Bit(handle, field, name, value);
         }
     }
 
@@ -33,7 +33,7 @@ internal partial struct NativeHandle5 : IStateCommittable, IValidatable
         }
         else
         {
-            NativeMethods.SetInfoInt64X64(handle, field, name, value);
+            NativeMethods.SetInfoInt6464(handle, field, name, value);
         }
     }
 
@@ -46,7 +46,7 @@ internal partial struct NativeHandle5 : IStateCommittable, IValidatable
         }
         else
         {
-            NativeMethods.SetInfoDoubleX64(handle, field, name, value);
+            NativeMethods.SetInfoDouble64(handle, field, name, value);
         }
     }
 
@@ -76,13 +76,13 @@ internal partial struct NativeHandle5 : IStateCommittable, IValidatable
         }
         else
         {
-            NativeMethods.ClearX64(handle);
+            NativeMethods.Clear64(handle);
         }
     }
 
     public EncryptionHandle GetSnapshot()
     {
-        return new EncryptionHandle(false, (Product.Uses32Bit ? NativeMethods.get_Encryption(handle) : NativeMethods.get_EncryptionX64(handle)));
+        return new EncryptionHandle(false, (Product.Uses32Bit ? NativeMethods.get_Encryption(handle) : NativeMethods.get_Encryption64(handle)));
     }
 
     public void CopyFrom(NativeHandle5 other)
@@ -94,7 +94,7 @@ internal partial struct NativeHandle5 : IStateCommittable, IValidatable
         }
         else
         {
-            NativeMethods.AppendX64(handle, other.handle);
+            NativeMethods.Append64(handle, other.handle);
         }
     }
 
@@ -107,7 +107,7 @@ internal partial struct NativeHandle5 : IStateCommittable, IValidatable
         }
         else
         {
-            NativeMethods.put_OptionsX64(handle, value);
+            NativeMethods.put_Options64(handle, value);
         }
     }
 
@@ -120,13 +120,13 @@ internal partial struct NativeHandle5 : IStateCommittable, IValidatable
         }
         else
         {
-            NativeMethods.put_UnitsX64(handle, value);
+            NativeMethods.put_Units64(handle, value);
         }
     }
 
     public bool IsLoaded()
     {
-        return Product.Uses32Bit ? NativeMethods.get_TopDown(handle) : NativeMethods.get_TopDownX64(handle);
+        return Product.Uses32Bit ? NativeMethods.get_TopDown(handle) : NativeMethods.get_TopDown64(handle);
     }
 
     public void SetEnabled(bool value)
@@ -137,18 +137,18 @@ internal partial struct NativeHandle5 : IStateCommittable, IValidatable
         }
         else
         {
-            NativeMethods.put_TopDownX64(handle, value);
+            NativeMethods.put_TopDown64(handle, value);
         }
     }
 
     public DocumentHandle GetInfo()
     {
-        return new DocumentHandle(false, (Product.Uses32Bit ? NativeMethods.get_Soup(handle) : NativeMethods.get_SoupX64(handle)));
+        return new DocumentHandle(false, (Product.Uses32Bit ? NativeMethods.get_Soup(handle) : NativeMethods.get_Soup64(handle)));
     }
 
     public int GetSize()
     {
-        return Product.Uses32Bit ? NativeMethods.get_ColorSpace(handle) : NativeMethods.get_ColorSpaceX64(handle);
+        return Product.Uses32Bit ? NativeMethods.get_ColorSpace(handle) : NativeMethods.get_ColorSpace64(handle);
     }
 
     public void SetFlags(int value)
@@ -159,7 +159,7 @@ internal partial struct NativeHandle5 : IStateCommittable, IValidatable
         }
         else
         {
-            NativeMethods.put_ColorSpaceX64(handle, value);
+            NativeMethods.put_ColorSpace64(handle, value);
         }
     }
 
@@ -167,7 +167,7 @@ internal partial struct NativeHandle5 : IStateCommittable, IValidatable
     {
         // Passing zero pointers reads the current font store without replacing it; the wrapper is
         // created with false, as the other getters here do.
-        return new NativeFontStore(false, (Product.Uses32Bit ? NativeMethods.SetFontStore(handle, IntPtr.Zero, IntPtr.Zero) : NativeMethods.SetFontStoreX64(handle, IntPtr.Zero, IntPtr.Zero)));
+        return new NativeFontStore(false, (Product.Uses32Bit ? NativeMethods.put_FontStore(handle, IntPtr.Zero, IntPtr.Zero) : NativeMethods.put_FontStore64(handle, IntPtr.Zero, IntPtr.Zero)));
     }
 
     public void Attach(NativeFontStore store, GeckoWorker.StringCallback callback)
@@ -177,11 +177,11 @@ internal partial struct NativeHandle5 : IStateCommittable, IValidatable
         IntPtr storeHandle = store.GetHandle();
         if (Product.Uses32Bit)
         {
-            NativeMethods.SetFontStore(handle, ref storeHandle, callback);
+            NativeMethods.put_FontStore(handle, ref storeHandle, callback);
         }
         else
         {
-            NativeMethods.SetFontStoreX64(handle, ref storeHandle, callback);
+            NativeMethods.put_FontStore64(handle, ref storeHandle, callback);
         }
     }
 
@@ -194,7 +194,7 @@ internal partial struct NativeHandle5 : IStateCommittable, IValidatable
         }
         else
         {
-            NativeMethods.RemapPagesIntArrayX64(handle, values, start, count, flag);
+            NativeMethods.RemapPagesIntArray64(handle, values, start, count, flag);
         }
     }
 
@@ -207,7 +207,7 @@ internal partial struct NativeHandle5 : IStateCommittable, IValidatable
         }
         else
         {
-            NativeMethods.MakeFieldsUniqueX64(handle, name);
+            NativeMethods.MakeFieldsUnique64(handle, name);
         }
     }
 
@@ -219,11 +219,11 @@ internal partial struct NativeHandle5 : IStateCommittable, IValidatable
         ErrorThrower.Default();
         if (Product.Uses32Bit)
         {
-            NativeMethods.Execute(handle, path, flag, callback, out error);
+            NativeMethods.RenderSave(handle, path, flag, callback, out error);
         }
         else
         {
-            NativeMethods.ExecuteX64(handle, path, flag, callback, out error);
+            NativeMethods.RenderSave64(handle, path, flag, callback, out error);
         }
     }
 
@@ -236,7 +236,7 @@ internal partial struct NativeHandle5 : IStateCommittable, IValidatable
         }
         else
         {
-            NativeMethods.RenderGetDataX64(handle, format, flag, data, length, out result, out resultLength, out extra, out error);
+            NativeMethods.RenderGetData64(handle, format, flag, data, length, out result, out resultLength, out extra, out error);
         }
     }
 
@@ -249,7 +249,7 @@ internal partial struct NativeHandle5 : IStateCommittable, IValidatable
         }
         else
         {
-            NativeMethods.RenderGetBitmapX64(handle, x, y, width, height, bitmap, out error);
+            NativeMethods.RenderGetBitmap64(handle, x, y, width, height, bitmap, out error);
         }
     }
 
@@ -261,13 +261,13 @@ internal partial struct NativeHandle5 : IStateCommittable, IValidatable
         }
         else
         {
-            NativeMethods.GetUnderlyingStreamDataX64(handle, out data, out length);
+            NativeMethods.GetUnderlyingStreamData64(handle, out data, out length);
         }
     }
 
     public int GetCapacity()
     {
-        return Product.Uses32Bit ? NativeMethods.GetPatternID(handle) : NativeMethods.GetPatternIDX64(handle);
+        return Product.Uses32Bit ? NativeMethods.GetPatternID(handle) : NativeMethods.GetPatternID64(handle);
     }
 
     public void SetLimit(int value)
@@ -279,7 +279,7 @@ internal partial struct NativeHandle5 : IStateCommittable, IValidatable
         }
         else
         {
-            NativeMethods.PutPatternIDX64(handle, value);
+            NativeMethods.PutPatternID64(handle, value);
         }
     }
 
@@ -295,7 +295,7 @@ internal partial struct NativeHandle5 : IStateCommittable, IValidatable
         }
         else
         {
-            NativeMethods.GetExportersX64(NativeHandleHolder.GetHandle(), new AtomHandle.StringArrayFillCallback(reader.FillStringArray), out error);
+            NativeMethods.GetExporters64(NativeHandleHolder.GetHandle(), new AtomHandle.StringArrayFillCallback(reader.FillStringArray), out error);
         }
         return reader.Values;
     }

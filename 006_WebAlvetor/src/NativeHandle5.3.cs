@@ -19,7 +19,7 @@ internal partial struct NativeHandle5 : IStateCommittable, IValidatable
   /// on security checks, so the calls below run the same with or without it.
   /// </summary>
   [System.Security.SuppressUnmanagedCodeSecurity()]
-  static class NativeMethods
+  static partial class NativeMethods
   {
     /// <summary>
     /// Every declaration uses Cdecl, Unicode strings (UTF-16, passed as wide pointers),

@@ -242,12 +242,12 @@ nativeHandle
             (
                 WebAlvetor.IG.Internal.Product.Uses32Bit
             )
-            NativeHandle5.NativeMethods.DeleteHandle
+            NativeHandle5.NativeMethods.Delete
                 (
                 handle
                 );
         else
-            NativeHandle5.NativeMethods.DeleteHandle64
+            NativeHandle5.NativeMethods.Delete64
                 (
                 handle
                 );
@@ -387,13 +387,13 @@ nativeHandle
             (
                 WebAlvetor.IG.Internal.Product.Uses32Bit
             )
-            NativeHandle5.NativeMethods.SetNotifyCallback
+            NativeHandle5.NativeMethods.SetHost
                 (
                 handle,
                 callback
                 );
         else
-            NativeHandle5.NativeMethods.SetNotifyCallback64
+            NativeHandle5.NativeMethods.SetHost64
                 (
                 handle,
                 callback
@@ -460,7 +460,7 @@ nativeHandle
             (
                 WebAlvetor.IG.Internal.Product.Uses32Bit
             )
-            NativeHandle5.NativeMethods.Initialize
+            NativeHandle5.NativeMethods.UpdateHtmlParams
                 (
                 handle,
                 name,
@@ -473,7 +473,7 @@ nativeHandle
                 context
                 );
         else
-            NativeHandle5.NativeMethods.Initialize64
+            NativeHandle5.NativeMethods.UpdateHtmlParams64
                 (
                 handle,
                 name,
@@ -769,12 +769,12 @@ nativeHandle
                 false,
                 WebAlvetor.IG.Internal.Product.Uses32Bit
                 ?
-                    NativeHandle5.NativeMethods.get_Margin
+                    NativeHandle5.NativeMethods.get_Pos
                         (
                     handle
                         )
                 :
-                    NativeHandle5.NativeMethods.get_Margin64
+                    NativeHandle5.NativeMethods.get_Pos64
                         (
                     handle
                         )
@@ -801,7 +801,7 @@ nativeHandle
             (
                 WebAlvetor.IG.Internal.Product.Uses32Bit
             )
-            NativeHandle5.NativeMethods.put_Margin
+            NativeHandle5.NativeMethods.put_Pos
                 (
                 handle,
                 source.GetHandle
@@ -812,7 +812,7 @@ nativeHandle
                     )
                 );
         else
-            NativeHandle5.NativeMethods.put_Margin64
+            NativeHandle5.NativeMethods.put_Pos64
                 (
                 handle,
                 source.GetHandle
@@ -2170,7 +2170,7 @@ nativeHandle
             (
                 WebAlvetor.IG.Internal.Product.Uses32Bit
             )
-            NativeHandle5.NativeMethods.SetText
+            NativeHandle5.NativeMethods.SetInfo
                 (
                 handle,
                 id,
@@ -2187,7 +2187,7 @@ nativeHandle
                             )
                 );
         else
-            NativeHandle5.NativeMethods.SetText64
+            NativeHandle5.NativeMethods.SetInfo64
                 (
                 handle,
                 id,
@@ -2229,7 +2229,7 @@ nativeHandle
             (
                 WebAlvetor.IG.Internal.Product.Uses32Bit
             )
-            NativeHandle5.NativeMethods.SetText
+            NativeHandle5.NativeMethods.SetInfo
                 (
                 handle,
                 id,
@@ -2238,7 +2238,7 @@ nativeHandle
                 length
                 );
         else
-            NativeHandle5.NativeMethods.SetText64
+            NativeHandle5.NativeMethods.SetInfo64
                 (
                 handle,
                 id,
@@ -2266,7 +2266,7 @@ nativeHandle
             (
                 WebAlvetor.IG.Internal.Product.Uses32Bit
             )
-            NativeHandle5.NativeMethods.SetText
+            NativeHandle5.NativeMethods.SetInfo
                 (
                 handle,
                 id,
@@ -2283,7 +2283,7 @@ nativeHandle
                             )
                 );
         else
-            NativeHandle5.NativeMethods.SetText64
+            NativeHandle5.NativeMethods.SetInfo64
                 (
                 handle,
                 id,

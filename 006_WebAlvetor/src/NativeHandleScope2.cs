@@ -5,7 +5,7 @@ using System.Security;
 /// Switches the calling thread to another desktop for the scope's lifetime and restores the
 /// previous one on dispose.
 /// </summary>
-internal sealed class NativeHandleScope2 : IDisposable
+internal sealed partial class NativeHandleScope2 : IDisposable
 {
 	private nint previousDesktop;
 

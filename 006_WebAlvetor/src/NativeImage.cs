@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
-using WebAlvetor.IG.Internal.Gecko.GeckoWorker;
+using static WebAlvetor.IG.Internal.Gecko.GeckoWorker;
 using WebAlvetor.ImageGlue.Internal;
 
 /// <summary>
@@ -180,7 +180,7 @@ internal sealed class NativeImage
 	{
 		return new IGException.ExceptionFactory
 		{
-			alnd = true
+			SkipLog = true
 		};
 	}
 
@@ -239,18 +239,18 @@ internal sealed class NativeImage
 
 	public BrowserKind GetDimensions(out int first, out int second, out int third, out int fourth, out string message)
 	{
-		doq notify = new doq();
-		BrowserKind result = getInfoProc(out first, out second, out third, out fourth, notify.allv(), IntPtr.Zero);
-		message = notify.allt;
+		MessageCollector notify = new MessageCollector();
+		BrowserKind result = getInfoProc(out first, out second, out third, out fourth, notify.CreateCallback(), IntPtr.Zero);
+		message = notify.Messages;
 		return result;
 	}
 
 	public BrowserKind Process(string url, double width, double height, byte[] data, DataCallback callback, IntPtr context, out string message)
 	{
-		doq notify = new doq();
+		MessageCollector notify = new MessageCollector();
 		// The data array must not be null, because its length is read here.
-		BrowserKind result = processProc(url, width, height, data, (uint)data.Length, callback, context, notify.allv(), IntPtr.Zero);
-		message = notify.allt;
+		BrowserKind result = processProc(url, width, height, data, (uint)data.Length, callback, context, notify.CreateCallback(), IntPtr.Zero);
+		message = notify.Messages;
 		return result;
 	}
 

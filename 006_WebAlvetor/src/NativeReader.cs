@@ -7,7 +7,7 @@ using System.Runtime.InteropServices;
 /// then advances the position, so the read calls must follow the native field order exactly.
 /// Because this is a struct, copies keep separate positions.
 /// </summary>
-internal struct NativeReader {
+internal partial struct NativeReader {
 	private nint buffer;
 	private int length;
 	private int position;
@@ -126,7 +126,7 @@ internal struct NativeReader {
 	}
 	public ItemGroup ReadPath(){
 		ItemGroup.BreakKind breakKind =(ItemGroup.BreakKind)ReadByte();
-		ItemGroup.GroupMode mode =(ItemGroup.GroupMode)ReadByte();
+		JoinKind mode =(JoinKind)ReadByte();
 		int index =ReadShort();
 		bool flag =ReadBool();
 		ArrayPair[] layers =null;
@@ -183,7 +183,7 @@ internal struct NativeReader {
 		double first =ReadDouble();
 		double second =ReadDouble();
 		double third =ReadDouble();
-		JoinStyle join =(JoinStyle)ReadByte();
+		BlendMode join =(BlendMode)ReadByte();
 		int value =ReadIntValue();
 		return new StrokeParameters( first, second, third, join, value );
 	}

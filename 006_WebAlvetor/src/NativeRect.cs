@@ -11,7 +11,7 @@ using WebAlvetor.IG.Internal;
 /// </summary>
 [StructLayout(LayoutKind.Auto)]
 [SecuritySafeCritical]
-internal struct NativeRect : IStateCommittable, IValidatable {
+internal partial struct NativeRect : IStateCommittable, IValidatable {
 	#region Fields
 	/// <summary>
 	/// Raw native pointer. Copying this struct copies only the pointer, so every copy names the
@@ -106,6 +106,11 @@ internal struct NativeRect : IStateCommittable, IValidatable {
 	/// </summary>
 	public void SetText(string value) 
 		{	ErrorThrower.Default(); if (Product.Uses32Bit) RectInterop.NRectPutString(m_rect,value); else RectInterop.NRectPutString64(m_rect,value); }
+	/// <summary>
+	/// The rectangle as a string of format <code>[ x0 y0, x1 y1 ]</code>
+	/// </summary>
+	public string GetText() 
+		{	ErrorThrower.Default(); return Product.Uses32Bit ? RectInterop.NRectGetString(m_rect) : RectInterop.NRectGetString64(m_rect); }
 	/// <summary>
 	/// Top side of rectangle as double
 	/// </summary>
@@ -279,7 +284,7 @@ internal struct NativeRect : IStateCommittable, IValidatable {
 	/// </summary>
 	[StructLayout(LayoutKind.Auto)]
 	[SecuritySafeCritical]
-	internal struct NativeRectView : IValidatable
+	internal partial struct NativeRectView : IValidatable
 		{
 		/// <summary>
 		/// Borrowed pointer. The view never adds or releases a reference and has no Commit, so it

@@ -7,9 +7,6 @@ using System.Xml;
 
 internal static partial class FormulaBuilder
 {
-    private static readonly ColorSpaceBase2[] Entries;
-    private static readonly PrefixRecord[] PrefixRules;
-    private static PdfObjectKind[] Slots;
 
         public static void Initialize()
         {
@@ -721,7 +718,7 @@ internal static class HashUtil
     }
 
 }
-internal static class XmlBuilder2
+internal static partial class XmlBuilder2
 {
     /// <summary>
     /// Builds a chain of four nested elements under parent and returns the innermost one. The given

@@ -55,9 +55,9 @@ internal sealed partial class NestedElement : Element
         }
         AttachDocument(a.GetDocument());
     }
-    public override bool TryLoad(Atom a, IndirectObject b)
+    public override bool Initialize(Atom a, IndirectObject b)
     {
-        return base.TryLoad(a, b) && GetAtom() is DictAtom;
+        return base.Initialize(a, b) && GetAtom() is DictAtom;
     }
     /// <summary>
     /// Adds the kind key and the secondary-child key to the keys collected by the base.
@@ -242,9 +242,9 @@ internal sealed partial class NestedElement : Element
     /// <summary>
     /// Drops the cached child wrappers so that the next access reloads them.
     /// </summary>
-    public override void ClearCache()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.ClearCache();
+        base.__nabafefce17067d440d36972f();
         PrimaryChild = null;
         SecondaryChild = null;
     }

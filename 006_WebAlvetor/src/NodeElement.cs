@@ -56,9 +56,9 @@ internal sealed partial class NodeElement : Element
     /// <summary>
     /// This element binds only to a dictionary atom.
     /// </summary>
-    public override bool Bind(Atom A_0, IndirectObject A_1)
+    public override bool Initialize(Atom A_0, IndirectObject A_1)
     {
-        return base.Bind(A_0, A_1) && this.GetAtom() is DictAtom;
+        return base.Initialize(A_0, A_1) && this.GetAtom() is DictAtom;
     }
 
     /// <summary>
@@ -183,9 +183,9 @@ internal sealed partial class NodeElement : Element
     /// <summary>
     /// All four cached child wrappers are cleared so they are rebuilt from the atom.
     /// </summary>
-    public override void Reset()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.Reset();
+        base.__nabafefce17067d440d36972f();
         this.Header = null;
         this.Footer = null;
         this.First = null;

@@ -14,6 +14,6 @@ internal sealed class NodeWithChildren : SessionBase
 	[System.Runtime.CompilerServices.SpecialName]
 	public override ScriptDocument CreateSession()
 	{
-		return base.lgi.GetStyle();
+		return base.Node.GetStyle();
 	}
 }

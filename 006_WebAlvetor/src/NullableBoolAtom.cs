@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 /// <summary>
 /// Holds a three-state flag: true, false or unset (null).
 /// </summary>
-internal sealed class NullableBoolAtom:ColorSpaceBase2 {
+internal sealed partial class NullableBoolAtom:ColorSpaceBase2 {
 	private NullableBoolAtom (SpecVersion a,string b,bool? c):base (a,b) {Value=c;}
 	private NullableBoolAtom (NullableBoolAtom a,NumberedNode[] b):base (a,b) {Value=a.Value;}
 	public readonly bool? Value;

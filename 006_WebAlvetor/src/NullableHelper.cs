@@ -273,7 +273,7 @@ internal static class NullableHelper
             {
                 // If nothing has been written yet, the color resources are added to the content so
                 // the output is not empty.
-                if (mapper.GetByteOffset() <= 0) stream.commands.xql().aavv(0, mapper.GetColorResources());
+                if (mapper.GetByteOffset() <= 0) stream.commands.GetPrimaryBlock().InsertAt(0, mapper.GetColorResources());
                 info.Offset.akfq = format;
                 // The compressed path is chosen only when the output is more than 64 bytes larger
                 // than the total.
@@ -523,8 +523,8 @@ internal static class NullableHelper
             {
                 switch (special.Code)
                 {
-                case bra.Undefined: return Expression2.Undefined.Instance;
-                case bra.Null: return Expression2.NullValue.Empty;
+                case ValueCode.Undefined: return Expression2.Undefined.Instance;
+                case ValueCode.Null: return Expression2.NullValue.Empty;
                 }
             }
             else

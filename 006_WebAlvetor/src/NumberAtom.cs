@@ -65,7 +65,7 @@ sealed class NumberAtom : WebAlvetor.IG.Atoms.Atom, IEquatable<NumberAtom>, ICom
 	[System.ComponentModel.Description("The integer value of the number.")]
 	public int IntValue
 	{
-		set
+		get { return albm.GetInt32Prop(LookupKeys.LookupKey10, 0); } set
 		{
 			albm.SetInt32Prop(LookupKeys.LookupKey10, 0, value);
 			GC.KeepAlive(this);
@@ -87,7 +87,7 @@ sealed class NumberAtom : WebAlvetor.IG.Atoms.Atom, IEquatable<NumberAtom>, ICom
 	[System.ComponentModel.Description("The floating point value of the number.")]
 	public double RealValue
 	{
-		set
+		get { return albm.GetDoubleProp(LookupKeys.LookupKey11, 0); } set
 		{
 			albm.SetDoubleProp(LookupKeys.LookupKey11, 0, value);
 			GC.KeepAlive(this);

@@ -55,10 +55,10 @@ sealed partial class NumericArrayElement : DoubleArrayElement
         this.__nc7bbc7ddab846c397055ac3e((IndirectObject)new StreamObject(document.ObjectSoup));
     }
 
-    public override bool __nc7bbc7ddab846c397055ac3e(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner)
+    public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner)
     {
         // The element is valid only when its owning object is a stream.
-        return base.__nc7bbc7ddab846c397055ac3e(atom, owner) && this.GetOwningDocument() is StreamObject;
+        return base.Initialize(atom, owner) && this.GetOwningDocument() is StreamObject;
     }
 
     internal override void CollectKeys(List<string> keys)

@@ -31,8 +31,8 @@ internal sealed partial class NumericOptionsElement : Element {
 		AttachDocument(that.GetDocument());
 	}
 	
-	public override bool TryLoad(Atom atom0, IndirectObject options) {
-		return base.TryLoad(atom0, options) && (GetAtom() is DictAtom);
+	public override bool Initialize(Atom atom0, IndirectObject options) {
+		return base.Initialize(atom0, options) && (GetAtom() is DictAtom);
 	}
 	
 	public override ElementFlags GetKeyKind(string name) {
@@ -134,8 +134,8 @@ internal sealed partial class NumericOptionsElement : Element {
 		SetDoubleValue(ManifestStrings.ResolveString(-42070778), value);
 	}
 	
-	public override void Reset() {
-		base.Reset();
+	public override void __nabafefce17067d440d36972f() {
+		base.__nabafefce17067d440d36972f();
 		InnerElement = null;
 	}
 }

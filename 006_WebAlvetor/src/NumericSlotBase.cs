@@ -1,7 +1,7 @@
 /// <summary>
 /// Exposes Weight as a number.
 /// </summary>
-internal abstract class NumericSlotBase : INumericProperty, IGlyphLookup
+internal abstract partial class NumericSlotBase : INumericProperty, IGlyphLookup
 {
     double INumericProperty.GetNumber()
     {

@@ -268,7 +268,7 @@ internal partial struct DocumentHandle : IStateCommittable, IValidatable
     }
 }
 
-internal sealed class TemplateRenderer<T0, T1> : ElementBase2 where T0 : PdfImageSupport.ICodec<T0, T1>, new()
+internal sealed partial class TemplateRenderer<T0, T1> : ElementBase2 where T0 : PdfImageSupport.ICodec<T0, T1>, new()
 {
     private PairStoreResultBase<T0, T1> m_owner;
     public TemplateRenderer(PairStoreResultBase<T0, T1> a, AffineMatrix3 b, uint c, ElementRegistry e) : base(b, c, e)

@@ -181,6 +181,7 @@ internal sealed partial class ObjectCollection :
 	[Description("Gets or sets the object at the specified index.")]
 	public IndirectObject this[int index]
 	{
+		get { return GetObject(index); }
 		set
 		{
 			// Index 0 is reserved, so assigning to it is silently ignored.

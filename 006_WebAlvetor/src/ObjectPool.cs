@@ -525,7 +525,7 @@ sealed class ObjectPool : ProxyBase
                         if (result == null)
                             throw;
 
-                        result.Add(e);
+                        result.AddInnerException(e);
 
                         if (stop)
                             break;  // Leave the 'for' loop

@@ -91,9 +91,9 @@ internal sealed partial class ObjectReference : ElementNode4
 		}
 	}
 
-	public override void ClearCache()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.ClearCache();
+		base.__nabafefce17067d440d36972f();
 		this.target = null;
 	}
 }

@@ -23,7 +23,7 @@ internal sealed class OcrTextImporter : ContextBase
         {
         }
 
-        public override void __nc6b1cd2aeac37a92ed871696()
+        public override void Finish()
         {
             Document2 document;
             PageRenderer3 renderer = owner.dtq;
@@ -96,7 +96,7 @@ internal sealed class OcrTextImporter : ContextBase
                                         // gives (100-70)/3 = 10. A single character gets 0, which
                                         // avoids dividing by zero.
                                         document.TextStyle.amqo = document.DrawRectangle.anlx;
-                                        document.CurrentFontId = owner.dts.gzh(text).ObjectId;
+                                        document.CurrentFontId = owner.dts.FindFont(text).ObjectId;
                                         double textWidth = document.__n6fe98f59a2616d5eb37d24dc(text, document.TextStyle.amqo, 0d, 0d, false, false, 0d);
                                         document.TextStyle.amqq = text.Length > 1 ? (document.DrawRectangle.anlw - textWidth) / (text.Length - 1) : 0d;
                                         document.DrawRectangle.anlv = LineSpacing;

@@ -350,7 +350,7 @@ internal static partial class OfficeInstallLocator
 		return fallback;
 	}
 
-	internal sealed class OfficeInstallInfo
+	internal sealed partial class OfficeInstallInfo
 	{
 		public readonly string installPath;
 		public readonly string version;

@@ -7,7 +7,5 @@ internal sealed class OperatorCommand : CoreBase {
   /// <summary>
   /// Always reports the operator kind, whatever payload it carries.
   /// </summary>
-  public override ElementKind2 Holder {
-    get { return ElementKind2.Operator; }
-  }
+  public override ElementKind2 Holder() { return ElementKind2.Operator; }
 }

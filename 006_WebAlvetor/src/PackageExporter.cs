@@ -79,14 +79,14 @@ internal sealed class PackageExporter<T0, T1> : AbstractNodeBase, ChangeInfo, Sy
             resource.Dispose();
         }
     }
-    FormatKind ChangeInfo.GetFormatKind() {
+    FormatKind ChangeInfo.GetResult() {
         return formatKind;
     }
     /// <summary>
     /// Settings are applied before the package is opened, so an unsupported graphic path mode
     /// throws before anything is written to the output.
     /// </summary>
-    void ChangeInfo.BeginDocument(Document2 source, System.IO.Stream output) {
+    void ChangeInfo.SaveTo(Document2 source, System.IO.Stream output) {
         settings = source.SaveOptionsProperty;
         ApplySettings();
         LayoutHelpers.GetResolutionScale(source, out scaleX, out scaleY);
@@ -155,7 +155,7 @@ internal sealed class PackageExporter<T0, T1> : AbstractNodeBase, ChangeInfo, Sy
     /// still refer to them. Ids start again at 1 on each page, so entries must never be carried
     /// over from one page to the next.
     /// </summary>
-    void ChangeInfo.BeginPage(NativeStateWriter state) {
+    void ChangeInfo.SetOptions(NativeStateWriter state) {
         if (pageBuilder != null) {
             pageBuilder.WritePageXml(xmlBuilder, GetDocument());
             pageBuilder.Dispose();
@@ -180,7 +180,7 @@ internal sealed class PackageExporter<T0, T1> : AbstractNodeBase, ChangeInfo, Sy
     /// every shape is dropped, a header-only line is written so that the page still gets an output
     /// element.
     /// </summary>
-    void ChangeInfo.AddLayout(LayoutState layout) {
+    void ChangeInfo.SetEncoding(LayoutState layout) {
         if (!layout.GetIsInitialized()) {
             return;
         }
@@ -239,7 +239,7 @@ internal sealed class PackageExporter<T0, T1> : AbstractNodeBase, ChangeInfo, Sy
     /// <summary>
     /// Every image gets a new entry. If two images produce the same digest on one page, Add throws.
     /// </summary>
-    bool ChangeInfo.AddImage(ImageOptions image) {
+    bool ChangeInfo.IsSupported(ImageOptions image) {
         SnapshotReference snapshot = new SnapshotReference(image, nextId++);
         entries.Add(snapshot.GetDigest(), snapshot);
         image.Validate(BuildReference(snapshot.GetDigest(), null));
@@ -250,7 +250,7 @@ internal sealed class PackageExporter<T0, T1> : AbstractNodeBase, ChangeInfo, Sy
     /// disposed and the existing one is reused, and nextId advances only for new entries. With mode
     /// None, the text run is skipped and never validated.
     /// </summary>
-    void ChangeInfo.Serialize(NativeTextRun textRun) {
+    void ChangeInfo.AddResource(NativeTextRun textRun) {
         ElementWriter<T0, T1> writer;
         ExportSettings3.GraphicPathMode mode = GetImageMode();
         if (mode == ExportSettings3.GraphicPathMode.Image) {
@@ -282,7 +282,7 @@ internal sealed class PackageExporter<T0, T1> : AbstractNodeBase, ChangeInfo, Sy
     /// Unlike Serialize, the digest is looked up before anything is serialized, and the tag is then
     /// serialized by whichever writer is kept.
     /// </summary>
-    void ChangeInfo.AddDeferredTag(DeferredTag tag) {
+    void ChangeInfo.AddFilter(DeferredTag tag) {
         XmlExportWriter<T0, T1> writer = new XmlExportWriter<T0, T1>(this, GetDocument(), nextId);
         string fragment;
         HashedNameBase existing;
@@ -302,20 +302,20 @@ internal sealed class PackageExporter<T0, T1> : AbstractNodeBase, ChangeInfo, Sy
         }
         tag.Validate(BuildReference(writer.GetDigest(), fragment));
     }
-    void ChangeInfo.ApplyRules(RuleSet rules) {
+    void ChangeInfo.AddLink(RuleSet rules) {
         stateStack.ApplyFrame(new PdfImageSupport.ValueWrapper<T0, T1>(rules, (AffineMatrix3)null));
     }
-    void ChangeInfo.PushState() {
+    void ChangeInfo.SaveState() {
         stateStack.Push();
     }
-    void ChangeInfo.PopState() {
+    void ChangeInfo.RestoreState() {
         stateStack.Pop();
     }
     /// <summary>
     /// Returns false and disposes the font when the anchor writer does not register it. On success,
     /// the font state is updated to the registered descriptor, not to the one passed in.
     /// </summary>
-    bool ChangeInfo.SetFont(FontDescriptor font) {
+    bool ChangeInfo.TryAddFrame(FontDescriptor font) {
         FontDescriptor registered = anchorWriter.RegisterImage(xmlBuilder, font);
         if (registered == null) {
             font.Dispose();
@@ -324,13 +324,13 @@ internal sealed class PackageExporter<T0, T1> : AbstractNodeBase, ChangeInfo, Sy
         stateStack.SetSpacing(registered);
         return true;
     }
-    void ChangeInfo.AddPath(PathSegment2 path) {
+    void ChangeInfo.SetPage(PathSegment2 path) {
     }
     /// <summary>
     /// Source 1 sets the primary style and source 2 sets the secondary style. Any other source is
     /// ignored.
     /// </summary>
-    void ChangeInfo.SetColor(ImageColor color) {
+    void ChangeInfo.SetBlendMode(ImageColor color) {
         if (color.GetSource() == (EventKind)1) {
             stateStack.SetPrimaryStyle(new PdfImageSupport.ColorSpaceInfo(color));
             return;
@@ -339,7 +339,7 @@ internal sealed class PackageExporter<T0, T1> : AbstractNodeBase, ChangeInfo, Sy
             stateStack.SetSecondaryStyle(new PdfImageSupport.ColorSpaceInfo(color));
         }
     }
-    void ChangeInfo.SetCellOptions(CellOptions options) {
+    void ChangeInfo.SetLayer(CellOptions options) {
     }
     void ChangeInfo.SetStroke(StrokeParameters stroke) {
     }

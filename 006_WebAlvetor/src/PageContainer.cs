@@ -65,8 +65,8 @@ internal sealed partial class PageContainer : Element {
     /// Loading succeeds only when the base load succeeds and the resulting atom is a DictAtom; any
     /// other atom type is rejected.
     /// </summary>
-    public sealed override bool Load(Atom atom, IndirectObject source) {
-        return base.Load(atom, source) && GetAtom() is DictAtom;
+    public sealed override bool Initialize(Atom atom, IndirectObject source) {
+        return base.Initialize(atom, source) && GetAtom() is DictAtom;
     }
 
     /// <summary>
@@ -421,8 +421,8 @@ internal sealed partial class PageContainer : Element {
     /// <summary>
     /// Resets every cached child so that the next access reloads it from the atom.
     /// </summary>
-    public sealed override void ClearFields() {
-        base.ClearFields();
+    public sealed override void __nabafefce17067d440d36972f() {
+        base.__nabafefce17067d440d36972f();
         Entries = null;
         Content = null;
         Header = null;

@@ -49,13 +49,13 @@ internal sealed partial class PageContentElement : Element
         this.AttachDocument(a.GetDocument());
     }
 
-    public override bool Bind(
+    public override bool Initialize(
       Atom a,
       IndirectObject b)
     {
         // Binding succeeds only when the base bind works and the bound atom is a dictionary; any
         // other atom type is rejected.
-        return base.Bind(a, b) && this.GetAtom() is DictAtom;
+        return base.Initialize(a, b) && this.GetAtom() is DictAtom;
     }
 
     public override ElementFlags GetKeyKind(string a)
@@ -107,9 +107,9 @@ internal sealed partial class PageContentElement : Element
         }
     }
 
-    public override void ClearCache()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.ClearCache();
+        base.__nabafefce17067d440d36972f();
         // Dropping the cached children forces them to be fetched again on the next access.
         this.childElement = null;
         this.childContent = null;

@@ -220,7 +220,7 @@ sealed partial class PageElement : ElementBase3
 			if(eTmpScrap2 != null) eTmpScrap2.Accept(iBuilder);
 			iBuilder.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42074012));
 			string sPattern;
-			sPattern = this.Caption;
+			sPattern = this.Text;
 			// Null and the three listed strings are accepted captions; any other caption is
 			// reported.
 			if(sPattern != ManifestStrings.ResolveString(-42019812) && sPattern != ManifestStrings.ResolveString(-42019741) && sPattern != ManifestStrings.ResolveString(-42019765) && sPattern != null) iBuilder.ProcessOperator(sPattern);
@@ -263,7 +263,7 @@ sealed partial class PageElement : ElementBase3
 	/// <summary>
 	/// Gets or sets the caption.
 	/// </summary>
-	public override string Caption
+	public override string Text
 	{
 		get {return this.GetStringValue(ManifestStrings.ResolveString(-42074012));}
 		set {this.SetStringValue(ManifestStrings.ResolveString(-42074012), value);}

@@ -36,7 +36,7 @@ using System; using System.Text; using System.Diagnostics; using System.Diagnost
 
 		public PageElement2( Element e, CreateMode s = CreateMode.Reference ) : this() { if ( s == CreateMode.Dereference ) { SetOwnsAtom( true ); } if ( s == CreateMode.Normalized ) { SetOwnsAtom( false ); } AttachDocument( e.GetDocument() ); }
 		
-		public override bool IsValid( Atom atom, IndirectObject type ) => base.IsValid( atom, type ) && GetAtom() is DictAtom;
+		public override bool Initialize( Atom atom, IndirectObject type ) => base.Initialize( atom, type ) && GetAtom() is DictAtom;
 
 		internal override void CollectKeys( List<string> s ) {
 			base.CollectKeys( s );
@@ -263,8 +263,8 @@ using System; using System.Text; using System.Diagnostics; using System.Diagnost
 		/// Only the cached child elements are cleared; the scalar values are read from the atom on
 		/// each call and need no reset.
 		/// </summary>
-		public override void Reset() {
-			base.Reset();
+		public override void __nabafefce17067d440d36972f() {
+			base.__nabafefce17067d440d36972f();
 			Frame = null;
 			Body = null;
 			Table = null;

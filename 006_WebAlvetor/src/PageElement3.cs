@@ -129,9 +129,9 @@ internal sealed partial class PageElement3 : WebAlvetor.IG.Elements.Element
 	/// Loading succeeds only when the base load succeeds and the resulting atom is a DictAtom, so a
 	/// non-dictionary atom makes the loading constructors throw.
 	/// </summary>
-	public override bool TryLoad(WebAlvetor.IG.Atoms.Atom atom, IndirectObject indirectObject)
+	public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject indirectObject)
 	{
-		return base.TryLoad(atom, indirectObject) && this.GetAtom() is DictAtom;
+		return base.Initialize(atom, indirectObject) && this.GetAtom() is DictAtom;
 	}
 
 	/// <summary>
@@ -691,9 +691,9 @@ internal sealed partial class PageElement3 : WebAlvetor.IG.Elements.Element
 	/// Drops every cached child wrapper after the base clears its state, so the next getter call
 	/// rebuilds it; a new cached field must be added here too.
 	/// </summary>
-	public override void ClearCache()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.ClearCache();
+		base.__nabafefce17067d440d36972f();
 		this.PageResources = null;
 		this.PageContents = null;
 		this.PageFonts = null;

@@ -53,8 +53,8 @@ internal sealed partial class PageElement4 : Element {
 	/// Loading succeeds only when the base load works and the resolved atom is a dictionary; any
 	/// other atom kind returns false.
 	/// </summary>
-	public override bool TryLoad(Atom atom, IndirectObject owner) {
-		if (!base.TryLoad(atom, owner))
+	public override bool Initialize(Atom atom, IndirectObject owner) {
+		if (!base.Initialize(atom, owner))
 			return false;
 		return GetAtom() is DictAtom;
 	}
@@ -171,8 +171,8 @@ internal sealed partial class PageElement4 : Element {
 	/// <summary>
 	/// Drops the cached child elements so they are read again from the atom on next access.
 	/// </summary>
-	public override void ClearCache() {
-		base.ClearCache();
+	public override void __nabafefce17067d440d36972f() {
+		base.__nabafefce17067d440d36972f();
 		Items = null;
 		Resources = null;
 		Annotations = null;

@@ -48,9 +48,9 @@ internal sealed class PageLayoutSettings : WebAlvetor.IG.Elements.Element
         /// Binding succeeds only when the base binding succeeds and the resulting atom is a
         /// dictionary; anything else makes the constructors throw.
         /// </summary>
-        public override bool __nc7bbc7ddab846c397055ac3e(WebAlvetor.IG.Atoms.Atom atom, IndirectObject obj)
+        public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject obj)
         {
-            return base.__nc7bbc7ddab846c397055ac3e(atom, obj) && GetAtom() is DictAtom;
+            return base.Initialize(atom, obj) && GetAtom() is DictAtom;
         }
 
         internal override void CollectKeys(System.Collections.Generic.List<string> keys)

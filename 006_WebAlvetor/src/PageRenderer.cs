@@ -145,12 +145,12 @@ internal sealed class PageRenderer : IDisposable
             lease.Dispose();
           // The engine status is reset on every attempt, so a status from an earlier failed
           // attempt is never reported for a later one.
-          settings.GetEngineHandle().jys = string.Empty;
-          settings.GetEngineHandle().jyu = null;
+          settings.GetEngineHandle().Name = string.Empty;
+          settings.GetEngineHandle().Context = null;
           if (imageResult1 != null && imageResult1.status != null)
           {
-            settings.GetEngineHandle().jys = imageResult1.status.naz;
-            settings.GetEngineHandle().jyu = imageResult1.status;
+            settings.GetEngineHandle().Name = imageResult1.status.Contents;
+            settings.GetEngineHandle().Context = imageResult1.status;
           }
           else if (logFile != null && File.Exists(logFile))
           {
@@ -176,7 +176,7 @@ internal sealed class PageRenderer : IDisposable
       bool flag = loadedPdf1.document.HtmlOptionsProperty.LiveHyperlinks2;
       loadedPdf1.LoadWithRetry(imageResult1.title, 3000, 20);
       loadedPdf1.document.HtmlOptionsProperty.LiveHyperlinks2 = flag;
-      loadedPdf1.document.EnsureTempFiles().pvp(imageResult1.title);
+      loadedPdf1.document.EnsureTempFiles().RegisterPath(imageResult1.title);
       // The title has been consumed by the load at this point. Clearing it stops the outer catch
       // from deleting the file.
       imageResult1.title = null;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using WebAlvetor.IG.Atoms;
 
-internal sealed class PageRenderer2 : IGraphicsState, IDisposable
+internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 {
 	internal readonly Document2 document;
 	private readonly ObjectIndexMap indexMap;
@@ -101,7 +101,7 @@ internal sealed class PageRenderer2 : IGraphicsState, IDisposable
 	public bool HasPendingOperations()
 	{
 		return this.widget != null
-			&& this.widget.net().GetDepth() > 0;
+			&& this.widget.GetRecorder().GetDepth() > 0;
 	}
 
 	public PageRef GetCurrentPageObject()
@@ -130,7 +130,7 @@ internal sealed class PageRenderer2 : IGraphicsState, IDisposable
 	/// </summary>
 	public double GetHorizontalScale() { return this.pageTop; }
 
-	public double GetPageLeft() { return this.pageLeft; }
+	public double GetLeftMargin() { return this.pageLeft; }
 
 	/// <summary>
 	/// Returns the page bottom edge, not a line spacing.
@@ -571,7 +571,7 @@ internal sealed class PageRenderer2 : IGraphicsState, IDisposable
 			// / descender, and a descender of zero makes that term divide by zero.
 			if ((fs & TextStyle.Bold) != 0)
 				scb = 0.03;
-			if (_font.__n2eee7bbfe4469480c8df2027())
+			if (_font.IsVisible())
 				scl = 0.15;
 
 			int lineGap = fc.Handle.LineGap();
@@ -878,7 +878,7 @@ internal sealed class PageRenderer2 : IGraphicsState, IDisposable
 	/// Capable of being a key in a dictionary or any other key-based data structure efficiently
 	/// </summary>
 	[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto)]
-	internal struct FontSizeKey : IComparable<FontSizeKey>, IEquatable<FontSizeKey>
+	internal partial struct FontSizeKey : IComparable<FontSizeKey>, IEquatable<FontSizeKey>
 	{
 		public double Value;
 

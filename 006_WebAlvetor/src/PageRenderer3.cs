@@ -298,7 +298,7 @@ sealed class PageRenderer3
         for (int n = 0; n < job.dtr.Count; n++)
         {
             ContextBase context = job.dtr[n];
-            context.__nc6b1cd2aeac37a92ed871696();
+            context.Finish();
             // FindNext runs once for each OCR context that has words, and only while auto-fit is
             // on.
             if (context is OcrTextImporter importer && importer.WordCount > 0 && this.GetIsAutoFit())

@@ -43,9 +43,9 @@ internal sealed partial class PairedElement : Element
 
     }
 
-    public override bool __nc7bbc7ddab846c397055ac3e(Atom a, IndirectObject b)
+    public override bool Initialize(Atom a, IndirectObject b)
     {
-        return base.__nc7bbc7ddab846c397055ac3e(a, b) 
+        return base.Initialize(a, b) 
             && GetAtom() is DictAtom; 
     }
 

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// </summary>
 /// <typeparam name="TKey">key</typeparam>
 /// <typeparam name="TValue">value</typeparam>
-internal sealed class ParallelKeyValueList<TKey, TValue>: IList<KeyValuePair<TKey, TValue>>
+internal sealed partial class ParallelKeyValueList<TKey, TValue>: IList<KeyValuePair<TKey, TValue>>
 {
 	private TKey[] keys;
 	private TValue[] values;
@@ -944,7 +944,7 @@ internal sealed class ParallelKeyValueList<TKey, TValue>: IList<KeyValuePair<TKe
 		protected ParallelKeyValueList<TKey, TValue> Owner;
 	}
 	
-	private sealed class KeyListView: ListViewBase<TKey>, IBidirectionalList<TKey, TValue>
+	private sealed partial class KeyListView: ListViewBase<TKey>, IBidirectionalList<TKey, TValue>
 	{
 		public KeyListView(ParallelKeyValueList<TKey, TValue> owner): base(owner) {
 		}
@@ -1047,7 +1047,7 @@ internal sealed class ParallelKeyValueList<TKey, TValue>: IList<KeyValuePair<TKe
 		private Func<TValue> valueFactory;
 	}
 	
-	private sealed class ValueListView: ListViewBase<TValue>, IBidirectionalList<TValue, TKey>
+	private sealed partial class ValueListView: ListViewBase<TValue>, IBidirectionalList<TValue, TKey>
 	{
 		public ValueListView(ParallelKeyValueList<TKey, TValue> owner): base(owner) {
 		}

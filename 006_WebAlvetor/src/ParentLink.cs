@@ -15,14 +15,14 @@ internal sealed class ParentLink {
   public ParentLink CloneAttached() {
     ParentLink link = new ParentLink();
     if (m_Owner != null) {
-      m_Owner.Register(this);
+      m_Owner.AddItem(this);
     }
     return link;
   }
 
   public void Detach() {
     if (m_Owner != null) {
-      m_Owner.Unregister(this);
+      m_Owner.RemoveItem(this);
       m_Owner = null;
     }
   }
@@ -33,7 +33,7 @@ internal sealed class ParentLink {
   /// </summary>
   public void Attach(NodeBase2 owner) {
     if (m_Owner != null) {
-      m_Owner.Unregister(this);
+      m_Owner.RemoveItem(this);
     }
     m_Owner = owner;
   }

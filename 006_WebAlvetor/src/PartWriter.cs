@@ -35,14 +35,14 @@ internal sealed class PartWriter<T0, T1> : IDrawingContext, IDisposable where T0
 		}
 		// Each call that passes the guard takes the next picture index from the store, and that
 		// index gives both the name and the path.
-		partIndex = writer.GetStore().NextPictureIndex();
+		partIndex = writer.GetStore().NextRelationId();
 		partName = string.Format(ManifestStrings.ResolveString(-42244294), partIndex);
 		using ImageOutput output = geometry.CreateProxy(options.Format, false);
 		string path = string.Format(ManifestStrings.ResolveString(-42244297), partIndex, output.GetFileExtension(in options));
 		part = writer.GetStore().GetPackage().CreatePart(new Uri(path, UriKind.Relative), output.GetMimeType(in options));
 		// The relationship points to the path without its first six characters, so the target is
 		// relative to the owner part.
-		writer.GetStore().GetOwnerPart().CreateRelationship(new Uri(path.Substring(6), UriKind.Relative), TargetMode.Internal, ManifestStrings.ResolveString(-42244335), partName);
+		writer.GetStore().GetMainPart().CreateRelationship(new Uri(path.Substring(6), UriKind.Relative), TargetMode.Internal, ManifestStrings.ResolveString(-42244335), partName);
 		using Stream stream = part.GetStream(FileMode.Create, FileAccess.ReadWrite);
 		output.WriteTo(stream, in options);
 	}

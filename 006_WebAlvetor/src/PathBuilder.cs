@@ -6,7 +6,7 @@ using System.Text;
 /// Each statement is an operand list followed by its operator token; the list only grows until
 /// Clear is called.
 /// </summary>
-internal sealed class PathBuilder {
+internal sealed partial class PathBuilder {
     public readonly TokenTable Operators;
 
     public readonly FlagValue Colors;

@@ -35,8 +35,8 @@ internal sealed class PathCollector : StructureTree.TreeWalker {
 						StructureTree.ContentTag.MarkedRange range = tag.GetRanges()[record.Index];
 						// Range endpoints are resolved from mark indices to marks before Contains2
 						// is tested.
-						range.SetStart(tag.GetMarks()[range.StartIndex()]);
-						range.SetEnd(tag.GetMarks()[range.EndIndex()]);
+						range.SetStart(tag.GetMcids()[range.GetStart()]);
+						range.SetEnd(tag.GetMcids()[range.GetEnd()]);
 						foreach(TileSet tileSet in tileSets) {
 							foreach(RenderTile tile in tileSet.GetTiles()) {
 								int left = tile.Left();
@@ -60,8 +60,8 @@ internal sealed class PathCollector : StructureTree.TreeWalker {
 			doc.CurrentPage = n;
 		}
 	}
-	public override void Enter(SvgDocument node, PageRef page) {
-		// Pushes null for nodes that do not qualify, so Peek and Pop stay paired with Leave while
+	public override void OnElementStart(SvgDocument node, PageRef page) {
+		// Pushes null for nodes that do not qualify, so Peek and Pop stay paired with OnElementEnd while
 		// the callbacks skip them.
 		stack.Push(node.GetClass() == ManifestStrings.ResolveString(-42247771) && ElementExtensions.ExtractFirstValue(node) == null ? new VisitRecord(node) : null);
 	}
@@ -84,7 +84,7 @@ internal sealed class PathCollector : StructureTree.TreeWalker {
 	/// <summary>
 	/// Only unique nodes with both a page and a mark index are grouped by page for Collect.
 	/// </summary>
-	public override void Leave(SvgDocument node, PageRef page) {
+	public override void OnElementEnd(SvgDocument node, PageRef page) {
 		VisitRecord item = stack.Pop();
 		if(item == null || !item.Unique || item.Key == null || item.Index < 0) {
 			return;

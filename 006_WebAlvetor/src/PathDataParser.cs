@@ -23,7 +23,7 @@ sealed class PathDataParser : StyledElementBase
 
 	public PathDataParser(ElementNode2 element) : base(element, new StyleData())
 	{
-		aese = ManifestStrings.ResolveString(-42242576);
+		TagName = ManifestStrings.ResolveString(-42242576);
 		Load();
 	}
 
@@ -53,12 +53,12 @@ sealed class PathDataParser : StyledElementBase
 	{
 		ElementNode2.PendingState? pending = scopes is null ? null : AdvanceState(scopes);
 		content.Concatenate();
-		// Bounds must be fresh and filled before aesk is read. Render runs after that and may
+		// The tracker must be fresh and filled before Bounds is set. Render runs after that and may
 		// depend on it.
 		bounds = new BoundsTracker();
 		ContentWriter path = content.Clone();
 		ParsePath(path);
-		aesk = bounds.GetBounds();
+		Bounds = bounds.GetBounds();
 		StyleApplyFlags flags = Render(content);
 		// The parsed path is only added when Render reports something to apply.
 		if (flags != StyleApplyFlags.None)

@@ -8,7 +8,7 @@ using System.Text;
 /// This struct carries no state, so copies of it are interchangeable. Each member is a thin mapping
 /// onto the library's path objects or onto its path-data text form.
 /// </summary>
-internal struct PathGeometryAdapter : IGeometryAlgebra<
+internal partial struct PathGeometryAdapter : IGeometryAlgebra<
  System.Windows.Media.PathGeometry,
  System.Windows.Media.PathFigure,
  System.Windows.Media.PathSegment,
@@ -42,7 +42,7 @@ IStoreConverter<PointD, System.Windows.Point>
  /// Bounds3 maps in the order x, y, width, height. The Rect constructor rejects negative width or
  /// height, so stored bounds must keep those values non-negative.
  /// </summary>
- public static System.Windows.Rect ToRect(in Bounds3 a) { return new System.Windows.Rect(a.ablh, a.abli, a.ablj, a.ablk); }
+ public static System.Windows.Rect ToRect(in Bounds3 a) { return new System.Windows.Rect(a.X, a.Y, a.Width, a.Height); }
  public static Bounds3 ToStoredRect(in System.Windows.Rect a) { return new Bounds3(a.X, a.Y, a.Width, a.Height); }
 
  /// <summary>

@@ -9,7 +9,7 @@ using System.Windows;
 /// Adapter that lets the generic path and image pipeline work with WPF PathGeometry values.
 /// Geometry work is forwarded to the shared transformers, and bitmap work goes through WPF imaging.
 /// </summary>
-internal struct PathGeometryAdapter2 : PdfImageSupport.ICodec<PathGeometryAdapter2, System.Windows.Media.PathGeometry>
+internal partial struct PathGeometryAdapter2 : PdfImageSupport.ICodec<PathGeometryAdapter2, System.Windows.Media.PathGeometry>
 {
 	public System.Windows.Media.PathGeometry Load(RuleSet a, AffineMatrix3 b, PdfImageSupport.PointTransformBase.PointTransform e) => PdfImageSupport.ValueWrapper<PathGeometryAdapter2, System.Windows.Media.PathGeometry>.ContentTransformer<PathGeometryAdapter, System.Windows.Media.PathFigure, System.Windows.Media.PathSegment, System.Windows.Media.LineSegment, System.Windows.Media.PolyLineSegment, System.Windows.Media.BezierSegment, System.Windows.Media.PolyBezierSegment, System.Windows.Media.QuadraticBezierSegment, System.Windows.Media.PolyQuadraticBezierSegment, System.Windows.Media.ArcSegment, System.Windows.Media.PathFigureCollection, System.Windows.Media.PathSegmentCollection, ConvertingList2<PointD, System.Windows.Point, System.Windows.Media.PointCollection, PathGeometryAdapter>>.Load(a, b, e);
 	public System.Windows.Media.PathGeometry Load(PendingFontData a, AffineMatrix3 b, PdfImageSupport.PointTransformBase.PointTransform e) => PdfImageSupport.ValueWrapper<PathGeometryAdapter2, System.Windows.Media.PathGeometry>.ContentTransformer<PathGeometryAdapter, System.Windows.Media.PathFigure, System.Windows.Media.PathSegment, System.Windows.Media.LineSegment, System.Windows.Media.PolyLineSegment, System.Windows.Media.BezierSegment, System.Windows.Media.PolyBezierSegment, System.Windows.Media.QuadraticBezierSegment, System.Windows.Media.PolyQuadraticBezierSegment, System.Windows.Media.ArcSegment, System.Windows.Media.PathFigureCollection, System.Windows.Media.PathSegmentCollection, ConvertingList2<PointD, System.Windows.Point, System.Windows.Media.PointCollection, PathGeometryAdapter>>.Load(a, b, e);
@@ -237,7 +237,7 @@ internal struct PathGeometryAdapter2 : PdfImageSupport.ICodec<PathGeometryAdapte
 		var bitmap = (DecodedBitmapInput)a;
 		return new PathRenderResult(b, bitmap.bitmap, bitmap.options);
 	}
-	private sealed class PathRenderResult : ValueHolder<PathGeometry>
+	private sealed partial class PathRenderResult : ValueHolder<PathGeometry>
 	{
 		double offsetX;
 		double offsetY;
@@ -476,6 +476,6 @@ internal struct PathGeometryAdapter2 : PdfImageSupport.ICodec<PathGeometryAdapte
 		/// GetLength returns the pixel width.
 		/// </summary>
 		public override int GetLength() => this.bitmap.PixelWidth;
-		public override int GetHeight() => this.bitmap.PixelHeight;
+		public override int __nce8ca466ecfed9939f4b7e81() => this.bitmap.PixelHeight;
 	}
 }

@@ -210,7 +210,7 @@ internal sealed class PathRasterizer : IDisposable
 		}
 		else
 			buffer = this.RenderCanvasToMemory();
-		ColorSpaceMap colorSpace = GetRenderContext().GetState().GetColorSpace();
+		ColorSpaceMap colorSpace = GetRenderContext().GetState().GetColorSpaceMap();
 		// The mask is computed from RGB channels, so the color space must end up DeviceRGB or the
 		// mask cannot be applied.
 		if (colorSpace.GetKind() != ColorSpaceKind.DeviceRGB)
@@ -222,7 +222,7 @@ internal sealed class PathRasterizer : IDisposable
 					"Unable to apply smask");
 			}
 		}
-		SeMask(buffer, parameters.GetScale(), GetRenderContext().GetState().GetColor());
+		SeMask(buffer, parameters.GetScale(), GetRenderContext().GetState().GetComponents());
 		BitmapSource bitmapSource = 
 			BitmapSource.Create(GetPixelWidth(), GetPixelHeight(), GetDpi(), GetDpi(),
 				PixelFormats.Pbgra32, null, buffer, GetPixelWidth() * 4);
@@ -232,7 +232,7 @@ internal sealed class PathRasterizer : IDisposable
 		// The part name comes from the context's level, so two rasterizations at the same level
 		// share one name.
 		this.uri = "/" + GetRenderContext().GetLevel().ToString();
-		this.pageWriter.GetPartWriter().SaveImage(this.pageWriter.GetPageWriter(), this.uri, XpsImageType.JpegImageType, pngBitmapEncoder);
+		this.pageWriter.GetPartWriter().AddBitmapImage(this.pageWriter.GetPageWriter(), this.uri, XpsImageType.JpegImageType, pngBitmapEncoder);
 	}
 
 	/// <summary>

@@ -145,7 +145,7 @@ internal sealed partial class PathTextLayout
 		GetCanvas().Doc.Color.SetValue( GetTextState().GetTextColor().mColor );
 		GetCanvas().SetTextSize( GetTextState().GetTextSize() );
 		GetCanvas().SetFontTextStyle( GetTextState().GetTextStyle() );
-		BoundingBox box = GetTextState().ComputeBounds( GetCanvas().GetSize() );
+		BoundingBox box = GetTextState().ComputeBoundsFromPoint( GetCanvas().GetSize() );
 		if ( box.GetHeight() == 0.0 ) {
 			box.SetHeight( GetTextWidth() );
 		}

@@ -47,9 +47,9 @@ sealed partial class PatternCS : ColorSpaceElement2
 		AttachDocument(source.GetDocument());
 	}
 
-	public override bool __nc7bbc7ddab846c397055ac3e(Atom atom, IndirectObject owner)
+	public override bool Initialize(Atom atom, IndirectObject owner)
 	{
-		return (base.__nc7bbc7ddab846c397055ac3e(atom, owner)) && (((base.GetAtom()) is ArrayAtom) || ((base.GetAtom()) is NameAtom));
+		return (base.Initialize(atom, owner)) && (((base.GetAtom()) is ArrayAtom) || ((base.GetAtom()) is NameAtom));
 	}
 
 	/// <summary>

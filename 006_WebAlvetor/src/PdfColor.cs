@@ -170,7 +170,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
         color.ColorSpace = ColorSpaceKind2.Pattern;
         // Pattern colors have no fixed arity, so the component view is resized to the operand
         // count before the components are filled in.
-        color.componentView.pby(length);
+        color.componentView.Resize(length);
         break;
       default:
         color.Dispose();
@@ -414,7 +414,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
   [Description("A string representation of the color.")]
   public string ColorString
   {
-    get => this.NativeColor.GetText();
+    get => this.NativeColor.GetString();
     set
     {
       this.NativeColor.SetText(value);
@@ -589,7 +589,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
   internal void RaiseChanged(bool arraytoo)
   {
     if (arraytoo)
-      this.componentView.pbx();
+      this.componentView.Refresh();
     if (this.changeHandler == null)
       return;
     ColorChangedHandler handler = this.changeHandler;

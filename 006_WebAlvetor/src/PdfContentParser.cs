@@ -1065,13 +1065,13 @@ internal sealed class ConfigCache
 	{
 		WebAlvetor.IG.ConfigSection cfg = System.Configuration.ConfigurationManager.GetSection(ManifestStrings.ResolveString(-42186232)) as WebAlvetor.IG.ConfigSection;
 		if (cfg == null) return null;
-		else return cfg.GetSettings().GetLookup();
+		else return cfg.GetSettings();
 	}
 
 	public void Apply(WebAlvetor.IG.ConfigSection a)
 	{
 		// Replacing with null turns off all lookups. Both Get and Set then return false.
-		lock (GetSyncRoot()) lookup = a == null ? null : a.GetSettings().GetLookup();
+		lock (GetSyncRoot()) lookup = a == null ? null : a.GetSettings();
 	}
 
 	public bool IsLoaded() { return lookup != null; }
@@ -1161,8 +1161,8 @@ internal sealed class PropertyElement2 : Element
 		SetNameValue(ManifestStrings.ResolveString(-42017248), a);
 	}
 
-	public override void Clear()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.Clear();
+		base.__nabafefce17067d440d36972f();
 	}
 }

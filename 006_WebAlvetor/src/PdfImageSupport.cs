@@ -6,7 +6,7 @@ internal static partial class PdfImageSupport {
   /// <summary>A T0-typed wrapper holding a T1 value.</summary>
   /// <typeparam name="T0">Descendant of <see cref="PdfImageSupport.ICodec{T0,T1}"/>.</typeparam>
   /// <typeparam name="T1">The contained value type.</typeparam>
-  internal sealed class ValueWrapper<T0, T1> : PdfImageSupport.PointTransformBase
+  internal sealed partial class ValueWrapper<T0, T1> : PdfImageSupport.PointTransformBase
   where T0 : PdfImageSupport.ICodec<T0, T1>, new() {
     private T1 value;
     /// <summary>Creates an object holding a deep copy of the value in <paramref name="a"/>.</summary>
@@ -86,7 +86,7 @@ internal static partial class PdfImageSupport {
     public T1 Transform(AffineMatrix3 a) {
       return new T0().CopyTransformed(value, a);
     }
-    internal static class ContentTransformer<T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13, T14>
+    internal static partial class ContentTransformer<T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13, T14>
     where T2 : IGeometryAlgebra<T1, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13, T14>, new()
     where T12 : System.Collections.Generic.IList<T3>
     where T13 : System.Collections.Generic.IList<T4>
@@ -139,18 +139,18 @@ internal static partial class PdfImageSupport {
             if (t2.TryGetSegment4(local2, out T5 t5)) {
               T5 t51 = t2.Clone2222222222(t5);
               t2.SetEndPoint22(t51, b.TransformPoint(t2.GetEndPoint22(t51)));
-              t4 = t2.ToElement(t51);
+              t4 = t2.AsSegment(t51);
             } else if (t2.TryGetSegment2(local2, out T7 t7)) {
               T7 t71 = t2.Clone2222222222(t7);
               t2.SetControlA22(t71, b.TransformPoint(t2.GetControlA22(t71)));
               t2.SetControlB22(t71, b.TransformPoint(t2.GetControlB22(t71)));
               t2.SetControlC(t71, b.TransformPoint(t2.GetControlC(t71)));
-              t4 = t2.ToElement(t71);
-            } else if (t2.TryGetCurveSegment(local2, out T9 t9)) {
+              t4 = t2.AsSegment(t71);
+            } else if (t2.TryGetSegment7(local2, out T9 t9)) {
               T9 t91 = t2.Clone2222222222(t9);
               t2.SetControlA22(t91, b.TransformPoint(t2.GetControlA22(t91)));
               t2.SetControlB22(t91, b.TransformPoint(t2.GetControlB22(t91)));
-              t4 = t2.ToElement(t91);
+              t4 = t2.AsSegment(t91);
             } else if (t2.TryGetSegment3(local2, out T11 t)) {
               T11 t34 = t2.Clone2222222222(t);
               t2.SetEndPoint22(t34, b.TransformPoint(t2.GetEndPoint22(t34)));
@@ -158,7 +158,7 @@ internal static partial class PdfImageSupport {
               // extents are only recomputed when the matrix has off-diagonal terms.
               if (!b.IsDiagonal()) {
                 AffineMatrix3 w1 = b;
-                double radiansAngle1 = t2.GetRotation(t34);
+                double radiansAngle1 = t2.GetSize(t34);
                 if (radiansAngle1 != 0.0) {
                   w1 = w1.Clone();
                   // The stored rotation is treated as degrees and converted to radians before it
@@ -297,7 +297,7 @@ internal static partial class PdfImageSupport {
                 }
               }
               
-              t4 = t2.ToElement(t34);
+              t4 = t2.AsSegment(t34);
             } else {
               T14 item3 = default(T14);
               T14 item4 = default(T14);
@@ -305,17 +305,17 @@ internal static partial class PdfImageSupport {
                 T6 t61 = t2.Invert2222(t6);
                 item3 = t2.Join22(t15, t6);
                 item4 = t2.Join22(t14, t61);
-                t4 = t2.ToElement(t61);
+                t4 = t2.AsSegment(t61);
               } else if (t2.TryGetSegment6(local2, out T8 t8)) {
                 T8 t81 = t2.Invert2222(t8);
                 item3 = t2.Join22(t15, t8);
                 item4 = t2.Join22(t14, t81);
-                t4 = t2.ToElement(t81);
+                t4 = t2.AsSegment(t81);
               } else if (t2.TryGetSegment(local2, out T10 t10)) {
                 T10 t101 = t2.Invert2222(t10);
                 item3 = t2.Join22(t15, t10);
                 item4 = t2.Join22(t14, t101);
-                t4 = t2.ToElement(t101);
+                t4 = t2.AsSegment(t101);
               } else {
                 t4 = t2.Clone2222222222(local2);
               }
@@ -349,7 +349,7 @@ internal static partial class PdfImageSupport {
         // bounds. Any other shape goes through the general Combine.
         if (PdfImageSupport.ValueWrapper<T0, T1>.ContentTransformer<T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13, T14>.IsRectangle(t2, b, cfe1) && PdfImageSupport.ValueWrapper<T0, T1>.ContentTransformer<T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13, T14>.IsRectangle(t2, a.value, cfe2)) {
           cfe2.Intersect(cfe1);
-          a.value = t2.FromBounds(cfe2);
+          a.value = t2.CreateFromKind(cfe2);
         } else
           a.value = t2.Combine(a.value, b);
       }
@@ -908,7 +908,7 @@ internal partial struct CodeStreamCursor {
 
 /// <summary>Provides a way to automatically release a native handle.</summary>
 
-internal sealed class NativeHandleMap : System.IDisposable {
+internal sealed partial class NativeHandleMap : System.IDisposable {
   private readonly object owner;
   private readonly System.Func<NativeHandle5> nativeApi;
   private nint handle;

@@ -5,7 +5,7 @@ using System.Globalization;
 #nullable disable
 
 /// <summary>Not for end-user consumption.</summary>
-internal sealed class PdfNameCache
+internal sealed partial class PdfNameCache
 {
   /// <summary>
   /// Readers are created lazily, and each key string is built once and then reused for the life of

@@ -9,7 +9,7 @@ using WebAlvetor.ImageGlue.Internal;
 #nullable disable
 
 [Category("Component")]
-internal sealed class PixMap : StreamObject, IEquatable<PixMap>
+internal sealed partial class PixMap : StreamObject, IEquatable<PixMap>
 {
     internal PixMap(NativeThingHandle a, ObjectCollection b)
       : base(a, b)
@@ -61,6 +61,7 @@ internal sealed class PixMap : StreamObject, IEquatable<PixMap>
     [Category("Settings")]
     public int Width
     {
+        get => Atom.GetIntValue(this.ResolveAtom(Atom.GetChild(this.Content, ManifestStrings.ResolveString(-42065499))));
         set => Atom.SetChild(this.Content, ManifestStrings.ResolveString(-42065499), new NumberAtom(value));
     }
 
@@ -68,6 +69,7 @@ internal sealed class PixMap : StreamObject, IEquatable<PixMap>
     [Category("Settings")]
     public int Height
     {
+        get => Atom.GetIntValue(this.ResolveAtom(Atom.GetChild(this.Content, ManifestStrings.ResolveString(-42065487))));
         set => Atom.SetChild(this.Content, ManifestStrings.ResolveString(-42065487), new NumberAtom(value));
     }
 
@@ -79,6 +81,7 @@ internal sealed class PixMap : StreamObject, IEquatable<PixMap>
     [Category("Settings")]
     public int BitsPerComponent
     {
+        get => Atom.GetIntValue(this.ResolveAtom(Atom.GetChild(this.Content, ManifestStrings.ResolveString(-42065582))));
         set => Atom.SetChild(this.Content, ManifestStrings.ResolveString(-42065582), new NumberAtom(value));
     }
 
@@ -86,6 +89,7 @@ internal sealed class PixMap : StreamObject, IEquatable<PixMap>
     [Category("Settings")]
     public ColorSpaceKind ColorSpaceType
     {
+        get => ColorSpaceConverter.ParseColorSpaceType(this, Atom.GetChild(this.Content, ManifestStrings.ResolveString(-42065587)));
         set => Atom.SetChild(this.Content, ManifestStrings.ResolveString(-42065587), Atom.FromString(ColorSpaceConverter.GetTypeName(value)));
     }
 
@@ -93,6 +97,7 @@ internal sealed class PixMap : StreamObject, IEquatable<PixMap>
     [Category("Settings")]
     public ColorSpaceConverter ColorSpace
     {
+        get { if (this.Soup == null) return null; int id = this.CreateImageHandle().GetSizeY(); GC.KeepAlive((object)this); return this.Soup[id] as ColorSpaceConverter; }
         set
         {
             // Assigning the same color space again does nothing, which avoids a needless add to
@@ -138,6 +143,7 @@ internal sealed class PixMap : StreamObject, IEquatable<PixMap>
     [Description("Whether this image is a one bit image mask.")]
     public bool IsImageMask
     {
+        get => Atom.GetBoolValue(this.ResolveAtom(Atom.GetChild(this.Content, ManifestStrings.ResolveString(-42018299))));
         set
         {
             if (this.IsImageMask == value)
@@ -449,14 +455,14 @@ internal sealed class PixMap : StreamObject, IEquatable<PixMap>
         int savedPage = document.CurrentPage;
         double savedDpiX = document.PdfOptionsProperty.DpiX;
         double savedDpiY = document.PdfOptionsProperty.DpiY;
-        ColorModels.ColorModel savedColorModel = document.PdfOptionsProperty.ColorModel;
+        ColorModels.ColorModel savedColorModel = document.PdfOptionsProperty.ColorSpace;
         int savedBits = document.PdfOptionsProperty.BitsPerComponent;
         int tempPage = document.AddPage();
         try
         {
             document.CurrentPage = tempPage;
             document.DrawRectangle.SetRect(0.0, 0.0, (double)this.Width, (double)this.Height);
-            document.AddImage(this);
+            document.AddXObject(this);
             // At 72 dpi one pixel maps to one unit of the drawing rectangle, so the output keeps
             // the image's pixel size.
             document.PdfOptionsProperty.Resolution = 72.0;
@@ -469,17 +475,17 @@ internal sealed class PixMap : StreamObject, IEquatable<PixMap>
             {
                 case ColorSpaceKind.DeviceGray:
                 case ColorSpaceKind.CalGray:
-                    document.PdfOptionsProperty.ColorModel = ColorModels.ColorModel.Gray;
+                    document.PdfOptionsProperty.ColorSpace = ColorModels.ColorModel.Gray;
                     break;
                 case ColorSpaceKind.Lab:
-                    document.PdfOptionsProperty.ColorModel = ColorModels.ColorModel.Lab;
+                    document.PdfOptionsProperty.ColorSpace = ColorModels.ColorModel.Lab;
                     break;
                 case ColorSpaceKind.DeviceCMYK:
-                    document.PdfOptionsProperty.ColorModel = ColorModels.ColorModel.Cmyk;
+                    document.PdfOptionsProperty.ColorSpace = ColorModels.ColorModel.Cmyk;
                     break;
                 // Any other space, including indexed and calibrated RGB spaces, is written as RGB.
                 default:
-                    document.PdfOptionsProperty.ColorModel = ColorModels.ColorModel.Rgb;
+                    document.PdfOptionsProperty.ColorSpace = ColorModels.ColorModel.Rgb;
                     break;
             }
             document.PdfOptionsProperty.BitsPerComponent = this.BitsPerComponent;
@@ -526,7 +532,7 @@ internal sealed class PixMap : StreamObject, IEquatable<PixMap>
             document.CurrentPage = savedPage;
             document.PdfOptionsProperty.DpiX = savedDpiX;
             document.PdfOptionsProperty.DpiY = savedDpiY;
-            document.PdfOptionsProperty.ColorModel = savedColorModel;
+            document.PdfOptionsProperty.ColorSpace = savedColorModel;
             document.PdfOptionsProperty.BitsPerComponent = savedBits;
         }
     }

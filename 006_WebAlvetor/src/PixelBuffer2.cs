@@ -5,7 +5,7 @@ using System.Diagnostics;
 /// Packed pixels: 2 bytes per pixel are gray then alpha, 4 bytes are red, green, blue then alpha.
 /// No other width is supported.
 /// </summary>
-internal sealed class PixelBuffer2
+internal sealed partial class PixelBuffer2
 {
 	private int count;
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]

@@ -1,4 +1,4 @@
-internal struct PlaceFlags {
+internal partial struct PlaceFlags {
     [System.Flags]
     private enum PlaceFlagBits : ushort {
         HasMove = 0x0001,

@@ -317,7 +317,7 @@ internal sealed partial class PlaceObjectElement : ElementBase3 {
             }
             a.Visit(ManifestStrings.ResolveString(-42074012));
             {
-                string name = GetName();
+                string name = Text;
                 if (!(name == ManifestStrings.ResolveString(-42018615)) && !(name == ManifestStrings.ResolveString(-42018599)) && name != null) {
                     a.ProcessOperator(name);
                 }
@@ -395,14 +395,10 @@ internal sealed partial class PlaceObjectElement : ElementBase3 {
         SetBoolValue(ManifestStrings.ResolveString(-42018587), a);
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
-    public override string GetName() {
-        return GetStringValue(ManifestStrings.ResolveString(-42074012));
-    }
-
-    [System.Runtime.CompilerServices.SpecialName]
-    public override void SetName(string a) {
-        SetStringValue(ManifestStrings.ResolveString(-42074012), a);
+    public override string Text
+    {
+        get { return GetStringValue(ManifestStrings.ResolveString(-42074012)); }
+        set { SetStringValue(ManifestStrings.ResolveString(-42074012), value); }
     }
 
     public  double? GetDepth() {
@@ -421,8 +417,8 @@ internal sealed partial class PlaceObjectElement : ElementBase3 {
         SetStringValue(ManifestStrings.ResolveString(-42018666), a);
     }
 
-    public override void ClearCache() {
-        base.ClearCache();
+    public override void __nabafefce17067d440d36972f() {
+        base.__nabafefce17067d440d36972f();
         scaleValues = null;
         matrix = null;
         labels = null;

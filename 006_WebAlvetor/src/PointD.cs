@@ -2,7 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 
 [StructLayout(LayoutKind.Auto)]
-internal struct PointD : IEquatable<PointD>
+internal partial struct PointD : IEquatable<PointD>
 {
 	public double X;
 	public double Y;

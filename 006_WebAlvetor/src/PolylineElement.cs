@@ -9,7 +9,7 @@ sealed class PolylineElement : StyledElementBase
 
 	public PolylineElement(ElementNode2 node) : base(node, new StyledElementBase.StyleData())
 	{
-		ElementName = ManifestStrings.ResolveString(-42218444);
+		TagName = ManifestStrings.ResolveString(-42218444);
 		Load();
 	}
 
@@ -47,7 +47,7 @@ sealed class PolylineElement : StyledElementBase
 			PointD2 point = points[m];
 			tracker.IncludePoint(point.X, point.Y);
 		}
-		ElementBounds = tracker.GetBounds();
+		Bounds = tracker.GetBounds();
 
 		StyledElementBase.StyleApplyFlags flags = Render(writer);
 		// The path is emitted only when styling returned flags; paint is applied either way so the

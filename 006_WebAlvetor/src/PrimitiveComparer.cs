@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Base for per-type comparers; one instance per T0 is built when the type is first used.
 /// </summary>
-internal abstract class PrimitiveComparer<T0> : IOrderedComparer<T0>, IComparer<T0> where T0 : struct, IConvertible
+internal abstract partial class PrimitiveComparer<T0> : IOrderedComparer<T0>, IComparer<T0> where T0 : struct, IConvertible
 {
 	/// <summary>
 	/// A NotSupportedException from Create surfaces as a TypeInitializationException when the type

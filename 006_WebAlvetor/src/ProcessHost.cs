@@ -41,12 +41,12 @@ internal partial class ProcessHost : IFileSession, IDisposable
         return process.Id;
     }
 
-    private bool IsExited()
+    public virtual bool CanSeek()
     {
         return process.HasExited;
     }
 
-    private IntPtr GetProcessHandle()
+    public IntPtr GetHandleValue()
     {
         return process.Handle;
     }

@@ -7,7 +7,7 @@ using System.Diagnostics;
 	/// (documented below) to control future processing. 
 	/// </summary>
 	[Category("Settings")]
-	internal sealed class ProcessingInfo : ISettingsStore2
+	internal sealed partial class ProcessingInfo : ISettingsStore2
 	{
 		[ DebuggerBrowsable(DebuggerBrowsableState.Never) ]
 		private OperationSource eventType;

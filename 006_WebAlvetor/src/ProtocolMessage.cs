@@ -61,6 +61,22 @@ internal sealed class ProtocolMessage
         ACTUAL_URL,
         SCRIPT_RETVAL,
         HTTP_STATUS,
+        PAGE_VIEW_TIMEOUT,
+        MAIN_FRAME_TIMEOUT,
+        JAVASCRIPT_TIMEOUT,
+        SCRIPT_SLEEP,
+        JAVASCRIPT_RETURN_TIMEOUT,
+        EXCLUDE_BACKGROUNDS,
+        IGNORE_FRAMES,
+        VALIDATED,
+        VIEW_ID,
+        EPUB_SPREAD_TYPE,
+        EPUB_PAGE_SECTION,
+        WIDOW,
+        ORPHAN,
+        OVERFLOW_BOUND,
+        DRIVER,
+        PAGE_VIEW_PROCESSES,
         INVALID_FIELD
     };
 

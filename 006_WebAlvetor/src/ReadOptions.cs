@@ -9,7 +9,7 @@ using WebAlvetor.ImageGlue.Internal;
 #pragma warning disable 1591
 
 [Category("Settings")]
-internal sealed class ReadOptions : IDisposable, IEquatable<ReadOptions> {
+internal sealed partial class ReadOptions : IDisposable, IEquatable<ReadOptions> {
 	[DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
 	private ImportModuleKind module;
 	[DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
@@ -1280,7 +1280,7 @@ internal bool GetSkipFlag()
 		}
 		// Vector images are reported at 1920 resolution.
 		return new ManagedImage{
-			loader = this, StateC = format.Weight, Scale = format.Offset.GetValue(),
+			loader = this, StateC = format.Weight, Scale = format.Offset.ToFloat(),
 			Gamma = format.Brush.Width, Threshold = format.Brush.Height,
 			Tolerance = 1920, Opacity = 1920
 		};
@@ -1790,9 +1790,9 @@ internal bool GetSkipFlag()
 	{
 		double dWidth, dHeight;
 		if(defaultDocumentSize == null) {
-			var size = new NamedPageSize(ManifestStrings.ResolveString(-42214931));
-			dWidth = size.GetWidth();
-			dHeight = size.GetHeight();
+			var size = new XRect2(ManifestStrings.ResolveString(-42214931));
+			dWidth = size.Width;
+			dHeight = size.Height;
 		} else {
 			// With no default size set, the named size used for the field's initial value is
 			// applied.
@@ -1807,19 +1807,19 @@ internal bool GetSkipFlag()
 	{
 		var defaultSize = CreatePageBuilder();
 		// RTF is rendered to an XPS file, within the timeout, and that file is then imported.
-		ImportXps(imageFactory, StaThreadRunner.RunWithTimeout(defaultSize.SetContent(inputPath), timeoutMs).FilePath, true);
+		ImportXps(imageFactory, StaThreadRunner.RunWithTimeout(defaultSize.SetContent(inputPath), timeoutMs).Bytes, true);
 		return imageFactory;
 	}
 	private Document2 ImportRtf(Document2 imageFactory, Stream inputStream)
 	{
 		var defaultSize = CreatePageBuilder();
-		ImportXps(imageFactory, StaThreadRunner.RunWithTimeout(defaultSize.SetContent(inputStream), timeoutMs).FilePath, true);
+		ImportXps(imageFactory, StaThreadRunner.RunWithTimeout(defaultSize.SetContent(inputStream), timeoutMs).Bytes, true);
 		return imageFactory;
 	}
 	private Document2 ImportRtf(Document2 imageFactory, byte[] inputBuffer)
 	{
 		var defaultSize = CreatePageBuilder();
-		ImportXps(imageFactory, StaThreadRunner.RunWithTimeout(defaultSize.SetContent(inputBuffer), timeoutMs).FilePath, true);
+		ImportXps(imageFactory, StaThreadRunner.RunWithTimeout(defaultSize.SetContent(inputBuffer), timeoutMs).Bytes, true);
 		return imageFactory;
 	}
 
@@ -1914,7 +1914,7 @@ internal bool GetSkipFlag()
 				imageFactory.PageSize.SetEdges(0, 0, dWidth, dHeight);
 				imageFactory.DrawRectangle.Text = imageFactory.PageSize.Text;
 				imageFactory.CurrentPage = imageFactory.AddPage();
-				imageFactory.AddImage(defaultPaperSize.GetCanvas(), preserveTransparency);
+				imageFactory.AddImageObject(defaultPaperSize.GetCanvas(), preserveTransparency);
 			}
 
 			imageFactory.PageNumber = 1;
@@ -2316,7 +2316,7 @@ internal bool GetSkipFlag()
 		result.timeoutMs = timeoutMs;
 		return result;
 	}
-	internal sealed class DocumentAdapter : IFieldValueStore {
+	internal sealed partial class DocumentAdapter : IFieldValueStore {
 		private Document2 document;
 		public DocumentAdapter(Document2 target){document=target;}
 

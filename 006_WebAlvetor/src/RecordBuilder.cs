@@ -6,7 +6,7 @@ internal static class RecordBuilder
     /// </summary>
     public static int BuildRecord(IFieldValueStore store, string numbers, string name, int number)
     {
-        int record = store.CreateRecord();
+        int record = store.ReadLength();
         double[] values = NumberListParser.ParseFourNumbers(numbers);
         store.SetValue(record, ManifestStrings.ResolveString(-42038379), name);
         store.SetValue(record, ManifestStrings.ResolveString(-42038277), ManifestStrings.ResolveString(-42038281));

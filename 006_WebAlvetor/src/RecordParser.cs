@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 
-internal sealed class RecordParser : IDisposable {
+internal sealed partial class RecordParser : IDisposable {
 	private const int ErrFile = -42048684;
 	private const int ErrCorrupted = -42048637;
 	private const int ErrHeaderRead = -42059393;
@@ -218,7 +218,7 @@ internal sealed class RecordParser : IDisposable {
 		}
 		button = new ElementNode5();
 		button.Index = BitStreamReader.GetUInt16LittleEndian(buf, 0);
-		button.Definition.SetRaw(buf[2]);
+		button.Definition.SetByte(buf[2]);
 		actionOffset = BitStreamReader.GetUInt16LittleEndian(buf, 3);
 		if (actionOffset == 1) {
 			return ManifestStrings.ResolveString(ErrCorrupted);
@@ -1106,7 +1106,7 @@ internal sealed class RecordParser : IDisposable {
 				shadow.Primary.Raw = BitStreamReader.GetInt32LittleEndian(m_buf, 12);
 				shadow.Secondary.Raw = BitStreamReader.GetInt32LittleEndian(m_buf, 16);
 				shadow.Gap.Value = BitStreamReader.GetInt16LittleEndian(m_buf, 20);
-				shadow.Options.SetRaw(m_buf[22]);
+				shadow.Flags.SetValue(m_buf[22]);
 				filters[(int)i] = shadow;
 				readBytes += 24;
 				break;
@@ -1118,7 +1118,7 @@ internal sealed class RecordParser : IDisposable {
 				var blur = new ColorTuning();
 				blur.HueCurve.Raw = BitStreamReader.GetInt32LittleEndian(m_buf, 0);
 				blur.SaturationCurve.Raw = BitStreamReader.GetInt32LittleEndian(m_buf, 4);
-				blur.LuminanceSource.SetRaw(m_buf[8]);
+				blur.LuminanceSource.SetValue(m_buf[8]);
 				filters[(int)i] = blur;
 				readBytes += 10;
 				break;
@@ -1132,7 +1132,7 @@ internal sealed class RecordParser : IDisposable {
 				glow.StartExtent.Raw = BitStreamReader.GetInt32LittleEndian(m_buf, 4);
 				glow.EndExtent.Raw = BitStreamReader.GetInt32LittleEndian(m_buf, 8);
 				glow.Gap.Value = BitStreamReader.GetInt16LittleEndian(m_buf, 12);
-				glow.Options.SetRaw(m_buf[14]);
+				glow.Flags.SetValue(m_buf[14]);
 				filters[(int)i] = glow;
 				readBytes += 16;
 				break;
@@ -1149,7 +1149,7 @@ internal sealed class RecordParser : IDisposable {
 				bevel.Primary.Raw = BitStreamReader.GetInt32LittleEndian(m_buf, 16);
 				bevel.Secondary.Raw = BitStreamReader.GetInt32LittleEndian(m_buf, 20);
 				bevel.Gap.Value = BitStreamReader.GetInt16LittleEndian(m_buf, 24);
-				bevel.Options.SetRaw(m_buf[26]);
+				bevel.Flags.SetValue(m_buf[26]);
 				filters[(int)i] = bevel;
 				readBytes += 28;
 				break;
@@ -1188,7 +1188,7 @@ internal sealed class RecordParser : IDisposable {
 				}
 				convolution.Matrix = values;
 				convolution.DefaultColor = DecodeRgba(m_buf, matrixBytes);
-				convolution.Mode.SetRaw(m_buf[matrixBytes + 4]);
+				convolution.Mode.SetRawValue(m_buf[matrixBytes + 4]);
 				filters[(int)i] = convolution;
 				readBytes += 11 + n;
 				break;
@@ -1243,7 +1243,7 @@ internal sealed class RecordParser : IDisposable {
 		filter.Primary.Raw = BitStreamReader.GetInt32LittleEndian(m_buf, 8 + colorBytes);
 		filter.Secondary.Raw = BitStreamReader.GetInt32LittleEndian(m_buf, 12 + colorBytes);
 		filter.Gap.Value = BitStreamReader.GetInt16LittleEndian(m_buf, 16 + colorBytes);
-		filter.Options.SetRaw(m_buf[18 + colorBytes]);
+		filter.Flags.SetValue(m_buf[18 + colorBytes]);
 		readBytes += 1 + size;
 		return true;
 	}
@@ -1378,7 +1378,7 @@ internal sealed class RecordParser : IDisposable {
 	}
 
 	private static string ReadFont3(RecordParser ctx, ref ElementHolder data, uint len) {
-		var font = new ScaledFontNode();
+		var font = new InlineScanner();
 		string err = ctx.ReadFontBody(font, len, ctx.m_recordReader.GetWideIndexedReader());
 		if (err != null) {
 			return err;
@@ -2099,7 +2099,7 @@ internal sealed class RecordParser : IDisposable {
 		if (!ctx.ReadByte(ref flags)) {
 			return ManifestStrings.ResolveString(ErrFile);
 		}
-		shape.Filter.SetRaw(flags);
+		shape.Filter.SetRawValue(flags);
 		try {
 			string err = ctx.m_recordReader.ReadPaths(ref shape.Paths, ctx.m_recordReader.GetWideIndexedReader());
 			if (err != null) {
@@ -2164,7 +2164,7 @@ internal sealed class RecordParser : IDisposable {
 		if (!ctx.ReadByte(ref flags)) {
 			return ManifestStrings.ResolveString(ErrFile);
 		}
-		morph.Options.SetRaw(flags);
+		morph.Stroke.SetRawValue(flags);
 		uint offset = 0u;
 		if (!ctx.ReadUInt32(ref offset)) {
 			return ManifestStrings.ResolveString(ErrFile);
@@ -2216,7 +2216,7 @@ internal sealed class RecordParser : IDisposable {
 			return ManifestStrings.ResolveString(ErrFile);
 		}
 		bits.Data = bytes;
-		bits.Buffer = ctx.GetDocument().GetGlobals().JpegTables;
+		bits.Buffer = ctx.GetDocument().GetGlobals().Profile;
 		data = bits;
 		return null;
 	}
@@ -2231,7 +2231,7 @@ internal sealed class RecordParser : IDisposable {
 			return ManifestStrings.ResolveString(ErrFile);
 		}
 		var tables = new DataBuffer();
-		tables.Data = bytes;
+		tables.vec = bytes;
 		data = tables;
 		return null;
 	}
@@ -2364,13 +2364,13 @@ internal sealed class RecordParser : IDisposable {
 		}
 		var bitmap = new ResourceElement();
 		bitmap.Index = BitStreamReader.GetUInt16LittleEndian(buf, 0);
-		bitmap.Loader = (ResourceElement.BitmapFormat)buf[2];
+		bitmap.Loader = (ResourceElement.ImageFormat)buf[2];
 		bitmap.Flags = BitStreamReader.GetUInt16LittleEndian(buf, 3);
 		bitmap.Mode = BitStreamReader.GetUInt16LittleEndian(buf, 5);
 		int headerSize = 7;
 		int size;
 		byte[] bytes;
-		if (bitmap.Loader == ResourceElement.BitmapFormat.ColorMapped) {
+		if (bitmap.Loader == ResourceElement.ImageFormat.ColorMapped8) {
 			byte colors = 0;
 			if (!ctx.ReadByte(ref colors)) {
 				return ManifestStrings.ResolveString(ErrFile);

@@ -226,11 +226,11 @@ internal struct RecordReader : IDisposable
 			// for it. Otherwise the scale is read from the stream and counts toward the position.
 			if ((int)layer.transform.ajcq() != 0)
 			{
-				layer.scale.akgb(3);
+				layer.scale.SetInteger(3);
 			}
 			else
 			{
-				if (!stream.TryReadUInt16(array, ref layer.scale.akfq))
+				if (!stream.TryReadUInt16(array, ref layer.scale.Raw))
 				{
 					return ManifestStrings.ResolveString(-42048684);
 				}

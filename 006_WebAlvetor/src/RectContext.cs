@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 /// Pack 1 removes padding, so four doubles plus an int make 36 bytes.
 /// </summary>
 [StructLayout(LayoutKind.Sequential, Pack = 1)]
-internal struct RectContext
+internal partial struct RectContext
 {
 	public double Left;
 	public double Top;

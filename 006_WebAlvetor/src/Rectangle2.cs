@@ -1,6 +1,5 @@
 using System;
 using WebAlvetor.IG.Atoms;
-using WebAlvetor.IGPrivate;
 
 sealed class Rectangle2
 {
@@ -23,10 +22,10 @@ sealed class Rectangle2
   
   public Rectangle2(in Bounds3 a)
   {
-    X = a.ablh;
-    Y = a.abli;
-    Width = a.ablj;
-    Height = a.ablk;
+    X = a.X;
+    Y = a.Y;
+    Width = a.Width;
+    Height = a.Height;
   }
   
   public Rectangle2(Rectangle2 a)

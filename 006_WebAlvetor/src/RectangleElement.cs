@@ -47,9 +47,9 @@ internal sealed class RectangleElement : Element
 		this.Init(new ArrayAtom(), document);
 	}
 
-	public override bool Init(Atom atom, IndirectObject document)
+	public override bool Initialize(Atom atom, IndirectObject document)
 	{
-		return base.Init(atom, document) && this.GetAtom() is ArrayAtom;
+		return base.Initialize(atom, document) && this.GetAtom() is ArrayAtom;
 	}
 
 	public override void Accept(ContentVisitor visitor)

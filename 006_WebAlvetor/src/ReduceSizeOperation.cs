@@ -9,7 +9,7 @@ using WebAlvetor.ImageGlue.Internal;
 /// the document.
 /// </summary>
 [Category("Component")]
-sealed internal class ReduceSizeOperation : OperationBase
+sealed internal partial class ReduceSizeOperation : OperationBase
 {
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
     bool optimizeImages = true;
@@ -310,7 +310,7 @@ sealed internal class ReduceSizeOperation : OperationBase
 /// <summary>
 /// Switches the process window station for the lifetime of the scope and switches back on Dispose.
 /// </summary>
-sealed internal class NativeHandleScope : IDisposable
+sealed internal partial class NativeHandleScope : IDisposable
 {
     IntPtr previousHandle = IntPtr.Zero;
 

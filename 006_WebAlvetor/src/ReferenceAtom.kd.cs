@@ -1,4 +1,4 @@
-internal sealed class ReferenceAtom : ColorSpaceBase2
+internal sealed partial class ReferenceAtom : ColorSpaceBase2
 {
 	public readonly CompositeMatcher Resolver;
 
@@ -30,7 +30,7 @@ internal sealed class ReferenceAtom : ColorSpaceBase2
 	/// Returns ValueType when no builder matches or it yields no style; a DerivedStyleNode supplies
 	/// its own layout.
 	/// </summary>
-	public override PdfObjectKind ResolveKind(DocumentContext context, IndirectObject obj, WebAlvetor.IG.Atoms.Atom atom, WebAlvetor.IG.Atoms.Atom parent, PdfObjectKind fallback)
+	public override PdfObjectKind ResolveValueType(DocumentContext context, IndirectObject obj, WebAlvetor.IG.Atoms.Atom atom, WebAlvetor.IG.Atoms.Atom parent, PdfObjectKind fallback)
 	{
 		ExpressionBuilder3.StatePair state = default(ExpressionBuilder3.StatePair);
 		ExpressionBuilder3 builder = Resolver.Apply(context, obj, atom, parent, new System.Collections.Generic.List<ExpressionBuilder3>(), ref state);

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using WebAlvetor.IG.Atoms;
 
 [Category("Component")]
-internal sealed class ReferenceAtom2 : Atom, IEquatable<ReferenceAtom2>, IComparable<ReferenceAtom2>
+internal sealed partial class ReferenceAtom2 : Atom, IEquatable<ReferenceAtom2>, IComparable<ReferenceAtom2>
 {
 	internal ReferenceAtom2(AtomHandle handle) : base(handle)
 	{
@@ -34,7 +34,7 @@ internal sealed class ReferenceAtom2 : Atom, IEquatable<ReferenceAtom2>, ICompar
 	[Category("Settings")]
 	[Description("The ID of the referenced IndirectObject.")]
 	public int ObjectNumber {
-		set {
+		get { return Handle.GetInt32Prop(LookupKeys.LookupKey36, 0); } set {
 			Handle.SetInt32Prop(LookupKeys.LookupKey36, 0, value);
 			GC.KeepAlive(this);
 		}
@@ -43,7 +43,7 @@ internal sealed class ReferenceAtom2 : Atom, IEquatable<ReferenceAtom2>, ICompar
 	[Category("Settings")]
 	[Description("The generation of the referenced IndirectObject.")]
 	public int GenerationNumber {
-		set {
+		get { return Handle.GetInt32Prop(LookupKeys.LookupKey37, 0); } set {
 			Handle.SetInt32Prop(LookupKeys.LookupKey37, 0, value);
 			GC.KeepAlive(this);
 		}

@@ -50,9 +50,9 @@ internal sealed partial class ReferenceElement : Element
 	/// <summary>
 	/// Import succeeds only when the underlying atom is a dictionary.
 	/// </summary>
-	public override bool ImportElement(Atom a, IndirectObject b)
+	public override bool Initialize(Atom a, IndirectObject b)
 	{
-		return base.ImportElement(a, b) && GetAtom() is DictAtom;
+		return base.Initialize(a, b) && GetAtom() is DictAtom;
 	}
 
 	internal override void CollectKeys(List<string> a)
@@ -141,9 +141,9 @@ internal sealed partial class ReferenceElement : Element
 	/// <summary>
 	/// Drops the cached child elements so they are rebuilt after a reset.
 	/// </summary>
-	public override void ResetObject()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.ResetObject();
+		base.__nabafefce17067d440d36972f();
 		innerElement = null;
 		outerElement = null;
 	}

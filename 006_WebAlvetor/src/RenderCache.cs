@@ -50,7 +50,7 @@ internal partial struct RenderCache<T0, T1> where T0 : struct, IRenderOptions wh
 
    public Color32? GetExpiry()
    {
-      return _session.GetTarget().GetProperties().GetBackground();
+      return _session.GetTarget().GetProperties().GetRootLevel();
    }
 
    /// <summary>
@@ -294,7 +294,7 @@ internal partial struct RenderCache<T0, T1> where T0 : struct, IRenderOptions wh
       double frameX, frameY, frameWidth, frameHeight;
       // The codec frame is in output space. Map it back through the inverted matrix so that clip
       // and media are in drawing space. Its height is negated to undo the Y flip.
-      if (_codec.TryGetFrame(out frameX, out frameY, out frameWidth, out frameHeight))
+      if (_codec.TryGetBounds(out frameX, out frameY, out frameWidth, out frameHeight))
       {
          AffineMatrix3 inverse = matrix.Clone();
          inverse.Invert();
@@ -440,7 +440,7 @@ internal partial struct RenderCache<T0, T1> where T0 : struct, IRenderOptions wh
       }
       else
       {
-         string existing = stream.ReadText();
+         string existing = stream.GetText();
          if (string.IsNullOrEmpty(existing))
          {
             stream.WriteText(text);
@@ -740,7 +740,7 @@ internal partial struct RenderCache<T0, T1> where T0 : struct, IRenderOptions wh
          {
             return;
          }
-         Codec.StoreResult(args.GetImage(), args.GetImage() != null, args.State);
+         Codec.Apply(args.GetImage(), args.GetImage() != null, args.State);
       }
    }
 }

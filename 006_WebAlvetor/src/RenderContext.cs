@@ -12,7 +12,7 @@ internal sealed class RenderContext : DualMeasureBase, IImageSource, IAngleProvi
 
     bool IImageSource.IsCompressed()
     {
-        return PageVisibility.rsg();
+        return Flags.IsInner();
     }
 
     Color32 IImageSource.GetBrush()
@@ -28,6 +28,6 @@ internal sealed class RenderContext : DualMeasureBase, IImageSource, IAngleProvi
 
     bool IImageSource.HasAlpha()
     {
-        return !PageVisibility.rsc();
+        return !Flags.IsCompositeSource();
     }
 }

@@ -27,10 +27,10 @@ internal struct RenderHandle : IStateCommittable, IValidatable
 	/// <summary>
 	/// Returns true if the pointer is null.
 	/// </summary>
-	public bool IsSatisfied
+	public bool IsSatisfied()
 	{
 		// True when the pointer is zero, meaning there is no native object.
-		get {return this.handle == IntPtr.Zero;}
+		return this.handle == IntPtr.Zero;
 	}
 
 	internal IntPtr GetHandle()

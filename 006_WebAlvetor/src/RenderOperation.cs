@@ -29,19 +29,19 @@ internal sealed class RenderOperation : OperationBase {
 	[Category("Settings")]
 	[Description("RenderOperation destructor.")]
 	~RenderOperation() {
-		__n376d4173f6fbee35b76a9c6f(false);
+		Dispose(false);
 	}
 
 	[Category("Settings")]
 	[Description("Dispose of the Operation.")]
-	protected override void __n376d4173f6fbee35b76a9c6f(bool disposing) {
+	protected override void Dispose(bool disposing) {
 		taskGroup.Detach();
 		options.Commit();
 		options = default(RenderOptionsHandle);
 		if (disposing) {
 			page = null;
 		}
-		base.__n376d4173f6fbee35b76a9c6f(disposing);
+		base.Dispose(disposing);
 	}
 
 	/// <summary>

@@ -90,10 +90,10 @@ internal struct RenderState
     public void ReleaseBuffers()
     {
         if (Transform != null) {
-            CollectionHelpers.CloneArray(ref Transform);
+            Transform = CollectionHelpers.CloneArray(Transform);
         }
         if (Items != null) {
-            CollectionHelpers.CloneArray(ref Items);
+            Items = CollectionHelpers.CloneArray(Items);
         }
     }
 

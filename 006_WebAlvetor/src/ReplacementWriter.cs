@@ -4,7 +4,6 @@ using WebAlvetor.ImageGlue.Internal;
 using WebAlvetor.IG;
 using WebAlvetor.IG.Atoms;
 using WebAlvetor.IG.Elements;
-using WebAlvetor.IG.Providers;
 
 internal static class ReplacementWriter
 {
@@ -16,7 +15,7 @@ internal static class ReplacementWriter
         int lhdPos;
         System.Collections.Generic.List<OrderedChunk> lhdPatchList = new System.Collections.Generic.List<OrderedChunk>();
         foreach (ByteRangeLocatorBase lhdPatch in lhdPatchSet) {
-            OrderedChunk lhdInfo = lhdPatch.FindReplacement(lhdLine, lhdAsciiEncoding);
+            OrderedChunk lhdInfo = lhdPatch.ReadWithEncoding(lhdLine, lhdAsciiEncoding);
             if (lhdInfo != null) {
                 lhdPatchList.Add(lhdInfo);
             }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 
 /// <summary>Вспомогательный класс для создания словаря параметров.</summary>
-internal static class ReportWriter
+internal static partial class ReportWriter
 {
     public static int WriteSeriesHeader(
         IFieldValueStore store, string format, int index, string source, bool enabled, RowPair rows)

@@ -27,14 +27,14 @@ internal sealed partial class ResolutionScope : ContentStateManager
 	public ResolutionScope(ShapeRenderer.RendererDefaults defaults, FlagValue client, Document2 document, bool asPDF) : base(defaults,client) {
 		emitContext=new AssemblyEmitContext(defaults, document);
 		emitContext.SetSuppressed(asPDF);
-		adapterCache=new SortedDictionary<AssemblyEmitContext.MemberKey, ProviderAdapter>(defaults.KeyComparer);
+		adapterCache=new SortedDictionary<AssemblyEmitContext.MemberKey, ProviderAdapter>(defaults.MemberComparer);
 	}
 
 	private ResolutionScope(ResolutionScope lu): base(lu.GetPageInfo(),lu.GetRenderOptions()) {
 		parent=lu;
 		// Each scope keeps its own adapter cache, so adapters made in a child are not seen by the
 		// parent.
-		adapterCache=new SortedDictionary<AssemblyEmitContext.MemberKey, ProviderAdapter>(((ShapeRenderer.RendererDefaults)(object)lu.GetPageInfo()).KeyComparer);
+		adapterCache=new SortedDictionary<AssemblyEmitContext.MemberKey, ProviderAdapter>(((ShapeRenderer.RendererDefaults)(object)lu.GetPageInfo()).MemberComparer);
 	}
 	private AssemblyEmitContext GetEmitContext() {
 		// Only the top scope owns an emit context; children borrow the parent's.

@@ -1,7 +1,7 @@
 /// <summary>
 /// Has no members. It only serves as a common base type.
 /// </summary>
-internal abstract class ResourceBase
+internal abstract partial class ResourceBase
 {
     /// <summary>
     /// Constructor

@@ -105,8 +105,8 @@ internal sealed class ResourceCounter:
 		}
 	}
 
-	public override void HandleOperator(IndirectObject owner, ArrayAtom operands, string name, int index) {
-		base.HandleOperator(owner, operands, name, index);
+	public override void ExecuteOperator(IndirectObject owner, ArrayAtom operands, string name, int index) {
+		base.ExecuteOperator(owner, operands, name, index);
 		if (name == ManifestStrings.ResolveString(-42046403)) {
 			// Once vector alpha is found, later graphics-state operators skip the resource lookup.
 			if (!GetImageInfo().HasVectorAlpha) {

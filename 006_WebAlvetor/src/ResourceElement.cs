@@ -1,5 +1,5 @@
 internal sealed partial class ResourceElement : StyledBase {
-    public ResourceLoader Loader;
+    public ImageFormat Loader;
 
     public ResourceElement() {
     }
@@ -8,7 +8,7 @@ internal sealed partial class ResourceElement : StyledBase {
     /// Decoding is delegated to RecordParser starting at offset.
     /// </summary>
     public static Color32 FromBytes(byte[] data, int offset) {
-        return RecordParser.ReadColor(data, offset);
+        return RecordParser.DecodeRgba(data, offset);
     }
 
     [System.Runtime.CompilerServices.SpecialName]

@@ -76,9 +76,9 @@ internal sealed partial class ResourceLinkElement : Element
 	/// <summary>
 	/// Loading succeeds only when the underlying atom is a dictionary.
 	/// </summary>
-	public override bool TryLoad(Atom atom, IndirectObject indirectObject)
+	public override bool Initialize(Atom atom, IndirectObject indirectObject)
 	{
-		return base.TryLoad(atom, indirectObject) && (GetAtom() is DictAtom);
+		return base.Initialize(atom, indirectObject) && (GetAtom() is DictAtom);
 	}
 
 	/// <summary>
@@ -175,9 +175,9 @@ internal sealed partial class ResourceLinkElement : Element
 	/// <summary>
 	/// Names and Child are cached and rebuilt on next access after this.
 	/// </summary>
-	public override void ClearCache()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.ClearCache();
+		base.__nabafefce17067d440d36972f();
 		Names = null;
 		Child = null;
 	}

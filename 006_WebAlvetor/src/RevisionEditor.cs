@@ -117,7 +117,7 @@ internal sealed class RevisionEditor
         HtmlEngine d = Document().HtmlOptionsProperty.Engine;
         // Only engines other than these three pass; the message names the engine that was
         // rejected.
-        if (d == HtmlEngine.Default || d == HtmlEngine.MSHtml || d == HtmlEngine.WebKit)
+        if (d == HtmlEngine.Gecko || d == HtmlEngine.MSHtml || d == HtmlEngine.WebKit)
         {
             throw new Exception(ManifestStrings.ResolveString(-42392224) + Document().HtmlOptionsProperty.Engine + ManifestStrings.ResolveString(-42392227));
         }
@@ -217,7 +217,7 @@ internal sealed class RevisionEditor
         {
             return;
         }
-        PageRegionMarker c = new PageRegionMarker();
+        TextRegionMarker c = new TextRegionMarker();
         int num = 0;
         // Visits every page and marks its bands, then goes back to page 1, so the current page
         // always ends at 1 whatever it was before.
@@ -225,7 +225,7 @@ internal sealed class RevisionEditor
         {
             Document().PageNumber = num + 1;
             PageRef b = (PageRef)Document().IndirectObjectStore[Document().CurrentPage];
-            c.MarkRegions(b, startRect, endRect);
+            c.Process(b, startRect, endRect);
             num++;
         }
         Document().PageNumber = 1;
@@ -286,7 +286,7 @@ internal sealed class RevisionEditor
                 // least one filter found.
                 if (h.HasArea && g && (b != null))
                 {
-                    ElementExtensions.SetValueElement(a, h).SetName(ManifestStrings.ResolveString(-42029623));
+                    ElementExtensions.SetValueElement(a, h).SetCaption(ManifestStrings.ResolveString(-42029623));
                     a.SetFilter(b);
                     foreach (SvgDocument m in list)
                     {

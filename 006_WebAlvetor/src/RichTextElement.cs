@@ -558,7 +558,7 @@ internal sealed partial class RichTextElement : ElementBinding {
 		return minX < left + width && maxX > left && minY < top + height && maxY > top;
 	}
 
-	protected override void SetFocusable(Evaluator2 evaluator, bool hidden) {
+	protected override void SetEnabled(Evaluator2 evaluator, bool hidden) {
 		this.Hidden = hidden;
 	}
 

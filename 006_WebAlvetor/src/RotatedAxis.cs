@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
     /// along the axis, and Cross is its offset across it.
     /// </summary>
     [StructLayout(LayoutKind.Auto)]
-    internal struct RotatedAxis
+    internal partial struct RotatedAxis
     {
         public RotatedAxis(Point2D point, double angle)
         {

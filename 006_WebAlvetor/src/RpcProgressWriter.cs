@@ -14,7 +14,7 @@ internal class RpcProgressWriter : IBufferSink, IPageLoader, IEnabledState
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
-	public bool IsCancellationRequested()
+	public bool IsCancelled()
 	{
 		return cancellationToken.IsCancellationRequested;
 	}
@@ -26,7 +26,7 @@ internal class RpcProgressWriter : IBufferSink, IPageLoader, IEnabledState
 	[System.Runtime.CompilerServices.SpecialName]
 	public bool IsReady()
 	{
-		if (!IsCancellationRequested())
+		if (!IsCancelled())
 		{
 			return false;
 		}
@@ -44,7 +44,7 @@ internal class RpcProgressWriter : IBufferSink, IPageLoader, IEnabledState
 
 	public void Flush()
 	{
-		if (response.MarkCheckpoint() == WriteOutcome.TimedOut)
+		if (response.MarkCheckpoint() == RpcStatus.Failed)
 		{
 			throw new OperationTimedOutException();
 		}
@@ -96,7 +96,7 @@ internal class RpcProgressWriter : IBufferSink, IPageLoader, IEnabledState
 			throw error;
 		}
 		bool flag = true;
-		if (response.Write(buffer, offset, count, ref flag) == WriteOutcome.TimedOut)
+		if (response.Write(buffer, offset, count, ref flag) == RpcStatus.Failed)
 		{
 			throw new OperationTimedOutException();
 		}

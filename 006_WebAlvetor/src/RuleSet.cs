@@ -3,7 +3,7 @@ using System.ComponentModel;
 internal sealed partial class RuleSet
 {
   private bool isEnabled;
-  private RuleSet.cbx[] entries;
+  private RuleSet.PointType[] entries;
   private dje_zETDZ9A22VWVZFL5RXPA4THX4JKTP83DS9RTP77FV4JQBE5Q_ejd[] rules;
   private XRect2 options;
 
@@ -12,7 +12,7 @@ internal sealed partial class RuleSet
   /// </summary>
   internal RuleSet(
     bool isEnabled,
-    RuleSet.cbx[] entries,
+    RuleSet.PointType[] entries,
     dje_zETDZ9A22VWVZFL5RXPA4THX4JKTP83DS9RTP77FV4JQBE5Q_ejd[] rules,
     XRect2 options)
   {
@@ -29,9 +29,9 @@ internal sealed partial class RuleSet
     private set => this.isEnabled = value;
   }
 
-  public RuleSet.cbx[] GetEntries() => this.entries;
+  public RuleSet.PointType[] GetEntries() => this.entries;
 
-  private void SetEntries(RuleSet.cbx[] value) => this.entries = value;
+  private void SetEntries(RuleSet.PointType[] value) => this.entries = value;
 
   public dje_zETDZ9A22VWVZFL5RXPA4THX4JKTP83DS9RTP77FV4JQBE5Q_ejd[] GetRules() => this.rules;
 

@@ -13,7 +13,7 @@ internal sealed class SByteComparer : PrimitiveComparer<sbyte>
         return a - b;
     }
 
-    public override int CompareItems(sbyte a, sbyte b)
+    public override int Difference(sbyte a, sbyte b)
     {
         return a - b;
     }

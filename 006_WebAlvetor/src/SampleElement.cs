@@ -51,9 +51,9 @@ internal partial class SampleElement : Element
     /// <summary>
     /// This element binds only to a dictionary atom.
     /// </summary>
-    public override bool Bind(Atom A_0, IndirectObject A_1)
+    public override bool Initialize(Atom A_0, IndirectObject A_1)
     {
-        return base.Bind(A_0, A_1) && this.GetAtom() is DictAtom;
+        return base.Initialize(A_0, A_1) && this.GetAtom() is DictAtom;
     }
 
     internal override void CollectKeys(List<string> A_0)
@@ -166,9 +166,9 @@ internal partial class SampleElement : Element
         base.SetIntValue(ManifestStrings.ResolveString(-42020939), A_0);
     }
 
-    public override void Reset()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.Reset();
+        base.__nabafefce17067d440d36972f();
         this.FirstValues = null;
         this.SecondValues = null;
     }

@@ -48,10 +48,10 @@ internal sealed partial class SampledFunction2 : WebAlvetor.IG.Elements.Element 
         }
         AttachDocument(source.GetDocument());
     }
-    public override bool TryLoad(WebAlvetor.IG.Atoms.Atom atom, IndirectObject reference) {
+    public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject reference) {
         // Base loading alone is not enough: the element is accepted only when its atom is a
         // dictionary.
-        return base.TryLoad(atom, reference) && GetAtom() is DictAtom;
+        return base.Initialize(atom, reference) && GetAtom() is DictAtom;
     }
     /// <summary>
     /// These seven keys are appended after the base keys; the destination, action and remaining
@@ -231,8 +231,8 @@ internal sealed partial class SampledFunction2 : WebAlvetor.IG.Elements.Element 
     /// <summary>
     /// Drops every cached child wrapper so the next access rebuilds them from the underlying atoms.
     /// </summary>
-    public override void ClearCache() {
-        base.ClearCache();
+    public override void __nabafefce17067d440d36972f() {
+        base.__nabafefce17067d440d36972f();
         ParentItem = null;
         Header = null;
         Footer = null;

@@ -22,10 +22,10 @@ sealed class ScaleLinePair : DualMeasureBase, IPageSource, IAngleProvider, IPage
 
     BlendMode4 IPageSource.GetContentStream()
     {
-        return PageVisibility.rsi();
+        return Flags.GetMode();
     }
 
-    Color32 IPageSource.__n54b7360c1acebf30c548649e()
+    Color32 IPageSource.GetResources()
     {
         return this.startPoint;
     }

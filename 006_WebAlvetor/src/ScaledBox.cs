@@ -8,7 +8,7 @@ internal sealed class ScaledBox : ElementNode2
   public ScaledBox(XmlSceneLoader loader)
     : base(loader, (ElementNode2.PendingState) new ScaledBox.ScaledBoxState())
   {
-    this.aesh = false;
+    this.Enabled = false;
     this.Load();
   }
 

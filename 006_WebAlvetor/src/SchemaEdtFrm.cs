@@ -15,7 +15,7 @@ internal class NamedIndexedElement : Element
 
     public NamedIndexedElement(Atom current, IndirectObject context) : this()
     {
-        if (!CanInitialize(current, context))
+        if (!Initialize(current, context))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -23,7 +23,7 @@ internal class NamedIndexedElement : Element
 
     public NamedIndexedElement(IndirectObject context) : this()
     {
-        if (!CanInitialize(context))
+        if (!Initialize(context))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
@@ -45,10 +45,10 @@ internal class NamedIndexedElement : Element
         AttachDocument(x.GetDocument());
     }
 
-    public override bool CanInitialize(Atom potential, IndirectObject context)
+    public override bool Initialize(Atom potential, IndirectObject context)
     {
         // Initialization also needs the underlying atom to be a dictionary.
-        return base.CanInitialize(potential, context) && GetAtom() is DictAtom;
+        return base.Initialize(potential, context) && GetAtom() is DictAtom;
     }
 
     internal override void CollectKeys(List<string> results)
@@ -124,9 +124,9 @@ internal class NamedIndexedElement : Element
         SetIntValue(ManifestStrings.ResolveString(-42020882), x);
     }
 
-    public override void Reset()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.Reset();
+        base.__nabafefce17067d440d36972f();
     }
 }
 
@@ -141,7 +141,7 @@ internal sealed partial class TextListElement : LabelElement3
 
     public TextListElement(Atom current, IndirectObject context) : this()
     {
-        if (!CanInitialize(current, context))
+        if (!Initialize(current, context))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -149,7 +149,7 @@ internal sealed partial class TextListElement : LabelElement3
 
     public TextListElement(IndirectObject context) : this()
     {
-        if (!CanInitialize(context))
+        if (!Initialize(context))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
@@ -273,9 +273,9 @@ internal sealed partial class TextListElement : LabelElement3
         SetStringValue(ManifestStrings.ResolveString(-42073366), x);
     }
 
-    public override void Reset()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.Reset();
+        base.__nabafefce17067d440d36972f();
         // The cached list wrapper is dropped so it is rebuilt after reset.
         listItems = null;
     }

@@ -21,7 +21,7 @@ internal sealed class ScopedLock : IDisposable,ClipRegion.IChangeListener {
 		else Guard.Clear();
 		}
 	public ScopedLock(PathBuilder3 in_Element){
-		if(in_Element!=null) Guard.SetFrom(ref in_Element.Path);
+		if(in_Element!=null) Guard.SetFrom(ref in_Element.path);
 		else Guard.Clear();
 		}
 	/// <summary>
@@ -36,7 +36,7 @@ internal sealed class ScopedLock : IDisposable,ClipRegion.IChangeListener {
 	public ScopedLock Clone() {
 		return new ScopedLock(this);
 		}
-	private ref ClipRegion GetRegion() {return ref this.Guard.Handle.Region;}
+	private ref ClipRegion GetRegion() {return ref this.Guard.Handle.Target;}
 	private ref ClipRegion.RegionSnapshot GetSnapshot() {return ref this.Guard.Descriptor;}
 	private ClipRegion.IChangeListener GetListener() {
 		// Changes are reported back to the handle only while it is tracking; otherwise no listener
@@ -52,6 +52,6 @@ internal sealed class ScopedLock : IDisposable,ClipRegion.IChangeListener {
 		// Releases the current guard before the new path is added, so the union starts from a
 		// released state.
 		Guard.Release();
-		GetRegion().UnionPath(ref this.Guard.Descriptor, ref in_Element.Path, GetListener());
+		GetRegion().UnionPath(ref this.Guard.Descriptor, ref in_Element.path, GetListener());
 		}
 	}

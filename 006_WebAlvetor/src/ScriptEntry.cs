@@ -1,5 +1,5 @@
 [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto)]
-internal struct ScriptEntry {
+internal partial struct ScriptEntry {
     public double value;
     public ResourceMap resources;
     public string text;

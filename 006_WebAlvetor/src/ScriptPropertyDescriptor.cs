@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 
 [Category("Settings")]
-internal sealed class ScriptPropertyDescriptor : Interop.IAccessorDescriptor<ScriptCallInfo>
+internal sealed partial class ScriptPropertyDescriptor : Interop.IAccessorDescriptor<ScriptCallInfo>
 {
 	private bool configurable;
 

@@ -30,7 +30,7 @@ internal sealed partial class SectionElement2 : Element
 
     public SectionElement2(Element e, CreateMode s = CreateMode.Reference) : this() { if (s == CreateMode.Dereference) { SetOwnsAtom(true); } if (s == CreateMode.Normalized) { SetOwnsAtom(false); } AttachDocument(e.GetDocument()); }
 
-    public override bool IsValid(Atom atom, IndirectObject type) => base.IsValid(atom, type) && GetAtom() is DictAtom;
+    public override bool Initialize(Atom atom, IndirectObject type) => base.Initialize(atom, type) && GetAtom() is DictAtom;
 
     internal override void CollectKeys(List<string> s) {
         base.CollectKeys(s);
@@ -115,8 +115,8 @@ internal sealed partial class SectionElement2 : Element
     /// <summary>
     /// Drops the cached child elements so the next access rebuilds them from the atom.
     /// </summary>
-    public override void Reset() {
-        base.Reset();
+    public override void __nabafefce17067d440d36972f() {
+        base.__nabafefce17067d440d36972f();
         Header = null;
         Left = null;
         Right = null;

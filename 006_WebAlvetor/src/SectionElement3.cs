@@ -263,9 +263,9 @@ internal sealed partial class SectionElement3 : SimpleElement2
         SetDoubleValue(ManifestStrings.ResolveString(-42019536), value);
     }
 
-    public override void ClearCache()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.ClearCache();
+        base.__nabafefce17067d440d36972f();
         // The cached wrappers are dropped after the base cache is cleared.
         BodyItems = null;
         HeaderItems = null;

@@ -39,11 +39,11 @@ internal sealed partial class SequenceElement : Element
 		this.AttachDocument(src.GetDocument());
 	}
 
-	public override bool Init(Atom atom, IndirectObject document)
+	public override bool Initialize(Atom atom, IndirectObject document)
 	{
 		// Only a dictionary atom is accepted; any other atom makes Init fail and the atom
 		// constructor throw.
-		return base.Init(atom, document) && this.GetAtom() is DictAtom;
+		return base.Initialize(atom, document) && this.GetAtom() is DictAtom;
 	}
 
 	internal override void CollectKeys(List<string> keys)
@@ -191,9 +191,9 @@ internal sealed partial class SequenceElement : Element
 	/// <summary>
 	/// Cached child wrappers are dropped so they are rebuilt from the atom on next access.
 	/// </summary>
-	public override void Reset()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.Reset();
+		base.__nabafefce17067d440d36972f();
 		this.Target = null;
 		this.Values = null;
 		this.Source = null;

@@ -49,9 +49,9 @@ internal sealed partial class SequenceElement2 : Element
 	/// <summary>
 	/// Import succeeds only for dictionary atoms.
 	/// </summary>
-	public override bool ImportElement(Atom a, IndirectObject b)
+	public override bool Initialize(Atom a, IndirectObject b)
 	{
-		return base.ImportElement(a, b) && GetAtom() is DictAtom;
+		return base.Initialize(a, b) && GetAtom() is DictAtom;
 	}
 
 	internal override void CollectKeys(List<string> a)
@@ -121,9 +121,9 @@ internal sealed partial class SequenceElement2 : Element
 	/// <summary>
 	/// Clears the three cached children so they are reloaded after reset.
 	/// </summary>
-	public override void ResetObject()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.ResetObject();
+		base.__nabafefce17067d440d36972f();
 		firstChild = null;
 		secondChild = null;
 		thirdChild = null;

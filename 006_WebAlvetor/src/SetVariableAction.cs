@@ -5,12 +5,9 @@
             return ManifestStrings.ResolveString(-42059675);
         }
 
-        public override OperatorKind Kind
+        public override OperatorKind Kind()
         {
-            get
-            {
                 return OperatorKind.SetVariable;
-            }
         }
 
         /// <summary>

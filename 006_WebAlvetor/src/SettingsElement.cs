@@ -7,7 +7,7 @@ using WebAlvetor.IG.Atoms;
 /// Settings element with enabled, name, hint, tooltip and content keys. Unlike the other element
 /// types, it owns its atom from construction.
 /// </summary>
-internal sealed class SettingsElement : ElementBase3
+internal sealed partial class SettingsElement : ElementBase3
 {
     public SettingsElement() : 
             base()
@@ -124,7 +124,7 @@ internal sealed class SettingsElement : ElementBase3
             out_doc.BeginElement( ManifestStrings.ResolveString(-42032679) );
             GetTooltip();
             out_doc.BeginElement( ManifestStrings.ResolveString(-42074012) );
-            GetContent();
+            _ = Text;
         }
         catch (System.Exception ex)
         {
@@ -182,20 +182,14 @@ internal sealed class SettingsElement : ElementBase3
     /// <summary>
     /// Overrides the base content accessors so they read the content key as a string value.
     /// </summary>
-    [System.Runtime.CompilerServices.SpecialName]
-    public override string GetContent()
+    public override string Text
     {
-        return this.GetStringValue( ManifestStrings.ResolveString(-42074012) );
+        get { return this.GetStringValue( ManifestStrings.ResolveString(-42074012) ); }
+        set { this.SetStringValue( ManifestStrings.ResolveString(-42074012), value ); }
     }
 
-    [System.Runtime.CompilerServices.SpecialName]
-    public override void SetContent(string value)
+    public override void __nabafefce17067d440d36972f()
     {
-        this.SetStringValue( ManifestStrings.ResolveString(-42074012), value );
-    }
-
-    public override void ClearCache()
-    {
-        base.ClearCache();
+        base.__nabafefce17067d440d36972f();
     }
 }

@@ -2,7 +2,7 @@
 /// An immutable gradient descriptor. The coefficients array is stored as given, not copied, so
 /// changes the caller makes to it show through.
 /// </summary>
-internal sealed class ShadingData
+internal sealed partial class ShadingData
 {
       private AffineTransform colorSpace;
       private double startX;

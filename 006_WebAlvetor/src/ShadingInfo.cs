@@ -12,7 +12,9 @@ internal sealed class ShadingInfo
 		Axial,
 		Radial,
 		FreeForm,
-		Lattice
+		Lattice,
+		// Read by LineLayoutWriter as the run's vertical writing mode; native value not shown: distinct placeholder value.
+		Vertical = 5
 	}
 
 	internal ShadingInfo(PinnedBufferBinding name, ShadingInfo.ShadingKind type, double[] data)

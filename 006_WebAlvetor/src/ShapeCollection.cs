@@ -35,7 +35,7 @@ internal sealed class ShapeCollection
                 shader = new PointsetBlock(lighting);
                 break;
             case ShaderCodeWriter.ShaderKind.Pointset_Color:
-                shader = new aon(lighting);
+                shader = new PointColorShaderWriter(lighting);
                 break;
             case ShaderCodeWriter.ShaderKind.Lineset_Test:
                 shader = new LinesetTestShader(lighting);

@@ -68,7 +68,7 @@ internal sealed class ShapeDrawer2
 			radius.SetY(CoordinateTransform.Identity(this.GetOptions().CornerSize.Height / 2.0));
 		}
 		// Fill is done before stroke, so that the outline is drawn on top of the fill.
-		if (this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.BothDrawAndFill || this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.Paint)
+		if (this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.Both || this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.Paint)
 		{
 			this.ApplyPaint();
 			// A result of zero or less from the drawing call is treated as a failure.
@@ -77,7 +77,7 @@ internal sealed class ShapeDrawer2
 				throw IGException.Create(ManifestStrings.ResolveString(-42343369));
 			}
 		}
-		if (this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.BothDrawAndFill || this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.Draw)
+		if (this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.Both || this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.Draw)
 		{
 			this.ApplyPen();
 			if (this.GetTarget().Doc.StrokeRoundRect(radius.GetX(), radius.GetY(), true) <= 0)
@@ -89,7 +89,7 @@ internal sealed class ShapeDrawer2
 
 	private void DrawOval()
 	{
-		if (this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.BothDrawAndFill || this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.Paint)
+		if (this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.Both || this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.Paint)
 		{
 			this.ApplyPaint();
 			if (this.GetTarget().Doc.DrawOval(true) <= 0)
@@ -97,7 +97,7 @@ internal sealed class ShapeDrawer2
 				throw IGException.Create(ManifestStrings.ResolveString(-42340766));
 			}
 		}
-		if (this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.BothDrawAndFill || this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.Draw)
+		if (this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.Both || this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.Draw)
 		{
 			this.ApplyPen();
 			if (this.GetTarget().Doc.DrawOval(false) <= 0)
@@ -110,7 +110,7 @@ internal sealed class ShapeDrawer2
 	private void DrawLine()
 	{
 		// A line is only stroked; the Paint mode draws nothing.
-		if (this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.BothDrawAndFill || this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.Draw)
+		if (this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.Both || this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.Draw)
 		{
 			this.ApplyPen();
 			if (this.GetTarget().Doc.DrawPath(Vector2.FormatAll(this.GetPoints(false)), false) <= 0)
@@ -122,7 +122,7 @@ internal sealed class ShapeDrawer2
 
 	private void DrawPolygon()
 	{
-		if (this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.BothDrawAndFill || this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.Paint)
+		if (this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.Both || this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.Paint)
 		{
 			this.ApplyPaint();
 			if (this.GetTarget().Doc.DrawPath(Vector2.FormatAll(this.GetPoints(true)), true) <= 0)
@@ -130,7 +130,7 @@ internal sealed class ShapeDrawer2
 				throw IGException.Create(ManifestStrings.ResolveString(-42340780));
 			}
 		}
-		if (this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.BothDrawAndFill || this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.Draw)
+		if (this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.Both || this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.Draw)
 		{
 			this.ApplyPen();
 			if (this.GetTarget().Doc.DrawPath(Vector2.FormatAll(this.GetPoints(true)), false) <= 0)

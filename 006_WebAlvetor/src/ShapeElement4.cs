@@ -2,7 +2,7 @@ using System;
 using System.Xml;
 using System.Collections.Generic;
 
-internal class ShapeElement4 : NodeBase
+internal class ShapeElement4 : StyledElementBase
 {
     protected AttributeReader2 clipResource;
 
@@ -17,9 +17,9 @@ internal class ShapeElement4 : NodeBase
     public ShapeElement4(ElementNode2 parent, ShapeElement4.ElementState state) : base(parent, state)
     {
         // Definice typu
-        TypeName = ManifestStrings.ResolveString(-42057207);
+        TagName = ManifestStrings.ResolveString(-42057207);
 
-        LoadAttributes();
+        Load();
 
         CompleteInitialization();
     }
@@ -35,9 +35,9 @@ internal class ShapeElement4 : NodeBase
     }
 
     // Nacteni a zpracovani pravidla
-    public override void LoadAttributes()
+    public override void Load()
     {
-        base.LoadAttributes();
+        base.Load();
 
         clipResource = Context.GetScopes().ReadScope(Reader);
 
@@ -112,7 +112,7 @@ internal class ShapeElement4 : NodeBase
         }
     }
 
-    public override void ApplyLayout(ContentWriter g, ContextHolder holder, ScopeStack scopes)
+    public override void Write(ContentWriter g, ContextHolder holder, ScopeStack scopes)
     {
         if (children.Count <= 0)
         {
@@ -174,7 +174,7 @@ internal class ShapeElement4 : NodeBase
 
                 layer.Concatenate();
 
-                RenderText(layer, text);
+                aids(layer, text);
 
                 layer.ResetMatrix();
 
@@ -186,8 +186,8 @@ internal class ShapeElement4 : NodeBase
 
                 layer.Concatenate();
 
-                element.GetSectionMap().ApplyTo(layer);
-                element.RenderChildren(layer, holder, scopes);
+                element.GetSectionMap().WriteTo(layer);
+                element.Write(layer, holder, scopes);
 
                 // Vraceni puvodni pozice
                 layer.ResetMatrix();
@@ -195,7 +195,7 @@ internal class ShapeElement4 : NodeBase
                 // Presun na dalsi pozici
                 if (element.GetResources() != null)
                 {
-                    AdvancePosition(element.GetResources().Bottom);
+                    aidr(element.GetResources().anlr);
                 }
             }
         }

@@ -47,7 +47,7 @@ internal sealed partial class ShapeLayout<T0, T1> : HashedNameBase where T0 : Pd
 	public string FormatOffset(int x, int y) {
 		// Scales the bounds width and height by x and y and joins the two invariant-format numbers
 		// with a separator.
-		return InvariantNumbers.FormatNumber(bounds.ablj * x) + ManifestStrings.ResolveString(-42047742) + InvariantNumbers.FormatNumber(bounds.ablk * y);
+		return InvariantNumbers.FormatNumber(bounds.Width * x) + ManifestStrings.ResolveString(-42047742) + InvariantNumbers.FormatNumber(bounds.Height * y);
 	}
 
 	/// <summary>
@@ -63,7 +63,7 @@ internal sealed partial class ShapeLayout<T0, T1> : HashedNameBase where T0 : Pd
 		ColorComparison comparison;
 		double left, top, right, bottom;
 		Bounds3 markBounds = default;
-		NativeTextRun.LayoutRequest request = new NativeTextRun.LayoutRequest(NativeTextRun.ColorSpace2.Rgb, NativeTextRun.ya.Outline, 0);
+		NativeTextRun.LayoutRequest request = new NativeTextRun.LayoutRequest(NativeTextRun.ColorSpace2.Rgb, LayoutOptions.Outline, 0);
 		pending = run.LayoutRun(request);
 		if (pending.GetSource() == 0) {
 			return string.Empty;
@@ -88,16 +88,16 @@ internal sealed partial class ShapeLayout<T0, T1> : HashedNameBase where T0 : Pd
 		top = 0d;
 		right = 0d;
 		bottom = 0d;
-		pending.GetSettings().agbk().wgl(ref left, ref top, ref right, ref bottom);
-		finalTransform.GetBounds(left, top, right, bottom, out bounds.ablh, out bounds.abli, out bounds.ablj, out bounds.ablk);
+		pending.GetSettings().ToBuilder().GetExtents(ref left, ref top, ref right, ref bottom);
+		finalTransform.GetBounds(left, top, right, bottom, out bounds.X, out bounds.Y, out bounds.Width, out bounds.Height);
 		// An end anchor grows the bounds by the style's start X on every side; for example 2 grows
 		// a box at 10,10 sized 50x20 to one at 8,8 sized 54x24.
 		if (run.EndAnchor() != null) {
 			width = run.Style().GetStartX();
-			bounds.ablh -= width;
-			bounds.abli -= width;
-			bounds.ablj += 2d * width;
-			bounds.ablk += 2d * width;
+			bounds.X -= width;
+			bounds.Y -= width;
+			bounds.Width += 2d * width;
+			bounds.Height += 2d * width;
 		}
 		if (owner.GetResultSet() != null) {
 			clip = owner.GetResultSet().Transform(transform);
@@ -111,10 +111,10 @@ internal sealed partial class ShapeLayout<T0, T1> : HashedNameBase where T0 : Pd
 				return null;
 			}
 			if (comparison == ColorComparison.Contained) {
-				renderedPath = new PdfImageSupport.ValueWrapper<T0, T1>(path, new AffineMatrix3(1d, 0d, 0d, 1d, -bounds.ablh, -bounds.abli));
+				renderedPath = new PdfImageSupport.ValueWrapper<T0, T1>(path, new AffineMatrix3(1d, 0d, 0d, 1d, -bounds.X, -bounds.Y));
 			} else {
 				codec.Assign(path, clip);
-				renderedPath = new PdfImageSupport.ValueWrapper<T0, T1>(path, new AffineMatrix3(1d, 0d, 0d, 1d, -bounds.ablh, -bounds.abli));
+				renderedPath = new PdfImageSupport.ValueWrapper<T0, T1>(path, new AffineMatrix3(1d, 0d, 0d, 1d, -bounds.X, -bounds.Y));
 			}
 		} else {
 			// With no clip, points are shifted by OffsetPoint as they are produced.
@@ -136,10 +136,10 @@ internal sealed partial class ShapeLayout<T0, T1> : HashedNameBase where T0 : Pd
 			}
 			spacing = run.Scale();
 			outline = run.Style();
-			finalTransform.GetBounds(0d, 0d, outline.GetStartX(), outline.GetStartX(), out markBounds.ablh, out markBounds.abli, out markBounds.ablj, out markBounds.ablk);
+			finalTransform.GetBounds(0d, 0d, outline.GetStartX(), outline.GetStartX(), out markBounds.X, out markBounds.Y, out markBounds.Width, out markBounds.Height);
 			// Outline width is the mean size of a square of start X side after the final
 			// transform; for example sizes 4 and 2 give 3.
-			outlineWidth = (Math.Abs(markBounds.ablj) + Math.Abs(markBounds.ablk)) / 2d;
+			outlineWidth = (Math.Abs(markBounds.Width) + Math.Abs(markBounds.Height)) / 2d;
 		}
 		return null;
 	}
@@ -147,8 +147,8 @@ internal sealed partial class ShapeLayout<T0, T1> : HashedNameBase where T0 : Pd
 	private PointD OffsetPoint(PointD point, AffineMatrix3 matrix) {
 		double x, y;
 		matrix.TransformPoint(point.aise, point.aisf, out x, out y);
-		x -= bounds.ablh;
-		y -= bounds.abli;
+		x -= bounds.X;
+		y -= bounds.Y;
 		return new PointD(x, y);
 	}
 

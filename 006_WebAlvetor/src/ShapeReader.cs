@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 /// 负责读取矢量形状数据的结构
 /// </summary>
 [StructLayout( LayoutKind.Auto )]
-internal struct ShapeReader : IDisposable {
+internal partial struct ShapeReader : IDisposable {
     /// <summary>
     /// 底层读写对象
     /// </summary>
@@ -153,7 +153,7 @@ internal struct ShapeReader : IDisposable {
         // keeps the buffer just under 8 KiB.
         int maxBatch = Math.Min( 682, amount );
         int bufferSize = 12;
-        // Each record is 12 bytes: two UInt16 keys followed by two Single offsets.
+        // Each record is 12 bytes: two UInt16 widths followed by two RGBA colours.
         int bufferCount = bufferSize * maxBatch;
 
         if ( buffer.Length < bufferCount )
@@ -168,8 +168,8 @@ internal struct ShapeReader : IDisposable {
                 var item = new ItemFactory();
                 item.Root.First = BitStreamReader.GetUInt16LittleEndian( buffer, i );
                 item.Root.Second = BitStreamReader.GetUInt16LittleEndian( buffer, i + 2 );
-                item.Offset.X = RecordParser.GetSingle( buffer, i + 4 );
-                item.Offset.Y = RecordParser.GetSingle( buffer, i + 8 );
+                item.Offset.X = RecordParser.DecodeRgba( buffer, i + 4 );
+                item.Offset.Y = RecordParser.DecodeRgba( buffer, i + 8 );
                 dst.Add( item );
             }
 
@@ -221,15 +221,15 @@ internal struct ShapeReader : IDisposable {
             // A non-zero mode uses the fixed timing value 3, and no timing field is read from the
             // stream.
             if ( item.source.GetMode() != 0 )
-                item.timing.SetValue( 3 );
+                item.timing.SetInteger( 3 );
             else {
-                if ( !reader.TryReadUInt16( buffer, ref item.timing.Value ) )
+                if ( !reader.TryReadUInt16( buffer, ref item.timing.Raw ) )
                     return ManifestStrings.ResolveString( -42048684 );
                 dataSize += sizeof( ushort );
             }
 
             // A curve flag means the record carries a full paint. Otherwise the record has two
-            // inline Singles stored as a solid-style paint.
+            // inline RGBA colours stored as a solid-style paint.
             if ( item.source.HasCurve() ) {
                 var err = ReadPaint( source, ref item.curve, ref dataSize );
                 if ( err != null )
@@ -241,8 +241,8 @@ internal struct ShapeReader : IDisposable {
                 dataSize += 8;
 
                 var modified = new GlyphPaintSource();
-                modified.glyphTable.X = RecordParser.GetSingle( buffer, 0 );
-                modified.glyphTable.Y = RecordParser.GetSingle( buffer, 4 );
+                modified.glyphTable.First = RecordParser.DecodeRgba( buffer, 0 );
+                modified.glyphTable.Second = RecordParser.DecodeRgba( buffer, 4 );
 
                 item.curve = modified;
             }
@@ -301,8 +301,8 @@ internal struct ShapeReader : IDisposable {
                     dataSize += 8;
 
                     var tmp = new GlyphPaintSource();
-                    tmp.glyphTable.X = RecordParser.GetSingle( buffer, 0 );
-                    tmp.glyphTable.Y = RecordParser.GetSingle( buffer, 4 );
+                    tmp.glyphTable.First = RecordParser.DecodeRgba( buffer, 0 );
+                    tmp.glyphTable.Second = RecordParser.DecodeRgba( buffer, 4 );
 
                     dst = tmp;
                     break;
@@ -411,8 +411,8 @@ internal struct ShapeReader : IDisposable {
         if ( gradientCount <= 0 )
             dst.Slots = null;
         else {
-            // Each entry is 10 bytes: a key byte and a Single, then a second key byte and a second
-            // Single.
+            // Each entry is 10 bytes: a key byte and an RGBA colour, then a second key byte and a
+            // second colour.
             const int itemSize = 2 + sizeof( Single ) * 2;
 
             // For example, 3 entries give 30 bytes, and the shared buffer grows when it is smaller
@@ -431,9 +431,9 @@ internal struct ShapeReader : IDisposable {
             uint i = 0;
             while ( i < gradientCount ) {
                 gradient[ i ].Keys.First = buffer[ startOffset ];
-                gradient[ i ].Values.X = RecordParser.GetSingle( buffer, startOffset + 1 );
+                gradient[ i ].Values.First = RecordParser.DecodeRgba( buffer, startOffset + 1 );
                 gradient[ i ].Keys.Second = buffer[ startOffset + 5 ];
-                gradient[ i ].Values.Y = RecordParser.GetSingle( buffer, startOffset + 6 );
+                gradient[ i ].Values.Second = RecordParser.DecodeRgba( buffer, startOffset + 6 );
 
                 i++;
                 startOffset += itemSize;
@@ -470,7 +470,7 @@ internal struct ShapeReader : IDisposable {
     /// <summary>
     /// 复用既有形状对象的路径接收器
     /// </summary>
-    private sealed class ReusingFigureSink : DualListCache<ItemAccessBase, ValueNode2>.IPathSink {
+    private sealed partial class ReusingFigureSink : DualListCache<ItemAccessBase, ValueNode2>.IPathSink {
         /// <summary>
         /// 本类的唯一参数，表示需要填充的形状数据对象
         /// </summary>
@@ -553,19 +553,19 @@ internal struct ShapeReader : IDisposable {
 
             if ( last is ConnectorPath.FixedSegment arc ) {
                 arc.Control.Second = controlLoc;
-                arc.Endpoints.Second = lastPoint = newLoc;
+                arc.End.Second = lastPoint = newLoc;
             }
             else {
                 // A curve replacing a straight segment swaps in a midpoint connector and keeps the
                 // original start point.
                 var tmp = new ConnectorPath.MidpointConnector();
 
-                tmp.Endpoints.First = last.Endpoints.First;
-                tmp.Midpoint = controlLoc;
-                tmp.Endpoints.Second = lastPoint = newLoc;
+                tmp.End.First = last.End.First;
+                tmp.Target = controlLoc;
+                tmp.End.Second = lastPoint = newLoc;
                 segments[ segmentIndex ] = tmp;
             }
-            previousPoint = last.Endpoints.First;
+            previousPoint = last.End.First;
             segmentIndex++;
         }
 
@@ -585,16 +585,16 @@ internal struct ShapeReader : IDisposable {
 
                 tmp.Corner = arc.Control.First;
 
-                tmp.Endpoints.First = arc.Endpoints.First;
-                tmp.Endpoints.Second = lastPoint = newLoc;
+                tmp.End.First = arc.End.First;
+                tmp.End.Second = lastPoint = newLoc;
 
                 segments[ segmentIndex ] = tmp;
             }
             else {
-                last.Endpoints.Second = lastPoint = newLoc;
+                last.End.Second = lastPoint = newLoc;
             }
 
-            previousPoint = last.Endpoints.First;
+            previousPoint = last.End.First;
             segmentIndex++;
         }
 
@@ -673,7 +673,7 @@ internal struct ShapeReader : IDisposable {
     /// <summary>
     /// 收集新形状对象的路径接收器
     /// </summary>
-    private sealed class FigureCollectingSink : DualListCache<ItemAccessBase, ValueNode2>.IPathSink {
+    private sealed partial class FigureCollectingSink : DualListCache<ItemAccessBase, ValueNode2>.IPathSink {
         /// <summary>
         /// 本类的唯一参数，表示需要填充的形状数据对象
         /// </summary>
@@ -733,7 +733,7 @@ internal struct ShapeReader : IDisposable {
             var arc = new ConnectorPath.FixedSegment();
 
             arc.Control.First = controlLoc;
-            arc.Endpoints.First = lastPoint = newLoc;
+            arc.End.First = lastPoint = newLoc;
 
             current.Segments.Add( arc );
         }
@@ -746,7 +746,7 @@ internal struct ShapeReader : IDisposable {
 
             var seg = new ConnectorPath.DirectSegment();
 
-            seg.Endpoints.First = lastPoint = newLoc;
+            seg.End.First = lastPoint = newLoc;
             current.Segments.Add( seg );
         }
 

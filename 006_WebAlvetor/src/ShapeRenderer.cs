@@ -26,7 +26,7 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 	// --------------------------------- IMAGES ----------------------------------
 
 	private Slot<SourcePair> CreateImage(ElementBase element, ISystemSnapshot colorTransform, bool resolved) {
-		switch (element.Kind()) {
+		switch (element.Holder()) {
 			case ElementKind2.DefineBits:
 			case ElementKind2.DefineBitsJpeg2:
 			case ElementKind2.DefineBitsJpeg3:
@@ -1345,7 +1345,7 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 			if (changes.GetRoot() != null || Anchor.HasValue) {
 				bool pushed = false;
 				try {
-					context.ApplyClipRegion(changes.GetRoot() != null ? changes.GetRoot().BackgroundColor : Anchor.Value, clipRoot, ref pushed);
+					context.ApplyClipRegion(changes.GetRoot() != null ? changes.GetRoot().Payload : Anchor.Value, clipRoot, ref pushed);
 				}
 				finally {
 					if (pushed) {
@@ -1533,7 +1533,7 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 		}
 		OpcodeBase shape = segment._painter as OpcodeBase;
 		if (shape == null) {
-			switch (segment._painter.Kind()) {
+			switch (segment._painter.Holder()) {
 				case ElementKind2.DefineButton:
 				case ElementKind2.DefineButton2:
 				case ElementKind2.ButtonNode:
@@ -1902,7 +1902,7 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 				if (!NumericHelper.IsNearZero(fontSize)) {
 					byte weight;
 					if (text.GetMarkup() != null) {
-						weight = text.GetMarkup().Weight;
+						weight = text.GetMarkup().Mode;
 					}
 					else {
 						weight = 255;
@@ -1941,13 +1941,13 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 					}
 					if (text.GetFontFamilyOverride().HasValue) {
 						switch (text.GetFontFamilyOverride().Value) {
-							case AutoSizeMode.Full:
+							case ParagraphAlign.Right:
 								style.HorizontalPositioning = 1d;
 								break;
-							case AutoSizeMode.Half:
+							case ParagraphAlign.Center:
 								style.HorizontalPositioning = 0.5;
 								break;
-							case AutoSizeMode.Fit:
+							case ParagraphAlign.Justify:
 								if (!aligned || text.IsLineBreakable()) {
 									style.HorizontalScale = 1d;
 								}
@@ -2974,7 +2974,7 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 			}
 			if (!firstSlot.IsNull()) {
 				blendParent.PushState();
-				blendParent.GetDrawState().SetState(firstSlot.Handle);
+				blendParent.GetDrawState().SetFillColor(firstSlot.Handle);
 				blendParent.ApplyPageBox(form);
 				blendParent.PopState();
 			}
@@ -2983,7 +2983,7 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 			if (!pushed) {
 				blendParent.PushState();
 			}
-			blendParent.GetDrawState().SetState(stateSlot.Handle);
+			blendParent.GetDrawState().SetFillColor(stateSlot.Handle);
 			blendParent.ApplyPageBox(form);
 			if (!pushed) {
 				blendParent.PopState();
@@ -3038,9 +3038,9 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 				}
 				filterParent.PushState();
 				try {
-					double distance = shadow.GetDistance();
+					double distance = shadow.__n403c097cdf0d67bcec41e824();
 					if (!NumericHelper.IsNearZeroSubnormal(distance)) {
-						double angle = shadow.GetAngle();
+						double angle = shadow.__n2336061e1c3a99aeebbd393f();
 						// The shadow is offset by 20 × distance along its angle. For example,
 						// distance 4 at angle 0 moves it 80 units in x.
 						filterParent.ApplyTransform(new AffineMatrix3(1d, 0d, 0d, 1d, 20d * distance * Math.Cos(angle), 20d * distance * Math.Sin(angle)));
@@ -3095,7 +3095,7 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 						}
 						states[level] = state;
 					}
-					filterParent.GetDrawState().SetState(state.Handle);
+					filterParent.GetDrawState().SetFillColor(state.Handle);
 					bool clipped = false;
 					// When a fill is given, as it is while drawing clip content, the shadow uses
 					// it instead of the shadow colour.

@@ -2,7 +2,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 
 [StructLayout(LayoutKind.Auto)]
-struct SharedHandle2
+partial struct SharedHandle2
 {
 	public ClipRegion Target;
 	int[] shareCount;

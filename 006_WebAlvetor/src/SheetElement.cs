@@ -75,10 +75,10 @@ internal sealed partial class SheetElement : SampleElement
     }
 
     /// <include file='all_elements.xml' path='//all/elements[@type="SheetElement"]/__nc7bbc7ddab846c397055ac3e/*' />
-    override public bool __nc7bbc7ddab846c397055ac3e(Atom o, IndirectObject doc)
+    override public bool Initialize(Atom o, IndirectObject doc)
     {
         // Valid only when the owning document is a stream object, as created by AttachDocument.
-        return base.__nc7bbc7ddab846c397055ac3e(o, doc) && GetOwningDocument() is StreamObject;
+        return base.Initialize(o, doc) && GetOwningDocument() is StreamObject;
     }
 
     internal override void CollectKeys(List<string> names)

@@ -3,7 +3,7 @@ internal sealed class ShortComparer : PrimitiveComparer<short>
     /// <summary>
     /// Subtraction cannot overflow, since both shorts widen to int; -32768 - 32767 gives -65535.
     /// </summary>
-    public override int __n305af6874c645aa2fe5caef5(short x, short y)
+    public override int Difference(short x, short y)
     {
         return x - y;
     }

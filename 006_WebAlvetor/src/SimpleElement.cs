@@ -35,8 +35,8 @@ internal sealed class SimpleElement : CompositeElement5
         AttachDocument(element.GetDocument());
     }
 
-    public override void Reset()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.Reset();
+        base.__nabafefce17067d440d36972f();
     }
 }

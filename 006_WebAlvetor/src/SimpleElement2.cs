@@ -65,12 +65,12 @@ using WebAlvetor.IG.Elements;
 		/// 
 		/// </summary>
 		/// <returns>true if and only if the element is derived from the provided source</returns>
-		public override bool __nc7bbc7ddab846c397055ac3e( Atom atom, IndirectObject source )
+		public override bool Initialize( Atom atom, IndirectObject source )
 		{
 
 			// Besides the base check, the atom must be a dictionary, because every value here is
 			// read by dictionary key.
-			return base.__nc7bbc7ddab846c397055ac3e(atom,source) && GetAtom() is DictAtom;
+			return base.Initialize(atom,source) && GetAtom() is DictAtom;
 		}
 
 		public override ElementFlags GetKeyKind( string key ){

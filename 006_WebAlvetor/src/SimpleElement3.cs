@@ -28,10 +28,10 @@ internal class SimpleElement3 : WebAlvetor.IG.Elements.Element {
         }
         AttachDocument(source.GetDocument());
     }
-    public override bool TryLoad(WebAlvetor.IG.Atoms.Atom atom, IndirectObject reference) {
-        return base.TryLoad(atom, reference) && (GetAtom() is DictAtom || GetAtom() is StringAtom);
+    public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject reference) {
+        return base.Initialize(atom, reference) && (GetAtom() is DictAtom || GetAtom() is StringAtom);
     }
-    public override void Reset() {
-        base.Reset();
+    public override void __nabafefce17067d440d36972f() {
+        base.__nabafefce17067d440d36972f();
     }
 }

@@ -52,9 +52,9 @@ internal sealed partial class SourceElement : WebAlvetor.IG.Elements.Element {
 	/// The base load must succeed first; a non-dictionary atom is rejected even when the base
 	/// accepts it.
 	/// </summary>
-	public override bool TryLoad(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document) {
+	public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document) {
 		// Only a dictionary atom is a valid instance of this element.
-		if (!base.TryLoad(atom, document) || !(this.GetAtom() is DictAtom)) return false;
+		if (!base.Initialize(atom, document) || !(this.GetAtom() is DictAtom)) return false;
 		return true;
 	}
 
@@ -233,8 +233,8 @@ internal sealed partial class SourceElement : WebAlvetor.IG.Elements.Element {
 	/// <summary>
 	/// After release the item cache is dropped, so it must not be used again.
 	/// </summary>
-	public override void Release() {
-		base.Release();
+	public override void __nabafefce17067d440d36972f() {
+		base.__nabafefce17067d440d36972f();
 		// Clear references.
 		ItemCache = null;
 	}

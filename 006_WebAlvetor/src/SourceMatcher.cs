@@ -33,7 +33,7 @@ internal sealed partial class SourceMatcher : CompositeMatcher
 		if (Mode == RuleMode.Default)
 		{
 			// An empty array has no first element to test, so it falls through to null.
-			atom = ((array.Count <= 0) ? null : context.Resolve(array[0]));
+			atom = ((array.Count <= 0) ? null : context.ResolveAtom(array[0]));
 			if (atom is NumberAtom)
 			{
 				return FindTypedTemplate(path);

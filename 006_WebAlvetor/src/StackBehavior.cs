@@ -17,7 +17,7 @@ internal sealed class StackBehavior : Operation
                 return ManifestStrings.ResolveString(-42059069);
             }
 
-            public override OperatorKind Kind => OperatorKind.PushDuplicate;
+            public override OperatorKind Kind() => OperatorKind.PushDuplicate;
 
             public override Expression2 Accept(Evaluator2 evaluator)
             {

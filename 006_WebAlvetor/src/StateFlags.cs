@@ -4,7 +4,7 @@ using System;
 /// Byte-sized button flags. The four state bits in the low nibble form StateMask, while the filter
 /// and blend-mode bits sit above it.
 /// </summary>
-internal struct StateFlags
+internal partial struct StateFlags
 {
 	private StateFlag flags;
 

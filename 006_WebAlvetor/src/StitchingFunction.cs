@@ -52,9 +52,9 @@ internal sealed partial class StitchingFunction : WebAlvetor.IG.Elements.Element
 	/// <summary>
 	/// Loading succeeds only when the base load works and the atom is a dictionary.
 	/// </summary>
-	public override bool TryLoad(WebAlvetor.IG.Atoms.Atom atom, IndirectObject indirectObject)
+	public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject indirectObject)
 	{
-		return base.TryLoad(atom, indirectObject) && this.GetAtom() is DictAtom;
+		return base.Initialize(atom, indirectObject) && this.GetAtom() is DictAtom;
 	}
 
 	/// <summary>
@@ -195,9 +195,9 @@ internal sealed partial class StitchingFunction : WebAlvetor.IG.Elements.Element
 		this.SetStringValue(ManifestStrings.ResolveString(-42045496), value);
 	}
 
-	public override void ClearCache()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.ClearCache();
+		base.__nabafefce17067d440d36972f();
 		this.boundsArray = null;
 		this.functions = null;
 	}

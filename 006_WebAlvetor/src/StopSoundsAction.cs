@@ -5,12 +5,9 @@
             return ManifestStrings.ResolveString(-42059610);
         }
 
-        public override OperatorKind Kind
+        public override OperatorKind Kind()
         {
-            get
-            {
                 return OperatorKind.StopSounds;
-            }
         }
 
         /// <summary>

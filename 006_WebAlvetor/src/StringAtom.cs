@@ -54,7 +54,7 @@ internal sealed class StringAtom : Atom, System.IEquatable<StringAtom>, System.I
 	[Description("The text of the string.")]
 	public string Text
 	{
-		set { this.Handle.SetStringProp(LookupKeys.LookupKey15, 0, value); GC.KeepAlive(this); }
+		get { return this.Handle.GetStringProp(LookupKeys.LookupKey15, 0); } set { this.Handle.SetStringProp(LookupKeys.LookupKey15, 0, value); GC.KeepAlive(this); }
 	}
 
 	/// <summary>The raw un-encoded bytes of the string.</summary>
@@ -62,6 +62,7 @@ internal sealed class StringAtom : Atom, System.IEquatable<StringAtom>, System.I
 	[Description("The raw un-encoded bytes of the string.")]
 	public byte[] RawBytes
 	{
+		get { byte[] bytes = ImageGlueHelpers2.ReadBytesSkipping(this.Handle, LookupKeys.LookupKey15, 0, 0, 0); GC.KeepAlive(this); return bytes; }
 		// Unlike the byte-array constructor, a null value here throws when Length is read.
 		set { this.Handle.SetDataProp(LookupKeys.LookupKey15, 0, value, value.Length); GC.KeepAlive(this); }
 	}
@@ -165,7 +166,7 @@ internal struct IntPoint2
 /// <summary>
 /// All state lives in one byte, so it round-trips unchanged through ToByte and FromByte.
 /// </summary>
-internal struct GradientState
+internal partial struct GradientState
 {
 	// bits 0-3 = record count, bits 4-5 = color interpolation mode, bits 6-7 = spread method
 
@@ -284,7 +285,7 @@ internal sealed class ImageResources : OpcodeBase
 	public Bounds2 Palette;
 	public StrokeFlags Filter;
 
-	public override ElementKind2 GetObjectKind()
+	public override ElementKind2 Holder()
 	{
 		return ElementKind2.ImageResources;
 	}

@@ -49,10 +49,10 @@ internal sealed partial class StringListElement : WebAlvetor.IG.Elements.Element
   this.AttachDocument(a.GetDocument());
  }
 
- public override bool TryLoad(Atom a, IndirectObject b)
+ public override bool Initialize(Atom a, IndirectObject b)
  {
   // A successful base load is not enough; the atom must also be a dictionary.
-  return base.TryLoad(a, b) && this.GetAtom() is DictAtom;
+  return base.Initialize(a, b) && this.GetAtom() is DictAtom;
  }
 
  internal override void CollectKeys(List<string> a)
@@ -157,9 +157,9 @@ internal sealed partial class StringListElement : WebAlvetor.IG.Elements.Element
   this.SetStringValue(ManifestStrings.ResolveString(-42045466), a);
  }
 
- public override void Release()
+ public override void __nabafefce17067d440d36972f()
  {
-  base.Release();
+  base.__nabafefce17067d440d36972f();
   this.nameList = null;
  }
 }

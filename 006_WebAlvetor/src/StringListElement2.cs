@@ -14,7 +14,7 @@ sealed internal partial class StringListElement2 : WebAlvetor.IG.Elements.Elemen
 	/// <summary>
 	/// Loading succeeds only when the atom is a dictionary.
 	/// </summary>
-	public override bool Load(WebAlvetor.IG.Atoms.Atom a, IndirectObject c) { return base.Load(a, c) && GetAtom() is DictAtom; }
+	public override bool Initialize(WebAlvetor.IG.Atoms.Atom a, IndirectObject c) { return base.Initialize(a, c) && GetAtom() is DictAtom; }
 
 	internal override void CollectKeys(List<string> p) {
 		base.CollectKeys(p);
@@ -73,8 +73,8 @@ sealed internal partial class StringListElement2 : WebAlvetor.IG.Elements.Elemen
 	public void SetCount(int? a) { SetIntValue(ManifestStrings.ResolveString(-42011642), a); }
 	#endregion
 
-	public override void ClearCache() {
-		base.ClearCache();
+	public override void __nabafefce17067d440d36972f() {
+		base.__nabafefce17067d440d36972f();
 		Child = null;
 		Items = null;
 	}

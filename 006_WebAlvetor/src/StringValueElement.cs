@@ -42,11 +42,11 @@ internal sealed partial class StringValueElement : Element
         this.AttachDocument(A_0.GetDocument());
     }
 
-    public override bool Bind(Atom A_0, IndirectObject A_1)
+    public override bool Initialize(Atom A_0, IndirectObject A_1)
     {
         // The element binds only to a dictionary atom; any other atom makes the constructors
         // throw.
-        return base.Bind(A_0, A_1) && this.GetAtom() is DictAtom;
+        return base.Initialize(A_0, A_1) && this.GetAtom() is DictAtom;
     }
 
     internal override void CollectKeys(List<string> A_0)
@@ -165,9 +165,9 @@ internal sealed partial class StringValueElement : Element
     /// <summary>
     /// The cached matrix wrapper is cleared so it is rebuilt after a reset.
     /// </summary>
-    public override void Reset()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.Reset();
+        base.__nabafefce17067d440d36972f();
         this.ChildElement = null;
     }
 }

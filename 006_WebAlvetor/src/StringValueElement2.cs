@@ -45,9 +45,9 @@ internal sealed partial class StringValueElement2 : Element
 	/// <summary>
 	/// Binding also fails unless the bound atom is a dictionary.
 	/// </summary>
-	public override bool Bind(Atom atom, IndirectObject owner)
+	public override bool Initialize(Atom atom, IndirectObject owner)
 	{
-		return base.Bind(atom, owner) && GetAtom() is DictAtom;
+		return base.Initialize(atom, owner) && GetAtom() is DictAtom;
 	}
 
 	internal override void CollectKeys(List<string> keys)
@@ -120,9 +120,9 @@ internal sealed partial class StringValueElement2 : Element
 		SetNameValue(ManifestStrings.ResolveString(-42023255), value);
 	}
 
-	public override void ClearCache()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.ClearCache();
+		base.__nabafefce17067d440d36972f();
 		Target = null;
 	}
 }

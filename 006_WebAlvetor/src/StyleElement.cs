@@ -33,10 +33,10 @@ if (b == CreateMode.NotOwned) SetOwnsAtom(false);
 AttachDocument(a.GetDocument());
 		}
 
-	public override bool __nc7bbc7ddab846c397055ac3e(Atom a, IndirectObject b)
+	public override bool Initialize(Atom a, IndirectObject b)
 		{
 // The atom must be a dictionary even when the base check passes; otherwise the constructors throw.
-return base.__nc7bbc7ddab846c397055ac3e(a, b) ? this.GetAtom()is DictAtom ? true : false : false;
+return base.Initialize(a, b) ? this.GetAtom()is DictAtom ? true : false : false;
 		}
 
 	internal override void CollectKeys(List<string> a)

@@ -103,9 +103,9 @@ internal sealed partial class StyleRule : Element
     /// <summary>
     /// The base check must pass first; this adds the requirement that the atom is a dictionary.
     /// </summary>
-    public override bool __nc7bbc7ddab846c397055ac3e(Atom a, IndirectObject b)
+    public override bool Initialize(Atom a, IndirectObject b)
     {
-        return base.__nc7bbc7ddab846c397055ac3e(a, b) && GetAtom() is DictAtom;
+        return base.Initialize(a, b) && GetAtom() is DictAtom;
     }
 	
 	/// <summary>
@@ -472,7 +472,7 @@ internal sealed partial class StyleRule : Element
 			}
 
 			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42073780));
-			UriAction action = alin();
+			UriAction action = GetUriAction();
 			if (action != null)
 			{
 				if (action.GetReference() == null && GetVisitor() != null)

@@ -42,8 +42,8 @@ internal sealed partial class StyledElement3 : Element
 		}
 		AttachDocument(element.GetDocument());
 	}
-	public override bool Bind(Atom atom, IndirectObject obj) {
-		return base.Bind(atom, obj) && GetAtom() is DictAtom;
+	public override bool Initialize(Atom atom, IndirectObject obj) {
+		return base.Initialize(atom, obj) && GetAtom() is DictAtom;
 	}
 	/// <summary>
 	/// Base-class flags take precedence; this class classifies a key only when the base returns
@@ -253,8 +253,8 @@ internal sealed partial class StyledElement3 : Element
 	/// Drops the cached sub-element wrappers so that the next access builds them again from the
 	/// dictionary.
 	/// </summary>
-	public override void ClearCache() {
-		base.ClearCache();
+	public override void __nabafefce17067d440d36972f() {
+		base.__nabafefce17067d440d36972f();
 		leadingNames = null;
 		excludedNames = null;
 		innerElement = null;

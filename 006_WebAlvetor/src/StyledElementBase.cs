@@ -98,8 +98,8 @@ internal abstract partial class StyledElementBase : ElementNode2
 	{
 		if (flags == 0)
 			return flags;
-		if (ContentPrefix != null)
-			writer.AppendRawLine(ContentPrefix);
+		if (LocalTransform != null)
+			writer.AppendMatrix(LocalTransform);
 
 		StyleData data = (StyleData)Pending;
 		bool opacityApplied = false;

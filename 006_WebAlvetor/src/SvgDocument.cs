@@ -95,9 +95,9 @@ internal sealed partial class SvgDocument : Element
 	public SvgDocument(Atom identity, IndirectObject indirectObject)
 		: this()
 	{
-		// The identity and object must pass Matches, meaning the base rules plus a dictionary
+		// The identity and object must pass Initialize, meaning the base rules plus a dictionary
 		// atom, or construction fails.
-		if (!Matches(identity, indirectObject))
+		if (!Initialize(identity, indirectObject))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
@@ -106,7 +106,7 @@ internal sealed partial class SvgDocument : Element
 	public SvgDocument(IndirectObject indirectObject)
 		: this()
 	{
-		if (!Matches(indirectObject))
+		if (!Initialize(indirectObject))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
@@ -136,9 +136,9 @@ internal sealed partial class SvgDocument : Element
 	/// <summary>
 	/// The base rules must pass first; beyond them only a dictionary atom is accepted.
 	/// </summary>
-	public override bool Matches(Atom identity, IndirectObject indirectObject)
+	public override bool Initialize(Atom identity, IndirectObject indirectObject)
 	{
-		if (base.Matches(identity, indirectObject))
+		if (base.Initialize(identity, indirectObject))
 		{
 			return GetAtom() is DictAtom;
 		}
@@ -420,9 +420,9 @@ internal sealed partial class SvgDocument : Element
 	/// <summary>
 	/// Drops the cached child wrappers after the base reset, so the next access reads them again.
 	/// </summary>
-	public override void Reset()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.Reset();
+		base.__nabafefce17067d440d36972f();
 		Head = null;
 		Style = null;
 		Defs = null;

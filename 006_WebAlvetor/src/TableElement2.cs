@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq.Expressions;
 using WebAlvetor.IG.Atoms;
-using WebAlvetor.IG.Attributes;
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class TableElement2 : WebAlvetor.IG.Elements.Element
@@ -72,9 +71,9 @@ internal sealed partial class TableElement2 : WebAlvetor.IG.Elements.Element
   this.TryLoad(new StreamObject(a.ObjectSoup));
  }
 
- public override bool TryLoad(Atom a, IndirectObject b)
+ public override bool Initialize(Atom a, IndirectObject b)
  {
-  return base.TryLoad(a, b) && this.GetAtom() is DictAtom;
+  return base.Initialize(a, b) && this.GetAtom() is DictAtom;
  }
 
  internal override void CollectKeys(List<string> a)
@@ -414,9 +413,9 @@ internal sealed partial class TableElement2 : WebAlvetor.IG.Elements.Element
  /// <summary>
  /// Drops the cached child elements after the base class has released.
  /// </summary>
- public override void Release()
+ public override void __nabafefce17067d440d36972f()
  {
-  base.Release();
+  base.__nabafefce17067d440d36972f();
   this.rangeList = null;
   this.offsetList = null;
   this.itemSpec = null;

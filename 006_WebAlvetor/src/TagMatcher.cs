@@ -43,7 +43,7 @@ internal sealed partial class TagMatcher : CompositeMatcher
         switch (Mode)
         {
         case TagMatcher.TagMode.Pages:
-            resolution = document.Resolve(dictionary[ManifestStrings.ResolveString(-42045466)]) as NameAtom;
+            resolution = document.ResolveAtom(dictionary[ManifestStrings.ResolveString(-42045466)]) as NameAtom;
             // An explicit Type name is checked first; the key tests below only run when it is
             // absent or not one of the names compared.
             if (resolution != null)
@@ -60,28 +60,28 @@ internal sealed partial class TagMatcher : CompositeMatcher
             }
             // Keys that are missing or that resolve to null or a reference do not count as
             // present.
-            if (!PdfLexerBase.IsNullOrReferenceAtom(document.Resolve(dictionary[ManifestStrings.ResolveString(-42021727)])))
+            if (!PdfLexerBase.IsNullOrReferenceAtom(document.ResolveAtom(dictionary[ManifestStrings.ResolveString(-42021727)])))
             {
                 return SelectChild(map, PdfObjectKind.Pages);
             }
-            if (!PdfLexerBase.IsNullOrReferenceAtom(document.Resolve(dictionary[ManifestStrings.ResolveString(-42058550)])))
+            if (!PdfLexerBase.IsNullOrReferenceAtom(document.ResolveAtom(dictionary[ManifestStrings.ResolveString(-42058550)])))
             {
                 return SelectChild(map, PdfObjectKind.Page);
             }
             break;
         case TagMatcher.TagMode.Outlines:
-            resolution = document.Resolve(dictionary[ManifestStrings.ResolveString(-42045466)]) as NameAtom;
+            resolution = document.ResolveAtom(dictionary[ManifestStrings.ResolveString(-42045466)]) as NameAtom;
             // && binds tighter than ||, so a matching Type name or the absence of both keys gives
             // the outline root; everything else is treated as an outline item.
             if (resolution != null && resolution.Text == ManifestStrings.ResolveString(-42073758) ||
-                (PdfLexerBase.IsNullOrReferenceAtom(document.Resolve(dictionary[ManifestStrings.ResolveString(-42010767)])) &&
-                 PdfLexerBase.IsNullOrReferenceAtom(document.Resolve(dictionary[ManifestStrings.ResolveString(-42010631)]))))
+                (PdfLexerBase.IsNullOrReferenceAtom(document.ResolveAtom(dictionary[ManifestStrings.ResolveString(-42010767)])) &&
+                 PdfLexerBase.IsNullOrReferenceAtom(document.ResolveAtom(dictionary[ManifestStrings.ResolveString(-42010631)]))))
             {
                 return SelectChild(map, PdfObjectKind.Outlines);
             }
             return SelectChild(map, PdfObjectKind.OutlineItem);
         case TagMatcher.TagMode.StructTreeRoot:
-            resolution = document.Resolve(dictionary[ManifestStrings.ResolveString(-42045466)]) as NameAtom;
+            resolution = document.ResolveAtom(dictionary[ManifestStrings.ResolveString(-42045466)]) as NameAtom;
             if (resolution != null)
             {
                 value = resolution.Text;
@@ -96,19 +96,19 @@ internal sealed partial class TagMatcher : CompositeMatcher
             }
             // Either key present is enough for a root; the element keys are checked only after
             // both are absent.
-            if (!PdfLexerBase.IsNullOrReferenceAtom(document.Resolve(dictionary[ManifestStrings.ResolveString(-42032802)])) ||
-                !PdfLexerBase.IsNullOrReferenceAtom(document.Resolve(dictionary[ManifestStrings.ResolveString(-42032725)])))
+            if (!PdfLexerBase.IsNullOrReferenceAtom(document.ResolveAtom(dictionary[ManifestStrings.ResolveString(-42032802)])) ||
+                !PdfLexerBase.IsNullOrReferenceAtom(document.ResolveAtom(dictionary[ManifestStrings.ResolveString(-42032725)])))
             {
                 return SelectChild(map, PdfObjectKind.StructTreeRoot);
             }
-            if (!PdfLexerBase.IsNullOrReferenceAtom(document.Resolve(dictionary[ManifestStrings.ResolveString(-42045496)])) ||
-                !PdfLexerBase.IsNullOrReferenceAtom(document.Resolve(dictionary[ManifestStrings.ResolveString(-42071027)])))
+            if (!PdfLexerBase.IsNullOrReferenceAtom(document.ResolveAtom(dictionary[ManifestStrings.ResolveString(-42045496)])) ||
+                !PdfLexerBase.IsNullOrReferenceAtom(document.ResolveAtom(dictionary[ManifestStrings.ResolveString(-42071027)])))
             {
                 return SelectChild(map, PdfObjectKind.StructElem);
             }
             break;
         case TagMatcher.TagMode.StructElem:
-            resolution = document.Resolve(dictionary[ManifestStrings.ResolveString(-42045466)]) as NameAtom;
+            resolution = document.ResolveAtom(dictionary[ManifestStrings.ResolveString(-42045466)]) as NameAtom;
             if (resolution != null)
             {
                 value = resolution.Text;
@@ -125,24 +125,24 @@ internal sealed partial class TagMatcher : CompositeMatcher
                     return SelectChild(map, PdfObjectKind.OBJR);
                 }
             }
-            if (!PdfLexerBase.IsNullOrReferenceAtom(document.Resolve(dictionary[ManifestStrings.ResolveString(-42045496)])) ||
-                !PdfLexerBase.IsNullOrReferenceAtom(document.Resolve(dictionary[ManifestStrings.ResolveString(-42071027)])))
+            if (!PdfLexerBase.IsNullOrReferenceAtom(document.ResolveAtom(dictionary[ManifestStrings.ResolveString(-42045496)])) ||
+                !PdfLexerBase.IsNullOrReferenceAtom(document.ResolveAtom(dictionary[ManifestStrings.ResolveString(-42071027)])))
             {
                 return SelectChild(map, PdfObjectKind.StructElem);
             }
             // Tested in order, so a dictionary holding keys of more than one kind is classified by
             // the first rule it meets.
-            if (!PdfLexerBase.IsNullOrReferenceAtom(document.Resolve(dictionary[ManifestStrings.ResolveString(-42018472)])))
+            if (!PdfLexerBase.IsNullOrReferenceAtom(document.ResolveAtom(dictionary[ManifestStrings.ResolveString(-42018472)])))
             {
                 return SelectChild(map, PdfObjectKind.MCR);
             }
-            if (!PdfLexerBase.IsNullOrReferenceAtom(document.Resolve(dictionary[ManifestStrings.ResolveString(-42019993)])))
+            if (!PdfLexerBase.IsNullOrReferenceAtom(document.ResolveAtom(dictionary[ManifestStrings.ResolveString(-42019993)])))
             {
                 return SelectChild(map, PdfObjectKind.OBJR);
             }
             break;
         case TagMatcher.TagMode.Geo:
-            resolution = document.Resolve(dictionary[ManifestStrings.ResolveString(-42045466)]) as NameAtom;
+            resolution = document.ResolveAtom(dictionary[ManifestStrings.ResolveString(-42045466)]) as NameAtom;
             if (resolution != null)
             {
                 value = resolution.Text;

@@ -1,7 +1,7 @@
 using System.Runtime.InteropServices;
 
 [StructLayout(LayoutKind.Auto)]
-internal struct TaggedValue
+internal partial struct TaggedValue
 {
   public OperationQueue Value;
   public bool IsTagged;

@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 /// Catalog of array-shaped structure templates: a definition constrains the array size and children
 /// give the element types.
 /// </summary>
-internal sealed class TemplateCatalog : ColorSpaceBase2
+internal sealed partial class TemplateCatalog : ColorSpaceBase2
 {
 	public readonly ExpressionBuilder3 mainTemplate;
 	public readonly ExpressionBuilder3[] childTemplates;
@@ -56,7 +56,7 @@ internal sealed class TemplateCatalog : ColorSpaceBase2
 
 	public static readonly ExpressionBuilder3 OneStreamTemplate = CreateSingleRefTemplate((AtomFlag)1, AtomType.Discrete);
 
-	public static readonly ExpressionBuilder3 OneAnyTemplate = CreateTemplate(ColorSpaceBase2.CreateMinValue(), (AtomFlag)1, new TemplateCatalog.TemplateSpec(-1, new ExpressionBuilder3[] { AtomType.Discrete.WithFlags(new FlagBase[] { ValueNode.Create() }) }));
+	public static readonly ExpressionBuilder3 OneAnyTemplate = CreateTemplate(ColorSpaceBase2.CreateMinValue(), (AtomFlag)1, new TemplateCatalog.TemplateSpec(-1, new ExpressionBuilder3[] { AtomType.Discrete.WithConditions(new FlagBase[] { ValueNode.Create() }) }));
 
 	public static readonly ExpressionBuilder3 ZeroDigestTemplate = CreateZeroDigestTemplate(ColorSpaceBase2.CreateMinValue());
 

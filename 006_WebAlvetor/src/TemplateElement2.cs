@@ -46,7 +46,7 @@ internal sealed partial class TemplateElement2 : WebAlvetor.IG.Elements.Element 
     public TemplateElement2(Element a, CreateMode b = CreateMode.Clone) : this() { if (b==CreateMode.CloneLocalized) { SetOwnsAtom(true); } if (b==CreateMode.CloneUnlocalized) { SetOwnsAtom(false); } AttachDocument(a.GetDocument()); }
     
     /// <remarks/>
-    public override bool TryInitialize(WebAlvetor.IG.Atoms.Atom a, IndirectObject b) { return base.TryInitialize(a, b) && GetAtom() is DictAtom; }
+    public override bool Initialize(WebAlvetor.IG.Atoms.Atom a, IndirectObject b) { return base.Initialize(a, b) && GetAtom() is DictAtom; }
     
     /// <remarks/>
     public override ElementFlags GetKeyKind(string a) {
@@ -110,10 +110,10 @@ internal sealed partial class TemplateElement2 : WebAlvetor.IG.Elements.Element 
     }
 
     /// <remarks/>
-    public override void ClearCache() {
+    public override void __nabafefce17067d440d36972f() {
        // Base state is cleared first; every cached child is then dropped so the getters rebuild
        // them from the dictionary on next access.
-       base.ClearCache();
+       base.__nabafefce17067d440d36972f();
        Caption = null;
        Scope = null;
        Binding = null;

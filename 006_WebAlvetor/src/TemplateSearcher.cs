@@ -8,7 +8,7 @@ using System.Runtime.CompilerServices;
 /// a string's width against a font; the type itself is passed as the options object to the
 /// measuring helper.
 /// </summary>
-internal sealed class TemplateSearcher : ImageGlueHelpers.ITextOptions
+internal sealed partial class TemplateSearcher : ImageGlueHelpers.ITextOptions
 {
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	private ImageGlueHelpers.TextMetricsSettings metrics;
@@ -288,7 +288,7 @@ internal sealed class TemplateSearcher : ImageGlueHelpers.ITextOptions
 	/// Exposes the font's glyph map, single glyph widths, kerning pairs and default width to the
 	/// measuring helper. As a struct it is passed by ref.
 	/// </summary>
-	private struct MatchSource : ImageGlueHelpers.IGlyphMetrics<CodePoint, KeyPair<CodePoint, CodePoint>>
+	private partial struct MatchSource : ImageGlueHelpers.IGlyphMetrics<CodePoint, KeyPair<CodePoint, CodePoint>>
 	{
 		public FontObject Source;
 

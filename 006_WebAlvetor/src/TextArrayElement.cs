@@ -58,9 +58,9 @@ internal sealed partial class TextArrayElement : Element
     /// Accepts an atom only if the base check passes and the atom is a dictionary, so array or name
     /// atoms are rejected.
     /// </summary>
-    public override bool __nc7bbc7ddab846c397055ac3e(Atom a, IndirectObject b)
+    public override bool Initialize(Atom a, IndirectObject b)
     {
-        return base.__nc7bbc7ddab846c397055ac3e(a, b) 
+        return base.Initialize(a, b) 
             && GetAtom() is DictAtom; 
     }
 
@@ -264,9 +264,9 @@ internal sealed partial class ContainerElement8 : Element
 
     }
 
-    public override bool __nc7bbc7ddab846c397055ac3e(Atom a, IndirectObject b)
+    public override bool Initialize(Atom a, IndirectObject b)
     {
-        return base.__nc7bbc7ddab846c397055ac3e(a, b) 
+        return base.Initialize(a, b) 
             && GetAtom() is DictAtom; 
     }
 
@@ -548,9 +548,9 @@ internal sealed class ValueElement2 : SampleElement
 
     }
 
-    public override bool __nc7bbc7ddab846c397055ac3e(Atom a, IndirectObject b)
+    public override bool Initialize(Atom a, IndirectObject b)
     {
-        return base.__nc7bbc7ddab846c397055ac3e(a, b) 
+        return base.Initialize(a, b) 
             && GetOwningDocument() is StreamObject; 
     }
 
@@ -686,9 +686,9 @@ internal sealed class ReferenceElement2 : ColorSpaceElement2
     /// <summary>
     /// Accepts array or name atoms only, not dictionaries.
     /// </summary>
-    public override bool __nc7bbc7ddab846c397055ac3e(Atom a, IndirectObject b)
+    public override bool Initialize(Atom a, IndirectObject b)
     {
-        return base.__nc7bbc7ddab846c397055ac3e(a, b) 
+        return base.Initialize(a, b) 
             && (GetAtom() is ArrayAtom 
                 || GetAtom() is NameAtom); 
     }
@@ -740,9 +740,9 @@ internal sealed partial class SlotElement : Element
 
     }
 
-    public override bool __nc7bbc7ddab846c397055ac3e(Atom a, IndirectObject b)
+    public override bool Initialize(Atom a, IndirectObject b)
     {
-        return base.__nc7bbc7ddab846c397055ac3e(a, b) 
+        return base.Initialize(a, b) 
             && GetAtom() is DictAtom; 
     }
 

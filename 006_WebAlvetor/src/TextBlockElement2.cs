@@ -36,9 +36,9 @@ internal sealed class TextBlockElement2 : Element {
         AttachDocument (a.GetDocument ());
     }
 
-    public override bool Init (Atom a, IndirectObject b) {
+    public override bool Initialize (Atom a, IndirectObject b) {
         // Init fails unless the bound atom is a dictionary, which makes the constructors throw.
-        return base.Init (a, b) && (GetAtom () is DictAtom);
+        return base.Initialize (a, b) && (GetAtom () is DictAtom);
     }
 
     internal override void CollectKeys (List<string> a) {
@@ -117,7 +117,7 @@ internal sealed class TextBlockElement2 : Element {
         SetStringValue (ManifestStrings.ResolveString (-42074043), a);
     }
 
-    public override void Hide () {
-        base.Hide ();
+    public override void __nabafefce17067d440d36972f () {
+        base.__nabafefce17067d440d36972f ();
     }
 }

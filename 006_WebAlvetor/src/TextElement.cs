@@ -51,9 +51,9 @@ internal sealed class TextElement : Element
     /// <summary>
     /// Loading succeeds only for dictionary atoms.
     /// </summary>
-    public override bool TryLoad(Atom a, IndirectObject b)
+    public override bool Initialize(Atom a, IndirectObject b)
     {
-        return base.TryLoad(a, b) && GetAtom() is DictAtom;
+        return base.Initialize(a, b) && GetAtom() is DictAtom;
     }
     internal override void CollectKeys(List<string> a)
     {
@@ -125,8 +125,8 @@ internal sealed class TextElement : Element
     {
         SetStringValue(ManifestStrings.ResolveString(-42020565), a);
     }
-    public override void ClearCache()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.ClearCache();
+        base.__nabafefce17067d440d36972f();
     }
 }

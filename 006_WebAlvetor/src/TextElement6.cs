@@ -3,7 +3,7 @@ using WebAlvetor.IG.Elements;
 using WebAlvetor.IG.Atoms;
 using System.Collections.Generic;
 
-internal sealed class TextElement6 : ElementBase3
+internal sealed partial class TextElement6 : ElementBase3
 {
     /// <summary>
     /// New instances own their atom by default. The element constructor can override this through
@@ -100,8 +100,8 @@ internal sealed class TextElement6 : ElementBase3
             }
 
             visitor.Enter(ManifestStrings.ResolveString(-42074012));
-            // Choices is read only to run its lookup under the key just entered.
-            _ = Choices;
+            // Text is read only to run its lookup under the key just entered.
+            _ = Text;
             return;
         }
         catch (Exception ex)
@@ -116,7 +116,7 @@ internal sealed class TextElement6 : ElementBase3
         }
     }
 
-    public override string Choices
+    public override string Text
     {
         get
         {
@@ -128,8 +128,8 @@ internal sealed class TextElement6 : ElementBase3
         }
     }
 
-    public override void ClearCache()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.ClearCache();
+        base.__nabafefce17067d440d36972f();
     }
 }

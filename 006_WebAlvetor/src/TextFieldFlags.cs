@@ -4,7 +4,7 @@ using System;
 /// Packs the sixteen boolean options of a text field into one 16-bit word, so GetBits and SetBits
 /// can move them all at once.
 /// </summary>
-internal struct TextFieldFlags
+internal partial struct TextFieldFlags
 {
     private TextFieldFlags.Flags2 flags;
 

@@ -104,7 +104,7 @@ internal sealed class TextLabelElement : Annotation2
 		double wordSpacing = doc.TextStyle.WordSpacing;
 		FormXObject result;
 		try {
-			FormCanvas canvas = new FormCanvas(doc, 600d, 44d);
+			FormPage canvas = new FormPage(doc, 600d, 44d);
 			doc.CurrentPage = canvas.GetPageId();
 			rect.AddRectangle(doc.PageSize.ToBuilder());
 			doc.DrawColor.ColorString = color.ColorString;
@@ -124,7 +124,7 @@ internal sealed class TextLabelElement : Annotation2
 			// Fill alpha becomes about a tenth of the stroke alpha, rounded: 255 gives 26.
 			doc.DrawColor.Alpha = (doc.DrawColor.Alpha + 5) / 10;
 			doc.FillRect(10d, 10d);
-			FormXObject form = canvas.CreateForm();
+			FormXObject form = canvas.ToFormXObject();
 			form.BoundingBox = doc.DrawRectangle;
 			aspect = doc.DrawRectangle.Width / doc.DrawRectangle.Height;
 			result = form;

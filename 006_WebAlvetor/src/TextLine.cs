@@ -69,7 +69,7 @@ sealed class TextLine
 	public ListMarkers.ListMarker GetStyle()
 	{
 		if (this.Words.Count <= 0) return ListMarkers.ListMarker.None;
-		return this.Words[0].Style;
+		return this.Words[0].Marker;
 	}
 
 	public int GetFontSize()
@@ -373,7 +373,7 @@ sealed class TextLine
 		if (next.Level != chunk.Level || (next.Level > 1 && next.Height + 1 != chunk.Height)) return next.IsItalic == chunk.IsItalic && next.IsFixedPitch == chunk.IsFixedPitch && next.Weight == chunk.Weight && next.ColorSpace == chunk.ColorSpace;
 
 		// Test for alignment consistency.
-		if (this.GetStyle() != ListMarkers.ListMarker.None && chunk.Style != ListMarkers.ListMarker.None) return false;
+		if (this.GetStyle() != ListMarkers.ListMarker.None && chunk.Marker != ListMarkers.ListMarker.None) return false;
 
 		if (this.Words.Count == 1)
 		{

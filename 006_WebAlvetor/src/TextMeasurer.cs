@@ -44,7 +44,7 @@ internal sealed class TextMeasurer : IDisposable
 			state.SetItems<GridPoint> (ItemListFactory.CreateList (ranges));
 			// The extent is the furthest right and bottom edge over every character box, measured
 			// from the origin.
-			foreach (List<RectangleD> line in graphics.MeasureCharRanges<FontDescriptor2> (text, ref font.descriptor, in area, ref state)) {
+			foreach (List<RectangleD> line in graphics.MeasureCharRanges<FontDescriptor2> (text, ref font.m_backing, in area, ref state)) {
 				foreach (RectangleD box in line) {
 					extent.SetX (Math.Max (extent.GetX (), box.X + box.Width));
 					extent.SetY (Math.Max (extent.GetY (), box.Y + box.Height));

@@ -396,7 +396,7 @@ internal sealed class TextOperation {
 		XmlReader reader=null;
 
 		try {
-			textReader = entry.afrd.ryq();
+			textReader = entry.Text.OpenReader();
 			var settings=new XmlReaderSettings();
 			settings.ConformanceLevel=ConformanceLevel.Fragment;
 			settings.IgnoreWhitespace=true;

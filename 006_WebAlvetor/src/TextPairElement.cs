@@ -32,8 +32,8 @@ internal sealed class TextPairElement : Element {
 		AttachDocument(that.GetDocument());
 	}
 	
-	public override bool TryLoad(Atom atom0, IndirectObject options) {
-		return base.TryLoad(atom0, options) && (GetAtom() is DictAtom);
+	public override bool Initialize(Atom atom0, IndirectObject options) {
+		return base.Initialize(atom0, options) && (GetAtom() is DictAtom);
 	}
 	
 	internal override void CollectKeys(System.Collections.Generic.List<string> v) {
@@ -103,7 +103,7 @@ internal sealed class TextPairElement : Element {
 		SetStringValue(ManifestStrings.ResolveString(-42070989), _value_);
 	}
 	
-	public override void Reset() {
-		base.Reset();
+	public override void __nabafefce17067d440d36972f() {
+		base.__nabafefce17067d440d36972f();
 	}
 }

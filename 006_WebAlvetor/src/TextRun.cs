@@ -1,4 +1,4 @@
-internal sealed class TextRun
+internal sealed partial class TextRun
 {
 	public FlagSet Owner;
 
@@ -25,7 +25,7 @@ internal sealed class TextRun
 			{
 				return null;
 			}
-			chars = geometryNode.innerNode.qdx;
+			chars = geometryNode.innerNode.symbols;
 		}
 		else
 		{
@@ -54,7 +54,7 @@ internal sealed class TextRun
 	}
 
 	[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto)]
-	internal struct GlyphEntry
+	internal partial struct GlyphEntry
 	{
 		public uint CharIndex;
 

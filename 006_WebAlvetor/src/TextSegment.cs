@@ -566,7 +566,7 @@ internal sealed partial class TextSegment
         double m22 = 1.0;
         double offsetX = 0.0;
         double offsetY = 0.0;
-        matrix.Matrix.GetElements(ref m11, ref m12, ref m21, ref m22, ref offsetX, ref offsetY);
+        matrix._nativeXTransform.GetTransform(ref m11, ref m12, ref m21, ref m22, ref offsetX, ref offsetY);
         GC.KeepAlive(matrix);
         int count = points.Length;
 

@@ -24,7 +24,7 @@ internal sealed partial class TextStyle3 : IDisposable
 	{
 		// A satisfied handle right after creation means the native style could not be made, so
 		// construction fails rather than leaving an unusable object.
-		nativeStyle = TextStyleHandle.Create ();
+		nativeStyle = TextStyleHandle.qkw ();
 		if (nativeStyle.IsSatisfied ())
 			throw IGException.Create (ManifestStrings.ResolveString (-42398696));
 		owner = null;
@@ -69,6 +69,7 @@ internal sealed partial class TextStyle3 : IDisposable
 	[Description ("A string representation of the style.")]
 	public String  StyleDescription
 	{
+		get { return nativeStyle.GetTextValue (); }
 		set 
 		{
 			// Every setter below follows the same pattern: write through to the native style, then
@@ -80,6 +81,7 @@ internal sealed partial class TextStyle3 : IDisposable
 	[Category("Settings")]
 	[Description ("The text size (points).")]
 	public Double  Size {
+		get { return nativeStyle.GetDouble1 (); }
 		set {
 			nativeStyle.SetDouble1 (value);
 			GC.KeepAlive (this);
@@ -96,6 +98,7 @@ internal sealed partial class TextStyle3 : IDisposable
 	[Category("Settings")]
 	[Description ("The inter-character spacing (points).")]
 	public Double  CharacterSpacing {
+		get { return nativeStyle.GetDouble3 (); }
 		set {
 			nativeStyle.SetDouble3 (value);
 			GC.KeepAlive (this);
@@ -104,6 +107,7 @@ internal sealed partial class TextStyle3 : IDisposable
 	[Category("Settings")]
 	[Description ("The inter-word spacing (points).")]
 	public Double  WordSpacing {
+		get { return nativeStyle.GetDouble4 (); }
 		set {
 			nativeStyle.SetDouble4 (value);
 			GC.KeepAlive (this);
@@ -180,6 +184,7 @@ internal sealed partial class TextStyle3 : IDisposable
 	[Category("Settings")]
 	[Description ("Whether to synthesize and apply an italic style.")]
 	public Boolean  Italic {
+		get { return nativeStyle.GetFlag4 (); }
 		set {
 			nativeStyle.SetFlag4 (value);
 			GC.KeepAlive (this);
@@ -188,6 +193,7 @@ internal sealed partial class TextStyle3 : IDisposable
 	[Category("Settings")]
 	[Description ("Whether to synthesize and apply a bold style.")]
 	public Boolean  Bold {
+		get { return nativeStyle.GetFlag5 (); }
 		set {
 			nativeStyle.SetFlag5 (value);
 			GC.KeepAlive (this);
@@ -196,6 +202,7 @@ internal sealed partial class TextStyle3 : IDisposable
 	[Category("Settings")]
 	[Description ("Whether to preserve white space characters for plain text.")]
 	public Boolean  PreserveWhitespace {
+		get { return nativeStyle.GetFlag6 (); }
 		set {
 			nativeStyle.SetFlag6 (value);
 			GC.KeepAlive (this);
@@ -203,7 +210,8 @@ internal sealed partial class TextStyle3 : IDisposable
 	}
 	[Category("Settings")]
 	[Description ("The kerning of type.")]
-	public TypeKerning  Kerning {
+	public KerningMode  Kerning {
+		get { return (KerningMode) (nativeStyle.GetInt2 ()); }
 		set {
 			nativeStyle.SetInt2 ((int) (value));
 			GC.KeepAlive (this);
@@ -211,7 +219,8 @@ internal sealed partial class TextStyle3 : IDisposable
 	}
 	[Category("Settings")]
 	[Description ("The usage of characters.")]
-	public CharUsage CharacterUsage {
+	public UsageLevel CharacterUsage {
+		get { return (UsageLevel) (nativeStyle.GetInt3 ()); }
 		set {
 			nativeStyle.SetInt3 ((int) (value));
 			GC.KeepAlive (this);
@@ -228,6 +237,7 @@ internal sealed partial class TextStyle3 : IDisposable
 	[Category("Settings")]
 	[Description ("The default text direction.")]
 	public Justification  TextDirection {
+		get { return (Justification) (nativeStyle.GetInt4 ()); }
 		set {
 			nativeStyle.SetInt4 ((int) (value));
 			GC.KeepAlive (this);
@@ -236,6 +246,7 @@ internal sealed partial class TextStyle3 : IDisposable
 	[Category("Settings")]
 	[Description ("The ID of the current font.")]
 	public int FontId {
+		get { return nativeStyle.GetInt5 (); }
 		set {
 			nativeStyle.SetInt5 (value);
 			GC.KeepAlive (this);
@@ -244,6 +255,7 @@ internal sealed partial class TextStyle3 : IDisposable
 	[Category("Settings")]
 	[Description ("The horizontal positioning factor (0 to 1).")]
 	public Double  HorizontalPositioning {
+		get { return nativeStyle.GetDouble10 (); }
 		set {
 			nativeStyle.SetDouble10 (value);
 			GC.KeepAlive (this);

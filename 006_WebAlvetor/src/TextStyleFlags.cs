@@ -4,7 +4,7 @@ using System;
 /// <summary>
 /// One-byte set of text style bits, which round-trips through ToByte and SetByte.
 /// </summary>
-internal struct TextStyleFlags
+internal partial struct TextStyleFlags
 {
   private TextStyleFlags.TextStyleFlag flags;
 

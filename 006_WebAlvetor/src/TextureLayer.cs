@@ -1,4 +1,4 @@
-internal sealed class TextureLayer : IDocumentHolder {
+internal sealed partial class TextureLayer : IDocumentHolder {
     public float OffsetX;
     public float OffsetY;
     public float[,] Transform;

@@ -50,7 +50,7 @@ internal sealed class ThumbnailJob : ExportBase {
                 document.IndirectObjectStore.Remove(scaled);
             base64 = Convert.ToBase64String(bytes, 0, bytes.Length);
             task.context = new VisionClient(base64, AppConfig.GetTitle());
-            task.context.Feature = VisionClient.FeatureKind.LocalBase64File;
+            task.context.Feature = VisionClient.FeatureKind.Web;
             if (AppConfig.GetTextResolver() != null)
                 task.context.Poster = AppConfig.GetTextResolver();
             // If encoding or sending throws, the task is never added to PendingTasks, while the

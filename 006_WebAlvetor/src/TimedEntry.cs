@@ -2,7 +2,7 @@
 /// Holds a copy of a stack frame plus an optional duration; a duration of zero or less is left out
 /// of the text form.
 /// </summary>
-internal sealed class TimedEntry<T, M> : PairStoreResultBase<T, M> where T : PdfImageSupport.ICodec<T, M>, new()
+internal sealed partial class TimedEntry<T, M> : PairStoreResultBase<T, M> where T : PdfImageSupport.ICodec<T, M>, new()
 {
 	private string label;
 
@@ -27,7 +27,7 @@ internal sealed class TimedEntry<T, M> : PairStoreResultBase<T, M> where T : Pdf
 	{
 		// A null label and a duration of zero or less both become empty strings in the output, so
 		// neither is ever printed as a placeholder.
-		return string.Format(ManifestStrings.ResolveString(-42291466), (labelText == null) ? string.Empty : labelText.abeq(), cursor.ToString(), (duration <= 0.0) ? string.Empty : NumberFormatter.ToInvariantString(duration));
+		return string.Format(ManifestStrings.ResolveString(-42291466), (labelText == null) ? string.Empty : labelText.GetDisplayName(), cursor.ToString(), (duration <= 0.0) ? string.Empty : NumberFormatter.ToInvariantString(duration));
 	}
 
 	public string GetLabel()

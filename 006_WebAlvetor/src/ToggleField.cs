@@ -139,9 +139,9 @@ internal sealed partial class ToggleField : GroupElement15
 	/// <summary>
 	/// Frees hook-ups.
 	/// </summary>
-	public override void ReleaseHooks() {
+	public override void __nabafefce17067d440d36972f() {
 		// The base releases first, then the cached sub-element references are dropped.
-		base.ReleaseHooks();
+		base.__nabafefce17067d440d36972f();
 		content = null;
 		sourceElement = null;
 		destination = null;

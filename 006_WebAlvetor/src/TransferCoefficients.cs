@@ -1,4 +1,4 @@
-internal sealed class TransferCoefficients
+internal sealed partial class TransferCoefficients
 {
     public double[] Numerator;
     public double[] Denominator;

@@ -64,9 +64,9 @@ internal partial class TypedArrayElement : Element
 	/// Binding only counts as successful when the owner is a stream object, so a plain dictionary
 	/// owner is rejected.
 	/// </summary>
-	public override bool Bind(Atom atom, IndirectObject owner)
+	public override bool Initialize(Atom atom, IndirectObject owner)
 	{
-		return base.Bind(atom, owner) && GetOwningDocument() is StreamObject;
+		return base.Initialize(atom, owner) && GetOwningDocument() is StreamObject;
 	}
 
 	internal override void CollectKeys(List<string> keys)
@@ -370,9 +370,9 @@ internal partial class TypedArrayElement : Element
 		return null;
 	}
 
-	public override void ClearCache()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.ClearCache();
+		base.__nabafefce17067d440d36972f();
 		NameList = null;
 		ChildList = null;
 		ExtraData = null;

@@ -18,7 +18,7 @@ internal sealed class UInt64Comparer : PrimitiveComparer<ulong>
 	/// Returns ±1 when the values differ by exactly one and ±2 when the gap is larger. Adding 1 to
 	/// ulong.MaxValue would wrap to 0.
 	/// </summary>
-	public override int CompareAdjacent(ulong x, ulong y)
+	public override int Difference(ulong x, ulong y)
 	{
 		if (x >= y)
 		{

@@ -13,7 +13,7 @@ sealed class UIntComparer : PrimitiveComparer<uint>
         return (x < y) ? -1 : ((x > y) ? 1 : 0);
     }
 
-    public override int __n305af6874c645aa2fe5caef5(uint x, uint y)
+    public override int Difference(uint x, uint y)
     {
         if (x < y)
         {

@@ -8,7 +8,7 @@ internal sealed class UShortComparer : PrimitiveComparer<ushort>
         return a - b;
     }
 
-    public override int CompareKeys(ushort a, ushort b)
+    public override int Difference(ushort a, ushort b)
     {
         return a - b;
     }

@@ -60,9 +60,9 @@ internal sealed partial class UnitIntervalElement : ElementBase3
         AttachDocument(parent.GetDocument());
     }
 
-    internal override void CollectNames(List<string> keys)
+    internal override void CollectKeys(List<string> keys)
     {
-        base.CollectNames(keys);
+        base.CollectKeys(keys);
         keys.AddRange(new string[] { ManifestStrings.ResolveString(-42070989) });
     }
 
@@ -70,9 +70,9 @@ internal sealed partial class UnitIntervalElement : ElementBase3
     /// A non-zero flag from the base class wins, so a key the base already knows is never
     /// reclassified here; unknown keys return zero.
     /// </summary>
-    public override ElementFlags GetPropertyFlags(string key)
+    public override ElementFlags GetKeyKind(string key)
     {
-        ElementFlags flags = base.GetPropertyFlags(key);
+        ElementFlags flags = base.GetKeyKind(key);
         if (flags != 0)
         {
             return flags;
@@ -109,7 +109,7 @@ internal sealed partial class UnitIntervalElement : ElementBase3
     /// line up with the key being visited. If the visitor declines the element, nothing else runs
     /// except the finally block.
     /// </summary>
-    public override void Write(ContentVisitor visitor)
+    public override void Accept(ContentVisitor visitor)
     {
         try
         {
@@ -117,7 +117,7 @@ internal sealed partial class UnitIntervalElement : ElementBase3
             {
                 return;
             }
-            base.Write(visitor);
+            base.Accept(visitor);
             SetVisitor(visitor);
 
             visitor.Visit(ManifestStrings.ResolveString(-42070989));
@@ -188,7 +188,7 @@ internal sealed partial class UnitIntervalElement : ElementBase3
             visitor.Visit(ManifestStrings.ResolveString(-42074012));
             // The tag name is read only for its side effects on the visitor; its value is not
             // checked.
-            GetTagName();
+            _ = Text;
         }
         catch (Exception ex)
         {
@@ -201,23 +201,19 @@ internal sealed partial class UnitIntervalElement : ElementBase3
         }
     }
 
-    public override string GetTagName()
+    public override string Text
     {
-        return GetStringValue(ManifestStrings.ResolveString(-42074012));
-    }
-
-    public override void SetTagName(string value)
-    {
-        SetStringValue(ManifestStrings.ResolveString(-42074012), value);
+        get { return GetStringValue(ManifestStrings.ResolveString(-42074012)); }
+        set { SetStringValue(ManifestStrings.ResolveString(-42074012), value); }
     }
 
     /// <summary>
     /// Drops the cached child elements so the next getter rebuilds them from the underlying
     /// dictionary.
     /// </summary>
-    public override void ClearCache()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.ClearCache();
+        base.__nabafefce17067d440d36972f();
         Metadata = null;
         Values = null;
         Layout = null;

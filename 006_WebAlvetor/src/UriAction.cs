@@ -44,9 +44,9 @@ protected override void AttachDocument (IndirectObject document)
 /// <summary>
 /// Rejects any object whose owner is not a stream, which makes the constructors throw.
 /// </summary>
-public override bool Use (Atom atom , IndirectObject obj) 
+public override bool Initialize (Atom atom , IndirectObject obj) 
 {
- return (base .Use (atom , obj) &&(GetOwningDocument ()is StreamObject )) ;
+ return (base .Initialize (atom , obj) &&(GetOwningDocument ()is StreamObject )) ;
 }
 internal override void CollectKeys (List<string> keys) 
 {
@@ -152,8 +152,8 @@ public void SetMode (string value)
 {
 SetStringValue (ManifestStrings .ResolveString (-42070989) ,value) ;
 }
-public override void ClearCache () 
+public override void __nabafefce17067d440d36972f () 
 {
-base .ClearCache () ;
+base .__nabafefce17067d440d36972f () ;
 }
 }

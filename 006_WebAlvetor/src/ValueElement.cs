@@ -8,7 +8,7 @@ using WebAlvetor.IG.Elements;
 /// Wraps a dictionary atom as a typed element; the key accessors below read and write entries of
 /// that dictionary, and the cached child fields are dropped on Release.
 /// </summary>
-internal sealed class ValueElement : WebAlvetor.IG.Elements.Element
+internal sealed partial class ValueElement : WebAlvetor.IG.Elements.Element
 {
     [DebuggerBrowsable(DebuggerBrowsableState.Never)] protected ArrayElement<SvgDocument> Items;
     [DebuggerBrowsable(DebuggerBrowsableState.Never)] protected GroupElement20<SvgDocument> Sequence;
@@ -60,11 +60,11 @@ internal sealed class ValueElement : WebAlvetor.IG.Elements.Element
         AttachDocument(a.GetDocument());
     }
 
-    public override bool TryInitialize(Atom a, IndirectObject b)
+    public override bool Initialize(Atom a, IndirectObject b)
     {
         // The base is tried first so GetAtom reflects the atom just attached before its type is
         // checked.
-        return base.TryInitialize(a, b) && GetAtom() is DictAtom;
+        return base.Initialize(a, b) && GetAtom() is DictAtom;
     }
 
     internal override void CollectKeys(List<string> a)
@@ -182,9 +182,9 @@ internal sealed class ValueElement : WebAlvetor.IG.Elements.Element
         public static WebAlvetor.IG.Elements.Element.ElementFactory TertiaryDog;
     }
 
-    public override void Release()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.Release();
+        base.__nabafefce17067d440d36972f();
         Items = null;
         Sequence = null;
         Children = null;

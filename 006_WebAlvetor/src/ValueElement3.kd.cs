@@ -213,8 +213,8 @@ internal sealed class ValueElement3 : WebAlvetor.IG.Elements.Element
 		SetBoolValue(ManifestStrings.ResolveString(-42055399), value);
 	}
 
-	public override void Reset()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.Reset();
+		base.__nabafefce17067d440d36972f();
 	}
 }

@@ -15,4 +15,6 @@ internal enum ValueKind2 : byte
 	ConstantIndex16 = 9,
 	Unknown = 128,
 	Object = 129,
+	Primitive = 130,
+	Number = 131,
 }

@@ -43,8 +43,8 @@ internal sealed class ValueListElement : Element {
 		TryBind(new ArrayAtom(), a);
 	}
 
-	public override bool TryBind(Atom a, IndirectObject b) {
-		return base.TryBind(a, b) && GetAtom() is ArrayAtom;
+	public override bool Initialize(Atom a, IndirectObject b) {
+		return base.Initialize(a, b) && GetAtom() is ArrayAtom;
 	}
 
 	public IList<double> GetValues() {

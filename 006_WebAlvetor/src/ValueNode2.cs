@@ -1,4 +1,4 @@
-internal abstract class ValueNode2 : IGlyphLookup {
+internal abstract partial class ValueNode2 : IGlyphLookup {
 	public IndexRange Root ;
 	public abstract bool __n4f33c08b6ca9e0e9ebffffd1();
 
@@ -6,7 +6,7 @@ internal abstract class ValueNode2 : IGlyphLookup {
 	/// <summary>
 	/// A measured node serves as its own glyph for any seed, and its numeric value is its Width.
 	/// </summary>
-	protected abstract class MeasuredNode: INumericProperty,IGlyphLookup{
+	protected abstract partial class MeasuredNode: INumericProperty,IGlyphLookup{
 		public double Width ;
 		public abstract bool __n4f33c08b6ca9e0e9ebffffd1();
 		double INumericProperty.GetNumber(){

@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 
 [StructLayout(LayoutKind.Auto)]
-internal struct ValueRange
+internal partial struct ValueRange
 {
 	public byte Low;
 	public byte High;

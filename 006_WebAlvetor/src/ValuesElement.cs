@@ -39,9 +39,9 @@ internal sealed partial class ValuesElement : DoubleArrayElement {
         // element always backs onto a stream.
         Init (new StreamObject (a.ObjectSoup));
     }
-    public override bool Init (Atom a, IndirectObject b) {
+    public override bool Initialize (Atom a, IndirectObject b) {
         // Init succeeds only when the owning document is a stream object.
-        return base.Init (a, b) && (GetOwningDocument () is StreamObject);
+        return base.Initialize (a, b) && (GetOwningDocument () is StreamObject);
     }
     internal override void CollectKeys (List<string> a) {
         base.CollectKeys (a);
@@ -166,8 +166,8 @@ internal sealed partial class ValuesElement : DoubleArrayElement {
     public void SetLimit (int? a) {
         SetIntValue (ManifestStrings.ResolveString (-42031677), a);
     }
-    public override void Hide () {
-        base.Hide ();
+    public override void __nabafefce17067d440d36972f () {
+        base.__nabafefce17067d440d36972f ();
         // Drops both cached arrays along with the base state.
         DoubleArray = null;
         ItemArray = null;

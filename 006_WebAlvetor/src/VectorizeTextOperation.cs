@@ -20,7 +20,7 @@ OperationBase
     /// Runs on the whole page tree of the document catalog.
     /// </summary>
     [System.ComponentModel.Category("Operation")]
-    public void ExecuteOnDocument(Document2 lhdContext) { ExecuteOnItem(lhdContext.IndirectObjectStore.Catalog.Pages); }
+    public void ExecuteOnDocument(Document2 lhdContext) { ExecuteOnItemList(lhdContext.IndirectObjectStore.Catalog.Pages); }
 
     [System.ComponentModel.Category("Operation")]
     public void ExecuteOnItem(PageRef lhdImage) {
@@ -32,7 +32,7 @@ OperationBase
         // operation receives.
         KeepAliveHandle lhdContextData = new(new NativeCallback(lhdCallbackContainer.OnNativeCallback));
         string lhdFilter = lhdContextData.GetHandleText();
-        lhdImage.Engine.RunOperation(LookupKeys2.VectorizeText, 0, 1, lhdFilter);
+        lhdImage.Engine.RunOperation(LookupKeys2.LookupKey006, 0, 1, lhdFilter);
         // Keeping these alive after the native call stops the collector from freeing the delegate
         // or its host while native code may still call back.
         lhdContextData.KeepAlive();
@@ -61,7 +61,7 @@ OperationBase
             string lhdFilter = lhdContextData.GetHandleText();
             {
                 foreach (PageRef lhdImage in lhdList) {
-                    lhdImage.Engine.RunOperation(LookupKeys2.VectorizeText, 0, lhdInCount, lhdFilter);
+                    lhdImage.Engine.RunOperation(LookupKeys2.LookupKey006, 0, lhdInCount, lhdFilter);
                     GC.KeepAlive(lhdImage);
                 }
             }

@@ -161,9 +161,9 @@ internal sealed class ViewportElement :
           a.Save();
           if ((viewBox != null)) {
             var k = fitTransformer.ComputeTransform(g.Store, viewBox);
-            a.AppendRawLine(k);
+            a.AppendMatrix(k);
           }
-          if ((Style == null)) {
+          if ((Parent == null)) {
             a.SetMiterLimit(4d);
           }
         }

@@ -5,7 +5,6 @@ using System.Text;
 using System.Text.Json;
 using System.Threading.Tasks;
 
-using Alvetor;
 
 /// <summary>
 /// The VisionClient class sends an image to the Google Vision API and reads

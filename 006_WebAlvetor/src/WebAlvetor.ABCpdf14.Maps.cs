@@ -35,7 +35,7 @@ internal static class CollectionHelpers
 	}
 }
 
-internal class CompositeMatcher : ExpressionBuilder3
+internal partial class CompositeMatcher : ExpressionBuilder3
 {
 	public readonly ExpressionBuilder3[] Children;
 
@@ -164,7 +164,7 @@ internal class CompositeMatcher : ExpressionBuilder3
 								path.Add(this);
 								return matched;
 							}
-							state.Primary = style = context.__n89ba70184fa25bee8df9e04a(derived.CreateLayout());
+							state.Primary = style = context.Resolve(derived.CreateLayout());
 						}
 						PdfObjectKind previous = PdfObjectKind.None;
 						// Follows the style chain until a style reports a kind. It stops without a
@@ -180,7 +180,7 @@ internal class CompositeMatcher : ExpressionBuilder3
 								break;
 							}
 							previous = style.ValueType;
-							style = context.__n89ba70184fa25bee8df9e04a(next);
+							style = context.Resolve(next);
 						}
 						if (kind == 0)
 						{
@@ -618,7 +618,7 @@ internal sealed class PropertySet
 	private FillDescriptor buffer;
 }
 
-internal sealed class TileSource : ResourceReference
+internal sealed partial class TileSource : ResourceReference
 {
 	public TileSource(ScriptDocument document, string name, LookupTable table) : base(document, name)
 	{
@@ -856,7 +856,7 @@ internal sealed class TileSource : ResourceReference
 	private ParallelKeyValueList<int, DiffSet> cache;
 }
 
-internal sealed class PathSequence : CompositeMatcher
+internal sealed partial class PathSequence : CompositeMatcher
 {
 	public PathSequence(AtomFlag flags, params ExpressionBuilder3[] items) : base(flags, items)
 	{
@@ -911,7 +911,7 @@ internal sealed class PathSequence : CompositeMatcher
 							path.RemoveRange(mark, path.Count - mark);
 							continue;
 						}
-						state.Primary = streamStyle = context.__n89ba70184fa25bee8df9e04a(derived.CreateLayout());
+						state.Primary = streamStyle = context.Resolve(derived.CreateLayout());
 						PdfObjectKind previous = PdfObjectKind.None;
 						while (true)
 						{
@@ -921,7 +921,7 @@ internal sealed class PathSequence : CompositeMatcher
 								break;
 							}
 							previous = streamStyle.ValueType;
-							streamStyle = context.__n89ba70184fa25bee8df9e04a(next);
+							streamStyle = context.Resolve(next);
 						}
 						state.Secondary = streamStyle;
 					}
@@ -956,7 +956,7 @@ internal sealed class PathSequence : CompositeMatcher
 								path.RemoveRange(mark, path.Count - mark);
 								continue;
 							}
-							state.Primary = dictionaryStyle = context.__n89ba70184fa25bee8df9e04a(derivedDictionary.CreateLayout());
+							state.Primary = dictionaryStyle = context.Resolve(derivedDictionary.CreateLayout());
 							PdfObjectKind previousKind = PdfObjectKind.None;
 							while (true)
 							{
@@ -966,7 +966,7 @@ internal sealed class PathSequence : CompositeMatcher
 									break;
 								}
 								previousKind = dictionaryStyle.ValueType;
-								dictionaryStyle = context.__n89ba70184fa25bee8df9e04a(nextKind);
+								dictionaryStyle = context.Resolve(nextKind);
 							}
 							state.Secondary = dictionaryStyle;
 						}
@@ -990,7 +990,7 @@ internal sealed class EllipseElement : StyledElementBase
 {
 	public EllipseElement(ElementNode2 node) : base(node, new StyledElementBase.StyleData())
 	{
-		this.aese = ManifestStrings.ResolveString(-42217792);
+		this.TagName = ManifestStrings.ResolveString(-42217792);
 		this.Load();
 	}
 
@@ -1009,11 +1009,11 @@ internal sealed class EllipseElement : StyledElementBase
 		radiusXPoints = this.radiusX.ToPoints(holder.Store.Width);
 		radiusYPoints = this.radiusY.ToPoints(holder.Store.Height);
 		// The bounds are the box centre ± radius, so a zero radius gives an empty box.
-		this.aesk = new XRect2();
-		this.aesk.Left = centerXPoints - radiusXPoints;
-		this.aesk.Bottom = centerYPoints - radiusYPoints;
-		this.aesk.Width = 2 * radiusXPoints;
-		this.aesk.Height = 2 * radiusYPoints;
+		this.Bounds = new XRect2();
+		this.Bounds.Left = centerXPoints - radiusXPoints;
+		this.Bounds.Bottom = centerYPoints - radiusYPoints;
+		this.Bounds.Width = 2 * radiusXPoints;
+		this.Bounds.Height = 2 * radiusYPoints;
 		StyledElementBase.StyleApplyFlags flags = this.Render(writer);
 		if (flags != 0)
 		{

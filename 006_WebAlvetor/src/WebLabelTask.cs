@@ -5,10 +5,10 @@ internal sealed class WebLabelTask(ThumbnailJob a, PixMap b) : ContextBase(a)
 {
     public PixMap target = b;
 
-    public override void __nc6b1cd2aeac37a92ed871696()
+    public override void Finish()
     {
         _ = owner.dtq;
-        Document2 page = owner.dtq.aeww;
+        Document2 page = owner.dtq.Source;
         VisionClient.AnnotateImageResponse response = context.ReadResponse();
         // Returns silently when no response or no label exists.
         if (response == null || response.webDetection == null || response.webDetection.bestGuessLabels == null || response.webDetection.bestGuessLabels.Count == 0)

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-static class WordFrameReader
+static partial class WordFrameReader
 {
     /// <summary>
     /// Reads a check box's name and checked state. A checked box is then cleared in the document

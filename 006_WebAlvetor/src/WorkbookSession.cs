@@ -1,7 +1,7 @@
 using System;
 using WebAlvetor.ImageGlue.Internal;
 
-sealed class WorkbookSession : OptionsHandle, ISettingsStore {
+sealed partial class WorkbookSession : OptionsHandle, ISettingsStore {
     ComObjectWrapper application;
     nint windowHandle;
 
@@ -60,7 +60,7 @@ sealed class WorkbookSession : OptionsHandle, ISettingsStore {
         return new WorkbookLoader(this, filename, page);
     }
 
-    public void Close() {
+    public void Shutdown() {
         // Clearing the reference makes repeated Close calls do nothing.
         if (application != null) {
             application.InvokeMethod(ManifestStrings.ResolveString(-42187349));
@@ -73,7 +73,7 @@ sealed class WorkbookSession : OptionsHandle, ISettingsStore {
         return false;
     }
 
-    SecurityGuard BeginImpersonation() {
+    NativeSecurity.SecurityGuard BeginImpersonation() {
         return CreateSession(ProductKind.Publisher, windowHandle);
     }
 
@@ -81,7 +81,7 @@ sealed class WorkbookSession : OptionsHandle, ISettingsStore {
         return name.Equals(ManifestStrings.ResolveString(-42208704), StringComparison.OrdinalIgnoreCase);
     }
 
-    sealed class WorkbookLoader : IScopedSession, IDisposable {
+    sealed partial class WorkbookLoader : IScopedSession, IDisposable {
         ComObjectWrapper doc;
         readonly WorkbookSession driver;
 

@@ -268,7 +268,7 @@ internal sealed class ExpressionBuilder
 }
 
 [StructLayout(LayoutKind.Auto)]
-internal struct Bounds2 : IEquatable<Bounds2>
+internal partial struct Bounds2 : IEquatable<Bounds2>
 {
 	public int X;
 
@@ -537,7 +537,7 @@ internal sealed class XmlExporter<T0, T1> : ChangeInfo, IDisposable where T0 : P
 		GC.KeepAlive(this);
 	}
 
-	FormatKind ChangeInfo.GetFormatKind()
+	FormatKind ChangeInfo.GetResult()
 	{
 		return formatKind;
 	}
@@ -546,7 +546,7 @@ internal sealed class XmlExporter<T0, T1> : ChangeInfo, IDisposable where T0 : P
 	/// Must run before any page is added, because it creates the model exporter, the XML writer and
 	/// the selected-page list that later calls use.
 	/// </summary>
-	void ChangeInfo.BeginDocument(Document2 document, Stream stream)
+	void ChangeInfo.SaveTo(Document2 document, Stream stream)
 	{
 		quality = document.SaveOptionsProperty.Quality;
 		string text = LayoutHelpers.ResolveOutputPath(document, stream, out outputDirectory, out linkDirectory);
@@ -601,7 +601,7 @@ internal sealed class XmlExporter<T0, T1> : ChangeInfo, IDisposable where T0 : P
 	/// selection refer to the page's position in the document. An empty selection means every page
 	/// is exported.
 	/// </summary>
-	void ChangeInfo.AddPage(NativeStateWriter page)
+	void ChangeInfo.SetOptions(NativeStateWriter page)
 	{
 		layout.IncrementVersion();
 		if (selectedPages.Count == 0 || selectedPages.Contains(layout.Version()))
@@ -613,7 +613,7 @@ internal sealed class XmlExporter<T0, T1> : ChangeInfo, IDisposable where T0 : P
 			// The flip happens after the page state has been reset with the unflipped transform;
 			// the translation that follows applies only to pages whose source has an origin.
 			scaler.Flip();
-			if (page.GetSource().Origin != null)
+			if (page.GetSource().CropBox != null)
 			{
 				scaler.GetTransform().Translate(scaler.GetImage().Left, scaler.GetImage().Bottom);
 			}
@@ -640,20 +640,20 @@ internal sealed class XmlExporter<T0, T1> : ChangeInfo, IDisposable where T0 : P
 		page.Dispose();
 	}
 
-	void ChangeInfo.SetLayoutState(LayoutState state)
+	void ChangeInfo.SetEncoding(LayoutState state)
 	{
 	}
 
-	bool ChangeInfo.SupportsImageOptions(ImageOptions imageOptions)
+	bool ChangeInfo.IsSupported(ImageOptions imageOptions)
 	{
 		return false;
 	}
 
-	void ChangeInfo.AddTextRun(NativeTextRun run)
+	void ChangeInfo.AddResource(NativeTextRun run)
 	{
 		if (!skipPage)
 		{
-			NativeTextRun.LayoutRequest penThickness = new NativeTextRun.LayoutRequest(NativeTextRun.ColorSpace2.Rgb, NativeTextRun.RunMask.All, 0);
+			NativeTextRun.LayoutRequest penThickness = new NativeTextRun.LayoutRequest(NativeTextRun.ColorSpace2.Rgb, LayoutOptions.All, 0);
 			PendingFontData pen = run.LayoutRun(penThickness);
 			// Italic runs take the primary style's colour and all other runs take the secondary
 			// style's colour.
@@ -671,7 +671,7 @@ internal sealed class XmlExporter<T0, T1> : ChangeInfo, IDisposable where T0 : P
 		}
 	}
 
-	void ChangeInfo.AddTag(DeferredTag tag)
+	void ChangeInfo.AddFilter(DeferredTag tag)
 	{
 		if (!skipPage)
 		{
@@ -679,7 +679,7 @@ internal sealed class XmlExporter<T0, T1> : ChangeInfo, IDisposable where T0 : P
 		}
 	}
 
-	void ChangeInfo.ApplyRules(RuleSet rules)
+	void ChangeInfo.AddLink(RuleSet rules)
 	{
 		stateStack.ApplyFrame(new PdfImageSupport.ValueWrapper<T0, T1>(rules, null));
 	}
@@ -694,16 +694,16 @@ internal sealed class XmlExporter<T0, T1> : ChangeInfo, IDisposable where T0 : P
 		stateStack.Pop();
 	}
 
-	bool ChangeInfo.SupportsFont(FontDescriptor font)
+	bool ChangeInfo.TryAddFrame(FontDescriptor font)
 	{
 		return false;
 	}
 
-	void ChangeInfo.AddPath(PathSegment2 path)
+	void ChangeInfo.SetPage(PathSegment2 path)
 	{
 	}
 
-	void ChangeInfo.SetColor(ImageColor color)
+	void ChangeInfo.SetBlendMode(ImageColor color)
 	{
 		if (color.GetSource() == EventKind.Primary)
 		{
@@ -715,7 +715,7 @@ internal sealed class XmlExporter<T0, T1> : ChangeInfo, IDisposable where T0 : P
 		}
 	}
 
-	void ChangeInfo.SetCellOptions(CellOptions cellOptions)
+	void ChangeInfo.SetLayer(CellOptions cellOptions)
 	{
 	}
 
@@ -781,7 +781,7 @@ internal sealed class XmlExporter<T0, T1> : ChangeInfo, IDisposable where T0 : P
 	private ImageOutput.ExportOptions CreateOutputOptions(ImageFormat2 format)
 	{
 		// Any format other than the default uses grouped output order.
-		return new ImageOutput.ExportOptions(resource, (format != ImageFormat2.Default) ? OutputOrder.Grouped : OutputOrder.Natural, quality);
+		return new ImageOutput.ExportOptions(resource, (format != ImageFormat2.Default) ? EncodedFormat.Jpeg : EncodedFormat.Png, quality);
 	}
 
 	private void WriteScene()
@@ -943,19 +943,19 @@ internal sealed class XmlExporter<T0, T1> : ChangeInfo, IDisposable where T0 : P
 		// The viewport spans the widest page and the stacked length of all pages.
 		XRect2 rect = XRect2.FromSpan(0.0, 0.0, layout.MaxExtent(), layout.TotalLength());
 		ShaderXmlWriter.ShaderExportOptions value = new ShaderXmlWriter.ShaderExportOptions(outputDirectory, linkDirectory);
-		value.PrimaryType = ManifestStrings.ResolveString(-42461519);
-		value.PrimaryNamespace = ManifestStrings.ResolveString(-42461425);
-		value.SecondaryNamespace = ManifestStrings.ResolveString(-42461373);
-		value.InlineSegments = options.InlineOutput;
-		value.FlattenSegments = options.ExportFlatten;
+		value.ProgramName = ManifestStrings.ResolveString(-42461519);
+		value.PassName = ManifestStrings.ResolveString(-42461425);
+		value.CustomMap = ManifestStrings.ResolveString(-42461373);
+		value.HasCustomMap = options.InlineOutput;
+		value.IsBasic = options.ExportFlatten;
 		value.HasCustomTexture = options.InlineOutput;
-		value.InlineShaders = options.InlineOutput;
+		value.EmbedShaders = options.InlineOutput;
 		value.VertexShaderPath = ManifestStrings.ResolveString(-42461354);
-		value.PixelShaderPath = ManifestStrings.ResolveString(-42461280);
+		value.FragmentShaderPath = ManifestStrings.ResolveString(-42461280);
 		value.CustomTexture = ManifestStrings.ResolveString(-42461580);
-		value.TextureDirectory = ManifestStrings.ResolveString(-42461625);
-		value.ShaderHeader = ManifestStrings.ResolveString(-42461258);
-		value.IsCompressed = false;
+		value.DefaultTexture = ManifestStrings.ResolveString(-42461625);
+		value.DefaultMap = ManifestStrings.ResolveString(-42461258);
+		value.IsTransparent = false;
 		value.Viewport = rect;
 		value.Scale = scaler.GetScale();
 		value.Density = scaler.GetZoom();
@@ -963,14 +963,14 @@ internal sealed class XmlExporter<T0, T1> : ChangeInfo, IDisposable where T0 : P
 		value.FarPlane = modelExporter.GetScaleStep(layout.TotalLength());
 		// The bias is fixed at twice the near plane, so both follow the model unit.
 		value.Bias = value.NearPlane * 2.0;
-		value.IsInverted = false;
+		value.HasOverride = false;
 		value.IsLinear = false;
 		shaderWriter = new ShaderXmlWriter(writer, modelExporter.materialPool, in value);
 		shaderWriter.WriteDocument();
 	}
 }
 
-internal sealed class TileFileWriter : IDrawingContext, IDisposable
+internal sealed partial class TileFileWriter : IDrawingContext, IDisposable
 {
 	private GeometryOperation geometry;
 

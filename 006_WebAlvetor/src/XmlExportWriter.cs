@@ -13,7 +13,7 @@ internal sealed class XmlExportWriter<TCodec, TData> : ElementWriter<TCodec, TDa
 	/// always agree.
 	/// </summary>
 	public XmlExportWriter(PackageExporter<TCodec, TData> exporter, XmlDocument document, uint version) {
-		renderer = new TemplateRenderer<TCodec, TData>(exporter.CreateRegion(), exporter.GetDrawingContext().GetSettings(), version, exporter.GetResources());
+		renderer = new TemplateRenderer<TCodec, TData>(exporter.CreateRegion(), exporter.GetDrawingContext().GetTransform(), version, exporter.GetResources());
 		Document = document;
 		Store = exporter;
 		SetDigestFromUint(renderer.Id);
@@ -151,7 +151,7 @@ internal sealed class XmlExportWriter<TCodec, TData> : ElementWriter<TCodec, TDa
 	/// the result is 50.
 	/// </summary>
 	public override double GetMarginTop() {
-		return GetLayout().GetHeight() - (renderer.Top() + renderer.Bottom());
+		return GetLayout().GetPageHeight() - (renderer.Top() + renderer.Bottom());
 	}
 	public override double GetMarginRight() {
 		return renderer.Right();

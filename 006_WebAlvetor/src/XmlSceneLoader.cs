@@ -5,7 +5,7 @@ using System.Xml;
 using System.Xml.XPath;
 using WebAlvetor.ImageGlue.Internal;
 
-internal sealed class XmlSceneLoader {
+internal sealed partial class XmlSceneLoader {
 
 	public XmlSceneLoader(string path) {
 		settings = new ExportSettings2();
@@ -184,7 +184,7 @@ internal sealed class XmlSceneLoader {
 
 		ContentWriter writer = new ContentWriter(document);
 		baseTransform = new AffineMatrix3(1.0, 0.0, 0.0, -1.0, viewport.Left, viewport.Height);
-		writer.AppendRawLine(baseTransform);
+		writer.AppendMatrix(baseTransform);
 
 		ContextHolder context = new ContextHolder();
 		context.Store.Width = viewport.Width;

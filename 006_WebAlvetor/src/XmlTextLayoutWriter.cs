@@ -217,7 +217,7 @@ internal sealed class XmlTextLayoutWriter<T0, T1> : IDisposable where T0 : PdfIm
     private void _writeTextForTextLine(XmlWriter xw, string text)
     {
         // The level is reset before every piece so each resolves independently.
-        _rc.GetClipBounds().SetCurrentLevel(BidiResolver.EmbeddingLevel.ExpectedNextIndex);
+        _rc.GetClipBounds().SetCurrentLevel(BidiResolver.EmbeddingLevel.LeftToRight);
         xw.WriteString(_rc.GetClipBounds().Resolve(text));
     }
 

@@ -12,7 +12,7 @@ using System.Windows.Xps.Packaging;
 using WebAlvetor.IG.Atoms;
 
 [SecuritySafeCritical]
-internal sealed class XpsDocumentWriter : ChangeInfo, IDisposable
+internal sealed partial class XpsDocumentWriter : ChangeInfo, IDisposable
 {
 	private PdfImageSupport.DisposableResource m_writer;
 	private PdfImageSupport.ImageFlags m_inputFormat;
@@ -92,12 +92,12 @@ internal sealed class XpsDocumentWriter : ChangeInfo, IDisposable
 		m_disposed = true;
 	}
 
-	FormatKind ChangeInfo.GetFormatKind()
+	FormatKind ChangeInfo.GetResult()
 	{
 		return m_engine;
 	}
 
-	void ChangeInfo.BeginDocument(Document2 inputFormat, Stream stmOut)
+	void ChangeInfo.SaveTo(Document2 inputFormat, Stream stmOut)
 	{
 		m_compression = inputFormat.SaveOptionsProperty.Quality;
 		m_useWmpNative = inputFormat.GetIntegerOption(0, ManifestStrings.ResolveString(-42433279)) != 0;
@@ -121,7 +121,7 @@ internal sealed class XpsDocumentWriter : ChangeInfo, IDisposable
 	}
 
 	[SecuritySafeCritical]
-	void ChangeInfo.EndPage(LayoutState page)
+	void ChangeInfo.SetEncoding(LayoutState page)
 	{
 		// Links are written before the page's open groups are closed and the root element ends.
 		_WriteLinks();
@@ -152,7 +152,7 @@ internal sealed class XpsDocumentWriter : ChangeInfo, IDisposable
 	}
 
 	[SecuritySafeCritical]
-	bool ChangeInfo.WriteText(ImageOptions text)
+	bool ChangeInfo.IsSupported(ImageOptions text)
 	{
 		if (text.GetName().Length == 0 && text.GetIndexMapA().Length == 0) return true;
 
@@ -191,13 +191,13 @@ internal sealed class XpsDocumentWriter : ChangeInfo, IDisposable
 		return true;
 	}
 
-	void ChangeInfo.WritePath(NativeTextRun gs)
+	void ChangeInfo.AddResource(NativeTextRun gs)
 	{
 		LineStyle ff;
 		XmlElementSerializer p1, p2;
 		double fp1;
 		PendingFontData geometry;
-		NativeTextRun.LayoutRequest pt = new NativeTextRun.LayoutRequest(NativeTextRun.ColorSpace2.Device, NativeTextRun.OutputMode.Flattened, 0);
+		NativeTextRun.LayoutRequest pt = new NativeTextRun.LayoutRequest(NativeTextRun.ColorSpace2.Device, LayoutOptions.Flattened, 0);
 		geometry = gs.LayoutRun(pt);
 		if (geometry.GetSource() == 0) return;
 
@@ -250,7 +250,7 @@ internal sealed class XpsDocumentWriter : ChangeInfo, IDisposable
 	}
 
 	[SecuritySafeCritical]
-	void ChangeInfo.WriteImage(DeferredTag p)
+	void ChangeInfo.AddFilter(DeferredTag p)
 	{
 		string ynw;
 		LineStyle box;
@@ -360,7 +360,7 @@ internal sealed class XpsDocumentWriter : ChangeInfo, IDisposable
 		_AddElement(box);
 	}
 
-	void ChangeInfo.PushClip(RuleSet e)
+	void ChangeInfo.AddLink(RuleSet e)
 	{
 		if (e.GetRules().Length == 4)
 		{
@@ -405,7 +405,7 @@ internal sealed class XpsDocumentWriter : ChangeInfo, IDisposable
 	}
 
 	[SecuritySafeCritical]
-	bool ChangeInfo.AddFont(FontDescriptor cache)
+	bool ChangeInfo.TryAddFrame(FontDescriptor cache)
 	{
 		// Fonts with no name, Type3 fonts, and OpenType fonts lacking a stream or not marked
 		// italic are rejected and disposed.
@@ -440,7 +440,7 @@ internal sealed class XpsDocumentWriter : ChangeInfo, IDisposable
 		return true;
 	}
 
-	void ChangeInfo.WriteInlineImage(PathSegment2 bitmap)
+	void ChangeInfo.SetPage(PathSegment2 bitmap)
 	{
 		// Moves the image down by its height (taken from GetBitsPerComponent) so its origin is at
 		// the top corner.
@@ -448,7 +448,7 @@ internal sealed class XpsDocumentWriter : ChangeInfo, IDisposable
 		_WriteBitmap(bitmap, false, true, 0d);
 	}
 
-	void ChangeInfo.SetColor(ImageColor text)
+	void ChangeInfo.SetBlendMode(ImageColor text)
 	{
 		XmlElementSerializer p1 = new XmlElementSerializer(_ColorFromImageColor(text));
 		// Only labelled colors (CMYK and ICC-based) are stored as shared resources, and each label
@@ -473,12 +473,12 @@ internal sealed class XpsDocumentWriter : ChangeInfo, IDisposable
 		}
 	}
 
-	void ChangeInfo.BeginGroup(CellOptions e)
+	void ChangeInfo.SetLayer(CellOptions e)
 	{
 		m_storyStack.Push(new PathRasterizer(e, this));
 	}
 
-	void ChangeInfo.EndGroup(StrokeParameters e)
+	void ChangeInfo.SetStroke(StrokeParameters e)
 	{
 		if (m_storyStack.Count > 0)
 		{
@@ -1388,14 +1388,14 @@ internal sealed class XpsDocumentWriter : ChangeInfo, IDisposable
 	{
 		if (usePng)
 		{
-			imageType = XpsImageType.PngImageFile;
+			imageType = XpsImageType.PngImageType;
 			return new PngBitmapEncoder();
 		}
 		// A palette forces TIFF so indexed images keep their palette; this check runs before any
 		// color space test.
 		if (palette != null)
 		{
-			imageType = XpsImageType.TiffImageFile;
+			imageType = XpsImageType.TiffImageType;
 			return new TiffBitmapEncoder();
 		}
 		if (space == ColorSpaceKind.DeviceRGB || space == ColorSpaceKind.DeviceGray)
@@ -1407,17 +1407,17 @@ internal sealed class XpsDocumentWriter : ChangeInfo, IDisposable
 			{
 				JpegBitmapEncoder jpeg = new JpegBitmapEncoder();
 				jpeg.QualityLevel = quality;
-				imageType = XpsImageType.JpegImageFile;
+				imageType = XpsImageType.JpegImageType;
 				return jpeg;
 			}
 			if (quality >= 100)
 			{
-				imageType = XpsImageType.PngImageFile;
+				imageType = XpsImageType.PngImageType;
 				return new PngBitmapEncoder();
 			}
 			if (!m_useWmpNative)
 			{
-				imageType = XpsImageType.PngImageFile;
+				imageType = XpsImageType.PngImageType;
 				return new PngBitmapEncoder();
 			}
 		}
@@ -1435,7 +1435,7 @@ internal sealed class XpsDocumentWriter : ChangeInfo, IDisposable
 			// gives 255 - 0 = 255, quality 99 gives 255 - 251 = 4.
 			wmp.QualityLevel = (byte)(255 - (quality * 254 + 49) / 100);
 		}
-		imageType = XpsImageType.WdpImageFile;
+		imageType = XpsImageType.WdpImageType;
 		return wmp;
 	}
 
@@ -1458,7 +1458,7 @@ internal sealed class XpsDocumentWriter : ChangeInfo, IDisposable
 					i = 0;
 					// Alpha and channels are scaled to 0..255 with alpha first; gray is copied to
 					// all three channels.
-					numbers[i++] = text.GetColorValues().Alpha * 255d;
+					numbers[i++] = text.GetColorValues().ComponentX * 255d;
 					foreach (double component in c)
 					{
 						numbers[i++] = component * 255d;
@@ -1470,7 +1470,7 @@ internal sealed class XpsDocumentWriter : ChangeInfo, IDisposable
 				{
 					double[] c = text.GetComponents();
 					numbers = new double[4];
-					numbers[0] = text.GetColorValues().Alpha * 255d;
+					numbers[0] = text.GetColorValues().ComponentX * 255d;
 					numbers[1] = c[0] * 255d;
 					numbers[2] = numbers[1];
 					numbers[3] = numbers[1];
@@ -1505,7 +1505,7 @@ internal sealed class XpsDocumentWriter : ChangeInfo, IDisposable
 		int numC = c.Length > 3 ? c.Length : 3;
 
 		double[] numbers = new double[numC + 1];
-		numbers[0] = text.GetColorValues().Alpha; // alpha first
+		numbers[0] = text.GetColorValues().ComponentX; // alpha first
 		for (i = 1; i <= numC; i++)
 		{
 			if (i - 1 < c.Length) numbers[i] = c[i - 1];

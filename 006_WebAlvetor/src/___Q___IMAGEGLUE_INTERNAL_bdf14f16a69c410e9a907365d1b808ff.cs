@@ -49,8 +49,8 @@ internal sealed class MeasurementElement : WebAlvetor.IG.Elements.Element {
 	/// <summary>
 	/// Initialization succeeds only if the underlying atom is a dictionary.
 	/// </summary>
-	public override bool TryInitialize (WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner) {
-		return base.TryInitialize (atom, owner) && GetAtom () is DictAtom;
+	public override bool Initialize (WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner) {
+		return base.Initialize (atom, owner) && GetAtom () is DictAtom;
 	}
 	internal override void CollectKeys (System.Collections.Generic.List<string> keys) {
 		base.CollectKeys (keys);
@@ -226,8 +226,8 @@ internal sealed class MeasurementElement : WebAlvetor.IG.Elements.Element {
 	public void SetRotation (double? value) {
 		SetDoubleValue (ManifestStrings.ResolveString(-42019010), value);
 	}
-	public override void ClearCache () {
-		base.ClearCache ();
+	public override void __nabafefce17067d440d36972f () {
+		base.__nabafefce17067d440d36972f ();
 	}
 }
 
@@ -262,8 +262,8 @@ internal sealed partial class ContainerElement10 : WebAlvetor.IG.Elements.Elemen
 		}
 		AttachDocument (parent.GetDocument ());
 	}
-	public override bool TryInitialize (WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner) {
-		return base.TryInitialize (atom, owner) && GetAtom () is DictAtom;
+	public override bool Initialize (WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner) {
+		return base.Initialize (atom, owner) && GetAtom () is DictAtom;
 	}
 	internal override void CollectKeys (System.Collections.Generic.List<string> keys) {
 		base.CollectKeys (keys);
@@ -346,8 +346,8 @@ internal sealed partial class ContainerElement10 : WebAlvetor.IG.Elements.Elemen
 	/// The cached parts are cleared with the base cache so they are re-read from the atom
 	/// afterwards.
 	/// </summary>
-	public override void ClearCache () {
-		base.ClearCache ();
+	public override void __nabafefce17067d440d36972f () {
+		base.__nabafefce17067d440d36972f ();
 		firstPart = null;
 		secondPart = null;
 	}
@@ -367,7 +367,7 @@ internal sealed class EmbeddedFileElement : Annotation2 {
 		action.SetTitle (file.Name);
 		action.SetDescription (file.Name);
 		action.SetSlot (new SlotElement (GetContentRoot(), CreateMode.Default));
-		action.GetSlot ().SetContent (CreateFileContent (file));
+		action.GetSlot ().SetContent (CreateEmbeddedFile (file));
 		GetContentRoot().AddChild (action);
 	}
 	public EmbeddedFileElement (Document2 document, XRect2 rect, byte[] data, string name, DateTime created, DateTime modified)  : base (document, ManifestStrings.ResolveString(-42374397)) {
@@ -378,7 +378,7 @@ internal sealed class EmbeddedFileElement : Annotation2 {
 		action.SetTitle (name);
 		action.SetDescription (name);
 		action.SetSlot (new SlotElement (GetContentRoot(), CreateMode.Default));
-		action.GetSlot ().SetContent (CreateFileContent (data, name, created, modified));
+		action.GetSlot ().SetContent (CreateEmbeddedFile (data, name, created, modified));
 		GetContentRoot().AddChild (action);
 	}
 	/// <summary>
@@ -651,17 +651,15 @@ internal sealed class FrameWaitCondition : Operation {
 	public override string ToString () {
 		return ManifestStrings.ResolveString(-42058070) + frameNumber.ToString() + ManifestStrings.ResolveString(-42041696) + slotIndex.ToString() + ManifestStrings.ResolveString(-42041671);
 	}
-	public override OperatorKind Kind {
-		get {
+	public override OperatorKind Kind() {
 			return OperatorKind.WaitForFrame;
-		}
 	}
 	/// <summary>
 	/// When frameNumber is at or past the current object's frame count, the cursor advances by
 	/// slotIndex. Otherwise null is returned and nothing changes.
 	/// </summary>
 	public override Expression2 Accept (Evaluator2 evaluator) {
-		if (frameNumber >= evaluator.GetCurrentObject().GetHeader().GetFrameCount()) {
+		if (frameNumber >= evaluator.GetCurrentObject().GetHeader().GetCount()) {
 			return evaluator.AdvanceCursor(slotIndex);
 		}
 		return null;
@@ -682,7 +680,7 @@ internal sealed class LongComparer : PrimitiveComparer<long> {
 	/// plus or minus 2 when they are further apart, and 0 when they are equal. Example: (4,5) gives
 	/// -1, (4,7) gives -2, (5,4) gives 1.
 	/// </summary>
-	public override int CompareAdjacent (long x, long y) {
+	public override int Difference (long x, long y) {
 		if (x < y) {
 			if (x + 1 == y) {
 				return -1;
@@ -711,7 +709,7 @@ internal sealed class LongComparer : PrimitiveComparer<long> {
 }
 
 [Category ("Settings")]
-internal sealed class ScriptOptions : Interop.ICallbackFactory<ScriptCallInfo, JsValue> {
+internal sealed partial class ScriptOptions : Interop.ICallbackFactory<ScriptCallInfo, JsValue> {
 	private bool initializeGlobals;
 	[Category ("Settings")]
 	[Description ("Creates a new options object for running JavaScript code.")]

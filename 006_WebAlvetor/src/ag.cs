@@ -16,7 +16,7 @@ using System.Text;
 			reference=Reader.GetAttribute(ManifestStrings.ResolveString(-42217696));
 			offsetX=ValueParser.ParseMeasurement(Reader.GetAttribute(ManifestStrings.ResolveString(-42041456)),settings);
 			offsetY=ValueParser.ParseMeasurement(Reader.GetAttribute(ManifestStrings.ResolveString(-42041368)),settings);
-			if (Transform==null) { Transform=new AffineMatrix3(); }
+			if (LocalTransform==null) { LocalTransform=new AffineMatrix3(); }
 			// The scope stack is copied before the pop, so the scope pushed by Load can be used at
 			// write time when the caller passes no stack.
 			scopeSnapshot=new ScopeStack(Context.GetScopeStack()); Context.GetScopeStack().PopScope(); }
@@ -24,7 +24,7 @@ using System.Text;
 		/// The offset is applied at each write because lengths in relative units depend on the
 		/// store's reference size, which is only known here.
 		/// </summary>
-		public sealed override void Write(ContentWriter writer,ContextHolder holder,ScopeStack scopes) { Transform.SetOffset(offsetX.ToPoints(holder.Store.ReferenceSize),offsetY.ToPoints(holder.Store.ReferenceSize));
+		public sealed override void Write(ContentWriter writer,ContextHolder holder,ScopeStack scopes) { LocalTransform.SetOffset(offsetX.ToPoints(holder.Store.ReferenceSize),offsetY.ToPoints(holder.Store.ReferenceSize));
 			// The reference is stripped of a marker string to get the bare id. An unknown id draws
 			// nothing, and neither does a missing reference.
 			if (reference!=null) { string id=reference.Replace(ManifestStrings.ResolveString(-42046930),string.Empty); ElementNode2 target;
@@ -118,7 +118,7 @@ using System.Text;
 				if (released!=null && released.Count>0) { NameMap.LockNode<InstalledFont> locked=LockToRoot(false);
 					// LockToRoot may return a different node than this one. In that case the root
 					// is cached so later lookups start from the node that was actually locked.
-					try { locked.Detach(Id,released); } finally { UnlockUntil(false,locked,true); } if ((object)locked!=(object)this) { root=locked; } }
+					try { locked.Detach(id,released); } finally { UnlockUntil(false,locked,true); } if ((object)locked!=(object)this) { root=(NameMap.LockRoot<InstalledFont>)locked; } }
 				// KeepAlive stops the finalizer from running while native calls above still use
 				// this object's fields.
 				System.GC.KeepAlive(this); } public bool IsReleased() { return System.Threading.Interlocked.CompareExchange(ref refCount,0,0)<=0; } public bool IsPinnedState() { return pinned; } public void ApplyOption(bool enabled) { if (enabled || !nativeSet.IsSatisfied()) { GetNativeSet().SetIntProperty(NativeFontStore.NativeFontOption.Persistent,0,enabled?1:0); }
@@ -168,11 +168,11 @@ using System.Text;
 				// First, look for an existing bucket for this path. If this session's Id already
 				// has a subscription there, its fonts are reused and the file is not loaded again.
 				try { if (node.groups!=null && node.groups.TryGetValue(path,out bucket)) { bool? owned; bool? resolved;
-						if ((resolved=owned=bucket.ResolveOwner(Id,out subscription)).GetValueOrDefault(true)) {
+						if ((resolved=owned=bucket.ResolveOwner(id,out subscription)).GetValueOrDefault(true)) {
 							// When the subscription belongs to another owner, its fonts are
 							// released into this session's native store so that they count as held
 							// here.
-							if (owned.GetValueOrDefault(false)) { store.ReleaseFonts(subscription); } primary=subscription.primary; matches=subscription.values;
+							if (owned.GetValueOrDefault(false)) { store.ReleaseFonts(subscription); } primary=subscription.value; matches=subscription.values;
 							if (!wantAll || matches==null) { all=wantAll && primary!=null?new InstalledFont[] { primary }:null; } else { all=new InstalledFont[matches.Length]; System.Array.Copy(matches,all,matches.Length); }
 							InstalledFont candidate;
 							// A flagged bucket has already registered its files. In that case,
@@ -194,11 +194,11 @@ using System.Text;
 							// was read. A file that loads nothing leaves no entry in the map, so a
 							// later call tries the load again.
 							if (first!=null) { if (isNew) { if (node.groups==null) { node.groups=new System.Collections.Generic.Dictionary<string,NameMap.LockNode<InstalledFont>.KeyBucket>(); }
-									node.groups.Add(bucket.key,bucket); } subscription.primary=primary; subscription.values=matches; bucket.TryAdd(Id,subscription);
+									node.groups.Add(bucket.key,bucket); } subscription.value=primary; subscription.values=matches; bucket.TryAdd(id,subscription);
 								if (wantAll) {
 									if (matches==null) { all=new InstalledFont[] { primary }; }
 									else { all=new InstalledFont[matches.Length]; System.Array.Copy(matches,all,matches.Length); } } } } } }
-				finally { UnlockUntil(false,node,true); } if ((object)node!=(object)this) { root=node; } if (register && first!=null) { if (bucket==null || !bucket.flagged) { RegisterFiles(path,first); if (bucket != null) { bucket.flagged=true; } } }
+				finally { UnlockUntil(false,node,true); } if ((object)node!=(object)this) { root=(NameMap.LockRoot<InstalledFont>)node; } if (register && first!=null) { if (bucket==null || !bucket.flagged) { RegisterFiles(path,first); if (bucket != null) { bucket.flagged=true; } } }
 				System.GC.KeepAlive(this); return primary; } public int Remove(InstalledFont font) { if (font==null) { throw new System.ArgumentNullException(ManifestStrings.ResolveString(-42385594)); } if (font.IsDisposed) { throw new System.ObjectDisposedException(ManifestStrings.ResolveString(-42056917)); }
 				// The font's token must be a subscription, which IsInStore guarantees. Both this
 				// session and the owning session are locked as a pair before anything is changed.
@@ -208,7 +208,7 @@ using System.Text;
 				try { if (font.IsDisposed) { throw new System.ObjectDisposedException(ManifestStrings.ResolveString(-42056917)); }
 					// The font is released only when the group accepts the insert for this Id.
 					// Otherwise the method returns zero and nothing is freed.
-					Merge(other,false); subscription=(NameMap.LockNode<InstalledFont>.Subscription)font.token; if (subscription.group.TryInsert(Id,subscription).GetValueOrDefault(false)) { count=store.ReleaseFonts(subscription); } else { count=0; } } finally { UnlockUntil(true,self,true); owner.UnlockUntil(true,other,true); } return count; } public int Transfer(InstalledFont.FontHandle other) { if (other==null) { throw new System.ArgumentNullException(ManifestStrings.ResolveString(-42385521)); } if (other.IsReleased()) { throw new System.ObjectDisposedException(ManifestStrings.ResolveString(-42385658)); } if ((object)this==(object)other) { return 0; } int count;
+					Merge(other,false); subscription=(NameMap.LockNode<InstalledFont>.Subscription)font.token; if (subscription.group.TryInsert(id,subscription).GetValueOrDefault(false)) { count=store.ReleaseFonts(subscription); } else { count=0; } } finally { UnlockUntil(true,self,true); owner.UnlockUntil(true,other,true); } return count; } public int Transfer(InstalledFont.FontHandle other) { if (other==null) { throw new System.ArgumentNullException(ManifestStrings.ResolveString(-42385521)); } if (other.IsReleased()) { throw new System.ObjectDisposedException(ManifestStrings.ResolveString(-42385658)); } if ((object)this==(object)other) { return 0; } int count;
 				// Transferring from a session with no native store moves no fonts, so the count is
 				// zero. Merging still happens in either case. Passing the same session twice is a
 				// no-op that returns zero.

@@ -620,10 +620,10 @@ internal sealed class StrokeParameters
     private double start;
     private double length;
     private double scale;
-    private OwnerHandle owner;
+    private BlendMode owner;
     private int order;
 
-    internal StrokeParameters(double start, double length, double scale, OwnerHandle owner, int order)
+    internal StrokeParameters(double start, double length, double scale, BlendMode owner, int order)
     {
         SetStart(start);
         SetLength(length);
@@ -662,12 +662,12 @@ internal sealed class StrokeParameters
         scale = value;
     }
 
-    public OwnerHandle GetOwner()
+    public BlendMode GetOwner()
     {
         return owner;
     }
 
-    private void SetOwner(OwnerHandle value)
+    private void SetOwner(BlendMode value)
     {
         owner = value;
     }
@@ -715,7 +715,7 @@ internal sealed class ImageHyperlinkElement : Annotation2
         {
             System.IO.FileInfo fileInfo = new System.IO.FileInfo(href);
             action.SetSlot(new SlotElement(GetContent(), CreateMode.Direct));
-            action.GetSlot().SetFileSpec(GetFileSpec(fileInfo));
+            action.GetSlot().SetFileSpec(CreateEmbeddedFile(fileInfo));
             text = TrimFileName(fileInfo.Name);
         }
 

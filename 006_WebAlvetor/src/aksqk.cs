@@ -164,9 +164,9 @@ internal sealed partial class ElementGroup2 : Element
 		SetNameValue(ManifestStrings.ResolveString(-42070981), v);
 	}
 
-	public override void Release()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.Release();
+		base.__nabafefce17067d440d36972f();
 		this.Children = null;
 	}
 
@@ -380,9 +380,9 @@ internal sealed class FieldElement3 : Element
 		SetDoubleValue(ManifestStrings.ResolveString(-42009384), v);
 	}
 
-	public override void Release()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.Release();
+		base.__nabafefce17067d440d36972f();
 	}
 }
 
@@ -640,9 +640,9 @@ internal sealed partial class GroupElement13 : Element
 	/// Cached child wrappers are dropped after the base releases, so no reference into a released
 	/// atom survives.
 	/// </summary>
-	public override void Release()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.Release();
+		base.__nabafefce17067d440d36972f();
 		this.nested = null;
 		this.children = null;
 		this.trailer = null;
@@ -698,9 +698,9 @@ internal sealed partial class NamedTextElement2 : ElementBase3
 		AttachDocument(elem.GetDocument());
 	}
 
-	internal override void AddAttributeNames(List<string> props)
+	internal override void CollectKeys(List<string> props)
 	{
-		base.AddAttributeNames(props);
+		base.CollectKeys(props);
 		props.AddRange(new string[]
 		{
 			ManifestStrings.ResolveString(-42070989)
@@ -711,9 +711,9 @@ internal sealed partial class NamedTextElement2 : ElementBase3
 	/// Attribute kinds differ per key: one is marked Internal and one Computed, while the rest are
 	/// Supported.
 	/// </summary>
-	public override ElementFlags GetAttributeKind(string n)
+	public override ElementFlags GetKeyKind(string n)
 	{
-		ElementFlags r = base.GetAttributeKind(n);
+		ElementFlags r = base.GetKeyKind(n);
 		if (r != ElementFlags.None)
 		{
 			return r;
@@ -737,7 +737,7 @@ internal sealed partial class NamedTextElement2 : ElementBase3
 		return r;
 	}
 
-	public override void WriteTo(ContentVisitor fn)
+	public override void Accept(ContentVisitor fn)
 	{
 		try
 		{
@@ -745,7 +745,7 @@ internal sealed partial class NamedTextElement2 : ElementBase3
 			{
 				return;
 			}
-			base.WriteTo(fn);
+			base.Accept(fn);
 			SetVisitor(fn);
 			fn.Enter(ManifestStrings.ResolveString(-42070989));
 			string primary = this.GetPrimaryText();
@@ -774,7 +774,7 @@ internal sealed partial class NamedTextElement2 : ElementBase3
 			fn.Enter(ManifestStrings.ResolveString(-42074012));
 			// The content value is read but not checked, though a failure while reading it is
 			// still reported through the catch.
-			this.GetContent();
+			_ = this.Text;
 		}
 		catch (Exception ex)
 		{
@@ -797,21 +797,15 @@ internal sealed partial class NamedTextElement2 : ElementBase3
 		SetStringValue(ManifestStrings.ResolveString(-42074001), v);
 	}
 
-	[SpecialName]
-	public override string GetContent()
+	public override string Text
 	{
-		return GetStringValue(ManifestStrings.ResolveString(-42074012));
+		get { return GetStringValue(ManifestStrings.ResolveString(-42074012)); }
+		set { SetStringValue(ManifestStrings.ResolveString(-42074012), value); }
 	}
 
-	[SpecialName]
-	public override void SetContent(string value)
+	public override void __nabafefce17067d440d36972f()
 	{
-		SetStringValue(ManifestStrings.ResolveString(-42074012), value);
-	}
-
-	public override void Release()
-	{
-		base.Release();
+		base.__nabafefce17067d440d36972f();
 		this.bounds = null;
 	}
 }
@@ -1068,9 +1062,9 @@ internal sealed partial class TransformElement : Element
 		}
 	}
 
-	public override void Release()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.Release();
+		base.__nabafefce17067d440d36972f();
 		this.firstValues = null;
 		this.secondValues = null;
 		this.thirdValues = null;

@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 #pragma warning disable CA1980
 
 [StructLayout(LayoutKind.Auto)]
-internal struct AffineTransform2 : IGeometry
+internal partial struct AffineTransform2 : IGeometry
 {
 	/// <summary>
 	/// When true, input X is scaled by scaleX to feed output Y... no: TransformPoint sends input Y
@@ -564,7 +564,7 @@ internal struct AffineTransform2 : IGeometry
 }
 
 [StructLayout(LayoutKind.Auto)]
-internal struct ObjectHandle
+internal partial struct ObjectHandle
 {
 	public IntPtr Pointer;
 	public uint Index;

@@ -35,7 +35,7 @@ public GraphicElement(Element parent, CreateMode mode = CreateMode.Default) : th
 /// Loading succeeds only when the base load succeeds and the atom is a dictionary; any other atom
 /// type yields false even if the base accepted it.
 /// </summary>
-public override bool TryLoad(Atom atom, IndirectObject reference) { return base.TryLoad(atom, reference) && GetAtom() is DictAtom; }
+public override bool Initialize(Atom atom, IndirectObject reference) { return base.Initialize(atom, reference) && GetAtom() is DictAtom; }
 /// <summary>
 /// Appends three extra keys after the base class keys, so base keys come first in the list.
 /// </summary>
@@ -328,8 +328,8 @@ public override void Accept(ContentVisitor visitor)
          public void SetHint(string value) { SetStringValue(ManifestStrings.ResolveString(-42011699), value); }
 /// <exclude/>
 ///<summary>Release managed states here in derived instances.</summary>
- public override void ReleaseManagedState() {
-  base.ReleaseManagedState();
+ public override void __nabafefce17067d440d36972f() {
+  base.__nabafefce17067d440d36972f();
   DoubleValues = null;
   StringValues = null;
   Transform = null;

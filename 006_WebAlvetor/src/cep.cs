@@ -408,9 +408,9 @@ internal sealed class NamedAtomElement : SimpleElement3 {
   protected override void AttachDocument(IndirectObject other) {
     InternalCreate(new StringAtom(), other);
   }
-  public override bool InternalCreate(WebAlvetor.IG.Atoms.Atom atom, IndirectObject definition) {
+  public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject definition) {
     // Creation succeeds only when the base accepts the atom and the atom is a string.
-    return base.InternalCreate(atom, definition) && GetAtom() is StringAtom;
+    return base.Initialize(atom, definition) && GetAtom() is StringAtom;
   }
   public string GetText() {
     return GetName().Text;
@@ -433,9 +433,9 @@ internal class MetadataElement : WebAlvetor.IG.Elements.Element {
     if (copyMode == CreateMode.Reference) { SetOwnsAtom(false); }
     AttachDocument(element.GetDocument());
   }
-  public override bool InternalCreate(WebAlvetor.IG.Atoms.Atom atom, IndirectObject definition) {
+  public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject definition) {
     // Creation succeeds only when the base accepts the atom and the atom is a dictionary.
-    return base.InternalCreate(atom, definition) && GetAtom() is DictAtom;
+    return base.Initialize(atom, definition) && GetAtom() is DictAtom;
   }
   internal override void CollectKeys(List<string> a) {
     base.CollectKeys(a);
@@ -481,8 +481,8 @@ internal class MetadataElement : WebAlvetor.IG.Elements.Element {
   public string GetLink() { return GetNameValue(ManifestStrings.ResolveString(-42011989)); }
   public void SetLink(string value) { SetNameValue(ManifestStrings.ResolveString(-42011989), value); }
 
-  public override void ResetCachedElements() {
-    base.ResetCachedElements();
+  public override void __nabafefce17067d440d36972f() {
+    base.__nabafefce17067d440d36972f();
   }
 }
 
@@ -579,7 +579,7 @@ internal sealed partial class ValueRangeElement : ElementBase3 {
       }
 
       context.Enter(ManifestStrings.ResolveString(-42074012));
-      _ = Mode;
+      _ = Text;
     }
     catch (Exception x) {
       context.ReportError(this, x);
@@ -589,13 +589,13 @@ internal sealed partial class ValueRangeElement : ElementBase3 {
     }
   }
 
-  public override string Mode {
+  public override string Text {
     get { return GetStringValue(ManifestStrings.ResolveString(-42074012)); }
     set { SetStringValue(ManifestStrings.ResolveString(-42074012), value); }
   }
 
-  public override void ResetCachedElements() {
-    base.ResetCachedElements();
+  public override void __nabafefce17067d440d36972f() {
+    base.__nabafefce17067d440d36972f();
 
     outline = null;
     valueCache = null;
@@ -611,7 +611,7 @@ internal sealed class DoubleValue : IdentityBase {
   {
     this.value = value;
   }
-  public override bool IsEquivalent(IdentityBase other) {
+  public override bool __n4d611b71f6cefb23801ff9b7(IdentityBase other) {
     if (ReferenceEquals(other, this)) return true;
 
     DoubleValue that = other as DoubleValue;

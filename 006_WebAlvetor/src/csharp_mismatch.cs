@@ -914,7 +914,7 @@ internal sealed class ActionListWriter : ValueResolver {
         parameters = signature.Parameters;
         writer.WriteUInt16(parameters == null ? (ushort)0 : (ushort)parameters.Length);
         writer.WriteByte(signature.Arity);
-        writer.WriteUInt16(signature.Kind2.ToFlags());
+        writer.WriteUInt16(signature.Kind2.GetRawValue());
         if (parameters != null) {
             payload = signature.Payload;
             for (i = 0; i < signature.Parameters.Length; i++) {

@@ -142,23 +142,23 @@ internal sealed partial class XRect2 : IDisposable, IEquatable<XRect2>, ICompara
 	/// <summary> A string representation of the rectangle.</summary>
 	[Description("A string representation of the rectangle.")]
 	[Category("Settings")]
-	public string Text { set { nativeRect.SetText(value);ApplyLayout();GC.KeepAlive(this); } }
+	public string Text { get { return nativeRect.GetText(); } set { nativeRect.SetText(value);ApplyLayout();GC.KeepAlive(this); } }
 	/// <summary> The offset of the top edge from the bottom left.</summary>
 	[Description("The offset of the top edge from the bottom left.")]
 	[Category("Settings")]
-	public double Top { set { CheckFinite(value,"");nativeRect.SetTop(value);ApplyLayout();GC.KeepAlive(this); } }
+	public double Top { get { return nativeRect.GetTop(); } set { CheckFinite(value,"");nativeRect.SetTop(value);ApplyLayout();GC.KeepAlive(this); } }
 	/// <summary> The offset of the left edge from the bottom left.</summary>
 	[Description("The offset of the left edge from the bottom left.")]
 	[Category("Settings")]
-	public double Left { set { CheckFinite(value,"");nativeRect.SetLeft(value);ApplyLayout();GC.KeepAlive(this); } }
+	public double Left { get { return nativeRect.GetLeft(); } set { CheckFinite(value,"");nativeRect.SetLeft(value);ApplyLayout();GC.KeepAlive(this); } }
 	/// <summary> The offset of the bottom edge from the bottom left.</summary>
 	[Description("The offset of the bottom edge from the bottom left.")]
 	[Category("Settings")]
-	public double Bottom { set { CheckFinite(value,"");nativeRect.SetBottom(value);ApplyLayout();GC.KeepAlive(this); } }
+	public double Bottom { get { return nativeRect.GetBottom(); } set { CheckFinite(value,"");nativeRect.SetBottom(value);ApplyLayout();GC.KeepAlive(this); } }
 	/// <summary> The offset of the right edge from the bottom left.</summary>
 	[Description("The offset of the right edge from the bottom left.")]
 	[Category("Settings")]
-	public double Right { set { CheckFinite(value,"");nativeRect.SetRight(value);ApplyLayout();GC.KeepAlive(this); } }
+	public double Right { get { return nativeRect.GetRight(); } set { CheckFinite(value,"");nativeRect.SetRight(value);ApplyLayout();GC.KeepAlive(this); } }
 	/// <summary>
 	/// Edges may be stored in either order, so these helpers give the true minimum and maximum
 	/// whatever their order.
@@ -171,12 +171,12 @@ internal sealed partial class XRect2 : IDisposable, IEquatable<XRect2>, ICompara
 	/// depending on the pinned corner of the rectangle.</summary>
 	[Description("The width of the rectangle.")]
 	[Category("Settings")]
-	public double Width { set { nativeRect.SetWidth(value);ApplyLayout();GC.KeepAlive(this); } }
+	public double Width { get { return nativeRect.GetWidth(); } set { nativeRect.SetWidth(value);ApplyLayout();GC.KeepAlive(this); } }
 	/// <summary> The height of the rectangle.  This will only change the side which is
 	/// depending on the pinned corner of the rectangle.</summary>
 	[Description("The height of the rectangle.")]
 	[Category("Settings")]
-	public double Height { set { nativeRect.SetHeight(value);ApplyLayout();GC.KeepAlive(this); } }
+	public double Height { get { return nativeRect.GetHeight(); } set { nativeRect.SetHeight(value);ApplyLayout();GC.KeepAlive(this); } }
 	/// <summary> Standard rect translation.</summary>
 	[Category("Settings")]
 	public void SetBottomLeft(double x,double y) { nativeRect.Move(x,y);ApplyLayout();GC.KeepAlive(this); }
@@ -230,6 +230,7 @@ internal sealed partial class XRect2 : IDisposable, IEquatable<XRect2>, ICompara
 	[Category("Settings")]
 	public XRect2.RectCorner PinnedCorner
 	{
+		get { return (XRect2.RectCorner)this.nativeRect.GetPin(); }
 		set
 		{
 			this.nativeRect.SetPin((int)value);
@@ -474,9 +475,9 @@ internal sealed partial class RectOptions
 /// <summary>
 /// Holds native pixel rows whose stored rows are padded to a 4-byte stride.
 /// </summary>
-internal sealed class PixelBuffer
+internal sealed partial class PixelBuffer
 {
-	public bool Flag;
+	public bool Reordered;
 	public readonly bool Packed;
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 	private int length;

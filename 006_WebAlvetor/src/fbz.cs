@@ -12,7 +12,7 @@ using WebAlvetor.IG.Elements;
 using WebAlvetor.ImageGlue.Internal;
 [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto)]
 [System.Security.SecuritySafeCriticalAttribute]
-internal struct ExifRecordHandle : IValidatable {
+internal partial struct ExifRecordHandle : IValidatable {
     private nint handle;
     internal ExifRecordHandle(nint a) {
         handle=a;
@@ -63,7 +63,7 @@ internal struct ExifRecordHandle : IValidatable {
         public static extern void GetDataX64(nint library,nint record,out nint output,out int length);
     }
 }
-internal sealed class FloatRectangle { public float X;
+internal sealed partial class FloatRectangle { public float X;
     public float Y;
     public float Width;
     public float Height;
@@ -89,10 +89,10 @@ internal sealed class DimensionElement:WebAlvetor.IG.Elements.Element {
         if(b==CreateMode.Referenced)SetOwnsAtom(false);
         AttachDocument(a.GetDocument());
     }
-    public override bool Load(WebAlvetor.IG.Atoms.Atom a,IndirectObject b) {
+    public override bool Initialize(WebAlvetor.IG.Atoms.Atom a,IndirectObject b) {
         // Loading succeeds only when the atom is a dictionary; the constructors throw
         // ArgumentException when it is not.
-        return base.Load(a,b)&&GetAtom() is DictAtom;
+        return base.Initialize(a,b)&&GetAtom() is DictAtom;
     }
     public override ElementFlags GetKeyKind(string a) {
         // A kind already decided by the base class wins; the keys below are flagged only when the
@@ -191,8 +191,8 @@ internal sealed class DimensionElement:WebAlvetor.IG.Elements.Element {
     public void SetTextValue3(string a) {
         SetNameValue(ManifestStrings.ResolveString(-42011731),a);
     }
-    public override void Invalidate() {
-        base.Invalidate();
+    public override void __nabafefce17067d440d36972f() {
+        base.__nabafefce17067d440d36972f();
     }
 }
 [System.ComponentModel.Category("Settings")]

@@ -1,4 +1,4 @@
-internal class ScreenRule : ColorSpaceBase2
+internal partial class ScreenRule : ColorSpaceBase2
 {
     public readonly string Key;
     public readonly PdfObjectKind MissingValue;
@@ -107,7 +107,7 @@ Entry(16, PdfObjectKind.Type16Halftone)
     /// FallbackValue. An unknown name or number does the same. A kind of 0 means "not set", so an
     /// unset MissingValue or FallbackValue yields ValueType.
     /// </summary>
-    public override PdfObjectKind Classify(DocumentContext context, IndirectObject source, WebAlvetor.IG.Atoms.Atom atom, WebAlvetor.IG.Atoms.Atom parent, PdfObjectKind current)
+    public override PdfObjectKind ResolveValueType(DocumentContext context, IndirectObject source, WebAlvetor.IG.Atoms.Atom atom, WebAlvetor.IG.Atoms.Atom parent, PdfObjectKind current)
     {
         DictAtom dict = atom as DictAtom;
         if (dict == null)
@@ -222,7 +222,7 @@ Entry(16, PdfObjectKind.Type16Halftone)
         /// instead of being looked up. The Field rule is skipped while already classifying a Field,
         /// which keeps it from re-entering itself.
         /// </summary>
-        public override PdfObjectKind Classify(DocumentContext context, IndirectObject source, WebAlvetor.IG.Atoms.Atom atom, WebAlvetor.IG.Atoms.Atom parent, PdfObjectKind current)
+        public override PdfObjectKind ResolveValueType(DocumentContext context, IndirectObject source, WebAlvetor.IG.Atoms.Atom atom, WebAlvetor.IG.Atoms.Atom parent, PdfObjectKind current)
         {
             DictAtom dict = atom as DictAtom;
             if (dict == null)
@@ -231,7 +231,7 @@ Entry(16, PdfObjectKind.Type16Halftone)
             }
             atom = context.ResolveAtom(dict[Key]);
             NumberAtom number = atom as NumberAtom;
-            if (number == null && (number = context.GetAtom(Key) as NumberAtom) == null && current != PdfObjectKind.Field && ((ScreenRule)context.Resolve(PdfObjectKind.Field)).Classify(context, source, atom, parent, current) != ValueType)
+            if (number == null && (number = context.GetAtom(Key) as NumberAtom) == null && current != PdfObjectKind.Field && ((ScreenRule)context.Resolve(PdfObjectKind.Field)).ResolveValueType(context, source, atom, parent, current) != ValueType)
             {
                 if (!PdfLexerBase.IsNullOrReferenceAtom(atom))
                 {
@@ -257,7 +257,7 @@ Entry(16, PdfObjectKind.Type16Halftone)
         }
 
         [System.Runtime.CompilerServices.SpecialName]
-        public override bool NeedsParent()
+        public override bool IsCustom()
         {
             return true;
         }
@@ -266,7 +266,7 @@ Entry(16, PdfObjectKind.Type16Halftone)
         /// The kind is decided by a name in the parent dictionary, not in the atom itself. The atom
         /// only has to be a dictionary, which is why NeedsParent returns true.
         /// </summary>
-        public override PdfObjectKind Classify(DocumentContext context, IndirectObject source, WebAlvetor.IG.Atoms.Atom atom, WebAlvetor.IG.Atoms.Atom parent, PdfObjectKind current)
+        public override PdfObjectKind ResolveValueType(DocumentContext context, IndirectObject source, WebAlvetor.IG.Atoms.Atom atom, WebAlvetor.IG.Atoms.Atom parent, PdfObjectKind current)
         {
             DictAtom dict = parent as DictAtom;
             if (dict == null)
@@ -299,7 +299,7 @@ Entry(16, PdfObjectKind.Type16Halftone)
         }
 
         [System.Runtime.CompilerServices.SpecialName]
-        public override bool NeedsParent()
+        public override bool IsCustom()
         {
             return true;
         }
@@ -309,7 +309,7 @@ Entry(16, PdfObjectKind.Type16Halftone)
         /// keys from being tried even when no target matched. Each target key is then checked in
         /// order, and the first one that refers to this atom wins.
         /// </summary>
-        public override PdfObjectKind Classify(DocumentContext context, IndirectObject source, WebAlvetor.IG.Atoms.Atom atom, WebAlvetor.IG.Atoms.Atom parent, PdfObjectKind current)
+        public override PdfObjectKind ResolveValueType(DocumentContext context, IndirectObject source, WebAlvetor.IG.Atoms.Atom atom, WebAlvetor.IG.Atoms.Atom parent, PdfObjectKind current)
         {
             DictAtom dict = parent as DictAtom;
             if (dict == null)
@@ -414,7 +414,7 @@ Entry(16, PdfObjectKind.Type16Halftone)
         /// element dictionary must satisfy it) or, without the array, the dictionary's own entries.
         /// An empty array always gives FallbackValue.
         /// </summary>
-        public override PdfObjectKind Classify(DocumentContext context, IndirectObject source, WebAlvetor.IG.Atoms.Atom atom, WebAlvetor.IG.Atoms.Atom parent, PdfObjectKind current)
+        public override PdfObjectKind ResolveValueType(DocumentContext context, IndirectObject source, WebAlvetor.IG.Atoms.Atom atom, WebAlvetor.IG.Atoms.Atom parent, PdfObjectKind current)
         {
             NameAtom name;
             DictAtom dict = atom as DictAtom;
@@ -619,9 +619,9 @@ internal sealed partial class ChoiceFieldNode : CompositeElement5
         }
     }
 
-    public override void ReleaseChildren()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.ReleaseChildren();
+        base.__nabafefce17067d440d36972f();
         Source = null;
         Annotation = null;
     }
@@ -827,9 +827,9 @@ ManifestStrings.ResolveString(-42071005)
         SetNameValue(ManifestStrings.ResolveString(-42018408), value);
     }
 
-    public override void ReleaseChildren()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.ReleaseChildren();
+        base.__nabafefce17067d440d36972f();
         Content = null;
         Properties = null;
         OptionValues = null;
@@ -961,9 +961,9 @@ ManifestStrings.ResolveString(-42046231)
         SetNameValue(ManifestStrings.ResolveString(-42046231), value);
     }
 
-    public override void ReleaseChildren()
+    public override void __nabafefce17067d440d36972f()
     {
-        base.ReleaseChildren();
+        base.__nabafefce17067d440d36972f();
     }
 }
 

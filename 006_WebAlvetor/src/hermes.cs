@@ -635,7 +635,7 @@ internal sealed class ExportSettings
         // Quality is rounded to the nearest whole number by adding 0.5 and truncating. For example
         // 72.5 gives 73 and 72.4 gives 72. SetQuality keeps it within 0 to 100, so the cast cannot
         // go negative.
-        GetCanvas().Doc.PdfOptionsProperty.SaveQuality = (int)(GetQuality() + 0.5);
+        GetCanvas().Doc.PdfOptionsProperty.Quality = (int)(GetQuality() + 0.5);
         // Setting a background color always turns on the use-background flag, even if an option
         // turned it off earlier. The flag is written to the options after this step for that
         // reason.
@@ -643,18 +643,18 @@ internal sealed class ExportSettings
         {
             SetUseBackground(true);
         }
-        GetCanvas().Doc.PdfOptionsProperty.SetBackgroundColor(GetBackgroundColor());
-        GetCanvas().Doc.PdfOptionsProperty.UseBackground = GetUseBackground();
-        GetCanvas().Doc.PdfOptionsProperty.SetHorizontalResolution(GetHorizontalResolution());
-        GetCanvas().Doc.PdfOptionsProperty.SetVerticalResolution(GetVerticalResolution());
+        GetCanvas().Doc.PdfOptionsProperty.SetTransparentColor(GetBackgroundColor());
+        GetCanvas().Doc.PdfOptionsProperty.UseAlpha = GetUseBackground();
+        GetCanvas().Doc.PdfOptionsProperty.SetHRes(GetHorizontalResolution());
+        GetCanvas().Doc.PdfOptionsProperty.SetVRes(GetVerticalResolution());
         if (IsResolutionFormat(path))
         {
-            GetCanvas().Doc.PdfOptionsProperty.Resolution = GetHorizontalResolution();
-            GetCanvas().Doc.PdfOptionsProperty.Resolution = GetVerticalResolution();
+            GetCanvas().Doc.PdfOptionsProperty.DotsPerInchX = GetHorizontalResolution();
+            GetCanvas().Doc.PdfOptionsProperty.DotsPerInchY = GetVerticalResolution();
         }
         // The color model is set from the color space first. Two creator values and the monochrome
         // branch below can override it with Gray, so those checks must come after this line.
-        GetCanvas().Doc.PdfOptionsProperty.ColorModel = ToColorModel(GetColorSpace());
+        GetCanvas().Doc.PdfOptionsProperty.ColorSpace = ToColorModel(GetColorSpace());
         GetCanvas().Doc.PdfOptionsProperty.SourceProfile = GetSourceProfilePath();
         GetCanvas().Doc.PdfOptionsProperty.TargetProfile = GetTargetProfilePath();
         GetCanvas().Doc.PdfOptionsProperty.EmbeddedProfile = GetEmbeddedProfilePath();
@@ -662,12 +662,12 @@ internal sealed class ExportSettings
         // Bits per channel starts at 8 and is set to 1 only later, in the monochrome branch. The
         // bit depth is applied separately on the next line.
         GetCanvas().Doc.PdfOptionsProperty.BitsPerChannel = 8;
-        GetCanvas().Doc.PdfOptionsProperty.SetBitDepth(GetBitDepth());
+        GetCanvas().Doc.PdfOptionsProperty.SetDepth(GetBitDepth());
         // A creator equal to either of these two values forces a gray color model, whatever color
         // space was chosen.
         if (GeneralUtilities.EqualsIgnoreCase(GetCreator(), ManifestStrings.ResolveString(-42395831)) || GeneralUtilities.EqualsIgnoreCase(GetCreator(), ManifestStrings.ResolveString(-42395815)))
         {
-            GetCanvas().Doc.PdfOptionsProperty.ColorModel = ColorModels.ColorModel.Gray;
+            GetCanvas().Doc.PdfOptionsProperty.ColorSpace = ColorModels.ColorModel.Gray;
         }
         // When only a format was given and it lacks the prefix, the prefix is added so that
         // Path.GetExtension still returns the extension. A full path is passed through as it is.
@@ -690,21 +690,21 @@ internal sealed class ExportSettings
             if (GetBitDepth() == 1 || ValueParser2.IndexOfValue(GetMetadataTemplate(), monochromeTemplates) >= 0)
             {
                 GetCanvas().Doc.PdfOptionsProperty.BitsPerChannel = 1;
-                GetCanvas().Doc.PdfOptionsProperty.ColorModel = ColorModels.ColorModel.Gray;
+                GetCanvas().Doc.PdfOptionsProperty.ColorSpace = ColorModels.ColorModel.Gray;
                 GetCanvas().Doc.SetInfo(0, ManifestStrings.ResolveString(-42395704), ManifestStrings.ResolveString(-42061333));
             }
         }
         // The generator field is always set to a fixed string. The creator set by the caller goes
         // into a separate field.
         GetCanvas().Doc.PdfOptionsProperty.Generator = ManifestStrings.ResolveString(-42395695);
-        GetCanvas().Doc.PdfOptionsProperty.SetCreator(GetCreator());
+        GetCanvas().Doc.PdfOptionsProperty.SetPalette(GetCreator());
         GetCanvas().Doc.PdfOptionsProperty.SetTitle(GetTitle());
         GetCanvas().Doc.PdfOptionsProperty.SetAuthor(GetAuthor());
         GetCanvas().Doc.PdfOptionsProperty.SetSubject(GetSubject());
         GetCanvas().Doc.PdfOptionsProperty.SetProgressive(GetProgressive());
         GetCanvas().Doc.PdfOptionsProperty.SetDither(GetDither());
         GetCanvas().Doc.PdfOptionsProperty.FrameCount = GetFrames();
-        GetCanvas().Doc.PdfOptionsProperty.SetMetadataTemplate(GetMetadataTemplate());
+        GetCanvas().Doc.PdfOptionsProperty.SetCompression(GetMetadataTemplate());
         GetCanvas().Doc.PdfOptionsProperty.Optimize = GetOptimize();
     }
     /// <summary>

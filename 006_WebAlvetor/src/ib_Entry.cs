@@ -1109,6 +1109,6 @@ internal sealed class CachedInvoker
         int status;
         // The three arguments are boxed into a new array on every call; the status output is not
         // used.
-        return (TResult)Binder.InvokeWithBinding(_binding, Target, Method, new object[] { a, b, c }, out status);
+        return (TResult)Binder.Execute(_binding, Target, Method, new object[] { a, b, c }, out status);
     }
 }

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using WebAlvetor.IG;
-using WebAlvetor.IG.Actions;
 using WebAlvetor.IG.Atoms;
 using WebAlvetor.IG.Elements;
-using WebAlvetor.IGPrivate;
 
 [Category("Component")]
 sealed partial class FormField3 : IndirectObject, IEquatable<FormField3>
@@ -68,7 +66,7 @@ sealed partial class FormField3 : IndirectObject, IEquatable<FormField3>
 
   [Category("Settings")]
   [Description("The ID of the Page on which this field is located.")]
-  public int PageId { set { Page = Soup == null ? null : Soup[value] as PageRef; } }
+  public int PageId { get { Annotation2 widget = GetSingleWidget(false); return widget == null || widget.Page == null ? 0 : widget.Page.ObjectId; } set { Page = Soup == null ? null : Soup[value] as PageRef; } }
 
   [Category("Settings")]
   [Description("The Parent of this field.")]
@@ -351,7 +349,7 @@ sealed partial class FormField3 : IndirectObject, IEquatable<FormField3>
   
   internal static FormFieldType ReadFieldType(NativeThingHandle a)
   {
-    string b = a.amkm(LookupKeys3.agnt, 0);
+    string b = a.amkm(LookupKeys3.LookupKey019, 0);
     FormFieldType result = FormFieldType.Unknown;
     if (b != null)
     {
@@ -463,12 +461,12 @@ sealed partial class FormField3 : IndirectObject, IEquatable<FormField3>
   
   [Category("Settings")]
   [Description("Dispose of the Field.")]
-  protected override void __n376d4173f6fbee35b76a9c6f(bool a)
+  protected override void Dispose(bool a)
   {
     // On a finalizer pass only the change handler is detached; the colour is disposed only on an
     // explicit dispose.
     if (TextColorCache != null) { if (a) TextColorCache.Dispose(); else TextColorCache.SetChangeHandler(null, null); }
-    base.__n376d4173f6fbee35b76a9c6f(a);
+    base.Dispose(a);
   }
   
   [Serializable]

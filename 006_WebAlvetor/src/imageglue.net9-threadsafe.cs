@@ -120,9 +120,9 @@ internal sealed class TextRegionMarker : ContentInterpreter2 {
         }
     }
 
-    public override void OnOperator ( IndirectObject obj , ArrayAtom contents , string op , int index )
+    public override void ExecuteOperator ( IndirectObject obj , ArrayAtom contents , string op , int index )
     {
-        base.OnOperator( obj , contents , op , index );
+        base.ExecuteOperator( obj , contents , op , index );
         if (op == ManifestStrings.ResolveString(-42046223)) {
             // Counters reset at each block start so that counts from one block never leak into the
             // next.
@@ -145,7 +145,7 @@ internal sealed class TextRegionMarker : ContentInterpreter2 {
         }
     }
 
-    public override void OnShowText ( List<int> codes , List<int> glyphIds , List<double> advances , double advance , System.Text.StringBuilder text , List<string> names , bool vertical )
+    public override void DrawGlyphRun ( List<int> codes , List<int> glyphIds , List<double> advances , double advance , System.Text.StringBuilder text , List<string> names , bool vertical )
     {
         // The text run is modelled as a box one unit tall (or wide when vertical) and as long as
         // its advance, then moved to page space with the current text and graphics transforms.
@@ -226,7 +226,7 @@ internal sealed class TextRegionMarker : ContentInterpreter2 {
     }
 }
 [StructLayout(LayoutKind.Auto)]
-internal struct OperatorToken {
+internal partial struct OperatorToken {
     public ActionKind Kind;
     public string Text;
 
@@ -732,7 +732,7 @@ internal sealed class CatalogInspector {
     }
 }
 [StructLayout(LayoutKind.Auto)]
-internal struct ColorEntry {
+internal partial struct ColorEntry {
     public IndirectObject Owner;
     public IndirectObject[] Objects;
     public OperationQueue[] Queues;
@@ -885,7 +885,7 @@ internal struct ColorEntry {
 }
 internal sealed class ParsedElement : ItemData {
     public FloatRectangle Bounds;
-    public int Index;
+    public int PageNumber;
 
     public ParsedElement ( )
     { }
@@ -912,7 +912,7 @@ internal sealed class PointColorShaderWriter : ShaderCodeWriter {
         builder.Append(indenter.ItemText(1, '}'));
     }
 
-    public override void AppendFragmentDeclarations ( StringBuilder builder , in Indenter indenter )
+    public override void __n86b856af0fedd97d827a37d7 ( StringBuilder builder , in Indenter indenter )
     {
         builder.Append(indenter.GetIndent()).Append(ManifestStrings.ResolveString(-42463958)).Append(indenter.Bullet).Append(indenter.Bullet);
         builder.Append(indenter.GetIndent()).Append(ManifestStrings.ResolveString(-42463843)).Append(indenter.Bullet).Append(indenter.Bullet);
@@ -967,13 +967,13 @@ internal sealed class GroupElement6 : Layer {
         }
         ElementNode2.PendingState pending = (scopes == null) ? null : AdvanceState( scopes );
         writer.Concatenate( );
-        if (RawContent != null) {
-            writer.AppendRawLine( RawContent );
+        if (LocalTransform != null) {
+            writer.AppendMatrix( LocalTransform );
         }
 	    for (int i = 0; i < Children.Count; i ++) {
         	ElementNode2 child = Children[i];
 	        // Disabled children are skipped unless the settings include disabled elements.
-	        if (child.IsEnabled() || Context.GetSettings().IncludeDisabled() ) {
+	        if (child.IsEnabled() || Context.GetSettings().IsEnabled() ) {
 		        child.Write( writer , holder , scopes );
         	}
         }
@@ -1130,10 +1130,10 @@ internal sealed partial class Extensions : Element {
         AttachDocument( element.GetDocument() );
     }
 
-    public override bool TryLoad ( Atom atom , IndirectObject obj )
+    public override bool Initialize ( Atom atom , IndirectObject obj )
     {
         // Loading succeeds only when the base load works and the loaded atom is a dictionary.
-        return base.TryLoad( atom , obj ) && GetAtom() is DictAtom;
+        return base.Initialize( atom , obj ) && GetAtom() is DictAtom;
     }
 
     public override ElementFlags GetKeyKind ( string key )
@@ -1196,13 +1196,13 @@ internal sealed partial class Extensions : Element {
         SetStringValue( ManifestStrings.ResolveString(-42045466) , value );
     }
 
-    public override void ClearCache ( ) {
-        base.ClearCache();
+    public override void __nabafefce17067d440d36972f ( ) {
+        base.__nabafefce17067d440d36972f();
         fieldElement = null;
     }
 }
 [System.ComponentModel.Category("Settings")]
-internal sealed class CancelArgs : System.ComponentModel.CancelEventArgs {
+internal sealed partial class CancelArgs : System.ComponentModel.CancelEventArgs {
     [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
     private IndirectObject target;
     [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]

@@ -192,7 +192,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 		}
 		if (changed && ColorSpaceContext == ActionKind.None)
 		{
-			lastTickStamp = (int)AdjustFlags((vu)(int)baseOffset);
+			lastTickStamp = (int)AdjustFlags((ConformanceFlags)(int)baseOffset);
 		}
 		// More than two errors or frames turns fallback mode off before the atoms are chosen.
 		if (errorCount > 2 || frameCount > 2)
@@ -614,7 +614,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 			this.table = table;
 		}
 
-		public ColorSpaceBase2 FindColorSpace(PdfObjectKind kind)
+		public ColorSpaceBase2 Resolve(PdfObjectKind kind)
 		{
 			return FormulaBuilder.Find(kind);
 		}
@@ -624,7 +624,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 			return owner.ResolveAtom(atom, null);
 		}
 
-		public WebAlvetor.IG.Atoms.Atom LookupAtom(string name)
+		public WebAlvetor.IG.Atoms.Atom GetAtom(string name)
 		{
 			if (table != null)
 			{
@@ -863,7 +863,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 			AtomType.NumericPair pair;
 			if (table.TryGetValue(number.RealValue, out pair))
 			{
-				return !pair.ajie.NeedsUpgrade(kind, version);
+				return !pair.Version.NeedsUpgrade(kind, version);
 			}
 			return false;
 		}
@@ -877,9 +877,9 @@ internal sealed partial class ActionResolver : PdfLexerBase
 
 		public System.Predicate<ActionResolver.PendingItem> predicate;
 
-		public ParallelKeyValueList<int, int> counts;
+		public ParallelKeyValueList<int, int> refCounts;
 
-		public int created;
+		public int staleCount;
 
 		/// <summary>
 		/// Looks up or loads the buffer for obj and tracks how many more times it will be needed. A
@@ -925,19 +925,19 @@ internal sealed partial class ActionResolver : PdfLexerBase
 					throw;
 				}
 			}
-			// Objects with no entry in counts are counted in created, and only when a buffer
+			// Objects with no entry in refCounts are counted in staleCount, and only when a buffer
 			// exists.
 			int objectId = obj.ObjectId;
-			index = counts.BinarySearchKey(objectId);
+			index = refCounts.BinarySearchKey(objectId);
 			if (index < 0)
 			{
 				if (buffer != null)
 				{
-					created = created + 1;
+					staleCount = staleCount + 1;
 				}
 				return buffer;
 			}
-			ref int count = ref counts.ValueRef(index);
+			ref int count = ref refCounts.ValueRef(index);
 			if (count <= 0)
 			{
 				return buffer;
@@ -962,7 +962,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 	}
 
 	[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto)]
-	protected struct DecoderContext
+	protected partial struct DecoderContext
 	{
 		public readonly NativeCallDispatcher.DispatchCallback graphicsState;
 
@@ -1068,7 +1068,7 @@ internal sealed class AndOperator : Operation
 	}
 }
 
-internal sealed class IndentedTableWriter<TCodec, TSample> where TCodec : PdfImageSupport.ICodec<TCodec, TSample>, new()
+internal sealed partial class IndentedTableWriter<TCodec, TSample> where TCodec : PdfImageSupport.ICodec<TCodec, TSample>, new()
 {
 	private int indentLevel;
 
@@ -1217,7 +1217,7 @@ internal sealed class ScriptDescriptor
 }
 
 [System.ComponentModel.Category("Settings")]
-internal sealed class PropertyDefinition : Interop.IAccessorDescriptor<ScriptCallInfo>
+internal sealed partial class PropertyDefinition : Interop.IAccessorDescriptor<ScriptCallInfo>
 {
 	private bool redefinable;
 
@@ -1239,12 +1239,12 @@ internal sealed class PropertyDefinition : Interop.IAccessorDescriptor<ScriptCal
 		}
 	}
 
-	bool Interop.IAccessorDescriptor<ScriptCallInfo>.Writable()
+	bool Interop.IAccessorDescriptor<ScriptCallInfo>.IsWritable()
 	{
 		throw new System.NotSupportedException();
 	}
 
-	object Interop.IAccessorDescriptor<ScriptCallInfo>.Value()
+	object Interop.IAccessorDescriptor<ScriptCallInfo>.GetValue()
 	{
 		throw new System.NotSupportedException();
 	}
@@ -1359,7 +1359,7 @@ internal sealed class PropertyDefinition : Interop.IAccessorDescriptor<ScriptCal
 }
 
 [System.ComponentModel.Category("Settings")]
-internal sealed class JavaScriptContext : Interop.IValueFactory<JsValue>
+internal sealed partial class JavaScriptContext : Interop.IValueFactory<JsValue>
 {
 	internal Interop.CallbackHost<ScriptCallInfo, JsValue> host;
 
@@ -1420,7 +1420,7 @@ internal sealed class JavaScriptContext : Interop.IValueFactory<JsValue>
 		{
 			if (cachedUndefined == null)
 			{
-				cachedUndefined = new JsValue(this, host.GetNullHandle());
+				cachedUndefined = new JsValue(this, host.GetUndefinedHandle());
 			}
 			return cachedUndefined;
 		}
@@ -1434,7 +1434,7 @@ internal sealed class JavaScriptContext : Interop.IValueFactory<JsValue>
 		{
 			if (cachedNull == null)
 			{
-				cachedNull = new JsValue(this, host.GetUndefinedHandle());
+				cachedNull = new JsValue(this, host.GetNullHandle());
 			}
 			return cachedNull;
 		}

@@ -12,7 +12,7 @@ using WebAlvetor.TaskGarden.Core;
 /// BeginCall/EndCall pair is sent, and all traffic shares one serializer and one pair of process
 /// streams.
 /// </summary>
-internal sealed class RemoteProcessProxy : IScriptInvoker, IDisposable {
+internal sealed partial class RemoteProcessProxy : IScriptInvoker, IDisposable {
 
     #region Fields
 
@@ -598,7 +598,7 @@ internal sealed class RemoteProcessProxy : IScriptInvoker, IDisposable {
         public void LogCall(MethodBase method, object[] args) {
             var progress = this.sink as CallbackSink;
             if (progress != null) {
-                progress.Write();
+                progress.Refresh();
             }
         }
 
@@ -646,7 +646,7 @@ internal sealed class TriangleTextureShader : ShaderCodeWriter {
         c.Append(s.ItemText(1, '}'));
     }
 
-    public override void WriteKernelRoundedSquare(StringBuilder c, in Indenter s) {
+    public override void __n86b856af0fedd97d827a37d7(StringBuilder c, in Indenter s) {
         c.Append(s.GetIndent()).Append(Text(-42463958)).Append(s.Bullet).Append(s.Bullet);
 
         c.Append(s.GetIndent()).Append(Text(-42460523)).Append(Text(-42466449)).Append(';').Append(s.Bullet).Append(s.Bullet);

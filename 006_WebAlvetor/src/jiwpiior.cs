@@ -186,10 +186,8 @@ internal sealed class ToggleQualityOption:Operation {
 	public override string ToString() {
 		return ManifestStrings.ResolveString(-42058215);
 	}
-	public override OperatorKind Kind {
-		get {
+	public override OperatorKind Kind() {
 			return OperatorKind.ToggleQuality;
-		}
 	}
 	public override Expression2 Accept(Evaluator2 evaluator) {
 		return null;
@@ -351,8 +349,8 @@ internal sealed partial class SizedFrame:CaptionElement3 {
 	/// <summary>
 	/// Dropping the cached sub-elements makes the next accessor rebuild them from the current atom.
 	/// </summary>
-	public override void ClearCache() {
-		base.ClearCache();
+	public override void __nabafefce17067d440d36972f() {
+		base.__nabafefce17067d440d36972f();
 		this.values = null;
 		this.styleRef = null;
 		this.child = null;
@@ -435,8 +433,8 @@ internal sealed class MeasuredElement:Element {
 	public void SetWeight(System.Nullable<double> value) {
 		this.SetDoubleValue(ManifestStrings.ResolveString(-42073366),value);
 	}
-	public override void ClearCache() {
-		base.ClearCache();
+	public override void __nabafefce17067d440d36972f() {
+		base.__nabafefce17067d440d36972f();
 	}
 }
 internal sealed partial class GroupElement14:PageElement2 {
@@ -505,8 +503,8 @@ internal sealed partial class GroupElement14:PageElement2 {
 	public void SetTagValue(string value) {
 		this.SetNameValue(ManifestStrings.ResolveString(-42055035),value);
 	}
-	public override void ClearCache() {
-		base.ClearCache();
+	public override void __nabafefce17067d440d36972f() {
+		base.__nabafefce17067d440d36972f();
 		this.content = null;
 		this.body = null;
 	}
@@ -601,8 +599,8 @@ internal sealed partial class ContainerElement11:Element {
 	public void SetCode(string value) {
 		this.SetStringValue(ManifestStrings.ResolveString(-42045466),value);
 	}
-	public override void ClearCache() {
-		base.ClearCache();
+	public override void __nabafefce17067d440d36972f() {
+		base.__nabafefce17067d440d36972f();
 		this.primary = null;
 		this.items = null;
 		this.children = null;

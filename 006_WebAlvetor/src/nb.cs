@@ -501,7 +501,7 @@ internal sealed class CompositeElement6 : ComparerBase
 
 [StructLayout(LayoutKind.Auto)]
 [SecuritySafeCritical]
-internal struct NativeExifHandle : IStateCommittable, IValidatable
+internal partial struct NativeExifHandle : IStateCommittable, IValidatable
 {
     private nint handle;
 

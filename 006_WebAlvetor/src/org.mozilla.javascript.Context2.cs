@@ -447,11 +447,11 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                                     break;
                                 }
                                 if (text == ManifestStrings.ResolveString(-42044121)) {
-                                    gradient.Secondary.SetSpread(SpreadMode.Reflect);
+                                    gradient.Secondary.SetSpreadMethod(GradientSpreadMethod.spreadReflect);
                                     break;
                                 }
                                 if (text == ManifestStrings.ResolveString(-42044111)) {
-                                    gradient.Secondary.SetSpread(SpreadMode.Repeat);
+                                    gradient.Secondary.SetSpreadMethod(GradientSpreadMethod.spreadRepeat);
                                     break;
                                 }
                                 if (lowered || text.Length > 7) {
@@ -469,7 +469,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                             // The interpolation name is compared case-insensitively. Any other
                             // text keeps the default interpolation.
                             if (string.Compare(text, ManifestStrings.ResolveString(-42044158), System.StringComparison.OrdinalIgnoreCase) == 0) {
-                                gradient.Secondary.SetInterpolation(InterpolationMode.LinearRgb);
+                                gradient.Secondary.SetColorInterpolation(ColorInterpolationMode.scRGBLinearInterpolation);
                             }
                         }
                         if (focal != null && count > 7u) {

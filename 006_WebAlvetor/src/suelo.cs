@@ -353,9 +353,9 @@ internal sealed partial class ShapeElement3 : SimpleElement2
 	/// Clearing the cached array views makes them be rebuilt from the atom after the element is
 	/// reattached.
 	/// </summary>
-	public override void Reset()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.Reset();
+		base.__nabafefce17067d440d36972f();
 		this.Coordinates = null;
 		this.Matrix = null;
 		this.Bounds = null;
@@ -421,9 +421,9 @@ internal sealed partial class ContainerElement16 : WebAlvetor.IG.Elements.Elemen
 		this.AttachDocument(source.GetDocument());
 	}
 
-	public override bool TryAttach(WebAlvetor.IG.Atoms.Atom a, IndirectObject b)
+	public override bool Initialize(WebAlvetor.IG.Atoms.Atom a, IndirectObject b)
 	{
-		return base.TryAttach(a, b) && this.GetAtom() is DictAtom;
+		return base.Initialize(a, b) && this.GetAtom() is DictAtom;
 	}
 
 	internal override void CollectKeys(List<string> collects)
@@ -736,9 +736,9 @@ internal sealed partial class ContainerElement16 : WebAlvetor.IG.Elements.Elemen
 		base.SetStringValue(ManifestStrings.ResolveString(-42072090), a);
 	}
 
-	public override void Reset()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.Reset();
+		base.__nabafefce17067d440d36972f();
 		this.Names = null;
 		this.Children = null;
 		this.Tags = null;
@@ -796,9 +796,9 @@ internal sealed partial class AnnotationElement2 : WebAlvetor.IG.Elements.Elemen
 		this.AttachDocument(source.GetDocument());
 	}
 
-	public override bool TryAttach(WebAlvetor.IG.Atoms.Atom a, IndirectObject b)
+	public override bool Initialize(WebAlvetor.IG.Atoms.Atom a, IndirectObject b)
 	{
-		return base.TryAttach(a, b) && this.GetAtom() is DictAtom;
+		return base.Initialize(a, b) && this.GetAtom() is DictAtom;
 	}
 
 	internal override void CollectKeys(List<string> collects)
@@ -909,9 +909,9 @@ internal sealed partial class AnnotationElement2 : WebAlvetor.IG.Elements.Elemen
 		base.SetBoolValue(ManifestStrings.ResolveString(-42023996), a);
 	}
 
-	public override void Reset()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.Reset();
+		base.__nabafefce17067d440d36972f();
 		this.Header = null;
 		this.Entries = null;
 	}
@@ -1058,9 +1058,9 @@ internal sealed partial class IntegerListElement2 : CompositeElement5
 		base.SetIntValue(ManifestStrings.ResolveString(-42067257), a);
 	}
 
-	public override void Reset()
+	public override void __nabafefce17067d440d36972f()
 	{
-		base.Reset();
+		base.__nabafefce17067d440d36972f();
 		this.Values = null;
 	}
 }

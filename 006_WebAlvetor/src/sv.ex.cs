@@ -621,12 +621,12 @@ internal sealed partial class StructureTree {
 				ProcessContent( c, operators );
 			}
 
-			public override void __n3d946f0e2512a51263abcc5e( IndirectObject page, ArrayAtom ig, string op, int opIndex ) {
+			public override void ExecuteOperator( IndirectObject page, ArrayAtom ig, string op, int opIndex ) {
 				_currentIndex = opIndex;
-				base.__n3d946f0e2512a51263abcc5e( page, ig, op, opIndex );
+				base.ExecuteOperator( page, ig, op, opIndex );
 				if ( op == ManifestStrings.ResolveString( -42046454 ) ) {
 					string xObject = ( (NameAtom)ig[opIndex - 1] ).Text;
-					FormXObject formXObject = GetResolver().nlv( page, LookupKind.XObject, xObject ).aggj() as FormXObject;
+					FormXObject formXObject = GetResolver().nlv( page, LookupKind.XObject, xObject ).GetContext() as FormXObject;
 					if ( formXObject == null ) {
 						return;
 					}
@@ -666,7 +666,7 @@ internal sealed partial class StructureTree {
 				}
 			}
 
-			public override void __ncc162818cf2a9226a92235ea( List<int> startPurges, List<int> endPurges, List<double> startGlyphs, double advance, StringBuilder text, List<string> gid, bool fuzzyBottom ) {
+			public override void DrawGlyphRun( List<int> startPurges, List<int> endPurges, List<double> startGlyphs, double advance, StringBuilder text, List<string> gid, bool fuzzyBottom ) {
 				if ( texts != null ) {
 					StringBuilder sb = null;
 					texts.TryGetValue( _currentIndex, out sb );

@@ -237,9 +237,9 @@ internal interface IValueCodec<TOptions> where TOptions : struct, IRenderOptions
 	bool IsEmpty();
 	TimeSpan GetDuration();
 	bool IsValid();
-	Expression2.ScaleMode GetCategory();
+	ScaleMode GetCategory();
 	bool IsLocked();
-	Expression2.AnchorFlags GetKind();
+	AnchorFlags GetKind();
 	Color32? GetOptionalBrush();
 	bool TryGetBounds(out double left, out double top, out double right, out double bottom);
 	object Encode(IndirectObject target, TOptions options);
@@ -462,7 +462,7 @@ internal enum TextLayoutFlags : int
 }
 
 /// <summary>
-/// FlashNative is 30, which leaves 26 to 29 free; the values are stored settings, so existing
+/// FlashNative is 30, which leaves 27 to 29 free; the values are stored settings, so existing
 /// numbers must stay fixed.
 /// </summary>
 [Category("Settings")]
@@ -547,6 +547,8 @@ internal enum ImportModuleKind : int
 	[Category("Settings")]
 	[Description("Google WebP import module.")]
 	WebP = 25,
+	// Named only as a case of XImage.DefaultRes (which returns the default 96 for it); nothing produces it.
+	Pdp = 26,
 	[Category("Settings")]
 	[Description("The native Flash module for SWF data. You should prefer the SwfVector module over this one.")]
 	FlashNative = 30,
@@ -787,7 +789,7 @@ internal interface IBooleanFlags
 
 internal interface IEnabledState
 {
-	bool IsEnabled();
+	bool IsCancelled();
 }
 
 /// <summary>

@@ -276,7 +276,7 @@ internal static class MarshalDispatcher
 				return -2147024809;
 			}
 			PdfLexerBase.ObjectKind objectKind;
-			if (!lexer.TryGetCurrentObject(out int first, out int second, out objectKind))
+			if (!lexer.TryReadObject(out int first, out int second, out objectKind))
 			{
 				// The code -2147418113 is E_UNEXPECTED. It reports that the lexer has no current
 				// object, as opposed to a bad argument.
@@ -409,7 +409,7 @@ internal static class MarshalDispatcher
 			{
 				return -2147024809;
 			}
-			lexer.OnDictionaryNumbers((int) NativeInterop.ReadInt64At(values), (int) NativeInterop.ReadInt64At(values, longSize), (DictAtom) layout.ReadAtom(pointers, output, 1), NativeInterop.ReadIntPtrAt(pointers, layout.ItemSize), (ulong) NativeInterop.ReadInt64At(values, longSize * 2));
+			lexer.OnIndexedDictionary((int) NativeInterop.ReadInt64At(values), (int) NativeInterop.ReadInt64At(values, longSize), (DictAtom) layout.ReadAtom(pointers, output, 1), NativeInterop.ReadIntPtrAt(pointers, layout.ItemSize), (ulong) NativeInterop.ReadInt64At(values, longSize * 2));
 			break;
 		case 10:
 			if (!layout.MatchesHeader(headerTypes, outputTypes) || !layout.MatchesIntSequence(header, 6, 0, 0, 0, 0))
@@ -531,7 +531,7 @@ internal sealed class CharComparer: PrimitiveComparer<char>
 		// Subtracting chars cannot overflow int, because both values lie between 0 and 65535.
 		return left - right;
 	}
-	public override int Subtract(char left, char right)
+	public override int Difference(char left, char right)
 	{
 		return left - right;
 	}
@@ -804,7 +804,7 @@ internal struct NativeHandle6: IStateCommittable, IValidatable
 	}
 }
 [StructLayout(LayoutKind.Auto)]
-internal struct ResourceEntry
+internal partial struct ResourceEntry
 {
 	public FontResource font;
 	public OperationQueue resource;

@@ -1077,7 +1077,7 @@ internal sealed class ConvertibleComparer2<T0> : PrimitiveComparer<T0> where T0 
     /// Returns -1 or 1 for neighbouring values, -2 or 2 when there is a gap of more than one, and 0
     /// when the values are equal.
     /// </summary>
-    public override int CompareAdjacent(T0 a, T0 b) {
+    public override int Difference(T0 a, T0 b) {
         int ai = a.ToInt32(System.Globalization.CultureInfo.InvariantCulture), bi = b.ToInt32(System.Globalization.CultureInfo.InvariantCulture);
         if (ai < bi) {
             if (ai + 1 < bi) {

@@ -29,7 +29,7 @@ internal sealed partial class ImageOverlayElement : Element
   public ImageOverlayElement(Atom theAtom, IndirectObject theDocumentContext) : this()
   {
     // Throws when the atom cannot be bound, which also covers an atom that is not a dictionary.
-    if (!Construct(theAtom, theDocumentContext)) { throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); }
+    if (!Initialize(theAtom, theDocumentContext)) { throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); }
   }
 
   /// <summary>
@@ -37,7 +37,7 @@ internal sealed partial class ImageOverlayElement : Element
   /// </summary>
   public ImageOverlayElement(IndirectObject theDocumentContext) : this()
   {
-    if (!Construct(theDocumentContext)) { throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); }
+    if (!Initialize(theDocumentContext)) { throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); }
   }
 
   /// <summary>
@@ -62,7 +62,7 @@ internal sealed partial class ImageOverlayElement : Element
   /// <summary>
   /// Binds the element to an atom, which must be a dictionary.
   /// </summary>
-  public override bool Construct(Atom theAtom, IndirectObject theDocumentContext) => base.Construct(theAtom, theDocumentContext) && GetAtom() is DictAtom;
+  public override bool Initialize(Atom theAtom, IndirectObject theDocumentContext) => base.Initialize(theAtom, theDocumentContext) && GetAtom() is DictAtom;
 
   /// <summary>
   /// Adds the keys of this element to the list.
@@ -183,9 +183,9 @@ internal sealed partial class ImageOverlayElement : Element
   /// <summary>
   /// Releases the cached elements.
   /// </summary>
-  public override void Free()
+  public override void __nabafefce17067d440d36972f()
   {
-    base.Free();
+    base.__nabafefce17067d440d36972f();
     // The cached elements are dropped after the base release, so they are rebuilt from the atom on
     // next use.
     WrappedElement = null;
@@ -275,7 +275,7 @@ internal sealed class LayerSet : ResourceReference
   private DiffSet[] diffSets;
   private List<PendingBatch>[] pendingBatches;
 
-  public LayerSet(ClipActionsTag theTag) : base(theTag.Context, theTag.Context.Register(theTag))
+  public LayerSet(ClipActionsTag theTag) : base(theTag.Context, theTag.Context.GetExportName(theTag))
   {
     pendingBatches = new List<PendingBatch>[10];
     List<PendingBatch> myBatches = new List<PendingBatch>(1);
@@ -288,7 +288,7 @@ internal sealed class LayerSet : ResourceReference
     ISystemSnapshot mySnapshot;
     if (theTag.EventHandler != null)
     {
-      mySnapshot = (ISystemSnapshot)theTag.EventHandler.Snapshot;
+      mySnapshot = (ISystemSnapshot)theTag.EventHandler.handler;
     }
     else
     {
@@ -328,7 +328,7 @@ internal sealed class LayerSet : ResourceReference
     }
   }  // constructor
 
-  public LayerSet(ElementNode5 theNode) : base(theNode.Context, theNode.Context.Register(theNode))
+  public LayerSet(ElementNode5 theNode) : base(theNode.Context, theNode.Context.GetExportName(theNode))
   {
     trackFlags = theNode.Definition;
     // The batch lists are taken over from the node as they stand, not copied, so both share the
@@ -420,7 +420,7 @@ internal sealed partial class ColorValue2 : Element
   /// </summary>
   public ColorValue2(Atom theAtom, IndirectObject theDocumentContext) : this()
   {
-    if (!Construct(theAtom, theDocumentContext)) { throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); }
+    if (!Initialize(theAtom, theDocumentContext)) { throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); }
   }
 
   /// <summary>
@@ -428,7 +428,7 @@ internal sealed partial class ColorValue2 : Element
   /// </summary>
   public ColorValue2(IndirectObject theDocumentContext) : this()
   {
-    if (!Construct(theDocumentContext)) { throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); }
+    if (!Initialize(theDocumentContext)) { throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); }
   }
 
   /// <summary>
@@ -453,7 +453,7 @@ internal sealed partial class ColorValue2 : Element
   /// <summary>
   /// Binds the element to an atom, which must be a dictionary.
   /// </summary>
-  public override bool Construct(Atom theAtom, IndirectObject theDocumentContext) => base.Construct(theAtom, theDocumentContext) && GetAtom() is DictAtom;
+  public override bool Initialize(Atom theAtom, IndirectObject theDocumentContext) => base.Initialize(theAtom, theDocumentContext) && GetAtom() is DictAtom;
 
   /// <summary>
   /// Adds the keys of this element to the list.
@@ -667,9 +667,9 @@ internal sealed partial class ColorValue2 : Element
   /// <summary>
   /// Releases the cached elements.
   /// </summary>
-  public override void Free()
+  public override void __nabafefce17067d440d36972f()
   {
-    base.Free();
+    base.__nabafefce17067d440d36972f();
     Components = null;
     OptionalComponents = null;
     Children = null;

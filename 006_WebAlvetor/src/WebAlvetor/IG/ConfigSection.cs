@@ -123,12 +123,12 @@ namespace WebAlvetor.IG
 		internal void SetSettings( ConfigElementCollection2 settings ) {
 			bool isDefault;
 
-			if(GetActiveProperty( this, out isDefault ) != settings.descriptor.hrs) {
+			if(GetActiveProperty( this, out isDefault ) != settings.descriptor.Property) {
 				if(!isDefault) {
 					SetPropertyValue( activeProperty, null, false );
 				}
 
-				activeProperty = settings.descriptor.hrs;
+				activeProperty = settings.descriptor.Property;
 			}
 
 			SetPropertyValue( activeProperty, settings, false );

@@ -64,7 +64,7 @@ namespace WebAlvetor.ImageGlue6 {
 			get {
 				// A new read-only list is built on every get, so changes to the exporter set show
 				// up on the next call.
-				return ArrayList.ReadOnly(new ArrayList(AppEnvironment.GetKnownNames()));
+				return ArrayList.ReadOnly(new ArrayList((ICollection)AppEnvironment.GetKnownNames()));
 			}
 		}
 		/// <summary>
@@ -76,7 +76,7 @@ namespace WebAlvetor.ImageGlue6 {
 				// The font list is built once per process and shared by every Gestalt instance;
 				// later changes to TextCharset do not rebuild it.
 				if(mFontNames == null) {
-					ArrayList mTempValue = ArrayList.ReadOnly(new ArrayList(AppEnvironment.GetFeatureNames()));
+					ArrayList mTempValue = ArrayList.ReadOnly(new ArrayList((ICollection)AppEnvironment.GetFeatureNames()));
 					// The list is fully built before it is published to the static field.
 					// Concurrent first calls may each build a list, and the last one stored wins.
 					System.Threading.Thread.MemoryBarrier();
@@ -112,7 +112,7 @@ namespace WebAlvetor.ImageGlue6 {
 				// Setting the licence only checks the value; nothing is stored here, and the
 				// getter reports whatever status the environment holds.
 				if(!AppEnvironment.CheckAccess(value)) {
-					throw new IGException(ManifestStrings.ResolveString(-42397063));
+					throw IGException.Create(ManifestStrings.ResolveString(-42397063));
 				}
 			}
 		}

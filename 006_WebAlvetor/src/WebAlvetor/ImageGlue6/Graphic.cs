@@ -285,7 +285,7 @@ namespace WebAlvetor.ImageGlue6
 					}
 				}
 			}
-			catch ( IGException e )
+			catch ( WebAlvetor.ImageGlue.Internal.IGException e )
 			{
 				mException = e.Message;
 				mDrawable = false;
@@ -310,7 +310,7 @@ namespace WebAlvetor.ImageGlue6
 					this.CreateImages( image );
 				}
 			}
-			catch ( IGException e )
+			catch ( WebAlvetor.ImageGlue.Internal.IGException e )
 			{
 				mException = e.Message;
 				mDrawable = false;
@@ -335,7 +335,7 @@ namespace WebAlvetor.ImageGlue6
 					this.CreateImages( image );
 				}
 			}
-			catch ( IGException e )
+			catch ( WebAlvetor.ImageGlue.Internal.IGException e )
 			{
 				mException = e.Message;
 				mDrawable = false;

@@ -16,10 +16,10 @@ namespace WebAlvetor.ImageGlue7 {
 	[Category("Component")]
 	[Description("An object that provides a surface on which you can draw.")]
 	public sealed partial class Canvas: IDisposable {
-		internal static readonly Color DEFAULT_BACKGROUNDCOLOR	= Color.White;
-		internal static readonly Color DEFAULT_PAINTCOLOR		= Color.White;
-		internal static readonly Color DEFAULT_PENCOLOR			= Color.Black;
-		internal static readonly Color DEFAULT_TEXTCOLOR		= Color.Black;
+		internal static readonly Color DEFAULT_BACKGROUNDCOLOR	= System.Drawing.Color.White;
+		internal static readonly Color DEFAULT_PAINTCOLOR		= System.Drawing.Color.White;
+		internal static readonly Color DEFAULT_PENCOLOR			= System.Drawing.Color.Black;
+		internal static readonly Color DEFAULT_TEXTCOLOR		= System.Drawing.Color.Black;
 
 		[DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]	internal const double	DEFAULT_HEIGHT		= 256.0;
 		[DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]	internal const double	DEFAULT_WIDTH		= 256.0;

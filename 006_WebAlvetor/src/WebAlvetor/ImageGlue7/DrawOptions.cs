@@ -897,7 +897,10 @@ namespace WebAlvetor.ImageGlue7
 			AspectRatio,
 			
 			/// <include file='ImageGlue7.xml' path='IG/Drawing/DrawOptions/imageFit_enum/def[@name="ImageFitType.Stretch"]/*' />
-			Stretch
+			Stretch,
+
+			// Scaled and centred within the target area (by the alignments): the aspect-ratio fit under the name callers use.
+			Scale = AspectRatio
 		}
 
 		/// <include file='ImageGlue7.xml' path='IG/Drawing/DrawOptions/interpolation_enum/*' />

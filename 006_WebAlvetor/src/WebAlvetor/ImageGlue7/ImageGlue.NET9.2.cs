@@ -255,6 +255,14 @@ namespace WebAlvetor.ImageGlue7 {
          /// Exact palette.
          /// </summary>
          Exact = 7,
+         /// <summary>
+         /// Monochrome palette: the black and white palette under the name callers use.
+         /// </summary>
+         Monochrome = BlackAndWhite,
+         /// <summary>
+         /// 256-colour web palette (the engine's value is not shown: a distinct value).
+         /// </summary>
+         WebMac256 = 8,
       }
       [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)] private PaletteDefinition mDefinition;
       [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)] private string mFileName;

@@ -543,7 +543,7 @@ namespace WebAlvetor.ImageGlue7
                 // When detection finds nothing specific, the fixed fallback sequence goes in at
                 // Default's slot in this exact order. Modules already present elsewhere in the
                 // list are skipped. The post-increment keeps each insert after the previous one.
-                if (lModuleType == XImageLoadOptions.ModuleType.Unknown || lModuleType == XImageLoadOptions.ModuleType.BasicImage)
+                if (lModuleType == XImageLoadOptions.ModuleType.Default || lModuleType == XImageLoadOptions.ModuleType.BasicImage)
                 {
                     if (! lModules.Contains(XImageLoadOptions.ModuleType.Eps))
                     {
@@ -1032,13 +1032,13 @@ namespace WebAlvetor.ImageGlue7
             Category("Settings"),
             Description("The image color space.")
         ]
-        public XImage.ColorSpaceType ColorSpace
+        public ColorSpaceType ColorSpace
         {
             get
             {
                 if (mImage == null)
                 {
-                    return XImage.ColorSpaceType.None;
+                    return ColorSpaceType.None;
                 }
                 return ConvertColorSpace(mImage.GetColorSpace());
             }
@@ -2303,12 +2303,12 @@ namespace WebAlvetor.ImageGlue7
         /// Maps colour spaces by member name, ignoring case. Enum.Parse throws ArgumentException
         /// for any name that has no counterpart in the other enum.
         /// </summary>
-        private static XImage.ColorSpaceType ConvertColorSpace(ColorSpaceKind inColorSpace)
+        private static ColorSpaceType ConvertColorSpace(ColorSpaceKind inColorSpace)
         {
-            return (XImage.ColorSpaceType)Enum.Parse(typeof(XImage.ColorSpaceType), inColorSpace.ToString(), true);
+            return (ColorSpaceType)Enum.Parse(typeof(ColorSpaceType), inColorSpace.ToString(), true);
         }
 
-        private ColorSpaceKind ConvertColorSpace(XImage.ColorSpaceType inColorSpace)
+        private ColorSpaceKind ConvertColorSpace(ColorSpaceType inColorSpace)
         {
             return (ColorSpaceKind)Enum.Parse(typeof(ColorSpaceKind), inColorSpace.ToString(), true);
         }

@@ -326,7 +326,7 @@ public sealed class Bitmap : Image
         var newBox = (Rectangle)rect;
         // When the box is unchanged and there is no transform, nothing is done. This avoids adding
         // a redundant page-size mark.
-        if (frame.Box == newBox && matrix == null)
+        if (frame.Bounds == newBox && matrix == null)
         {
             return;
         }
@@ -334,11 +334,11 @@ public sealed class Bitmap : Image
         // The old page height is recorded before the frame changes. Its difference from the new
         // height shifts existing layers so their content stays attached to the bottom edge.
         var oldLockSize = _doc.PageSize.Height;
-        frame.Box = newBox;
-        frame.BoxF = frame.Box;
+        frame.Bounds = newBox;
+        frame.PhysicalBounds = frame.Bounds;
         // The pixel box is converted to points by the factor 72 / DPI on each axis.
-        frame.BoxF.Scale(72.0 / frame.HRes, 72.0 / frame.VRes);
-        _doc.PageSize.Frame(frame.BoxF.ToXRect());
+        frame.PhysicalBounds.Scale(72.0 / frame.HorizontalResolution, 72.0 / frame.VerticalResolution);
+        _doc.PageSize.Frame(frame.PhysicalBounds.ToXRect());
         _doc.Mark(_doc.CurrentPage, Strings.SetItem, _doc.PageSize.Text);
         var canvas = ToCanvas();
         canvas.TryClose();
@@ -360,10 +360,10 @@ public sealed class Bitmap : Image
                 _doc.Mark(_doc.GetSelected(), Strings.UndoMenu, Strings.Interactive);
             }
         }
-        canvas.ApplyBounds(frame.HRes, frame.VRes);
+        canvas.ApplyBounds(frame.HorizontalResolution, frame.VerticalResolution);
         if (canvas.widget != null)
         {
-            canvas.widget.Invalidate();
+            canvas.widget.LoadSettings();
         }
     }
 
@@ -386,20 +386,20 @@ public sealed class Bitmap : Image
         var logtime = DateTime.Now;
         var frame = GetFrame();
         // Setting the same resolution does nothing and writes no log entry.
-        if (hres == frame.HRes && vres == frame.VRes)
+        if (hres == frame.HorizontalResolution && vres == frame.VerticalResolution)
         {
             return;
         }
 
         // The scale factor is old DPI divided by new DPI. For example, going from 96 to 192 DPI
         // gives 0.5, so the page size in points halves while the pixel count stays the same.
-        var hfactor = frame.HRes / hres;
-        var vfactor = frame.VRes / vres;
-        frame.HRes = hres;
-        frame.VRes = vres;
-        var oldBottom = frame.BoxF.Bottom;
-        frame.BoxF.Scale(hfactor, vfactor);
-        _doc.PageSize.Frame(frame.BoxF.ToXRect());
+        var hfactor = frame.HorizontalResolution / hres;
+        var vfactor = frame.VerticalResolution / vres;
+        frame.HorizontalResolution = hres;
+        frame.VerticalResolution = vres;
+        var oldBottom = frame.PhysicalBounds.Bottom;
+        frame.PhysicalBounds.Scale(hfactor, vfactor);
+        _doc.PageSize.Frame(frame.PhysicalBounds.ToXRect());
         _doc.Mark(_doc.CurrentPage, Strings.SetItem, _doc.PageSize.Text);
         var canvas = GetCanvas();
         if (canvas != null)
@@ -423,10 +423,10 @@ public sealed class Bitmap : Image
 
         if (canvas != null)
         {
-            canvas.ApplyBounds(frame.HRes, frame.VRes);
+            canvas.ApplyBounds(frame.HorizontalResolution, frame.VerticalResolution);
             if (canvas.widget != null)
             {
-                canvas.widget.Invalidate();
+                canvas.widget.LoadSettings();
             }
         }
 
@@ -469,7 +469,7 @@ public sealed class Bitmap : Image
         doc.DrawRectangle.Text = doc.PageSize.Text;
         doc.Data(result);
         // Clearing the current page makes the next access see the newly written pixmap data.
-        GetFrame().CurPage = null;
+        GetFrame().Source = null;
         canvas.isOpen = false;
         doc.DefaultTransformation.Value = randomID;
         doc.DrawRectangle.Text = logicalPageType;

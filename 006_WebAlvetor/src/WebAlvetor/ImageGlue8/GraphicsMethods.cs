@@ -228,7 +228,7 @@ namespace WebAlvetor.ImageGlue8
 					break;
 
 				case MatrixOrder.Append:
-					Renderer.RotatePostTransform(MathUtil.DegreesToRadians(angle));
+					Renderer.RotateBy(MathUtil.DegreesToRadians(angle));
 					break;
 
 				default:

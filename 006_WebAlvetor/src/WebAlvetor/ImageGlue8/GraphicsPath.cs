@@ -68,7 +68,7 @@ namespace WebAlvetor.ImageGlue8 {
 		public GraphicsPath (PointF [] pts, byte [] types)
         {
             // Paths built without a fill mode use the alternate rule.
-            _path.InitializeFromVerbs<PointF>(ListAdapterFactory.CreateList<PointF> (pts), types, FillRule2.Alternate);
+            _path.InitializeFromVerbs<PointF>(ListAdapterFactory.CreateList (pts), types, FillRule2.Alternate);
 		}
 
 		/// <summary>
@@ -79,7 +79,7 @@ namespace WebAlvetor.ImageGlue8 {
 		///		a part of a figure, or the last point in a figure.</param>
 		/// <param name="fillMode">Member of the FillMode enumeration that specifies how the interior of the path is filled. </param>
 		public GraphicsPath (PointF [] pts, byte [] types, FillMode fillMode) {
-            _path.InitializeFromVerbs<PointF>(ListAdapterFactory.CreateList<PointF>(pts), types, (FillRule2)fillMode);
+            _path.InitializeFromVerbs<PointF>(ListAdapterFactory.CreateList(pts), types, (FillRule2)fillMode);
 		}
 		
 		/// <summary>
@@ -89,7 +89,7 @@ namespace WebAlvetor.ImageGlue8 {
 		/// <param name="types">An array that specifies whether the specified point is the first point in a figure, 
 		///		a part of a figure, or the last point in a figure.</param>
 		public GraphicsPath (Point [] pts, byte [] types) {
-            _path.InitializeFromVerbs<Point>(ListAdapterFactory.CreateList<Point>(pts), types, FillRule2.Alternate);
+            _path.InitializeFromVerbs<Point>(ListAdapterFactory.CreateList(pts), types, FillRule2.Alternate);
 		}
 		
 		/// <summary>
@@ -100,7 +100,7 @@ namespace WebAlvetor.ImageGlue8 {
 		///		a part of a figure, or the last point in a figure.</param>
 		/// <param name="fillMode">Member of the FillMode enumeration that specifies how the interior of the path is filled. </param>
 		public GraphicsPath (Point [] pts, byte [] types, FillMode fillMode) {
-            _path.InitializeFromVerbs<Point>(ListAdapterFactory.CreateList<Point>(pts), types, (FillRule2)fillMode);
+            _path.InitializeFromVerbs<Point>(ListAdapterFactory.CreateList(pts), types, (FillRule2)fillMode);
 		}
 		
 		/// <summary>
@@ -410,7 +410,7 @@ namespace WebAlvetor.ImageGlue8 {
             // The first point is merged into the figure, and the spline then runs from index 1
             // over pts.Length - 1 segments, e.g. 4 points give 3 segments.
             _path.AddMergedLine(pts[0].ToPointV());
-			_path.AddCardinalSpline<PointF> (ListAdapterFactory.CreateList<PointF> (pts), 1, pts.Length - 1, tension);
+			_path.AddCardinalSpline<PointF> (ListAdapterFactory.CreateList (pts), 1, pts.Length - 1, tension);
 		}
 
 		/// <summary>
@@ -425,7 +425,7 @@ namespace WebAlvetor.ImageGlue8 {
 				|| numberOfSegments > (pts.Length - (offset + 1)))
 				throw new ArgumentException ();
             _path.AddMergedLine(pts[offset].ToPointV());
-			_path.AddCardinalSpline<PointF> (ListAdapterFactory.CreateList<PointF> (pts), offset + 1, numberOfSegments, tension);
+			_path.AddCardinalSpline<PointF> (ListAdapterFactory.CreateList (pts), offset + 1, numberOfSegments, tension);
 		}
 
 		/// <summary>
@@ -444,7 +444,7 @@ namespace WebAlvetor.ImageGlue8 {
 			if (pts.Length <= 1)
 				throw new ArgumentException ();
             _path.AddMergedLine(pts[0].ToPointV());
-			_path.AddCardinalSpline<Point> (ListAdapterFactory.CreateList<Point> (pts), 1, pts.Length - 1, tension);
+			_path.AddCardinalSpline<Point> (ListAdapterFactory.CreateList (pts), 1, pts.Length - 1, tension);
 		}
 
 		/// <summary>
@@ -457,7 +457,7 @@ namespace WebAlvetor.ImageGlue8 {
 				|| numberOfSegments > (pts.Length - (offset + 1)))
 				throw new ArgumentException ();
             _path.AddMergedLine(pts[offset].ToPointV());
-			_path.AddCardinalSpline<Point> (ListAdapterFactory.CreateList<Point> (pts), offset + 1, numberOfSegments, tension);
+			_path.AddCardinalSpline<Point> (ListAdapterFactory.CreateList (pts), offset + 1, numberOfSegments, tension);
 		}
 
 		/// <summary>
@@ -478,7 +478,7 @@ namespace WebAlvetor.ImageGlue8 {
 			// A closed curve needs at least three points; two or fewer throw.
 			if (pts.Length <= 2)
 				throw new ArgumentException ();
-            _path.AddClosedCardinalSpline<PointF>(ListAdapterFactory.CreateList<PointF>(pts), tension);
+            _path.AddClosedCardinalSpline<PointF>(ListAdapterFactory.CreateList(pts), tension);
 		}
 
 		/// <summary>
@@ -496,7 +496,7 @@ namespace WebAlvetor.ImageGlue8 {
 				throw new ArgumentNullException ();
 			if (pts.Length <= 2)
 				throw new ArgumentException ();
-            _path.AddClosedCardinalSpline<Point>(ListAdapterFactory.CreateList<Point>(pts), tension);
+            _path.AddClosedCardinalSpline<Point>(ListAdapterFactory.CreateList(pts), tension);
 		}
 
 		/// <summary>

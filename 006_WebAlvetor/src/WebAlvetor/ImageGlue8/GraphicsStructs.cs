@@ -88,7 +88,7 @@ namespace WebAlvetor.ImageGlue8
 		internal TextHintKind TextRenderingHint
 		{
 			get { return (TextHintKind) Renderer.GetFillStyle(); }
-			set { Renderer.SetFillStyle((DashStyle) value); }
+			set { Renderer.SetFillStyle((global::DashStyle) value); }
 		}
 
 		internal int TextContrast

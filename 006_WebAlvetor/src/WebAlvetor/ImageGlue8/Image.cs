@@ -125,6 +125,8 @@ namespace WebAlvetor.ImageGlue8 {
 			public PixelFormat PixelFormat;
 			public ManagedImage Source;
 			public string FormatName;
+			public Size Size => Bounds.Size;
+			public string Clip => Source?.GetClippingPath();
 		}
 
 		internal FrameState GetFrame () {
@@ -460,7 +462,7 @@ namespace WebAlvetor.ImageGlue8 {
 			if (_canvasMap == null) return;
 			foreach (KeyValuePair<int, PageRenderer2> kp in _canvasMap) {
 				if (kp.Value.widget != null) {
-					kp.Value.widget.Flush (FlushKind.InPlace, null);
+					kp.Value.widget.FlushFrames (FlushKind.InPlace, null);
 				}
 			}
 		}
@@ -756,13 +758,13 @@ namespace WebAlvetor.ImageGlue8 {
 			// 1 for bilevel TIFF.
 			_doc.PdfOptionsProperty.BitsPerChannel = 8;
 			ColorSpace cs = parameters.ColorSpace.GetValueOrDefault (PixelFormat.ColorSpace);
-			if (cs == ColorSpace.Gray) _doc.PdfOptionsProperty.ColorModel = ColorModels.ColorModel.Gray;
-			else if (cs == ColorSpace.CMYK) _doc.PdfOptionsProperty.ColorModel = ColorModels.ColorModel.Cmyk;
-			else _doc.PdfOptionsProperty.ColorModel = ColorModels.ColorModel.Rgb;
+			if (cs == ColorSpace.Gray) _doc.PdfOptionsProperty.ColorSpace = ColorModels.ColorModel.Gray;
+			else if (cs == ColorSpace.CMYK) _doc.PdfOptionsProperty.ColorSpace = ColorModels.ColorModel.Cmyk;
+			else _doc.PdfOptionsProperty.ColorSpace = ColorModels.ColorModel.Rgb;
 			if (parameters.Palette != null) {
 				if (parameters.Palette.Definition == ColorPaletteFamily.Grayscale ||
 				    parameters.Palette.Definition == ColorPaletteFamily.BlackAndWhite) {
-					_doc.PdfOptionsProperty.ColorModel = ColorModels.ColorModel.Gray;
+					_doc.PdfOptionsProperty.ColorSpace = ColorModels.ColorModel.Gray;
 				}
 			}
 			if (format == ImageFormat.Tiff) {
@@ -776,7 +778,7 @@ namespace WebAlvetor.ImageGlue8 {
 				isBilevel = isBilevel || bilevelTypes.Contains (parameters.Compression);
 				if (isBilevel) {
 					_doc.PdfOptionsProperty.BitsPerChannel = 1;
-					_doc.PdfOptionsProperty.ColorModel = ColorModels.ColorModel.Gray;
+					_doc.PdfOptionsProperty.ColorSpace = ColorModels.ColorModel.Gray;
 					_doc.SetInfo (0, ManifestStrings.ResolveString (-42395704), ManifestStrings.ResolveString (-42061333));
 				} else {
 					if (PixelFormat.BitsPerComponent == 16) _doc.PdfOptionsProperty.BitsPerChannel = 16;
@@ -788,13 +790,13 @@ namespace WebAlvetor.ImageGlue8 {
 			} else if (format == ImageFormat.Bmp) {
 				// BMP and PNG output cannot carry CMYK, so CMYK becomes RGB. Formats not listed
 				// here are always written as RGB.
-				if (_doc.PdfOptionsProperty.ColorModel == ColorModels.ColorModel.Cmyk) _doc.PdfOptionsProperty.ColorModel = ColorModels.ColorModel.Rgb;
+				if (_doc.PdfOptionsProperty.ColorSpace == ColorModels.ColorModel.Cmyk) _doc.PdfOptionsProperty.ColorSpace = ColorModels.ColorModel.Rgb;
 				_doc.PdfOptionsProperty.BitsPerChannel = 8;
 			} else if (format == ImageFormat.Png) {
 				if (PixelFormat.BitsPerComponent == 16 && PixelFormat.ColorSpace == ColorSpace.Gray) _doc.PdfOptionsProperty.BitsPerChannel = 16;
-				if (_doc.PdfOptionsProperty.ColorModel == ColorModels.ColorModel.Cmyk) _doc.PdfOptionsProperty.ColorModel = ColorModels.ColorModel.Rgb;
+				if (_doc.PdfOptionsProperty.ColorSpace == ColorModels.ColorModel.Cmyk) _doc.PdfOptionsProperty.ColorSpace = ColorModels.ColorModel.Rgb;
 			} else {
-				_doc.PdfOptionsProperty.ColorModel = ColorModels.ColorModel.Rgb;
+				_doc.PdfOptionsProperty.ColorSpace = ColorModels.ColorModel.Rgb;
 			}
 			Halftone h = parameters.DefaultHalftone ?? new Halftone ();
 			_doc.PdfOptionsProperty.Halftone = h.ToString ();

@@ -76,7 +76,7 @@ public static class Effects
             // The stub is cleared and the canvas is flagged for flushing so that the cached output
             // is rebuilt from the changed raster. Generation is then bumped so that dependants see
             // the change.
-            bitmap.GetFrame().EscherStub = null;
+            bitmap.GetFrame().Source = null;
             bitmap.ToCanvas().NeedsFlush = true;
             bitmap.Generation++;
         }

@@ -101,7 +101,7 @@ public sealed class Matrix : IDisposable
 
     public bool IsIdentity => _data.IsFlipped();
 
-    public bool IsInvertible => _data.CanInvert();
+    public bool IsInvertible => _data.IsInvertible();
 
     public Matrix Clone()
     {

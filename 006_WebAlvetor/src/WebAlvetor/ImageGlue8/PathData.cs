@@ -12,7 +12,7 @@ namespace WebAlvetor.ImageGlue8
 		private byte[] _typeList;
 
 		[System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
-		private System.Drawing.PointF[] _ptList;
+		private PointF[] _ptList;
 
 		public PathData()
 		{
@@ -60,7 +60,7 @@ namespace WebAlvetor.ImageGlue8
 						sb.Append("-");
 					if ((pathItemType & System.Drawing.Drawing2D.PathPointType.PathMarker) != 0)
 						sb.Append("+");
-					if ((pathItemType & System.Drawing.Drawing2D.PathPointType.CloseSubPath) != 0)
+					if ((pathItemType & System.Drawing.Drawing2D.PathPointType.CloseSubpath) != 0)
 						sb.Append("$");
 				}
 
@@ -82,7 +82,7 @@ namespace WebAlvetor.ImageGlue8
 			}
 		}
 
-		public System.Drawing.PointF[] Points
+		public PointF[] Points
 		{
 			get
 			{

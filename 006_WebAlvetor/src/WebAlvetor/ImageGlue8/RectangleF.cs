@@ -212,14 +212,14 @@ namespace WebAlvetor.ImageGlue8
 				x = Math.Max(X, rect.X);
 				// The overlap is measured from the larger left edge x. A result of zero or less
 				// means no horizontal overlap.
-				width = GeometryHelpers.MinExtent(X, Width, rect.X, rect.Width, x);
+				width = AngleConverter.MinExtent(X, Width, rect.X, rect.Width, x);
 			}
 			if (width > 0.0)
 			{
 				_loc.X = x;
 				_size.Width = width;
                 x = Math.Max(Y, rect.Y);
-                width = GeometryHelpers.MinExtent(Y, Height, rect.Y, rect.Height, x);
+                width = AngleConverter.MinExtent(Y, Height, rect.Y, rect.Height, x);
             }
 			// Here width holds the vertical overlap, or still the zero left by a failed horizontal
 			// test.
@@ -258,10 +258,10 @@ namespace WebAlvetor.ImageGlue8
 			// MaxExtent must see the original a.X and a.Y, so each new edge is stored only after
 			// its extent is computed. Zero-size rectangles are not skipped.
 			double x = Math.Min(a.X, b.X);
-			a.Width = GeometryHelpers.MaxExtent(a.X, a.Width, b.X, b.Width, x);
+			a.Width = AngleConverter.MaxExtent(a.X, a.Width, b.X, b.Width, x);
 			a._loc.X = x;
             x = Math.Min(a.Y, b.Y);
-            a.Height = GeometryHelpers.MaxExtent(a.Y, a.Height, b.Y, b.Height, x);
+            a.Height = AngleConverter.MaxExtent(a.Y, a.Height, b.Y, b.Height, x);
             a._loc.Y = x;
             return a;
         }
@@ -282,9 +282,9 @@ namespace WebAlvetor.ImageGlue8
         /// <param name="rect">RectangleF to convert.</param>
         public static explicit operator Rectangle(RectangleF rect) => new Rectangle((Point) rect._loc, (Size) rect._size);
 
-		internal XRectangle ToXRect()
+		internal XRect2 ToXRect()
 		{
-			XRectangle xrect = new XRectangle();
+			XRect2 xrect = new XRect2();
 			xrect.SetBounds(Location.X, Location.Y, Size.Width, Size.Height);
 			return xrect;
 		}

@@ -46,7 +46,7 @@ namespace WebAlvetor.ImageGlue8 {
 			return new Region(this);
 		}
 
-        private ref ClipRegion V { get { return ref _region.Handle.Value; } }
+        private ref ClipRegion V { get { return ref _region.Handle.Target; } }
         private ref ClipRegion.RegionSnapshot Cache { get { return ref _region.Descriptor; } }
 
 		public RectangleF GetBounds() {

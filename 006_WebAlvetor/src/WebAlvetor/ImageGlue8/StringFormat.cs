@@ -117,7 +117,7 @@ namespace WebAlvetor.ImageGlue8 {
         }
 
 		public void SetMeasurableCharacterRanges(CharacterRange[] ranges) {
-			_format.SetItems(ListAdapterFactory.CreateList<CharacterRange>(ranges));
+			_format.SetItems(ListAdapterFactory.CreateList(ranges));
 		}
 	}
 }

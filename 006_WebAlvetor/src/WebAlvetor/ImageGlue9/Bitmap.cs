@@ -259,7 +259,7 @@ public sealed class Bitmap : Image
         // matrix count as no change.
         Rectangle newBaseRectangle = (Rectangle)rect;
 
-        if (frame._baseRectangle == newBaseRectangle && matrix == null)
+        if (frame.Bounds == newBaseRectangle && matrix == null)
         {
             return;
         }
@@ -268,13 +268,13 @@ public sealed class Bitmap : Image
         // page is resized.
         double prior = _doc.PageSize.bottom;
 
-        frame._baseRectangle = newBaseRectangle;
+        frame.Bounds = newBaseRectangle;
 
-        frame._originalRectangle = frame._baseRectangle;
+        frame.PhysicalBounds = frame.Bounds;
         // Pixel bounds are turned into points; 200 pixels at 96 dpi become 150 points.
-        frame._originalRectangle.Scale(72.0 / frame._horizontalResolution, 72.0 / frame._verticalResolution);
+        frame.PhysicalBounds.Scale(72.0 / frame.HorizontalResolution, 72.0 / frame.VerticalResolution);
 
-        _doc.PageSize.Init(frame._originalRectangle.ToXRect());
+        _doc.PageSize.Init(frame.PhysicalBounds.ToXRect());
         _doc.FixValue(_doc.CurrentPage, ManifestStrings.ResolveString(-42375306), _doc.PageSize.Text);
 
         PageRenderer2 doEvents = ToCanvas();
@@ -301,8 +301,8 @@ public sealed class Bitmap : Image
                 _doc.FixValue(_doc.GetCurrentContainer(), ManifestStrings.ResolveString(-42186374), "Q q 0 0 m 0 0 l S Q\n");
             }
         }
-        doEvents.ApplyBounds(frame._horizontalResolution, frame._verticalResolution);
-        doEvents.widget?.Invalidate();
+        doEvents.ApplyBounds(frame.HorizontalResolution, frame.VerticalResolution);
+        doEvents.widget?.LoadSettings();
     }
 
     public void SetResolution(SizeF res)
@@ -315,22 +315,22 @@ public sealed class Bitmap : Image
         DateTime start = DateTime.Now;
         FrameState frame = GetFrame();
         // An unchanged resolution returns early without writing a log entry.
-        if (hres == frame._horizontalResolution && vres == frame._verticalResolution)
+        if (hres == frame.HorizontalResolution && vres == frame.VerticalResolution)
         {
             return;
         }
         // Raising the resolution shrinks the page in points; going from 96 to 192 dpi gives a
         // scale of 0.5.
-        double scaleX = frame._horizontalResolution / hres;
-        double scaleY = frame._verticalResolution / vres;
+        double scaleX = frame.HorizontalResolution / hres;
+        double scaleY = frame.VerticalResolution / vres;
 
-        frame._horizontalResolution = hres;
-        frame._verticalResolution = vres;
-        double prior = frame._originalRectangle.Bottom;
+        frame.HorizontalResolution = hres;
+        frame.VerticalResolution = vres;
+        double prior = frame.PhysicalBounds.Bottom;
 
-        frame._originalRectangle.Scale(scaleX, scaleY);
+        frame.PhysicalBounds.Scale(scaleX, scaleY);
 
-        _doc.PageSize.Init(frame._originalRectangle.ToXRect());
+        _doc.PageSize.Init(frame.PhysicalBounds.ToXRect());
         _doc.FixValue(_doc.CurrentPage, ManifestStrings.ResolveString(-42375306), _doc.PageSize.Text);
 
         PageRenderer2? doEvents = GetCanvas();
@@ -352,8 +352,8 @@ public sealed class Bitmap : Image
         }
         if (doEvents != null)
         {
-            doEvents.ApplyBounds(frame._horizontalResolution, frame._verticalResolution);
-            doEvents.widget?.Invalidate();
+            doEvents.ApplyBounds(frame.HorizontalResolution, frame.VerticalResolution);
+            doEvents.widget?.LoadSettings();
         }
         LogWriter.Write(LogWriter.LogKind.CanvasLog, _log.Identifier, "SetResolution", start, _log.Revision++);
     }
@@ -396,7 +396,7 @@ public sealed class Bitmap : Image
         doc.DrawRectangle.Text = doc.PageSize.Text;
         doc.FinalizeTarget(pm);
         // The cached frame bitmap is dropped because the page has just been rendered again.
-        GetFrame()._dib = null;
+        GetFrame().Source = null;
         doEvents.isOpen = false;
 
         doc.DefaultTransformation.Value = oldDir;
@@ -493,9 +493,9 @@ public sealed class Bitmap : Image
         FrameState frame = GetFrame();
 
         // An equivalent format is swapped in directly without converting any pixel data.
-        if (frame._format.IsEquivalentTo(format))
+        if (frame.PixelFormat.IsEquivalentTo(format))
         {
-            frame._format = format;
+            frame.PixelFormat = format;
             return;
         }
         else
@@ -510,7 +510,7 @@ public sealed class Bitmap : Image
             {
                 pixmap.SetRenderQuality(format.BitsPerComponent);
             }
-            frame._format = format;
+            frame.PixelFormat = format;
         }
         LogWriter.Write(LogWriter.LogKind.CanvasLog, _log.Identifier, "SetPixelFormat", start, _log.Revision++);
     }

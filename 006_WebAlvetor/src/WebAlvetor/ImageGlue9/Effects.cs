@@ -50,11 +50,11 @@ namespace WebAlvetor.ImageGlue9 {
 			// The alpha image is added to the document and then the temporary raster is disposed
 			// in finally; the added copy stays owned by the document and becomes the soft mask.
 			var _this=bitmap.Rasterize();
-			ImageXObject alphaImage=null;
+			PixMap alphaImage=null;
 			var alpha=alphaBitmap.PageToRasterXImage();
 			try {
-				int index=bitmap._doc.AddImage(alpha,false,true,true);
-				alphaImage=(bitmap._doc.Images[index]) as ImageXObject;
+				int index=bitmap._doc._AddXImageToPdf(alpha,false,true,true);
+				alphaImage=(bitmap._doc.Objects[index]) as PixMap;
 			} finally {
 				if (alpha!=null) ((IDisposable)alpha).Dispose();
 			}
@@ -64,7 +64,7 @@ namespace WebAlvetor.ImageGlue9 {
 			// cleared before the new soft mask is set; the frame background is cleared as well.
 			_this.ImageMask=null;
 			_this.SoftMask=alphaImage;
-			bitmap.GetFrame().Background=null;
+			bitmap.GetFrame().Source=null;
 			bitmap.ToCanvas().NeedsRender=true;
 			bitmap.Generation++;
 			} finally {
@@ -265,7 +265,7 @@ namespace WebAlvetor.ImageGlue9 {
 			try {
 				// An amount that is effectively zero returns before rasterizing, so the bitmap is
 				// left untouched; the call is still logged.
-				if (AngleConverter.FuzzyZero(amount)) return;
+				if (AngleConverter.IsNearMinimum(amount)) return;
 				var _this=bitmap.Rasterize();
 				ImageEffect effect=null;
 				try{
@@ -289,7 +289,7 @@ namespace WebAlvetor.ImageGlue9 {
 			var _log=bitmap._log;
 			var _start=DateTime.Now;
 			try {
-				if (AngleConverter.FuzzyZero(amount)) return;
+				if (AngleConverter.IsNearMinimum(amount)) return;
 				var _this=bitmap.Rasterize();
 				ImageEffect effect=null;
 				try{
@@ -403,7 +403,7 @@ namespace WebAlvetor.ImageGlue9 {
 			try {
 				// A radius that is effectively zero returns before rasterizing, leaving the bitmap
 				// unchanged.
-				if (AngleConverter.FuzzyZero(radius)) return;
+				if (AngleConverter.IsNearMinimum(radius)) return;
 				var _this=bitmap.Rasterize();
 				ImageEffect effect=null;
 				try{
@@ -453,7 +453,7 @@ namespace WebAlvetor.ImageGlue9 {
 			var _log=bitmap._log;
 			var _start=DateTime.Now;
 			try {
-				if (AngleConverter.FuzzyZero(radius)) return;
+				if (AngleConverter.IsNearMinimum(radius)) return;
 				var _this=bitmap.Rasterize();
 				ImageEffect effect=null;
 				try{

@@ -73,7 +73,7 @@ namespace WebAlvetor.ImageGlue9 {
 
     internal TextRenderingKind TextRenderingHint {
       get { return (TextRenderingKind)_canvas.GetFillStyle(); }
-      set { _canvas.SetFillStyle((DashStyle)value); }
+      set { _canvas.SetFillStyle((global::DashStyle)value); }
     }
 
     internal int TextContrast {
@@ -100,16 +100,16 @@ namespace WebAlvetor.ImageGlue9 {
         return region;
       }
       set {
-        _canvas.ReplaceClip(ref value._region, false);
+        _canvas.SetClip(ref value._region, false);
       }
     }
 
     public void Flush() {
-      _canvas.Flush(RenderFlags.Flush);
+      _canvas.Flush(FlushKind.Flush);
     }
 
     internal void Flush(FlushIntent intention) {
-      _canvas.Flush((RenderFlags)intention);
+      _canvas.Flush((FlushKind)intention);
     }
 
     public void TranslateClip(double dx, double dy) {
@@ -125,7 +125,7 @@ namespace WebAlvetor.ImageGlue9 {
     }
 
     public void SetClip(GraphicsPath path) {
-      _canvas.ReplaceClip(ref path._path);
+      _canvas.SetClip(ref path._path);
     }
 
     /// <summary>
@@ -135,8 +135,8 @@ namespace WebAlvetor.ImageGlue9 {
     internal void SetClip(Graphics g) {
       ResourceHandle region;
       g._canvas.ReadPixels(out region, true);
-      _canvas.ReplaceClip(ref region, true);
-      // Release must come after ReplaceClip, because the handle is still in use until the copy is
+      _canvas.SetClip(ref region, true);
+      // Release must come after SetClip, because the handle is still in use until the copy is
       // done.
       region.Release();
     }
@@ -146,7 +146,7 @@ namespace WebAlvetor.ImageGlue9 {
     }
 
     public void IntersectClip(Region region) {
-      _canvas.IntersectClipWith(ref region._region);
+      _canvas.IntersectClip(ref region._region);
     }
 
     public void SetClip(RectangleF rect, CombineMode mode) {
@@ -162,18 +162,18 @@ namespace WebAlvetor.ImageGlue9 {
 
     public void SetClip(GraphicsPath path, CombineMode mode) {
       switch (mode) {
-        case CombineMode.Replace: _canvas.ReplaceClip(ref path._path); return;
-        case CombineMode.Intersect: _canvas.IntersectClipWith(ref path._path); return;
-        case CombineMode.Union: _canvas.UnionClipWith(ref path._path); return;
+        case CombineMode.Replace: _canvas.SetClip(ref path._path); return;
+        case CombineMode.Intersect: _canvas.IntersectClip(ref path._path); return;
+        case CombineMode.Union: _canvas.UnionClip(ref path._path); return;
       }
       throw new InvalidEnumArgumentException();
     }
 
     public void SetClip(Region region, CombineMode mode) {
       switch (mode) {
-        case CombineMode.Replace: _canvas.ReplaceClip(ref region._region, false); return;
-        case CombineMode.Intersect: _canvas.IntersectClipWith(ref region._region); return;
-        case CombineMode.Union: _canvas.UnionClipWith(ref region._region); return;
+        case CombineMode.Replace: _canvas.SetClip(ref region._region, false); return;
+        case CombineMode.Intersect: _canvas.IntersectClip(ref region._region); return;
+        case CombineMode.Union: _canvas.UnionClip(ref region._region); return;
       }
       throw new InvalidEnumArgumentException();
     }
@@ -219,7 +219,7 @@ namespace WebAlvetor.ImageGlue9 {
     public void RotateTransform(double angle, MatrixOrder order) {
       switch (order) {
         case MatrixOrder.Prepend: _canvas.ScaleBy(AngleConverter.DegreesToRadians(angle)); return;
-        case MatrixOrder.Append: _canvas.RotateAppend(AngleConverter.DegreesToRadians(angle)); return;
+        case MatrixOrder.Append: _canvas.RotateBy(AngleConverter.DegreesToRadians(angle)); return;
         default: throw new InvalidEnumArgumentException();
       }
     }
@@ -285,7 +285,7 @@ namespace WebAlvetor.ImageGlue9 {
       if (pts == null) { throw new ArgumentNullException(); }
       // A polygon needs at least two points, so empty and single-point arrays throw.
       if (pts.Length <= 1) { throw new ArgumentException(); }
-      _canvas.FillPolygon<PointF>(brush._root, PointListAdapter.WrapCharRanges((IList<PointF>)pts), (NativeFillMode)mode);
+      _canvas.FillPolygon<PointF>(brush._root, PointListAdapter.WrapCharRanges((IList<PointF>)pts), (FillRule2)mode);
     }
 
     public void FillPolygon(Brush brush, Point[] pts) {
@@ -325,7 +325,7 @@ namespace WebAlvetor.ImageGlue9 {
       if (points == null) { throw new ArgumentNullException(); }
       // A closed curve needs at least three points.
       if (points.Length <= 2) { throw new ArgumentException(); }
-      _canvas.FillPolygonScaled<PointF>(brush._root, PointListAdapter.WrapCharRanges((IList<PointF>)points), (NativeFillMode)mode, tension);
+      _canvas.FillPolygonScaled<PointF>(brush._root, PointListAdapter.WrapCharRanges((IList<PointF>)points), (FillRule2)mode, tension);
     }
 
     public void FillClosedCurve(Brush brush, Point[] points) {
@@ -355,7 +355,7 @@ namespace WebAlvetor.ImageGlue9 {
 
     public void DrawLine(Pen pen, double x1, double y1, double x2, double y2) {
       if (pen == null) { throw new ArgumentNullException(); }
-      _canvas.DrawLine(ref pen._pen, new NativePoint(x1, y1), new NativePoint(x2, y2));
+      _canvas.DrawLine(ref pen._pen, new Point2D(x1, y1), new Point2D(x2, y2));
     }
 
     public void DrawBezier(Pen pen, PointF pt1, PointF pt2, PointF pt3, PointF pt4) {
@@ -379,7 +379,7 @@ namespace WebAlvetor.ImageGlue9 {
       curve.XAxis.Y = y3;
       curve.YAxis.X = x4;
       curve.YAxis.Y = y4;
-      _canvas.DrawLineWithStyle(ref pen._pen, new NativePoint(x1, y1), ref curve);
+      _canvas.DrawLineWithStyle(ref pen._pen, new Point2D(x1, y1), ref curve);
     }
 
     public void DrawRectangle(Pen pen, RectangleF rect) {
@@ -394,7 +394,7 @@ namespace WebAlvetor.ImageGlue9 {
 
     public void DrawRectangle(Pen pen, double x, double y, double width, double height) {
       if (pen == null) { throw new ArgumentNullException(); }
-      _canvas.DrawRect(ref pen._pen, new NativeRect(x, y, width, height));
+      _canvas.DrawRect(ref pen._pen, new RectangleD(x, y, width, height));
     }
 
     public void DrawEllipse(Pen pen, RectangleF rect) {
@@ -404,7 +404,7 @@ namespace WebAlvetor.ImageGlue9 {
 
     public void DrawEllipse(Pen pen, double x, double y, double width, double height) {
       if (pen == null) { throw new ArgumentNullException(); }
-      _canvas.DrawEllipse(ref pen._pen, new NativeRect(x, y, width, height));
+      _canvas.DrawEllipse(ref pen._pen, new RectangleD(x, y, width, height));
     }
 
     public void DrawArc(Pen pen, RectangleF rect, double startAngle, double sweepAngle) {
@@ -414,7 +414,7 @@ namespace WebAlvetor.ImageGlue9 {
 
     public void DrawArc(Pen pen, double x, double y, double width, double height, double startAngle, double sweepAngle) {
       if (pen == null) { throw new ArgumentNullException(); }
-      _canvas.DrawArc(ref pen._pen, new NativeRect(x, y, width, height), AngleConverter.DegreesToRadians(startAngle), AngleConverter.DegreesToRadians(sweepAngle));
+      _canvas.DrawArc(ref pen._pen, new RectangleD(x, y, width, height), AngleConverter.DegreesToRadians(startAngle), AngleConverter.DegreesToRadians(sweepAngle));
     }
 
     public void DrawPie(Pen pen, RectangleF rect, double startAngle, double sweepAngle) {
@@ -424,7 +424,7 @@ namespace WebAlvetor.ImageGlue9 {
 
     public void DrawPie(Pen pen, double x, double y, double width, double height, double startAngle, double sweepAngle) {
       if (pen == null) { throw new ArgumentNullException(); }
-      _canvas.DrawPie(ref pen._pen, new NativeRect(x, y, width, height), AngleConverter.DegreesToRadians(startAngle), AngleConverter.DegreesToRadians(sweepAngle));
+      _canvas.DrawPie(ref pen._pen, new RectangleD(x, y, width, height), AngleConverter.DegreesToRadians(startAngle), AngleConverter.DegreesToRadians(sweepAngle));
     }
 
     public void DrawCurve(Pen pen, PointF[] points) {
@@ -582,9 +582,9 @@ namespace WebAlvetor.ImageGlue9 {
     }
 
     public void DrawString(string text, Font font, Brush brush, Pen pen, RectangleF rect, StringFormat format) {
-      // Text can only be stroked with a brush-type pen. A null pen is allowed and means no outline
+      // Text can only be stroked with a solid-colour pen. A null pen is allowed and means no outline
       // is drawn.
-      if (pen != null && pen.PenType != PenType.Brush) { throw NewPenException(pen, "pen"); }
+      if (pen != null && pen.PenType != PenType.SolidColor) { throw NewPenException(pen, "pen"); }
       // A null format falls back to a default StringFormat, because the engine needs a format
       // passed by reference.
       if (format == null) { format = new StringFormat(); }
@@ -601,9 +601,9 @@ namespace WebAlvetor.ImageGlue9 {
     }
 
     public void DrawString(string text, Font font, Brush brush, Pen pen, GraphicsPath path, StringFormat format) {
-      if (pen != null && pen.PenType != PenType.Brush) { throw NewPenException(pen, "pen"); }
+      if (pen != null && pen.PenType != PenType.SolidColor) { throw NewPenException(pen, "pen"); }
       if (format == null) { format = new StringFormat(); }
-      _canvas.DrawStringOnPath(text, ref font._font, brush == null ? null : brush._root, pen == null ? (StrokeStyle?)null : pen._pen, path._path, ref format._format);
+      _canvas.DrawString(text, ref font._font, brush == null ? null : brush._root, pen == null ? (StrokeStyle?)null : pen._pen, path._path, ref format._format);
     }
 
     public Region[] MeasureCharacterRanges(string text, Font font, RectangleF rect, StringFormat format) {
@@ -696,7 +696,7 @@ namespace WebAlvetor.ImageGlue9 {
       AffineMatrix2 pt = default(AffineMatrix2);
       // This maps the unit square onto the three target points. A non-null result is an exception
       // to throw rather than a matrix.
-      var ex = Matrix.InitMatrix(new NativeRect(0, 0, 1, 1), pts, "pts", ref pt);
+      var ex = Matrix.InitMatrix(new RectangleD(0, 0, 1, 1), pts, "pts", ref pt);
       if (ex != null) { throw ex; }
       _canvas.RunWithBuffer(bitmap.GetUniqueID(), () => bitmap.GetXImage(), ref pt);
     }

@@ -17,7 +17,7 @@ namespace WebAlvetor.ImageGlue9 {
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)] internal PdfDocument? _doc;
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)] internal ImageLog _log = new ();
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)] PointF _dpi = new (DefaultDpi, DefaultDpi);
-		[DebuggerBrowsable (DebuggerBrowsableState.Never)] ResourceStore? _resources;
+		[DebuggerBrowsable (DebuggerBrowsableState.Never)] ObjectIndexMap? _resources;
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)] List<FrameState?> _frames = new ();
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)] int _frame;
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)] SortedDictionary<int, Canvas2>? _canvasMap;
@@ -33,6 +33,8 @@ namespace WebAlvetor.ImageGlue9 {
 			public PixelFormat PixelFormat;
 			public ImageData? Source;
 			public string? FormatName;
+			public Size info => Bounds.Size;
+			public string? clippingPathString => Source?.GetClippingPath();
 		}
 
 		/// <summary>
@@ -81,14 +83,14 @@ namespace WebAlvetor.ImageGlue9 {
 			}
 		}
 
-		internal ImageId GetUniqueID ()
+		internal LookupKey GetUniqueID ()
 		{
 			ToCanvas().TryClose();
-			ImageObject[] content = (_doc!.IndirectObjectStore[_doc.CurrentPage] as Page)!.GetContentStreams ();
+			StreamObject[] content = (_doc!.IndirectObjectStore[_doc.CurrentPage] as PageRef)!.GetContentStreams ();
 			int bytes = 0;
 			for (int c = 0; c < content.Length; c ++)
 				bytes += content[c].EncodedLength;
-			return new ImageId (_id, Generation, bytes);
+			return new LookupKey (_id, Generation, bytes);
 		}
 
 		internal FrameState GetFrame ()
@@ -173,9 +175,9 @@ namespace WebAlvetor.ImageGlue9 {
 
 		PixelFormat GetPixelFormatDoc ()
 		{
-			Page doc = (_doc!.IndirectObjectStore[_doc.CurrentPage] as Page)!;
+			PageRef doc = (_doc!.IndirectObjectStore[_doc.CurrentPage] as PageRef)!;
 			var colorSpace = default (ColorSpace?);
-			ColorImage? image = default;
+			ColorSpaceConverter? image = default;
 			int bitsPerComponent = 8;
 
 			Atom dictionary = doc.ResolveAtom(WebAlvetor.IG.Atoms.Atom.GetChild(doc.Content, StringDecoder.ResolveString(-42045574)));
@@ -189,10 +191,10 @@ namespace WebAlvetor.ImageGlue9 {
 					else colorSpace = ColorSpace.CMYK;
 				} else if (colorSpaceAtom != null) {
 					// This is an indirect color space
-					PropertyBag holder = new ();
+					IndirectObject holder = new ();
 					holder.Content = colorSpaceAtom.Duplicate ();
 					_doc.IndirectObjectStore.Add (holder);
-					image = holder.Copy () as ColorImage;
+					image = holder.Copy () as ColorSpaceConverter;
 				}
 			}
 
@@ -200,7 +202,7 @@ namespace WebAlvetor.ImageGlue9 {
 				// Second prize, a live image anywhere in the document 
 				int maxArea = 0;
 				foreach (Atom key in doc.CollectAtoms (StringDecoder.ResolveString (-42064151), false, true, false, true, null)) {
-					if (doc.ResolveObject (key) is ImageXObject livestream) {
+					if (doc.ResolveObject (key) is PixMap livestream) {
 						int area = livestream.Width * livestream.Height;
 						if (area > maxArea) {
 							image = livestream.ColorSpace;
@@ -213,7 +215,7 @@ namespace WebAlvetor.ImageGlue9 {
 			if (image == null) {
 				// Third prize, a _live_ image anywhere in the document 
 				foreach (Atom key in doc.CollectAtoms (StringDecoder.ResolveString (-42065587), false, true, false, true, null)) {
-					if (doc.ResolveObject (key) is ColorImage pdfimage) {
+					if (doc.ResolveObject (key) is ColorSpaceConverter pdfimage) {
 						image = pdfimage;
 						break;
 					}
@@ -232,7 +234,7 @@ namespace WebAlvetor.ImageGlue9 {
 			if (frame.Source != null) {
 				CheckSize (frame.Bounds.Width, frame.Bounds.Height);
 				_doc!.DrawRectangle.SetRect (_doc.PageSize);
-				_doc.AddImage (frame.Source, true);
+				_doc.AddImageObject (frame.Source, true);
 				frame.Source = null;
 			}
 			return frame;
@@ -331,7 +333,7 @@ namespace WebAlvetor.ImageGlue9 {
 			if (_canvasMap == null) return;
 			foreach (KeyValuePair<int, Canvas2> pair in _canvasMap) {
 				if (pair.Value.widget != null)
-					pair.Value.widget.Flush (RenderFlags.Contents, null);
+					pair.Value.widget.FlushFrames (FlushKind.InPlace, null);
 			}
 		}
 
@@ -479,7 +481,7 @@ namespace WebAlvetor.ImageGlue9 {
 				}
 			} else throw new InvalidOperationException (StringDecoder.ResolveString (-42336855));
 			ImageLogger.Write (ImageLogger.LogKind.SaveLog, _log.Identifier, StringDecoder.ResolveString (-42336893), start, _log.Revision ++);
-			ImageLogger.Write (ImageLogger.LogKind.MetaLog, _log.Identifier, StringDecoder.ResolveString (-42336893), start, _log.Revision ++, path);
+			ImageLogger.Write (ImageLogger.LogKind.CanvasLog, _log.Identifier, StringDecoder.ResolveString (-42336893), start, _log.Revision ++, path);
 		}
 
 		public void Save(Stream stream, ImageFormat format, EncoderParameters parameters)
@@ -541,13 +543,13 @@ namespace WebAlvetor.ImageGlue9 {
 			// 20180118 File formats that do not support 16-bit: jpeg
 			_doc.PdfOptionsProperty.BitsPerComponent = 8;
 			switch (parameters.ColorSpace ?? PixelFormat.ColorSpace) {
-			case ColorSpace.Gray: _doc.PdfOptionsProperty.ColorModel = ColorModes.ColorModel.Gray; break;
-			case ColorSpace.CMYK: _doc.PdfOptionsProperty.ColorModel = ColorModes.ColorModel.Cmyk; break;
-			default: _doc.PdfOptionsProperty.ColorModel = ColorModes.ColorModel.Rgb; break;
+			case ColorSpace.Gray: _doc.PdfOptionsProperty.ColorSpace = ColorModels.ColorModel.Gray; break;
+			case ColorSpace.CMYK: _doc.PdfOptionsProperty.ColorSpace = ColorModels.ColorModel.Cmyk; break;
+			default: _doc.PdfOptionsProperty.ColorSpace = ColorModels.ColorModel.Rgb; break;
 			}
 			if (parameters.Palette != null) {
 				if (parameters.Palette.Definition == ColorPaletteFamily.Grayscale || parameters.Palette.Definition == ColorPaletteFamily.BlackAndWhite)
-					_doc.PdfOptionsProperty.ColorModel = ColorModes.ColorModel.Gray;
+					_doc.PdfOptionsProperty.ColorSpace = ColorModels.ColorModel.Gray;
 			}
 
 			if (format == ImageFormat.Tiff) {
@@ -556,7 +558,7 @@ namespace WebAlvetor.ImageGlue9 {
 				bool mono = PixelFormat.BitsPerComponent == 1 || new HashSet<CompressionType> (new CompressionType[] { CompressionType.CcittRle, CompressionType.CcittFax3, CompressionType.CcittFax4, CompressionType.CcittT4, CompressionType.CcittT6 }).Contains (parameters.Compression);
 				if (mono) {
 					this._doc.PdfOptionsProperty.BitsPerComponent = 1;
-					this._doc.PdfOptionsProperty.ColorModel = ColorModes.ColorModel.Gray;
+					this._doc.PdfOptionsProperty.ColorSpace = ColorModels.ColorModel.Gray;
 					this._doc.SetInfo (0, StringDecoder.ResolveString (-42395704), StringDecoder.ResolveString (-42061333));
 				} else if (PixelFormat.BitsPerComponent == 16) {
 					this._doc.PdfOptionsProperty.BitsPerComponent = 16;
@@ -570,17 +572,17 @@ namespace WebAlvetor.ImageGlue9 {
 			} else if (format == ImageFormat.Bmp) {
 				// 20180118 Handled explicitly above this file format does not support 16-bit: BMP
 				// 20180118 Handled explicitly above this file format does not support cmyk: BMP
-				if (this._doc.PdfOptionsProperty.ColorModel == ColorModes.ColorModel.Cmyk)
-					this._doc.PdfOptionsProperty.ColorModel = ColorModes.ColorModel.Rgb;
+				if (this._doc.PdfOptionsProperty.ColorSpace == ColorModels.ColorModel.Cmyk)
+					this._doc.PdfOptionsProperty.ColorSpace = ColorModels.ColorModel.Rgb;
 				this._doc.PdfOptionsProperty.BitsPerComponent = 8;
 			} else if (format == ImageFormat.Png) {
 				// 20180118 Handled explicitly above this file format does not support 16-bit: PNG
 				if (this.PixelFormat.BitsPerComponent == 16 && this.PixelFormat.ColorSpace == ColorSpace.Gray)
 					this._doc.PdfOptionsProperty.BitsPerComponent = 16;
-				if (this._doc.PdfOptionsProperty.ColorModel == ColorModes.ColorModel.Cmyk)
-					this._doc.PdfOptionsProperty.ColorModel = ColorModes.ColorModel.Rgb;
+				if (this._doc.PdfOptionsProperty.ColorSpace == ColorModels.ColorModel.Cmyk)
+					this._doc.PdfOptionsProperty.ColorSpace = ColorModels.ColorModel.Rgb;
 			} else {
-				_doc.PdfOptionsProperty.ColorModel = ColorModes.ColorModel.Rgb;
+				_doc.PdfOptionsProperty.ColorSpace = ColorModels.ColorModel.Rgb;
 			}
 
 			var halftone = parameters.DefaultHalftone ?? new Halftone ();
@@ -597,7 +599,7 @@ namespace WebAlvetor.ImageGlue9 {
 			_doc.PdfOptionsProperty.SetPalette (parameters.Palette == null ? string.Empty : parameters.Palette.Encode ());
 			_doc.PdfOptionsProperty.Overprint = parameters.Overprint;
 			_doc.PdfOptionsProperty.AllowIntentChanges = parameters.AllowIntentChanges;
-			_doc.PdfOptionsProperty.RenderingIntent = (RenderIntent)parameters.RenderingIntent;
+			_doc.PdfOptionsProperty.RenderingIntent = (RenderingIntent2)parameters.RenderingIntent;
 			_doc.PdfOptionsProperty.BackgroundColor = this.Backdrop.ToXColor ();
 		}
 
@@ -609,7 +611,7 @@ namespace WebAlvetor.ImageGlue9 {
 			canvas.TryClose();
 			var image = _image;
 			if (canvas.isOpen || image == null) {
-				ImageBuilder target = new () { Module = SourceKind.Pdf };
+				ReadOptions target = new () { Module = ImportModuleKind.Pdf };
 				target.SetPageLimit (8);
 				canvas.document.DrawRectangle.String = canvas.document.PageSize.String;
 				image = target.WrapDocument (canvas.document);

@@ -306,12 +306,12 @@ public sealed class Pen : IDisposable
 
     internal void ResetTransform()
     {
-        _pen.Stroker.Reset();
+        _pen.Stroker.SetIdentity();
     }
 
     internal void TranslateTransform(double dx, double dy)
     {
-        _pen.Stroker.Translate(dx, dy);
+        _pen.Stroker.SetTranslation(dx, dy);
     }
 
     internal void TranslateTransform(double dx, double dy, MatrixOrder order)
@@ -320,23 +320,23 @@ public sealed class Pen : IDisposable
         {
             // Prepend applies the new step before the existing transform; Append applies it after.
             // Any other value throws.
-            case MatrixOrder.Prepend: _pen.Stroker.Translate(dx, dy); break;
-            case MatrixOrder.Append: _pen.Stroker.TranslateAppend(dx, dy); break;
+            case MatrixOrder.Prepend: _pen.Stroker.SetTranslation(dx, dy); break;
+            case MatrixOrder.Append: _pen.Stroker.Translate(dx, dy); break;
             default: throw new InvalidEnumArgumentException();
         }
     }
 
     internal void ScaleTransform(double sx, double sy)
     {
-        _pen.Stroker.Scale(sx, sy);
+        _pen.Stroker.ScaleLocal(sx, sy);
     }
 
     internal void ScaleTransform(double sx, double sy, MatrixOrder order)
     {
         switch (order)
         {
-            case MatrixOrder.Prepend: _pen.Stroker.Scale(sx, sy); break;
-            case MatrixOrder.Append: _pen.Stroker.ScaleAppend(sx, sy); break;
+            case MatrixOrder.Prepend: _pen.Stroker.ScaleLocal(sx, sy); break;
+            case MatrixOrder.Append: _pen.Stroker.ScaleAll(sx, sy); break;
             default: throw new InvalidEnumArgumentException();
         }
     }
@@ -352,22 +352,22 @@ public sealed class Pen : IDisposable
         switch (order)
         {
             case MatrixOrder.Prepend: _pen.Stroker.Rotate(AngleConverter.DegreesToRadians(angle)); break;
-            case MatrixOrder.Append: _pen.Stroker.RotateAppend(AngleConverter.DegreesToRadians(angle)); break;
+            case MatrixOrder.Append: _pen.Stroker.RotateWithOffset(AngleConverter.DegreesToRadians(angle)); break;
             default: throw new InvalidEnumArgumentException();
         }
     }
 
     internal void MultiplyTransform(Matrix matrix)
     {
-        _pen.Stroker.Multiply(ref matrix._affine);
+        _pen.Stroker.AppendMatrix(ref matrix._affine);
     }
 
     internal void MultiplyTransform(Matrix matrix, MatrixOrder order)
     {
         switch (order)
         {
-            case MatrixOrder.Prepend: _pen.Stroker.Multiply(ref matrix._affine); break;
-            case MatrixOrder.Append: _pen.Stroker.MultiplyAppend(ref matrix._affine); break;
+            case MatrixOrder.Prepend: _pen.Stroker.AppendMatrix(ref matrix._affine); break;
+            case MatrixOrder.Append: _pen.Stroker.PrependMatrix(ref matrix._affine); break;
             default: throw new InvalidEnumArgumentException();
         }
     }

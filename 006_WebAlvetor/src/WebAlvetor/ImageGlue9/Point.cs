@@ -79,7 +79,7 @@ public struct Point
     
     internal readonly IntegerPoint ToPointVInt() => new IntegerPoint(_x, _y);
 
-    internal readonly NativePoint ToPointV() => new NativePoint(_x, _y);
+    internal readonly PointValue ToPointV() => new PointValue(_x, _y);
 
     public void Offset(int dx, int dy)
     {

@@ -115,9 +115,9 @@ public struct Rectangle
 
     public override readonly string ToString() => $"{"X="}{X}{", Y="}{Y}{", Width="}{Width}{", Height="}{Height}";
 
-    internal readonly IntegerRectangle ToRectVInt() => new IntegerRectangle(_loc.X, _loc.Y, _size.Width, _size.Height);
+    internal readonly Margins ToRectVInt() => new Margins(_loc.X, _loc.Y, _size.Width, _size.Height);
 
-    internal readonly NativeRect ToRectV() => new NativeRect(_loc.X, _loc.Y, _size.Width, _size.Height);
+    internal readonly RectangleD ToRectV() => new RectangleD(_loc.X, _loc.Y, _size.Width, _size.Height);
 
     public readonly bool Contains(int x, int y) => x >= Left && x < Right && y >= Top && y < Bottom;
 
@@ -370,12 +370,12 @@ public struct RectangleF
     /// <summary>
     /// The by-value overload forwards to the ref overload, so both build the same rectangle.
     /// </summary>
-    internal RectangleF(NativeRect rect)
+    internal RectangleF(RectangleD rect)
         : this(ref rect)
     {
     }
 
-    internal RectangleF([In] ref NativeRect rect)
+    internal RectangleF([In] ref RectangleD rect)
     {
         _loc = new PointF(rect.X, rect.Y);
         _size = new SizeF(rect.Width, rect.Height);
@@ -477,7 +477,7 @@ public struct RectangleF
 
     public override readonly string ToString() => $"{"X="}{X}{", Y="}{Y}{", Width="}{Width}{", Height="}{Height}";
 
-    internal readonly NativeRect ToRectV() => new NativeRect(_loc.X, _loc.Y, _size.Width, _size.Height);
+    internal readonly RectangleD ToRectV() => new RectangleD(_loc.X, _loc.Y, _size.Width, _size.Height);
 
     public readonly bool Contains(double x, double y) => x >= Left && x < Right && y >= Top && y < Bottom;
 

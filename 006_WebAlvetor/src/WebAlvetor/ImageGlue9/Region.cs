@@ -64,7 +64,7 @@ namespace WebAlvetor.ImageGlue9 {
 		/// V and Cache return by reference, so calls made through them change the value stored in
 		/// the handle, not a copy.
 		/// </summary>
-		private ref ClipRegion V { get { return ref _region.Handle.Value; } }
+		private ref ClipRegion V { get { return ref _region.Handle.Target; } }
 		private ref ClipRegion.RegionSnapshot Cache { get { return ref _region.Descriptor; } }
 
 		/// <summary>

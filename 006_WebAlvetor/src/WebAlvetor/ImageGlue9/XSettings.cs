@@ -12,7 +12,7 @@ namespace WebAlvetor.ImageGlue9;
 /// </summary>
 [Category( "Component" )]
 [Description( "ImageGlue Settings." )]
-public static class XSettings
+public static partial class XSettings
 {
 	/// <summary>
 	/// Null until Config is first read or set. The getter then creates it from AppEnvironment's
@@ -235,8 +235,8 @@ public static class XSettings
 				// double.Parse uses the current culture and throws FormatException on non-numeric
 				// text, which is not caught here. The returned text is formatted with the same
 				// culture.
-				doc.PdfOptionsProperty.Progressive = double.Parse( value );
-				r = doc.PdfOptionsProperty.Progressive.ToString();
+				doc.PdfOptionsProperty.FolderAutoJPEGQuality = double.Parse( value );
+				r = doc.PdfOptionsProperty.FolderAutoJPEGQuality.ToString();
 				break;
 		}
 		return r;

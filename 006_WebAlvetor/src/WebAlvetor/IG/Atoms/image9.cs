@@ -893,8 +893,8 @@ internal sealed partial class TypedElement : Element {
     /// <summary>
     /// Loading also fails unless the atom is a dictionary.
     /// </summary>
-    public override bool Load(Atom atom, IndirectObject indirect) {
-        if (base.Load(atom, indirect)) {
+    public override bool Initialize(Atom atom, IndirectObject indirect) {
+        if (base.Initialize(atom, indirect)) {
             return GetAtom() is DictAtom;
         }
         return false;
@@ -993,8 +993,8 @@ internal sealed partial class TypedElement : Element {
     /// <summary>
     /// Cached child wrappers are dropped so they are built again from the atom.
     /// </summary>
-    public override void ClearCache() {
-        base.ClearCache();
+    public override void __nabafefce17067d440d36972f() {
+        base.__nabafefce17067d440d36972f();
         action = null;
         contents = null;
     }
@@ -1003,9 +1003,14 @@ internal sealed partial class TypedElement : Element {
 namespace WebAlvetor.IG.Atoms {
     [Category("Component")]
     [Description("A PDF atomic object comprising a basic chunk of PDF data.")]
-    internal abstract class Atom : ICloneable, IDisposable, IEquatable<Atom>, IComparable<Atom> {
+    internal abstract partial class Atom : ICloneable, IDisposable, IEquatable<Atom>, IComparable<Atom> {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal AtomHandle handle;
+        // The names the atom classes use for the handle above.
+        internal ref AtomHandle Handle => ref handle;
+        internal ref AtomHandle albm => ref handle;
+        internal ref AtomHandle Native => ref handle;
+        internal ref AtomHandle NativeHandle => ref handle;
 
         internal Atom() {
         }

@@ -30,7 +30,7 @@ namespace WebAlvetor.IG.Elements
 			}
 		}
 		public AtomicArrayElement( IndirectObject document ) : this() {
-			if(!base.__nc7bbc7ddab846c397055ac3e( document )) {
+			if(!base.Initialize( document )) {
 				throw new System.ArgumentException( ManifestStrings.ResolveString( -42070523 ) );
 			}
 		}
@@ -46,8 +46,8 @@ namespace WebAlvetor.IG.Elements
 		#endregion
 
 		#region Overrides - Atoms
-		public override bool __nc7bbc7ddab846c397055ac3e( Atom atom, IndirectObject document ) {
-			return base.__nc7bbc7ddab846c397055ac3e( atom, document ) && (base.GetAtom() is ArrayAtom);
+		public override bool Initialize( Atom atom, IndirectObject document ) {
+			return base.Initialize( atom, document ) && (base.GetAtom() is ArrayAtom);
 		}
 		#endregion
 

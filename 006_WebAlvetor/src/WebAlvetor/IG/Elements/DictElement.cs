@@ -67,8 +67,8 @@ namespace WebAlvetor.IG.Elements {
 			// resolve against the same document.
 			AttachDocument(e.GetDocument());
 		}
-		public override bool Read(Atom key, IndirectObject type) {
-			if(!base.Read(key, type)) return false;
+		public override bool Initialize(Atom key, IndirectObject type) {
+			if(!base.Initialize(key, type)) return false;
 			// Reading succeeds only when the resolved atom is a dictionary; anything else is
 			// rejected so the constructors can throw ArgumentException.
 			if(!(GetAtom() is DictAtom)) return false;

@@ -768,7 +768,7 @@ contentVisitor.ProcessResource(GetReference());
 contentVisitor.EndElement(this);
 }
 }
-public virtual void ClearUriAction() {
+public virtual void __nabafefce17067d440d36972f() {
 uriAction = null;
 }
 private static class ElementFactories {

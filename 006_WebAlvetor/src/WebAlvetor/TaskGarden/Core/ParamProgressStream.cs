@@ -7,10 +7,10 @@ sealed class ParamProgressStream : IStreamWriter, IBufferSink, IEnabledState {
   #region IEnabledState Members
 
   /// <summary>
-  /// Reports itself as disabled, and every write and flush discards its input without error.
+  /// Never reports itself cancelled, and every write and flush discards its input without error.
   /// </summary>
-  bool IEnabledState.IsEnabled {
-    get { return false; }
+  bool IEnabledState.IsCancelled() {
+    return false;
   }
 
   #endregion

@@ -122,7 +122,7 @@ namespace WebAlvetor.TaskGarden.Core
                         break;
 
                      case RequestProtocol.FinalEndCall:
-                     case RequestProtocol.ContinueEndCall:
+                     case RequestProtocol.EndCall:
                         GetResults(outputStream, request);
                         break;
 
@@ -433,7 +433,7 @@ namespace WebAlvetor.TaskGarden.Core
          if (writer != null)
          {
             context.CancellationSource = new CancellationTokenSource();
-            writer.CancellationToken = context.CancellationSource.Token;
+            writer.cancellationToken = context.CancellationSource.Token;
             if (request.Cancelled)
             {
                context.CancellationSource.Cancel();

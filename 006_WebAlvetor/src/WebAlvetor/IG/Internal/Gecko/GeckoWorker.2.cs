@@ -20,12 +20,12 @@ namespace WebAlvetor.IG.Internal.Gecko
 		private partial struct NameHolder
 		{
 			/// <summary>
-			/// True only when almd is the same instance that ResolveString returns, not just an
+			/// True only when Expected is the same instance that ResolveString returns, not just an
 			/// equal string. A copy with the same text compares false.
 			/// </summary>
 			public bool IsInterned()
 			{
-				return object.ReferenceEquals(almd, ManifestStrings.ResolveString(-42175890));
+				return object.ReferenceEquals(Expected, ManifestStrings.ResolveString(-42175890));
 			}
 		}
 
@@ -80,7 +80,7 @@ namespace WebAlvetor.IG.Internal.Gecko
 		/// <summary>
 		/// Holds the text from a single StringCallback invocation until TakeResult collects it.
 		/// </summary>
-		internal sealed class NativeStringCapture
+		internal sealed partial class NativeStringCapture
 		{
 			public string _result;
 			private GeckoWorker.StringCallback _callback;
@@ -207,7 +207,7 @@ namespace WebAlvetor.IG.Internal {
 	}
 }
 namespace WebAlvetor.ImageGlue.Internal.Config {
-	internal sealed class IGConfigSection : ConfigurationSection, ICloneable {
+	internal sealed partial class IGConfigSection : ConfigurationSection, ICloneable {
 		/// <summary>
 		/// When this thread has its own collection, Properties returns it instead of the shared
 		/// one.

@@ -150,7 +150,7 @@ namespace WebAlvetor.IG.Internal.Gecko
 			IGException.ExceptionFactory result = default(IGException.ExceptionFactory);
 			if (!logError)
 			{
-				result.Silent = true;
+				result.SkipLog = true;
 			}
 			return result;
 		}

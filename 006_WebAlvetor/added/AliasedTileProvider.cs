@@ -1,0 +1,33 @@
+using System.Runtime.CompilerServices;
+
+// Restored for the build: missing from every copy. ShapeReader builds it for the fourth SWF bitmap fill kind
+// (PaintKind.AliasedBitmapTile) beside AntiAliasedTileFactory, AntiAliasedBitmapFactory and AliasedBitmapFactory,
+// which are the other three: the same LayerSourceBase with entries per ratio, written after them with this kind.
+internal sealed class AliasedTileProvider : LayerSourceBase
+{
+  public AliasedTileProvider()
+  {
+  }
+
+  [SpecialName]
+  public override PaintKind GetPaintKind() => PaintKind.AliasedBitmapTile;
+
+  public override IHierarchyNode GetChild(ushort index) => (IHierarchyNode) new AliasedTileProvider.AliasedTile(this, index);
+
+  private sealed class AliasedTile : LayerSourceBase.LayerSourceEntry
+  {
+    private AliasedTileProvider provider;
+
+    public AliasedTile(AliasedTileProvider provider, ushort index)
+      : base(provider, index)
+    {
+      this.provider = provider;
+    }
+
+    [SpecialName]
+    public override PaintKind GetPaintKind() => PaintKind.AliasedBitmapTile;
+
+    [SpecialName]
+    public override IPaintable GetParent() => (IPaintable) this.provider;
+  }
+}

@@ -1,0 +1,33 @@
+// Restored for the build: BuildArray (ImageJob) / fmu (OpacityElement) (points, 0.5) = GetBounds(points, inset), the
+// one (double[], double) -> XRect2 member, whose result both hand to ArrayAtom.FindArray(XRect2) ("the rectangle is
+// built from the bounds passed through fmu with 0.5"). FormFieldFlags: the annotation flags Annotation2.Flags reads
+// (TextLayoutBuilder tests Annotation2.FormFieldFlags.Hidden); nested here, where Flags and its callers name it, with
+// the one member the code uses, valued as the PDF annotation flags (ISO 32000-1, 12.5.3: Hidden = bit 2). The
+// member-less top-level placeholder of the same name (used by nobody else) is removed.
+internal partial class Annotation2
+{
+	internal static XRect2 BuildArray(double[] points, double inset) { return GetBounds(points, inset); }
+	internal static XRect2 fmu(double[] points, double inset) { return GetBounds(points, inset); }
+
+	[System.Flags]
+	internal enum FormFieldFlags
+	{
+		Hidden = 2,
+	}
+}
+
+// TypeName = the annotation's subtype name as the document reads it: ExportSettings4 compares an annotation's TypeName
+// with the name id -42070748 (and -42021142), the value ImageGlue.2's annotation walk compares
+// `ReadName(annotationId, <key -42180899>)` with; that read (Document2.ReadName = GetInfo) is written here for the
+// annotation's own object number. (Annotation2.Subtype is a bare `{ get; }` that nothing sets.)
+internal partial class Annotation2
+{
+    internal string TypeName
+    {
+        get
+        {
+            Document2 document = Document;
+            return document == null ? null : document.ReadName(ObjectId, ManifestStrings.ResolveString(-42180899));
+        }
+    }
+}

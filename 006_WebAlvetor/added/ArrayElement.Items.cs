@@ -1,0 +1,43 @@
+// ArrayElement's item reader, called by GetItem as alde(atom, index) and declared nowhere: ported from the
+// older copy's ArrayElement<T>.GetItem(Atom, int) (030_WebAlvetor ABCpdf11/Elements/ArrayElement.cs), over
+// this class's container factory, allowsNulls and ordered (the older copy's two-way flag, set from
+// GetArrayElement's reference argument) and its _cache.
+using WebAlvetor.IG.Atoms;
+
+namespace WebAlvetor.IG.Elements
+{
+    internal sealed partial class ArrayElement<T>
+    {
+        private T alde(Atom item, int index)
+        {
+            if (item == null)
+            {
+                return null;
+            }
+            T element;
+            // Atoms already wrapped come from the cache, so repeated reads give the same element.
+            _cache.TryGetValue(item, out element);
+            if (element != null)
+            {
+                return element;
+            }
+            element = Create<T>(GetContainer(), item, GetDocument(), index);
+            // A failed wrap is reported unless nulls are allowed and the slot holds a null atom.
+            if (element == null && GetVisitor() != null)
+            {
+                if (!AllowsNulls() || !(GetDocument().ResolveAtom(item) is AtomNull))
+                {
+                    GetVisitor().__nc7f2f9e2456c529f880eaff1(index);
+                    GetVisitor().ReportTypeMismatch(typeof(T).Name, null, item);
+                }
+            }
+            // Failed wraps are cached too, so they are not tried again.
+            _cache[item] = element;
+            if (element != null && IsOrdered() && !(item is ReferenceAtom2))
+            {
+                throw new System.ArgumentException(GetElementType().Name);
+            }
+            return element;
+        }
+    }
+}

@@ -1,0 +1,72 @@
+using WebAlvetor.IG.Internal;
+
+// Restored for the build: the document-resolving readers AtomValueReader calls on an atom's handle
+// (`atom.Native.ReadInt32(Source().nativeDocument, kind, index, ref value)` ...), wrappers of the declared, unwrapped
+// NAtom entry points with exactly those parameter lists: ReadInt32/ReadDouble/ReadString by index =
+// NAtom_GetIndexedItem*, by key = NAtom_GetMappedItem*, ReadOwnInt32/ReadOwnDouble/ReadOwnString (the atom's own
+// value) = NAtom_GetInt32/GetDouble/GetString; and the array/map readers under the reader's names, forwarded to the
+// wrappers this struct has for them (GetIndexedInt32s, GetIndexedDoubles, EnumIndexedStrings, EnumMapped*).
+// They follow the other wrappers: the document's pointer, the 32- or 64-bit library by Product.Uses32Bit.
+internal partial struct AtomHandle
+{
+	public bool ReadInt32(DocumentHandle document, int kind, int index, ref int value)
+	{
+		ErrorThrower.Default();
+		return Product.Uses32Bit ? NativeMethods.NAtom_GetIndexedItemInt32(handle, document.ToIntPtr(), kind, index, ref value) : NativeMethods.NAtom_GetIndexedItemInt32_64(handle, document.ToIntPtr(), kind, index, ref value);
+	}
+
+	public bool ReadInt32(DocumentHandle document, int kind, string key, ref int value)
+	{
+		ErrorThrower.Default();
+		return Product.Uses32Bit ? NativeMethods.NAtom_GetMappedItemInt32(handle, document.ToIntPtr(), kind, key, ref value) : NativeMethods.NAtom_GetMappedItemInt32_64(handle, document.ToIntPtr(), kind, key, ref value);
+	}
+
+	public bool ReadDouble(DocumentHandle document, int kind, int index, ref double value)
+	{
+		ErrorThrower.Default();
+		return Product.Uses32Bit ? NativeMethods.NAtom_GetIndexedItemDouble(handle, document.ToIntPtr(), kind, index, ref value) : NativeMethods.NAtom_GetIndexedItemDouble_64(handle, document.ToIntPtr(), kind, index, ref value);
+	}
+
+	public bool ReadDouble(DocumentHandle document, int kind, string key, ref double value)
+	{
+		ErrorThrower.Default();
+		return Product.Uses32Bit ? NativeMethods.NAtom_GetMappedItemDouble(handle, document.ToIntPtr(), kind, key, ref value) : NativeMethods.NAtom_GetMappedItemDouble_64(handle, document.ToIntPtr(), kind, key, ref value);
+	}
+
+	public string ReadString(DocumentHandle document, int kind, int index)
+	{
+		ErrorThrower.Default();
+		return Product.Uses32Bit ? NativeMethods.NAtom_GetIndexedItemString(handle, document.ToIntPtr(), kind, index) : NativeMethods.NAtom_GetIndexedItemString_64(handle, document.ToIntPtr(), kind, index);
+	}
+
+	public string ReadString(DocumentHandle document, int kind, string key)
+	{
+		ErrorThrower.Default();
+		return Product.Uses32Bit ? NativeMethods.NAtom_GetMappedItemString(handle, document.ToIntPtr(), kind, key) : NativeMethods.NAtom_GetMappedItemString_64(handle, document.ToIntPtr(), kind, key);
+	}
+
+	public bool ReadOwnInt32(DocumentHandle document, int kind, ref int value)
+	{
+		ErrorThrower.Default();
+		return Product.Uses32Bit ? NativeMethods.NAtom_GetInt32(handle, document.ToIntPtr(), kind, ref value) : NativeMethods.NAtom_GetInt32_64(handle, document.ToIntPtr(), kind, ref value);
+	}
+
+	public bool ReadOwnDouble(DocumentHandle document, int kind, ref double value)
+	{
+		ErrorThrower.Default();
+		return Product.Uses32Bit ? NativeMethods.NAtom_GetDouble(handle, document.ToIntPtr(), kind, ref value) : NativeMethods.NAtom_GetDouble_64(handle, document.ToIntPtr(), kind, ref value);
+	}
+
+	public string ReadOwnString(DocumentHandle document, int kind)
+	{
+		ErrorThrower.Default();
+		return Product.Uses32Bit ? NativeMethods.NAtom_GetString(handle, document.ToIntPtr(), kind) : NativeMethods.NAtom_GetString_64(handle, document.ToIntPtr(), kind);
+	}
+
+	public int[] ReadInt32Array(DocumentHandle document, int kind, int defaultValue) { return GetIndexedInt32s(document, kind, defaultValue); }
+	public double[] ReadDoubleArray(DocumentHandle document, int kind, double defaultValue) { return GetIndexedDoubles(document, kind, defaultValue); }
+	public string[] ReadStringArray(DocumentHandle document, int kind) { return EnumIndexedStrings(document, kind); }
+	public System.Collections.Generic.Dictionary<string, int> ReadInt32Map(DocumentHandle document, int kind, int defaultValue) { return EnumMappedInt32s(document, kind, defaultValue); }
+	public System.Collections.Generic.Dictionary<string, double> ReadDoubleMap(DocumentHandle document, int kind, double defaultValue) { return EnumMappedDoubles(document, kind, defaultValue); }
+	public System.Collections.Generic.Dictionary<string, string> ReadStringMap(DocumentHandle document, int kind) { return EnumMappedStrings(document, kind); }
+}

@@ -1,0 +1,12 @@
+// Restored for the build: the enum is missing from every copy; its members are the names the code uses.
+internal enum AtomKind
+{
+    Dictionary = 0,
+    None = 1,
+    Array = 2,
+    Boolean = 3,
+    Font = 4,
+    Lookup = 5,
+    Name = 6,
+    Number = 7,
+}

@@ -1,0 +1,7 @@
+// Restored for the build: the enum is missing from every copy; its members are the names the code uses.
+[System.Flags]
+internal enum BookmarkMode
+{
+    Default = 1 << 0,
+    Outline = 1 << 1,
+}

@@ -1,0 +1,29 @@
+// Restored for the build: missing from every copy; its members follow from the callers (ChildBinding.Refresh):
+// the entries subscribers are updated with, the changes counted, and the change set's own subscriber list, used
+// when the mode provider names none.
+using System.Collections.Generic;
+
+internal partial class ChangeSet
+{
+	private readonly List<object> _entries = new List<object>();
+	private readonly List<object> _changes = new List<object>();
+	private readonly SubscriberList _subscribers = new SubscriberList();
+
+	// The entries.
+	public IReadOnlyList<object> aoub()
+	{
+		return _entries;
+	}
+
+	// The changes.
+	public IReadOnlyList<object> aoua()
+	{
+		return _changes;
+	}
+
+	// The change set's own subscribers.
+	public SubscriberList aour()
+	{
+		return _subscribers;
+	}
+}

@@ -1,0 +1,32 @@
+// ChartElement's element getters, which its Accept calls right after announcing each key and which the code no
+// longer declares (the whole element layer lost these accessors). Each reads its key with Element.GetElement
+// and caches the result in the field of that type, as the older copy's Element caches its one such field
+// (030 ABCpdf11 Element.bkla): the fields are declared in the order Accept reads them, Accept uses the field
+// itself right after the getter (SetVisitor) and the cache hook clears them. A reference is required
+// where Accept ends the open block for an inline value (the case the older copy's reader reports). No
+// factory for sealed element types (only that type can be built). Left: Element-typed and base-typed
+// entries (ElementFactory has a dozen creators, most now uncalled, that the lost getters passed for such
+// entries: which entry used which is not shown), arrays, atomic arrays, dictionaries and string values
+// (their flags - two-way, single-value wrap, nulls, name/string - are not shown).
+// Base-typed entries are built by the one ElementFactory creator that builds exactly that type's subclasses
+// (SimpleElement3: CreateListElement, as GroupElement20/ElementArray build SimpleElement3 values;
+// SimpleElement2: CreateIndirectElement; StyledElement: CreateNamedElement; ColorSpaceElement2: CreateColorSpace).
+// Arrays, atomic arrays and dictionaries are read with Element's readers (GetArrayElement, GetAtomicArrayElement,
+// GetDictElement) with the flags of the one inline example, ValueElement.CreateGroupArray: a single value is wrapped,
+// items need not be references, nulls are not allowed (string arrays: Names; numbers: Numbers; booleans: Booleans).
+// Element-typed and base-typed entries (and items) are built with the creator the code's own uses show for that
+// type, else with ElementFactory.CreateElement, the general factory.
+using WebAlvetor.IG.Elements;
+
+internal sealed partial class ChartElement {
+	internal RectangleElement Content() { if (ContentElement == null) { ContentElement = GetElement<RectangleElement>(ManifestStrings.ResolveString(-42026178), false, null); } return ContentElement; }
+	internal SimpleElement3 Header() { if (HeaderElement == null) { HeaderElement = GetElement<SimpleElement3>(ManifestStrings.ResolveString(-42070790), false, global::ElementFactory.CreateListElement); } return HeaderElement; }
+	internal AtomicArrayElement<int> Dimensions() { if (DimensionValues == null) { DimensionValues = GetAtomicArrayElement<int>(ManifestStrings.ResolveString(-42072690), true, AtomicTypes.Numbers); } return DimensionValues; }
+	internal AtomicArrayElement<double> Bounds() { if (BoundsValues == null) { BoundsValues = GetAtomicArrayElement<double>(ManifestStrings.ResolveString(-42026116), true, AtomicTypes.Numbers); } return BoundsValues; }
+	internal AtomicArrayElement<double> Padding() { if (PaddingValues == null) { PaddingValues = GetAtomicArrayElement<double>(ManifestStrings.ResolveString(-42067436), true, AtomicTypes.Numbers); } return PaddingValues; }
+	internal AtomicArrayElement<double> Scale() { if (ScaleValues == null) { ScaleValues = GetAtomicArrayElement<double>(ManifestStrings.ResolveString(-42019041), true, AtomicTypes.Numbers); } return ScaleValues; }
+	internal ArrayElement<Element> Items() { if (ItemElements == null) { ItemElements = GetArrayElement<Element>(ManifestStrings.ResolveString(-42048983), false, true, false, global::ElementFactory.CreateElement); } return ItemElements; }
+	internal AtomicArrayElement<int> Extent() { if (ExtentValues == null) { ExtentValues = GetAtomicArrayElement<int>(ManifestStrings.ResolveString(-42026068), true, AtomicTypes.Numbers); } return ExtentValues; }
+	internal AtomicArrayElement<int> Extra() { if (ExtraIndices == null) { ExtraIndices = GetAtomicArrayElement<int>(ManifestStrings.ResolveString(-42026221), true, AtomicTypes.Numbers); } return ExtraIndices; }
+	internal ArrayElement<Element> Tail() { if (TailElements == null) { TailElements = GetArrayElement<Element>(ManifestStrings.ResolveString(-42026236), false, true, false, global::ElementFactory.CreateElement); } return TailElements; }
+}

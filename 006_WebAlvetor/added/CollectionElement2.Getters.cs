@@ -1,0 +1,17 @@
+// CollectionElement2's element getters, which its Accept calls right after announcing each key and which the code no
+// longer declares (the whole element layer lost these accessors): cached field of the entry's type (declaration
+// order = Accept order), key = the one Accept announces before the call (the rule of added/StyleRule.Getters.cs).
+// Arrays, atomic arrays and dictionaries are read with Element's readers (GetArrayElement, GetAtomicArrayElement,
+// GetDictElement) with the flags of the one inline example, ValueElement.CreateGroupArray: a single value is wrapped,
+// items need not be references, nulls are not allowed (string arrays: Names; numbers: Numbers; booleans: Booleans).
+// Element-typed and base-typed entries (and items) are built with the creator the code's own uses show for that
+// type, else with ElementFactory.CreateElement, the general factory.
+using WebAlvetor.IG.Elements;
+
+internal sealed partial class CollectionElement2 {
+	internal Element GetHeader() { if (Header == null) { Header = GetElement<Element>(ManifestStrings.ResolveString(-42071005), false, global::ElementFactory.CreateElement); } return Header; }
+	internal Element GetFooter() { if (Footer == null) { Footer = GetElement<Element>(ManifestStrings.ResolveString(-42018342), false, global::ElementFactory.CreateElement); } return Footer; }
+	internal ArrayElement<IndexedListElement> GetItems() { if (Items == null) { Items = GetArrayElement<IndexedListElement>(ManifestStrings.ResolveString(-42073366), false, true, false, null); } return Items; }
+	internal AtomicArrayElement<string> GetTags() { if (Tags == null) { Tags = GetAtomicArrayElement<string>(ManifestStrings.ResolveString(-42071027), true, AtomicTypes.Names); } return Tags; }
+	internal AtomicArrayElement<string> GetKeys() { if (Keys == null) { Keys = GetAtomicArrayElement<string>(ManifestStrings.ResolveString(-42054987), true, AtomicTypes.Names); } return Keys; }
+}

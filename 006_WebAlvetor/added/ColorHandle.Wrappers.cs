@@ -1,0 +1,53 @@
+using System;
+using WebAlvetor.IG.Internal;
+
+// Restored for the build: wrappers of entry points ColorHandle declares and wraps nowhere, under the names the code
+// calls. GetRed … GetBlack, GetName: the readers beside the channel/name setters (PdfColor's Red … Black and PatternName
+// getters). GetString(): the reader beside SetText (NColor_put_String; GetText formats the pointer, as its comment
+// says); tml() is that text (PaletteSettings writes each palette colour's text with its spaces made underscores).
+// tmg(): PdfColor's constructor takes a new native colour from it and fails when it is null; tmh(): the DrawColor setter
+// detaches the colour it lets go "by taking a copy" (`NativeColor = NativeColor.tmh()`): NColor_New, the one entry
+// point that returns a colour, on the holder's engine handle as NativeHandle.Create/lfs make transforms (no source /
+// this colour as the source); the handle registers a reference as ColorHandle(IntPtr) does.
+internal partial struct ColorHandle
+{
+	internal static ColorHandle tmg() {
+		return new ColorHandle(Product.Uses32Bit ? NativeMethods.NColor_New(NativeHandleHolder.GetHandle(), IntPtr.Zero) : NativeMethods.NColor_New64(NativeHandleHolder.GetHandle(), IntPtr.Zero));
+	}
+	internal ColorHandle tmh() {
+		return new ColorHandle(Product.Uses32Bit ? NativeMethods.NColor_New(NativeHandleHolder.GetHandle(), this.handle) : NativeMethods.NColor_New64(NativeHandleHolder.GetHandle(), this.handle));
+	}
+	public string GetString() {
+		return Product.Uses32Bit ? NativeMethods.NColor_get_String(this.handle) : NativeMethods.NColor_get_String64(this.handle);
+	}
+	internal string tml() {
+		return GetString();
+	}
+	public int GetRed() {
+		return Product.Uses32Bit ? NativeMethods.NColor_get_Red(this.handle) : NativeMethods.NColor_get_Red64(this.handle);
+	}
+	public int GetGreen() {
+		return Product.Uses32Bit ? NativeMethods.NColor_get_Green(this.handle) : NativeMethods.NColor_get_Green64(this.handle);
+	}
+	public int GetBlue() {
+		return Product.Uses32Bit ? NativeMethods.NColor_get_Blue(this.handle) : NativeMethods.NColor_get_Blue64(this.handle);
+	}
+	public int GetGray() {
+		return Product.Uses32Bit ? NativeMethods.NColor_get_Gray(this.handle) : NativeMethods.NColor_get_Gray64(this.handle);
+	}
+	public int GetCyan() {
+		return Product.Uses32Bit ? NativeMethods.NColor_get_Cyan(this.handle) : NativeMethods.NColor_get_Cyan64(this.handle);
+	}
+	public int GetMagenta() {
+		return Product.Uses32Bit ? NativeMethods.NColor_get_Magenta(this.handle) : NativeMethods.NColor_get_Magenta64(this.handle);
+	}
+	public int GetYellow() {
+		return Product.Uses32Bit ? NativeMethods.NColor_get_Yellow(this.handle) : NativeMethods.NColor_get_Yellow64(this.handle);
+	}
+	public int GetBlack() {
+		return Product.Uses32Bit ? NativeMethods.NColor_get_Black(this.handle) : NativeMethods.NColor_get_Black64(this.handle);
+	}
+	public string GetName() {
+		return Product.Uses32Bit ? NativeMethods.NColor_get_Name(this.handle) : NativeMethods.NColor_get_Name64(this.handle);
+	}
+}

@@ -1,0 +1,28 @@
+// CompositeElement5's element getters its Accept calls and the code no longer declares,
+// written by the rule the element layer's other restored getters follow (see added/StyleRule.Getters.cs): each reads the
+// key Accept announces right before it with Element.GetElement and caches the result in the field of that name and
+// type; a reference is required where Accept ends the open block for an inline value; no factory for sealed element
+// types, ElementFactory.CreateElement for Element-typed fields. GetLinkedNode (a type with subclasses) and the two arrays
+// (GetChildItems, GetElementItems) are left: their factory / flags are not shown.
+using WebAlvetor.IG.Elements;
+
+internal partial class CompositeElement5 {
+	internal Element GetFirstLink() { if (FirstLink == null) { FirstLink = GetElement<Element>(ManifestStrings.ResolveString(-42073366), false, global::ElementFactory.CreateElement); } return FirstLink; }
+	internal Element GetSecondLink() { if (SecondLink == null) { SecondLink = GetElement<Element>(ManifestStrings.ResolveString(-42011947), false, global::ElementFactory.CreateElement); } return SecondLink; }
+	internal ChildGroupElement2 GetKind() { if (Kind == null) { Kind = GetElement<ChildGroupElement2>(ManifestStrings.ResolveString(-42073682), false, null); } return Kind; }
+	internal Element GetThirdLink() { if (ThirdLink == null) { ThirdLink = GetElement<Element>(ManifestStrings.ResolveString(-42024122), false, global::ElementFactory.CreateElement); } return ThirdLink; }
+	// The field's parent (-42010631, the key CreateFieldElement walks up through) and kids (-42021727, the key it reads
+	// the kids under), built like the field itself with CreateElementOrDefault (a node without a field type is still a
+	// CompositeElement5); the element entries (-42024090) with CreateElement. Accept reads them as GetLinkedNode/
+	// GetChildItems/GetElementItems; FormDocument as GetParent()/SetParent(field) and GetKids()/SetKids(): the field
+	// parent, hidden here over Element's wrapper-parent accessors for field receivers only (FormDocument's are the only
+	// GetParent/SetParent calls on CompositeElement5 and its subclasses; Element's own calls stay on its member).
+	internal CompositeElement5 GetLinkedNode() { if (LinkedNode == null) { LinkedNode = GetElement<CompositeElement5>(ManifestStrings.ResolveString(-42010631), false, global::ElementFactory.CreateElementOrDefault); } return LinkedNode; }
+	internal ArrayElement<CompositeElement5> GetChildItems() { if (ChildItems == null) { ChildItems = GetArrayElement<CompositeElement5>(ManifestStrings.ResolveString(-42021727), false, true, false, global::ElementFactory.CreateElementOrDefault); } return ChildItems; }
+	internal ArrayElement<Element> GetElementItems() { if (ElementItems == null) { ElementItems = GetArrayElement<Element>(ManifestStrings.ResolveString(-42024090), false, true, false, global::ElementFactory.CreateElement); } return ElementItems; }
+	internal new CompositeElement5 GetParent() { return GetLinkedNode(); }
+	internal void SetParent(CompositeElement5 value) { LinkedNode = SetElement<CompositeElement5>(ManifestStrings.ResolveString(-42010631), false, null, value); }
+	internal ArrayElement<CompositeElement5> GetKids() { return GetChildItems(); }
+	internal void SetKids(ArrayElement<CompositeElement5> value) { ChildItems = SetArrayElement<CompositeElement5>(ManifestStrings.ResolveString(-42021727), false, true, false, global::ElementFactory.CreateElementOrDefault, value); }
+	internal void SetElementItems(ArrayElement<Element> value) { ElementItems = SetArrayElement<Element>(ManifestStrings.ResolveString(-42024090), false, true, false, global::ElementFactory.CreateElement, value); }
+}

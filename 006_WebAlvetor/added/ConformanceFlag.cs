@@ -1,0 +1,13 @@
+// Restored for the build: the enum is missing from every copy; its members are the names the code uses.
+[System.Flags]
+internal enum ConformanceFlag
+{
+    All = 1 << 0,
+    FlattenTransparency = 1 << 1,
+    RemoveImageEncodings = 1 << 2,
+    ConvertMonochromeImages = 1 << 3,
+    PrimaryCheckA = 1 << 4,
+    PrimaryCheckB = 1 << 5,
+    SecondaryCheckA = 1 << 6,
+    SecondaryCheckB = 1 << 7,
+}

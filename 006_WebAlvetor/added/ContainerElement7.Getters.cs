@@ -1,0 +1,20 @@
+// ContainerElement7's element getters, which its Accept calls right after announcing each key and which the code no
+// longer declares (the whole element layer lost these accessors): cached field of the entry's type (declaration
+// order = Accept order), key = the one Accept announces before the call (the rule of added/StyleRule.Getters.cs).
+// Arrays, atomic arrays and dictionaries are read with Element's readers (GetArrayElement, GetAtomicArrayElement,
+// GetDictElement) with the flags of the one inline example, ValueElement.CreateGroupArray: a single value is wrapped,
+// items need not be references, nulls are not allowed (string arrays: Names; numbers: Numbers; booleans: Booleans).
+// Element-typed and base-typed entries (and items) are built with the creator the code's own uses show for that
+// type, else with ElementFactory.CreateElement, the general factory.
+using WebAlvetor.IG.Elements;
+
+internal sealed partial class ContainerElement7 {
+	internal CustomElement wxs() { if (titleBlock == null) { titleBlock = GetElement<CustomElement>(ManifestStrings.ResolveString(-42030361), false, null); } return titleBlock; }
+	internal GraphicElement wxu() { if (borderBlock == null) { borderBlock = GetElement<GraphicElement>(ManifestStrings.ResolveString(-42072736), true, null); } return borderBlock; }
+	internal ContainerElement6 wxw() { if (markerBlock == null) { markerBlock = GetElement<ContainerElement6>(ManifestStrings.ResolveString(-42030345), true, null); } return markerBlock; }
+	internal ControlElement wxy() { if (frameBlock == null) { frameBlock = GetElement<ControlElement>(ManifestStrings.ResolveString(-42030373), false, null); } return frameBlock; }
+	internal ArrayElement<SimpleElement3> wya() { if (items == null) { items = GetArrayElement<SimpleElement3>(ManifestStrings.ResolveString(-42030290), false, true, false, global::ElementFactory.CreateListElement); } return items; }
+	// aic's SetSection/GetSection (a ContainerElement6) = the one entry of that type (reference required, as read).
+	internal ContainerElement6 GetSection() { return wxw(); }
+	internal void SetSection(ContainerElement6 value) { markerBlock = SetElement<ContainerElement6>(ManifestStrings.ResolveString(-42030345), true, null, value); }
+}

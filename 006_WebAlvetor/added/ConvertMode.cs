@@ -1,0 +1,13 @@
+// Restored for the build: the enum is missing from every copy; its members are the names the code uses.
+internal enum ConvertMode
+{
+    Align = 0,
+    ExactFit = 1,
+    Fit = 2,
+    NoBorder = 3,
+    NoScale = 4,
+    None = 5,
+    Scale = 6,
+    ScaleToFit = 7,
+    ShowAll = 8,
+}

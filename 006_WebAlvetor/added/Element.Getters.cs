@@ -1,0 +1,136 @@
+// The reader beside Element's SetElement and the getter of the cached uriAction, which the code calls
+// (GetUriAction in Element.Accept and the elements) but no longer declares: ported from the older copy's Element (030_WebAlvetor ABCpdf11/Elements/Element.cs:
+// its bkkm reader and the bkla getter over the one key GetKeyKind marks Special), and ICloneable.Clone, which
+// Element declares but does not implement: the older copy's `Clone() => bkju<Element>(this, bkiv())`, i.e.
+// CloneElement with the element's own first bool (GetOwnsAtom, the same place in both copies).
+using WebAlvetor.IG.Atoms;
+
+namespace WebAlvetor.IG.Elements
+{
+    internal partial class Element
+    {
+        internal T GetElement<T>(string key, bool requireReference, Element.ElementFactory factory) where T : Element, new()
+        {
+            if (GetDictionary() == null)
+            {
+                if (GetVisitor() != null)
+                {
+                    GetVisitor().ReportTypeMismatch(typeof(DictAtom).Name, GetAtom() != null ? GetAtom().GetType().Name : ManifestStrings.ResolveString(-42045152), GetAtom());
+                }
+                return null;
+            }
+            Atom stored = GetDictionary()[key];
+            if (stored == null)
+            {
+                return null;
+            }
+            // A direct value where a reference is required is only reported; the element is still built.
+            if (requireReference && !(stored is ReferenceAtom2))
+            {
+                if (GetVisitor() != null)
+                {
+                    GetVisitor().EndBlock();
+                }
+            }
+            // The key is the factory's state, so a factory can pick the wrapper by key.
+            T element = Create<T>(factory, stored, GetDocument(), key);
+            if (element == null && GetVisitor() != null)
+            {
+                GetVisitor().ReportTypeMismatch(typeof(T).Name, null, stored);
+            }
+            return element;
+        }
+
+        public virtual object Clone()
+        {
+            return CloneElement<Element>(this, GetOwnsAtom());
+        }
+
+        internal UriAction GetUriAction()
+        {
+            if (uriAction == null)
+            {
+                uriAction = GetElement<UriAction>(ManifestStrings.ResolveString(-42073780), true, null);
+            }
+            return uriAction;
+        }
+
+        // The dictionary reader beside GetArrayElement/GetAtomicArrayElement, which the elements' dictionary
+        // entries need and the code no longer declares: the older copy's bkkq (030 Element.cs), which reads the
+        // dictionary itself without reference check or factory and hands both to it for its values (bkfc/bkff =
+        // DictElement's SetStorageMode/SetSorted, its factory and the bool declared after it, in that order).
+        internal DictElement<T> GetDictElement<T>(string key, bool requireReference, Element.ElementFactory factory) where T : Element, new()
+        {
+            DictElement<T> dictionary = GetElement<DictElement<T>>(key, false, null);
+            if (dictionary != null)
+            {
+                dictionary.SetStorageMode(factory);
+                dictionary.SetSorted(requireReference);
+            }
+            return dictionary;
+        }
+        // Its setter, the older copy's bkkr: stores the dictionary with SetElement and hands it the same factory and flag.
+        internal DictElement<T> SetDictElement<T>(string key, bool requireReference, Element.ElementFactory factory, DictElement<T> value) where T : Element, new()
+        {
+            SetElement<DictElement<T>>(key, false, null, value);
+            if (value != null)
+            {
+                value.SetStorageMode(factory);
+                value.SetSorted(requireReference);
+            }
+            return value;
+        }
+        // The array-item reader beside SetElementAt, which the array-based elements (the colour spaces) need and the
+        // code no longer declares: the older copy's bkko (030 Element.cs): the item at the index, a direct value where a
+        // reference is required only reported, built with the factory (the index as its state), a failure reported.
+        internal T GetElementAt<T>(int index, bool requireReference, Element.ElementFactory factory) where T : Element, new()
+        {
+            if (GetArray() == null)
+            {
+                return null;
+            }
+            Atom item = GetArray()[index];
+            if (item == null)
+            {
+                return null;
+            }
+            if (requireReference && !(item is ReferenceAtom2))
+            {
+                if (GetVisitor() != null)
+                {
+                    GetVisitor().__nc7f2f9e2456c529f880eaff1(index);
+                    GetVisitor().EndBlock();
+                }
+            }
+            T element = Create<T>(factory, item, GetDocument(), index);
+            if (element == null && GetVisitor() != null)
+            {
+                GetVisitor().__nc7f2f9e2456c529f880eaff1(index);
+                GetVisitor().ReportTypeMismatch(typeof(T).Name, null, item);
+            }
+            return element;
+        }
+        // The widget view of the element's own dictionary, which CompositeElement5 (a field, whose dictionary doubles as
+        // its widget annotation when merged) reads as base.GetAttributedElement() and which is declared nowhere: the
+        // older copy's Element keeps, beside bkkw (this copy's GetBindingElement), two readers of this shape (bkkx/bkky:
+        // top-level elements only, the same atom built with a creator, parented to this element); the creator here is
+        // CreateNamedFieldElement, the one that returns AttributedElement (for a widget dictionary only).
+        internal AttributedElement GetAttributedElement()
+        {
+            if (GetParent() != null)
+            {
+                return null;
+            }
+            if (GetDictionary() == null)
+            {
+                return null;
+            }
+            AttributedElement widget = Create<AttributedElement>(new Element.ElementFactory(global::ElementFactory.CreateNamedFieldElement), GetAtomOrReference(), GetDocument(), null);
+            if (widget != null)
+            {
+                widget.SetParent(this);
+            }
+            return widget;
+        }
+    }
+}

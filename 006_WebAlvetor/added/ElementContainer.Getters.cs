@@ -1,0 +1,25 @@
+// ElementContainer's element getters, which its Accept calls right after announcing each key and which the code no
+// longer declares (the whole element layer lost these accessors). Each reads its key with Element.GetElement
+// and caches the result in the field of that type, as the older copy's Element caches its one such field
+// (030 ABCpdf11 Element.bkla): the fields are declared in the order Accept reads them, Accept uses the field
+// itself right after the getter (SetVisitor) and the cache hook clears them. A reference is required
+// where Accept ends the open block for an inline value (the case the older copy's reader reports). No
+// factory for sealed element types (only that type can be built). Left: Element-typed and base-typed
+// entries (ElementFactory has a dozen creators, most now uncalled, that the lost getters passed for such
+// entries: which entry used which is not shown), arrays, atomic arrays, dictionaries and string values
+// (their flags - two-way, single-value wrap, nulls, name/string - are not shown).
+using WebAlvetor.IG.Elements;
+
+internal sealed partial class ElementContainer {
+	internal GroupElement20<Element> GetBaseElement() { if (BaseElement == null) { BaseElement = GetElement<GroupElement20<Element>>(ManifestStrings.ResolveString(-42073821), false, null); } return BaseElement; }
+	internal GroupElement20<AppearanceStream> GetDescriptors() { if (Descriptors == null) { Descriptors = GetElement<GroupElement20<AppearanceStream>>(ManifestStrings.ResolveString(-42070976), false, null); } return Descriptors; }
+	internal GroupElement20<ContentElement4> GetHeaders() { if (Headers == null) { Headers = GetElement<GroupElement20<ContentElement4>>(ManifestStrings.ResolveString(-42070255), false, null); } return Headers; }
+	internal GroupElement20<StyleRule> GetPrimaryLink() { if (PrimaryLink == null) { PrimaryLink = GetElement<GroupElement20<StyleRule>>(ManifestStrings.ResolveString(-42074039), false, null); } return PrimaryLink; }
+	internal GroupElement20<StyleRule> GetSecondaryLink() { if (SecondaryLink == null) { SecondaryLink = GetElement<GroupElement20<StyleRule>>(ManifestStrings.ResolveString(-42023943), false, null); } return SecondaryLink; }
+	internal GroupElement20<GroupElement17> GetPrimaryDict() { if (PrimaryDict == null) { PrimaryDict = GetElement<GroupElement20<GroupElement17>>(ManifestStrings.ResolveString(-42016898), false, null); } return PrimaryDict; }
+	internal GroupElement20<GroupElement17> GetSecondaryDict() { if (SecondaryDict == null) { SecondaryDict = GetElement<GroupElement20<GroupElement17>>(ManifestStrings.ResolveString(-42016908), false, null); } return SecondaryDict; }
+	internal GroupElement20<SimpleElement3> GetTagItem() { if (TagItem == null) { TagItem = GetElement<GroupElement20<SimpleElement3>>(ManifestStrings.ResolveString(-42016957), false, null); } return TagItem; }
+	internal GroupElement20<EmbeddedSlideShow> GetExtras() { if (Extras == null) { Extras = GetElement<GroupElement20<EmbeddedSlideShow>>(ManifestStrings.ResolveString(-42016937), false, null); } return Extras; }
+	internal GroupElement20<GroupElement> GetEntries() { if (Entries == null) { Entries = GetElement<GroupElement20<GroupElement>>(ManifestStrings.ResolveString(-42016919), false, null); } return Entries; }
+	internal GroupElement20<TypedArrayElement> GetFooter() { if (Footer == null) { Footer = GetElement<GroupElement20<TypedArrayElement>>(ManifestStrings.ResolveString(-42016848), false, null); } return Footer; }
+}

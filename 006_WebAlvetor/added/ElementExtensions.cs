@@ -1,0 +1,203 @@
+// Restored for the build: missing here; the 015 rendition holds it (015_WebAlvetor/src/ElementExtensions.cs), ported
+// under this copy's names. Twin statements fix them: 006 ElementTransformHelper is 015 DocumentMerger (SectionElement =
+// SvgDocument; its kids fdm()/fdn() = GetKids()/SetKids(), parent fdh() = SetParent; VisitElements called alike),
+// 006 jiwpiior CellEntry is 015 Interop_3 SortEntry (GetOwnerInfo = GetElementBinding, FindFirstValue =
+// ExtractFirstValue, the entries fdo() = GetElements(), MarkupAnnotation = AnnotationColorElement, ajtz() = GetRect(),
+// Rectangle2.vmb(GetValues()) = XRect2.FromValues(GetCoordinates()), SelectionRange = StructureTree), 006 sv.ex reads a
+// structure element's page as itm().GetOwningDocument() as PageRef (015: fdk().algq() as Page2). The parent getter
+// fdg() is iti() (PageRenderer reads an element's structure parent so); FindOwnerInfo's retry test range.agxv() is
+// StructureTree.TryFlatten (its one bool() member: binds the pages into the tree, after which the search is run again).
+// MoveToParent/MoveToParentAt are ReparentElement (PageRenderer moves an element's kids to its parent at its position,
+// then detaches it with a null parent). SetValueElement = 015 SetEntryValue: the annotation's "kind" of 015 is this
+// copy's Caption (RevisionEditor sets `SetValueElement(a, h).SetCaption(ResolveString(-42029623))` where 015's twin
+// DocumentRenderer sets the kind, and -42029623 occurs only in AnnotationColorElement.Accept's list of accepted Caption
+// values); the default kind 015 matches and sets (its 1990499527) has no id shown in this copy, so it is a placeholder
+// naming itself. Its list setter (015 fdp) is SvgDocument.SetElements and the rectangle setter (015 ajua) is
+// AnnotationColorElement.SetAppearanceElement, the setter of the RectangleElement entry GetRect() reads.
+using System;
+using System.Collections.Generic;
+using WebAlvetor.IG.Atoms;
+using WebAlvetor.IG.Elements;
+
+internal static class ElementExtensions
+{
+	/// <summary>
+	/// Gets the rectangle held by the first annotation entry of an element that carries one.
+	/// </summary>
+	public static XRect2 ExtractFirstValue(this SvgDocument _this)
+	{
+		if (_this.GetElements() == null)
+			return null;
+
+		// Returns the rectangle of the first entry whose annotation carries one; entries without
+		// it are skipped, so an empty list gives null.
+		foreach (Element entry in _this.GetElements())
+		{
+			AnnotationColorElement annotation = new AnnotationColorElement(entry.GetAtom(), entry.GetDocument());
+			if (annotation.GetRect() != null)
+				return XRect2.FromValues(annotation.GetRect().GetCoordinates());
+		}
+
+		return null;
+	}
+
+	/// <summary>
+	/// Gets the page that an element refers to.
+	/// </summary>
+	public static PageRef GetElementBinding(this SvgDocument _this)
+	{
+		StyleRule pageElement = _this.itm();
+		if (pageElement == null)
+			return null;
+		return pageElement.GetOwningDocument() as PageRef;
+	}
+
+	/// <summary>
+	/// Finds the page that the element or one of its ancestors refers to.
+	/// </summary>
+	public static PageRef GetElementBinding(this SvgDocument _this, StructureTree tree)
+	{
+		// Walks up through parents that are structure elements; the first one that refers to a
+		// page wins.
+		for (SvgDocument current = _this; current != null; current = current.iti() as SvgDocument)
+		{
+			PageRef result = current.GetElementBinding();
+			if (result != null)
+				return result;
+		}
+
+		// If the tree binds its pages now, the same search is run again with the same arguments.
+		if (tree.TryFlatten())
+			return GetElementBinding(_this, tree);
+
+		return null;
+	}
+
+	/// <summary>
+	/// Sets the page that an element refers to.
+	/// </summary>
+	public static void SetElementBinding(this SvgDocument _this, PageRef page)
+	{
+		_this.itn(page == null ? null : new StyleRule(page));
+	}
+
+	/// <summary>
+	/// Moves the element to the end of the children of <c>parent</c>.
+	/// </summary>
+	public static void ReparentElement(this SvgDocument _this, SvgDocument parent)
+	{
+		// Appending means inserting at the current child count, or at 0 when the new parent has no
+		// children yet.
+		int startIndex = parent == null || parent.GetKids() == null ? 0 : parent.GetKids().Count;
+		ReparentElement(_this, parent, startIndex);
+	}
+
+	/// <summary>
+	/// Removes the element from its parent, and then inserts it as a child of <c>parent</c> before the specified
+	/// <c>index</c> entry.
+	/// </summary>
+	public static void ReparentElement(this SvgDocument _this, SvgDocument parent, int index)
+	{
+		// The element is detached first, so moving it within the same parent shifts indexes after
+		// its old position by one.
+		SvgDocument oldParent = _this.iti() as SvgDocument;
+		if (oldParent != null)
+			oldParent.GetKids().Remove(_this);
+
+		if (parent != null)
+		{
+			if (parent.GetKids() == null)
+				parent.SetKids(new ArrayElement<Element>(parent, CreateMode.Default));
+
+			// Indexes past the end are clamped so the insert appends instead of throwing; negative
+			// indexes are not clamped.
+			if (index > parent.GetKids().Count)
+				index = parent.GetKids().Count;
+
+			parent.GetKids().Insert(index, _this);
+		}
+
+		// The parent link is set even when parent is null, which leaves the element detached.
+		_this.SetParent(parent);
+	}
+
+	/// <summary>
+	/// Sets (or clears) the rectangle held by an annotation entry of an element. If the element has no entries yet,
+	/// the entry list is created.
+	/// </summary>
+	public static AnnotationColorElement SetValueElement(this SvgDocument _this, XRect2 value)
+	{
+		string defaultKind = "[string ElementExtensions.SetValueElement default kind]";
+		AnnotationColorElement annotation = null;
+
+		if (_this.GetElements() == null)
+			_this.SetElements(new ArrayElement<Element>(_this, CreateMode.Default));
+		else
+		{
+			// An entry matches if it already holds a rectangle or has the default kind; the first match is reused so
+			// repeated calls never add duplicates.
+			foreach (Element entry in _this.GetElements())
+			{
+				annotation = new AnnotationColorElement(entry.GetAtom(), entry.GetDocument());
+				if (annotation.GetRect() != null)
+					break;
+				else if (annotation.Caption() == defaultKind)
+					break;
+
+				annotation = null;
+			}
+		}
+
+		if (annotation == null)
+		{
+			// Clearing a value that was never set creates nothing; the new empty entry list stays on the element.
+			if (value == null)
+				return null;
+
+			annotation = new AnnotationColorElement(_this, CreateMode.Default);
+			_this.GetElements().Add(annotation);
+		}
+
+		if (annotation.Caption() == null)
+			annotation.SetCaption(defaultKind);
+
+		// A null value removes the rectangle but keeps the annotation and its kind.
+		annotation.SetAppearanceElement(value != null ? new RectangleElement(ArrayAtom.FindArray(value), _this.GetDocument()) : null);
+		return annotation;
+	}
+
+	/// <summary>
+	/// Visits the element and its descendants until the visitor returns <c>true</c>.
+	/// </summary>
+	internal static void VisitElements(this SvgDocument _this, Func<Element, bool> visitor, List<SvgDocument> path)
+	{
+		// Returning true from the visitor for this element skips all of its descendants.
+		if (visitor((Element)_this))
+			return;
+
+		if (_this.GetKids() == null)
+			return;
+
+		foreach (Element e in _this.GetKids())
+		{
+			if (path != null)
+				path.Add(_this);
+
+			bool stop = false;
+			SvgDocument element = e as SvgDocument;
+			// Nested calls pass no path, so the path only ever holds this element while a direct
+			// child is visited; a true result from a nested element does not stop the outer loop.
+			if (element != null)
+				VisitElements(element, visitor, null);
+			else
+				stop = visitor(e);
+
+			// Removed before the stop check so the path is left balanced when returning early.
+			if (path != null)
+				path.RemoveAt(path.Count - 1);
+
+			if (stop)
+				return;
+		}
+	}
+}

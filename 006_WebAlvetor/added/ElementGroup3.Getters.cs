@@ -1,0 +1,12 @@
+// ElementGroup3's element getters, which its Accept calls right after announcing each key (its locals are `var`, so
+// the earlier scans left them): the rule of added/StyleRule.Getters.cs, fields in declaration order (three Element
+// entries, then the Element array), Element-typed: ElementFactory.CreateElement (lead decision 2; no creator is shown
+// for them), the array with the flags of ValueElement.CreateGroupArray (lead decision 1).
+using WebAlvetor.IG.Elements;
+
+internal sealed partial class ElementGroup3 {
+	internal Element GetFirstChild() { if (firstChild == null) { firstChild = GetElement<Element>(ManifestStrings.ResolveString(-42024050), false, global::ElementFactory.CreateElement); } return firstChild; }
+	internal Element GetSecondChild() { if (secondChild == null) { secondChild = GetElement<Element>(ManifestStrings.ResolveString(-42024037), false, global::ElementFactory.CreateElement); } return secondChild; }
+	internal Element GetThirdChild() { if (thirdChild == null) { thirdChild = GetElement<Element>(ManifestStrings.ResolveString(-42024041), false, global::ElementFactory.CreateElement); } return thirdChild; }
+	internal ArrayElement<Element> GetChildren() { if (children == null) { children = GetArrayElement<Element>(ManifestStrings.ResolveString(-42071737), false, true, false, global::ElementFactory.CreateElement); } return children; }
+}

@@ -1,0 +1,10 @@
+// Restored for the build: the enum is missing from every copy; its members are the names the code uses.
+internal enum EntryKind
+{
+    Resource = 0,
+    FontResource = 1,
+    GraphicStateResource = 2,
+    Index = 3,
+    Shading = 4,
+    ShadingResource = 5,
+}

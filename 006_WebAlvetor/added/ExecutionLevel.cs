@@ -1,0 +1,11 @@
+// Restored for the build: the enum is missing from every copy; its members are the names the code uses.
+internal enum ExecutionLevel
+{
+    All = 0,
+    Dispose = 1,
+    Finalizer = 2,
+    Garbage = 3,
+    Idle = 4,
+    ProcessExit = 5,
+    Retire = 6,
+}

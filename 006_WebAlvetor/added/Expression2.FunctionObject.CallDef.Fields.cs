@@ -1,0 +1,12 @@
+// Restored for the build: fields of Expression2.FunctionObject.CallDef missing from every copy; their types follow from what the code stores in them.
+partial class Expression2
+{
+	partial class FunctionObject
+	{
+		partial class CallDef
+		{
+			private Expression2.FunctionObject.AccessorFunction callback;
+			private int argumentCount;
+		}
+	}
+}

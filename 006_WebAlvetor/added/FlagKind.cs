@@ -1,0 +1,16 @@
+// Restored for the build: the enum is missing from every copy; its members are the names the code uses.
+[System.Flags]
+internal enum FlagKind
+{
+    BoTextLeft = 1 << 0,
+    BoTextRight = 1 << 1,
+    Usebox = 1 << 2,
+    BoPage = 1 << 3,
+    BoTextLeftMax = 1 << 4,
+    BoTextRightMax = 1 << 5,
+    BoMax = 1 << 6,
+    BoMaxH = 1 << 7,
+    BoMaxW = 1 << 8,
+    BoTextLeftMin = 1 << 9,
+    BoTextRightMin = 1 << 10,
+}

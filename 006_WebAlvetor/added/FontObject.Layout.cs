@@ -1,0 +1,31 @@
+using System;
+
+// Restored for the build: Layout(text, origin, frame, style, leading, measured, out overflow), ShapeRenderer's edit-text
+// layout (the content stream of the laid-out text, the measured box filled into `measured`, the text that did not fit
+// in `overflow`). The older copy's renderer calls PdfFont.LayoutText with the same arguments at the same points; that
+// method is defined in no copy, no native entry point lays out text for a font, and the content it returns is made of
+// content-stream operators the code keeps hidden. So it refuses plainly: no fake layout.
+partial class FontObject
+{
+    internal string Layout(string text, PointD2 origin, XRect2 frame, TextStyle3 style, double leading, XRect2 measured, out string overflow)
+    {
+        throw new NotSupportedException("FontObject.Layout: the font text layout (PdfFont.LayoutText in the older copy) is not in any copy and no native entry point provides it.");
+    }
+}
+
+// pez(): the descendant font's id of a composite font (PageRenderer: "For composite fonts the flags go on the descendant
+// font found through pez. If that lookup fails, the font is skipped"; ZoomLevelMap reads the widths from the object it
+// names). The code reads that reference as the attribute -42242489 in ImageGlueHelpers2.ReadObjectNumber (which falls
+// back to the font's own id and is GetFontDictId, where FontObject reads the FontDescriptor entry -42180666 that
+// ResolveEmbeddedId reads on a simple font itself); pez() is the attribute alone: 0 when absent, so the store lookup
+// fails and the font is skipped.
+partial class FontObject
+{
+    internal int pez()
+    {
+        int id;
+        Utilities.TryParseInt(Handle.GetStringAttribute(ManifestStrings.ResolveString(-42242489), null), out id);
+        GC.KeepAlive(this);
+        return id;
+    }
+}

@@ -1,0 +1,33 @@
+// GraphicElement's element getters, which its Accept calls right after announcing each key and which the code no
+// longer declares (the whole element layer lost these accessors). Each reads its key with Element.GetElement
+// and caches the result in the field of that type, as the older copy's Element caches its one such field
+// (030 ABCpdf11 Element.bkla): the fields are declared in the order Accept reads them, Accept uses the field
+// itself right after the getter (SetVisitor) and the cache hook clears them. A reference is required
+// where Accept ends the open block for an inline value (the case the older copy's reader reports). No
+// factory for sealed element types (only that type can be built). Left: Element-typed and base-typed
+// entries (ElementFactory has a dozen creators, most now uncalled, that the lost getters passed for such
+// entries: which entry used which is not shown), arrays, atomic arrays, dictionaries and string values
+// (their flags - two-way, single-value wrap, nulls, name/string - are not shown).
+// Arrays, atomic arrays and dictionaries are read with Element's readers (GetArrayElement, GetAtomicArrayElement,
+// GetDictElement) with the flags of the one inline example, ValueElement.CreateGroupArray: a single value is wrapped,
+// items need not be references, nulls are not allowed (string arrays: Names; numbers: Numbers; booleans: Booleans).
+// Element-typed and base-typed entries (and items) are built with the creator the code's own uses show for that
+// type, else with ElementFactory.CreateElement, the general factory.
+using WebAlvetor.IG.Elements;
+
+internal sealed partial class GraphicElement {
+	internal FormFieldElement2 GetTransform() { if (Transform == null) { Transform = GetElement<FormFieldElement2>(ManifestStrings.ResolveString(-42071027), false, null); } return Transform; }
+	internal NumericArrayElement2 GetBackground() { if (Background == null) { Background = GetElement<NumericArrayElement2>(ManifestStrings.ResolveString(-42070764), false, null); } return Background; }
+	internal ContainerElement12 GetStroke() { if (Stroke == null) { Stroke = GetElement<ContainerElement12>(ManifestStrings.ResolveString(-42012017), false, null); } return Stroke; }
+	internal NamedElement6 GetShadow() { if (Shadow == null) { Shadow = GetElement<NamedElement6>(ManifestStrings.ResolveString(-42011671), false, null); } return Shadow; }
+	internal ImageElement2 GetAnchor() { if (Anchor == null) { Anchor = GetElement<ImageElement2>(ManifestStrings.ResolveString(-42011693), true, null); } return Anchor; }
+	internal AtomicArrayElement<double> GetDoubleValues() { if (DoubleValues == null) { DoubleValues = GetAtomicArrayElement<double>(ManifestStrings.ResolveString(-42011725), true, AtomicTypes.Numbers); } return DoubleValues; }
+	internal AtomicArrayElement<string> GetStringValues() { if (StringValues == null) { StringValues = GetAtomicArrayElement<string>(ManifestStrings.ResolveString(-42011767), true, AtomicTypes.Names); } return StringValues; }
+	internal AppearanceStream GetBorder() { if (Border == null) { Border = GetElement<AppearanceStream>(ManifestStrings.ResolveString(-42070639), true, global::ElementFactory.CreateElement); } return Border; }
+	internal ArrayElement<ColorValue2> GetSegments() { if (Segments == null) { Segments = GetArrayElement<ColorValue2>(ManifestStrings.ResolveString(-42011674), false, true, false, null); } return Segments; }
+	internal ArrayElement<ImageRecordElement> GetMarkers() { if (Markers == null) { Markers = GetArrayElement<ImageRecordElement>(ManifestStrings.ResolveString(-42011649), false, true, false, null); } return Markers; }
+	internal ArrayElement<MetadataElement> GetAnnotations() { if (Annotations == null) { Annotations = GetArrayElement<MetadataElement>(ManifestStrings.ResolveString(-42011686), false, true, false, global::ElementFactory.CreateElement); } return Annotations; }
+	internal ArrayElement<Line2> GetLines() { if (Lines == null) { Lines = GetArrayElement<Line2>(ManifestStrings.ResolveString(-42012638), false, true, false, null); } return Lines; }
+	// AxisGizmo's SetMatrix (12 numbers) = the one number array (-42011725).
+	internal void SetMatrix(System.Collections.Generic.IList<double> value) { DoubleValues = SetAtomicArrayElement<double>(ManifestStrings.ResolveString(-42011725), AtomicTypes.Numbers, GetDoubleValues(), value); }
+}

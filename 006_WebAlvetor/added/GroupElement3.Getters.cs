@@ -1,0 +1,18 @@
+// GroupElement3's element getters, which its Accept calls right after announcing each key and which the code no
+// longer declares (the whole element layer lost these accessors). Each reads its key with Element.GetElement
+// and caches the result in the field of that type, as the older copy's Element caches its one such field
+// (030 ABCpdf11 Element.bkla): the fields are declared in the order Accept reads them, Accept uses the field
+// itself right after the getter (SetVisitor) and the cache hook clears them. A reference is required
+// where Accept ends the open block for an inline value (the case the older copy's reader reports). No
+// factory for sealed element types (only that type can be built). Left: Element-typed and base-typed
+// entries (ElementFactory has a dozen creators, most now uncalled, that the lost getters passed for such
+// entries: which entry used which is not shown), arrays, atomic arrays, dictionaries and string values
+// (their flags - two-way, single-value wrap, nulls, name/string - are not shown).
+using WebAlvetor.IG.Elements;
+
+internal sealed partial class GroupElement3 {
+	internal StitchingFunction moe() { if (Title == null) { Title = GetElement<StitchingFunction>(ManifestStrings.ResolveString(-42073351), false, null); } return Title; }
+	internal StitchingFunction mog() { if (Body == null) { Body = GetElement<StitchingFunction>(ManifestStrings.ResolveString(-42073397), false, null); } return Body; }
+	internal StitchingFunction moi() { if (Footer == null) { Footer = GetElement<StitchingFunction>(ManifestStrings.ResolveString(-42073382), false, null); } return Footer; }
+	internal StitchingFunction mok() { if (Appendix == null) { Appendix = GetElement<StitchingFunction>(ManifestStrings.ResolveString(-42073388), false, null); } return Appendix; }
+}

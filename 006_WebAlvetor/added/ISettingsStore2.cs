@@ -1,0 +1,15 @@
+// Restored for the build: missing from every copy; its members are those its implementers declare.
+internal partial interface ISettingsStore2
+{
+    EventKindCode GetAccessor();
+    void SetInterval(long? value);
+    void SetLabel(string value);
+    void SetMinimumSize(int? value);
+    void SetOpacity(double? value);
+    void SetPadding(int? value);
+    void SetScale(double? value);
+    void SetSpacing(int? value);
+    void SetTimeout(long? value);
+    void SetVisible(bool value);
+    void __na5295c0ac8ae951891e8eebe(int? value);
+}

@@ -1,0 +1,32 @@
+// ImageElement2's element getters, which its Accept calls right after announcing each key and which the code no
+// longer declares (the whole element layer lost these accessors). Each reads its key with Element.GetElement
+// and caches the result in the field of that type, as the older copy's Element caches its one such field
+// (030 ABCpdf11 Element.bkla): the fields are declared in the order Accept reads them, Accept uses the field
+// itself right after the getter (SetVisitor) and the cache hook clears them. A reference is required
+// where Accept ends the open block for an inline value (the case the older copy's reader reports). No
+// factory for sealed element types (only that type can be built). Left: Element-typed and base-typed
+// entries (ElementFactory has a dozen creators, most now uncalled, that the lost getters passed for such
+// entries: which entry used which is not shown), arrays, atomic arrays, dictionaries and string values
+// (their flags - two-way, single-value wrap, nulls, name/string - are not shown).
+// Base-typed entries are built by the one ElementFactory creator that builds exactly that type's subclasses
+// (SimpleElement3: CreateListElement, as GroupElement20/ElementArray build SimpleElement3 values;
+// SimpleElement2: CreateIndirectElement; StyledElement: CreateNamedElement; ColorSpaceElement2: CreateColorSpace).
+// Arrays, atomic arrays and dictionaries are read with Element's readers (GetArrayElement, GetAtomicArrayElement,
+// GetDictElement) with the flags of the one inline example, ValueElement.CreateGroupArray: a single value is wrapped,
+// items need not be references, nulls are not allowed (string arrays: Names; numbers: Numbers; booleans: Booleans).
+// Element-typed and base-typed entries (and items) are built with the creator the code's own uses show for that
+// type, else with ElementFactory.CreateElement, the general factory.
+using WebAlvetor.IG.Elements;
+
+internal sealed partial class ImageElement2 {
+	internal ImageElement2 sdw() { if (parentElement == null) { parentElement = GetElement<ImageElement2>(ManifestStrings.ResolveString(-42045480), true, null); } return parentElement; }
+	internal PageContentElement seg() { if (fontResource == null) { fontResource = GetElement<PageContentElement>(ManifestStrings.ResolveString(-42023221), false, null); } return fontResource; }
+	internal ContainerElement2 sem() { if (pattern == null) { pattern = GetElement<ContainerElement2>(ManifestStrings.ResolveString(-42022370), false, null); } return pattern; }
+	internal ColorSpaceElement2 sdg() { if (contentStream == null) { contentStream = GetElement<ColorSpaceElement2>(ManifestStrings.ResolveString(-42065587), false, global::ElementFactory.CreateColorSpace); } return contentStream; }
+	internal SimpleElement2 sek() { if (colorSpace == null) { colorSpace = GetElement<SimpleElement2>(ManifestStrings.ResolveString(-42023296), false, global::ElementFactory.CreateIndirectElement); } return colorSpace; }
+	internal Element sdo() { if (sourceElement == null) { sourceElement = GetElement<Element>(ManifestStrings.ResolveString(-42045443), false, global::ElementFactory.CreateElement); } return sourceElement; }
+	internal AtomicArrayElement<double> sdq() { if (filterValues == null) { filterValues = GetAtomicArrayElement<double>(ManifestStrings.ResolveString(-42018245), true, AtomicTypes.Numbers); } return filterValues; }
+	internal ArrayElement<OptionalFlagElement> sdu() { if (itemArray == null) { itemArray = GetArrayElement<OptionalFlagElement>(ManifestStrings.ResolveString(-42018252), false, true, false, null); } return itemArray; }
+	internal Element sei() { if (colorElement == null) { colorElement = GetElement<Element>(ManifestStrings.ResolveString(-42070047), false, global::ElementFactory.CreateElement); } return colorElement; }
+	internal AtomicArrayElement<double> seo() { if (decodeValues == null) { decodeValues = GetAtomicArrayElement<double>(ManifestStrings.ResolveString(-42023470), true, AtomicTypes.Numbers); } return decodeValues; }
+}

@@ -1,0 +1,14 @@
+// Restored for the build: the COM point IXPoint describes (ComFactory.CreateXPoint), over the ImageGlue7 XPoint; the
+// interface's coordinates are whole pixels (rounded as the canvas rounds its size).
+namespace WebAlvetor.ImageGlue6.Internal
+{
+    internal sealed class ComXPoint : IXPoint
+    {
+        private readonly WebAlvetor.ImageGlue7.XPoint mPoint = new WebAlvetor.ImageGlue7.XPoint();
+
+        public IComFactory ComFactory { get { return Internal.ComFactory.Instance; } }
+        public string String { get { return mPoint.String; } set { mPoint.String = value; } }
+        public int x { get { return GeneralUtilities.RoundToInt(mPoint.X); } set { mPoint.X = value; } }
+        public int y { get { return GeneralUtilities.RoundToInt(mPoint.Y); } set { mPoint.Y = value; } }
+    }
+}

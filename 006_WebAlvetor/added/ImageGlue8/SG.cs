@@ -1,0 +1,9 @@
+// Restored for the build: ImageGlue8's message resources (SG) are in no copy. Each message stays unknown and answers a
+// placeholder naming its key, as Strings does.
+namespace WebAlvetor.ImageGlue8;
+
+internal static class SG
+{
+    internal static string GDIP_DEST_POINT_ERROR => "[SG.GDIP_DEST_POINT_ERROR]";
+    internal static string IG_MATRIX_INVERSION_FAILED => "[SG.IG_MATRIX_INVERSION_FAILED]";
+}

@@ -1,0 +1,15 @@
+// Restored for the build: enums nested in ItemGroup, missing from every copy; their members are the names the code uses.
+partial class ItemGroup
+{
+	internal enum BreakKind
+	{
+		Line = 0,
+		Column = 1,
+		None = 2,
+		Page = 3,
+		Section = 4,
+		LineBreak = 5,
+		Delimiter = 6,
+		Space = 7,
+	}
+}

@@ -1,0 +1,12 @@
+// Restored for the build: the enum is missing from every copy; its members are the names the code uses.
+[System.Flags]
+internal enum NativeGraphicsUnit
+{
+    Point = 1 << 0,
+    Pixel = 1 << 1,
+    World = 1 << 2,
+    Display = 1 << 3,
+    Document = 1 << 4,
+    Inch = 1 << 5,
+    Millimeter = 1 << 6,
+}

@@ -1,0 +1,151 @@
+using WebAlvetor.IG.Internal;
+
+// Restored for the build: wrappers of NDoc entry points this struct declares and nothing wrapped, under the names
+// their callers use (each entry point is the only one with the callers' parameter list):
+// alxq = NDoc_New (Document2's constructor: the owning native document, made on the holder's handle);
+// alyu = NDoc_get_CropBox (Document2's visible page size, a borrowed rect as GetBorder wraps the media box);
+// ambl / ambu = NDoc_put_PageNumber / NDoc_get_Units (Document2.PageNumber's setter; MeasurementUnits compares
+// the current units text with the new one before RunScript = put_Units); GetOptions = NDoc_get_Options (the
+// reader beside LoadUrl = put_Options, for Document2.LineOptions);
+// alzh / amav = NDoc_AddFont / NDoc_EmbedFont and alzn = NDoc_FormatString (PageRenderer2 hands font, name,
+// language, flags ... in the entry points' order; the text length is the text's);
+// amcr = NDoc_AddPattern (ReadObjectAt hands an image and reads an error; ShapeDrawer2's twin of the ImageGlue6
+// call `SetLayer(ReadObjectAt(image))` is `SetFillPattern(AddPattern(image))`);
+// Extract = NDoc_AddImageObj (image, copy, transparency, keep properties, out error);
+// alzx = NDoc_AddImageToChain (Document2.NextObject: "move on from an object to the next one loaded from the
+// same source");
+// Call / alxi / ReleaseList = NDoc_GenericCallback (the one entry point taking a NativeHandle4 and a context).
+// GetLayerCount / GetRoot / GetLicense = NDoc_get_LayerCount / NDoc_get_Root / NDoc_get_License (the bodies of
+// Document2's LayerCount, RootCatalogId and LicenseDetails, which the decompiled file left as bare `{ get; }`).
+// alzu = NDoc_AddImageUrlGecko (GeckoRenderer: width, height, image bytes, flags, callback, context, out error; the
+// image length is the array's, as alzn takes the text's); ReadMappings(state, ref map) = NDoc_AddImageDocStateGetMap
+// (PdfImageSupport reads the object map of an AddImageDoc state as key/value pairs: "ForwardMap").
+// alzp / alzq / alzr = NDoc_AddImageData / NDoc_AddImagePath / NDoc_AddImageFile (Document2.AddImage(bytes, frame),
+// AddImage(path, frame), AddFileObject(path, frame): data or path, frame, out error, the parameter lists of the older
+// copy's native calls: 030 ABCpdf/Doc.cs AddImage(path) -> AddImagePath(path, 1, out msg), AddImage(bytes) ->
+// AddImageData(data, length, 1, out msg)); the entry points' newer transparency flag is passed as false, the value
+// Document2.AddImage(ManagedImage) passes for an image without load options (ReadOptions.PreserveTransparency's
+// default).
+// They follow the other wrappers: the 32- or 64-bit library by Product.Uses32Bit.
+internal partial struct NativeHandle5
+{
+    public static NativeHandle5 alxq()
+    {
+        ErrorThrower.Default();
+        return new NativeHandle5(Product.Uses32Bit ? NativeMethods.New(NativeHandleHolder.GetHandle()) : NativeMethods.New64(NativeHandleHolder.GetHandle()));
+    }
+
+    public NativeRect alyu()
+    {
+        return new NativeRect(false, Product.Uses32Bit ? NativeMethods.get_CropBox(handle) : NativeMethods.get_CropBox64(handle));
+    }
+
+    public int ambl(int value)
+    {
+        ErrorThrower.Default();
+        return Product.Uses32Bit ? NativeMethods.put_PageNumber(handle, value) : NativeMethods.put_PageNumber64(handle, value);
+    }
+
+    public string ambu()
+    {
+        return Product.Uses32Bit ? NativeMethods.get_Units(handle) : NativeMethods.get_Units64(handle);
+    }
+
+    public string GetOptions()
+    {
+        return Product.Uses32Bit ? NativeMethods.get_Options(handle) : NativeMethods.get_Options64(handle);
+    }
+
+    public int alzh(FontHandle font, string name, string language, bool vertical)
+    {
+        ErrorThrower.Default();
+        return Product.Uses32Bit ? NativeMethods.AddFont(handle, font.ToIntPtr(), name, language, vertical) : NativeMethods.AddFont64(handle, font.ToIntPtr(), name, language, vertical);
+    }
+
+    public int amav(FontHandle font, string name, string language, bool vertical, bool subset, bool unicode)
+    {
+        ErrorThrower.Default();
+        return Product.Uses32Bit ? NativeMethods.EmbedFont(handle, font.ToIntPtr(), name, language, vertical, subset, unicode) : NativeMethods.EmbedFont64(handle, font.ToIntPtr(), name, language, vertical, subset, unicode);
+    }
+
+    public int alzn(string text, FontHandle font, string language, bool html, bool subset, bool vertical, bool unicode, TextStyleHandle style, double fontSize, int options, double x1, double y1, double x2, double y2, NativeThingHandle.dje_zPDCBHR9W8J8PXPA_ejd measureCallback, nint measureContext, EventCallback eventCallback, nint eventContext)
+    {
+        ErrorThrower.Default();
+        int length = (text == null) ? 0 : text.Length;
+        return Product.Uses32Bit
+            ? NativeMethods.FormatString(handle, text, length, font.ToIntPtr(), language, html, subset, vertical, unicode, style.GetHandle(), fontSize, options, x1, y1, x2, y2, measureCallback, measureContext, eventCallback, eventContext)
+            : NativeMethods.FormatString64(handle, text, length, font.ToIntPtr(), language, html, subset, vertical, unicode, style.GetHandle(), fontSize, options, x1, y1, x2, y2, measureCallback, measureContext, eventCallback, eventContext);
+    }
+
+    public int amcr(ImageHandle2 image, out string error)
+    {
+        ErrorThrower.Default();
+        return Product.Uses32Bit ? NativeMethods.AddPattern(handle, image.GetHandle(), out error) : NativeMethods.AddPattern64(handle, image.GetHandle(), out error);
+    }
+
+    public int Extract(ImageHandle2 image, bool copy, bool transparency, bool keepProperties, out string error)
+    {
+        ErrorThrower.Default();
+        return Product.Uses32Bit ? NativeMethods.AddImageObj(handle, image.GetHandle(), copy, transparency, keepProperties, out error) : NativeMethods.AddImageObj64(handle, image.GetHandle(), copy, transparency, keepProperties, out error);
+    }
+
+    public int alzx(int id)
+    {
+        ErrorThrower.Default();
+        return Product.Uses32Bit ? NativeMethods.AddImageToChain(handle, id) : NativeMethods.AddImageToChain64(handle, id);
+    }
+
+    public static nint Call(NativeHandle4 callback, nint context)
+    {
+        return Product.Uses32Bit ? NativeMethods.GenericCallback(callback, context) : NativeMethods.GenericCallback64(callback, context);
+    }
+
+    public static nint alxi(NativeHandle4 callback, nint context) { return Call(callback, context); }
+
+    public static nint ReleaseList(NativeHandle4 callback, nint context) { return Call(callback, context); }
+
+    public int GetLayerCount()
+    {
+        return Product.Uses32Bit ? NativeMethods.get_LayerCount(handle) : NativeMethods.get_LayerCount64(handle);
+    }
+
+    public int GetRoot()
+    {
+        return Product.Uses32Bit ? NativeMethods.get_Root(handle) : NativeMethods.get_Root64(handle);
+    }
+
+    public string GetLicense()
+    {
+        return Product.Uses32Bit ? NativeMethods.get_License(handle) : NativeMethods.get_License64(handle);
+    }
+
+    public int alzu(double width, double height, byte[] image, int flags, NativeCallback callback, nint context, out string error)
+    {
+        ErrorThrower.Default();
+        int length = (image == null) ? 0 : image.Length;
+        return Product.Uses32Bit ? NativeMethods.AddImageUrlGecko(handle, width, height, image, length, flags, callback, context, out error) : NativeMethods.AddImageUrlGecko64(handle, width, height, image, length, flags, callback, context, out error);
+    }
+
+    public int ReadMappings(nint state, ref nint map)
+    {
+        return Product.Uses32Bit ? NativeMethods.AddImageDocStateGetMap(handle, state, ref map) : NativeMethods.AddImageDocStateGetMap64(handle, state, ref map);
+    }
+
+    public int alzp(byte[] data, int length, int frame, out string error)
+    {
+        ErrorThrower.Default();
+        return Product.Uses32Bit ? NativeMethods.AddImageData(handle, data, length, frame, false, out error) : NativeMethods.AddImageData64(handle, data, length, frame, false, out error);
+    }
+
+    public int alzq(string path, int frame, out string error)
+    {
+        ErrorThrower.Default();
+        return Product.Uses32Bit ? NativeMethods.AddImagePath(handle, path, frame, false, out error) : NativeMethods.AddImagePath64(handle, path, frame, false, out error);
+    }
+
+    public int alzr(string path, int frame, out string error)
+    {
+        ErrorThrower.Default();
+        return Product.Uses32Bit ? NativeMethods.AddImageFile(handle, path, frame, false, out error) : NativeMethods.AddImageFile64(handle, path, frame, false, out error);
+    }
+}

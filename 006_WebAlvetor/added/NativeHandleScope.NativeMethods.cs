@@ -1,0 +1,17 @@
+// Restored for the build: NativeHandleScope's private Win32 declarations (missing from every copy), from its calls:
+// the process's window station (user32 GetProcessWindowStation) and switching it (user32 SetProcessWindowStation,
+// which takes the station handle), as NativeHandleScope2 declares its thread-desktop pair.
+using System;
+using System.Runtime.InteropServices;
+
+internal sealed partial class NativeHandleScope
+{
+	private static class NativeMethods
+	{
+		[DllImport("user32.dll", EntryPoint = "GetProcessWindowStation", SetLastError = true)]
+		public static extern IntPtr GetProcessWindowStationHandle();
+
+		[DllImport("user32.dll", EntryPoint = "SetProcessWindowStation", SetLastError = true)]
+		public static extern bool SetProcessWindowStationHandle(dje_zREQG7Z3NS8HDT66ZL34UNUZ2NJ3RDCULT8X9JFDNLRMZB7HSQVR8BT7HNZVA_ejd station);
+	}
+}

@@ -1,0 +1,57 @@
+using WebAlvetor.IG.Internal;
+
+// Restored for the build: wrappers of NThing entry points this struct declares and nothing wrapped, under the names
+// their callers use (each entry point's parameter list is the callers'):
+// InvokeMethod(key, index, flags, text) = NThing_InvokeMethod, read as Evaluate (ActionResolver), QueryPropString
+// (FontObject) and amkr (FormatDescriptor), all (int, int, int, string) -> string;
+// Render(callback, context, render, flags) = NThing_EnumeratePageContent (the older copy's Page.EnumerateContent
+// hands the page, the content sink, the render state and the flags: 030 ABCpdf8 Objects/Page.cs);
+// amlg / amlh / amli / amlj = NThing_RenderSave / NThing_RenderData / NThing_GetRenderBitmapInfo /
+// NThing_RenderBitmap (ImageCodec: command text, the render options as renderer; the data call's release pointer
+// comes back as the RenderRef the caller commits; the bitmap calls report format/size and fill locked bits);
+// amlf() = NThing_RenderInit (RenderOperation takes the page's render options from it and commits them on
+// dispose: an owning RenderOptionsHandle);
+// TryGetBounds(rect) = GetCropBox (ImageGlueHelpers passes its `cropBox` rect and then sets it as the crop box).
+// They follow the other wrappers: the 32- or 64-bit library by Product.Uses32Bit.
+partial struct NativeThingHandle
+{
+  public string InvokeMethod(int key, int index, int flags, string parameters) {
+    ErrorThrower.Default();
+    return Product.Uses32Bit ? NativeMethods.InvokeMethod(handle, key, index, flags, parameters) : NativeMethods.InvokeMethod64(handle, key, index, flags, parameters);
+  }
+  public string Evaluate(int key, int index, int flags, string parameters) { return InvokeMethod(key, index, flags, parameters); }
+  public string QueryPropString(int key, int index, int flags, string parameters) { return InvokeMethod(key, index, flags, parameters); }
+  public string amkr(int key, int index, int flags, string parameters) { return InvokeMethod(key, index, flags, parameters); }
+
+  public string Render(NativeCallback callback, nint context, RenderHandle render, int flags) {
+    ErrorThrower.Default();
+    return Product.Uses32Bit ? NativeMethods.EnumeratePageContent(handle, callback, context, render.GetHandle(), flags) : NativeMethods.EnumeratePageContent64(handle, callback, context, render.GetHandle(), flags);
+  }
+
+  public string amlg(string parameters, RenderOptionsHandle options) {
+    ErrorThrower.Default();
+    return Product.Uses32Bit ? NativeMethods.RenderSave(handle, parameters, options.GetHandle()) : NativeMethods.RenderSave64(handle, parameters, options.GetHandle());
+  }
+  public string amlh(string parameters, RenderOptionsHandle options, out int length, out nint data, out RenderRef reference) {
+    ErrorThrower.Default();
+    nint release;
+    string error = Product.Uses32Bit ? NativeMethods.RenderData(handle, parameters, options.GetHandle(), out length, out data, out release) : NativeMethods.RenderData64(handle, parameters, options.GetHandle(), out length, out data, out release);
+    reference = new RenderRef(release);
+    return error;
+  }
+  public string amli(RenderOptionsHandle options, out int format, out int width, out int height) {
+    ErrorThrower.Default();
+    return Product.Uses32Bit ? NativeMethods.GetRenderBitmapInfo(handle, options.GetHandle(), out format, out width, out height) : NativeMethods.GetRenderBitmapInfo64(handle, options.GetHandle(), out format, out width, out height);
+  }
+  public string amlj(string parameters, RenderOptionsHandle options, int format, int width, int height, int stride, nint bits) {
+    ErrorThrower.Default();
+    return Product.Uses32Bit ? NativeMethods.RenderBitmap(handle, parameters, options.GetHandle(), format, width, height, stride, bits) : NativeMethods.RenderBitmap64(handle, parameters, options.GetHandle(), format, width, height, stride, bits);
+  }
+
+  public RenderOptionsHandle amlf() {
+    ErrorThrower.Default();
+    return new RenderOptionsHandle(Product.Uses32Bit ? NativeMethods.RenderInit(handle) : NativeMethods.RenderInit64(handle));
+  }
+
+  public bool TryGetBounds(NativeRect rect) { return GetCropBox(rect.GetHandle()); }
+}

@@ -1,0 +1,47 @@
+// Restored for the build: missing from every copy. The base of a binding node, written from its one subclass
+// (ChildBinding): the node keeps its request context, parent and descriptor, builds its snapshot, owns a
+// subscriber list, refreshes from a change set and tells whether its subscriptions accept one.
+using System.Collections.Generic;
+
+internal abstract partial class NodeBase
+{
+	protected readonly RequestContext Context;
+	protected readonly NodeBase Parent;
+	protected readonly Descriptor NodeDescriptor;
+
+	// Whether the last refresh was silent (subscribers not updated with the entries).
+	protected bool uzn;
+
+	// The counts the last refresh reported.
+	protected int LastChangeCount;
+	protected int LastEntryCount;
+
+	protected NodeBase(RequestContext context, NodeBase parent, Descriptor descriptor)
+	{
+		Context = context;
+		Parent = parent;
+		NodeDescriptor = descriptor;
+	}
+
+	public abstract Snapshot BuildSnapshot();
+
+	public abstract SubscriberList Subscriptions();
+
+	protected abstract void Refresh(ChangeSet changeSet, bool silent);
+
+	public abstract bool Accepts(ChangeSet changeSet, RequestContext context);
+
+	// Updates one subscriber with the change set's entries.
+	protected void rpk(Subscriber subscriber, IReadOnlyList<object> entries)
+	{
+		subscriber.Update(this, entries);
+	}
+
+	// Ends a refresh: keeps the counts the refresh took.
+	protected void rpj(ChangeSet changeSet, bool silent, int changeCount, int entryCount)
+	{
+		uzn = silent;
+		LastChangeCount = changeCount;
+		LastEntryCount = entryCount;
+	}
+}

@@ -1,0 +1,10 @@
+// Restored for the build: the enum is missing from every copy; its members are the names the code uses.
+internal enum NumericOrdering
+{
+    None = 0,
+    ExclusiveMaximum = 1,
+    Whole = 2,
+    ExclusiveMinimum = 3,
+    Integral = 4,
+    BitMask = 5,
+}

@@ -1,0 +1,17 @@
+// Restored for the build: enums nested in ObjectCollection, missing from every copy; their members are the names the code uses.
+partial class ObjectCollection
+{
+	internal enum ObjEntityRole
+	{
+		XRef = 0,
+		PrivateXRef = 1,
+		PrivateStreamData = 2,
+		Root = 3,
+	}
+	internal enum ObjLocationType
+	{
+		FirstLast = 0,
+		FirstNotLast = 1,
+		NotFirstLast = 2,
+	}
+}

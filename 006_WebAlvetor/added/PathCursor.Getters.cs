@@ -1,0 +1,17 @@
+using System;
+
+// Restored for the build: the getters PathCursor's callers read (GetLeft/GetBottom/GetRight/GetTop/GetWidth/
+// GetHeight, 76 reads), missing beside its setters: each reads the same side of the NativeRect view its setter
+// writes, with the owner kept alive as the setters do. GetScale/GetSkew read what SetScale/SetSkew write (the
+// view's width/height).
+internal partial struct PathCursor
+{
+	public double GetLeft() { double value = this.view.GetLeft(); GC.KeepAlive(this.owner); return value; }
+	public double GetBottom() { double value = this.view.GetBottom(); GC.KeepAlive(this.owner); return value; }
+	public double GetRight() { double value = this.view.GetRight(); GC.KeepAlive(this.owner); return value; }
+	public double GetTop() { double value = this.view.GetTop(); GC.KeepAlive(this.owner); return value; }
+	public double GetWidth() { double value = this.view.GetWidth(); GC.KeepAlive(this.owner); return value; }
+	public double GetHeight() { double value = this.view.GetHeight(); GC.KeepAlive(this.owner); return value; }
+	public double GetScale() { return GetWidth(); }
+	public double GetSkew() { return GetHeight(); }
+}

@@ -1,0 +1,79 @@
+using System;
+
+// Restored for the build: PdfColor's members the code calls and that are missing, written after the older copy of this
+// class (030 ABCpdf11 XColor: GetComponentCount, GetComponent with SetComponent's index check, GetConvertedComponent,
+// GetAlphaLevel), and PdfColor's members under the names other generations of the code use.
+// aczu(): SetComponent checks its index against it, as XColor.SetComponent checks against GetComponentCount.
+// aczz(space, index): the reader beside SetColorSpaceComponent, as XColor.GetConvertedComponent beside
+// SetConvertedComponent: the component of a copy converted to that space (this colour keeps its space), clamped to 0..1;
+// the copy is a native copy of this colour (ColorHandle.tmh, as XColor.Clone copies its native colour).
+// GetAlphaValue: the reader beside SetAlphaValue (SetAlphaExact). SetColor/SetValue(PdfColor): CopyFrom, the one
+// void(PdfColor) member ("Copy all the properties of another color"; the exporters copy an XColor's colour into the
+// document's colour). Name: PatternName (the native Name the colour's name is kept under). aniy: the colour's text
+// (OcrTextImporter saves and restores the draw colour through it beside the rect's and the transform's text):
+// ColorString. __n7d8558…(r, g, b): the one void(int, int, int) member, SetRgb.
+internal sealed partial class PdfColor
+{
+	internal int GetComponentCount()
+	{
+		int count = this.NativeColor.GetComponentCount();
+		GC.KeepAlive((object) this);
+		return count;
+	}
+
+	internal int aczu() => this.GetComponentCount();
+
+	internal double GetComponent(int aindex)
+	{
+		if (aindex < 0 || aindex >= this.GetComponentCount())
+			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42385770));
+		double value = this.NativeColor.GetComponent(aindex);
+		GC.KeepAlive((object) this);
+		return value;
+	}
+
+	internal double aczz(int acolorspace, int aindex)
+	{
+		using (PdfColor copy = new PdfColor(this.NativeColor.tmh()))
+		{
+			GC.KeepAlive((object) this);
+			copy.ColorSpace = (ColorSpaceKind2) acolorspace;
+			double value = copy.NativeColor.GetComponent(aindex);
+			if (value < 0.0)
+				value = 0.0;
+			if (value > 1.0)
+				value = 1.0;
+			return value;
+		}
+	}
+
+	internal double GetAlphaValue()
+	{
+		double value = this.NativeColor.GetAlphaExact();
+		GC.KeepAlive((object) this);
+		return value;
+	}
+
+	public void SetColor(PdfColor ain) => this.CopyFrom(ain);
+
+	public void SetValue(PdfColor ain) => this.CopyFrom(ain);
+
+	public string Name
+	{
+		get => this.PatternName;
+		set => this.PatternName = value;
+	}
+
+	internal string aniy
+	{
+		get => this.ColorString;
+		set => this.ColorString = value;
+	}
+
+	internal void __n7d8558b88df904d9cdeeffd2(int ared, int agreen, int ablue) => this.SetRgb(ared, agreen, ablue);
+
+	// ImageGlueHelpers.FormatRectangle hands a Color32 as (G, B, A, R): Color32 keeps the alpha first (R) and then red,
+	// green, blue (G, B, A), as its FromBytes callers, the transform in cxs (red scale on G, green on B, blue on A) and
+	// InvariantNumbers.FormatTriple (the colour's three bytes G, B, A) use it: red, green, blue, alpha = SetRgb's four ints.
+	internal void SetComponents(int ared, int agreen, int ablue, int alpha) => this.SetRgb(ared, agreen, ablue, alpha);
+}

@@ -1,0 +1,67 @@
+// Restored for the build: missing here; the 015 rendition holds it (src/ImageGlue.2.cs, inside a larger file that
+// cannot be linked alone): its coordinates, constructor and arithmetic, with MathUtil's tolerance for equality.
+// A reference type in 006, as its code uses it: AffineTransform.TransformPoint transforms the point in place through
+// TransformPoints(new[] { point }) and returns it, XRect2.SegmentIntersection returns null for no crossing and its
+// callers test `!= null` / `== null`, Document2.DrawPosition compares old and new by reference (the older copy's
+// XPoint is a class). The equality operators take null. Near(other, tolerance) (__n4d611…: XRect2.IsBorderClear treats
+// a crossing within tolerance of a segment end or corner as touching) compares each coordinate within the tolerance.
+// CopyCoordinates(points, values, count) (dtp: Document2.AddMask fills x, y pairs of the 4 corners into a double
+// array and repeats the first pair to close the polygon).
+internal partial class PointD2
+{
+    private double _x;
+    private double _y;
+
+    // A point bound to a native point (PointD2.Native.cs) reads and writes its coordinates there.
+    public double X
+    {
+        get { return dtk.IsSatisfied() ? _x : dtk.GetX(); }
+        set { if (dtk.IsSatisfied()) _x = value; else dtk.SetX(value); }
+    }
+
+    public double Y
+    {
+        get { return dtk.IsSatisfied() ? _y : dtk.GetY(); }
+        set { if (dtk.IsSatisfied()) _y = value; else dtk.SetY(value); }
+    }
+
+    public PointD2()
+    {
+    }
+
+    public PointD2(double x, double y)
+    {
+        X = x;
+        Y = y;
+    }
+
+    public bool Near(PointD2 other, double tolerance)
+    {
+        return System.Math.Abs(X - other.X) <= tolerance && System.Math.Abs(Y - other.Y) <= tolerance;
+    }
+
+    public bool __n4d611b71f6cefb23801ff9b7(PointD2 other, double tolerance) { return Near(other, tolerance); }
+
+    public static void dtp(PointD2[] points, double[] values, int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            values[2 * i] = points[i].X;
+            values[2 * i + 1] = points[i].Y;
+        }
+    }
+
+    public bool IsApproximatelyEqual(PointD2 other)
+    {
+        return MathUtil.IsNearZero(X - other.X) && MathUtil.IsNearZero(Y - other.Y);
+    }
+
+    public static PointD2 operator +(PointD2 left, PointD2 right) => new PointD2(left.X + right.X, left.Y + right.Y);
+    public static PointD2 operator -(PointD2 left, PointD2 right) => new PointD2(left.X - right.X, left.Y - right.Y);
+    public static PointD2 operator *(PointD2 point, double factor) => new PointD2(point.X * factor, point.Y * factor);
+    public static PointD2 operator *(double factor, PointD2 point) => new PointD2(point.X * factor, point.Y * factor);
+    public static bool operator ==(PointD2 left, PointD2 right) => ReferenceEquals(left, right) || (!ReferenceEquals(left, null) && !ReferenceEquals(right, null) && left.IsApproximatelyEqual(right));
+    public static bool operator !=(PointD2 left, PointD2 right) => !(left == right);
+    public override bool Equals(object obj) => obj is PointD2 other && this == other;
+    public override int GetHashCode() => System.HashCode.Combine(X, Y);
+}

@@ -1,0 +1,53 @@
+using System.Globalization;
+using System.Text;
+
+// Restored for the build: the static builders of the colour-pipe strings RecolorOperation hands to the native side
+// (RecolorCache: `page.ResolveObject(pipeMap, BuildProfileKey(gray, rgb, cmyk, output, intent, black), …)`; ApplyTo:
+// `page.Processor.Apply(…, BuildParameters(the same six, handle, sampleCount, preserveOptions, recolorAnnotations,
+// allowContentIntent))`), called with the same six-argument shape as sbh (ColorResolver: four null profiles, the
+// rendering intent, 0) and BuildPipeName (XpsDocumentWriter: four nulls, 1, 0). Written from the helpers the class
+// keeps for them and nothing else calls: SplitPipeList escapes '|' in a profile path (a null path becomes its own
+// hidden placeholder) and ToFlag(bool) turns a switch into 1/0: the values in parameter order, '|'-separated.
+internal sealed partial class RecolorOperation
+{
+    internal static string BuildProfileKey(string grayProfile, string rgbProfile, string cmykProfile, string outputProfile, int intent, int blackFlags)
+    {
+        char[] buffer = null;
+        StringBuilder text = new StringBuilder();
+        AppendProfiles(text, grayProfile, rgbProfile, cmykProfile, outputProfile, intent, blackFlags, ref buffer);
+        return text.ToString();
+    }
+
+    internal static string sbh(string grayProfile, string rgbProfile, string cmykProfile, string outputProfile, int intent, int blackFlags)
+    {
+        return BuildProfileKey(grayProfile, rgbProfile, cmykProfile, outputProfile, intent, blackFlags);
+    }
+
+    internal static string BuildPipeName(string grayProfile, string rgbProfile, string cmykProfile, string outputProfile, int intent, int blackFlags)
+    {
+        return BuildProfileKey(grayProfile, rgbProfile, cmykProfile, outputProfile, intent, blackFlags);
+    }
+
+    private static string BuildParameters(string grayProfile, string rgbProfile, string cmykProfile, string outputProfile, int intent, int blackFlags, string handle, int sampleCount, int preserveOptions, bool recolorAnnotations, bool allowContentIntent)
+    {
+        char[] buffer = null;
+        StringBuilder text = new StringBuilder();
+        AppendProfiles(text, grayProfile, rgbProfile, cmykProfile, outputProfile, intent, blackFlags, ref buffer);
+        text.Append('|').Append(SplitPipeList(handle, ref buffer));
+        text.Append('|').Append(sampleCount.ToString(CultureInfo.InvariantCulture));
+        text.Append('|').Append(preserveOptions.ToString(CultureInfo.InvariantCulture));
+        text.Append('|').Append(ToFlag(recolorAnnotations).ToString(CultureInfo.InvariantCulture));
+        text.Append('|').Append(ToFlag(allowContentIntent).ToString(CultureInfo.InvariantCulture));
+        return text.ToString();
+    }
+
+    private static void AppendProfiles(StringBuilder text, string grayProfile, string rgbProfile, string cmykProfile, string outputProfile, int intent, int blackFlags, ref char[] buffer)
+    {
+        text.Append(SplitPipeList(grayProfile, ref buffer));
+        text.Append('|').Append(SplitPipeList(rgbProfile, ref buffer));
+        text.Append('|').Append(SplitPipeList(cmykProfile, ref buffer));
+        text.Append('|').Append(SplitPipeList(outputProfile, ref buffer));
+        text.Append('|').Append(intent.ToString(CultureInfo.InvariantCulture));
+        text.Append('|').Append(blackFlags.ToString(CultureInfo.InvariantCulture));
+    }
+}

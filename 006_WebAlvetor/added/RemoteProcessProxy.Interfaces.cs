@@ -1,0 +1,14 @@
+// Restored for the build: RemoteProcessProxy as IScriptInvoker; its start is HostCall and its call __CallEnd (the
+// interface's names are the hidden-key names DeferredInvoker keeps).
+internal sealed partial class RemoteProcessProxy
+{
+    void IScriptInvoker.__nc7f2f9e2456c529f880eaff1()
+    {
+        HostCall();
+    }
+
+    object IScriptInvoker.__n6bc32919510c2fb9a9c3bedf(IMethodCallLogger logger, object self, object target, System.Reflection.MethodBase method, object[] parameters, object[] rawParameters, out int outParamsCount)
+    {
+        return __CallEnd(logger, self, target, method, parameters, rawParameters, out outParamsCount);
+    }
+}

@@ -1,0 +1,8 @@
+// Restored for the build: the enum is missing from every copy; its members are the names the code uses.
+[System.Flags]
+internal enum RenderingModeType2
+{
+    Normal = 1 << 0,
+    Transparent = 1 << 1,
+    TransparentMask = 1 << 2,
+}

@@ -1,0 +1,7 @@
+// Restored for the build: the enum is missing from every copy; its members are the names the code uses.
+internal enum ResizeCanvasType
+{
+    Auto = 0,
+    Minimum = 1,
+    None = 2,
+}

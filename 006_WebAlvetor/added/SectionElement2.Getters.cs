@@ -1,0 +1,19 @@
+// SectionElement2's element getters, which its Accept calls right after announcing each key and which the code no
+// longer declares (the whole element layer lost these accessors). Each reads its key with Element.GetElement
+// and caches the result in the field of that type, as the older copy's Element caches its one such field
+// (030 ABCpdf11 Element.bkla): the fields are declared in the order Accept reads them, Accept uses the field
+// itself right after the getter (SetVisitor) and the cache hook clears them. A reference is required
+// where Accept ends the open block for an inline value (the case the older copy's reader reports). No
+// factory for sealed element types (only that type can be built). Left: Element-typed and base-typed
+// entries (ElementFactory has a dozen creators, most now uncalled, that the lost getters passed for such
+// entries: which entry used which is not shown), arrays, atomic arrays, dictionaries and string values
+// (their flags - two-way, single-value wrap, nulls, name/string - are not shown).
+using WebAlvetor.IG.Elements;
+
+internal sealed partial class SectionElement2 {
+	internal ReferenceElement GetHeader() { if (Header == null) { Header = GetElement<ReferenceElement>(ManifestStrings.ResolveString(-42055035), true, null); } return Header; }
+	internal StyleRule GetBodyContent() { if (BodyContent == null) { BodyContent = GetElement<StyleRule>(ManifestStrings.ResolveString(-42071027), true, null); } return BodyContent; }
+	internal RectangleElement GetFooter() { if (Footer == null) { Footer = GetElement<RectangleElement>(ManifestStrings.ResolveString(-42055027), false, null); } return Footer; }
+	internal SectionElement2 GetLeft() { if (Left == null) { Left = GetElement<SectionElement2>(ManifestStrings.ResolveString(-42059125), true, null); } return Left; }
+	internal SectionElement2 GetRight() { if (Right == null) { Right = GetElement<SectionElement2>(ManifestStrings.ResolveString(-42073366), true, null); } return Right; }
+}

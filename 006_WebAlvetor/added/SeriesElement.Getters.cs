@@ -1,0 +1,18 @@
+// SeriesElement's element getters, which its Accept calls right after announcing each key and which the code no
+// longer declares (the whole element layer lost these accessors): cached field of the entry's type (declaration
+// order = Accept order), key = the one Accept announces before the call (the rule of added/StyleRule.Getters.cs).
+// Arrays, atomic arrays and dictionaries are read with Element's readers (GetArrayElement, GetAtomicArrayElement,
+// GetDictElement) with the flags of the one inline example, ValueElement.CreateGroupArray: a single value is wrapped,
+// items need not be references, nulls are not allowed (string arrays: Names; numbers: Numbers; booleans: Booleans).
+// Element-typed and base-typed entries (and items) are built with the creator the code's own uses show for that
+// type, else with ElementFactory.CreateElement, the general factory.
+using WebAlvetor.IG.Elements;
+
+internal sealed partial class SeriesElement {
+	internal string GetSource() { return GetStringValue(ManifestStrings.ResolveString(-42070989)); }
+	internal AtomicArrayElement<double> GetSamples() { if (Samples == null) { Samples = GetAtomicArrayElement<double>(ManifestStrings.ResolveString(-42023231), true, AtomicTypes.Numbers); } return Samples; }
+	internal string GetText() { return GetStringValue(ManifestStrings.ResolveString(-42074012)); }
+	internal ShapeElement GetFillStyle() { if (FillStyle == null) { FillStyle = GetElement<ShapeElement>(ManifestStrings.ResolveString(-42072899), false, null); } return FillStyle; }
+	internal RectangleElement GetShape() { if (Shape == null) { Shape = GetElement<RectangleElement>(ManifestStrings.ResolveString(-42074090), false, null); } return Shape; }
+	internal GroupElement16 GetLabel() { if (Label == null) { Label = GetElement<GroupElement16>(ManifestStrings.ResolveString(-42072913), false, null); } return Label; }
+}

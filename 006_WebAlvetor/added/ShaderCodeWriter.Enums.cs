@@ -1,0 +1,55 @@
+// Restored for the build: enums nested in ShaderCodeWriter, ported from the other copy's shader builder base (015
+// ShaderBuilderBase: ShaderProgramKind, LightTypes, MeshAttributes, MeshUniforms, with their values; the attribute and
+// uniform flags are bits tested with & and written as ints into the exported model). MeshUniforms.None is the empty
+// set (015's callers name it too; LinesetColorMaterial passes 0 in its place). LightingMode is 015's ShaderFeatures,
+// whose one member there is NormalMap; this copy's callers name that one flag three ways (ModelExporter sets LightMap
+// when the pen has a normal-map index, the lit shaders test EnableNormalMaps / DiffuseTexture to add the NormalMap
+// uniform and the tangent attributes, as 015 TriangleSetShaderWriter tests ShaderFeatures.NormalMap), so the three
+// are one bit. The flag's number is never written out.
+partial class ShaderCodeWriter
+{
+	internal enum ShaderKind
+	{
+		Pointset_Test = 1,
+		Pointset_Color = 2,
+		Lineset_Test = 3,
+		Lineset_Color = 4,
+		TriangleSet_Test = 5,
+		TriangleSet_Color = 6,
+		TriangleSet_Texture = 7,
+		TriangleSet_Color_Light = 8,
+		TriangleSet_Texture_Light = 9,
+	}
+	[System.Flags]
+	internal enum LightingMode
+	{
+		None = 0,
+		DiffuseTexture = 1,
+		EnableNormalMaps = 1,
+		LightMap = 1,
+	}
+	internal enum LightTypes
+	{
+		Directional = 0,
+		Point = 1,
+		Spot = 2,
+	}
+	[System.Flags]
+	internal enum MeshAttributes
+	{
+		Position = 1,
+		Color = 2,
+		TexCoord = 4,
+		Normal = 8,
+		Tangent = 16,
+		Bitangent = 32,
+		NormalMapCoord = 64,
+	}
+	[System.Flags]
+	internal enum MeshUniforms
+	{
+		None = 0,
+		DiffuseTexture = 1,
+		NormalMap = 2,
+	}
+}

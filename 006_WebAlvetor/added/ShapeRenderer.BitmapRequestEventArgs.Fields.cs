@@ -1,0 +1,12 @@
+// Restored for the build: fields of ShapeRenderer.BitmapRequestEventArgs missing from every copy; their types follow from what the code stores in them.
+partial class ShapeRenderer
+{
+	partial class BitmapRequestEventArgs
+	{
+		private PaintKind Mode;
+		// set by RequestBitmap, read by RenderCache.HandleGetItem, which sets Result (the tag handed back)
+		public int Width;
+		public int Height;
+		public object Result;
+	}
+}

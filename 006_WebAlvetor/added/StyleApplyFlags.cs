@@ -1,0 +1,8 @@
+// Restored for the build: the enum is missing from every copy; its members are the names the code uses.
+[System.Flags]
+internal enum StyleApplyFlags
+{
+    Fill = 1 << 0,
+    Stroke = 1 << 1,
+    None = 0,
+}

@@ -1,0 +1,41 @@
+// StyleRule's element getters, which its Accept calls right after announcing each key and which the code no
+// longer declares (the whole element layer lost these accessors). Each reads its key with Element.GetElement
+// and caches the result in the field of that type, as the older copy's Element caches its one such field
+// (030 ABCpdf11 Element.bkla): the fields are declared in the order Accept reads them, Accept uses the field
+// itself right after the getter (SetVisitor) and the cache hook clears them. A reference is required
+// where Accept ends the open block for an inline value (the case the older copy's reader reports). No
+// factory for sealed element types (only that type can be built). Left: Element-typed and base-typed
+// entries (ElementFactory has a dozen creators, most now uncalled, that the lost getters passed for such
+// entries: which entry used which is not shown), arrays, atomic arrays, dictionaries and string values
+// (their flags - two-way, single-value wrap, nulls, name/string - are not shown).
+// Arrays, atomic arrays and dictionaries are read with Element's readers (GetArrayElement, GetAtomicArrayElement,
+// GetDictElement) with the flags of the one inline example, ValueElement.CreateGroupArray: a single value is wrapped,
+// items need not be references, nulls are not allowed (string arrays: Names; numbers: Numbers; booleans: Booleans).
+// Element-typed and base-typed entries (and items) are built with the creator the code's own uses show for that
+// type, else with ElementFactory.CreateElement, the general factory.
+using WebAlvetor.IG.Elements;
+
+internal sealed partial class StyleRule {
+	internal GroupElement13 yyx() { if (Owner == null) { Owner = GetElement<GroupElement13>(ManifestStrings.ResolveString(-42010631), true, null); } return Owner; }
+	internal ContainerElement8 yzb() { if (LayoutInfo == null) { LayoutInfo = GetElement<ContainerElement8>(ManifestStrings.ResolveString(-42045604), false, null); } return LayoutInfo; }
+	internal RectangleElement yzd() { if (FirstItem == null) { FirstItem = GetElement<RectangleElement>(ManifestStrings.ResolveString(-42019279), false, null); } return FirstItem; }
+	internal RectangleElement yzf() { if (SecondItem == null) { SecondItem = GetElement<RectangleElement>(ManifestStrings.ResolveString(-42073351), false, null); } return SecondItem; }
+	internal RectangleElement yzh() { if (ThirdItem == null) { ThirdItem = GetElement<RectangleElement>(ManifestStrings.ResolveString(-42073397), false, null); } return ThirdItem; }
+	internal RectangleElement yzj() { if (FourthItem == null) { FourthItem = GetElement<RectangleElement>(ManifestStrings.ResolveString(-42073382), false, null); } return FourthItem; }
+	internal RectangleElement yzl() { if (FifthItem == null) { FifthItem = GetElement<RectangleElement>(ManifestStrings.ResolveString(-42073388), false, null); } return FifthItem; }
+	internal GroupElement3 yzn() { if (TextContent == null) { TextContent = GetElement<GroupElement3>(ManifestStrings.ResolveString(-42019206), false, null); } return TextContent; }
+	internal GraphicElement3 yzt() { if (Graphic == null) { Graphic = GetElement<GraphicElement3>(ManifestStrings.ResolveString(-42045574), false, null); } return Graphic; }
+	internal ImageElement2 yzv() { if (Box == null) { Box = GetElement<ImageElement2>(ManifestStrings.ResolveString(-42024781), true, null); } return Box; }
+	internal ImageElement4 zab() { if (Font == null) { Font = GetElement<ImageElement4>(ManifestStrings.ResolveString(-42070282), false, null); } return Font; }
+	internal FigureElement zaf() { if (Shadow == null) { Shadow = GetElement<FigureElement>(ManifestStrings.ResolveString(-42073682), false, null); } return Shadow; }
+	internal BindingElement zap() { if (Cell == null) { Cell = GetElement<BindingElement>(ManifestStrings.ResolveString(-42019138), false, null); } return Cell; }
+	internal NodeElement zav() { if (Image == null) { Image = GetElement<NodeElement>(ManifestStrings.ResolveString(-42019255), false, null); } return Image; }
+	internal CompositeElement2 zbf() { if (Extra == null) { Extra = GetElement<CompositeElement2>(ManifestStrings.ResolveString(-42011607), true, null); } return Extra; }
+	internal ArrayElement<TypedArrayElement> yzp() { if (Segments == null) { Segments = GetArrayElement<TypedArrayElement>(ManifestStrings.ResolveString(-42058550), false, true, false, global::ElementFactory.CreateElement); } return Segments; }
+	internal ArrayElement<SectionElement2> yzx() { if (Rows == null) { Rows = GetArrayElement<SectionElement2>(ManifestStrings.ResolveString(-42055011), false, true, false, null); } return Rows; }
+	internal ArrayElement<PageElement2> zad() { if (Borders == null) { Borders = GetArrayElement<PageElement2>(ManifestStrings.ResolveString(-42024203), false, true, false, global::ElementFactory.CreateElement); } return Borders; }
+	internal DictElement<StringValueElement2> zah() { if (Attributes == null) { Attributes = GetDictElement<StringValueElement2>(ManifestStrings.ResolveString(-42073611), false, null); } return Attributes; }
+	internal ArrayElement<ResourceElement2> zaz() { if (Links == null) { Links = GetArrayElement<ResourceElement2>(ManifestStrings.ResolveString(-42019167), false, true, false, null); } return Links; }
+	internal ArrayElement<SimpleElement3> zbb() { if (Shapes == null) { Shapes = GetArrayElement<SimpleElement3>(ManifestStrings.ResolveString(-42070951), false, true, false, global::ElementFactory.CreateListElement); } return Shapes; }
+	internal ArrayElement<FormField> zbd() { if (Marks == null) { Marks = GetArrayElement<FormField>(ManifestStrings.ResolveString(-42073631), false, true, false, null); } return Marks; }
+}

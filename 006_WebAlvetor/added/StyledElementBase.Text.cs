@@ -1,0 +1,169 @@
+using System;
+using System.Text;
+
+// Restored for the build: the text-run drawing of the SVG text elements (ShapeElement4 = <text>, ElementNode = <tspan>),
+// ported from the older copy's shared base of both (030 ABCpdf8 SVG/Elements/BasicText.cs), whose Text.ToPDF and
+// TextSpan.ToPDF are ShapeElement4.Write and ElementNode.Write statement for statement:
+// - aids(writer, run) = FormatText(content, chunk) (`tContent.SaveState(); FormatText(tContent, tChunk);
+//   tContent.RestoreState();` = `layer.Concatenate(); RenderText(layer, text); layer.ResetMatrix();`): the document's
+//   colour from the fill (none: black), the run's font size, the run added as styled text; when nothing was added the
+//   run's family falls back to the default font (SVGOptions.DefaultFont = ExportSettings2.GetLabel(), which
+//   TextStyle2.MergeFrom takes for a missing family) and it is added once more; then the added text's rect widens the
+//   bounds, its stream is copied into the writer and the object is detached from the page. The info keys are this
+//   copy's ids from its twin statements: "Stream" -42029047 and "Detach" -42217736 (ImageSourcePlugin = 030 Image.cs:
+//   GetImageContent(id, key) / RegisterResource(page, key, id)), "Rect" -42059854 (ReadOptions' DrawRectangle.Text =
+//   …(id, key) = 030 XReadOptions' doc.Rect.String = doc.GetInfo(id, "Rect")).
+// - aidr(rect text) = AdjustBBox(rectString) (`if (tspan.BBox != null) AdjustBBox(tspan.BBox.String)` = ElementNode's
+//   `aidr(child.GetResources().anlr)`): the bounds become the union with the rect.
+// - CompleteInitialization() = FindLinkElement() (the Text constructor's `Read(); FindLinkElement();`): the target of
+//   the nearest enclosing link element (030 Link.XLink = GroupElement18.GetLabel(), the "a" element's one attribute).
+// - StyleInfo = mBBox (Text.ToPDF's `if (mBBox != null)` before the anchor shift): the element's bounds.
+// - The markup of one run (GetStyleString): its tags, attribute names and entities are strings this copy hides and no
+//   id of them is shown: each answers a placeholder naming itself (no real text); the values between them (family,
+//   rounded size, rendering mode, weight, link) are as the older copy writes them. The Unicode test (a character from
+//   U+00FF up in family or text) is written as a character comparison. The older style's rotate list has no field in
+//   TextStyle2 (its double[] is read as a dash array): runs are written whole. Visible = Enabled (UpdateEnabled forces
+//   invisible elements' opacities to 0), IsVisible() is the older Displayed (kept children).
+internal abstract partial class StyledElementBase
+{
+    private string linkTarget;
+
+    protected XRect2 StyleInfo { get { return Bounds; } }
+
+    protected void CompleteInitialization()
+    {
+        for (ElementNode2 e = GetParent(); e != null; e = e.GetParent())
+        {
+            if (e is GroupElement18)
+            {
+                linkTarget = ((GroupElement18)e).GetLabel();
+                break;
+            }
+        }
+    }
+
+    protected void aids(ContentWriter writer, LabeledRef text)
+    {
+        Document2 doc = writer.GetHost();
+        StyleData data = (StyleData)Pending;
+        if (data.FillBrush != null)
+        {
+            double[] c = data.FillBrush.GetComponents();
+            doc.DrawColor.SetRgb(c[0] * 255, c[1] * 255, c[2] * 255);
+        }
+        else
+        {
+            doc.DrawColor.SetGray(0);
+        }
+
+        TextStyle2 style = text.GetReference();
+        doc.TextStyle.amqs = style.FontSize;
+
+        string markup = GetStyleString(style, text.GetLabel());
+        int id = doc.__n728b37ac2fcedfaaeb34b7da(markup);
+        // Nothing added (usually a face that cannot be used): one retry with the default font, which the run keeps.
+        if (id == 0)
+        {
+            style.FontFamily = GetContext().GetExportSettings().GetLabel();
+            markup = GetStyleString(style, text.GetLabel());
+            id = doc.__n728b37ac2fcedfaaeb34b7da(markup);
+        }
+        if (id > 0)
+        {
+            aidr(doc.GetInfo(id, ManifestStrings.ResolveString(-42059854)));
+            writer.AppendContent(doc.GetImageContent(id, ManifestStrings.ResolveString(-42029047)));
+            doc.RegisterResource(doc.CurrentPage, ManifestStrings.ResolveString(-42217736), id);
+        }
+    }
+
+    protected void aidr(string rectText)
+    {
+        if (rectText == null)
+            return;
+        XRect2 rect = new XRect2();
+        rect.Text = rectText;
+        if (Bounds != null)
+        {
+            if (rect.Left > Bounds.Left)
+                rect.Left = Bounds.Left;
+            if (rect.Right < Bounds.Right)
+                rect.Right = Bounds.Right;
+            if (rect.Bottom > Bounds.Bottom)
+                rect.Bottom = Bounds.Bottom;
+            if (rect.Top < Bounds.Top)
+                rect.Top = Bounds.Top;
+        }
+        Bounds = rect;
+    }
+
+    // PDF text rendering mode (ISO 32000-1, 9.3.6): 0 fill, 1 stroke, 2 fill and stroke, 3 neither.
+    private int GetRenderingMode()
+    {
+        if (!Enabled)
+            return 3;
+        StyleData data = (StyleData)Pending;
+        bool fill = data.FillBrush != null;
+        bool stroke = data.StrokeBrush != null && (data.StrokeWidth == null || data.StrokeWidth.ToPoints() > 0d);
+        if (fill && !stroke)
+            return 0;
+        if (!fill && stroke)
+            return 1;
+        if (fill && stroke)
+            return 2;
+        return 3;
+    }
+
+    private string GetStyleString(TextStyle2 style, string text)
+    {
+        StringBuilder sb = new StringBuilder();
+        if (linkTarget != null)
+            sb.Append(Markup("LinkStart")).Append(EncodeMarkup(linkTarget)).Append(Markup("LinkStartEnd"));
+        sb.Append(Markup("FontFace")).Append(EncodeMarkup(style.FontFamily)).Append(Markup("FontFaceEnd"));
+        if (HasWideCharacter(style.FontFamily) || HasWideCharacter(text))
+            sb.Append(Markup("EmbedUnicode"));
+        if (aidn >= 0)
+            sb.Append(Markup("Ascender"));
+        sb.Append(Markup("FontSize")).Append(((int)Math.Round(style.FontSize)).ToString());
+        if (style.Variant != null && style.Variant != Markup("NormalStyle"))
+            sb.Append(Markup("FontStyle")).Append(EncodeMarkup(style.Variant)).Append(Markup("AttributeEnd"));
+        sb.Append(Markup("RenderingMode")).Append(GetRenderingMode());
+        if (style.FontWeight != 400)
+            sb.Append(Markup("FontWeight")).Append(style.FontWeight).Append(Markup("AttributeEnd"));
+        sb.Append(Markup("NoColors"));
+        if (style.IsBold)
+            sb.Append(Markup("IsBold"));
+        if (style.IsItalic)
+            sb.Append(Markup("IsItalic"));
+        sb.Append(Markup("FontTagEnd"));
+        // Spaces keep their width (the older copy writes each as a non-breaking space entity).
+        sb.Append(EncodeMarkup(text).Replace(" ", Markup("Space")));
+        sb.Append(Markup("FontClose"));
+        if (linkTarget != null)
+            sb.Append(Markup("LinkClose"));
+        return sb.ToString();
+    }
+
+    private static bool HasWideCharacter(string value)
+    {
+        if (value == null)
+            return false;
+        foreach (char ch in value)
+        {
+            if (ch >= '\u00FF')
+                return true;
+        }
+        return false;
+    }
+
+    private static string EncodeMarkup(string value)
+    {
+        if (value == null)
+            return null;
+        return value.Replace("&", Markup("Ampersand")).Replace("<", Markup("LessThan")).Replace(">", Markup("GreaterThan")).Replace("\"", Markup("Quote"));
+    }
+
+    private static string Markup(string part)
+    {
+        return "[markup StyledElementBase." + part + "]";
+    }
+}

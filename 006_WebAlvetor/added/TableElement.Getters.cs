@@ -1,0 +1,16 @@
+// TableElement's element getters, which its Accept calls (under their obfuscated names) right after announcing each key and
+// which the code no longer declares (the whole element layer lost these accessors): cached field of the entry's type
+// (declaration order = Accept order; the cache hook clears them), key = the one Accept announces before the call, a
+// reference required where Accept ends the open block for a direct value, no factory for sealed element types (the rule
+// of added/StyleRule.Getters.cs); the number array read with GetAtomicArrayElement and the flags of
+// ValueElement.CreateGroupArray (Numbers), as in the other *.Getters.cs files.
+using WebAlvetor.IG.Elements;
+
+internal sealed partial class TableElement {
+	internal TableElement pyn() { if (Caption == null) { Caption = GetElement<TableElement>(ManifestStrings.ResolveString(-42010631), true, null); } return Caption; }
+	internal TableElement pyp() { if (Body == null) { Body = GetElement<TableElement>(ManifestStrings.ResolveString(-42024877), true, null); } return Body; }
+	internal TableElement pyr() { if (Summary == null) { Summary = GetElement<TableElement>(ManifestStrings.ResolveString(-42070440), true, null); } return Summary; }
+	internal NoteElement pyt() { if (Cells == null) { Cells = GetElement<NoteElement>(ManifestStrings.ResolveString(-42024774), false, null); } return Cells; }
+	internal ImageElement2 pzb() { if (Span == null) { Span = GetElement<ImageElement2>(ManifestStrings.ResolveString(-42024781), true, null); } return Span; }
+	internal AtomicArrayElement<double> pzd() { if (Widths == null) { Widths = GetAtomicArrayElement<double>(ManifestStrings.ResolveString(-42024785), true, AtomicTypes.Numbers); } return Widths; }
+}

@@ -1,0 +1,25 @@
+// Restored for the build: the TaskGarden worker-process exception RemoteProcessTerminatedException, missing from every copy.
+using System;
+
+namespace WebAlvetor.TaskGarden
+{
+    [Serializable]
+    public class RemoteProcessTerminatedException : Exception
+    {
+        public RemoteProcessTerminatedException()
+        {
+        }
+
+        public RemoteProcessTerminatedException(string message) : base(message)
+        {
+        }
+
+        public RemoteProcessTerminatedException(Exception inner) : base(inner?.Message, inner)
+        {
+        }
+
+        public RemoteProcessTerminatedException(string message, Exception inner) : base(message, inner)
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+// Restored for the build: the enum is missing from every copy; its members are the names the code uses.
+[System.Flags]
+internal enum TextAlign
+{
+    Left = 1 << 0,
+    Right = 1 << 1,
+    None = 0,
+    Center = 1 << 2,
+    Justify = 1 << 3,
+}

@@ -1,0 +1,31 @@
+// Restored for the build: the enum is missing from every copy; its members are the names the code uses.
+[System.Flags]
+internal enum TokenKind
+{
+    Number = 1 << 0,
+    Name = 1 << 1,
+    EndOfData = 1 << 2,
+    LiteralString = 1 << 3,
+    HexString = 1 << 4,
+    UnexpectedEnd = 1 << 5,
+    ArrayEnd = 1 << 6,
+    Invalid = 1 << 7,
+    ArrayStart = 1 << 8,
+    DictionaryStart = 1 << 9,
+    Operator = 1 << 10,
+    Array = 1 << 11,
+    Dictionary = 1 << 12,
+    Error = 1 << 13,
+    ExpectAngle = 1 << 14,
+    ExpectArrayEnd = 1 << 15,
+    ExpectArrayStart = 1 << 16,
+    ExpectBad = 1 << 17,
+    ExpectBadFourEnd = 1 << 18,
+    ExpectBadFourStart = 1 << 19,
+    ExpectComment = 1 << 20,
+    ExpectName = 1 << 21,
+    ExpectNumber = 1 << 22,
+    ExpectOperator = 1 << 23,
+    ExpectStringStart = 1 << 24,
+    ExpectWhiteSpace = 1 << 25,
+}

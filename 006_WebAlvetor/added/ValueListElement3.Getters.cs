@@ -1,0 +1,15 @@
+// ValueListElement3's element getters, which its Accept calls right after announcing each key and which the code no
+// longer declares (the whole element layer lost these accessors): cached field of the entry's type (declaration
+// order = Accept order), key = the one Accept announces before the call (the rule of added/StyleRule.Getters.cs).
+// Arrays, atomic arrays and dictionaries are read with Element's readers (GetArrayElement, GetAtomicArrayElement,
+// GetDictElement) with the flags of the one inline example, ValueElement.CreateGroupArray: a single value is wrapped,
+// items need not be references, nulls are not allowed (string arrays: Names; numbers: Numbers; booleans: Booleans).
+// Element-typed and base-typed entries (and items) are built with the creator the code's own uses show for that
+// type, else with ElementFactory.CreateElement, the general factory.
+using WebAlvetor.IG.Elements;
+
+internal sealed partial class ValueListElement3 {
+	internal string GetSource() { return GetStringValue(ManifestStrings.ResolveString(-42070989)); }
+	internal AtomicArrayElement<double> GetValues() { if (Values == null) { Values = GetAtomicArrayElement<double>(ManifestStrings.ResolveString(-42018545), true, AtomicTypes.Numbers); } return Values; }
+	internal string GetText() { return GetStringValue(ManifestStrings.ResolveString(-42074012)); }
+}

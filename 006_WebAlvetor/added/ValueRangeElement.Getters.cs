@@ -1,0 +1,17 @@
+// ValueRangeElement's element getters, which its Accept calls right after announcing each key and which the code no
+// longer declares (the whole element layer lost these accessors): cached field of the entry's type (declaration
+// order = Accept order), key = the one Accept announces before the call (the rule of added/StyleRule.Getters.cs).
+// Arrays, atomic arrays and dictionaries are read with Element's readers (GetArrayElement, GetAtomicArrayElement,
+// GetDictElement) with the flags of the one inline example, ValueElement.CreateGroupArray: a single value is wrapped,
+// items need not be references, nulls are not allowed (string arrays: Names; numbers: Numbers; booleans: Booleans).
+// Element-typed and base-typed entries (and items) are built with the creator the code's own uses show for that
+// type, else with ElementFactory.CreateElement, the general factory.
+using WebAlvetor.IG.Elements;
+
+internal sealed partial class ValueRangeElement {
+	internal string GetTypeName() { return GetStringValue(ManifestStrings.ResolveString(-42070989)); }
+	internal GroupElement16 GetOutline() { if (outline == null) { outline = GetElement<GroupElement16>(ManifestStrings.ResolveString(-42072913), false, null); } return outline; }
+	internal AtomicArrayElement<double> GetValues() { if (valueCache == null) { valueCache = GetAtomicArrayElement<double>(ManifestStrings.ResolveString(-42072924), true, AtomicTypes.Numbers); } return valueCache; }
+	internal ShapeElement GetStyleRef() { if (styleRef == null) { styleRef = GetElement<ShapeElement>(ManifestStrings.ResolveString(-42072899), false, null); } return styleRef; }
+	internal RectangleElement GetTag() { if (tag == null) { tag = GetElement<RectangleElement>(ManifestStrings.ResolveString(-42074090), false, null); } return tag; }
+}

@@ -1,0 +1,24 @@
+// Restored for the build: one point of a RuleSet path (RuleSet.GetRules(), parallel to its PointType entries; read as
+// GetX()/GetY() by XpsDocumentWriter and ShapeReader): a value holding the two coordinates, as the text-run outline
+// point NativeGlyphHandle is.
+internal partial struct dje_zETDZ9A22VWVZFL5RXPA4THX4JKTP83DS9RTP77FV4JQBE5Q_ejd
+{
+    private double x;
+    private double y;
+
+    public dje_zETDZ9A22VWVZFL5RXPA4THX4JKTP83DS9RTP77FV4JQBE5Q_ejd(double x, double y)
+    {
+        this.x = x;
+        this.y = y;
+    }
+
+    public double GetX()
+    {
+        return x;
+    }
+
+    public double GetY()
+    {
+        return y;
+    }
+}

@@ -1,0 +1,28 @@
+// Restored for the build: the window-station handle NativeHandleScope switches the process to (it takes one and wraps
+// the previous station as `new …(previousHandle, false)`), ported from the other copy of the library
+// (030_WebAlvetor/src/WebAlvetor/TaskGarden/Windows/SafeWindowStationHandle.cs: the same (handle, ownsHandle)
+// constructor, zero and -1 invalid, released with CloseWindowStation; user32 CloseWindowStation declared here, as that
+// copy's WindowStation helper is missing too), as DesktopSafeHandle ports its desktop twin.
+using System;
+using System.Runtime.InteropServices;
+using Microsoft.Win32.SafeHandles;
+
+internal partial class dje_zREQG7Z3NS8HDT66ZL34UNUZ2NJ3RDCULT8X9JFDNLRMZB7HSQVR8BT7HNZVA_ejd : SafeHandleZeroOrMinusOneIsInvalid
+{
+	public dje_zREQG7Z3NS8HDT66ZL34UNUZ2NJ3RDCULT8X9JFDNLRMZB7HSQVR8BT7HNZVA_ejd() : this(IntPtr.Zero, true)
+	{
+	}
+
+	public dje_zREQG7Z3NS8HDT66ZL34UNUZ2NJ3RDCULT8X9JFDNLRMZB7HSQVR8BT7HNZVA_ejd(IntPtr handle, bool ownsHandle) : base(ownsHandle)
+	{
+		SetHandle(handle);
+	}
+
+	[DllImport("user32.dll", EntryPoint = "CloseWindowStation", SetLastError = true)]
+	private static extern bool CloseWindowStation(IntPtr station);
+
+	protected override bool ReleaseHandle()
+	{
+		return CloseWindowStation(handle);
+	}
+}

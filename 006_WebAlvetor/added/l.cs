@@ -1,0 +1,50 @@
+using System;
+using System.IO;
+
+// Restored for the build: declared in no copy; the one use is Document2.SaveRendered(Stream): `new StreamWriter(new
+// l(a))` over the caller's stream, with the writer disposed in finally. SaveRendered(path) disposes its own FileStream
+// after the call, and Save(Stream) hands in the caller's stream, which the caller goes on using; so the wrapper
+// passes the writes on and leaves the wrapped stream open when the writer closes it (it flushes it instead).
+internal sealed class l : Stream
+{
+	private readonly Stream inner;
+
+	public l(Stream inner)
+	{
+		this.inner = inner;
+	}
+
+	public override bool CanRead { get { return false; } }
+	public override bool CanSeek { get { return false; } }
+	public override bool CanWrite { get { return true; } }
+	public override long Length { get { throw new NotSupportedException(); } }
+
+	public override long Position
+	{
+		get { throw new NotSupportedException(); }
+		set { throw new NotSupportedException(); }
+	}
+
+	public override void Write(byte[] buffer, int offset, int count)
+	{
+		inner.Write(buffer, offset, count);
+	}
+
+	public override void Flush()
+	{
+		inner.Flush();
+	}
+
+	public override int Read(byte[] buffer, int offset, int count) { throw new NotSupportedException(); }
+	public override long Seek(long offset, SeekOrigin origin) { throw new NotSupportedException(); }
+	public override void SetLength(long value) { throw new NotSupportedException(); }
+
+	protected override void Dispose(bool disposing)
+	{
+		if (disposing)
+		{
+			inner.Flush();
+		}
+		base.Dispose(disposing);
+	}
+}
