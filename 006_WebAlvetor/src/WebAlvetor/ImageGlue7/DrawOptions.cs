@@ -923,7 +923,10 @@ namespace WebAlvetor.ImageGlue7
 			Super = 0x08,
 			
 			/// <include file='ImageGlue7.xml' path='IG/Drawing/DrawOptions/interpolation_enum/def[@name="InterpolationType.Lanczos"]/*' />...
-			Lanczos = 0x10
+			Lanczos = 0x10,
+
+			// Bicubic: the cubic interpolation under the name callers use.
+			Bicubic = Cubic
 		}
 
 		/// <include file='ImageGlue7.xml' path='IG/Drawing/DrawOptions/renderingIntent_enum/*' />

@@ -260,6 +260,14 @@ namespace WebAlvetor.ImageGlue7 {
          /// </summary>
          Monochrome = BlackAndWhite,
          /// <summary>
+         /// Web palette: the web safe palette under the name callers use.
+         /// </summary>
+         Web = WebSafe,
+         /// <summary>
+         /// User defined palette: the adaptive palette (colours taken from the image) under the name callers use.
+         /// </summary>
+         UserDefined = Adaptive,
+         /// <summary>
          /// 256-colour web palette (the engine's value is not shown: a distinct value).
          /// </summary>
          WebMac256 = 8,

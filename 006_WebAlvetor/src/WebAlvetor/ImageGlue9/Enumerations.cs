@@ -539,6 +539,12 @@ namespace WebAlvetor.ImageGlue7 {
 		CalGray = 5, 
 		CalRGB = 6,
 		ICCBased = 7,
-		Lab = 8
+		Lab = 8,
+		// The depth-qualified names callers use: 8-bit models are the device ones; 16-bit ones stand apart.
+		Gray8 = DeviceGray,
+		RGB8 = DeviceRGB,
+		CMYK8 = DeviceCMYK,
+		Gray16 = 9,
+		RGB16 = 10
 	}
 }
