@@ -15,7 +15,9 @@ namespace Scheduler.Tests
         [Fact]
         public void TestTaskRunsOnItsSchedule()
         {
-            var schedule = new Schedule { Frequency = Frequency.OnlyXSecondsEachDay, RecurEveryXSeconds = 3, StartTime = DateTimeOffset.UtcNow.Date };
+            // Far enough apart that no second run starts before the host is disposed: a run left over would
+            // log into the next test's database.
+            var schedule = new Schedule { Frequency = Frequency.OnlyXSecondsEachDay, RecurEveryXSeconds = 20, StartTime = DateTimeOffset.UtcNow.Date };
             var task = host.AddTask(new TaskAction { ActionType = TaskActionType.Test_LogsEveryXSecondsInYSeconds, LogEveryXSeconds = 1, StopAfterYSecs = 1 }, schedule);
 
             var done = host.WaitForLastResult(task.Id.Value);
