@@ -70,10 +70,6 @@ namespace Norrovia.Imaging.ImageHandling
 
             double scaleX = Width > 0 ? (double)Width / width : (double)Height / height;
             double scaleY = Height > 0 ? (double)Height / height : scaleX;
-            if (Width <= 0)
-            {
-                scaleX = scaleY;
-            }
 
             if (Crop && Width > 0 && Height > 0)
             {
