@@ -90,7 +90,14 @@ internal static partial class ManifestStrings
 					nameBits = e + 1701946703 ^ g;
 					name.Append((char)(byte)(nameBits >> 8)).Append((char)(byte)nameBits);
 
-					reader = new ResourceStreamReader(assembly.GetManifestResourceStream(name.ToString()));
+					var table = assembly.GetManifestResourceStream(name.ToString());
+					// The string table is in no part and its texts stay hidden: without it each id
+					// answers its placeholder.
+					if (table == null)
+					{
+						return StringDecoder.ResolveString(id);
+					}
+					reader = new ResourceStreamReader(table);
 					short keyLength = (short)(reader.ReadInt16() ^ (short)~-~-(-~~-~-~((1806844048 ^ e) - g)));
 					// A zero length means each entry stores its own key. fixedKeyLength then holds
 					// either a common length or -1, which means a per-entry length.

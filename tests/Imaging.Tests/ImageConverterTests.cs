@@ -44,5 +44,16 @@ namespace Imaging.Tests
             Assert.Throws<NotImplementedException>(() => new ImageConverter().ApplyImageEffect("blur", "", source, target));
             Assert.False(File.Exists(target));
         }
+
+        // Through 006 to the ImageGlue engine stand-in (stubs/ImageGlueNative): it has no version entry point,
+        // which the library reports as version 0, and its preference store holds no QuickTime version.
+        [Fact]
+        public void Versions_are_read_from_the_ImageGlue_engine()
+        {
+            var converter = new ImageConverter();
+
+            Assert.Equal("0", converter.GetImageGlueVersion().Version);
+            Assert.Null(converter.GetQuickTimeVersion().Version);
+        }
     }
 }
