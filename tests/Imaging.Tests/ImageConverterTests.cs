@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using ImageConverterService;
 using ImageMagick;
+using ImageStoreNET.Classes.Data;
 using Xunit;
 
 namespace Imaging.Tests
@@ -54,6 +55,27 @@ namespace Imaging.Tests
 
             Assert.Equal("0", converter.GetImageGlueVersion().Version);
             Assert.Null(converter.GetQuickTimeVersion().Version);
+        }
+
+        // The format rules the converter's jobs rest on, which need no image engine: type and extension must
+        // agree, only GIF and PNG (and TIFF with an alpha pixel format) keep transparency, only JPEG saves IPTC,
+        // and IPTC field names are matched without regard to case.
+        [Fact]
+        public void Format_rules_need_type_and_extension_to_agree()
+        {
+            var converter = new ImageConverter();
+
+            Assert.Equal(ImageTypes.Jpeg, converter.GetImageType("JFIF format", ".JPEG"));
+            Assert.Equal(ImageTypes.Unknown, converter.GetImageType("jpeg", ".png"));
+            Assert.Equal(ImageTypes.Unknown, converter.GetImageType("gif", ".tif"));
+            Assert.Equal(ImageTypes.Unknown, converter.GetImageType(null, ".png"));
+            Assert.True(converter.IsTransparencySupported("png", Path.Combine(mDir, "a.png")));
+            Assert.False(converter.IsTransparencySupported(ImageTypes.Jpeg, Path.Combine(mDir, "a.jpg")));
+            Assert.False(converter.IsTransparencySupported(ImageTypes.Tiff, Path.Combine(mDir, "missing.tif")));
+            Assert.True(converter.IsIptcSupported(ImageTypes.Jpeg));
+            Assert.False(converter.IsIptcSupported(ImageTypes.Tiff));
+            Assert.True(converter.IsIptcFieldSupported("Object Name"));
+            Assert.False(converter.IsIptcFieldSupported("Camera Model"));
         }
     }
 }

@@ -98,7 +98,7 @@ namespace Renraro.Report
             byte[] content;
             if (outputFormat == ExportStreamingFormat.NATIVE_JSON_ZIP && outputParams == null)
             {
-                var json = new MemoryStream(new UTF8Encoding(false).GetBytes(toJson(columns, rows, language)));
+                using (var json = new MemoryStream(new UTF8Encoding(false).GetBytes(toJson(columns, rows, language))))
                 using (var zip = (MemoryStream)StreamZipper.ZipStream(new Dictionary<string, Stream> { ["report.json"] = json }))
                     content = zip.ToArray();
             }
