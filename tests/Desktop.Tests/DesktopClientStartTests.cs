@@ -67,7 +67,7 @@ namespace Desktop.Tests
 
         private string Run(params string[] args)
         {
-            return MonoProbe.Run("DesktopClient.Probe", ConnectionString, new Dictionary<string, string>(), args);
+            return MonoProbe.Run("DesktopClient.Probe", new Dictionary<string, string> { ["RENRARO_CONN"] = ConnectionString }, args).Output;
         }
     }
 }

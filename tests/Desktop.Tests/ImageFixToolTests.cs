@@ -122,7 +122,7 @@ namespace Desktop.Tests
         private string Run(params string[] args)
         {
             // The tool writes its report into the Renraro folder of the temporary folder.
-            return MonoProbe.Run("ImageFixTool.Probe", ConnectionString, new Dictionary<string, string> { ["TMPDIR"] = mFolder }, args);
+            return MonoProbe.Run("ImageFixTool.Probe", new Dictionary<string, string> { ["RENRARO_CONN"] = ConnectionString, ["TMPDIR"] = mFolder }, args).Output;
         }
     }
 }

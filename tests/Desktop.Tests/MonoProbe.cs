@@ -8,14 +8,15 @@ using System.Threading;
 namespace Desktop.Tests
 {
     /// <summary>
-    /// Runs a net48 probe of tests/ (built beside this project) under mono on an X display, with
-    /// RENRARO_CONN set, and returns what it printed (standard output, then standard error).
+    /// Runs a net48 probe of tests/ (built beside the calling test project) under mono on an X display, with
+    /// the given environment, and returns its exit code and what it printed (standard output, then standard
+    /// error). Linked into the other test projects that run a probe.
     /// </summary>
     public static class MonoProbe
     {
         private static readonly string Configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
 
-        public static string Run(string probe, string connectionString, IDictionary<string, string> environment, params string[] args)
+        public static (int ExitCode, string Output) Run(string probe, IDictionary<string, string> environment, params string[] args)
         {
             var start = new ProcessStartInfo("mono") { RedirectStandardOutput = true, RedirectStandardError = true };
             start.ArgumentList.Add(Path.Combine(FindTests(), probe, "bin", Configuration, "net48", probe + ".exe"));
@@ -23,9 +24,9 @@ namespace Desktop.Tests
             {
                 start.ArgumentList.Add(arg);
             }
-            start.Environment["RENRARO_CONN"] = connectionString;
             start.Environment["DISPLAY"] = Display();
-            foreach (var variable in environment)
+            start.Environment["MONO_IOMAP"] = "all";
+            foreach (var variable in environment ?? new Dictionary<string, string>())
             {
                 start.Environment[variable.Key] = variable.Value;
             }
@@ -34,14 +35,14 @@ namespace Desktop.Tests
             process.ErrorDataReceived += (s, e) => { lock (errors) errors.AppendLine(e.Data); };
             process.BeginErrorReadLine();
             var output = process.StandardOutput.ReadToEndAsync();
-            if (!process.WaitForExit(60000))
+            if (!process.WaitForExit(120000))
             {
                 process.Kill();
                 throw new TimeoutException(string.Join(" ", args));
             }
             process.WaitForExit();
             // stderr comes after, for a failure's message.
-            lock (errors) return output.Result + errors;
+            lock (errors) return (process.ExitCode, output.Result + errors);
         }
 
         // Windows Forms under mono needs an X display: Xvfb :99 unless DISPLAY is set.

@@ -1,7 +1,8 @@
 using System;
 using System.IO;
-using ImageMagick;
+using Desktop.Tests;
 using ImageMagick.Drawing;
+using ImageMagick;
 using Xunit;
 
 namespace Imaging.Tests
@@ -32,7 +33,7 @@ namespace Imaging.Tests
             string xml = Path.Combine(mDir, "effect.xml");
             File.WriteAllText(xml, "<AlphaMaskEffect><MaskImage>" + Convert.ToBase64String(mask) + "</MaskImage></AlphaMaskEffect>");
 
-            var run = MonoProbe.Run("effect", xml, image);
+            var run = MonoProbe.Run("Imaging.Probe", null, "effect", xml, image);
 
             Assert.True(run.ExitCode == 0, run.Output);
             using (var result = new MagickImage(image))

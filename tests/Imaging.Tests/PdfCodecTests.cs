@@ -1,4 +1,5 @@
 using System.IO;
+using Desktop.Tests;
 using ImageMagick;
 using Xunit;
 
@@ -18,7 +19,7 @@ namespace Imaging.Tests
                 pages.Write(pdf, MagickFormat.Pdf);
             }
 
-            var run = MonoProbe.Run("pdfinfo", pdf, "2");
+            var run = MonoProbe.Run("Imaging.Probe", null, "pdfinfo", pdf, "2");
             File.Delete(pdf);
 
             Assert.True(run.ExitCode == 0, run.Output);

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
+using Desktop.Tests;
 using OpenIdServer;
 using Xunit;
 
@@ -26,7 +28,7 @@ namespace NorroviaProviders.Tests
 
         private (int ExitCode, string Output) Login(string password, string groupOption)
         {
-            return MonoProbe.RunTrusting(Path.GetTempPath(), server.Certificate.Thumbprint, "login", server.Authority, "norrovia-client", "client-secret", "anna", password, groupOption, "groups");
+            return MonoProbe.Run("NorroviaProviders.Probe", new Dictionary<string, string> { ["NORROVIA_ROOT"] = Path.GetTempPath(), ["NORROVIA_TRUSTED_CERT"] = server.Certificate.Thumbprint }, "login", server.Authority, "norrovia-client", "client-secret", "anna", password, groupOption, "groups");
         }
 
         [Fact]

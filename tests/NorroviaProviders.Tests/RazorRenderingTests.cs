@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using Desktop.Tests;
 using Xunit;
 
 namespace NorroviaProviders.Tests
@@ -7,6 +9,11 @@ namespace NorroviaProviders.Tests
     public class RazorRenderingTests : IDisposable
     {
         private readonly string root = Path.Combine(Path.GetTempPath(), "norrovia-render-" + Guid.NewGuid().ToString("N"));
+
+        private (int ExitCode, string Output) Run(params string[] args)
+        {
+            return MonoProbe.Run("NorroviaProviders.Probe", new Dictionary<string, string> { ["NORROVIA_ROOT"] = root }, args);
+        }
 
         public RazorRenderingTests()
         {
@@ -25,7 +32,7 @@ namespace NorroviaProviders.Tests
         [Fact]
         public void Razor_template_renders_its_tags_and_loops()
         {
-            var result = MonoProbe.Run(root, "render", "Designs/Hello.cshtml", "Name=<b>World</b>", "Items=a,b");
+            var result = Run("render", "Designs/Hello.cshtml", "Name=<b>World</b>", "Items=a,b");
 
             Assert.True(result.ExitCode == 0, result.Output);
             Assert.Contains("SUPPORTED True", result.Output);
@@ -36,7 +43,7 @@ namespace NorroviaProviders.Tests
         [Fact]
         public void View_model_template_renders_its_model()
         {
-            var result = MonoProbe.Run(root, "renderviewmodel", "Designs/Greeting.cshtml", "Anna");
+            var result = Run("renderviewmodel", "Designs/Greeting.cshtml", "Anna");
 
             Assert.True(result.ExitCode == 0, result.Output);
             Assert.Contains("Hi Anna", result.Output);
@@ -45,7 +52,7 @@ namespace NorroviaProviders.Tests
         [Fact]
         public void Compile_errors_come_as_the_hosts_compilation_exception()
         {
-            var result = MonoProbe.Run(root, "render", "Designs/Broken.cshtml");
+            var result = Run("render", "Designs/Broken.cshtml");
 
             Assert.Equal(1, result.ExitCode);
             Assert.Contains("ERROR Norrovia.Rendering.TemplateCompilationException", result.Output);

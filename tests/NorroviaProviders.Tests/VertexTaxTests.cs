@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
+using Desktop.Tests;
 using VertexTaxService;
 using Xunit;
 
@@ -34,7 +35,7 @@ namespace NorroviaProviders.Tests
 
         private string Run(string job, string trustedId = "TRUST1", string postalCode = "15213")
         {
-            var result = MonoProbe.Run(Path.GetTempPath(), "vertex", configFile, job, trustedId, "PA", postalCode);
+            var result = MonoProbe.Run("NorroviaProviders.Probe", new Dictionary<string, string> { ["NORROVIA_ROOT"] = Path.GetTempPath() }, "vertex", configFile, job, trustedId, "PA", postalCode);
             Assert.True(result.ExitCode == 0, result.Output);
             return result.Output;
         }
