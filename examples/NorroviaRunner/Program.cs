@@ -1,9 +1,11 @@
 // Example runner doing the Norrovia host's part for a scheduled-task add-in: it finds the add-in
 // class (assembly-qualified, full or short name, among the add-in assemblies beside it), sets its
 // parameters from name=value arguments (AddInParameter name or property name), runs it and
-// prints the result. The web root (/Files/...) is NORROVIA_ROOT or the current directory.
+// prints the result; an exception from the run is logged (System/ScheduledTasks) and counts as a
+// false result, as in the host's scheduler. The web root (/Files/...) is NORROVIA_ROOT or the current directory.
 //   NorroviaRunner <add-in class> [name=value ...]
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -44,11 +46,32 @@ namespace NorroviaRunner
                     return 2;
                 }
 
-                property.SetValue(addIn, Convert.ChangeType(argument.Substring(split + 1), property.PropertyType));
+                object value;
+                try
+                {
+                    value = Convert.ChangeType(argument.Substring(split + 1), property.PropertyType, CultureInfo.InvariantCulture);
+                }
+                catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is OverflowException)
+                {
+                    Console.Error.WriteLine("Invalid value for " + name + " (" + property.PropertyType.Name + "): " + argument);
+                    return 2;
+                }
+
+                property.SetValue(addIn, value);
             }
 
             LogManager.EchoToConsole = true;
-            bool result = addIn.Run();
+            bool result;
+            try
+            {
+                result = addIn.Run();
+            }
+            catch (Exception ex)
+            {
+                LogManager.System.GetLogger("ScheduledTasks").Error("Scheduled task " + addIn.ScheduledTaskName + " failed:", ex);
+                result = false;
+            }
+
             Console.WriteLine("Result: " + result);
             return result ? 0 : 1;
         }
