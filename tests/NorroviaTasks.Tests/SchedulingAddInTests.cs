@@ -91,6 +91,21 @@ namespace NorroviaTasks.Tests
         }
 
         [Fact]
+        public void CleanupMissingAssets_InstallAddsTheTaskOnceAndKnowsItIsInstalled()
+        {
+            EnsureDatabase();
+            string assembly = typeof(CleanupMissingAssetsTaskAddIn).FullName;
+            Database.ExecuteNonQuery(CommandBuilder.Create("DELETE FROM ScheduledTask WHERE TaskAssembly = {0}", assembly));
+
+            Assert.False(CleanupMissingAssetsTaskAddIn.IsInstalled());
+            CleanupMissingAssetsTaskAddIn.Install();
+            CleanupMissingAssetsTaskAddIn.Install();
+
+            Assert.True(CleanupMissingAssetsTaskAddIn.IsInstalled());
+            Assert.Equal(1, Database.ExecuteScalar(CommandBuilder.Create("SELECT COUNT(TaskID) FROM ScheduledTask WHERE TaskAssembly = {0}", assembly)));
+        }
+
+        [Fact]
         public void ProductVersionsCleanup_KeepsTheNewestVersion()
         {
             var product = new Product { Id = "P45", LanguageId = "LANG1" };

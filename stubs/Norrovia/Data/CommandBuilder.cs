@@ -1,4 +1,4 @@
-// Stand-in for the Norrovia host API: builds an SQL command; {n} placeholders become parameters, a CommandBuilder argument is spliced in as SQL.
+// Stand-in for the Norrovia host API: builds an SQL command; {n} placeholders (also when quoted as '{n}') become parameters, a CommandBuilder argument is spliced in as SQL.
 using System.Collections.Generic;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -7,7 +7,7 @@ namespace Norrovia.Data
 {
     public class CommandBuilder
     {
-        private static readonly Regex Placeholder = new Regex(@"\{(\d+)\}");
+        private static readonly Regex Placeholder = new Regex(@"'\{(\d+)\}'|\{(\d+)\}");
 
         private readonly StringBuilder sql = new StringBuilder();
 
@@ -31,7 +31,7 @@ namespace Norrovia.Data
 
             this.sql.Append(Placeholder.Replace(sql, match =>
             {
-                object value = args[int.Parse(match.Groups[1].Value)];
+                object value = args[int.Parse(match.Groups[1].Success ? match.Groups[1].Value : match.Groups[2].Value)];
                 if (value is CommandBuilder inner)
                 {
                     return Splice(inner);

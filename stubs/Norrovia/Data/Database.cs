@@ -44,7 +44,7 @@ namespace Norrovia.Data
             using (var connection = CreateConnection())
             using (var command = CreateCommand(connection, commandBuilder))
             {
-                return command.ExecuteScalar();
+                return ToHostScalar(command.ExecuteScalar());
             }
         }
 
@@ -63,10 +63,14 @@ namespace Norrovia.Data
             using (var command = connection.CreateCommand())
             {
                 command.CommandText = ToPostgreSqlQuoting(sql);
-                object result = command.ExecuteScalar();
-                // PostgreSQL's COUNT gives bigint where the host's SQL Server gives int.
-                return result is long number && number >= int.MinValue && number <= int.MaxValue ? (int)number : result;
+                return ToHostScalar(command.ExecuteScalar());
             }
+        }
+
+        // PostgreSQL's COUNT gives bigint where the host's SQL Server gives int.
+        private static object ToHostScalar(object result)
+        {
+            return result is long number && number >= int.MinValue && number <= int.MaxValue ? (int)number : result;
         }
 
         public static int ExecuteNonQuery(string sql)
