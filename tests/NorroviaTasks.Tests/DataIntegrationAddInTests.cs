@@ -15,7 +15,7 @@ namespace NorroviaTasks.Tests
 
         public DataIntegrationAddInTests()
         {
-            Environment.SetEnvironmentVariable("NORROVIA_MODULES", "DataIntegration");
+            Norrovia.Core.Hosting.HostSettings.GrantModules("DataIntegration");
         }
 
         [Fact]
@@ -56,6 +56,18 @@ namespace NorroviaTasks.Tests
 
             Assert.False(addIn.Run());
             Assert.Contains("Mail (Error): Source folder \"/Files/Nowhere\" does not exist", ReadLogs("ScheduledTasks"));
+        }
+
+        [Fact]
+        public void OData_WithoutTheModuleGrantedIsRefused()
+        {
+            Norrovia.Core.Hosting.HostSettings.GrantModules();
+            using var endpoint = ODataEndpoint();
+            WriteODataJob(endpoint.Url);
+
+            Assert.False(new ODataAddIn { Activity = "ToOData", Mode = "FullReplication" }.Run());
+            Assert.Empty(endpoint.Requests);
+            Assert.Contains("Mail (Error): No access to the Data Integration module.", ReadLogs("ScheduledTasks"));
         }
 
         private LocalServer ODataEndpoint()

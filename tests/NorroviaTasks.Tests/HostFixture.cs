@@ -16,7 +16,7 @@ namespace NorroviaTasks.Tests
             Root = Path.Combine(Path.GetTempPath(), "norrovia-tasks-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Root);
             SystemInformation.RootDirectory = new DirectoryInfo(Root);
-            Environment.SetEnvironmentVariable("NORROVIA_MODULES", null);
+            Norrovia.Core.Hosting.HostSettings.GrantModules();
             Environment.SetEnvironmentVariable("NORROVIA_URL_MAP", null);
         }
 

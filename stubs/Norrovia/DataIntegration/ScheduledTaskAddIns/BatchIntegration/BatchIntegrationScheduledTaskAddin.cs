@@ -32,7 +32,7 @@ namespace Norrovia.DataIntegration.ScheduledTaskAddIns.BatchIntegration
             Logger = LogManager.Current.GetLogger("ScheduledTasks", name + DateTime.Now.ToString("yyyyMMdd-HHmmssFFFFFFF") + ".log");
         }
 
-        /// <summary>The stand-in host offers the DataIntegration module only when its module list (setting NORROVIA_MODULES) names it.</summary>
+        /// <summary>The host's licence decides module access (the stand-in host grants none).</summary>
         protected void CheckAccessToDataIntegrationModule()
         {
             if (!HostSettings.HasModule("DataIntegration"))
