@@ -1,3 +1,4 @@
+// Beldavia helper library type that only the converter service uses: a table of string values by string key.
 using System.Collections;
 
 namespace Beldavia

@@ -1,3 +1,4 @@
+// Beldavia helper library type that only the converter service uses: string conversions.
 namespace Beldavia
 {
     /// <summary>String conversions.</summary>

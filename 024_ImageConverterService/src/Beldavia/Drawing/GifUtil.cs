@@ -1,3 +1,4 @@
+// Beldavia helper library type that only the converter service uses: transparency of GIF images.
 using System.Drawing;
 
 namespace Beldavia.Drawing

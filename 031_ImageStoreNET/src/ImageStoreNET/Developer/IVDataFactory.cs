@@ -1,4 +1,5 @@
 using System;
+using ImageStoreNET.CMS;
 using ImageStoreNET.Classes.Data;
 using ImageStoreNET.Developer.Core;
 

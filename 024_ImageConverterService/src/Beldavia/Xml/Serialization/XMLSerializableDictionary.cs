@@ -1,3 +1,4 @@
+// Beldavia helper library type that only the converter service uses: string values by key that XmlSerializer can write.
 using System.Collections.Generic;
 
 namespace Beldavia.Xml.Serialization

@@ -1,3 +1,4 @@
+// Beldavia helper library type that only the converter service uses: one key and value of an XMLSerializableDictionary.
 namespace Beldavia.Xml.Serialization
 {
     /// <summary>One key and value of an XMLSerializableDictionary.</summary>

@@ -1,3 +1,4 @@
+// ImageStoreNET type that only the converter service uses (the shared core is ImageStoreNET.Core): what the converter found out about an image file.
 namespace ImageStoreNET.CMS.Data
 {
     /// <summary>What the converter found out about an image file.</summary>

@@ -1,3 +1,4 @@
+// ImageStoreNET type that only the converter service uses (the shared core is ImageStoreNET.Core): the image conversion backend that ImageConverter implements.
 using ImageStoreNET.CMS.Data;
 using ImageStoreNET.Classes.Data;
 using ImageStoreNET.Classes.Util;

@@ -1,3 +1,4 @@
+// ImageStoreNET type that only the converter service uses (the shared core is ImageStoreNET.Core): sizes and numbers for image conversions.
 using System;
 using System.Drawing;
 using System.Globalization;

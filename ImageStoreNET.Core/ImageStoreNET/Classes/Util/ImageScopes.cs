@@ -3,8 +3,9 @@ using System;
 namespace ImageStoreNET.Classes.Util
 {
     /// <summary>
-    /// What an image is made for; the converter picks the image mask for the scope, and always draws
-    /// the watermark for Watermark.
+    /// What an image is made for: the handler uses it to pick the file and its limits for an image
+    /// URL; the converter picks the image mask for the scope, and always draws the watermark for
+    /// Watermark.
     /// </summary>
     [Flags]
     public enum ImageScopes

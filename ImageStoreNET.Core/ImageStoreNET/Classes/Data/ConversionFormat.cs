@@ -1,11 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Xml.Serialization;
 
 namespace ImageStoreNET.Classes.Data
 {
     /// <summary>
-    /// A named output format for images (size, type, quality). Formats are equal when their ids
-    /// are; Selected tells whether an album offers the format.
+    /// A named output format for images: type, size (0 = the source's), dpi, quality, aspect ratio
+    /// to crop to (0 = none), ICC profile, sharpening and custom effects. Formats are equal when
+    /// their ids are; Selected tells whether an album offers the format.
     /// </summary>
     [Serializable]
     public class ConversionFormat
@@ -54,6 +56,10 @@ namespace ImageStoreNET.Classes.Data
 
         /// <summary>System formats (thumbnails, original) are not the users' own.</summary>
         public bool IsSystemFormat { get; set; }
+
+        /// <summary>Custom effects the converter applies to the output; not kept in the store.</summary>
+        [XmlIgnore]
+        public List<ImageEffect> ImageEffects { get; set; }
 
         /// <summary>The name in the current user-interface language.</summary>
         [XmlIgnore]

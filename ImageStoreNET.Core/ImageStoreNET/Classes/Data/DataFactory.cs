@@ -7,6 +7,8 @@ using System.Xml.Serialization;
 using ImageStoreNET.CMS;
 using ImageStoreNET.CMS.Data;
 using ImageStoreNET.CMS.EPiServerInterfaces;
+using ImageStoreNET.Classes.Handlers;
+using ImageStoreNET.Classes.Util;
 using ImageStoreNET.Developer;
 using log4net;
 
@@ -16,7 +18,8 @@ namespace ImageStoreNET.Classes.Data
     /// The image store: albums, files, categories, metadata, conversion formats and image lists,
     /// kept in imagestore.xml under the configured data folder, with the files in its Images
     /// folder. Reads return copies; every change is saved at once, raised to the event factory
-    /// and sent to the remote sites' caches through IConfig.NotifyListeners.
+    /// and sent to the remote sites' caches through IConfig.NotifyListeners. It also holds the image
+    /// converter's settings and temp files.
     /// </summary>
     public class DataFactory
     {
@@ -55,6 +58,15 @@ namespace ImageStoreNET.Classes.Data
             _store = Load();
         }
 
+        /// <summary>A factory with the converter's settings alone: it has no store.</summary>
+        public DataFactory()
+        {
+        }
+
+        /// <summary>
+        /// The store of the configuration section; without the section (the converter service alone)
+        /// a factory with the converter's settings and no store.
+        /// </summary>
         public static DataFactory Instance
         {
             get
@@ -64,30 +76,45 @@ namespace ImageStoreNET.Classes.Data
                     if (_instance == null)
                     {
                         ImageStoreSection section = ConfigurationManager.GetSection(ImageStoreSection.SectionName) as ImageStoreSection;
-                        if (section == null)
-                            throw new ConfigurationErrorsException("The " + ImageStoreSection.SectionName + " configuration section is missing");
-                        _instance = new DataFactory(section);
+                        _instance = section == null ? new DataFactory() : new DataFactory(section);
                     }
                     return _instance;
                 }
             }
         }
 
+        /// <summary>The configuration section; the converter's factory has none, and no store.</summary>
+        private ImageStoreSection Section
+        {
+            get
+            {
+                if (_section == null)
+                    throw new ConfigurationErrorsException("The " + ImageStoreSection.SectionName + " configuration section is missing");
+                return _section;
+            }
+        }
+
+        /// <summary>The store; like Section, it throws in a factory without the configuration section.</summary>
+        private StoreData Store
+        {
+            get { return Section == null ? null : _store; }
+        }
+
         #region Settings and CMS implementations
 
         public IConfig IConfig
         {
-            get { return _config ?? (_config = Create<IConfig>(_section.ConfigType)); }
+            get { return _config ?? (_config = Create<IConfig>(Section.ConfigType)); }
         }
 
         public IPage IPage
         {
-            get { return _page ?? (_page = Create<IPage>(_section.PageType)); }
+            get { return _page ?? (_page = Create<IPage>(Section.PageType)); }
         }
 
         public ISecurity ISecurity
         {
-            get { return _security ?? (_security = Create<ISecurity>(_section.SecurityType)); }
+            get { return _security ?? (_security = Create<ISecurity>(Section.SecurityType)); }
         }
 
         /// <summary>Null when no event factory is configured.</summary>
@@ -95,10 +122,17 @@ namespace ImageStoreNET.Classes.Data
         {
             get
             {
-                if (_eventFactory == null && !string.IsNullOrEmpty(_section.EventFactoryType))
+                if (_eventFactory == null && _section != null && !string.IsNullOrEmpty(_section.EventFactoryType))
                     _eventFactory = Create<IIVEventFactory>(_section.EventFactoryType);
                 return _eventFactory;
             }
+        }
+
+        /// <summary>The event factory the converter notifies: the configured one unless one is set.</summary>
+        public IIVEventFactory IIVEventFactory
+        {
+            get { return IEventFactory; }
+            set { _eventFactory = value; }
         }
 
         private static T Create<T>(string typeName)
@@ -109,32 +143,32 @@ namespace ImageStoreNET.Classes.Data
 
         public string SitePrefix
         {
-            get { return _section.SitePrefix; }
+            get { return Section.SitePrefix; }
         }
 
         public string ApplicationBasePath
         {
-            get { return _section.ApplicationBasePath; }
+            get { return Section.ApplicationBasePath; }
         }
 
         public string MirroringVirtualPath
         {
-            get { return _section.MirroringVirtualPath; }
+            get { return Section.MirroringVirtualPath; }
         }
 
         public bool ExportQuasaRoProperties
         {
-            get { return _section.ExportQuasaRoProperties; }
+            get { return Section.ExportQuasaRoProperties; }
         }
 
         public TimeSpan TempFileLifetime
         {
-            get { return TimeSpan.FromHours(_section.TempFileLifetimeHours); }
+            get { return TimeSpan.FromHours(Section.TempFileLifetimeHours); }
         }
 
         public RemoteSitesConfigurationElementCollection RemoteSites
         {
-            get { return _section.RemoteSites; }
+            get { return Section.RemoteSites; }
         }
 
         public User SystemUser
@@ -144,12 +178,12 @@ namespace ImageStoreNET.Classes.Data
 
         public DirectoryInfo ImageFolder
         {
-            get { return new DirectoryInfo(Path.Combine(_section.DataPath, "Images")); }
+            get { return new DirectoryInfo(Path.Combine(Section.DataPath, "Images")); }
         }
 
         public DirectoryInfo TempImageFolder
         {
-            get { return new DirectoryInfo(Path.Combine(_section.DataPath, "Temp")); }
+            get { return new DirectoryInfo(Path.Combine(Section.DataPath, "Temp")); }
         }
 
         public DirectoryInfo EditedImageFolder
@@ -164,12 +198,49 @@ namespace ImageStoreNET.Classes.Data
 
         public DirectoryInfo ExternalImageFolder
         {
-            get { return new DirectoryInfo(Path.Combine(_section.DataPath, "External")); }
+            get { return new DirectoryInfo(Path.Combine(Section.DataPath, "External")); }
         }
 
         public DirectoryInfo ShoppingOrderFolder
         {
-            get { return new DirectoryInfo(Path.Combine(_section.DataPath, "ShoppingOrders")); }
+            get { return new DirectoryInfo(Path.Combine(Section.DataPath, "ShoppingOrders")); }
+        }
+
+        #endregion
+
+        #region Converter settings
+
+        public bool PreserveIPTC { get; set; }
+
+        public int DefaultImageCompressionQuality { get; set; } = 85;
+
+        public bool EnableICCProfiles { get; set; }
+
+        public DirectoryInfo ICCProfileFolder { get; set; }
+
+        public ImageEffectSettings ImageEffectSettings { get; set; } = new ImageEffectSettings();
+
+        public ImageMaskSettingsCollection ImageMaskSettings { get; set; } = new ImageMaskSettingsCollection();
+
+        /// <summary>Image file drawn in the middle of images made for the Watermark scope.</summary>
+        public string WatermarkImage { get; set; }
+
+        /// <summary>Root of the converter's temp folders (default: the system temp folder's ImageStoreNET).</summary>
+        public DirectoryInfo TempFolder { get; set; } = new DirectoryInfo(Path.Combine(Path.GetTempPath(), "ImageStoreNET"));
+
+        /// <summary>A new file name in the temp folder folderName, ending like fileName; the file is not created.</summary>
+        public FileInfo GetTempFile(string folderName, string fileName)
+        {
+            DirectoryInfo folder = TempFolder.CreateSubdirectory(folderName);
+            string name = Path.GetFileNameWithoutExtension(fileName) + "_" + Guid.NewGuid().ToString("N") + Path.GetExtension(fileName);
+            return new FileInfo(Path.Combine(folder.FullName, name));
+        }
+
+        /// <summary>Copies file into the temp folder folderName under a new name and returns the copy.</summary>
+        public FileInfo CopyToTemp(FileInfo file, string folderName, ImageScopes scope)
+        {
+            FileInfo target = GetTempFile(folderName, file.Name);
+            return file.CopyTo(target.FullName);
         }
 
         #endregion
@@ -199,7 +270,7 @@ namespace ImageStoreNET.Classes.Data
         {
             string temp = _storeFile + ".tmp";
             using (Stream stream = File.Create(temp))
-                new XmlSerializer(typeof(StoreData)).Serialize(stream, _store);
+                new XmlSerializer(typeof(StoreData)).Serialize(stream, Store);
             if (File.Exists(_storeFile))
                 File.Delete(_storeFile);
             File.Move(temp, _storeFile);
@@ -224,7 +295,7 @@ namespace ImageStoreNET.Classes.Data
         {
             lock (_lock)
             {
-                change(_store);
+                change(Store);
                 Save();
             }
         }
@@ -233,7 +304,7 @@ namespace ImageStoreNET.Classes.Data
         public T Read<T>(Func<StoreData, T> read)
         {
             lock (_lock)
-                return read(_store);
+                return read(Store);
         }
 
         #endregion
@@ -250,7 +321,7 @@ namespace ImageStoreNET.Classes.Data
         {
             lock (_lock)
             {
-                Album album = _store.Albums.Find(a => a.Id == albumId);
+                Album album = Store.Albums.Find(a => a.Id == albumId);
                 return album == null ? null : album.Copy();
             }
         }
@@ -260,7 +331,7 @@ namespace ImageStoreNET.Classes.Data
             lock (_lock)
             {
                 AlbumList children = new AlbumList();
-                children.AddRange(_store.Albums.Where(a => a.ParentAlbumId == albumId && a.Id != albumId).Select(a => a.Copy()));
+                children.AddRange(Store.Albums.Where(a => a.ParentAlbumId == albumId && a.Id != albumId).Select(a => a.Copy()));
                 return children;
             }
         }
@@ -288,10 +359,10 @@ namespace ImageStoreNET.Classes.Data
             {
                 isNew = album.Id <= 0;
                 if (isNew)
-                    album.Id = _store.NextId();
+                    album.Id = Store.NextId();
                 else
-                    _store.Albums.RemoveAll(a => a.Id == album.Id);
-                _store.Albums.Add(album.Copy());
+                    Store.Albums.RemoveAll(a => a.Id == album.Id);
+                Store.Albums.Add(album.Copy());
             }
             Changed(CacheTypeAlbum, album.Id);
             if (IEventFactory != null)
@@ -308,7 +379,7 @@ namespace ImageStoreNET.Classes.Data
         {
             lock (_lock)
             {
-                Album album = _store.Albums.Find(a => a.Id == albumId);
+                Album album = Store.Albums.Find(a => a.Id == albumId);
                 album.ConversionFormats = new ConversionFormatList();
                 foreach (ConversionFormat cf in formats)
                     if (cf.Selected)
@@ -326,7 +397,7 @@ namespace ImageStoreNET.Classes.Data
         {
             lock (_lock)
             {
-                DataObject stored = _store.Files.Find(f => f.Id == id);
+                DataObject stored = Store.Files.Find(f => f.Id == id);
                 dataObject = stored == null ? null : stored.Copy();
             }
         }
@@ -336,7 +407,7 @@ namespace ImageStoreNET.Classes.Data
         {
             lock (_lock)
             {
-                DataObject stored = _store.Files.Find(f => f.DateAdded == dateAdded && f.OriginalFilename == originalFilename);
+                DataObject stored = Store.Files.Find(f => f.DateAdded == dateAdded && f.OriginalFilename == originalFilename);
                 return stored == null ? -1 : stored.Id;
             }
         }
@@ -345,7 +416,7 @@ namespace ImageStoreNET.Classes.Data
         public bool PathExist(string filename)
         {
             lock (_lock)
-                return _store.Files.Exists(f => string.Equals(f.Filename, filename, StringComparison.OrdinalIgnoreCase));
+                return Store.Files.Exists(f => string.Equals(f.Filename, filename, StringComparison.OrdinalIgnoreCase));
         }
 
         /// <summary>Records a file already written to the image folder; returns its new id.</summary>
@@ -364,8 +435,8 @@ namespace ImageStoreNET.Classes.Data
                 IEventFactory.BeforeAddFile(new IVDataEventArgs(0) { FileName = filename, AlbumId = albumId });
             lock (_lock)
             {
-                dataObject.Id = _store.NextId();
-                _store.Files.Add(dataObject);
+                dataObject.Id = Store.NextId();
+                Store.Files.Add(dataObject);
             }
             Changed(CacheTypeFile, dataObject.Id);
             if (IEventFactory != null)
@@ -377,7 +448,7 @@ namespace ImageStoreNET.Classes.Data
         {
             lock (_lock)
             {
-                DataObject stored = _store.Files.Find(f => f.Id == id);
+                DataObject stored = Store.Files.Find(f => f.Id == id);
                 stored.Categories = new CategoryList();
                 stored.Categories.AddRange(categories);
             }
@@ -388,7 +459,7 @@ namespace ImageStoreNET.Classes.Data
         {
             lock (_lock)
             {
-                DataObject stored = _store.Files.Find(f => f.Id == id);
+                DataObject stored = Store.Files.Find(f => f.Id == id);
                 stored.MetaData = metaData.Clone;
             }
             Changed(CacheTypeFile, id);
@@ -405,7 +476,7 @@ namespace ImageStoreNET.Classes.Data
                 lock (_lock)
                 {
                     CategoryList categories = new CategoryList();
-                    categories.AddRange(_store.Categories);
+                    categories.AddRange(Store.Categories);
                     return categories;
                 }
             }
@@ -416,11 +487,11 @@ namespace ImageStoreNET.Classes.Data
         {
             lock (_lock)
             {
-                Category category = _store.Categories.Find(c => c.Id == id);
+                Category category = Store.Categories.Find(c => c.Id == id);
                 if (category == null)
                 {
-                    category = new Category(_store.NextId(), name);
-                    _store.Categories.Add(category);
+                    category = new Category(Store.NextId(), name);
+                    Store.Categories.Add(category);
                 }
                 category.Name = name;
                 id = category.Id;
@@ -435,12 +506,12 @@ namespace ImageStoreNET.Classes.Data
             {
                 lock (_lock)
                 {
-                    MetaDataList list = _store.MetaData.Clone;
+                    MetaDataList list = Store.MetaData.Clone;
                     foreach (MetaData md in list)
                     {
                         if (md.MetaDataType != null)
-                            md.MetaDataType = _store.MetaDataTypes.Find(t => t.MetaDataTypeId == md.MetaDataType.MetaDataTypeId) ?? md.MetaDataType;
-                        md.IptcKey = _store.IptcKeys.Find(k => k.ID == md.IptcKeyID);
+                            md.MetaDataType = Store.MetaDataTypes.Find(t => t.MetaDataTypeId == md.MetaDataType.MetaDataTypeId) ?? md.MetaDataType;
+                        md.IptcKey = Store.IptcKeys.Find(k => k.ID == md.IptcKeyID);
                     }
                     return list;
                 }
@@ -453,24 +524,24 @@ namespace ImageStoreNET.Classes.Data
             lock (_lock)
             {
                 if (metaData.MetaDataId <= 0)
-                    metaData.MetaDataId = _store.NextId();
+                    metaData.MetaDataId = Store.NextId();
                 else
-                    _store.MetaData.RemoveAll(md => md.MetaDataId == metaData.MetaDataId);
+                    Store.MetaData.RemoveAll(md => md.MetaDataId == metaData.MetaDataId);
                 MetaData stored = metaData.Copy();
                 stored.Value = null;
-                _store.MetaData.Add(stored);
+                Store.MetaData.Add(stored);
             }
             Changed(CacheTypeMetaData, metaData.MetaDataId);
         }
 
         public List<IptcKey> IptcKeys
         {
-            get { lock (_lock) return new List<IptcKey>(_store.IptcKeys); }
+            get { lock (_lock) return new List<IptcKey>(Store.IptcKeys); }
         }
 
         public ConversionFormatList AllConversionFormats
         {
-            get { lock (_lock) return (ConversionFormatList)_store.ConversionFormats.Clone(); }
+            get { lock (_lock) return (ConversionFormatList)Store.ConversionFormats.Clone(); }
         }
 
         public ConversionFormat SmallThumbnailFormat
@@ -489,12 +560,12 @@ namespace ImageStoreNET.Classes.Data
             lock (_lock)
             {
                 if (conversionFormat.ConversionFormatId <= 0)
-                    conversionFormat.ConversionFormatId = _store.NextId();
+                    conversionFormat.ConversionFormatId = Store.NextId();
                 else
-                    _store.ConversionFormats.RemoveAll(cf => cf.ConversionFormatId == conversionFormat.ConversionFormatId);
+                    Store.ConversionFormats.RemoveAll(cf => cf.ConversionFormatId == conversionFormat.ConversionFormatId);
                 ConversionFormat stored = conversionFormat.Copy();
                 stored.Selected = false;
-                _store.ConversionFormats.Add(stored);
+                Store.ConversionFormats.Add(stored);
             }
             Changed(CacheTypeConversionFormat, conversionFormat.ConversionFormatId);
         }
@@ -506,7 +577,7 @@ namespace ImageStoreNET.Classes.Data
                 lock (_lock)
                 {
                     ComplexMediaDefinitionList list = new ComplexMediaDefinitionList();
-                    list.AddRange(_store.ComplexMediaDefinitions);
+                    list.AddRange(Store.ComplexMediaDefinitions);
                     return list;
                 }
             }
@@ -520,7 +591,7 @@ namespace ImageStoreNET.Classes.Data
         public void GetImageLists(DataObjectList imageLists, bool includeSystemLists)
         {
             lock (_lock)
-                foreach (ImageList list in _store.ImageLists)
+                foreach (ImageList list in Store.ImageLists)
                     if (includeSystemLists || list.PageId > 0 || list.SystemName == null || list.Id > 2)
                         imageLists.Add(new DataObject { Id = list.Id, SystemName = list.SystemName ?? ("ImageList " + list.Id) });
         }
@@ -530,7 +601,7 @@ namespace ImageStoreNET.Classes.Data
         {
             lock (_lock)
             {
-                ImageList list = _store.ImageLists.Find(l => l.Id == listId);
+                ImageList list = Store.ImageLists.Find(l => l.Id == listId);
                 if (list == null)
                     return;
                 columns = list.Columns;
@@ -549,12 +620,12 @@ namespace ImageStoreNET.Classes.Data
         {
             lock (_lock)
             {
-                ImageList list = _store.ImageLists.Find(l => l.Id == listId);
+                ImageList list = Store.ImageLists.Find(l => l.Id == listId);
                 if (list == null)
                     return;
                 foreach (int id in list.ImageIds)
                 {
-                    DataObject stored = _store.Files.Find(f => f.Id == id);
+                    DataObject stored = Store.Files.Find(f => f.Id == id);
                     if (stored != null)
                         images.Add(stored.Copy());
                 }
@@ -566,7 +637,7 @@ namespace ImageStoreNET.Classes.Data
             MetaDataList all = MetaData;
             lock (_lock)
             {
-                ImageList list = _store.ImageLists.Find(l => l.Id == listId);
+                ImageList list = Store.ImageLists.Find(l => l.Id == listId);
                 if (list == null)
                     return;
                 foreach (int id in list.MetaDataIds)
@@ -587,13 +658,13 @@ namespace ImageStoreNET.Classes.Data
             int id = listId;
             lock (_lock)
             {
-                ImageList list = _store.ImageLists.Find(l => l.Id == id);
+                ImageList list = Store.ImageLists.Find(l => l.Id == id);
                 if (list == null && id > 0)
                     return false;
                 if (list == null)
                 {
-                    list = new ImageList { Id = _store.NextId() };
-                    _store.ImageLists.Add(list);
+                    list = new ImageList { Id = Store.NextId() };
+                    Store.ImageLists.Add(list);
                 }
                 list.PageId = pageId;
                 if (workPageId >= 0)
@@ -629,7 +700,7 @@ namespace ImageStoreNET.Classes.Data
         {
             lock (_lock)
             {
-                ImageList list = _store.ImageLists.Find(l => l.Id == listId);
+                ImageList list = Store.ImageLists.Find(l => l.Id == listId);
                 if (list == null)
                     return;
                 change(list);
