@@ -9,6 +9,8 @@ using Pims.Api;
 using Pims.Api.Queries;
 using Pims.Dal.Stats;
 using Pims.Dal.Update;
+using Pims.Sql;
+using Renraro.Model;
 
 namespace Pims.Dal
 {
@@ -16,8 +18,11 @@ namespace Pims.Dal
     /// The items (table Items) and their values (ItemValues) as query results. A query is
     /// Query/Select(languages)/Feature*, From(id, repository), Where/Clause*(id, operator, value
     /// or Value*): a clause on "ID" filters item ids, "parent" the parent item, "_SupplierId" the supplier, any
-    /// other on a feature's value (operators Equal/= and In). An Update/Item element writes its
-    /// feature values to the selected items. Feature id="*" (or "**") selects the base feature and
+    /// other on a feature's value, compared as a number or date when the feature holds numbers or dates
+    /// (every operator but Execute and IsInvalid; DoNothing filters nothing; InHierarchyOf, Has and NotHas
+    /// take item ids: of a select feature's selected items, or of the items in the parent tree for "ID" and
+    /// "parent"). A negated operator (NotEqual, NotIn, ...) keeps the items the operator leaves out.
+    /// An Update/Item element writes its feature values to the selected items. Feature id="*" (or "**") selects the base feature and
     /// every feature the items found hold values of.
     /// </summary>
     public class Table : DalBase, ITable
@@ -101,27 +106,42 @@ namespace Pims.Dal
                 command.Parameters.AddWithValue("base", fromFeature.ID);
             }
             int n = 0;
-            foreach (XElement clause in root.Element("Where")?.Elements("Clause") ?? Enumerable.Empty<XElement>())
+            foreach (PClause clause in query.Where)
             {
-                string id = (string)clause.Attribute("id");
-                string op = ((string)clause.Attribute("operator") ?? "Equal").ToLowerInvariant();
-                List<string> values = clause.Attribute("value") != null ? new List<string> { (string)clause.Attribute("value") } : clause.Elements("Value").Select(v => v.Value).ToList();
-                if (op != "equal" && op != "=" && op != "in")
-                    throw new NotSupportedException($"Clause operator '{op}' is not supported.");
+                string id = clause.Id;
+                Operator op = clause.Operator.EnumId;
+                List<string> values = clause.Values.Select(v => Convert.ToString(v, CultureInfo.InvariantCulture)).ToList();
+                if (op == Operator.DoNothing)
+                    continue;
                 string p = "p" + n++;
-                if (string.Equals(id, "ID", StringComparison.OrdinalIgnoreCase) || string.Equals(id, "_SupplierId", StringComparison.OrdinalIgnoreCase) || string.Equals(id, "parent", StringComparison.OrdinalIgnoreCase))
+                bool hierarchy = op is Operator.InHierarchyOf or Operator.Has or Operator.NotHas, pattern = op is Operator.Like or Operator.NotLike or Operator.Match or Operator.NotMatch;
+                string itemColumn = string.Equals(id, "ID", StringComparison.OrdinalIgnoreCase) ? "i.Id" : string.Equals(id, "parent", StringComparison.OrdinalIgnoreCase) ? "i.ParentId"
+                    : string.Equals(id, "_SupplierId", StringComparison.OrdinalIgnoreCase) ? "i.SupplierId" : null;
+                ICFeature clauseFeature = itemColumn != null ? null : Features.GetCFeatureByNameOrId(id) ?? throw new ArgumentException($"The query names an unknown feature '{id}'.");
+                if (op is Operator.Execute or Operator.IsInvalid || hierarchy && (itemColumn == "i.SupplierId" || clauseFeature?.SelectValues == false))
+                    throw new NotSupportedException($"Clause operator '{op}' cannot apply to '{id}'.");
+                if (op == Operator.Between && values.Count != 2)
+                    throw new ArgumentException($"Clause operator 'Between' on '{id}' takes two values, not {values.Count}.");
+                string column = itemColumn ?? (hierarchy ? "v.SelectedItemId" : "v.Value");
+                string cast = itemColumn != null || hierarchy ? "::int" : clauseFeature.DataType is DataType.Number or DataType.Int ? "::numeric"
+                    : clauseFeature.DataType is DataType.Date or DataType.DateTime ? "::timestamp" : "::text";
+                string test = op switch
                 {
-                    sql.Append(string.Equals(id, "ID", StringComparison.OrdinalIgnoreCase) ? $" AND i.Id = ANY(@{p})"
-                        : string.Equals(id, "parent", StringComparison.OrdinalIgnoreCase) ? $" AND i.ParentId = ANY(@{p})" : $" AND i.SupplierId = ANY(@{p})");
-                    command.Parameters.AddWithValue(p, values.Select(v => int.Parse(v, CultureInfo.InvariantCulture)).ToArray());
-                }
+                    _ when pattern => $"{column}::text ILIKE ANY(@{p})",
+                    Operator.Between => $"{column}{cast} BETWEEN (@{p}{cast}[])[1] AND (@{p}{cast}[])[2]",
+                    Operator.InHierarchyOf => $"{column} IN (WITH RECURSIVE h(Id) AS (SELECT unnest(@{p}::int[]) UNION SELECT c.Id FROM Items c JOIN h ON c.ParentId = h.Id) SELECT Id FROM h)",
+                    Operator.Has or Operator.NotHas => $"@{p}::int[] <@ {(itemColumn != null ? $"ARRAY[{column}]" : $"array_agg({column})")}",
+                    _ => $"{column}{cast} {(op switch { Operator.GreaterThan => ">", Operator.GreaterThanoOrEqual => ">=", Operator.LessThan => "<", Operator.LessThanOrEqual => "<=", _ => "=" })} ANY(@{p}{cast}[])"
+                };
+                bool negated = op is Operator.NotEqual or Operator.NotLike or Operator.NotMatch or Operator.NotIn or Operator.NotHas;
+                if (itemColumn != null)
+                    sql.Append(negated ? $" AND ({test}) IS NOT TRUE" : $" AND {test}");
                 else
                 {
-                    ICFeature clauseFeature = Features.GetCFeatureByNameOrId(id) ?? throw new ArgumentException($"The query names an unknown feature '{id}'.");
-                    sql.Append($" AND EXISTS (SELECT 1 FROM ItemValues v WHERE v.ItemId = i.Id AND v.FeatureId = @{p}f AND v.Value = ANY(@{p}))");
+                    sql.Append($" AND {(negated ? "NOT " : "")}EXISTS (SELECT 1 FROM ItemValues v WHERE v.ItemId = i.Id AND v.FeatureId = @{p}f {(op is Operator.Has or Operator.NotHas ? "HAVING" : "AND")} {test})");
                     command.Parameters.AddWithValue(p + "f", clauseFeature.ID);
-                    command.Parameters.AddWithValue(p, values.ToArray());
                 }
+                command.Parameters.AddWithValue(p, values.Select(v => pattern ? likePattern(v, op is Operator.Like or Operator.NotLike) : v).ToArray());
             }
             sql.Append(" ORDER BY i.Id");
 
@@ -153,6 +173,13 @@ namespace Pims.Dal
             if (rows.Count > 0 && table.Columns.Count > 0)
                 readValues(command.Connection, command.Transaction, table, rows);
             return table;
+        }
+
+        /// <summary>A LIKE pattern that finds the text as written: within the value (Like), or whole with each "*" standing for any text (Match).</summary>
+        private static string likePattern(string text, bool within)
+        {
+            string escaped = text.Replace("\\", "\\\\").Replace("%", "\\%").Replace("_", "\\_");
+            return within ? "%" + escaped + "%" : escaped.Replace('*', '%');
         }
 
         /// <summary>
