@@ -119,11 +119,11 @@ namespace Renraro.ClientAPI.Controllers
                     smtpConnectionId = sesInfo.Cache.SupplierPortal.Get()?.SmtpServerId;
                     break;
 
-                case MailTemplateKind.Notification:
+                case MailTemplateKind.Notification_NewMention:
                     smtpConnectionId = sesInfo.Cache.Settings.Get<NotificationSettings>()?.SmtpServerId;
                     break;
 
-                case MailTemplateKind.MFADelivery:
+                case MailTemplateKind.SupplierPortal_MultiFactorAuthentication:
                     smtpConnectionId = sesInfo.Settings?.ADIntegration?.MultiFactorAuthentication?.SmtpConnectionId;
                     break;
 

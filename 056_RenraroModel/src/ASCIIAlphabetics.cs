@@ -46,13 +46,9 @@ namespace Renraro.Model
         /// its number.
         /// </summary>
         SupplierPortal_MultiFactorAuthentication,
-        NotificationMention = Notification_NewMention,
-        SupplierPortalSendMultiFactorAuthenticationCode = SupplierPortal_MultiFactorAuthentication,
         AcceptedMail,
         Supplier,
-        Collaborator,
-        Notification,
-        MFADelivery
+        Collaborator
     }
 
     /// <summary>

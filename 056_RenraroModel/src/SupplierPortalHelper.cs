@@ -48,6 +48,12 @@ namespace Renraro.Model
 					return LOC.TEXT(LOC.ID.Model_SupplierPortalHelper_MailTemplateKind_MultiFactorAuthentication);
 				case MailTemplateKind.Notification_NewMention:
 					return LOC.TEXT(LOC.ID.Model_SupplierPortalHelper_MailTemplateKind_NewMention);
+				case MailTemplateKind.AcceptedMail:
+					return LOC.TEXT(LOC.ID.Model_SupplierPortalHelper_MailTemplateKind_AcceptedMail);
+				case MailTemplateKind.Supplier:
+					return LOC.TEXT(LOC.ID.Model_SupplierPortalHelper_MailTemplateKind_Supplier);
+				case MailTemplateKind.Collaborator:
+					return LOC.TEXT(LOC.ID.Model_SupplierPortalHelper_MailTemplateKind_Collaborator);
 			}
 
 			return LOC.TEXT(LOC.ID.Model_SupplierPortalHelper_MailTemplateKind_Unknown);

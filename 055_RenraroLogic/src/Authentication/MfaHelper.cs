@@ -88,19 +88,19 @@ namespace Renraro.Logic.Authentication
                 MailTemplate mailTemplate;
                 // An organization-specific template is preferred, and the system default is used
                 // when none exists for this language.
-                var m = sesInfo.DAL.SupplierPortalMailTemplates.GetMailTemplateForSupplierPortalMailTemplateKindAndLanguage(MailTemplateKind.SupplierPortalSendMultiFactorAuthenticationCode, language);
+                var m = sesInfo.DAL.SupplierPortalMailTemplates.GetMailTemplateForSupplierPortalMailTemplateKindAndLanguage(MailTemplateKind.SupplierPortal_MultiFactorAuthentication, language);
                 if (m != null)
                 {
                     mailTemplate = m.MailTemplate;
                 }
                 else
                 {
-                    mailTemplate = MailTemplateDefaults.GetDefaultMailTemplate(MailTemplateKind.SupplierPortalSendMultiFactorAuthenticationCode, language, FallbackKind.SystemFallback);
+                    mailTemplate = MailTemplateDefaults.GetDefaultMailTemplate(MailTemplateKind.SupplierPortal_MultiFactorAuthentication, language, FallbackKind.SystemFallback);
                 }
 
                 var org = sesInfo.DAL.Organizations.GetOrganizationById(orgUser!.OrganizationId!.Value);
 
-                var mailModel = OrganizationMailTemplateModel.CreateOrganizationMailTemplateModel(MailTemplateKind.SupplierPortalSendMultiFactorAuthenticationCode, sesInfo.Cache.SupplierPortal.Get(), sesInfo.Cache.Settings.Get<CompanySettings>(),org, orgUser, mfa.SignInCode);
+                var mailModel = OrganizationMailTemplateModel.CreateOrganizationMailTemplateModel(MailTemplateKind.SupplierPortal_MultiFactorAuthentication, sesInfo.Cache.SupplierPortal.Get(), sesInfo.Cache.Settings.Get<CompanySettings>(),org, orgUser, mfa.SignInCode);
                 MailTemplateUtil.RenderTemplate(mailTemplate, mailModel, out subject, out body);
                 isHtml = mailTemplate.IsHtml;
             }

@@ -196,7 +196,7 @@ namespace Renraro.ApplicationServer
             // The template language follows the sender's interface culture, not the recipient's. A
             // missing sender throws here and the mention is marked Failed.
             var senderUser = _usersDb.GetUser(unprocessedItemMention.CommentUserId);
-            var mailTemplateFromDb = _mailTemplatesDb.GetMailTemplateByMailTemplateKindAndLanguage(MailTemplateKind.NotificationMention, senderUser.InterfaceLanguage.Culture);
+            var mailTemplateFromDb = _mailTemplatesDb.GetMailTemplateByMailTemplateKindAndLanguage(MailTemplateKind.Notification_NewMention, senderUser.InterfaceLanguage.Culture);
             MailTemplate mailTemplate;
             if (mailTemplateFromDb != null)
             {
@@ -205,7 +205,7 @@ namespace Renraro.ApplicationServer
             else
             {
                 // Without a stored template for this culture, the built-in default is used.
-                mailTemplate = MailTemplateDefaults.GetDefaultMailTemplate(MailTemplateKind.NotificationMention, senderUser.InterfaceLanguage.Culture, FallbackKind.None);
+                mailTemplate = MailTemplateDefaults.GetDefaultMailTemplate(MailTemplateKind.Notification_NewMention, senderUser.InterfaceLanguage.Culture, FallbackKind.None);
             }
 
             var featureName = "";
