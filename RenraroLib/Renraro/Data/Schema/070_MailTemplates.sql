@@ -8,3 +8,4 @@ CREATE TABLE IF NOT EXISTS SupplierPortalMailTemplates (
     IsHtml boolean NOT NULL DEFAULT true,
     UNIQUE (MailTemplateKind, Language)
 );
+ALTER TABLE SupplierPortalMailTemplates ADD COLUMN IF NOT EXISTS LanguageName varchar(200) NULL;
