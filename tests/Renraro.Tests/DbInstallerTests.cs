@@ -43,9 +43,28 @@ namespace Renraro.Tests
             Assert.Equal("1.0", Query("SELECT DatabaseVersion FROM Metadata"));
             Assert.Equal(DBNull.Value, Query("SELECT License FROM Metadata"));
             Assert.Equal("Rebuild indices, Update license, Update statistics", Query("SELECT string_agg(Name, ', ' ORDER BY Name) FROM Tasks"));
+            // Neither demo data nor the service account without their options.
+            Assert.Equal(0L, Query("SELECT (SELECT COUNT(*) FROM Features) + (SELECT COUNT(*) FROM Items) + (SELECT COUNT(*) FROM Users)"));
 
             // A second install of the same database is refused.
             Assert.Equal(1, RunInstaller("-s", "localhost", "-d", _database, "-u", "postgres", "-p", "postgres", "-m", "install").ExitCode);
+        }
+
+        [Fact]
+        public void InstallWithDemoDataAndAServiceAccountPassword()
+        {
+            var (code, output) = RunInstaller("-s", "localhost", "-d", _database, "-u", "postgres", "-p", "postgres", "-m", "Install", "--IncludeDemoData", "--ServiceAccountPassword", "S3rvice!");
+            Assert.True(code == 0, output);
+
+            Assert.Equal("Colour, Name, Price, Product", Query("SELECT string_agg(Name, ', ' ORDER BY Name) FROM Features"));
+            Assert.Equal("Chair 49.90, Lamp 24.50, Table 199.00", Query("SELECT string_agg(n.Value || ' ' || p.Value, ', ' ORDER BY n.Value) FROM ItemValues n JOIN ItemValues p ON p.ItemId = n.ItemId AND p.FeatureId = 4 WHERE n.FeatureId = 2"));
+            // Items the product adds later take the next free id.
+            Assert.Equal(4, Query("INSERT INTO Items (BaseFeatureId) VALUES (1) RETURNING Id"));
+
+            Assert.Equal(2, Query("SELECT AccessType FROM Users WHERE UserId = 'ServiceAccount'"));
+            var stored = ((string)Query("SELECT HashedPassword FROM Users WHERE UserId = 'ServiceAccount'")).Split('|');
+            using var pbkdf2 = new System.Security.Cryptography.Rfc2898DeriveBytes("S3rvice!", Convert.FromBase64String(stored[0]), 10000, System.Security.Cryptography.HashAlgorithmName.SHA256);
+            Assert.Equal(stored[1], Convert.ToBase64String(pbkdf2.GetBytes(32)));
         }
 
         [Fact]

@@ -2,8 +2,11 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Threading;
 using Npgsql;
+using Renraro.Model;
+using Renraro.Model.AuditLog;
 using Renraro.Scheduling;
 
 namespace Renraro.Data
@@ -11,10 +14,12 @@ namespace Renraro.Data
     /// <summary>
     /// Installs a new database or upgrades an existing one: runs the schema scripts (embedded in
     /// Renraro.Lib as "Schema.*.sql", in name order; each can run again on an existing schema) and
-    /// records the version. A new database also gets the scheduler's system tasks that are enabled.
+    /// records the version. A new database also gets the scheduler's system tasks that are enabled,
+    /// the demo data (script "Schema.DemoData.sql") and the service account when the properties ask for them.
     /// </summary>
     public class DBSetupBase
     {
+        private const string DemoDataScript = "Schema.DemoData.sql";
         private readonly DatabaseProperties _properties;
         private readonly CancellationToken _token;
         private readonly SqlDatabaseCreator _creator;
@@ -46,8 +51,12 @@ namespace Renraro.Data
                 command.Parameters.AddWithValue("identity", Guid.NewGuid());
                 command.ExecuteNonQuery();
             }
+            if (_properties.IncludeDemoData)
+                RunScript(connection, trace, DemoDataScript);
             TraceServerOnlySettings(trace);
             CreateSystemTasks(trace);
+            if (!String.IsNullOrEmpty(_properties.ServiceAccountPassword))
+                CreateServiceAccount(trace);
         }
 
         /// <summary>
@@ -93,14 +102,39 @@ namespace Renraro.Data
         private void RunSchemaScripts(NpgsqlConnection connection, Action<string> trace)
         {
             var assembly = typeof(ConString).Assembly;
-            foreach (var resource in assembly.GetManifestResourceNames().Where(n => n.StartsWith("Schema.") && n.EndsWith(".sql")).OrderBy(n => n, StringComparer.Ordinal))
+            foreach (var resource in assembly.GetManifestResourceNames().Where(n => n.StartsWith("Schema.") && n.EndsWith(".sql") && n != DemoDataScript).OrderBy(n => n, StringComparer.Ordinal))
+                RunScript(connection, trace, resource);
+        }
+
+        private void RunScript(NpgsqlConnection connection, Action<string> trace, string resource)
+        {
+            _token.ThrowIfCancellationRequested();
+            trace("Running " + resource.Substring("Schema.".Length));
+            using var reader = new StreamReader(typeof(ConString).Assembly.GetManifestResourceStream(resource));
+            using var command = new NpgsqlCommand(reader.ReadToEnd(), connection);
+            command.ExecuteNonQuery();
+        }
+
+        /// <summary>
+        /// The user "ServiceAccount" (a service user, which may not use the client) with the given
+        /// password, stored as salt and PBKDF2 key.
+        /// </summary>
+        private void CreateServiceAccount(Action<string> trace)
+        {
+            trace("Creating the user '" + UserID.ServiceAccountUserName + "'");
+            var salt = new byte[16];
+            using (var random = RandomNumberGenerator.Create())
+                random.GetBytes(salt);
+            using var pbkdf2 = new Rfc2898DeriveBytes(_properties.ServiceAccountPassword, salt, 10000, HashAlgorithmName.SHA256);
+            var user = new UserExtended
             {
-                _token.ThrowIfCancellationRequested();
-                trace("Running " + resource.Substring("Schema.".Length));
-                using var reader = new StreamReader(assembly.GetManifestResourceStream(resource));
-                using var command = new NpgsqlCommand(reader.ReadToEnd(), connection);
-                command.ExecuteNonQuery();
-            }
+                Id = UserID.ServiceAccountUserName,
+                Name = UserID.ServiceAccountUserName,
+                AccessType = UserAccessType.ServiceUser,
+                HashedPassword = new HashedPassword(Convert.ToBase64String(salt), Convert.ToBase64String(pbkdf2.GetBytes(32))),
+                PasswordLastChanged = DateTimeOffset.UtcNow
+            };
+            new Pims.Dal.UsersDB(_creator.ConnectionStringFor(_properties.DatabaseName)).UpdateUser(user, null, "Installer", AuditSource.System, "Installer");
         }
 
         private void CreateSystemTasks(Action<string> trace)
