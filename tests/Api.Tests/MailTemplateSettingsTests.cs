@@ -26,18 +26,21 @@ namespace Api.Tests
             string token = _api.Token();
             var kinds = await _api.SendAsync(HttpMethod.Get, "settings/email-templates", token: token);
             Assert.Equal(200, kinds.Status);
-            Assert.Equal(Enum.GetValues(typeof(MailTemplateKind)).Length, ((JArray)kinds.Body).Count);
+            // Each kind once, under the name the model gives it.
+            Assert.Equal(new[] { "WelcomeMessage", "ResetPassword", "NewMention", "MultiFactorAuthentication", "AcceptedMail", "Supplier", "Collaborator" }
+                .Select(n => "Model SupplierPortalHelper MailTemplateKind " + n), kinds.Body.Select(k => (string)k["Name"]));
 
             var saved = await _api.SendAsync(HttpMethod.Put, "settings/email-templates", new[]
             {
-                new { MailTemplateKind = (int)MailTemplateKind.Supplier, Language = "en", Subject = "Welcome {{Name}}", Body = "<p>Hello</p>", IsHtml = true },
-                new { MailTemplateKind = (int)MailTemplateKind.Supplier, Language = "sv", Subject = "Välkommen", Body = "Hej", IsHtml = false }
+                new { MailTemplateKind = (int)MailTemplateKind.Supplier, Language = "en", LanguageName = "English", Subject = "Welcome {{Name}}", Body = "<p>Hello</p>", IsHtml = true },
+                new { MailTemplateKind = (int)MailTemplateKind.Supplier, Language = "sv", LanguageName = "Svenska", Subject = "Välkommen", Body = "Hej", IsHtml = false }
             }, token);
             Assert.Equal(200, saved.Status);
 
             var read = await _api.SendAsync(HttpMethod.Get, $"settings/email-templates/{MailTemplateKind.Supplier}", token: token);
             Assert.Equal(new[] { "en", "sv" }, read.Body.Select(t => (string)t["Language"]).ToArray());
             Assert.Equal("Välkommen", (string)read.Body[1]["Subject"]);
+            Assert.Equal("Svenska", (string)read.Body[1]["LanguageName"]);
             Assert.Equal(200, (await _api.SendAsync(HttpMethod.Get, "settings/email-templates-tags", token: token)).Status);
         }
 
