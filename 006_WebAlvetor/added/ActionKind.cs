@@ -1,15 +1,3 @@
-// Restored for the build: the enum is missing from every copy; its members are the names the code uses.
-// The eight PDF/A conformance levels appear under four names each (PdfA1a… in SpecVersion, Part1A… in Brushes,
-// Level1A… in ActionResolver.GetCategoryText, Unary/Binary/Ternary… in the clause tokens), and the values cross no
-// boundary (SpecVersion packs a level into its own build field and reads it back): each alias has its level's
-// value. Part 1 = Unary (GetCategoryText labels Level1A/1B as the tokens' part), part 2 = Binary, part 3 = Ternary;
-// within a part a > u > b: the Variant predicates include the Strict kinds (level A conformance includes level U),
-// so Strict = a, Variant = u, plain = b (part 1 has no u: UnaryVariant = 1a, whose unicode-map checks IsFlagThree
-// enables, as PDF/A-1 requires them at level A only).
-// A fifth naming: the embedded-file pass (ActionResolver.6) picks a nested resolver's level from the file's part and
-// conformance markers: Dct/DctPrimary (the family with two variants: part 1), Jpx*/Jbig2* (three variants: parts 2
-// and 3; the Jbig2 family is refused under IsFlagFour, a part-2 target, as PDF/A-2 admits only part 1 and 2
-// attachments): plain = b, Primary (the marker all three families share) = a, Secondary = u.
 [System.Flags]
 internal enum ActionKind
 {

@@ -1,14 +1,3 @@
-// Restored for the build: ActionResolver.ValidateOperands(StateHandle, OperatorToken, Atom, OperationQueue,
-// OperationQueue), the per-state check every caller reaches (the public entry ValidateOperands(definition, …), the
-// pending-queue drain in WriteDocument, derived states in ValidateContentStream and Ansi.cs.cs' field/action checks),
-// is declared nowhere, while the typed checks it must choose between are called by nobody: one per definition kind,
-// each taking that kind's writer (StateHandle.As<DefT>(), "a writer of the requested subtype") and its atom kind, and
-// each reporting a value of another kind itself (`value == null` -> writer.WriteAtom(this, token), false):
-// RootFilter/AtomNull ValidateObject, NullableBoolAtom/BooleanAtom ValidateDictionary, AtomType/NumberAtom
-// ValidateNumber (the value from the atom: hasNumber false), ChoiceItem/StringAtom ValidateText, LookupTableNode/
-// NameAtom ValidateName (no raw key text), TemplateCatalog/ArrayAtom ValidateArray, FontResource/DictAtom
-// ValidateContentStream. The other definitions (GroupFormula, ScreenRule, ReferenceAtom) only pick a kind, which
-// ResolveRoot has already followed before a state is made: left with no check of their own.
 using WebAlvetor.IG.Atoms;
 
 partial class ActionResolver

@@ -1,8 +1,4 @@
-// Restored for the build: the bounds of a transformed path segment, as VectorPath's bounds walk asks for them when the
-// path has a matrix (the untransformed branch takes a line's two end points, and a curve's Rectangle2.BezierBounds per
-// axis). Both answer (x, y, width, height), the shape of Rectangle2's own helpers: TransformBounds maps the line's two
-// end points and takes Rectangle2.ComputeMinAndExtent of them; TransformQuad maps the cubic's four control points and
-// takes Rectangle2.BezierBounds per axis (an affine map of a Bezier curve is the Bezier curve of the mapped points).
+// The bounds of a transformed path segment, as VectorPath's bounds walk asks for them when the path has a matrix.
 internal sealed partial class AffineMatrix3
 {
     public void TransformBounds(double x0, double y0, double x1, double y1, out double x, out double y, out double width, out double height)

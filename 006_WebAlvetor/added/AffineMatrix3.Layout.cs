@@ -1,23 +1,3 @@
-// Restored for the build: the members of AffineMatrix3 its callers use beyond those in AffineMatrix3.cs.
-// - ILayoutMetrics: the code hands AffineMatrix3 where an ILayoutMetrics is taken (ResolutionScope, RecordSet,
-//   LayerSourceBase) and casts an ILayoutMetrics back to it (ViewportBinding). The interface's other implementer,
-//   TransformState, is this matrix in fixed point (built from an AffineMatrix3, GetBounds() returns one). The pair is
-//   the older copy's MatrixD / SwfMatrix behind ISwfMatrix (030 FlashEngine/MatrixD.cs, ISwfMatrix.ToMatrixD returns
-//   the MatrixD itself), and the members are MatrixD's: GetBounds() the matrix (this instance: ElementBinding.GetEffectiveTransform tests
-//   `(object)paint.GetBounds() != (object)paint` to know whether it got the stored matrix itself), IsClipped()
-//   MatrixD.IsIdentity, IsRotated() MatrixD.IsInvertible, SetNormX/SetNormY/SetAngle the XScale/YScale/Rotation
-//   setters, GetLeft/GetTop the offsets, GetRight M11, GetBottom M22, GetWidth M12, GetHeight M21, GetMarginLeft the
-//   length of (M11, M21), GetMarginTop the length of (M22, M12), GetMarginRight NumericHelper.WeightedPhase(M11, M12,
-//   M21, M22). ElementBinding reads a display object's x/y/x-scale/y-scale/rotation through these and writes the
-//   position back with SetOffsetX/SetOffsetY.
-// - (NativeHandle, IDisposable) constructor: the code builds the matrix from an AffineTransform's native transform
-//   and that transform as owner (`new AffineMatrix3(t.Elements, (IDisposable)t)`, `(…Transform, owner)`,
-//   `(….NativeMatrix, owner)`): the six elements read from it (GetTransform's a, b, c, d, dx, dy are M11, M12, M21,
-//   M22, OffsetX, OffsetY, the order of the six-value constructor), the owner kept alive until they are read.
-// - GetBounds(rect, out …): the callers hand a Rectangle2 / Bounds3 where GetBounds takes its x, y, width, height.
-// - Shear(shx, shy): TransformParser builds a new skewX/skewY matrix as (1, 0, shx, 1, 0, 0) / (1, shy, 0, 1, 0, 0) and
-//   applies Shear(shx, 0) / Shear(0, shy) to an existing one: that matrix pre-multiplied, as Rotate and Scale are.
-//   RotateAbout(angle, x, y): rotation about the point (x, y) with the class's own pre-operations SetOffset and Rotate.
 using System;
 
 internal sealed partial class AffineMatrix3 : ILayoutMetrics
@@ -28,9 +8,7 @@ internal sealed partial class AffineMatrix3 : ILayoutMetrics
         GC.KeepAlive(owner);
     }
 
-    /// <summary>Append(other) with the other matrix read from a native transform and its owner, as the (NativeHandle,
-    /// IDisposable) constructor reads it (PageLayoutBuilder appends its source transform so; its twin ImageMapWriter
-    /// builds `new AffineMatrix3(….Elements, owner)` and appends that).</summary>
+    /// <summary>Append(other) with the other matrix read from a native transform and its owner.</summary>
     public void Append(NativeHandle handle, IDisposable owner)
     {
         Append(new AffineMatrix3(handle, owner));

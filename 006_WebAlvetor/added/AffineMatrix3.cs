@@ -1,11 +1,4 @@
-// Restored for the build: the engine's 2-D affine matrix. It is the older copy's FlashEngine MatrixD
-// (030_WebAlvetor/src/WebAlvetor/FlashEngine/MatrixD.cs) under this generation's names: M11/M12/M21/M22/OffsetX/OffsetY
-// are MatrixD's Matrix00/01/10/11/20/21, row-vector style: x' = x*M11 + y*M21 + OffsetX, y' = x*M12 + y*M22 + OffsetY.
-// Bodies are ported from the MatrixD member named beside each. Twin code fixes the renamed members: 006's ShapeRenderer
-// text placement is SwfPdfRenderer's (`Translate` = PostTranslate, `SetOffset` after Invert = Translate, `Scale(1, -1)`
-// = Scale), 006's ViewportBinding is PdfImageColor (`Scale(w, -h); SetOffset(0, -1)` = `Scale(w, -h); Translate(0,
-// -1)`), ScaleWithOffset = PostScale, TransformState (the fixed-point SwfMatrix twin) mirrors ISwfMatrix.
-// Append/Prepend (no MatrixD counterpart) compose in place: Append(other) applies other after this, Prepend before.
+// The engine's 2-D affine matrix.
 using System;
 
 internal sealed partial class AffineMatrix3

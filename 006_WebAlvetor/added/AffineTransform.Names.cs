@@ -1,33 +1,3 @@
-// Restored for the build: the native transform handle (field _nativeXTransform, the one NativeHandle of the class) under
-// the names other code reads it by: abht (Doc.Misc hands `value.abht` to NativeHandle5.SetFont, which "wraps the native
-// transform object", and reassigns it; PathDataReader/ShapeLayout pass it where a native transform is taken),
-// NativeMatrix (Effect), Transform (GlyphRunLayout, TiledImageEncoder) and Elements (ElementBase2, ImageMapWriter): the
-// last three are handed with their owner to AffineMatrix3's (NativeHandle, IDisposable) constructor, as Effect hands
-// NativeMatrix. As XRect2.Names.cs does for XRect2's native rect.
-// The other names callers use for members the class declares:
-// - Label/Text/Value/anhc = StringForm (its one string property): ImageRenderOptions sets `Doc.Transform.Label` where
-//   its twin in DrawOptions sets `Doc.Matrix.Text`, the following statements being the same; ImageGlue8/9 Bitmap and
-//   OcrTextImporter save the default transformation's text in a string and write it back afterwards.
-// - Scale/MapRect/TransformRect(5): the twin statements of ImageRenderOptions.ApplyToCanvas and DrawOptions.SetDocRect
-//   (Transform.TransformRect/Scale vs Matrix.MapRect/Scale); Scale(sx, sy, x, y) = Magnify (the native
-//   NTransform_Magnify(scaleX, scaleY, centerX, centerY)), as Doc.Misc's "Scale is the product of nd1 and nd" call
-//   `__nd044…(nd1*nd, nd1*nd, 0, 0)`; MapRect(l, b, r, t, rect) = TransformRectTo, called by TransformRect(XRect2,
-//   XRect2) with the same (Left, Bottom, Right, Top, result) arguments.
-// - Clear (ImageGlue8 Bitmap) / LeaveDir (the same statement in ImageGlue9 Bitmap, "saved and cleared") = Reset; so is
-//   OcrTextImporter's `__n488…()` before it rotates and translates the transform for the next box (then
-//   `__n44031…(angle, 0, 0)` = Rotate, the one (double, double, double) member, and `__n871…(x, y)` = Translate).
-// - abhw()/Clone(): Doc.Misc appends to `DefaultTransformation.abhw()`, "a copy of the default transformation";
-//   TextContext.Clone copies its matrices with Clone(): a new transform with this one's elements (Assign) and units.
-// - __n34afc…(corners) = TransformPoints(PointD2[]): PageRenderer's `XRect2.FromPoints(transform.__n34afc…(
-//   annotation.Rect.GetCorners()))` is LayerInfo2's `XRect2.FromPoints(Transform.TransformPoints(Bounds.GetCorners()))`.
-// - GetExtent() = GetMatrixNorm(): Effect reads `source.GetMatrix().GetExtent()`, ImageMapWriter
-//   `a.GetMatrix().GetMatrixNorm()` on the same NativeStateWriter.GetMatrix(); the class's one PointD() member.
-// - abhx() = IsIdentity(): ShapeLayout prepends a run style's transform only when `!…abhx()`.
-// - CopyFrom/__n5d5cf…(t) = Assign(t), Multiply/__ne636f…(m) = Append(m): three twin statements (ResourceCounter,
-//   ImageInfoScanner, TextExtractor in sv.ex) start a form's child interpreter "from a copy of the current
-//   transformation" and then apply the form's own Matrix (an AffineTransform); Append(that) composes with `that` applied
-//   first (new e = a·that.e + c·that.f + e), the form matrix mapping form space into the current space.
-// - GetStringForm(): StringForm's getter, the reader (NTransform_get_String) beside its setter's NTransform_put_String.
 sealed partial class AffineTransform
 {
 	internal NativeHandle abht { get { return _nativeXTransform; } set { _nativeXTransform = value; } }
@@ -39,9 +9,7 @@ sealed partial class AffineTransform
 	internal string Text { get { return this.StringForm; } set { this.StringForm = value; } }
 	internal string Value { get { return this.StringForm; } set { this.StringForm = value; } }
 	internal string anhc { get { return this.StringForm; } set { this.StringForm = value; } }
-	// Width (ImageGlue7 Canvas.ColorBackground and its ImageGlue6 copy: saved, set, restored around the background fill) =
-	// StringForm: the older copy's same method saves, sets and restores `Doc.arth.asmm`, the transform's string (030 DrawOptions
-	// sets `Doc.arth.asmm = Transform.PdfTransformString`).
+	// Width: the transform's string form, saved, set and restored around a background fill.
 	internal string Width { get { return this.StringForm; } set { this.StringForm = value; } }
 
 	private string GetStringForm()

@@ -1,8 +1,5 @@
 using System.Runtime.CompilerServices;
 
-// Restored for the build: missing from every copy. ShapeReader builds it for the fourth SWF bitmap fill kind
-// (PaintKind.AliasedBitmapTile) beside AntiAliasedTileFactory, AntiAliasedBitmapFactory and AliasedBitmapFactory,
-// which are the other three: the same LayerSourceBase with entries per ratio, written after them with this kind.
 internal sealed class AliasedTileProvider : LayerSourceBase
 {
   public AliasedTileProvider()

@@ -1,9 +1,3 @@
-// Restored for the build: BuildArray (ImageJob) / fmu (OpacityElement) (points, 0.5) = GetBounds(points, inset), the
-// one (double[], double) -> XRect2 member, whose result both hand to ArrayAtom.FindArray(XRect2) ("the rectangle is
-// built from the bounds passed through fmu with 0.5"). FormFieldFlags: the annotation flags Annotation2.Flags reads
-// (TextLayoutBuilder tests Annotation2.FormFieldFlags.Hidden); nested here, where Flags and its callers name it, with
-// the one member the code uses, valued as the PDF annotation flags (ISO 32000-1, 12.5.3: Hidden = bit 2). The
-// member-less top-level placeholder of the same name (used by nobody else) is removed.
 internal partial class Annotation2
 {
 	internal static XRect2 BuildArray(double[] points, double inset) { return GetBounds(points, inset); }

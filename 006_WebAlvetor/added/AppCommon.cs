@@ -1,6 +1,4 @@
-// Restored for the build: VisionClient's localized messages come from AppCommon.LOC(key) ("DetectLabels.BadResult",
-// "DetectLabels.ResultCount"); the localization resources are in no copy: each message answers a placeholder that
-// names its key, as added/Strings.cs does.
+// The localized messages of VisionClient (AppCommon.LOC).
 internal static class AppCommon
 {
     internal static string LOC(string key)

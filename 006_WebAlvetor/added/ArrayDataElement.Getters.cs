@@ -1,17 +1,10 @@
-// ArrayDataElement's element getters, which its Accept calls right after announcing each key and which the code no
-// longer declares (the whole element layer lost these accessors): cached field of the entry's type (declaration
-// order = Accept order), key = the one Accept announces before the call (the rule of added/StyleRule.Getters.cs).
-// Arrays, atomic arrays and dictionaries are read with Element's readers (GetArrayElement, GetAtomicArrayElement,
-// GetDictElement) with the flags of the one inline example, ValueElement.CreateGroupArray: a single value is wrapped,
-// items need not be references, nulls are not allowed (string arrays: Names; numbers: Numbers; booleans: Booleans).
-// Element-typed and base-typed entries (and items) are built with the creator the code's own uses show for that
-// type, else with ElementFactory.CreateElement, the general factory.
+// ArrayDataElement's element getters, which its Accept calls right after announcing each key.
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class ArrayDataElement {
 	internal AtomicArrayElement<double> GetValues() { if (Values == null) { Values = GetAtomicArrayElement<double>(ManifestStrings.ResolveString(-42064016), true, AtomicTypes.Numbers); } return Values; }
 	internal AtomicArrayElement<double> GetWeights() { if (Weights == null) { Weights = GetAtomicArrayElement<double>(ManifestStrings.ResolveString(-42064051), true, AtomicTypes.Numbers); } return Weights; }
 	internal AtomicArrayElement<bool> GetFlags() { if (Flags == null) { Flags = GetAtomicArrayElement<bool>(ManifestStrings.ResolveString(-42063989), true, AtomicTypes.Booleans); } return Flags; }
-	// Accept's array after -42041916 (twins: GeometryElement/ValuesElement/CoordinateElement read that key and type so).
+	// The array Accept reads after -42041916.
 	internal ArrayElement<SampleElement> GetElements() { if (Elements == null) { Elements = GetArrayElement<SampleElement>(ManifestStrings.ResolveString(-42041916), false, true, false, global::ElementFactory.CreateElement); } return Elements; }
 }

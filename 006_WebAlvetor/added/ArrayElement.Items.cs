@@ -1,7 +1,3 @@
-// ArrayElement's item reader, called by GetItem as alde(atom, index) and declared nowhere: ported from the
-// older copy's ArrayElement<T>.GetItem(Atom, int) (030_WebAlvetor ABCpdf11/Elements/ArrayElement.cs), over
-// this class's container factory, allowsNulls and ordered (the older copy's two-way flag, set from
-// GetArrayElement's reference argument) and its _cache.
 using WebAlvetor.IG.Atoms;
 
 namespace WebAlvetor.IG.Elements

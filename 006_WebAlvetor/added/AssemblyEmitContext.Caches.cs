@@ -1,20 +1,3 @@
-// Restored for the build: the emit context's keyed caches, missing from every copy; written from their callers
-// (ResolutionScope, ShapeRenderer).
-// - TypeKey (element, colour matrix): the image cache. TryAddSource answers false when the key is already there
-//   ("TryFindLink returns false when an entry for this element and colour matrix already exists") and gives the key
-//   out either way; AddEntry stores the image pair under it (StoreResult), GetEntry fetches it (FetchResult, null when
-//   none was stored yet).
-// - SlotKey (geometry, index): the clip-layer cache; the stored value is the shape's ChainLink (SetSlot/GetSlot:
-//   "the link is stored in the parent context ... so later clip uses of the same shape find it").
-// - MemberKey (node, matrix, colour placement): the pattern cache (ItemPair); ToMethodKey() keys the node's gradient
-//   functions, which depend on the node and its colour placement but not on the matrix.
-// - MethodKey (node, colour placement): the gradient-function cache (MethodEntry).
-// The TryFind* forms only look up: true when the key is present.
-// Ordering (the comparers the renderer defaults hold): keys compare first by the serial the context gave their object
-// when it first keyed it (objects are told apart by reference, serials count up from 1), then field by field:
-// the index; the affine matrix's M11, M12, M21, M22, OffsetX, OffsetY; the colour matrix's 20 entries in declaration
-// order (M00 … M33, OffsetR … OffsetA), a missing matrix before any other; doubles by double.CompareTo. This is a total
-// order over what the comparers get.
 using System.Collections.Generic;
 
 partial class AssemblyEmitContext

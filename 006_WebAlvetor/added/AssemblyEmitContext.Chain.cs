@@ -1,14 +1,3 @@
-// Restored for the build: the clip-layer chain types, missing from every copy; written from ShapeRenderer's clip-layer
-// code and ResolutionScope.
-// - ChainLink: made over the child scope a clip shape was drawn into (`new ChainLink(context)` after RenderPaths),
-//   stored per shape (SetSlot) and reused. Its content is that scope's content stream with the scope's drawn bounds,
-//   the (image, output) pair ResolutionScope.BuildItemFrame/WrapItem/ApplyPageBox draw (BuildItemFrame is called by
-//   nobody else). ResolveTarget() is the layer alone as a frame (what ResolveSlot/ResolveSlotFrame wrap).
-//   ResolveChain(chain, entries, index) builds the entries from index on top of chain, each one's layer drawn under
-//   its transform inside a frame whose root is the chain so far (BuildItemFrame: the root applied as the child's
-//   frame, then the item), records each result as the entry's Chain, and marks the entry Failed when it cannot be
-//   built (BuildLayerChain's comment: later calls then stop early).
-// - ChainEntry (transform, link): one pending clip; a class, since BuildLayerChain sets Failed on list elements.
 using System.Collections.Generic;
 
 partial class AssemblyEmitContext

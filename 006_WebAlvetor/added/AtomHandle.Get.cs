@@ -1,5 +1,3 @@
-// Restored for the build: the getters of AtomHandle, missing from every copy beside their setters; they call the
-// native get entry points declared in AtomHandle.NativeMethods, the same way the setters call the set ones.
 using WebAlvetor.IG.Internal;
 
 internal partial struct AtomHandle

@@ -1,12 +1,6 @@
 using System.Collections.Generic;
 using WebAlvetor.IG.Internal;
 
-// Restored for the build: the content-array loaders ArrayAtom calls, wrappers of the declared, unwrapped
-// NAtom_NewArrayFromStream (bytes, length, reader) and NAtom_NewArrayFromLayers (one stream: the `ref nint` overload,
-// several: the nint[] overload; count, reader, out error). The reader is this struct's IntListReader, otherwise
-// unused, whose ReadInts(IntPtr, int) has the StreamReadCallback signature and appends the ints the engine reports
-// (its Values list must be assigned first): it collects the item offsets the `out offsets` forms return; the forms
-// without offsets pass no reader. New atoms are made on the holder's handle, as Create/Parse make theirs.
 internal partial struct AtomHandle
 {
 	public static AtomHandle Parse(byte[] data, int length)

@@ -1,10 +1,3 @@
-// Restored for the build: more AtomHandle wrappers its callers use, over entry points AtomHandle.NativeMethods declares
-// and nothing wrapped (as AtomHandle.Get.cs does for the property getters): GetNamedInt32/GetNamedDouble/
-// GetNamedString(kind, name) = NAtom_get_Named* (the getters beside SetNamed*); GetNamedAtom(kind, name) =
-// NAtom_get_NamedIntPtr and GetAtomProp/GetIndexedAtom(kind, index) = NAtom_get_PropIntPtr (DictAtom/ArrayAtom wrap
-// the atom returned, so it is an owning handle); FindAtomIndex(flags, index, count, item) = NAtom_GetIndexOfItem;
-// GetInt(kind, index) = GetInt32Prop; Create(kind) = NAtom_NewFromType and Parse(text) = NAtom_NewFromString, on the
-// holder's context. (The values of AtomFlags, the kind Create is handed, are a previous helper's and unproven.)
 using WebAlvetor.IG.Internal;
 
 internal partial struct AtomHandle

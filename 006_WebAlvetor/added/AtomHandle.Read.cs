@@ -1,12 +1,5 @@
 using WebAlvetor.IG.Internal;
 
-// Restored for the build: the document-resolving readers AtomValueReader calls on an atom's handle
-// (`atom.Native.ReadInt32(Source().nativeDocument, kind, index, ref value)` ...), wrappers of the declared, unwrapped
-// NAtom entry points with exactly those parameter lists: ReadInt32/ReadDouble/ReadString by index =
-// NAtom_GetIndexedItem*, by key = NAtom_GetMappedItem*, ReadOwnInt32/ReadOwnDouble/ReadOwnString (the atom's own
-// value) = NAtom_GetInt32/GetDouble/GetString; and the array/map readers under the reader's names, forwarded to the
-// wrappers this struct has for them (GetIndexedInt32s, GetIndexedDoubles, EnumIndexedStrings, EnumMapped*).
-// They follow the other wrappers: the document's pointer, the 32- or 64-bit library by Product.Uses32Bit.
 internal partial struct AtomHandle
 {
 	public bool ReadInt32(DocumentHandle document, int kind, int index, ref int value)

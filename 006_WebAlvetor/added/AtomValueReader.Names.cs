@@ -1,7 +1,5 @@
 using WebAlvetor.IG.Atoms;
 
-// Restored for the build: the keyed int reader under the names ResourceCounter (GetInt) and ImageInfoScanner (nik)
-// call it by, with the same key and an int? result: TryGetInt(atom, key), the one int?(Atom, string) member.
 internal sealed partial class AtomValueReader
 {
     public int? GetInt(Atom atom, string key) { return TryGetInt(atom, key); }

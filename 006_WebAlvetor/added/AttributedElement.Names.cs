@@ -1,10 +1,3 @@
-// AttributedElement's entries as the form-field builders (ChartWidget, DictionaryElementHolder,
-// PageLayerFactory, TransformedGroup, ActionReader) read and write them; each name is the one field of
-// its element type in the class and its base PageElement2: SetRectangle/SetBounds = the
-// RectangleElement entry (PageElement2's Frame; SetRect and sut there), GetAction/SetAction = the ActionElement entry (Border),
-// GetSequence/SetSequence = the SequenceElement2 entry (PageElement2's Table). Setters store with
-// Element.SetElement under the getter's key and flags. Left: GetStyle/GetSettings (no entry type has the
-// setters the callers use on them), SetCurrentState (a string entry: name or string not shown).
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class AttributedElement {

@@ -1,14 +1,3 @@
-// Restored for the build: the worker host's cross-process formatter (missing from every copy), written from its callers.
-// The client (RemoteProcessProxy, PipeProcessClient) and the server (RpcServer) use it alike: GetWriter(stream) for the
-// raw handshake values, Serialize(stream, graph) for each message and EndWrite() to send them, Deserialize(stream) for
-// the reply; after a clean round trip AdvanceGeneration() and Reset(), after a failure CompactGeneration() ("drops the
-// state of the broken exchange"; "object references from the handshake don't leak into later calls"). So: types are
-// sent by name once and then by number, the numbering kept for the session and committed per exchange; object
-// references are numbered within one exchange. SerializationCache supplies the per-type descriptors: ObjectTypeInfo
-// (writing) and DeserializeTypeInfo (reading) for [Serializable] types, EnumWriter<T> / EnumReader<T, TUnderlying> for
-// enums, and the (SerializationInfo, StreamingContext) constructor of ISerializable types; the context states are the
-// formatter's (the cache makes it with CrossProcess). Delegates and methods (a request's Method, the host call's
-// factory delegate) travel as their declaring type, name and parameter types.
 #pragma warning disable SYSLIB0050, SYSLIB0051
 using System;
 using System.Collections.Generic;

@@ -1,11 +1,6 @@
 using System;
 using System.IO;
 
-// Restored for the build: missing from every copy; its members follow from the callers.
-// PdfDocumentReader.PrepareDecoding wraps an uncompressed movie's non-seekable stream once "so later position
-// checks work" (RecordParser.ReadTag measures each record by the stream's Position): a read-only wrapper whose
-// position counts the bytes read from SetPosition (8: the header already consumed). The caller keeps owning the
-// wrapped stream (its leaveOpen is left as it was), so the wrapper does not close it.
 internal sealed class BufferingStream : Stream
 {
 	private readonly Stream inner;

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 
-// Restored for the build: CacheManager's Get*Cache methods add each new session with `items.AddEntry(session)`;
-// the list holds (session, SessionResource) pairs (RemoveEntry and Dispose dispose the resource).
 internal sealed partial class CacheManager
 {
     private sealed partial class ItemList

@@ -1,9 +1,3 @@
-// Restored for the build: the CallMethod operation (code 82), missing from every copy (a member-less placeholder stood
-// here); written as the twin of FunctionCallNode (CallFunction) with the member lookup of GetMemberOperation: the
-// method name is on top of the object (SWF ActionCallMethod); an empty or undefined name calls the object itself.
-// The function pops its own argument count and arguments (Invoke); when nothing callable is found, the arguments
-// are skipped and null is pushed, as FunctionCallNode does. No ToString: the operator's name is a hidden string the
-// code does not show.
 using System.Runtime.CompilerServices;
 
 internal sealed class CallMethodOperator : Operation

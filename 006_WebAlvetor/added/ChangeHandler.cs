@@ -1,2 +1,1 @@
-// Restored for the build: missing from every copy; its members follow from the callers.
 internal delegate void ChangeHandler();

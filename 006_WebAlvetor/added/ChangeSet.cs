@@ -1,6 +1,3 @@
-// Restored for the build: missing from every copy; its members follow from the callers (ChildBinding.Refresh):
-// the entries subscribers are updated with, the changes counted, and the change set's own subscriber list, used
-// when the mode provider names none.
 using System.Collections.Generic;
 
 internal partial class ChangeSet

@@ -1,9 +1,3 @@
-// Restored for the build: missing from every copy; written from its callers. The four-channel colour transform in
-// doubles (ColorTransform3 with alpha): a factor and an offset per channel, offsets in 0..1 units (the script
-// reads them as value/255, ColorMatrix3 copies them unscaled). ElementPairFactory.CreateFor builds it for the
-// pairs that compose to a per-channel transform; as in ColorTransform3, b is applied first, then a:
-// factor = a.factor * b.factor, offset = a.factor * b.offset + a.offset. Every operand kind reports its
-// diagonal and offsets (0..1) through ISystemSnapshot.ReadMetrics, which the constructors read.
 internal sealed partial class ChannelFactors : NumericOperation
 {
 	public double RedFactor;

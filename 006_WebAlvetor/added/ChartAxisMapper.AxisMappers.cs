@@ -1,17 +1,3 @@
-// Restored for the build: the two CoordinateMapper subclasses RenderPage builds (`new FlippedAxisMapper(renderScale, h,
-// l)` for drawn geometry, `new LinearAxisMapper(renderScale, h, l)` for the text buffers, whose transform callback is its
-// MapMatrix). Ported from the other copy's twin (005 CoordinateMapper.cs: OffsetMapper and BasicMapper over a base of
-// (int mag, double, double) = scaleFactor/offsetX/offsetY). Its members are declared in the order of this copy's
-// abstract members: ApplyStrokeOffset = ApplyTransform, BuildTransform(matrix, ref origin) = MapMatrix(matrix, ref
-// AffineMap), MapPoint, the X/Y maps = MapX/MapY, UnscaleX/UnscaleY = MapWidth/MapHeight (RenderPage starts the current
-// point at MapWidth(0)/MapHeight(0); HandleShowText turns a device x back with MapWidth). Origin (scale, x, y) =
-// AffineMap(Scale, OffsetX, OffsetY) (AffineMap(1, 0, 0) is the caller's neutral origin; the twin uses its first field
-// as both scales). The twin's matrix steps by what they must be for ApplyStrokeOffset to equal its X/Y maps: scale then
-// translate in output space (ScaleWithOffset, Translate); the origin's translate and scale act on the input side
-// (SetOffset, Scale); the two scaled fields are the matrix offsets.
-// Judgement: FlippedAxisMapper = OffsetMapper (x*s - offsetX, offsetY - y*s: flipped against the page, for the drawn
-// geometry of the page), LinearAxisMapper = BasicMapper (x*s, -y*s with the page offset carried by the matrix only, for
-// the text buffers RenderPage places through the callback). Alternative: swapped.
 internal sealed partial class ChartAxisMapper
 {
     private sealed class FlippedAxisMapper : CoordinateMapper

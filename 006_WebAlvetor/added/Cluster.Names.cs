@@ -1,8 +1,4 @@
-// Cluster's fields under the names its callers (TextLayoutBuilder, ExportSettings4, TextLine) use: Line = item (its
-// one TextLine: "a leaf wraps one TextLine"), Parent = parent (its one Cluster field, set by the grouping
-// constructor), ColumnBounds = childBoxes (its one BoundsRect2[]), Role (set by TextLayoutBuilder on the lines of a
-// region) / Label / Name (read back through TextLine.Page) = subtypeIdentifier (its one string field).
-// Not done: Id and HeaderRows/HeaderRowCount (two int slots for the two int fields cellSize/preferredSize), Header.
+// Cluster's fields under the names its callers use: Line, Parent, ColumnBounds and Role/Label/Name.
 internal sealed partial class Cluster
 {
 	public TextLine Line

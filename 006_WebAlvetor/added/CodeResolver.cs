@@ -1,7 +1,3 @@
-// Restored for the build: missing from every copy; its members follow from the callers. Every subclass
-// overrides the abstract members below. Priority: a public int field of the base (ElementDescriptor's constructor
-// assigns `Priority = priority`; ExportSettings4 reads `item.Priority` on any CodeResolver and skips items whose
-// priority is negative; it assigns a ChainTracker's from its running counter). ResolveCode: see its comment.
 internal abstract partial class CodeResolver
 {
     public int Priority;

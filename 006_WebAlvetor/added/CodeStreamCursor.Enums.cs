@@ -1,4 +1,3 @@
-// Restored for the build: enums nested in CodeStreamCursor, missing from every copy; their members are the names the code uses.
 partial struct CodeStreamCursor
 {
 	internal enum SeekMode

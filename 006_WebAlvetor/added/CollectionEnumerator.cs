@@ -1,6 +1,3 @@
-// Restored for the build: FieldCollection.GetEnumerator returns `new CollectionEnumerator(this)`, missing from every
-// copy. Written as the twin IndexedEnumerator (the bookmark list's enumerator, ImageGlue.NET9.3.cs): index from -1,
-// the count taken at creation (a changed length makes MoveNext throw), Current throws when not positioned.
 internal sealed class CollectionEnumerator : System.Collections.Generic.IEnumerator<FormField3>, System.Collections.IEnumerator, System.IDisposable
 {
 	public CollectionEnumerator(FieldCollection list)

@@ -1,5 +1,3 @@
-// Restored for the build: ShapeRenderer's style lookups (CameraWin.Support FindElementIndex/FindSegmentIndex) compare
-// a stored fill colour with `==`; a colour value is equal when its four bytes are.
 internal partial struct Color32
 {
     public static bool operator ==(Color32 a, Color32 b)

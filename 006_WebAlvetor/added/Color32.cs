@@ -1,5 +1,3 @@
-// Restored for the build: missing from every copy; its members follow from the callers.
-// Four bytes kept in call order: the callers pass the alpha first (FromBytes(alpha, red, green, blue)).
 internal partial struct Color32
 {
     public byte R;

@@ -1,4 +1,3 @@
-// Restored for the build: enums nested in ColorBuffer2, missing from every copy; their members are the names the code uses.
 partial class ColorBuffer2
 {
 	internal enum Payload

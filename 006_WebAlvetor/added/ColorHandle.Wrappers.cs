@@ -1,14 +1,6 @@
 using System;
 using WebAlvetor.IG.Internal;
 
-// Restored for the build: wrappers of entry points ColorHandle declares and wraps nowhere, under the names the code
-// calls. GetRed … GetBlack, GetName: the readers beside the channel/name setters (PdfColor's Red … Black and PatternName
-// getters). GetString(): the reader beside SetText (NColor_put_String; GetText formats the pointer, as its comment
-// says); tml() is that text (PaletteSettings writes each palette colour's text with its spaces made underscores).
-// tmg(): PdfColor's constructor takes a new native colour from it and fails when it is null; tmh(): the DrawColor setter
-// detaches the colour it lets go "by taking a copy" (`NativeColor = NativeColor.tmh()`): NColor_New, the one entry
-// point that returns a colour, on the holder's engine handle as NativeHandle.Create/lfs make transforms (no source /
-// this colour as the source); the handle registers a reference as ColorHandle(IntPtr) does.
 internal partial struct ColorHandle
 {
 	internal static ColorHandle tmg() {

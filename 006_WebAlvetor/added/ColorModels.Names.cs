@@ -1,28 +1,6 @@
 using System;
 using System.IO;
 
-// Restored for the build: the render options under the names the code's other generations use (ImageGlue7's XExport,
-// ImageGlue8/9's Image, PixMap, hermes, the obfuscated callers). The pairing, from the code:
-// - the older copy's render options (030 ABCpdf8 XRendering, whose option codes are listed in XMethod in the same order
-//   as LookupKeys2's keys here, each of the same value type) and the older XExport.PrepareForRendering (030 ImageGlue6),
-//   statement for statement the twin of ImageGlue7's: SaveQuality = Quality, TransparentColor = SetTransparentColor,
-//   SaveAlpha = UseAlpha, EmbedDotsPerInchX/Y = SetHRes/SetVRes, BitsPerChannel = BitsPerComponent, Depth = SetDepth,
-//   Palette = SetPalette, Author/Title/Comment/Interlace/Dither, NumTiffStrips = TiffStrips, TiffCompression =
-//   SetCompression, AntiAliasScene = AntiAlias; and Save(path)/Save(name, stream)/GetData(name)/GetBitmap() = SaveToFile/
-//   SaveToBytes/SaveToBitmap, DotsPerInch/X/Y = OutputResolution/Horizontal/Vertical (the same descriptions);
-// - the internal block Depth, Palette, Title, Author, Comment, Interlace, Dither, TransparentColor, TiffCompression,
-//   EmbedDotsPerInchX/Y sits on keys 092-103 (093 is the palette ApplyPalette writes; 094 is the key string of the
-//   bookmark Title; 101 is the one key added in between: JpegProgressive), which this class writes in its unused
-//   internal setters SetGamma(int), SetBackgroundValues, SetBackgroundColorSpace, SetBackgroundColor,
-//   SetBackgroundOpacity, SetReverseOrder, SetRenderMode, SetPaletteName, SetOutputResX/Y;
-// - ImageGlue8/9's Image.SetEncoderParameters are twins of each other (Transparent = SaveAlpha, Halftone = HalftoneText,
-//   SetOutputDpiX = SetOutputResolutionX, NumStrips = NumTiffStrips), and of XExport's;
-// - the obfuscated names follow the declaration order of this class's properties (anfh = 0 OutputResolution, anfi/anfj
-//   = 1/2 the horizontal/vertical resolution, anfo/anfp/anfq = 7-9 the three anti-alias switches, anfw = 15
-//   OutputQuality, angk = 29 AllowPageRotationChangesByPdf; each caller uses the type of that position: LayoutHelpers
-//   and ImageMapWriter compute the same 72/dpi scale from anfi/anfj and HorizontalResolution/VerticalResolution);
-//   __n50b4…(string, Stream) and __n148b…(string) are the one member of each signature.
-// Getters read the key their property's setter writes.
 internal sealed partial class ColorModels
 {
 	// The palette text handed in by the exporters; ApplyPalette takes it before the Palette property when not blank.

@@ -1,7 +1,3 @@
-// Restored for the build: WithOperands, abstract in ColorSpaceBase2, is missing from every subclass in every
-// copy. Each subclass keeps a private constructor (source, operands) that copies the source's settings and
-// hands the new operands to the base copy constructor, and nothing else calls it: WithOperands makes that copy.
-
 internal sealed partial class FontResource
 {
     public override ColorSpaceBase2 WithOperands(NumberedNode[] operands) { return new FontResource(this, operands); }

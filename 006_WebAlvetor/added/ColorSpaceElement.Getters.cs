@@ -1,10 +1,3 @@
-// ColorSpaceElement's element getter its Accept reads (PendingValue) and the code no longer declares,
-// written by the rule the element layer's other restored getters follow (see added/StyleRule.Getters.cs): it reads the
-// key Accept enters right before it with Element.GetElement and caches the result in the field of that type (here read
-// as a property); Element-typed: built by ElementFactory.CreateElement; Accept ends no open block for it: no reference
-// required. The array/atomic-array entries (NameList, FlagList, ItemList, SizeList; added by igsweep) take the flags of
-// the one inline example, ValueElement.CreateGroupArray, as igelem's getters do (see added/LayerElement.Getters.cs):
-// single value wrapped, items need not be references, no nulls; NestedElement is sealed: no factory.
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class ColorSpaceElement {

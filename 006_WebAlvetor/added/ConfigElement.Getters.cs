@@ -1,11 +1,4 @@
-// ConfigElement's element getters, which its Accept calls right after announcing each key and which the code no
-// longer declares (the whole element layer lost these accessors): cached field of the entry's type (declaration
-// order = Accept order), key = the one Accept announces before the call (the rule of added/StyleRule.Getters.cs).
-// Arrays, atomic arrays and dictionaries are read with Element's readers (GetArrayElement, GetAtomicArrayElement,
-// GetDictElement) with the flags of the one inline example, ValueElement.CreateGroupArray: a single value is wrapped,
-// items need not be references, nulls are not allowed (string arrays: Names; numbers: Numbers; booleans: Booleans).
-// Element-typed and base-typed entries (and items) are built with the creator the code's own uses show for that
-// type, else with ElementFactory.CreateElement, the general factory.
+// ConfigElement's element getters, which its Accept calls right after announcing each key.
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class ConfigElement {
@@ -17,10 +10,7 @@ internal sealed partial class ConfigElement {
 	internal Element GetPrefix() { if (Prefix == null) { Prefix = GetElement<Element>(ManifestStrings.ResolveString(-42023666), false, global::ElementFactory.CreateElement); } return Prefix; }
 	internal Element GetSuffix() { if (Suffix == null) { Suffix = GetElement<Element>(ManifestStrings.ResolveString(-42023743), false, global::ElementFactory.CreateElement); } return Suffix; }
 	internal Element GetBody() { if (Body == null) { Body = GetElement<Element>(ManifestStrings.ResolveString(-42045480), false, global::ElementFactory.CreateElement); } return Body; }
-	// The four entries whose Accept locals are written without a space (`ArrayElement<Element>P=GetChildren();`), which
-	// the scans missed: keys as announced, fields in declaration order; items Element-typed: CreateElement (lead
-	// decision 2; the static ClassCache.Factory the class keeps, filled by nobody now, shows one entry used a cached
-	// creator, but not which creator); string array: Names (lead decision 1).
+	// The four entries Accept reads: keys as announced, fields in declaration order.
 	internal ArrayElement<Element> GetChildren() { if (Children == null) { Children = GetArrayElement<Element>(ManifestStrings.ResolveString(-42071005), false, true, false, global::ElementFactory.CreateElement); } return Children; }
 	internal ArrayElement<Element> GetExtras() { if (Extras == null) { Extras = GetArrayElement<Element>(ManifestStrings.ResolveString(-42072043), false, true, false, global::ElementFactory.CreateElement); } return Extras; }
 	internal AtomicArrayElement<string> GetTags() { if (Tags == null) { Tags = GetAtomicArrayElement<string>(ManifestStrings.ResolveString(-42045463), true, AtomicTypes.Names); } return Tags; }

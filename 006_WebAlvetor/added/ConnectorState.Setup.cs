@@ -1,20 +1,5 @@
 using System;
 
-// Restored for the build: the three ways the linear-gradient brushes set this state up (LinearGradientBrush /
-// GradientBrush3 constructors), written from their callers: the gradient axis is the unit axis (0,0)-(1,0) mapped
-// through Transform (PageRenderer2 reads the end points so), the end colours are the two Anchors, Bounds the brush
-// rectangle (read back as the brush's Rectangle). The three forms follow the System.Drawing LinearGradientBrush
-// constructors these brushes reproduce (same parameter lists):
-// - SetArc(point1, point2, colour1, colour2): the axis from point1 to point2 (x' = ScaleX x + ShearX y + OffsetX,
-//   y' = ShearY x + ScaleY y + OffsetY: (1,0) lands on point2, the perpendicular keeps the length); Bounds = the
-//   rectangle the two points span; false ("reports failure as false") when the points coincide.
-// - SetFromOrientation(rect, colour1, colour2, mode): Horizontal left to right along the top edge, Vertical top to
-//   bottom, ForwardDiagonal upper left to lower right, BackwardDiagonal upper right to lower left; an empty rectangle
-//   or unknown mode gives the ArgumentException the caller throws (the other two forms throw it without detail).
-// - SetFromRotation(rect, colour1, colour2, angle, isAngleScaling): the axis at the angle (radians, clockwise from the
-//   x axis in the brushes' top-down space), scaled by the rectangle's width and height when isAngleScaling, spanning
-//   the rectangle (from the corner projecting lowest on the axis to the one projecting highest); false for an empty
-//   rectangle.
 internal partial class ConnectorState
 {
 	public bool SetArc(Point2D start, Point2D end, ref ColorValue startColor, ref ColorValue endColor)

@@ -1,14 +1,3 @@
-// Restored for the build: missing from every copy; its members follow from the callers.
-// The linear-gradient brush state behind LinearGradientBrush (ImageGlue8) and GradientBrush3 (ImageGlue9), the
-// sibling of GlyphState (the path-gradient state) under ObjectCloner: the brush transform (Transform:
-// AffineMatrix2, read and replaced through the brushes' Matrix; PageRenderer2 maps the unit axis (0,0)-(1,0)
-// through it to get the gradient's end points), the wrap mode (Style), the blend and interpolation data (Geometry:
-// ItemWeightSet, Cache: TransferCoefficients; null when unset), the rectangle (Bounds, read back as RectangleF),
-// the end colours (Anchors, pushed before drawing; PageRenderer2 requires two) and the gamma flag (IsLocked).
-// CopyTo (the brushes' Clone: "only native state is copied") copies them as GlyphState.Duplicate does: the arrays
-// and the blend/interpolation sets are copied so the two brushes do not share them.
-// Not written: SetArc / SetFromOrientation / SetFromRotation (the matrix each builds from points, a rectangle and
-// mode, or a rectangle and angle is not shown by the code).
 internal partial class ConnectorState : ObjectCloner
 {
 	public AffineMatrix2 Transform;

@@ -1,6 +1,3 @@
-// Restored for the build: ConsoleOutput's private Win32 declarations (missing from every copy), written from its one use
-// and the constants its comments name: CreateFileW as OpenFile (GENERIC_READ | GENERIC_WRITE, FILE_SHARE_READ |
-// FILE_SHARE_WRITE, OPEN_EXISTING, no attributes) and SetStdHandle(STD_OUTPUT_HANDLE = -11), with the Win32 values.
 using System;
 using System.Runtime.InteropServices;
 using Microsoft.Win32.SafeHandles;

@@ -1,8 +1,4 @@
-// ContainerElement12's element getters, which its Accept calls right after announcing each key and which the code no
-// longer declares (the whole element layer lost these accessors): cached field of the entry's type (declaration order =
-// Accept order), key = the one Accept announces before the call; the array read with GetArrayElement and the flags of
-// ValueElement.CreateGroupArray, Element entries and items built with ElementFactory.CreateElement (the rule of
-// added/StyleRule.Getters.cs and the other *.Getters.cs files).
+// ContainerElement12's element getters, which its Accept calls right after announcing each key.
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class ContainerElement12 {

@@ -1,8 +1,4 @@
-// ContainerElement15's element getters, which its Accept calls right after announcing each key and which the code no
-// longer declares (the whole element layer lost these accessors): cached field of the entry's type (declaration order =
-// Accept order), key = the one Accept announces before the call (the rule of added/StyleRule.Getters.cs); arrays read
-// with GetArrayElement and the flags of ValueElement.CreateGroupArray, Element items built with ElementFactory.CreateElement,
-// as in the other *.Getters.cs files.
+// ContainerElement15's element getters, which its Accept calls right after announcing each key.
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class ContainerElement15 {

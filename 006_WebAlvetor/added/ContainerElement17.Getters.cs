@@ -1,7 +1,4 @@
-// ContainerElement17's element getters (akui, akuk, akum), which its Accept calls right after announcing each key
-// (its locals are `var`, so the earlier scans left them): the rule of added/StyleRule.Getters.cs, the three element
-// fields in declaration order (IndexedListElement, then the two Elements); Element-typed: ElementFactory.CreateElement
-// (lead decision 2: no creator is shown for them); IndexedListElement: no subclass, no factory.
+// ContainerElement17's element getters, which its Accept calls right after announcing each key.
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class ContainerElement17 {

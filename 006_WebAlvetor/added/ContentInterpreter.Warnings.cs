@@ -1,7 +1,4 @@
-// Restored for the build: HandleOperator (and ContentStreamInterpreter's override) report an operator's warning as
-// AddWarning(parser, message, token.Operator, token.OperatorText); ContentInterpreter has AddWarning(parser, text)
-// and AddFormattedWarning(parser, format, argument) (one argument: the operator text). The four-argument form is the
-// same with the operator and its text as the two format arguments; the same five-warning cap and position prefix.
+// An operator's warning: the format with the operator and its text, under the same five-warning cap.
 abstract partial class ContentInterpreter
 {
 	protected void AddWarning(ContentStreamParserBase parser, string format, ContentOperator op, string operatorText) {

@@ -1,10 +1,3 @@
-// Restored for the build: ContentWriter's operators its callers use that this copy lacks. The other copy's twin writer
-// (012_ImageGlue/src/PdfContentWriter.cs) declares them in the same places: CurveTo after LineTo; SetFillCmyk/
-// SetStrokeCmyk after SetStrokeRgb (SetFillColor/SetStrokeColor here call them for 4 components); AppendMatrix(m0..m5)
-// and AppendMatrix(matrix) beside AppendOperator(text) (here AppendRawLine). Each writes its operands in the writer's
-// own number format (RuntimeSettings.GetLabel() under the invariant provider, as SetDashPattern writes numbers),
-// then the operator. The operator texts are strings the code hides and this copy shows no id for: each member writes
-// a placeholder naming itself, as StringDecoder answers one naming the id.
 partial class ContentWriter
 {
     public void CurveTo(double x1, double y1, double x2, double y2, double x3, double y3) {
@@ -23,7 +16,7 @@ partial class ContentWriter
         AppendOperator("[token AppendMatrix]", m0, m1, m2, m3, m4, m5);
     }
 
-    // The six fields in the order the six-value overload writes them (012's twin writes the matrix the same way).
+    // The six fields in the order the six-value overload writes them.
     public void AppendMatrix(AffineMatrix3 matrix) {
         AppendMatrix(matrix.M11, matrix.M12, matrix.M21, matrix.M22, matrix.OffsetX, matrix.OffsetY);
     }

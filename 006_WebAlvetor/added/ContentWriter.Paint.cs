@@ -1,21 +1,3 @@
-// Restored for the build: ContentWriter.WritePaint (StyledElementBase: a gradient fill or stroke), missing here. The
-// other copy's twin writer declares it as AppendPaintedShape with its helper BuildShading (012_ImageGlue/src/
-// PdfContentWriter.cs); this is that code over this copy's types, member for member:
-// - the writer's tables: its x/y opacity destinations are UseLineWidth/UseFontSize here (Finish registers them first
-//   and second in both copies; the same rounding and "nothing while empty and >= 1" rule), its object destinations
-//   otherResources (NamedResource.extra = ObjectRef), its resources pendingEntries (Key/Value), its two counters
-//   nameCounter.nextId (NextResourceName) and nameCounter.reserved (the object counter);
-// - the paint (ShapeSource) is ContainerElement13: its stops GetNormalizedBoxes() (ScaledBox: colour GetHyperlink(),
-//   opacity GetSize() (-1 when none was given), offset GetScale()), its matrix GetTransform(), its box
-//   GetStyleOptions() (XRect2 Text/Left/Bottom/Width/Height); the axial paint (two points) is ToneCurveSampler
-//   MinX/MinY/MaxX/MaxY, the radial paint (focal point with radius 0, then centre and radius) is GradientElement3
-//   GetEndX/GetEndY, 0, GetStartX/GetStartY/GetScale (SVG's fx/fy default to cx/cy: end = focal);
-// - the document calls: AddObject(text), SetInfo(id, key, value); hidden strings whose twin statement in this copy
-//   shows the id keep it (the resource key prefix/suffix -42220472/-42071614, the content key -42186374, the name
-//   reference suffix -42028360).
-// Every other text of these two methods is hidden and this copy shows no id for it: each answers a placeholder naming
-// its part, followed by that part's arguments in order (numbers in the writer's format), as StringDecoder answers a
-// placeholder naming the id.
 using System;
 using System.Collections.Generic;
 using System.Text;

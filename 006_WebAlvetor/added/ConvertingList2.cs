@@ -1,10 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 
-// Restored for the build: missing from every copy; written from its callers (PathGeometryAdapter): a live list
-// of T over a storage list of T2 (a segment's own Points), converting each element through the adapter T4 on
-// every read and write, so edits reach the storage at once (the value-type counterpart of ConvertingList, which
-// caches converted reference elements).
 internal sealed partial class ConvertingList2<T, T2, T3, T4> : IList<T> where T3 : IList<T2> where T4 : IStoreConverter<T, T2>
 {
 	internal T3 storage;

@@ -2,11 +2,6 @@ using System;
 using System.IO;
 using System.IO.Compression;
 
-// Restored for the build: missing from every copy; its members follow from the callers.
-// The inflating stream of a compressed movie (PdfDocumentReader.PrepareDecoding, the ImageGlue8 reader) and of a
-// zlib bitmap body (CompressedStreamReader.Inflate): a DeflateStream that keeps a logical position, because
-// RecordParser.ReadTag measures each record by the reader's stream Position and a DeflateStream has none. The
-// position counts the bytes read, starting from SetPosition (8: the uncompressed header already consumed).
 internal sealed class CountingDeflateStream : DeflateStream
 {
 	private long position;

@@ -1,14 +1,5 @@
 using System;
 
-// Restored for the build: ported from the older copy's FlashWrite Edge (030_WebAlvetor/src/WebAlvetor/FlashWrite/
-// Edge.cs), the SWF edge this stage is (rule 1):
-// - SplitCubic / ApproximateCubic(start, control0, control1, end, out c0..c3) = Edge.FromCubicBezier: one coordinate of a
-//   cubic approximated by four quadratics, given as their four controls (cep and ChartAxisMapper put the on-curve points
-//   at the midpoints of consecutive controls, "split into four quadratics").
-// - hmr(start, offsetX, offsetY) = Edge.GetCoordinateDifferenceBitCount(point, translateX, translateY): the signed bits
-//   the edge's deltas need, counting the translated start point (a move-to writes it as an absolute value);
-//   CameraWin.GetMaxExtent takes the maximum over a frame's stages from the previous stage's end point.
-//   StaticMath.GetMaxForBitCount / GetBitCount are NumericHelper.TrackExtremum / CeilingLog2Scale.
 internal sealed partial class CurveBuilder
 {
 	public static void SplitCubic(double start, double control0, double control1, double end,

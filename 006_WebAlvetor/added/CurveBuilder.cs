@@ -1,21 +1,5 @@
 using System;
 
-// Restored for the build: missing from every copy; its members follow from the callers.
-// cep's outline writer: one reusable edge (a PathSegment) that ReadPathSegment fills from the native glyph outline
-// (SetX/SetY the end point, SetControlX/SetControlY the quadratic control, SetIsLine) and hands to
-// ChunkEncoder.AppendOperator; GetPoint/GetX/GetY read the current point back (the move-to point, a cubic's start).
-// Write emits the SWF edge record (SWF file format: StraightEdgeRecord / CurvedEdgeRecord: TypeFlag 1,
-// StraightFlag, NumBits - 2 in 4 bits, then a general line's two deltas, or GeneralLineFlag 0, VertLineFlag and one
-// delta, or a curve's control and anchor deltas); PackedBitWriter's three WriteBounded overloads (one, two and four
-// values, clamped to 17 bits, the widest NumBits allows; used nowhere else) are those three field sets. The cursor
-// advances by the deltas actually written. Not written: SplitCubic (the cubic-to-four-quadratics split: the
-// control points it chooses are not shown).
-// The same edge is the shape exporter's stage (LayerStack.AddStage returns it as `oe`, ChartAxisMapper keeps it as
-// PathStage: global aliases): the same setters (SetStraight = SetIsLine), hms(start)/hmo()/hmt(writer, ref scale,
-// ref cursor) = GetBounds/GetEndPoint/Write (LayerStack measures and writes its stages exactly as ChunkEncoder
-// does), SetPoint(p) a straight edge to p. A new edge is straight: ChartAxisMapper.EmitRectangle sets only the end
-// point of each side, and every curve first clears the flag. Not written: hmr (the edge's extent in bits from a
-// given origin and offset, which LayerStack turns into the record's scale: its measure is not shown).
 internal sealed partial class CurveBuilder : PathSegment
 {
 	private double x;

@@ -1,12 +1,6 @@
 using System;
 using System.Reflection;
 
-// Restored for the build: missing from every copy; written from its callers. The call site of one worker instance:
-// ObjectPool keeps one per pool entry (constructed with the pool's own context, factory, options and request token)
-// and ServiceProxy wraps one alone. It is a ProxyBase (ServiceProxy hands it to InterfaceProxy.Create). The instance
-// runs in this process when the options ask for it (JobPriority.High: GeckoRuntime makes no launch spec then) through
-// DeferredInvoker, else in a worker process through RemoteProcessProxy; the invoker is made and started on the
-// first call (IsCompleted tells whether it is running; Initialize, ServiceProxy.Close, drops it).
 internal sealed partial class DeferredCallSite : ProxyBase
 {
     /// <summary>

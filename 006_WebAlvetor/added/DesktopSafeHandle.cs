@@ -1,7 +1,3 @@
-// Restored for the build: the desktop handle NativeHandleScope2 switches the thread to, ported from the other copy of the
-// library (030_WebAlvetor/src/WebAlvetor/TaskGarden/Windows/SafeWindowDesktopHandle.cs: the same (handle, ownsHandle)
-// constructor, zero and -1 invalid, released with CloseDesktop; user32 CloseDesktop declared here, as that copy's
-// WindowDesktop helper is missing too).
 using System;
 using System.Runtime.InteropServices;
 using Microsoft.Win32.SafeHandles;

@@ -4,16 +4,6 @@ using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 
-// Ported from the other copy (015_WebAlvetor/src/DiagnosticReportWriter.cs, built there by Downloader.SaveDocument as
-// `new DiagnosticReportWriter(this); writer.Write(); writer.SaveReport(saveTo)`, the statements ResourceDownloader.
-// DownloadFile writes with BuildReport): a multipart text file of the downloader's entries, the primary one first.
-// Names by the twin statements of 015 HttpResourceLoader and 006 PageDownloader (`if (downloader.ablm == null)
-// downloader.ablm = RequestUri.AbsoluteUri; downloader.abll.Add(…)` / `if (downloader.SavedName==null)
-// downloader.SavedName=CurrentUri.AbsoluteUri`, `i.wje = b.ContentType` / `entry.Label=response.ContentType`):
-// Downloader = ResourceDownloader, abll = Files, ablm = SavedName (the first page's address), DownloadEntry =
-// EncodedText (wjc = Data, wjd = TextEncoding, wje = Label). The header and part texts are hidden strings in the
-// other copy and this copy shows no id for them: each answers a placeholder naming itself (lead decision). The other
-// copy's text encoder for decoded entries (ajg.obk) is in no copy: such entries are written as decoded text.
 internal sealed class DiagnosticReportWriter
 {
 	private string boundary;

@@ -1,7 +1,3 @@
-// DictElement's value reader, called by TryGetValue and the value enumerator as GetElement(atom, key) and
-// declared nowhere: ArrayElement's item reader (the older copy's ArrayElement<T>.GetItem, 030_WebAlvetor)
-// with the key in place of the index, over this class's storage-mode factory and its _cache (the two-way
-// check is left out: which of DictElement's flags carries it is not shown).
 using WebAlvetor.IG.Atoms;
 
 namespace WebAlvetor.IG.Elements

@@ -1,7 +1,3 @@
-// Restored for the build: the ActionScript Divide operation (opcode 13, OperatorKind.Divide), missing from every copy;
-// ActionReader's opcode table builds it. Written as MultiplyOperator (opcode 12) with the quotient: both operands
-// converted to numbers, left then right, the first error stops it, IEEE division (x/0 gives Infinity or NaN). Its name
-// text (ToString) is a hidden string the code does not show, so it is not written.
 internal sealed class DivideOperator : Operation {
     public DivideOperator() {
     }

@@ -1,11 +1,5 @@
 using System;
 
-// Restored for the build: the document's page/text/shape calls its callers make (AddPage, AddText, FrameRect,
-// FillRect, AddOval, AddPolygon, Delete) and its current transformation under the two names callers read
-// (Transform, Matrix). Written after the same methods of the older Doc in 030_WebAlvetor (ABCpdf/Doc.cs: each
-// hands on to the native document and returns the new object's id), over the NDoc entry points NativeHandle5
-// declares. The transformation is DefaultTransformation ("The current default transformation"), the
-// document's one AffineTransform.
 internal partial class Document2
 {
     /// <summary>

@@ -1,5 +1,3 @@
-// Restored for the build: the document's object-info accessors (the Doc GetInfo/SetInfo/AddObject calls),
-// missing from every copy; the callers name them in several ways, all kept here, all going to the native handle.
 using System.Globalization;
 
 internal partial class Document2

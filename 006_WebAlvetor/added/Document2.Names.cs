@@ -1,11 +1,4 @@
 using System;
-// Restored for the build: other generations of the code read the document's members under other names
-// (as Document2.Info.cs keeps for GetInfo/SetInfo); these forward them. The pairing is shown by the code:
-// ImageGlue8/9 write the page size with `SetInfo(CurrentPage, <key -42375306>, PageSize.Text)` in one file and
-// `FixValue`/`Mark(CurrentPage, …, PageSize.Text)` in the other; `IndirectObjectStore[CurrentPage] as PageRef`
-// is written `Objects[CurrentPageId] as PageRef`, and ColorSpaceConverter takes either as its collection;
-// Color/CurrentColor are the one PdfColor (DrawColor), FontId the CurrentFontId setter; GetEntryText/GetEntryInt
-// have GetInfo/GetInfoInt's (id, key) form.
 internal partial class Document2
 {
     public ObjectCollection Objects { get { return IndirectObjectStore; } }
@@ -19,32 +12,7 @@ internal partial class Document2
     public void Mark(int id, string type, string value) { SetInfo(id, type, value); }
 }
 
-// More names of the same members (igpdf), each paired by the one member of the callers' signature or by the twin
-// statements of the other generations:
-// - LayoutText(text, size, char/word spacing, ...): the one (string, 3 doubles, 2 bools, double) member;
-// - AddImageObject(image, 3 flags): the one (ManagedImage, bool, bool, bool) member (ImageGlue8 `_AddXImageToPdf`);
-// - AddObject: FontObject writes `CloneObject(GetEntry(id, <key -42186180>))` where CharsetEncoder writes
-//   `__n1054…(__n70ff…(root, <same key>))` (__n70ff… = GetInfo); PageRenderer2 and DrawingRecorder (AddName) hand it
-//   object texts built from format strings and read the new id;
-// - AddPage: `CurrentPage = X()` after sizing the page: ImageGlue7 Canvas writes AddPage(), ImageGlue8 NewCanvas(),
-//   ImageGlue9 NewElement(), PageRenderer2/RasterImageBase __n8c38…() (with a page position once), WriteContext CreatePage();
-// - AddImage(ManagedImage): RasterImageBase draws the loaded image into the sized rectangle (AddImage and
-//   AddImageObject(ManagedImage) do the same: both hand on to AddImageObject(image, preserve transparency));
-// - AddImageDoc = AddImage(Document2, page, rect) ("add a page of another document into the target rectangle");
-//   AddDocumentPages = the internal ImportPage(Document2, int, XRect2, bool, bool, double?, bool);
-// - ShapeDrawer2 (ImageGlue7) and csharp_mismatch (ImageGlue6) draw rectangles as twins: FillRoundRect /
-//   FillRectangle(rx, ry) = FillRect(double, double), StrokeRoundRect / FrameRectangle(rx, ry, true) =
-//   FrameRect(double, double, bool); DrawOval(bool) = AddOval, DrawPath(points text, bool) = AddPolygon; the pattern
-//   calls `SetFillPattern(AddPattern(image))` / `GetFillPattern() != 0` are `SetLayer(ReadObjectAt(image))` /
-//   `GetLayer() != 0` there (SetLayer puts the native pattern id, NDoc_PutPatternID; GetCapacity reads it back);
-// - Font = the CurrentFontId setter (the older copy's Doc.Font, 030 ABCpdf/Doc.cs, is the current font id);
-// - RenderText(format, bool) = GetPageText(PageRef.TextFormat, bool), the one member of that signature;
-// - Data / FinalizeTarget(pixmap) (ImageGlue8 / ImageGlue9 Bitmap twins: the pixmap written at page size) =
-//   AddXObject(PixMap), the one member taking a PixMap;
-// - the (id, key) info readers and writers under the adapters' names (ReadOptions' IDocumentAccess, AtomAccessor,
-//   CGK, FormDocument, XSettings, ImageGlue.NET9.2, ColorModels, ImageGlueHelpers, XpsDocumentWriter, WriteContext,
-//   ImageSourcePlugin): string readers = GetInfo, int readers = GetInfoInt, bool readers = ReadBool (Document2.TypedInfo.cs), writers =
-//   SetInfo of the value's type (each the one member of that signature).
+// More names of the same members, under which their callers reach them.
 internal partial class Document2
 {
     public double __n6fe98f59a2616d5eb37d24dc(string text, double size, double charSpacing, double wordSpacing, bool kerning, bool bold, double maxWidth) { return LayoutText(text, size, charSpacing, wordSpacing, kerning, bold, maxWidth); }
@@ -107,7 +75,7 @@ internal partial class Document2
     public void SetMetadata(int id, string key, string value) { SetInfo(id, key, value); }
 }
 
-// More names (igpdf): Form = FormFields (the one FormDocument member; ImageGlue.NET9.9 reads `Document.Form.Fields`);
+// More names: Form = FormFields (the one FormDocument member; ImageGlue.NET9.9 reads `Document.Form.Fields`);
 // FontCache = the native document (TextOnPathLayout takes a NativeHandle5 as its source; Document2's one NativeHandle5);
 // Clear = Reset ("Clear the previous document state, and start a new one"; ImageBitmap clears the canvas and reads
 // it again); gut(n) = the page object of page number n (NullableHelper walks 1..PageCount and reports a missing

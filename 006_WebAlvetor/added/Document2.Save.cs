@@ -1,9 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-// Restored for the build: ToBytes() calls ToBytes(null), the byte-array form beside ToStream(callback): the same
-// steps as ToStream (PrepareForSave, then the native save buffer through ImageGlueHelpers.ReadBuffer), copied into
-// a managed array and the native block released, as ImageCodec.GetBytes copies and commits its render buffer.
+// The document saved into a byte array, by the same steps as ToStream.
 internal partial class Document2
 {
 	internal byte[] ToBytes(NativeCallDispatcher.DispatchCallback a)

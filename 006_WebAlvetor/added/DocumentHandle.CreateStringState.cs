@@ -1,11 +1,5 @@
 using System;
 
-// Restored for the build: DocumentHandle.ReadString hands `c.Fill` to string.Create (SpanAction<char, DocumentHandle>).
-// ReadString's caller (ObjectCollection: the text between an entry's start and its header, "read directly from the
-// file") reads the file's own bytes: Fill reads Length bytes at Offset through NSoup_GetUnderlyingStreamData (declared
-// in DocumentHandle's NativeMethods, wrapped nowhere; its parameter list is position, length, buffer) and writes each
-// byte as one char. Branches as GetCount picks them (the "2" name is this entry's 64-bit import). The entry's last
-// (ref char) argument is not read by the code anywhere: a local is passed.
 internal partial struct DocumentHandle
 {
 	private sealed partial class CreateStringState

@@ -1,11 +1,3 @@
-// Restored for the build: wrappers of the object-store entry points this struct declares and nothing wrapped,
-// under the names their callers use: GetObject/GetItem(index, callback) = NSoup_get_Item (ImageGlueHelpers.
-// FetchEntry, ObjectCollection.GetRawObject), SetItem(index, thing) = NSoup_put_Item (the ObjectCollection
-// indexer), RemoveItem(index) = NSoup_Remove, GetFilteredObject(index, recursive, kinds, count) =
-// NSoup_GetOfType (FetchFilteredEntry), FillRevisionOffsets(revision, offsets, count) = NSoup_GetRevisionEOFs.
-// The 32-bit and 64-bit names of each pair differ from entry to entry: each call below takes the name whose
-// DllImport names the library of its branch (see GetCount's note). Handles returned are owning (Commit
-// releases them), as NativeHandle5 builds the handles it fetches.
 using System;
 
 internal partial struct DocumentHandle

@@ -1,10 +1,3 @@
-// Restored for the build: wrappers of the object-store entry points this struct declares and nothing wrapped, under
-// the names their callers use (each entry point's parameter list is the callers'): GetRevisionRange(ref, ref, ref)
-// = NSoup_get_Revisions (this struct's GetRevisionRange(ref a) calls it with two more zeros; ObjectCollection's attach
-// expects -2 from it), ResolveOffset(position, out error) = NSoup_GetXREFPosFromEOF, ReadEntry(source, mode, offset,
-// out found, 5 x ref long, out error) = NSoup_GetXREFFromPos (the native source and the returned reference wrapped
-// as NativeRef, the found cross-reference object as an owning NativeThingHandle, as GetObject builds its handles).
-// As GetCount's note says, the 32-bit name of each pair is the one whose DllImport names the 32-bit library.
 internal partial struct DocumentHandle
 {
     public int GetRevisionRange(ref long first, ref long second, ref long third)

@@ -1,8 +1,4 @@
-// DocumentSection's five name-list getters, called by their obfuscated names (its Accept and GetKeyKind): each is the
-// AtomicArrayElement<string> field Accept hands to VisitNames right after announcing its key: lpa = GroupNames
-// (-42031660), lpg = FilterNames (-42024203), lpi = SortNames (-42022410), lpk = ColumnNames (-42026435),
-// lpm = KeyNames (-42023050); read as the other added/*.Getters.cs read string arrays (GetAtomicArrayElement, a
-// single value wrapped, AtomicTypes.Names).
+// DocumentSection's five name-list getters, each the string array Accept hands to VisitNames after its key.
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class DocumentSection

@@ -1,12 +1,5 @@
 using WebAlvetor.IG.Internal;
 
-// Restored for the build: EffectHandle's wrappers of the entry points its EffectNative class declares and nothing wraps,
-// under the names ImageEffect calls (parameter lists and names agree one for one): Create(name) = NEffect_NewFromString
-// on the holder's engine handle (as the other handle factories make their objects; the private constructor takes the
-// reference Commit releases), GetLabel = NEffect_get_Description, GetParameterTable = NEffect_get_Parameters (the table
-// ImageEffect parses), SetParameter(key, value) = NEffect_ApplyParameter (a non-empty result is the error text),
-// Apply(bitmap) = NEffect_Apply on the pixmap object's native pointer, GetEffectList() = NEffect_GetNames (the
-// tab-separated effect names).
 internal partial struct EffectHandle
 {
 	public static EffectHandle Create(string name) {

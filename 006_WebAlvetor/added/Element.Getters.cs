@@ -1,8 +1,3 @@
-// The reader beside Element's SetElement and the getter of the cached uriAction, which the code calls
-// (GetUriAction in Element.Accept and the elements) but no longer declares: ported from the older copy's Element (030_WebAlvetor ABCpdf11/Elements/Element.cs:
-// its bkkm reader and the bkla getter over the one key GetKeyKind marks Special), and ICloneable.Clone, which
-// Element declares but does not implement: the older copy's `Clone() => bkju<Element>(this, bkiv())`, i.e.
-// CloneElement with the element's own first bool (GetOwnsAtom, the same place in both copies).
 using WebAlvetor.IG.Atoms;
 
 namespace WebAlvetor.IG.Elements
@@ -55,10 +50,7 @@ namespace WebAlvetor.IG.Elements
             return uriAction;
         }
 
-        // The dictionary reader beside GetArrayElement/GetAtomicArrayElement, which the elements' dictionary
-        // entries need and the code no longer declares: the older copy's bkkq (030 Element.cs), which reads the
-        // dictionary itself without reference check or factory and hands both to it for its values (bkfc/bkff =
-        // DictElement's SetStorageMode/SetSorted, its factory and the bool declared after it, in that order).
+        // The dictionary reader beside GetArrayElement/GetAtomicArrayElement: it hands the dictionary the factory and flag.
         internal DictElement<T> GetDictElement<T>(string key, bool requireReference, Element.ElementFactory factory) where T : Element, new()
         {
             DictElement<T> dictionary = GetElement<DictElement<T>>(key, false, null);
@@ -69,7 +61,7 @@ namespace WebAlvetor.IG.Elements
             }
             return dictionary;
         }
-        // Its setter, the older copy's bkkr: stores the dictionary with SetElement and hands it the same factory and flag.
+        // Its setter: stores the dictionary with SetElement and hands it the same factory and flag.
         internal DictElement<T> SetDictElement<T>(string key, bool requireReference, Element.ElementFactory factory, DictElement<T> value) where T : Element, new()
         {
             SetElement<DictElement<T>>(key, false, null, value);
@@ -80,9 +72,7 @@ namespace WebAlvetor.IG.Elements
             }
             return value;
         }
-        // The array-item reader beside SetElementAt, which the array-based elements (the colour spaces) need and the
-        // code no longer declares: the older copy's bkko (030 Element.cs): the item at the index, a direct value where a
-        // reference is required only reported, built with the factory (the index as its state), a failure reported.
+        // The array-item reader beside SetElementAt: the item at the index, built with the factory (the index as its state).
         internal T GetElementAt<T>(int index, bool requireReference, Element.ElementFactory factory) where T : Element, new()
         {
             if (GetArray() == null)
@@ -110,11 +100,7 @@ namespace WebAlvetor.IG.Elements
             }
             return element;
         }
-        // The widget view of the element's own dictionary, which CompositeElement5 (a field, whose dictionary doubles as
-        // its widget annotation when merged) reads as base.GetAttributedElement() and which is declared nowhere: the
-        // older copy's Element keeps, beside bkkw (this copy's GetBindingElement), two readers of this shape (bkkx/bkky:
-        // top-level elements only, the same atom built with a creator, parented to this element); the creator here is
-        // CreateNamedFieldElement, the one that returns AttributedElement (for a widget dictionary only).
+        // The widget view of the element's own dictionary (a field's dictionary doubles as its widget annotation when merged).
         internal AttributedElement GetAttributedElement()
         {
             if (GetParent() != null)

@@ -1,10 +1,4 @@
-// ElementArray's (the number-tree node's) entry getters, which its Accept calls right after announcing each key
-// and NameOrNumberTree reads and writes as GetKids/SetKids, GetNumbers/SetNumbers, GetLimits/SetLimits; none is
-// declared any more. As GroupElement20's (added/GroupElement20.Getters.cs): cached fields in Accept's order,
-// Element's readers with the flags of ValueElement.CreateGroupArray, items built by the node's own creators
-// (CreateChildNode for kids, CreateEntry for the key/value pairs, both taking the index state); the limits are
-// the integer keys (Numbers). gvf/gvg (StructureTree: the parent tree's ArrayElement<Element>) = the one entry of that
-// type, the pairs (GetNumbers/SetNumbers).
+// ElementArray's (the number-tree node's) entry getters: kids, numbers and limits, cached in Accept's order.
 using System.Collections.Generic;
 using WebAlvetor.IG.Elements;
 

@@ -1,5 +1,4 @@
-// Restored for the build: RecordParser fills a clip-event record's flags as SetFromUInt16 (files before version 6,
-// a 16-bit field) and SetFromUInt32 (a 32-bit field): SetUShort and SetUInt.
+// A clip-event record's flags from a 16-bit (files before version 6) or 32-bit field.
 internal partial struct ElementEventFlags
 {
   public void SetFromUInt16(ushort value) => this.SetUShort(value);

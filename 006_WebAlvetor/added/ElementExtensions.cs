@@ -1,19 +1,3 @@
-// Restored for the build: missing here; the 015 rendition holds it (015_WebAlvetor/src/ElementExtensions.cs), ported
-// under this copy's names. Twin statements fix them: 006 ElementTransformHelper is 015 DocumentMerger (SectionElement =
-// SvgDocument; its kids fdm()/fdn() = GetKids()/SetKids(), parent fdh() = SetParent; VisitElements called alike),
-// 006 jiwpiior CellEntry is 015 Interop_3 SortEntry (GetOwnerInfo = GetElementBinding, FindFirstValue =
-// ExtractFirstValue, the entries fdo() = GetElements(), MarkupAnnotation = AnnotationColorElement, ajtz() = GetRect(),
-// Rectangle2.vmb(GetValues()) = XRect2.FromValues(GetCoordinates()), SelectionRange = StructureTree), 006 sv.ex reads a
-// structure element's page as itm().GetOwningDocument() as PageRef (015: fdk().algq() as Page2). The parent getter
-// fdg() is iti() (PageRenderer reads an element's structure parent so); FindOwnerInfo's retry test range.agxv() is
-// StructureTree.TryFlatten (its one bool() member: binds the pages into the tree, after which the search is run again).
-// MoveToParent/MoveToParentAt are ReparentElement (PageRenderer moves an element's kids to its parent at its position,
-// then detaches it with a null parent). SetValueElement = 015 SetEntryValue: the annotation's "kind" of 015 is this
-// copy's Caption (RevisionEditor sets `SetValueElement(a, h).SetCaption(ResolveString(-42029623))` where 015's twin
-// DocumentRenderer sets the kind, and -42029623 occurs only in AnnotationColorElement.Accept's list of accepted Caption
-// values); the default kind 015 matches and sets (its 1990499527) has no id shown in this copy, so it is a placeholder
-// naming itself. Its list setter (015 fdp) is SvgDocument.SetElements and the rectangle setter (015 ajua) is
-// AnnotationColorElement.SetAppearanceElement, the setter of the RectangleElement entry GetRect() reads.
 using System;
 using System.Collections.Generic;
 using WebAlvetor.IG.Atoms;

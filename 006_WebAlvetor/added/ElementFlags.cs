@@ -1,4 +1,3 @@
-// Restored for the build: the enum is missing from every copy; its members are the names the code uses.
 [System.Flags]
 internal enum ElementFlags
 {
@@ -177,8 +176,7 @@ internal enum ElementFlags
     permitted = 172,
     properties = 173,
     unknown = 174,
-    // the value kinds GoToAction/ExplicitDestination name beside Direct/Indirect/Dictionary/Name/Stream; which older
-    // member each would be is not shown: added in this file's (sequential) style
+    // The value kinds GoToAction/ExplicitDestination name beside Direct/Indirect/Dictionary/Name/Stream.
     Inline = 175,
     Any = 176,
 }

@@ -1,7 +1,4 @@
-// ElementGroup3's element getters, which its Accept calls right after announcing each key (its locals are `var`, so
-// the earlier scans left them): the rule of added/StyleRule.Getters.cs, fields in declaration order (three Element
-// entries, then the Element array), Element-typed: ElementFactory.CreateElement (lead decision 2; no creator is shown
-// for them), the array with the flags of ValueElement.CreateGroupArray (lead decision 1).
+// ElementGroup3's element getters, which its Accept calls right after announcing each key.
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class ElementGroup3 {

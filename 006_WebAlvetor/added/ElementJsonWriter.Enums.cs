@@ -1,4 +1,3 @@
-// Restored for the build: enums nested in ElementJsonWriter, missing from every copy; their members are the names the code uses.
 partial class ElementJsonWriter
 {
 	internal enum StringId

@@ -1,8 +1,3 @@
-// Restored for the build: missing from every copy. The code reads it from SWF tag headers ((ElementKind2)(tagHeader >> 6)),
-// so the tag names carry their SWF tag codes; the other names the code uses under this type follow after them.
-// Image / Source / Object are the kinds the JPEG bitmap records report (ContentStreamSource from ReadBits, FixedKindSource
-// from ReadBitsJpeg3, ObjectKind from ReadBitsJpeg4), which ShapeRenderer.CreateImage dispatches on as DefineBits /
-// DefineBitsJpeg3 / DefineBitsJpeg4: they carry those tag codes.
 internal enum ElementKind2
 {
     End = 0,

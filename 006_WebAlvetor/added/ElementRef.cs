@@ -1,6 +1,3 @@
-// Restored for the build: missing from every copy; its members follow from the callers (ActionResolver's font
-// records): the resolved queue of a font. ElementRefHolder is the list's match predicate, as TargetState.StateHolder:
-// the same font when the queues' source objects are the same (the records are counted by that object's id).
 internal partial struct ElementRef
 {
 	public OperationQueue Owner;

@@ -1,10 +1,5 @@
 using System.Collections.Generic;
 
-// Written from its one user, CffFontReader: the predefined tables of the public CFF format (the standard strings,
-// the ISOAdobe/Expert/ExpertSubset charsets, the Standard/Expert encodings) and the glyph-name/Unicode map. The code
-// shows none of their texts (it hides even ".notdef", SID 0): each entry answers a placeholder naming the table and
-// the index, as StringDecoder answers one naming a hidden string's id. Only the CFF specification's table sizes are
-// used: 391 standard strings, charsets of 228/165/86 glyphs after .notdef, 256 encoding codes.
 internal static class EmptyHolder
 {
 	// standard strings by SID (GetStringById: SIDs below the count, then the font's String INDEX)
@@ -25,7 +20,7 @@ internal static class EmptyHolder
 	// encoding 1 (Expert), by code
 	public static readonly string[] aenn = Placeholders(nameof(aenn), 256);
 
-	// glyph name -> Unicode code, and Unicode character -> glyph names: their names are not shown, so no entries
+	// glyph name -> Unicode code, and Unicode character -> glyph names: no entries
 	public static readonly Dictionary<string, ulong> aent = new Dictionary<string, ulong>();
 
 	public static readonly Dictionary<char, string[]> NamesByHash = new Dictionary<char, string[]>();

@@ -1,9 +1,7 @@
 using System;
 using WebAlvetor.IG.Internal;
 
-// Restored for the build: the password getters beside SetPassword/SetOwnerPassword (DocumentEncryption's
-// UserPassword/OwnerPassword are read by its StateString): wrappers of the declared, unwrapped
-// NEncryption_get_Password / NEncryption_get_OwnerPassword, in the style of GetEncryptionType.
+// The password getters beside SetPassword/SetOwnerPassword.
 internal partial struct EncryptionHandle
 {
 	public string GetPassword()

@@ -1,7 +1,3 @@
-// Restored for the build: ExcelAutomation.WorkbookHandle implements IScopedSession but lacks its OpenSession(path, options), the
-// export of the open document to the requested format (AutomationHost's twin saves under the guard with the
-// format ExportOptions2 gives for its product; ExportOptions2 has the Excel host's format getters, used nowhere else).
-// The Excel host's export call (its member name and arguments) is not in the code: it fails plainly.
 internal sealed partial class ExcelAutomation
 {
 	private sealed partial class WorkbookHandle

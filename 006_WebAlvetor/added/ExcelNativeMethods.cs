@@ -1,19 +1,3 @@
-// Restored for the build: the library's Win32 helpers (missing from every copy), written from their 32 calls and the
-// public Win32 API each call's parameter list is:
-// - GetWindowThreadProcessId (user32; the Office hosts read the process id of the application window they found),
-//   ShowWindow (user32) with SW_HIDE = 0, named ShowCommand.Hide by AutomationHost and ShowWindowCommand.Hide by
-//   WorkbookSession;
-// - GetModuleHandle / GetModuleFileName (kernel32; a zero module handle gives the host executable's path, as the
-//   caller notes), LoadLibrary / GetProcAddress / FreeLibrary (a zero handle or address = not found), taken through
-//   .NET's NativeLibrary, which makes those calls on Windows;
-// - GetFolderPath(folder, token, ref buffer): SHGetFolderPathW (shell32) into the caller's reusable buffer (null until
-//   first use), null when the folder is not available (the callers' search loops skip null folders); FolderId holds the
-//   two CSIDL values the callers name (CSIDL_SYSTEMX86 0x29, CSIDL_WINDOWS 0x24);
-// - amex(path, access, share, security, creation, flags, template): CreateFileW (kernel32; FileIO reads
-//   Marshal.GetLastWin32Error after an invalid handle);
-// - CopyMemory(destination, source, length): the bytes copied between the two native buffers (BitmapData);
-// - NormalizePath(path): the full path, as the other copy's NormalizePath does (030 ApplicationBootstrapper:
-//   `new FileInfo(p).FullName`).
 using System;
 using System.IO;
 using System.Runtime.InteropServices;

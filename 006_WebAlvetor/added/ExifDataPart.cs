@@ -1,4 +1,3 @@
-// Restored for the build: the enum is missing from every copy; its members are the names the code uses.
 internal enum ExifDataPart
 {
     all = 0,

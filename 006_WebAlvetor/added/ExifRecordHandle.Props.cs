@@ -1,7 +1,4 @@
-// Restored for the build: the Exif record readers the ImageGlue6/7/9 record classes call. GetPropInt(id) is the
-// declared GetPropertyInt (ImageGlue7's ExifRecord reads the record's int as GetPropInt); GetPropString /
-// GetPropertyString(id) wrap the declared, unwrapped NExifRec_get_PropString (the string reader beside
-// NExifRec_get_PropInt), in the style of GetPropertyInt.
+// The Exif record readers the ImageGlue6/7/9 record classes call.
 internal partial struct ExifRecordHandle {
     public int GetPropInt(int a) {
         return GetPropertyInt(a);

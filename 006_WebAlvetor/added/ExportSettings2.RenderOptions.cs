@@ -1,7 +1,4 @@
-// ImageGlueHelpers.RenderPage hands its transparent flag, base URL and scale to the scene loader's settings through
-// SetTransparent/SetBaseUrl/SetScale. None of them is one of the settings' existing values (the two bools are the
-// viewBox-viewport switch and the reader's option, the one string the default font family TextStyle2 reads, the dpi a
-// resolution): kept as settings of their own, as RenderPage gives them; nothing shown reads them back.
+// The transparent flag, base URL and scale ImageGlueHelpers.RenderPage hands the scene loader's settings.
 internal sealed partial class ExportSettings2
 {
 	private bool transparent;

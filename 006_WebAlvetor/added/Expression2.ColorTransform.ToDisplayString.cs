@@ -1,8 +1,3 @@
-// Restored for the build: ColorTransformObject registers its toString (name id -42047778, 0 arguments, read-only) as
-// ToDisplayString, which is missing. Written as the twin RectValue.Describe is: the receiver check with the class and
-// method ids (the accessors' class id -42041738), then the values as text with Evaluator2.FormatNumber. Rect's text
-// fragments are hidden ids of their own; the ColorTransform ones are not in the code, so the text is built from the
-// registered member names (their ids, in registration order) as "(name=value, ...)" (judgement: Rect's layout).
 internal abstract partial class Expression2
 {
     internal partial class ColorTransform

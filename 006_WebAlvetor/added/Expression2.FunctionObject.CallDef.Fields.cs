@@ -1,4 +1,3 @@
-// Restored for the build: fields of Expression2.FunctionObject.CallDef missing from every copy; their types follow from what the code stores in them.
 partial class Expression2
 {
 	partial class FunctionObject

@@ -1,8 +1,3 @@
-// Restored for the build: the filters setter reads each array entry back with ObjectWrapper.UnwrapObject(entry as
-// ScriptObject) and keeps only entries that "unwrap to a document holder" (plain values are skipped). It is the
-// inverse of WrapObject beside it: a script object that is itself a holder (the filter objects: ArrayObject, DateObject,
-// MarkerStyle, DropShadow implement IDocumentHolder) is the holder; a plain ObjectWrapper gives its HostValue;
-// anything else (or null) gives null.
 internal abstract partial class Expression2
 {
     internal partial class ObjectWrapper

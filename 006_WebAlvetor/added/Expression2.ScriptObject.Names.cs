@@ -1,7 +1,4 @@
-// ScriptObject's property lookup and store are called GetProperty/FindProperty and SetProperty by most of their
-// callers, GetValue/SetValue where they are declared: the same members (an override of SetValue calls
-// base.SetProperty with its own arguments: those two base calls now say SetValue). Each name forwards to the
-// declared overload of the same signature.
+// ScriptObject's property lookup and store under the names their callers use (GetProperty/FindProperty, SetProperty).
 internal abstract partial class Expression2
 {
     internal partial class ScriptObject

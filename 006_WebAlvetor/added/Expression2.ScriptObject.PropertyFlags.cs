@@ -1,5 +1,3 @@
-// Restored for the build: the attribute flags of a script property (ECMAScript ReadOnly, DontEnum, DontDelete),
-// missing from every copy; the members are the names the code uses.
 internal abstract partial class Expression2
 {
     internal partial class ScriptObject

@@ -1,13 +1,6 @@
 using System;
 
-// Restored for the build: the shared helper of the four self-bound script objects (DateObject, ArrayObject,
-// MarkerStyle, DropShadow). Each registers it as its one read-only zero-argument method under the same member id
-// (-42043354) and calls it with its class label, under four names (Clone, CloneInstance, CreateDefault,
-// DescribeObject). It is the copy the abstract CopyFrom slot exists for (DateObject's comment: "CopyFrom copies all
-// three fields ... or copies will lose it"): the receiver checked as the accessors check it (error with the class
-// label and the member name), a new object built as the script constructors build one
-// (`new X(evaluator.GetEnvironment())`, the public (ConversionContext) constructor each of the four declares), then
-// filled from the receiver.
+// The shared helper of the four self-bound script objects.
 partial class Expression2
 {
     partial class SelfBoundBase<T>

@@ -1,11 +1,4 @@
-// Restored for the build: the receiver checks the script accessors of four host objects make on args.GetTarget()
-// (DropShadowSettings: AsDropShadow, 24; ArrayObject's accessors: ArrayObject.TryCast, 22; MarkerStyle's:
-// MarkerStyle.FromObject, 17; DocumentPrototype's: GetDocument, 13): each yields the receiver as that object, or null, on which the accessor reports
-// its error, as the neighbouring accessors write it inline (`args.GetTarget() as FontObject`,
-// `as ArrayObject2` in Expression2.10). The same for DateObject (FromTarget, 6, whose caller notes "FromTarget returns
-// null when the receiver is not a blur object, and every accessor reports that as an error"; FromObject, 1) and
-// ActionBuilder (FromTarget, 4; AsBuilder, 3). The ConversionContext functions make the same check on DropShadow,
-// ArrayObject and DocumentValue as FromObject (1 each, null reported as the error).
+// The receiver checks the script accessors of four host objects make on args.GetTarget.
 partial class Expression2
 {
     partial class DropShadow

@@ -1,9 +1,3 @@
-// Restored for the build: the Extends operation (code 105), missing from every copy. Pops the superclass (top) and
-// the subclass (SWF ActionExtends) and gives the subclass a new prototype object whose parent is the superclass's
-// prototype and whose owner is the superclass: the object a constructor call makes (BoundFunction.Evaluate:
-// ScriptObject.CreateChild(realm, prototype, function)), stored as the subclass's prototype member (the member the
-// code reads and writes under hidden id -42047657, as ImplementsOperator and BoundFunction do). Operands that are
-// not functions change nothing. No ToString: the operator's name is a hidden string the code does not show.
 internal sealed class ExtendsOperator : Operation
 {
 	public override OperatorKind Kind()

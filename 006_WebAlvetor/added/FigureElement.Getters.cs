@@ -1,7 +1,3 @@
-// FigureElement's element getters, which its Accept calls (under their obfuscated names) right after announcing each key
-// and which the code no longer declares (the whole element layer lost these accessors): cached field of the entry's type
-// (declaration order = Accept order), key = the one Accept announces before the call; GroupElement15 built with
-// ElementFactory.CreateElement, as the code's other GroupElement15 getters (the rule of added/StyleRule.Getters.cs).
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class FigureElement {

@@ -1,8 +1,3 @@
-// Restored for the build: ValidateFile checks a native file's version with CheckVersion(path, major, minor, build,
-// revision) unless all four are zero, and fails with the returned message when it is not null. Its callers ask for
-// versions such as 0.0.0.5000 or 146.0.12.0 of helper binaries, so the four numbers are the lowest accepted file
-// version (judgement: an exact match to 0.0.0.5000 fits no real file): the file's version resource
-// (FileVersionInfo's file major/minor/build/private parts) must be at least that; a file without one fails.
 using System.Diagnostics;
 
 internal static partial class FileValidator

@@ -1,10 +1,3 @@
-// Restored for the build: the morphing focal gradient paint ShapeReader.ReadPaint builds for PaintKind.FocalGradient is
-// declared nowhere. Written after its siblings RadialGradientStyle/LinearGradientFactory (a RecordSet: the common
-// gradient body filled by ReadGradient, a row view per morph ratio) and the static focal paint FocalGradientSource
-// (an IWeightedNode whose weight is its focal point). ReadPaint reads the two Int16 values after the gradient body into
-// gradient.Focus and gradient.Spread: the focal point at the start and at the end of the morph (8.8 fixed, as
-// RecordReader reads the static one); a row's weight interpolates between them at the row's ratio, as the other
-// morph records interpolate their start/end pairs (IndexRange.Interpolate).
 using System.Runtime.CompilerServices;
 
 internal sealed class FocalGradientShading : RecordSet {

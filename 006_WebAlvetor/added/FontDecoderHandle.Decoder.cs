@@ -1,11 +1,5 @@
 using WebAlvetor.IG.Internal;
 
-// Restored for the build: the decoder's constructor and calls, wrappers of the NFontDecoder entry points this struct
-// declares and nothing wrapped. Create / Open (ContentStreamInterpreter.GetFontSet and cep open the decoder lazily
-// with the same failure message id) = NFontDecoder_New on the holder's handle, the handle Commit hands to
-// NFontDecoder_Delete. The glyph calls take the page's object as context, the decoder, the font's key bytes, the
-// font object and its atom, as the older copy's page calls do (030 ABCpdf8 NIndirectObject.GetGlyph ... passes the
-// page thing, the decoder, the font name, the font object and the font atom in that order); PageRef hands them on.
 internal partial struct FontDecoderHandle
 {
     public static FontDecoderHandle Create()

@@ -1,7 +1,3 @@
-// Restored for the build: enums nested in FontHandle, missing from every copy; their members are the names the code uses.
-// FontSlot: the standard faces FontDescriptor2 caches, numbered in the order that class declares their caches (three
-// families of regular, bold, italic, bold italic, then symbol and dingbat). OPEN: the numbers go to
-// NFont_GetStandardFont and are shown in no copy; this order is a judgement (the earlier numbering was alphabetical).
 partial struct FontHandle
 {
 	internal enum FontSlot

@@ -1,13 +1,3 @@
-// Restored for the build: the font look-ups the callers use, over the declared and unwrapped NFont_FindName /
-// NFont_FindFamily entry points with the class's FontRecordCollector (the callback "that gathers every record with a
-// non-zero handle", used by nothing else). FindFamily(store, family) / FindName(store, name) return every record found
-// (InstalledFont.FindFamily/FindByName wrap each one; an empty array when nothing matches; a zero store is the installed
-// fonts, as ListSegment.DeriveFace passes `default(NativeFontStore)` for system fonts). Judgement: Find(name) = the first
-// face of FindName (FontDescriptor2.Apply "looks the name up among the installed fonts", then falls back to its keyword
-// table) and amgt(family) / amgt(families) = the first face of NFont_FindFamily for the family or the candidate list
-// (ListSegment.TrySetFamily: "each known kind tries its candidate families"); the callers then derive the style variant
-// (DeriveFace / DeriveOrFallback); an unsatisfied handle when none is found. Alternatives: FindFamily for Find too; a
-// style-matched pick among the faces (not shown). 32/64 names per DllImport library.
 partial struct FontHandle
 {
 	internal static FontHandle.FontRecord[] FindFamily(NativeFontStore store, string family) {

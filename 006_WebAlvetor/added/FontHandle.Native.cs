@@ -1,12 +1,3 @@
-// Restored for the build: FontHandle members the callers use that no copy holds.
-// QueryFlags(args, ref first, ref second): judgement = NFont_GetCount on the store's font set (the one declared entry
-// point taking a font set and two ints by reference and returning an int; InstalledFont.FontHandle.GetFlags hands it
-// the session store's arguments and returns the result); alternative: none declared.
-// FromSlot(slot) = NFont_GetStandardFont(context, slot) (the one entry point taking a number and returning a font;
-// FontDescriptor2 caches one handle per standard face). OPEN: the FontSlot numbers cross into the native call and are
-// shown nowhere (see FontHandle.Enums.cs).
-// GetGlyphIndex(text) and Execute(option, index) (InstalledFont.GetGlyphIndex / Release): no copy declares a native entry
-// point for either, so they throw NotSupportedException naming it.
 partial struct FontHandle
 {
 	internal static int QueryFlags(NativeFontStore.FontStoreArgs args, ref int first, ref int second) {

@@ -1,10 +1,5 @@
 using System;
 
-// Restored for the build: Layout(text, origin, frame, style, leading, measured, out overflow), ShapeRenderer's edit-text
-// layout (the content stream of the laid-out text, the measured box filled into `measured`, the text that did not fit
-// in `overflow`). The older copy's renderer calls PdfFont.LayoutText with the same arguments at the same points; that
-// method is defined in no copy, no native entry point lays out text for a font, and the content it returns is made of
-// content-stream operators the code keeps hidden. So it refuses plainly: no fake layout.
 partial class FontObject
 {
     internal string Layout(string text, PointD2 origin, XRect2 frame, TextStyle3 style, double leading, XRect2 measured, out string overflow)

@@ -1,8 +1,3 @@
-// Restored for the build: the Enumerate operation (code 70), missing from every copy. SWF ActionEnumerate names its
-// object by a variable name where Enumerate2 (InheritedMemberResolver) takes the object itself: the name is popped and
-// resolved with GetVariable's lookup (VariableFunction.Evaluate, public static), then the keys are listed exactly as
-// InheritedMemberResolver does (own keys first, then each parent's unseen keys; an empty marker, then the enumerable
-// names). No ToString: the operator's name is a hidden string the code does not show.
 using System.Collections.Generic;
 
 internal sealed class ForInOperator : Operation

@@ -1,9 +1,3 @@
-// Written from its one user, PathDataReader.BuildPath (the path text of a loaded page: 'M'/'L'/'C'/'Z' commands, each
-// followed by its points): ParsePoints reads a command's numbers pairwise as points with the code's own number-list
-// reader (Utilities.ParsePointArray: spaces, commas and semicolons, invariant culture; an empty text gives none);
-// TransformPoints maps them in place through the parsed transform or the page's native transform (its six values as
-// AffineMatrix3(NativeHandle, owner) reads them); Scale multiplies both coordinates ("coordinates are multiplied by
-// 100 before they are stored in the builder").
 internal static class GeometryHelpers
 {
 	public static Point2D[] ParsePoints(string text)

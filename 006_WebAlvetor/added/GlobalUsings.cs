@@ -1,4 +1,4 @@
-// Restored for the build: the project-wide usings the files without using directives rely on.
+// The project-wide usings the files without using directives rely on.
 global using System;
 global using System.Diagnostics;
 global using System.IO;
@@ -30,18 +30,11 @@ global using ColorImage = ColorSpaceConverter;
 // `.GetHandle()` are NativePoint's (bool noInit, IntPtr) constructor (an existing handle, no reference added) and
 // raw handle; NativePoint (the NPoint_ wrapper) is used nowhere else.
 global using dad = NativePoint;
-// StyleKey.Font holds GradientBrush5's shading ("stores shading, start and end colour in its root style key's Font, Fill
-// and Stroke slots"): its one writer stores `(StyleEntry)shading`, its one reader returns `(Shading)Font`; the slot's
-// type vb and StyleEntry are that Shading under other names (vb was a member-less placeholder used by this field alone).
-// Its twin in the other generation, ImageGlue9's GradientBrush (Brushes.cs: "keeps the pattern in the root StyleKey's
-// Font slot, the start colour in its Fill slot and the end colour in its Stroke slot"), stores a Bitmap2 there without a
-// cast: Bitmap2 (a member-less placeholder used by that class alone) is the same slot type.
+// StyleKey.Font holds a gradient brush's shading (or pattern) in its root style key: the slot's type is Shading.
 global using vb = Shading;
 global using StyleEntry = Shading;
 global using Bitmap2 = Shading;
-// The edit-text record's align byte (FieldBinding.Style, declared between max length and the left margin as in the SWF
-// DefineEditText layout): RecordParser casts it to TextAlignment and RichTextElement hands it to FontObject.SetAlignment,
-// which takes the ParagraphAlign; StyleInfo was a member-less placeholder used by that field alone.
+// The edit-text record's align byte: RecordParser casts it to TextAlignment, FontObject.SetAlignment takes it.
 global using StyleInfo = ParagraphAlign;
 global using TextAlignment = ParagraphAlign;
 // PdfColor.ColorSpace's type, read as PdfColor.Space by Annotation and as ColorSpaceKind2 elsewhere (see PdfColor.Enums.cs).

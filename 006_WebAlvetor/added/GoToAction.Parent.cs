@@ -1,7 +1,4 @@
-// GoToAction's Accept reads its NoteElement entry as GetParent() (key -42024774, announced right before),
-// which Element's own GetParent() (the wrapper's parent) answers with the wrong type: the entry getter
-// under that name, hiding the base one for GoToAction receivers, by the rule of its other getters
-// (added/GoToAction.Getters.cs: cached field, reference required as Accept checks, sealed type).
+// GoToAction's NoteElement entry, which its Accept reads as GetParent() right after its key (-42024774).
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class GoToAction {

@@ -1,19 +1,10 @@
-// GradientElement's element getters, which its Accept calls right after announcing each key and which the code no
-// longer declares (the whole element layer lost these accessors): cached field of the entry's type (declaration
-// order = Accept order), key = the one Accept announces before the call (the rule of added/StyleRule.Getters.cs).
-// Arrays, atomic arrays and dictionaries are read with Element's readers (GetArrayElement, GetAtomicArrayElement,
-// GetDictElement) with the flags of the one inline example, ValueElement.CreateGroupArray: a single value is wrapped,
-// items need not be references, nulls are not allowed (string arrays: Names; numbers: Numbers; booleans: Booleans).
-// Element-typed and base-typed entries (and items) are built with the creator the code's own uses show for that
-// type, else with ElementFactory.CreateElement, the general factory.
+// GradientElement's element getters, which its Accept calls right after announcing each key.
 using WebAlvetor.IG.Elements;
 
 sealed internal partial class GradientElement {
 	internal AtomicArrayElement<double> GetValues() { if (Values == null) { Values = GetAtomicArrayElement<double>(ManifestStrings.ResolveString(-42018545), true, AtomicTypes.Numbers); } return Values; }
 	internal AtomicArrayElement<double> GetChannels() { if (Channels == null) { Channels = GetAtomicArrayElement<double>(ManifestStrings.ResolveString(-42072924), true, AtomicTypes.Numbers); } return Channels; }
 	internal AppearanceStream GetMapping() { if (Mapping == null) { Mapping = GetElement<AppearanceStream>(ManifestStrings.ResolveString(-42019570), true, global::ElementFactory.CreateElement); } return Mapping; }
-	// The string entry Accept reads as GetName() right after its key (-42070989, read with GetStringValue by every other
-	// getter of that key), colliding with Element.GetName() (a StringAtom: CS0029): hidden for GradientElement receivers
-	// (sealed; none calls GetName() for the atom) (lead decision 3).
+	// The string entry Accept reads as GetName() right after its key (-42070989).
 	internal new string GetName() { return GetStringValue(ManifestStrings.ResolveString(-42070989)); }
 }

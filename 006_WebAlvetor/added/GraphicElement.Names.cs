@@ -1,8 +1,4 @@
-// GraphicElement's entries as AxisGizmo reads and writes them: each name pair is the one field of its
-// element type (GetColor/SetColor = the NumericArrayElement2 entry, GetNames/SetNames = ContainerElement12,
-// GetLink/SetLink = NamedElement6, GetField/SetField = FormFieldElement2). Setters store with
-// Element.SetElement under the getter's key and flags. Left: SetMatrix(List<double>) (the atomic array of
-// twelve numbers Accept checks: atomic-array flags not shown).
+// GraphicElement's entries as AxisGizmo reads and writes them; setters store with Element.SetElement under the getter's key and flags.
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class GraphicElement {

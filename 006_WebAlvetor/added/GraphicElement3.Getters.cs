@@ -1,6 +1,3 @@
-// GraphicElement3's getter its Accept calls right after announcing -42045578, which the code no longer declares: the
-// element layer's rule (cached in the class's one field of the entry's type, innerElement; base type ColorSpaceElement2
-// built with CreateColorSpace, its one creator: lead decision 2).
 using WebAlvetor.IG.Elements;
 
 sealed partial class GraphicElement3 {

@@ -1,8 +1,3 @@
-// GroupElement2's entries as LinkBlock sets them: SetContent = its one Element entry (it is handed the
-// HeaderFooterElement2 holder; the other entry is an ObjectGroupElement), SetParent(ObjectGroupElement) =
-// its one ObjectGroupElement entry (LinkBlock adds the group to the root's children and sets the root here;
-// the call compiled against Element's wrapper-parent setter: an overload of the entry's type). Setters
-// store with Element.SetElement under the getter's key and flags.
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class GroupElement2 {

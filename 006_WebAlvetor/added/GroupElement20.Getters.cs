@@ -1,12 +1,4 @@
-// GroupElement20's (the name-tree node's) entry getters, which its Accept calls right after announcing each key
-// (the three keys GetKeyKind lists: kids, names, limits) and NameOrNumberTree reads and writes as GetKids/SetKids,
-// GetNames/SetNames, GetLimits/SetLimits; none is declared any more. Cached in the field of each entry's type
-// (declared in Accept's order), read with Element's readers and the flags of ValueElement.CreateGroupArray (a
-// single value wrapped, items need not be references, no nulls). Items are built by the node's own creators,
-// which take the index state ArrayElement's reader passes: CreateGroupItem for kids (passes the node's value
-// factory on), CreatePairItem for the key/value pairs. The limits are Strings: the keys they bound are the
-// string atoms Accept checks with GetName() (and a name tree's keys and limits are strings in the PDF spec).
-// GetItems/SetItems (aic: a key string and its value added in turn) = the one ArrayElement<Element> entry, the pairs.
+// GroupElement20's (the name-tree node's) entry getters: kids, names and limits, cached in Accept's order.
 using System.Collections.Generic;
 using WebAlvetor.IG.Elements;
 

@@ -1,6 +1,4 @@
-// Restored for the build: the default handle releaser ToolkitHelper.CreateDefault returns (in no copy; nothing calls
-// CreateDefault). It keeps no state: ReleaseHandle frees a block of unmanaged memory allocated through the platform
-// shim (NativeInterop.AllocHGlobalBytes: "every call needs a matching FreeHGlobalMemory"); Dispose has nothing of its own to release.
+// The default handle releaser ToolkitHelper.CreateDefault returns.
 internal sealed class HandleReleaser : IHandleReleaser
 {
     public void ReleaseHandle(nint handle)

@@ -1,10 +1,4 @@
-// The per-page readers of tagged items whose bodies are missing (GetTaggedLocationStrings/GetTaggedItemCount/
-// GetTaggedItemName and the engine interfaces call them), written as GetPageItems/GetPageLinks read theirs:
-// from the live renderer when it has data for the page (Doc.Misc's own `webRenderer != null &&
-// webRenderer.HasEntry(page)` guard), else from the options bag. Each source keeps exactly one unused reader
-// per result type besides those two: the renderer GetLinkNames (string[]; its other two return the rect
-// texts GetPageItems/GetPageLinks parse), GetStatusCode (int), GetStatusText (string); the bag GetValues
-// (string[]; GetTags/GetAliases are the other two), GetIndex (int), GetText (string).
+// The per-page readers of tagged items: from the live renderer when it has data for the page, else from the options bag.
 using System;
 
 internal partial class HtmlConverterSettings {

@@ -1,8 +1,3 @@
-// Restored for the build: missing from every copy. The call-site's invoker of one worker instance, implemented by
-// DeferredInvoker (in this process) and RemoteProcessProxy (in a worker process). Its members are the ones the two
-// share: the timeout (GetDepth/SetDepth), the start (DeferredInvoker's hidden-key name; RemoteProcessProxy.HostCall)
-// and the call (DeferredInvoker's hidden-key name, which InterfaceProxy also gives ProxyBase's call; same parameter
-// list as RemoteProcessProxy.__CallEnd).
 internal partial interface IScriptInvoker : System.IDisposable
 {
     int? GetDepth();

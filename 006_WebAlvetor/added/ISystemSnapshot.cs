@@ -1,4 +1,3 @@
-// Restored for the build: missing from every copy; its members are those its implementers declare.
 internal partial interface ISystemSnapshot
 {
     bool IsActive();

@@ -1,13 +1,5 @@
 using System.IO;
 
-// Restored for the build: declared nowhere; the base of the JPEG bitmap records that carry their image bytes in Data
-// (SWF DefineBitsJPEG2/3/4): RecordParser's readers fill Index and Data (KindProvider2 for DefineBitsJPEG2, and the
-// OperatorBase records FixedKindSource / ObjectKind for DefineBitsJPEG3 / 4, which may add alpha), ShapeRenderer opens
-// them as `dataSource.OpenStream(out isJpeg)` and takes the alpha plane only when isJpeg. Per the SWF file format the
-// image data of DefineBitsJPEG2 is JPEG, and from SWF 8 on that of DefineBitsJPEG2/3/4 may also be PNG or GIF89a (told
-// by the signature); JPEG data may start with the erroneous header FF D9 FF D8 that SWF files before version 8 carried
-// before the SOI marker (StreamBase.jno skips it, as for DefineBits). Position() = where the image bytes start in Data
-// (ShapeRenderer passes the original bytes on from there through ByteOffset()).
 internal abstract partial class ImageDataSource : StreamBase
 {
     public byte[] Data;

@@ -1,9 +1,5 @@
 using System;
 
-// Restored for the build: two native wrappers PixMap.Describe and LayerInfo2.SetBounds call. No copy declares a
-// native entry point with these parameter lists (the image description for a page render: colour map, quality
-// 1024/0, rendering intent, background, and its nine out values; the layer's visible bounds left/bottom/width/
-// height), so each throws a NotSupportedException naming the missing entry point.
 internal static partial class ImageGlueHelpers2
 {
     internal static string DescribeImage(NativeThingHandle page, ColorPipeMapHandle colorMap, NativeThingHandle image,

@@ -1,28 +1,6 @@
 using System;
 using WebAlvetor.IG.Internal;
 
-// Restored for the build: wrappers of entry points this class declares and nothing wrapped, under the names
-// its callers use, in the style of the wrappers beside them (the engine's handle from NativeHandleHolder;
-// each branch on the entry whose DllImport names its library). The older copy's NSettings
-// (030 ABCpdf8/Internal/NSettings.cs) wraps get_License, get_Licensee, LicenseType, LogErrors get/put,
-// get_Key, get_TempDir and get_LicenseValid the same way: GetLicense, GetLicensee, GetLicenseType,
-// GetLogErrors/SetLogErrors, GetTrialKey (the one key getter), GetTempDirectory, IsProcessLicensed ("whether
-// the current license is valid in this particular process"). The preference store: GetPrefString/GetPrefInt
-// (this class's own calls) = NSettings_GetPrefString/GetPrefInt with no default value (the nint overload,
-// "which lets a caller pass nint.Zero"); the callers read it as GetString/GetValue/GetStringSetting and
-// GetInt/GetInt32/GetInteger/GetOption/GetSetting (one hidden key is read as GetInt and GetInt32: one slot),
-// achg (a pref name from the string table -> a configured file path); RemoveValue = NSettings_DeletePref.
-// ReadResource(container, name, buffer, length) = NSettings_GetEmbeddedFile (length query with no buffer
-// first, then the read, as LicenseSettings.ReadLicenseBlob does). achl(path, ref reason) =
-// NSettings_FileSignatureOK (the one (path, out text) -> bool entry; FileValidator then checks the
-// certificate), achp(mode, out error) = NSettings_ConfigureMSHtml (the one (int, out error) entry),
-// achs(configured directory) = NSettings_ExpandEnvironmentString. The licence installers of the public API
-// (ImageGlue7 XSettings) reach this class through AppEnvironment and LicenseSettings: InstallLicense ->
-// RequireFeatureStrict -> CheckFeature(key, false), InstallSystemLicense -> RequireFeatureChecked ->
-// CheckFeature(key, true), InstallTrialLicense -> RequireFeatureByName -> CheckFeatureByName(key), Register ->
-// ResetLicense -> Reset(): NSettings_InstallLicense(license, allUsers) (the system licence is the all-users
-// one), NSettings_InstallTrialLicense(license) and NSettings_Register, as the older NSettings wraps them. The
-// engine decides; nothing here accepts a key by itself.
 internal static partial class ImageGlueSettings
 {
     public static string GetLicense()

@@ -1,17 +1,6 @@
 using System;
 using WebAlvetor.IG.Internal;
 
-// Restored for the build: wrappers of entry points this struct declares and nothing wrapped, under the
-// names their callers use (ManagedImage's frame getters, IsSameHandle, AppliedOrientation, GetMetadata):
-// GetFrameCount/GetFrame/GetWidth/GetHeight/HasRealRes/GetHRes/GetVRes/GetImageType/GetRotation =
-// NImage_get_FrameCount/_Frame/_Width/_Height/_HasRealRes/_HRes/_VRes/_Type/_Rotation (the older copy's
-// NImage reads the image's properties through the same entry points), HasTransparentColor =
-// NImage_HasTransparentColor, IsSameAs(other) = NImage_Diff (the older XImage's Diff(other image)),
-// SetOrientation(value) = NImage_ApplyOrientation (the one unwrapped (image, int) entry point),
-// GetMetadataString(tag) = NImage_GetInfo (the one unwrapped (image, string) -> string entry point).
-// Create() = NImage_New on the engine's handle (the older copy's NImage.New passes ManagedInvoke.Data, whose
-// twin is NativeHandleHolder), through the referencing constructor as NImage_New's note asks.
-// Each branch takes the entry whose DllImport names the branch's library (the C# names of a pair swap).
 internal partial struct ImageHandle2
 	{
 	public static ImageHandle2 Create ()

@@ -1,23 +1,6 @@
 using System;
 
-// Restored for the build: ImageLoader2.ComputeViewport(), the drawing step its two overloads call after taking
-// the canvas and settings (GraphicsWrapper.Wrap draws a device context onto a new canvas through it); missing
-// here. ImageLoader2 is XImage's twin of the older generation (ImageGlue6), so this is XImage.Draw (012/015
-// ImageGlue7/XImage.cs, ported as added/ImageGlue7/XImage.Draw.cs) with this class's names for the same places:
-// the canvas/options = GetCanvas()/GetSettings(); SetImageOptions = ApplySettings; the image bounding box =
-// the viewport (MapSubRect reads it where MapSelectionToDocument reads mBoundingBox; UpdateViewport already
-// folds in the settings' resolutions that XImage.ScaledBoundingBox applies); HRes/VRes = GetDpiX/GetDpiY;
-// GetCanvasSize = MeasurePage; the options (ImageRenderOptions against 030 ImageGlue6/DrawOptions: members and
-// fields in the same order): Transform = GetMargins() (ApplyToCanvas writes it to the document where
-// SetDocRect writes Transform), IsZero = CollapsesArea (same body), Selection = GetTargetSize(),
-// Transparency = GetHasAlpha() (MeasurePage passes !GetHasAlpha() where GetCanvasSize passes !Transparency),
-// GetRect(size) = ComputeBoundsFromPoint, GetRect(box, box, fit) = ComputeFittedBounds, ImageFit =
-// GetFitType(), SetDocRect = ApplyToCanvas, Interpolation = GetInterpolation(); MaxSize = the configuration
-// value ImageGlue6's Gestalt.MaxSize reads. An empty selection falls back to the viewport (the PDF box is
-// already the selection: UpdatePdfPageSize stores it as the target size). The ImageGlue6 options have no
-// clipping-path setting, so that step of XImage.Draw has no counterpart here. Messages, the rendering-intent
-// lines and the PixMap steps as in XImage.Draw.cs (same ids, same open items). The document transform is read as
-// Doc.Transform, the name ImageRenderOptions.ApplyToCanvas uses (Document2.Matrix and .Transform are one getter).
+// The drawing step both ComputeViewport overloads take after the canvas and settings.
 sealed partial class ImageLoader2
 {
   internal BoundingBox ComputeViewport()
@@ -88,9 +71,8 @@ sealed partial class ImageLoader2
   }
 
   /// <summary>
-  /// XImage.ApplySelectionToImage's twin: a PDF selection is flipped against the page height (the
-  /// original PDF size XImage falls back to), then the image selection is made relative to the
-  /// viewport origin.
+  /// A PDF selection is flipped against the page height (the original PDF size XImage falls back to), then the
+  /// image selection is made relative to the viewport origin, as in XImage.ApplySelectionToImage.
   /// </summary>
   private void ApplySelection(BoundingBox selection)
   {

@@ -1,9 +1,4 @@
-// Restored for the build: ImageLoader2.kps(PdfBoxType), the page box UpdatePdfPageSize stores as the target size
-// (`SetTargetSize(kps(GetSettings().GetPdfBox()))`); missing here. It is the twin of XImage.GetPDFBox (012/015
-// ImageGlue7/XImage.cs; this copy's port in added/ImageGlue7/XImage.GetPDFBox.cs), with this class's names (the
-// read options are `options`, the image `image`) and the box returned as the BoundingBox the setter takes:
-// the current page's art/bleed/trim box, falling back to the crop box (VisiblePageSize), the media box
-// (PageSize), flipped top-down against the media-box height; null for a non-PDF image.
+// The page box UpdatePdfPageSize stores as the target size.
 sealed partial class ImageLoader2
 {
   internal BoundingBox kps(ImageRenderOptions.PdfBoxType box)

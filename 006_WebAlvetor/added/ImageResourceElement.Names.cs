@@ -1,7 +1,4 @@
-// ImageResourceElement's entries as the structure walker (sv.ex) reads them: snz = GetColorSpace (the
-// StyleRule entry: taken as the current page's PageRef). Left: sod (the Element entry: factory not shown),
-// sob/GetStream/SetStream (the AppearanceStream entry: a base type,
-// its getter is not written).
+// ImageResourceElement's entries as the structure walker reads them: snz = GetColorSpace.
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class ImageResourceElement {

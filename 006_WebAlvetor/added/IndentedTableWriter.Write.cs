@@ -1,18 +1,3 @@
-// Restored for the build: IndentedTableWriter's writers, declared nowhere. ImageMapWriter writes each run of consecutive
-// vector shapes with `new IndentedTableWriter(shapes, start, count, url prefix).Write(this, codec)`, and the codec's
-// WriteTo hands the path back to WriteGeometry<...>(codec, writer, shape, fill, stroke). The class is the later
-// generation of the older copy's HTML5 canvas writer (030 ABCpdf8 Internal/Exporters/HTML/Canvas.cs: a load function
-// registered with the page's script writer, a block per canvas, the fill then the stroke of the path, pattern brushes
-// from their tile image file, sizes in pixels at 96 per 72 points, line join/cap texts, StartBlock/EndBlock indentation
-// = BeginBlock/EndBlock here), ported with this copy's parts: ImageMapWriter = HTMLExporter (GetMapWriter = the script
-// writer: AddEntry = AddFunction, GetWriter = Writer; GetXmlWriter; NextSequence = NextUniqueCounter; GetPageNumber),
-// ShapeLayout = PathObject (GetLeadingMark/GetLeadingMarkData = the fill colour/pattern, trailing = the stroke,
-// GetSpacing = the opacity, GetOutlineWidth = the line width), the pattern contexts are ShapeLayout's TileFileWriters
-// (GetFileName, GetScaleX/Y = the tile size, GetLeft/Top/Width/Height = the view), one canvas over the union bounds of
-// the shapes of the run; the path walk is PathXmlElement.FormatPath's (the same geometry algebra) in pixels.
-// Every text this writer emits (script statements, element and attribute names, the fallback text) is hidden in this
-// copy with no id: each answers a placeholder naming itself (Text(name); names usable as XML names), never the text.
-// Left as in the older copy: the miter limit (no ShadingData member for it is shown).
 internal sealed partial class IndentedTableWriter<TCodec, TSample>
 {
 	private static string Text(string name)

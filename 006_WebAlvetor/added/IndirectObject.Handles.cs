@@ -1,8 +1,3 @@
-// Restored for the build: the object's native handle (field Handle, a NativeThingHandle) under the two names other
-// code reads it by: NativeHandle (ObjectCollection hands `value.NativeHandle` to the store where a NativeThingHandle
-// is taken) and NativeBridge (the IndirectObject subclasses Annotation2, Bookmark, FormXObject, LayerInfo2/TextLayer,
-// FormField3 call NativeBridge.SetPropInt32/SetPropBool/SetPropString/GetPropInt32(key, index, …), NativeThingHandle's
-// property accessors, on their own object).
 partial class IndirectObject
 {
     internal NativeThingHandle NativeHandle { get { return Handle; } }

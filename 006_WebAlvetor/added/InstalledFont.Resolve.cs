@@ -1,12 +1,3 @@
-// Restored for the build: the face lookup behind InstalledFont.Resolve(name, weight, italic[, session]) (ImageGlue6/7
-// Canvas.FamilyToFont/AddFont and ImageGlue7 XText's bold/italic faces), missing in every copy.
-// - MatchFamily(name[, session]): the faces of the family: the session's own fonts of that family first, then the
-//   installed ones (FindFamily), in the order GetFamilyNames(session) reads them.
-// - Resolve(faces, weight, stretch, italic): the face nearest the request, null when the family has none (XText then
-//   keeps its synthetic styles; "a bold face found for bold italic still keeps synthetic italic", so the nearest face
-//   need not match both). Order as the public CSS Fonts font-matching rules: the italic state first, then the nearest
-//   weight (the engine's 100-900 scale, InstalledFont.FontWeight); on a tie the first face. The callers pass stretch 0
-//   (no preference) and InstalledFont has no stretch accessor, so it is not compared.
 internal sealed partial class InstalledFont
 {
     private static InstalledFont[] MatchFamily(string name)

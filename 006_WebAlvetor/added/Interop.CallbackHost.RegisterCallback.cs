@@ -1,11 +1,3 @@
-// Restored for the build: CallbackHost.RegisterCallback (missing from every copy: the 030 copy calls it under an obfuscated
-// name and lacks it too), written from its two callers and the notes around it: a new callback takes a slot holding one
-// reference and the data value the engine will hand back to OnNativeCall, which resolves the slot from that value (on
-// 32-bit its low 16 bits) and rejects it unless the slot's stored handle is the same value; the slot index is returned
-// and the caller has the native function created. A callback already registered gains a reference and hands out its
-// existing native function (returned as ~index, the form GetCallbackValue and WriteProperty test); Int32.MinValue, which
-// GetCallbackValue turns into null, stands for a callback that has no function to hand out (none given, or its creation
-// is still pending).
 internal static partial class Interop
 {
 	internal sealed partial class CallbackHost<T0, T1>

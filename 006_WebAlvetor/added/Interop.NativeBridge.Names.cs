@@ -1,15 +1,3 @@
-// Restored for the build: JsValue (through JavaScriptContext.Engine) and ScriptCallInfo (through .Bridge) call the
-// script host's value operations under other names than NativeBridge declares them; each name forwards to the one
-// member of the same signature (or of the same name with another suffix): the cached constants (GetUndefined …
-// GetFalse), the readers of a value (the one bool/double/string(IntPtr), GetInt32), the named property store,
-// test, own-property query, value write and cached write (WriteProperty's table is the "cache" JsValue hands over
-// for all properties of one call), the call with an argument list, the call information of a function, and
-// StrictEquals(a, b) = TestProperty, the one bool(IntPtr, IntPtr) (called by no name of its own).
-// GetValueType = GetValueKind (the one reader of a value's kind, after the string read as in the 030 copy's twin
-// ReadKind; its kind read as Interop.JsValueKind). ToUInt32 = the int read declared between GetInt32 and GetString
-// (named GetLength here): the readers' order Boolean, Double, Int32, —, String is JsValue's GetBoolean, GetNumber,
-// GetInt32, GetUInt32, GetString, and the 030 copy calls that read ReadIndex and the last int read GetLength.
-// GetFirst … GetFourth = the four IntPtr(IntPtr) constructors in their declaration order (nothing else tells them apart).
 internal static partial class Interop
 {
 	internal abstract partial class NativeBridge

@@ -1,14 +1,6 @@
 using System;
 using WebAlvetor.IG.Internal;
 
-// Restored for the build: wrappers of the IPTC entry points this struct declares and nothing wrapped, under the
-// names the IPTC classes of ImageGlue6/7/9 call (the older copy's NIPTCInfo, 030 ABCpdf7, wraps the same entry
-// points as create/Add/Value/Values and the item lookup by name): Create() = NIptc_create on the engine's handle
-// (the context argument every native constructor of this generation takes first, as NImage_New/NColorPipeMap_New
-// do), owned through the registering constructor as Free expects; Add/AddItem(field, replace) = NIptc_Add (the new
-// record, as GetItem wraps a record); IndexOf/GetIndex(name) = NIptc_get_IPTCItemString (the record index for a
-// field name); GetValue/GetField(field) = NIptc_Value; GetValues/GetFields(field, delimiter) = NIptc_Values.
-// Each branch on the entry whose DllImport names its library.
 internal partial struct IptcHandle
 {
 	public static IptcHandle Create()

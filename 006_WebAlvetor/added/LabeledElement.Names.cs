@@ -1,6 +1,4 @@
-// LabeledElement's entries as the structure walkers read them (sv.ex, PageRenderer): gns = GetContent (the
-// StyleRule entry: the walker takes the PageRef it wraps as the current page). Left: gnu (the Element
-// entry the walker takes as the referenced target: which ElementFactory creator its getter used is not shown).
+// LabeledElement's entries as the structure walkers read them: gns = GetContent.
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class LabeledElement {

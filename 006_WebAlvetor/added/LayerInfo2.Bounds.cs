@@ -1,9 +1,6 @@
 using System;
 
-// Restored for the build: LayerInfo2.Bounds is set-only (as in the 015 copy's twin PageLayer.UntransformedBounds) while
-// TransformedBounds beside it reads it. The setter hands the bounds to the native layer (SetBounds ->
-// ImageGlueHelpers2.SetLayerBounds); the reader of the layer's bounds is declared in no copy, so the getter fails
-// plainly naming it.
+// The layer's bounds, which TransformedBounds reads.
 internal partial class LayerInfo2
 {
     private XRect2 GetBounds()

@@ -1,9 +1,3 @@
-// Restored for the build: the enum is missing from every copy; its members are the names the code uses.
-// The ImageGlue8/9 Pen casts its public LineCap to this kind and back, so the values are the public enum's
-// (Flat 0, Square 1, Round 2, Triangle 3, NoAnchor 0x10 ... SlashAnchor 0x1D), matched by name: the anchor
-// caps under their shape names (RoundAnchor = Circle, DiamondAnchor = Diamond, ArrowAnchor = StealthArrow,
-// ButtAnchor = Butt, BigButtAnchor = LongButt). LongClosedArrow has no public value: 0x17, the free slot
-// after ClosedArrowAnchor (as BigButtAnchor follows ButtAnchor).
 internal enum LineCapKind
 {
     Flat = 0,

@@ -1,10 +1,4 @@
-// Restored for the build: the entry writer the other Write overloads forward to (Write(kind, id, message,
-// start, ms[, additional]) and Write(id, message, start, ms) both call Write(id, message, start, ms, additional),
-// which was missing). Written after the older copy's twin of this class (030 ImageGlue/Internal/IGLog.cs:
-// the same three log kinds, header texts, size limit, directory/file lookup and Write(string)): the elapsed
-// milliseconds since start; save-as entries are always written, the other kinds only when the operation took
-// at least the configured MinTime; seven tab-separated fields in the order of the operation header (version,
-// operation number, start, duration, operation name, object id, path), a null path written as empty.
+// The entry writer the other Write overloads forward to.
 internal sealed partial class LogWriter
 {
 	public void Write(System.Guid imageId, string message, System.DateTime start, int ms, string additional)

@@ -1,8 +1,3 @@
-// Restored for the build: LogonProcessLauncher's private Win32 declarations (missing from every copy), written from its
-// one call and the public Win32 API it names: CreateProcessWithLogonW (advapi32) with STARTUPINFOW / PROCESS_INFORMATION,
-// the logon flag LOGON_WITH_PROFILE (1) and no creation flags. The password is a SecureString: it is handed to the API
-// as a zero-terminated Unicode copy that is cleared and freed after the call; the environment argument the caller
-// passes as 0 is the null environment pointer (the caller's environment is inherited).
 using System;
 using System.Runtime.InteropServices;
 using System.Security;

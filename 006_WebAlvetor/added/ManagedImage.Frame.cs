@@ -1,18 +1,6 @@
 using System;
 using System.ComponentModel;
 
-// Restored for the build: the frame getters of the image component, which XImage, ImageLoader2, Canvas,
-// ReadOptions and the ImageGlue8 Image read and which this class lacked (it kept only the setters).
-// Written after the older copy's XImage (030 ABCpdf7/XImage.cs: Type, FrameCount, FrameRate, Width, Height,
-// HasRealRes, HRes, VRes, Selection, BoundingBox): an image loaded by the native engine answers from the
-// engine; an image built by a managed reader (IsImageSource() false) answers from the fields that reader
-// fills. The fields are paired by the twin statements of ReadOptions and the older XReadOptions
-// (030 ABCpdf8): StateC = frame count, Scale = frame rate, Gamma/Threshold = width/height,
-// Tolerance/Opacity = horizontal/vertical resolution ("mFrameCount = header.FrameCount, mFrameRate =
-// header.FrameRate ..., mHRes = 1920, mVRes = 1920" against "StateC = format.Weight, Scale =
-// format.Offset..., Tolerance = 1920, Opacity = 1920"). The boxes, the frame, the rotation and the
-// auto-rotation flag read back what their setters store in managed mode (BoundsCache/SelectionBox as
-// ReadOptions sets them, SelectedFrame, compression, Smoothing).
 internal partial class ManagedImage
 {
 	/// <summary>The number of frames in the image.</summary>

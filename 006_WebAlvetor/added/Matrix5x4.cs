@@ -1,7 +1,3 @@
-// Restored for the build: missing from every copy. The 5x4 colour matrix that XColorMatrix keeps and hands
-// by reference to the native colour transform: rows 0 to 3 are the red, green, blue and alpha input weights,
-// row 4 the constant offset; columns 0 to 3 the red, green, blue and alpha outputs (XColorMatrix's indexer).
-// The array forms list the cells row by row.
 [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential)]
 internal partial struct Matrix5x4
 {

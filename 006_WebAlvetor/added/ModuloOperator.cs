@@ -1,7 +1,3 @@
-// Restored for the build: the ActionScript Modulo operation (opcode 63, OperatorKind.Modulo), missing from every copy;
-// ActionReader's opcode table builds it. Written as MultiplyOperator (opcode 12) with the remainder: both operands
-// converted to numbers, left then right, the first error stops it; the double remainder keeps the dividend's sign as
-// ECMAScript's % does. Its name text (ToString) is a hidden string the code does not show, so it is not written.
 internal sealed class ModuloOperator : Operation {
     public ModuloOperator() {
     }

@@ -1,11 +1,4 @@
-// NamedElement4's element getters, which its Accept calls right after announcing each key and which the code no
-// longer declares (the whole element layer lost these accessors): cached field of the entry's type (declaration
-// order = Accept order), key = the one Accept announces before the call (the rule of added/StyleRule.Getters.cs).
-// Arrays, atomic arrays and dictionaries are read with Element's readers (GetArrayElement, GetAtomicArrayElement,
-// GetDictElement) with the flags of the one inline example, ValueElement.CreateGroupArray: a single value is wrapped,
-// items need not be references, nulls are not allowed (string arrays: Names; numbers: Numbers; booleans: Booleans).
-// Element-typed and base-typed entries (and items) are built with the creator the code's own uses show for that
-// type, else with ElementFactory.CreateElement, the general factory.
+// NamedElement4's element getters, which its Accept calls right after announcing each key.
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class NamedElement4 {

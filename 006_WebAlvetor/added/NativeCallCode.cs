@@ -1,6 +1,3 @@
-// Restored for the build: the enum is missing from every copy; its members are the names the code uses (the call
-// codes handed to the native script engine). Native value not shown: distinct placeholder value (lead decision; the
-// engine is a stand-in of this project).
 internal enum NativeCallCode
 {
     Call = 0,

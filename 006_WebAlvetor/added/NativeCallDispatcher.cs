@@ -1,5 +1,3 @@
-// Restored for the build: missing from every copy; its members follow from the callers. The engine calls back
-// into managed code through DispatchCallback (the shape of the RunRoutine/InvokeNative methods handed to it).
 using System.Runtime.InteropServices;
 
 internal partial class NativeCallDispatcher

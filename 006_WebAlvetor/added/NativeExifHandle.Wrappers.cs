@@ -1,11 +1,6 @@
 using System;
 using WebAlvetor.IG.Internal;
 
-// Restored for the build: wrappers of the Exif entry points this struct declares and nothing wrapped, under the
-// names ExifData (ImageGlue6/7/9) calls: Create() = NExifInfo_create on the engine's handle (the context every
-// native constructor of this generation takes first; the image is handed over later through LoadInfo), owned
-// through the registering constructor as Free expects, as IptcHandle.Create; GetPropString(id) =
-// NExifInfo_get_PropString, the string reader beside GetPropInt.
 internal partial struct NativeExifHandle
 {
     public static NativeExifHandle Create()

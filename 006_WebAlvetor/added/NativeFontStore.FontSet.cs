@@ -1,7 +1,4 @@
-// Restored for the build: the font set the native font enumeration (NFont_GetCount / NFont_GetFont) reads by
-// reference. Judgement: it is the store's FontStoreArgs (the store handle and a one-byte flag, sequential): the caller of
-// FontHandle.QueryFlags hands `nativeSet.CreateArgs(true)` where NFont_GetCount takes this set, and no other struct of
-// the store is passed to the font entry points; so it has FontStoreArgs' layout and is made from one.
+// The font set the native font enumeration reads by reference.
 partial struct NativeFontStore
 {
 	[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential)]

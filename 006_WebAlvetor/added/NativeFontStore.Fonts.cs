@@ -1,20 +1,6 @@
 using System.Collections.Generic;
 using WebAlvetor.IG.Internal;
 
-// Restored for the build: the store members InstalledFont.FontHandle (ag.cs) calls, over the store's declared and
-// unwrapped entry points (the record callback is FontHandle.NativeArgs, see there; the user value is zero, as the
-// FontHandle look-ups pass it; each branch takes the name whose DllImport is that branch's library, as Commit does).
-// - LoadFile(path, records) = NFontStore_AddFont(context, store, collector, 0, no font, path): the fonts of a file added
-//   to the session's store, its records gathered for the caller, the returned font the primary one (FindCore).
-// - DetachFonts() = NFontStore_GetSolelyOwnedFonts: the records only this store holds, gathered before it is committed
-//   (Release: "Fonts are detached from the native store before it is committed"); null when none.
-// - ReleaseFonts(other) = NFontStore_AddFonts(context, store, other store): Transfer moves the other session's fonts
-//   into this one and returns the count.
-// - ReleaseFont(font): judgement = NFontStore_AddFont with the font as its pointer argument and no path: ReleaseFonts'
-//   callers release a subscription's fonts "into this session's native store so that they count as held here", and
-//   AddFont is the one declared entry point adding a single font to a store; alternative: none declared.
-// NativeFontOption.Persistent (ApplyOption): OPEN: the property number NFontStore_set_PropInt32 receives is shown in no
-// copy; the member is declared without a known value.
 partial struct NativeFontStore
 {
     internal enum NativeFontOption

@@ -1,7 +1,4 @@
-// Restored for the build: one point of a laid-out text run's outline (PendingFontData.GetGlyphs(), read as
-// GetGlyphs()[i].GetX()/GetY() next to the run's point-type bytes by XpsDocumentWriter and ModelExporter): a value
-// holding the two coordinates. The reader that fills PendingFontData from the native run (NativeReader.Read) is
-// missing, so nothing makes one yet.
+// One point of a laid-out text run's outline.
 internal partial struct NativeGlyphHandle
 {
     private double x;

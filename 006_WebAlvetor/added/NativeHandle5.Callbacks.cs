@@ -1,6 +1,3 @@
-// Restored for the build: the callback delegates of the document handle, missing from every copy; their
-// signatures are those of the methods the code hands them (Document2.OnMessage, Document2.OnFontRequest,
-// the character handler of PageRenderer2).
 internal partial struct NativeHandle5
 {
     internal delegate void NotifyCallback(string message, object state);

@@ -1,32 +1,5 @@
 using WebAlvetor.IG.Internal;
 
-// Restored for the build: wrappers of NDoc entry points this struct declares and nothing wrapped, under the names
-// their callers use (each entry point is the only one with the callers' parameter list):
-// alxq = NDoc_New (Document2's constructor: the owning native document, made on the holder's handle);
-// alyu = NDoc_get_CropBox (Document2's visible page size, a borrowed rect as GetBorder wraps the media box);
-// ambl / ambu = NDoc_put_PageNumber / NDoc_get_Units (Document2.PageNumber's setter; MeasurementUnits compares
-// the current units text with the new one before RunScript = put_Units); GetOptions = NDoc_get_Options (the
-// reader beside LoadUrl = put_Options, for Document2.LineOptions);
-// alzh / amav = NDoc_AddFont / NDoc_EmbedFont and alzn = NDoc_FormatString (PageRenderer2 hands font, name,
-// language, flags ... in the entry points' order; the text length is the text's);
-// amcr = NDoc_AddPattern (ReadObjectAt hands an image and reads an error; ShapeDrawer2's twin of the ImageGlue6
-// call `SetLayer(ReadObjectAt(image))` is `SetFillPattern(AddPattern(image))`);
-// Extract = NDoc_AddImageObj (image, copy, transparency, keep properties, out error);
-// alzx = NDoc_AddImageToChain (Document2.NextObject: "move on from an object to the next one loaded from the
-// same source");
-// Call / alxi / ReleaseList = NDoc_GenericCallback (the one entry point taking a NativeHandle4 and a context).
-// GetLayerCount / GetRoot / GetLicense = NDoc_get_LayerCount / NDoc_get_Root / NDoc_get_License (the bodies of
-// Document2's LayerCount, RootCatalogId and LicenseDetails, which the decompiled file left as bare `{ get; }`).
-// alzu = NDoc_AddImageUrlGecko (GeckoRenderer: width, height, image bytes, flags, callback, context, out error; the
-// image length is the array's, as alzn takes the text's); ReadMappings(state, ref map) = NDoc_AddImageDocStateGetMap
-// (PdfImageSupport reads the object map of an AddImageDoc state as key/value pairs: "ForwardMap").
-// alzp / alzq / alzr = NDoc_AddImageData / NDoc_AddImagePath / NDoc_AddImageFile (Document2.AddImage(bytes, frame),
-// AddImage(path, frame), AddFileObject(path, frame): data or path, frame, out error, the parameter lists of the older
-// copy's native calls: 030 ABCpdf/Doc.cs AddImage(path) -> AddImagePath(path, 1, out msg), AddImage(bytes) ->
-// AddImageData(data, length, 1, out msg)); the entry points' newer transparency flag is passed as false, the value
-// Document2.AddImage(ManagedImage) passes for an image without load options (ReadOptions.PreserveTransparency's
-// default).
-// They follow the other wrappers: the 32- or 64-bit library by Product.Uses32Bit.
 internal partial struct NativeHandle5
 {
     public static NativeHandle5 alxq()

@@ -1,5 +1,3 @@
-// Restored for the build: the string getter of the document handle, missing from every copy beside
-// its setters; it calls NDoc_GetInfo the way they call NDoc_SetInfo. AddObject and the page number likewise.
 using WebAlvetor.IG.Internal;
 
 internal partial struct NativeHandle5

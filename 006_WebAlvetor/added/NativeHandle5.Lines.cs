@@ -1,9 +1,6 @@
 using System;
 using WebAlvetor.IG.Internal;
 
-// Restored for the build: AddLine(x1, y1, x2, y2) = NDoc_AddLine, declared in NativeMethods and wrapped nowhere
-// (the older Doc's AddLine hands the same four coordinates to it and returns the new object's id), in the style of
-// the other drawing wrappers (NativeHandle5.Wrappers.cs).
 internal partial struct NativeHandle5
 {
     public int AddLine(double x1, double y1, double x2, double y2)
@@ -20,18 +17,7 @@ internal partial struct NativeHandle5
     public string ReadString(int id, string key, NativeCallDispatcher.DispatchCallback callback) { return GetStringAttribute(id, key, callback); }
 }
 
-// Inflate(data, expectedSize, offset, count, out result, out resultLength) (GzipFileLoader: `Inflate(data, data.Length,
-// offset, count, out handle, out length)`, status 0 = success, the result block copied out and committed) = the
-// declared, unwrapped NDoc_DecompressFlate(host, data, offset, count, expectedSize, out result, out resultLength) on
-// the holder's handle (a static call, as InvokeStaticCommand). Judgement: the caller's second argument is the entry
-// point's expectedSize (the names the declaration keeps); alternative: the arguments in the caller's order.
-// alzt(url, settings, paged, width, disableCache, dispatch, responseCallback, arrayOp, out error) (ImageUrlLoader.Load,
-// built by RenderWebContent with (MultiPaged, VirtualWidth, !SearchCacheFirst)) = NDoc_AddImageUrl, the two flags
-// passed as 1/0 as the older copy's wrapper does (030 ABCpdf8 NDoc.AddImageUrl: `paged ? 1 : 0, width,
-// disableCache ? 1 : 0`).
-// alxt() = GetBoolFlag(): ImageCodec.ExecuteCommand(…, useCallback) does `useCallback ? StreamFileWriter…
-// GetCallbackInstance() : null`, which ImageGlueHelpers.SaveImageFile writes as `handle.GetBoolFlag() ? StreamFileWriter
-// .GetCallbackInstance() : null` on the same native document.
+// Inflate = NDoc_DecompressFlate; alzt = NDoc_AddImageUrl (its flags passed as 1/0); alxt = GetBoolFlag.
 internal partial struct NativeHandle5
 {
     public static int Inflate(byte[] data, int expectedSize, int offset, int count, out MemoryHandle result, out int resultLength)
@@ -54,14 +40,7 @@ internal partial struct NativeHandle5
     public bool alxt() { return GetBoolFlag(); }
 }
 
-// MeasureTextNative(font, text, …, paramName, out lineCount, lineWidths) (ImageGlueHelpers.MeasureTextWidth hands the
-// whole measurement "to the native measurer" when a mode or font flag asks for it) = the declared, unwrapped
-// NDoc_MeasureText on the holder's handle: the caller's ten values after the text are the entry point's ten in order
-// and of the same types (double ×3, bool ×2, double, bool, int ×3; judgement: by position, the names differ), the
-// widest-line result is the return value, the line count is fitCount, and the per-line widths come through the reader
-// callback as this struct's otherwise unused NativeBufferReader delivers them (doubles appended to `items`, its
-// `paramName` named in its range error: the caller's lineWidths and paramName). No reader is passed when the caller
-// wants no widths (the reader needs its list).
+// MeasureTextNative = NDoc_MeasureText: the widest line returned, the line count as fitCount, line widths through the reader.
 internal partial struct NativeHandle5
 {
     public static double MeasureTextNative(NativeThingHandle font, string text, double size, double charSpacing, double wordSpacing, bool kerning, bool bold, double maxWidth, bool wrap, int startIndex, int endIndex, int flags, string paramName, out int lineCount, System.Collections.Generic.IList<double> lineWidths)

@@ -1,9 +1,3 @@
-// Restored for the build: callers name some of this struct's wrappers under other generations' names; each is
-// the one wrapper with the callers' parameter list: amas = ReadFromPath (path, password/options, mode, index,
-// callback, out error: Document2.SetSecurity and nb's path reader), amat = ReadFromData (bytes, length, options,
-// mode, index, callback, out error: nb's data readers); amad / GetString / DoCallBack = GetStringAttribute and
-// GetInteger = GetIntAttribute (the (id, key, callback) readers of NDoc_GetInfo: ImageGlue reads numbers from the
-// returned text, ActionResolver compares it with a text and reads ids).
 internal partial struct NativeHandle5
 {
     public void amas(string path, string options, int mode, int index, NativeCallDispatcher.DispatchCallback callback, out string error) { ReadFromPath(path, options, mode, index, callback, out error); }

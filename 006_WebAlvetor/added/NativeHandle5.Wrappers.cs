@@ -1,13 +1,5 @@
 using WebAlvetor.IG.Internal;
 
-// Restored for the build: wrappers of entry points this struct declares and nothing wrapped, under the
-// names their callers use: InvokeCommand / InvokeStaticCommand = NDoc_InvokeMethod / NDoc_InvokeStaticMethod
-// (method id, two ints, parameter text, out error; the returned text is read), GetPageCount = NDoc_get_PageCount,
-// GetPageId(page number) = NDoc_GetPageByNumber (ImageGlueHelpers walks pages 1..count and fetches each id),
-// BeginRender = NDoc_CreatePageRender (a RenderHandle, out error), SetDoubleArray = NDoc_AddPolyDoubleArray
-// (points, start, count, flag); AddPage/AddText/FrameRect/FillRect/AddOval = the NDoc entry points of those names,
-// for Document2's drawing calls. They follow the other wrappers: the 32- or 64-bit library by
-// Product.Uses32Bit; the static one runs on the holder's handle, as GetNames does.
 internal partial struct NativeHandle5
 {
     public string InvokeCommand(int methodId, int arg1, int arg2, string parameters, out string error)

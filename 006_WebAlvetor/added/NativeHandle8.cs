@@ -1,10 +1,4 @@
-// Restored for the build: the native colour pipe a ColorPipeMapHandle hands out (XpsDocumentWriter._GetColorPipe,
-// RecolorOperation, ColorResolver): a value wrapper over the native pointer, as ColorPipeMapHandle is: the callers
-// take default(NativeHandle8) as "no pipe" and test IsSatisfied(), true only for the zero pointer. Equality over the
-// pointer as ColorPipeMapHandle declares it (RecolorCache finds a pipe "by native identity"). ConvertColor(input,
-// output) -> count throws NotSupportedException: no copy declares an entry point converting through a pipe alone (the
-// older copy, 030 ABCpdf8, converts through the page object's NThing_ConvertColor(thing, pipe, color, comps, outColor,
-// size), and the pipe's callers here hold no page object).
+// The native colour pipe a ColorPipeMapHandle hands out.
 [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto)]
 internal partial struct NativeHandle8 : IValidatable
 {

@@ -1,8 +1,5 @@
 using System.Runtime.InteropServices;
 
-// Restored for the build: missing from every copy; its members follow from the callers (NativeBuffer2): a block of
-// native memory, its pointer and its length in bytes (a struct: NativeBuffer2 clears both on its own copy after
-// freeing), and ToArray copying the block into a managed array.
 [StructLayout(LayoutKind.Auto)]
 internal partial struct NativeHandle9
 {

@@ -1,6 +1,4 @@
-// Restored for the build: NativeHandleScope's private Win32 declarations (missing from every copy), from its calls:
-// the process's window station (user32 GetProcessWindowStation) and switching it (user32 SetProcessWindowStation,
-// which takes the station handle), as NativeHandleScope2 declares its thread-desktop pair.
+// NativeHandleScope's private Win32 declarations.
 using System;
 using System.Runtime.InteropServices;
 

@@ -1,6 +1,4 @@
-// Restored for the build: NativeHandleScope2's private Win32 declarations (missing from every copy), from its calls: the
-// calling thread's id (kernel32 GetCurrentThreadId), its desktop (user32 GetThreadDesktop) and switching it
-// (user32 SetThreadDesktop, which takes the desktop handle).
+// NativeHandleScope2's private Win32 declarations.
 using System;
 using System.Runtime.InteropServices;
 

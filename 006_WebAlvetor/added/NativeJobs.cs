@@ -1,11 +1,4 @@
-// Restored for the build: the Win32 job-object calls SharedFileCache makes (missing from every copy), from its calls and the
-// public Win32 API they are: WaitForJob = WaitForSingleObject (0 = signalled, as SharedFileCache's comment says),
-// TerminateJobObject, QueryInformationJobObject with the info classes the caller passes (3 JobObjectBasicProcessIdList,
-// 8 JobObjectBasicAndIoAccountingInformation, 9 JobObjectExtendedLimitInformation) and their structures:
-// ProcessIdList (JOBOBJECT_BASIC_PROCESS_ID_LIST, marshalled by hand because of its variable length),
-// BasicAndIoAccounting, JobLimitBundle (JOBOBJECT_EXTENDED_LIMIT_INFORMATION; the snapshot reads every value job-wide,
-// so its PeakMemoryUsed is the job's peak, PeakJobMemoryUsed). Left: LoadLibrary, StartJob and Report, the calls into
-// the job helper library (their entry points are not shown).
+// The Win32 job-object calls SharedFileCache makes.
 using System;
 using System.Runtime.InteropServices;
 

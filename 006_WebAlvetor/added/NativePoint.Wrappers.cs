@@ -1,14 +1,6 @@
 using System;
 using WebAlvetor.IG.Internal;
 
-// Restored for the build: wrappers of entry points NativePoint declares (NPoint_New/get_X/get_Y/get_String) and wraps
-// nowhere, for PointD2's native binding (Document2.DrawPosition), in the form of NativeRect's (NativeRect.Wrappers.cs):
-// - Create(): a new point on the holder's engine handle with no source point (NativeRect.aahx()).
-// - ahuq(): Document2's DrawPosition setter: "The old position is detached so later edits to it do not move the
-//   document's drawing position" (`dtk = dtk.ahuq()`): NPoint_New with this point as the source, as NativeRect.aahy()
-//   makes "its own native copy" of the old draw rectangle.
-// - ahuo(): XRect2.Apply hands `DrawPosition.dtk.ahuo()` where an IntPtr is taken: the handle (GetHandle()).
-// - GetX/GetY/GetString: the readers beside SetX/SetY/SetText.
 internal partial struct NativePoint
 {
     public static NativePoint Create()

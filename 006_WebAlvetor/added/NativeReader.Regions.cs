@@ -1,15 +1,5 @@
 using System;
 
-// Restored for the build: the two readers NativeReader's callers use and the code no longer declares, ported from the
-// older copy's reader of the same native message format (030 ABCpdf11 Internal/MessageReader.cs, whose ReadClipper/
-// ReadPath/ReadSpan/ReadContent are field for field this struct's ReadShapeSet/ReadPath/ReadSpan/ReadMetrics):
-// - ReadClip (CommandDispatcher, command 6 -> ChangeInfo.AddLink(RuleSet)) = ReadClipRegion: rectangular flag, Int16 point
-//   count, that many type bytes inline, that many points inline (PointF), then the bounds as left, bottom, width, height;
-//   RuleSet(isRectangular, types, points, bounds) has exactly ClipRegion's constructor shape.
-// - Read (NativeTextRun.Layout's result -> PendingFontData) = ReadMarks: kind byte, Int32 count + points, Int32 count +
-//   counts, bounds (left, bottom, width, height), even-odd flag, Int32 count + path type bytes; PendingFontData(kind,
-//   points, counts, bounds, flag, types) has exactly Marks' constructor shape.
-// The points travel as System.Drawing.PointF (the older reader's element type) and are handed on as the code's point values.
 internal partial struct NativeReader {
 	public RuleSet ReadClip(){
 		bool isRectangular =ReadBool();

@@ -1,7 +1,5 @@
 using WebAlvetor.IG.Internal;
 
-// Restored for the build: the view's text getter beside its SetText (NDRect_put_String), over the declared
-// NDRect_get_String (DoubleRectInterop.NDRectGetString), as NativeRect.GetText reads NRect_get_String beside its SetText.
 internal partial struct NativeRect
 {
 	internal partial struct NativeRectView

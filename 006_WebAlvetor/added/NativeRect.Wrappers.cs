@@ -1,12 +1,3 @@
-// Restored for the build: wrappers of entry points NativeRect declares (RectInterop) and wraps nowhere, under the names
-// the code calls.
-// - GetTop/GetLeft/GetBottom/GetRight/GetWidth/GetHeight: the readers beside the existing SetTop … SetHeight
-//   (NRect_get_*; XRect2's Top/Left/Bottom/Right/Width/Height getters call them).
-// - aahx(): XRect2's constructors take a new rect from `NativeRect.aahx()` and test it with IsSatisfied; Commit deletes
-//   it and releases the holder reference the private constructor takes. NRect_New on the holder's engine handle with no
-//   source rect (NativeHandle.Create makes a new transform the same way).
-// - aahy(): Document2's DrawRectangle/PageSize setters: "The old rectangle gets its own native copy" (`agax =
-//   agax.aahy()`): NRect_New with this rect as the source.
 using WebAlvetor.IG.Internal;
 
 internal partial struct NativeRect

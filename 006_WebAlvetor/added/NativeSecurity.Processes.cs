@@ -1,14 +1,3 @@
-// Restored for the build: NativeSecurity's process and registry calls, written from their callers:
-// - IsHandleValid(pid) / ReleaseHandle(pid): an Office host's handle is the process id of the application it drives
-//   (OptionsHandle.SetHandle(processId); -1 = none yet); ImageGlue's load evicts a cached host whose handle is not
-//   valid and tries a fresh one: valid = that process is still running; release = end that process (judgement:
-//   the host's application is the only thing the id stands for).
-// - CreateSubKey(root, path): RegistryMigration creates the current user's target keys with it, as RegistryHelper
-//   does with RegistryKey.CreateSubKey.
-// - TrackProcesses / RegisterProduct / FinishLaunch / EnsureAccess(product): one call under four names, made by the
-//   Office hosts around starting the product's application (AutomationHost before and after, the others after).
-//   The application runs on Windows only; on other systems the call fails plainly. What else it does there is not
-//   shown (open).
 using System;
 using System.Diagnostics;
 using Microsoft.Win32;

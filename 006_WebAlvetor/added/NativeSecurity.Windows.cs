@@ -1,13 +1,3 @@
-// Restored for the build: the Windows queries the Office hosts and the cache set-up call on NativeSecurity, written
-// from their callers:
-// - Is64BitOperatingSystem() (OfficeInstallLocator: `IntPtr.Size != 4 || !Is64BitOperatingSystem()`) and IsWow64()
-//   (CacheManager: `IntPtr.Size == 4 && IsWow64()`, the 32-bit process on a 64-bit system);
-// - FindWindow(caption) / FindWindowByCaption(caption): the Office hosts set a fresh GUID as the application's
-//   caption and find its top-level window by it ("so the new application window can be found by FindWindow"),
-//   then read the owning process id from that window; a zero handle means not found;
-// - ResourceHandle: CacheManager creates the 32-bit system directory (under the system root) inside
-//   `using (new ResourceHandle())` only when a 32-bit process runs on a 64-bit system: the file-system
-//   redirection of such a process is switched off for the block and restored on Dispose.
 using System;
 using System.Runtime.InteropServices;
 

@@ -1,8 +1,3 @@
-// Restored for the build: members of this struct under other generations' names, each the one member of the
-// callers' signature: GetPointer = GetRawPointer (ArrayAtom collects the streams' native pointers); GetStringAttribute
-// / GetName(key, callback) = GetInfo (NThing_GetInfo, the one (string, callback) -> string reader); amkd() = GetAtom()
-// (FormatDescriptor reads the entry's atom flags through AtomHandle.alva); GetValue(key, index) = GetPropInt32;
-// FromName / amjo(text) = Create(text) (NThing_NewFromString: the one static (string) -> NativeThingHandle).
 partial struct NativeThingHandle
 {
   internal nint GetPointer() { return GetRawPointer(); }

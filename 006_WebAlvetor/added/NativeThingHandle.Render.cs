@@ -1,18 +1,5 @@
 using WebAlvetor.IG.Internal;
 
-// Restored for the build: wrappers of NThing entry points this struct declares and nothing wrapped, under the names
-// their callers use (each entry point's parameter list is the callers'):
-// InvokeMethod(key, index, flags, text) = NThing_InvokeMethod, read as Evaluate (ActionResolver), QueryPropString
-// (FontObject) and amkr (FormatDescriptor), all (int, int, int, string) -> string;
-// Render(callback, context, render, flags) = NThing_EnumeratePageContent (the older copy's Page.EnumerateContent
-// hands the page, the content sink, the render state and the flags: 030 ABCpdf8 Objects/Page.cs);
-// amlg / amlh / amli / amlj = NThing_RenderSave / NThing_RenderData / NThing_GetRenderBitmapInfo /
-// NThing_RenderBitmap (ImageCodec: command text, the render options as renderer; the data call's release pointer
-// comes back as the RenderRef the caller commits; the bitmap calls report format/size and fill locked bits);
-// amlf() = NThing_RenderInit (RenderOperation takes the page's render options from it and commits them on
-// dispose: an owning RenderOptionsHandle);
-// TryGetBounds(rect) = GetCropBox (ImageGlueHelpers passes its `cropBox` rect and then sets it as the crop box).
-// They follow the other wrappers: the 32- or 64-bit library by Product.Uses32Bit.
 partial struct NativeThingHandle
 {
   public string InvokeMethod(int key, int index, int flags, string parameters) {

@@ -1,14 +1,5 @@
 using WebAlvetor.IG.Internal;
 
-// Restored for the build: wrappers of entry points this struct declares and nothing wrapped: the page boxes and
-// user unit (NThing_get_MediaBox ... NThing_get_UserUnit; PageRef reads its boxes through them), and, under the
-// names its callers use, GetPropInt32 (NThing_get_PropInt32; HasProp in this struct already calls it), Create(text)
-// (NThing_NewFromString: IndirectObject's constructors and factory), FromKind(kind) (NThing_NewFromTypeCode with the
-// ObjectKind2 code, the type codes GetObjectType reports), CopyFrom(other) (NThing_CopyData, other -> this) and
-// GetAtom (NThing_get_Atom, an owning AtomHandle: ImageGlueHelpers commits the atoms it fetches), GetInfo(key, callback)
-// (NThing_GetInfo, the reader beside SetInfo; IndirectObject.GetValue reads through it). They follow the
-// other wrappers: the 32- or 64-bit library by Product.Uses32Bit, never both; new objects are made on the holder's
-// handle, as FreeData passes it, and the handles made are owning (one Commit each).
 partial struct NativeThingHandle
 {
   /// <summary>

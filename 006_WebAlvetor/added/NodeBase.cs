@@ -1,6 +1,3 @@
-// Restored for the build: missing from every copy. The base of a binding node, written from its one subclass
-// (ChildBinding): the node keeps its request context, parent and descriptor, builds its snapshot, owns a
-// subscriber list, refreshes from a change set and tells whether its subscriptions accept one.
 using System.Collections.Generic;
 
 internal abstract partial class NodeBase

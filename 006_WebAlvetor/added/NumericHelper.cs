@@ -1,10 +1,3 @@
-// Restored for the build: NumericHelper is the older copy's FlashEngine StaticMath (030_WebAlvetor/src/WebAlvetor/
-// FlashEngine/StaticMath.cs) under this generation's names; each body is ported from the StaticMath member named beside
-// it. The pairing is shown by twin code: 006's image9 text writer is the older FlashWrite DefineText (TrackExtremum =
-// GetMaxForBitCount, CeilingLog2Scale = GetBitCount, CeilingLog2 = GetBitCountUnsigned, ClampToBits = ClampToInt),
-// 006's colour transform identity test is RgbTransformD's (IsNearZeroSubnormal = DoubleIsZero, IsNearOne = DoubleIsOne),
-// 006's matrix code is MatrixD's (IsNearZeroSubnormal on the skews = DoubleIsZero), and WeightedPhase is GetRotation
-// ("averages the rotation angles of the two matrix axes, weighting each by its length"), read as the SWF rotation.
 using System;
 
 internal static class NumericHelper
@@ -27,9 +20,8 @@ internal static class NumericHelper
         return value >= 0.9999999999999998 && value <= 1.0000000000000002;
     }
 
-    // CompareClose: a three-way comparison that counts values whose difference divided by the larger magnitude is
-    // within DoubleEpsilon as equal; values of opposite sign are never equal (ColorMatrix3.Compare is the older copy's
-    // MatrixD/ColorMatrixD.CompareClose, field by field).
+    // A three-way comparison that counts values within DoubleEpsilon of each other (relative to the
+    // larger magnitude) as equal; values of opposite sign are never equal.
     public static int CompareApproximate(double v0, double v1)
     {
         if (v0 == v1)

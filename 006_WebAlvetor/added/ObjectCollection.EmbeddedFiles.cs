@@ -1,16 +1,6 @@
 using System.Collections.Generic;
 using WebAlvetor.IG.Atoms;
 
-// Restored for the build: EmbeddedFiles.GetEntries() (ReadOptions.OpenPortfolioDefault: the portfolio's files by name, the
-// named one opened, else the first by key) = the other copy's Catalog.GetEmbeddedFiles() (015 ReadOptions, same steps;
-// the member itself is in no copy), written over the catalog's name tree as ISO 32000-1 7.7.4 / 7.9.6 lay it out: the
-// catalog's Names dictionary, its EmbeddedFiles name tree, each node's Names array of (string key, file specification)
-// pairs and Kids array of child nodes. Ids where 006 shows the name in that role: Names -42073897 (the catalog entry
-// PageElement3 reads as the names container, and GroupElement20's pairs array), Kids -42021727 (GroupElement20's child
-// nodes). EmbeddedFiles (judgement): -42016957, the names container's (ElementContainer) eighth typed entry, because its
-// eleven entries follow the spec's Names-dictionary order (Dests, AP = the AppearanceStream tree, JavaScript, Pages and
-// Templates = two trees of one type, IDS and URLS = two trees of one type, EmbeddedFiles, AlternatePresentations = the
-// EmbeddedSlideShow tree, Renditions, …); alternative: none of another type fits.
 internal sealed partial class ObjectCollection
 {
 	internal EmbeddedFileTree EmbeddedFiles { get { return new EmbeddedFileTree(this); } }

@@ -1,4 +1,3 @@
-// Restored for the build: enums nested in ObjectCollection, missing from every copy; their members are the names the code uses.
 partial class ObjectCollection
 {
 	internal enum ObjEntityRole

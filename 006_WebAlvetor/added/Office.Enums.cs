@@ -1,5 +1,3 @@
-// Restored for the build: enums nested in Office, missing from every copy; their members are the names the code uses.
-// Those named after the Office automation constants (wd*, xl*, pp*, pb*, mso*) carry the type libraries' public values.
 partial class Office
 {
 	internal enum ExportFormatKind

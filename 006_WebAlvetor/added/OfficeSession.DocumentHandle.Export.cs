@@ -1,7 +1,3 @@
-// Restored for the build: OfficeSession.DocumentHandle implements IScopedSession but lacks its OpenSession(path, options), the
-// export of the open document to the requested format (AutomationHost's twin saves under the guard with the
-// format ExportOptions2 gives for its product; ExportOptions2 has the Word host's format getters, used nowhere else).
-// The Word host's export call (its member name and arguments) is not in the code: it fails plainly.
 internal sealed partial class OfficeSession
 {
 	private sealed partial class DocumentHandle

@@ -1,11 +1,5 @@
 using System.Collections.Generic;
 
-// Restored for the build: missing from every copy; its members follow from the callers. A shape definition:
-// RecordParser reads its Index (IndexedObjectBase's), its Bounds (ReadRect: Bounds2) and its Paths (ReadPaths:
-// List<PathBuilder2>) and hands it on as the record's ElementHolder; ShapeRenderer takes a segment's painter
-// (a GeometryBase) as one. So it is a GeometryBase whose geometry is its one Bounds, tested with GeometryBase's
-// own Bounds2 helpers (GeometricShape does the same with bounds interpolated between two). Its four subclasses
-// give their kind through ElementHolder.Holder().
 internal abstract partial class OpcodeBase : GeometryBase
 {
 	public Bounds2 Bounds;

@@ -1,16 +1,3 @@
-// Restored for the build: the validator (ActionResolver, Ansi.cs.cs) takes its clause tokens under readable names
-// declared nowhere. A token is the conformance part a report belongs to (Kind: GetCategoryText labels part 1 for the
-// Unary kinds, part 2 for Binary, part 3 for Ternary, nothing for None) and the clause it names (Text, a hidden string).
-// Which of the numbered factories each name stands for is not shown (no twin statement names one), so the names are
-// written from their callers, without a clause text (no hidden id is shown for them):
-// - General, Error, Root, GetDefault: the default token. General's report of an invalid object is the twin of
-//   ParseMessage's report through oya() (= Empty, same arguments and separator id -42056028); Error reports the
-//   missing catalog (-42209492) as General does; Root and Error are the two tokens ValidateOperands starts a root
-//   state with; GetDefault stands in where a state has no operand token;
-// - the names chosen under IsFlagFive()/IsFlagFour() (part 2 or 3) are Binary, as every numbered token chosen there
-//   (ozq, pav … paz); the names chosen otherwise or under IsFlagTwo() (part 1) are Unary, as oyc, ozh … ozn;
-// - ColorEntryIssue, HeaderMismatch, Unreferenced: reported alike at every part (their checks run under
-//   `IsFlagFive() || IsFlagTwo()` without choosing): no part label.
 partial struct OperatorToken
 {
     public static OperatorToken General() { return Empty(); }

@@ -1,12 +1,3 @@
-// Restored for the build: ActionResolver (DecodeFlag, ParseMessage, the header/data atom checks in internal_classes.cs)
-// takes some validation tokens under their obfuscated factory names. The names run in the declaration order of the
-// factories, starting at Empty: oya = Empty (the one token used regardless of the strict flag: DecodeFlag's default,
-// the message-parse errors), then Unary01 = oyb, Unary02 = oyc … Binary01 = ozp, Binary02 = ozq … Binary32 = pav.
-// Checks: every name chosen under IsFlagFive() (ozq, pav, paw, pax, pay, paz) lands on a Binary (strict) factory and
-// every name chosen otherwise (oyc, ozh … ozn) on a Unary one, and the one strict/plain pair used together
-// (`IsFlagFive() ? ozq() : oyc()`) lands on Binary02/Unary02, which share their text (hidden id -42252070), as the
-// factories' comment says some binary tokens share text with unary ones. The other callers' readable names
-// (General, HeaderSyntax, StrictHeaderSyntax …) do not show which factory they are and are not joined.
 partial struct OperatorToken
 {
     // ActionResolver writes the token's name after its category label (FormatWithPrefix, AddError): the one string.

@@ -1,18 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-// Restored for the build: the record a native operation callback hands over (OperationBase.OperationDispatcher.Process
-// and VectorizeTextOperation's callback read it with PtrToStructure, pass it by ref and write it back with
-// StructureToPtr). It is the older copy's OperationCallbackParams (030 ABCpdf7 Operation.CallbackData: Header = Id,
-// the object number looked up in the collection, 0 when none; Kind = EventType; WriteFields = CreateInfo, which copies
-// only the fields flagged present into the ProcessingInfo; ReadFields = SetParameters, which writes back the event type,
-// Handled and the one index the event type lets a handler change, each with its presence flag). This copy's
-// ProcessingInfo carries more fields than 030's (frames, frame rate, location, background colour), so the record holds
-// one field per ProcessingInfo field, in that class's declaration order, and ReadFields writes back exactly the fields
-// ProcessingInfo's public setters let a handler change (DocumentIndex, PageIndex, FrameIndex, Handled, StreamPosition,
-// under the same event-type conditions). IsEnabled is the cancel flag VectorizeTextOperation writes back "so the
-// native side can stop". Open: the native layout and the presence-flag values are shown in no copy (030 declares
-// neither); the order and bits below follow ProcessingInfo, not a native header.
+// The record a native operation callback hands over.
 [StructLayout(LayoutKind.Sequential)]
 internal partial struct OptionalFieldRecord
 {

@@ -1,11 +1,4 @@
-// PageContainer's element getters, which its Accept calls right after announcing each key and which the code no
-// longer declares (the whole element layer lost these accessors): cached field of the entry's type (declaration
-// order = Accept order; ClearFields' hook resets them), key = the one Accept announces before the call (the rule of
-// added/StyleRule.Getters.cs). Arrays are read with GetArrayElement with the flags of the one inline example,
-// ValueElement.CreateGroupArray (a single value is wrapped, items need not be references, nulls are not allowed).
-// Element-typed entries and items are built with the creator the code's own getters use for that type (CompositeElement5:
-// CreateElementOrDefault; GroupElement15 and Element: ElementFactory.CreateElement; SequenceElement2, AttributeElement,
-// ChildGroupElement2: no factory), as in the other *.Getters.cs files.
+// PageContainer's element getters, which its Accept calls right after announcing each key.
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class PageContainer {

@@ -1,17 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-// Restored for the build: the page loading of the page-content session, after the other copy's PageContents (015
-// PageContents.cs, another generation), mapped by the callers' roles:
-// - LoadPages() / afqu() / Flatten() (all pages, before GetText or a font subset) = MarkAllDirty (pages 1..PageCount);
-// - LoadPages(n) / afqu(n) / SetPage(n) (one page, "doc.PageNumber") = MarkPageDirty(n) (1-based, range-checked);
-// - AttachLayers(page, layers) (TextLayer: one page with chosen layers) = AddPage(page, layers);
-// - afqw(n) (DocumentOptimizer after each page's use) = ReleaseEntry(n): drops the loaded text of page n;
-// - afpt (DocumentOptimizer's "prohibit" id set) = referencedIds, the one internal HashSet<int> of ids the loading records.
-// 015's LoadPage/AddPage fill an entry from the page's content rendered as text in the SvgPlus2 format through a page
-// operation whose method key this generation shows nowhere (PageRef.TextFormat has no such member, 015's ExportWriter and
-// 012's TextExtractor are in no copy), so the loading step throws NotSupportedException naming it. 015's range messages are
-// plain text shown nowhere in 006: the range errors carry the parameter name only.
 internal partial class PageContents
 {
 	internal HashSet<int> afpt = new HashSet<int>();

@@ -2,16 +2,6 @@ using System;
 using System.Collections.Generic;
 using WebAlvetor.IG.Atoms;
 
-// Restored for the build: two members ported from the other copy's PageContents (015_WebAlvetor/src/PageContents.cs,
-// rule 1; that copy is another generation of this class, with a different loading design, so only these are taken):
-// - GetTrailingToken(text) = TrimTypeName: the text after the last space, ')', '>', ']', tab, line feed, carriage
-//   return, form feed or NUL (the whole text when there is none). TextOperation and XmlEntryReader compare it with
-//   their tag lists.
-// - FindResource / FindAtom(pageId, objectNumber, category, name) = FindTuple: the named entry of that category for the
-//   object (the page's qqt(objectNumber, category) = the newer copy's GetAtomDictionary, the entries the other copy's
-//   GetNamedAtoms gives), else the same lookup on the page itself; each entry with the object it resolves to
-//   (ObjectCollection.FindObject, the older ResolveObject); built once per (object, category). The other copy keys its
-//   cache by a formatted string whose format is hidden; a (number, category) pair keys it here.
 partial class PageContents
 {
 	private readonly Dictionary<Tuple<int, string>, Dictionary<string, Tuple<IndirectObject, Atom>>> namedAtoms =

@@ -1,16 +1,5 @@
 using System.Collections.Generic;
 
-// Restored for the build: missing from every copy; written from its callers. The page-content session that
-// TextOperation, TextLayoutBuilder, ReduceSizeOperation and DocumentOptimizer build over a document
-// (`new PageContents(doc)`, then settings, then LoadPages). The older copy's TextOperation (030 ABCpdf11
-// Operations/TextOperation.cs) builds the same object as its `Doc` and sets four tracking flags in the same order
-// (links off, regions off, text on, marked content on); 006 sets AllowNesting(false), OptionTwo(false),
-// OptionFour(true), OptionFive(true) there.
-// Written here: the document it works on (GetPageSource; DocumentOptimizer reads it as afpw and TextSegment as
-// GetDocument: `afpx().Keys` then `afpw().PageNumber = id` is TextLayoutBuilder's `GetLoadedEntries().Keys` then
-// `GetPageSource().PageNumber = pageId`), the loaded pages by page id (GetLoadedEntries / afpx) and the settings the
-// callers set and read. Not written (the loading itself is shown nowhere): LoadPages / afqu / afqw, Flatten,
-// FindResource / FindAtom, AttachLayers, GetTrailingToken, afpt.
 internal partial class PageContents
 {
 	private readonly Document2 document;

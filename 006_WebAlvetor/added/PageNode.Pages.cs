@@ -1,16 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-// Restored for the build: the page-tree node's reads, after the older copy's Pages (030 ABCpdf7 Objects/Pages.cs):
-// Parent = get_PropInt32(ObjectMethod.Parent) resolved in the soup; GetPageArray() = the ids in
-// get_PropString(ObjectMethod.Pages) (GetKidIDArray) resolved as pages; CollectPages() = GetDescendantPageList (every
-// page under this node, walking kid nodes depth first, each node once so a cycle cannot recurse forever; the older
-// Pages.Recolor walks it where RecolorOperation walks CollectPages). LookupKeys3.LookupKey001/004 = the older
-// ObjectMethod Pages/Parent (see added/PageRef.Properties.cs for the list's alignment).
-// Judgement: afri() / GetPageRefs() (foreach over "each page" in PageRenderer, sv.ex, Doc save, LinkIndex,
-// ExportSettings4) = CollectPages(), the walk sure to reach every page; alternative GetPageArray() (the node's direct
-// list). GetPage(n) = the n-th page of that walk (ElementTransformHelper passes the 1-based page number it has just
-// range-checked against PageCount; a page tree lists its pages in depth-first order, ISO 32000-1 7.7.3.2).
 internal partial class PageNode
 {
     internal PageNode Parent

@@ -1,8 +1,5 @@
 using System;
 
-// Restored for the build: the page boxes and user unit its callers read (the layout and export code
-// takes CropBox ?? MediaBox and tests TrimBox/ArtBox/BleedBox for null), read through the native
-// page-box entry points.
 partial class PageRef
 {
     /// <summary>

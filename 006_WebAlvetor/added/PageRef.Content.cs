@@ -1,10 +1,3 @@
-// Restored for the build: the page's content as bytes, after the newer copy's Page (012 Page.cs GetContentBytes /
-// GetContentBytes(streams) / GetContentLengths(streams)): all content streams joined with one space between neighbours
-// (so tokens at stream edges never fuse), measured first through StreamObject.Read with a null buffer (012's CopyData).
-// Callers' names: GetContentBytes() (ImageGlueHelpers, StreamInspector), GetContentData() (ResourceCounter,
-// FormXObject from a page) and qqf() (PageRenderer, PageRenderer2, ImageInfoScanner, ImageGlue: all read the page's
-// operators into an ArrayAtom or a byte[]) are the one () -> byte[] member; GetObjectLengths(streams) = GetContentLengths
-// (ContentsProcessor records the streams and then their lengths).
 partial class PageRef
 {
     internal byte[] GetContentBytes()

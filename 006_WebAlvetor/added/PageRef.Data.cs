@@ -1,12 +1,7 @@
 using System;
 using WebAlvetor.IG.Atoms;
 
-// Restored for the build: ImageGlue.Mono7's GetBytes/ApplyBytes read and replace a page's data beside FormXObject's
-// GetBytes(true)/SetData. ReadData() = the page's content bytes (015 Page2.GetContentData, here GetContentBytes);
-// WriteData(data, offset, count, compress) = 015 Page2.CreateStream(data, offset, count, compress): a new stream in the
-// page's store holding the data, compressed when asked (as qqp compresses a merged stream), and made the page's only
-// content (the Contents entry -42058550 replaced by a one-element list, as qqp does). 015's reuse of an identical
-// single existing stream (a size optimisation) is not written.
+// Read and replace a page's data, beside FormXObject's GetBytes/SetData.
 partial class PageRef
 {
     internal byte[] ReadData() { return GetContentBytes(); }

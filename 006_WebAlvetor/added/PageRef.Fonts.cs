@@ -1,14 +1,6 @@
 using System;
 using WebAlvetor.IG.Atoms;
 
-// Restored for the build: the page's font-decoding calls, under the names the content readers use (cep,
-// ContentStreamInterpreter, ActionResolver), after the older copy's Page (030 ABCpdf8 Objects/Page.cs: GetGlyph,
-// GetEmbeddedGlyphWidths, GetGlyphNames, GetFontPropInt32, ToFontChar, GetFontInfo), each the one of those with the
-// callers' parameter list: ReadChar = GetGlyph, CountGlyphs / ReadCodes = GetEmbeddedGlyphWidths (flags, code
-// intervals, interval count, callback), EnumerateEntries = GetGlyphNames (first, last, callback), TryGetEntryValue =
-// GetFontPropInt32, ReadBuffer = ToFontChar, GetImageInfo = GetFontInfo (font object, atom, flags, out flags, out
-// weight, out name). As there, a null font object or atom goes as a null native handle, this page's object is the
-// context, and the managed wrappers are kept alive over the call.
 internal partial class PageRef
 {
     private static nint FontObjectPointer(IndirectObject fontObject) { return (fontObject == null) ? IntPtr.Zero : fontObject.Handle.GetRawPointer(); }

@@ -4,21 +4,6 @@ using System.Runtime.InteropServices;
 using WebAlvetor.IG.Atoms;
 using WebAlvetor.ImageGlue.Internal;
 
-// Restored for the build: the content-stream readers of the page, ported from the older Page.ReadDictAtom /
-// ReadDictOnProcessBI / ReadPixMapOnProcessBI over ObjectUtils.ReadFromStream and ParseReadResult (030 ABCpdf8
-// Objects/Page.cs, Internal/ImageGlue.cs). Twins by caller: ib_Entry.ReadNestedDictionary ("the scanner has already
-// consumed the opening <<", position - 2) = the older ReadDictAtomOnOpenDict -> ParseDictionary(listener, data, ...)
-// (method ReadAtom, mode 0); ReadDictionary = ReadDictOnBI -> ReadDictOnProcessBI (method ReadImageOnProcessBI, mode 4 over
-// one buffer, 5 over the object list); ReadObjectValue = ReadPixMapOnBI -> ReadPixMapOnProcessBI (mode 0/2 buffer, 1/3 list,
-// the passed-through flag being skipOnly). The leading bool every caller passes as false is not in the older copy: it
-// is accepted and not used (its meaning is shown nowhere).
-// Method keys (judgement): LookupKeys3.LookupKey044 = ReadAtom, LookupKey045 = ReadImageOnProcessBI, because LookupKeys3
-// follows the older ObjectMethod order exactly here: 038 Layers, 039 Annotations, 040 Rotate (PageRef.Properties.cs),
-// 042 Recolor (same string id as LookupKeys2.LookupKey005, the key RecolorOperation invokes), 043 VectorizeText, then
-// ReadAtom, ReadImageOnProcessBI; alternative: none shown (LookupKeys2.LookupKey033 shares 044's id as 005 shares 042's).
-// The reply is "OK:" + hex address, object index, new position (the older ParseReadResult; the prefix is the native
-// wire text the older copy shows). The older copy's "returned incorrect values" message is hidden text in this
-// generation: a placeholder naming it is returned instead.
 partial class PageRef
 {
     private const string ReadIncorrectValues = "[string PageRef.Read.IncorrectValues]";

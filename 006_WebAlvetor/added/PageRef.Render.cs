@@ -4,15 +4,6 @@ using System.Runtime.InteropServices;
 using WebAlvetor.IG.Atoms;
 using WebAlvetor.ImageGlue.Internal;
 
-// Restored for the build: ReadTextLine / ReadTextRun are the older Page.RenderShadingRGB8 / RenderPatternRGB8 over
-// ObjectUtils.RenderShadingRGB8 / RenderPatternRGB8 and ParseRenderResult (030 ABCpdf8 Objects/Page.cs, Internal/
-// ImageGlue.cs): ChartAxisMapper's calls hand over the same values in the same order (flags, resource dictionary (null),
-// intent, [colour space atom, colour values,] object, atom, dpi x, dpi y, rect; out width, height, alpha flag, data,
-// table, table max, delete-table flag); the shading call sits where the shading resource is rendered (PdfResourceKind.
-// Shading). Method keys (judgement): LookupKeys3.LookupKey046 = RenderPatternRGB8, LookupKey047 = RenderShadingRGB8, the
-// older ObjectMethod order that LookupKeys3 follows from 038 to 045 (see PageRef.Parse.cs). The reply is "OK:" + alpha
-// digit + delete-table digit, then width, height, data address, table address, table max (the older parser); the older
-// "returned incorrect values" message is hidden text here: a placeholder naming it.
 partial class PageRef
 {
     private const string RenderIncorrectValues = "[string PageRef.Render.IncorrectValues]";

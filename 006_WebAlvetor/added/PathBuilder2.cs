@@ -1,10 +1,6 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
-// Restored for the build: missing from every copy; written from its callers (RecordReader's PathSegmentBuilder and
-// the script drawing API build it, ShapeRenderer renders it as IPathFigure with LinePathSink) after its morphing
-// sibling ConnectorPath: a figure of one style, a start point and a list of edges, each a line or a quadratic
-// curve ending at Target; the figure's current point is the end of its last edge.
 internal sealed partial class PathBuilder2 : IPathFigure<ColorSpaceBase, NumericSlotBase, PathBuilder2.PathSegment2, IntPair>
 {
 	internal abstract class PathSegment2 : IEndpointProvider<IntPair>

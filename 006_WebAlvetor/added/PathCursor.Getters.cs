@@ -1,9 +1,5 @@
 using System;
 
-// Restored for the build: the getters PathCursor's callers read (GetLeft/GetBottom/GetRight/GetTop/GetWidth/
-// GetHeight, 76 reads), missing beside its setters: each reads the same side of the NativeRect view its setter
-// writes, with the owner kept alive as the setters do. GetScale/GetSkew read what SetScale/SetSkew write (the
-// view's width/height).
 internal partial struct PathCursor
 {
 	public double GetLeft() { double value = this.view.GetLeft(); GC.KeepAlive(this.owner); return value; }

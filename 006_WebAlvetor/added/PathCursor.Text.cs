@@ -1,8 +1,4 @@
-// Restored for the build: the cursor's rectangle as text, the getter beside SetTitle (the view's SetText): GetTitle()
-// (TextLabelElement saves `rect.GetTitle()` and restores it with `rect.SetTitle(savedRect)`; ReadOptions copies one
-// rectangle's GetTitle() into two others' SetTitle), GetText() (the cursor's ToString), Format() (FormPage writes the
-// bounds' text into a new object) and wfq() (Document2 hands it to ImageGlueHelpers.RenderPage as its rectText): the
-// one text reader of the view (NDRect_get_String).
+// The cursor's rectangle as text, the getter beside SetTitle.
 internal partial struct PathCursor
 {
 	public string GetTitle()

@@ -1,20 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 
-// Restored for the build: missing from every copy. ShapeRenderer derives from it and overrides the three abstract
-// members below; the code also uses it as a holder of nested types, written here with the members the sinks and
-// the callers use.
-// Walk(document, changes) visits a timeline's display list (DiffSet: depth order) and hands every placed object to
-// VisitSegment (a chained depth: its head, then the rest, as NamedChildContainer.CollectTargets walks it);
-// Walk(owner) renders a child timeline through RenderFrame (ShapeRenderer.RenderChild calls it for sprites and
-// buttons). While a timeline is walked, CurrentKey is its document and ForwardBucket/ReverseBucket its entries in
-// the converted-path caches ForwardMap/ReverseMap (shapes / morph shapes: RenderPaths registers a new bucket
-// under CurrentKey and reuses it on later frames).
-// ResultSequence turns a shape's paths into what RenderPaths draws: per fill style one EdgeChain of closed loops
-// (SWF fills: an edge bounds its FillStyle1 (Style.Second) region as drawn and its FillStyle0 (Style.First)
-// region reversed; the edges of a style are chained end to start), then every path with a line style
-// (Style.Third) as a SingleShape to stroke. A PathRecorder keeps a chain's sink calls so a cached shape is replayed
-// without being converted again.
 internal abstract partial class PathProcessor
 {
     public abstract void Render(ScriptDocument document, DiffSet changes);

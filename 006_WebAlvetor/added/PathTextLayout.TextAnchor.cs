@@ -1,5 +1,4 @@
-// Restored for the build: the anchor LayoutOnPath picks from the horizontal text offset (missing from every copy);
-// its members are the names the code uses, only compared by name.
+// The anchor LayoutOnPath picks from the horizontal text offset.
 internal sealed partial class PathTextLayout
 {
 	private enum TextAnchor

@@ -1,8 +1,3 @@
-// Restored for the build: missing from every copy; its members follow from the callers. An element: the
-// elements hold it as a dictionary entry (read with Element.GetElement, visited with Accept), LookupTables
-// lists it among the element types (built with Activator, then Initialize) and PdfObjectKinds maps it; the
-// constructors are the ones every element declares (as StringValueElement2's). Its own keys are not shown:
-// Accept, GetKeyKind and CollectKeys stay Element's.
 using System;
 using WebAlvetor.IG.Atoms;
 using WebAlvetor.IG.Elements;

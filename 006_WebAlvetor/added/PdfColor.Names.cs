@@ -1,17 +1,5 @@
 using System;
 
-// Restored for the build: PdfColor's members the code calls and that are missing, written after the older copy of this
-// class (030 ABCpdf11 XColor: GetComponentCount, GetComponent with SetComponent's index check, GetConvertedComponent,
-// GetAlphaLevel), and PdfColor's members under the names other generations of the code use.
-// aczu(): SetComponent checks its index against it, as XColor.SetComponent checks against GetComponentCount.
-// aczz(space, index): the reader beside SetColorSpaceComponent, as XColor.GetConvertedComponent beside
-// SetConvertedComponent: the component of a copy converted to that space (this colour keeps its space), clamped to 0..1;
-// the copy is a native copy of this colour (ColorHandle.tmh, as XColor.Clone copies its native colour).
-// GetAlphaValue: the reader beside SetAlphaValue (SetAlphaExact). SetColor/SetValue(PdfColor): CopyFrom, the one
-// void(PdfColor) member ("Copy all the properties of another color"; the exporters copy an XColor's colour into the
-// document's colour). Name: PatternName (the native Name the colour's name is kept under). aniy: the colour's text
-// (OcrTextImporter saves and restores the draw colour through it beside the rect's and the transform's text):
-// ColorString. __n7d8558…(r, g, b): the one void(int, int, int) member, SetRgb.
 internal sealed partial class PdfColor
 {
 	internal int GetComponentCount()

@@ -1,14 +1,3 @@
-// Restored for the build: ContentTransformer.Load(RuleSet | PendingFontData, matrix, point transform), which the
-// codecs' Load members forward to (PathGeometryAdapter2; ValueWrapper builds its value with them, passing
-// PointTransformBase.TransformPoint or ShapeLayout.OffsetPoint as the point transform). Written from the one other reader
-// of both path sources, XpsDocumentWriter._PathData: RuleSet points are GetRules(), kinds GetEntries() & TypeMask with
-// the ClosePath flag; PendingFontData points are GetGlyphs(), kinds the low 7 bits of GetData() with bit 128 the close;
-// a curve takes its point and the next two. The geometry is built with the algebra's own factories as TransformContent
-// builds its copy: a figure per MoveTo (start point), a stroked line or cubic segment per LineTo/CurveTo, the close
-// flag on the figure. Each point passes through the point transform with the matrix. Fill rule: XpsDocumentWriter adds
-// its path-data prefix when RuleSet.IsEnabled / PendingFontData.IsCompressed is false; XPS path data defaults to the
-// even-odd rule, so the prefix is the non-zero rule: judgement: true = even-odd (ColorBuffer 0), false = non-zero
-// (ColorBuffer 1: the codecs store the WPF FillRule value, EvenOdd 0 / Nonzero 1); alternative: reversed.
 internal static partial class PdfImageSupport {
   internal sealed partial class ValueWrapper<T0, T1> {
     internal static partial class ContentTransformer<T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13, T14> {

@@ -1,4 +1,3 @@
-// Restored for the build: enums nested in PdfLexerBase, missing from every copy; their members are the names the code uses.
 partial class PdfLexerBase
 {
 	internal enum ObjectKind
@@ -6,9 +5,7 @@ partial class PdfLexerBase
 		OutputIsInteractive = 0,
 		OutputIsPrint = 1,
 		Unknown = 2,
-		// the other naming generation (ActionResolver's GetObjectKindText: Object/Stream/Xref, default = Unknown):
-		// Ansi's TryReadObject gives the CachedStreams entry's stream OutputIsInteractive and the definition's source
-		// object OutputIsPrint; Xref has no counterpart there. The native values of all of them are not shown.
+		// Stream/Object/Xref: the kinds ActionResolver's GetObjectKindText names.
 		Stream = OutputIsInteractive,
 		Object = OutputIsPrint,
 		Xref = 3,

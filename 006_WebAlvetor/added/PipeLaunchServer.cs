@@ -1,11 +1,3 @@
-// Restored for the build: the launcher service PipeProcessClient talks to (member-less placeholder before), written from
-// its client and from ProcessingWorker, which runs it. The client opens the server's named event (OpenNamedEvent) and
-// sets it, connects to the named pipe of the same name and sends one request per connection: a LaunchInfo (answered with
-// the new process id), or a ProcessOperatonInfo (GetProcessExited: a bool; KillProcess; CloseProcessStandardInput), each
-// as an RpcResponse, ending the exchange as the client does (AdvanceGeneration/Reset; CompactGeneration after a failure).
-// The server waits for the event, accepts one connection and serves it, until StopServing. A launch runs
-// LogonProcessLauncher with the request's user, domain, password, profile flag, executable, command line and directory
-// (LaunchInfo names no desktop: none is given).
 using System;
 using System.Diagnostics;
 using System.IO.Pipes;

@@ -1,18 +1,3 @@
-// Restored for the build: PlaceFlags (the PlaceObject flags) read under other names.
-// DiffSet calls them by their obfuscated names, which follow PlaceFlags' declaration order (get/set pairs):
-// ahpo = SetHasMove, ahpr = GetObjectAction (switched on as ObjectAction), ahps/ahpt = Matrix, ahpu/ahpv =
-// ColorTransform, ahpw/ahpx = Ratio, ahpy/ahpz = Name, ahqa/ahqb = ClipDepth, ahqc/ahqd = ClipActions,
-// ahqe/ahqf = Filters, ahqg/ahqh = BlendMode, ahqi/ahqj = CacheAsBitmap; each pair guards the field
-// RecordParser.ReadPlacement/ReadPlaceObject3 reads under that flag (_strokePaint matrix, _fillPaint colour
-// transform, Width ratio, Label name, Height clip depth, Format clip actions, Items filters, Parent blend mode,
-// Flags cache byte), as DiffSet.MergeRecord/OverrideState copy them.
-// RecordParser's reader names them HasX()/SetRaw(byte|ushort); ShapeRenderer's IsSet() is the clip-depth flag
-// ("a clip layer when its clip target is set and its own depth does not exceed its clip depth": Height).
-// Script placement (Expression2.4): SetIndexSpecified = HasCharacter (the record gets its character, _painter,
-// as ReadPlacement sets it under HasCharacter), SetLabelSpecified = HasName (with Label). zsbnt's button
-// records (SourceEntry: character, matrix and colour transform always read, then filters and blend mode under
-// Info's flags): SetActive/SetVisible/SetEnabled(true) = HasCharacter/HasMatrix/HasColorTransform,
-// SetStart/SetEnd(Info's flags) = HasFilters/HasBlendMode, in the order the fields are copied.
 internal partial struct PlaceFlags
 {
 	public void ahpo(bool a) { SetHasMove(a); }

@@ -1,12 +1,3 @@
-// Restored for the build: missing here; the 015 rendition holds it (src/ImageGlue.2.cs, inside a larger file that
-// cannot be linked alone): its coordinates, constructor and arithmetic, with MathUtil's tolerance for equality.
-// A reference type in 006, as its code uses it: AffineTransform.TransformPoint transforms the point in place through
-// TransformPoints(new[] { point }) and returns it, XRect2.SegmentIntersection returns null for no crossing and its
-// callers test `!= null` / `== null`, Document2.DrawPosition compares old and new by reference (the older copy's
-// XPoint is a class). The equality operators take null. Near(other, tolerance) (__n4d611…: XRect2.IsBorderClear treats
-// a crossing within tolerance of a segment end or corner as touching) compares each coordinate within the tolerance.
-// CopyCoordinates(points, values, count) (dtp: Document2.AddMask fills x, y pairs of the 4 corners into a double
-// array and repeats the first pair to close the polygon).
 internal partial class PointD2
 {
     private double _x;

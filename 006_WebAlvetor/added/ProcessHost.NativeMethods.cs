@@ -1,6 +1,4 @@
-// Restored for the build: ProcessHost's private Win32 declaration (missing from every copy): GetBufferSize reads "the
-// native exit code of the process; if the query fails, 0 is returned" through NativeMethods.TryGetExitCode(handle, out
-// code): kernel32 GetExitCodeProcess, whose parameter list that is.
+// ProcessHost's private Win32 declaration.
 using System;
 using System.Runtime.InteropServices;
 

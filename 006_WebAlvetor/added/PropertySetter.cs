@@ -1,11 +1,3 @@
-// Restored for the build: the SetProperty operation (code 35), missing from every copy; the twin of GetPropertyAction
-// (GetProperty, csharp_mismatch.cs): the same index rules (integral 0 to 21, else nothing) and target resolution,
-// with the value popped on top (SWF ActionSetProperty: value, index, target). Each property is written through the
-// ElementBinding setter declared beside the getter GetPropertyAction reads (SetRotationDegrees beside
-// GetRotationDegrees …, SetWidth/SetHeight with their error result, SetVisible, SetLayerName, SetVersion, Locked beside
-// IsEditable under the same AcceptsChildren guard, SetDefaultName). The properties the SWF format makes read-only
-// (4, 5, 11, 12, 14, 15, 20, 21) and 18 (its getter's names are declared nowhere) are left unchanged. No ToString: the
-// operator's name is a hidden string the code does not show.
 internal sealed class PropertySetter : Operation
 {
 	public override OperatorKind Kind()

@@ -1,15 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-// Ported from the other copy (015_WebAlvetor/src/Interop.WebImageRect.cs, ImageSearchState: the same struct, used by
-// 015 OfficeAppHost exactly as OfficeSession's ProcessLinks uses this one) under this copy's names: options = Factory,
-// results = Entries, FindMatch = SplitRange, ReportMatch = ReportChange, ReadRangeText = ReadText, ResultCollection =
-// SortedRangeList; RangeSplitNode = ChunkRecord (CollectRecords/SaveRecords), ObjectReference2 = ReferenceSlot,
-// RecordList = IdSequenceList. The hidden automation names are this copy's ids where its own code shows the twin
-// (Start -42010681, End -42063711, Duplicate -42300912, SetRange -42300832, Hyperlinks -42300813, Text -42022451,
-// Address -42300847, SubAddress -42300765: ChunkRecord and ProcessLinks); the four this copy never shows (the
-// collection's Add method, the text-window child and its count, the address separator) answer placeholders naming
-// themselves. The other copy's "uniform" filter mode has no name here and no caller passes it: left out.
 internal partial struct RangeSplitter
 {
 	public IdSequenceList Factory;

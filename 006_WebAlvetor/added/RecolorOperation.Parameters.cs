@@ -1,13 +1,6 @@
 using System.Globalization;
 using System.Text;
 
-// Restored for the build: the static builders of the colour-pipe strings RecolorOperation hands to the native side
-// (RecolorCache: `page.ResolveObject(pipeMap, BuildProfileKey(gray, rgb, cmyk, output, intent, black), …)`; ApplyTo:
-// `page.Processor.Apply(…, BuildParameters(the same six, handle, sampleCount, preserveOptions, recolorAnnotations,
-// allowContentIntent))`), called with the same six-argument shape as sbh (ColorResolver: four null profiles, the
-// rendering intent, 0) and BuildPipeName (XpsDocumentWriter: four nulls, 1, 0). Written from the helpers the class
-// keeps for them and nothing else calls: SplitPipeList escapes '|' in a profile path (a null path becomes its own
-// hidden placeholder) and ToFlag(bool) turns a switch into 1/0: the values in parameter order, '|'-separated.
 internal sealed partial class RecolorOperation
 {
     internal static string BuildProfileKey(string grayProfile, string rgbProfile, string cmykProfile, string outputProfile, int intent, int blackFlags)

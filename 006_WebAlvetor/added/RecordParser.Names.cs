@@ -1,7 +1,3 @@
-// Restored for the build: ShapeReader/DualListCache/ImageGlue.NET9.8 read the parser's reader, scratch buffer and
-// object resolver as GetBitReader/GetBuffer/SetBuffer/GetResolver, which RecordParser declares as GetReader,
-// GetBytes/SetBuf and GetObjectResolver (same types: BitStreamReader m_reader, byte[] m_buf, ObjectResolver).
-// These forward to them.
 internal sealed partial class RecordParser
 {
 	public BitStreamReader GetBitReader() { return GetReader(); }

@@ -1,16 +1,6 @@
 using System.Collections.Generic;
 using WebAlvetor.ImageGlue.Internal;
 
-// Restored for the build: DocumentOptimizer and CharsetEncoder read the operation's settings under the other
-// generation's obfuscated accessor names. Those names run in declaration order, getter then setter
-// (rvb/rvc = the name list's getter/setter, the last pair), and the types of the twenty getters they read match
-// this class's getters after GetOptimizeImages one for one: nine bools (rtp .. ruf = GetOption2 .. GetOption10),
-// then double/CompressionMethod/int three times (ruh/ruj/rul, run/rup/rur, rut/ruv/rux = GetDefaultResolution/
-// GetColorCompression/GetColorQuality, GetColorResolution/GetGrayCompression/GetGrayQuality,
-// GetGrayResolution/GetMonoCompression/GetMonoQuality), a double (ruz = GetMonoThreshold) and the list
-// (rvb/rvc = GetNameList/SetNameList). DocumentOptimizer passes each triple to ImagePlan as (resolution,
-// compression, quality): the colour plan takes the first, the grey-level plan the second, the bilevel plan the
-// third (CCITT, which RunReduction accepts only for that group), and the grey tolerance the double.
 sealed internal partial class ReduceSizeOperation
 {
     public bool rtp() { return GetOption2(); }

@@ -1,7 +1,4 @@
-// Restored for the build: the base of ReferenceResolvers' DirectResolver and NamedResolver (missing from every
-// copy). Each keeps the node and the argument list it was made with; Resolve finds the function and its binding,
-// and CreateAction calls that function with the kept arguments (the call form FunctionObject.Invoke(ArgumentList)
-// uses, with the binding the resolver found).
+// The base of ReferenceResolvers' DirectResolver and NamedResolver.
 partial class ReferenceResolvers
 {
 	internal abstract class ActionFactory

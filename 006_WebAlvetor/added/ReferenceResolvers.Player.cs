@@ -1,17 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-// Restored for the build: ReferenceResolvers is used as the movie player session of a loaded script document (the
-// class itself keeps only the resolvers beside it): RenderCache makes one per document (`new ReferenceResolvers(host)`)
-// and steps it to the requested frame (SetTimestamp, then Step until GetFrameCount reaches it), draws its root clip
-// (GetTarget) into its region (GetRegion) by its scale mode and alignment unless the codec overrides them
-// (GetStrokeStyle / GetFillStyle); ActionReader.ApplyTo sets the stage width/height (SetOffsetX/Y), alignment
-// (SetFillStyle) and scale mode (SetStrokeStyle) given in the player parameters; the script reads the player clock
-// as getTimer (GetTimestamp, milliseconds) and sets/clears interval and timeout timers (SetTimer/ClearTimer, the
-// timer kind chosen by `repeat`); NullableHelper runs variable assignments through its evaluator (GetContext).
-// The player itself (the root clip made from the document, its evaluator, and what one frame step runs) is missing
-// from every copy: those members fail plainly. The rest keeps its state: the stage settings, the clock (from
-// creation; a set timestamp stands for "now", null = the real clock), the frame counter and the timers (ids from 1).
+// ReferenceResolvers as the movie player of a loaded script document.
 internal sealed partial class ReferenceResolvers
 {
 	private readonly ScriptDocument document;

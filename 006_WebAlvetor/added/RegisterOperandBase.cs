@@ -1,5 +1,3 @@
-// Restored for the build: missing from every copy. It is the base of the script values (Expression2 derives
-// from it) and the type script members are stored as (the callers name it Evaluator as well).
 internal abstract partial class RegisterOperandBase
 {
     /// <summary>The kind tag a push record stores for this value (PackedBitWriter.WriteValue switches on it).</summary>

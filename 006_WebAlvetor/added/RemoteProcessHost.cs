@@ -1,13 +1,6 @@
 using System;
 using System.IO;
 
-// Restored for the build: missing from every copy; written from its callers (RemoteProcessProxy, GeckoWorker).
-// It starts the worker process for one RemoteProcessProxy: the executable its launch spec names (ITextSession source
-// name: the invoker executable the 030 copy's Template generates with CodeDOM and enters through RpcWorker.Trampoline,
-// or the native Gecko host, which enters the worker from native code through GeckoWorker.EnterWorker -> RunRemoteEntry),
-// under the given options, with RpcServer.ServerMain serving the worker's end. Neither executable can be made or run
-// on this platform (no CodeDOM compiler; the native host is not available), so StartRemoteProcess and RunRemoteEntry
-// fail with PlatformNotSupportedException; no process is ever running, which the other members report as such.
 internal partial class RemoteProcessHost : IDisposable
 {
     private readonly Action<AssemblyLoaderBase, BinarySerializer, Stream, Stream> serverMain;

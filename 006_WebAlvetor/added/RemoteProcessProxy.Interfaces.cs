@@ -1,5 +1,4 @@
-// Restored for the build: RemoteProcessProxy as IScriptInvoker; its start is HostCall and its call __CallEnd (the
-// interface's names are the hidden-key names DeferredInvoker keeps).
+// RemoteProcessProxy as IScriptInvoker.
 internal sealed partial class RemoteProcessProxy
 {
     void IScriptInvoker.__nc7f2f9e2456c529f880eaff1()

@@ -1,8 +1,5 @@
 using WebAlvetor.IG.Internal;
 
-// Restored for the build: the private getters RenderOptionsHandle's own accessors call (GetDouble/GetString/GetInt by
-// key; GetBool reads GetInt), missing beside the setters: NRenderOpts_GetDouble/GetString/GetInt, declared in its
-// NativeMethods and wrapped nowhere, called as the setters call theirs.
 internal partial struct RenderOptionsHandle
 {
 	private double GetDouble( int key ) {

@@ -3,18 +3,6 @@ using System.Globalization;
 using System.IO;
 using System.Text;
 
-// Restored for the build: missing from every copy; written from its one caller, ConversionSession (the WebKit engine's
-// run of the converter process). It holds what one conversion hands the process: the engine settings, the value given
-// at Acquire, the access rules, a second temporary file path (Target, given at construction; GetOutputPath hands it
-// out), the page size (AddSize), the source (ProjectPath) and the PDF path the caller appends after the command line
-// and then reads back as the result (ConfigPath). Serialize writes the command line in the form
-// LogEntryBuilder writes the other engine's helper command line (space-separated options, a value escaped as one
-// argument after '='); the option names are not shown in this copy, so each answers a placeholder naming itself.
-// BuildText is the access-rules text the job is started with, built as HtmlToPdfConverter.BuildScriptHeader builds
-// the other engine's (title with the output PDF path, options with its directory, tokens replaced), and
-// IsAvailable is that header's switch (rules in force unless the settings' IsWatched flag is set), which is also when
-// ConversionSession checks the rules helper file. Timeout is the settings' Count, the other engine's page view timeout
-// and wait limit in milliseconds.
 internal partial class ReportBuilder
 {
 	private readonly PropertyBag properties;

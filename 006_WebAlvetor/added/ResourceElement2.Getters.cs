@@ -1,22 +1,8 @@
-// ResourceElement2's element getters, which its Accept calls right after announcing each key and which the code no
-// longer declares (the whole element layer lost these accessors). Each reads its key with Element.GetElement
-// and caches the result in the field of that type, as the older copy's Element caches its one such field
-// (030 ABCpdf11 Element.bkla): the fields are declared in the order Accept reads them, Accept uses the field
-// itself right after the getter (SetVisitor) and the cache hook clears them. A reference is required
-// where Accept ends the open block for an inline value (the case the older copy's reader reports). No
-// factory for sealed element types (only that type can be built). Left: Element-typed and base-typed
-// entries (ElementFactory has a dozen creators, most now uncalled, that the lost getters passed for such
-// entries: which entry used which is not shown), arrays, atomic arrays, dictionaries and string values
-// (their flags - two-way, single-value wrap, nulls, name/string - are not shown).
-// Base-typed entries are built by the one ElementFactory creator that builds exactly that type's subclasses
-// (SimpleElement3: CreateListElement, as GroupElement20/ElementArray build SimpleElement3 values;
-// SimpleElement2: CreateIndirectElement; StyledElement: CreateNamedElement; ColorSpaceElement2: CreateColorSpace).
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class ResourceElement2 {
 	internal RectangleElement Resource() { if (resourceRef == null) { resourceRef = GetElement<RectangleElement>(ManifestStrings.ResolveString(-42045524), false, null); } return resourceRef; }
 	internal SimpleElement2 FilterObject() { if (filterRef == null) { filterRef = GetElement<SimpleElement2>(ManifestStrings.ResolveString(-42023296), false, global::ElementFactory.CreateIndirectElement); } return filterRef; }
-	// The ContainerElement2 entry Accept reads as Container() right after its key (-42022370): the name bound to a
-	// type, not a member (CS1955); declared here under the name Accept uses (sealed type: no factory).
+	// The ContainerElement2 entry Accept reads as Container() right after its key (-42022370).
 	internal ContainerElement2 Container() { if (containerRef == null) { containerRef = GetElement<ContainerElement2>(ManifestStrings.ResolveString(-42022370), false, null); } return containerRef; }
 }

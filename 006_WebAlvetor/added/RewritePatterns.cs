@@ -1,9 +1,6 @@
 using System.Text.RegularExpressions;
 
-// The page downloader's and the MHTML reader's regular expressions (ResourceDownloader, ResourceRewriter,
-// MhtmlExtractor): the patterns are texts the code hides and shows no id for (the other copies build theirs from
-// hidden strings too). Lead decision: each answers a placeholder naming itself, as StringDecoder answers one naming
-// a hidden string's id; matched as literal text, so no page text is rewritten.
+// The page downloader's and the MHTML reader's regular expressions.
 internal static class RewritePatterns
 {
 	public static readonly Regex InvalidFileName = Placeholder(nameof(InvalidFileName));

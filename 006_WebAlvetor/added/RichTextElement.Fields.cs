@@ -1,5 +1,3 @@
-// Restored for the build: fields of RichTextElement missing from every copy; their types follow from what the code stores in them
-// (the FieldBinding members the constructor copies, and the types of the accessors that read and write them).
 partial class RichTextElement
 {
 	private static System.Text.RegularExpressions.Regex EntityPattern;

@@ -1,6 +1,4 @@
-// Restored for the build: the kind of each point of a RuleSet path (the entries array; XpsDocumentWriter
-// masks them with TypeMask and tests ClosePath). The names are the ones the code uses; the values are the
-// native engine's (absent), taken here in the usual path-point layout (type in the low bits, close flag high).
+// The kind of each point of a RuleSet path.
 partial class RuleSet
 {
 	[System.Flags]

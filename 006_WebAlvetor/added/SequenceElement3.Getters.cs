@@ -1,8 +1,3 @@
-// SequenceElement3's element getters its Accept calls and the code no longer declares,
-// written by the rule the element layer's other restored getters follow (see added/StyleRule.Getters.cs): each reads the
-// key Accept announces right before it with Element.GetElement and caches the result in the field of that name and
-// type; a reference is required where Accept ends the open block for an inline value; no factory for sealed element
-// types, ElementFactory.CreateElement for Element-typed fields.
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class SequenceElement3 {

@@ -1,23 +1,5 @@
 using System.Collections.Generic;
 
-// Restored for the build: missing from every copy; its members follow from the callers.
-// A sprite's (movie clip's) instance on the stage: the NamedChildContainer that NamedChildContainer.AddBitmapChild
-// creates as (buffer, parent, script object, TileSource: the sprite's definition) and ScriptDocument the root from,
-// the sibling of StatefulNode (the button instance: (…, LayerSet)), written after it: its document is its
-// definition's owner (GetStyle), its display list a DiffSet (GetChildSet; the script side reads it as
-// GetDiffSet), a hit is matched through that DiffSet (TryAttach). GetSettings gives the definition (its
-// LookupTable's label index is read through it).
-// The timeline: the target frame index (GetTargetIndex/SetTargetIndex; the goto-label step calls it ltl) and the
-// play flag (SetAutoAdvance; the play/stop steps call it ltn(true/false)). SetEnabled brings the display list to
-// the target frame as StatefulNode brings its to the target state: forward through DiffSet.ApplyRange (the frames
-// after the current one), back by merging the definition's state at the target (TileSource.GetTile, "the state
-// after applying table codes up to seekTo") with DiffSet.ApplyMerge (which adds that frame's provider blocks);
-// disabling collects the children for RebuildRange as StatefulNode does.
-// QueueNode runs a list of operations (a frame's actions, clip events) on this clip: as a block with this clip as
-// the current object and its script object added to the scopes, the way ScriptDocument.CallHandler runs a handler.
-// GetRoot: the root timeline is the SequenceNode without a parent (TileWrapper.GetTileSource returns "that node's
-// root"; ElementBinding.GetRoot asks the parent).
-// Not written: BuildNode (duplicate/attach), Link/Unlink (masks), CanBind, GetHeader.
 internal sealed partial class SequenceNode : NamedChildContainer
 {
 	private TileSource model;

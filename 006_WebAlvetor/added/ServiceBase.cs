@@ -1,10 +1,3 @@
-// Restored for the build: the base of RpcServer (member-less placeholder before), written from RpcServer's use of it and
-// from the client side of the same connection (RemoteProcessProxy.HostCall). The server's serializer is its
-// RequestChannel; a response is serialized and sent as the client sends its requests (Serialize, EndWrite).
-// HandshakeStart reads what HostCall writes, in its order ("Handshake order is fixed: runtime version, entry assembly
-// code base, factory delegate, usage info. The worker reads them in this sequence."), answers with the one response
-// HostCall waits for, and ends the exchange as HostCall does (AdvanceGeneration, Reset); the session keeps what was
-// sent. Data of other types than those HostCall sends is an invalid handshake: no session (RpcServer then returns).
 using System;
 using System.IO;
 using WebAlvetor.TaskGarden;

@@ -1,12 +1,6 @@
 using System;
 using System.Text;
 
-// Restored for the build: the shader base's names and declaration writers, ported from the other copy's shader builder
-// base (015 ShaderBuilderBase; rule 1). Its callers here use other names for the same members (twin statements:
-// ShapeCollection = 015 MeshLibrary, ShaderXmlWriter = 015 ShaderWriter, LitTriangleShaderWriter = 015
-// TriangleSetShaderWriter, TriangleSetTestShader = 015 TriangleSetTextWriter). The texts stay hidden: where the same
-// statement in the twins shows this copy's id for a text, that id is resolved; where this copy shows no id for it,
-// the member answers a placeholder naming itself.
 internal abstract partial class ShaderCodeWriter
 {
 	private static string Hidden(string what)
@@ -14,25 +8,25 @@ internal abstract partial class ShaderCodeWriter
 		return "[string ShaderCodeWriter." + what + "]";
 	}
 
-	// 015 GetShaderKindName: the kind's enum name.
+	// The kind's enum name.
 	public string GetShaderName()
 	{
 		return GetKind().ToString();
 	}
 
-	// 015 GetStructName: the kind's name plus a fixed suffix (its id is not shown in this copy).
+	// The kind's name plus a fixed suffix.
 	public string GetVertexSourceName()
 	{
 		return GetShaderName() + Hidden("GetVertexSourceName suffix");
 	}
 
-	// 015 GetFunctionName: the kind's name plus a second fixed suffix (its id is not shown in this copy).
+	// The kind's name plus a second fixed suffix.
 	public string GetFragmentSourceName()
 	{
 		return GetShaderName() + Hidden("GetFragmentSourceName suffix");
 	}
 
-	// 015 GetAttributeName (the attribute's variable name).
+	// The attribute's variable name.
 	public static string GetAttributeType(MeshAttributes attribute)
 	{
 		string result = Hidden("GetAttributeType default");
@@ -63,7 +57,7 @@ internal abstract partial class ShaderCodeWriter
 		return result;
 	}
 
-	// 015 GetAttributeType: both texture-coordinate attributes share one type; position, normal, tangent and bitangent
+	// Both texture-coordinate attributes share one type; position, normal, tangent and bitangent
 	// share another.
 	public static string GetAttributeValueType(MeshAttributes attribute)
 	{
@@ -112,7 +106,6 @@ internal abstract partial class ShaderCodeWriter
 		return result;
 	}
 
-	// 015 GetUniformVariable.
 	public static string GetUniformIdentifier(MeshUniforms uniform)
 	{
 		string result = Hidden("GetUniformIdentifier default");
@@ -128,9 +121,7 @@ internal abstract partial class ShaderCodeWriter
 		return result;
 	}
 
-	// 015 GetUniformSampler: the sampler names come from the mesh section names (015 ElementWriter2 kinds 11 and 13
-	// = ElementJsonWriter ids 11 and 13, as ShaderXmlWriter reads (StringId)11 where 015 ShaderWriter reads the
-	// diffuse sampler kind).
+	// The sampler names come from the mesh section names (ElementJsonWriter ids 11 and 13).
 	public static string GetUniformResourceKey(MeshUniforms uniform)
 	{
 		string result = Hidden("GetUniformResourceKey default");
@@ -146,7 +137,6 @@ internal abstract partial class ShaderCodeWriter
 		return result;
 	}
 
-	// 015 GetUniformLabel (its two texts are NumberAtom.FormatNumber's two fixed answers in this copy).
 	public static string GetUniformBinding(MeshUniforms uniform)
 	{
 		string result = Hidden("GetUniformBinding default");
@@ -162,7 +152,6 @@ internal abstract partial class ShaderCodeWriter
 		return result;
 	}
 
-	// 015 AppendPreamble.
 	protected void AppendHeader(StringBuilder builder, in Indenter indenter, bool hasTexCoord, bool hasNormals)
 	{
 		if (hasTexCoord)
@@ -176,7 +165,7 @@ internal abstract partial class ShaderCodeWriter
 		builder.Append(indenter.Bullet);
 	}
 
-	// 015 WriteAttributeDeclarations: one line per attribute of this shader, in the enum's value order.
+	// One line per attribute of this shader, in the enum's value order.
 	protected void AppendAttributeDeclarations(StringBuilder builder, in Indenter indenter)
 	{
 		foreach (MeshAttributes attribute in Enum.GetValues(typeof(MeshAttributes)))
@@ -193,7 +182,7 @@ internal abstract partial class ShaderCodeWriter
 		builder.Append(indenter.Bullet);
 	}
 
-	// 015 WriteUniformDeclarations: the blank line follows only when a uniform was written.
+	// The blank line follows only when a uniform was written.
 	protected void AppendUniformDeclarations(StringBuilder builder, in Indenter indenter)
 	{
 		bool written = false;
@@ -215,7 +204,7 @@ internal abstract partial class ShaderCodeWriter
 		}
 	}
 
-	// 015 WriteFeatureFlags: one line per flag in a fixed order, then a blank line.
+	// One line per flag in a fixed order, then a blank line.
 	protected void AppendLightingDeclarations(StringBuilder builder, in Indenter indenter, bool useLight, bool useLightMap, bool useDiffuseTexture, bool useNormalMap, bool useFog, bool useAtmosphere, bool useColors)
 	{
 		if (useLight)

@@ -1,11 +1,3 @@
-// Restored for the build: enums nested in ShaderCodeWriter, ported from the other copy's shader builder base (015
-// ShaderBuilderBase: ShaderProgramKind, LightTypes, MeshAttributes, MeshUniforms, with their values; the attribute and
-// uniform flags are bits tested with & and written as ints into the exported model). MeshUniforms.None is the empty
-// set (015's callers name it too; LinesetColorMaterial passes 0 in its place). LightingMode is 015's ShaderFeatures,
-// whose one member there is NormalMap; this copy's callers name that one flag three ways (ModelExporter sets LightMap
-// when the pen has a normal-map index, the lit shaders test EnableNormalMaps / DiffuseTexture to add the NormalMap
-// uniform and the tangent attributes, as 015 TriangleSetShaderWriter tests ShaderFeatures.NormalMap), so the three
-// are one bit. The flag's number is never written out.
 partial class ShaderCodeWriter
 {
 	internal enum ShaderKind

@@ -1,7 +1,4 @@
-// Restored for the build: the state every shader writer hands to its base: all eight subclasses call
-// base(ShaderKind, MeshAttributes, MeshUniforms, LightingMode) and read it back through GetKind (ShapeCollection looks a
-// shader up by kind), GetAttributes/GetUniforms (ModelExporter writes them and tests the uniform flags) and
-// GetLightingMode (TextureLightShader and others test its flags while writing their declarations).
+// The state every shader writer hands to its base.
 internal abstract partial class ShaderCodeWriter
 {
 	private readonly ShaderKind kind;

@@ -1,4 +1,3 @@
-// Restored for the build: fields of ShapeRenderer.BitmapRequestEventArgs missing from every copy; their types follow from what the code stores in them.
 partial class ShapeRenderer
 {
 	partial class BitmapRequestEventArgs

@@ -1,5 +1,3 @@
-// Restored for the build: the fields of ShapeRenderer, missing from every copy; their types follow from what
-// the renderer stores in them (constructor, layer, blend, clip and mask handling).
 using System.Collections.Generic;
 
 internal sealed partial class ShapeRenderer

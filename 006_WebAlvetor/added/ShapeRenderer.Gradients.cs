@@ -1,19 +1,6 @@
 using System.Collections.Generic;
 using WebAlvetor.IG.Atoms;
 
-// Restored for the build (igfinal2, phase 2): CreateGradientFunctions(stops, colour transform, found, function key,
-// out solid, out colour shading, out alpha shading), written from its caller CreateGradientFill (which then sets the
-// shading type and coordinates on the colour shading and puts it, and the alpha shading, into the pattern/mask
-// dictionaries). The older copy's GetShading (030 FlashEngine/SwfPdfRenderer.cs) writes multi-stop gradients as
-// PostScript calculator streams whose operator text is hidden there too (StringTable ids) and keeps them in a
-// pattern-function cache that is an empty placeholder here (MethodEntry): not ported. What its cases show is kept:
-// no stops -> nothing; one stop, or equal first and last positions -> a flat colour (the midpoint of the two ends);
-// otherwise an RGB shading and, when any stop is translucent after the colour transform, a gray alpha shading, both
-// extended at both ends. The functions are written as PDF functions (ISO 32000-1 7.10.3 Type 2 exponential, N 1,
-// between neighbouring stops; 7.10.4 Type 3 stitching over them, stop positions / 255 as the bounds, flat segments
-// before the first and after the last stop), as direct dictionaries (a shading's Function may be a dictionary).
-// The function key is not used (no cache). DeviceRGB is -42065539 as ShapeRenderer's Indexed spaces use it; every
-// other name the code hides is a placeholder naming itself (as StringDecoder answers "[string <id>]"), never the text.
 internal sealed partial class ShapeRenderer
 {
 	private static class GradientNames

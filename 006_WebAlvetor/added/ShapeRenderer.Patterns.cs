@@ -1,18 +1,6 @@
 using System.Globalization;
 using WebAlvetor.IG.Atoms;
 
-// Restored for the build: CreatePattern(pixmap, matrix), ported from the older copy's GetTilingPattern
-// (030_WebAlvetor/src/WebAlvetor/FlashEngine/SwfPdfRenderer.cs, rule 1; CreateTiledFill is GetTilingPatternColor's twin
-// and calls it at the same two points, the mask pattern with the fill's own matrix): a tiling pattern stream one image
-// large (BBox 0 0 w h, XStep w, YStep h) painting the image as its one XObject, with the matrix when given (its six
-// values in the order CreateGradientFill writes an ILayoutMetrics matrix: GetRight, GetWidth, GetHeight, GetBottom,
-// GetLeft, GetTop = ScaleX, RotateSkew0, RotateSkew1, ScaleY, TranslateX, TranslateY).
-// The older copy writes the PDF names as plain text where 006 hides its strings. Ids are used where 006 shows the same
-// name in the same role: Matrix -42045357 (CreateGradientFill's matrix entry), DeviceRGB -42065539 (the base of the
-// Indexed colour spaces ShapeRenderer builds, [/Indexed base hival lookup], ISO 32000-1 8.6.6.3). The others are not
-// shown: each is a placeholder naming itself (as StringDecoder answers "[string <id>]"), never the real text; so is
-// the content format (hidden in the older copy too: StringTable.Get(1274232502)) and the new object's text (the older
-// NewStreamObject argument).
 internal sealed partial class ShapeRenderer
 {
 	private static class PatternNames

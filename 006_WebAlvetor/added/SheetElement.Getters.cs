@@ -1,7 +1,3 @@
-// SheetElement's number-array getters, which its Accept calls (under their obfuscated names) right after announcing each
-// key and which the code no longer declares (the whole element layer lost these accessors): cached field of the entry's
-// type (declaration order = Accept order), key = the one Accept announces before the call, read with
-// GetAtomicArrayElement and the flags of ValueElement.CreateGroupArray (Numbers), as in the other *.Getters.cs files.
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class SheetElement {

@@ -1,19 +1,6 @@
 using System;
 using WebAlvetor.IG.Atoms;
 
-// Written from its callers, the engine's callback dispatchers (StreamInterop, ComDispatchHelper, MarshalDispatcher in
-// unl.cs), which read a packed argument block whose fields `argTypes` describes: the object handle, the Int32 command,
-// then the command's operands. HasSignature is the leading check StreamInterop repeats inline (`argTypes[0] !=
-// (NativeArray)128 || argTypes[1] != (NativeArray)7`, i.e. Handle then Int32; ValueConverter writes the same check with
-// the names). ScanLayout reads the block with the sizes its callers hand it (pointer, int): the command right after the
-// handle (StreamInterop/ValueConverter read it at pointer size), an Int32 operand after that (ComDispatchHelper's
-// selector at ItemSize + ItemPadding), Int32 outputs at ItemPadding steps (MarshalDispatcher's kind 64). The record
-// kinds carry five Int32 record counts ("the record counts the header must declare for this kind": MatchesIntSequence)
-// and then five record pointers (values: Int64s, doubles, texts, pointers: GetRecordAt1..4, the fifth unused), each a
-// pointer-typed field (the 128 bit, as the pointer operands 128/132 of StreamInterop); fields packed at natural
-// alignment. ReadAtom/ReadResource wrap the object the pointer record's first entry points to (Atom.Wrap over an
-// AtomHandle; ObjectFactory.CreateObject in the lexer's document) and write the trailing value to the caller's Int64
-// output slot ("kinds whose header match takes the output … read a resource or atom through the output slot").
 internal static class SignatureHelpers
 {
 	private const int RecordCountFields = 5;

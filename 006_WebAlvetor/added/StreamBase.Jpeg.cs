@@ -1,14 +1,6 @@
 using System.IO;
 
-// Restored for the build: the JPEG helpers ContentStreamSource.OpenStream calls on this base:
-// - jno(data, start, ref offset, ref end): the JPEG byte range of a record's data from start: SWF files before version
-//   8 could carry an erroneous header FF D9 FF D8 before the JPEG SOI marker (SWF file format, DefineBits); it is
-//   skipped, the range starts at the SOI (FF D8) and ends at the end of the data (exclusive: the caller opens
-//   `end - offset` bytes); false when no SOI follows. The caller marks a failed range with -1.
-// - DecodingStream(tables, tablesOffset, tablesEnd, data, dataOffset, dataEnd): a DefineBits image is abbreviated JPEG
-//   data that uses the encoding tables of the file's JPEGTables record; the two are joined into one datastream
-//   (ISO/IEC 10918-1 B.5: a table-specification datastream SOI, tables, EOI and an abbreviated image datastream SOI,
-//   frame, EOI give SOI, tables, frame, EOI): the tables without their EOI, then the image without its SOI.
+// The JPEG helpers ContentStreamSource.OpenStream calls on this base.
 internal abstract partial class StreamBase
 {
     internal static bool jno(byte[] data, int start, ref int offset, ref int end)

@@ -1,8 +1,3 @@
-// Restored for the build: the StrictEquals operation (code 102), missing from every copy; written as the loose
-// EqualityOperator (Equals2) without its conversions: the same reference is equal, two strings compare by text, two
-// numbers (Literal) by value, two booleans by value; values of different kinds are never equal (undefined and null
-// included, which only loose equality joins). No ToString: the operator's name is a hidden string the code does not
-// show.
 internal sealed class StrictEqualsOperator : Operation
 {
 	public override OperatorKind Kind()

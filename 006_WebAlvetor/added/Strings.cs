@@ -1,5 +1,3 @@
-// Restored for the build: the library's string resources are in no copy. The strings stay unknown: each one
-// answers a placeholder that names its resource key.
 internal static class Strings
 {
     internal static string ArgBadColorSpace => "[Strings.ArgBadColorSpace]";

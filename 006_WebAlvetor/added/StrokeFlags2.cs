@@ -1,16 +1,3 @@
-// Restored for the build: missing from every copy (a previous placeholder declared it as an empty enum); its
-// members follow from the callers.
-// The 16 flag bits of an SWF LINESTYLE2 record: the readers take them from the record as one little-endian UInt16
-// (SetFlags, ajch) and the writer (PropertySet.Encode) writes them back as one (GetBits). Layout from the SWF file
-// format (fields listed from the top bit of each byte): first byte StartCapStyle (2), JoinStyle (2), HasFillFlag,
-// NoHScaleFlag, NoVScaleFlag, PixelHintingFlag; second byte 5 reserved bits, NoClose, EndCapStyle (2). Cap codes:
-// 0 round, 1 none, 2 square. The fill flag (IsFilled/SetFilled; the readers' ajco/HasCurve: "a full fill record"
-// instead of a bare colour). FindSegmentIndex matches a stored style by ajcz/ajda (same start/end cap).
-// The join (JoinStyle, bits 4-5 of the first byte; SWF codes 0 round, 1 bevel, 2 miter) is read and written as the
-// code's join values BlendMode.Miter/Round/Bevel (PDF numbering, Miter = 0): the readers skip the miter limit field
-// when the join is non-zero and the writer writes it when the join is 0, where the SWF record carries it only for the
-// miter join. GetJoin/ajcq/GetMode read it, SetJoin writes it, HasJoin/ajcy(mode) compare it (CameraWin matches a stored
-// style by join as by caps).
 internal partial struct StrokeFlags2
 {
 	private const ushort HasFill = 0x0008;

@@ -1,29 +1,6 @@
 using System;
 using System.Text;
 
-// Restored for the build: the text-run drawing of the SVG text elements (ShapeElement4 = <text>, ElementNode = <tspan>),
-// ported from the older copy's shared base of both (030 ABCpdf8 SVG/Elements/BasicText.cs), whose Text.ToPDF and
-// TextSpan.ToPDF are ShapeElement4.Write and ElementNode.Write statement for statement:
-// - aids(writer, run) = FormatText(content, chunk) (`tContent.SaveState(); FormatText(tContent, tChunk);
-//   tContent.RestoreState();` = `layer.Concatenate(); RenderText(layer, text); layer.ResetMatrix();`): the document's
-//   colour from the fill (none: black), the run's font size, the run added as styled text; when nothing was added the
-//   run's family falls back to the default font (SVGOptions.DefaultFont = ExportSettings2.GetLabel(), which
-//   TextStyle2.MergeFrom takes for a missing family) and it is added once more; then the added text's rect widens the
-//   bounds, its stream is copied into the writer and the object is detached from the page. The info keys are this
-//   copy's ids from its twin statements: "Stream" -42029047 and "Detach" -42217736 (ImageSourcePlugin = 030 Image.cs:
-//   GetImageContent(id, key) / RegisterResource(page, key, id)), "Rect" -42059854 (ReadOptions' DrawRectangle.Text =
-//   …(id, key) = 030 XReadOptions' doc.Rect.String = doc.GetInfo(id, "Rect")).
-// - aidr(rect text) = AdjustBBox(rectString) (`if (tspan.BBox != null) AdjustBBox(tspan.BBox.String)` = ElementNode's
-//   `aidr(child.GetResources().anlr)`): the bounds become the union with the rect.
-// - CompleteInitialization() = FindLinkElement() (the Text constructor's `Read(); FindLinkElement();`): the target of
-//   the nearest enclosing link element (030 Link.XLink = GroupElement18.GetLabel(), the "a" element's one attribute).
-// - StyleInfo = mBBox (Text.ToPDF's `if (mBBox != null)` before the anchor shift): the element's bounds.
-// - The markup of one run (GetStyleString): its tags, attribute names and entities are strings this copy hides and no
-//   id of them is shown: each answers a placeholder naming itself (no real text); the values between them (family,
-//   rounded size, rendering mode, weight, link) are as the older copy writes them. The Unicode test (a character from
-//   U+00FF up in family or text) is written as a character comparison. The older style's rotate list has no field in
-//   TextStyle2 (its double[] is read as a dash array): runs are written whole. Visible = Enabled (UpdateEnabled forces
-//   invisible elements' opacities to 0), IsVisible() is the older Displayed (kept children).
 internal abstract partial class StyledElementBase
 {
     private string linkTarget;
@@ -135,7 +112,7 @@ internal abstract partial class StyledElementBase
         if (style.IsItalic)
             sb.Append(Markup("IsItalic"));
         sb.Append(Markup("FontTagEnd"));
-        // Spaces keep their width (the older copy writes each as a non-breaking space entity).
+        // Spaces keep their width.
         sb.Append(EncodeMarkup(text).Replace(" ", Markup("Space")));
         sb.Append(Markup("FontClose"));
         if (linkTarget != null)

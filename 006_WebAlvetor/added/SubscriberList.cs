@@ -1,6 +1,3 @@
-// Restored for the build: missing from every copy; its members follow from the callers (ChildBinding): the
-// subscribers, the announcement of a mode switch to a list of subscribers, and whether the subscriptions accept
-// a change set.
 using System.Collections.Generic;
 
 internal partial class SubscriberList

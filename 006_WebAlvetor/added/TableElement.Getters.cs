@@ -1,9 +1,3 @@
-// TableElement's element getters, which its Accept calls (under their obfuscated names) right after announcing each key and
-// which the code no longer declares (the whole element layer lost these accessors): cached field of the entry's type
-// (declaration order = Accept order; the cache hook clears them), key = the one Accept announces before the call, a
-// reference required where Accept ends the open block for a direct value, no factory for sealed element types (the rule
-// of added/StyleRule.Getters.cs); the number array read with GetAtomicArrayElement and the flags of
-// ValueElement.CreateGroupArray (Numbers), as in the other *.Getters.cs files.
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class TableElement {

@@ -1,8 +1,3 @@
-// Restored for the build: missing from every copy; its members follow from the callers (ActionResolver's
-// annotation records): the resolved queue of a stream target and whether it is enabled. A struct: the code
-// stores a changed copy back into its list. StateHolder is the list's match predicate, in the form of
-// ResourceEntry.ItemMatcher: two records are the same target when their queues' source objects are the same
-// (the records are later counted by that object's id).
 internal partial struct TargetState
 {
 	public OperationQueue Target;

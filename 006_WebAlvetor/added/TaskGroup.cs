@@ -1,10 +1,3 @@
-// Restored for the build: the document's tree of work that is closed together, ported from the other copy of the
-// library (015_WebAlvetor/src/ShutdownNode.cs: same constructor on the document as lock object, CreateChild per
-// render operation, Detach on its dispose, GetDefaultTimeout) under the names 006's callers use: a render holds
-// the group with Pause/Resume where 015's RenderOperation calls Acquire/Release; the document's Dispose waits for
-// pending work with Complete(timeout) (= CloseAndWait) and its Reset, which starts a new document state, with
-// Cancel(timeout) (= Reset: close, wait, detach the children and return to the created state). The copy's
-// messages are hidden string ids of another table: the exceptions carry none.
 using System;
 using System.Collections.Generic;
 using System.Threading;

@@ -1,10 +1,5 @@
 using System.IO;
 
-// Restored for the build: missing here; the 030 copy's TaskGarden.Template, under the names 006 uses: the launch
-// spec of the managed worker (ProxyBase.EnsureResource makes one on first need; ImageUrlLoader names the file in its
-// retained temp directory), whose executable is an invoker generated with CodeDOM into the file (030: platform,
-// framework, loading strategy). The generation is done where the worker would start (RemoteProcessHost), which
-// this platform cannot do; the file name is kept and the file removed on Dispose as in the 030 copy.
 internal sealed class TempFileBuffer : ITextSession, System.IDisposable
 {
     private string fileName;

@@ -1,17 +1,4 @@
-// Restored for the build: TemplateRenderer's render of a text run as an image (ImageMapWriter.AddResource in the
-// Image graphic-path mode: RenderText(codecResource, run, factory), then the element is stored under GetDigest(), and
-// "identical rendered text shares one element" (a second renderer with the same digest is disposed); XmlExportWriter
-// makes the same call as RenderRun(options.Page, run, factory), the same arguments). Declared nowhere; written after the
-// older copy's image element for a path (030 ABCpdf8 Internal/Exporters/ImageObject.AddPath: the path filled/stroked
-// with the path's alpha into a bitmap, the hash taken over the rendered pixels (not the position), the image cache
-// asked by hash, else the image made through the create callback and cached; the element's info is "matrix|alpha|
-// blend mode" with the alpha left at its default, as it is baked into the bitmap) with this copy's parts: the run's
-// outline as ShapeLayout (this class's vector twin) takes it (LayoutRun(Rgb, Outline); no source: empty string;
-// ValueWrapper(outline, page transform)), the codec's BuildResult (fill/stroke brushes, colours and line style, as
-// ShapeLayout reads them from the run and the owner's frame; opacity = run.Scale(), as ShapeLayout's spacing), the clip
-// of the owner's state (LoadFrom), the digest over the encoded image (CreateProxy(codecResource) - the reason the
-// resource is passed), the registry (`context`) asked first, the element placed at the result's origin, the blend
-// kind taken from the owner as Render takes it, and the state text made by RenderCore as Render makes it.
+// TemplateRenderer's render of a text run as an image.
 internal sealed partial class TemplateRenderer<T0, T1>
 {
 	public string RenderText(PdfImageSupport.DisposableResource codecResource, NativeTextRun run, ElementRegistry.ElementFactory factory)

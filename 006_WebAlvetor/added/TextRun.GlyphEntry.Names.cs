@@ -1,5 +1,3 @@
-// Restored for the build: ShapeRenderer reads a text run's glyph entries as Index (the glyph index looked up in the
-// font's table) and Advance (added to the pen position): GlyphEntry's CharIndex and Width.
 internal sealed partial class TextRun
 {
 	internal partial struct GlyphEntry

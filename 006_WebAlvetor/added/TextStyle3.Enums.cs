@@ -1,4 +1,3 @@
-// Restored for the build: enums nested in TextStyle3, missing from every copy; their members are the names the code uses.
 partial class TextStyle3
 {
 	internal enum Justification

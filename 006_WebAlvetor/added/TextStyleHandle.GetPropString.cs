@@ -1,6 +1,4 @@
-// Restored for the build: the string getter TextStyleHandle's own GetTextValue calls (`GetPropString(key, 0)`),
-// beside SetPropString. It wraps NTextStyle_get_PropString, declared in NativeMethods and wrapped nowhere (same
-// parameter list), as the other getters (GetPropInt32, GetPropDouble) wrap theirs.
+// The string getter TextStyleHandle's own GetTextValue calls, beside SetPropString.
 internal partial struct TextStyleHandle
 {
     private string GetPropString(int id, int index)

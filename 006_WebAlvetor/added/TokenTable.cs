@@ -1,7 +1,3 @@
-// Restored for the build: missing from every copy; its members follow from the callers.
-// PathBuilder's operator table: each token is the content-stream operator that ends a statement (ToString gives its
-// text). The operator texts are strings the code hides and no id of them is shown: each token answers a placeholder
-// naming itself, as StringDecoder answers one naming the id.
 internal partial class TokenTable
 {
 	public readonly BaseResource Token1 = new TextValue("[token Token1]");

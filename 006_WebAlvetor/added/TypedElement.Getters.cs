@@ -1,8 +1,4 @@
-// TypedElement's element getters/setters (its Accept calls GetAction()/GetContents() right after announcing keys
-// -42012638 / -42030172 and clears the cached fields action/contents; the rule of added/ActionElement2.Getters.cs):
-// ActionElement2 built directly (null factory, as GoToAction's concrete entries), SimpleElement3 with the list
-// creator its siblings use for that type. aic.cs sets them as SetAction(new ActionElement2(…)) and SetGoTo(action),
-// where action is a GoToAction, a SimpleElement3: SetGoTo = the contents setter (the one SimpleElement3 entry).
+// TypedElement's element getters/setters, which its Accept calls right after announcing keys -42012638 / -42030172.
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class TypedElement

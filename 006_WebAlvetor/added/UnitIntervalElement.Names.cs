@@ -1,5 +1,4 @@
-// UnitIntervalElement's entries as other code writes them under other names (igscene's SetRect over the
-// RectangleElement entry dropped: that entry is RD, see below).
+// UnitIntervalElement's entries as other code writes them.
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class UnitIntervalElement {

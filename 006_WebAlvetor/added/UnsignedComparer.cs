@@ -1,10 +1,5 @@
 using System;
 
-// Restored for the build: PrimitiveComparer<T0>.Create's comparer for UInt32-coded types other than uint itself
-// (missing here), ported from the other copy of the library (015_WebAlvetor/src/UnsignedComparer.cs) onto this copy's
-// PrimitiveComparer<T0> slots, paired by body with the sibling comparers (UInt64Comparer2, ConvertibleComparer):
-// Compare = Compare, the ±1/±2 adjacency compare (015's __n914dd…) = Difference, the plain subtraction (015's
-// CompareDescending) = CompareValues, the value plus an offset (015's ElementAt) = Offset.
 /// <summary>
 /// Orders values by their unsigned 32-bit form, so negative inputs sort above positive ones.
 /// </summary>

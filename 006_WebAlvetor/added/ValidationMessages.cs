@@ -1,6 +1,4 @@
-// Restored for the build: the worker-process host's message resources (the exception texts RemoteProcessProxy and
-// NodeStack throw with). The resource texts are not part of this code: as for a missing string resolver, each
-// message is a placeholder naming its resource key.
+// The worker-process host's message resources.
 internal static class ValidationMessages
 {
 	private static string Placeholder(string key)

@@ -1,15 +1,3 @@
-// ValueElement (the structure tree root: StructureTree keeps it, StructureTree/ElementTransformHelper/WriteContext
-// read and write its kids, ID tree, parent tree, role map and class map) has no Accept and its entry accessors are
-// declared nowhere. Fields, obfuscated accessor pairs and GetKeyKind's "shown" keys all follow one order, the PDF
-// structure tree root's (Type, K, IDTree, ParentTree, ParentTreeNextKey, RoleMap, ClassMap): nkt/nku = Items (K, the
-// key SvgDocument reads its kids under, -42072283), IDTree = Sequence (-42032802), nkx/nky = Children (ParentTree,
-// -42032725: LinkIndex stores the parent-tree map under it with the next key -42032759 beside it, the key GetIndex
-// reads; nkz/nla are that int pair), nlb/nlc = Owner (RoleMap, -42032751: ElementTransformHelper merges role names
-// under it), nld/nle = Groups (ClassMap, -42032669, the last shown key). The class map's values
-// are built by the root's own CreateGroupArray (it takes the key DictElement's reader passes as state and builds
-// exactly the dictionary's value type, ArrayElement<AnnotatedElement>); the role map is Element-typed (CreateElement:
-// no creator is shown for it). Arrays/dictionaries with the flags of CreateGroupArray (lead decision 1).
-// GetRoleElement/GetClassElement (WriteContext: the role map's and class map's dictionaries) = nlb/nld.
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class ValueElement

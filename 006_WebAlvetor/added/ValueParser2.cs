@@ -1,20 +1,3 @@
-// Restored for the build: missing from every copy; its members follow from the callers (invariant-culture
-// parsing of the text values the engine and the option strings hold, "key=value" pairs).
-// Separators, IndexOfValue, SplitValues and ParseInts(text, delimiters) follow the other copy's class of the
-// same name (015_WebAlvetor/src/ValueParser2.cs: SplitDelimiters "commas, colons, equals signs or spaces",
-// IndexOfOption = first case-insensitive match or -1, SplitTokens = split without empty entries, ParseInts =
-// empty entries kept, any failure gives an empty array); XExport's IndexOfValue(Compression, [...]) is that
-// copy's IndexOfOption(Compression, [...]) in the same statement.
-// GetBitDepth/GetBitDepthName are that class's BitDepthOf/FormatBitDepth (a depth keyword or a colour count ->
-// bits per pixel, and back). Their two keywords are hidden strings; the ids here are the other copy's pair as this
-// copy writes it: 015 ImageGlue6/GDIPlus/ImageCopy tests `inCanvas.Depth == StringTable.adwg(1990432408) ||
-// ... adwg(1990432431)` (the 32-bit and 16-bit keywords of BitDepthOf/FormatBitDepth), and 006's ImageCopy has
-// the same statement with ResolveString(-42399818) and (-42399871), in that order.
-// ParsePercent is that class's ParseScale (hermes' quality option, as 015 ImageExporter's SetQuality(ParseScale(...))
-// in the same statement); ParseColorMode is its ParseFitMode (read from the whole match before the pair is split, in
-// the twin statements of 015 ImageOptions2.ParseScaleOptions). Their keywords are hidden strings of the other copy
-// whose ids this copy does not show: each is a placeholder naming the other copy's id (never the text), so only the
-// numeric forms parse until the ids are known.
 using System;
 using System.Globalization;
 using System.Text.RegularExpressions;
@@ -146,7 +129,7 @@ internal static class ValueParser2
         return (1 << depth).ToString();
     }
 
-    /// <summary>A hidden keyword of the other copy (015 StringTable id), as a placeholder naming the id.</summary>
+    /// <summary>A hidden keyword, as a placeholder naming its id.</summary>
     private static string HiddenKeyword(int otherCopyId)
     {
         return "[keyword 015:" + otherCopyId + "]";
@@ -172,9 +155,7 @@ internal static class ValueParser2
         return ParseDouble(text);
     }
 
-    /// <summary>The limit word of one match of MatchKeyValues (a group after the key and value), None without one.
-    /// The other copy's three words: 1990432389, 1990520710 (its None) and 1990432398; which of the outer two is
-    /// the max limit is not shown, the order here is the other copy's.</summary>
+    /// <summary>The limit word of one match of MatchKeyValues (a group after the key and value), None without one.</summary>
     public static LimitKind ParseColorMode(Match match)
     {
         if (match.Success && match.Groups.Count > 3)

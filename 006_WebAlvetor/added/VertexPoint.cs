@@ -1,6 +1,4 @@
-// Restored for the build: a path vertex PdfImageSupport.PointTransformBase.CreatePoint turns into a PointD from its
-// GetX()/GetY() (taken `in`: a value type): the two coordinates, as the other path point records (NativeGlyphHandle,
-// the RuleSet point) hold them.
+// A path vertex PdfImageSupport.PointTransformBase.CreatePoint turns into a PointD.
 internal partial struct VertexPoint
 {
     private double x;

@@ -1,13 +1,3 @@
-// Restored for the build: XRect2's setters from four values or from another rect, and its copy, under the names callers
-// use. After the older copy of this class (030 ABCpdf7 XRect): SetRect(x, y, w, h) = the native ResizeAndPosition
-// (006's SetBounds); SetRect(rect) copies the other rect's four sides (its DirectRect.SetRect: GetSides of the source
-// view, SetSides of this one), here over NativeRectView's GetSides/SetSides, followed by ApplyLayout as 006's setters do.
-// The same call under other generations' names: ImageGlue9 Bitmap's PageSize.Init(0, 0, w, h) is ImageGlue8 Bitmap's
-// PageSize.Position(0, 0, w, h) and PixMap's DrawRectangle.SetRect(0, 0, w, h); RasterImageBase/OcrTextImporter's
-// `__n51dea…(0, 0, width, height)`; ImageGlue9 Image's PageSize.SetRect(frame.PhysicalBounds.ToXRect()) is ImageGlue9
-// Bitmap's PageSize.Init(…ToXRect()) and ImageGlue8 Bitmap's PageSize.Frame(…ToXRect()).
-// Clone/Copy/Duplicate/agbi: a new rect with this one's sides (PageRenderer: `merged = otherRect.agbi();
-// merged.Enclose(firstRect)`; RevisionEditor/NativeStateWriter keep a page rect's copy).
 internal sealed partial class XRect2
 {
 	public void SetRect(double x, double y, double width, double height) { this.SetBounds(x, y, width, height); }

@@ -1,13 +1,3 @@
-// Restored for the build: XpsDocumentWriter's start of a page (ChangeInfo.SetOptions, the command the dispatcher sends
-// first for each page) is missing. Nothing else sets the page, the page writer, the resource writer or the landscape
-// flag that the other members read, calls _ReadLayout/_SetupMatrices, or takes the state's page (TakeSource is used
-// nowhere else). Written after the older copy's StartPage (030 ABCpdf8 XpsDocumentExporter: free the page left from
-// an earlier start, take the page, begin the resources, landscape = rotation 90 or 270, page boxes, add the fixed
-// page and write its start element with width, height, the bleed and content boxes when the media area is larger
-// than the page, and the language; the page's resource dictionary; the page transform; a base scope saved) over this
-// copy's members. The element and attribute names and the box formats are hidden in this copy and no id of them is
-// shown: each answers a placeholder naming itself (followed by its arguments), as StringDecoder answers one naming
-// the id.
 using System.Text;
 using System.Windows.Xps.Packaging;
 using System.Xml;

@@ -1,6 +1,4 @@
-// Restored for the build: one point of a RuleSet path (RuleSet.GetRules(), parallel to its PointType entries; read as
-// GetX()/GetY() by XpsDocumentWriter and ShapeReader): a value holding the two coordinates, as the text-run outline
-// point NativeGlyphHandle is.
+// One point of a RuleSet path.
 internal partial struct dje_zETDZ9A22VWVZFL5RXPA4THX4JKTP83DS9RTP77FV4JQBE5Q_ejd
 {
     private double x;

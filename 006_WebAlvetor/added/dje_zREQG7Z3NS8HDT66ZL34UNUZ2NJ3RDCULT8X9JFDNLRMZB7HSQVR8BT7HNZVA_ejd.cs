@@ -1,8 +1,3 @@
-// Restored for the build: the window-station handle NativeHandleScope switches the process to (it takes one and wraps
-// the previous station as `new …(previousHandle, false)`), ported from the other copy of the library
-// (030_WebAlvetor/src/WebAlvetor/TaskGarden/Windows/SafeWindowStationHandle.cs: the same (handle, ownsHandle)
-// constructor, zero and -1 invalid, released with CloseWindowStation; user32 CloseWindowStation declared here, as that
-// copy's WindowStation helper is missing too), as DesktopSafeHandle ports its desktop twin.
 using System;
 using System.Runtime.InteropServices;
 using Microsoft.Win32.SafeHandles;

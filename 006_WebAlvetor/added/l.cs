@@ -1,10 +1,6 @@
 using System;
 using System.IO;
 
-// Restored for the build: declared in no copy; the one use is Document2.SaveRendered(Stream): `new StreamWriter(new
-// l(a))` over the caller's stream, with the writer disposed in finally. SaveRendered(path) disposes its own FileStream
-// after the call, and Save(Stream) hands in the caller's stream, which the caller goes on using; so the wrapper
-// passes the writes on and leaves the wrapped stream open when the writer closes it (it flushes it instead).
 internal sealed class l : Stream
 {
 	private readonly Stream inner;

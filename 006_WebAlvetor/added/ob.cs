@@ -1,8 +1,3 @@
-// Restored for the build: the NewMethod operation (code 83, `new ob()` in ActionReader's table), missing from every
-// copy: the member lookup of CallMethod (MethodLookup) followed by the construction ConcatOperator (NewObject) makes
-// with the function it found (function.Evaluate with an empty binding: a fresh object under the function's
-// prototype). Nothing constructible: the arguments are skipped and null is pushed, as NewObject does. No ToString:
-// the operator's name is a hidden string the code does not show.
 using System.Runtime.CompilerServices;
 
 internal sealed class ob : Operation

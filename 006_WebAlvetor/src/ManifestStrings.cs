@@ -91,8 +91,7 @@ internal static partial class ManifestStrings
 					name.Append((char)(byte)(nameBits >> 8)).Append((char)(byte)nameBits);
 
 					var table = assembly.GetManifestResourceStream(name.ToString());
-					// The string table is in no part and its texts stay hidden: without it each id
-					// answers its placeholder.
+					// Without the string table each id answers its placeholder.
 					if (table == null)
 					{
 						return StringDecoder.ResolveString(id);

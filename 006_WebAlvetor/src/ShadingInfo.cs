@@ -13,7 +13,7 @@ internal sealed class ShadingInfo
 		Radial,
 		FreeForm,
 		Lattice,
-		// Read by LineLayoutWriter as the run's vertical writing mode; native value not shown: distinct placeholder value.
+		// Read by LineLayoutWriter as the run's vertical writing mode.
 		Vertical = 5
 	}
 

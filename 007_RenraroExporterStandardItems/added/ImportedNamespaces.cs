@@ -1,3 +1,3 @@
 // Namespaces that this part's files import and use no type of, and that no part declares: declared
-// here, empty, so the first commit's using lines stay.
+// here, empty, so the using lines resolve.
 namespace Renraro.CommonStandardItemsImporterExporter { }

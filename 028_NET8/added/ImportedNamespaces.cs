@@ -1,4 +1,3 @@
-// Namespaces that built files of this copy import but of which they use no type: no built file declares them
-// (in the repository only 006, which does not build, declares them), so they are declared here so the imports
-// resolve.
+// Namespaces that this part's built files import and use no type of, and that no built file declares: declared
+// here, empty, so the imports resolve.
 namespace WebAlvetor.IG.Atoms { }

@@ -1,5 +1,4 @@
-// Restored for the build: the table of the code's hidden strings is in no copy. The strings stay hidden: each
-// lookup answers a placeholder that names the id.
+// The table of the code's hidden strings: each lookup answers a placeholder that names the id.
 internal static class StringTable
 {
     public static string Get(int id)

@@ -2,9 +2,8 @@ using System.Runtime.InteropServices;
 using Microsoft.VisualC;
 using System.Runtime.CompilerServices;
 
-// Native types the wrappers in Module1.cpp.cs take pointers to, left out of the decompiled file. The text
-// buffers and the Win32 bitmap header have the sizes their names and the copy limits give; the size of the
-// others is not known from the code (only pointers to them are used here), so they hold one field.
+// Native types the wrappers in Module1.cpp.cs take pointers to. The text buffers and the Win32 bitmap header have
+// the sizes their names and the copy limits give; the others, used only through pointers, hold one field.
 
 [StructLayout(LayoutKind.Sequential, Size = 256)]
 [NativeCppClass]

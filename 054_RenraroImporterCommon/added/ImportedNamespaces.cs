@@ -1,5 +1,5 @@
 // Namespaces this part's files import and use no type of, and that no part declares: declared
-// here, empty, so the first commit's using lines stay.
+// here, empty, so the using lines resolve.
 namespace CN.Com { }
 namespace Pims.Api.Compare { }
 namespace Pims.Assets { }

@@ -3,26 +3,7 @@ using System.Globalization;
 using System.Text;
 using WebAlvetor.ImageGlue6.Internal;
 
-// Restored for the build: ImageGlue6's Canvas as the COM canvas ICanvas describes (ComFactory.CreateCanvas hands it
-// out). The interface's string/long forms are mapped onto the canvas's own members (colours set as XColor.String
-// and read as the colour's own text, PdfColor.ColorString, as the older copy's XColor.String getter reads its
-// native colour's string; Pattern as the handle, DrawData's object as its bytes) and, where this canvas has no member, onto its ImageGlue7 twin's body
-// over this canvas's parts:
-// - Erase: ImageGlue7 Canvas.Erase (the whole canvas filled with the background colour; here through ColorBackground).
-// - Invert / GetColor: ImageGlue7 XImage.Invert / GetColor, which the ImageGlue7 canvas calls on its image: the canvas
-//   goes to image mode (RenderToInternalBitmap, as XImage rasterizes first) and the image inverts / reads the pixel;
-//   the point is an XPoint's text.
-// - DrawShape / DrawText: the ImageGlue6 drawers over this canvas (ShapeDrawer(kind, canvas, options).Draw(),
-//   PathTextLayout(text, canvas, options).Draw()), the options read from the canvas and the parameter string
-//   (ImageRenderOptions(canvas, directives)); the drawn rect comes back as text, as DrawFile returns it.
-// - DrawPS: ImageGlue7 Canvas.DrawPostscript (the same header, the size line and the PostScript, drawn as data of the
-//   same hidden type), here through DrawData.
-// - HAlign / VAlign: the alignment offsets as invariant numbers; TextCharset: ImageGlue7 Canvas.SetTextCharSet (the
-//   charset picks the Unicode or Latin language), the given name kept for the getter.
-// Not written, each throwing a NotSupportedException naming what is missing: SetChannel/DrawCanvas/Image (a canvas's
-// image as a long handle has no counterpart in this managed canvas), TextArea/TextLength (no measuring without a draw
-// in PathTextLayout), Select (no ImageGlue6 selection: SelectiveColorOptions holds only its key names), GetInfo (the
-// info type names are not shown).
+// ImageGlue6's Canvas as the COM canvas ICanvas describes.
 namespace WebAlvetor.ImageGlue6
 {
     public partial class Canvas : ICanvas

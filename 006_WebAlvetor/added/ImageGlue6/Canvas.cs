@@ -3,18 +3,6 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Drawing;
 
-// Restored for the build: ImageGlue6's Canvas (the class ICanvas describes) is in no copy; its members follow
-// from the callers (ImageRenderOptions, ImageLoader2, ExportSettings, PathTextLayout, the shape drawer, the GDI+
-// wrappers, and part 024: new Canvas(), DrawFile, ReduceColors, SaveAs, Dispose). It is the older generation
-// of ImageGlue7's Canvas, whose members of the same names and signatures it takes over (the defaults, the canvas
-// options holding pen/paint/text settings, SetWidth/SetHeight with their lock, GetSize, the static text helpers,
-// AddFont, Dispose); the older generation's callers (030 ImageGlue6 DrawOptions/XShape/XText) use the same
-// members. The ImageGlue6 parts replace the ImageGlue7 ones: the options are ImageRenderOptions (030 ImageGlue6
-// DrawOptions), an image is drawn through ImageLoader2 (ImageGlue6's XImage) and its ComputeViewport (XImage.Draw),
-// the export is ExportSettings (ImageGlue6's XExport: ApplyOptions parses the parameter string, SaveToFile /
-// SaveToBytes write). Values: the canvas's bit depth and dither start from the export's own initial values
-// (ExportSettings: 32, false), which the export then takes from the canvas. The canvas draws into a document of
-// the engine.
 namespace WebAlvetor.ImageGlue6
 {
     public partial class Canvas : IDisposable

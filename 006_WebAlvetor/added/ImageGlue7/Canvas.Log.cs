@@ -1,9 +1,6 @@
 using System;
 using System.Globalization;
 
-// Restored for the build: Canvas.Log(), which Dispose calls and this copy lacks, after the older copy's
-// ImageGlue7 Canvas (030 ImageGlue7/Canvas.cs, the same Dispose): the canvas line is written only when the
-// canvas lived at least the configured MinTime, as version, ID, creation time, elapsed milliseconds and memory.
 namespace WebAlvetor.ImageGlue7 {
 	public sealed partial class Canvas {
 		internal void Log() {

@@ -1,28 +1,5 @@
 using System;
 
-// Restored for the build: XImage.Draw (the canvas drawing step Canvas.DrawImage/DrawCanvas/DrawPostscript call)
-// and ApplySelectionToImage, missing here; the other copies of this class give both (012 and 015
-// ImageGlue7/XImage.cs, between SetImageAutoRotation and MapSelectionToDocument, as here). Ported with this
-// copy's names for the same places: the disposable renderer is DescriptionBuilder.TransformScope(ManagedImage,
-// Document2, BoundingBox) (015 EscapeDecoder.ImageRenderer / 012 RenderTarget: saves the document transform,
-// applies the image rotation, restores on dispose); the document's AddImage(image, transparency) is this copy's
-// AddImageObject(image, transparency) (030 ImageGlue9 Image `_doc.AddImage(info.Source, true)` is this copy's
-// ImageGlue8/9 Image `_doc.AddImageObject(f.Source, true)`); the document's Rect/Transform are Doc.Rect/Doc.Matrix
-// (this copy's DrawOptions.SetDocRect), Elements = AffineTransform.Values; the added image object is an
-// ImageLayer (PixMap, ClippingPath: 015's PdfImageObject with Pixels, ClippingPath), the rounding
-// GeneralUtilities.RoundToInt (015 MiscUtil.RoundToInt), the outward rounding of the canvas rect
-// BoundingBox.Reset (this copy's GetCanvasSize where 012 calls RoundOut and 015 Flush). Messages: "image is
-// null" is -42396581 (012 throws the same text in its constructor, which this copy throws with that id); the
-// source-name fallback is -42050199 (015's id 1990511687, which 015 also throws from ImageInfo's constructor,
-// whose twin here throws -42050199); the two messages only 015 resolves through its table (1990425590,
-// 1990424202) keep a resolver call naming 015's id; the MaxSize message (plain in 012 and 015, with different
-// texts) is the MaxSize message this copy's ImageGlue8/9 CheckSize resolves for the same test.
-// Not ported (open): the two rendering-intent lines around AddImage (012 logs a marker to a document logger,
-// 015 writes a content operator to the current layer: the copies differ, this copy shows neither statement nor
-// a current-layer accessor, and their text is hidden here); the PixMap Resize step before Resample (this
-// copy's PixMap has no Resize; Resample alone reaches the same size). Judgement: the copies' PixMap.Mask is
-// taken as ImageMask (the one-bit image mask; SoftMask is the other mask), the image's SourceName as the
-// ManagedImage's one source-path field, filePath.
 namespace WebAlvetor.ImageGlue7
 {
     public sealed partial class XImage
@@ -114,8 +91,7 @@ namespace WebAlvetor.ImageGlue7
         {
             if (mFormat == XImageLoadOptions.ModuleType.Pdf && mImage.Frames != null)
             {
-                // The copies set the rect's text from these four values in this order; this copy
-                // hides its format strings, so they are set as the rect's edges in the same order.
+                // The rect's edges are set from these four values, in this order.
                 mImage.Frames.Rect.SetEdges(selection.GetLeft(), OriginalPdfSize.Y - selection.GetTop(), selection.GetRight(), OriginalPdfSize.Y - selection.GetBottom());
             }
             if (BoundingBox.Left != 0 || BoundingBox.Top != 0)

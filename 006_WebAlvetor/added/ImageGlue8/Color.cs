@@ -1,6 +1,3 @@
-// Restored for the build: ImageGlue8's Color is in no copy; its members follow from the callers. A colour is a
-// ColorValue (opacity plus up to four components) whose model gives the colour space: Gray keeps its level in
-// Quaternary, RGB (ValueKind3.CMYK, three components) in Primary..Tertiary, CMYK (ValueKind3.Lab) in all four.
 using System;
 
 namespace WebAlvetor.ImageGlue8;
@@ -139,10 +136,7 @@ public struct Color : IEquatable<Color>
 
     internal ColorValue ToColorV() => _color;
 
-    // The document's colour (PdfColor, the older generation's XColor) of this colour, as Image hands the backdrop to
-    // the render options (`PdfOptionsProperty.BackgroundColor = Backdrop.ToXColor()`, the older copy's
-    // `_doc.artx.asaf = Backdrop.ToXColor()`): the same model and components, on PdfColor's scales (gray and RGB 0 to
-    // 255, CMYK 0 to 100, alpha 0 to 255), the opacity as its alpha.
+    // The document's colour (PdfColor) of this colour, on PdfColor's scales (gray and RGB 0-255, CMYK 0-100, alpha 0-255).
     internal PdfColor ToXColor()
     {
         PdfColor color = new PdfColor();

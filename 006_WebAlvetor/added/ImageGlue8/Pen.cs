@@ -1,6 +1,3 @@
-// Restored for the build: ImageGlue8's Pen is in no copy; this is ImageGlue9's Pen (src/WebAlvetor/ImageGlue9/Pen.cs) in the ImageGlue8 namespace.
-// ImageGlue9's GradientBrush (Brushes.cs, over ImageGlue9.Brush) is GradientBrush5 here (GradientBrush5.cs, over
-// ImageGlue8.Brush: the same two-colour brush, constructors and Get/SetStartColor).
 using System;
 using System.ComponentModel;
 

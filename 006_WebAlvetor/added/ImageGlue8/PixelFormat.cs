@@ -1,6 +1,3 @@
-// Restored for the build: ImageGlue8's PixelFormat, missing from every copy; ImageGlue8 (Bitmap, BitmapData, Image) uses
-// it exactly as ImageGlue9 uses its own, over ImageGlue8's ColorSpace/ColorChannel/ColorPalette (the same members),
-// so it is ImageGlue9/PixelFormat.cs in this namespace (plan rule 8: the other rendition's copy).
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,3 @@
-// Restored for the build: ImageGlue8's message resources (SG) are in no copy. Each message stays unknown and answers a
-// placeholder naming its key, as Strings does.
 namespace WebAlvetor.ImageGlue8;
 
 internal static class SG

@@ -1,4 +1,3 @@
-// Restored for the build: ImageGlue9's PointF is in no copy; written after its Point and SizeF, with the members the callers use.
 using System;
 using System.Diagnostics;
 using System.Runtime.InteropServices;

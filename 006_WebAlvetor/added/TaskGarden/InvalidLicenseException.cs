@@ -1,4 +1,4 @@
-// Restored for the build: the TaskGarden worker-process exception InvalidLicenseException, missing from every copy.
+// The worker process's invalid-licence exception.
 using System;
 
 namespace WebAlvetor.TaskGarden

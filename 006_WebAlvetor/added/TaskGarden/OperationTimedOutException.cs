@@ -1,4 +1,3 @@
-// Restored for the build: the TaskGarden worker-process exception OperationTimedOutException, missing from every copy.
 using System;
 
 namespace WebAlvetor.TaskGarden

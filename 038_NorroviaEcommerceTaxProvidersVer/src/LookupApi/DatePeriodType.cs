@@ -1,5 +1,4 @@
-// Written for the build: the LookupApi copy of the proxy lacks this type; the WebApi copy's generated code
-// stands in for it (copied, as the tax-area request types serialize it).
+// The WebApi type's generated code under the tax-area lookup's namespace, as its request types serialize it.
 namespace Norrovia.Ecommerce.TaxProviders.VertexTaxProvider.LookupApi {
     
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:vertexinc:o-series:tps:7:0")]

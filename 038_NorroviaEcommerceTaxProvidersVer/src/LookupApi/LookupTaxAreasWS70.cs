@@ -1,6 +1,5 @@
-// Written for the build: the service contract, messages and client of the Vertex O-Series 7.0 tax-area lookup
-// web service, which the LookupApi copy of the proxy lacks (shaped like CalculateTaxWS70Client of the WebApi
-// copy). The endpoint comes from the configuration under the name Vertex.LookupTaxAreasWS70.
+// The service contract, messages and client of the Vertex O-Series 7.0 tax-area lookup
+// web service. The endpoint comes from the configuration under the name Vertex.LookupTaxAreasWS70.
 namespace Norrovia.Ecommerce.TaxProviders.VertexTaxProvider.LookupApi {
     
     [System.ServiceModel.ServiceContractAttribute(Namespace="urn:vertexinc:oseries:lookuptaxareas:70:WS", ConfigurationName="Vertex.LookupTaxAreasWS70")]

@@ -1,5 +1,4 @@
-// Written for the build: the LookupApi copy of the proxy lacks this type; the WebApi copy stands in for it
-// (the tax-area lookup never sends or reads it).
+// The WebApi type under the tax-area lookup's namespace; the lookup never sends or reads it.
 namespace Norrovia.Ecommerce.TaxProviders.VertexTaxProvider.LookupApi {
     
     public partial class SupplementaryUnitType : Norrovia.Ecommerce.TaxProviders.VertexTaxProvider.WebApi.SupplementaryUnitType {

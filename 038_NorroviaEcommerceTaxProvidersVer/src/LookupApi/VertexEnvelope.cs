@@ -1,5 +1,5 @@
-// Written for the build: the envelope of the Vertex O-Series 7.0 tax-area lookup service, which the LookupApi
-// copy of the proxy lacks: the login and the tax-area request or response it carries.
+// The envelope of the Vertex O-Series 7.0 tax-area lookup service: the login and the
+// tax-area request or response it carries.
 namespace Norrovia.Ecommerce.TaxProviders.VertexTaxProvider.LookupApi {
     
     [System.SerializableAttribute()]

@@ -1,6 +1,6 @@
-// Written for the build: the service contract of the Vertex O-Series 7.0 calculate-tax web service, which
-// svcutil's output here lacks (CalculateTaxWS70Client implements it). The endpoint comes from the
-// configuration under the name Vertex.CalculateTaxWS70.
+// The service contract of the Vertex O-Series 7.0 calculate-tax web service
+// (CalculateTaxWS70Client implements it). The endpoint comes from the configuration under the name
+// Vertex.CalculateTaxWS70.
 namespace Norrovia.Ecommerce.TaxProviders.VertexTaxProvider.WebApi {
     
     [System.ServiceModel.ServiceContractAttribute(Namespace="urn:vertexinc:oseries:calculatetax:70:WS", ConfigurationName="Vertex.CalculateTaxWS70")]

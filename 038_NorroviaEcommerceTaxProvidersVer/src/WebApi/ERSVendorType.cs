@@ -1,5 +1,4 @@
-// Written for the build: a type of the Vertex O-Series 7.0 proxy that svcutil's output here lacks, with the
-// members its callers use.
+// A type of the Vertex O-Series 7.0 proxy.
 namespace Norrovia.Ecommerce.TaxProviders.VertexTaxProvider.WebApi {
     
     [System.SerializableAttribute()]

@@ -1,4 +1,4 @@
-// Written for the build: the purchase-class type, as the LookupApi copy of the proxy declares it (Purchase.cs there).
+// The purchase-class type, as the tax-area lookup's proxy declares it.
 namespace Norrovia.Ecommerce.TaxProviders.VertexTaxProvider.WebApi {
     
     [System.SerializableAttribute()]

@@ -1,5 +1,5 @@
-// Written for the build: the envelope of the Vertex O-Series 7.0 calculate-tax service, which svcutil's output
-// here lacks: the login and the request or response it carries (the kinds the tax provider sends and reads).
+// The envelope of the Vertex O-Series 7.0 calculate-tax service: the login and the request
+// or response it carries (the kinds the tax provider sends and reads).
 namespace Norrovia.Ecommerce.TaxProviders.VertexTaxProvider.WebApi {
     
     [System.SerializableAttribute()]

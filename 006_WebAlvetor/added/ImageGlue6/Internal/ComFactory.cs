@@ -1,8 +1,4 @@
-// Restored for the build: the factory every ImageGlue6 COM object hands out (IGraphic/IGestalt/... .ComFactory return
-// ComFactory.Instance; "The factory for creating objects in the same application domain"). One shared instance; each
-// Create makes a new object of the class the interface describes: Canvas, Gestalt, Graphic, Graphic.IPTCInfo /
-// Graphic.ExifData (Graphic's own IPTC / Exif holders, created empty as Graphic creates them), and for IXColor /
-// IXPoint / IXRect the small COM wrappers over the ImageGlue7 XColor / XPoint / XRect (no other class implements them).
+// The factory every ImageGlue6 COM object hands out.
 namespace WebAlvetor.ImageGlue6.Internal
 {
     internal sealed class ComFactory : IComFactory

@@ -1,6 +1,4 @@
-// Restored for the build: the COM colour IXColor describes (ComFactory.CreateXColor), over the ImageGlue7 XColor:
-// the text form (read as the colour's own text, PdfColor.ColorString, as the older copy's XColor.String getter
-// reads its native colour's string; ImageGlue7's XColor.String has a setter only), the channels and the packed RGB are that class's.
+// The COM colour IXColor describes, over the ImageGlue7 XColor.
 namespace WebAlvetor.ImageGlue6.Internal
 {
     internal sealed class ComXColor : IXColor

@@ -1,5 +1,4 @@
-// Restored for the build: the COM point IXPoint describes (ComFactory.CreateXPoint), over the ImageGlue7 XPoint; the
-// interface's coordinates are whole pixels (rounded as the canvas rounds its size).
+// The COM point IXPoint describes, over the ImageGlue7 XPoint.
 namespace WebAlvetor.ImageGlue6.Internal
 {
     internal sealed class ComXPoint : IXPoint

@@ -1,5 +1,4 @@
-// Restored for the build: the COM rectangle IXRect describes (ComFactory.CreateXRect), over the ImageGlue7 XRect; the
-// sides are whole pixels (rounded as the canvas rounds its size), the corners their XPoint text.
+// The COM rectangle IXRect describes, over the ImageGlue7 XRect.
 namespace WebAlvetor.ImageGlue6.Internal
 {
     internal sealed class ComXRect : IXRect

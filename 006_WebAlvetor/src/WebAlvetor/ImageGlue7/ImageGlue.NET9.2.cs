@@ -268,7 +268,7 @@ namespace WebAlvetor.ImageGlue7 {
          /// </summary>
          UserDefined = Adaptive,
          /// <summary>
-         /// 256-colour web palette (the engine's value is not shown: a distinct value).
+         /// 256-colour web palette.
          /// </summary>
          WebMac256 = 8,
       }

@@ -1,5 +1,4 @@
-// Restored for the build: the SWF engine's filter-type enum is in no copy. It holds the members the code names,
-// valued as the filter ids of the SWF file format (the tag reader casts the file's filter id byte to it).
+// The SWF filter types, valued as the filter ids of the SWF file format.
 namespace WebAlvetor.FlashEngine
 {
 	internal enum SwfFilterType : byte

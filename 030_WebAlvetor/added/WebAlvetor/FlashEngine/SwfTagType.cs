@@ -1,6 +1,4 @@
-// Restored for the build: the SWF engine's tag-type enum is in no copy. It holds the members the code names, valued
-// as the tag codes of the SWF file format (the readers cast the code read from the file to it). The four *NonTag
-// members name display-list objects that are no file tag; they take values above the format's 10-bit code range.
+// The SWF tag types, valued as the file format's tag codes; the *NonTag members (display-list objects, no file tag) lie above its 10-bit range.
 namespace WebAlvetor.FlashEngine
 {
 	internal enum SwfTagType : ushort

@@ -1,5 +1,4 @@
-// Restored for the build: the ABCpdf 8 generation's exception is in no copy. Only the factory that the built
-// files call is written: it makes the exception that carries the given message.
+// The ABCpdf 8 exception, made with the given message.
 using System;
 
 namespace WebAlvetor.ABCpdf8.Internal

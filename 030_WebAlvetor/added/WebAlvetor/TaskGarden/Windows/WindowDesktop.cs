@@ -1,5 +1,4 @@
-// Restored for the build: the worker-process core's Win32 bridge is in no copy. Only the call that the safe
-// handles make is written: it closes a desktop through the Windows API of the same name.
+// The worker process's Win32 call that closes a desktop.
 using System;
 using System.Runtime.InteropServices;
 
