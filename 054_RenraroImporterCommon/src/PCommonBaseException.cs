@@ -635,6 +635,13 @@ namespace Renraro.ImporterCommon
       public PImportInternalCellException(string message, Cell cell, CommonImportKey key = null)
          : base(message, cell, key)
       { }
+
+      /// <summary>
+      /// An internal error not tied to one cell: the cell line stays empty.
+      /// </summary>
+      public PImportInternalCellException(string message)
+         : base(message, (Cell)null)
+      { }
    }
 
    #endregion

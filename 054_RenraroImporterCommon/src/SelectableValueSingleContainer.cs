@@ -52,7 +52,7 @@ namespace Renraro.ImporterCommon {
                 // One comparer per language is built from the feature's data type, so a row of
                 // another type could not be compared consistently and is rejected up front.
                 if (row.FeatureBase.DataType != dataType) {
-                    throw new PImportInternalException($"Mixed feature datatypes. DataTypes mixed were '{dataType}' and '{row.FeatureBase.DataType}' for feature '{_feature.Name}'.");
+                    throw new PImportInternalCellException($"Mixed feature datatypes. DataTypes mixed were '{dataType}' and '{row.FeatureBase.DataType}' for feature '{_feature.Name}'.");
                 }
                 var variants = row.FeatureValue.GetVariants().ToList();
                 // A value with no variants is stored under the "NoLanguage" key. Lookups map a

@@ -6,6 +6,8 @@ namespace Renraro.Model.ImporterCommon
     public enum FeatureIdConversion
     {
         DoConvertIdToName,
-        DoNotConvertIdToName
+        DoNotConvertIdToName,
+        // The name the importers' common base (054) uses.
+        FeatureIdMustBeNone = DoConvertIdToName
     }
 }

@@ -17,9 +17,9 @@ namespace Renraro.Model.ImporterCommon
         /// <summary>
         /// The header may name the feature, give its numeric id, or use the base-feature
         /// designator. Ids are resolved to names only when featureIdConversion is
-        /// DoConvertIdToName, and in that case featureCache must not be null.
+        /// FeatureIdMustBeNone, and in that case featureCache must not be null.
         /// </summary>
-        public static FeatureNameLanguageExt CreateFeatureNameLanguageFromColumnName(ICFeatures featureCache, string columnName, string baseFeatureName, FeatureIdConversion featureIdConversion = FeatureIdConversion.DoConvertIdToName)
+        public static FeatureNameLanguageExt CreateFeatureNameLanguageFromColumnName(ICFeatures featureCache, string columnName, string baseFeatureName, FeatureIdConversion featureIdConversion = FeatureIdConversion.FeatureIdMustBeNone)
         {
             string featureNameOrId;
             string language;
@@ -48,7 +48,7 @@ namespace Renraro.Model.ImporterCommon
                 featureName = baseFeatureName;
             }
 
-            if (featureIdConversion == FeatureIdConversion.DoConvertIdToName)
+            if (featureIdConversion == FeatureIdConversion.FeatureIdMustBeNone)
             {
                 if (featureCache == null)
                 {
