@@ -118,47 +118,7 @@ namespace Renraro.ActionsQueue
                     Renraro.Model.UserAccessType.API);
                     
                 
-                // Renraro Api
-                doLog(LogLevel.Debug, LogMessageKind.ActionRenraroAPI, "Creating Renraro API", null, 
-                    actionsExecutionList.First().Id);
-
-                var api = new Renraro.Api.RenraroApi(sesInfo); // APi Interface
-                doLog(LogLevel.Debug, LogMessageKind.ActionActionInteractor, "Creating Renraro Action Interactor", null,
-                    actionsExecutionList.First().Id);
-                var executionActionInteractor = new Renraro.Actions.RenraroActionsInteractor(api,
-                                    Renraro.Invoker.ActionExecutionOrchestration);
-
-                doLog(LogLevel.Debug, LogMessageKind.ActionGetActions, "Getting Actions from Database", null, actionsExecutionList.First().Id);
-                Renraro.Actions.PActions doAction = executionActionInteractor.GetActionsForRenraro();
-
-                doLog(LogLevel.Debug, LogMessageKind.ExecutionAction, "Create action input for action", null, actionsExecutionList.First().Id);
-                foreach (System.Data.DataTable dt in events.Tables)
-                {
-                    // Add takes the table name as its key, so each inferred table is added under
-                    // its own name.
-                    doAction.DataSources.Add(dt.TableName, dt);
-                }
-
-                // check if sections "Previous", "New", "Coalesced", are delivered
-                if (!doAction.DataSources.Keys.Contains("Previous"))
-                {
-                    System.Data.DataTable dt = new System.Data.DataTable("Previous");
-                    doAction.DataSources.Add(dt.TableName, dt);
-                }
-                if (!doAction.DataSources.Keys.Contains("New"))
-                {
-                    System.Data.DataTable dt = new System.Data.DataTable("New");
-                    doAction.DataSources.Add(dt.TableName, dt);
-                }
-                if (!doAction.DataSources.Keys.Contains("Coalesced"))
-                {
-                    System.Data.DataTable dt = new System.Data.DataTable("Coalesced");
-                    doAction.DataSources.Add(dt.TableName, dt);
-                }
-
-                // do action
-                doLog(LogLevel.Debug, LogMessageKind.ExecutionAction, $"Execute Action Id {actionsExecutionList.First().Id}", null, actionsExecutionList.First().Id);
-                await doAction.ExecuteActionAsync(actionsExecutionList.First().ActionId);
+                await executeActionAsync(sesInfo, events);
                 doLog(LogLevel.Debug, LogMessageKind.ActionStatusUpdate, "Status updated to Success", null, actionsExecutionList.First().Id);
                 // Success is written only after the action completes; any throw before this goes
                 // to the catch and sets Error on the lead entry alone, so merged entries stay
@@ -196,6 +156,55 @@ namespace Renraro.ActionsQueue
                         ex.ToString(), actionsExecutionList?.FirstOrDefault()?.Id);
                 }
             }
+        }
+
+        /// <summary>
+        /// Runs the lead entry's action on the open session, with the events' tables as its data
+        /// sources (an empty Previous, New or Coalesced table where the events hold none).
+        /// </summary>
+        private async Task executeActionAsync(Pims.ISesInfo sesInfo, System.Data.DataSet events)
+        {
+            // Renraro Api
+            doLog(LogLevel.Debug, LogMessageKind.ActionRenraroAPI, "Creating Renraro API", null, 
+                actionsExecutionList.First().Id);
+
+            var api = new Renraro.Api.RenraroApi(sesInfo); // APi Interface
+            doLog(LogLevel.Debug, LogMessageKind.ActionActionInteractor, "Creating Renraro Action Interactor", null,
+                actionsExecutionList.First().Id);
+            var executionActionInteractor = new Renraro.Actions.RenraroActionsInteractor(api,
+                                Renraro.Invoker.ActionExecutionOrchestration);
+
+            doLog(LogLevel.Debug, LogMessageKind.ActionGetActions, "Getting Actions from Database", null, actionsExecutionList.First().Id);
+            Renraro.Actions.PActions doAction = executionActionInteractor.GetActionsForRenraro();
+
+            doLog(LogLevel.Debug, LogMessageKind.ExecutionAction, "Create action input for action", null, actionsExecutionList.First().Id);
+            foreach (System.Data.DataTable dt in events.Tables)
+            {
+                // Add takes the table name as its key, so each inferred table is added under
+                // its own name.
+                doAction.DataSources.Add(dt.TableName, dt);
+            }
+
+            // check if sections "Previous", "New", "Coalesced", are delivered
+            if (!doAction.DataSources.Keys.Contains("Previous"))
+            {
+                System.Data.DataTable dt = new System.Data.DataTable("Previous");
+                doAction.DataSources.Add(dt.TableName, dt);
+            }
+            if (!doAction.DataSources.Keys.Contains("New"))
+            {
+                System.Data.DataTable dt = new System.Data.DataTable("New");
+                doAction.DataSources.Add(dt.TableName, dt);
+            }
+            if (!doAction.DataSources.Keys.Contains("Coalesced"))
+            {
+                System.Data.DataTable dt = new System.Data.DataTable("Coalesced");
+                doAction.DataSources.Add(dt.TableName, dt);
+            }
+
+            // do action
+            doLog(LogLevel.Debug, LogMessageKind.ExecutionAction, $"Execute Action Id {actionsExecutionList.First().Id}", null, actionsExecutionList.First().Id);
+            await doAction.ExecuteActionAsync(actionsExecutionList.First().ActionId);
         }
 
         private void doLog(LogLevel logLevel, LogMessageKind logMessageKind,

@@ -1,12 +1,16 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Reflection;
 using System.Threading.Tasks;
 using Model.Tests;
-using Renraro;
+using Pims.Dal;
+using Pims.Dal.ActionsQueue;
 using Renraro.Actions;
-using Renraro.Api;
+using Renraro.ActionsQueue;
 using Renraro.Data;
+using Renraro.JobsUtil;
 using Renraro.Model.Actions;
 using Xunit;
 using Action = Renraro.Model.Actions.Action;
@@ -14,9 +18,10 @@ using Action = Renraro.Model.Actions.Action;
 namespace Scheduler.Tests
 {
     /// <summary>
-    /// What ActionsQueueTask does once its session is open (it opens it inside the same method that
-    /// later writes Success, so the status itself stays behind the licence check; the queued events'
-    /// merge before it is tested through the task in ActionsQueueTests).
+    /// What ActionsQueueTask does once its session is open (doWorkAsync opens it and then writes
+    /// Success, so the status itself stays behind the licence check; the queued events' merge before
+    /// it is tested through the task in ActionsQueueTests): its own step behind the session,
+    /// executeActionAsync, reached by reflection.
     /// </summary>
     public class ActionsQueueWorkTests : IDisposable
     {
@@ -34,11 +39,13 @@ namespace Scheduler.Tests
             changed.Columns.Add("ItemId");
             changed.Columns.Add("Name");
             changed.Rows.Add("1", "Arm chair");
+            var events = new DataSet();
+            events.Tables.Add(changed);
 
-            // doWorkAsync has no step of its own behind its session (one inline block): through the action engine it hands the session to.
-            PActions actions = new RenraroActionsInteractor(new RenraroApi(ses), Invoker.ActionExecutionOrchestration).GetActionsForRenraro();
-            actions.DataSources.Add(changed.TableName, changed);
-            await actions.ExecuteActionAsync(actionId);
+            SingletonJobGlobalSetting.Instance.SetJobGlobalSetting(new JobGlobalSettings(connectionString.ConnectionString).GetJobGlobalSetting());
+            var lead = new ActionsExecutionQueue { Id = 1, ActionId = actionId, CreatedBy = "tester" };
+            var task = new ActionsQueueTask(ses.DAL.ActionsExecutionQueue, new ActionsExecutionLogEntries(), new List<ActionsExecutionQueue> { lead }, new CancellableTaskContainer());
+            await (Task)typeof(ActionsQueueTask).GetMethod("executeActionAsync", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(task, new object[] { ses, events });
 
             Assert.Equal(new[] { "ItemId,Name", "1,Arm chair" }, File.ReadAllLines(csv));
             File.Delete(csv);
