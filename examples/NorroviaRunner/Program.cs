@@ -3,6 +3,7 @@
 // parameters from name=value arguments (AddInParameter name or property name), runs it and
 // prints the result. The web root (/Files/...) is NORROVIA_ROOT or the current directory.
 //   NorroviaRunner <add-in class> [name=value ...]
+//   NorroviaRunner provider <provider class> [input ...] [name=value ...]   (see Providers.cs)
 using System;
 using System.IO;
 using System.Linq;
@@ -17,6 +18,11 @@ namespace NorroviaRunner
     {
         public static int Main(string[] args)
         {
+            if (args.Length > 0 && args[0] == "provider")
+            {
+                return Providers.Run(args.Skip(1).ToArray());
+            }
+
             if (args.Length == 0)
             {
                 Console.Error.WriteLine("usage: NorroviaRunner <add-in class> [name=value ...]");

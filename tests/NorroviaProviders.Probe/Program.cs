@@ -5,11 +5,11 @@ using Norrovia.Rendering;
 namespace NorroviaProviders.Probe
 {
     /// <summary>
-    /// Does the host's part for one job and prints the result:
-    /// render TEMPLATE [NAME=VALUE...]  renders a tag template (NAME=VALUE tags; Items=a,b fills loop Items);
+    /// Does the host's part for one job and prints the result (the one-call jobs of these providers run through
+    /// examples/NorroviaRunner):
     /// renderviewmodel TEMPLATE NAME    renders a view-model template with a GreetingViewModel;
     /// login ...                        an external login (see ExternalLogin);
-    /// vertex ...                       a Vertex tax or address job (see VertexTax).
+    /// vertex ...                       a Vertex address validation (see VertexTax).
     /// </summary>
     public static class Program
     {
@@ -33,30 +33,7 @@ namespace NorroviaProviders.Probe
                 }
 
                 var template = new Template(args[1]);
-                if (args[0] == "renderviewmodel")
-                {
-                    template.SetViewModel(new GreetingViewModel { Name = args[2] });
-                }
-                else
-                {
-                    for (int index = 2; index < args.Length; index++)
-                    {
-                        string[] pair = args[index].Split(new[] { '=' }, 2);
-                        if (pair[0] == "Items")
-                        {
-                            var loop = template.GetLoop("Items");
-                            foreach (string title in pair[1].Split(','))
-                            {
-                                loop.SetTag("Title", title);
-                                loop.CommitLoop();
-                            }
-                        }
-                        else
-                        {
-                            template.SetTag(pair[0], pair[1]);
-                        }
-                    }
-                }
+                template.SetViewModel(new GreetingViewModel { Name = args[2] });
 
                 var provider = new RazorTemplateRenderingProvider();
                 Console.WriteLine("SUPPORTED " + provider.IsSupported(template));

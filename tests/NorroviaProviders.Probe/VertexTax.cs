@@ -9,11 +9,9 @@ using Norrovia.Ecommerce.TaxProviders.VertexTaxProvider;
 namespace NorroviaProviders.Probe
 {
     /// <summary>
-    /// The host's part for the Vertex providers. "vertex CONFIG JOB TRUSTEDID STATE ZIP" runs JOB in an application
-    /// domain whose configuration file is CONFIG (the WCF client endpoints of the Vertex services):
-    /// quote   a cart of two products and shipping to STATE/ZIP gets its tax lines;
-    /// commit  the same order, completed, has its taxes committed as an invoice;
-    /// validate the order's shipping address (in STATE/ZIP) is checked by the address validator.
+    /// The host's part for the Vertex address validator (the tax provider runs through examples/NorroviaRunner).
+    /// "vertex CONFIG TRUSTEDID STATE ZIP" runs in an application domain whose configuration file is CONFIG (the WCF
+    /// client endpoints of the Vertex services): an order's shipping address (in STATE/ZIP) is checked by the address validator.
     /// </summary>
     public static class VertexTax
     {
@@ -26,53 +24,19 @@ namespace NorroviaProviders.Probe
 
         public static int Job(string[] args)
         {
-            string job = args[1];
-            var order = CreateOrder(args[3], args[4]);
-            if (job == "validate")
+            var order = CreateOrder(args[2], args[3]);
+            var validator = new VertexAddressValidatorProvider { TrustedId = args[1], ValidatorId = 7, ValidateShippingAddress = true };
+            validator.Validate(order);
+            foreach (var result in order.AddressValidatorResults)
             {
-                var validator = new VertexAddressValidatorProvider { TrustedId = args[2], ValidatorId = 7, ValidateShippingAddress = true };
-                validator.Validate(order);
-                foreach (var result in order.AddressValidatorResults)
+                Console.WriteLine("RESULT " + result.AddressType + " error=" + result.IsError + " " + result.ErrorMessage);
+                foreach (var field in result.AddressFields)
                 {
-                    Console.WriteLine("RESULT " + result.AddressType + " error=" + result.IsError + " " + result.ErrorMessage);
-                    foreach (var field in result.AddressFields)
-                    {
-                        Console.WriteLine("FIELD " + field.FieldType + " " + field.OriginalValue + " -> " + field.ValidatedValue);
-                    }
-                }
-
-                Console.WriteLine("RESULTS " + order.AddressValidatorResults.Count);
-                return 0;
-            }
-
-            var provider = new VertexTaxProvider
-            {
-                Name = "Vertex",
-                TrustedId = args[2],
-                CompanyCode = "NORROVIA",
-                StreetAddress = "2301 Renaissance Blvd",
-                City = "King of Prussia",
-                Region = "PA",
-                PostalCode = "19406",
-                EnableCommit = true
-            };
-            if (job == "quote")
-            {
-                provider.AddTaxOrderLinesToOrder(order);
-                foreach (var line in order.OrderLines.Where(line => line.HasType(OrderLineType.Tax)))
-                {
-                    Console.WriteLine("TAXLINE " + line.ParentLineId + " " + line.ProductName + " " + line.UnitPrice.PriceWithoutVAT.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                    Console.WriteLine("FIELD " + field.FieldType + " " + field.OriginalValue + " -> " + field.ValidatedValue);
                 }
             }
-            else
-            {
-                order.Complete = true;
-                provider.CommitTaxes(order);
-                Console.WriteLine("TRANSACTION " + order.TaxTransactionNumber);
-                Console.WriteLine("DEBUG " + string.Join(" | ", OrderDebuggingInfo.Entries.Select(entry => entry.Item2)));
-            }
 
-            Console.WriteLine("ERRORS " + string.Join(" | ", order.TaxProviderErrors));
+            Console.WriteLine("RESULTS " + order.AddressValidatorResults.Count);
             return 0;
         }
 

@@ -29,19 +29,12 @@ namespace NorroviaProviders.Tests
         }
 
         [Fact]
-        public void Shop_save_records_the_changed_fields()
+        public void Runner_raises_a_shop_save_and_prints_the_changed_fields()
         {
-            string id = "SHOP" + Guid.NewGuid().ToString("N");
-            var before = new Shop { Id = id, Name = "Old", UsageType = ShopType.Ecommerce };
-            var after = new Shop { Id = id, Name = "New", UsageType = ShopType.Warehouse };
+            var result = Runner.Provider(false, null, "ShopUpdatedAuditSubscriber", "DWN_SHOP_AFTER_SAVE", Runner.Example("shop-change.json"));
 
-            NotificationManager.Notify("DWN_SHOP_AFTER_SAVE", new ShopNotification.AfterSaveArgs { Shop = after, ShopBeforeChanges = before });
-
-            var entry = Assert.Single(EntriesFor("Shop", id));
-            Assert.Equal("Shop changed", entry.Action);
-            Assert.Contains(entry.Details, d => d.Name == "Name" && d.OldValue == "Old" && d.NewValue == "New");
-            Assert.Contains(entry.Details, d => d.Name == "UsageType" && d.OldValue == "0" && d.NewValue == "1");
-            Assert.Equal(2, entry.Details.Count);
+            Assert.True(result.ExitCode == 0, result.Output);
+            Assert.Equal("Audit Shop SHOP1: Shop changed\n  Name: Main shop -> Outlet\n  UsageType: 0 -> 1\n", result.Output);
         }
 
         [Fact]

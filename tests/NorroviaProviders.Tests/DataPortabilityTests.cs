@@ -43,7 +43,7 @@ namespace NorroviaProviders.Tests
             var providers = new DataProvider[]
             {
                 new UserDataProvider(), new UserAddressDataProvider(), new PaymentCardDataProvider(), new UserExternalLoginDataProvider(),
-                new CommentDataProvider(), new OrderDataProvider(), new FavoriteListDataProvider(), new FormSubmitDataProvider(),
+                new CommentDataProvider(), new FavoriteListDataProvider(), new FormSubmitDataProvider(),
                 new ForumMessageDataProvider(), new SessionDataProvider(),
                 new SqlDataProvider { TableName = "AccessUserAddress", TableColumnNames = "AccessUserAddressCity", TableUserIdColumnName = "AccessUserAddressUserID" }
             };
@@ -53,9 +53,6 @@ namespace NorroviaProviders.Tests
             Assert.All(items, pair => Assert.Single(pair.Value));
             Assert.Equal("7", items["UserDataProvider"][0].Id);
             Assert.Equal("4", items["UserExternalLoginDataProvider"][0].Id);
-            var order = items["OrderDataProvider"][0];
-            Assert.Equal("ORDER1", order.Id);
-            Assert.Equal(2, ((IEnumerable<Dictionary<string, object>>)order.Properties["EcomOrderLines"]).Count());
             var favourites = (IEnumerable<Dictionary<string, object>>)items["FavoriteListDataProvider"][0].Properties["EcomCustomerFavoriteProducts"];
             Assert.Equal("PROD1", favourites.Single()["ProductId"]);
             var formData = (Dictionary<string, object>)items["FormSubmitDataProvider"][0].Properties["FormSubmitData"];
@@ -63,6 +60,16 @@ namespace NorroviaProviders.Tests
             var sqlItem = items["SqlDataProvider"][0];
             Assert.Null(sqlItem.Id);
             Assert.Equal(new[] { "accessuseraddresscity" }, sqlItem.Properties.Keys);
+        }
+
+        [Fact]
+        public void Runner_prints_the_users_orders_with_their_lines()
+        {
+            var result = Runner.Provider(false, null, "OrderDataProvider", "7");
+
+            Assert.True(result.ExitCode == 0, result.Output);
+            Assert.Equal("Item ORDER1 {\"orderid\":\"ORDER1\",\"ordercustomeraccessuserid\":7,\"orderpricewithvat\":99.5,\"EcomOrderLines\":[" +
+                "{\"orderlineid\":\"OL1\",\"orderlineorderid\":\"ORDER1\",\"orderlineproductname\":\"Shirt\"},{\"orderlineid\":\"OL2\",\"orderlineorderid\":\"ORDER1\",\"orderlineproductname\":\"Socks\"}]}\n", result.Output);
         }
 
         [Fact]

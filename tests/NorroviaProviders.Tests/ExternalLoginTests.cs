@@ -45,6 +45,16 @@ namespace NorroviaProviders.Tests
         }
 
         [Fact]
+        public void Runner_login_request_redirects_to_the_identity_servers_authorize_endpoint()
+        {
+            var result = Runner.Provider(true, new Dictionary<string, string> { ["NORROVIA_ROOT"] = Path.GetTempPath(), ["NORROVIA_TRUSTED_CERT"] = server.Certificate.Thumbprint },
+                "LoginProvider", "AuthorizationServer=" + server.Authority, "ClientID=norrovia-client", "ClientSecret=client-secret");
+
+            Assert.True(result.ExitCode == 0, result.Output);
+            Assert.StartsWith("Login: 302 " + server.Authority + "v1/authorize?client_id=norrovia-client&redirect_uri=http%3A%2F%2Flocalhost&response_type=code%20id_token", result.Output);
+        }
+
+        [Fact]
         public void Failed_sign_in_reports_the_servers_reason_and_assigns_no_groups()
         {
             var result = Login("wrong", "CAssignAccountToOktaGroups");

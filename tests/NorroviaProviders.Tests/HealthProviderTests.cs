@@ -1,4 +1,3 @@
-using System.Linq;
 using Norrovia.Diagnostics.Health;
 using Norrovia.Health.Providers;
 using Npgsql;
@@ -18,16 +17,14 @@ namespace NorroviaProviders.Tests
         }
 
         [Fact]
-        public void User_management_check_finds_addresses_of_missing_users()
+        public void Runner_runs_the_user_management_checks_and_finds_addresses_of_missing_users()
         {
-            var provider = new UserManagementDataHealthProvider();
+            var result = Runner.Provider(false, null, "UserManagementDataHealthProvider");
 
-            var check = provider.RunCheck(1);
-
-            Assert.Equal(3, provider.GetCheckList().Count());
-            Assert.Equal(CheckState.Error, check.State);
-            var detail = Assert.Single(check.CheckDetails);
-            Assert.Equal(("AccessUserAddress", "2"), (detail.ObjectType, detail.Value));
+            Assert.True(result.ExitCode == 0, result.Output);
+            Assert.Equal(
+                "Check 1 Orphaned addresses: Error (1)\n  AccessUserAddress 2\n" +
+                "Check 2 Non existing secondary users: Ok (0)\nCheck 3 Non existing users in consent table: Ok (0)\n", result.Output);
         }
 
         [Fact]

@@ -36,13 +36,18 @@ namespace NorroviaProviders.Tests
         }
 
         [Fact]
-        public void Size_provider_reads_a_webp_file_and_answers_empty_for_a_missing_file()
+        public void Runner_measures_a_webp_file_with_the_size_provider()
         {
-            string webp = MakeImage("red.webp", MagickFormat.WebP);
-            var provider = new ImageGlueImageSizeProvider();
+            var result = Runner.Provider(false, null, "ImageGlueImageSizeProvider", MakeImage("red.webp", MagickFormat.WebP));
 
-            Assert.Equal(new Size(30, 20), provider.GetSizeFromFile(webp));
-            Assert.Equal(Size.Empty, provider.GetSizeFromFile(webp + ".missing"));
+            Assert.True(result.ExitCode == 0, result.Output);
+            Assert.Equal("Size 30x20\n", result.Output);
+        }
+
+        [Fact]
+        public void Size_provider_answers_empty_for_a_missing_file()
+        {
+            Assert.Equal(Size.Empty, new ImageGlueImageSizeProvider().GetSizeFromFile(Path.Combine(mDir, "missing.webp")));
         }
 
         [Fact]

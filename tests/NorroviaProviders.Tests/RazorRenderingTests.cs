@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Desktop.Tests;
 using Xunit;
 
@@ -29,15 +30,18 @@ namespace NorroviaProviders.Tests
             Directory.Delete(root, true);
         }
 
-        [Fact]
-        public void Razor_template_renders_its_tags_and_loops()
+        private (int ExitCode, string Output) RunRenderer(params string[] args)
         {
-            var result = Run("render", "Designs/Hello.cshtml", "Name=<b>World</b>", "Items=a,b");
+            return Runner.Provider(true, new Dictionary<string, string> { ["NORROVIA_ROOT"] = root }, new[] { "RazorTemplateRenderingProvider" }.Concat(args).ToArray());
+        }
+
+        [Fact]
+        public void Runner_renders_a_razor_templates_tags_and_loops()
+        {
+            var result = RunRenderer("Designs/Hello.cshtml", "Name=<b>World</b>", "Items.Title=a,b");
 
             Assert.True(result.ExitCode == 0, result.Output);
-            Assert.Contains("SUPPORTED True", result.Output);
-            Assert.Contains("Hello <b>World</b>!", result.Output);
-            Assert.Contains("<li>a</li><li>b</li>", result.Output);
+            Assert.Equal("Hello <b>World</b>!\n<li>a</li><li>b</li>\n", result.Output);
         }
 
         [Fact]
@@ -52,10 +56,10 @@ namespace NorroviaProviders.Tests
         [Fact]
         public void Compile_errors_come_as_the_hosts_compilation_exception()
         {
-            var result = Run("render", "Designs/Broken.cshtml");
+            var result = RunRenderer("Designs/Broken.cshtml");
 
             Assert.Equal(1, result.ExitCode);
-            Assert.Contains("ERROR Norrovia.Rendering.TemplateCompilationException", result.Output);
+            Assert.Contains("Error: Norrovia.Rendering.TemplateCompilationException", result.Output);
             Assert.Contains("DoesNotExist", result.Output);
         }
     }

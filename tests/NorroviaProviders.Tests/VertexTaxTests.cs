@@ -33,47 +33,43 @@ namespace NorroviaProviders.Tests
             await server.DisposeAsync();
         }
 
-        private string Run(string job, string trustedId = "TRUST1", string postalCode = "15213")
+        private string Validate(string postalCode)
         {
-            var result = MonoProbe.Run("NorroviaProviders.Probe", new Dictionary<string, string> { ["NORROVIA_ROOT"] = Path.GetTempPath() }, "vertex", configFile, job, trustedId, "PA", postalCode);
+            var result = MonoProbe.Run("NorroviaProviders.Probe", new Dictionary<string, string> { ["NORROVIA_ROOT"] = Path.GetTempPath() }, "vertex", configFile, "TRUST1", "PA", postalCode);
             Assert.True(result.ExitCode == 0, result.Output);
             return result.Output;
         }
 
-        [Fact]
-        public void Quote_adds_a_tax_line_per_taxed_line_including_shipping()
+        private (int ExitCode, string Output) RunTaxProvider(string trustedId)
         {
-            string output = Run("quote");
-
-            Assert.Contains("TAXLINE L1 PA Sales and Use Tax 2.4", output);
-            Assert.Contains("TAXLINE L2 PA Sales and Use Tax 0.3", output);
-            Assert.Contains("TAXLINE SHIPPING PA Sales and Use Tax 0.6", output);
-            Assert.Contains("ERRORS " + Environment.NewLine, output);
+            return Runner.Provider(true, new Dictionary<string, string> { ["NORROVIA_ROOT"] = Path.GetTempPath(), ["NORROVIA_CONFIG"] = configFile },
+                "VertexTaxProvider", Runner.Example("order.json"), "TrustedId=" + trustedId, "Enable Commit=True");
         }
 
         [Fact]
-        public void Commit_sends_the_invoice_under_a_new_transaction_number()
+        public void Runner_quotes_a_tax_line_per_taxed_line_including_shipping_and_commits_the_invoice()
         {
-            string output = Run("commit");
+            var result = RunTaxProvider("TRUST1");
 
-            Assert.Contains("TRANSACTION TR1", output);
-            Assert.Contains("DEBUG Commited; TransactionId #TR1", output);
+            Assert.True(result.ExitCode == 0, result.Output);
+            Assert.Equal("Tax L1 PA Sales and Use Tax 2.4\nTax L2 PA Sales and Use Tax 0.3\nTax SHIPPING PA Sales and Use Tax 0.6\nTransaction TR1\n", result.Output);
             Assert.Equal(3.3m, server.Invoices["TR1"]);
         }
 
         [Fact]
         public void Wrong_trusted_id_becomes_an_order_error_and_no_tax_line()
         {
-            string output = Run("quote", "WRONG");
+            var result = RunTaxProvider("WRONG");
 
-            Assert.DoesNotContain("TAXLINE", output);
-            Assert.Contains("ERRORS The Trusted ID could not be validated", output);
+            Assert.DoesNotContain("Tax L", result.Output);
+            Assert.Contains("Tax error The Trusted ID could not be validated", result.Output);
+            Assert.Empty(server.Invoices);
         }
 
         [Fact]
         public void Address_validation_reports_the_corrected_fields()
         {
-            string output = Run("validate");
+            string output = Validate("15213");
 
             Assert.Contains("RESULT ShippingAddress error=False", output);
             Assert.Contains("FIELD Address1 100 Main St -> 100 Main Street", output);
@@ -83,7 +79,7 @@ namespace NorroviaProviders.Tests
         [Fact]
         public void Address_validation_reports_the_services_fault_for_an_unknown_postal_code()
         {
-            string output = Run("validate", postalCode: "99999");
+            string output = Validate("99999");
 
             Assert.Contains("RESULT ShippingAddress error=True Validation failed with following errors - 9200:The postal code 99999 was not found.;", output);
         }
