@@ -4,6 +4,7 @@
 // prints the result; an exception from the run is logged (System/ScheduledTasks) and counts as a
 // false result, as in the host's scheduler. The web root (/Files/...) is NORROVIA_ROOT or the current directory.
 //   NorroviaRunner <add-in class> [name=value ...]
+//   NorroviaRunner provider <provider class> [input ...] [name=value ...]   (see Providers.cs)
 using System;
 using System.Globalization;
 using System.IO;
@@ -19,6 +20,11 @@ namespace NorroviaRunner
     {
         public static int Main(string[] args)
         {
+            if (args.Length > 0 && args[0] == "provider")
+            {
+                return Providers.Run(args.Skip(1).ToArray());
+            }
+
             if (args.Length == 0)
             {
                 Console.Error.WriteLine("usage: NorroviaRunner <add-in class> [name=value ...]");
