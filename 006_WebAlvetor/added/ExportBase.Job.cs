@@ -6,7 +6,7 @@ internal partial class ExportBase
 
 	internal void dtv(int columns) { ColumnCount = columns; }
 
-	internal int dtu() { throw new NotSupportedException("ExportBase.dtu (job value one) is shown in no copy"); }
+	internal int dtu() { throw new NotSupportedException("ExportBase.dtu (job value one) is not part of this build"); }
 
-	internal int dtt() { throw new NotSupportedException("ExportBase.dtt (job value two) is shown in no copy"); }
+	internal int dtt() { throw new NotSupportedException("ExportBase.dtt (job value two) is not part of this build"); }
 }

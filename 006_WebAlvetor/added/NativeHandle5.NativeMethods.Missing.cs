@@ -13,7 +13,7 @@ internal partial struct NativeHandle5
 
     private static NotSupportedException Missing(string call)
     {
-      return new NotSupportedException("NativeHandle5: the native entry point for " + call + " is declared in no copy of the library.");
+      return new NotSupportedException("NativeHandle5: the native entry point for " + call + " is not part of this build.");
     }
   }
 }

@@ -18,6 +18,6 @@ internal partial struct NativeHandle5
 
     private static NotSupportedException Unresolved(string member)
     {
-        return new NotSupportedException("NativeHandle5." + member + ": the native call behind it is shown in no copy of the library.");
+        return new NotSupportedException("NativeHandle5." + member + ": the native call behind it is not part of this build.");
     }
 }

@@ -12,7 +12,7 @@ internal partial struct NativeThingHandle
 
     public void DeleteProp(int key, int index) { SetPropData(key, index, IntPtr.Zero, 0); }
 
-    public NativeBuffer GetData(bool raw) { throw new NotSupportedException("NativeThingHandle.GetData(raw): the native read that makes the stream buffer is shown in no copy of the library."); }
+    public NativeBuffer GetData(bool raw) { throw new NotSupportedException("NativeThingHandle.GetData(raw): the native read that makes the stream buffer is not part of this build."); }
 
-    public NativeBuffer GetBuffer(bool raw) { throw new NotSupportedException("NativeThingHandle.GetBuffer(raw): the native read that makes the stream buffer is shown in no copy of the library."); }
+    public NativeBuffer GetBuffer(bool raw) { throw new NotSupportedException("NativeThingHandle.GetBuffer(raw): the native read that makes the stream buffer is not part of this build."); }
 }

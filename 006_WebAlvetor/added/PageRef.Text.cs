@@ -11,7 +11,7 @@ partial class PageRef
 
     internal string qqm(TextFormat format, bool charInfo)
     {
-        throw new NotSupportedException("PageRef text extraction (TextExtractor.GetText) is missing from every copy");
+        throw new NotSupportedException("PageRef text extraction (TextExtractor.GetText) is not part of this build");
     }
 
     internal string qqm(string format)
