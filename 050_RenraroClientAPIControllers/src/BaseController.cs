@@ -13,6 +13,7 @@ using Renraro.Api;
 using Renraro.Authentication;
 using Renraro.ClientAPI.Models;
 using Renraro.Data;
+using Renraro.Security;
 
 namespace Renraro.ClientAPI.Controllers
 {

@@ -14,7 +14,7 @@ namespace Pims
 
         ISessionSettings Settings { get; }
 
-        IPimsLicense License { get; }
+        Renraro.Security.IPimsLicense License { get; }
 
         /// <summary>The application functions the logged-on user may use.</summary>
         IApplicationPermission ApplicationPermission { get; }

@@ -12,7 +12,7 @@ namespace Pims
 
         public ISessionSettings Settings { get; private set; }
 
-        public IPimsLicense License { get; private set; }
+        public Renraro.Security.IPimsLicense License { get; private set; }
 
         public ICommonUserInfo CommonUserInfo { get; private set; }
 

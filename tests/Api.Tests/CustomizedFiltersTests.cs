@@ -107,7 +107,7 @@ namespace Api.Tests
             public DAL DAL { get; }
             public Renraro.Api.ICache Cache { get; }
             public ISessionSettings Settings => null;
-            public IPimsLicense License => null;
+            public Renraro.Security.IPimsLicense License => null;
             public IApplicationPermission ApplicationPermission => null;
             public ICommonUserInfo CommonUserInfo { get; } = new UserExtended { Id = "tester", DataLanguage = "en" };
             public AccessValidationResult ValidateAccess() => new AccessValidationResult(false, null);

@@ -24,7 +24,7 @@ class TestSession : ISesInfo
     public DAL DAL { get; }
     public ICache Cache => null;
     public ISessionSettings Settings => null;
-    public IPimsLicense License => null;
+    public Renraro.Security.IPimsLicense License => null;
     public ICommonUserInfo CommonUserInfo => null;
     public IApplicationPermission ApplicationPermission => null;
 

@@ -6,6 +6,7 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using AzureADStandIn;
 using OpenAiStandIn;
+using Pims;
 using Pims.Api;
 using Pims.Dal;
 using Pims.Dal.Admin;
@@ -217,6 +218,39 @@ namespace Model.Tests
 
             settings.AzureAD.ClientSecret = "wrong";
             await Assert.ThrowsAsync<InvalidConfigurationException>(() => new ActiveDirectoryService(s).UpdateInactiveUsersAsync("admin", AuditSource.System, "test", settings));
+        }
+
+        [Fact]
+        public void AdSignIn_NewUserGetsAFreeSeatOfTheLicence_AndIsRefusedWhenEveryOneIsTaken()
+        {
+            using var directory = new AzureADStandInServer("tenant1", "client1", "secret1");
+            Environment.SetEnvironmentVariable("RENRARO_AZURE_LOGIN_URL", directory.LoginUrl);
+            Environment.SetEnvironmentVariable("RENRARO_GRAPH_URL", directory.GraphUrl);
+            directory.AddGroup("renraro_ad", directory.AddUser("new@example.com"));
+            string token = AzureADStandInServer.IssueUserToken("new@example.com");
+
+            // Two users are active, one of them an editor: the other is a reader.
+            TestUsers createUser(TestLicense license)
+            {
+                var cache = new Cache(new CFeatures(Array.Empty<ICFeature>()), new CLanguages(new[] { new CLanguage("en", "English", "en-US") }), new SettingsCache());
+                var s = new TestSession(database.Value, cache, anna(), license);
+                s.Settings.ADIntegration = new ADIntegrationSettings { AzureAD = new AzureADSettings { Active = true, SimpleIntegration = true, ClientID = "client1", TenantID = "tenant1", ClientSecret = "secret1", GroupPrefix = "renraro_" } };
+                var users = new TestUsers { ActiveUsersCount = 2, ActiveEditorsCount = 1 };
+                s.DAL.Users = users;
+                var service = new ActiveDirectoryService(s);
+                service.GetGroupsAndCreateUser(service.CreateAuthenticateApp(s, token), s.Settings.ADIntegration, token, AuditSource.System, "test");
+                return users;
+            }
+
+            Assert.Throws<PLicensedUserLimitReachedException>(() => createUser(new TestLicense { UnlimitedEditors = false, NumberOfRenraroEditors = 1, UnlimitedReaders = false, NumberOfRenraroReaders = 1 }));
+
+            // With the editor seats taken, the new user reads its language.
+            var created = createUser(new TestLicense { UnlimitedEditors = false, NumberOfRenraroEditors = 1, UnlimitedReaders = false, NumberOfRenraroReaders = 2 }).InsertedAdUsers.Single();
+            Assert.Equal("new@example.com", created.email);
+            Assert.Empty(created.languageEditors);
+            Assert.Single(created.languageReaders);
+
+            Assert.Single(createUser(new TestLicense { UnlimitedEditors = false, UnlimitedReaders = true }).InsertedAdUsers);
         }
     }
 }

@@ -9,6 +9,7 @@ using Pims.Dal;
 using Pims.Dal.Admin;
 using Renraro.Model;
 using Renraro.Model.AuditLog;
+using Renraro.Security;
 
 namespace Model.Tests
 {
@@ -19,20 +20,24 @@ namespace Model.Tests
     {
         public List<(string id, string email)> ActiveAdUsers { get; } = new List<(string, string)>();
         public List<(string userId, bool isActive, string by)> SetActiveCalls { get; } = new List<(string, bool, string)>();
+        public int ActiveUsersCount { get; set; }
+        public int ActiveEditorsCount { get; set; }
+        public List<(string email, List<string> languageEditors, List<string> languageReaders)> InsertedAdUsers { get; } = new List<(string, List<string>, List<string>)>();
 
         public void SetUserActive(string userId, bool isActive, string performedByUserId, AuditSource source, string location)
             => SetActiveCalls.Add((userId, isActive, performedByUserId));
 
         public UserExtended GetUser(string userId) => throw new NotSupportedException();
-        public int GetActiveUsersCount() => throw new NotSupportedException();
-        public int GetActiveEditorsCount() => throw new NotSupportedException();
+        public int GetActiveUsersCount() => ActiveUsersCount;
+        public int GetActiveEditorsCount() => ActiveEditorsCount;
         public IEnumerable<User> GetAllUsers(UserActivity activity, bool includeServiceUsers) => throw new NotSupportedException();
         public IEnumerable<User> GetActiveUsersByEmail(string email) => throw new NotSupportedException();
         public List<User> GetAllRenraroUsersWithEmail(ActivityState activityState, FromADState fromADState) => throw new NotSupportedException();
         public UserExtended GetRenraroUserWithEmail(string email, ActivityState activityState, FromADState fromADState) => throw new NotSupportedException();
         public void PatchUser(UserPartial user, string performedByUserId, AuditSource source, string location) => throw new NotSupportedException();
         public void UpdateUser(UserExtended user, IPimsLicense license, string performedByUserId, AuditSource source, string location) => throw new NotSupportedException();
-        public void InsertAdUser(IPimsLicense license, string email, string name, List<string> languageEditors, List<string> languageReaders, List<string> userGroups, bool nonLocalizableLanguageGroups, ISesInfo sesInfo, AuditSource source, string location) => throw new NotSupportedException();
+        public void InsertAdUser(IPimsLicense license, string email, string name, List<string> languageEditors, List<string> languageReaders, List<string> userGroups, bool nonLocalizableLanguageGroups, ISesInfo sesInfo, AuditSource source, string location)
+            => InsertedAdUsers.Add((email, languageEditors, languageReaders));
         public void ConvertUserToADUser(User user) => throw new NotSupportedException();
     }
 

@@ -4,6 +4,7 @@ using Pims.Dal;
 using Renraro.Api;
 using Renraro.Model;
 using Renraro.Model.AuditLog;
+using Renraro.Security;
 
 namespace Model.Tests
 {
@@ -20,7 +21,7 @@ namespace Model.Tests
             DAL = new DAL(connectionString);
             Cache = cache;
             CommonUserInfo = user;
-            License = license ?? new NoModulesLicense();
+            License = license ?? new TestLicense();
         }
 
         public string ConnectionString { get; }
@@ -36,15 +37,5 @@ namespace Model.Tests
 
         public void LogonUserFromToken(string token, UserAccessType accessType, AuditSource source, string location)
             => throw new NotSupportedException();
-
-        /// <summary>The license view of a database whose license grants no modules and no user limits.</summary>
-        public class NoModulesLicense : IPimsLicense
-        {
-            public bool FeatureDataSecurity => false;
-            public bool ItemVersioning => false;
-            public int MaxUsers => 0;
-            public int MaxEditors => 0;
-            public Guid? ContentStoreTenantId => null;
-        }
     }
 }

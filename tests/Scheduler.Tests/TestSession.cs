@@ -1,9 +1,11 @@
 using System;
+using Model.Tests;
 using Pims;
 using Pims.Dal;
 using Renraro.Api;
 using Renraro.Model;
 using Renraro.Model.AuditLog;
+using Renraro.Security;
 
 namespace Scheduler.Tests
 {
@@ -19,7 +21,7 @@ namespace Scheduler.Tests
             DAL = new DAL(connectionString);
             Cache = new Cache(new CFeaturesDb(connectionString).Load(), new CLanguages(new[] { new CLanguage("en", "English", "en-US") }), new SettingsCache());
             CommonUserInfo = new UserExtended { Id = "tester", Name = "Tester", DataLanguage = "EN" };
-            License = new TestLicense(contentStoreTenantId);
+            License = new TestLicense { ContentStoreTenantId = contentStoreTenantId };
         }
 
         public string ConnectionString { get; }
@@ -34,13 +36,5 @@ namespace Scheduler.Tests
 
         public void LogonUserFromToken(string token, UserAccessType accessType, AuditSource source, string location)
             => throw new NotSupportedException();
-
-        record TestLicense(Guid? ContentStoreTenantId) : IPimsLicense
-        {
-            public bool FeatureDataSecurity => false;
-            public bool ItemVersioning => false;
-            public int MaxUsers => 0;
-            public int MaxEditors => 0;
-        }
     }
 }

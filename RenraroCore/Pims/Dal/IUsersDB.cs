@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Renraro.Model;
 using Renraro.Model.AuditLog;
+using Renraro.Security;
 
 namespace Pims.Dal
 {

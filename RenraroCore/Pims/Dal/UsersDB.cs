@@ -4,6 +4,7 @@ using System.Linq;
 using Npgsql;
 using Renraro.Model;
 using Renraro.Model.AuditLog;
+using Renraro.Security;
 
 namespace Pims.Dal
 {
