@@ -106,5 +106,25 @@ namespace ImportExport.Tests
             PRow added = byKey(items, "SupplierKey", "K3");
             Assert.Equal(("White", (int?)1), (added.GetValue(items.Columns["Colors"]).GetString(null), added.SupplierId));
         }
+
+        [Fact]
+        public async System.Threading.Tasks.Task SupplierItemsImport_MayReachTheLicencedNumberOfSupplierItems_ButNotPassIt()
+        {
+            var session = ExportTests.Session(database.Value);
+            var conn = new Renraro.Data.RenraroConnectionStringSettings(database.Value);
+            long supplierItems() => TestDatabase.Count(conn, "SELECT count(*) FROM Items WHERE Repository = 1");
+            long stored = supplierItems();
+            var limited = new TestSession(database.Value, session.Cache, session.CommonUserInfo, new TestLicense { UnlimitedSupplierItems = false, NumberOfSupplierItems = (int)stored + 1 });
+            var importSettings = new ImportSupplierItemsSettings("Product", 900, SupplierItemStatus.Draft, default(MandatoryValuesHandling), default(LockedItemHandling), new CultureInfo("en"));
+            string[] header = { "SupplierIdentifier", "SupplierKey", "Colors" };
+
+            var refusal = await Assert.ThrowsAsync<Renraro.ImporterPTableBased.PImportNumberOfSupplierItemsInLicenseExceeded>(() => ImporterSupplierItems.ImportFromExcelFileWithBinaries(limited,
+                workbook(header, new[] { "SUP-1", "L1", "White" }, new[] { "SUP-1", "L2", "Red" }), null, importSettings, Renraro.Invoker.UI));
+            Assert.Contains($"The maximum number of items allowed which is {stored + 1}.", refusal.Message);
+            Assert.Equal(stored, supplierItems());
+
+            await ImporterSupplierItems.ImportFromExcelFileWithBinaries(limited, workbook(header, new[] { "SUP-1", "L1", "White" }), null, importSettings, Renraro.Invoker.UI);
+            Assert.Equal(stored + 1, supplierItems());
+        }
     }
 }

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Xml.Linq;
+using Npgsql;
 using Pims;
 using Pims.Api;
 using Pims.Api.Queries;
@@ -17,6 +18,8 @@ using Renraro.Model.ImporterCommon;
 using Renraro.Model.ImporterExporterCommon;
 using Renraro.Model.ImporterStandardItems;
 using Renraro.Model.SupplierPortal;
+using Renraro.Security;
+using PImportNumberOfSupplierItemsInLicenseExceeded = Renraro.ImporterPTableBased.PImportNumberOfSupplierItemsInLicenseExceeded;
 
 namespace Renraro.ImporterStandardItems
 {
@@ -192,6 +195,10 @@ namespace Renraro.ImporterStandardItems
             IDictionary<string, int> supplierIds = supplierColumn == null ? null
                 : GetSupplierIds(keys.Select(k => Convert.ToString(k.Row[supplierColumn.DataColumn]).Trim()).Distinct(StringComparer.OrdinalIgnoreCase));
 
+            // Supplier items: the count starts at the supplier items stored and grows with each new
+            // item, so the licence's limit covers both.
+            long supplierItemCount = _importKind == ImportKind.SupplierItems ? countSupplierItems(trans) : 0;
+
             applyImportPhase(ImportPhase.ApplyImportedDataToPTable);
             foreach ((DataRow dataRow, int keyRowNo, ImportValue keyValue, string keyText) in keys)
             {
@@ -219,13 +226,16 @@ namespace Renraro.ImporterStandardItems
                 else
                 {
                     int? supplierId = null;
+                    string identifier = null;
                     if (supplierIds != null)
                     {
-                        string identifier = Convert.ToString(dataRow[supplierColumn.DataColumn]).Trim();
+                        identifier = Convert.ToString(dataRow[supplierColumn.DataColumn]).Trim();
                         if (!supplierIds.TryGetValue(identifier, out int id))
                             throw new InvalidOperationException($"Row {_excelRowLookup.GetExcelRowNo(keyRowNo)}: no organization has the supplier identifier '{identifier}'.");
                         supplierId = id;
                     }
+                    if (_importKind == ImportKind.SupplierItems)
+                        throwIfSupplierItemCountExceeded(++supplierItemCount, keyRowNo, new SupplierCompoundKey(identifier, keyText));
                     item = items.AddNewRow(_getNextItemId(), 0, supplierId, NewItemStatus, null, baseFeature, null,
                         supplierId.HasValue ? ItemBrand.SupplierPortal : ItemBrand.Default, 0, _commonUserInfo?.UserId, _commonUserInfo?.UserId);
                     rowsByKey[keyText] = new List<PRow> { item };
@@ -268,6 +278,30 @@ namespace Renraro.ImporterStandardItems
                 applyImportPhase(ImportPhase.UploadBinaries);
                 uploadBinaries(zipBinaryContainer, _sesInfo.DAL.Binaries, trans);
                 BinariesUploaded = zipBinaryContainer?.NoOfFiles(ZipFileKind.ToUpload) ?? 0;
+            }
+        }
+
+        private static long countSupplierItems(IDbTransaction trans)
+        {
+            using var command = new NpgsqlCommand("SELECT count(*) FROM Items WHERE Repository = @repository", (NpgsqlConnection)trans.Connection, (NpgsqlTransaction)trans);
+            command.Parameters.AddWithValue("repository", (int)Repository.SupplierItems);
+            return (long)command.ExecuteScalar();
+        }
+
+        /// <summary>
+        /// The count may reach the licence's number of supplier items but not pass it, unless the
+        /// licence has unlimited supplier items. An organization user is told to contact the company
+        /// instead of being shown the number.
+        /// </summary>
+        private void throwIfSupplierItemCountExceeded(long supplierItemCount, int rowNo, SupplierCompoundKey key)
+        {
+            IPimsLicense license = _sesInfo.License;
+            if (!license.UnlimitedSupplierItems && supplierItemCount > license.NumberOfSupplierItems)
+            {
+                string tail = _commonUserInfo?.IsOrganizationUser == true
+                    ? $"Please contact {_sesInfo.Cache.Settings.Get<CompanySettings>()?.Name}."
+                    : $"The maximum number of items allowed which is {license.NumberOfSupplierItems}.";
+                throw new PImportNumberOfSupplierItemsInLicenseExceeded($"The required number of Supplier Items cannot be created due to license-restrictions. {tail}", rowNo, key);
             }
         }
 
