@@ -44,8 +44,7 @@ namespace NorroviaRunner
             {
                 int split = argument.IndexOf('=');
                 string name = split > 0 ? argument.Substring(0, split) : argument;
-                PropertyInfo property = type.GetProperties().FirstOrDefault(p => p.GetCustomAttribute<AddInParameterAttribute>()?.Name == name)
-                    ?? type.GetProperty(name);
+                PropertyInfo property = FindParameter(type, name);
                 if (property == null || split < 0)
                 {
                     Console.Error.WriteLine("Unknown parameter: " + argument);
@@ -80,6 +79,12 @@ namespace NorroviaRunner
 
             Console.WriteLine("Result: " + result);
             return result ? 0 : 1;
+        }
+
+        /// <summary>The property a parameter names: by its AddInParameter name, else by the property's own name.</summary>
+        internal static PropertyInfo FindParameter(Type type, string name)
+        {
+            return type.GetProperties().FirstOrDefault(p => p.GetCustomAttribute<AddInParameterAttribute>()?.Name == name) ?? type.GetProperty(name);
         }
 
         private static Type FindAddIn(string name)

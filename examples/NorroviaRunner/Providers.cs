@@ -24,7 +24,6 @@ using Norrovia.DataPortability;
 using Norrovia.Diagnostics.Health;
 using Norrovia.Ecommerce.Orders;
 using Norrovia.Ecommerce.Products.Taxes;
-using Norrovia.Extensibility.AddIns;
 using Norrovia.Extensibility.Notifications;
 using Norrovia.Logging;
 using Norrovia.Rendering;
@@ -205,8 +204,7 @@ namespace NorroviaRunner
         {
             int split = argument.IndexOf('=');
             string name = argument.Substring(0, split);
-            PropertyInfo property = provider.GetType().GetProperties().FirstOrDefault(p => p.GetCustomAttribute<AddInParameterAttribute>()?.Name == name)
-                ?? provider.GetType().GetProperty(name);
+            PropertyInfo property = Program.FindParameter(provider.GetType(), name);
             if (property == null)
             {
                 return false;

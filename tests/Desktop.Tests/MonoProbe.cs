@@ -14,12 +14,19 @@ namespace Desktop.Tests
     /// </summary>
     public static class MonoProbe
     {
-        private static readonly string Configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
+        /// <summary>The build configuration of the calling test project (Debug, Release).</summary>
+        public static readonly string Configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
 
         public static (int ExitCode, string Output) Run(string probe, IDictionary<string, string> environment, params string[] args)
         {
-            var start = new ProcessStartInfo("mono") { RedirectStandardOutput = true, RedirectStandardError = true };
-            start.ArgumentList.Add(Path.Combine(FindTests(), probe, "bin", Configuration, "net48", probe + ".exe"));
+            return Start("mono", Path.Combine(FindTests(), probe, "bin", Configuration, "net48", probe + ".exe"), environment, args);
+        }
+
+        /// <summary>Runs the program's assembly with its host (mono or dotnet), as <see cref="Run"/> runs a probe.</summary>
+        public static (int ExitCode, string Output) Start(string host, string assembly, IDictionary<string, string> environment, params string[] args)
+        {
+            var start = new ProcessStartInfo(host) { RedirectStandardOutput = true, RedirectStandardError = true };
+            start.ArgumentList.Add(assembly);
             foreach (string arg in args)
             {
                 start.ArgumentList.Add(arg);
@@ -32,7 +39,7 @@ namespace Desktop.Tests
             }
             Process process = Process.Start(start);
             var errors = new StringBuilder();
-            process.ErrorDataReceived += (s, e) => { lock (errors) errors.AppendLine(e.Data); };
+            process.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (errors) errors.AppendLine(e.Data); };
             process.BeginErrorReadLine();
             var output = process.StandardOutput.ReadToEndAsync();
             if (!process.WaitForExit(120000))

@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using Desktop.Tests;
 
 namespace NorroviaProviders.Tests
 {
@@ -12,8 +13,6 @@ namespace NorroviaProviders.Tests
     /// </summary>
     public static class Runner
     {
-        private static readonly string Configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
-
         private static readonly string Folder = FindFolder();
 
         /// <summary>An example input file beside the runner.</summary>
@@ -24,24 +23,8 @@ namespace NorroviaProviders.Tests
 
         public static (int ExitCode, string Output) Provider(bool mono, IDictionary<string, string> environment, params string[] args)
         {
-            var start = new ProcessStartInfo(mono ? "mono" : "dotnet") { RedirectStandardOutput = true, RedirectStandardError = true };
-            start.ArgumentList.Add(Path.Combine(Folder, "bin", Configuration, mono ? "net48/NorroviaRunner.exe" : "net10.0/NorroviaRunner.dll"));
-            start.ArgumentList.Add("provider");
-            foreach (string arg in args)
-            {
-                start.ArgumentList.Add(arg);
-            }
-            foreach (var variable in environment ?? new Dictionary<string, string>())
-            {
-                start.Environment[variable.Key] = variable.Value;
-            }
-            using (Process process = Process.Start(start))
-            {
-                var errors = process.StandardError.ReadToEndAsync();
-                string output = process.StandardOutput.ReadToEnd();
-                process.WaitForExit();
-                return (process.ExitCode, output + errors.Result);
-            }
+            string assembly = Path.Combine(Folder, "bin", MonoProbe.Configuration, mono ? "net48/NorroviaRunner.exe" : "net10.0/NorroviaRunner.dll");
+            return MonoProbe.Start(mono ? "mono" : "dotnet", assembly, environment, new[] { "provider" }.Concat(args).ToArray());
         }
 
         private static string FindFolder()
