@@ -63,10 +63,12 @@ namespace ImportExport.Tests
         }
 
         [Fact]
-        public void Lists_InAndNotIn_OnSeveralValues()
+        public void Lists_InAndNotIn_OnSeveralValues_AndOnTheSelectedValueItems()
         {
             Assert.Equal(new[] { 101, 102 }, find("Product", "Colors", Operator.In, "Red", "Green"));
             Assert.Equal(new[] { 100, 102, 103 }, find("Product", "Colors", Operator.NotIn, "Red"));
+            Assert.Equal(new[] { 101, 102 }, find("Product", "Rooms", Operator.In, "301"));
+            Assert.Equal(new[] { 100, 102, 103 }, find("Product", "Rooms", Operator.NotIn, "300"));
         }
 
         [Fact]

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using Norrovia.Core;
 using Norrovia.Diagnostics.Health;
 using Norrovia.Health.Providers;
 using Npgsql;
@@ -36,6 +38,16 @@ namespace NorroviaProviders.Tests
 
             Assert.Equal((CheckState.Error, 1), (check.State, check.Count));
             Assert.Throws<PostgresException>(() => provider.RunCheck(3));
+        }
+
+        [Fact]
+        public void Runner_rates_the_security_settings_under_the_site_root()
+        {
+            var result = Runner.Provider(false, new Dictionary<string, string> { ["NORROVIA_ROOT"] = SystemInformation.MapPath("/") }, "SecuritySettingsHealthProvider");
+
+            Assert.True(result.ExitCode == 0, result.Output);
+            Assert.Contains("Check 1 Antispam: Forms for Editors: Success (0)\n", result.Output);
+            Assert.Contains("Check 4 SQL injection checks: Error (0)\n", result.Output);
         }
 
         [Fact]

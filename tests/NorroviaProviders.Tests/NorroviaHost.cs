@@ -19,9 +19,9 @@ namespace NorroviaProviders.Tests
             var connection = new NpgsqlConnectionStringBuilder(Norrovia.Data.Database.DefaultConnectionString) { Database = "norrovia_providers" };
             Environment.SetEnvironmentVariable("NORROVIA_DB", connection.ConnectionString);
 
-            string folder = Path.Combine(AppContext.BaseDirectory, "Files");
-            Directory.CreateDirectory(folder);
-            File.WriteAllText(Path.Combine(folder, "GlobalSettings.config"),
+            string file = Norrovia.Core.SystemInformation.MapPath("/Files/GlobalSettings.config");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file,
                 "<Globalsettings><System><Security><FormAntiSpam>True</FormAntiSpam></Security>" +
                 "<http><DisableSQLInjectionCheck>True</DisableSQLInjectionCheck></http></System>" +
                 "<Modules><Users><EncryptPasswordHash>MD5</EncryptPasswordHash></Users><AuditProvider><Disabled>False</Disabled></AuditProvider></Modules></Globalsettings>");

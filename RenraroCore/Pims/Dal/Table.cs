@@ -21,7 +21,7 @@ namespace Pims.Dal
     /// other on a feature's value, compared as a number or date when the feature holds numbers or dates
     /// (every operator but Execute and IsInvalid; DoNothing filters nothing; InHierarchyOf, Has and NotHas
     /// take item ids: of a select feature's selected items, or of the items in the parent tree for "ID" and
-    /// "parent"). A negated operator (NotEqual, NotIn, ...) keeps the items the operator leaves out.
+    /// "parent"; Equal, NotEqual, In and NotIn on a select feature take the selected items' ids too). A negated operator (NotEqual, NotIn, ...) keeps the items the operator leaves out.
     /// An Update/Item element writes its feature values to the selected items. Feature id="*" (or "**") selects the base feature and
     /// every feature the items found hold values of.
     /// </summary>
@@ -122,8 +122,9 @@ namespace Pims.Dal
                     throw new NotSupportedException($"Clause operator '{op}' cannot apply to '{id}'.");
                 if (op == Operator.Between && values.Count != 2)
                     throw new ArgumentException($"Clause operator 'Between' on '{id}' takes two values, not {values.Count}.");
-                string column = itemColumn ?? (hierarchy ? "v.SelectedItemId" : "v.Value");
-                string cast = itemColumn != null || hierarchy ? "::int" : clauseFeature.DataType is DataType.Number or DataType.Int ? "::numeric"
+                bool selected = hierarchy || clauseFeature?.SelectValues == true && op is Operator.Equal or Operator.NotEqual or Operator.In or Operator.NotIn;
+                string column = itemColumn ?? (selected ? "v.SelectedItemId" : "v.Value");
+                string cast = itemColumn != null || selected ? "::int" : clauseFeature.DataType is DataType.Number or DataType.Int ? "::numeric"
                     : clauseFeature.DataType is DataType.Date or DataType.DateTime ? "::timestamp" : "::text";
                 string test = op switch
                 {

@@ -1,8 +1,9 @@
 // Stand-in for the Norrovia host API: global settings, read from Files/GlobalSettings.config
-// beside the program (an XML file whose element paths are the setting keys).
+// under the site's root (SystemInformation.MapPath; an XML file whose element paths are the setting keys).
 using System;
 using System.IO;
 using System.Xml;
+using Norrovia.Core;
 
 namespace Norrovia.Configuration
 {
@@ -12,7 +13,7 @@ namespace Norrovia.Configuration
 
         public string GetValue(string key)
         {
-            string path = Path.Combine(AppContext.BaseDirectory, "Files", "GlobalSettings.config");
+            string path = SystemInformation.MapPath("/Files/GlobalSettings.config");
             if (!File.Exists(path))
             {
                 return string.Empty;
