@@ -58,7 +58,7 @@ namespace IGSettings
 						}
 						else if (s.Contains("="))
 						{
-							string[] sTags = s.Split('=');
+							string[] sTags = s.Split(new char[] { '=' }, 2);
 							if (String.Compare(sTags[0], "/UILevel", true, CultureInfo.InvariantCulture) == 0)
 							{
 								int level = 0;
