@@ -305,7 +305,7 @@ namespace IGSettings
             /// <summary>
             /// These SIDs are turned into the users added to the role by Add.
             /// </summary>
-            public WellKnownSidType[] UserSids = { WellKnownSidType.AnonymousSid, WellKnownSidType.AuthenticatedUserSid };
+            public WellKnownSidType[] UserSids = { WellKnownSidType.AuthenticatedUserSid };
 
             public ApplicationProps()
             {
