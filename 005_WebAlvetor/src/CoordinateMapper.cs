@@ -42,7 +42,7 @@ internal sealed partial class CoordinateMapper
 
     public override double UnscaleX(double value) => value / qog;
 
-    public override double UnscaleY(double value) => value / qog;
+    public override double UnscaleY(double value) => value / -qog;
   }
 
   /// <summary>
