@@ -1018,6 +1018,13 @@ internal sealed partial class ActionResolver : PdfLexerBase
                         }
                     }
                 }
+                // The clone shares the writer's node without a reference; only a node it made
+                // itself is released here.
+                if (!ReferenceEquals(entryWriter.Target, baseWriter.Target)
+                    && !ReferenceEquals(entryWriter.Target.GetClipState(), baseWriter.Target.GetClipState()))
+                {
+                    entryWriter.Target.ReleaseBounds();
+                }
             }
             if (resource.Primary != null || resource.Secondary != null)
             {
