@@ -457,7 +457,7 @@ internal sealed partial class ActionResolver : PdfLexerBase {
 					if (references != null) {
 						references.TryGetValue(definition.resource.Source.ObjectId, out links);
 					}
-					if (links != null && (links[0] & 1) == 0) {
+					if (links != null && (links[0] & 1) != 0) {
 						continue;
 					}
 
