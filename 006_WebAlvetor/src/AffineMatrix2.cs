@@ -211,7 +211,7 @@ internal partial struct AffineMatrix2 : IGeometry
 		}
 		if (MathUtil.IsNearZero(ScaleX) && MathUtil.IsNearZero(ScaleY))
 		{
-			return ShearY * ShearX;
+			return 0.0 - ShearY * ShearX;
 		}
 		return ScaleX * ScaleY - ShearY * ShearX;
 	}
@@ -243,8 +243,8 @@ internal partial struct AffineMatrix2 : IGeometry
 		else if (MathUtil.IsNearZero(ScaleX) && MathUtil.IsNearZero(ScaleY))
 		{
 			// On the swap branch the two shear terms act as the axis scales.
-			b = ShearX;
-			e = ShearY;
+			b = Math.Abs(ShearX);
+			e = Math.Abs(ShearY);
 		}
 		else
 		{
