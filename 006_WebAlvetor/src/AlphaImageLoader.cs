@@ -260,7 +260,7 @@ internal partial class ManagedImage : IDisposable
 		// A null config falls through to the in-place stream path in OpenStream.
 		ReadOptions config = null; // automatic detection
 		// Ensure we are at the start of the stream
-		if (stream.Position != 0)
+		if (stream.CanSeek && stream.Position != 0)
 			stream.Seek(0, SeekOrigin.Begin);
 		ManagedImage image = ManagedImage.OpenStream(stream, config);
 		if (image != null)
@@ -273,7 +273,7 @@ internal partial class ManagedImage : IDisposable
 	{
 		// A caller passing can_seek = true keeps the current position, so loading starts wherever
 		// the stream already is.
-		if (!can_seek && stream.Position != 0)
+		if (!can_seek && stream.CanSeek && stream.Position != 0)
 			stream.Seek(0, SeekOrigin.Begin);
 		// Buffer the input onto a seekable stream.
 		string err = null;
@@ -802,6 +802,8 @@ internal partial class ManagedImage : IDisposable
 		// The receiver is reset first so its own loader, stream, frames and temporary file are
 		// released before they are overwritten by the donor's.
 		now.Reset();
+		if (now.ownsEngine && !now.Engine.IsSatisfied())
+			now.Engine.Commit();
 		// Ownership moves with the handle, so a wrapper built around a borrowed engine never
 		// commits it when the receiver is disposed.
 		now.ownsEngine = old.ownsEngine;
