@@ -618,10 +618,10 @@ internal partial class Annotation2 : IndirectObject, IEquatable<Annotation2>
 
 	private void QuickColorSet(string name, ref PdfColor color, PdfColor color_)
 	{
-		// When a different colour object replaces the cached one, the old object is detached from
+		// When null or a different colour object replaces the cached one, the old object is detached from
 		// its handler and the cache is cleared. Later edits to the old object then no longer write
 		// into this annotation.
-		if (color_ != null && color != null && (object)color_ != (object)color)
+		if (color != null && (object)color_ != (object)color)
 		{
 			color.SetChangeHandler(null, null);
 			color = null;
