@@ -55,7 +55,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
                 // clip release, so it runs after later samples are seen rather than now.
                 if (ruleOutcome is ResultFlags.Deferred or ResultFlags.SkipDeferred)
                 {
-                    clip.AddReleased(new ReferencedNode.ReleasedHandler(
+                    (clip ?? trace.GetSession().EnsureClipState()).AddReleased(new ReferencedNode.ReleasedHandler(
                         new ChildResolver(this, ref trace, builder, flags, defs).Run));
                 }
                 else if (!CheckRequiredGroup(ref trace, builder, flags, defs))
@@ -180,7 +180,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
             // clip release and carry the combined result and defs with them.
             if (finalOutcome is ResultFlags.Deferred or ResultFlags.SkipDeferred)
             {
-                clip.AddReleased(new ReferencedNode.ReleasedHandler(
+                (clip ?? trace.GetSession().EnsureClipState()).AddReleased(new ReferencedNode.ReleasedHandler(
                     new FieldResolver(this, ref trace, builder, atom, target, queue, flags, combined, defs).RunWithRange));
             }
             else if (!CheckFlagConstraints(ref trace, flags, combined, defs, atom, target, queue))
@@ -423,9 +423,9 @@ internal sealed partial class ActionResolver : PdfLexerBase
                             // lineOffsets keeps the first source object id seen at each depth. A
                             // zero slot counts as unset. A later field from a different object at
                             // the same depth writes a conflict entry.
-                            if (lineOffsets is null)
+                            if (lineOffsets is null || lineOffsets.Length <= depth)
                             {
-                                lineOffsets = new int[1];
+                                System.Array.Resize(ref lineOffsets, depth + 1);
                                 lineOffsets[depth] = queue.Source.ObjectId;
                             }
                             else if (lineOffsets[depth] == 0)
