@@ -85,6 +85,7 @@ internal sealed partial class AtomResolver
     internal static Atom ResolveAtom(IndirectObject a, string b, string e)
     {
         IndirectObject g = a;
+        var v = new HashSet<int>();
         // Searches the resources of the object, then of each parent while the chain stays on
         // pages; a non-page object is searched only once.
         while (a != null)
@@ -110,9 +111,9 @@ internal sealed partial class AtomResolver
                 break;
             }
             a = a.ResolveObject(Atom.GetChild(a.Content, ManifestStrings.ResolveString(-42010631))) as PageRef;
-            // Stops if the parent chain leads back to the starting object; longer cycles that skip
-            // the start are not caught here.
-            if (a == g)
+            // Stops if the parent chain leads back to the starting object or to any parent already
+            // searched.
+            if (a == g || a != null && !v.Add(a.ObjectId))
             {
                 break;
             }
