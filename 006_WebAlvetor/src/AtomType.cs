@@ -169,7 +169,7 @@ internal sealed partial class AtomType : ColorSpaceBase2
         // (3.0000000000000004 - 0) % 1 is about 4e-16, which is not below 2.2e-16, so it fails,
         // while 2.9999999999999996 % 1 is about 0.9999999999999996, which also fails. Only
         // remainders within one unit of epsilon of either end pass.
-        return value <= 2.220446049250313e-16 || value >= 0.9999999999999998;
+        return value <= 2.220446049250313e-16 || value >= Step - 2.220446049250313e-16;
     }
 
     /// <summary>
