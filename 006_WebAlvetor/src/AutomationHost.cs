@@ -208,6 +208,7 @@ internal sealed class AutomationHost : OptionsHandle, ISettingsStore
    if (this.workbook != null)
    {
     this.workbook.InvokeMethod(ManifestStrings.ResolveString(-42187646));
+    this.workbook.Dispose();
     this.workbook = null;
    }
   }
