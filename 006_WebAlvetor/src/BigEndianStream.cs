@@ -83,9 +83,16 @@ internal sealed class BigEndianStream
 	public byte[] ReadBytes(int count, bool allowShort)
 	{
 		byte[] buffer = new byte[count];
-		// A single Read may return fewer bytes than asked. With allowShort set, the unread tail of
+		// Reads until count bytes arrive or the stream ends. With allowShort set, the unread tail of
 		// the buffer stays zero.
-		int read = GetStream().Read(buffer, 0, count);
+		int read = 0;
+		while (read < count)
+		{
+			int n = GetStream().Read(buffer, read, count - read);
+			if (n <= 0)
+				break;
+			read += n;
+		}
 		if (!allowShort && read < count)
 			throw new EndOfStreamException();
 		return buffer;
