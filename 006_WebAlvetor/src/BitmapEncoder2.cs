@@ -148,7 +148,7 @@ internal sealed class BitmapEncoder2
 				if (hasAlpha)
 				{
 					// Palette entries are read as four bytes with alpha first and written back
-					// with alpha last; colour is zeroed where alpha is 0.
+					// with alpha last; colour is premultiplied by alpha, so it is zeroed where alpha is 0.
 					for (int j = 0; j < paletteBytes; j += 4)
 					{
 						buffer[j + 3] = NativeMemory2.ReadByte(palette, j);
@@ -160,9 +160,9 @@ internal sealed class BitmapEncoder2
 						}
 						else
 						{
-							buffer[j] = NativeMemory2.ReadByte(palette, j + 1);
-							buffer[j + 1] = NativeMemory2.ReadByte(palette, j + 2);
-							buffer[j + 2] = NativeMemory2.ReadByte(palette, j + 3);
+							buffer[j] = (byte)((uint)(NativeMemory2.ReadByte(palette, j + 1) * buffer[j + 3] + 127) / 255u);
+							buffer[j + 1] = (byte)((uint)(NativeMemory2.ReadByte(palette, j + 2) * buffer[j + 3] + 127) / 255u);
+							buffer[j + 2] = (byte)((uint)(NativeMemory2.ReadByte(palette, j + 3) * buffer[j + 3] + 127) / 255u);
 						}
 					}
 				}
@@ -401,9 +401,9 @@ internal sealed class BitmapEncoder2
 		writer.WriteUInt16(id);
 		if (hasAlpha)
 		{
-			// For the alpha variant this field holds the JPEG length plus 4, covering the start
-			// and end markers added below.
-			writer.WriteUInt32((uint)(4 + jpegLength));
+			// For the alpha variant this field holds the JPEG length, plus 4 when the start
+			// and end markers are added below.
+			writer.WriteUInt32((uint)(((jpegData.Length < 2 || jpegData[0] != byte.MaxValue || jpegData[1] != 216) ? 4 : 0) + jpegLength));
 		}
 		writer.FinishByte();
 		byte[] marker = null;
