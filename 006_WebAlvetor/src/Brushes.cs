@@ -74,15 +74,14 @@ internal sealed class GradientBrush : Brush
         this.GetRoot().Stroke = a._color;
     }
     /// <summary>
-    /// The clone gets its own GradientBrush object, but _root is the same StyleKey reference.
-    /// Calling SetPattern or SetStartColor on either brush therefore changes both.
+    /// The clone gets its own GradientBrush object and its own StyleKey, holding the same pattern
+    /// and colours. Calling SetPattern or SetStartColor on one brush does not change the other.
     /// </summary>
     public override Brush Clone()
     {
-        return new GradientBrush
-        {
-            _root = _root
-        };
+        GradientBrush c = new GradientBrush();
+        this.GetRoot().CopyTo(c.GetRoot());
+        return c;
     }
 }
 
