@@ -1,5 +1,7 @@
 internal sealed class BufferPool : System.IDisposable {
     private readonly System.Threading.ManualResetEvent signalEvent;
+    private readonly object signalLock = new object();
+    private int signalCount;
     private System.Collections.Concurrent.ConcurrentBag<byte[]> buffers;
     public BufferPool() {
         signalEvent = new System.Threading.ManualResetEvent(false);
@@ -14,16 +16,30 @@ internal sealed class BufferPool : System.IDisposable {
     /// The event is manual-reset, so it stays set until a waiter resets it.
     /// </summary>
     public bool Signal() {
-        return signalEvent.Set();
+        lock (signalLock) {
+            signalCount++;
+            return signalEvent.Set();
+        }
     }
     /// <summary>
-    /// Blocks until signalled, then resets the event so the next wait blocks again.
+    /// Blocks until signalled, then resets the event so the next wait blocks again. A signal
+    /// releases every waiter blocked at that time; a signal that arrives after the one that
+    /// released this waiter keeps the event set.
     /// </summary>
     public bool WaitForSignal() {
+        int seen;
+        lock (signalLock) {
+            // An event already set counts as the signal this wait consumes.
+            seen = signalEvent.WaitOne(0) ? signalCount - 1 : signalCount;
+        }
         if (!signalEvent.WaitOne()) {
             return false;
         }
-        signalEvent.Reset();
+        lock (signalLock) {
+            if (signalCount - seen <= 1) {
+                signalEvent.Reset();
+            }
+        }
         return true;
     }
     /// <summary>
