@@ -313,11 +313,13 @@ internal sealed partial class ExportSettings3
 
 		/// <summary>
 		/// The version number is passed on as the page index through an unchecked cast, so values
-		/// above int.MaxValue turn negative; this throws if no callback has been set.
+		/// above int.MaxValue turn negative; nothing is called if no callback has been set.
 		/// </summary>
 		void AttributeStateWrapper.IChangeListener.OnVersionChanged(uint a)
 		{
-			callback((int)a,this);
+			var cb=callback;
+			if(cb!=null)
+				cb((int)a,this);
 		}
 
 		[Category("Settings")]
