@@ -277,6 +277,7 @@ internal sealed partial class CacheManager : IDisposable
             return;
         }
 
+        List<ISettingsStore> sessions;
         lock (SyncRoot())
         {
             if (Interlocked.CompareExchange(ref initialized, 0, 0) == 0)
@@ -284,19 +285,30 @@ internal sealed partial class CacheManager : IDisposable
                 return;
             }
 
-            int i = items == null ? 0 : items.GetCount();
-            // Walks backwards because RemoveSession deletes entries from the list during the loop.
-            // Going forwards would skip entries.
-            while (i > 0)
+            sessions = items == null ? new List<ISettingsStore>() : new List<ISettingsStore>(items);
+        }
+
+        int i = sessions.Count;
+        // Walks a copy of the list backwards, because RemoveSession deletes entries from the list.
+        // Going forwards would skip entries.
+        while (i > 0)
+        {
+            ISettingsStore o = sessions[--i];
+            // Takes each session's own lock so that a caller still holding it finishes first.
+            lock (o.GetState())
             {
-                ISettingsStore o = items.GetKeyAt(--i);
-                // Takes each session's own lock so that a caller still holding it finishes first.
-                lock (o.GetState())
+                lock (SyncRoot())
                 {
-                    RemoveSession(o, true);
+                    if (items.Contains(o))
+                    {
+                        RemoveSession(o, true);
+                    }
                 }
             }
+        }
 
+        lock (SyncRoot())
+        {
             Interlocked.CompareExchange(ref initialized, 0, 1);
         }
     }
