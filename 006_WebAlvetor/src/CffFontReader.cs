@@ -100,6 +100,11 @@ internal sealed class CffFontReader
 		public void ReadIndex(Stream stream)
 		{
 			uint count = ReadBigEndian(stream, 2u);
+			if (count == 0)
+			{
+				Entries = new CffDataRange[0];
+				return;
+			}
 			uint offsetSize = ReadBigEndian(stream, 1u);
 			if ((ulong)(count * offsetSize) > (ulong)stream.Length)
 			{
@@ -920,12 +925,12 @@ internal sealed class CffFontReader
 			for (uint i = 0u; i < codeCount; i++)
 			{
 				uint code = ReadBigEndian(fontStream, 1u);
-				glyphIdsByCode[code] = i;
+				glyphIdsByCode[code] = i + 1;
 			}
 		}
 		else if (format == 1)
 		{
-			uint glyphId = 0u;
+			uint glyphId = 1u;
 			uint rangeCount = ReadBigEndian(fontStream, 1u);
 			for (uint i = 0u; i < rangeCount; i++)
 			{
