@@ -121,10 +121,8 @@ internal sealed partial class ChainTracker : CodeResolver
 		}
 		TextSegment first = Segments[0];
 		RunInfo runInfo = first.GetTextStore();
-		// With no children the list counts as one entry, so a single-segment chain is then
-		// complete.
-		int num = runInfo.Children?.Count ?? 1;
-		IsPartial = Segments.Count != num;
+		// With no children nothing lies outside the chain, so the chain is complete.
+		IsPartial = runInfo.Children != null && Segments.Count != runInfo.Children.Count;
 		if (!IsPartial)
 		{
 			return;
