@@ -106,9 +106,9 @@ internal sealed class CharMapBuilder
 		sb.AppendLine(ManifestStrings.ResolveString(-42227133));
 		sb.AppendLine(ManifestStrings.ResolveString(-42227013));
 		sb.AppendLine(ManifestStrings.ResolveString(-42227059));
-		AppendHex(sb, chars[0], false);
+		AppendHex(sb, chars[0], singleByte);
 		sb.Append(' ');
-		AppendHex(sb, chars[chars.Count - 1], false);
+		AppendHex(sb, chars[chars.Count - 1], singleByte);
 		sb.AppendLine();
 		sb.AppendLine(ManifestStrings.ResolveString(-42226967));
 
