@@ -30,6 +30,8 @@ internal sealed partial class CharStringReader
 				if (token.GetOperator () == OperatorCode.VStem || token.GetOperator () == OperatorCode.VStemAlt)
 					verticalHints = stack.Count / 2;
 				if (token.GetOperator () == OperatorCode.HintMask || token.GetOperator () == OperatorCode.CntrMask) {
+					// Operand pairs left before the mask declare implicit vertical stems.
+					verticalHints += stack.Count / 2;
 					// The mask has one bit per hint, rounded up to whole bytes: 9 hints use 2
 					// bytes. These bytes are skipped so they are not read as tokens.
 					int maskBytes = (horizontalHints + verticalHints + 7) / 8;
