@@ -403,7 +403,7 @@ using System.Diagnostics;
 
 		/// <summary>
 		/// Adapts the typed pair enumerator to IDictionaryEnumerator; Current gives the boxed
-		/// KeyValuePair, not a DictionaryEntry.
+		/// DictionaryEntry.
 		/// </summary>
 		private sealed class DictionaryEntryEnumerator : IDictionaryEnumerator, IEnumerator
 		{
@@ -418,7 +418,7 @@ using System.Diagnostics;
 			{
 				get
 				{
-					return inner.Current;
+					return Entry;
 				}
 			}
 
