@@ -307,17 +307,16 @@ internal sealed class CharsetEncoder
 
                 // Latin is never chosen for vertical text, so a vertical font can only get a CJK
                 // charset.
-                if (e == TextEncoding.Latin && vertical)
-                    continue;
+                bool skipLatin = e == TextEncoding.Latin && vertical;
 
-                IDictionary<int, char> map = ImageGlueHelpers2.LoadIntCharMap(e.ToString(), vertical);
+                IDictionary<int, char> map = skipLatin ? null : ImageGlueHelpers2.LoadIntCharMap(e.ToString(), vertical);
 
-                bool encodesCorrectly = true;
+                bool encodesCorrectly = !skipLatin;
                 // A single missing code rejects the whole charset. The set is sorted, so an empty
                 // set always passes and gets Latin (or the first CJK charset if vertical).
                 foreach (int code in p.Value)
                 {
-                    if (!map.ContainsKey(code))
+                    if (!encodesCorrectly || !map.ContainsKey(code))
                     {
                         encodesCorrectly = false;
                         break;
