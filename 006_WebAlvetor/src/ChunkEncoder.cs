@@ -244,6 +244,7 @@ internal sealed class ChunkEncoder {
 		state.BitCount += 6 + writer.WriteSignedPair(ref x, ref y);
 		state.Cursor.First = x;
 		state.Cursor.Second = y;
+		state.Point = point;
 	}
 
 	public void AppendOperator(PackedBitWriter writer, ref ChunkState state, PathSegment segment) {
