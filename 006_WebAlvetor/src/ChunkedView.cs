@@ -40,8 +40,8 @@ internal sealed class ChunkedView<T> :
       {
         PositionedValue2<T[]> split = this.splits[index];
         // A split adds one more entry for the piece it leaves behind, unless it has zero length,
-        // repeats the previous split, or cuts at or past the end of the last chunk or the tail.
-        if (split.Length > 0 && (split.Length != previousLength || split.Offset != previousOffset) && !(split.Offset >= (this.chunks == null ? 0 : this.chunks.Count) ? split.Length >= this.tailLength : this.chunks == null || split.Offset >= this.chunks.Count - 1 && (int) split.Length >= this.chunks[this.chunks.Count - 1].Length))
+        // repeats the previous split, or lies past the last chunk when there is no tail.
+        if (split.Length > 0 && (split.Length != previousLength || split.Offset != previousOffset) && !(split.Offset >= (this.chunks == null ? 0 : this.chunks.Count) && this.tail == null))
           ++this.count;
         previousOffset = split.Offset;
         previousLength = split.Length;
