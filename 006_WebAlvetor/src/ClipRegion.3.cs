@@ -240,7 +240,7 @@ internal partial struct ClipRegion
 				}
 				if (b)
 				{
-					_bounds.IntersectWith(in a);
+					i._bounds.IntersectWith(in a);
 				}
 			}
 			return b;
