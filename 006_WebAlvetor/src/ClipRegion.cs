@@ -1338,6 +1338,7 @@ internal partial struct ClipRegion
 					_pieces.Clear();
 					return;
 				}
+				RectangleD localRect = clipped;
 				if (isGlobal)
 				{
 					clipped = _matrix.Multiply(r);
@@ -1360,9 +1361,9 @@ internal partial struct ClipRegion
 				{
 					index--;
 					RegionPiece land = _pieces[index];
-					// Each piece gets r as an extra alternative path. Insert drops paths that r
-					// covers.
-					land.Insert(in r, 0);
+					// Each piece gets the local rectangle as an extra alternative path. Insert
+					// drops paths that it covers.
+					land.Insert(in localRect, 0);
 					IList<RegionPath> list = land.GetPaths();
 					RegionPath ir;
 					if (list.Count == 1 && (ir = list[0]).IsStraight())
@@ -1642,6 +1643,8 @@ internal partial struct ClipRegion
 			// The plain rectangle is treated as a one-piece list so the cross product below
 			// handles both forms.
 			existing = new RegionPiece[] { new RegionPiece(in _bounds) };
+			_bounds = _matrix.Multiply(_bounds);
+			state.CurrentMatrix = _matrix;
 		}
 		else
 		{
