@@ -258,10 +258,10 @@ internal sealed partial class Cluster
 					Cluster cluster = clusters[i];
 					if (cluster != this && cluster != other && (absorbed == null || !absorbed.Contains(cluster)))
 					{
-						// Clusters with fewer item leaves than DefaultCellPadding are absorbed
-						// into the row rather than blocking it; the scan restarts because the
-						// joined box just grew and earlier clusters may now intersect it.
-						if (cluster.GetItemNodeCount() < ListMarkers.DefaultCellPadding)
+						// Overlapping clusters with fewer item leaves than DefaultCellPadding are
+						// absorbed into the row rather than blocking it; the scan restarts because
+						// the joined box just grew and earlier clusters may now intersect it.
+						if (cluster.GetItemNodeCount() < ListMarkers.DefaultCellPadding && joinedBox.Intersects(cluster.Box))
 						{
 							if (absorbed == null)
 							{
