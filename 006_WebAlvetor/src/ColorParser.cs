@@ -162,8 +162,8 @@ internal sealed class ColorParser {
 		} else if (TryParseFunction(value, "0x", 1, 1.0, ref values)) {
 			SetComponents(values);
 			return;
-		} else if (TryParseFunction(value, "hsl(", 3, 1.0, ref values)) {
-			SetComponents(values);
+		} else if (TryParseFunction(value, "hsl(", 3, 360.0, ref values)) {
+			SetComponents(HslToRgb(values));
 			return;
 		} else if (TryParseFunction(value, "hsla(", 4, 1.0, ref values)) {
 			SetComponents(values);
@@ -234,6 +234,21 @@ internal sealed class ColorParser {
 			}
 		}
 		return true;
+	}
+
+	static double[] HslToRgb(double[] hsl) {
+		double h = hsl[0] * 6.0, s = hsl[1], l = hsl[2];
+		double c = (1.0 - Math.Abs(2.0 * l - 1.0)) * s;
+		double x = c * (1.0 - Math.Abs(h % 2.0 - 1.0));
+		double m = l - c / 2.0;
+		double r, g, b;
+		if (h < 1.0) { r = c; g = x; b = 0.0; }
+		else if (h < 2.0) { r = x; g = c; b = 0.0; }
+		else if (h < 3.0) { r = 0.0; g = c; b = x; }
+		else if (h < 4.0) { r = 0.0; g = x; b = c; }
+		else if (h < 5.0) { r = x; g = 0.0; b = c; }
+		else { r = c; g = 0.0; b = x; }
+		return new double[] { r + m, g + m, b + m };
 	}
 
 	static int ParseHex(string text, int start, int length) {
