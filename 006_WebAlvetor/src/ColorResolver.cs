@@ -168,10 +168,10 @@ int count=cache.CachedPattern.ConvertColor(values,components);
 if(count<(request.IsGrayscale?1:3)){
 color=Color32.Black();
 return false;}
-// Reallocated only when the count changes, so steady use does not allocate.
-if(cache.CachedComponents==null||cache.CachedComponents.Length!=count){
-cache.CachedComponents=new double[count];}
-Array.Copy(components,cache.CachedComponents,count);
+// Reallocated only when the number of input values changes, so steady use does not allocate.
+if(cache.CachedComponents==null||cache.CachedComponents.Length!=values.Length){
+cache.CachedComponents=new double[values.Length];}
+Array.Copy(values,cache.CachedComponents,values.Length);
 cache.HasCachedColor=true;
 if(request.IsGrayscale){
 cache.CachedAlphaValue=NumericHelper.ClampToUnit(components[0]);
