@@ -181,9 +181,9 @@ using System.Security;
           if ((m_RebuildOptions & ChangeFlags.Convert1BitMonochromeImagesToGrayscale) != 0)
             ighandler.SetFlag(ConformanceFlag.ConvertMonochromeImages, true);
         }
-        // When the handler reports support, no conformance work is needed: it is disposed and null
-        // is returned, and callers then pass a null handle to the save.
-        if (ighandler.IsSupported()) {
+        // When the handler does not report support, it is disposed and null is returned, and
+        // callers then pass a null handle to the save.
+        if (!ighandler.IsSupported()) {
           ighandler.Dispose();
           return null;
         }
@@ -204,8 +204,8 @@ using System.Security;
         using (PlatformRecord _operation = SetupOperationInstance(iginstance)) {
           igruntherror = iginstance.SaveInternal(arg_filename, null, _operation == null ? null : _operation.CreateHandle());
         }
-        // A save error comes back as a string rather than an exception, and only this method turns
-        // it into a thrown exception.
+        // A save error comes back as a string rather than an exception, and is turned into a
+        // thrown exception here.
         if (igruntherror != null) {
           throw WebAlvetor.ImageGlue.Internal.IGException.Create(igruntherror);
         }
@@ -213,9 +213,13 @@ using System.Security;
       [System.ComponentModel.Category("Operation")]
       public void ExecuteToStream(Document2 iginstance, System.IO.Stream arg_stream) {
         OperationStart();
+        System.String igruntherror = null;
         using (PlatformRecord _operation = SetupOperationInstance(iginstance)) {
-          // Unlike Execute, any error string returned by SaveInternal is ignored here.
-          iginstance.SaveInternal(null, arg_stream, _operation == null ? null : _operation.CreateHandle());
+          // As in Execute, any error string returned by SaveInternal is thrown below.
+          igruntherror = iginstance.SaveInternal(null, arg_stream, _operation == null ? null : _operation.CreateHandle());
+        }
+        if (igruntherror != null) {
+          throw WebAlvetor.ImageGlue.Internal.IGException.Create(igruntherror);
         }
       }
       [System.ComponentModel.Category("Operation")]
