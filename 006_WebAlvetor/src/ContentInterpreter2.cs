@@ -14,11 +14,15 @@ internal partial class ContentInterpreter2
     #region Private Fields
 
     /// <summary>
-    /// Set by Cancel and checked before each token in ProcessContent. ProcessContent clears it when
-    /// it finishes, so a cancel stops only the run in progress and the next call starts fresh.
+    /// Set by Cancel and checked before each token in ProcessContent. The outermost ProcessContent
+    /// clears it when it finishes, so a cancel stops only the run in progress and the next call
+    /// starts fresh.
     /// </summary>
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
     private bool _cancelled;
+
+    [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+    private int _runDepth;
 
     /// <summary>
     /// A one-shot flag read by ProcessFormContent and cleared straight away. True means a nested
@@ -249,6 +253,7 @@ internal partial class ContentInterpreter2
     public virtual void ProcessContent(IndirectObject obj, ArrayAtom content, IList<Tuple<string, int>> tokens)
     {
         bool pushed = false;
+        _runDepth++;
         try
         {
             // Re-entering an object that is already on the stack, such as a form that draws
@@ -291,7 +296,11 @@ internal partial class ContentInterpreter2
             // back after this reset. That is why form content does not wipe the page state.
             _graphicsStates = new Stack<GraphicsState>();
             _graphicsStates.Push(new GraphicsState());
-            _cancelled = false;
+            _runDepth--;
+            if (_runDepth == 0)
+            {
+                _cancelled = false;
+            }
             if (pushed)
             {
                 GetObjectStack().Pop();
@@ -475,8 +484,11 @@ internal partial class ContentInterpreter2
         {
             AtomContextPair entry = GetResolver().Lookup(obj, LookupKind.XObject, GetStringOperand(content, null, index));
             // Only the resolved object is passed on. Whether its content is walked depends on
-            // GetExpandForms.
-            ProcessXObject(entry.GetContext());
+            // GetExpandForms. A name that does not resolve is skipped.
+            if (entry != null)
+            {
+                ProcessXObject(entry.GetContext());
+            }
         }
         else if (op == ManifestStrings.ResolveString(-42060216))
         {
