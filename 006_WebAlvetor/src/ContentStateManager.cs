@@ -563,9 +563,11 @@ internal abstract class ContentStateManager
                   {
                         // The handler passed in draws the geometry and sets pushed. A false result
                         // means nothing was drawn, so the rest is skipped.
-                        this.ApplyTransformWith(ref pushed, transform, handler);
-                        if (!pushed)
+                        bool transformPushed = pushed;
+                        this.ApplyTransformWith(ref transformPushed, transform, handler);
+                        if (!transformPushed)
                               return;
+                        pushed = true;
                   }
                   if (!resource.IsNull())
                         this.drawState.SetFillColor(resource.Handle);
