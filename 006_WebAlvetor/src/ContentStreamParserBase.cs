@@ -174,15 +174,15 @@ internal abstract class ContentStreamParserBase
                 if (i < c3)
                 {
                     c = s[i];
-                    // Only digits and upper-case A-F are hex digits; any other character counts as
-                    // 0, so "#4a" decodes to 0x40.
-                    n8s = (c >= '0' && c <= '9') ? (c - '0') << 4 : ((c >= 'A' && c <= 'F') ? (c - 'A' + 10) << 4 : 0);
+                    // Digits, A-F and a-f are hex digits; any other character counts as 0, so
+                    // "#4g" decodes to 0x40.
+                    n8s = (c >= '0' && c <= '9') ? (c - '0') << 4 : ((c >= 'A' && c <= 'F') ? (c - 'A' + 10) << 4 : ((c >= 'a' && c <= 'f') ? (c - 'a' + 10) << 4 : 0));
                     ++i;
                     if (i < c3)
                     {
                         c = s[i];
                         ++i;
-                        n8s += (c >= '0' && c <= '9') ? (c - '0') : ((c >= 'A' && c <= 'F') ? (c - 'A' + 10) : 0);
+                        n8s += (c >= '0' && c <= '9') ? (c - '0') : ((c >= 'A' && c <= 'F') ? (c - 'A' + 10) : ((c >= 'a' && c <= 'f') ? (c - 'a' + 10) : 0));
                     }
                 }
                 n3t[num] = (byte)n8s;
@@ -258,11 +258,11 @@ internal abstract class ContentStreamParserBase
 					c = s[i];
 					// Unlike DecodeName, each escape becomes one char directly, with no UTF-8
 					// step, so "#41" gives 'A'.
-					si = (c >= '0' && c <= '9') ? (c - '0') << 4 : ((c >= 'A' && c <= 'F') ? (c - 'A' + 10) << 4 : 0);
+					si = (c >= '0' && c <= '9') ? (c - '0') << 4 : ((c >= 'A' && c <= 'F') ? (c - 'A' + 10) << 4 : ((c >= 'a' && c <= 'f') ? (c - 'a' + 10) << 4 : 0));
 					if (++i < c3)
 					{
 						c = s[i];
-						si += (c >= '0' && c <= '9') ? (c - '0') : ((c >= 'A' && c <= 'F') ? (c - 'A' + 10) : 0);
+						si += (c >= '0' && c <= '9') ? (c - '0') : ((c >= 'A' && c <= 'F') ? (c - 'A' + 10) : ((c >= 'a' && c <= 'f') ? (c - 'a' + 10) : 0));
 					}
 				}
 				getThisBabyIn[num] = (char)si;
