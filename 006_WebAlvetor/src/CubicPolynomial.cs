@@ -181,8 +181,8 @@ struct CubicPolynomial {
 
         // two roots are the same
         if (MathUtil.IsNearMinimum(discriminant)) {
-            // A zero discriminant gives a single root 2*cbrt(q/2) and a double root -cbrt(q/2).
-            x2 = MathUtil.CubeRoot(x0);
+            // A zero discriminant gives a single root 2*cbrt(-q/2) and a double root -cbrt(-q/2).
+            x2 = MathUtil.CubeRoot(-x0);
             firstRoot = 2 * x2 - r;
 
             if (minimumOnly) {
