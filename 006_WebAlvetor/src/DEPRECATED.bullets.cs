@@ -371,6 +371,7 @@ internal sealed class DocumentOptions {
         userPassword = other.userPassword;
         encryption = other.encryption;
         filePath = other.filePath;
+        deleteMethod = other.deleteMethod;
         overwrite = other.overwrite;
         temporary = other.temporary;
         hidden = other.hidden;
