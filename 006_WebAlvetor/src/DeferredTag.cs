@@ -111,6 +111,7 @@ sealed class DeferredTag:PatternBase {
 			if (resources != null) return resources.Packed;
 		}
 		bool result_;
+		CheckColorSpace ();
 		bool? cached_ = patternFlag;
 		if (cached_.HasValue) {
 			result_ = cached_.GetValueOrDefault ();
