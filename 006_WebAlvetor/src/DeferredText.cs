@@ -205,8 +205,9 @@ internal sealed class DeferredText
     }
 
     /// <summary>
-    /// Returns true only when it actually decoded the bytes. If the weakly held string is still
-    /// alive, the bytes are dropped, the string is reused, and the result is false.
+    /// Returns true only when it actually decoded the bytes. If the weakly held full string is
+    /// still alive, the bytes are dropped, the string is reused, and the result is false. A capped
+    /// preview is not reused.
     /// </summary>
     public bool TryDecodeText()
     {
@@ -215,6 +216,9 @@ internal sealed class DeferredText
         }
         if (text == null && cachedText != null) {
             text = cachedText.Target as string;
+            if (text != null && text.Length < length) {
+                text = null;
+            }
             cachedText = null;
         }
         if (text != null) {
@@ -777,6 +781,9 @@ internal sealed class DeferredText
                 // completes the char.
                 if (byteLength > 0L) {
                     count = (int)byteLength;
+                    if (bytes == null) {
+                        bytes = new byte[2];
+                    }
                     NativeInterop.CopyArray(data, bytes, pendingBytes, count);
                     bufferedBytes += count;
                     pendingBytes += count;
