@@ -638,8 +638,12 @@ internal sealed partial class DiffSet : IEnumerable<KeyValuePair<int, IClipRegio
 											{
 												ApplyState(operand, incomingChain.Rest[0]);
 											}
+											merged.Head = operand;
 											entries[current] = merged;
-											Register(merged);
+											for (int k = 0; k < merged.Rest.Count; k++)
+											{
+												Register(merged.Rest[k]);
+											}
 											continue;
 										}
 									}
