@@ -176,7 +176,7 @@ internal partial class Document2 : IDisposable
 			// them alone.
 			if (final)
 			{
-				resourceTable.Clear();
+				if (resourceTable != null) resourceTable.Clear();
 				messageCallbackHandle = null;
 				fontCallbackHandle = null;
 			}
@@ -1139,9 +1139,8 @@ internal partial class Document2 : IDisposable
 	{
 		string s = null;
 		string t = saveOptions.DefaultFileExtension;
-		// With no default extension, a stream save writes the native format; the error string from
-		// SaveInternal is ignored on this path.
-		if (t==null) { SaveInternal(null,a,null); }
+		// With no default extension, a stream save writes the native format.
+		if (t==null) { s = SaveInternal(null,a,null); }
 		else if (t.Equals(ManifestStrings.ResolveString(-42071063),StringComparison.OrdinalIgnoreCase) || t.Equals(ManifestStrings.ResolveString(-42071054),StringComparison.OrdinalIgnoreCase)) SaveAsImage(a,saveOptions.TemplatePath,saveOptions.TemplateContent,out s);
 		else if (t.Equals(ManifestStrings.ResolveString(-42071068),StringComparison.OrdinalIgnoreCase) || t.Equals(ManifestStrings.ResolveString(-42071096),StringComparison.OrdinalIgnoreCase)) SaveRendered(a);
 		else if (PathHandlers.IsPathFormat(t))
@@ -1149,7 +1148,7 @@ internal partial class Document2 : IDisposable
 			ImageGlueHelpers.SaveDocumentToStream(this,nativeDocument,saveOptions.writer,a,t,out s,null);
 			GC.KeepAlive(this);
 		}
-		else SaveInternal(null,a,null);
+		else s = SaveInternal(null,a,null);
 		if (s!=null) throw WebAlvetor.ImageGlue.Internal.IGException.Create(s);
 	}
 
@@ -1202,9 +1201,9 @@ internal partial class Document2 : IDisposable
 				if (VisiblePageSize.Right>d[2]) d[2] = VisiblePageSize.Right;
 				if (VisiblePageSize.Top>d[3]) d[3] = VisiblePageSize.Top;
 			}
-			// Coordinates are written with the current culture, because ToString is called without
-			// a provider.
-			SetInfo(0,ManifestStrings.ResolveString(-42071076),d[0].ToString()+ManifestStrings.ResolveString(-42072029)+d[1].ToString()+ManifestStrings.ResolveString(-42072029)+d[2].ToString()+ManifestStrings.ResolveString(-42072029)+d[3].ToString());
+			// Coordinates are written with the invariant culture, because ToString is given that
+			// provider.
+			SetInfo(0,ManifestStrings.ResolveString(-42071076),d[0].ToString(CultureInfo.InvariantCulture)+ManifestStrings.ResolveString(-42072029)+d[1].ToString(CultureInfo.InvariantCulture)+ManifestStrings.ResolveString(-42072029)+d[2].ToString(CultureInfo.InvariantCulture)+ManifestStrings.ResolveString(-42072029)+d[3].ToString(CultureInfo.InvariantCulture));
 			for (int i=1; i<=c; i++)
 			{
 				PageNumber = i;
