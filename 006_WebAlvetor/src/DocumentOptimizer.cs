@@ -392,7 +392,7 @@ internal sealed class DocumentOptimizer
                 {
                     result.GrayTolerance = context.ruz();
 
-                    result.GrayPlan = new ImagePlan(c.GetPage(), width, height, context.rut(), context.ruv(), context.rux(), 1, log);
+                    result.GrayPlan = new ImagePlan(c.GetPage(), width, height, context.run(), context.rup(), context.rur(), 0, log);
                 }
             }
             else if (grayLevels)
@@ -1034,6 +1034,7 @@ internal sealed class DocumentOptimizer
                     PixMap original = Originals[i];
                     if (resize.Image != null && original != null)
                     {
+                        resize.Image.__nfbb794e5617d381bfac2f28b(original.GetBytes());
                         resize.Image.Content = original.Content;
                     }
                 }
