@@ -14,6 +14,7 @@ internal sealed partial class ContentStreamWriter : XmlEntryReader {
     private System.Text.StringBuilder buffer;
     private bool flagged;
     private bool blockOpen;
+    private System.Collections.Generic.Dictionary<int, bool[]> savedStates = new System.Collections.Generic.Dictionary<int, bool[]>();
 
     public ContentStreamWriter(PageContents contents, System.Collections.Generic.HashSet<string> names) : base(contents, names) {
         var required = ManifestStrings.ResolveString(-42390312);
@@ -32,6 +33,7 @@ internal sealed partial class ContentStreamWriter : XmlEntryReader {
         if (previousId != 0) {
             MatchCount--;
             var previous = ObjectIdMap[previousId];
+            savedStates[previousId] = new bool[] { flagged, blockOpen };
         }
         if (nextId != 0) {
             var mapped = 0;
@@ -49,6 +51,12 @@ internal sealed partial class ContentStreamWriter : XmlEntryReader {
                 Buffers[nextId] = buffer;
                 flagged = false;
                 blockOpen = false;
+            } else {
+                bool[] state;
+                if (savedStates.TryGetValue(nextId, out state)) {
+                    flagged = state[0];
+                    blockOpen = state[1];
+                }
             }
             MatchCount++;
         }
@@ -822,7 +830,7 @@ partial class IndirectObject : System.ICloneable, System.IDisposable, System.IEq
         string name;
         while (true) {
             name = prefix + (suffix == 0 ? string.Empty : suffix.ToString());
-            var existing = Document.GetInfo(owner.ObjectId, name);
+            var existing = Document.GetInfo(owner.ObjectId, name + ManifestStrings.ResolveString(-42071614));
             if (existing.Length == 0) {
                 break;
             }
@@ -1000,8 +1008,8 @@ partial class IndirectObject : System.ICloneable, System.IDisposable, System.IEq
         if (value == null) {
             SetValue(name + ManifestStrings.ResolveString(-42071558), string.Empty);
         } else {
-            // The bool is stored under the bare name, while the getter reads name plus a suffix.
-            SetValue(name, value.Value ? ManifestStrings.ResolveString(-42045803) : ManifestStrings.ResolveString(-42045799));
+            // The bool is stored under name plus the same suffix that the getter reads.
+            SetValue(name + ManifestStrings.ResolveString(-42208626), value.Value ? ManifestStrings.ResolveString(-42045803) : ManifestStrings.ResolveString(-42045799));
         }
     }
 
