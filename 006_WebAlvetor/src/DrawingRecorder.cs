@@ -845,7 +845,19 @@ internal abstract class AtomBase : CoreBase, IClipRegion {
             AffineMatrix3 inverse = this._strokePaint as AffineMatrix3;
             inverse = inverse == null ? this._strokePaint.GetBounds() : inverse.Clone();
             inverse.Invert();
-            inverse.GetBounds(rect, out rect.X, out rect.Y, out rect.Width, out rect.Height);
+            var savedX = rect.X;
+            var savedY = rect.Y;
+            var savedWidth = rect.Width;
+            var savedHeight = rect.Height;
+            try {
+                inverse.GetBounds(rect, out rect.X, out rect.Y, out rect.Width, out rect.Height);
+                return this._painter.IntersectsRect(evaluator, this.GetPaintIndex(), rect);
+            } finally {
+                rect.X = savedX;
+                rect.Y = savedY;
+                rect.Width = savedWidth;
+                rect.Height = savedHeight;
+            }
         }
         return this._painter.IntersectsRect(evaluator, this.GetPaintIndex(), rect);
     }
