@@ -96,8 +96,8 @@ internal struct DualListCache<TFirst, TSecond> : IDisposable where TFirst : clas
           // that the remaining bits carry into the next read.
           if (bit % 8 != 0) { buffer[available - 1] = buffer[bit / 8]; }
           bit %= 8; }
-        else { if ((ReadLists(reader, skipStyles) ?? ReadFlags()) != null)
-            return null;
+        else { String error; if ((error = ReadLists(reader, skipStyles) ?? ReadFlags()) != null)
+            return error;
           position += (uint)available;
           available = 0;
           bit = 0; } }
