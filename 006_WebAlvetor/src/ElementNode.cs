@@ -67,12 +67,13 @@ internal sealed class ElementNode : StyledElementBase
         state.SectionMap = new LevelsSettings(this);
 
         Reader.MoveToContent();
+        bool isEmptyElement = Reader.IsEmptyElement;
         state.ValueBinder = new TextStyle2(this);
 
         // Stops at the end tag of this element's own name; a nested element of the same name
         // consumes its own end tag inside its constructor, so the loop only sees its own closing
         // tag.
-        while (Reader.Read() && !(Reader.LocalName == ManifestStrings.ResolveString(-42220002) && Reader.NodeType == XmlNodeType.EndElement))
+        while (!isEmptyElement && Reader.Read() && !(Reader.LocalName == ManifestStrings.ResolveString(-42220002) && Reader.NodeType == XmlNodeType.EndElement))
         {
             if (Reader.NodeType == XmlNodeType.CDATA || Reader.NodeType == XmlNodeType.Text)
             {
