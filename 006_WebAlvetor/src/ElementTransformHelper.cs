@@ -891,11 +891,10 @@ internal static class ElementTransformHelper
 	private static void TransformAnnotations(Document2 doc, List<int> annotationIds, AffineTransform matrix)
 	{
 		double scale = GetScale(matrix);
-		// Pure translation needs no annotation changes because the native placement already
-		// positions them.
+		// A matrix with no scale, skew or translation needs no annotation changes.
 		bool scaled = !NumericHelper.IsNearOne(scale);
 		bool skewed = matrix.HasSkew();
-		if (!scaled && !skewed)
+		if (!scaled && !skewed && matrix.Values[4] == 0d && matrix.Values[5] == 0d)
 		{
 			return;
 		}
@@ -1053,8 +1052,6 @@ internal static class ElementTransformHelper
 			{
 				double x = xAtom.RealValue;
 				double y = yAtom.RealValue;
-				// TransformVector is used rather than TransformPoints, so these values get only
-				// the linear part of the matrix.
 				matrix.TransformVector(ref x, ref y);
 				xAtom.RealValue = x;
 				yAtom.RealValue = y;
