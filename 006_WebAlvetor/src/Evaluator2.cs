@@ -61,9 +61,12 @@ internal sealed partial class Evaluator2 {
 		}
 		double magnitude = System.Math.Abs(value);
 		// Floor of the logarithm gives the position of the leading digit: 1000 in radix 10 gives
-		// 3, 0.05 in radix 10 gives -2. Floating error in Log can leave this one off near exact
-		// powers, which the digit loop below corrects.
+		// 3, 0.05 in radix 10 gives -2. Floating error in Log can leave this one too small at exact
+		// powers, which the check below corrects.
 		int exponent = (int)(System.Math.Floor(System.Math.Log(magnitude, (double)radix)));
+		if (System.Math.Pow((double)radix, (double)(exponent + 1)) <= magnitude) {
+			++exponent;
+		}
 		// Past these exponent limits the value is written as a single leading digit, a fraction
 		// and an exponent suffix. The plain-digit range is widest for small radixes: radix 2 stays
 		// plain up to exponent 31, radix 16 only up to 20.
@@ -201,26 +204,31 @@ internal sealed partial class Evaluator2 {
 			if ((c = text[i]) >= '0' && c <= '9') {
 				hasDigits = true;
 			}
-			while ((++i) < length && (c = text[i]) >= '0' && c <= '9') ;
+			while (i < length && (c = text[i]) >= '0' && c <= '9') ++i;
 		}
 		if (!hasDigits) {
 			return double.NaN;
 		}
-		// An exponent marker is consumed even with no digits after it. If that makes the prefix
-		// unparsable, the fallback below returns a signed infinity.
-		if ((i < length) && (((c = text[i]) == 'e') || (c == 'E')) && ((++i) < length)) {
-			if (((c = text[i]) == '-') || (c == '+')) {
+		// An exponent marker is taken only when digits follow it. Otherwise the prefix ends
+		// before the marker.
+		if ((i < length) && (((c = text[i]) == 'e') || (c == 'E'))) {
+			int mark = i;
+			if (((++i) < length) && (((c = text[i]) == '-') || (c == '+'))) {
 				++i;
 			}
+			int exponentStart = i;
 			while (i < length && (c = text[i]) >= '0' && c <= '9') {
 				++i;
+			}
+			if (i == exponentStart) {
+				i = mark;
 			}
 		}
 		if (double.TryParse(text.Substring(num, i - num), System.Globalization.NumberStyles.Float, numberFormat, out interimDouble)) {
 			return interimDouble;
 		}
-		// The prefix held digits but did not parse, which can happen with "1e" or "1e+". The
-		// result is then an infinity carrying the sign of the text.
+		// The prefix held digits but did not parse. The result is then an infinity carrying the
+		// sign of the text.
 		return (text[num] == '-') ? double.NegativeInfinity : double.PositiveInfinity;
 	}
 
@@ -235,9 +243,8 @@ internal sealed partial class Evaluator2 {
 		// Wraps modulo 2^32 into signed 32-bit range. IEEERemainder gives a result in [-2^31,
 		// 2^31]; 3e9 becomes -1294967296.
 		value = System.Math.IEEERemainder(System.Math.Truncate(value), 4.294967296E9);
-		// The remainder can be exactly +2^31, and values at or above 2^31-1 are shifted down.
-		// 2^31-1 itself also takes this path; subtracting 2^32 then moves it below the int range.
-		if (value >= 2.147483647E9) {
+		// The remainder can be exactly +2^31, and values at or above 2^31 are shifted down.
+		if (value >= 2.147483648E9) {
 			return (int)(value - 4.294967296E9);
 		}
 		return (int)(value);
@@ -573,9 +580,8 @@ internal sealed partial class Evaluator2 {
 			value = null;
 			return null;
 		}
-		// The length passed here is i - 1, which stops before the character in front of the
-		// separator and so also cuts the last character of the parent path.
-		return ResolvePath(path, i <= 0 ? 0 : i - 1, out value, separator, first);
+		// The length passed here is i, which ends the parent path just before the separator.
+		return ResolvePath(path, i <= 0 ? 0 : i, out value, separator, first);
 	}
 
 	private Expression2 ResolvePath(string path, int length, out Expression2 value, char separator, int start) {
@@ -665,8 +671,8 @@ internal sealed partial class Evaluator2 {
 		Expression2[] savedSlots = this.localSlots;
 		SequenceNode savedObject = this.currentObject;
 		int depth = valueStack.Count;
-		// tile is set here but never saved. The restore below sets it to blockTile again, so after
-		// the block it still points at blockTile.
+		TileWrapper savedTile = this.tile;
+		// tile is saved above and restored after the block.
 		this.tile = blockTile;
 		this.scopes = scope;
 		this.statements = operations;
@@ -681,7 +687,7 @@ internal sealed partial class Evaluator2 {
 		}
 		this.currentObject = blockTile.GetTile();
 		Expression2 ret = handler();
-		this.tile = blockTile;
+		this.tile = savedTile;
 		this.scopes = savedScopes;
 		this.statements = savedStatements;
 		this.rangeStart = savedStart;
@@ -843,6 +849,8 @@ internal sealed partial class Evaluator2 {
 			rangeEnd += node.EndLine;
 			result = RunStatements();
 			this.scopes = savedScopes;
+		} else if (node.Target.HasCatch()) {
+			rangeEnd += node.EndLine;
 		}
 		if (node.Target.HasFinally()) {
 			cursor = rangeEnd;
