@@ -86,7 +86,7 @@ visitor .EndElement (this) ;
 
 /// <summary>
 /// Rebuilds the array from scratch; None leaves it empty. Layout is page reference, fit name, then
-/// zero placeholders: XYZ and FitR get three, the H and V fits one, Fit and FitB none. A null page
+/// zero placeholders: XYZ gets three, FitR four, the H and V fits one, Fit and FitB none. A null page
 /// keeps a reference with no object number set.
 /// </summary>
 public void BuildDestinationArray (StyleRule page , DestinationFit fit) 
@@ -101,8 +101,10 @@ GetArray () .Append (reference) ;
 GetArray () .Append (new NameAtom (fit .ToString ())) ;
 switch (fit) 
 {
-case DestinationFit .XYZ :
 case DestinationFit .FitR :
+GetArray () .Append (new NumberAtom (0)) ;
+goto case DestinationFit .XYZ ;
+case DestinationFit .XYZ :
 GetArray () .Append (new NumberAtom (0)) ;
 GetArray () .Append (new NumberAtom (0)) ;
 GetArray () .Append (new NumberAtom (0)) ;
