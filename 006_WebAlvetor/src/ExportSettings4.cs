@@ -629,7 +629,7 @@ internal sealed partial class ExportSettings4 {
 				List<string> names = new List<string>();
 				List<string> aliases = new List<string>();
 				using (ExportOptions options = new ExportOptions(document, this.GetIncludeHidden(), this.GetEmbedMetadata())) {
-					if (!options.IsSupported()) {
+					if (options.IsSupported()) {
 						options.SetNames(names);
 						options.SetAliases(aliases);
 						ImageGlueHelpers.RunChecked(document.nativeDocument, options.CreateHandle());
