@@ -145,7 +145,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
 						if (position < 0) {
 							position = ~position;
 						}
-						for (; position < count; position++) {
+						for (; position < sortedCount; position++) {
 							target.Delete(indices[position].ToString(format));
 						}
 					}
@@ -940,14 +940,15 @@ internal abstract partial class Expression2 : RegisterOperandBase {
 			/// conversion errors still surface, but it is never loaded.
 			/// </summary>
 			private Expression2 LoadRemote(Evaluator2 evaluator, ref CallArgs args) {
-				if (GetDocument(args.GetTarget()) == null) {
+				DocumentValue owner = GetDocument(args.GetTarget());
+				if (owner == null) {
 					return evaluator.CreateQuotedPairError(true, ManifestStrings.ResolveString(-42053653), ManifestStrings.ResolveString(-42053736));
 				}
 				Expression2 value, error;
 				ScriptObject holder;
 				if (args.GetArgumentCount() <= 0u) {
-					loadStatus = LoadStatus.Failed;
-					byteLength = 0;
+					owner.loadStatus = LoadStatus.Failed;
+					owner.byteLength = 0;
 				} else {
 					error = args.GetArgument(evaluator, 0u, out value);
 					if (error != null) {
@@ -958,25 +959,29 @@ internal abstract partial class Expression2 : RegisterOperandBase {
 					if (error != null) {
 						return error;
 					}
-					document = new XmlDocument();
-					loadStatus = LoadStatus.Failed;
-					byteLength = 0;
+					owner.document = new XmlDocument();
+					owner.loadStatus = LoadStatus.Failed;
+					owner.byteLength = 0;
 				}
-				loaded = true;
-				error = GetProperty(evaluator, this, ManifestStrings.ResolveString(-42053634), out value, out holder);
+				owner.loaded = true;
+				error = owner.GetProperty(evaluator, owner, ManifestStrings.ResolveString(-42053634), out value, out holder);
 				if (error != null) {
 					return error;
 				}
 				FunctionObject handler = value as FunctionObject;
 				if (handler == null) {
-					return null;
+					return evaluator.PushNull();
 				}
-				CallArgs callArgs = new CallArgs(new ArgumentBinding(holder.Parent, this), new ArgumentList(new Expression2[] { BooleanValue2.FromBool(loadStatus == LoadStatus.Ok) }, 0u));
+				CallArgs callArgs = new CallArgs(new ArgumentBinding(holder.Parent, owner), new ArgumentList(new Expression2[] { BooleanValue2.FromBool(owner.loadStatus == LoadStatus.Ok) }, 0u));
 				error = handler.Invoke(evaluator, ref callArgs);
 				if (!evaluator.IsNullValue(error)) {
 					return error;
 				}
-				return evaluator.DiscardValue() ?? error;
+				error = evaluator.DiscardValue() ?? error;
+				if (error != null) {
+					return evaluator.NullToUndefined(error);
+				}
+				return evaluator.PushNull();
 			}
 			private Expression2 ParseXml(Evaluator2 evaluator, ref CallArgs args) {
 				DocumentValue owner = GetDocument(args.GetTarget());
