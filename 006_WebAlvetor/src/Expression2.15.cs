@@ -36,6 +36,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 return evaluator.NullToNaN(error);
             }
             int radix = 10;
+            bool prefixAllowed = true;
             if (argCount > 1U)
             {
                 error = args.GetArgument(evaluator, 1U, out argument);
@@ -49,7 +50,8 @@ internal abstract partial class Expression2 : RegisterOperandBase
                     return evaluator.NullToNaN(error);
                 }
                 // A radix of 0 means the same as an omitted radix (10). The hex and octal prefix
-                // rules below apply only while radix is 10.
+                // rules below apply only when the radix is omitted or 0.
+                prefixAllowed = radix == 0;
                 if (radix == 0)
                 {
                     radix = 10;
@@ -104,7 +106,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 // With the default radix, "0x" switches to hex and "0" followed by 0-7 switches to
                 // octal, so "017" gives 15. Any other character after the zero, such as "08" or
                 // "0z", gives 0 at once.
-                if (radix == 10)
+                if (radix == 10 && prefixAllowed)
                 {
                     if (prefix == 'x' || prefix == 'X')
                     {
@@ -123,7 +125,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                         return evaluator.PushZero();
                     }
                 }
-                else if (radix == 16)
+                else if (radix == 16 && (prefix == 'x' || prefix == 'X'))
                 {
                     if (prefix == 'x' || prefix == 'X')
                     {
@@ -132,6 +134,10 @@ internal abstract partial class Expression2 : RegisterOperandBase
                             return evaluator.PushNaN();
                         }
                     }
+                }
+                else
+                {
+                    index--;
                 }
             }
             // Digits are accumulated in a double, so long inputs never overflow. Above 2^53, low
