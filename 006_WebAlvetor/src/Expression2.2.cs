@@ -662,7 +662,11 @@ partial class Expression2 {
                     if (result==null) {
                         // The value is taken as milliseconds since 1970-01-01 UTC and replaces the
                         // timestamp outright. Nothing is adjusted in local time.
-                        v.timestamp=new DateTime(1970,1,1,0,0,0,DateTimeKind.Utc).AddMilliseconds(epoch);
+                        try {
+                            v.timestamp=new DateTime(1970,1,1,0,0,0,DateTimeKind.Utc).AddMilliseconds(epoch);
+                        } catch {
+                            // In case there is overflow, do nothing
+                        }
                     }
                 }
                 if (a.IsNullValue(result)) return a.PushNumber(v.ToUnixMilliseconds());
