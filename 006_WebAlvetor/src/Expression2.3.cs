@@ -648,7 +648,10 @@ internal abstract partial class Expression2 : RegisterOperandBase {
 
         private bool Contains(double left, double top, double w, double h) {
             if (this.width > 0.0) {
-                if (!(w > 0.0) || !(left >= this.x) || !(left + w <= this.x + this.width) || this.height > 0.0) {
+                if (!(w > 0.0) || !(left >= this.x) || !(left + w <= this.x + this.width)) {
+                    return false;
+                }
+                if (this.height > 0.0) {
                     return h > 0.0 && top >= this.y && top + h <= this.y + this.height;
                 }
                 return !(h > 0.0) && top == this.y;
