@@ -787,17 +787,17 @@ internal abstract partial class Expression2 : RegisterOperandBase
                     error = args.GetArgument(evaluator, 2, out value);
                     // An explicit undefined leaves the caller's default in place instead of
                     // converting it.
-                    if(value != Undefined.Instance)   
+                    if((null == error) && (value != Undefined.Instance))   
                         error = value.ToNumber(evaluator, out angle);
                     if((null != error) || (count <= 3))
                         return error;
                     error = args.GetArgument(evaluator, 3, out value);
-                    if(value != Undefined.Instance)   
+                    if((null == error) && (value != Undefined.Instance))   
                         error = value.ToNumber(evaluator, out offsetX);
                     if((null != error) || (count <= 4))
                         return error;
                     error = args.GetArgument(evaluator, 4, out value);
-                    if(value != Undefined.Instance)   
+                    if((null == error) && (value != Undefined.Instance))   
                         error = value.ToNumber(evaluator, out offsetY);
                     return error;
                 }
