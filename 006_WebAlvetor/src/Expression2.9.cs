@@ -110,11 +110,14 @@ abstract partial class Expression2 : RegisterOperandBase {
 				m_scale*=m_scale;
 				double m_tmpX = m_Arg.X*m_Arg.X;
 				double m_tmpY = m_Arg.Y*m_Arg.Y;
-				// Rescales the vector in place so its length equals the argument, keeping the
-				// ratio of the squared components. For (3,4) with a scale of 10: tmpX=9, tmpY=16,
-				// X=sqrt(9*100/25)=6 and Y=sqrt(16*100/25)=8.
-				m_Arg.X = Math.Sqrt( m_tmpX * m_scale / (m_tmpX+m_tmpY) );
-				m_Arg.Y = Math.Sqrt( m_tmpY * m_scale / (m_tmpX+m_tmpY) );
+				// Rescales the vector in place so its length equals the argument, keeping its
+				// direction. For (3,4) with a scale of 10: tmpX=9, tmpY=16, the factor is
+				// sqrt(100/25)=2, so X=6 and Y=8. A zero vector is left as it is.
+				if (m_tmpX+m_tmpY>0) {
+					double m_factor = Math.Sqrt( m_scale / (m_tmpX+m_tmpY) );
+					m_Arg.X *= m_factor;
+					m_Arg.Y *= m_factor;
+				}
 				// The result is left in the target itself, so the script receives null rather than
 				// a new vector.
 				return m_Interpreter.PushNull();
