@@ -20,9 +20,9 @@ internal abstract partial class Expression2
                 Expression2 value;
                 error = args.GetArgument(evaluator, index, out value);
                 // When GetArgument fails, value may not hold a usable result, so the error it
-                // returned is not the only guard. The loop condition also ends iteration on that
-                // error.
-                if (value != Undefined.Instance)
+                // returned is checked before converting value. The loop condition also ends
+                // iteration on that error.
+                if (error == null && value != Undefined.Instance)
                 {
                     error = value.ToNumber(evaluator, out values[index]);
                 }
@@ -342,7 +342,7 @@ internal abstract partial class Expression2
                     Expression2 error = args.GetArgument(evaluator, index, out value);
                     // An undefined argument leaves that field at its default. Any conversion error
                     // stops processing, and earlier fields keep the values already set.
-                    if (value != Undefined.Instance)
+                    if (error == null && value != Undefined.Instance)
                     {
                         double number;
                         int whole;
@@ -405,7 +405,7 @@ internal abstract partial class Expression2
                 {
                     Expression2 value;
                     Expression2 error = args.GetArgument(evaluator, index, out value);
-                    if (value != Undefined.Instance)
+                    if (error == null && value != Undefined.Instance)
                     {
                         double number;
                         uint color;
@@ -537,7 +537,7 @@ internal abstract partial class Expression2
                 {
                     Expression2 value;
                     Expression2 error = args.GetArgument(evaluator, index, out value);
-                    if (value != Undefined.Instance)
+                    if (error == null && value != Undefined.Instance)
                     {
                         double number;
                         uint color;
@@ -645,7 +645,7 @@ internal abstract partial class Expression2
                 {
                     Expression2 value;
                     Expression2 error = args.GetArgument(evaluator, index, out value);
-                    if (value != Undefined.Instance)
+                    if (error == null && value != Undefined.Instance)
                     {
                         double number;
                         uint color;
