@@ -253,10 +253,9 @@ internal abstract partial class Expression2 : RegisterOperandBase
         }
 
         /// <summary>
-        /// Math.Round with one argument uses banker's rounding (ToEven), so 2.5 rounds to 2 and 3.5
-        /// rounds to 4.
+        /// Halfway values round up toward +Infinity, so 2.5 rounds to 3 and -2.5 rounds to -2.
         /// </summary>
-        private Expression2 Round(Evaluator2 evaluator, ref CallArgs args) => ApplyUnary(evaluator, ref args, Math.Round);
+        private Expression2 Round(Evaluator2 evaluator, ref CallArgs args) => ApplyUnary(evaluator, ref args, value => { double floor = Math.Floor(value); return value - floor >= 0.5 ? floor + 1d : floor; });
 
         private Expression2 Sin(Evaluator2 evaluator, ref CallArgs args) => ApplyUnary(evaluator, ref args, Math.Sin);
 
