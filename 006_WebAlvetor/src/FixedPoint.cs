@@ -63,7 +63,8 @@ internal partial struct FixedPoint {
         if (!(value>=new decimal(128))) {
             // Decimal has no NaN, so anything not above -128 is saturated.
             if (!(value>new decimal(-128))) return Int16.MinValue;
-            return (Int16)Math.Round(value*(Int16)256);
+            decimal scaled = Math.Round(value*(Int16)256);
+            return scaled>Int16.MaxValue ? Int16.MaxValue : (Int16)scaled;
         }
         return Int16.MaxValue;
     }
