@@ -91,7 +91,7 @@ internal partial struct FixedPoint3 {
 			}
 			// Adding 0.5 before truncation rounds to nearest: 1.2 becomes 307.7 and is stored as
 			// 307.
-			return (ushort)(value * 256f + 0.5);
+			return (ushort)System.Math.Min(value * 256f + 0.5, 65535.0);
 		}
 		return 65535;
 	}
@@ -101,7 +101,7 @@ internal partial struct FixedPoint3 {
 			if (!(value > 0.0)) {
 				return 0;
 			}
-			return (ushort)(value * 256.0 + 0.5);
+			return (ushort)System.Math.Min(value * 256.0 + 0.5, 65535.0);
 		}
 		return 65535;
 	}
@@ -113,7 +113,7 @@ internal partial struct FixedPoint3 {
 			}
 			// The decimal built here is 0.5 (five with scale one), giving the same rounding as the
 			// float and double versions.
-			return (ushort)(value * new decimal(256) + new decimal(5, 0, 0, isNegative: false, 1));
+			return (ushort)System.Math.Min(value * new decimal(256) + new decimal(5, 0, 0, isNegative: false, 1), new decimal(65535));
 		}
 		return 65535;
 	}
