@@ -169,10 +169,10 @@ sealed class FontBuilder
         AffineTransform transform = new AffineTransform(1d / GetSettings().Right, 0d, 0d, 1d / GetSettings().Top, 0d, 0d);
 
         string content = ManifestStrings.ResolveString(-42385395) +
-                         GetSettings().Left + ManifestStrings.ResolveString(-42056028) +
-                         GetSettings().Bottom + ManifestStrings.ResolveString(-42056028) +
-                         GetSettings().Right + ManifestStrings.ResolveString(-42056028) +
-                         GetSettings().Top + ManifestStrings.ResolveString(-42045824) +
+                         GetSettings().Left.ToString(CultureInfo.InvariantCulture) + ManifestStrings.ResolveString(-42056028) +
+                         GetSettings().Bottom.ToString(CultureInfo.InvariantCulture) + ManifestStrings.ResolveString(-42056028) +
+                         GetSettings().Right.ToString(CultureInfo.InvariantCulture) + ManifestStrings.ResolveString(-42056028) +
+                         GetSettings().Top.ToString(CultureInfo.InvariantCulture) + ManifestStrings.ResolveString(-42045824) +
                          ManifestStrings.ResolveString(-42385293) +
                          transform +
                          ManifestStrings.ResolveString(-42385339) +
@@ -209,11 +209,11 @@ sealed class FontBuilder
 
             if (compact)
             {
-                charProc.SetData(Encoding.ASCII.GetBytes(width + ManifestStrings.ResolveString(-42385111) + entry.GetResourceName() + ManifestStrings.ResolveString(-42216876)));
+                charProc.SetData(Encoding.ASCII.GetBytes(width.ToString(CultureInfo.InvariantCulture) + ManifestStrings.ResolveString(-42385111) + entry.GetResourceName() + ManifestStrings.ResolveString(-42216876)));
             }
             else
             {
-                charProc.SetData(Encoding.ASCII.GetBytes(width + ManifestStrings.ResolveString(-42385093) + bounds.Left + ManifestStrings.ResolveString(-42056028) + bounds.Bottom + ManifestStrings.ResolveString(-42056028) + bounds.Right + ManifestStrings.ResolveString(-42056028) + bounds.Top + ManifestStrings.ResolveString(-42385103) + entry.GetResourceName() + ManifestStrings.ResolveString(-42216876)));
+                charProc.SetData(Encoding.ASCII.GetBytes(width.ToString(CultureInfo.InvariantCulture) + ManifestStrings.ResolveString(-42385093) + bounds.Left.ToString(CultureInfo.InvariantCulture) + ManifestStrings.ResolveString(-42056028) + bounds.Bottom.ToString(CultureInfo.InvariantCulture) + ManifestStrings.ResolveString(-42056028) + bounds.Right.ToString(CultureInfo.InvariantCulture) + ManifestStrings.ResolveString(-42056028) + bounds.Top.ToString(CultureInfo.InvariantCulture) + ManifestStrings.ResolveString(-42385103) + entry.GetResourceName() + ManifestStrings.ResolveString(-42216876)));
             }
 
             charProcs[entry.GetResourceName()] = new ReferenceAtom2(charProc);
@@ -309,9 +309,9 @@ sealed class FontBuilder
         }
 
         /// <summary>
-        /// The name comes from UnicodeValue, so every page without a bookmark gets the same name,
-        /// and their char procs and resource entries overwrite one another.
+        /// The name comes from the character code, so each glyph with its own code gets its own
+        /// name, and their char procs and resource entries stay separate.
         /// </summary>
-        public string GetResourceName() => ManifestStrings.ResolveString(-42037682) + UnicodeValue.ToString(ManifestStrings.ResolveString(-42070997));
+        public string GetResourceName() => ManifestStrings.ResolveString(-42037682) + ((int)Code).ToString(ManifestStrings.ResolveString(-42070997));
     }
 }
