@@ -55,9 +55,9 @@ internal sealed class FontResolver
             // Unicode when no predefined encoding covers the text.
             bool flag = false;
             TextEncoding encoding = TextEncoding.Unicode;
-            // Both passes always run, and the inner break only leaves the encoding list. A match
-            // in the extended pass therefore replaces one found in the plain pass.
-            for (int i = 0; i < 2; i++)
+            // The extended pass runs only when the plain pass found no match, so a plain match
+            // is kept.
+            for (int i = 0; i < 2 && encoding == TextEncoding.Unicode; i++)
             {
                 TextEncoding[] array2 = new TextEncoding[5]
                 {
@@ -77,8 +77,7 @@ internal sealed class FontResolver
                     }
                 }
             }
-            // Only text covered by plain Latin gets the standard font, and only that font is added
-            // to the cache.
+            // Only text covered by plain Latin gets the standard font, which is added to the cache.
             if (encoding == TextEncoding.Latin && !flag)
             {
                 int num = document.__na8a6d4a754df978ad9bda845(ManifestStrings.ResolveString(-42065746), encoding, false);
@@ -87,14 +86,16 @@ internal sealed class FontResolver
                 return font;
             }
             // Otherwise the first installed font with a glyph for every character is embedded,
-            // using the Unicode path when no predefined encoding matched. The result is not added
-            // to the cache.
+            // using the Unicode path when no predefined encoding matched. The result is added to
+            // the cache.
             foreach (InstalledFont item4 in InstalledFont.GetInstalledFonts())
             {
                 if (CoversText(item4, text))
                 {
                     int index = ((encoding == TextEncoding.Unicode) ? document.__n3a7fe5f90b1eb6f4a991a02b(item4.PostScriptName, encoding, false, true) : document.__na8a6d4a754df978ad9bda845(item4.PostScriptName, encoding, false));
-                    return (FontObject)document.IndirectObjectStore[index];
+                    FontObject embedded = (FontObject)document.IndirectObjectStore[index];
+                    fonts.Add(embedded);
+                    return embedded;
                 }
             }
             // Null when no installed font can show every character.
