@@ -720,12 +720,16 @@ using WebAlvetor.IG.Elements;
             GroupElement12 acroForm = catalog.GetAcroForm();
             ArrayElement<CompositeElement5> siblings = parent != null ? parent.GetKids() : acroForm.GetFieldArray();
             var groups = new Dictionary<string, List<CompositeElement5>>();
-            // A null caption would throw as a dictionary key here.
+            // Siblings without a caption are skipped, since a null caption cannot be a dictionary key.
             foreach (CompositeElement5 sibling in siblings)
             {
                 if (sibling != null)
                 {
                     string caption = sibling.GetCaption();
+                    if (caption == null)
+                    {
+                        continue;
+                    }
                     if (!groups.ContainsKey(caption))
                     {
                         groups[caption] = new List<CompositeElement5>();
