@@ -27,7 +27,7 @@ internal sealed partial class FormElement2 : ColorSpaceElement2 {
 
 	public override ElementFlags GetKeyKind(string key) {
 		ElementFlags kind = base.GetKeyKind(key);
-		if(kind != ElementFlags.Invalid) { return kind; }
+		if((kind != ElementFlags.Invalid) && (kind != default(ElementFlags))) { return kind; }
 		// Any key not known to the base class is treated as an array.
 		return ElementFlags.Array;
 	}
@@ -82,8 +82,9 @@ internal sealed partial class FormElement2 : ColorSpaceElement2 {
 	public void SetNames(IList<string>? values) {
 		// A missing names slot is replaced with an empty array, and the values are then copied
 		// into it.
-		if((names == null) && (GetNames() == null)) {
+		if(GetArray()[1] == null) {
 			GetArray()[1] = new ArrayAtom();
+			names = null;
 		}
 
 		if(GetNames() == null) { return; }
