@@ -456,7 +456,7 @@ internal sealed class GeckoRuntime {
 						if(xulDir == null)
 							throw IGException.Create(ManifestStrings.ResolveString(-42183453));
 
-						assemblyFolder = Utilities.EscapeArgument(assemblyFolder, false);
+						string assemblyArg = Utilities.EscapeArgument(assemblyFolder, false);
 
 						string tpname, rtname;
 						tpname = typeof(GeckoWorker).Namespace;
@@ -480,7 +480,7 @@ internal sealed class GeckoRuntime {
 
 						string runtimeDir = Utilities.EscapeArgument(RuntimeEnvironment.GetRuntimeDirectory(), false);
 						string assemblyName = Utilities.EscapeArgument(Assembly.GetAssembly(typeof(GeckoRuntime)).FullName, false);
-						rtname = ManifestStrings.ResolveString(-42183412) + IntPtr.Size.ToString() + ManifestStrings.ResolveString(-42056028) + runtimeDir + ManifestStrings.ResolveString(-42056028) + assemblyFolder + ManifestStrings.ResolveString(-42056028) + assemblyName + ManifestStrings.ResolveString(-42056028) + tpname;
+						rtname = ManifestStrings.ResolveString(-42183412) + IntPtr.Size.ToString() + ManifestStrings.ResolveString(-42056028) + runtimeDir + ManifestStrings.ResolveString(-42056028) + assemblyArg + ManifestStrings.ResolveString(-42056028) + assemblyName + ManifestStrings.ResolveString(-42056028) + tpname;
 
 						launchSpec = new GeckoLaunchSpec(xulDir, rtname);
 					}
