@@ -109,7 +109,7 @@ internal abstract class GeometryOperation : System.IDisposable
         // Rebuilds the matrix when there is no path or the parent has skew terms, or when its
         // diagonal differs from the target. Unscaled mode needs exactly 1 and ±1; scaled mode
         // needs only positive X and a Y sign matching Mirrored.
-        if (codec.IsEmpty(path) || ParentTransform != null && (ParentTransform.M12 != 0 || ParentTransform.M21 != 0) || (unscaled ? ParentTransform.M11 != 1 || !(ParentTransform.M22 == (Mirrored ? -1 : 1)) : !(ParentTransform.M11 > 0) || !(Mirrored ? ParentTransform.M22 < 0 : ParentTransform.M22 > 0)))
+        if (codec.IsEmpty(path) || ParentTransform != null && (ParentTransform.M12 != 0 || ParentTransform.M21 != 0 || (unscaled ? ParentTransform.M11 != 1 || !(ParentTransform.M22 == (Mirrored ? -1 : 1)) : !(ParentTransform.M11 > 0) || !(Mirrored ? ParentTransform.M22 < 0 : ParentTransform.M22 > 0))))
         {
             AffineMatrix3 pathTransform = null;
             result = ParentTransform ?? new AffineMatrix3();
