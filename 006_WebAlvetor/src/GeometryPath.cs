@@ -725,7 +725,7 @@ internal sealed partial class GeometryPath : IStateStack<int>
 		// After reversing, each figure's Close flag must move from its old last verb to its new
 		// last verb; the loop below walks figure by figure, clears Close and Marked, and restores
 		// Close at the end.
-		Verbs.Reverse(1, Points.Count);
+		Verbs.Reverse(1, Points.Count - 1);
 		int position = 1;
 		while (position < Points.Count)
 		{
@@ -1181,8 +1181,8 @@ internal sealed partial class GeometryPath : IStateStack<int>
 			}
 		}
 		center = new Point2D((from.X + to.X) / 2d - factor * dy, (from.Y + to.Y) / 2d + factor * dx);
-		startAngle = Math.Atan2(from.Y / radiusY - center.X, from.X / radiusX - center.Y);
-		endAngle = Math.Atan2(to.Y / radiusY - center.X, to.X / radiusX - center.Y);
+		startAngle = Math.Atan2(from.Y / radiusY - center.Y, from.X / radiusX - center.X);
+		endAngle = Math.Atan2(to.Y / radiusY - center.Y, to.X / radiusX - center.X);
 		// If the angle order disagrees with the sweep direction, one angle is shifted by 2π so
 		// that the arc runs the requested way.
 		if (((flags & ArcFlags.Sweep) != 0) != (startAngle <= endAngle))
@@ -1393,9 +1393,18 @@ internal sealed partial class GeometryPath : IStateStack<int>
 
 		// The closing segment ends with the same tangent (ccp2) that started the figure, so the
 		// joint is smooth.
-		temp.XAxis.X = next.X - ccp2x;
-		temp.XAxis.Y = next.Y - ccp2y;
+		Point2D first = pointSequence[0];
+		xDist = smoothness * (first.X - current.X) / 6.0;
+		yDist = smoothness * (first.Y - current.Y) / 6.0;
+		temp.XAxis.X = next.X - xDist;
+		temp.XAxis.Y = next.Y - yDist;
 		temp.YAxis = next;
+		path.TryMerge(ref context, ref temp);
+		temp.Origin.X = next.X + xDist;
+		temp.Origin.Y = next.Y + yDist;
+		temp.XAxis.X = first.X - ccp2x;
+		temp.XAxis.Y = first.Y - ccp2y;
+		temp.YAxis = first;
 		if (doClose)
 		{
 			path.TryReplace(ref context, ref temp);
