@@ -89,10 +89,9 @@ internal sealed class GlyphState :ObjectCloner {
 	
 	/// <summary>
 	/// Transform, Outline and Glyphs are copied so they are not shared with this instance, while
-	/// the rest are copied by assignment. The copy is built from this instance; source is not read.
+	/// the rest are copied by assignment. The copy is written into the given state.
 	/// </summary>
-	public void Duplicate(GlyphState source){
-		GlyphState copy = new GlyphState();
+	public void Duplicate(GlyphState copy){
 		copy.Font = Font;
 		copy.Brush = Brush;
 		copy.Transform = (Transform != null)?Transform.ftu():null;
