@@ -61,10 +61,12 @@ internal sealed class GradientBrush5 : Brush
 	}
 
 	/// <summary>
-	/// The clone shares the same root node, so setting a colour on either brush changes both.
+	/// The clone has its own root node, so setting a colour on one brush does not change the other.
 	/// </summary>
 	public override Brush Clone()
 	{
-		return new GradientBrush5 { _root = _root };
+		GradientBrush5 clone = new GradientBrush5();
+		GetRootNode().CopyTo(clone.GetRootNode());
+		return clone;
 	}
 }
