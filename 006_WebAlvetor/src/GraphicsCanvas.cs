@@ -462,7 +462,7 @@ internal sealed class GraphicsCanvas : IGraphicsContext<HandleHolder>, IDisposab
         {
             if (relative)
             {
-                renderState.GetPageRef().Offset(ref clip.Descriptor, offsetX, double.IsNaN(flipHeight) ?
+                renderState.GetPageRef().Offset(ref clipSnapshot, offsetX, double.IsNaN(flipHeight) ?
                     offsetY : 0d);
                 return;
             }
@@ -1448,9 +1448,9 @@ internal sealed class GraphicsCanvas : IGraphicsContext<HandleHolder>, IDisposab
                 }
                 else if (relative)
                 {
-                    // For relative strokes, the width is the square root of the absolute
-                    // determinant. A scale of 2 by 8 gives a width of 4.
-                    width = Math.Sqrt(Math.Abs(pen.Stroker.Determinant()));
+                    // For relative strokes, the width scale is the square root of the absolute
+                    // determinant. A scale of 2 by 8 gives a factor of 4.
+                    width = canvasBuilder.QuantizeValue(Math.Sqrt(Math.Abs(pen.Stroker.Determinant())) * pen.Width);
                 }
                 else
                 {
@@ -1820,7 +1820,7 @@ internal sealed class GraphicsCanvas : IGraphicsContext<HandleHolder>, IDisposab
         pendingTransform = deviceTransform;
         transformDirty = false;
         surface.CloseCurrentObject();
-        if (canvasBuilder.IsNearZero(background.Opacity))
+        if (!canvasBuilder.IsNearZero(background.Opacity))
         {
             StyleFilter filter = new StyleFilter();
             filter.Style = background;
