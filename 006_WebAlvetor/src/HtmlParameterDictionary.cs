@@ -299,9 +299,9 @@ internal sealed partial class HtmlParameterDictionary :
     [Category("Settings")]
     [Description("Adds the specified key and value to the dictionary.")]
     public void Add (string key, HtmlParameter value) {
-        // On an empty table inner may still hold a Removed entry under this key. In that case
-        // inner.Add throws a duplicate-key error even though the key counts as absent.
-        if (Count <= 0) {
+        // Only when inner holds no entry at all, not even a Removed one, can the key go straight
+        // in without a lookup.
+        if (inner.Count <= 0) {
             inner.Add(key, new(value));
             return;
         }
