@@ -228,7 +228,7 @@ internal sealed partial class ImageElement2 : FormField2
 				visitor.ProcessOperator(format);
 			}
 			visitor.Visit(ManifestStrings.ResolveString(-42018299));
-			GetImageMask();
+			bool? imageMask = GetImageMask();
 			visitor.Visit(ManifestStrings.ResolveString(-42045443));
 			Element element = sdo();
 			// Only atomic double arrays are read element by element here; any other element is
@@ -354,13 +354,13 @@ internal sealed partial class ImageElement2 : FormField2
 			CompressionMethod compression = (GetParent2().GetOwningDocument() as StreamObject).CompressionType;
 			// Bit depth may be left out only when the image is mask-like or JPX compressed;
 			// otherwise a missing value opens a block.
-			if (!bitsPerComponent.HasValue && element == null && compression != CompressionMethod.Jpx)
+			if (!bitsPerComponent.HasValue && imageMask != true && compression != CompressionMethod.Jpx)
 			{
 				visitor.BeginBlock();
 			}
 			// CCITT, JBIG2 and the mask-like case expect a depth of 1; for example a stored 8 is
 			// reported as "8", and a missing value as "0".
-			if (compression == CompressionMethod.Ccitt || compression == CompressionMethod.Jbig2 || element != null)
+			if (compression == CompressionMethod.Ccitt || compression == CompressionMethod.Jbig2 || imageMask == true)
 			{
 				if (bitsPerComponent.GetValueOrDefault() != 1)
 				{
