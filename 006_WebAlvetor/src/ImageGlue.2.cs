@@ -269,8 +269,10 @@ internal static class ImageLoader {
                         if (next == 0) {
                             break;
                         }
-                        current = next;
-                        parent = store.ReadIndex(current, ManifestStrings.ResolveString(-42299613));
+                        parent = store.ReadIndex(next, ManifestStrings.ResolveString(-42299613));
+                        if (parent == root) {
+                            current = next;
+                        }
                     } while (parent == root);
                     if (current != last) {
                         store.SetValue(root, ManifestStrings.ResolveString(-42299693), current);
