@@ -261,7 +261,7 @@ internal sealed class CharKeyedDictionaryView<TDictionary, TKey, TValue> : IDict
     }
     /// <summary>
     /// This adapter exposes a KeyValuePair iterator through IDictionaryEnumerator. Current returns
-    /// the boxed pair, not a DictionaryEntry.
+    /// the boxed DictionaryEntry.
     /// </summary>
     private sealed class DictionaryEntryEnumerator : IDictionaryEnumerator, IEnumerator {
         private IEnumerator<KeyValuePair<char, TValue>> inner;
@@ -270,7 +270,7 @@ internal sealed class CharKeyedDictionaryView<TDictionary, TKey, TValue> : IDict
         }
         public object Current {
             get {
-                return inner.Current;
+                return Entry;
             }
         }
         public object Key {
@@ -427,7 +427,9 @@ internal partial class Bookmark : IndirectObject, System.Collections.Generic.ILi
     [Category("Settings")]
     [Description("The parent of this bookmark.")]
     public virtual Bookmark Parent {
-        get;
+        get {
+            return parentBookmark;
+        }
     }
     [Category("Settings")]
     [Description("The destination Page associated with this bookmark.")]
@@ -544,6 +546,7 @@ internal partial class Bookmark : IndirectObject, System.Collections.Generic.ILi
         Array.Copy(children, 0, items, 0, children.Length);
         items[children.Length] = bookmark;
         children = items;
+        bookmark.parentBookmark = this;
         NativeBridge.SetPropInt32(LookupKeys3.LookupKey036, 0, bookmark.ObjectId);
         GC.KeepAlive(this);
     }
