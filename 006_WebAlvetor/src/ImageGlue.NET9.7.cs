@@ -210,9 +210,9 @@ internal sealed partial class GraphicElement2 : WebAlvetor.IG.Elements.Element {
 			visitor.Enter(ManifestStrings.ResolveString(-42024726));
 			{
 				var bounds = GetBounds();
-				// Bounds, minimum width, maximum width and bottom are required only while the
-				// entry is disabled; once SetIsEnabled(true) is called, their absence opens no
-				// block.
+				// Bounds, minimum width, maximum width, top and bottom are required only while
+				// the entry is disabled; once SetIsEnabled(true) is called, their absence opens
+				// no block.
 				if (bounds == null && !GetIsEnabled()) {
 					visitor.BeginBlock();
 				}
@@ -235,7 +235,9 @@ internal sealed partial class GraphicElement2 : WebAlvetor.IG.Elements.Element {
 			visitor.Enter(ManifestStrings.ResolveString(-42024529));
 			GetLeft();
 			visitor.Enter(ManifestStrings.ResolveString(-42024763));
-			GetTop();
+			if (!GetTop().HasValue && !GetIsEnabled()) {
+				visitor.BeginBlock();
+			}
 			visitor.Enter(ManifestStrings.ResolveString(-42024519));
 			GetRight();
 			visitor.Enter(ManifestStrings.ResolveString(-42024747));
