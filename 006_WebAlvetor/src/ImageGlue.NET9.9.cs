@@ -191,7 +191,10 @@ internal sealed class FieldCollection : System.Collections.Generic.IList<FormFie
 		for (int m = 0; m < i; m++) {
 			// If two entries share a partial name, the later index wins, so a name lookup returns
 			// the last match.
-			FieldIndexByName[this[m].PartialName] = m;
+			FormField3 n = GetField(m, b);
+			if (n != null) {
+				FieldIndexByName[n.PartialName] = m;
+			}
 		}
 
 		if (FieldIndexByName.TryGetValue(a, out e)) {
