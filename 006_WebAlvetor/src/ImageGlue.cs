@@ -443,9 +443,9 @@ internal sealed partial class TextOnPathLayout
         double result = 0d;
         if (GetPoints() != null)
         {
-            // end is clamped to Count, yet the loop reads index end. An end equal to Count would
-            // read past the list.
-            end = Math.Min(end, GetPoints().Count);
+            // end is clamped to the last index, since the loop reads index end. An end equal to
+            // Count, returned when the path ran out, measures up to the last point.
+            end = Math.Min(end, GetPoints().Count - 1);
             for (int i = start + 1; i <= end; i++)
             {
                 result += GetPoints()[i - 1].DistanceTo(GetPoints()[i]);
@@ -527,9 +527,9 @@ internal sealed partial class TextOnPathLayout
             // covers -90°..90°, so the next step adds π for leftward travel.
             angle = Math.Atan(-v / h);
         }
-        // This adds a half turn when travel runs against increasing x, so the glyph faces along
-        // the direction of travel.
-        if ((direction == PathDirection.Forward && h < 0d) || (direction == PathDirection.Backward && h > 0d))
+        // This adds a half turn to an Atan angle when travel runs against increasing x, so the
+        // glyph faces along the direction of travel.
+        if ((h >= 0.01 || h <= -0.01) && ((direction == PathDirection.Forward && h < 0d) || (direction == PathDirection.Backward && h > 0d)))
         {
             angle += Math.PI;
         }
