@@ -1004,9 +1004,8 @@ internal static partial class ImageGlueHelpers {
     }
 
     public static bool IsEpsFile(byte[] data) {
-        // The fixed-byte test reads four bytes without a length check, so input shorter than that
-        // throws.
-        return Utilities.StartsWithBytes(data, ManifestStrings.ResolveString(-42430670)) || data[0] == 0xC5 && data[1] == 0xD0 && data[2] == 0xD3 && data[3] == 0xC6;
+        // The fixed-byte test reads four bytes, so input shorter than that does not match it.
+        return Utilities.StartsWithBytes(data, ManifestStrings.ResolveString(-42430670)) || data.Length >= 4 && data[0] == 0xC5 && data[1] == 0xD0 && data[2] == 0xD3 && data[3] == 0xC6;
     }
 
     public static bool IsPdfFile(byte[] data) {
@@ -1483,8 +1482,9 @@ internal static partial class ImageGlueHelpers {
             if (drawCount > 1 && (pixMap.SoftMask != null || pixMap.ImageMask != null || pixMap.Matte != null)) {
                 return null;
             }
-            // Mapping the unit square's corners must give an axis-aligned rectangle; any rotation
-            // or skew leaves a corner off the min/max edges and is rejected.
+            // Mapping the unit square's corners must give an axis-aligned rectangle; a skew or a
+            // rotation other than a quarter turn leaves a corner off the min/max edges and is
+            // rejected.
             PointD2[] corners = drawTransform.TransformPoints(new PointD2[] { new PointD2(0d, 0d), new PointD2(1d, 0d), new PointD2(1d, 1d) });
             double left = Math.Min(Math.Min(corners[0].X, corners[1].X), corners[2].X);
             double right = Math.Max(Math.Max(corners[0].X, corners[1].X), corners[2].X);
@@ -1498,8 +1498,13 @@ internal static partial class ImageGlueHelpers {
                     return null;
                 }
             }
-            // Without allowFlip, a mirror on either axis is rejected.
+            // Without allowFlip, a mirror on either axis is rejected, and so is a quarter turn,
+            // which passes that test: the square's bottom edge must stay horizontal and its right
+            // edge vertical.
             if (!allowFlip) {
+                if (corners[0].Y != corners[1].Y || corners[1].X != corners[2].X) {
+                    return null;
+                }
                 if (corners[0].X > corners[1].X) {
                     return null;
                 }
