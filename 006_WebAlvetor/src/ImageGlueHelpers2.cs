@@ -364,8 +364,9 @@ internal static partial class ImageGlueHelpers2 {
       // If the skip total d+e covers all the data, the result is an empty array rather than null.
       if (size<=skip || data==IntPtr.Zero) return new byte[0];
       byte[] result = new byte[size-skip];
-      // The copy length is size minus both skips; d is passed as the offset argument of CopyArray.
-      NativeInterop.CopyArray(data, result, d,size-skip);
+      // The copy length is size minus both skips; the source is advanced by d and the copy starts
+      // at the beginning of result.
+      NativeInterop.CopyArray(IntPtr.Add(data, d), result, 0,size-skip);
       return result;
     } catch (IGException) {
       throw;
@@ -567,7 +568,7 @@ internal static partial class ImageGlueHelpers2 {
   public static bool IsFlagEnabled(NativeThingHandle t) {
     if (!HasNullFilter(t)) return false;
     string value = t.GetStringAttribute(ManifestStrings.ResolveString(-42242425),null);
-    if (value.Length>0) {
+    if (value!=null && value.Length>0) {
       if (value.EndsWith(ManifestStrings.ResolveString(-42072751), StringComparison.InvariantCulture)) return false;
       if (value.EndsWith(ManifestStrings.ResolveString(-42073366), StringComparison.InvariantCulture)) return true;
     }
