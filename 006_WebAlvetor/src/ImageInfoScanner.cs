@@ -430,7 +430,11 @@ sealed internal class ImageInfoScanner : ContentInterpreter2
             LookupKind.XObject,
             rgs
             );
-        // rg is not checked for null here, unlike the pattern lookup.
+        // A name that does not resolve is skipped, as with the pattern lookup.
+        if( rg == null )
+        {
+            return;
+        }
         FormXObject rgo = rg.GetContext() as FormXObject;
         PixMap rgp = rg.GetContext() as PixMap;
         if( rgo != null )
