@@ -33,9 +33,9 @@ sealed partial class ImageLoader2 : System.IDisposable
     this.settings.ParseDirectives(directives);
     if (stream != null)
     {
-      byte[] buffer = new byte[stream.Length];
-      stream.Read(buffer, 0, buffer.Length);
-      this.LoadFrom(source, buffer);
+      System.IO.MemoryStream buffer = new System.IO.MemoryStream();
+      stream.CopyTo(buffer);
+      this.LoadFrom(source, buffer.ToArray());
       return;
     }
     if (data != null)
@@ -90,9 +90,9 @@ sealed partial class ImageLoader2 : System.IDisposable
   {
     if (stream == null)
       throw WebAlvetor.ImageGlue6.IGException.Create(ManifestStrings.ResolveString(-42396524));
-    byte[] buffer = new byte[stream.Length];
-    stream.Read(buffer, 0, buffer.Length);
-    this.LoadFrom(hint, buffer);
+    System.IO.MemoryStream buffer = new System.IO.MemoryStream();
+    stream.CopyTo(buffer);
+    this.LoadFrom(hint, buffer.ToArray());
   }
 
   public void Dispose()
@@ -240,7 +240,7 @@ sealed partial class ImageLoader2 : System.IDisposable
     // extension gets TIFF, PhotoShop and ImageMagick, and then also falls through to the
     // configured list.
     bool flag = this.PrefersNativeTiff();
-    string lower = System.IO.Path.GetExtension(source).ToLowerInvariant();
+    string lower = (System.IO.Path.GetExtension(source) ?? string.Empty).ToLowerInvariant();
     candidates = new System.Collections.Generic.List<ImageLoader2.ModuleType>();
     if (this.GetModuleTypes().Count == 0)
     {
@@ -369,6 +369,7 @@ sealed partial class ImageLoader2 : System.IDisposable
   /// </summary>
   private void LoadFrom(string source, byte[] data)
   {
+    this.Dispose();
     bool? nullable = new bool?();
     foreach (ImageLoader2.ModuleType ModuleType in this.GetCandidateModules(source, data))
     {
@@ -439,7 +440,8 @@ sealed partial class ImageLoader2 : System.IDisposable
         // Byte input has no file name, so the hint is turned into the extension or page label that
         // the decoder uses. The marker is prepended when it is missing, matching the form built in
         // GetCandidateModules.
-        this.SetExtensionFromHint(source.Contains(ManifestStrings.ResolveString(-42046708)) ? source : ManifestStrings.ResolveString(-42046708) + source);
+        if (source != null)
+          this.SetExtensionFromHint(source.Contains(ManifestStrings.ResolveString(-42046708)) ? source : ManifestStrings.ResolveString(-42046708) + source);
         this.image = ManagedImage.OpenBytes(data, this.options);
       }
       if (this.image == null)
