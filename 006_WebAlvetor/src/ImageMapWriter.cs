@@ -82,8 +82,8 @@ internal sealed class ImageMapWriter<T0,T1>:IMarkupHost,ChangeInfo,IDisposable
 		xmlWriter.WriteFullEndElement();
 		xmlWriter.WriteFullEndElement();
 
-		scriptWriter.Close();
-		styleWriter.Close();
+		if (scriptWriter!=null) scriptWriter.Close();
+		if (styleWriter!=null) styleWriter.Close();
 		xmlWriter.Close();
 		ReleaseResources();
 	}
@@ -689,11 +689,17 @@ internal sealed class ImageMapWriter<T0,T1>:IMarkupHost,ChangeInfo,IDisposable
 	}
 
 	private string GetStylesheetName() {
-		return (title==ManifestStrings.ResolveString(-42294384) ? ManifestStrings.ResolveString(-42294279) : title)+ManifestStrings.ResolveString(-42294324);
+		return (title==ManifestStrings.ResolveString(-42294384) ? ManifestStrings.ResolveString(-42294279) : ToFileName(title))+ManifestStrings.ResolveString(-42294324);
+	}
+
+	private static string ToFileName(string a) {
+		if (a==null) return a;
+		foreach (char c in Path.GetInvalidFileNameChars()) a=a.Replace(c,'_');
+		return a.Replace(Path.DirectorySeparatorChar,'_').Replace(Path.AltDirectorySeparatorChar,'_');
 	}
 
 	private string GetScriptName() {
-		return (title==ManifestStrings.ResolveString(-42294384) ? ManifestStrings.ResolveString(-42294309) : title) + ManifestStrings.ResolveString(-42194407);
+		return (title==ManifestStrings.ResolveString(-42294384) ? ManifestStrings.ResolveString(-42294309) : ToFileName(title)) + ManifestStrings.ResolveString(-42194407);
 	}
 
 	public TimedEntry<T0,T1> FindPrimaryElement() {
