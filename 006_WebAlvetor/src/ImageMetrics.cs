@@ -3,8 +3,8 @@ using System;
 using System.ComponentModel;
 #nullable disable
 /// <summary>
-/// Measurements are read-only; every property has only a getter, so values come from the base
-/// construction.
+/// Measurements are read-only; every property has only a getter, and each value is read from the
+/// native layer, whose reader this build lacks.
 /// </summary>
 [Category("Component")]
 internal sealed class ImageMetrics : LayerInfo2, IEquatable<ImageMetrics>
@@ -30,7 +30,7 @@ internal sealed class ImageMetrics : LayerInfo2, IEquatable<ImageMetrics>
 	[Description("The content width of the image.")]
 	public int ContentWidth
 	{
-		get;
+		get => throw new NotSupportedException("The native view-layer reader (ImageMetrics.ContentWidth) is not declared in this build.");
 	}
 
 	/// <summary>
@@ -40,7 +40,7 @@ internal sealed class ImageMetrics : LayerInfo2, IEquatable<ImageMetrics>
 	[Description("The content height of the image.")]
 	public int ContentHeight
 	{
-		get;
+		get => throw new NotSupportedException("The native view-layer reader (ImageMetrics.ContentHeight) is not declared in this build.");
 	}
 
 	/// <summary>
@@ -50,7 +50,7 @@ internal sealed class ImageMetrics : LayerInfo2, IEquatable<ImageMetrics>
 	[Description("The scroll width of the image.")]
 	public int ScrollWidth
 	{
-		get;
+		get => throw new NotSupportedException("The native view-layer reader (ImageMetrics.ScrollWidth) is not declared in this build.");
 	}
 
 	/// <summary>
@@ -60,7 +60,7 @@ internal sealed class ImageMetrics : LayerInfo2, IEquatable<ImageMetrics>
 	[Description("The scroll height of the image.")]
 	public int ScrollHeight
 	{
-		get;
+		get => throw new NotSupportedException("The native view-layer reader (ImageMetrics.ScrollHeight) is not declared in this build.");
 	}
 
 	/// <summary>
@@ -70,7 +70,7 @@ internal sealed class ImageMetrics : LayerInfo2, IEquatable<ImageMetrics>
 	[Description("The offset to the top of the current page.")]
 	public int PageOffsetTop
 	{
-		get;
+		get => throw new NotSupportedException("The native view-layer reader (ImageMetrics.PageOffsetTop) is not declared in this build.");
 	}
 
 	/// <summary>
@@ -80,7 +80,7 @@ internal sealed class ImageMetrics : LayerInfo2, IEquatable<ImageMetrics>
 	[Description("The width of the content on the current page.")]
 	public int PageContentWidth
 	{
-		get;
+		get => throw new NotSupportedException("The native view-layer reader (ImageMetrics.PageContentWidth) is not declared in this build.");
 	}
 
 	/// <summary>
@@ -90,7 +90,7 @@ internal sealed class ImageMetrics : LayerInfo2, IEquatable<ImageMetrics>
 	[Description("The height of the content on the current page.")]
 	public int PageContentHeight
 	{
-		get;
+		get => throw new NotSupportedException("The native view-layer reader (ImageMetrics.PageContentHeight) is not declared in this build.");
 	}
 
 	/// <summary>
@@ -100,7 +100,6 @@ internal sealed class ImageMetrics : LayerInfo2, IEquatable<ImageMetrics>
 	[Description("Whether the image is truncated.")]
 	public bool IsTruncated
 	{
-		// Read-only flag with no setter, so it keeps its default false unless the base sets it.
-		get;
+		get => throw new NotSupportedException("The native view-layer reader (ImageMetrics.IsTruncated) is not declared in this build.");
 	}
 }
