@@ -86,7 +86,10 @@ internal sealed partial class ImageOptions : ICloneable, INameValidator
 	/// </summary>
 	public bool Validate(string value)
 	{
-		GetBinding().Apply(value);
+		if (GetBinding() != null)
+		{
+			GetBinding().Apply(value);
+		}
 		return true;
 	}
 
