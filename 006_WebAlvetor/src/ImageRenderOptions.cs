@@ -784,6 +784,8 @@ internal sealed partial class ImageRenderOptions
         SetContentKey(source.GetContentKey());
         SetPdfBox(source.GetPdfBox());
         SetColorSpace(source.GetColorSpace());
+        SetInterpolation(source.GetInterpolation());
+        SetSmoothing(source.GetSmoothing());
         // This runs after the has-alpha copy, so a Transparent or Blend source mode turns alpha on
         // even if the source had it off.
         SetBlendMode(source.GetBlendMode());
