@@ -79,7 +79,7 @@ internal sealed partial class ImageUrlLoader {
                 string scheme = new System.Uri(requestUrl).Scheme;
                 // Only these built-in schemes have their query split off into a body; any other
                 // scheme keeps the query in the URL and is requested unchanged.
-                if (scheme != System.Uri.UriSchemeHttp && scheme != System.Uri.UriSchemeHttps && scheme != System.Uri.UriSchemeFtp && scheme != System.Uri.UriSchemeFile && scheme != System.Uri.UriSchemeGopher) {
+                if (scheme != System.Uri.UriSchemeHttp && scheme != System.Uri.UriSchemeHttps) {
                     queryIndex = -1;
                 }
             }
