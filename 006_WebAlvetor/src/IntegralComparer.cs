@@ -60,7 +60,14 @@ internal sealed class IntegralComparer<T0> : PrimitiveComparer<T0> where T0 : st
     /// </summary>
     public override int CompareValues(T0 x, T0 y)
     {
-        return (int)(x.ToInt64(CultureInfo.InvariantCulture) - y.ToInt64(CultureInfo.InvariantCulture));
+        long num = x.ToInt64(CultureInfo.InvariantCulture);
+        long num2 = y.ToInt64(CultureInfo.InvariantCulture);
+        long diff = unchecked(num - num2);
+        if ((num < num2) != (diff < 0) || diff > int.MaxValue || diff < int.MinValue)
+        {
+            return num < num2 ? int.MinValue : int.MaxValue;
+        }
+        return (int)diff;
     }
 
     public override T0 Offset(T0 value, int delta)
