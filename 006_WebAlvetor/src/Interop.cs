@@ -298,16 +298,17 @@ internal static partial class Interop {
 					throw new ArgumentException(ManifestStrings.ResolveString(-42290571)); }
 				IEnumerable<KeyValuePair<string, object>> properties = value as IEnumerable<KeyValuePair<string, object>>;
 				if (properties != null) {
-					// The handle is added to the table only after all properties are written, so a
-					// self-reference met while filling the object is not found in the table and is
-					// marshalled again.
+					// The handle is added to the table before the properties are written, so a
+					// self-reference met while filling the object is found in the table and maps
+					// to the same handle.
 					index = table == null ? -1 : table.IndexOfKey(properties); if (index >= 0) { entry = table[index]; return entry.Value; }
 					handle = CreateEmptyObject();
+					EnsureTable(ref table); table.Append(value, handle);
 					foreach (KeyValuePair<string, object> property in properties) {
 						if (property.Key == null) throw new ArgumentNullException(ManifestStrings.ResolveString(-42061444));
 						if (property.Value == null) throw new ArgumentNullException(ManifestStrings.ResolveString(-42290603));
 						WriteProperty(handle, property.Key, property.Value, ref table); }
-					EnsureTable(ref table); table.Append(value, handle); return handle; }
+					return handle; }
 				sbytes = value as IEnumerable<sbyte>;
 				if (sbytes != null) {
 					index = table == null ? -1 : table.IndexOfKey(sbytes); if (index >= 0) { entry = table[index]; return entry.Value; }
@@ -397,18 +398,19 @@ internal static partial class Interop {
 					// The count comes from ICollection or IReadOnlyCollection; for any other
 					// sequence it is 0, and the elements are still written by index.
 					handle = CreateArray(GetCount<object>(objects), -1);
+					EnsureTable(ref table); table.Append(value, handle);
 					items = null; IntPtr itemsAddress = IntPtr.Zero; index = 0; count = 0;
 					foreach (object item in objects) {
 						if (item == null) throw new ArgumentNullException(ManifestStrings.ResolveString(-42027646));
 						// Element handles are staged in batches of 16 and copied into the buffer
 						// after the fixed arguments of the flush call.
-						if (items == null) { items = new IntPtr[16]; itemsAddress = IntPtr.Add(buffer, GetArgumentOffset() + PointerSize + IntSize * 2); }
+						if (items == null) { items = new IntPtr[16]; itemsAddress = IntPtr.Add(buffer, GetArgumentOffset() + PointerSize + IntSize * 4); }
 						// Marshalling a nested item can itself use the buffer, so handles are held
 						// in the managed array and copied only just before each flush.
 						items[count] = MarshalValue(item, ref table);
 						if (++count >= items.Length) { NativeInterop.CopyArray(items, 0, itemsAddress, count); FlushElements(ElementType.Value, handle, index, count); index += count; count = 0; } }
 					if (count > 0) { NativeInterop.CopyArray(items, 0, itemsAddress, count); FlushElements(ElementType.Value, handle, index, count); }
-					EnsureTable(ref table); table.Append(value, handle); return handle; }
+					return handle; }
 				break; }
 
 			return IntPtr.Zero; }
