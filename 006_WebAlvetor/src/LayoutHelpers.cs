@@ -108,13 +108,17 @@ internal static class LayoutHelpers {
 	}
 
 	/// <summary>
-	/// The result must not be null here, because rect.Left is read after normalizing. The deltas
+	/// A null result from normalizing gives zero deltas and returns null. The deltas
 	/// show how far the left and bottom edges moved.
 	/// </summary>
 	public static XRect2 NormalizeBoundsWithDelta(XRect2 rect, out double deltaX, out double deltaY){
 		double left = rect.Left;
 		double bottom = rect.Bottom;
 		rect = NormalizeBounds(rect);
+		if (rect == null) {
+			deltaX = deltaY = 0;
+			return null;
+		}
 		deltaX = rect.Left - left;
 		deltaY = rect.Bottom - bottom;
 		return rect;
