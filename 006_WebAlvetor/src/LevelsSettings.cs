@@ -182,10 +182,11 @@ internal sealed class TextPathElement2 : XmlElement2
         SortedDictionary<int, double> carried = null;
         if (advances != null)
         {
+            advances = (double[])advances.Clone();
             double[] shifts = GetOffsets();
             int shiftCount = shifts != null ? shifts.Length : 0;
             // Each offset from index 1 onward is taken off the previous glyph's advance. Offset 0
-            // is never used. This changes the array returned by GetXs in place.
+            // is never used. This changes a copy of the array returned by GetXs.
             for (int p = 1; p < shiftCount; p++)
                 advances[p - 1] -= shifts[p];
             // A negative advance is not written. It is zeroed and added to the next glyph, and its
@@ -739,6 +740,7 @@ internal sealed partial class ToneCurveSampler : ContainerElement13
     private CssLength endX = (CssLength)1;
     private CssLength endY = (CssLength)0;
     private double maxX = 1;
+    private bool hasStartX, hasStartY, hasEndX, hasEndY;
 
     public ToneCurveSampler(string id, ElementNode2 parent) : base(parent, new ContainerElement13.LayoutData())
     {
@@ -752,8 +754,8 @@ internal sealed partial class ToneCurveSampler : ContainerElement13
     public double MaxY() { return maxY; }
 
     /// <summary>
-    /// Fills only the coordinates that are still null from the referenced sampler, then the
-    /// defaults 0, 0, 1, 0. IsResolved makes this run once. It always returns null.
+    /// Fills only the coordinates that were not read from attributes from the referenced sampler,
+    /// then the defaults 0, 0, 1, 0. IsResolved makes this run once. It always returns null.
     /// </summary>
     protected override ContainerElement13 ResolveReference()
     {
@@ -761,13 +763,13 @@ internal sealed partial class ToneCurveSampler : ContainerElement13
         ToneCurveSampler parent = base.ResolveReference() as ToneCurveSampler;
         if (parent != null)
         {
-            if (startX == null)
+            if (!hasStartX)
                 startX = parent.startX ?? new CssLength(0);
-            if (startY == null)
+            if (!hasStartY)
                 startY = parent.startY ?? new CssLength(0);
-            if (endX == null)
+            if (!hasEndX)
                 endX = parent.endX ?? new CssLength(1);
-            if (endY == null)
+            if (!hasEndY)
                 endY = parent.endY ?? new CssLength(0);
         }
         IsResolved = true;
@@ -779,16 +781,28 @@ internal sealed partial class ToneCurveSampler : ContainerElement13
         ExportSettings2 settings = GetContext().GetSettings();
         string attribute = Reader.GetAttribute(ManifestStrings.ResolveString(-42217591));
         if (attribute != null)
+        {
             startX = new CssLength(attribute, settings);
+            hasStartX = true;
+        }
         attribute = Reader.GetAttribute(ManifestStrings.ResolveString(-42217594));
         if (attribute != null)
+        {
             startY = new CssLength(attribute, settings);
+            hasStartY = true;
+        }
         attribute = Reader.GetAttribute(ManifestStrings.ResolveString(-42062511));
         if (attribute != null)
+        {
             endX = new CssLength(attribute, settings);
+            hasEndX = true;
+        }
         attribute = Reader.GetAttribute(ManifestStrings.ResolveString(-42217569));
         if (attribute != null)
+        {
             endY = new CssLength(attribute, settings);
+            hasEndY = true;
+        }
         base.Load();
     }
 
