@@ -248,6 +248,7 @@ internal sealed class LineEndDecorator : PathRenderer
 				a.SetCurrent(part.GetControlPoint1());
 				a.SetNext(part.GetControlPoint2());
 				a.SetEndValue(part.GetEndPoint());
+				cut = (g == CodeStreamCursor.SeekMode.Start) ? part.GetStartPoint() : part.GetEndPoint();
 				break;
 			}
 		}
@@ -257,7 +258,7 @@ internal sealed class LineEndDecorator : PathRenderer
 		while (a.Position != endPosition)
 		{
 			// Segments wholly inside the circle are filled with the cut point, or with the default
-			// point if no straight cut was found.
+			// point if no cut was found.
 			a.Fill(cut.GetValueOrDefault());
 			a.Skip(step);
 		}
