@@ -172,13 +172,20 @@ internal sealed class LinearGradientBrush : Brush
     }
 
     /// <summary>
-    /// Only native state is copied, so the clone's managed color, blend and interpolation fields
-    /// stay unset.
+    /// Native state is copied, then the clone's managed color, blend and interpolation fields are
+    /// rebuilt from it.
     /// </summary>
     public override Brush Clone()
     {
         LinearGradientBrush brush = new LinearGradientBrush();
+        if (GetBlend() != null)
+        {
+            GetBlend().SaveToData();
+        }
         GetNativeBrush().CopyTo(brush.GetNativeBrush());
+        brush._blend = brush.GetNativeBrush().Geometry != null ? new ColorBufferWrapper(brush.GetNativeBrush().Geometry) : null;
+        brush._interpolation = brush.GetNativeBrush().Cache != null ? new BlendSettings(brush.GetNativeBrush().Cache) : null;
+        brush.SetColors(_colors != null ? (Color[])_colors.Clone() : null);
         return brush;
     }
 
