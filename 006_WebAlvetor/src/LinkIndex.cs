@@ -61,7 +61,7 @@ internal sealed class LinkIndex
                 if (owner is PageRef)
                 {
                     // Each element of the array gets a back reference to the owning page.
-                    array = structureTree.GetCatalog().ResolveAtom(atoms[uid]) as ArrayAtom;
+                    array = atoms.TryGetValue(uid, out WebAlvetor.IG.Atoms.Atom stored) ? structureTree.GetCatalog().ResolveAtom(stored) as ArrayAtom : null;
                     arrayCount = array != null ? array.Count : 0;
                     for (idx = 0; idx < arrayCount; idx++)
                     {
@@ -146,6 +146,10 @@ internal sealed class LinkIndex
             nextId = System.Math.Max(nextId, kv.Key);
         }
         nextId++;
+        if (structureTree.GetCatalog().ResolveAtom(WebAlvetor.IG.Atoms.Atom.GetChild(structureTree.GetStructTree().GetAtom(), ManifestStrings.ResolveString(-42032759))) is NumberAtom storedNext)
+        {
+            nextId = System.Math.Max(nextId, storedNext.IntValue);
+        }
         entries = CollectEntries();
     }
 
