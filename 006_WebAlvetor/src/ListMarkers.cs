@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 
 /// <summary>
@@ -311,9 +312,9 @@ internal static class ListMarkers
     public static void AppendLength(StringBuilder sb, double value)
     {
         sb.Append(ManifestStrings.ResolveString(-42391145));
-        // double.ToString uses the current culture, so the decimal separator can differ from
-        // machine to machine.
-        sb.Append(value.ToString());
+        // double.ToString uses the invariant culture, so the decimal separator is the same on
+        // every machine.
+        sb.Append(value.ToString(CultureInfo.InvariantCulture));
         sb.Append(ManifestStrings.ResolveString(-42391067));
     }
 
