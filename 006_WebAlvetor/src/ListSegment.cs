@@ -37,6 +37,7 @@ internal sealed class ListSegment<T0> : IList<T0>, ICollection<T0>, IEnumerable<
     // items one by one.
     if (this.offset==0&&this.count==this.list.Count) {
       this.list.Clear();
+      this.count=0;
       return;
     }
     // List<T0>.RemoveRange does the removal in one shift instead of one shift per item.
@@ -414,9 +415,9 @@ internal partial struct FontFace : IStringAccessor<FontFace> {
   internal void SetFace(FontHandle a,bool b) {
             // When the face is not explicit it is filed under the style slot matching its own
             // weight and italic flag. cachedStyles is then reset to that single bit, so every
-            // other style is derived again on demand. An explicit face fills no slot and leaves
-            // cachedStyles unchanged.
-            if (!b){var c=TextStyle.Regular;if (a.Stretch()>=700){c|=TextStyle.Bold;}if (a.IsItalic()){c|=TextStyle.Italic;}switch(c){default:this.regularFace=a;break;case TextStyle.Bold:this.boldFace=a;break;case TextStyle.Italic:this.italicFace=a;break;case TextStyle.Bold|TextStyle.Italic:this.boldItalicFace=a;break;}this.cachedStyles=1<<(int)c;}this.BaseFace=a;this.isExplicit=b;
+            // other style is derived again on demand. An explicit face fills no slot and clears
+            // cachedStyles, so every style is derived again on demand.
+            if (!b){var c=TextStyle.Regular;if (a.Stretch()>=700){c|=TextStyle.Bold;}if (a.IsItalic()){c|=TextStyle.Italic;}switch(c){default:this.regularFace=a;break;case TextStyle.Bold:this.boldFace=a;break;case TextStyle.Italic:this.italicFace=a;break;case TextStyle.Bold|TextStyle.Italic:this.boldItalicFace=a;break;}this.cachedStyles=1<<(int)c;}else{this.cachedStyles=0;}this.name=null;this.BaseFace=a;this.isExplicit=b;
   }
   internal static FontHandle DeriveFace(FontHandle a,TextStyle b,bool e) {
             // Returns the input face unchanged when no derivation is asked for and its weight (700
