@@ -220,7 +220,8 @@ internal static class MathUtil {
 			} else {
 				// Results too small for the normal range get the hidden bit put back and are
 				// shifted into a denormal.
-				exp = ((bits & MantMask) | (MantMask + 1)) >> -(exponent + shift + 1);
+				int count = 1 - (exponent + shift);
+				exp = count > 53 ? 0 : ((bits & MantMask) | (MantMask + 1)) >> count;
 				bits = (bits & SignMask) | exp;
 			}
 		}
