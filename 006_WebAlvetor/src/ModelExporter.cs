@@ -404,7 +404,7 @@ internal sealed class ModelExporter<TextureDataContainerT, TeccSiConstantContain
         MeshDataBuilder mesh;
         // Merging needs a previous mesh node and color, no texture and an equal color;
         // lastMeshColor is refreshed on every call below.
-        bool merge = options.mergeParts && texture == null && lastMeshNode != null && lastMeshColor != null && lastMeshColor.IsEqualTo(color);
+        bool merge = options.mergeParts && texture == null && data.GetSource() == NativeTextRun.ColorSpace2.Triangles && lastMeshNode != null && lastMeshColor != null && lastMeshColor.IsEqualTo(color);
         // A merged mesh must stay under 65535 indices; past that a new mesh is started instead.
         if (merge && modelCatalog.GetItem(lastMeshNode.StartIndex).positionIndices.Count + data.GetIndices().Length >= 65535)
         {
@@ -450,12 +450,12 @@ internal sealed class ModelExporter<TextureDataContainerT, TeccSiConstantContain
         }
 
         int[] indices = data.GetIndices();
-        // Merged indices are offset by the previous mesh's existing count so that they point past
+        // Merged indices are offset by the previous mesh's vertex count so that they point past
         // its vertices. For example, with 120 existing entries, index 0 becomes 120.
         if (merge)
         {
             indices = new int[data.GetIndices().Length];
-            int baseIndex = modelCatalog.GetItem(lastMeshNode.StartIndex).positionIndices.Count;
+            int baseIndex = modelCatalog.GetItem(lastMeshNode.StartIndex).positions.Count;
             for (int i = 0; i < data.GetIndices().Length; i++)
             {
                 indices[i] = data.GetIndices()[i] + baseIndex;
