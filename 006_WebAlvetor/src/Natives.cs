@@ -22,16 +22,17 @@ internal static partial class FormulaBuilder
                 kinds[i] = Entries[i].ValueType;
             }
 
+            // Prefix rules are resolved from the local array before Slots is assigned, so a thread
+            // that sees a non-null Slots never meets an unresolved rule.
+            for (int i = 0; i < PrefixRules.Length; i++)
+            {
+                PrefixRules[i].Entry = Entries[Array.BinarySearch(kinds, PrefixRules[i].Key)];
+            }
+
             // The barrier keeps the filled array from being published before its elements, so a
             // thread that sees a non-null Slots also sees every kind written into it.
             Thread.MemoryBarrier();
             Slots = kinds;
-
-            // Prefix rules are resolved only after Slots is assigned, because Find searches Slots.
-            for (int i = 0; i < PrefixRules.Length; i++)
-            {
-                PrefixRules[i].Entry = Find(PrefixRules[i].Key);
-            }
         }
 
         /// <summary>
@@ -394,8 +395,7 @@ internal static class HashUtil
     }
 
     /// <summary>
-    /// Reads in 1024-byte chunks. Reading ends at the first read that returns fewer bytes than the
-    /// buffer size.
+    /// Reads in 1024-byte chunks. Reading ends at the first read that returns no bytes.
     /// </summary>
     private static byte[] StreamHash(Stream stream)
     {
@@ -407,7 +407,7 @@ internal static class HashUtil
             read = stream.Read(buffer, 0, buffer.Length);
             hasher.Update(buffer, 0, read);
         }
-        while (read >= buffer.Length);
+        while (read > 0);
         byte[] array = new byte[hasher.GetHashSize()];
         hasher.Finish(array, 0);
 
