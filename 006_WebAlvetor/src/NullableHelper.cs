@@ -227,8 +227,8 @@ internal static class NullableHelper
                             // page, and then reused for every later page.
                             if (info.Offset.akfq == 0)
                             {
-                                info.Offset.akfq = 1;
                                 ComputeResolutionScale(metrics, cursor, ref info, out scaleX, out scaleY);
+                                info.Offset.akfq = 1;
                             }
                             stream = mapper.ScaleStream(stream, scaleX, scaleY, true);
                             FlushSegments(mapper, segments);
@@ -331,10 +331,11 @@ internal static class NullableHelper
                         int chunk = Math.Min(8192, count);
                         for (int offset = 0; offset < count; offset += chunk)
                         {
-                            if (chunk > (count - offset)) chunk = (count - offset);
-                            // A short read means the entry is smaller than its header claimed,
-                            // which is treated as fatal.
-                            if (data.Read(buffer, 0, chunk) != chunk) throw WebAlvetor.ImageGlue.Internal.IGException.Create(ManifestStrings.ResolveString(-42216694));
+                            chunk = Math.Min(buffer.Length, count - offset);
+                            // A stream that ends early means the entry is smaller than its header
+                            // claimed, which is treated as fatal.
+                            chunk = data.Read(buffer, 0, chunk);
+                            if (chunk <= 0) throw WebAlvetor.ImageGlue.Internal.IGException.Create(ManifestStrings.ResolveString(-42216694));
                             target.Write(buffer, 0, chunk);
                             if (info.IsVisible) checksum = Adler32.UpdateChecksum(checksum, buffer, 0, chunk);
                         }
