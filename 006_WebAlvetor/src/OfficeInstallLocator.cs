@@ -336,7 +336,7 @@ internal static partial class OfficeInstallLocator
 					// match still replaces it.
 					if (fallback == null)
 					{
-						executablePath = path;
+						executablePath = null;
 						version = versions[index];
 						majorVersion = majorVersions[index];
 						fallback = folder;
