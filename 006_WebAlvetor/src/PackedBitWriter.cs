@@ -125,6 +125,7 @@ internal sealed class PackedBitWriter
 		if (position + 2 > current)
 		{
 			FlushBuffer();
+			current = stream.Position;
 		}
 		stream.Position = position;
 		StoreInt16(80, value);
@@ -148,6 +149,7 @@ internal sealed class PackedBitWriter
 		if (position + 4 > current)
 		{
 			FlushBuffer();
+			current = stream.Position;
 		}
 		stream.Position = position;
 		StoreInt32(80, value);
