@@ -57,9 +57,9 @@ internal sealed class PageDownloader {
             if (downloader.SavedName==null) {
               downloader.SavedName=CurrentUri.AbsoluteUri;
             }
-            // Add throws on a duplicate address, which escapes this method since only WebException
-            // is caught.
-            downloader.Files.Add(CurrentUri.AbsoluteUri, entry);
+            // An address already stored, such as the entry added before the download, is
+            // replaced by the fetched one.
+            downloader.Files[CurrentUri.AbsoluteUri]=entry;
           }
           finally {
             if (lockTaken) {
@@ -78,6 +78,7 @@ internal sealed class PageDownloader {
       }
       catch (System.Net.WebException ex) {
         if (ex.Response!=null) {
+          response=(System.Net.HttpWebResponse)ex.Response;
           status=((System.Net.HttpWebResponse)ex.Response).StatusCode;
           downloader.LogResponse(CurrentUri.AbsoluteUri, status);
           downloader.LogError(this, CurrentUri.AbsoluteUri, ex);
