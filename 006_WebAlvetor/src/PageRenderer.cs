@@ -71,6 +71,7 @@ internal sealed class PageRenderer : IDisposable
   public int RenderPage(string url, int requiredDPI)
   {
     DocumentInfo imageResult1 = null;
+    PageRenderer.PageEntry loadedPdf1 = null;
     try
     {
       HtmlConverterSettings settings = this.mainPDF.HtmlOptionsProperty;
@@ -166,7 +167,7 @@ internal sealed class PageRenderer : IDisposable
         throw new Exception(ManifestStrings.ResolveString(-42175478) + settings.FireShield.AccessLog);
       // In print layout the entry wraps mainPDF without owning it, so disposing the entry leaves
       // mainPDF alone. Otherwise the entry owns a fresh document.
-      PageRenderer.PageEntry loadedPdf1 = this.UsePrintLayout ? new PageRenderer.PageEntry(this.loadedPdfFiles.Count, this.mainPDF, false) : new PageRenderer.PageEntry(this.loadedPdfFiles.Count);
+      loadedPdf1 = this.UsePrintLayout ? new PageRenderer.PageEntry(this.loadedPdfFiles.Count, this.mainPDF, false) : new PageRenderer.PageEntry(this.loadedPdfFiles.Count);
       loadedPdf1.url = url;
       if (imageResult1.title == null)
         throw new Exception(ManifestStrings.ResolveString(-42175423));
@@ -226,12 +227,18 @@ internal sealed class PageRenderer : IDisposable
         loadedPages[pageId] = loadedPdf1;
         loadedPdf1.pages.Add(pdoCur);
       }
+      else
+      {
+        loadedPdf1.Dispose();
+      }
       return pageId;
     }
     catch (Exception)
     {
       if (imageResult1 != null && !string.IsNullOrEmpty(imageResult1.title))
         TempFile.DeleteFile(imageResult1.title);
+      if (loadedPdf1 != null && !this.loadedPdfFiles.Contains(loadedPdf1))
+        loadedPdf1.Dispose();
       throw;
     }
   }
@@ -936,10 +943,13 @@ internal sealed class PageRenderer : IDisposable
   public List<PageRenderer.JumpLink> GetAllJumpLinks()
   {
     List<PageRenderer.JumpLink> jumpLinkList = new List<PageRenderer.JumpLink>();
-    // An entry that owns several pages appears once per page here, so its jump links are added
-    // more than once.
+    // An entry that owns several pages appears once per page here, so each entry is visited only
+    // once.
+    HashSet<PageRenderer.PageEntry> visitedEntries = new HashSet<PageRenderer.PageEntry>();
     foreach (PageRenderer.PageEntry loadedPdfFile in this.loadedPages.Values)
     {
+      if (!visitedEntries.Add(loadedPdfFile))
+        continue;
       foreach (List<PageRenderer.JumpLink> list in loadedPdfFile.jumpLinksByPage.Values)
       {
         foreach (PageRenderer.JumpLink jumpLink in list)
