@@ -728,11 +728,11 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 							// For 'v', the current point is reused as the first control point.
 							pathPoints.Add(ptCurrent);
 
-							ptLastPoint = new Point2D(Atom.GetRealValue(values[2]), Atom.GetRealValue(values[3]));
+							ptLastPoint = new Point2D(Atom.GetRealValue(values[0]), Atom.GetRealValue(values[1]));
 							xfStack.Peek().TransformPointF(ptLastPoint, out ptCurrent);
 							pathPoints.Add(ptCurrent);
 
-							ptLastPoint = new Point2D(Atom.GetRealValue(values[4]), Atom.GetRealValue(values[5]));
+							ptLastPoint = new Point2D(Atom.GetRealValue(values[2]), Atom.GetRealValue(values[3]));
 							xfStack.Peek().TransformPointF(ptLastPoint, out ptCurrent);
 							pathPoints.Add(ptCurrent);
 							break;
