@@ -564,7 +564,7 @@ internal sealed partial class ParallelKeyValueList<TKey, TValue>: IList<KeyValue
 			if (this.keyComparer.Equals(key, this.keys[i])) {
 				return i;
 			}
-			if (result < 0 && this.keyComparer.Equals(fallbackKey, this.keys[i])) {
+			if (result == int.MinValue && this.keyComparer.Equals(fallbackKey, this.keys[i])) {
 				result = ~i;
 			}
 		}
