@@ -409,9 +409,9 @@ internal partial struct PathGeometryAdapter2 : PdfImageSupport.ICodec<PathGeomet
 
 		public override byte[] ToBytes()
 		{
-			// Rows are packed with no padding. Integer division drops any remainder, so formats
-			// under 8 bits per pixel give a stride of 0.
-			var f = this.source.Format.BitsPerPixel / 8 * this.source.PixelWidth;
+			// Rows are packed with no padding. Each row is rounded up to a whole number of
+			// bytes, so formats under 8 bits per pixel still get a usable stride.
+			var f = (this.source.Format.BitsPerPixel * this.source.PixelWidth + 7) / 8;
 			var bytes = new byte[f * this.source.PixelHeight];
 			this.source.CopyPixels(bytes, f, 0);
 			return bytes;
