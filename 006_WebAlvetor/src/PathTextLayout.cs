@@ -97,7 +97,7 @@ internal sealed partial class PathTextLayout
 			GetTextState().SetLanguage( ManifestStrings.ResolveString( -42394859 ) );
 			if ( GetTextState().GetLayerIndex() != 0 ) {
 				byte[] bytes = ToAnsiBytes( text );
-				Encoding encoding = CodePagesEncodingProvider.Instance.GetEncoding( GetTextState().GetLayerIndex() );
+				Encoding encoding = CodePagesEncodingProvider.Instance.GetEncoding( GetTextState().GetLayerIndex() ) ?? Encoding.GetEncoding( GetTextState().GetLayerIndex() );
 				text = encoding.GetString( bytes );
 			}
 		}
@@ -341,7 +341,7 @@ internal sealed partial class PathTextLayout
 		}
 		// Atan only covers half a turn, so steps that run against the reading direction are turned
 		// a further pi.
-		if ( ( direction == TextDirection.Forward && dx < 0.0 ) || ( direction == TextDirection.Backward && dx > 0.0 ) ) {
+		if ( ( dx >= 0.01 || dx <= -0.01 ) && ( ( direction == TextDirection.Forward && dx < 0.0 ) || ( direction == TextDirection.Backward && dx > 0.0 ) ) ) {
 			angle += Math.PI;
 		}
 		// Backward runs place the glyph at the end point, so text read forwards still sits in
