@@ -396,16 +396,16 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
         break;
       case ColorSpaceKind2.Pattern:
         str = stroking ? ManifestStrings.ResolveString(-42046309) : ManifestStrings.ResolveString(-42046323);
-        // A pattern name is written before the numeric components, which mirrors how FromOperands
-        // takes it off the end of the operand list.
-        if (this.PatternName != null)
-          atoms.Insert(index++, (Atom) new NameAtom(this.PatternName));
         break;
       default:
         throw new ArgumentException(ManifestStrings.ResolveString(-42385759));
     }
     for (int index1 = 0; index1 < this.Components.Count; ++index1)
       atoms.Insert(index++, (Atom) new NumberAtom(this.Components[index1]));
+    // A pattern name is written after the numeric components, which mirrors how FromOperands
+    // takes it off the end of the operand list.
+    if (colorSpace == ColorSpaceKind2.Pattern && this.PatternName != null)
+      atoms.Insert(index++, (Atom) new NameAtom(this.PatternName));
     atoms.Insert(index, (Atom) new OperatorAtom(str));
   }
 
