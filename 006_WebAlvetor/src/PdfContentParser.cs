@@ -644,7 +644,7 @@ internal class LexerCore : ContentStreamParserBase, IDisposable
 			if (c <= 0) return true;
 
 			// has numbers?
-			if (g.Owner != TokenKind.Number) return false;
+			if (k.Owner != TokenKind.Number) return false;
 
 			for (d = 0; d < c - 1; d++) if (!TryReadNumberAt(loadedSize, ref k, out a[d], TokenKind.Number, -1 + f - d)) return false;
 			return parser.TryParseNumber(loadedSize, ref k, out a[c - 1]);
