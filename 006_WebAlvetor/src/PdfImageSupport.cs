@@ -276,8 +276,10 @@ internal static partial class PdfImageSupport {
                   }
                   
                   t2.SetSize(t34, angle);
+                  num25 = Math.Sqrt(Math.Abs(num25));
+                  num26 = Math.Sqrt(Math.Abs(num26));
                   // With equal original extents the Gram matrix was built without the extra Scale
-                  // step, so both eigenvalues are multiplied by that common extent here instead.
+                  // step, so both axis lengths are multiplied by that common extent here instead.
                   if (num7 == d0) {
                     num25 *= num7;
                     num26 *= num7;
@@ -793,7 +795,7 @@ internal partial struct CodeStreamCursor {
     }
     // Position is placed one past the end so that MovePrevious lands on the start of the last
     // vertex.
-    this.Position = this.End.GetValueOrDefault(this.Stream.CountPoints()) + 1;
+    this.Position = this.End.GetValueOrDefault(this.Stream.CountPoints() - 1) + 1;
     return this.MovePrevious();
   }
 
@@ -949,10 +951,10 @@ internal sealed partial class NativeHandleMap : System.IDisposable {
   public void Load() {
     // The keys are taken as a snapshot before reading, so that only keys appearing for the first
     // time in this read are added to NewKeys.
-    System.Collections.Generic.HashSet<long> hashset = new System.Collections.Generic.HashSet<long>(ForwardMap.Keys);
     lock
     (this)
     {
+      System.Collections.Generic.HashSet<long> hashset = new System.Collections.Generic.HashSet<long>(ForwardMap.Keys);
       System.IntPtr intPtr = System.IntPtr.Zero;
       // The native count covers both values of each pair, so it is halved. Each entry is two
       // 8-byte values, a key followed by its mapped value.
