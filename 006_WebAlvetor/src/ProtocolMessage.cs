@@ -154,11 +154,8 @@ internal sealed class ProtocolMessage
     {
         MessageField result;
 
-        // A failed parse leaves the default first member, so the IsDefined check only catches
-        // numeric names outside the enum.
-        Enum.TryParse(name, out result);
-
-        if (!Enum.IsDefined(typeof(MessageField), result))
+        // A failed parse or a numeric name outside the enum yields INVALID_FIELD.
+        if (!Enum.TryParse(name, out result) || !Enum.IsDefined(typeof(MessageField), result))
         {
             result = MessageField.INVALID_FIELD;
         }
@@ -171,9 +168,7 @@ internal sealed class ProtocolMessage
     {
         MessageKind result;
 
-        Enum.TryParse(name, out result);
-
-        if (!Enum.IsDefined(typeof(MessageKind), result))
+        if (!Enum.TryParse(name, out result) || !Enum.IsDefined(typeof(MessageKind), result))
         {
             result = MessageKind.INVALID_FIELD;
         }
