@@ -23,7 +23,7 @@ namespace IGSettings
 
         /// <summary>
         /// Defaults give an application activated with value 1 under the interactive user, plus one
-        /// role holding the anonymous and authenticated-user accounts.
+        /// role holding the authenticated-user accounts.
         /// </summary>
         public class ApplicationProps
         {
@@ -41,7 +41,7 @@ namespace IGSettings
 
             // Person Creator Properties
             public string Role = "CreatorOwner";
-            public WellKnownSidType[] UserSids = new WellKnownSidType[] { WellKnownSidType.AnonymousSid, WellKnownSidType.AuthenticatedUserSid };
+            public WellKnownSidType[] UserSids = new WellKnownSidType[] { WellKnownSidType.AuthenticatedUserSid };
         };
 
 
