@@ -97,7 +97,7 @@ internal sealed partial class ChartAxisMapper
 
         public override double MapHeight(double value)
         {
-            return value / scaleFactor;
+            return value / -scaleFactor;
         }
     }
 }
