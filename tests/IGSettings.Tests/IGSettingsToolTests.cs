@@ -50,6 +50,22 @@ namespace IGSettings.Tests
         }
 
         [Fact]
+        public void Install_KeepsSwitchValuesThatContainEqualsSigns()
+        {
+            string location = Path.Combine(mDir, "a=b");
+            Directory.Move(mLocation, location);
+
+            Assert.Equal(0, Run(Tool, "/Install", "/UILevel=2", "/Location=" + location, "/User=builder", "/Password=a=b").ExitCode);
+
+            XElement catalog = XElement.Load(Path.Combine(mDir, "COMAdmin", "catalog.xml"));
+            XElement app = Collection(catalog, "Applications", "").First();
+            Assert.Equal("builder", Value(app, "Identity"));
+            Assert.Equal("a=b", Value(app, "Password"));
+            XElement component = Collection(catalog, "Components", (string)app.Attribute("Key")).Single();
+            Assert.Equal(Path.Combine(location, "ABCImageMagick.dll"), Value(component, "DLL"));
+        }
+
+        [Fact]
         public void Uninstall_RemovesBothApplications()
         {
             Run(Tool, "/Install", "/UILevel=2", "/Location=" + mLocation);
