@@ -118,6 +118,7 @@ sealed partial class WorkbookSession : OptionsHandle, ISettingsStore {
             // Setting doc to null makes Dispose safe to call twice.
             if (doc != null) {
                 doc.InvokeMethod(ManifestStrings.ResolveString(-42187646));
+                doc.Dispose();
                 doc = null;
             }
         }
