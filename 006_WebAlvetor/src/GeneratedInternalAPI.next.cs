@@ -455,9 +455,10 @@ internal sealed partial class OfficeSession : OptionsHandle, ISettingsStore
    public void Dispose()
    {
     if (this.document != null) {
-     // The document is closed with FalseValue as the first argument and its wrapper reference is
-     // dropped. A second call does nothing.
+     // The document is closed with FalseValue as the first argument and its wrapper is
+     // released. A second call does nothing.
      this.document.InvokeMethod(ManifestStrings.ResolveString(-42187646), new System.Object[] { Office.FalseValue, Office.MissingValue(), Office.MissingValue() });
+     this.document.Dispose();
      this.document = null;
     }
    }
