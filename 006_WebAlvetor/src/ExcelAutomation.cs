@@ -183,6 +183,7 @@ internal sealed partial class ExcelAutomation : OptionsHandle, ISettingsStore
 					Office.MissingArg(),
 					Office.MissingArg()
 				});
+				this.workbook.Dispose();
 				this.workbook = null;
 			}
 		}
