@@ -65,10 +65,11 @@ internal class ShapeElement4 : StyledElementBase
         Reader.MoveToElement();
 
         Reader.MoveToContent();
+        bool isEmptyElement = Reader.IsEmptyElement;
 
         // Reads until this element's own end tag. Text and CDATA become text runs, and visible
         // child elements become nested boxes.
-        while (Reader.Read() && (Reader.LocalName != ManifestStrings.ResolveString(-42057207) || Reader.NodeType != XmlNodeType.EndElement))
+        while (!isEmptyElement && Reader.Read() && (Reader.LocalName != ManifestStrings.ResolveString(-42057207) || Reader.NodeType != XmlNodeType.EndElement))
         {
             if (Reader.NodeType == XmlNodeType.CDATA || Reader.NodeType == XmlNodeType.Text)
             {
