@@ -1224,7 +1224,7 @@ internal static class HeaderParser {
         string mime = bits[1];
         string enc = bits[2];
         try {
-            System.Text.Encoding use = System.Text.CodePagesEncodingProvider.Instance.GetEncoding(name);
+            System.Text.Encoding use = System.Text.CodePagesEncodingProvider.Instance.GetEncoding(name) ?? System.Text.Encoding.GetEncoding(name);
             if (string.Compare(mime, ManifestStrings.ResolveString(-42046420), System.StringComparison.OrdinalIgnoreCase) == 0) {
                 return use.GetString(QuotedPrintable.DecodeQuotedPrintable(enc));
             } else if (string.Compare(mime, ManifestStrings.ResolveString(-42055011), System.StringComparison.OrdinalIgnoreCase) == 0) {
