@@ -153,7 +153,7 @@ internal sealed class ResourceRewriter
         }
         try
         {
-            return CodePagesEncodingProvider.Instance.GetEncoding(sEncodingName);
+            return CodePagesEncodingProvider.Instance.GetEncoding(sEncodingName) ?? Encoding.GetEncoding(sEncodingName);
         }
         catch (ArgumentException)
         {
