@@ -928,7 +928,15 @@ internal abstract partial class ScriptValue : ExpressionBase
      double milliseconds = 0d;
      result = args.Invoke(context, 0u, out arg) ?? arg.AsDouble(context, out milliseconds);
      if (result == null)
-      date.instant = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc).AddMilliseconds(milliseconds);
+     {
+      try
+      {
+       date.instant = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc).AddMilliseconds(milliseconds);
+      }
+      catch
+      {
+      }
+     }
     }
     if (context.IsNormalCompletion(result))
      return context.CreateValue(date.ToEpochMilliseconds());
