@@ -97,7 +97,7 @@ namespace WebAlvetor.FlashEngine
                 {
                     // Rounds to nearest; for example, 1.5 gives 384 + 0.5, which truncates to 384
                     // (0x180).
-                    return (ushort)((v * 256) + 0.5);
+                    return (ushort)System.Math.Min((v * 256) + 0.5, 0xFFFF);
                 }
                 return 0;
             }
@@ -110,7 +110,7 @@ namespace WebAlvetor.FlashEngine
             {
                 if (v > 0)
                 {
-                    return (ushort)((v * 256.0) + 0.5);
+                    return (ushort)System.Math.Min((v * 256.0) + 0.5, 0xFFFF);
                 }
                 return 0;
             }
@@ -124,7 +124,7 @@ namespace WebAlvetor.FlashEngine
                 if (v > new decimal(0))
                 {
                     // Adding 0.5 before the cast rounds to nearest, matching the float overloads.
-                    return (ushort)((v * new decimal(0x100)) + new decimal(5, 0, 0, false, 1));
+                    return (ushort)System.Math.Min((v * new decimal(0x100)) + new decimal(5, 0, 0, false, 1), new decimal(0xFFFF));
                 }
                 return 0;
             }
