@@ -165,7 +165,7 @@ namespace WebAlvetor.FlashEngine {
 			if(v < 128)
 			{
 				if(v > -128)
-					return (short)Math.Round(v * 256m);
+					return (short)Math.Min(Math.Round(v * 256m), short.MaxValue);
 				else
 					return short.MinValue;
 			}
