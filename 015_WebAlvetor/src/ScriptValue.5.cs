@@ -432,11 +432,13 @@ internal abstract partial class ScriptValue : ExpressionBase {
             string text;
             if ((error = arg.GetString(a, out text)) != null) return a.ReturnFailure(error);
             int radix = 10;
+            var prefixed = true;
             if (argCount > 1) {
                 if ((error = b.Invoke(a, 1, out arg)) != null) return a.ReturnFailure(error);
                 if ((error = arg.GetInt(a, out radix)) != null) return a.ReturnFailure(error);
                 // A radix of 0 means 10. Anything else outside 2..36 gives NaN before any digit is
                 // examined.
+                prefixed = radix == 0;
                 if (radix == 0) radix = 10;
                 else if (radix < 2 || radix > 36) return a.ReturnNaN();
             }
@@ -454,24 +456,27 @@ internal abstract partial class ScriptValue : ExpressionBase {
                 negative = true;
             } else if (text[pos] == '+') if (++pos >= text.Length) return a.ReturnNaN();
             // A leading zero is consumed here, and if it is the last character the result is 0.
-            // Under radix 10, explicit or default, a following "x" or "X" switches to 16 and a
+            // With no radix or a radix of 0, a following "x" or "X" switches to 16 and a
             // following 0–7 switches to 8, so "017" gives 15. Any other next character returns 0,
             // so "09" and "0.5" both give 0. Under radix 16 an optional "x" or "X" after the zero
-            // is skipped. Other radixes continue with the next character, which must then be a
-            // valid digit.
+            // is skipped. Otherwise the zero is read again as a digit, so "0g" in radix 16 gives
+            // 0 and "09" in radix 10 gives 9.
             if (text[pos] == '0') {
                 if (++pos >= text.Length) return a.ReturnZero();
                 char c2;
                 switch (radix) {
-                    case 10:
+                    case 10 when prefixed:
                         if ((c2 = text[pos]) == 'x' || c2 == 'X') {
                             if (++pos >= text.Length) return a.ReturnNaN();
                             radix = 16;
                         } else if ('0' <= c2 && c2 <= '7') radix = 8;
                         else return a.ReturnZero();
                         break;
-                    case 16:
-                        if ((c2 = text[pos]) == 'x' || c2 == 'X') if (++pos >= text.Length) return a.ReturnNaN();
+                    case 16 when text[pos] == 'x' || text[pos] == 'X':
+                        if (++pos >= text.Length) return a.ReturnNaN();
+                        break;
+                    default:
+                        --pos;
                         break;
                 }
             }
