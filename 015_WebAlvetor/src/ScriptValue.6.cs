@@ -227,10 +227,14 @@ internal abstract partial class ScriptValue : ExpressionBase
                 length *= length;
                 double xSquared = point.X * point.X;
                 double ySquared = point.Y * point.Y;
-                // Square roots drop the signs, so the result always lies in the non-negative
-                // quadrant; a zero vector gives 0/0, which is NaN.
-                point.X = Math.Sqrt(xSquared * length / (xSquared + ySquared));
-                point.Y = Math.Sqrt(ySquared * length / (xSquared + ySquared));
+                // Both coordinates are scaled by one factor, so the signs are kept; a zero vector
+                // is left as it is.
+                if (xSquared + ySquared > 0d)
+                {
+                    double factor = Math.Sqrt(length / (xSquared + ySquared));
+                    point.X *= factor;
+                    point.Y *= factor;
+                }
                 // Normalize changes the receiver in place and returns undefined, unlike Add and
                 // Subtract.
                 return context.ReturnUndefined();
