@@ -351,7 +351,7 @@ internal abstract partial class ScriptValue : ExpressionBase {
                         if(removeFrom<0) {
                             removeFrom=~removeFrom;
                         }
-                        for(;removeFrom<indexCount;removeFrom++) {
+                        for(;removeFrom<sortedCount;removeFrom++) {
                             target.__n6029f74b2bef518f5fc5f6ec(indices[removeFrom].ToString(format));
                         }
                     }
