@@ -1048,7 +1048,8 @@ internal abstract partial class ScriptValue : ExpressionBase
 			}
 			private ScriptValue Reload(EvalContext context, ref CallArguments args)
 			{
-				if (AsDocumentObject(args.GetObject()) == null)
+				XmlDocumentObject target = AsDocumentObject(args.GetObject());
+				if (target == null)
 				{
 					return context.ThrowTypeError(true, StringTable.Get(1990516421), StringTable.Get(1990516406));
 				}
@@ -1058,10 +1059,8 @@ internal abstract partial class ScriptValue : ExpressionBase
 				CallArguments handlerArgs;
 				if (args.GetArgCount() <= 0u)
 				{
-					// These assignments act on the prototype object itself, not on the receiver
-					// checked above.
-					loadState = LoadStatus.Failed;
-					byteLength = 0;
+					target.loadState = LoadStatus.Failed;
+					target.byteLength = 0;
 				}
 				else
 				{
@@ -1079,12 +1078,12 @@ internal abstract partial class ScriptValue : ExpressionBase
 					// With an argument, the text is converted, and any error from that conversion
 					// is returned. The document is then replaced by an empty one and the state set
 					// to Failed, so the handler always receives false here.
-					document = new XmlDocument();
-					loadState = LoadStatus.Failed;
-					byteLength = 0;
+					target.document = new XmlDocument();
+					target.loadState = LoadStatus.Failed;
+					target.byteLength = 0;
 				}
-				loaded = true;
-				error = GetProperty(context, this, StringTable.Get(1990516432), out value, out owner);
+				target.loaded = true;
+				error = target.GetProperty(context, target, StringTable.Get(1990516432), out value, out owner);
 				if (error != null)
 				{
 					return error;
@@ -1092,15 +1091,20 @@ internal abstract partial class ScriptValue : ExpressionBase
 				handler = value as NativeFunction;
 				if (handler == null)
 				{
-					return null;
+					return context.ReturnUndefined();
 				}
-				handlerArgs = new CallArguments(new ParameterBinding(owner.Scope, this), new ArgumentSource(new ScriptValue[] { BooleanValue2.FromBoolean(loadState == LoadStatus.Loaded) }, 0u));
+				handlerArgs = new CallArguments(new ParameterBinding(owner.Scope, target), new ArgumentSource(new ScriptValue[] { BooleanValue2.FromBoolean(target.loadState == LoadStatus.Loaded) }, 0u));
 				error = handler.Call(context, ref handlerArgs);
 				if (!context.IsSuccess(error))
 				{
 					return error;
 				}
-				return context.TakePendingError() ?? error;
+				error = context.TakePendingError() ?? error;
+				if (error != null)
+				{
+					return context.PropagateError(error);
+				}
+				return context.ReturnUndefined();
 			}
 			private ScriptValue Execute(EvalContext context, ref CallArguments args)
 			{
