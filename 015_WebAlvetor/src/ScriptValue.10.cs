@@ -108,7 +108,7 @@ internal abstract partial class ScriptValue : ExpressionBase
 					return error;
 				}
 				error = args.Invoke(context, 2u, out argument);
-				if (argument != ScriptValue.ValueConstants.Instance)
+				if (error == null && argument != ScriptValue.ValueConstants.Instance)
 				{
 					error = argument.GetNumber(context, out third);
 				}
@@ -117,7 +117,7 @@ internal abstract partial class ScriptValue : ExpressionBase
 					return error;
 				}
 				error = args.Invoke(context, 3u, out argument);
-				if (argument != ScriptValue.ValueConstants.Instance)
+				if (error == null && argument != ScriptValue.ValueConstants.Instance)
 				{
 					error = argument.GetNumber(context, out fourth);
 				}
@@ -126,7 +126,7 @@ internal abstract partial class ScriptValue : ExpressionBase
 					return error;
 				}
 				error = args.Invoke(context, 4u, out argument);
-				if (argument != ScriptValue.ValueConstants.Instance)
+				if (error == null && argument != ScriptValue.ValueConstants.Instance)
 				{
 					error = argument.GetNumber(context, out fifth);
 				}
