@@ -615,8 +615,10 @@ internal sealed class Destination : WebAlvetor.IG.Elements.Element {
 		algs().jym(reference);
 		algs().jym(new NameAtom(kind.ToString()));
 		switch (kind) {
-			case DestinationKind.XYZ:
 			case DestinationKind.FitR:
+				algs().jym(new AtomValue(0));
+				goto case DestinationKind.XYZ;
+			case DestinationKind.XYZ:
 				algs().jym(new AtomValue(0));
 				algs().jym(new AtomValue(0));
 				algs().jym(new AtomValue(0));
