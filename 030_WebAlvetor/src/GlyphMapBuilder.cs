@@ -30,12 +30,12 @@ internal sealed class GlyphMapBuilder
         }
 
         /// <summary>
-        /// The name depends only on UnicodeValue, so entries that share a value also share a
+        /// The name comes from the character code, so each glyph with its own code gets its own
         /// resource name.
         /// </summary>
         public string GetResourceName()
         {
-            return StringTable.Get(1402944159) + this.UnicodeValue.ToString(StringTable.Get(1402976392));
+            return StringTable.Get(1402944159) + ((int)this.Code).ToString(StringTable.Get(1402976392));
         }
     }
 
@@ -228,7 +228,7 @@ internal sealed class GlyphMapBuilder
         // Scales by the inverse of the layout size. A 200 x 100 layout gives (0.005, 0, 0, 0.01,
         // 0, 0).
         Matrix2 fontMatrix = new Matrix2(1.0 / this.Layout().Width, 0.0, 0.0, 1.0 / this.Layout().Height, 0.0, 0.0);
-        string fontSource = string.Format(StringTable.Get(1402528365), new object[]{this.Layout().Left, this.Layout().Bottom, this.Layout().Width, this.Layout().Height}) + string.Format(StringTable.Get(1402528288), new object[]{fontMatrix, firstCode, lastCode, widths}) + StringTable.Get(1402528742) + differences.ToString() + StringTable.Get(1402528694);
+        string fontSource = string.Format(System.Globalization.CultureInfo.InvariantCulture, StringTable.Get(1402528365), new object[]{this.Layout().Left, this.Layout().Bottom, this.Layout().Width, this.Layout().Height}) + string.Format(StringTable.Get(1402528288), new object[]{fontMatrix, firstCode, lastCode, widths}) + StringTable.Get(1402528742) + differences.ToString() + StringTable.Get(1402528694);
         font = document.Objects[document.AddObject(fontSource)];
         DictionaryAtom charProcs = new DictionaryAtom();
         WebAlvetor.IG.Atoms.Atom.SetItem(font.Atom, StringTable.Get(1402929527), charProcs);
@@ -245,11 +245,11 @@ internal sealed class GlyphMapBuilder
             // the glyph's own box.
             if (colored)
             {
-                stream.SetData(System.Text.Encoding.ASCII.GetBytes(string.Format(StringTable.Get(1402528642), width, entry.GetResourceName())));
+                stream.SetData(System.Text.Encoding.ASCII.GetBytes(string.Format(System.Globalization.CultureInfo.InvariantCulture, StringTable.Get(1402528642), width, entry.GetResourceName())));
             }
             else
             {
-                stream.SetData(System.Text.Encoding.ASCII.GetBytes(string.Format(StringTable.Get(1402528617), new object[]{width, metrics.Left, metrics.Bottom, metrics.Width, metrics.Height, entry.GetResourceName()})));
+                stream.SetData(System.Text.Encoding.ASCII.GetBytes(string.Format(System.Globalization.CultureInfo.InvariantCulture, StringTable.Get(1402528617), new object[]{width, metrics.Left, metrics.Bottom, metrics.Width, metrics.Height, entry.GetResourceName()})));
             }
 
             charProcs[entry.GetResourceName()] = new ImageReferenceAtom(stream);
