@@ -251,7 +251,7 @@ namespace WebAlvetor.ABCpdf7 {
 		[System.ComponentModel.Category("Settings")]
 		[System.ComponentModel.Description("Adds the specified key and value to the dictionary.")]
 		public void Add(string key, HtmlParameter value) {
-			if (Count <= 0) {
+			if (_dict.Count <= 0) {
                 _dict.Add(key, new StateParameter(value));
 				return;
 			}
