@@ -626,7 +626,7 @@ internal sealed partial class StructureTree {
 				base.ExecuteOperator( page, ig, op, opIndex );
 				if ( op == ManifestStrings.ResolveString( -42046454 ) ) {
 					string xObject = ( (NameAtom)ig[opIndex - 1] ).Text;
-					FormXObject formXObject = GetResolver().nlv( page, LookupKind.XObject, xObject ).GetContext() as FormXObject;
+					FormXObject formXObject = GetResolver().nlv( page, LookupKind.XObject, xObject )?.GetContext() as FormXObject;
 					if ( formXObject == null ) {
 						return;
 					}
