@@ -177,7 +177,7 @@ internal sealed partial class ResourceFetcher
                 if (num3 >= 0)
                 {
                     string scheme = new Uri(requestUrl).Scheme;
-                    if (scheme != Uri.UriSchemeHttp && scheme != Uri.UriSchemeHttps && scheme != Uri.UriSchemeFtp && scheme != Uri.UriSchemeFile && scheme != Uri.UriSchemeGopher)
+                    if (scheme != Uri.UriSchemeHttp && scheme != Uri.UriSchemeHttps)
                     {
                         num3 = -1;
                     }
