@@ -114,7 +114,7 @@ internal sealed partial class HttpFetchJob {
                 string scheme = new Uri(address).Scheme;
                 // For schemes outside this list the '?' stays in the address and nothing is
                 // posted.
-                if (scheme != Uri.UriSchemeHttp && scheme != Uri.UriSchemeHttps && scheme != Uri.UriSchemeFtp && scheme != Uri.UriSchemeFile && scheme != Uri.UriSchemeGopher) {
+                if (scheme != Uri.UriSchemeHttp && scheme != Uri.UriSchemeHttps) {
                     queryIndex = -1;
                 }
             }
