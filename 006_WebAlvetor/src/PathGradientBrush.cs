@@ -161,13 +161,18 @@ internal sealed class PathGradientBrush : Brush
     }
 
     /// <summary>
-    /// The copy is made from root state only; the texture, blend and surround-colour fields are not
-    /// set on the clone.
+    /// The root state is copied, then the clone's texture, blend and surround-colour fields are
+    /// rebuilt from it.
     /// </summary>
     public override Brush Clone()
     {
         PathGradientBrush brush = new PathGradientBrush();
+        if(GetTexture() != null)
+            GetTexture().SaveToData();
         GetRoot().Duplicate(brush.GetRoot());
+        brush.texture = brush.GetRoot().Transform != null ? new ColorBufferWrapper(brush.GetRoot().Transform) : null;
+        brush.blend = brush.GetRoot().Outline != null ? new BlendSettings(brush.GetRoot().Outline) : null;
+        brush.surroundColors = surroundColors != null ? (Color[])surroundColors.Clone() : null;
         return brush;
     }
 
