@@ -345,7 +345,7 @@ internal struct PathGeometryConverter : IImageConverter<PathGeometryConverter, P
 
         public override byte[] GetPixelBytes()
         {
-            int stride = source.Format.BitsPerPixel / 8 * source.PixelWidth;
+            int stride = (source.Format.BitsPerPixel * source.PixelWidth + 7) / 8;
             byte[] pixels = new byte[stride * source.PixelHeight];
             source.CopyPixels(pixels, stride, 0);
             return pixels;
