@@ -675,7 +675,7 @@ namespace WebAlvetor.ImageGlue7
       }
       // Atan only covers half a turn, so a half turn is added when the segment points against the
       // drawing direction.
-      if (inDirection == PathDirection.Left && dX < 0 || inDirection == PathDirection.Right && dX > 0)
+      if ((dX >= 0.01 || dX <= -0.01) && (inDirection == PathDirection.Left && dX < 0 || inDirection == PathDirection.Right && dX > 0))
 			{
         angle += Math.PI;
 			}
