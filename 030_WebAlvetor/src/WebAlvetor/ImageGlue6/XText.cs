@@ -352,8 +352,8 @@ namespace WebAlvetor.ImageGlue6 {
 			
 			// Atan only returns angles between -90 and 90 degrees, so segments running against the
 			// drawing direction get 180 degrees added.
-			if( (inDirection == DirectionType.LeftToRight && xd < 0.0) ||
-				(inDirection == DirectionType.RightToLeft && xd > 0.0)
+			if( (xd >= 0.01 || xd <= -0.01) && ( (inDirection == DirectionType.LeftToRight && xd < 0.0) ||
+				(inDirection == DirectionType.RightToLeft && xd > 0.0) )
 			){
 				angle += Math.PI;	// add 180 degrees
 			}
