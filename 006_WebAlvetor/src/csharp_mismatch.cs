@@ -200,12 +200,19 @@ internal sealed class ByteStreamReader {
         return value;
     }
     /// <summary>
-    /// With allowPartial, a short read leaves the tail of the buffer as zeros. The caller cannot
-    /// tell how many bytes were read.
+    /// Reads until count bytes arrive or the stream ends. With allowPartial, a stream that ends
+    /// early leaves the tail of the buffer as zeros. The caller cannot tell how many bytes were read.
     /// </summary>
     public byte[] ReadBytes(int count, bool allowPartial) {
         byte[] buffer = new byte[count];
-        int read = GetStream().Read(buffer, 0, count);
+        int read = 0;
+        while (read < count) {
+            int n = GetStream().Read(buffer, read, count - read);
+            if (n <= 0) {
+                break;
+            }
+            read += n;
+        }
         if (!allowPartial && read < count) {
             throw new System.IO.EndOfStreamException();
         }
