@@ -956,7 +956,7 @@ namespace WebAlvetor.ImageGlue.Internal
             // from 0.
             var s = new byte[Math.Min(0x8000, len)];
             var read = stream.Read(s, 0, s.Length);
-            var encoding = CodePagesEncodingProvider.Instance.GetEncoding(codepage);
+            var encoding = CodePagesEncodingProvider.Instance.GetEncoding(codepage) ?? Encoding.GetEncoding(codepage);
             if (read >= len)
             {
                 stream.Position = pos;
