@@ -549,12 +549,12 @@ internal sealed class EmbeddedResource {
     }
     public System.Text.Encoding GetEncoding() {
         string name;
-        // An explicit Charset header wins. An unknown name makes the provider return null, and
-        // code page 1252 is used instead. If the lookup throws, the method falls through to the
+        // An explicit Charset header wins. A name that the provider does not hold is looked up
+        // among the built-in encodings. If the lookup throws, the method falls through to the
         // BOM check.
         if (this.headers.TryGetValue("Charset", out name)) {
             try {
-                System.Text.Encoding encoding = System.Text.CodePagesEncodingProvider.Instance.GetEncoding(name);
+                System.Text.Encoding encoding = System.Text.CodePagesEncodingProvider.Instance.GetEncoding(name) ?? System.Text.Encoding.GetEncoding(name);
                 if (encoding == null) {
                     encoding = System.Text.CodePagesEncodingProvider.Instance.GetEncoding(1252);
                 }
