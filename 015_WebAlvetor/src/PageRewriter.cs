@@ -255,7 +255,7 @@ internal sealed class PageRewriter
         {
             // An unknown name makes the provider throw or return null, and both results count as
             // not found.
-            return System.Text.CodePagesEncodingProvider.Instance.GetEncoding(encodingName);
+            return System.Text.CodePagesEncodingProvider.Instance.GetEncoding(encodingName) ?? Encoding.GetEncoding(encodingName);
         }
         catch (ArgumentException)
         {
