@@ -47,6 +47,8 @@ namespace IGSettings.Tests
             Assert.Equal("Interactive User", Value(app, "Identity"));
             XElement component = Collection(catalog, "Components", (string)app.Attribute("Key")).Single();
             Assert.Equal(Path.Combine(mLocation, "ABCImageMagick.dll"), Value(component, "DLL"));
+            XElement role = Collection(catalog, "Roles", (string)app.Attribute("Key")).Single();
+            Assert.Equal(new[] { @"NT AUTHORITY\Authenticated Users" }, Collection(catalog, "UsersInRole", (string)role.Attribute("Key")).Select(u => Value(u, "User")));
         }
 
         [Fact]
