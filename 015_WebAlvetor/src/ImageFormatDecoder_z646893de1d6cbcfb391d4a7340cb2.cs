@@ -402,7 +402,7 @@ internal sealed partial class ImageFormatDecoder : TokenReaderBase {
 					if (dependencies != null) {
 						dependencies.TryGetValue(item.Entry.Item.Id, out state);
 					}
-					if (state != null && (state[0] & 1) == 0) {
+					if (state != null && (state[0] & 1) != 0) {
 						continue;
 					}
 					BoundsSource.SetTrackExtGState(false);
