@@ -566,6 +566,7 @@ internal sealed class OfficeAppHost : ComponentBase, IDocumentSession
 			if (m_oDoc != null)
 			{
 				m_oDoc.Invoke(StringTable.Get(1990645164), new object[] { BoolBox.False, BoolBox.Missing(), BoolBox.Missing() });
+				m_oDoc.Dispose();
 				m_oDoc = null;
 			}
 		}
