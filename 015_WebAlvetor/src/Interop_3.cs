@@ -327,9 +327,6 @@ internal sealed class ConnectionOptions
 	{
 		return (ConnectionOptions)MemberwiseClone();
 	}
-	/// <summary>
-	/// The delete method is not copied, so it keeps this instance's existing value.
-	/// </summary>
 	internal void CopyFrom(ConnectionOptions other)
 	{
 		provider = other.provider;
@@ -341,6 +338,7 @@ internal sealed class ConnectionOptions
 		applicationName = other.applicationName;
 		logger = other.logger;
 		prefix = other.prefix;
+		deleteMethod = other.deleteMethod;
 		pooling = other.pooling;
 		trusted = other.trusted;
 		compressed = other.compressed;
