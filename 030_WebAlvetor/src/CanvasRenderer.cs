@@ -460,7 +460,7 @@ internal sealed class CanvasRenderer : IDrawingContext<DrawingTarget>, IDisposab
 		{
 			if (relative)
 			{
-				settings.ClipRef().Offset(ref snapshot.State, offsetX, double.IsNaN(pageHeight) ? offsetY : 0d);
+				settings.ClipRef().Offset(ref clipState, offsetX, double.IsNaN(pageHeight) ? offsetY : 0d);
 				return;
 			}
 			settings.ClipRef().AppendTransform(ref clipState, ref deviceTransform);
@@ -1412,8 +1412,8 @@ internal sealed class CanvasRenderer : IDrawingContext<DrawingTarget>, IDisposab
 	/// Applies fill and/or stroke settings before a path is built. The return value is false when
 	/// the pen transform is non-uniform and the path must be drawn in the pen's space.
 	/// strokeTransform then receives the inverse linear pen transform scaled by the stroke width,
-	/// used to map path points. With uniform set, a non-uniform pen just takes its average scale,
-	/// the square root of the determinant, as the width.
+	/// used to map path points. With uniform set, a non-uniform pen just scales the pen width by its
+	/// average scale, the square root of the determinant.
 	/// </summary>
 	private bool ApplyGraphicsState([In] FillPaint fill, [In] StrokeStyle? stroke, ref int pushed, out Matrix2D strokeTransform, bool uniform)
 	{
@@ -1439,7 +1439,7 @@ internal sealed class CanvasRenderer : IDrawingContext<DrawingTarget>, IDisposab
 				}
 				else if (uniform)
 				{
-					width = Math.Sqrt(Math.Abs(pen.Transform.Determinant()));
+					width = content.RoundWidth(Math.Sqrt(Math.Abs(pen.Transform.Determinant())) * pen.Width);
 				}
 				else
 				{
