@@ -593,8 +593,8 @@ namespace WebAlvetor.ImageGlue7
       double ret = 0;
       if (this.Options.Points != null)
       {
-        // The end index is clamped to the point count.
-        endIdx = Math.Min(endIdx, this.Options.Points.Count);
+        // The end index is clamped to the last point, since the loop reads index endIdx.
+        endIdx = Math.Min(endIdx, this.Options.Points.Count - 1);
         for (int i = startIdx + 1;i <= endIdx;++i)
         {
           ret += this.Options.Points[i - 1].DistanceTo(this.Options.Points[i]);
