@@ -83,8 +83,8 @@ internal sealed partial class ValueElement : WebAlvetor.IG.Elements.Element
     {
         ElementFlags c = base.GetKeyKind(a);
         // A kind already decided by the base class wins; the local key lists only classify keys
-        // the base leaves at Default.
-        if (c != ElementFlags.Default)
+        // the base does not know.
+        if (c != ElementFlags.None)
         {
             return c;
         }
