@@ -47,7 +47,7 @@ internal sealed partial class ContentElement5 : ElementBase3
 	{
 		ElementFlags flags = base.GetKeyKind(key);
 		// A classification from the base class takes precedence over the keys added here.
-		if (flags != ElementFlags.Default)
+		if (flags != ElementFlags.None)
 			return flags;
 		if (key == ManifestStrings.ResolveString(-42070989))
 			return ElementFlags.True;
