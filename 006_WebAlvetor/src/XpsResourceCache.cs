@@ -297,9 +297,16 @@ internal sealed class XpsResourceCache
         //read the first 32 bytes for header and xor with guid
         headerchunk = new byte[32];
 
-        // A single Read may return fewer bytes than asked, so a short first read is treated as a
-        // missing header even if more data follows.
-        if (stmIn.Read(headerchunk, 0, 32) != 32)
+        // Reads until 32 bytes arrive or the stream ends; a stream that ends first has no header.
+        int read = 0;
+        while (read < 32)
+        {
+            int n = stmIn.Read(headerchunk, read, 32 - read);
+            if (n <= 0)
+                break;
+            read += n;
+        }
+        if (read != 32)
         {
             throw new IOException("Xps Embedded Font Stream does not start with Unique Font URI");
         }
