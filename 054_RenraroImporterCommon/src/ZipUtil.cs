@@ -14,9 +14,13 @@ namespace Renraro.ImporterCommon {
                 byte[] buffer = new byte[4];
 
                 stream.Position = 0;
-                // A single Read may return fewer than 4 bytes, and any bytes it does not fill stay
-                // zero, which makes the check false.
-                stream.Read(buffer, 0, 4);
+                int read = 0;
+                while (read < 4) {
+                    int n = stream.Read(buffer, read, 4 - read);
+                    if (n <= 0)
+                        break;
+                    read += n;
+                }
                 stream.Position = 0;
                 
                 zipFile =
