@@ -178,13 +178,20 @@ internal sealed class GradientBrush3 : Brush
 	}
 
 	/// <summary>
-	/// Only the native state is copied, so the clone keeps null colours, alpha map and tint map
-	/// until they are set again.
+	/// The native state is copied, then the clone's colours, alpha map and tint map are rebuilt
+	/// from it.
 	/// </summary>
 	public override Brush Clone()
 	{
 		GradientBrush3 clone = new GradientBrush3();
+		if (GetAlphaMap() != null)
+		{
+			GetAlphaMap().StoreColors();
+		}
 		NativeBrush().CopyTo(clone.NativeBrush());
+		clone._alphaMap = ((clone.NativeBrush().Geometry != null) ? new ColorArrayAdapter(clone.NativeBrush().Geometry) : null);
+		clone._tintMap = ((clone.NativeBrush().Cache != null) ? new DoubleBufferHolder(clone.NativeBrush().Cache) : null);
+		clone.SetColors((_colors != null) ? (Color[])_colors.Clone() : null);
 		return clone;
 	}
 
