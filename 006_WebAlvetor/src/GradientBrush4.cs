@@ -159,7 +159,14 @@ internal sealed class GradientBrush4 : Brush
    public override Brush Clone()
    {
       GradientBrush4 clone = new GradientBrush4();
+      if (GetLinearBlend() != null)
+      {
+         GetLinearBlend().StoreColors();
+      }
       GetRoot().Duplicate(clone.GetRoot());
+      clone._linearBlend = ((clone.GetRoot().Transform != null) ? new ColorArrayAdapter(clone.GetRoot().Transform) : null);
+      clone._presetBlend = ((clone.GetRoot().Outline != null) ? new DoubleBufferHolder(clone.GetRoot().Outline) : null);
+      clone._colors = ((_colors != null) ? (Color[])_colors.Clone() : null);
       return clone;
    }
 
