@@ -735,11 +735,11 @@ internal static class DocumentMerger
         _ = document.ansl[document.anrm];
 
         var scale = GetAverageScale(transform);
-        // Scale-dependent entries are touched only when the average scale differs from 1; pure
-        // translation with no rotation returns early.
+        // Scale-dependent entries are touched only when the average scale differs from 1; a
+        // matrix with no scale, rotation or translation returns early.
         var scaled = !MathHelper.aejj(scale);
         var rotated = transform.zcf();
-        if (!scaled && !rotated) return;
+        if (!scaled && !rotated && transform.anbs[4] == 0.0 && transform.anbs[5] == 0.0) return;
 
         foreach (var id in ids)
         {
