@@ -175,6 +175,9 @@ internal static partial class ScriptBridge
 							return entry.Value;
 						}
 						IntPtr target = CreateObject ();
+						// The instance is recorded before its properties are written, so a cycle maps back to it.
+						tmd (ref map);
+						map.uxq (value, target);
 						foreach (KeyValuePair <string,object> property in properties) {
 							// Null keys and null values are both rejected. Properties already
 							// written to target before the throw stay on it.
@@ -186,9 +189,6 @@ internal static partial class ScriptBridge
 							}
 							WriteProperty (target, property.Key, property.Value, ref map);
 						}
-						tmd (ref map);
-						// The instance is recorded only after all its properties are written.
-						map.uxq (value, target);
 						return target;
 					}
 					IEnumerable <sbyte> sbytes = value as IEnumerable <sbyte>;
@@ -390,6 +390,8 @@ internal static partial class ScriptBridge
 							return entry.Value;
 						}
 						IntPtr array = CreateArray (CountItems <object> (ref objectCounter, objects), -1);
+						tmd (ref map);
+						map.uxq (value, array);
 						IntPtr[] handles = null;
 						IntPtr target = IntPtr.Zero;
 						int start = 0, count = 0;
@@ -401,7 +403,7 @@ internal static partial class ScriptBridge
 								handles = new IntPtr [16];
 								// The handles go where WriteBlock expects inline items: past the
 								// array pointer, start, count, kind and flag slots.
-								target = IntPtr.Add (ScratchBase, GetArgumentOffset () + ValueMarshaller.PointerSize + (ValueMarshaller.IntSize * 2));
+								target = IntPtr.Add (ScratchBase, GetArgumentOffset () + ValueMarshaller.PointerSize + (ValueMarshaller.IntSize * 4));
 							}
 							// Each item is marshalled before anything is copied to the scratch
 							// block, because a nested call reuses that block, items area included.
@@ -419,8 +421,6 @@ internal static partial class ScriptBridge
 							MemoryHelper.moq (handles, 0, target, count);
 							WriteBlock (ElementKind.Value, array, start, count);
 						}
-						tmd (ref map);
-						map.uxq (value, array);
 						return array;
 					}
 					break;
