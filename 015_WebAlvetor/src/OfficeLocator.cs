@@ -238,7 +238,6 @@ internal static class OfficeLocator {
 					// Keep the first (newest) folder even when its executable is missing, so a
 					// folder is still reported if no later version has the file.
 					if (result == null) {
-						exePath = fullPath;
 						version = versions[index];
 						majorVersion = majorVersions[index];
 						result = path;
