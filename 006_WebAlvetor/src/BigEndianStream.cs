@@ -85,14 +85,7 @@ internal sealed class BigEndianStream
 		byte[] buffer = new byte[count];
 		// Reads until count bytes arrive or the stream ends. With allowShort set, the unread tail of
 		// the buffer stays zero.
-		int read = 0;
-		while (read < count)
-		{
-			int n = GetStream().Read(buffer, read, count - read);
-			if (n <= 0)
-				break;
-			read += n;
-		}
+		int read = GetStream().ReadAtLeast(buffer, count, false);
 		if (!allowShort && read < count)
 			throw new EndOfStreamException();
 		return buffer;

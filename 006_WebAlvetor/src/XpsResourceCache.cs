@@ -298,15 +298,7 @@ internal sealed class XpsResourceCache
         headerchunk = new byte[32];
 
         // Reads until 32 bytes arrive or the stream ends; a stream that ends first has no header.
-        int read = 0;
-        while (read < 32)
-        {
-            int n = stmIn.Read(headerchunk, read, 32 - read);
-            if (n <= 0)
-                break;
-            read += n;
-        }
-        if (read != 32)
+        if (stmIn.ReadAtLeast(headerchunk, 32, false) != 32)
         {
             throw new IOException("Xps Embedded Font Stream does not start with Unique Font URI");
         }

@@ -205,14 +205,7 @@ internal sealed class ByteStreamReader {
     /// </summary>
     public byte[] ReadBytes(int count, bool allowPartial) {
         byte[] buffer = new byte[count];
-        int read = 0;
-        while (read < count) {
-            int n = GetStream().Read(buffer, read, count - read);
-            if (n <= 0) {
-                break;
-            }
-            read += n;
-        }
+        int read = GetStream().ReadAtLeast(buffer, count, false);
         if (!allowPartial && read < count) {
             throw new System.IO.EndOfStreamException();
         }

@@ -14,13 +14,7 @@ namespace Renraro.ImporterCommon {
                 byte[] buffer = new byte[4];
 
                 stream.Position = 0;
-                int read = 0;
-                while (read < 4) {
-                    int n = stream.Read(buffer, read, 4 - read);
-                    if (n <= 0)
-                        break;
-                    read += n;
-                }
+                stream.ReadAtLeast(buffer, 4, false);
                 stream.Position = 0;
                 
                 zipFile =

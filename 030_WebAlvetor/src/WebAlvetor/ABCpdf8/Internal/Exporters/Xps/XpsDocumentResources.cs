@@ -202,13 +202,7 @@ namespace WebAlvetor.ABCpdf8.Internal.Exporters.Xps {
             byte[] streamBytes = new byte[32];
             // Reads until 32 bytes arrive or the stream ends. The full 32 are written either way, so
             // a stream shorter than 32 bytes leaves zeros in the header.
-            int read = 0;
-            while (read < 32) {
-                int n = inStream.Read(streamBytes, read, 32 - read);
-                if (n <= 0)
-                    break;
-                read += n;
-            }
+            inStream.ReadAtLeast(streamBytes, 32, false);
 
             //xor these bytes
             for (int i = 0; i < 32; i++) {
