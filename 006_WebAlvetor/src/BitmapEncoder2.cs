@@ -399,17 +399,18 @@ internal sealed class BitmapEncoder2
 		long lengthPosition = writer.GetPosition();
 		writer.WriteUInt32(0u);
 		writer.WriteUInt16(id);
+		// When the data does not begin with a start-of-image marker, one is written before it and
+		// a matching end marker after it.
+		bool addMarkers = jpegData.Length < 2 || jpegData[0] != byte.MaxValue || jpegData[1] != 216;
 		if (hasAlpha)
 		{
 			// For the alpha variant this field holds the JPEG length, plus 4 when the start
 			// and end markers are added below.
-			writer.WriteUInt32((uint)(((jpegData.Length < 2 || jpegData[0] != byte.MaxValue || jpegData[1] != 216) ? 4 : 0) + jpegLength));
+			writer.WriteUInt32((uint)((addMarkers ? 4 : 0) + jpegLength));
 		}
 		writer.FinishByte();
 		byte[] marker = null;
-		// When the data does not begin with a start-of-image marker, one is written before it and
-		// a matching end marker after it.
-		if (jpegData.Length < 2 || jpegData[0] != byte.MaxValue || jpegData[1] != 216)
+		if (addMarkers)
 		{
 			marker = new byte[2] { byte.MaxValue, 216 };
 			writer.GetBaseStream().Write(marker, 0, 2);

@@ -845,19 +845,10 @@ internal abstract class AtomBase : CoreBase, IClipRegion {
             AffineMatrix3 inverse = this._strokePaint as AffineMatrix3;
             inverse = inverse == null ? this._strokePaint.GetBounds() : inverse.Clone();
             inverse.Invert();
-            var savedX = rect.X;
-            var savedY = rect.Y;
-            var savedWidth = rect.Width;
-            var savedHeight = rect.Height;
-            try {
-                inverse.GetBounds(rect, out rect.X, out rect.Y, out rect.Width, out rect.Height);
-                return this._painter.IntersectsRect(evaluator, this.GetPaintIndex(), rect);
-            } finally {
-                rect.X = savedX;
-                rect.Y = savedY;
-                rect.Width = savedWidth;
-                rect.Height = savedHeight;
-            }
+            // The mapped bounds go into a new rectangle, so the caller's rectangle is left as it is.
+            Rectangle2 mapped = new Rectangle2();
+            inverse.GetBounds(rect, out mapped.X, out mapped.Y, out mapped.Width, out mapped.Height);
+            rect = mapped;
         }
         return this._painter.IntersectsRect(evaluator, this.GetPaintIndex(), rect);
     }

@@ -127,12 +127,9 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 }
                 else if (radix == 16 && (prefix == 'x' || prefix == 'X'))
                 {
-                    if (prefix == 'x' || prefix == 'X')
+                    if (++index >= text.Length)
                     {
-                        if (++index >= text.Length)
-                        {
-                            return evaluator.PushNaN();
-                        }
+                        return evaluator.PushNaN();
                     }
                 }
                 else

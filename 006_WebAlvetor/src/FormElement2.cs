@@ -27,7 +27,7 @@ internal sealed partial class FormElement2 : ColorSpaceElement2 {
 
 	public override ElementFlags GetKeyKind(string key) {
 		ElementFlags kind = base.GetKeyKind(key);
-		if((kind != ElementFlags.Invalid) && (kind != default(ElementFlags))) { return kind; }
+		if(kind != ElementFlags.Invalid) { return kind; }
 		// Any key not known to the base class is treated as an array.
 		return ElementFlags.Array;
 	}
