@@ -66,7 +66,7 @@ internal static class QuotedPrintable
         return lhdHex;
     }
     /// <summary>
-    /// Decodes quoted-printable; "=" followed by CR LF is a soft break and writes nothing.
+    /// Decodes quoted-printable; "=" followed by CR LF or LF is a soft break and writes nothing.
     /// </summary>
     public static byte[] DecodeQuotedPrintable(string lhdBuffer) {
         System.IO.MemoryStream lhdRet = new System.IO.MemoryStream();
@@ -77,7 +77,10 @@ internal static class QuotedPrintable
         for (int n = 0; n < lhdBuffer.Length; ++n) {
             if (lhdBuffer[n] == '=') {
                 string? lhdHex;
-                if (n + 2 < lhdBuffer.Length) {
+                if (n + 1 < lhdBuffer.Length && lhdBuffer[n + 1] == '\n') {
+                    lhdHex = null;
+                    --n;
+                } else if (n + 2 < lhdBuffer.Length) {
                     lhdHex = lhdBuffer.Substring(n + 1, 2);
                     if (lhdHex == "\r\n") { lhdHex = null; }
                 } else if (n + 1 < lhdBuffer.Length) {
