@@ -618,7 +618,7 @@ internal partial struct RenderCache<T0, T1> where T0 : struct, IRenderOptions wh
                list.Append(entry);
             }
             list.Append(reference);
-            context.Dictionary.Add(ManifestStrings.ResolveString(-42058550), list);
+            context.Dictionary[ManifestStrings.ResolveString(-42058550)] = list;
          }
       }
       // Leave the shared state manager clean for the next call.
