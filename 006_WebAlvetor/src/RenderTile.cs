@@ -113,7 +113,7 @@ internal sealed class RenderTile
 		StateScope scope = new StateScope(tileSet.GetDocument());
 		try
 		{
-			tileSet.GetDocument().CurrentPage = column;
+			tileSet.GetDocument().CurrentPage = row;
 			tileSet.GetDocument().DrawRectangle.SetBounds(0d, 0d, 1d, 1d);
 			tileSet.GetDocument().DefaultTransformation.Assign(transform);
 		}
