@@ -211,7 +211,7 @@ internal sealed class ResourceCounter:
 				content = ArrayAtom.FromBytes(data);
 				ResourceCounter child = new ResourceCounter(this);
 				child.SetSource(stream);
-				ProcessContent(stream, content);
+				child.ProcessContent(stream, content);
 			}
 		}
 
