@@ -214,7 +214,7 @@ using WebAlvetor.IG.Atoms;
 					{
 						if (entry.Text == string.Empty)
 						{
-							entry.Text = Path.Combine(path, _fileName) + extension;
+							entry.Text = Path.Combine(path, SanitizeFileName(ResourceRewriter.DecodeNumericEntities(_fileName))) + extension;
 						}
 						SaveFile(entry);
 					}
