@@ -185,7 +185,10 @@ internal sealed partial class RichTextElement {
                     this._current.Add(item);
                     return true;
                 }
-                this._current.Add(item);
+                if (index > start)
+                {
+                    this._current.Add(item);
+                }
                 item.CharIndex = (uint)glyph;
                 item.Width = advance;
                 kern = 0;
