@@ -244,6 +244,7 @@ internal sealed partial class RichTextElement : ElementBinding {
 		this._markupText = text;
 		this._plainText = null;
 		this._options.SetRawMode(true);
+		this._paragraphAlign = default(ParagraphAlign?);
 	}
 
 	public string GetPlainText() {
@@ -274,7 +275,7 @@ internal sealed partial class RichTextElement : ElementBinding {
 	/// <summary>
 	/// Returns the start index of the next token and advances pos past it, or returns -1 at end of
 	/// text. "/", "/&gt;", "&lt;", "&lt;/", "=" and "&gt;" are their own tokens. A quoted value
-	/// runs up to, but not past, its closing quote; an unclosed quote runs to the end. Any other
+	/// runs up to and past its closing quote; an unclosed quote runs to the end. Any other
 	/// run stops at whitespace or one of these characters.
 	/// </summary>
 	private static int NextToken(string text, ref int pos) {
@@ -292,6 +293,8 @@ internal sealed partial class RichTextElement : ElementBinding {
 					pos = text.IndexOf('"', pos + 1);
 					if (pos < 0) {
 						pos = text.Length;
+					} else {
+						pos++;
 					}
 					return result;
 				case '<':
@@ -308,6 +311,8 @@ internal sealed partial class RichTextElement : ElementBinding {
 					pos = text.IndexOf('\'', pos + 1);
 					if (pos < 0) {
 						pos = text.Length;
+					} else {
+						pos++;
 					}
 					return result;
 				}
@@ -399,7 +404,7 @@ internal sealed partial class RichTextElement : ElementBinding {
 				case '"':
 				case '\'':
 					if (inAlign && state == 2 && pos > start + 1) {
-						// A value token from NextToken does not include its closing quote, so
+						// A value token from NextToken includes its closing quote when present, so
 						// pos-1 is used only when that character is the same quote. This lets an
 						// unclosed value still parse.
 						int end = (this._markupText[pos - 1] == this._markupText[start]) ? pos - 1 : pos;
