@@ -523,7 +523,7 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 					return Slot<SourcePair>.Empty();
 				}
 			}
-			int rowBytes = 0;
+			int rowBytes = 3 * width;
 			int imageSize = 0;
 			if (!passThrough) {
 				rowBytes = 3 * width;
@@ -2216,10 +2216,9 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 								// A glyph whose transform cannot be pushed is skipped. Its advance
 								// is still applied after the try.
 								context.BeginTransform(out glyphPushed, matrix);
-								if (!glyphPushed) {
-									continue;
+								if (glyphPushed) {
+									RenderPaths(font.ChildLists[(int)glyph], segment._fillPaint, false, resolver);
 								}
-								RenderPaths(font.ChildLists[(int)glyph], segment._fillPaint, false, resolver);
 							}
 							finally {
 								if (glyphPushed) {
