@@ -297,8 +297,8 @@ internal partial struct StringSegment : IEquatable<StringSegment>, IEquatable<st
     /// </summary>
     public int IndexOf(string value, int startIndex, int count, SegmentComparison comparison)
     {
-        // An empty segment always throws here, because no start index is below a Length of zero.
-        if (startIndex < 0 || startIndex >= Length)
+        // A start index equal to Length is allowed, so an empty segment gives -1 for a non-empty value.
+        if (startIndex < 0 || startIndex > Length)
             throw new ArgumentOutOfRangeException("startIndex");
         if (count < 0 || count > Length - startIndex)
             throw new ArgumentOutOfRangeException("count");
