@@ -353,19 +353,17 @@ internal sealed partial class StructureTree {
 						op = content.GetContent()[i] as OperatorAtom;
 						if ( op != null && i != 0 ) {
 							textAtom = null;
+							array = null;
 							if ( op.Text == ManifestStrings.ResolveString( -42060173 ) ) {
 								array = content.GetContent()[i - 1] as ArrayAtom;
 								count = array != null ? array.Count : 0;
-								// For array operands, numeric adjustments are zeroed and every
-								// string is blanked; only the last string then receives the
-								// replacement text.
+								// For array operands, the last string is the one that receives the
+								// replacement text; numeric adjustments are zeroed and every string
+								// is blanked only once a replacement font is known.
 								for ( k = 0; k < count; k++ ) {
 									item = array[k];
-									if ( item is NumberAtom ) {
-										( (NumberAtom)item ).IntValue = 0;
-									} else if ( item is StringAtom ) {
+									if ( item is StringAtom ) {
 										textAtom = (StringAtom)item;
-										textAtom.Text = string.Empty;
 									}
 								}
 							} else if ( op.Text == ManifestStrings.ResolveString( -42060166 ) || op.Text == ManifestStrings.ResolveString( -42054799 ) || op.Text == ManifestStrings.ResolveString( -42053583 ) ) {
@@ -410,6 +408,14 @@ internal sealed partial class StructureTree {
 									if ( fontNames[fontName] != null ) {
 										if ( fontName != fontNames[fontName] ) {
 											fontAtom.Text = fontNames[fontName];
+										}
+										for ( k = 0; array != null && k < array.Count; k++ ) {
+											item = array[k];
+											if ( item is NumberAtom ) {
+												( (NumberAtom)item ).IntValue = 0;
+											} else if ( item is StringAtom ) {
+												( (StringAtom)item ).Text = string.Empty;
+											}
 										}
 										textAtom.Text = replacement;
 									}
@@ -469,9 +475,12 @@ internal sealed partial class StructureTree {
 				SvgDocument childSv = element.ito()[i] as SvgDocument;
 				if ( childSv != null ) {
 					PageRef childPage = _AddPagesToTree( childSv, level + 1 );
+					if ( childPage == null ) {
+						return null;
+					}
 					if ( page == null ) {
 						page = childPage;
-					} else if ( childPage == null || childPage.ObjectId != page.ObjectId ) {
+					} else if ( childPage.ObjectId != page.ObjectId ) {
 						return null;
 					}
 				}
