@@ -56,11 +56,11 @@ internal sealed class StyleSheetReader {
 
     protected void ParseRules(string a) {
         Regex n = new Regex(ManifestStrings.ResolveString(-42219319));
-        n.Replace(a, string.Empty);
+        a = n.Replace(a, string.Empty);
         Regex m = new Regex(ManifestStrings.ResolveString(-42219304));
-        m.Replace(a, string.Empty);
+        a = m.Replace(a, string.Empty);
         Regex l = new Regex(ManifestStrings.ResolveString(-42219231));
-        l.Replace(a, string.Empty);
+        a = l.Replace(a, string.Empty);
         string[] j = a.Split('}');
         for (int f = 0; (f < j.Length); f += 1) {
             string[] k = j[f].Trim().Split('{');
