@@ -246,7 +246,7 @@ internal sealed partial class TableElement2 : WebAlvetor.IG.Elements.Element
      try
      {
       this.rangeList.SetVisitor(this.GetVisitor());
-      int num4 = 0;
+      int num4 = -1;
       for (int i = 0; i < num3; i += 2)
       {
        int num5 = list[i];
