@@ -18,6 +18,7 @@ internal sealed class TempFileCache: IDisposable {
 			if (sharedGroup!=null) { CacheGroup root=sharedGroup.LockChain(true); try {
 			if (!ReferenceEquals(sharedGroup,root) && entries.Count>0)
 				foreach(var item in entries) item.Value.Reference=root.files[item.Key];
+			if (root.files==null) root.files=new Dictionary<string,RefCount>();
 			entry.Bind(root.files,path);
 			// Each registering cache adds one reference. The file is deleted only when the last
 			// holder releases it.
@@ -34,7 +35,7 @@ internal sealed class TempFileCache: IDisposable {
 			// The larger entry set is added first.
 			if (other.entries==null || (entries!=null && entries.Count>=other.entries.Count)) { group.AddEntries(entries); group.AddEntries(other.entries); }
 			else { group.AddEntries(other.entries); group.AddEntries(entries); }
-			other.sharedGroup=group; } else other.sharedGroup.AddEntries(entries); sharedGroup=other.sharedGroup; }
+			other.sharedGroup=group; } else { CacheGroup root=other.sharedGroup.LockChain(true); try { root.AddEntries(entries); } finally { other.sharedGroup.ReleaseLocks(true,root,true); } other.sharedGroup=root; } sharedGroup=other.sharedGroup; }
 		else { if (other.sharedGroup==null) { sharedGroup.AddEntries(other.entries); other.sharedGroup=sharedGroup; } else other.sharedGroup=sharedGroup=sharedGroup.Merge(other.sharedGroup); } }
 	internal void MergeGroup(CacheGroup group) { if (sharedGroup==null) { if (group==null) group=new CacheGroup(); group.AddEntries(entries); sharedGroup=group; }
 		else { if (group!=null) sharedGroup=sharedGroup.Merge(group); } }
