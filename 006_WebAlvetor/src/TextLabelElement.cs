@@ -102,6 +102,7 @@ internal sealed class TextLabelElement : Annotation2
 		int alpha = doc.DrawColor.Alpha;
 		double charSpacing = doc.TextStyle.CharSpacing;
 		double wordSpacing = doc.TextStyle.WordSpacing;
+		var drawPosition = doc.DrawPosition.Value;
 		FormXObject result;
 		try {
 			FormPage canvas = new FormPage(doc, 600d, 44d);
@@ -139,6 +140,7 @@ internal sealed class TextLabelElement : Annotation2
 			doc.DrawColor.Alpha = alpha;
 			doc.TextStyle.CharSpacing = charSpacing;
 			doc.TextStyle.WordSpacing = wordSpacing;
+			doc.DrawPosition.Value = drawPosition;
 		}
 		return result;
 	}
