@@ -18,7 +18,7 @@ internal sealed class ViewBoxTransformer {
 		AffineMatrix3 result=null;
 		// The first mode stretches each axis on its own, so the aspect ratio can change. For
 		// example, a 200x100 viewport over a 100x100 box gives scales 2 and 1.
-		if (fitMode==ManifestStrings.ResolveString(-42044248)) result=new AffineMatrix3(viewport.Width/viewBox.Width,0,0,viewport.Height/viewBox.Height,-viewBox.Left,-viewBox.Bottom);
+		if (fitMode==ManifestStrings.ResolveString(-42044248)) result=new AffineMatrix3(viewport.Width/viewBox.Width,0,0,viewport.Height/viewBox.Height,-viewBox.Left*(viewport.Width/viewBox.Width),-viewBox.Bottom*(viewport.Height/viewBox.Height));
 		else {
 		// The other modes use one uniform scale, the smaller of the two, so the whole box fits.
 		// They differ only in how the leftover space is split. For example, with a 200x100
