@@ -157,6 +157,7 @@ internal sealed class ViewportElement :
         // with no enabled child writes none of them.
         if (!(h)) {
           h = true;
+          a.Concatenate();
           a.AppendRectangle(0d, 0d, g.Store.Width, g.Store.Height);
           a.Save();
           if ((viewBox != null)) {
@@ -169,6 +170,9 @@ internal sealed class ViewportElement :
         }
         j.Write(a, g, e);
       }
+    }
+    if ((h)) {
+      a.ResetMatrix();
     }
     if ((f != null)) {
       SetPending(f);
