@@ -122,7 +122,7 @@ internal sealed class VisionClient
     {
         // Any kind other than Text asks for web detection.
         string featureType = Feature == FeatureKind.Text ? "TEXT_DETECTION" : "WEB_DETECTION";
-        StringBuilder bodyBuilder = new StringBuilder(@"{""collectionName"": """");"
+        StringBuilder bodyBuilder = new StringBuilder(@"{""collectionName"": """","
             + @"""requests"": [");
 
         // The image fragment sits between the requests array opener and the features key, so it
