@@ -786,8 +786,8 @@ internal sealed partial class TileSource : ResourceReference
 			result.ApplyRange(null, null, this.table, start, seekFrom);
 			if (this.tiles == null)
 			{
-				// The array holds Codes.Length / 64 entries. Tile 0 is counted but never stored.
-				this.tiles = new DiffSet[this.table.Codes.Length / 64];
+				// The array holds Codes.Length / 64 + 1 entries. Tile 0 is counted but never stored.
+				this.tiles = new DiffSet[this.table.Codes.Length / 64 + 1];
 				this.tileCount = 1;
 			}
 			while (this.tileCount < tileIndex)
@@ -813,18 +813,18 @@ internal sealed partial class TileSource : ResourceReference
 			if (this.cache == null)
 			{
 				this.cache = new ParallelKeyValueList<int, DiffSet>(16);
-				this.cache.Append(seekTo, result);
+				this.cache.Append(aligned, result);
 			}
 			else
 			{
 				if (this.cache.Count < 16)
 				{
-					this.cache.Append(seekTo, result);
+					this.cache.Append(aligned, result);
 				}
 				else
 				{
 					this.cache.RemoveAt(0);
-					this.cache.Append(seekTo, result);
+					this.cache.Append(aligned, result);
 				}
 			}
 		}
