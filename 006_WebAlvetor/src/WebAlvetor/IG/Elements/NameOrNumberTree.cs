@@ -145,11 +145,11 @@ namespace WebAlvetor.IG.Elements {
         protected DisplayElement CreateNode() {
             if (typeof(TKey) == typeof(string)) {
                 // New nodes are tied to the root as their parent element.
-                return new GroupElement20<Element>(GetRoot(), default(CreateMode));
+                return new GroupElement20<TVal>(GetRoot(), default(CreateMode));
             }
 
             if (typeof(TKey) == typeof(int)) {
-                return new ElementArray<Element>(GetRoot(), default(CreateMode));
+                return new ElementArray<TVal>(GetRoot(), default(CreateMode));
             }
 
             throw new ArgumentException();
@@ -705,14 +705,14 @@ namespace WebAlvetor.IG.Elements {
             }
 
             // The walk goes from the leaf's parent upward, so a split lower down has already added
-            // its new kids before the ancestor's size is checked. Each node is split into the
-            // position recorded for its child on the path.
+            // its new kids before the ancestor's size is checked. Each node is split in place,
+            // like the leaf above.
             for (int I = Path.Count - 2; I >= 0; I--) {
                 var Node = Path[I].GetNode();
                 int leafSize = HasEntries(Node) ? GetEntryCount(Node) : 0;
                 int intermediateSize = HasChildren(Node) ? GetChildCount(Node) : 0;
                 if (leafSize / 2 >= GetMaxNodeSize() || intermediateSize >= GetMaxNodeSize()) {
-                    SplitNode(Node, Path[I + 1].GetNode(), Path[I + 1].GetIndex());
+                    SplitNode(Node, null, 0);
                 }
             }
         }
@@ -721,7 +721,7 @@ namespace WebAlvetor.IG.Elements {
         /// Splits a subtree in the Names or Numbers tree if size of subtree hit beyond specified limits.
         /// </summary>
         /// <param name="Node">The node to split.</param>
-        /// <param name="Parent">Node that receives the new nodes, or null for the root node.</param>
+        /// <param name="Parent">Node that receives the new nodes, or null to split Node in place.</param>
         /// <param name="Index">Index at which the new nodes are inserted.</param>
         protected void SplitNode(DisplayElement Node, DisplayElement Parent, int Index) {
             // Group size is the number of pairs or kids per new node. With the defaults 200 / 4 it
@@ -742,7 +742,7 @@ namespace WebAlvetor.IG.Elements {
                 return;
             }
 
-            // If Parent is null then this is root node.
+            // If Parent is null, Node is split in place, as the root always is.
             bool isRootNode = Parent == null;
             // A root cannot be replaced, because callers keep it through GetRoot. Instead its
             // contents are redistributed into new kids inserted at the front of the root itself.
