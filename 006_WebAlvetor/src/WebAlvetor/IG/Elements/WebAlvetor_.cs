@@ -243,11 +243,12 @@ return 1;
 return 0;
 }
 /// <summary>
-/// The hash uses the atom address while Equals compares content. Two equal-content elements over
-/// distinct atoms may therefore hash differently.
+/// The hash must agree with Equals, which compares the nodes the atoms unwrap to, so the unwrapped
+/// node is hashed rather than the atom address.
 /// </summary>
 public override int GetHashCode() {
-return GetAtomAddress(GetAtom()).GetHashCode();
+WebAlvetor.IG.Atoms.Atom atom = GetAtom();
+return (atom == null || GetAtomAddress(atom) == System.IntPtr.Zero) ? 0 : atom.Descriptor.GetUnwrappedHandle().GetHashCode();
 }
 internal static nint GetAtomAddress(WebAlvetor.IG.Atoms.Atom value) {
 if (value != null) {
