@@ -321,6 +321,7 @@ namespace WebAlvetor.ImageGlue.Internal.Config {
 			// The collection and log settings are cloned, so changing them on the copy leaves this
 			// instance unchanged.
 			copy.SetGeneralSettings((ElementCollection) this.GetGeneralSettings().Clone());
+			copy.SetSecuritySettings((ConfigElementCollection) this.GetSecuritySettings().Clone());
 			copy.SetRequestTimeout(this.GetRequestTimeout());
 			copy.SetRetryDelay(this.GetRetryDelay());
 			copy.SetRenderSettings((LogSettings) this.GetRenderSettings().Clone());
