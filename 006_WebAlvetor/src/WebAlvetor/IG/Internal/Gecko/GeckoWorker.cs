@@ -124,13 +124,13 @@ namespace WebAlvetor.IG.Internal.Gecko
 
 		~GeckoWorker()
 		{
-			Dispose();
+			state = WorkerState.Closed;
 		}
 
 		public void Dispose()
 		{
 			// The engine is static and shared, so disposing any started worker resets it for all
-			// workers. Reset errors are ignored because this also runs from the finalizer.
+			// workers. Reset errors are ignored so that disposal does not throw.
 			if (state == WorkerState.Started && engine != null)
 			{
 				try
