@@ -718,7 +718,7 @@ namespace WebAlvetor.ImageGlue.Internal
                     {
                         // After a Z, only whitespace and digits may follow. The text from the Z on
                         // is then dropped and the date is parsed as universal time.
-                        if ((str[i] < '0') || (str[i] > '9')) if (str[i] != '\'') return new DateTime();
+                        if ((str[i] < '0') || (str[i] > '9')) if (str[i] != ':') return new DateTime();
                     }
                 }
                 str = str.Substring(0, zloc);
@@ -761,7 +761,8 @@ namespace WebAlvetor.ImageGlue.Internal
                     // 14:00 local at UTC+02:00 gives hours 2 and minutes 0.
                     var tz = possd.Subtract(possd.ToUniversalTime());
                     if (tz == TimeSpan.Zero) return string.Format(DateTimeFormatInfo.InvariantInfo, "D:{0:yyyyMMddHHmmss}Z", possd);
-                    return string.Format(CultureInfo.InvariantCulture, "D:{0:yyyyMMddHHmmss}{1:}{2:}'", possd, tz.Hours, tz.Minutes);
+                    return string.Format(CultureInfo.InvariantCulture, "D:{0:yyyyMMddHHmmss}{1}{2:00}'{3:00}'", possd,
+                        tz < TimeSpan.Zero ? "-" : "+", Math.Abs(tz.Hours), Math.Abs(tz.Minutes));
                 default:
                     return String.Format(DateTimeFormatInfo.InvariantInfo, "D:{0:yyyyMMddHHmmss}", possd);
             }
@@ -1161,10 +1162,8 @@ namespace WebAlvetor.ImageGlue.Internal
         private static StringBuilder? EscapeCore(StringBuilder? sbIn, string zsu, int idxc, int lenc, char delimiter, ref char[]? zsn)
         {
             var end = idxc + lenc;
-            // When the range reaches the end of the string, null is returned with nothing escaped.
-            // So a full-string Escape, whose range ends exactly at the length, always returns the
-            // text unchanged.
-            if (zsu.Length <= end) return null;
+            // When the range runs past the end of the string, null is returned with nothing escaped.
+            if (zsu.Length < end) return null;
             if (zsn == null) zsn = new char[] { delimiter, (char)26 };
             var at = zsu.IndexOfAny(zsn, idxc, lenc);
             // A match at index 0 is treated like a match on the delimiter itself. Otherwise, when
@@ -1174,12 +1173,12 @@ namespace WebAlvetor.ImageGlue.Internal
             if (((at > 0) && (zsu[at] != delimiter) ? zsu.IndexOf(delimiter, at + 1, end - (at + 1)) : at) < 0) return null;
             StringBuilder? sb = sbIn ?? new StringBuilder();
             // A leading character 26 marks the text as escaped, and Unescape looks for it. A
-            // delimiter becomes 26 followed by 27, and a literal 26 becomes 26 followed by 28.
+            // delimiter becomes two 26s, and a literal 26 becomes c between two 26s.
             sb.Append((char)26);
             do
             {
                 sb.Append(zsu, idxc, at - idxc);
-                sb.Append(zsu[at] == delimiter ? "\x1a\x1b" : "\x1a\x1c");
+                sb.Append(zsu[at] == delimiter ? "\x1a\x1a" : "\u001Ac\u001A");
                 idxc = at + 1;
                 at = zsu.IndexOfAny(zsn, idxc, end - idxc);
             } while (at >= 0);
@@ -1553,7 +1552,7 @@ namespace WebAlvetor.ImageGlue.Internal
                 {
                     var ExGetDeviceCaps = lib.GetProcDelegate("GetDeviceCaps", typeof(GetDeviceCapsDelegate)) as GetDeviceCapsDelegate;
                     var ExReleaseDC = lib2.GetProcDelegate("ReleaseDC", typeof(ReleaseHandleDelegate)) as ReleaseHandleDelegate;
-                    var ExGetDCEx = lib2.GetProcDelegate("GetDCEx", typeof(GetDcDelegate)) as GetDcDelegate;
+                    var ExGetDCEx = lib2.GetProcDelegate("GetDC", typeof(GetDcDelegate)) as GetDcDelegate;
 
                     htdPrimary = ExGetDCEx(IntPtr.Zero);
 
