@@ -77,8 +77,10 @@ namespace WebAlvetor.ImageGlue6.GDIPlus {
 
             // The canvas is encoded into a byte array and decoded as a GDI+ Bitmap, then drawn
             // back onto the original Graphics at the canvas size.
-            Bitmap mBitmap = new Bitmap(new System.IO.MemoryStream(mCanvas.GetAs(ManifestStrings.ResolveString(-42287519), ManifestStrings.ResolveString(-42394131))));
-            mGraphics.DrawImage(mBitmap, 0, 0, mCanvas.Width, mCanvas.Height);
+            using (System.IO.MemoryStream mStream = new System.IO.MemoryStream(mCanvas.GetAs(ManifestStrings.ResolveString(-42287519), ManifestStrings.ResolveString(-42394131))))
+            using (Bitmap mBitmap = new Bitmap(mStream)) {
+                mGraphics.DrawImage(mBitmap, 0, 0, mCanvas.Width, mCanvas.Height);
+            }
 
             mGraphics = null;
             mCanvas = null;
