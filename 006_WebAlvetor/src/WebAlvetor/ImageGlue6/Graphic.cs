@@ -248,7 +248,7 @@ namespace WebAlvetor.ImageGlue6
 				mImages = null;
 			}
 			// Clear resets AutoRotate and ReadImages to true, so any other value must be set again
-			// after a load. ReadExif and ReadIPTC are not reset. The stored exception message is
+			// after a call to Clear. ReadExif and ReadIPTC are not reset. The stored exception message is
 			// kept as well.
 			mAutoRotate = true;
 			mReadImages = true;
@@ -269,7 +269,10 @@ namespace WebAlvetor.ImageGlue6
 			{
 				// Clearing first means a failed or skipped load leaves an empty graphic rather
 				// than the previous image.
+				bool autoRotate = mAutoRotate, readImages = mReadImages;
 				Clear();
+				mAutoRotate = autoRotate;
+				mReadImages = readImages;
 				// A missing file is not an error: the graphic simply stays empty and Drawable
 				// stays true.
 				if ( System.IO.File.Exists( inFile ) )
@@ -301,7 +304,10 @@ namespace WebAlvetor.ImageGlue6
 			{
 				// Clear runs inside the try, so the graphic is already emptied when a load error
 				// is caught.
+				bool autoRotate = mAutoRotate, readImages = mReadImages;
 				Clear();
+				mAutoRotate = autoRotate;
+				mReadImages = readImages;
 				using ( ImageLoader2 image = new ImageLoader2() )
 				{
 					this.SetPreLoadProperties( image );
@@ -326,7 +332,10 @@ namespace WebAlvetor.ImageGlue6
 			{
 				// Whether the stream is closed afterwards depends on the loader; this method does
 				// not dispose it.
+				bool autoRotate = mAutoRotate, readImages = mReadImages;
 				Clear();
+				mAutoRotate = autoRotate;
+				mReadImages = readImages;
 				using ( ImageLoader2 image = new ImageLoader2() )
 				{
 					this.SetPreLoadProperties( image );
