@@ -144,7 +144,7 @@ namespace WebAlvetor.ImageGlue7 {
 					mDoc = null;
 				}
 				if (mImg != null){
-					mImg.Dispose();
+					if (mImgIsDisposable) mImg.Dispose();
 					mImg = null;
 				}
 				Log();
@@ -303,6 +303,11 @@ namespace WebAlvetor.ImageGlue7 {
 			try {
 				DateTime now = DateTime.Now;
 				mExport = new XExport();
+				if (mImg != null) {
+					if (mImgIsDisposable) mImg.Dispose();
+					mImg = null;
+				}
+				if (mDoc == null) mDoc = new Document2();
 				ClearDoc();
 				mOperationLog.Write(ID, "Clear", now, mOperationCounter++);
 			} catch (Exception e) {
