@@ -486,6 +486,7 @@ namespace WebAlvetor.ImageGlue7
 			this.CodePage = inOptions.CodePage;
 			this.TextCharset = inOptions.TextCharset;
 			this.Justification = inOptions.Justification;
+			this.TextDirection = inOptions.TextDirection;
 			this.ResizeCanvas = inOptions.ResizeCanvas;
 		}
 
