@@ -79,6 +79,7 @@ namespace WebAlvetor.ImageGlue7 {
 			}
 
 			string aError=null;
+			DestroyRecords();
 			mIPTC.LoadInfo(inImg.RealImage.Engine,out aError);
 			GC.KeepAlive(this);
 			GC.KeepAlive(inImg.RealImage);
