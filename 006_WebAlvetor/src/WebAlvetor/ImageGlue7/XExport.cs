@@ -701,7 +701,7 @@ namespace WebAlvetor.ImageGlue7 {
 			{
 				// One-bit depth or one of the listed bilevel compressions forces 1-bit gray output
 				// with inverted pixels.
-				if (Depth == 1 || ValueParser2.IndexOfValue(Compression, new string[] { "ccitt1d", "ccitt3", "ccitt3d", "ccitt4", "lzw", "rle" }) >= 0)
+				if (Depth == 1 || ValueParser2.IndexOfValue(Compression, new string[] { "ccitt1d", "ccitt3", "ccitt3d", "ccitt4", "rle" }) >= 0)
 				{
 					inCanvas.Doc.PdfOptionsProperty.BitsPerComponent = 1;
 					inCanvas.Doc.PdfOptionsProperty.ColorSpace = ColorModels.ColorModel.Gray;
