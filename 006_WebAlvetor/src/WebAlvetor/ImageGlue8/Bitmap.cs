@@ -243,6 +243,7 @@ public sealed class Bitmap : Image
         // stay open for the bitmap's lifetime.
         var memoryStream = new MemoryStream();
         bitmap.Save(memoryStream, ImageFormat.Bmp);
+        memoryStream.Position = 0;
         var dBitmap = new DBitmap(memoryStream);
         LogWriter.Write(LogWriter.LogKind.CanvasLog, bitmap._log.Identifier, Strings.TraceExport, logtime, bitmap._log.Revision++);
         return dBitmap;
