@@ -247,9 +247,11 @@ public class BitmapData : IDisposable
             {
                 byteIndex++;
                 bitIndex = 0;
-                // The next byte is read as soon as a byte boundary is crossed, even when no bits
-                // remain. This can read one byte past the range.
-                b = bytePtr[byteIndex];
+                // The next byte is read when a byte boundary is crossed and bits still remain.
+                if (i + 1 < bitsToRead)
+                {
+                    b = bytePtr[byteIndex];
+                }
             }
 
         }
@@ -292,7 +294,10 @@ public class BitmapData : IDisposable
                 // byte is stored after the loop with its other bits preserved.
                 bytePtr[byteIndex++] = b;
                 bitIndex = 0;
-                b = bytePtr[byteIndex];
+                if (i + 1 < bitsToWrite)
+                {
+                    b = bytePtr[byteIndex];
+                }
             }
         }
 
