@@ -670,6 +670,8 @@ namespace WebAlvetor.ImageGlue8 {
 					// Selecting each frame changes the active frame. After a multipage save, the
 					// last frame stays active.
 					SelectActiveFrame (FrameDimension.Page, i - 1);
+					RealizeFrame ();
+					FlushCanvasGraphics ();
 					SetEncoderParameters (parameters, format);
 					// When the path's extension does not match the format, the data is written
 					// through a stream using the format's primary extension, so the file's name
@@ -677,9 +679,9 @@ namespace WebAlvetor.ImageGlue8 {
 					if (compatiblePath) {
 						_doc.PdfOptionsProperty.Save (path);
 					} else {
-						// OpenOrCreate does not truncate, so a longer existing file keeps its
-						// trailing bytes after the new data.
-						using (FileStream outFileStream = new FileStream (path, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.Read)) {
+						// The first frame replaces any existing file, and later frames open it
+						// so they can be appended.
+						using (FileStream outFileStream = new FileStream (path, i == startOffset ? FileMode.Create : FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.Read)) {
 							_doc.PdfOptionsProperty.Save (format.Extensions [0], outFileStream);
 						}
 					}
@@ -721,6 +723,8 @@ namespace WebAlvetor.ImageGlue8 {
 				for (i = startOffset; i <= endOffset; i++) {
 					_doc.PdfOptionsProperty.Append = (i != startOffset);
 					SelectActiveFrame (FrameDimension.Page, i - 1);
+					RealizeFrame ();
+					FlushCanvasGraphics ();
 					SetEncoderParameters (parameters, format);
 					_doc.PdfOptionsProperty.Save (targetExt, stream);
 				}
