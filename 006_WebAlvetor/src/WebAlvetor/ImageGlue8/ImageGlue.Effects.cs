@@ -108,10 +108,12 @@ public static class Effects
             else
             {
                 // A null value removes all transparency sources (image mask, soft mask and matte).
-                // This branch does not bump Generation or set NeedsFlush.
+                // This branch also bumps Generation and sets NeedsFlush.
                 rd.ImageMask = null;
                 rd.SoftMask = null;
                 rd.Matte = null;
+                bitmap.ToCanvas().NeedsFlush = true;
+                bitmap.Generation++;
             }
         }
         finally
@@ -255,9 +257,9 @@ public static class Effects
                     for (i = 0; i < nc; i++)
                     {
                         // The value is rounded back to an integer sample. A channel with no value
-                        // becomes 0. A result outside 0 to 1 is not clamped before it is cast and
+                        // becomes 0. A result outside 0 to 1 is clamped before it is cast and
                         // written.
-                        uint iPix = (uint)Math.Round(rgb.GetChannel(pf.Channels[i]).GetValueOrDefault() * mask);
+                        uint iPix = (uint)Math.Round(Math.Max(Math.Min(rgb.GetChannel(pf.Channels[i]).GetValueOrDefault(), 1.0), 0.0) * mask);
                         BitmapData.WriteBits(bd.Scan0, bits, ref sx, ref xx, iPix);
                     }
                 }
