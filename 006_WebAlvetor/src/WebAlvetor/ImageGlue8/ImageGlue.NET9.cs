@@ -24,10 +24,10 @@ namespace WebAlvetor.ImageGlue8{
 				// its default Color values.
 				switch(space){
 				case ColorSpace.RGB:Entries[zp]=Color.FromComponents(new double[]{x,x,x});break;
-				// CMYK and Gray use 1-x, so their first entry has full component values and their
-				// last has zero. RGB runs the other way, from 0 up to 1.
+				// CMYK uses 1-x, so its first entry has full component values and its
+				// last has zero. RGB and Gray run the other way, from 0 up to 1.
 				case ColorSpace.CMYK:Entries[zp]=Color.FromComponents(new double[]{1.0-x,1.0-x,1.0-x,0.0});break;
-				case ColorSpace.Gray:Entries[zp]=Color.FromComponents(new double[]{1.0-x});break;}}}
+				case ColorSpace.Gray:Entries[zp]=Color.FromComponents(new double[]{x});break;}}}
 		/// <summary>
 		/// Equality compares only the entries, in order. Two palettes with different ColorSpace or
 		/// BitDepth but identical entries are equal.
