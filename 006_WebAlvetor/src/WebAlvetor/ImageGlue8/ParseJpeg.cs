@@ -475,9 +475,10 @@ namespace WebAlvetor.ImageGlue8
 					if (x < 0 || y < 0)
 						throw new Exception("Not supported XMP. Missing start or end xml token.");
 
-					// The result starts two characters into the opening x element and stops before
-					// its closing tag, so it keeps the element's remaining text and attributes.
-					return text.Substring(x + 2, y - x - 2);
+					// The result runs from the opening x element through the end of its closing
+					// tag.
+					int z = text.IndexOf('>', y);
+					return text.Substring(x, (z < 0 ? text.Length - 1 : z) - x + 1);
 				}
 
 				set
@@ -527,9 +528,9 @@ namespace WebAlvetor.ImageGlue8
 
 				// write the length
 				var writer = new ByteStreamReader(stream);
-				var data = Encoding.ASCII.GetBytes("http://ns.adobe.com/xap/1.0/\0");
-				// The length counts its own 2 bytes, the 29-byte identifier and the packet. Its
-				// 16-bit field caps the packet at 65535 - 31 = 65504 bytes.
+				var data = IsExif ? GetData(2, HeaderSize - 2) : Encoding.ASCII.GetBytes("http://ns.adobe.com/xap/1.0/\0");
+				// The length counts its own 2 bytes, the identifier and the packet. Its 16-bit
+				// field caps the packet at 65535 - HeaderSize bytes.
 				int length = 2 + data.Length + _packet.Length;
 
 				if (length > 0xffff)
@@ -1026,9 +1027,9 @@ namespace WebAlvetor.ImageGlue8
 
 				// ignore COM
 				case (int)Marker.COM:
-					// COM is given no length, so its body is scanned as padding up to the next
-					// 0xFF.
-					Segments.Add(new Segment(this, inMarker, false));
+					// COM carries a length, so its body is skipped rather than scanned for
+					// markers.
+					Segments.Add(new Segment(this, inMarker, true));
 					break;
 
 				// these APP markers are of interest
