@@ -150,7 +150,7 @@ namespace WebAlvetor.ImageGlue8
 		/// </summary>
 		/// <param name="rect">The test rect. Test rect must be entirely contained within the rectangle or entirely on its left edge to return true.</param>
 		/// <returns>Returns true if this rectangle contains the test rect.</returns>
-		public bool Contains(Rectangle rect) { return Contains(rect.Left, rect.Top) && Contains(rect.Right, rect.Bottom); }
+		public bool Contains(Rectangle rect) { return Left <= rect.Left && rect.Right <= Right && Top <= rect.Top && rect.Bottom <= Bottom; }
 
 		/// <summary>
 		/// Tests whether this <see cref="Rectangle"/> intersects the specified rectangle.
