@@ -155,7 +155,7 @@ namespace WebAlvetor.ImageGlue8
 		/// </summary>
 		/// <param name="rect">The test rect. Test rect must be entirely contained within the rectangle or entirely on its left edge to return true.</param>
 		/// <returns>Returns true if this rectangle contains the test rect.</returns>
-		public bool Contains(RectangleF rect) { return Contains(rect.Left, rect.Top) && Contains(rect.Right, rect.Bottom); }
+		public bool Contains(RectangleF rect) { return rect.Left >= Left && rect.Right <= Right && rect.Top >= Top && rect.Bottom <= Bottom; }
 
 		/// <summary>
 		/// Tests whether this <see cref="RectangleF"/> intersects the specified rectangle.
