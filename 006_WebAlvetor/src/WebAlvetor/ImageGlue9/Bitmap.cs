@@ -131,6 +131,7 @@ public sealed class Bitmap : Image
         catch
         {
             doc.Dispose();
+            throw;
         }
         LogWriter.Write(LogWriter.LogKind.CanvasLog, _log.Identifier, "ResizeBitmap", start, _log.Revision++);
     }
