@@ -173,9 +173,8 @@ public class BitmapData : IDisposable
     /// <exception cref="ArgumentOutOfRangeException">Exception thrown if the offset is out of bounds, or if count is out of bounds.</exception>
     public int ReadBits(int offset, int count)
     {
-        // The bound is an offset in bits compared against Size in bytes, so it does not reject
-        // every read that runs past the buffer.
-        if (offset < 0 || offset + (count + 7) / 8 >= Size) throw new ArgumentOutOfRangeException("offset", offset, "Reading out of bounds");
+        // The bound converts the bit range to bytes before comparing it against Size.
+        if (offset < 0 || ((long)offset + count + 7) / 8 > Size) throw new ArgumentOutOfRangeException("offset", offset, "Reading out of bounds");
         if (count < 0 || count > 32) throw new ArgumentOutOfRangeException("count", count, "Bit count must be 1..32");
 
         int byteIndex = offset / 8;
@@ -218,8 +217,8 @@ public class BitmapData : IDisposable
             {
                 byteIndex += 1;
                 bitIndex = 0;
-                // Reading the next byte ahead can touch the byte after the last bit that was read.
-                value = ((byte*)ptr)[byteIndex];
+                // The next byte is read only when more bits remain to be read.
+                if (i < bitsToRead - 1) value = ((byte*)ptr)[byteIndex];
             }
         }
         return result;
@@ -256,7 +255,7 @@ public class BitmapData : IDisposable
                 ((byte*)ptr)[byteIndex] = working;
                 byteIndex += 1;
                 bitIndex = 0;
-                working = ((byte*)ptr)[byteIndex];
+                if (i < bitsToWrite - 1) working = ((byte*)ptr)[byteIndex];
             }
         }
         // A byte that was only partly filled is written back so that its other bits are kept.
