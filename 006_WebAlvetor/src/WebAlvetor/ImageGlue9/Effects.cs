@@ -90,13 +90,15 @@ namespace WebAlvetor.ImageGlue9 {
 			bitmap.ToCanvas().NeedsRender=true;
 			bitmap.Generation++;
 			// The constant-alpha path returns early; the reset path below clears masks and matte
-			// but does not mark the canvas for rendering or bump the generation.
+			// and also marks the canvas for rendering and bumps the generation.
 			return;
 			}
 
 			_this.ImageMask=null;
 			_this.SoftMask=null;
 			_this.Matte=null;
+			bitmap.ToCanvas().NeedsRender=true;
+			bitmap.Generation++;
 			} finally {
 			ImageLogger.Write(ImageLogger.LogKind.OperationLog,_log.Id,$"SetAlpha",_start,_log.Sequence++);
 			}
