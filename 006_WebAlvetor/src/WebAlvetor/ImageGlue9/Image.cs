@@ -476,7 +476,7 @@ namespace WebAlvetor.ImageGlue9 {
 					this.SetEncoderParameters (parameters, format);
 					if (mapped)
 						_doc.PdfOptionsProperty.Save (path);
-					else using (var fs = new FileStream (path, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.Read))
+					else using (var fs = new FileStream (path, fr == frs ? FileMode.Create : FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.Read))
 						this._doc.PdfOptionsProperty.Save (format.Extensions[0], fs);
 				}
 			} else throw new InvalidOperationException (StringDecoder.ResolveString (-42336855));
