@@ -26,7 +26,7 @@ public class ImageFormat
   public static readonly ImageFormat Jpeg = Create(System.Drawing.Imaging.ImageFormat.Jpeg.Guid, new[] { ManifestStrings.ResolveString(-42287510), ManifestStrings.ResolveString(-42287442), ManifestStrings.ResolveString(-42339667), ManifestStrings.ResolveString(-42287534), ManifestStrings.ResolveString(-42339656), ManifestStrings.ResolveString(-42339657) }, new[] { ManifestStrings.ResolveString(-42207313), ManifestStrings.ResolveString(-42339710) }, false, false, true);
   /// <summary>
   /// MemoryBmp has the same extension and media type lists as Bmp. Register runs in BaseFormats
-  /// order, so extension and media type lookups for these keys end on MemoryBmp.
+  /// order, so extension and media type lookups for these keys end on Bmp.
   /// </summary>
   public static readonly ImageFormat MemoryBmp = Create(System.Drawing.Imaging.ImageFormat.MemoryBmp.Guid, new[] { ManifestStrings.ResolveString(-42287554), ManifestStrings.ResolveString(-42336808) }, new[] { ManifestStrings.ResolveString(-42336810), ManifestStrings.ResolveString(-42339802) }, true, false, true);
   public static readonly ImageFormat Png = Create(System.Drawing.Imaging.ImageFormat.Png.Guid, new[] { ManifestStrings.ResolveString(-42287519) }, new[] { ManifestStrings.ResolveString(-42207393) }, false, false, true);
@@ -151,7 +151,7 @@ public class ImageFormat
   /// The order matters. When two formats share an extension or media type, the one listed later
   /// wins the lookup.
   /// </summary>
-  internal static ImageFormat[] BaseFormats() => [Bmp, Emf, Exif, Gif, Icon, Jpeg, MemoryBmp, Png, Tiff, Wmf, Pdf, Xps, Ps, Eps, Docx, Html, Swf, Jp2, Psd, WebP, Heif, JpegXR, Svg, Text];
+  internal static ImageFormat[] BaseFormats() => [MemoryBmp, Bmp, Emf, Exif, Gif, Icon, Jpeg, Png, Tiff, Wmf, Pdf, Xps, Ps, Eps, Docx, Html, Swf, Jp2, Psd, WebP, Heif, JpegXR, Svg, Text];
 
   /// <summary>
   /// Gets an array of strings that are filename extensions for the specified <see cref="ImageFormat" />.
