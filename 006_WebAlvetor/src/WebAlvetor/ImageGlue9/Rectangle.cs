@@ -123,7 +123,7 @@ public struct Rectangle
 
     public readonly bool Contains(Point pt) => Contains(pt.X, pt.Y);
 
-    public readonly bool Contains(Rectangle rect) => Contains(rect.Left, rect.Top) && Contains(rect.Right, rect.Bottom);
+    public readonly bool Contains(Rectangle rect) => Left <= rect.Left && rect.Right <= Right && Top <= rect.Top && rect.Bottom <= Bottom;
 
     /// <summary>
     /// Strict comparisons mean rectangles that only share an edge do not intersect: (0,0,10,10) and
@@ -483,7 +483,7 @@ public struct RectangleF
 
     public readonly bool Contains(PointF pt) => Contains(pt.X, pt.Y);
 
-    public readonly bool Contains(RectangleF rect) => Contains(rect.Left, rect.Top) && Contains(rect.Right, rect.Bottom);
+    public readonly bool Contains(RectangleF rect) => Left <= rect.Left && rect.Right <= Right && Top <= rect.Top && rect.Bottom <= Bottom;
 
     public readonly bool IntersectsWith(RectangleF rect) => Left < rect.Right && rect.Left < Right && Top < rect.Bottom && rect.Top < Bottom;
 
