@@ -41,7 +41,7 @@ public sealed class TextureBrush : Brush {
 	/// <returns>The TextureBrush that this method creates.</returns>
 	public override Brush Clone() {
 		var clone = new TextureBrush();
-		clone._root = _root;
+		clone._root = new CallbackSet();
 		// The clone's factories read clone.Image, not this brush's Image, and they are set on the
 		// _root object assigned on the line above.
 		clone._brush.FirstFactory = () => clone.Image?.GetXImage();
