@@ -57,10 +57,10 @@ namespace WebAlvetor.ImageGlue9 {
 						Entries[n]=Color.FromComponents(1-frac,1-frac,1-frac,0);
 						break;
 					case ColorSpace.Gray:
-						// In Gray the component also falls from 1 at index 0 to 0 at the last
+						// In Gray the component rises from 0 at index 0 to 1 at the last
 						// index. Colour spaces not listed in this switch leave every entry at its
 						// default value.
-						Entries[n]=Color.FromComponents(1-frac);
+						Entries[n]=Color.FromComponents(frac);
 						break;
 				}
 			}
