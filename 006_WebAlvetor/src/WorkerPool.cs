@@ -35,8 +35,8 @@ internal sealed class WorkerPool : IDisposable
 			Thread thread = new Thread(new ThreadStart(Run));
 			threads.Add(thread);
 			thread.Name = ManifestStrings.ResolveString(-42216016) + f.ToString();
-			// Background threads do not keep the process alive. Run never returns, so the threads
-			// last until process exit.
+			// Background threads do not keep the process alive. Run returns only once the pool is
+			// disposed, so the threads otherwise last until process exit.
 			thread.IsBackground = true;
 			thread.Start(); }
 		return; }
@@ -173,9 +173,9 @@ internal sealed class WorkerPool : IDisposable
 		CompleteTask();
 		bool res = idleEvent.WaitOne(args1, args2);
 		if (res) {
-			// On success the sentinel is restored by assignment and the event is reset for the
+			// On success the sentinel is restored by increment and the event is reset for the
 			// next Wait. On timeout it is restored by increment, because tasks are still pending.
-			pendingCount = 1;
+			Interlocked.Increment(ref pendingCount);
 			idleEvent.Reset(); }
 		else {
 			Interlocked.Increment(ref pendingCount); }
@@ -238,10 +238,13 @@ internal sealed class WorkerPool : IDisposable
 		while (true) {
 			WorkItem item;
 			bool lockTaken = false;
+			Semaphore sem = semaphore;
+			if (sem == null) { return; }
+			try {
 			try {
 				// The semaphore is held for the whole scan and any task it runs, and released in
 				// finally.
-				lockTaken = semaphore.WaitOne();
+				lockTaken = sem.WaitOne();
 				item = null;
 				lock (syncRoot) {
 					// SortedList enumerates keys in ascending order, so lower priority values are
@@ -276,7 +279,9 @@ internal sealed class WorkerPool : IDisposable
 						// throws.
 						CompleteTask(); } } }
 			finally {
-				if (lockTaken) semaphore.Release(); }
+				if (lockTaken) sem.Release(); } }
+			catch (ObjectDisposedException) {
+				return; }
 			// With all queues empty the thread polls every 10 ms, so a new item can wait up to
 			// about that long before starting.
 			if (item == null) { Thread.Sleep(10); } } }
@@ -288,7 +293,8 @@ internal sealed class WorkerPool : IDisposable
 		// The event is set only on the transition to zero, which needs every task finished and the
 		// sentinel dropped.
 		if (Interlocked.Decrement(ref pendingCount) == 0) {
-			idleEvent.Set(); } }
+			ManualResetEvent ev = idleEvent;
+			if (ev != null) { ev.Set(); } } }
 
 	/// <summary>
 	/// Checks that the pool has not been disposed.
