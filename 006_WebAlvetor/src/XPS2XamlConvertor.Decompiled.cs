@@ -214,7 +214,7 @@ internal sealed class ExpressionBuilder
 			}
 			// Slots may be shorter than the group list, and earlier entries can be null padding.
 			// Only groups that have a slot entry contribute a prefix or suffix.
-			if (slots.Count > j)
+			if (slots.Count > j && slots[j] != null)
 			{
 				Slot slot = slots[j];
 				if (slot.Prefix != null)
