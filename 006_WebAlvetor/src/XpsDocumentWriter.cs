@@ -821,8 +821,8 @@ internal sealed partial class XpsDocumentWriter : ChangeInfo, IDisposable
 					// total advance; e.g. actual advances summing to 30 over metric widths summing
 					// to 25 give a factor of 1.2.
 					double f4 = f1 / fp1; // ratio between actual and fpwidths[]
-					// The bound i1 - 1 leaves the last glyph of each run unchanged.
-					for (i3 = i4; i3 < i1 - 1; i3++) gs.GetXs()[i3] = f4 * fpwidths[i3];
+					// The bound i1 includes the last glyph of each run.
+					for (i3 = i4; i3 < i1; i3++) gs.GetXs()[i3] = f4 * fpwidths[i3];
 					f1 = fp1 = 0;
 					i4 = i1;
 				}
