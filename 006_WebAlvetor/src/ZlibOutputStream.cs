@@ -260,6 +260,8 @@ internal sealed class ZlibOutputStream : Stream
 			// by room minus what remains; with room 3096 and 96 left, offset moves by 3000.
 			offset += room - pendingCount;
 			count -= room - pendingCount;
+			pendingCount = 0;
+			pendingOffset = 0;
 		}
 		if (workBuffer == null)
 		{
@@ -325,6 +327,8 @@ internal sealed class ZlibOutputStream : Stream
 			// Skips only the copied bytes the converter consumed, matching the offset arithmetic
 			// in the array overload.
 			buffer = buffer.Slice(room - pendingCount);
+			pendingCount = 0;
+			pendingOffset = 0;
 		}
 		if (workBuffer == null)
 		{
