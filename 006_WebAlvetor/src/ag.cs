@@ -127,7 +127,7 @@ using System.Text;
 				// caller's own release. Unpinning gives that reference back. If that was the last
 				// one, the release runs after the pinned flag is cleared, so Release never sees a
 				// stale pinned state.
-				System.GC.KeepAlive(this); return flags; } public void SetPinned(bool value) { if (value!=pinned) { bool release=false; if (!value) { AddRef(); }
+				System.GC.KeepAlive(this); return flags; } public void SetPinned(bool value) { if (value!=pinned) { bool release=false; if (value) { AddRef(); }
 					else { release=ReleaseRef(true,true); } pinned=value; if (release) { Release(true); } } } internal NativeFontStore GetNativeSet() { if (nativeSet.IsSatisfied()) { if (IsReleased()) { throw new System.ObjectDisposedException(ManifestStrings.ResolveString(-42385646)); } nativeSet=NativeFontStore.Create(); } return nativeSet; }
 			/// <summary>
 			/// Lock-free increment: the compare-exchange loop retries only while the count stays
