@@ -148,7 +148,7 @@ internal struct NativeBackedList<TChild, TList> where TChild : class, IHandlePro
             int num4 = i;
             // Skips null slots. A run of unmaterialized entries is searched natively in one call
             // instead of one element at a time.
-            while ((num4 < items.Count) && (items[num4] == null))
+            while ((num4 < num) && (num4 < items.Count) && (items[num4] == null))
             {
                 num4++;
             }
@@ -174,7 +174,7 @@ internal struct NativeBackedList<TChild, TList> where TChild : class, IHandlePro
             // outer loop resumes.
             i = num4;
 
-            while (i < items.Count)
+            while ((i < num) && (i < items.Count))
             {
                 TChild? obj3 = items[i];
                 if (obj3 == null)
