@@ -26,10 +26,11 @@ internal partial struct AffineTransform2 : IGeometry
 
 	public void SetScaleAndOffset(double newScaleX, double newScaleY, double offsetX, double offsetY)
 	{
+		this.swapped = false;
 		this.scaleX = newScaleX;
 		this.scaleY = newScaleY;
-		this.OffsetX = 0.0;
-		this.OffsetY = 0.0;
+		this.OffsetX = offsetX;
+		this.OffsetY = offsetY;
 		return;
 	}
 
@@ -38,8 +39,8 @@ internal partial struct AffineTransform2 : IGeometry
 		this.swapped = true;
 		this.scaleX = newScaleX;
 		this.scaleY = newScaleY;
-		this.OffsetX = 0.0;
-		this.OffsetY = 0.0;
+		this.OffsetX = offsetX;
+		this.OffsetY = offsetY;
 		return;
 	}
 
@@ -52,6 +53,7 @@ internal partial struct AffineTransform2 : IGeometry
 		{
 			//	Scale or Rotate & Scale
 
+			this.swapped = false;
 			this.scaleX = matrix.ScaleX;
 			this.scaleY = matrix.ScaleY;
 		}
@@ -59,6 +61,7 @@ internal partial struct AffineTransform2 : IGeometry
 		{
 			//	Rotate or Flip & Scale
 
+			this.swapped = true;
 			this.scaleX = matrix.ShearX;
 			this.scaleY = matrix.ShearY;
 		}
