@@ -20,7 +20,7 @@ internal static partial class Interop {
 			intSize = NativeBridge.IntSize; typeOffset = intSize; valueOffset = intSize * 2; dataOffset = valueOffset; switch (kind) {
 			// A zero string pointer gives a null result; otherwise the length comes before the
 			// pointer.
-			case CommandKind.SetResult: CheckElementType(block, typeOffset, ElementType.Value); pointer = NativeInterop.ReadIntPtrAt(block, dataOffset + intSize); if (pointer == IntPtr.Zero) { ResultText = null; return; } int length = NativeInterop.ReadInt32At(block, dataOffset); ResultText = NativeInterop.ReadUnicodeString(pointer, length); return;
+			case CommandKind.SetResult: CheckElementType(block, typeOffset, ElementType.Value); pointer = NativeInterop.ReadIntPtrAt(block, dataOffset + NativeBridge.PointerSize); if (pointer == IntPtr.Zero) { ResultText = null; return; } int length = NativeInterop.ReadInt32At(block, dataOffset); ResultText = NativeInterop.ReadUnicodeString(pointer, length); return;
 
 			// Creates and attaches the host, then runs SetUp. The delegate is kept alive so SetUp
 			// callbacks survive until the dispatch returns.
