@@ -298,7 +298,7 @@ internal sealed partial class XRect2 : IDisposable, IEquatable<XRect2>, ICompara
 				// the other rect's bounds are taken as they are.
 				if  (!this.HasArea)
 				{
-					this.Merge(rect);
+					this.SetEdges(rect.MinX(),rect.MinY(),rect.MaxX(),rect.MaxY());
 					return;
 				}
 			}
