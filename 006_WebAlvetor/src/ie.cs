@@ -45,14 +45,15 @@ sealed partial class FormField3 : IndirectObject, IEquatable<FormField3>
   {
     get
     {
-      // Options are read once and then served from the cache; the setter does not clear it, so a
-      // later read can return the list from before a write.
+      // Options are read once and then served from the cache; the setter clears it, so a later
+      // read picks up the list just written.
       if (OptionsCache == null) OptionsCache = ReadOptions();
       return OptionsCache;
     }
     set
     {
       WriteOptions(value, null);
+      OptionsCache = null;
     }
   }
   
