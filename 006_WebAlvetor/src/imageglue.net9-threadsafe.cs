@@ -54,7 +54,9 @@ internal sealed class FormPage {
         // The child entry is duplicated rather than shared, so later changes to the page do not
         // alter the form. A page without this entry leaves atom null.
         Atom atom = Atom.GetChild(page.Content, ManifestStrings.ResolveString(-42045604));
-        Atom.SetChild(form.Content, ManifestStrings.ResolveString(-42045604), atom.Duplicate());
+        if (atom != null) {
+            Atom.SetChild(form.Content, ManifestStrings.ResolveString(-42045604), atom.Duplicate());
+        }
 		form.IsWellFormed();
 		return form;
     }
