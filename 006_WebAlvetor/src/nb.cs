@@ -136,6 +136,11 @@ internal static class EmbedSupport
             }
 
             this.imageStream = (this.Source as NativeImageStream);
+            if (this.imageStream != null)
+            {
+                this.handlePointer = this.imageStream.GetHandlePointer();
+            }
+
             if (this.imageStream == null)
             {
                 // A seekable source gives its unread length here. A non-seekable source gives -1,
@@ -318,7 +323,7 @@ internal struct LineEquation
 
     public LineEquation(Point2D point, double angle)
     {
-        this.SetSlope(Math.Atan(angle));
+        this.SetSlope(Math.Tan(angle));
         this.SetIntercept(point.Y - this.GetSlope() * point.X);
         this.anchorX = point.X;
         this.angle = angle;
