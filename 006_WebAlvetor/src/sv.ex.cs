@@ -16,6 +16,7 @@ internal sealed partial class StructureTree {
 	internal abstract class TreeWalker {
 		private Dictionary<IndirectObject, IndirectObject> _idToOwner;
 		private Dictionary<IndirectObject, ContentTag> _contentTags = new Dictionary<IndirectObject, ContentTag>();
+		protected int _childIndex;
 
 		protected TreeWalker() { }
 
@@ -48,6 +49,7 @@ internal sealed partial class StructureTree {
 			int elementCount = element.ito() != null ? element.ito().Count : 0;
 			for ( int i = 0; i < elementCount; i++ ) {
 				child = element.ito()[i];
+				_childIndex = i;
 				if ( child == null ) {
 					continue;
 				}
@@ -637,6 +639,8 @@ internal sealed partial class StructureTree {
 					formXObject.Read( sw, 0, int.MaxValue );
 					ArrayAtom formXObjectIg = ArrayAtom.FromBytes( sw );
 					TextExtractor fv = new TextExtractor( this );
+					fv.texts = texts != null ? new SortedDictionary<int, StringBuilder>() : null;
+					fv.states = states != null ? new SortedDictionary<int, XRect2>() : null;
 					// The nested extractor starts from this extractor's current transform, with
 					// the form's own matrix applied on top when present.
 					fv.PeekGraphicsState().kjr().__n5d5cf30bc21873b9bc07c0e8( PeekGraphicsState().kjr() );
@@ -646,9 +650,9 @@ internal sealed partial class StructureTree {
 					fv.ProcessContent( formXObject, formXObjectIg );
 					if ( texts != null ) {
 						StringBuilder formResult = new StringBuilder();
-						// Every text gathered so far by this extractor is joined with spaces and
+						// Every text gathered by the nested extractor is joined with spaces and
 						// stored under the form operator's index.
-						foreach ( KeyValuePair<int, StringBuilder> i in texts ) {
+						foreach ( KeyValuePair<int, StringBuilder> i in fv.texts ) {
 							if ( formResult.Length > 0 ) {
 								formResult.Append( ' ' );
 							}
@@ -658,7 +662,7 @@ internal sealed partial class StructureTree {
 					}
 					if ( states != null ) {
 						XRect2 zone = new XRect2();
-						foreach ( KeyValuePair<int, XRect2> i in states ) {
+						foreach ( KeyValuePair<int, XRect2> i in fv.states ) {
 							zone.Enclose( i.Value, true );
 						}
 						states[opIndex] = zone;
@@ -888,21 +892,29 @@ internal sealed partial class StructureTree {
 
 		public override void OnElementStart( SvgDocument element, PageRef page ) {
 			ContentTag owner = ResolveTag( ElementExtensions.GetElementBinding( element ) );
-			_s.Peek().Add( true );
+			AddFlag( true );
 			_s.Push( new List<bool>() );
 			_ids.Push( CollectIds( owner ) );
 		}
 		public override void OnMarkedContent( PageRef page, int mcid ) {
 			ResolveTag( page );
-			_s.Peek().Add( _ids.Peek().Contains( mcid ) );
+			AddFlag( _ids.Peek().Contains( mcid ) );
 		}
 		public override void OnObjectReference( StreamObject stream, IndirectObject owner, int mcid, PageRef page ) {
 			ContentTag o = ResolveTag( stream, owner );
-			_s.Peek().Add( CollectIds( o ).Contains( mcid ) );
+			AddFlag( CollectIds( o ).Contains( mcid ) );
 		}
 		public override void OnStructReference( IndirectObject target ) {
 			ContentTag at = ResolveTag( target );
-			_s.Peek().Add( at != null );
+			AddFlag( at != null );
+		}
+
+		private void AddFlag( bool keep ) {
+			List<bool> flags = _s.Peek();
+			while ( flags.Count < _childIndex ) {
+				flags.Add( true );
+			}
+			flags.Add( keep );
 		}
 		public override void OnElementEnd( SvgDocument element, PageRef page ) {
 			List<bool> e = _s.Pop();
