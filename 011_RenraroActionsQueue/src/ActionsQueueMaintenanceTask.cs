@@ -113,8 +113,8 @@ namespace Renraro.ActionsQueue
             catch (Exception ex)
             {
                 // Any exception that escapes a step ends the whole task, not just the pass.
-                // Refreshing the global setting rethrows its failures, so one failed refresh stops
-                // all maintenance.
+                // Refreshing the global setting logs its failures, so a failed refresh is tried
+                // again on a later pass.
                 doLog(LogLevel.Error, LogMessageKind.ActionsQueueMaintenanceTaskEndedWithError, $"Maintenance Task ended with an exception: '{ex.Message}'", $"Stack Trace: {ex.StackTrace}");
             }
 
@@ -309,10 +309,9 @@ namespace Renraro.ActionsQueue
             doLog(LogLevel.Debug, LogMessageKind.MaintenanceTaskRequestToCheckForAbnormalTermination, $"Check For Failed Applications Instance");
             try
             {
-                // TimeSpan.Seconds is only the seconds part of the interval, not its total length.
-                // An interval of 30 s gives 30*2+2 = 62 s, but an interval of 1 min gives 0*2+2 =
-                // 2 s.
-                int maxSecondsNotAlive = ApplicationServerConstants.TimeBetweenAliveMarks.Seconds*2+2; //2 Alivness marks + 2 seconds
+                // TotalSeconds is the whole length of the interval, so an interval of 30 s gives
+                // 30*2+2 = 62 s and an interval of 1 min gives 60*2+2 = 122 s.
+                int maxSecondsNotAlive = (int)ApplicationServerConstants.TimeBetweenAliveMarks.TotalSeconds*2+2; //2 Alivness marks + 2 seconds
                 // Only one dead instance is handled per check, so others are picked up on later
                 // checks.
                 ActionsExecutionInstance applicationInstanceFound = actionsExecutionInstance.GetNextActionsExecutionInstanceNotAlive(maxSecondsNotAlive);
@@ -360,8 +359,8 @@ namespace Renraro.ActionsQueue
             }
             catch (Exception ex)
             {
-                // The wrapping keeps only the message, not the inner exception or its stack trace.
-                throw new Exception($"Error refreshing JobGlobalSetting. Error message returned was '{ex.Message}'.");
+                // The failure is logged and the refresh is tried again after the next interval.
+                doLog(LogLevel.Error, LogMessageKind.MaintenanceTaskRequestToRefreshGlobalSetting, $"Error refreshing JobGlobalSetting. Error message returned was '{ex.Message}'.", $"Stack Trace: {ex.StackTrace}");
             }
         }
 
