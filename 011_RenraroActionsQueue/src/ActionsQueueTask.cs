@@ -56,9 +56,9 @@ namespace Renraro.ActionsQueue
 
         public void Wait(TimeSpan waitFor)
         {
-            // waitFor is not passed on, so this blocks until the work has ended, and WhenAny does
+            // This returns when the work has ended or waitFor has passed, and WhenAny does
             // not rethrow a fault of the task.
-            Task.WhenAny(task).GetAwaiter().GetResult();
+            Task.WhenAny(task, Task.Delay(waitFor)).GetAwaiter().GetResult();
         }
 
         /// <summary>
