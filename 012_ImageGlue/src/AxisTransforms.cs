@@ -49,7 +49,7 @@ internal sealed partial class AxisTransforms : TransformNode
         }
         public override double UnmapY(double y)
         {
-            return y / ScaleFactor;
+            return y / -ScaleFactor;
         }
     }
     private sealed class OffsetFlippedTransform : TransformBase
