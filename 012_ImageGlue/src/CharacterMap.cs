@@ -36,7 +36,7 @@ internal sealed class CharacterMap
 
 		public string GetName()
 		{
-			return "/" + Codepoint.ToString("X4");
+			return "/" + ((int)Character).ToString("X4");
 		}
 	}
 
@@ -238,7 +238,7 @@ internal sealed class CharacterMap
 		Matrix fm = new Matrix(1 / GetGeometry().anfa, 0, 0, 1 / GetGeometry().anex, 0, 0);
 
 		resources = 
-			string.Format(@"<svg width='{1}' height='{2}' viewBox='{0} {0} {3} {4}' style='transform:scaleY(-1); ' xmlns='http://www.w3.org/2000/svg'>", GetGeometry().aney, GetGeometry().anez, GetGeometry().anfa, GetGeometry().anex) +
+			string.Format(@"<svg width='{1}' height='{2}' viewBox='{0} {1} {2} {3}' style='transform:scaleY(-1); ' xmlns='http://www.w3.org/2000/svg'>", GetGeometry().aney, GetGeometry().anez, GetGeometry().anfa, GetGeometry().anex) +
 
 			string.Format(@"<g transform='{0}'><text x='{1}' y='{2}' style='word-spacing:{3}'>AAAAAA</text></g>", fm, minimumUnicode, maximumUnicode, sb) +
 
@@ -367,12 +367,12 @@ set_vector_params
 	/// <param name="format">Number format for each code.</param>
 	internal static void AppendHexCodes(StringBuilder builder, string text, string format)
 	{
-		// Each character is written as its numeric value in the given format, so "00" gives at
-		// least two decimal digits, not hex.
+		// Each character is written as its numeric value in hex, padded to the length of the
+		// given format, so "00" gives at least two hex digits.
 		builder.Append('<');
 		foreach(char c in text)
 		{
-			builder.Append(((int)c).ToString(format));
+			builder.Append(((int)c).ToString("X" + format.Length.ToString(CultureInfo.InvariantCulture)));
 		}
 		builder.Append('>');
 	}
