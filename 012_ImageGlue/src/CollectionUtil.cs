@@ -129,7 +129,7 @@ internal struct HandleBackedList<T0, T1> where T0 : class, IHandleSource<NativeH
         for (int t = i; t < tCount;)
         {
             var tt = t;
-            while (tt < items.Count && items[tt] == null) ++tt;
+            while (tt < tCount && tt < items.Count && items[tt] == null) ++tt;
             // Past the cache every slot is uncached, so the native search covers the rest of the
             // range up to tCount.
             if (tt >= items.Count) tt = tCount;
@@ -145,7 +145,7 @@ internal struct HandleBackedList<T0, T1> where T0 : class, IHandleSource<NativeH
             GC.KeepAlive(Source);
 
             t = tt;
-            while (t < items.Count)
+            while (t < tCount && t < items.Count)
             {
                 var otherItem = items[t];
                 if (otherItem == null) break;
