@@ -71,7 +71,8 @@ internal sealed class DocumentLoader : IDisposable {
 		if (iStream != null) {
 			// The whole stream length is read into memory before decoding.
 			byte[] aData = new byte[iStream.Length]; 
-			iStream.Read(aData, 0, aData.Length); 
+			int iOffset = 0, iRead;
+			while (iOffset < aData.Length && (iRead = iStream.Read(aData, iOffset, aData.Length - iOffset)) > 0) iOffset += iRead;
 			Vendor_Create(sName,aData);
 		} else if (iBytes != null) {
 			Vendor_Create(sName,iBytes);
@@ -154,7 +155,8 @@ internal sealed class DocumentLoader : IDisposable {
 			throw IGException.Create(StringTable.akyj(-1243695294));
 		}
 		byte[] aData = new byte[iStream.Length]; 
-		iStream.Read(aData, 0, aData.Length);
+		int iOffset = 0, iRead;
+		while (iOffset < aData.Length && (iRead = iStream.Read(aData, iOffset, aData.Length - iOffset)) > 0) iOffset += iRead;
 		Vendor_Create(sName,aData);
 	}
 
@@ -166,6 +168,7 @@ internal sealed class DocumentLoader : IDisposable {
 			m_VendorSrc.Dispose();
 			m_VendorSrc = null;
 		}
+		m_Decoder.Dispose();
 	}
 
 
@@ -527,6 +530,12 @@ internal sealed class DocumentLoader : IDisposable {
 	/// Create a new image based off an external datasource, trying each engine of the workflow in turn.
 	/// </summary>
 	private void Vendor_Create(string filename, byte[] data) {
+
+		// release any previously loaded image
+		if (m_VendorSrc != null) {
+			m_VendorSrc.Dispose();
+			m_VendorSrc = null;
+		}
 
 		// create a workflow of rendering engines
 		IEnumerable<ModuleType> workflow = GetRenderWorkflow(filename, data);
