@@ -810,7 +810,7 @@ normalAttributes = na;
 }
 public bool HasPositions()
 {
-return (Normals.Count > 0);
+return (Positions.Count > 0);
 }
 public bool HasCoords()
 {
