@@ -1350,12 +1350,20 @@ internal sealed class Page : ElementSource, IEquatable<Page> {
 			rotation = 360 + rotation;
 		}
 
+		// The bounds are read for this page, and the store's page id is restored afterwards.
+		int oldPage = store.PageId;
+		try {
+			store.PageId = Id;
 		switch (rotation) {
 			case 0   : { return; }
 			case 90  : { gs = string.Format(StringTable.Get(-1243727753),store.Bounds.Height); break; }
 			case 180 : { gs = string.Format(StringTable.Get(-1243727853),store.Bounds.Width,store.Bounds.Height); break; }
 			case 270 : { gs = string.Format(StringTable.Get(-1243727831),store.Bounds.Width); break; }
 			default  : { throw new ArgumentException(StringTable.Get(-1243726891)); }
+		}
+		}
+		finally {
+			store.PageId = oldPage;
 		}
 
 		// The content is transformed first. Then the page's Rotation is reduced by the same angle:
@@ -1375,18 +1383,26 @@ internal sealed class Page : ElementSource, IEquatable<Page> {
 
 		// Adds a transform layer after the existing layers and a matching layer at the start, so
 		// the whole existing content sits inside the transform. Each page box that is set or
-		// inherited is then mapped through the same matrix.
-		store.Layer = store.LayerCount + 1;
-		store.SetInfo(store.GetCurrentId(),StringTable.Get(-1243932949),StringTable.Get(-1243726960) + matrix.ToString() + StringTable.Get(-1244048178));
-		store.Layer = 1;
-		store.SetInfo(store.GetCurrentId(),StringTable.Get(-1243932949),StringTable.Get(-1243615346));
+		// inherited is then mapped through the same matrix. The store's page id is restored
+		// afterwards.
+		int oldPage = store.PageId;
+		try {
+			store.PageId = Id;
+			store.Layer = store.LayerCount + 1;
+			store.SetInfo(store.GetCurrentId(),StringTable.Get(-1243932949),StringTable.Get(-1243726960) + matrix.ToString() + StringTable.Get(-1244048178));
+			store.Layer = 1;
+			store.SetInfo(store.GetCurrentId(),StringTable.Get(-1243932949),StringTable.Get(-1243615346));
 
-		foreach (string key in new string[] { StringTable.Get(-1243726966),StringTable.Get(-1243726913),StringTable.Get(-1243726941),StringTable.Get(-1243727032),StringTable.Get(-1243838947) }) {
-			string before = GetInheritedValue(store,store.PageId,key);
-			if (!string.IsNullOrEmpty(before)) {
-				PageGeometry after = PageGeometry.FromCorners(matrix.Transform(new PageGeometry(before).GetCorners()));
-				store.SetInfo(store.PageId,key,after.Text);
+			foreach (string key in new string[] { StringTable.Get(-1243726966),StringTable.Get(-1243726913),StringTable.Get(-1243726941),StringTable.Get(-1243727032),StringTable.Get(-1243838947) }) {
+				string before = GetInheritedValue(store,Id,key);
+				if (!string.IsNullOrEmpty(before)) {
+					PageGeometry after = PageGeometry.FromCorners(matrix.Transform(new PageGeometry(before).GetCorners()));
+					store.SetInfo(Id,key,after.Text);
+				}
 			}
+		}
+		finally {
+			store.PageId = oldPage;
 		}
 	}
 
