@@ -238,17 +238,17 @@ internal sealed class PageBuilder
                         bounds.__n1ac9409bff8301870f60ebef(qm.ilg(child));
                         if (child.sfz() != null)
                         {
-                            // If two children carry the same link, the parent is not merged and is
-                            // retyped instead; distinct links leave the last one as the chosen
+                            // If two children carry different links, the parent is not merged and is
+                            // retyped instead; a link shared by all children is the chosen
                             // link.
-                            if (link != null && child.sfz() == link)
+                            if (link != null && child.sfz() != link)
                             {
                                 unique = false;
                             }
                             link = child.sfz();
                         }
                     }
-                    // The merge requires nonempty combined bounds, no repeated link, and at least
+                    // The merge requires nonempty combined bounds, no differing link, and at least
                     // one link; the parent then takes the link and the children lose theirs and
                     // are retyped one level down.
                     if (bounds.anff && unique && link != null)
