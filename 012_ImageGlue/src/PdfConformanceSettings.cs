@@ -88,9 +88,15 @@ internal sealed class PdfConformanceSettings
 					switch(settings.qmw)
 					{
 						case "1":
-							// For version 1 only an empty level is distinguished; every non-empty
-							// level maps to PdfA1A.
-							return settings.qmz == "" ? PdfConformance.PdfA : PdfConformance.PdfA1A;
+							switch(settings.qmz)
+							{
+								case "":
+									return PdfConformance.PdfA;
+								case "a":
+									return PdfConformance.PdfA1A;
+								default:
+									return PdfConformance.PdfA1B;
+							}
 						case "2":
 							switch(settings.qmz)
 							{
