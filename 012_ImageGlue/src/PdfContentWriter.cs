@@ -1030,7 +1030,7 @@ internal sealed class PdfContentWriter
         // before it is skipped, which drops duplicate and out-of-order offsets.
         for (int i = 1; i < stops.Count - 1; i++)
         {
-            if (i <= 1)
+            if (i <= 1 && stops[1].xtq() > stops[0].xtq())
             {
                 text.Append(stops[i].xtq().ToString(NumberFormats.gqr(), FormatProvider()));
             }
@@ -1043,11 +1043,13 @@ internal sealed class PdfContentWriter
         text.Append(StringTable.akyj(-1243839368));
         // One function is written for each interval whose end is greater than its start, so the
         // count stays in step with the boundaries.
+        bool firstEncode = true;
         for (int i = 0; i < stops.Count - 1; i++)
         {
-            if (i <= 0)
+            if (stops[i].xtq() < stops[i + 1].xtq() && firstEncode)
             {
                 text.Append(StringTable.akyj(-1243839382));
+                firstEncode = false;
             }
             else if (stops[i].xtq() < stops[i + 1].xtq())
             {
