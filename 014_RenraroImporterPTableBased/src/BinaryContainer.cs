@@ -54,9 +54,9 @@ namespace Renraro.ImporterPTableBased
                 // Throws PImportFileTooLarge before statistics are recorded, so an oversized zip
                 // leaves no unzip checkpoint.
                 binaryContainer.validate();
-                // NoOfFiles counts only entries with assigned GUIDs. Right after unzipping none
-                // have one, so this reports 0 files with the full zip size.
-                statistics.CheckPoint_UnzipBinaries(binaryContainer.NoOfFiles, binaryContainer.ZipFileSize);
+                // Reports every extracted file, since NoOfFiles counts only entries with assigned
+                // GUIDs and right after unzipping none have one.
+                statistics.CheckPoint_UnzipBinaries(binaryContainer.dictionary.Count, binaryContainer.ZipFileSize);
             }
             else
             {
