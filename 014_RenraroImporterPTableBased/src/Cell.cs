@@ -29,6 +29,19 @@ namespace Renraro.ImporterPTableBased
             return other != null && ColumnIndex == other.ColumnIndex && RowIndex == other.RowIndex;
         }
 
+        public override bool Equals( object obj )
+        {
+            return Equals( obj as Cell );
+        }
+
+        public override int GetHashCode()
+        {
+            unchecked
+            {
+                return ( ColumnIndex * 397 ) ^ RowIndex;
+            }
+        }
+
         #endregion
 
         public override string ToString()
