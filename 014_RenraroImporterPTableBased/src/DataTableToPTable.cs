@@ -1252,7 +1252,7 @@ namespace Renraro.ImporterPTableBased
             int supplierItemId)
         {
             var getSIdQuery = SupplierIdentifierQueryUtil.GetQueryFetchingSupplierIdentifierItemById(
-                company.SP_SupplierIdentifierFeature, organization.SupplierIdentifierItemId.Value);
+                company.SP_SupplierIdentifierFeature, supplierItemId);
             var table = tableDal.ExecuteQuery(new PXmlQuery(getSIdQuery.ToString()));
             if (!table.Rows.Any())
             {
