@@ -46,8 +46,9 @@ namespace ImporterPTableBased
                     // Feature name already exists, hence add to its language list
                     List<string> existingLanguages = dictionary[name];
                     // The language check is case-insensitive, so "EN" and "en" count as one
-                    // language. An empty language is never treated as already present.
-                    var baseFeatureAlreadyExists = !string.IsNullOrEmpty(baseLanguage) && existingLanguages.Any(l => string.Equals(l, baseLanguage, StringComparison.OrdinalIgnoreCase));
+                    // language. An empty language is never treated as already present, except when
+                    // the first occurrence carried no language (null list), which is kept as is.
+                    var baseFeatureAlreadyExists = existingLanguages == null || (!string.IsNullOrEmpty(baseLanguage) && existingLanguages.Any(l => string.Equals(l, baseLanguage, StringComparison.OrdinalIgnoreCase)));
                     if (!baseFeatureAlreadyExists)
                     {
                         dictionary[name].Add(baseLanguage);
