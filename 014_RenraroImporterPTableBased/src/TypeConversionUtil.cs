@@ -29,13 +29,12 @@ namespace Renraro.ImporterPTableBased
 
         /// <summary>
         /// Parses as Boolean with no culture, so a string value must be "0", "1" or a bool literal.
-        /// The empty case returns null from the list call, and values.Count then throws
-        /// NullReferenceException.
+        /// The empty case returns null from the list call, and IsFalse then returns false.
         /// </summary>
         public static bool IsFalse(object value, Cell cell, SupplierCompoundKey key)
         {
             List<object> values = TypeConversionUtil.GetImportValueAsList(value, "(Unknown Feature)", DataType.Boolean, null, cell, key);
-            return values.Count == 1 && !(bool)values.Single();
+            return values != null && values.Count == 1 && !(bool)values.Single();
         }
 
         /// <summary>
