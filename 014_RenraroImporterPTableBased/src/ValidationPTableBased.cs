@@ -340,7 +340,7 @@ namespace Renraro.ImporterPTableBased
             filledCells = 0;
             foreach (var dataRow in dataTable.Rows.Cast<DataRow>())
                 foreach (var dataColumn in dataTable.Columns.Cast<DataColumn>().Skip(2)) //The two first columns are keys, so ignore these
-                    if (dataRow[dataColumn] != null)
+                    if (dataRow[dataColumn] != null && dataRow[dataColumn] != DBNull.Value)
                         filledCells = filledCells + 1;
 
             // The limit applies to the count of filled cells, not the number of rows or columns.
