@@ -1370,7 +1370,7 @@ internal sealed class BinaryRecordReader : IDisposable
         if (stream.ReadBytes(data, 0, 1) != 1)
             return StringTable.Get(1990521466);
         info.Flags.SetBits(data[0]);
-        if (!reader.TryReadCharArray(ref info.Codes, font.Glyphs.Length, info.Flags.IsWide()))
+        if (!reader.TryReadCharArray(ref info.Codes, font == null ? 0 : font.Glyphs.Length, info.Flags.IsWide()))
             return StringTable.Get(1990521466);
         if (font != null && font.Info == null)
             font.Info = info;
