@@ -159,9 +159,9 @@ internal sealed class ChunkedStreamReader : StreamSource
 			state.Advance(null, null, context, chunkStart, bestPosition);
 			if (checkpoints == null)
 			{
-				// Sized as Data.Length/64 and filled through index chunk, so a position in the
-				// final partial chunk can index past the end.
-				checkpoints = new ReadState[context.Data.Length / 64];
+				// Sized as Data.Length/64 + 1 so that index chunk stays in range for a position in
+				// the final partial chunk.
+				checkpoints = new ReadState[context.Data.Length / 64 + 1];
 				checkpointCount = 1;
 			}
 			while (checkpointCount < chunk)
@@ -180,23 +180,23 @@ internal sealed class ChunkedStreamReader : StreamSource
 				state.Advance(null, null, context, target, chunkStart);
 			}
 		}
-		// Only positions actually reached by advancing are cached, and the position key maps to
-		// the 4-aligned target state.
+		// Only positions actually reached by advancing are cached, keyed by the 4-aligned target
+		// that the state was advanced to.
 		if (target > 0 && target > bestPosition)
 		{
 			if (recentStates == null)
 			{
 				recentStates = new CountMap<int, ReadState>(16);
-				recentStates.Add(position, state);
+				recentStates.Add(target, state);
 			}
 			else if (recentStates.Count < 16)
 			{
-				recentStates.Add(position, state);
+				recentStates.Add(target, state);
 			}
 			else
 			{
 				recentStates.RemoveAt(0);
-				recentStates.Add(position, state);
+				recentStates.Add(target, state);
 			}
 		}
 		if (state == null)
