@@ -246,13 +246,13 @@ internal sealed class CidFontConverter
             for (int i = 0; i < candidateCount; ++i) {
                 CharsetKind charset = candidates[i];
                 bool vertical = info.Font.IsVertical;
-                if (charset == CharsetKind.Latin && vertical) continue;
-                IDictionary<int, char> map = LayerRenderer.hac(charset.ToString(), vertical);
-                bool covered = true;
+                bool skipLatin = charset == CharsetKind.Latin && vertical;
+                IDictionary<int, char> map = skipLatin ? null : LayerRenderer.hac(charset.ToString(), vertical);
+                bool covered = !skipLatin;
                 // Every used code point must be in the map for a collection to win. An empty set
                 // is covered by the first collection that is tried.
                 foreach (int code in entry.Value) {
-                    if (!map.ContainsKey(code)) {
+                    if (!covered || !map.ContainsKey(code)) {
                         covered = false;
                         break;
                         }
@@ -474,7 +474,7 @@ internal sealed class CidFontConverter
                     // With no embedded file, a zero pointer and a zero length are passed, and
                     // BuildSimpleWidths then skips the glyph scan.
                     using (NativeHandle data = fontFile?.nxi(false)) {
-                        widths = BuildSimpleWidths(charset, vertical, widthsByChar, top,
+                        widths = BuildSimpleWidths(charset, vertical, widthsByChar, 1000,
                             data == null ? IntPtr.Zero : data.handle, data == null ? 0u : data.size,
                             glyphMap, out firstChar, out lastChar);
                         }
