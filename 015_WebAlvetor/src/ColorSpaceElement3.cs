@@ -76,7 +76,14 @@ internal sealed partial class ColorSpaceElement3 : Element
 					{
 						case 'C':
 						case 'O':
+						case 'V':
+						case 'L':
+						case 'T':
 							ts = ElementFlags.Valid;
+							break;
+						case 'B':
+						case 'D':
+							ts = ElementFlags.Advertised;
 							break;
 					}
 					break;
