@@ -125,7 +125,7 @@ internal sealed partial class CompositeElement : Element
 		}
 		if (type == StringTable.Get(1990483451))
 		{
-			return ElementFlags.Name;
+			return ElementFlags.Array;
 		}
 		// These three keys are optional arrays of elements.
 		if (type == StringTable.Get(1990482956) || type == StringTable.Get(1990483426) || type == StringTable.Get(1990482966))
