@@ -68,7 +68,8 @@ internal sealed class ConfigLoader
 		}
 		lock (GetLock())
 		{
-			return snapshot.TryGetValue(a, out b);
+			b = null;
+			return snapshot != null && snapshot.TryGetValue(a, out b);
 		}
 	}
 
