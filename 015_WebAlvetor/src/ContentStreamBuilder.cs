@@ -171,9 +171,8 @@ sealed class ContentStreamBuilder
             {
                 size += items[item].Write(writer, counter);
             }
-            // The slot list can hold null padding entries; a null slot here would throw when its
-            // Caption is read.
-            if (slots.Count > group)
+            // The slot list can hold null padding entries; a null slot here has nothing to write.
+            if (slots.Count > group && slots[group] != null)
             {
                 var slot = slots[group];
                 if (slot.Caption != null)
