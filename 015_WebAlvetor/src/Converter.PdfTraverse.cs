@@ -295,7 +295,7 @@ internal sealed class ImageContentScanner : bpe
 		// Assumes the operand before the operator is a name; another atom type throws here.
 		string name = ((NameAtom)operands[index - 1]).Text;
 		qz resource = wol().orr(context, ajc.qcn, name);
-		if (resource.iyp() is FormXObject form)
+		if (resource?.iyp() is FormXObject form)
 		{
 			byte[] array = new byte[form.qke(null, 0, int.MaxValue)];
 			form.qke(array, 0, int.MaxValue);
@@ -313,7 +313,7 @@ internal sealed class ImageContentScanner : bpe
 			// Counted after the nested scan, so a form nested inside a form is counted as well.
 			GetImageInfo().VectorImageCount++;
 		}
-		else if (resource.iyp() is PixMap pixMap)
+		else if (resource?.iyp() is PixMap pixMap)
 		{
 			if (pixMap.amxt != null)
 			{
