@@ -227,9 +227,9 @@ internal static class DocumentMerger
                     while (enumerator.MoveNext())
                     {
                         var item = enumerator.Current;
-                        // This skips keys the source dictionary already holds, as written, before
-                        // copying the resolved name.
-                        if (sourceNames.abyw(item.Key)) continue;
+                        // This skips keys the target dictionary already holds before copying the
+                        // resolved name.
+                        if (targetNames.abyw(item.Key)) continue;
                         var name = sourceCatalog.algq().nxd(item.Value) as NameAtom;
                         if (name != null) Atom.albk(targetNames, item.Key, name.albn());
                     }
