@@ -164,7 +164,7 @@ internal static class ElementExtensions
             return;
 
         // The page is looked up once, on the first child that carries a reference, and reused for
-        // all siblings; the element must then refer to a page.
+        // all siblings; the page comes from the element or its nearest ancestor that refers to one.
         Page2 page = null;
         foreach (Element e in _this.fdm()) {
             if (e == null)
@@ -172,8 +172,9 @@ internal static class ElementExtensions
 
             if (e.algu() != null)
             {
-                if (page == null)
-                    page = _this.fdk().algq() as Page2;
+                for (SectionElement owner = _this; page == null && owner != null; owner = owner.fdg() as SectionElement)
+                    page = owner.GetOwnerInfo();
+                if (page != null)
                 {
                     HashSet<int> usage = null;
                     stats.TryGetValue(page, out usage);
