@@ -114,7 +114,12 @@ sealed class GradientBrush : Brush {
 	/// </summary>
 	public override Brush Clone() {
 		var lgb = new GradientBrush();
+		if (GetInnerBrush() != null)
+			GetInnerBrush().SyncToSource();
 		GetCore().CopyTo(lgb.GetCore());
+		lgb.innerBrush = lgb.GetCore()._palette != null ? new ColorPalette2(lgb.GetCore()._palette) : null;
+		lgb.secondaryBrush = lgb.GetCore()._color != null ? new ColorMatrix(lgb.GetCore()._color) : null;
+		lgb.SetColors(colors != null ? (Color[])colors.Clone() : null);
 		return lgb;
 	}
 	/// <summary>
