@@ -308,7 +308,7 @@ internal class HalftoneLookup : BoundValue {
 
                 // Delegates to the Field record's resolver unless the caller is already resolving
                 // Field, which keeps the two from calling each other without end.
-                if (value == null && expected != KnownNames.Field && ((HalftoneLookup)table.CreateRecord(KnownNames.Field)).Resolve(table, context, atom, owner, expected) != NoMatch) {
+                if (value == null && expected != KnownNames.Field && ((HalftoneLookup)table.CreateRecord(KnownNames.Field)).Resolve(table, context, atom, owner, KnownNames.Field) != NoMatch) {
                     if (TokenReaderBase.IsEndAtom(atom)) {
                         return MatchedValue;
                     }
@@ -352,7 +352,7 @@ internal class HalftoneLookup : BoundValue {
                 return NoMatch;
             }
 
-            // Only the first name key whose entry satisfies IsEndAtom is used; the break stops
+            // Only the first name key whose entry is not an end atom is used; the break stops
             // later name keys from being tried even when no value key matched.
             for (int nameIndex = 0; nameIndex < NameKeys.Length; nameIndex++) {
                 WebAlvetor.IG.Atoms.Atom subtype = table.Canonicalize(dictionary[NameKeys[nameIndex]]);
