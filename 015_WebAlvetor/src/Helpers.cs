@@ -253,6 +253,9 @@ internal sealed partial class RasterReader : IDisposable
 		}
 
 		ConfigureChannels();
+
+		InitStride((_data.Width * GetBitsPerComponent() + 7) / 8);
+		_buffer = _data.LockBuffer(false);
 	}
 
 	internal void SetRegion(CellBounds rect)
