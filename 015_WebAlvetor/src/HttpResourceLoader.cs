@@ -55,8 +55,14 @@ internal sealed class HttpResourceLoader
                 System.Threading.Monitor.Enter(e, ref m);
                 if (downloader.ablm == null)
                   downloader.ablm = RequestUri.AbsoluteUri;
-                // Add throws when the same URI is already present.
-                downloader.abll.Add(RequestUri.AbsoluteUri, i);
+                // An entry already stored for the same URI keeps its values and takes the body.
+                if (downloader.abll.TryGetValue(RequestUri.AbsoluteUri, out DownloadEntry o))
+                  {
+                    o.wjc = s;
+                    o.wje = b.ContentType;
+                  }
+                else
+                  downloader.abll.Add(RequestUri.AbsoluteUri, i);
               }
             finally
               {
