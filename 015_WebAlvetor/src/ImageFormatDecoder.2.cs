@@ -1015,6 +1015,10 @@ internal sealed partial class ImageFormatDecoder : TokenReaderBase
                         }
                     }
                 }
+                if (current.Change != baseBinding.Change)
+                {
+                    current.Change.End();
+                }
             }
             if (definition.ExtraKeyRule != null || definition.ExtraValueRule != null)
             {
