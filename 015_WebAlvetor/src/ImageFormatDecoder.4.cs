@@ -36,7 +36,7 @@ internal sealed partial class ImageFormatDecoder : TokenReaderBase
             // Deferred outcomes are run later through the tracker instead of reporting unsupported
             // actions now.
             if (outcome == ActionResult.Deferred || outcome == (ActionResult.Failed | ActionResult.Deferred))
-                tracker.xts(new bsu.bsw(new DeferredAction(this, ref binding, expression, options, failures).Flush));
+                (binding.GetValueKind().fin() ?? binding.GetValueKind().fir()).xts(new bsu.bsw(new DeferredAction(this, ref binding, expression, options, failures).Flush));
             else if (!ReportUnsupportedActions(ref binding, expression, options, failures))
                 ok = false;
             return ok;
@@ -128,7 +128,7 @@ internal sealed partial class ImageFormatDecoder : TokenReaderBase
 
         ActionResult combinedOutcome = combined & ActionResult.ResultMask;
         if (combinedOutcome == ActionResult.Deferred || combinedOutcome == (ActionResult.Failed | ActionResult.Deferred))
-            tracker.xts(new bsu.bsw(new DeferredEvaluation(this, ref binding, expression, atom, value, resolved, options, combined, failures).Flush));
+            (binding.GetValueKind().fin() ?? binding.GetValueKind().fir()).xts(new bsu.bsw(new DeferredEvaluation(this, ref binding, expression, atom, value, resolved, options, combined, failures).Flush));
         else if (!CheckFieldFlags(ref binding, options, combined, failures, atom, value, resolved))
             ok = false;
 
@@ -320,9 +320,9 @@ internal sealed partial class ImageFormatDecoder : TokenReaderBase
                         // IndexMap records the first object number seen for each unique index. A
                         // stored 0 counts as unrecorded, so object number 0 never raises a
                         // conflict.
-                        if (indexMap == null)
+                        if (indexMap == null || indexMap.Length <= index)
                         {
-                            indexMap = new int[1];
+                            Array.Resize(ref indexMap, index + 1);
                             indexMap[index] = entry.emk.amud;
                         }
                         else if (indexMap[index] == 0)
