@@ -870,6 +870,7 @@ internal sealed class NumberList<T0> : ICollection<T0>, IEnumerable<T0>, IEnumer
 				}
 				a[++b] = array.udb;
 			}
+			b++;
 		}
 	}
 
