@@ -105,11 +105,12 @@ internal sealed partial class ImageFormatDecoder : TokenReaderBase {
 				// under the new key and revisited in the next pass of the inner loop. An unchanged
 				// key is reported.
 				if (!ReferenceEquals(key, change.Key)) {
+					pending.Pop();
 					pending.Push(new ChangeRecord(change, key));
 				} else {
 					ReportChange(new PendingChange(key, pending.Item, change), ErrorReporter.Structure(), pending.Atom, pending, null);
+					pending.Pop();
 				}
-				pending.Pop();
 			}
 			DequeuePending();
 		}
