@@ -768,16 +768,13 @@ internal sealed class UnsignedComparer2<T0> : NumericComparer<T0> where T0 : str
     {
         ulong num = x.ToUInt64(CultureInfo.InvariantCulture);
         ulong num2 = y.ToUInt64(CultureInfo.InvariantCulture);
-        // Subtracts in unsigned 64-bit arithmetic and truncates to int, so the sign of the result
-        // follows the low 32 bits of the difference rather than the order of the operands. For
-        // x=1, y=3 the difference wraps to 2^64-2, whose low 32 bits read as -2.
-        return (int)(num - num2);
+        return num.CompareTo(num2);
     }
 
     /// <summary>
     /// Adds the offset as an unsigned value, so a negative offset is converted to a very large
-    /// ulong and wraps. The result is boxed as ulong and then unboxed to T0, which succeeds only
-    /// when T0 is ulong itself.
+    /// ulong and wraps. The result is boxed as ulong and then unboxed to T0, which succeeds
+    /// for ulong and for enums over ulong, the types this comparer is made for.
     /// </summary>
     public override T0 ElementAt(T0 start, int offset)
     {
