@@ -262,9 +262,8 @@ internal partial struct StringSegment : IEquatable<StringSegment>, IEquatable<st
     /// Search begins at the given start offset and continues for the given number of characters.
     /// </summary>
     public int IndexOf(string s, int start, int count, StringComparisonMode mode) {
-        // start must lie inside the segment, so searching an empty segment throws rather than
-        // returning -1.
-        if (start < 0 || start >= Length) {
+        // start may equal Length, so searching an empty segment returns -1.
+        if (start < 0 || start > Length) {
             throw new ArgumentOutOfRangeException(StringTable.adwg(1990282494));
         }
         if (count < 0 || count > Length - start) {
