@@ -271,11 +271,11 @@ internal sealed class ImageContentScanner : bpe
 				byte[] array = new byte[stream.qke(null, 0, int.MaxValue)];
 				stream.qke(array, 0, int.MaxValue);
 				AtomList contents = AtomList.jyb(array);
-				// The child scanner shares the visited-pattern and colour-space sets, but parsing
-				// runs on this scanner, so counts land in the same ImageInfo.
+				// The child scanner shares the visited-pattern and colour-space sets, so counts
+				// land in the same ImageInfo.
 				ImageContentScanner scanner = new ImageContentScanner(this);
 				scanner.SetCurrentPage(stream);
-				__n91d8d0a7e197b4849434f9eb(stream, contents);
+				scanner.__n91d8d0a7e197b4849434f9eb(stream, contents);
 				break;
 			}
 			case 2:
