@@ -374,11 +374,10 @@ internal sealed class ImageScanner
         AtomList d = AtomList.jyb(r);
         // The nested scanner is built from this one, so it shares the same scan state,
         // visited-pattern set and colour-space set by reference; cancellation and recorded colour
-        // spaces reach the outer scan. The pattern stream is then processed through this scanner,
-        // not the new one.
+        // spaces reach the outer scan. The pattern stream is then processed through the new one.
         ImageScanner newty = new ImageScanner(this);
         newty.SetCurrentElement(stream);
-        __n91d8d0a7e197b4849434f9eb(stream, d);
+        newty.__n91d8d0a7e197b4849434f9eb(stream, d);
       }
     }
     else if (patternType.Value == 2) {
