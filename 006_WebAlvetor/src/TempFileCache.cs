@@ -36,7 +36,7 @@ internal sealed class TempFileCache: IDisposable {
 			if (other.entries==null || (entries!=null && entries.Count>=other.entries.Count)) { group.AddEntries(entries); group.AddEntries(other.entries); }
 			else { group.AddEntries(other.entries); group.AddEntries(entries); }
 			other.sharedGroup=group; } else { CacheGroup root=other.sharedGroup.LockChain(true); try { root.AddEntries(entries); } finally { other.sharedGroup.ReleaseLocks(true,root,true); } other.sharedGroup=root; } sharedGroup=other.sharedGroup; }
-		else { if (other.sharedGroup==null) { sharedGroup.AddEntries(other.entries); other.sharedGroup=sharedGroup; } else other.sharedGroup=sharedGroup=sharedGroup.Merge(other.sharedGroup); } }
+		else { if (other.sharedGroup==null) { CacheGroup root=sharedGroup.LockChain(true); try { root.AddEntries(other.entries); } finally { sharedGroup.ReleaseLocks(true,root,true); } sharedGroup=root; other.sharedGroup=sharedGroup; } else other.sharedGroup=sharedGroup=sharedGroup.Merge(other.sharedGroup); } }
 	internal void MergeGroup(CacheGroup group) { if (sharedGroup==null) { if (group==null) group=new CacheGroup(); group.AddEntries(entries); sharedGroup=group; }
 		else { if (group!=null) sharedGroup=sharedGroup.Merge(group); } }
 	private int DeleteAll() {
