@@ -136,9 +136,9 @@ namespace WebAlvetor.ABCpdf11.Elements
 		protected XDictionary CreateNode()
 		{
 			if (typeof(TKey) == typeof(string))
-				return new NameTreeNode<Element>(InternalDictionary, 0);
+				return new NameTreeNode<TVal>(InternalDictionary, 0);
 			if (typeof(TKey) == typeof(int))
-				return new NumberTreeNode<Element>(InternalDictionary, 0);
+				return new NumberTreeNode<TVal>(InternalDictionary, 0);
 			throw new ArgumentException();
 		}
 
