@@ -583,14 +583,14 @@ namespace WebAlvetor.ABCpdf11.Elements
 				int kidKidsCount = (NodeHasLeaves(leafNode) ? (NodeLeavesCount(leafNode)) : 0);
 				int kidKidsKidsCount = (NodeHasKids(leafNode) ? (NodeKidsCount(leafNode)) : 0);
 				if ((kidKidsCount / 2) >= MaxNodeKids || kidKidsKidsCount >= MaxNodeKids)
-					SplitNode(leafNode, dictX[j + 1].Dictionary, dictX[j + 1].Index);
+					SplitNode(leafNode, null, 0);
 			}
 		}
 
 		/// <summary>
 		/// Splits dictN into new nodes of `minimum` entries each and adds them to dictM starting at
 		/// index. With MaxNodeKids 200 and MinNodeKids 4, a node with 200 entries becomes 4 nodes
-		/// of 50. When dictM is null, dictN is the root: the new nodes become its own kids and its
+		/// of 50. When dictM is null, dictN is split in place: the new nodes become its own kids and its
 		/// old contents are removed.
 		/// </summary>
 		protected void SplitNode(XDictionary dictN, XDictionary dictM, int index)
