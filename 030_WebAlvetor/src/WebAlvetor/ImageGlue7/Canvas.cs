@@ -197,7 +197,7 @@ namespace WebAlvetor.ImageGlue7
 				}
 				if (mImg != null)
 				{
-					mImg.Dispose();
+					if (mImgIsDisposable) mImg.Dispose();
 					mImg = null;
 				}
 				Log();
