@@ -376,6 +376,12 @@ namespace WebAlvetor.ImageGlue7
 				// Export settings are replaced with new defaults. The document is reset in place,
 				// with size 0 and both size locks open.
 				mExport = new XExport();
+				if (mImg != null)
+				{
+					if (mImgIsDisposable) mImg.Dispose();
+					mImg = null;
+				}
+				if (mDoc == null) mDoc = new PdfDocument();
 				ClearDoc();
 
 				mOperationLog.anwx(ID, "Clear(0)", start, mOperationCounter++);
