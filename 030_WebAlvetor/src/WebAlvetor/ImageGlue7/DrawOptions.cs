@@ -701,6 +701,7 @@ namespace WebAlvetor.ImageGlue7
 			CodePage = inOptions.CodePage;
 			TextCharset = inOptions.TextCharset;
 			Justification = inOptions.Justification;
+			TextDirection = inOptions.TextDirection;
 			ResizeCanvas = inOptions.ResizeCanvas;
 		}
 
