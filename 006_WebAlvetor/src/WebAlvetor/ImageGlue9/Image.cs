@@ -473,6 +473,8 @@ namespace WebAlvetor.ImageGlue9 {
 				for (int fr = frs; fr <= fre; fr ++) {
 					this._doc!.PdfOptionsProperty.Append = fr != frs;
 					this.SelectActiveFrame (FrameDimension.Page, fr - 1);
+					_ = RealizeFrame ();
+					FlushCanvasGraphics ();
 					this.SetEncoderParameters (parameters, format);
 					if (mapped)
 						_doc.PdfOptionsProperty.Save (path);
@@ -506,6 +508,8 @@ namespace WebAlvetor.ImageGlue9 {
 				for (int fr = frs; fr <= fre; fr ++) {
 					this._doc!.PdfOptionsProperty.Append = fr != frs;
 					this.SelectActiveFrame (FrameDimension.Page, fr - 1);
+					_ = RealizeFrame ();
+					FlushCanvasGraphics ();
 					this.SetEncoderParameters (parameters, format);
 					_doc.PdfOptionsProperty.Save (ext, stream);
 				}
