@@ -197,6 +197,7 @@ public sealed class Bitmap : Image
         // the stream kept open for its lifetime.
         MemoryStream stream = new();
         bitmap.Save(stream, ImageFormat.Bmp);
+        stream.Position = 0;
         System.Drawing.Bitmap result = new(stream);
 
         LogWriter.Write(LogWriter.LogKind.CanvasLog, bitmap._log.Identifier, "ToSystemDrawingBitmap", start, bitmap._log.Revision++);
