@@ -188,6 +188,7 @@ public sealed class Bitmap : Image
         catch
         {
             doc.Dispose();
+            throw;
         }
         LogWriter.Write(LogWriter.LogKind.CanvasLog, _log.Identifier, Strings.TraceBitmap, logtime, _log.Revision++);
     }
