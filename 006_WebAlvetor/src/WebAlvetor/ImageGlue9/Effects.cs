@@ -214,7 +214,7 @@ namespace WebAlvetor.ImageGlue9 {
 						for(int k = 0; k < channels; k++) {
 							// A channel that has no value is written as zero; Math.Round rounds
 							// half to even, so 0.5 of a step does not always round up.
-							uint _v = (uint)Math.Round(color.GetChannel(pf.Channels[k]).GetValueOrDefault() * size);
+							uint _v = (uint)Math.Round(Math.Max(Math.Min(color.GetChannel(pf.Channels[k]).GetValueOrDefault(), 1.0), 0.0) * size);
 							BitmapData.WriteBits(bd.Scan0, bpc, ref jOrig, ref offsetJ, _v);
 						}
 					}
