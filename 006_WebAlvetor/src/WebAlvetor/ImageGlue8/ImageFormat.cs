@@ -24,8 +24,8 @@ public class ImageFormat
     /// </summary>
     public static readonly ImageFormat Jpeg = Create(System.Drawing.Imaging.ImageFormat.Jpeg.Guid, new string[] { ".exif", ".jfif", ".jpeg", ".jpg", ".jpe", ".jfi" }, new string[] { "image/jpeg", "image/jpg" }, false, false, true);
     /// <summary>
-    /// MemoryBmp is registered after Bmp with the same extensions and media types, so ".bmp",
-    /// ".dib" and both bmp media types resolve to MemoryBmp.
+    /// MemoryBmp is registered before Bmp with the same extensions and media types, so ".bmp",
+    /// ".dib" and both bmp media types resolve to Bmp.
     /// </summary>
     public static readonly ImageFormat MemoryBmp = Create(System.Drawing.Imaging.ImageFormat.MemoryBmp.Guid, new string[] { ".bmp", ".dib" }, new string[] { "image/bmp", "image/x-bmp" }, true, false, true);
     public static readonly ImageFormat Png = Create(System.Drawing.Imaging.ImageFormat.Png.Guid, new string[] { ".png" }, new string[] { "image/png" }, false, false, true);
@@ -126,7 +126,7 @@ public class ImageFormat
     {
         return new ImageFormat[]
         {
-            Bmp, Emf, Exif, Gif, Icon, Jpeg, MemoryBmp, Png, Tiff, Wmf,
+            MemoryBmp, Bmp, Emf, Exif, Gif, Icon, Jpeg, Png, Tiff, Wmf,
             Pdf, Xps, Ps, Eps, Docx, Html, Swf,
             Jp2, Psd, WebP, Heif, JpegXR, Svg, Text
         };
