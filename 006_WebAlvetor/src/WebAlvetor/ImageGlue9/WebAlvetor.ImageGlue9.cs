@@ -632,11 +632,11 @@ namespace WebAlvetor.ImageGlue9 {
 				// Only the length is written through this wrapper. The other bytes go straight to
 				// the stream.
 				BigEndianStream writer = new BigEndianStream(stream);
-				// A replaced packet is always written with the XMP namespace header, whatever the
-				// segment held before.
-				byte[] header = Encoding.ASCII.GetBytes("http://ns.adobe.com/xap/1.0/\0");
-				// The total is the 2-byte length field, the 29-byte header and the packet. It must
-				// fit the 16-bit length field, so the packet can be at most 65504 bytes.
+				// A replaced packet keeps the Exif header of an Exif segment; any other segment is
+				// written with the XMP namespace header.
+				byte[] header = IsExif ? GetData(2, HeaderSize - 2) : Encoding.ASCII.GetBytes("http://ns.adobe.com/xap/1.0/\0");
+				// The total is the 2-byte length field, the header and the packet. It must fit the
+				// 16-bit length field.
 				int length = 2 + header.Length + _packet.Length;
 				if (length > 65535) { throw new Exception("Failed to write jpeg"); }
 				writer.WriteUInt16(length);
