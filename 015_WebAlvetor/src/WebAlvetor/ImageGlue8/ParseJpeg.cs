@@ -851,7 +851,7 @@ namespace WebAlvetor.ImageGlue8
                     inOutSkipZeros = true;
                     break;
                 case 0xFE: // COM
-                    Segments.Add(new Segment(this, inMarker, false));
+                    Segments.Add(new Segment(this, inMarker, true));
                     break;
                 case 0xE0: // APP0
                     SegmentAPP0 app0 = new SegmentAPP0(this, inMarker);
