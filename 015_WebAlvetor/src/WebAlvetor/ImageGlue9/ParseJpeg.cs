@@ -317,7 +317,7 @@ namespace WebAlvetor.ImageGlue9
                     inOutSkipZeros = true;
                     break;
                 case 0xfe: // comment
-                    Segments.Add(new Segment(this, inMarker, false));
+                    Segments.Add(new Segment(this, inMarker, true));
                     break;
                 case 0xe0: // appn
                     SegmentAPP0 seg0 = new SegmentAPP0(this, inMarker);
