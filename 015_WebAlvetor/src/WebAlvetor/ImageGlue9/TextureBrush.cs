@@ -48,7 +48,7 @@ namespace WebAlvetor.ImageGlue9 {
 		/// <returns>A clone.</returns>
 		public override Brush Clone() {
 			var brush = new TextureBrush();
-			brush._root = _root;
+			brush._root = new FactoryHolder();
 			brush._brush.EntryFactory = delegate {
 				if (brush.Image == null) {
 					return null;
