@@ -401,7 +401,7 @@ namespace WebAlvetor.ImageGlue8
 					// UCS-2 starting with UTF BOM means UTF-16BE (probably with the BOM removed)
 					// UCS-2 starting with a little-endian BOM means UTF-16LE
 					// otherwise the text is UTF-8
-					var data = _override ? _packet : GetData(HeaderSize, Math.Max(Length - HeaderSize, 64));
+					var data = _override ? _packet : GetData(HeaderSize, Math.Min(Length - HeaderSize, 64));
 
 					if (data == null)
 						return Encoding.UTF8;
