@@ -381,7 +381,7 @@ namespace WebAlvetor.ImageGlue8
                         return false;
                     }
 
-                    byte[] data = GetData(HeaderSize, Math.Max(Length - HeaderSize, 64));
+                    byte[] data = GetData(HeaderSize, Math.Min(Length - HeaderSize, 64));
                     // The four-byte marks are tested before the two-byte ones. The sequence FF FE
                     // 00 00 also contains FF FE and would otherwise be taken as UTF-16.
                     if (Contains(data, new byte[] { 0x00, 0x00, 0xFE, 0xFF }))
