@@ -71,7 +71,7 @@ internal sealed class ResourceRewriter
         {
             // A base tag changes the base for all later links in the page and is removed from the
             // output.
-            _uriBase = new Uri(valueOfLink);
+            _uriBase = new Uri(_uriBase, valueOfLink);
             return string.Empty;
         }
         string captFileName = Path.GetFileName(valueOfLink);
