@@ -334,7 +334,7 @@ internal sealed class ShapeDrawer {
     private void DrawLine() {
         if (GetDrawing().GetDrawingType() == ImageRenderOptions.ShapeDrawingType.Both || GetDrawing().GetDrawingType() == ImageRenderOptions.ShapeDrawingType.Paint) {
             // A line in paint mode is drawn as a closed, filled polygon through the same points.
-            DrawPolygon();
+            FillPolygon();
         }
         if (GetDrawing().GetDrawingType() == ImageRenderOptions.ShapeDrawingType.Both || GetDrawing().GetDrawingType() == ImageRenderOptions.ShapeDrawingType.Draw) {
             ApplyStroke();
@@ -346,16 +346,19 @@ internal sealed class ShapeDrawer {
     }
     private void DrawPolygon() {
         if (GetDrawing().GetDrawingType() == ImageRenderOptions.ShapeDrawingType.Both || GetDrawing().GetDrawingType() == ImageRenderOptions.ShapeDrawingType.Paint) {
-            ApplyFill();
-            if (GetCanvas().Doc.AddPolygon(Vector2.FormatAll(GetShapePoints(true)), true) <= 0) {
-                throw WebAlvetor.ImageGlue6.IGException.Create(ManifestStrings.ResolveString(-42340780));
-            }
+            FillPolygon();
         }
         if (GetDrawing().GetDrawingType() == ImageRenderOptions.ShapeDrawingType.Both || GetDrawing().GetDrawingType() == ImageRenderOptions.ShapeDrawingType.Draw) {
             ApplyStroke();
             if (GetCanvas().Doc.AddPolygon(Vector2.FormatAll(GetShapePoints(true)), false) <= 0) {
                 throw WebAlvetor.ImageGlue6.IGException.Create(ManifestStrings.ResolveString(-42340780));
             }
+        }
+    }
+    private void FillPolygon() {
+        ApplyFill();
+        if (GetCanvas().Doc.AddPolygon(Vector2.FormatAll(GetShapePoints(true)), true) <= 0) {
+            throw WebAlvetor.ImageGlue6.IGException.Create(ManifestStrings.ResolveString(-42340780));
         }
     }
     private void ApplyFill() {
