@@ -240,7 +240,7 @@ internal sealed class ColorValue3 : XmlElement2 {
             // boost. Example: (0.2,0.5,0.8) with boost 0.6 gives middle (0.3/0.6)*0.6 = 0.3.
             orgbarr[noth + 1] = (rgbarr[noth] - rgbarr[min]) * boost / (rgbarr[max] - rgbarr[min]);
             orgbarr[max + 1] = boost;
-            orgbarr[min + 1] = rgbarr[min];
+            orgbarr[min + 1] = 0;
         } else {
             orgbarr[1] = orgbarr[2] = orgbarr[3] = 0;
         }
