@@ -164,7 +164,8 @@ public sealed class XImage : IDisposable {
         // Create a buffer and read the stream into it
         //
         byte[] buffer = new byte[length];
-        inStream.Read(buffer, 0, buffer.Length);
+        int offset = 0, read;
+        while (offset < buffer.Length && (read = inStream.Read(buffer, offset, buffer.Length - offset)) > 0) offset += read;
 
         // 
         // Create and load the image
@@ -357,7 +358,8 @@ public sealed class XImage : IDisposable {
             throw IGException.Create(string.Format("The stream does not contain any data (length {0}, offset {1}).", inStream.Length, inStream.Position));
 
         byte[] buffer = new byte[length];
-        inStream.Read(buffer, 0, buffer.Length);
+        int offset = 0, read;
+        while (offset < buffer.Length && (read = inStream.Read(buffer, offset, buffer.Length - offset)) > 0) offset += read;
 
         LoadImage(inType, buffer, inOptions);
         Diagnostics2.LogOperation(Diagnostics2.DiagnosticsContext.OperationLog, mID, "Load", start, mOperationCounter++);
