@@ -1280,6 +1280,11 @@ public sealed class XImage : IDisposable {
         if (inLoadOptions == null)
             throw IGException.Create("Option parameter is null.");
 
+        if (mImage != null) {
+            mImage.Dispose();
+            mImage = null;
+        }
+
         if (inLoadOptions.ReadExif) {
             mReadOptions.SetFlag(ProbeFlag.Exif, true);
         }
