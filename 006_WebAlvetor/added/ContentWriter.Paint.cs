@@ -106,7 +106,7 @@ partial class ContentWriter
         text.Append(Hidden("Bounds"));
         // Only interior stops become boundaries; a stop whose offset does not rise above the one before is skipped.
         for (int i = 1; i < stops.Count - 1; i++) {
-            if (i <= 1) {
+            if (i <= 1 && stops[1].GetScale() > stops[0].GetScale()) {
                 text.Append(Number(stops[i].GetScale()));
             } else if (stops[i].GetScale() > stops[i - 1].GetScale()) {
                 text.Append(' ');
@@ -116,9 +116,11 @@ partial class ContentWriter
 
         text.Append(Hidden("Functions"));
         // One function per interval whose end is greater than its start, in step with the boundaries.
+        bool firstFunction = true;
         for (int i = 0; i < stops.Count - 1; i++) {
-            if (i <= 0) {
+            if (stops[i].GetScale() < stops[i + 1].GetScale() && firstFunction) {
                 text.Append(Hidden("FirstFunction"));
+                firstFunction = false;
             } else if (stops[i].GetScale() < stops[i + 1].GetScale()) {
                 text.Append(Hidden("NextFunction"));
             }
