@@ -1317,6 +1317,10 @@ internal sealed class Page2 : ParseContext, IEquatable<Page2>
 		// multiple of 90 throws.
 		degrees %= 360;
 		if ( degrees < 0 ) degrees = 360 + degrees;
+		int n = host.PageID;
+		try
+			{
+			host.PageID = ID;
 		switch ( degrees )
 			{
 			case 0:
@@ -1332,6 +1336,11 @@ internal sealed class Page2 : ParseContext, IEquatable<Page2>
 				break;
 			default:
 				throw new ArgumentException( StringTable.Get( 1990456851 ) );
+			}
+			}
+		finally
+			{
+			host.PageID = n;
 			}
 		ApplyTransform( new AffineMatrix( e ) );
 		// Rotation is reduced by the same angle that was applied to the content, keeping the
@@ -1349,6 +1358,10 @@ internal sealed class Page2 : ParseContext, IEquatable<Page2>
 	public void ApplyTransform( AffineMatrix matrix )
 		{
 		var host = Document;
+		int n = host.PageID;
+		try
+			{
+			host.PageID = ID;
 		// The transform is applied by adding a layer on top and then setting layer 1, so the
 		// content is wrapped on both sides.
 		host.Layer = host.LayerCount + 1;
@@ -1359,12 +1372,17 @@ internal sealed class Page2 : ParseContext, IEquatable<Page2>
 		// page itself.
 		foreach ( string key in new string[] { StringTable.Get( 1990456920 ), StringTable.Get( 1990456949 ), StringTable.Get( 1990456961 ), StringTable.Get( 1990456990 ), StringTable.Get( 1990281392 ) } )
 			{
-			string value = GetInheritedValue( host, host.PageID, key );
+			string value = GetInheritedValue( host, ID, key );
 			if ( !string.IsNullOrEmpty( value ) )
 				{
 				var rect = Rectangle2.FromPoints( matrix.TransformRect( new Rectangle2( value ).ToPoints( ) ) );
-				host.SetInfo( host.PageID, key, rect.String );
+				host.SetInfo( ID, key, rect.String );
 				}
+			}
+			}
+		finally
+			{
+			host.PageID = n;
 			}
 		}
 
