@@ -81,7 +81,7 @@ internal sealed class ConfigLoader
 		}
 		lock (GetLock())
 		{
-			return snapshot.TrySetValue(a, b);
+			return snapshot != null && snapshot.TrySetValue(a, b);
 		}
 	}
 
@@ -104,7 +104,7 @@ internal sealed class ConfigLoader
 		}
 		lock (GetLock())
 		{
-			return snapshot.TrySetValue(a, b);
+			return snapshot != null && snapshot.TrySetValue(a, b);
 		}
 	}
 }
