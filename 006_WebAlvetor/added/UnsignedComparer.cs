@@ -22,5 +22,5 @@ internal sealed class UnsignedComparer<T0> : PrimitiveComparer<T0> where T0 : st
     /// Plain subtraction wraps, so for differences above int range the sign can come out reversed.
     /// </summary>
     public override int CompareValues(T0 a, T0 b) => (int)(a.ToUInt32(System.Globalization.CultureInfo.InvariantCulture) - b.ToUInt32(System.Globalization.CultureInfo.InvariantCulture));
-    public override T0 Offset(T0 value, int offset) => (T0)(object)(value.ToUInt32(System.Globalization.CultureInfo.InvariantCulture) + offset);
+    public override T0 Offset(T0 value, int offset) => (T0)(object)(uint)(value.ToUInt32(System.Globalization.CultureInfo.InvariantCulture) + offset);
 }
