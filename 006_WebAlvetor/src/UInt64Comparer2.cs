@@ -39,11 +39,8 @@ where T0: struct, IConvertible {
 		return 0;
 	}
 
-	/// <summary>
-	/// Unchecked subtraction truncated to int. For example, 3 and 5 give -2, but large gaps wrap.
-	/// </summary>
 	public override int CompareValues(T0 left, T0 right) {
-		return (int)(left.ToUInt64(System.Globalization.CultureInfo.InvariantCulture) - right.ToUInt64(System.Globalization.CultureInfo.InvariantCulture));
+		return left.ToUInt64(System.Globalization.CultureInfo.InvariantCulture).CompareTo(right.ToUInt64(System.Globalization.CultureInfo.InvariantCulture));
 	}
 
 	public override T0 Offset(T0 value, int delta) {
