@@ -73,6 +73,21 @@ namespace Scheduler.Tests
         }
 
         [Fact]
+        public void AFailedRefreshOfTheGlobalSettingKeepsTheAliveMarksGoing()
+        {
+            start();
+            waitFor(() => TestDatabase.Count(connectionString, "SELECT count(*) FROM ActionsExecutionInstance"), n => n == 1);
+            Func<long> lastAlive = () => TestDatabase.Count(connectionString, "SELECT (extract(epoch FROM LastAlive) * 1000)::bigint FROM ActionsExecutionInstance");
+
+            TestDatabase.Execute(connectionString, "ALTER TABLE JobGlobalSettings RENAME TO JobGlobalSettingsAway");
+            Thread.Sleep(2500);
+            TestDatabase.Execute(connectionString, "ALTER TABLE JobGlobalSettingsAway RENAME TO JobGlobalSettings");
+            var mark = lastAlive();
+
+            Assert.True(waitFor(lastAlive, m => m > mark, 10) > mark);
+        }
+
+        [Fact]
         public void QueuedEventActionIsMergedWithItsBatchAndExecutedBehindTheLicenceCheck()
         {
             var batchId = Guid.NewGuid();
