@@ -44,7 +44,7 @@ namespace WebAlvetor.IG.Internal.Gecko {
 		}
 
 		~GeckoWorker() {
-			this.Dispose();
+			state = WorkerState.Disposed;
 		}
 
 		public void Dispose() {
