@@ -1139,6 +1139,10 @@ namespace WebAlvetor.ImageGlue7 {
 
 		private void LoadImage(string inPathOrType, byte[] inData, XImageLoadOptions inLoadOptions, DrawOptions inDrawOptions) {
 			if (inLoadOptions == null) throw IGException.Create(StringTable.GetString(1990424480));
+			if (mImage != null) {
+				mImage.Dispose();
+				mImage = null;
+			}
 			if (inLoadOptions.ReadExif) {
 				mReadOptions.SetFlag(ConvertFlags.ReadExif, true);
 			}
