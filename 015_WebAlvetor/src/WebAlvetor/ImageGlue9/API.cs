@@ -97,7 +97,7 @@ namespace WebAlvetor.ImageGlue9
 
 			// Registration follows the order of BaseFormats1, and later formats overwrite earlier
 			// ones on shared keys. MemoryBmp registers the same extensions and media types as Bmp,
-			// so looking those up returns MemoryBmp. Likewise Jpeg replaces Exif for the extension
+			// so looking those up returns Bmp. Likewise Jpeg replaces Exif for the extension
 			// and media type they share.
 			foreach (ImageFormat format in BaseFormats1())
 			{
@@ -154,7 +154,7 @@ namespace WebAlvetor.ImageGlue9
 
 		internal static ImageFormat[] BaseFormats1()
 		{
-			return new ImageFormat[] { Bmp, Emf, Exif, Gif, Icon, Jpeg, MemoryBmp, Png, Tiff, Wmf, Pdf, Xps, Ps, Eps, Docx, Html, Swf, Jp2, Psd, WebP, Heif, JpegXR, Svg, Text };
+			return new ImageFormat[] { MemoryBmp, Bmp, Emf, Exif, Gif, Icon, Jpeg, Png, Tiff, Wmf, Pdf, Xps, Ps, Eps, Docx, Html, Swf, Jp2, Psd, WebP, Heif, JpegXR, Svg, Text };
 		}
 
 		// format information
