@@ -89,8 +89,8 @@ CanRender=canRender,CanImport=!outputOnly,Extensions=extensions,MediaTypes=media
 }
 internal static ImageFormat[]BaseFormats()
 {
-return new ImageFormat[]{Bmp,Emf,Exif,Gif,Icon,
-Jpeg,MemoryBmp,Png,Tiff,Wmf,Pdf,Xps,Ps,Eps,Docx,Html,Swf,Jp2,Psd,WebP,
+return new ImageFormat[]{MemoryBmp,Bmp,Emf,Exif,Gif,Icon,
+Jpeg,Png,Tiff,Wmf,Pdf,Xps,Ps,Eps,Docx,Html,Swf,Jp2,Psd,WebP,
 Heif,JpegXR,Svg,Text};
 }
 /// <summary>
@@ -160,7 +160,7 @@ internal static void Register(ImageFormat format)
 if(format.Extensions!=null){
 // Indexer assignment lets a later format take over a key another format already holds, so the
 // BaseFormats order decides lookups. MemoryBmp uses the same extension and media type entries as
-// Bmp, so FromExtension and FromMediaType return MemoryBmp for those keys. Jpeg shares its first
+// Bmp, so FromExtension and FromMediaType return Bmp for those keys. Jpeg shares its first
 // extension and first media type with Exif, so those keys return Jpeg.
 foreach(string ext in format.Extensions)_extensionToFormat[ext]=format;
 _formatToExtensions[format.Guid]=format.Extensions;
