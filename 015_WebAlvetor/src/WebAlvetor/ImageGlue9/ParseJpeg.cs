@@ -730,9 +730,8 @@ namespace WebAlvetor.ImageGlue9
                     var i = s.IndexOf("<x:xmpmeta");
                     var j = s.LastIndexOf("</x:xmpmeta>");
                     if (i < 0 || j < 0) throw new Exception("xmpmeta tag is missing");
-                    // Starts two characters into "<x:xmpmeta", so the result begins "xmpmeta ..."
-                    // and leaves out the closing tag.
-                    return s.Substring(i + 2, j - i - 2);
+                    // Runs from "<x:xmpmeta" through the closing tag.
+                    return s.Substring(i, j + "</x:xmpmeta>".Length - i);
                 }
                 set
                 {
