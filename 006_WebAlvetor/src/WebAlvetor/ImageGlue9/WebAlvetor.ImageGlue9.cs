@@ -601,17 +601,16 @@ namespace WebAlvetor.ImageGlue9 {
 					int xmlStart = xml.IndexOf("<?xpacket begin=");
 					int xmlEnd = xml.LastIndexOf("<?xpacket end=");
 					if (xmlStart < 0 || xmlEnd < 0) { throw new Exception("Failed to get Xmp from segment"); }
-					// The result starts two characters into the begin processing instruction,
-					// dropping its "<?". It ends just before "<?xpacket end=", so the end
-					// instruction is not included.
-					string result = xml.Substring(xmlStart + 2, xmlEnd - xmlStart - 2);
+					// The result starts at the begin processing instruction. It ends just before
+					// "<?xpacket end=", so the end instruction is not included.
+					string result = xml.Substring(xmlStart, xmlEnd - xmlStart);
 					return result;
 				}
 				set {
 					if (value == null) { Metadata = null; return; }
 					// The written packet is prefix + value + suffix. Reading it back returns
-					// everything from after the first "<?" up to the end instruction, so the
-					// prefix text and the "<a/>" element come back too.
+					// everything from the begin instruction up to the end instruction, so the
+					// prefix and the "<a/>" element come back too.
 					byte[] prefix = Encoding.UTF8.GetBytes("<?xpacket begin=\"\"?>");
 					byte[] data = Encoding.UTF8.GetBytes(value);
 					byte[] suffix = Encoding.UTF8.GetBytes("<a/><?xpacket end=\"w\"?>");
