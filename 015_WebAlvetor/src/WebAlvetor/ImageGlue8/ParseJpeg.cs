@@ -466,7 +466,7 @@ namespace WebAlvetor.ImageGlue8
                     stream.WriteByte(0xFF);
                     stream.WriteByte(Marker);
                     JpegStreamReader writer = new JpegStreamReader(stream);
-                    byte[] xap = Encoding.ASCII.GetBytes("http://ns.adobe.com/xap/1.0/");
+                    byte[] xap = IsExif ? GetData(2, HeaderSize - 2) : Encoding.ASCII.GetBytes("http://ns.adobe.com/xap/1.0/");
                     // The length field counts its own 2 bytes and must fit in an unsigned 16-bit
                     // value, so the payload can be at most 65533 bytes.
                     int l = 2 + xap.Length + _packet.Length;
