@@ -1820,7 +1820,7 @@ internal sealed class GraphicsCanvas : IGraphicsContext<HandleHolder>, IDisposab
         pendingTransform = deviceTransform;
         transformDirty = false;
         surface.CloseCurrentObject();
-        if (!canvasBuilder.IsNearZero(background.Opacity))
+        if (canvasBuilder.IsNearZero(background.Opacity))
         {
             StyleFilter filter = new StyleFilter();
             filter.Style = background;
