@@ -57,15 +57,17 @@ namespace Scheduler.Tests
             }
         }
 
+        long lastAlive() => TestDatabase.Count(connectionString, "SELECT (extract(epoch FROM LastAlive) * 1000)::bigint FROM ActionsExecutionInstance");
+
         [Fact]
         public void QueueRunsItsLoopAndKeepsItsAliveMarker()
         {
             start();
             var instance = waitFor(() => TestDatabase.Count(connectionString, "SELECT count(*) FROM ActionsExecutionInstance"), n => n == 1);
             Assert.Equal(1, instance);
-            var firstMark = waitFor(() => TestDatabase.Count(connectionString, "SELECT (extract(epoch FROM LastAlive) * 1000)::bigint FROM ActionsExecutionInstance"), _ => true);
+            var firstMark = waitFor(lastAlive, _ => true);
 
-            var laterMark = waitFor(() => TestDatabase.Count(connectionString, "SELECT (extract(epoch FROM LastAlive) * 1000)::bigint FROM ActionsExecutionInstance"), m => m > firstMark);
+            var laterMark = waitFor(lastAlive, m => m > firstMark);
 
             Assert.True(laterMark > firstMark);
             var started = waitFor(() => TestDatabase.Count(connectionString, "SELECT count(*) FROM ActionsExecutionQueueLog WHERE LogMessageKind = 'ActionsQueueMaintenanceTaskStarted'"), n => n > 0);
@@ -77,7 +79,6 @@ namespace Scheduler.Tests
         {
             start();
             waitFor(() => TestDatabase.Count(connectionString, "SELECT count(*) FROM ActionsExecutionInstance"), n => n == 1);
-            Func<long> lastAlive = () => TestDatabase.Count(connectionString, "SELECT (extract(epoch FROM LastAlive) * 1000)::bigint FROM ActionsExecutionInstance");
 
             TestDatabase.Execute(connectionString, "ALTER TABLE JobGlobalSettings RENAME TO JobGlobalSettingsAway");
             Thread.Sleep(2500);
