@@ -106,10 +106,11 @@ partial class ContentWriter
         text.Append(Hidden("Bounds"));
         // Only interior stops become boundaries; a stop whose offset does not rise above the one before is skipped.
         for (int i = 1; i < stops.Count - 1; i++) {
-            if (i <= 1 && stops[1].GetScale() > stops[0].GetScale()) {
-                text.Append(Number(stops[i].GetScale()));
-            } else if (stops[i].GetScale() > stops[i - 1].GetScale()) {
-                text.Append(' ');
+            if (stops[i].GetScale() > stops[i - 1].GetScale()) {
+                if (i > 1) {
+                    text.Append(' ');
+                }
+
                 text.Append(Number(stops[i].GetScale()));
             }
         }
@@ -118,11 +119,13 @@ partial class ContentWriter
         // One function per interval whose end is greater than its start, in step with the boundaries.
         bool firstFunction = true;
         for (int i = 0; i < stops.Count - 1; i++) {
-            if (stops[i].GetScale() < stops[i + 1].GetScale() && firstFunction) {
-                text.Append(Hidden("FirstFunction"));
-                firstFunction = false;
-            } else if (stops[i].GetScale() < stops[i + 1].GetScale()) {
-                text.Append(Hidden("NextFunction"));
+            if (stops[i].GetScale() < stops[i + 1].GetScale()) {
+                if (firstFunction) {
+                    text.Append(Hidden("FirstFunction"));
+                    firstFunction = false;
+                } else {
+                    text.Append(Hidden("NextFunction"));
+                }
             }
         }
 

@@ -424,11 +424,8 @@ internal sealed partial class ActionResolver : PdfLexerBase
                             // zero slot counts as unset. A later field from a different object at
                             // the same depth writes a conflict entry.
                             if (lineOffsets is null || lineOffsets.Length <= depth)
-                            {
                                 System.Array.Resize(ref lineOffsets, depth + 1);
-                                lineOffsets[depth] = queue.Source.ObjectId;
-                            }
-                            else if (lineOffsets[depth] == 0)
+                            if (lineOffsets[depth] == 0)
                             {
                                 lineOffsets[depth] = queue.Source.ObjectId;
                             }

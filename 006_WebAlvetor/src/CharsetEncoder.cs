@@ -309,17 +309,22 @@ internal sealed class CharsetEncoder
                 // charset.
                 bool skipLatin = e == TextEncoding.Latin && vertical;
 
-                IDictionary<int, char> map = skipLatin ? null : ImageGlueHelpers2.LoadIntCharMap(e.ToString(), vertical);
+                IDictionary<int, char> map = null;
 
                 bool encodesCorrectly = !skipLatin;
-                // A single missing code rejects the whole charset. The set is sorted, so an empty
-                // set always passes and gets Latin (or the first CJK charset if vertical).
-                foreach (int code in p.Value)
+                if (encodesCorrectly)
                 {
-                    if (!encodesCorrectly || !map.ContainsKey(code))
+                    map = ImageGlueHelpers2.LoadIntCharMap(e.ToString(), vertical);
+                    // A single missing code rejects the whole charset. The set is sorted, so an
+                    // empty set always passes and gets Latin (or the first CJK charset if
+                    // vertical).
+                    foreach (int code in p.Value)
                     {
-                        encodesCorrectly = false;
-                        break;
+                        if (!map.ContainsKey(code))
+                        {
+                            encodesCorrectly = false;
+                            break;
+                        }
                     }
                 }
 

@@ -261,23 +261,23 @@ internal sealed partial class Cluster
 						// Overlapping clusters with fewer item leaves than DefaultCellPadding are
 						// absorbed into the row rather than blocking it; the scan restarts because
 						// the joined box just grew and earlier clusters may now intersect it.
-						if (cluster.GetItemNodeCount() < ListMarkers.DefaultCellPadding && joinedBox.Intersects(cluster.Box))
+						if (joinedBox.Intersects(cluster.Box))
 						{
-							if (absorbed == null)
+							if (cluster.GetItemNodeCount() < ListMarkers.DefaultCellPadding)
 							{
-								absorbed = new HashSet<Cluster>();
+								if (absorbed == null)
+								{
+									absorbed = new HashSet<Cluster>();
+								}
+								absorbed.Add(cluster);
+								joinedBox.Union(cluster.Box);
+								// Setting i to 0 skips index 0 on the next pass, since the loop
+								// increments first.
+								i = 0;
 							}
-							absorbed.Add(cluster);
-							joinedBox.Union(cluster.Box);
-							// Setting i to 0 skips index 0 on the next pass, since the loop
-							// increments first.
-							i = 0;
-						}
-						else
-						{
-							flag = !joinedBox.Intersects(cluster.Box);
-							if (!flag)
+							else
 							{
+								flag = false;
 								break;
 							}
 						}

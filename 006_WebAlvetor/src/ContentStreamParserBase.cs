@@ -115,6 +115,14 @@ internal abstract class ContentStreamParserBase
 	}
 
 	/// <summary>
+	/// Returns the value of a hex digit (0-9, A-F, a-f); any other character gives 0
+	/// </summary>
+	private static int HexDigitValue(char c)
+	{
+		return (c >= '0' && c <= '9') ? (c - '0') : ((c >= 'A' && c <= 'F') ? (c - 'A' + 10) : ((c >= 'a' && c <= 'f') ? (c - 'a' + 10) : 0));
+	}
+
+	/// <summary>
 	/// Returns true if the character is a regular character
 	/// </summary>
 	protected static bool IsRegularCharacter(char c)
@@ -176,13 +184,13 @@ internal abstract class ContentStreamParserBase
                     c = s[i];
                     // Digits, A-F and a-f are hex digits; any other character counts as 0, so
                     // "#4g" decodes to 0x40.
-                    n8s = (c >= '0' && c <= '9') ? (c - '0') << 4 : ((c >= 'A' && c <= 'F') ? (c - 'A' + 10) << 4 : ((c >= 'a' && c <= 'f') ? (c - 'a' + 10) << 4 : 0));
+                    n8s = HexDigitValue(c) << 4;
                     ++i;
                     if (i < c3)
                     {
                         c = s[i];
                         ++i;
-                        n8s += (c >= '0' && c <= '9') ? (c - '0') : ((c >= 'A' && c <= 'F') ? (c - 'A' + 10) : ((c >= 'a' && c <= 'f') ? (c - 'a' + 10) : 0));
+                        n8s += HexDigitValue(c);
                     }
                 }
                 n3t[num] = (byte)n8s;
@@ -258,11 +266,11 @@ internal abstract class ContentStreamParserBase
 					c = s[i];
 					// Unlike DecodeName, each escape becomes one char directly, with no UTF-8
 					// step, so "#41" gives 'A'.
-					si = (c >= '0' && c <= '9') ? (c - '0') << 4 : ((c >= 'A' && c <= 'F') ? (c - 'A' + 10) << 4 : ((c >= 'a' && c <= 'f') ? (c - 'a' + 10) << 4 : 0));
+					si = HexDigitValue(c) << 4;
 					if (++i < c3)
 					{
 						c = s[i];
-						si += (c >= '0' && c <= '9') ? (c - '0') : ((c >= 'A' && c <= 'F') ? (c - 'A' + 10) : ((c >= 'a' && c <= 'f') ? (c - 'a' + 10) : 0));
+						si += HexDigitValue(c);
 					}
 				}
 				getThisBabyIn[num] = (char)si;

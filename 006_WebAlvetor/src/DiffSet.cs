@@ -629,7 +629,7 @@ internal sealed partial class DiffSet : IEnumerable<KeyValuePair<int, IClipRegio
 											// index 1. For example, with no head and 3 items the
 											// merged chain keeps items 1 and 2. With no head and 0
 											// items, Math.Min keeps the start at 0.
-											ChainedEntry merged = new ChainedEntry(operand, incomingChain.Rest, (incomingChain.Head != null) ? 0 : Math.Min(1, count));
+											ChainedEntry merged = new ChainedEntry(null, incomingChain.Rest, (incomingChain.Head != null) ? 0 : Math.Min(1, count));
 											if (incomingChain.Head != null)
 											{
 												ApplyState(operand, incomingChain.Head);

@@ -829,14 +829,14 @@ partial class IndirectObject : System.ICloneable, System.IDisposable, System.IEq
         var prefix = type + ManifestStrings.ResolveString(-42373258) + category + ManifestStrings.ResolveString(-42373258) + baseName;
         string name;
         while (true) {
-            name = prefix + (suffix == 0 ? string.Empty : suffix.ToString());
-            var existing = Document.GetInfo(owner.ObjectId, name + ManifestStrings.ResolveString(-42071614));
+            name = prefix + (suffix == 0 ? string.Empty : suffix.ToString()) + ManifestStrings.ResolveString(-42071614);
+            var existing = Document.GetInfo(owner.ObjectId, name);
             if (existing.Length == 0) {
                 break;
             }
             suffix++;
         }
-        Document.SetInfo(owner.ObjectId, name + ManifestStrings.ResolveString(-42071614), target.ObjectId);
+        Document.SetInfo(owner.ObjectId, name, target.ObjectId);
         // The returned name carries no type or category prefix. Those are only part of the info
         // key.
         return baseName + (suffix == 0 ? string.Empty : suffix.ToString());

@@ -69,9 +69,8 @@ internal sealed class EmbeddedContent
     {
       try
       {
-        Encoding encoding = CodePagesEncodingProvider.Instance.GetEncoding(name) ?? Encoding.GetEncoding(name);
         // A name known to neither the provider nor the platform throws and falls through below.
-        return encoding != null ? encoding : CodePagesEncodingProvider.Instance.GetEncoding(1252);
+        return CodePagesEncodingProvider.Instance.GetEncoding(name) ?? Encoding.GetEncoding(name);
       }
       catch
       {

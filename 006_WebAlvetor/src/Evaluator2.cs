@@ -581,7 +581,7 @@ internal sealed partial class Evaluator2 {
 			return null;
 		}
 		// The length passed here is i, which ends the parent path just before the separator.
-		return ResolvePath(path, i <= 0 ? 0 : i, out value, separator, first);
+		return ResolvePath(path, i, out value, separator, first);
 	}
 
 	private Expression2 ResolvePath(string path, int length, out Expression2 value, char separator, int start) {

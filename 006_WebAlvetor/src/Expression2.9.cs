@@ -105,16 +105,15 @@ abstract partial class Expression2 : RegisterOperandBase {
 						return m_Interpreter.NullToUndefined(m_ret);
 					}
 				}
-				// The scale is squared so both components can be computed from squared values
-				// under one square root each.
+				// The scale is squared so the factor can be computed from it and the squared
+				// length under one square root.
 				m_scale*=m_scale;
-				double m_tmpX = m_Arg.X*m_Arg.X;
-				double m_tmpY = m_Arg.Y*m_Arg.Y;
+				double m_lengthSq = m_Arg.X*m_Arg.X + m_Arg.Y*m_Arg.Y;
 				// Rescales the vector in place so its length equals the argument, keeping its
-				// direction. For (3,4) with a scale of 10: tmpX=9, tmpY=16, the factor is
-				// sqrt(100/25)=2, so X=6 and Y=8. A zero vector is left as it is.
-				if (m_tmpX+m_tmpY>0) {
-					double m_factor = Math.Sqrt( m_scale / (m_tmpX+m_tmpY) );
+				// direction. For (3,4) with a scale of 10: the squared length is 9+16=25, the
+				// factor is sqrt(100/25)=2, so X=6 and Y=8. A zero vector is left as it is.
+				if (m_lengthSq>0) {
+					double m_factor = Math.Sqrt( m_scale / m_lengthSq );
 					m_Arg.X *= m_factor;
 					m_Arg.Y *= m_factor;
 				}

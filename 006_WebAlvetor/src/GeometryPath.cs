@@ -1369,16 +1369,16 @@ internal sealed partial class GeometryPath : IStateStack<int>
 		AffineMatrix temp = default(AffineMatrix);
 		temp.Origin.X = current.X + ccp2x;
 		temp.Origin.Y = current.Y + ccp2y;
-		for (i = 2; i < pointSequence.GetCount(); ++i)
+		for (i = 2; i <= pointSequence.GetCount(); ++i)
 		{
 			xDist = current.X;
 			yDist = current.Y;
 
 			temp.YAxis = current = next;
 
-			// Only the second-to-last point is reached as next; on the final pass the wrapped
-			// point comes from prev.
-			next = i + 1 >= pointSequence.GetCount() ? prev : pointSequence[i];
+			// On the final pass next wraps around to point 0, so that pass adds the segment to the
+			// last point and leaves next on point 0 for the closing segment.
+			next = pointSequence[i % pointSequence.GetCount()];
 
 			xDist = smoothness * (next.X - xDist) / 6.0;
 			yDist = smoothness * (next.Y - yDist) / 6.0;
@@ -1393,18 +1393,9 @@ internal sealed partial class GeometryPath : IStateStack<int>
 
 		// The closing segment ends with the same tangent (ccp2) that started the figure, so the
 		// joint is smooth.
-		Point2D first = pointSequence[0];
-		xDist = smoothness * (first.X - current.X) / 6.0;
-		yDist = smoothness * (first.Y - current.Y) / 6.0;
-		temp.XAxis.X = next.X - xDist;
-		temp.XAxis.Y = next.Y - yDist;
+		temp.XAxis.X = next.X - ccp2x;
+		temp.XAxis.Y = next.Y - ccp2y;
 		temp.YAxis = next;
-		path.TryMerge(ref context, ref temp);
-		temp.Origin.X = next.X + xDist;
-		temp.Origin.Y = next.Y + yDist;
-		temp.XAxis.X = first.X - ccp2x;
-		temp.XAxis.Y = first.Y - ccp2y;
-		temp.YAxis = first;
 		if (doClose)
 		{
 			path.TryReplace(ref context, ref temp);

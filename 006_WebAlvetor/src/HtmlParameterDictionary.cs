@@ -299,12 +299,6 @@ internal sealed partial class HtmlParameterDictionary :
     [Category("Settings")]
     [Description("Adds the specified key and value to the dictionary.")]
     public void Add (string key, HtmlParameter value) {
-        // Only when inner holds no entry at all, not even a Removed one, can the key go straight
-        // in without a lookup.
-        if (inner.Count <= 0) {
-            inner.Add(key, new(value));
-            return;
-        }
         if (!inner.TryGetValue(key, out var pair)) {
             inner.Add(key, new(value));
             return;

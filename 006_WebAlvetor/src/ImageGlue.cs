@@ -526,12 +526,12 @@ internal sealed partial class TextOnPathLayout
             // v is negated because the page y axis runs opposite to the angle's sense. Atan only
             // covers -90°..90°, so the next step adds π for leftward travel.
             angle = Math.Atan(-v / h);
-        }
-        // This adds a half turn to an Atan angle when travel runs against increasing x, so the
-        // glyph faces along the direction of travel.
-        if ((h >= 0.01 || h <= -0.01) && ((direction == PathDirection.Forward && h < 0d) || (direction == PathDirection.Backward && h > 0d)))
-        {
-            angle += Math.PI;
+            // This adds a half turn when travel runs against increasing x, so the glyph faces
+            // along the direction of travel.
+            if ((direction == PathDirection.Forward && h < 0d) || (direction == PathDirection.Backward && h > 0d))
+            {
+                angle += Math.PI;
+            }
         }
         // ..resulting position..
         if (direction == PathDirection.Forward)

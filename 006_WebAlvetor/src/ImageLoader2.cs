@@ -33,9 +33,7 @@ sealed partial class ImageLoader2 : System.IDisposable
     this.settings.ParseDirectives(directives);
     if (stream != null)
     {
-      System.IO.MemoryStream buffer = new System.IO.MemoryStream();
-      stream.CopyTo(buffer);
-      this.LoadFrom(source, buffer.ToArray());
+      this.Load(stream, source);
       return;
     }
     if (data != null)

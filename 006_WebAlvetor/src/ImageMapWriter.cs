@@ -255,8 +255,7 @@ internal sealed class ImageMapWriter<T0,T1>:IMarkupHost,ChangeInfo,IDisposable
 			b=b.Replace('+','_');
 			// Spaces, plus signs, invalid file-name characters and directory separators become
 			// underscores so the name is usable as a file name.
-			foreach (char ic in Path.GetInvalidFileNameChars()) b=b.Replace(ic,'_');
-			b=b.Replace(Path.DirectorySeparatorChar,'_').Replace(Path.AltDirectorySeparatorChar,'_');
+			b=ToFileName(b);
 			string u=Path.Combine(outputDirectory,b)+(a.GetFontType() == FontDescriptor.FontFileType.TrueType ? ManifestStrings.ResolveString(-42292049) : ManifestStrings.ResolveString(-42292144));
 			using (FileStream n=new System.IO.FileStream(u,System.IO.FileMode.Create,System.IO.FileAccess.Write)) {
 					FileIO.CopyStream(a.GetStream(),n);

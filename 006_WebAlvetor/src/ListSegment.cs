@@ -37,11 +37,8 @@ internal sealed class ListSegment<T0> : IList<T0>, ICollection<T0>, IEnumerable<
     // items one by one.
     if (this.offset==0&&this.count==this.list.Count) {
       this.list.Clear();
-      this.count=0;
-      return;
-    }
-    // List<T0>.RemoveRange does the removal in one shift instead of one shift per item.
-    if (this.list is List<T0> a) {
+    } else if (this.list is List<T0> a) {
+      // List<T0>.RemoveRange does the removal in one shift instead of one shift per item.
       a.RemoveRange(this.offset,this.count);
     } else {
       int e=this.offset+this.count;

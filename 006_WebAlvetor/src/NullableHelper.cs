@@ -328,7 +328,7 @@ internal static class NullableHelper
                     {
                         // The copied archive bytes must start on a byte boundary.
                         writer.FinishByte();
-                        int chunk = Math.Min(8192, count);
+                        int chunk;
                         for (int offset = 0; offset < count; offset += chunk)
                         {
                             chunk = Math.Min(buffer.Length, count - offset);

@@ -79,7 +79,7 @@ internal sealed class PageDownloader {
       catch (System.Net.WebException ex) {
         if (ex.Response!=null) {
           response=(System.Net.HttpWebResponse)ex.Response;
-          status=((System.Net.HttpWebResponse)ex.Response).StatusCode;
+          status=response.StatusCode;
           downloader.LogResponse(CurrentUri.AbsoluteUri, status);
           downloader.LogError(this, CurrentUri.AbsoluteUri, ex);
           // On Forbidden, an already stored entry for this address is queued again with its text

@@ -338,11 +338,11 @@ internal sealed partial class PathTextLayout
 		}
 		else {
 			angle = Math.Atan( -dy / dx );
-		}
-		// Atan only covers half a turn, so steps that run against the reading direction are turned
-		// a further pi.
-		if ( ( dx >= 0.01 || dx <= -0.01 ) && ( ( direction == TextDirection.Forward && dx < 0.0 ) || ( direction == TextDirection.Backward && dx > 0.0 ) ) ) {
-			angle += Math.PI;
+			// Atan only covers half a turn, so steps that run against the reading direction are
+			// turned a further pi.
+			if ( ( direction == TextDirection.Forward && dx < 0.0 ) || ( direction == TextDirection.Backward && dx > 0.0 ) ) {
+				angle += Math.PI;
+			}
 		}
 		// Backward runs place the glyph at the end point, so text read forwards still sits in
 		// order along the path.

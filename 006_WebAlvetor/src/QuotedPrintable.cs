@@ -78,8 +78,8 @@ internal static class QuotedPrintable
             if (lhdBuffer[n] == '=') {
                 string? lhdHex;
                 if (n + 1 < lhdBuffer.Length && lhdBuffer[n + 1] == '\n') {
-                    lhdHex = null;
-                    --n;
+                    ++n;
+                    continue;
                 } else if (n + 2 < lhdBuffer.Length) {
                     lhdHex = lhdBuffer.Substring(n + 1, 2);
                     if (lhdHex == "\r\n") { lhdHex = null; }

@@ -526,7 +526,6 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 			int rowBytes = 3 * width;
 			int imageSize = 0;
 			if (!passThrough) {
-				rowBytes = 3 * width;
 				imageSize = rowBytes * height;
 			}
 			IntPtr scan = IntPtr.Zero;

@@ -35,8 +35,8 @@ internal sealed class TempFileCache: IDisposable {
 			// The larger entry set is added first.
 			if (other.entries==null || (entries!=null && entries.Count>=other.entries.Count)) { group.AddEntries(entries); group.AddEntries(other.entries); }
 			else { group.AddEntries(other.entries); group.AddEntries(entries); }
-			other.sharedGroup=group; } else { CacheGroup root=other.sharedGroup.LockChain(true); try { root.AddEntries(entries); } finally { other.sharedGroup.ReleaseLocks(true,root,true); } other.sharedGroup=root; } sharedGroup=other.sharedGroup; }
-		else { if (other.sharedGroup==null) { CacheGroup root=sharedGroup.LockChain(true); try { root.AddEntries(other.entries); } finally { sharedGroup.ReleaseLocks(true,root,true); } sharedGroup=root; other.sharedGroup=sharedGroup; } else other.sharedGroup=sharedGroup=sharedGroup.Merge(other.sharedGroup); } }
+			other.sharedGroup=group; } else { other.sharedGroup=other.sharedGroup.AddEntriesToRoot(entries); } sharedGroup=other.sharedGroup; }
+		else { if (other.sharedGroup==null) { sharedGroup=sharedGroup.AddEntriesToRoot(other.entries); other.sharedGroup=sharedGroup; } else other.sharedGroup=sharedGroup=sharedGroup.Merge(other.sharedGroup); } }
 	internal void MergeGroup(CacheGroup group) { if (sharedGroup==null) { if (group==null) group=new CacheGroup(); group.AddEntries(entries); sharedGroup=group; }
 		else { if (group!=null) sharedGroup=sharedGroup.Merge(group); } }
 	private int DeleteAll() {
@@ -155,6 +155,7 @@ internal sealed class CacheGroup {
 			else
 				++count.Count;
 			item.Value.Reference=count; } } } }
+	public CacheGroup AddEntriesToRoot(Dictionary<string,CacheEntry> source) { CacheGroup root=LockChain(true); try { root.AddEntries(source); } finally { ReleaseLocks(true,root,true); } return root; }
 }
 internal sealed class CacheEntry {
 	public RefCount Reference;

@@ -172,13 +172,11 @@ internal sealed class WorkerPool : IDisposable
 		// Dropping the sentinel lets the count reach zero once all outstanding tasks finish.
 		CompleteTask();
 		bool res = idleEvent.WaitOne(args1, args2);
+		// The sentinel is restored by increment whether or not the wait timed out. On success the
+		// event is also reset for the next Wait.
+		Interlocked.Increment(ref pendingCount);
 		if (res) {
-			// On success the sentinel is restored by increment and the event is reset for the
-			// next Wait. On timeout it is restored by increment, because tasks are still pending.
-			Interlocked.Increment(ref pendingCount);
 			idleEvent.Reset(); }
-		else {
-			Interlocked.Increment(ref pendingCount); }
 		return res; }
 #region Core implementation
 	/// <summary>

@@ -78,8 +78,6 @@ internal abstract class XmlEntryReader {
 		for(int i = 0; i < count; i++) {
 			string source = PageContents.GetTrailingToken(sources[i]);
 			if(Excluded == null || Excluded.Contains(source) == false) {
-				// A Required match decrements the count before the entry is checked, while an
-				// Included match increments it only once the entry is emitted.
 				string group = groups[i];
 				// On a group switch, the outgoing group's count and last index are saved, and the
 				// incoming group's saved values are restored (0 and -1 when it is new).
@@ -89,6 +87,8 @@ internal abstract class XmlEntryReader {
 					if(currentGroup == null || groupCounts.TryGetValue(currentGroup, out MatchCount) == false) MatchCount = 0;
 					if(currentGroup == null || groupIndices.TryGetValue(currentGroup, out lastIndex) == false) lastIndex = -1;
 				}
+				// A Required match decrements the count before the entry is checked, while an
+				// Included match increments it only once the entry is emitted.
 				if(Required != null && Required.Contains(source)) MatchCount--;
 				// An index at or below the group's last index is skipped, so a group that is
 				// restored never replays entries it has already handled.

@@ -136,11 +136,6 @@ internal static class EmbedSupport
             }
 
             this.imageStream = (this.Source as NativeImageStream);
-            if (this.imageStream != null)
-            {
-                this.handlePointer = this.imageStream.GetHandlePointer();
-            }
-
             if (this.imageStream == null)
             {
                 // A seekable source gives its unread length here. A non-seekable source gives -1,
@@ -190,6 +185,10 @@ internal static class EmbedSupport
                     this.handlePointer = this.copyStream.GetHandlePointer();
                     this.imageStream = this.copyStream;
                 }
+            }
+            else
+            {
+                this.handlePointer = this.imageStream.GetHandlePointer();
             }
         }
 

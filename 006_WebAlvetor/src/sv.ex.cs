@@ -639,15 +639,13 @@ internal sealed partial class StructureTree {
 					formXObject.Read( sw, 0, int.MaxValue );
 					ArrayAtom formXObjectIg = ArrayAtom.FromBytes( sw );
 					TextExtractor fv = new TextExtractor( this );
-					fv.texts = texts != null ? new SortedDictionary<int, StringBuilder>() : null;
-					fv.states = states != null ? new SortedDictionary<int, XRect2>() : null;
 					// The nested extractor starts from this extractor's current transform, with
 					// the form's own matrix applied on top when present.
 					fv.PeekGraphicsState().kjr().__n5d5cf30bc21873b9bc07c0e8( PeekGraphicsState().kjr() );
 					if ( formXObject.Matrix != null ) {
 						fv.PeekGraphicsState().kjr().__ne636f89d4c009982258ef812( formXObject.Matrix );
 					}
-					fv.ProcessContent( formXObject, formXObjectIg );
+					fv.Extract( formXObject, formXObjectIg, texts != null, states != null );
 					if ( texts != null ) {
 						StringBuilder formResult = new StringBuilder();
 						// Every text gathered by the nested extractor is joined with spaces and

@@ -334,10 +334,10 @@ set_vector_params
 
 		foreach(CharacterEntry fontUnicode in GetCharacters())
 		{
-			AppendHexCodes(glues, fontUnicode.Character.ToString(), "00");
+			AppendHexCodes(glues, fontUnicode.Character.ToString(), "X2");
 			glues.Append(' ');
 			// A zero code point falls back to the entry's own character.
-			AppendHexCodes(glues, char.ConvertFromUtf32(fontUnicode.Codepoint != 0 ? fontUnicode.Codepoint : fontUnicode.Character), "000000");
+			AppendHexCodes(glues, char.ConvertFromUtf32(fontUnicode.Codepoint != 0 ? fontUnicode.Codepoint : fontUnicode.Character), "X6");
 			glues.AppendLine();
 		}
 		glues.AppendLine(@">");
@@ -367,12 +367,12 @@ set_vector_params
 	/// <param name="format">Number format for each code.</param>
 	internal static void AppendHexCodes(StringBuilder builder, string text, string format)
 	{
-		// Each character is written as its numeric value in hex, padded to the length of the
-		// given format, so "00" gives at least two hex digits.
+		// Each character is written as its numeric value in the given format, so "X2" gives at
+		// least two hex digits.
 		builder.Append('<');
 		foreach(char c in text)
 		{
-			builder.Append(((int)c).ToString("X" + format.Length.ToString(CultureInfo.InvariantCulture)));
+			builder.Append(((int)c).ToString(format));
 		}
 		builder.Append('>');
 	}

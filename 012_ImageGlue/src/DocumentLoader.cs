@@ -71,8 +71,7 @@ internal sealed class DocumentLoader : IDisposable {
 		if (iStream != null) {
 			// The whole stream length is read into memory before decoding.
 			byte[] aData = new byte[iStream.Length]; 
-			int iOffset = 0, iRead;
-			while (iOffset < aData.Length && (iRead = iStream.Read(aData, iOffset, aData.Length - iOffset)) > 0) iOffset += iRead;
+			iStream.ReadAtLeast(aData, aData.Length, false);
 			Vendor_Create(sName,aData);
 		} else if (iBytes != null) {
 			Vendor_Create(sName,iBytes);
@@ -155,8 +154,7 @@ internal sealed class DocumentLoader : IDisposable {
 			throw IGException.Create(StringTable.akyj(-1243695294));
 		}
 		byte[] aData = new byte[iStream.Length]; 
-		int iOffset = 0, iRead;
-		while (iOffset < aData.Length && (iRead = iStream.Read(aData, iOffset, aData.Length - iOffset)) > 0) iOffset += iRead;
+		iStream.ReadAtLeast(aData, aData.Length, false);
 		Vendor_Create(sName,aData);
 	}
 

@@ -246,15 +246,17 @@ internal sealed class CidFontConverter
             for (int i = 0; i < candidateCount; ++i) {
                 CharsetKind charset = candidates[i];
                 bool vertical = info.Font.IsVertical;
-                bool skipLatin = charset == CharsetKind.Latin && vertical;
-                IDictionary<int, char> map = skipLatin ? null : LayerRenderer.hac(charset.ToString(), vertical);
-                bool covered = !skipLatin;
-                // Every used code point must be in the map for a collection to win. An empty set
-                // is covered by the first collection that is tried.
-                foreach (int code in entry.Value) {
-                    if (!covered || !map.ContainsKey(code)) {
-                        covered = false;
-                        break;
+                bool covered = !(charset == CharsetKind.Latin && vertical);
+                IDictionary<int, char> map = null;
+                if (covered) {
+                    map = LayerRenderer.hac(charset.ToString(), vertical);
+                    // Every used code point must be in the map for a collection to win. An empty
+                    // set is covered by the first collection that is tried.
+                    foreach (int code in entry.Value) {
+                        if (!map.ContainsKey(code)) {
+                            covered = false;
+                            break;
+                            }
                         }
                     }
 
@@ -458,8 +460,7 @@ internal sealed class CidFontConverter
                     // top stays 0.
                     NumberParser.gdh(doc.__n76126fbaae91aded22f5007c(descriptorId, "FontBBox.[3]"), out int top);
                     if (NumberParser.gdh(doc.__n76126fbaae91aded22f5007c(descendantId, "FontBBox.[3]"), out int fileTop) && fileTop != top) {
-                        top = fileTop;
-                        doc.__n039cc3082ed3eba64d31e107(descriptorId, "FontBBox.[3]", top);
+                        doc.__n039cc3082ed3eba64d31e107(descriptorId, "FontBBox.[3]", fileTop);
                         }
                     // The Symbolic flag is cleared and Nonsymbolic is set, so that the re-encoded
                     // Latin font is read through a standard encoding.

@@ -119,11 +119,7 @@ internal sealed partial class CompositeElement : Element
 		{
 			return flags;
 		}
-		if (type == StringTable.Get(1990499796))
-		{
-			return ElementFlags.Array;
-		}
-		if (type == StringTable.Get(1990483451))
+		if (type == StringTable.Get(1990499796) || type == StringTable.Get(1990483451))
 		{
 			return ElementFlags.Array;
 		}

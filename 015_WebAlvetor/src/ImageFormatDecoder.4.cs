@@ -321,11 +321,8 @@ internal sealed partial class ImageFormatDecoder : TokenReaderBase
                         // stored 0 counts as unrecorded, so object number 0 never raises a
                         // conflict.
                         if (indexMap == null || indexMap.Length <= index)
-                        {
                             Array.Resize(ref indexMap, index + 1);
-                            indexMap[index] = entry.emk.amud;
-                        }
-                        else if (indexMap[index] == 0)
+                        if (indexMap[index] == 0)
                         {
                             indexMap[index] = entry.emk.amud;
                         }

@@ -554,11 +554,7 @@ internal sealed class EmbeddedResource {
         // BOM check.
         if (this.headers.TryGetValue("Charset", out name)) {
             try {
-                System.Text.Encoding encoding = System.Text.CodePagesEncodingProvider.Instance.GetEncoding(name) ?? System.Text.Encoding.GetEncoding(name);
-                if (encoding == null) {
-                    encoding = System.Text.CodePagesEncodingProvider.Instance.GetEncoding(1252);
-                }
-                return encoding;
+                return System.Text.CodePagesEncodingProvider.Instance.GetEncoding(name) ?? System.Text.Encoding.GetEncoding(name);
             }
             catch {
             }

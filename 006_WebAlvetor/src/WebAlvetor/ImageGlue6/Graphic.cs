@@ -260,6 +260,15 @@ namespace WebAlvetor.ImageGlue6
 			mExifInfo = null;
 		}
 
+		// Clears the graphic but keeps the AutoRotate and ReadImages values that Clear resets.
+		private void ClearKeepingLoadOptions()
+		{
+			bool autoRotate = mAutoRotate, readImages = mReadImages;
+			Clear();
+			mAutoRotate = autoRotate;
+			mReadImages = readImages;
+		}
+
 		/// <exclude/>
 		[Category( "Operation" )]
 		[Description( "Assigns a file to the graphic object." )]
@@ -269,10 +278,7 @@ namespace WebAlvetor.ImageGlue6
 			{
 				// Clearing first means a failed or skipped load leaves an empty graphic rather
 				// than the previous image.
-				bool autoRotate = mAutoRotate, readImages = mReadImages;
-				Clear();
-				mAutoRotate = autoRotate;
-				mReadImages = readImages;
+				ClearKeepingLoadOptions();
 				// A missing file is not an error: the graphic simply stays empty and Drawable
 				// stays true.
 				if ( System.IO.File.Exists( inFile ) )
@@ -304,10 +310,7 @@ namespace WebAlvetor.ImageGlue6
 			{
 				// Clear runs inside the try, so the graphic is already emptied when a load error
 				// is caught.
-				bool autoRotate = mAutoRotate, readImages = mReadImages;
-				Clear();
-				mAutoRotate = autoRotate;
-				mReadImages = readImages;
+				ClearKeepingLoadOptions();
 				using ( ImageLoader2 image = new ImageLoader2() )
 				{
 					this.SetPreLoadProperties( image );
@@ -332,10 +335,7 @@ namespace WebAlvetor.ImageGlue6
 			{
 				// Whether the stream is closed afterwards depends on the loader; this method does
 				// not dispose it.
-				bool autoRotate = mAutoRotate, readImages = mReadImages;
-				Clear();
-				mAutoRotate = autoRotate;
-				mReadImages = readImages;
+				ClearKeepingLoadOptions();
 				using ( ImageLoader2 image = new ImageLoader2() )
 				{
 					this.SetPreLoadProperties( image );

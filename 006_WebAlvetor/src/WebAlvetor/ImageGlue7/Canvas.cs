@@ -143,14 +143,18 @@ namespace WebAlvetor.ImageGlue7 {
 					mDoc.Dispose();
 					mDoc = null;
 				}
-				if (mImg != null){
-					if (mImgIsDisposable) mImg.Dispose();
-					mImg = null;
-				}
+				ReleaseImage();
 				Log();
 			}
 			// Keeps the canvas reachable until disposal has finished.
 			GC.KeepAlive(this);
+		}
+
+		private void ReleaseImage() {
+			if (mImg != null) {
+				if (mImgIsDisposable) mImg.Dispose();
+				mImg = null;
+			}
 		}
 
 		[Category("Settings")]
@@ -303,10 +307,7 @@ namespace WebAlvetor.ImageGlue7 {
 			try {
 				DateTime now = DateTime.Now;
 				mExport = new XExport();
-				if (mImg != null) {
-					if (mImgIsDisposable) mImg.Dispose();
-					mImg = null;
-				}
+				ReleaseImage();
 				if (mDoc == null) mDoc = new Document2();
 				ClearDoc();
 				mOperationLog.Write(ID, "Clear", now, mOperationCounter++);

@@ -672,13 +672,13 @@ namespace WebAlvetor.ImageGlue7
 			else 
 			{
         angle = Math.Atan(-dY / dX);
+        // Atan only covers half a turn, so a half turn is added when the segment points against the
+        // drawing direction.
+        if (inDirection == PathDirection.Left && dX < 0 || inDirection == PathDirection.Right && dX > 0)
+        {
+          angle += Math.PI;
+        }
       }
-      // Atan only covers half a turn, so a half turn is added when the segment points against the
-      // drawing direction.
-      if ((dX >= 0.01 || dX <= -0.01) && (inDirection == PathDirection.Left && dX < 0 || inDirection == PathDirection.Right && dX > 0))
-			{
-        angle += Math.PI;
-			}
 
       if (inDirection == PathDirection.Left)
         		{

@@ -102,19 +102,16 @@ public static class Effects
                 // Clamps the value to 0 to 255. For example, 300 becomes 255 and -5 becomes 0.
                 double d = Math.Max(Math.Min(alphaValue.Value, 255), 0);
                 rd.SetResolution(d);
-                bitmap.ToCanvas().NeedsFlush = true;
-                bitmap.Generation++;
             }
             else
             {
                 // A null value removes all transparency sources (image mask, soft mask and matte).
-                // This branch also bumps Generation and sets NeedsFlush.
                 rd.ImageMask = null;
                 rd.SoftMask = null;
                 rd.Matte = null;
-                bitmap.ToCanvas().NeedsFlush = true;
-                bitmap.Generation++;
             }
+            bitmap.ToCanvas().NeedsFlush = true;
+            bitmap.Generation++;
         }
         finally
         {

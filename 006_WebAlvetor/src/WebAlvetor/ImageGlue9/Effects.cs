@@ -87,16 +87,11 @@ namespace WebAlvetor.ImageGlue9 {
 				// than rejected.
 				double alpha=Math.Max(Math.Min(alphaValue.Value,255),0);
 				_this.SetConstantAlpha(alpha);
-			bitmap.ToCanvas().NeedsRender=true;
-			bitmap.Generation++;
-			// The constant-alpha path returns early; the reset path below clears masks and matte
-			// and also marks the canvas for rendering and bumps the generation.
-			return;
+			} else {
+				_this.ImageMask=null;
+				_this.SoftMask=null;
+				_this.Matte=null;
 			}
-
-			_this.ImageMask=null;
-			_this.SoftMask=null;
-			_this.Matte=null;
 			bitmap.ToCanvas().NeedsRender=true;
 			bitmap.Generation++;
 			} finally {

@@ -40,13 +40,6 @@ public sealed class TextureBrush : Brush {
 	/// </summary>
 	/// <returns>The TextureBrush that this method creates.</returns>
 	public override Brush Clone() {
-		var clone = new TextureBrush();
-		clone._root = new CallbackSet();
-		// The clone's factories read clone.Image, not this brush's Image, and they are set on the
-		// _root object assigned on the line above.
-		clone._brush.FirstFactory = () => clone.Image?.GetXImage();
-		clone._brush.SecondFactory = () => clone.Image?.GetUniqueID();
-		clone.Image = Image;
-		return clone;
+		return new TextureBrush(Image);
 	}
 }

@@ -164,8 +164,7 @@ public sealed class XImage : IDisposable {
         // Create a buffer and read the stream into it
         //
         byte[] buffer = new byte[length];
-        int offset = 0, read;
-        while (offset < buffer.Length && (read = inStream.Read(buffer, offset, buffer.Length - offset)) > 0) offset += read;
+        inStream.ReadAtLeast(buffer, buffer.Length, false);
 
         // 
         // Create and load the image
@@ -358,8 +357,7 @@ public sealed class XImage : IDisposable {
             throw IGException.Create(string.Format("The stream does not contain any data (length {0}, offset {1}).", inStream.Length, inStream.Position));
 
         byte[] buffer = new byte[length];
-        int offset = 0, read;
-        while (offset < buffer.Length && (read = inStream.Read(buffer, offset, buffer.Length - offset)) > 0) offset += read;
+        inStream.ReadAtLeast(buffer, buffer.Length, false);
 
         LoadImage(inType, buffer, inOptions);
         Diagnostics2.LogOperation(Diagnostics2.DiagnosticsContext.OperationLog, mID, "Load", start, mOperationCounter++);

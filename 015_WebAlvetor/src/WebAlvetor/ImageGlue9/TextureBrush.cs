@@ -47,22 +47,7 @@ namespace WebAlvetor.ImageGlue9 {
 		/// </summary>
 		/// <returns>A clone.</returns>
 		public override Brush Clone() {
-			var brush = new TextureBrush();
-			brush._root = new FactoryHolder();
-			brush._brush.EntryFactory = delegate {
-				if (brush.Image == null) {
-					return null;
-				}
-				return brush.Image.GetXImage();
-			};
-			brush._brush.ContextFactory = delegate {
-				if (brush.Image == null) {
-					return null;
-				}
-				return brush.Image.GetUniqueID();
-			};
-			brush.Image = Image;
-			return brush;
+			return new TextureBrush(Image);
 		}
 	}
 }

@@ -251,10 +251,6 @@ namespace WebAlvetor.ABCpdf7 {
 		[System.ComponentModel.Category("Settings")]
 		[System.ComponentModel.Description("Adds the specified key and value to the dictionary.")]
 		public void Add(string key, HtmlParameter value) {
-			if (_dict.Count <= 0) {
-                _dict.Add(key, new StateParameter(value));
-				return;
-			}
 			StateParameter v;
 			if (!_dict.TryGetValue(key, out v)) {
                 _dict.Add(key, new StateParameter(value));

@@ -348,14 +348,13 @@ namespace WebAlvetor.ImageGlue6 {
 				}
 			}else{
 				angle = Math.Atan(-yd / xd);
-			}
-			
-			// Atan only returns angles between -90 and 90 degrees, so segments running against the
-			// drawing direction get 180 degrees added.
-			if( (xd >= 0.01 || xd <= -0.01) && ( (inDirection == DirectionType.LeftToRight && xd < 0.0) ||
-				(inDirection == DirectionType.RightToLeft && xd > 0.0) )
-			){
-				angle += Math.PI;	// add 180 degrees
+				// Atan only returns angles between -90 and 90 degrees, so segments running against
+				// the drawing direction get 180 degrees added.
+				if( (inDirection == DirectionType.LeftToRight && xd < 0.0) ||
+					(inDirection == DirectionType.RightToLeft && xd > 0.0)
+				){
+					angle += Math.PI;	// add 180 degrees
+				}
 			}
 
 			if(inDirection == DirectionType.LeftToRight){

@@ -248,7 +248,7 @@ return 0;
 /// </summary>
 public override int GetHashCode() {
 WebAlvetor.IG.Atoms.Atom atom = GetAtom();
-return (atom == null || GetAtomAddress(atom) == System.IntPtr.Zero) ? 0 : atom.Descriptor.GetUnwrappedHandle().GetHashCode();
+return GetAtomAddress(atom) == System.IntPtr.Zero ? 0 : atom.Descriptor.GetUnwrappedHandle().GetHashCode();
 }
 internal static nint GetAtomAddress(WebAlvetor.IG.Atoms.Atom value) {
 if (value != null) {

@@ -122,11 +122,6 @@ namespace WebAlvetor.IG.Internal.Gecko
 			return 0;
 		}
 
-		~GeckoWorker()
-		{
-			state = WorkerState.Closed;
-		}
-
 		public void Dispose()
 		{
 			// The engine is static and shared, so disposing any started worker resets it for all

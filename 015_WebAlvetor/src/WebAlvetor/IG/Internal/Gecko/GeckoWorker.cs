@@ -43,10 +43,6 @@ namespace WebAlvetor.IG.Internal.Gecko {
 			return 0;
 		}
 
-		~GeckoWorker() {
-			state = WorkerState.Disposed;
-		}
-
 		public void Dispose() {
 			// The bridge is static and shared. Only an Active worker resets it, and only once,
 			// because state then becomes Disposed.
