@@ -13,11 +13,19 @@ internal struct NamedSemaphoreLock
 
   private bool acquired;
 
+  private static int StableHash(string s)
+  {
+    int hash = unchecked((int) 2166136261);
+    foreach (char c in s)
+      hash = unchecked((hash ^ c) * 16777619);
+    return hash;
+  }
+
   public void AcquireNamed(string fileName)
   {
     if (fileName == null)
       return;
-    string hashCode = fileName.GetHashCode().ToString();
+    string hashCode = NamedSemaphoreLock.StableHash(fileName).ToString();
     string str1 = Path.GetFileName(fileName);
     // The name is capped so that short name, hash and the fixed overhead of 10 stay within 260
     // characters; a 300-character file name with an 11-character hash is cut to 239.
