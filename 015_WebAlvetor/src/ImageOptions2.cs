@@ -649,6 +649,8 @@ internal sealed partial class ImageOptions2
 		this.SetPassword(source.GetPassword());
 		this.SetPdfBox(source.GetPdfBox());
 		this.SetColorSpace(source.GetColorSpace());
+		this.SetInterpolation(source.GetInterpolation());
+		this.SetAntiAlias(source.IsAntiAlias());
 		// SetBlendMode may also turn on transparency, which agrees with the value copied above
 		// when the source has one of those modes.
 		this.SetBlendMode(source.GetBlendMode());
