@@ -69,8 +69,8 @@ internal sealed class LayerState : ObjectCloner {
 		Center.agai=rect.X+rect.Width/2.0;
 		Center.Y=rect.Y+rect.Height/2.0;
 	}
-	public void Duplicate(LayerState source) {
-		var copy=new LayerState();
+	public void Duplicate(LayerState target) {
+		var copy=target;
 		copy.Geometry=Geometry;
 		copy.Transform=Transform;
 		// Items is cloned shallowly. Style and Metadata go through their own calls, and value-type
