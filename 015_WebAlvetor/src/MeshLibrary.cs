@@ -97,7 +97,7 @@ internal sealed class MeshLibrary
 			builder.Append(",").Append(indent.obr);
 			builder.Append(indent.oca()).Append("\"__nbd490ef26c0c35087521f433\": ");
 			shader.WriteMain(builder, in innerIndent);
-			builder.Append('"').Append(indent.obr);
+			builder.Append(indent.obr);
 			// Only entries before the last get a trailing comma, keeping the object list valid
 			// JSON; with no pipelines the loop is skipped and only the braces are written.
 			if (i < pipelines.Count - 1)
@@ -123,7 +123,7 @@ internal sealed class MeshLibrary
 		{
 			// The version string is inserted unquoted, so it must already be a valid JSON value
 			// such as a number.
-			string value = ".{\"Version\":" + version + ",\"Library\":" + stringBuilder.ToString() + "}";
+			string value = "{\"Version\":" + version + ",\"Library\":" + stringBuilder.ToString() + "}";
 			streamWriter.Write(value);
 			streamWriter.Close();
 		}
