@@ -76,8 +76,9 @@ sealed partial class ObjectReference2 {
 			return;
 		}
 		ObjectReference2 source = records[referenceIndex.Value];
+		referenceIndex = null;
 		// The source is resolved before copying, so values inherited along a chain of references
-		// reach this record. A cycle of references recurses without end.
+		// reach this record. A cycle of references stops at a record already being resolved.
 		source.MergeReference(records);
 		AssignIfNull<string>(ref label, source.label);
 		AssignIfNull<string>(ref GetMetadata().Name, source.GetMetadata().Name);
@@ -85,7 +86,6 @@ sealed partial class ObjectReference2 {
 		if (source.GetMetadata().Value != null) {
 			GetMetadata().Value = source.GetMetadata().Value;
 		}
-		referenceIndex = null;
 	}
 	public override string ToString() {
 		return StringTable.Get(1990204205) + order.ToString(CultureInfo.InvariantCulture);
