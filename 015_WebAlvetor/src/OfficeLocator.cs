@@ -186,10 +186,10 @@ internal static class OfficeLocator {
 			RegistryView view = !ReferenceEquals(exePath, originalExePath) || (result != null && exeName == null) ? RegistryView.Default : GetAlternateRegistryView();
 			if (view != RegistryView.Default) {
 				String alternateResult = FindInstallPath(view, keyName ?? StringTable.GetString(1990201603), exeName, ref exePath, ref version, ref majorVersion);
-				// The alternate view wins when the default view found nothing or the alternate
-				// view found the executable; otherwise the default result stands and the loop
-				// carries on.
-				if (result == null || !ReferenceEquals(exePath, originalExePath)) {
+				// The alternate view wins when it found a folder and either the default view found
+				// nothing or the alternate view found the executable; otherwise the default result
+				// stands and the loop carries on.
+				if (alternateResult != null && (result == null || !ReferenceEquals(exePath, originalExePath))) {
 					bitness = view == RegistryView.Registry32 ? InstallBitness.X86 : InstallBitness.X64;
 					return alternateResult;
 				}
