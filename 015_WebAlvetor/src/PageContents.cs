@@ -521,7 +521,7 @@ internal sealed class PageContents
 
             // Once _CachedSize reaches the limit the remaining budget is 0 rather than negative.
             int _M = 10485760;
-            if (_Entries.Count > 1)
+            if (_Entries.Count > 0)
             {
                 _M = _CachedSize >= 10485760 ? 0 : 10485760 - _CachedSize;
             }
