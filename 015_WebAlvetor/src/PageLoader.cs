@@ -385,8 +385,9 @@ static class PageLoader
                         next = sink.GetReference(first, StringTable.Get(1990204959));
                         if (next == 0)
                             break;
-                        first = next;
-                        parent = sink.GetReference(first, StringTable.Get(1990204941));
+                        parent = sink.GetReference(next, StringTable.Get(1990204941));
+                        if (parent == root)
+                            first = next;
                     }
                     while (parent == root);
 
