@@ -141,6 +141,11 @@ sealed internal class ImageOperation {
 		/// </summary>
 		private System.Collections.Generic.Dictionary<Int32, Boolean> _visited = new System.Collections.Generic.Dictionary<Int32, Boolean>();
 
+		/// <summary>
+		/// Ids of forms on the current drawing path, so a form that draws itself is not entered again.
+		/// </summary>
+		private System.Collections.Generic.HashSet<Int32> _formPath = new System.Collections.Generic.HashSet<Int32>();
+
 		public PageScanner(ImageOperation container) {
 			this.Owner = container;
 			// The first filter symbol is the same one handled as the shading case in
@@ -272,8 +277,15 @@ sealed internal class ImageOperation {
 				}
 				if (resource.iyp() is FormXObject) {
 					FormXObject form = (FormXObject)resource.iyp();
-					this.Context.xqw(form);
-					this.__nada43c66e22d6d8f7645b203(form, this.Context.xqm()[form]);
+					if (this._formPath.Add(form.amud)) {
+						try {
+							this.Context.xqw(form);
+							this.__nada43c66e22d6d8f7645b203(form, this.Context.xqm()[form]);
+						}
+						finally {
+							this._formPath.Remove(form.amud);
+						}
+					}
 				}
 				return;
 			}
