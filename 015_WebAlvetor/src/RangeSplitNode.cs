@@ -59,6 +59,8 @@ internal sealed class RangeSplitNode {
 					SplitRange(second,list);
 				}
 
+				range.Dispose();
+
 			} else {
 				list.Add(node);
 			}
