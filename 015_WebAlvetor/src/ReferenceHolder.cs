@@ -6,13 +6,12 @@ sealed class ReferenceHolder {
 		return owner;
 	}
 	/// <summary>
-	/// The returned copy has no owner. The call adds this holder, not the copy, to the owner's
-	/// children.
+	/// The copy is added to the owner's children; the owner's AddChild attaches it, as for any child.
 	/// </summary>
 	public ReferenceHolder Duplicate() {
 		ReferenceHolder copy = new ReferenceHolder();
 		if (owner != null) {
-			owner.AddChild(this);
+			owner.AddChild(copy);
 		}
 		return copy;
 	}
