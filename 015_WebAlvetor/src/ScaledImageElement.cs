@@ -69,6 +69,7 @@ internal sealed class ScaledImageElement : bew
 		rect.amzo = this.width.ToPoints(pageState.State.amzo);
 		rect.amzp = this.height.ToPoints(pageState.State.amzp);
 		writer.GetDocument().anru.amzj = rect.amzj;
+		double savedScale = writer.GetDocument().anrx.amym;
 		// Zero or the -1 sentinel leaves the document's scale unchanged.
 		if (this.scale > 0.0)
 		{
@@ -77,5 +78,6 @@ internal sealed class ScaledImageElement : bew
 		base.ApplyLayout(writer, pageState, args);
 		// Restoring here keeps the override from leaking into later elements.
 		writer.GetDocument().anru.amzj = savedValue;
+		writer.GetDocument().anrx.amym = savedScale;
 	}
 }
