@@ -95,7 +95,7 @@ public override void WriteXml(ValueSource source,xmls::XmlWriter writer){string 
 /// indices attribute and returns null. The count comes from advances, or glyph indices if there are
 /// none.
 /// </summary>
-private string BuildIndices(){double[]widths=GetAdvances();if(widths==null&&GetGlyphIndices()==null){return(null);}if(widths!=null&&GetGlyphIndices()!=null&&widths.Length!=GetGlyphIndices().Length){return(null);}if(GetGlyphIndices()!=null&&GetRepeats()!=null&&GetGlyphIndices().Length!=GetRepeats().Length){return(null);}var repeatTotal=0;if(GetRepeats()!=null)
+private string BuildIndices(){double[]widths=GetAdvances()!=null?(double[])GetAdvances().Clone():null;if(widths==null&&GetGlyphIndices()==null){return(null);}if(widths!=null&&GetGlyphIndices()!=null&&widths.Length!=GetGlyphIndices().Length){return(null);}if(GetGlyphIndices()!=null&&GetRepeats()!=null&&GetGlyphIndices().Length!=GetRepeats().Length){return(null);}var repeatTotal=0;if(GetRepeats()!=null)
 {foreach(var repeat in GetRepeats())
 {repeatTotal+=repeat;}}if(GetText()!=null&&GetText().Length>0){if(widths!=null&&GetRepeats()==null&&GetText().Length!=widths.Length){return(null);}if(widths!=null&&GetRepeats()!=null&&GetText().Length!=repeatTotal){return(null);}}var count=widths!=null?widths.Length:GetGlyphIndices()!=null?GetGlyphIndices().Length:0;if(count==0){return(null);}System.Collections.Generic.SortedDictionary<int,double>shifts=null;if(widths!=null)
 {var offsetCount=GetOffsets()!=null?GetOffsets().Length:0;for(var i=1;i<offsetCount;i++)
