@@ -143,7 +143,9 @@ internal abstract partial class ScriptValue : ExpressionBase {
               e = mtrx.FindMemberValue(a_, mtrx, StringTable.Get(1990520510), out var has_mxx, out v);
               if (e != null) return a_.PropagateError(e);
               if (!has_mxx) return a_.Undefined();
-              e = v.GetNumber(a_, out xform.ScaleX) ?? mtrx.FindMemberValue(a_, mtrx, StringTable.Get(1990524351), out var has_shearx, out v);
+              e = v.GetNumber(a_, out xform.ScaleX);
+              if (e != null) return a_.PropagateError(e);
+              e = mtrx.FindMemberValue(a_, mtrx, StringTable.Get(1990524351), out var has_shearx, out v);
               if (e != null) return a_.PropagateError(e);
               if (!has_shearx) return a_.Undefined();
               e = v.GetNumber(a_, out alpha);
@@ -155,7 +157,9 @@ internal abstract partial class ScriptValue : ExpressionBase {
               e = mtrx.FindMemberValue(a_, mtrx, StringTable.Get(1990520518), out var has_myx, out v);
               if (e != null) return a_.PropagateError(e);
               if (!has_myx) return a_.Undefined();
-              e = v.GetNumber(a_, out xform.ScaleY) ?? mtrx.FindMemberValue(a_, mtrx, StringTable.Get(1990524213), out var has_sheary, out v);
+              e = v.GetNumber(a_, out xform.ScaleY);
+              if (e != null) return a_.PropagateError(e);
+              e = mtrx.FindMemberValue(a_, mtrx, StringTable.Get(1990524213), out var has_sheary, out v);
               if (e != null) return a_.PropagateError(e);
               if (!has_sheary) return a_.Undefined();
               e = v.GetNumber(a_, out alpha);
