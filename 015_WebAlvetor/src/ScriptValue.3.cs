@@ -478,7 +478,7 @@ internal abstract partial class ScriptValue : ExpressionBase
                 {
                     error = source.GetProperty(context, source, index.ToString(NumberFormatInfo.InvariantInfo), out item, out owner);
                     if (error != null)
-                        context.Propagate(error);
+                        return context.Propagate(error);
                     if (elements != null)
                     {
                         // Items that do not unwrap to a descriptor, such as plain numbers, strings
@@ -831,7 +831,9 @@ internal abstract partial class ScriptValue : ExpressionBase
         {
             if (Width > 0d)
             {
-                if (!(width > 0d) || !(x >= X) || !(x + width <= X + Width) || Height > 0d)
+                if (!(width > 0d) || !(x >= X) || !(x + width <= X + Width))
+                    return false;
+                if (Height > 0d)
                     return height > 0d && y >= Y && y + height <= Y + Height;
                 return !(height > 0d) && y == Y;
             }
