@@ -192,9 +192,16 @@ internal abstract partial class ScriptValue : ExpressionBase
 		{
 			ArgumentList list = new ArgumentList(context.upw(), this, callee, caller);
 			uint count;
-			// A missing source, or a count of 0, still yields an empty argument list and binds no
-			// parameters.
+			// A missing source, or a count of 0, still yields an empty argument list and binds
+			// every parameter to the default value.
 			if (source == null || (count = source.GetCount()) <= 0u) {
+				for (int index = 0; index < ParamNames.Length; index++) {
+					if (slotMap == null || slotMap[index] <= 0 || slotMap[index] >= slots.Length) {
+						raf(ParamNames[index], ValueConstants.Instance, JsObject.BindingKind.Variable);
+					} else {
+						slots[slotMap[index]] = ValueConstants.Instance;
+					}
+				}
 				list.qnj(0u, 0u, new ScriptValue[0]);
 				arguments = list;
 				return null;
