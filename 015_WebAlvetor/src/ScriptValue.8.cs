@@ -318,12 +318,11 @@ internal abstract partial class ScriptValue : ExpressionBase
     hours = 24 * offset.Days + offset.Hours;
     minutes = offset.Minutes;
     // TimeSpan gives hours and minutes with the same sign, so a negative offset has negative
-    // minutes. Borrowing an hour keeps minutes in 0..59. For example, -3:30 comes in as hours -3
-    // and minutes -30, and leaves as hours -4 and minutes 30.
+    // minutes. The minutes are made positive and the sign stays on the hours. For example, -3:30
+    // comes in as hours -3 and minutes -30, and leaves as hours -3 and minutes 30.
     if (minutes < 0)
     {
-     minutes += 60;
-     hours--;
+     minutes = -minutes;
     }
     return context.CreateValue(string.Format((System.IFormatProvider)System.Globalization.CultureInfo.InvariantCulture, StringTable.Lookup(1990519607), local, hours, minutes));
    }
