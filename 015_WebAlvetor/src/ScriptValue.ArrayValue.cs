@@ -359,7 +359,7 @@ internal abstract partial class ScriptValue : ExpressionBase {
                 // Entries appended after the last sort are unsorted, so each one is checked
                 // individually.
                 for(int position=sortedCount;position<indexCount;position++) {
-                    if(indices[position]>indexCount) {
+                    if(indices[position]>=indexCount) {
                         target.__n6029f74b2bef518f5fc5f6ec(indices[position].ToString(format));
                     }
                 }
