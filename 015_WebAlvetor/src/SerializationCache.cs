@@ -65,23 +65,25 @@ internal sealed class SerializationCache {
 
 
     /// <summary>
-    /// Dictionary access is not locked, so concurrent first lookups of the same type can race on
-    /// Add.
+    /// Dictionary access is locked on the cache, so concurrent first lookups of the same type do not
+    /// race on Add.
     /// </summary>
     public RpcChannel.ClassData GetClassData(Type type) {
         RpcChannel.ClassData data;
-        if (!classCache.TryGetValue(type, out data)) {
-            data = type.IsEnum ? (RpcChannel.ClassData) Activator.CreateInstance(typeof(RpcChannel.TypedEnumClassData<>).MakeGenericType(type)): new RpcChannel.ClassData(type);
-            classCache.Add(type, data); }
+        lock (classCache) {
+            if (!classCache.TryGetValue(type, out data)) {
+                data = type.IsEnum ? (RpcChannel.ClassData) Activator.CreateInstance(typeof(RpcChannel.TypedEnumClassData<>).MakeGenericType(type)): new RpcChannel.ClassData(type);
+                classCache.Add(type, data); } }
 
         return data; }
 
 
     public RpcChannel.TypeWriter GetEnumData(Type type) {
         RpcChannel.TypeWriter data;
-        if (!enumCache.TryGetValue(type, out data)) {
-            data = type.IsEnum ? (RpcChannel.EnumTypeWriter) Activator.CreateInstance(typeof(RpcChannel.TypedEnumWriter<,>).MakeGenericType(type, type.GetEnumUnderlyingType())): new RpcChannel.TypeWriter(type);
-            enumCache.Add(type, data); }
+        lock (enumCache) {
+            if (!enumCache.TryGetValue(type, out data)) {
+                data = type.IsEnum ? (RpcChannel.EnumTypeWriter) Activator.CreateInstance(typeof(RpcChannel.TypedEnumWriter<,>).MakeGenericType(type, type.GetEnumUnderlyingType())): new RpcChannel.TypeWriter(type);
+                enumCache.Add(type, data); } }
 
         return data; }
 
