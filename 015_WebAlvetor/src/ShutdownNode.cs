@@ -57,10 +57,13 @@ internal sealed partial class ShutdownNode
 			// An untouched node has nothing to close, so Reset returns here without waiting.
 			if (_state == ShutdownState.Created && _children.Count == 0 && !_isAcquired)
 					return;
+		}
 
-			// All nodes in one tree share one lock object and C# locks are re-entrant, so the
-			// nested locks taken by CloseAndWait and GetState on this thread do not block.
-			CloseAndWait(timeout);
+		// All nodes in one tree share one lock object, so the wait runs outside it and other
+		// threads can still call Release while this thread waits.
+		CloseAndWait(timeout);
+		lock (_lockObject)
+		{
 			foreach (var child in _children)
 				child._parent = null;
 			_children.Clear();
@@ -130,6 +133,8 @@ internal sealed partial class ShutdownNode
 		{
 			child._parent = this;
 			_children.Add(child);
+			if (_state != ShutdownState.Created)
+					child.MarkClosing();
 		}
 		return child;
 	}
