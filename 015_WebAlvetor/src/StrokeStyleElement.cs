@@ -199,7 +199,7 @@ internal sealed partial class StrokeStyleElement : Element
 					// DashArray gets the writer for the loop and the finally block always clears
 					// it.
 					DashArray.algk(algj());
-					int num7 = 0;
+					int num7 = -1;
 					for (int i = 0; i < num6; i += 2)
 					{
 						int num8 = list[i];
