@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 
 /// <summary>
@@ -351,9 +352,9 @@ static class StyleHelpers
     public static void WriteDoubleArgument(StringBuilder builder, double value)
     {
         builder.Append(StringTable.Get(1990441145));
-        // double.ToString follows the current culture, so the decimal separator can vary between
-        // machines.
-        builder.Append(value.ToString());
+        // The value is written with the invariant culture, so the decimal separator is always a
+        // dot.
+        builder.Append(value.ToString(CultureInfo.InvariantCulture));
         builder.Append(StringTable.Get(1990441163));
     }
 
