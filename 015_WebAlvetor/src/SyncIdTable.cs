@@ -64,7 +64,7 @@ internal sealed class SyncIdTable<T>
             int id = _nextId;
             // The next key search starts after the key just issued, so removed keys are reused
             // only after the counter wraps.
-            _nextId = id + 1;
+            _nextId = id == MaxId ? 0 : id + 1;
             return id;
         }
     }
