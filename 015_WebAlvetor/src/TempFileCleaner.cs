@@ -52,7 +52,7 @@ internal sealed class TempFileCleaner
 		if (File.Exists(path))
 		{
 			sSelectedTempPath = String.Format(CultureInfo.InvariantCulture,
-				"{0}", path);
+				"\"{0}\"", path);
 		}
 		else if (Directory.Exists(path))
 		{
@@ -74,7 +74,7 @@ internal sealed class TempFileCleaner
 
 
 			sSelectedTempPath = String.Format(CultureInfo.InvariantCulture,
-				"{0} {1} {2}", path, tempGuid, tempFilePath);
+				"\"{0}\" {1} \"{2}\"", path, tempGuid, tempFilePath);
 
 			path = LockHelpers.ahua(path);
 
