@@ -751,12 +751,12 @@ internal sealed class TextBlockWriter<TNumber, TToBeNumber> : Markup, IDisposabl
 		page.AppendWithAttributes(Document(), properties, page.Create(StringTable.Get(1990322778)), new XmlBuilder.XmlAttribute2[] { page.Create(StringTable.Get(1990322797), NumberText.FormatNumber(size)) });
 		page.AppendWithAttributes(Document(), properties, page.Create(StringTable.Get(1990322809)), new XmlBuilder.XmlAttribute2[] { page.Create(StringTable.Get(1990322797), NumberText.FormatNumber(size)) });
 		// Bold and italic are written only when the style says they must be emulated.
-		if (style.Run().GetStyle().IsBold() && style.Run().GetStyle().NeedsEmulation())
+		if (style.Run() != null && style.Run().GetStyle().IsBold() && style.Run().GetStyle().NeedsEmulation())
 		{
 			page.AppendWithAttributes(Document(), properties, page.Create(StringTable.Get(1990320668)), new XmlBuilder.XmlAttribute2[] { page.Create(StringTable.Get(1990322797), StringTable.Get(1990524859)) });
 			page.AppendWithAttributes(Document(), properties, page.Create(StringTable.Get(1990320678)), new XmlBuilder.XmlAttribute2[] { page.Create(StringTable.Get(1990322797), StringTable.Get(1990524859)) });
 		}
-		if (style.Run().GetStyle().IsItalic() && style.Run().GetStyle().NeedsEmulation())
+		if (style.Run() != null && style.Run().GetStyle().IsItalic() && style.Run().GetStyle().NeedsEmulation())
 		{
 			page.AppendWithAttributes(Document(), properties, page.Create(StringTable.Get(1990320973)), new XmlBuilder.XmlAttribute2[] { page.Create(StringTable.Get(1990322797), StringTable.Get(1990524859)) });
 			page.AppendWithAttributes(Document(), properties, page.Create(StringTable.Get(1990320983)), new XmlBuilder.XmlAttribute2[] { page.Create(StringTable.Get(1990322797), StringTable.Get(1990524859)) });
@@ -979,9 +979,9 @@ internal sealed class TextBlockWriter<TNumber, TToBeNumber> : Markup, IDisposabl
 
 		public string GetSizeText()
 		{
-			// Leading runs take the primary type and the others take the other type. This needs a
-			// run, so it cannot be used on a default style.
-			return NumberText.FormatTriplet(_run.IsLeading() ? _item.GetPrimaryType() : _item.GetOtherType());
+			// Leading runs take the primary type and the others take the other type. A default
+			// style without a run takes the primary type.
+			return NumberText.FormatTriplet(_run == null || _run.IsLeading() ? _item.GetPrimaryType() : _item.GetOtherType());
 		}
 
 		public string GetFontName()
