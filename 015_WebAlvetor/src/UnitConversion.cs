@@ -100,6 +100,8 @@ internal static class UnitConversion
 		}
 
 		GetFactors(destinationUnits,out num2,out den2);
+		if(sourceUnits==NativeGraphicsUnit.Display || sourceUnits==NativeGraphicsUnit.Pixel)
+			return sourceValue*72d*den2/(resolution*num2);
 		return sourceValue*num*den2/(den*num2);
 	}
 #endregion
