@@ -65,9 +65,9 @@ internal  static partial class ValueParser2
   public static  double [] ParseDoubles( string text, char [] delimiters )
   {
     string [] parts ;
-    // Unlike SplitTokens, empty entries are kept here, so a doubled delimiter yields an empty part
-    // that fails to parse.
-    if ( (parts = text.Split( delimiters )) != null )
+    // As in SplitTokens, empty entries are dropped, so runs of delimiters such as ", " yield no
+    // empty parts.
+    if ( (parts = text.Split( delimiters, System.StringSplitOptions.RemoveEmptyEntries )) != null )
     {
       // Any part that fails to parse discards the whole list, and the method returns an empty
       // array rather than throwing.
@@ -92,9 +92,8 @@ internal  static partial class ValueParser2
   public static  int [] ParseInts( string text, char [] delimiters )
   {
     string [] parts ;
-    // Empty entries are kept, as in ParseDoubles; ParseInt turns an empty part into 0 rather than
-    // failing the list.
-    if ( (parts = text.Split( delimiters )) != null )
+    // Empty entries are dropped, as in ParseDoubles, so no empty part reaches ParseInt.
+    if ( (parts = text.Split( delimiters, System.StringSplitOptions.RemoveEmptyEntries )) != null )
     {
       try
       {
