@@ -452,7 +452,7 @@ internal partial class Annotation3 : ParseContext, IEquatable<Annotation3> {
     private void SetColor(string key, ref ChildItem current, ChildItem value) {
         // When a different colour object replaces a cached one, the old one's change callback is
         // cleared first, so it no longer writes back to this annotation.
-        if (value != null && current != null && !ReferenceEquals(value, current)) {
+        if (current != null && !ReferenceEquals(value, current)) {
             current.ajhc(null, null);
             current = null;
         }
