@@ -69,7 +69,7 @@ namespace WebAlvetor.ImageGlue
 		
 			public string GetLabel()
 			{
-				return StringTable.adwg(1990467424) + this.Cid.ToString(StringTable.adwg(1990499589));
+				return StringTable.adwg(1990467424) + ((int)this.Code).ToString(StringTable.adwg(1990499589));
 			}
 		}
 	
