@@ -843,7 +843,7 @@ namespace WebAlvetor.ImageGlue7 {
 				// does not depend on the current culture.
 				if ( objDoc.CropBox.Top != 792 ) {
 					string strPageRotationValue = string.Format( System.Globalization.NumberFormatInfo.InvariantInfo, "{0}", ( objDoc.CropBox.Top - 792 ) );
-					if ( ( strPageRotationValue[10].ToString() != "0" ) || ( strPageRotationValue[11].ToString() != " " ) ) {
+					if ( ( strPageRotationValue.Length < 12 ) || ( strPageRotationValue[10].ToString() != "0" ) || ( strPageRotationValue[11].ToString() != " " ) ) {
 						{
 							int currentPage = objDoc.PageMode;
 							// PageMode is switched to one past the current page index so
