@@ -529,7 +529,7 @@ namespace WebAlvetor.ImageGlue7 {
 				}
 				else {
 					if (inData == null && inThrowOnNoPathOrData && !(inPathOrType.StartsWith("."))
-						&& inPathOrType.StartsWith("http") && !inPathOrType.StartsWith(StringTable.GetString(1990428144))) {
+						&& !inPathOrType.StartsWith("http") && !inPathOrType.StartsWith(StringTable.GetString(1990428144))) {
 						throw IGException.Create(String.Format(CultureInfo.InvariantCulture, "File not found; {0}.", inPathOrType));
 					}
 					if (!(inPathOrType.Contains(StringTable.GetString(1990523426)))) { inPathOrType = StringTable.GetString(1990523426) + inPathOrType; }
@@ -1517,7 +1517,7 @@ namespace WebAlvetor.ImageGlue7 {
 					}
 				}
 				if (string.IsNullOrEmpty(mImage.GetOutputIntent())) {
-					((PageLayer) inCanvas.Doc.Objects[inCanvas.Doc.GetCurrentLayerId()]).AddContent("/Intent /Relative Colorimetric ri\r\n");
+					((PageLayer) inCanvas.Doc.Objects[inCanvas.Doc.GetCurrentLayerId()]).AddContent("/Intent /RelativeColorimetric ri\r\n");
 				}
 			}
 			return result;
