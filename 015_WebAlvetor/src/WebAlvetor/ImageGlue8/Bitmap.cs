@@ -174,7 +174,7 @@ namespace WebAlvetor.ImageGlue8 {
 				// from disposing it.
 				doc=null;
 			}
-			catch { doc.Dispose(); }
+			catch { doc.Dispose(); throw; }
 			ActivityTracer.Trace(ActivityKind.CanvasLog,_log.Id,StringTable.Get(1990424012),timestamp,_log.Count++);
 		}
 
@@ -238,6 +238,7 @@ namespace WebAlvetor.ImageGlue8 {
 			if (bitmap==null) throw new NullReferenceException(StringTable.Get(1990424032));
 			var sd_stream=new System.IO.MemoryStream();
 			bitmap.Save(sd_stream,ImageFormat.Bmp);
+			sd_stream.Position=0;
 			var result=new System.Drawing.Bitmap(sd_stream);
 			ActivityTracer.Trace(ActivityKind.CanvasLog,bitmap._log.Id,StringTable.Get(1990423563),timestamp,bitmap._log.Count++);
 			return result;
@@ -852,8 +853,9 @@ namespace WebAlvetor.ImageGlue8 {
 
 		/// <exclude/>
 		public int ReadBits(int offset, int count) {
-			// offset is a bit offset, but it is compared with Size, which is a byte count.
-			if ((offset<0) || (offset+(count+7)/8>=Size))
+			// offset is a bit offset, so the end bit is rounded up to whole bytes before it is
+			// compared with Size, which is a byte count.
+			if ((offset<0) || ((offset+count+7)/8>Size))
 				throw new ArgumentOutOfRangeException(StringTable.Get(1990421376),offset,StringTable.Get(1990421387));
 			if ((count<0) || (count>32))
 				throw new ArgumentOutOfRangeException(StringTable.Get(1990421439),count,StringTable.Get(1990421442));
@@ -890,10 +892,10 @@ namespace WebAlvetor.ImageGlue8 {
 				if (bitIndex==8) {
 					byteIndex+=1;
 					bitIndex=0;
-					// Once the last bit of a byte is consumed, the next byte is loaded eagerly. A
-					// read that ends exactly on a byte boundary therefore touches one byte past
-					// the requested bits, so the buffer needs that byte to exist.
-					byte_value=data[byteIndex];
+					// Once the last bit of a byte is consumed, the next byte is loaded only when
+					// more bits remain, so a read that ends exactly on a byte boundary touches no
+					// byte past the requested bits.
+					if (i+1<bitsToRead) byte_value=data[byteIndex];
 				}
 			}
 			return result;
