@@ -119,8 +119,8 @@ namespace WebAlvetor.ImageGlue8
                     //modifying the parameters of an object does not alter
                     //its generation
                     bitmap.ToCanvas().InlineImage = true;
-                    // Generation is bumped only when opacity is set; the removal branch below
-                    // changes the masks without touching it.
+                    // Generation is bumped after opacity is set; the removal branch below
+                    // bumps it as well after clearing the masks.
                     bitmap.Generation++;
 
                 }
@@ -134,6 +134,10 @@ namespace WebAlvetor.ImageGlue8
                     // set would keep some transparency.
                     raster.SoftMask = null;
                     raster.AlphaData = null;
+
+                    bitmap.GetFrame().CachedMask = null;
+                    bitmap.ToCanvas().InlineImage = true;
+                    bitmap.Generation++;
 
                 }
 
