@@ -129,6 +129,8 @@ namespace WebAlvetor.ImageGlue9
                     bitmapData.AlphaXImage = null;
                     bitmapData.SMaskXImage = null;
                     bitmapData.soft_mask_image = null;
+                    bitmap.ToCanvas()._invalidated = true;
+                    bitmap.Generation++;
                 }
             }
             finally
