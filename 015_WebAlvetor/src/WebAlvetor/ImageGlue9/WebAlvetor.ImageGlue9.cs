@@ -158,9 +158,10 @@ public sealed class Bitmap : Image
 		}
 		catch
 		{
-			// An exception here is swallowed after disposal, so the constructor returns without a
-			// valid document.
+			// An exception here is rethrown after disposal, so the constructor never returns
+			// without a valid document.
 			doc.Dispose();
+			throw;
 		}
 		ActivityTracer.Trace(ActivityTracer.ActivityKind.Default, _log.Id, StringTable.Get(1990424012), start, _log.Count++);
 	}
