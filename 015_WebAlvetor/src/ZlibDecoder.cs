@@ -31,9 +31,12 @@ internal sealed class ZlibDecoder
         // checksum is not checked.
         var inflater = new RawInflateStream(new MemoryStream(compressedData, 2, compressedData.Length - 2), CompressionMode.Decompress);
         try {
-            // On entry length is the buffer size; on return it is the byte count from a single
-            // Read, which may be less than what was decoded.
-            length = inflater.Read(output, 0, length);
+            // On entry length is the buffer size; on return it is the number of bytes
+            // inflated into the buffer.
+            int total = 0, n;
+            while (total < length && (n = inflater.Read(output, total, length - total)) > 0)
+                total += n;
+            length = total;
         } finally {
             inflater.Dispose();
         }
