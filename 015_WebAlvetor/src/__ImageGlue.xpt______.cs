@@ -684,12 +684,25 @@ internal sealed class EmbeddedResource {
         }
         if (this.GetTransferEncoding() == "ascii-hex") {
             string s = reader.ReadToEnd().Trim();
-            this.bytes = System.Convert.FromBase64String(s);
+            this.bytes = EmbeddedResource.DecodeHex(s);
             return;
         }
         // Without a recognised transfer encoding, the text is turned back into bytes with the
         // resource's encoding.
         this.bytes = this.GetEncoding().GetBytes(reader.ReadToEnd());
+    }
+    private static byte[] DecodeHex(string text) {
+        System.Text.StringBuilder digits = new System.Text.StringBuilder(text.Length);
+        foreach (char c in text) {
+            if (!char.IsWhiteSpace(c)) {
+                digits.Append(c);
+            }
+        }
+        byte[] result = new byte[digits.Length / 2];
+        for (int i = 0; i < result.Length; i++) {
+            result[i] = System.Convert.ToByte(digits.ToString(i * 2, 2), 16);
+        }
+        return result;
     }
     /// <summary>
     /// The file name is sanitised first, so the extension changes below act on the cleaned name.
