@@ -19,6 +19,7 @@ internal sealed class ContentStreamWriter3 : ContentWriterBase {
   public ISet<int> markedIds = new HashSet<int>();
 
   StringBuilder current;
+  IDictionary<int, bool[]> bufferStates = new Dictionary<int, bool[]>();
   bool marking;
   bool inTextBlock;
 
@@ -36,6 +37,7 @@ internal sealed class ContentStreamWriter3 : ContentWriterBase {
     if (previous != 0) {
       tzq--;
       int mapped = IndexMap[previous];
+      bufferStates[previous] = new[] { marking, inTextBlock };
     }
     if (next != 0) {
       int index = 0;
@@ -52,6 +54,13 @@ internal sealed class ContentStreamWriter3 : ContentWriterBase {
         builders[next] = current;
         marking = false;
         inTextBlock = false;
+      }
+      else {
+        bool[] saved;
+        if (bufferStates.TryGetValue(next, out saved)) {
+          marking = saved[0];
+          inTextBlock = saved[1];
+        }
       }
       tzq++;
     }
