@@ -39,12 +39,10 @@ namespace QuasaRo.ImageEffects
                     this.MaskImage = null;
                 else
                 {
-                    using (var stream = new MemoryStream(value))
-                    {
-                        // The setter turns the XML bytes back into the MaskImage bitmap; null
-                        // clears it.
-                        this.MaskImage = new Bitmap(stream);
-                    }
+                    var stream = new MemoryStream(value);
+                    // The setter turns the XML bytes back into the MaskImage bitmap; null
+                    // clears it.
+                    this.MaskImage = new Bitmap(stream);
                 }
             }
         }
@@ -72,6 +70,7 @@ namespace QuasaRo.ImageEffects
             var topRight = mask.Clone();
             var bottomLeft = mask.Clone();
             var bottomRight = mask.Clone();
+            mask.Dispose();
 
 
             //Crop into 4 blocks
@@ -108,6 +107,12 @@ namespace QuasaRo.ImageEffects
             alphaCommand.Run(alpha);
 
             image.SetAlphaImage(alpha);
+
+            topLeft.Dispose();
+            topRight.Dispose();
+            bottomLeft.Dispose();
+            bottomRight.Dispose();
+            alpha.Dispose();
         }
     }
 }
