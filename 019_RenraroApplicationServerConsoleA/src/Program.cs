@@ -25,20 +25,29 @@ namespace Renraro.ApplicationServer.ConsoleApp
             };
             AppDomain.CurrentDomain.ProcessExit += (_, eventArgs) =>
             {
-                // On exit the runtime gives this handler limited time, so the stop and log steps
-                // after the await may not finish.
+                // The process exits once this handler returns, so wait here until the stop and
+                // log steps after the await have finished.
                 _taskCompletionSource.TrySetResult(0);
+                _stoppedCompletionSource.Task.Wait();
             };
 
             // Waiting for Ctrl+C or service stop signal.
             await _taskCompletionSource.Task.ConfigureAwait(false);
 
-            _logger.Information("Stopping Application Server");
-            ZendeNia.Stop();
-            _logger.Information("Application Server ended!");
+            try
+            {
+                _logger.Information("Stopping Application Server");
+                ZendeNia.Stop();
+                _logger.Information("Application Server ended!");
+            }
+            finally
+            {
+                _stoppedCompletionSource.TrySetResult(0);
+            }
         }
 
         private static ILogger _logger = LoggerFactory.Instance.CreateLogger<Program>();
         private static TaskCompletionSource<int> _taskCompletionSource = new TaskCompletionSource<int>();
+        private static TaskCompletionSource<int> _stoppedCompletionSource = new TaskCompletionSource<int>();
     }
 }
