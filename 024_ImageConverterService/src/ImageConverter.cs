@@ -646,10 +646,9 @@ namespace ImageConverterService
 
                             case 180:
                             case -180:
-                                // The x shift uses Height and the y shift uses Width. For a 180
-                                // degree turn, whose footprint is still Width x Height, these are
-                                // swapped, so the result is right only when the image is square.
-                                format.Transform.Translate(image.Height, image.Width);
+                                // A 180 degree turn keeps the Width x Height footprint, so the
+                                // x shift uses Width and the y shift uses Height.
+                                format.Transform.Translate(image.Width, image.Height);
                                 break;
 
                             case 270:
@@ -918,14 +917,6 @@ namespace ImageConverterService
                     exportOptions.HRes = format.DPI;
                     exportOptions.VRes = format.DPI;
                 }
-                // Apply ColorProfile if set
-                if (DataFactory.EnableICCProfiles && (string.IsNullOrEmpty(format.ICCProfile) == false))
-                {
-                    // This runs before the save below. It re-saves whatever is at the target path,
-                    // and canvas.SaveAs then overwrites that file, so the order matters for
-                    // whether the profile survives.
-                    target = ApplyICCProfile(format, target, DataFactory.ICCProfileFolder);
-                }
 
                 if (DataFactory.PreserveIPTC == true
                     && IsIptcSupported(GetImageType(image.Type, source.Extension))
@@ -956,6 +947,14 @@ namespace ImageConverterService
                 if ((format.ImageEffects != null) && (format.ImageEffects.Count > 0))
                 {
                     ApplyCustomImageEffects(target,format.ImageEffects);
+                }
+
+                // Apply ColorProfile if set
+                if (DataFactory.EnableICCProfiles && (string.IsNullOrEmpty(format.ICCProfile) == false))
+                {
+                    // This runs after the save and effects above, so it re-saves the final file
+                    // at the target path with the profile.
+                    target = ApplyICCProfile(format, target, DataFactory.ICCProfileFolder);
                 }
 
                 result = target;
