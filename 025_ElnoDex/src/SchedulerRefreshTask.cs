@@ -325,7 +325,7 @@ namespace ElnoDex
                 }
 
                 // A null filter asks the callback for all scheduled tasks, not for specific ids.
-                scheduledTasks = getScheduledTasksCallback(null);
+                scheduledTasks = getScheduledTasksCallback(null) ?? new List<SchedulingTask>();
                 return true;
             }
             catch (Exception ex)
