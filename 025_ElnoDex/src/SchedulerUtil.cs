@@ -155,7 +155,10 @@ namespace ElnoDex
 
         // Reading the list counts as applying the update, so DoesSchedulerNeedToUpdateTaskInfos
         // becomes false.
-        taskInfosState = TaskInfosState.Current;
+        if (taskInfosState == TaskInfosState.UpdateFetched)
+        {
+          taskInfosState = TaskInfosState.Current;
+        }
       }
 
       return result;
