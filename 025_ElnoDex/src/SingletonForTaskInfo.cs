@@ -60,8 +60,8 @@ namespace ElnoDex
         }
 
         /// <summary>
-        /// Returns clones, and reading the list marks the infos as Current, which clears a pending
-        /// UpdateFetched.
+        /// Returns clones, and reading the list clears a pending UpdateFetched by marking the infos
+        /// as Current.
         /// </summary>
         public List<TaskInfo> GetTaskInfoList()
         {
@@ -70,7 +70,10 @@ namespace ElnoDex
             {
                 result.AddRange(currentDictionary.Select(y => y.Value.CloneTaskInfo()));
 
-                this.taskInfosState = TaskInfosState.Current;
+                if (this.taskInfosState == TaskInfosState.UpdateFetched)
+                {
+                    this.taskInfosState = TaskInfosState.Current;
+                }
 
                 return result;
             }
