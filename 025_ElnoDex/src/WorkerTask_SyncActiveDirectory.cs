@@ -12,10 +12,10 @@ namespace ElnoDex
     class WorkerTask_SyncActiveDirectory
     {
         /// <summary>
-        /// async void: the caller cannot await this method. Anything thrown after the await,
-        /// including a failure of UpdateInactiveUsersAsync, does not reach the caller.
+        /// Runs synchronously: anything thrown, including a failure of
+        /// UpdateInactiveUsersAsync, reaches the caller.
         /// </summary>
-        public static async void DoWork(TaskAction taskAction, CancellationToken token, Action<LogLevel, LogMessageKind, string, string> doLog)
+        public static void DoWork(TaskAction taskAction, CancellationToken token, Action<LogLevel, LogMessageKind, string, string> doLog)
         {
             doLog(LogLevel.Debug, LogMessageKind.ActiveDirectorySynchronization_GetingConnectionString, "Getting Connection String", null);
             string connectionString = ConnectionHelper.GetConnectionString();
@@ -27,7 +27,7 @@ namespace ElnoDex
 
             doLog(LogLevel.Debug, LogMessageKind.ActiveDirectorySynchronization_SynchronizingActiveDirectory, "Syncronizing Active Directory users", null);
             ActiveDirectoryService activeDirectoryService = new ActiveDirectoryService(sesInfo);
-            await activeDirectoryService.UpdateInactiveUsersAsync(null);
+            activeDirectoryService.UpdateInactiveUsersAsync(null).GetAwaiter().GetResult();
         }
     }
 }
