@@ -66,7 +66,7 @@ namespace Norrovia.Imaging.Providers.ImageGlueProviders
                 new[] { 0.0f, -1.0f, 0.0f, 0.0f, 0.0f }, //green
                 new[] { 0.0f, 0.0f, -1.0f, 0.0f, 0.0f }, //blue
                 new[] { 0.0f, 0.0f, 0.0f, 1.0f, 0.0f }, //alpha
-                new[] { 1.0f, 1.0f, 1.0f, 1.0f, 1.0f } //add negative and clamp
+                new[] { 1.0f, 1.0f, 1.0f, 0.0f, 1.0f } //add negative and clamp
             });
 
             ApplyColorMatrixToImage(filePath, matrix);
