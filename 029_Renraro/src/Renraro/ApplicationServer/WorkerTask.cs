@@ -88,8 +88,8 @@ namespace Renraro.ApplicationServer
         /// </summary>
         private async Task doWorkAsync()
         {
-            // Outputs are collected across all attempts. A failed attempt can therefore leave its
-            // partial outputs in the list that a later successful attempt persists.
+            // Outputs are collected per attempt. The list is cleared when an attempt runs its
+            // actions, so a successful attempt persists only its own outputs.
             var jobOutputList = new List<JobOutputBase>();
             Exception? caughtException = null;
             var utcStartTime = DateTime.UtcNow;
@@ -139,6 +139,7 @@ namespace Renraro.ApplicationServer
                             doLog(LogLevel.Information, LogMessageKind.AS_Retry_Message, $"Retrying (Attempt no {attemptNo})...");
                         }
 
+                        jobOutputList.Clear();
                         int jobActionNo = 1;
                         foreach (var jobAction in this.job.ActionList)
                         {
