@@ -33,7 +33,7 @@ namespace Renraro.ApplicationServer {
 
                 WorkerTaskHelper.DoLogIfNeeded(jobActionTyped.LogEveryXSeconds.Value, internalLog, ref nextLogTime, ref secondCounter);
 
-                await Task.Delay(100, token);
+                await Task.Delay(100, (jobActionTyped.CancellationHandling == null || jobActionTyped.CancellationHandling == CancellationHandling.CanBeCanceled) ? token : CancellationToken.None);
             }
 
             // Finish with a log to make up for cancellation
