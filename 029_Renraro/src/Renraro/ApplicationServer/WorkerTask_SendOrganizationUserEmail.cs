@@ -170,8 +170,8 @@ public class WorkerTask_SendOrganizationUserEmail : IWorkerTask
             testThatThereIsAValue(organizationUser.OrganizationId, $"OrganizationId is not assigned a value on found OrganizationUser (id: {organizationUserId}.).");
             organization = _sesInfo.DAL.Organizations.GetOrganizationById(organizationUser.OrganizationId!.Value);
 
-            // This lookup is called with the organization user id, not with organization.Id.
-            var languages = _sesInfo.DAL.OrganizationLanguages.GetLanguagesForOrganization(organizationUserId.Value);
+            // This lookup is called with the organization id of the found organization user.
+            var languages = _sesInfo.DAL.OrganizationLanguages.GetLanguagesForOrganization(organizationUser.OrganizationId!.Value);
 
             // When the organization has several languages, the first one in the returned list is
             // used.
