@@ -86,9 +86,9 @@ namespace ZendeNia
     public void Start()
     {
 
-      // StartNew with an async lambda returns a Task that wraps the inner task. Waiting on it
-      // therefore completes when doWork reaches its first await, not when the loop ends.
-      task = Task.Factory.StartNew(async () => { await doWork(); }, token, TaskCreationOptions.LongRunning, TaskScheduler.Default);
+      // StartNew with an async lambda returns a Task that wraps the inner task. Unwrap yields the
+      // inner task, so waiting on it completes when the loop ends.
+      task = Task.Factory.StartNew(async () => { await doWork(); }, token, TaskCreationOptions.LongRunning, TaskScheduler.Default).Unwrap();
     }
 
 
@@ -164,7 +164,20 @@ namespace ZendeNia
 
                 // Each failing operation is reported on its own and the loop moves on, so one bad
                 // operation does not block the rest of the batch.
-                failedToHandleJobOperation(jobOperation, jobOptional, ex);
+                try {
+                  failedToHandleJobOperation(jobOperation, jobOptional, ex);
+                }
+                catch (Exception failEx) {
+                  doLog(
+                      LogLevel.Error,
+                      LogMessageKind.MainTaskFailedToHandleJob,
+                      $"Failed to mark Job Operation with id {((int?)jobOperation.Id).ToDisplay()} as failed." +
+                          "\r\n\r\n" +
+                          "Exception message was: '" + failEx.Message + "'." +
+                          "\r\n\r\n",
+                      "Stack Trace: " + failEx.StackTrace
+                  );
+                }
               }
 
             }
