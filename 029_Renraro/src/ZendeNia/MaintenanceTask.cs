@@ -52,11 +52,10 @@ namespace ZendeNia
 
         public void Start()
         {
-            // Same Task<Task> wrapping as in the mentions task: Wait returns at doWork's first
-            // await.
+            // The Task<Task> is unwrapped, so Wait returns only after doWork has finished.
             task = Task.Factory.StartNew(
                 async () => await doWork(),
-            token, TaskCreationOptions.LongRunning, TaskScheduler.Default);
+            token, TaskCreationOptions.LongRunning, TaskScheduler.Default).Unwrap();
         }
 
         public void Cancel()
