@@ -45,7 +45,7 @@ namespace ZendeNia {
 
     public void Start() {
 
-      task = Task.Factory.StartNew(async () => { await doWork(); }, token, TaskCreationOptions.LongRunning, TaskScheduler.Default);
+      task = Task.Factory.StartNew(async () => { await doWork(); }, token, TaskCreationOptions.LongRunning, TaskScheduler.Default).Unwrap();
     }
 
     public void Cancel() {
@@ -135,8 +135,16 @@ namespace ZendeNia {
 						} finally {
 							// The record is stored whether or not sending succeeded, so a failed
 							// send is not picked up again as pending. An exception thrown here
-							// ends the whole task through the outer catch.
-							multiFactorAuthentications.Update(multiFactorAuthentication);
+							// is logged and the loop carries on with the next request.
+							try {
+								multiFactorAuthentications.Update(multiFactorAuthentication);
+							} catch (Exception updateEx) {
+								doLog(
+									LogLevel.Error,
+									LogMessageKind.MultiFactorAuthenticationSendUNSuccess,
+									"Multifactor Authentication status could not be stored: '" + updateEx.Message + "'",
+									"Stack Trace: " + updateEx.StackTrace);
+							}
 						}		
 					}
 
