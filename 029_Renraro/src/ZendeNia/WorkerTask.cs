@@ -45,9 +45,8 @@ namespace ZendeNia {
 		}
 
 		/// <summary>
-		/// StartNew with an async delegate returns a Task&lt;Task&gt;; the stored task ends at the
-		/// first await inside doWorkAsync, not when the job finishes, so Wait may return before the
-		/// job is done.
+		/// StartNew with an async delegate returns a Task&lt;Task&gt;; it is unwrapped so the stored
+		/// task ends when doWorkAsync finishes, and Wait returns only once the job is done.
 		/// </summary>
 		public void Start() {
 			this.task = Task.Factory.StartNew(
@@ -57,7 +56,7 @@ namespace ZendeNia {
 				this.token,
 				TaskCreationOptions.LongRunning,
 				TaskScheduler.Default
-			);
+			).Unwrap();
 		}
 
 		/// <summary>
@@ -126,6 +125,7 @@ namespace ZendeNia {
 							this.doLog(LogLevel.Information, LogMessageKind.Generic_Retrying, $"Retrying (Attempt no {attemptNo})...");
 						}
 
+						jobOutputList.Clear();
 						var jobActionNo = 1;
 						foreach (var jobAction in this.job.ActionList) {
 							if(noOfJobActions > 1) {
