@@ -1665,7 +1665,7 @@ internal sealed class CanvasRenderer : IDrawingContext<DrawingTarget>, IDisposab
 			IList<ClipRegion.PathSegment2> segments = nodes[nodeIndex].GetSegments();
 			for (int segmentIndex = 0; segmentIndex < segments.Count; segmentIndex++)
 			{
-				ClipRegion.PathSegment2 segment = segments[nodeIndex];
+				ClipRegion.PathSegment2 segment = segments[segmentIndex];
 				if (segment.IsRectangle())
 				{
 					pieceBounds = region.GetRawBounds();
@@ -1689,7 +1689,6 @@ internal sealed class CanvasRenderer : IDrawingContext<DrawingTarget>, IDisposab
 						matrix.TransformPoint(pieceBounds.X, pieceBounds.Y + pieceBounds.Height, out pieceCorner.X, out pieceCorner.Y);
 						builder.LineToEnd(ref context, pieceCorner);
 					}
-					builder.Rect(ref context, ref pieceBounds);
 				}
 				else
 				{
