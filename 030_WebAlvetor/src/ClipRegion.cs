@@ -2001,6 +2001,8 @@ internal struct ClipRegion
 
 			// The plain rectangle becomes the only original node.
 			originals = new RegionNode[] { new RegionNode(ref bounds) };
+			bounds = transform.ApplyTransform(bounds);
+			state.ResultTransform = transform;
 		}
 		else
 		{
@@ -2099,8 +2101,8 @@ internal struct ClipRegion
 						{
 							pieces.Add(node);
 							merged = segment.GetRect();
+							lastRectNode = node;
 						}
-						lastRectNode = node;
 
 						continue;
 					}
@@ -2740,7 +2742,7 @@ internal struct ClipRegion
 
 				if (tryCombine)
 				{
-					bounds.Intersect(ref rect);
+					node.bounds.Intersect(ref rect);
 				}
 			}
 
