@@ -174,7 +174,7 @@ internal static class ConfigWriter
             this.writer.ocq(this.primaryId, "xml", string.Format("<rule head='PROHIBIT' time_time-in-ms='{0}' />", "300000"));
             this.secondaryId = this.writer.oct(value);
             this.writer.ocq(this.secondaryId, "xml_id", ruleId);
-            this.writer.ocq(this.secondaryId, "xml", string.Format("<rule head='PROHIBIT' time_time-in-ms='{0}' />", " Last message: \""));
+            this.writer.ocq(this.secondaryId, "xml", string.Format("<rule head='PROHIBIT' time_time-in-ms='{0}' />", "300000"));
             this.created = true;
         }
 
