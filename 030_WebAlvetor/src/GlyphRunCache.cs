@@ -125,7 +125,9 @@ internal sealed class GlyphRunCache : TextShaperBase
 		CacheEntryBase existing;
 		if ( _entries.TryGetValue( face.apik( ), out existing ) )
 		{
-			entry = (CacheEntry)existing;
+			entry = existing as CacheEntry;
+			if ( entry == null )
+				return base.ShapeText( text );
 			face = entry.GetRunContext( );
 		}
 
