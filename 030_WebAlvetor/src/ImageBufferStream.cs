@@ -236,11 +236,11 @@ internal sealed class ImageBufferStream : Stream
         if (_DataBuffer.IsDisposed)
             throw new ObjectDisposedException(GetType().FullName);
 
-        // When Position is past the end, count turns negative here, so the read returns 0.
+        // When Position is past the end, count becomes 0 here, so the read returns 0.
         Int64 currentPos = Position;
         if (count > _StreamLength - currentPos)
             // Int64 to Int32 conversion is safe because we know count will be within range.
-            count = (Int32)(_StreamLength - currentPos);
+            count = (Int32)Math.Max(_StreamLength - currentPos, 0);
         // A single byte goes through ReadNextByte, which advances _BufferPos instead of resetting
         // it.
         if (count <= 0)
