@@ -404,9 +404,9 @@ static internal class ImageGlueUtilities
 			if (pl <= n || p == IntPtr.Zero)
 				return new byte[0];
 			byte[] ret = new byte[pl - n];
-			// The copy reads from the start of native memory but writes at index head of ret,
-			// which has only pl-n slots.
-			MemoryHelper.moq(p, ret, head, pl - n);
+			// The copy skips head bytes of native memory and fills ret from index 0, which has
+			// pl-n slots.
+			MemoryHelper.moq(IntPtr.Add(p, head), ret, 0, pl - n);
 			return ret;
 		}
 		catch (IGException) { throw; }
@@ -776,10 +776,9 @@ static internal class ImageGlueUtilities
 					p.Entries[1] = Color.White;
 					break;
 					case PixelFormat.Format4bppIndexed:
-					// Builds a 16-step gray ramp of 0,16,...,240, so white is never reached
-					// exactly.
+					// Builds a 16-step gray ramp of 0,17,...,255, so the last entry is white.
 					for (int k = 0; k < 16; ++k)
-						p.Entries[k] = Color.FromArgb(k * 16, k * 16, k * 16);
+						p.Entries[k] = Color.FromArgb(k * 17, k * 17, k * 17);
 					break;
 					case PixelFormat.Format8bppIndexed:
 					for (int k = 0; k < 256; ++k)
