@@ -449,9 +449,10 @@ internal sealed partial class ImageObject : StreamObject, IEquatable<ImageObject
             CreateSource().kns(argg.trz);
             break;
          case 180:
-            // 180 degrees is done as a horizontal plus a vertical flip.
+            // 180 degrees is done as a horizontal plus a vertical flip, which also turns the masks.
             Flip(true, true);
-            break;
+            GC.KeepAlive(this);
+            return;
          case 270:
             CreateSource().knt(argg.trz);
             break;
