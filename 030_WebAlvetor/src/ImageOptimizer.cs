@@ -1013,6 +1013,7 @@ internal sealed class ImageOptimizer
 					ImageObject backup = backups[i];
 					if (recompressor.Image != null && backup != null)
 					{
+						recompressor.Image.gwy(backup.slx());
 						recompressor.Image.argf = backup.argf;
 					}
 				}
