@@ -72,7 +72,7 @@ namespace WebAlvetor.ABCpdf10.Objects {
         /// object no longer write back here.
         /// </summary>
         private void SetColor(string path, ref XColor current, XColor color) {
-            if (color != null && current != null && !object.ReferenceEquals(color, current)) {
+            if (current != null && !object.ReferenceEquals(color, current)) {
                 current.SetChangeHandler(null, null);
                 current = null;
             }
@@ -180,6 +180,11 @@ namespace WebAlvetor.ABCpdf10.Objects {
         public void SetRect(XRect value) {
             if (value == null) {
                 throw new System.NullReferenceException();
+            }
+            if (GetDoc() == null) {
+                Native.SetString(NativeProperty.Rect, 0, value.GetString());
+                System.GC.KeepAlive(this);
+                return;
             }
             // Called for its side effect of creating the cached rect binding before it is written
             // to.
