@@ -522,7 +522,7 @@ namespace WebAlvetor.ABCpdf10.Operations
                     }
                     if (vNoChange && vInternalRunMerge)
                         vInternalRunMerge = false;
-                    if (vNoChange && !vInternalRunMerge)
+                    else if (vNoChange && !vInternalRunMerge)
                         break;
                 }
                 // The direction flag flips every pass, so grouping tries both reading orders.
@@ -600,6 +600,7 @@ namespace WebAlvetor.ABCpdf10.Operations
         private void FindResiduals()
         {
             mResidualsByPage = new Dictionary<int, List<TextBlock>>();
+            mResiduals = mResidualsByPage;
             List<TextBlock> vSortedRoots;
             foreach (TextBlock vRoot in mPageRoots)
             {
