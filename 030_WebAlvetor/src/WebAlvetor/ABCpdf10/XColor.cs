@@ -284,8 +284,8 @@ namespace WebAlvetor.ABCpdf10
 
 		/// <summary>
 		/// Writes the components at pos and then the operator after them, so they end up in operand
-		/// order. For space 4096 with a name, the name goes in first, before the components. pos is
-		/// advanced as each item is inserted.
+		/// order. For space 4096 with a name, the name goes after the components, before the
+		/// operator. pos is advanced as each item is inserted.
 		/// </summary>
 		internal void bgut(pn obj, int pos, bool strokeOp)
 		{
@@ -314,8 +314,6 @@ namespace WebAlvetor.ABCpdf10
 
 				case (cqu) 4096:
 					key = strokeOp ? car.aive(-715249132) : car.aive(-715248914);
-					if (this.bgwq() != null)
-						obj.Insert(pos++, new bgd(this.bgwq()));
 					break;
 
 				default:
@@ -323,6 +321,8 @@ namespace WebAlvetor.ABCpdf10
 			}
 			for (int index = 0; index < this.bgvm().Count; ++index)
 				obj.Insert(pos++, new go(this.bgvm()[index]));
+			if (space == (cqu) 4096 && this.bgwq() != null)
+				obj.Insert(pos++, new bgd(this.bgwq()));
 			obj.Insert(pos, new amx(key));
 		}
 
@@ -547,6 +547,7 @@ namespace WebAlvetor.ABCpdf10
 				value = 1.0;
 			this.pinned.bcwv(component, value);
 			GC.KeepAlive((object) this);
+			this.bgvt(true);
 		}
 
 		internal double bgvw()
