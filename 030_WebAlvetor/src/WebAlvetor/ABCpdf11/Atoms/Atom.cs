@@ -183,13 +183,13 @@ namespace WebAlvetor.ABCpdf11.Atoms {
 
 			if (atom is bce array) {
 				// A negative index appends the item.
-				if (index < 0)
+				if (index < 0) {
 					array.acfw(item);
+					index = array.Count - 1;
+				}
 				else
 					array[index] = item;
 
-				// With a negative index this reads array[index] using that same negative value
-				// after the append.
 				rtn = array[index];
 			}
 
