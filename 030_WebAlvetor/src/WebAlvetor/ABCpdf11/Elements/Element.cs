@@ -227,9 +227,9 @@ namespace WebAlvetor.ABCpdf11.Elements
 			// Out-of-range indexes and a null array give null rather than throwing.
 			if (nIndex < 0 || nIndex >= c) { return null; }
 			Atom ti = m_cDoc.aibh(cArray[nIndex]);
+			// A null entry or dangling reference gives null without reporting.
+			if (ti == null) { return null; }
 			if (ti is avm) { return ((avm)ti).zus(); }
-			// Assumes the resolved item is not null; a null entry or dangling reference would fail
-			// on GetType here.
 			if (bkjd() != null) { bkjd().bbmz(typeof(avm).Name, ti.GetType().Name, ti); }
 			return null;
 		}
@@ -274,6 +274,7 @@ namespace WebAlvetor.ABCpdf11.Elements
 			int c = (cArray != null) ? cArray.Count : 0;
 			if (nIndex < 0 || nIndex >= c) { return null; }
 			Atom i = m_cDoc.aibh(cArray[nIndex]);
+			if (i == null) { return null; }
 			if (i is vk) { return ((vk)i).oak(); }
 			if (bkjd() != null) { bkjd().bbmz(typeof(vk).Name, i.GetType().Name, i); }
 			return null;
@@ -315,6 +316,7 @@ namespace WebAlvetor.ABCpdf11.Elements
 			int c = (cArray != null) ? cArray.Count : 0;
 			if (nIndex < 0 || nIndex >= c) { return null; }
 			Atom i = m_cDoc.aibh(cArray[nIndex]);
+			if (i == null) { return null; }
 			if (i is vk) { return ((vk)i).oao(); }
 			if (bkjd() != null) { bkjd().bbmz(typeof(vk).Name, i.GetType().Name, i); }
 			return null;
