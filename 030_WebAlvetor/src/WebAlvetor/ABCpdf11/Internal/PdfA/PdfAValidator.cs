@@ -1990,14 +1990,15 @@ namespace WebAlvetor.ABCpdf11.Internal.PdfA
 			dga ifOld = CreateResolver(cd);
 			eif statusFlags2 = 0;
 			// The scratch list is shared by every CheckValue call and cleared here. A nested call
-			// clears it too, so every read of localStack must finish before the CheckConformance
-			// call near the end of this method, which can lead back into CheckValue.
+			// clears it too, so the specs are copied out of it before anything below can lead
+			// back into CheckValue.
 			List<cob> localStack = PdfADefinition.ScratchList;
 			localStack.Clear();
 			cob.coc temporaryContext = default(cob.coc);
 			// fep returns the spec that fits the value and pushes any intermediate specs onto
 			// localStack.
 			cob updatedSpecs = proto.fep(ifOld, dependency == null ? null : dependency.abss, finalAtom, fallbackKey, localStack, ref temporaryContext);
+			localStack = new List<cob>(localStack);
 			if (updatedSpecs != null)
 			{
 				// Expand out any new specs.
@@ -4082,7 +4083,8 @@ namespace WebAlvetor.ABCpdf11.Internal.PdfA
 
 			bool isNew = false;
 			biw catalog = FindObject(apnr.arjl(), null, ref isNew);
-			CheckVersionAndIds(catalog.abss);
+			if (catalog != null)
+				CheckVersionAndIds(catalog.abss);
 
 			// At strict level the colour space of the catalog's output intent profile sets global
 			// condition 3 or 4.
@@ -4166,7 +4168,7 @@ namespace WebAlvetor.ABCpdf11.Internal.PdfA
 
 			// This is registered after the walk, so the document metadata joins the font metadata
 			// streams found during it.
-			RegisterMetadata(catalog.abst as crn, true);
+			RegisterMetadata(catalog == null ? null : catalog.abst as crn, true);
 
 			if (bica() && m_metadataStreams.Count > 0)
 			{
