@@ -449,7 +449,7 @@ namespace WebAlvetor.ABCpdf11.Internal
 					throw MuPDF2Exception.Create(Errors.UnableToLoadCertificate,e);
 				}
 				
-				SetCertificate(cert,securePassword,new Oid(digestOid),true,X509IncludeOption.WholeChain);
+				SetCertificate(cert,securePassword,digestOid==null ? null : new Oid(digestOid),true,X509IncludeOption.WholeChain);
 			}
 			
 			public void SetCertificate(X509Certificate2 cert,bool silent)
