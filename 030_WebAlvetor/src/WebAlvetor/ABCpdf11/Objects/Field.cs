@@ -482,6 +482,7 @@ namespace WebAlvetor.ABCpdf11.Objects
 					kid.SetFieldNames(depth + 1);
 			}
 			kids = null;
+			_FieldNames = null;
 			SetNativeFieldNames();
 		}
 
