@@ -161,14 +161,14 @@ namespace WebAlvetor.ABCpdf11.Objects
 			string s = null;
 			PdfFileStream pfs = null;
 			Tuple<string, PdfFileStream>[] rf = null;
-			// Takes the first non-null path, stream and related-file list in key order, so "F"
-			// wins over the others.
+			// Takes the first non-null path and stream and the first non-empty related-file list
+			// in key order, so "F" wins over the others.
 			foreach (string c in _GetStringFields) {
 				if (s == null)
 					s = PathFromNamedField(c);
 				if (pfs == null)
 					pfs = GetPdfFileStreamFromName(c);
-				if (rf == null)
+				if (rf == null || rf.Length == 0)
 					rf = GetRelatedFilesFromName(c);
 			}
 			// All other platform keys are removed, and the values found are copied to both "F" and
