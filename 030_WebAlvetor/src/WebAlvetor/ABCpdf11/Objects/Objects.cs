@@ -476,30 +476,30 @@ namespace WebAlvetor.ABCpdf11.Objects
 			switch(type)
 			{
 				case ColorSpaceType.DeviceGray:
-					return "DeviceGray";
+					return "/DeviceGray";
 				case ColorSpaceType.DeviceRGB:
-					return "DeviceRGB";
+					return "/DeviceRGB";
 				case ColorSpaceType.DeviceCMYK:
-					return "DeviceCMYK";
+					return "/DeviceCMYK";
 				case ColorSpaceType.CalGray:
-					return "CalGray";
+					return "[/CalGray <</WhitePoint [0.9505 1.0000 1.0890] /Gamma 2.222>>]";
 				case ColorSpaceType.CalRGB:
-					return "CalRGB";
+					return "[/CalRGB <</WhitePoint [0.9505 1.0000 1.0890] /Gamma [1.8000 1.8000 1.8000] /Matrix [0.4497 0.2446 0.0252 0.3163 0.6720 0.1412 0.1845 0.0833 0.9227]>>]";
 				case ColorSpaceType.ICCBased:
-					return "ICCBased";
+					return "[/ICCBased null]";
 				case ColorSpaceType.Lab:
-					return "Lab";
+					return "[/Lab <</WhitePoint [0.9505 1.0000 1.0890] /Range [-128 127 -128 127]>>]";
 				case ColorSpaceType.Indexed:
-					return "Indexed";
+					return "[/Indexed /DeviceRGB 15 <000000 800000 008000 808000 000080 800080 008080 C0C0C0 808080 FF0000 00FF00 FFFF00 0000FF FF00FF 00FFFF FFFFFF>]";
 				case ColorSpaceType.Pattern:
-					return "Pattern";
+					return "[/Pattern /DeviceRGB]";
 				case ColorSpaceType.Separation:
-					return "Separation";
+					return "[/Separation /None /DeviceCMYK null]";
 				case ColorSpaceType.DeviceN:
-					return "DeviceN";
+					return "[/DeviceN [/None] /DeviceCMYK null]";
 			}
 			// Unknown types fall back to DeviceRGB.
-			return "DeviceRGB";
+			return "/DeviceRGB";
 		}
 		internal static ColorSpaceType ParseSpaceType(PdfObject owner, Atom atom)
 		{
