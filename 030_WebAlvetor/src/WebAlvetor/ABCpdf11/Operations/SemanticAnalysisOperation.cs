@@ -731,7 +731,7 @@ namespace WebAlvetor.ABCpdf11.Operations
                     {
                         useBackup = false;
                     }
-                    if (stable && !useBackup) { break; }
+                    else if (stable && !useBackup) { break; }
                 }
                 vertical = !vertical;
                 firstPass = false;
@@ -1775,7 +1775,7 @@ namespace WebAlvetor.ABCpdf11.Operations
                 public HierarchyNode Add(string name, int i, double d, Dictionary<string, List<HierarchyNode>> nodesByName)
                 {
                     //// The same block
-                    if (name == this.Name)
+                    if (name == this.Name && i == this.Index + this.Count)
                     {
                         // Consecutive blocks with the same fingerprint collapse into one node.
                         // Count extends the range of block indices that AssignLevels fills,
@@ -1785,7 +1785,7 @@ namespace WebAlvetor.ABCpdf11.Operations
                     }
 
                     //// Step past the nearest ancestor with the same fingerprint
-                    HierarchyNode node = this.Parent;
+                    HierarchyNode node = (name == this.Name) ? this : this.Parent;
                     while (node != null)
                     {
                         bool flag = node.Name == name;
