@@ -134,9 +134,8 @@ namespace WebAlvetor.ABCpdf11.Operations
 		{
 			if(angle<0)
 			{
-				// Without a "cs" token in the transform the angle is taken as 0 without evaluating
-				// the matrix.
-				if(!fragment.transform.Contains("cs"))
+				// Without a transform the angle is taken as 0 without evaluating the matrix.
+				if(String.IsNullOrEmpty(fragment.transform))
 					angle=0;
 				else
 				{
@@ -219,12 +218,17 @@ namespace WebAlvetor.ABCpdf11.Operations
 		/// </summary>
 		public double GetCharAngle()
 		{
-			TransformMatrix m=Matrix();
-			// The offset is cancelled so only the linear part acts on the unit vectors.
-			m.SetOffset(-m.Floats()[4],-m.Floats()[5]);
+			TransformMatrix m=new TransformMatrix(fragment.transform);
 			double fx=0,fy=0,gx=0,gy=0;
-			m.Transform(1,0,out fx,out fy); // unit vector on text baseline
-			m.Transform(0,1,out gx,out gy); // unit vector on text "vertical"
+			try
+			{
+				m.Transform(1,0,out fx,out fy); // unit vector on text baseline
+				m.Transform(0,1,out gx,out gy); // unit vector on text "vertical"
+				// The offset is subtracted so only the linear part acts on the unit vectors.
+				fx-=m.OffsetX(); fy-=m.OffsetY();
+				gx-=m.OffsetX(); gy-=m.OffsetY();
+			}
+			finally { m.Dispose(); }
 			double a=Math.Atan2(fy,fx); // angle between unit vector on baseline and horizontal
 			double b=Math.Atan2(gy,gx)-a; // angle between unit vector on text "vertical" and vertical
 			return (Math.PI/2-b)/Math.PI*180;
