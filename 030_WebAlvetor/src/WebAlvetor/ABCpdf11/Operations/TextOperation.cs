@@ -102,6 +102,7 @@ namespace WebAlvetor.ABCpdf11.Operations {
 			TextOperation obj = new TextOperation(m);
 			// Static helper turns off both optimize settings so ACTUALTEXT handling is active.
 			obj.Doc.m_optimize = false;
+			obj.Optimize = false;
 			obj.Doc.m_isMarkdown = bMarkdown;
 			obj.OptimizeAlt = false;
 			obj.Doc.m_owner = m.Owner;
@@ -737,7 +738,7 @@ namespace WebAlvetor.ABCpdf11.Operations {
 				i--;
 			}
 			List<TextFragment> fragments = new List<TextFragment>();
-			for (int j = i; j < m_frags.Count; j++)	{
+			for (int j = Math.Max(i, 0); j < m_frags.Count; j++)	{
 				// Skips leading fragments until the last one starting before index.
 				if (j + 1 < m_frags.Count && m_frags[j + 1].Index < index) {
 					continue;
