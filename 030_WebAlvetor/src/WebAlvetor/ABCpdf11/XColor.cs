@@ -350,7 +350,7 @@ namespace WebAlvetor.ABCpdf11
 		}
 
 		/// <summary>
-		/// Inserts the optional spot name, then the components, then the operator, starting at
+		/// Inserts the components, then the optional spot name, then the operator, starting at
 		/// index, so the operands come before their operator. stroke chooses the stroking operator
 		/// name.
 		/// </summary>
@@ -383,12 +383,6 @@ namespace WebAlvetor.ABCpdf11
 					break;
 				case cgw.Spot:
 					symbol = stroke ? car.aive(-715249132) : car.aive(-715248914);
-					// A spot color without a symbol is written with its components only, and no
-					// name operand.
-					if (this.GetSymbol() != null)
-					{
-						list.Insert(index++, new hs(this.GetSymbol()));
-					}
 					break;
 				default:
 					throw new ArgumentException(car.aive(-715229421));
@@ -397,6 +391,12 @@ namespace WebAlvetor.ABCpdf11
 			for (int num = 0; num < this.GetComponents().Count; num++)
 			{
 				list.Insert(index++, new dqo(this.GetComponents()[num]));
+			}
+			// A spot color without a symbol is written with its components only, and no
+			// name operand.
+			if (color == cgw.Spot && this.GetSymbol() != null)
+			{
+				list.Insert(index++, new hs(this.GetSymbol()));
 			}
 			list.Insert(index, new ank(symbol));
 		}
