@@ -614,7 +614,20 @@ namespace WebAlvetor.ABCpdf3
 			// Any exception from allocating the buffer or from reading is rethrown as a
 			// PDFException, so callers see the same exception type as from the other Read
 			// overloads. A zero-length stream gives an empty array.
-			try { data = new byte[stream.Length]; stream.Read(data, 0, (int)stream.Length); }
+			try
+			{
+				data = new byte[stream.Length - stream.Position];
+				int n = 0;
+				while (n < data.Length)
+				{
+					int c = stream.Read(data, n, data.Length - n);
+					if (c <= 0)
+						break;
+					n += c;
+				}
+				if (n < data.Length)
+					Array.Resize(ref data, n);
+			}
 			catch (System.Exception exception) { throw PDFException.Transcode(exception); }
 			// Parsing happens outside the try block, so errors raised by Read(byte[]) are not
 			// passed through Transcode a second time.
