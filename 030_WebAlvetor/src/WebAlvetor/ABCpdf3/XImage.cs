@@ -98,9 +98,11 @@ namespace WebAlvetor.ABCpdf3
 			try
 			{
 				data = new byte[stream.Length];
-				// A single Read call; a stream may return fewer bytes than Length, in which case
-				// the rest of the buffer stays zero.
-				stream.Read(data, 0, (int)stream.Length);
+				// Reads repeatedly, since a single Read call may return fewer bytes than requested.
+				int total = 0;
+				int count;
+				while (total < data.Length && (count = stream.Read(data, total, data.Length - total)) > 0)
+					total += count;
 			}
 			catch (Exception e)
 			{
