@@ -198,6 +198,7 @@ namespace WebAlvetor.ABCpdf4.Objects
 		public bool Contains(IndirectObject value)
 		{
 			if (value == null) { return false; }
+			if (value.ID < 0 || value.ID >= Count) { return false; }
 			// Looks up by the object's own ID rather than scanning, so an unowned object with a
 			// matching ID can still test equal.
 			IndirectObject test = this[value.ID];
