@@ -430,9 +430,9 @@ namespace WebAlvetor.ABCpdf5.Objects
         {
             get
             {
-                // A null mItem means either before the first MoveNext or past the end; a null
-                // entry in the collection also makes Current throw.
-                if (this.mItem == null)
+                // Before the first MoveNext or past the end Current throws; a null entry in the
+                // collection is returned as null.
+                if (this.mIndex < 0 || this.mIndex >= this.mArray.Count)
                     throw new System.InvalidOperationException();
                 return this.mItem;
             }
@@ -441,7 +441,7 @@ namespace WebAlvetor.ABCpdf5.Objects
         bool IEnumerator.MoveNext()
         {
             mIndex++;
-            // Cleared first so Current throws once enumeration has run past the end.
+            // Cleared first so no stale item is kept once enumeration has run past the end.
             mItem = null;
             if (this.mIndex < 0 || ((int) this.mIndex) >= this.mArray.Count)
                 return false;
