@@ -81,7 +81,7 @@ namespace WebAlvetor.ABCpdf6.Objects
 				// NotSupportedException whatever index is given.
 				if (mReadOnly) throw new NotSupportedException();
 				if (index < 0 || index >= mEntries.Length) throw new ArgumentOutOfRangeException("index");
-				Insert(index, value);
+				mEntries[index] = value;
 			}
 		}
 
@@ -170,6 +170,7 @@ namespace WebAlvetor.ABCpdf6.Objects
 			temp[index] = value;
 			Array.Copy(mEntries, index, temp, index + 1, mEntries.Length - index);
 			mEntries = temp;
+			AdjustNames(index, 1);
 		}
 
 		/// <summary>
@@ -197,6 +198,16 @@ namespace WebAlvetor.ABCpdf6.Objects
 			if (index > 0) Array.Copy(mEntries, 0, temp, 0, index);
 			Array.Copy(mEntries, index + 1, temp, index, mEntries.Length - index - 1);
 			mEntries = temp;
+			AdjustNames(index, -1);
+		}
+
+		private void AdjustNames(int index, int delta)
+		{
+			foreach (object key in new ArrayList(mNames.Keys)) {
+				int i = (int)mNames[key];
+				if (delta < 0 && i == index) mNames.Remove(key);
+				else if (i >= index) mNames[key] = i + delta;
+			}
 		}
 		#endregion
 		#region Enumeration
