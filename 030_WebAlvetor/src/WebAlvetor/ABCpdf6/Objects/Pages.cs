@@ -178,7 +178,8 @@ namespace WebAlvetor.ABCpdf6.Objects
 				// Asking for the recolored IDs lets images shared by several pages be reported
 				// once.
 				page.Recolor(newSpace,convertAnnotations,true,out recolored);
-				recolId.AddRange(recolored);
+				if (recolored!=null)
+					recolId.AddRange(recolored);
 			}
 			int[] sortArray = recolId.ToArray();
 			recolId.Clear();
