@@ -55,7 +55,8 @@ namespace WebAlvetor.ABCpdf7.Internal {
 			}
 			// Closing marker after the last part. Create is not idempotent: running it twice
 			// appends the whole archive again and finds the start page already removed.
-			AppendBoundaryMarker();
+			AppendLine();
+			AppendLine("--" + _mimeBoundaryTag + "--");
 		}
 
 		private void AppendHeader() {
