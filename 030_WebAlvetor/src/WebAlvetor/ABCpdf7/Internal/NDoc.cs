@@ -811,8 +811,10 @@ namespace WebAlvetor.ABCpdf7.Internal {
             XTransform transform = null;
             ReincarnatedDoc doc = null;
             try {
-                if (pDoc != IntPtr.Zero)
+                if (pDoc != IntPtr.Zero) {
                     doc = new ReincarnatedDoc();
+                    doc.Reincarnate(pDoc);
+                }
                 if (pStreamObj != IntPtr.Zero)
                     streamObj = WebAlvetor.ABCpdf7.Objects.IndirectObjectFactory.Create(pStreamObj, doc.ObjectSoup) as WebAlvetor.ABCpdf7.Objects.StreamObject;
                 if (pDictObj != IntPtr.Zero)
@@ -821,11 +823,6 @@ namespace WebAlvetor.ABCpdf7.Internal {
                     rect = new XRect(pRect, null, doc);
                 if (pTransform != IntPtr.Zero)
                     transform = new XTransform(pTransform, doc);
-                // The handle is attached only after the object, rect and transform wrappers are
-                // built. They are built against the same doc instance, which still holds a zero
-                // handle until this line.
-                if (doc != null)
-                    doc.Reincarnate(pDoc);
                 // The factory returns null or a non-stream object for a bad pointer. A non-zero
                 // pointer that yields nothing is reported as a parameter error rather than passed
                 // on as null.
