@@ -40,7 +40,7 @@ namespace WebAlvetor.ABCpdf7.Internal
             return result;
         }
         private TimeSpan mTimeout = TimeSpan.FromMinutes(10.0);
-        private Mutex mMutex = new System.Threading.Mutex();
+        private Mutex mMutex = new System.Threading.Mutex(false, "WebAlvetor.ABCpdf7.Internal.OfficeDocument");
 
         public OfficeDocument()
         {
@@ -263,8 +263,8 @@ namespace WebAlvetor.ABCpdf7.Internal
             bool lockObtained = false;
             try
             {   // If multiple threads try to use OO at the same time it crashes.
-                // The mutex is unnamed and belongs to this instance, so it serializes calls on
-                // this object only. The owning thread may re-enter it.
+                // The mutex is named, so all instances share it and calls are serialized
+                // across instances. The owning thread may re-enter it.
                 lockObtained = mMutex.WaitOne();
                 property = CreateProperty("URL", url);
                 // The second argument, true, allows deep type detection.
@@ -279,7 +279,7 @@ namespace WebAlvetor.ABCpdf7.Internal
             }
             finally
             {
-                if (params_ != null) { Marshal.ReleaseComObject(params_); }
+                if (params_ != null && Marshal.IsComObject(params_)) { Marshal.ReleaseComObject(params_); }
                 if (detectionService != null) { Marshal.ReleaseComObject(detectionService); }
                 if (property != null) { Marshal.ReleaseComObject(property); }
                 if (lockObtained) { mMutex.ReleaseMutex(); }
