@@ -162,6 +162,7 @@ namespace WebAlvetor.ABCpdf7.Internal.Render
 				}
 				IntPtr dataPtr;
 
+				_streamStart += _stream.Length;
 				while (_objIndex < objIndex)
 				{
 					_streamStart += _lengthList[_objIndex];
@@ -170,7 +171,6 @@ namespace WebAlvetor.ABCpdf7.Internal.Render
 				_objList[_objIndex].GetStreamRawData(out dataPtr, out _lengthList[_objIndex]);
 				_stream.Reset(dataPtr, _lengthList[_objIndex], position);
 
-				_streamStart += _lengthList[_objIndex];
 				_objIndex++;
 
 				if (_lengthListSize < _objIndex)
@@ -484,7 +484,7 @@ namespace WebAlvetor.ABCpdf7.Internal.Render
 					outV0 = new double[countV];
 				if (countV <= 0)
 					return true;
-				if (operand.TokenType != TokenType.Number)
+				if (operandLast.TokenType != TokenType.Number)
 					return false;
 				for (i = 0; i < countV - 1; i++)
 					if (!ReadDoubleAndGetNextOperand(_streamStart, ref operandLast, out outV0[i], TokenType.Number, count - 1 - i))
