@@ -206,6 +206,7 @@ namespace WebAlvetor.ABCpdf7.Objects
 				if(mKids==null)Refresh();
 				if(index<0||index>=mKids.Length)
 					throw new ArgumentOutOfRangeException("index");
+				RemoveAt(index);
 				Insert(index,(Bookmark)value);
 
 			}
@@ -252,7 +253,7 @@ namespace WebAlvetor.ABCpdf7.Objects
 				{
 					// Matches with Equals. The string overload matches the first equal Title
 					// instead.
-					if(this[loop1].Equals(value))return loop1;
+					if(value.Equals(this[loop1]))return loop1;
 				}
 			}
 			return -1;
@@ -265,7 +266,7 @@ namespace WebAlvetor.ABCpdf7.Objects
 			{
 				for(int loop1=0,stop1=Count;loop1<stop1;loop1++)
 				{
-					if(this[loop1].Title==value)return loop1;
+					if(this[loop1]!=null&&this[loop1].Title==value)return loop1;
 				}
 			}
 			return -1;
