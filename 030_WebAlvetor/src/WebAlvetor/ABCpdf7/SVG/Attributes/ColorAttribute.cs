@@ -107,7 +107,7 @@ namespace WebAlvetor.ABCpdf7.SVG.Attributes
 					return;
 			}
 			
-			if (s[0] == '#')
+			if (s.StartsWith("#"))
 			{
 				/* hex encoded color */
 
