@@ -54,7 +54,7 @@ namespace WebAlvetor.ABCpdf7.SVG.Attributes
 
 			switch (mValue)
 			{
-				case "none": matrix = new Matrix((float)bbox.Width / (float)viewBox.Width, 0, 0, (float)bbox.Height / (float)viewBox.Height, -(float)viewBox.Left, -(float)viewBox.Bottom); break;
+				case "none": matrix = new Matrix((float)bbox.Width / (float)viewBox.Width, 0, 0, (float)bbox.Height / (float)viewBox.Height, -(float)viewBox.Left * ((float)bbox.Width / (float)viewBox.Width), -(float)viewBox.Bottom * ((float)bbox.Height / (float)viewBox.Height)); break;
 				case "xMinYMin": matrix = new Matrix((float)scale, 0,0, (float)scale, (float)(-viewBox.Left*scale),(float)(-viewBox.Bottom*scale)); break;
 				case "xMidYMin": matrix = new Matrix((float)scale, 0, 0, (float)scale, (float)(-viewBox.Left * scale + (-viewBox.Width * scale + bbox.Width)/2), (float)(-viewBox.Bottom*scale)); break;
 				case "xMaxYMin": matrix = new Matrix((float)scale, 0, 0, (float)scale, (float)(-viewBox.Left * scale - viewBox.Width * scale + bbox.Width), (float)(-viewBox.Bottom * scale)); break;
