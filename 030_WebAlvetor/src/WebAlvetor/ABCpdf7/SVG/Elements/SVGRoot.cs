@@ -163,6 +163,7 @@ namespace WebAlvetor.ABCpdf7.SVG.Elements
 
 			// The clip comes after the background fill and before the view box transform, so it is
 			// in viewport units. Children cannot draw outside the viewport.
+			content.SaveState();
 			content.Rect(0, 0, newP.BBox.Width, newP.BBox.Height);
 			content.Clip();
 
@@ -184,6 +185,8 @@ namespace WebAlvetor.ABCpdf7.SVG.Elements
 
 				e.ToPDF(content, newP);
 			}
+
+			content.RestoreState();
 		}
 	}
 }
