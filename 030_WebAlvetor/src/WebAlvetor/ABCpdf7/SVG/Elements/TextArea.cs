@@ -56,7 +56,7 @@ namespace WebAlvetor.ABCpdf7.SVG.Elements
 			r.Left = mX.ToPixels(p.BBox.Width);
 			// Width and height of zero, the defaults, give an empty rect when the attributes are
 			// absent.
-			r.Bottom = mX.ToPixels(p.BBox.Height);
+			r.Bottom = mY.ToPixels(p.BBox.Height);
 			r.Width = mWidth.ToPixels(p.BBox.Width);
 			r.Height = mHeight.ToPixels(p.BBox.Height);
 			content.Doc.Rect.String = r.String;
