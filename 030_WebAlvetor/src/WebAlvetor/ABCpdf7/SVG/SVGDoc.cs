@@ -101,7 +101,11 @@ namespace WebAlvetor.ABCpdf7.SVG
 
 						// The whole clipPath subtree is skipped and nothing is added for it.
 						case "clipPath":
-							mReader.Skip();
+							if (!mReader.IsEmptyElement)
+							{
+								int clipDepth = mReader.Depth;
+								while (mReader.Read() && !(mReader.NodeType == XmlNodeType.EndElement && mReader.Depth == clipDepth)) { }
+							}
 							svgElement = null;
 							break;
 
