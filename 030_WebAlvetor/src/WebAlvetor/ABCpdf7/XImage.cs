@@ -172,7 +172,13 @@ namespace WebAlvetor.ABCpdf7 {
 			try {
 				// Any failure while allocating or reading is rethrown as a PDFException.
 				data = new byte[stream.Length];
-				stream.Read(data, 0, (int)stream.Length);
+				int total = 0;
+				while (total < data.Length) {
+					int n = stream.Read(data, total, data.Length - total);
+					if (n <= 0)
+						break;
+					total += n;
+				}
 			} catch (Exception e) {
 				PDFException pdfex = WebAlvetor.ABCpdf8.Internal.PDFException.Transcode(e);
 				throw pdfex;
