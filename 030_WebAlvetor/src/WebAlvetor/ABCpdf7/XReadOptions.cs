@@ -313,7 +313,7 @@ namespace WebAlvetor.ABCpdf7
 					case ReadModuleType.SwfVector:
 						using (Stream stream = new MemoryStream(data, false))
 						{
-							Read(doc, stream);
+							Read(doc, stream, ReadModuleType.SwfVector);
 						}
 						break;
 					case ReadModuleType.Xps:
@@ -383,7 +383,13 @@ namespace WebAlvetor.ABCpdf7
 					{
 						long size = stream.Length - stream.Position;
 						data = new byte[size];
-						stream.Read(data, 0, checked((int)size));
+						int offset = 0;
+						while (offset < data.Length)
+						{
+							int count = stream.Read(data, offset, checked((int)size) - offset);
+							if (count <= 0) break;
+							offset += count;
+						}
 					}
 					catch (Exception e)
 					{
@@ -541,7 +547,13 @@ namespace WebAlvetor.ABCpdf7
 					if (_fileExtension == null) throw PDFException.Create("FileExtension was invalid for ReadModuleType.XpsAny.");
 					using (TempFile fileSwaddle = TempFile.FromData(_fileExtension, data))
 					{
-						return NewImageFromXpsAny(fileSwaddle.Path);
+						XImage image1 = NewImageFromXpsAny(fileSwaddle.Path);
+						if (image1.mReadPath == fileSwaddle.Path)
+						{
+							image1.mReadPath = fileSwaddle.Detach();
+							image1.mOwnPath = true;
+						}
+						return image1;
 					}
 				case ReadModuleType.OpenOffice:
 					if (_fileExtension == null) throw PDFException.Create("FileExtension was invalid for ReadModuleType.OpenOffice.");
@@ -598,7 +610,13 @@ namespace WebAlvetor.ABCpdf7
 					if (_fileExtension == null) throw PDFException.Create("FileExtension was invalid for ReadModuleType.XpsAny.");
 					using (TempFile fileSwaddle = TempFile.FromStream(_fileExtension, stream))
 					{
-						return NewImageFromXpsAny(fileSwaddle.Path);
+						XImage image1 = NewImageFromXpsAny(fileSwaddle.Path);
+						if (image1.mReadPath == fileSwaddle.Path)
+						{
+							image1.mReadPath = fileSwaddle.Detach();
+							image1.mOwnPath = true;
+						}
+						return image1;
 					}
 				case ReadModuleType.OpenOffice:
 					if (string.IsNullOrEmpty(_fileExtension) || _fileExtension == ".") throw PDFException.Create("FileExtension was invalid for ReadModuleType.OpenOffice.");
@@ -1147,6 +1165,10 @@ namespace WebAlvetor.ABCpdf7
 					{
 						info.Image.SetFile(path);
 					}
+					else if (stream != null)
+					{
+						info.Image.SetStream(stream);
+					}
 					else
 					{
 						info.Image.SetData(data);
@@ -1163,6 +1185,7 @@ namespace WebAlvetor.ABCpdf7
 						info.Image.Dispose();
 						info.Image = null;
 					}
+					if (doc != null) throw;
 				}
 			}
 			if (doc != null && info.Image != null)
