@@ -123,6 +123,7 @@ namespace WebAlvetor.ABCpdf8.Atoms
 				if (index < 0)
 				{
 					((ArrayAtom)atom).Add(val);
+					index = ((ArrayAtom)atom).Count - 1;
 				}
 				else
 				{
