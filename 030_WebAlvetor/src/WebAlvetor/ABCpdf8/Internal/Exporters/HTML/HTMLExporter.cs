@@ -891,7 +891,8 @@ namespace WebAlvetor.ABCpdf8.Internal.Exporters.HTML
                 mStyles.Add(style.Hash, style);
                 // Only font styles are written to the stylesheet. Styles without a font get no
                 // class name.
-                style.Serialize(mStyleWriter, mStyleCounter++, this);
+                if (mCurrentFont != null && mStyleWriter != null)
+                    style.Serialize(mStyleWriter, mStyleCounter++, this);
                 AddStyleToPageStyles(style);
                 return style;
             }
