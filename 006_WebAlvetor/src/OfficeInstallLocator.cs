@@ -269,9 +269,10 @@ internal static partial class OfficeInstallLocator
 			if (view != RegistryView.Default)
 			{
 				string alternateFolder = FindInstallPath(view, registryName ?? ManifestStrings.ResolveString(-42303443), exeName, ref executablePath, ref version, ref majorVersion);
-				// The alternate result wins when the default found nothing or the alternate lookup
-				// set the executable path, and the bitness then reflects that view.
-				if (folder == null || !ReferenceEquals(executablePath, originalPath))
+				// The alternate result wins when it found a folder and either the default found
+				// nothing or the alternate lookup set the executable path, and the bitness then
+				// reflects that view.
+				if (alternateFolder != null && (folder == null || !ReferenceEquals(executablePath, originalPath)))
 				{
 					bitness = view == RegistryView.Registry32 ? InstallBitness.X86 : InstallBitness.X64;
 					return alternateFolder;
