@@ -62,6 +62,7 @@ sealed class ChunkRecord
 				}
 
 				// The source that held the marker is not added to target. Only its children are.
+				source.Dispose();
 				return target;
 			}
 			target.Add(newSet);
