@@ -9,13 +9,12 @@ internal sealed class ParentLink {
   }
 
   /// <summary>
-  /// The new link is returned without an owner, while this link is registered with the current
-  /// owner again.
+  /// The new link is registered with the current owner, whose AddItem attaches it.
   /// </summary>
   public ParentLink CloneAttached() {
     ParentLink link = new ParentLink();
     if (m_Owner != null) {
-      m_Owner.AddItem(this);
+      m_Owner.AddItem(link);
     }
     return link;
   }
