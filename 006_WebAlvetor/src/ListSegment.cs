@@ -551,6 +551,9 @@ internal sealed partial class ReferenceSlot {
   public void Resolve(IdSequenceList a) {
             // Resolves the target first so chained references flatten.
             if (!this.referenceIndex.HasValue){return;}var c=a[this.referenceIndex.Value];
+            // Clears the index first, so later calls and a cycle of references back to this slot
+            // do nothing.
+            this.referenceIndex=default;
             c.Resolve(a);
                           // Values already present locally win, except metadata, which the target
                           // always overrides when it has any.
@@ -558,8 +561,6 @@ internal sealed partial class ReferenceSlot {
                           ReferenceSlot.SetIfMissing(ref this.GetAttributes().fileName,c.GetAttributes().fileName);
                           ReferenceSlot.SetIfMissing(ref this.GetAttributes().filePath,c.GetAttributes().filePath);
                           if (c.GetAttributes().metadata!=null){this.GetAttributes().metadata=c.GetAttributes().metadata;}
-                          // Clears the index so later calls do nothing.
-                          this.referenceIndex=default;
   }
   public override string ToString() {
             // Formats with the same prefix IsReference tests for.
