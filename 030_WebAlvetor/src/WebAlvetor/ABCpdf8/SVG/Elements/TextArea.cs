@@ -51,12 +51,14 @@ namespace WebAlvetor.ABCpdf8.SVG.Elements
 
             content.Doc.Rect.String = nRect.String;
 
+            double cLineSpacing = content.Doc.TextStyle.LineSpacing;
             // Only a positive line-increment changes the line spacing.
             if (mLineIncrement > 0) content.Doc.TextStyle.LineSpacing = mLineIncrement;
 
             base.ToPDF(content, p, attributes);
 
             content.Doc.Rect.String = cRect;
+            content.Doc.TextStyle.LineSpacing = cLineSpacing;
         }
     }
 }
