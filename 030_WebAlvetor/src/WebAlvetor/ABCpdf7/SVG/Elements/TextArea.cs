@@ -62,11 +62,13 @@ namespace WebAlvetor.ABCpdf7.SVG.Elements
 			content.Doc.Rect.String = r.String;
 
 			// Only positive increments apply. The default of -1 and any zero or negative value
-			// leave spacing untouched, and the change is not undone afterwards.
+			// leave spacing untouched, and the spacing is restored with the rect afterwards.
+			double oldLineSpacing = content.Doc.TextStyle.LineSpacing;
 			if (mLineIncrement > 0)
 				content.Doc.TextStyle.LineSpacing = mLineIncrement;
 			base.ToPDF(content, p);
 			content.Doc.Rect.String = oldRect;
+			content.Doc.TextStyle.LineSpacing = oldLineSpacing;
 		}
 	}
 }
