@@ -205,14 +205,13 @@ partial class Expression2 {
                 // is read from that same converted value, so both match the same moment.
                 var m=v.timestamp.ToLocalTime();
                 var s=new DateTimeOffset(m).Offset;
-                // The offset is split into whole hours and a positive minute part. A negative
-                // offset carries its sign into both parts, so one hour is borrowed. Example: an
-                // offset of -3:30 gives Hours -3 and Minutes -30; this becomes h = -4 and i = 30.
+                // The offset is split into whole hours and a positive minute part; the sign stays on
+                // the hours. Example: an offset of -3:30 gives Hours -3 and Minutes -30; this
+                // becomes h = -3 and i = 30.
                 var h=24*s.Days+s.Hours;
                 var i=s.Minutes;
                 if (i<0) {
-                    i+=60;
-                    h--;
+                    i=-i;
                 }
                 return a.PushString(string.Format(CultureInfo.InvariantCulture,ManifestStrings.ResolveString(-42042855),m,h,i));
             }
