@@ -151,9 +151,9 @@ internal abstract partial class Expression2 : RegisterOperandBase {
 					}
 				}
 				// Indices appended after the last prototype sort are not in sorted order, so each
-				// one is checked on its own. An index equal to count is not deleted by this loop.
+				// one is checked on its own.
 				for (int index = sortedCount; index < count; index++) {
-					if (indices[index] > count) {
+					if (indices[index] >= count) {
 						target.Delete(indices[index].ToString(format));
 					}
 				}
