@@ -52,9 +52,11 @@ internal sealed class SerializationCache {
     /// </summary>
     public BinarySerializer.ObjectTypeInfo GetDescriptor(System.Type type) {
         BinarySerializer.ObjectTypeInfo descriptor;
-        if (!descriptors.TryGetValue(type, out descriptor)) {
-            descriptor = type.IsEnum ? (BinarySerializer.EnumWriterBase)System.Activator.CreateInstance(typeof(BinarySerializer.EnumWriter<>).MakeGenericType(new System.Type[]{type})) : new BinarySerializer.ObjectTypeInfo(type);
-            descriptors.Add(type, descriptor);
+        lock (descriptors) {
+            if (!descriptors.TryGetValue(type, out descriptor)) {
+                descriptor = type.IsEnum ? (BinarySerializer.EnumWriterBase)System.Activator.CreateInstance(typeof(BinarySerializer.EnumWriter<>).MakeGenericType(new System.Type[]{type})) : new BinarySerializer.ObjectTypeInfo(type);
+                descriptors.Add(type, descriptor);
+            }
         }
         return descriptor;
     }
@@ -64,9 +66,11 @@ internal sealed class SerializationCache {
     /// </summary>
     public BinarySerializer.DeserializeTypeInfo GetEnumDescriptor(System.Type type) {
         BinarySerializer.DeserializeTypeInfo descriptor;
-        if (!enumDescriptors.TryGetValue(type, out descriptor)) {
-            descriptor = type.IsEnum ? (BinarySerializer.EnumReaderBase)System.Activator.CreateInstance(typeof(BinarySerializer.EnumReader<,>).MakeGenericType(new System.Type[]{type, type.GetEnumUnderlyingType()})) : new BinarySerializer.DeserializeTypeInfo(type);
-            enumDescriptors.Add(type, descriptor);
+        lock (enumDescriptors) {
+            if (!enumDescriptors.TryGetValue(type, out descriptor)) {
+                descriptor = type.IsEnum ? (BinarySerializer.EnumReaderBase)System.Activator.CreateInstance(typeof(BinarySerializer.EnumReader<,>).MakeGenericType(new System.Type[]{type, type.GetEnumUnderlyingType()})) : new BinarySerializer.DeserializeTypeInfo(type);
+                enumDescriptors.Add(type, descriptor);
+            }
         }
         return descriptor;
     }
