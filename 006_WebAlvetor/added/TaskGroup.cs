@@ -42,7 +42,11 @@ internal partial class TaskGroup
 		{
 			if (state == State.Created && children.Count == 0 && !isAcquired)
 				return;
-			Complete(timeout);
+		}
+		// The wait runs outside the lock, so other threads can still call Resume while it waits.
+		Complete(timeout);
+		lock (lockObject)
+		{
 			foreach (TaskGroup child in children)
 				child.parent = null;
 			children.Clear();
