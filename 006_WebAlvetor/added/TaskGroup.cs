@@ -98,6 +98,8 @@ internal partial class TaskGroup
 		{
 			child.parent = this;
 			children.Add(child);
+			if (state != State.Created)
+				child.MarkClosing();
 		}
 		return child;
 	}
