@@ -65,7 +65,7 @@ internal sealed class SortedIdTable<T>
 			}
 			items.Add(nextId, default(T));
 			int result = nextId;
-			nextId = result + 1;
+			nextId = result == Capacity ? 0 : result + 1;
 			return result;
 		}
 	}
