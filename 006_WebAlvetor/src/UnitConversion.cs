@@ -108,6 +108,10 @@ internal static class UnitConversion
             return g * (double)b3 * e / ((double)e3 * 72.0);
         }
         GetPointsPerUnit(b, out var b4, out var e4);
+        if (a == NativeGraphicsUnit.Display || a == NativeGraphicsUnit.Pixel)
+        {
+            return g * 72.0 * (double)e4 / (e * (double)b4);
+        }
         return g * (double)b3 * (double)e4 / ((double)e3 * (double)b4);
     }
 }
