@@ -950,12 +950,10 @@ internal abstract partial class Expression2 : RegisterOperandBase
 				int count = 0;
 				for (uint index = 0u; index < length; index += 1u)
 				{
-					// A failed element read does not stop the loop. The item from that read is
-					// used as it is.
 					error = source.GetIndexedSlot(evaluator, source, index.ToString(NumberFormatInfo.InvariantInfo), out item, out holder);
 					if (error != null)
 					{
-						evaluator.NullToUndefined(error);
+						return evaluator.NullToUndefined(error);
 					}
 					if (array != null)
 					{
