@@ -32,9 +32,20 @@ internal abstract partial class Expression2 : RegisterOperandBase
 			Expression2.ArgumentsObject result = new Expression2.ArgumentsObject(evaluator.GetEnvironment(), this, callee, caller);
 			uint argumentCount;
 			// With no argument list, or a zero count, the result is an empty arguments object and
-			// no parameter is touched.
+			// every named parameter is reset to Undefined.
 			if ((((object)arguments) == (object)(null)) || ((argumentCount = arguments.Count()) <= 0u))
 			{
+				for (nameIndex = 0; nameIndex < this.columnNames.Length; nameIndex++)
+				{
+					if ((((object)registerMap) == (object)(null)) || (registerMap[nameIndex] <= (byte)0) || (registerMap[nameIndex] >= registers.Length))
+					{
+						this.SetMember(this.columnNames[nameIndex], Expression2.Undefined.Instance, ArgumentFlags);
+					}
+					else
+					{
+						registers[(int)(registerMap[nameIndex])] = Expression2.Undefined.Instance;
+					}
+				}
 				result.SetArgumentValues(0u, 0u, new Expression2[(int)0u]);
 				argumentsObject = result;
 				return null;
