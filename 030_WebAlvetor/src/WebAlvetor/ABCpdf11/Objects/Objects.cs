@@ -87,11 +87,11 @@ namespace WebAlvetor.ABCpdf11.Objects
 		}
 		/// <summary>
 		/// Any previously cached colour is detached first, so later edits to that old instance no
-		/// longer write back to this annotation. A null value leaves the cache as it is.
+		/// longer write back to this annotation.
 		/// </summary>
 		void StoreColor(string key, ref XColor current, XColor value)
 		{
-			if(value != null && current != null && !Object.ReferenceEquals(value, current))
+			if(current != null && !Object.ReferenceEquals(value, current))
 			{
 				current.SetChangeHandler(null, null);
 				current = null;
