@@ -207,6 +207,7 @@ public sealed class Bitmap : Image
 		if (bitmap == null) { throw new NullReferenceException(StringTable.Get(1990424032)); }
 		MemoryStream stream = new MemoryStream();
 		bitmap.Save(stream, ImageFormat.Bmp);
+		stream.Position = 0;
 		// The stream is left open because System.Drawing.Bitmap needs its source stream kept alive
 		// for the bitmap's lifetime.
 		System.Drawing.Bitmap result = new System.Drawing.Bitmap(stream);
