@@ -60,10 +60,13 @@ internal sealed partial class CompressedStreamReader {
 		}
 		var buffer = new byte[length];
 		
-		// Skips the two header bytes. A single Read call is made, so fewer than length bytes may
-		// be returned.
+		// Skips the two header bytes. Reads until the buffer is full or the data ends.
 		using (var stream = new CountingDeflateStream(new MemoryStream(data!, 2, data!.Length - 2), CompressionMode.Decompress)) {
-			length = stream.Read(buffer, 0, length);
+			int total = 0, n;
+			while (total < length && (n = stream.Read(buffer, total, length - total)) > 0) {
+				total += n;
+			}
+			length = total;
 		}
 		
 		return buffer;
