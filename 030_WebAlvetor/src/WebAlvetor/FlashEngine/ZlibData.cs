@@ -70,8 +70,11 @@ namespace WebAlvetor.FlashEngine
             // checksum is never verified.
             using (var deflateStream = new DeflateStream(new MemoryStream(_compressedData, 2, (_compressedData.Length - 2)), CompressionMode.Decompress))
             {
-                // A single Read call may return fewer bytes than requested.
-                length = deflateStream.Read(buffer, 0, length);
+                // Reads until the buffer is full or the data ends.
+                int total = 0, n;
+                while (total < length && (n = deflateStream.Read(buffer, total, length - total)) > 0)
+                    total += n;
+                length = total;
             }
             return buffer;
         }
