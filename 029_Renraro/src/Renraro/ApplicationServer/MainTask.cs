@@ -162,7 +162,18 @@ namespace Renraro.ApplicationServer
                                     "\r\n\r\n",
                                     "Stack Trace: " + ex.StackTrace);
 
-                                failedToHandleJobOperation(jobOperation, job, ex);
+                                try
+                                {
+                                    failedToHandleJobOperation(jobOperation, job, ex);
+                                }
+                                catch (Exception failEx)
+                                {
+                                    doLog(LogLevel.Error, LogMessageKind.Main_FailedToConsumePendingJobOperations,
+                                        "Failed to mark Job Operation with id " + jobOperation.Id.ToDisplay("(null)") + " as failed." +
+                                        "\r\n\r\nException message was: '" + failEx.Message + "'." +
+                                        "\r\n\r\n",
+                                        "Stack Trace: " + failEx.StackTrace);
+                                }
                             }
                         }
                     }
