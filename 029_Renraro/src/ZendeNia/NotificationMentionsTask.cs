@@ -70,13 +70,13 @@ namespace ZendeNia {
         }
 
         /// <summary>
-        /// StartNew with an async lambda returns a Task&lt;Task&gt;, so the stored task completes
-        /// at the first await inside doWork, not when the loop ends.
+        /// StartNew with an async lambda returns a Task&lt;Task&gt;; it is unwrapped so the stored
+        /// task completes when the loop ends.
         /// </summary>
         public void Start() {
             task = Task.Factory.StartNew(
                 async () => await doWork(),
-            token, TaskCreationOptions.LongRunning, TaskScheduler.Default);
+            token, TaskCreationOptions.LongRunning, TaskScheduler.Default).Unwrap();
         }
 
         public void Cancel() {
@@ -89,10 +89,6 @@ namespace ZendeNia {
 
    
 
-        /// <summary>
-        /// Because of the wrapped task, this returns once doWork reaches its first await, not after
-        /// the loop stops.
-        /// </summary>
         public void Wait() {
             task.Wait();
         }
