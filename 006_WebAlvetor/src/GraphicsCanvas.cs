@@ -1692,7 +1692,6 @@ internal sealed class GraphicsCanvas : IGraphicsContext<HandleHolder>, IDisposab
                         matrix.TransformPointDouble(bounds.X, bounds.Y + bounds.Height, out point.X, out point.Y);
                         sink.TryPop(ref context, point);
                     }
-                    sink.Rect(ref context, in bounds);
                 }
                 else
                 {
