@@ -683,9 +683,9 @@ internal static partial class ImageGlueHelpers2 {
         System.Drawing.Imaging.ColorPalette pal = bitmap.Palette;
         switch (fmt) {
           case System.Drawing.Imaging.PixelFormat.Format1bppIndexed:pal.Entries[0]=System.Drawing.Color.Black;pal.Entries[1]=System.Drawing.Color.White;break;
-          // The 4-bit palette is a gray ramp in steps of 16, from 0 to 240, so full white is never
-          // reached.
-          case System.Drawing.Imaging.PixelFormat.Format4bppIndexed:for (int k=0;k<16;k++) pal.Entries[k]=System.Drawing.Color.FromArgb(k*16,k*16,k*16);break;
+          // The 4-bit palette is a gray ramp in steps of 17, from 0 to 255, so the last entry is
+          // white.
+          case System.Drawing.Imaging.PixelFormat.Format4bppIndexed:for (int k=0;k<16;k++) pal.Entries[k]=System.Drawing.Color.FromArgb(k*17,k*17,k*17);break;
           case System.Drawing.Imaging.PixelFormat.Format8bppIndexed:for (int k=0;k<256;k++) pal.Entries[k]=System.Drawing.Color.FromArgb(k,k,k);break;
         }
         bitmap.Palette = pal;
