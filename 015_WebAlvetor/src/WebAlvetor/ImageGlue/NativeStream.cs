@@ -307,7 +307,7 @@ namespace WebAlvetor.ImageGlue
 			// Clamps count to the bytes left, so reading at or past the end returns 0.
 			if ((long)count > this.length - position)
 			{
-				count = (int)(this.length - position);
+				count = (int)Math.Max(this.length - position, 0L);
 			}
 			if (count <= 0)
 			{
@@ -335,7 +335,7 @@ namespace WebAlvetor.ImageGlue
 				throw new ObjectDisposedException(this.GetType().FullName);
 			}
 			long position = this.Position;
-			int num = ((long)buf.Length > this.length - position) ? ((int)(this.length - position)) : buf.Length;
+			int num = ((long)buf.Length > this.length - position) ? ((int)Math.Max(this.length - position, 0L)) : buf.Length;
 			if (num <= 0)
 			{
 				return 0;
