@@ -692,6 +692,7 @@ namespace WebAlvetor.ABCpdf11
 			}
 			this._iShdw.bcwv(index, value);
 			GC.KeepAlive(this);
+			this.OnChanged(true);
 		}
 
 		internal double GetRedLevel()
