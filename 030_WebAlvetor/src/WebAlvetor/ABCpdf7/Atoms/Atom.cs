@@ -129,7 +129,7 @@ namespace WebAlvetor.ABCpdf7.Atoms {
 			if (atom is ArrayAtom) {
 				// A negative index appends val instead of replacing an entry.
 				if (index < 0) {
-					((ArrayAtom)atom).Add(val);
+					index = ((ArrayAtom)atom).Add(val);
 				} else {
 					((ArrayAtom)atom)[index] = val;
 				}
