@@ -150,7 +150,7 @@ public static Atom SetItem(Atom atom, int index, Atom val) {
 	Atom cur = null;
 	if(atom is ArrayAtom) {
 		// A negative index appends val instead of replacing an existing entry.
-		if(index < 0) ((ArrayAtom)atom).Add(val);
+		if(index < 0) index = ((ArrayAtom)atom).Add(val);
 		else ((ArrayAtom)atom)[index] = val;
 		cur = ((ArrayAtom)atom)[index];
 	}
