@@ -528,6 +528,7 @@ namespace WebAlvetor.ABCpdf8.Internal.PdfA
             List<ItemDef> defList = _cache.DefList;
             defList.Clear();
             ItemDef actualDef = itemDef.GetActualDef(resolver, ((vobj0 == null) ? null : vobj0.Object), atom0, baseAtom, defList, ref objDefCached);
+            defList = new List<ItemDef>(defList);
 
             ConstraintResult contraintResult = ConstraintResult.OK;
 
