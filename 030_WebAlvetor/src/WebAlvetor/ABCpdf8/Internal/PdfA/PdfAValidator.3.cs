@@ -36,7 +36,8 @@ namespace WebAlvetor.ABCpdf8.Internal.PdfA
 						bool forceEncrypt = false;
 						{
 							ValidationObject catalog = ResolveObj(_doc.Root, null, ref forceEncrypt);
-							ValidateReported(catalog.Object);
+							if (catalog != null)
+								ValidateReported(catalog.Object);
 
 							if (IsPdfAPart1)
 							{
@@ -126,7 +127,7 @@ namespace WebAlvetor.ABCpdf8.Internal.PdfA
 								// This runs after the queue is drained, so metadata found while
 								// validating other objects is already in _metadataList. The
 								// catalog's entry is then marked as document level.
-								AddMetadata(catalog.Atom as DictAtom, true);
+								AddMetadata(catalog == null ? null : catalog.Atom as DictAtom, true);
 
 								if (_metadataList.Count > 0)
 								{
