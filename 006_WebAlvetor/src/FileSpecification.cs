@@ -163,7 +163,8 @@ internal sealed class FileSpecification : IndirectObject, IEquatable<FileSpecifi
 	[Category("Settings")]
 	public void SyncPlatforms()
 	{
-		// The first non-null value found in platform-list order wins for each of the three kinds.
+		// The first non-null value found in platform-list order wins for each of the three kinds
+		// (for the file list, the first non-empty one).
 		string url = null;
 		EmbeddedFile file = null;
 		Tuple<string, EmbeddedFile>[] files = null;
@@ -173,7 +174,7 @@ internal sealed class FileSpecification : IndirectObject, IEquatable<FileSpecifi
 				url = this.GetStringValue(platform);
 			if (file == null)
 				file = this.GetEmbeddedFile(platform);
-			if (files == null)
+			if (files == null || files.Length == 0)
 				files = this.GetEmbeddedFiles(platform);
 		}
 		// Every platform except the first two is cleared, and those two then receive the collected
