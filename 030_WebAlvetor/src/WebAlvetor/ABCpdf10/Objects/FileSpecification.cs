@@ -210,7 +210,7 @@ namespace WebAlvetor.ABCpdf10.Objects {
 		/// </summary>
 		[Category("Settings")]
 		internal void DuplicateFileKeys() {
-            // Find first non-null values.
+            // Find first non-null values (for the list, the first non-empty one).
             string fileSpec = null;
             cyz fileContent = null;
             Tuple<string, cyz>[] files = null;
@@ -220,7 +220,7 @@ namespace WebAlvetor.ABCpdf10.Objects {
             foreach (string key in encodings) {
                 if (fileSpec == null) fileSpec = GetValue(key);
                 if (fileContent == null) fileContent = fetchEmbeddedFile(key);
-                if (files == null) files = fetchEmbeddedFiles(key);
+                if (files == null || files.Length == 0) files = fetchEmbeddedFiles(key);
             }
             // Clear everything except the two standard keys.
             foreach ( string key in encodings ) {
