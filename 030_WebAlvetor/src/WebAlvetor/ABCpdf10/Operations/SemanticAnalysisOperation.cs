@@ -1175,22 +1175,23 @@ namespace WebAlvetor.ABCpdf10.Operations
             public List<OutlineNode> Children = new List<OutlineNode>();
 
             /// <summary>
-            /// A line in the same type as this node joins it. Otherwise the node goes under the
-            /// nearest ancestor of the same type. Failing that, it goes under the first ancestor
-            /// whose size is larger by more than the threshold. Failing that, it goes under this
-            /// node. An untyped parent is skipped in favour of its own parent.
+            /// A line in the same type as this node that directly follows it joins it. Otherwise
+            /// the node goes under the nearest ancestor of the same type. Failing that, it goes
+            /// under the first ancestor whose size is larger by more than the threshold. Failing
+            /// that, it goes under this node. An untyped parent is skipped in favour of its own
+            /// parent.
             /// </summary>
             public OutlineNode Add(string type, int index, double size, Dictionary<string, List<OutlineNode>> components)
             {
                 // The count only grows, so a node stands for Count lines in a row starting at
                 // Index. AssignLevels relies on this.
-                if (type == this.Type)
+                if (type == this.Type && index == this.Index + this.Count)
                 {
                     this.Count++;
                     return this;
                 }
 
-                OutlineNode vNode = this.Parent;
+                OutlineNode vNode = (type == this.Type) ? this : this.Parent;
                 while (vNode != null)
                 {
                     bool vFound = vNode.Type == type;
