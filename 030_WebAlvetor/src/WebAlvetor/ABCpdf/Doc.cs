@@ -603,10 +603,13 @@ namespace WebAlvetor.ABCpdf
 			{
 				// Needs a seekable stream with a known Length; any exception here is rethrown as a
 				// PDF exception.
-				data = new byte[stream.Length];
-				// A single Read call may return fewer bytes than requested, leaving the tail of
-				// the array as zeros.
-				stream.Read(data, 0, (int)stream.Length);
+				data = new byte[stream.Length - stream.Position];
+				// Reads repeatedly, since a single Read call may return fewer bytes than requested.
+				int n = 0, c;
+				while (n < data.Length && (c = stream.Read(data, n, data.Length - n)) > 0)
+					n += c;
+				if (n < data.Length)
+					Array.Resize(ref data, n);
 			}
 			catch (Exception ex) { throw PDFException.Transcode(ex); }
 			// data is null only if the allocation failed, and in that case the catch above has
