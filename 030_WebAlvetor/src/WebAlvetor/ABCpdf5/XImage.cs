@@ -95,9 +95,10 @@ internal class XImage: IDisposable {
 		byte[] buf=null;
 		try {
 			buf=new byte[stream.Length];
-			// The Read return value is ignored, so a stream that returns fewer bytes than its
-			// Length leaves trailing zeros in the buffer.
-			stream.Read(buf, 0, (int)stream.Length);
+			// Reads repeatedly, since a single Read call may return fewer bytes than requested.
+			int total=0, count;
+			while (total<buf.Length && (count=stream.Read(buf, total, buf.Length-total))>0)
+				total+=count;
 			}
 		catch (Exception e) {
 			// Allocation and I/O errors are rethrown as PDF exceptions, giving callers a single
