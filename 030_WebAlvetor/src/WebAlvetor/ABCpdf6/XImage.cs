@@ -66,7 +66,8 @@ namespace WebAlvetor.ABCpdf6
 			byte[] bytes = null; 
 			try { 
 				bytes = new byte[stream.Length];
-				stream.Read(bytes, 0, unchecked((int)stream.Length));
+				int total = 0, count;
+				while(total < bytes.Length && (count = stream.Read(bytes, total, bytes.Length - total)) > 0) total += count;
 			} 
 			catch(Exception e) { throw PDFException.Transcode(e); }
 			SetData(bytes);
