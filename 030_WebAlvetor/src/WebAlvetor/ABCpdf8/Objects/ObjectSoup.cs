@@ -261,6 +261,7 @@ namespace WebAlvetor.ABCpdf8.Objects
 		{
 			// Lookup is by the value's ID, then by equality, so a copy with the same ID may still
 			// match. A null value throws here.
+			if (value.ID < 0 || value.ID >= Count) { return false; }
 			IndirectObject obj = this[value.ID];
 			if (obj == null) { return false; }
 			return obj.Equals(value);
