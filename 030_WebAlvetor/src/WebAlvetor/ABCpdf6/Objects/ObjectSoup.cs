@@ -205,6 +205,8 @@ namespace WebAlvetor.ABCpdf6.Objects
 		{
 			// Objects are stored at their ID. Only that slot is checked, and Equals decides the
 			// result.
+			if(value.ID < 0 || value.ID >= Count)
+				return false;
 			IndirectObject comp = this[value.ID];
 			if(comp == null)
 				return false;
