@@ -25,10 +25,10 @@ namespace WebAlvetor.ABCpdf6.Objects
 		#region IEnumerator implementation
 
 		/// <summary>
-		/// Before the first MoveNext and after the end, mItem is null, so Current throws. A null
-		/// field stored in the list would also throw here.
+		/// Before the first MoveNext and after the end, Current throws. A null field stored in the
+		/// list is returned as null.
 		/// </summary>
-		object IEnumerator.Current { get { if (mItem == null) throw new System.InvalidOperationException(); return mItem; } }
+		object IEnumerator.Current { get { if (mIndex < 0 || mIndex >= mCount) throw new System.InvalidOperationException(); return mItem; } }
 		bool IEnumerator.MoveNext()
 		{
 			mIndex++;
