@@ -226,9 +226,7 @@ namespace WebAlvetor.ABCpdf5.Objects
 				if(index < 0 || index >= mEntries.Length)
 					throw new ArgumentOutOfRangeException("index");
 
-				// Routes through Insert, which adds a slot rather than overwriting the one at this
-				// index.
-				Insert(index, value);
+				mEntries[index] = value;
 			}
 		}
 
