@@ -93,9 +93,7 @@ namespace WebAlvetor.ABCpdf7.Objects
           throw new NotSupportedException();
         if ((index < 0) || (index >= mEntries.Length))
           throw new ArgumentOutOfRangeException("index");
-        // This inserts rather than replaces, so the list grows by one and the old entry moves up
-        // one place.
-        Insert(index, value);
+        mEntries[index] = value;
       }
     }
     /// <summary>
