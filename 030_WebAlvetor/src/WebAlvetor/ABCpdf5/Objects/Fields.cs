@@ -246,8 +246,6 @@ namespace WebAlvetor.ABCpdf5.Objects
                 object index = this.mNames[name];
                 if (index == null)
                     return null;
-                // Goes through the index getter so a stale index left in mNames after removals
-                // still hits the range check.
                 return this[(int)index];
 			}
 			set
@@ -346,6 +344,7 @@ namespace WebAlvetor.ABCpdf5.Objects
 			array[index] = value;
 			Array.Copy(this.mEntries, index, array, index + 1, this.mEntries.Length - index);
 			this.mEntries = array;
+			AdjustNames(index, 1);
 		}
 
 		/// <summary>
@@ -387,6 +386,19 @@ namespace WebAlvetor.ABCpdf5.Objects
 				Array.Copy(this.mEntries, 0, array, 0, index);
 			Array.Copy(this.mEntries, index + 1, array, index, this.mEntries.Length - index - 1);
 			this.mEntries = array;
+			AdjustNames(index, -1);
+		}
+
+		private void AdjustNames(int index, int delta)
+		{
+			foreach (object key in new ArrayList(this.mNames.Keys))
+			{
+				int i = (int)this.mNames[key];
+				if (delta < 0 && i == index)
+					this.mNames.Remove(key);
+				else if (i >= index)
+					this.mNames[key] = i + delta;
+			}
 		}
 
 		/// <summary>
