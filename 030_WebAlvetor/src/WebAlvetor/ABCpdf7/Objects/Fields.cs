@@ -20,8 +20,7 @@ namespace WebAlvetor.ABCpdf7.Objects
     /// </summary>
     internal Field[] mEntries;
     /// <summary>
-    /// Maps a field name to its index in the names array supplied at construction; it is not
-    /// rebuilt when entries are inserted or removed.
+    /// Maps a field name to its index in mEntries; inserts and removes keep the indices in step.
     /// </summary>
     internal Dictionary<string, int> mNames;
     internal bool mReadOnly = true;
@@ -188,6 +187,7 @@ namespace WebAlvetor.ABCpdf7.Objects
       fields[index] = value;
       Array.Copy(mEntries, index, fields, index + 1, mEntries.Length - index);
       mEntries = fields;
+      AdjustNames(index, 1);
     }
     /// <summary>
     /// Removes a Field.
@@ -225,6 +225,18 @@ namespace WebAlvetor.ABCpdf7.Objects
         Array.Copy(mEntries, 0, fields, 0, index);
       Array.Copy(mEntries, index + 1, fields, index, mEntries.Length - index - 1);
       mEntries = fields;
+      AdjustNames(index, -1);
+    }
+    private void AdjustNames(int index, int delta)
+    {
+      foreach (string key in new List<string>(mNames.Keys))
+      {
+        int i = mNames[key];
+        if (delta < 0 && i == index)
+          mNames.Remove(key);
+        else if (i >= index)
+          mNames[key] = i + delta;
+      }
     }
     /// <summary>
     /// Gets an enumerator for the Collection.
