@@ -145,7 +145,8 @@ namespace WebAlvetor.ABCpdf7.Objects
 			{
 				int[] thisPageRecolored;
 				page.Recolor(newSpace, convertAnnotations, true, out thisPageRecolored);
-				recoloredIDList.AddRange(thisPageRecolored);
+				if (thisPageRecolored != null)
+					recoloredIDList.AddRange(thisPageRecolored);
 			}
 			{
 				// Pages can share the same image, so the combined IDs are sorted and repeats
