@@ -883,6 +883,10 @@ namespace WebAlvetor.ABCpdf11 {
           if ( m_qx_extension == null ) throw PdfException.Create( "Processing MS data encodings either Xps, XpsAny, or Images requires the extension is set." );
           using ( TempFile file = TempFile.FromStream( m_qx_extension, stream ) ) {
             result = rho_readXpsAnyFile( file.GetPath() );
+            if ( result.Path == file.GetPath() ) {
+              result.Path = file.Release();
+              result.DeleteOnDispose = true;
+            }
           }
           break;
         case XDataType.MSOffice:
