@@ -1112,6 +1112,11 @@ throw PdfException.Create(StringTable.Get(-715229056));
 using(TempFile anyFile=TempFile.FromData(_FileExtensionField,b))
 {
 image=ReadXpsAnyInfo(anyFile.GetPath());
+if(image.FilePath==anyFile.GetPath())
+{
+image.FilePath=anyFile.DetachPath();
+image.DeleteFile=true;
+}
 }
 break;
 case ReadModuleType.MSOffice:
@@ -1221,6 +1226,11 @@ throw PdfException.Create(StringTable.Get(-715229056));
 using(TempFile anyFile=TempFile.FromStream(_FileExtensionField,b))
 {
 image=ReadXpsAnyInfo(anyFile.GetPath());
+if(image.FilePath==anyFile.GetPath())
+{
+image.FilePath=anyFile.DetachPath();
+image.DeleteFile=true;
+}
 }
 break;
 case ReadModuleType.MSOffice:
