@@ -746,7 +746,12 @@ internal bool GetSkipFlag()
 					throw IGException.Create(ManifestStrings.ResolveString(-42388195));
 				}
 				using(var dataSource = TempFile.FromBytes(fileExtension, bytes)) {
-					return ReadXpsAnyFile(dataSource.GetPath());
+					var element = ReadXpsAnyFile(dataSource.GetPath());
+					if(element.filePath == dataSource.GetPath()) {
+						element.filePath = dataSource.TakePath();
+						element.IsTempFile = true;
+					}
+					return element;
 				}
 			}
 		case ImportModuleKind.MSOffice: {
@@ -1033,7 +1038,12 @@ internal bool GetSkipFlag()
 					throw IGException.Create(ManifestStrings.ResolveString(-42388195));
 				}
 				using(var dataSource = TempFile.FromStream(fileExtension, stream)) {
-					return ReadXpsAnyFile(dataSource.GetPath());
+					var element = ReadXpsAnyFile(dataSource.GetPath());
+					if(element.filePath == dataSource.GetPath()) {
+						element.filePath = dataSource.TakePath();
+						element.IsTempFile = true;
+					}
+					return element;
 				}
 			}
 		case ImportModuleKind.MSOffice: {
