@@ -56,8 +56,9 @@ namespace WebAlvetor.ABCpdf8.Internal {
             foreach ( string key in _explorer.Visited.Keys )
                 AppendFile( key, _explorer.Visited[key] );
 
-            //add an extra mime boundary mark to complete the document
-            AppendBoundaryMarker();
+            //add the closing mime boundary mark to complete the document
+            AppendLine();
+            AppendLine( "--" + _mimeBoundaryTag + "--" );
         }
 
         private void AppendHeader() {
