@@ -1497,7 +1497,10 @@ namespace WebAlvetor.ABCpdf8.Internal
                 // A zero pDoc leaves doc null, and rect and transform are then built with a null
                 // document.
                 if (pDoc != IntPtr.Zero)
+                {
                     doc = new ReincarnatedDoc();
+                    doc.Reincarnate(new NDoc(pDoc));
+                }
                 // The as cast yields null when the factory returns a non-stream object. The check
                 // below reports that case rather than passing null on.
                 if (pStreamObj != IntPtr.Zero)
@@ -1508,10 +1511,6 @@ namespace WebAlvetor.ABCpdf8.Internal
                     rect = new XRect(new NRect(pRect), null, doc);
                 if (pTransform != IntPtr.Zero)
                     transform = new XTransform(new NTransform(pTransform), doc);
-                // Reincarnate runs after the object, rectangle and transform wrappers have been
-                // built against doc.
-                if (doc != null)
-                    doc.Reincarnate(new NDoc(pDoc));
                 // A pointer that was supplied but produced no wrapper is reported as an error
                 // rather than handed on as null. Disposal still runs in finally.
                 if ((streamObj == null && pStreamObj != IntPtr.Zero) || (dictObj == null && pDictObj != IntPtr.Zero))
