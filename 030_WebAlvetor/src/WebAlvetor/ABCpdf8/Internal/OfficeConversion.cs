@@ -360,7 +360,7 @@ internal sealed class OpenOfficeDocument : IDisposable {
 			typeName = Invoke(typeDetect, "queryTypeByDescriptor", BindingFlags.InvokeMethod, parameters);
 			return typeName as string;
 		} finally {
-			if (typeName != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(typeName);
+			if (typeName != null && System.Runtime.InteropServices.Marshal.IsComObject(typeName)) System.Runtime.InteropServices.Marshal.ReleaseComObject(typeName);
 			if (typeDetect != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(typeDetect);
 			if (urlProperty != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(urlProperty);
 			if (lockTaken) this.mMutex.ReleaseMutex();
