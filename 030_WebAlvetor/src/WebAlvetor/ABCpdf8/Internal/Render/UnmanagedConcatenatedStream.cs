@@ -395,7 +395,7 @@ namespace WebAlvetor.ABCpdf8.Internal.Render {
 				if (oFirst.TokenType == TokenType.Name && !_stream.ReadName(_streamStart, ref oFirst, out outV1)) return false;
 				if (outV0 == null || outV0.Length != numCount) outV0 = new double[numCount];
 				if (numCount <= 0) return true;
-				if (oFirst.TokenType != TokenType.Number) return false;
+				if (oLast.TokenType != TokenType.Number) return false;
 				for (i = 0; i < numCount - 1; i++)
 					if (!ReadDoubleAndGetNextOperand(_streamStart, ref oLast, out outV0[i], TokenType.Number, operandCount - 1 - i))
 						return false;
