@@ -317,8 +317,7 @@ namespace WebAlvetor.ABCpdf8.Objects
                 if (index < 0 || index >= mKids.Length)
                     throw new ArgumentOutOfRangeException("index");
 
-                // The setter inserts rather than replaces, so the old item moves to index+1 and
-                // Count grows by one.
+                RemoveAt(index);
                 Insert(index, value);
             }
         }
