@@ -388,7 +388,7 @@ namespace WebAlvetor.ABCpdf8.Objects
                 for (Int32 i = 0; i < iCnt; i++)
                 {
                     // Children are matched with Equals, not by reference.
-                    if (this[i].Equals(value))
+                    if (value.Equals(this[i]))
                         return i;
                 }
             }
@@ -408,7 +408,7 @@ namespace WebAlvetor.ABCpdf8.Objects
                 {
                     // This returns the first child whose title matches exactly, using
                     // case-sensitive ordinal comparison.
-                    if (this[i].Title == value)
+                    if (this[i] != null && this[i].Title == value)
                         return i;
                 }
             }
