@@ -248,8 +248,7 @@ namespace WebAlvetor.ABCpdf5.Objects
 			{
 				if (mKids == null) Refresh();
 				if (index < 0 || index >= mKids.Length) throw new ArgumentOutOfRangeException("index");
-				// The setter inserts at the index rather than replacing, so the entry that was
-				// there moves up one place and Count grows.
+				RemoveAt(index);
 				Insert(index, value);
 			}
 		}
