@@ -311,7 +311,7 @@ namespace WebAlvetor.ABCpdf5.Objects
 				{
 					// Compares with Equals, so matching follows the equality rules of the base
 					// object rather than reference identity.
-					if (this[i].Equals(value)) return i;
+					if (value.Equals(this[i])) return i;
 				}
 			}
 			return -1;
