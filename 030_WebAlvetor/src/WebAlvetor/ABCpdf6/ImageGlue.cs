@@ -367,9 +367,7 @@ namespace WebAlvetor.ABCpdf6.Objects {
 		[Category ("Settings"), Description ("Gets or sets the Bookmark at the specified index.")]
 		public Bookmark this[int index] {
 			get { if (mKids == null) { this.Refresh(); } if (index < 0 || index >= mKids.Length) throw new System.ArgumentOutOfRangeException("index"); return mKids[index];}
-			// Setting an index inserts the value there and shifts the existing item up one place,
-			// so Count grows by one instead of the item being replaced.
-			set { if (mKids == null) { this.Refresh(); } if (index < 0 || index >= mKids.Length) throw new System.ArgumentOutOfRangeException("index"); Insert(index, value); }
+			set { if (mKids == null) { this.Refresh(); } if (index < 0 || index >= mKids.Length) throw new System.ArgumentOutOfRangeException("index"); RemoveAt(index); Insert(index, value); }
 		}
 
 		[Category ("Settings"), Description ("Add a Bookmark to the end of the list.")]
