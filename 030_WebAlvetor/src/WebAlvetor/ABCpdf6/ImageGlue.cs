@@ -400,7 +400,7 @@ namespace WebAlvetor.ABCpdf6.Objects {
 			if (value != null) {
 				int count = this.Count;
 				for (int i = 0; i < count; i++) {
-					if (this [i].Equals (value)) { return i; }
+					if (value.Equals (this [i])) { return i; }
 				}
 			}
 			return -1;
