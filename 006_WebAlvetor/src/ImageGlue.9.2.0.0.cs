@@ -595,8 +595,7 @@ internal partial class Bookmark : IndirectObject, System.Collections.Generic.ILi
             if (index < 0 || index >= children.Length) {
                 throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42427026));
             }
-            // The setter inserts at the index and does not replace, so after a set the list is one
-            // longer and the old item moves to index + 1.
+            RemoveAt(index);
             Insert(index, value);
         }
     }
