@@ -641,7 +641,7 @@ internal partial class Bookmark : IndirectObject, System.Collections.Generic.ILi
         if (bookmark != null) {
             // Count loads the children if needed, and equality uses the IndirectObject comparison.
             for (int count = Count, i = 0; i < count; i++) {
-                if (this[i].Equals(bookmark)) {
+                if (bookmark.Equals(this[i])) {
                     return i;
                 }
             }
@@ -652,7 +652,7 @@ internal partial class Bookmark : IndirectObject, System.Collections.Generic.ILi
     public int IndexOfTitle(string title) {
         if (title != null) {
             for (int count = Count, i = 0; i < count; i++) {
-                if (this[i].Title == title)
+                if (this[i] != null && this[i].Title == title)
                     return i;
             }
         }
