@@ -493,7 +493,7 @@ namespace WebAlvetor.ABCpdf8
 						// SWF bytes are rerouted through the stream overload, which passes
 						// FileExtension on as a base URI.
 						using (MemoryStream stream = new MemoryStream(data, false)) {
-							Read(doc, stream);
+							Read(doc, stream, ReadModuleType.SwfVector);
 						}
 						break;
 					case ReadModuleType.MSOffice:
