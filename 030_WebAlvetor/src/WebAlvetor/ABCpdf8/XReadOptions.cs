@@ -1463,6 +1463,8 @@ namespace WebAlvetor.ABCpdf8
 					info.Image = new XImage();
 					if (path != null) {
 						info.Image.SetFile(path);
+					} else if (stream != null) {
+						info.Image.SetStream(stream);
 					} else {
 						info.Image.SetData(data);
 					}
