@@ -1454,7 +1454,8 @@ namespace WebAlvetor.ABCpdf8
 
 		/// <summary>
 		/// Decodes into info.Image only if it is still empty, so a decode done during sniffing is
-		/// reused. Decode failures are swallowed and reported by returning false.
+		/// reused. With no doc it only probes: decode failures are swallowed and reported by
+		/// returning false.
 		/// </summary>
 		private bool ImportBasicImage(Doc doc, string path, byte[] data, Stream stream, ref ReadModuleInfo info)
 		{
@@ -1476,6 +1477,7 @@ namespace WebAlvetor.ABCpdf8
 						info.Image.Dispose();
 						info.Image = null;
 					}
+					if (doc != null) throw;
 				}
 			}
 			if (doc != null) {
