@@ -564,7 +564,12 @@ namespace WebAlvetor.ABCpdf8
 					try {
 						available = (stream.Length - stream.Position);
 						data = new byte[available];
-						stream.Read(data, 0, checked((int)available));
+						int offset = 0;
+						while (offset < data.Length) {
+							int count = stream.Read(data, offset, checked((int)available) - offset);
+							if (count <= 0) break;
+							offset += count;
+						}
 					} catch (Exception e) {
 						throw PDFException.Transcode(e);
 					}
