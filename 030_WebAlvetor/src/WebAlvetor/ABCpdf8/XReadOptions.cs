@@ -741,9 +741,14 @@ namespace WebAlvetor.ABCpdf8
 						throw PDFException.Create("FileExtension was invalid for ReadModuleType.XpsAny.");
 					}
 					using (TempFile tf = TempFile.FromData(_fileExtension, data)) {
-						// Unlike Xps, this temp file is deleted on return. NewImageFromXpsAny
-						// prints to its own XPS temp file and keeps that instead.
-						return NewImageFromXpsAny(tf.Path);
+						// An .xps source is read in place, so the image takes over this temp file.
+						// Other sources are printed to an XPS temp file that the image already owns.
+						image = NewImageFromXpsAny(tf.Path);
+						if (image.mReadPath == tf.Path) {
+							image.mReadPath = tf.Detach();
+							image.mOwnPath = true;
+						}
+						return image;
 					}
 				case ReadModuleType.MSOffice:
 					EnsureGoodFileExtension(_fileExtension, "MSOffice");
@@ -821,7 +826,12 @@ namespace WebAlvetor.ABCpdf8
 						throw PDFException.Create("FileExtension was invalid for ReadModuleType.XpsAny.");
 					}
 					using (TempFile tf = TempFile.FromStream(_fileExtension, stream)) {
-						return NewImageFromXpsAny(tf.Path);
+						image = NewImageFromXpsAny(tf.Path);
+						if (image.mReadPath == tf.Path) {
+							image.mReadPath = tf.Detach();
+							image.mOwnPath = true;
+						}
+						return image;
 					}
 				case ReadModuleType.MSOffice:
 					EnsureGoodFileExtension(_fileExtension, "MSOffice");
