@@ -120,7 +120,7 @@ internal sealed class PageRewriter
         // output, since an empty string replaces it.
         if (result.Equals(StringTable.adwg(1990210814), StringComparison.OrdinalIgnoreCase))
         {
-            this.baseUri = new Uri(fullName);
+            this.baseUri = new Uri(this.baseUri, fullName);
             return string.Empty;
         }
 
