@@ -559,7 +559,7 @@ internal abstract partial class ScriptValue : ExpressionBase
             {
                 return base.PutProperty(context, name, owner, value);
             }
-            return PutProperty(context, index, name, owner, value);
+            return SetItem(context, index, name, owner, value);
         }
 
         /// <summary>
