@@ -381,7 +381,7 @@ namespace WebAlvetor.ImageGlue8
                         return false;
                     }
 
-                    byte[] data = GetData(HeaderSize, Math.Min(Length - HeaderSize, 64));
+                    byte[] data = _override ? _packet : GetData(HeaderSize, Math.Min(Length - HeaderSize, 64));
                     // The four-byte marks are tested before the two-byte ones. The sequence FF FE
                     // 00 00 also contains FF FE and would otherwise be taken as UTF-16.
                     if (Contains(data, new byte[] { 0x00, 0x00, 0xFE, 0xFF }))
@@ -416,14 +416,14 @@ namespace WebAlvetor.ImageGlue8
                     // With a packet written by the setter below, the bytes are UTF-8 with no
                     // byte-order mark, so UTF-8 is chosen.
                     string xmp = Encoding.GetString(data);
-                    int begin = xmp.IndexOf("<?");
-                    int end = xmp.LastIndexOf("?>");
-                    if (begin < 0 || end < 0)
+                    int begin = xmp.IndexOf("?>");
+                    int end = xmp.LastIndexOf("<?");
+                    if (begin < 0 || end < 0 || end < begin + 2)
                     {
                         throw new Exception("Invalid XMP container.");
                     }
-                    // This keeps what lies between the first "<?" and the last "?>". Given
-                    // "<?a?>B<?c?>", the result is "a?>B<?c".
+                    // This keeps what lies between the first "?>" and the last "<?". Given
+                    // "<?a?>B<?c?>", the result is "B".
                     return xmp.Substring(begin + 2, end - begin - 2);
                 }
                 set
@@ -466,7 +466,7 @@ namespace WebAlvetor.ImageGlue8
                     stream.WriteByte(0xFF);
                     stream.WriteByte(Marker);
                     JpegStreamReader writer = new JpegStreamReader(stream);
-                    byte[] xap = IsExif ? GetData(2, HeaderSize - 2) : Encoding.ASCII.GetBytes("http://ns.adobe.com/xap/1.0/");
+                    byte[] xap = IsExif ? GetData(2, HeaderSize - 2) : Encoding.ASCII.GetBytes("http://ns.adobe.com/xap/1.0/\0");
                     // The length field counts its own 2 bytes and must fit in an unsigned 16-bit
                     // value, so the payload can be at most 65533 bytes.
                     int l = 2 + xap.Length + _packet.Length;
@@ -525,7 +525,6 @@ namespace WebAlvetor.ImageGlue8
                         Flags0 = reader.ReadUInt16();
                         Flags1 = reader.ReadUInt16();
                         ColorTransform = reader.ReadByte();
-                        Version = reader.ReadUInt16();
                     }
                 }
                 Seek(0, SeekOrigin.End);
