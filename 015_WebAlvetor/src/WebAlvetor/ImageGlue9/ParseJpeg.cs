@@ -711,7 +711,9 @@ namespace WebAlvetor.ImageGlue9
                         return false;
                     }
 
-                    var start = this.GetData(HeaderSize, Math.Min(Length - HeaderSize, 64));
+                    var meta = this.Metadata;
+                    var start = new byte[Math.Min(meta.Length, 64)];
+                    Array.Copy(meta, start, start.Length);
                     if (Contains(start, new byte[] { 0, 0, 0xfe, 0xff })) return new UTF32Encoding(true, true);
                     if (Contains(start, new byte[] { 0xff, 0xfe, 0, 0 })) return Encoding.UTF32;
                     if (Contains(start, new byte[] { 0xfe, 0xff })) return Encoding.BigEndianUnicode;
@@ -757,7 +759,7 @@ namespace WebAlvetor.ImageGlue9
             /// <summary>
             /// Setting Metadata causes the segment to be rebuilt here from the Exif header of an
             /// Exif segment, or else the XMP identifier, and the packet. Length counts the 2-byte
-            /// length field but not a terminator after the XMP identifier.
+            /// length field and the terminator after the XMP identifier.
             /// </summary>
             internal override void Save(Stream stream)
             {
@@ -777,7 +779,7 @@ namespace WebAlvetor.ImageGlue9
                     var wr = new JpegStreamReader(stream);
 
                     // Construct the Xmp packet.
-                    var id = IsExif ? GetData(2, HeaderSize - 2) : Encoding.ASCII.GetBytes("http://ns.adobe.com/xap/1.0/");
+                    var id = IsExif ? GetData(2, HeaderSize - 2) : Encoding.ASCII.GetBytes("http://ns.adobe.com/xap/1.0/\0");
                     var len = 2 + id.Length + _packet.Length;
                     // The length field is 16 bits, so a segment cannot go past 0xffff bytes.
                     if (len > 0xffff) throw new Exception("Metadata is too big to store in a single segment");
