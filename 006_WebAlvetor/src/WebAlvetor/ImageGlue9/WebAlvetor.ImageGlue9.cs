@@ -584,7 +584,7 @@ namespace WebAlvetor.ImageGlue9 {
 						}
 						return false;
 					}
-					byte[] first = GetData(HeaderSize, Math.Min(Length - HeaderSize, 64));
+					byte[] first = _override ? _packet : GetData(HeaderSize, Math.Min(Length - HeaderSize, 64));
 					if (Contains(first, new byte[] { 0x00, 0x00, 0xFE, 0xFF })) { return new UTF32Encoding(bigEndian: true, byteOrderMark: true); }
 					if (Contains(first, new byte[] { 0xFF, 0xFE, 0x00, 0x00 })) { return Encoding.UTF32; }
 					if (Contains(first, new byte[] { 0xFE, 0xFF })) { return Encoding.BigEndianUnicode; }
