@@ -192,7 +192,7 @@ internal static partial class ScriptBridge
 						return target;
 					}
 					IEnumerable <sbyte> sbytes = value as IEnumerable <sbyte>;
-					if (sbytes != null) {
+					if (sbytes != null && value.GetType () != typeof (byte[])) {
 						int index = (map == null) ? -1 : map.uyb (sbytes);
 						if (index >= 0) {
 							KeyValuePair <object,IntPtr> entry = map [index];
@@ -230,7 +230,7 @@ internal static partial class ScriptBridge
 						return array;
 					}
 					IEnumerable <short> shorts = value as IEnumerable <short>;
-					if (shorts != null) {
+					if (shorts != null && value.GetType () != typeof (ushort[])) {
 						int index = (map == null) ? -1 : map.uyb (shorts);
 						if (index >= 0) {
 							KeyValuePair <object,IntPtr> entry = map [index];
@@ -264,7 +264,7 @@ internal static partial class ScriptBridge
 						return array;
 					}
 					IEnumerable <int> ints = value as IEnumerable <int>;
-					if (ints != null) {
+					if (ints != null && value.GetType () != typeof (uint[])) {
 						int index = (map == null) ? -1 : map.uyb (ints);
 						if (index >= 0) {
 							KeyValuePair <object,IntPtr> entry = map [index];
@@ -298,7 +298,7 @@ internal static partial class ScriptBridge
 						return array;
 					}
 					IEnumerable <long> longs = value as IEnumerable <long>;
-					if (longs != null) {
+					if (longs != null && value.GetType () != typeof (ulong[])) {
 						int index = (map == null) ? -1 : map.uyb (longs);
 						if (index >= 0) {
 							KeyValuePair <object,IntPtr> entry = map [index];
