@@ -310,7 +310,7 @@ internal static partial class Interop {
 						WriteProperty(handle, property.Key, property.Value, ref table); }
 					return handle; }
 				sbytes = value as IEnumerable<sbyte>;
-				if (sbytes != null) {
+				if (sbytes != null && value.GetType() != typeof(byte[])) {
 					index = table == null ? -1 : table.IndexOfKey(sbytes); if (index >= 0) { entry = table[index]; return entry.Value; }
 					// The second argument is the element kind code the engine uses for the typed
 					// array.
@@ -328,7 +328,7 @@ internal static partial class Interop {
 					WriteElements<byte>(ElementType.UInt8, handle, bytes, 128, Marshal.SizeOf(typeof(byte)), byteWriter, null);
 					EnsureTable(ref table); table.Append(value, handle); return handle; }
 				shorts = value as IEnumerable<short>;
-				if (shorts != null) {
+				if (shorts != null && value.GetType() != typeof(ushort[])) {
 					index = table == null ? -1 : table.IndexOfKey(shorts); if (index >= 0) { entry = table[index]; return entry.Value; }
 					handle = CreateArray(GetCount<short>(shorts), 3);
 					if (shortWriter == null) shortWriter = ActionCache.ShortWriter ?? (ActionCache.ShortWriter = NativeInterop.WriteInt16At);
@@ -342,7 +342,7 @@ internal static partial class Interop {
 					WriteElements<ushort>(ElementType.UInt16, handle, ushorts, 64, Marshal.SizeOf(typeof(ushort)), ushortWriter, null);
 					EnsureTable(ref table); table.Append(value, handle); return handle; }
 				ints = value as IEnumerable<int>;
-				if (ints != null) {
+				if (ints != null && value.GetType() != typeof(uint[])) {
 					index = table == null ? -1 : table.IndexOfKey(ints); if (index >= 0) { entry = table[index]; return entry.Value; }
 					handle = CreateArray(GetCount<int>(ints), 5);
 					if (intWriter == null) intWriter = ActionCache.IntWriter ?? (ActionCache.IntWriter = NativeInterop.WriteInt32At);
@@ -356,7 +356,7 @@ internal static partial class Interop {
 					WriteElements<uint>(ElementType.UInt32, handle, uints, 32, IntSize, uintWriter, null);
 					EnsureTable(ref table); table.Append(value, handle); return handle; }
 				longs = value as IEnumerable<long>;
-				if (longs != null) {
+				if (longs != null && value.GetType() != typeof(ulong[])) {
 					index = table == null ? -1 : table.IndexOfKey(longs); if (index >= 0) { entry = table[index]; return entry.Value; }
 					handle = CreateArray(GetCount<long>(longs), 8);
 					if (longWriter == null) longWriter = ActionCache.LongWriter ?? (ActionCache.LongWriter = NativeInterop.WriteInt64At);
