@@ -50,12 +50,14 @@ namespace WebAlvetor.ABCpdf11.Elements
 
 		public NameOrNumberTree(XDictionary dict)
 		{
-			if (typeof(TKey) == typeof(string) && dict.GetType() != typeof(NameTreeNode<>))
+			if (typeof(TKey) == typeof(string) && !(dict is NameTreeNode<TVal>))
 				throw new System.InvalidOperationException("NameTreeNode expected.");
-			if (typeof(TKey) == typeof(int) && dict.GetType() != typeof(NumberTreeNode<>))
+			if (typeof(TKey) == typeof(int) && !(dict is NumberTreeNode<TVal>))
 				throw new System.InvalidOperationException("NumberTreeNode expected.");
 
 			InternalDictionary = dict;
+			MaxNodeKids = 200;
+			MinNodeKids = 4;
 		}
 
 		// properties
@@ -565,8 +567,8 @@ namespace WebAlvetor.ABCpdf11.Elements
 
 		/// <summary>
 		/// Walks the recorded path from the leaf upward. Any node whose entry count (slots / 2) or
-		/// kid count has reached MaxNodeKids is split. The leaf is handled first, so splits below
-		/// can grow a parent before the parent is checked.
+		/// kid count has reached MaxNodeKids is split in place. The leaf is handled first, then
+		/// each node above it.
 		/// </summary>
 		protected void CollectStats(List<DictNode> dictX)
 		{
@@ -607,7 +609,7 @@ namespace WebAlvetor.ABCpdf11.Elements
 			if (kidsCount <= minimum)
 				return;
 
-			// if currentNode is the root, set up the next node down in the level
+			// with no parent given, set up the next node down in the level
 			bool createNode = false;
 			if (dictM == null)
 			{
@@ -622,7 +624,7 @@ namespace WebAlvetor.ABCpdf11.Elements
 				DictionaryLimits limits = null;
 				for (int i = 0; i < kidsCount; ++i)
 				{
-					XDictionary kkkDict = KidsGet(dictN, i);
+					XDictionary kkkDict = KidsGet(dictN, createNode ? i + index : i);
 					// A new group starts every `minimum` entries. Its limits are taken from the
 					// first member, and its upper limit is fixed at the group's last member or at
 					// the final entry.
@@ -1085,7 +1087,7 @@ namespace WebAlvetor.ABCpdf11.Elements
 			if (key == null)
 				throw new ArgumentNullException("key");
 
-			if (!(key is string))
+			if (key is string)
 				Remove((TKey)key);
 		}
 
