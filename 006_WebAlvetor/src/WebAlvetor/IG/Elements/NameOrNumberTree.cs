@@ -49,6 +49,8 @@ namespace WebAlvetor.IG.Elements {
             }
 
             SetRoot(Root);
+            SetMaxNodeSize(200);
+            SetMinNodeSize(4);
         }
 
         /// <summary>
