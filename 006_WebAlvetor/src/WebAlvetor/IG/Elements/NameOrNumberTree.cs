@@ -757,7 +757,7 @@ namespace WebAlvetor.IG.Elements {
                 DisplayElement child = null;
                 KeyRange childRange = null;
                 for (int I = 0; I < N; I++) {
-                    var childNode = GetChildAt(Node, I);
+                    var childNode = GetChildAt(Node, isRootNode ? I + Index : I);
                     // A new group starts every groupSize items and takes its lower bound from the
                     // first item. Its upper bound is written when the group's last item, or the
                     // overall last item, is reached.
