@@ -894,7 +894,7 @@ namespace WebAlvetor.ABCpdf7 {
 		[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto)]
 		[System.ComponentModel.Category("Settings")]
 		[System.ComponentModel.Description("Enumerates the elements of a HtmlParameterDictionary.")]
-		public struct Enumerator : IDictionaryEnumerator {
+		public struct Enumerator : IEnumerator<KeyValuePair<string, HtmlParameter>>, IDictionaryEnumerator {
 
 			private IEnumerator<KeyValuePair<string, HtmlParameter>> _enumerator;
 
