@@ -66,7 +66,7 @@ namespace WebAlvetor.ABCpdf8.Internal
 			{
 				// The base element is removed from the output. It changes resolution only for
 				// matches that come after it.
-				_baseURI = new System.Uri(attrValue);
+				_baseURI = new System.Uri(_baseURI, attrValue);
 				return "";
 			}
 
