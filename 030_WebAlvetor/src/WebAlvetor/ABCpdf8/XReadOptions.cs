@@ -1187,7 +1187,9 @@ namespace WebAlvetor.ABCpdf8
 		private XImage NewImageFromText(Stream inStream)
 		{
 			byte[] buffer = new byte[inStream.Length];
-			inStream.Read(buffer, 0, buffer.Length);
+			int total = 0, count;
+			while (total < buffer.Length && (count = inStream.Read(buffer, total, buffer.Length - total)) > 0)
+				total += count;
 			return NewImageFromText(buffer);
 		}
 
