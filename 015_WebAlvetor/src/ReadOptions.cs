@@ -1425,7 +1425,9 @@ internal sealed class ReadOptions : IDisposable, IEquatable<ReadOptions>
 		// Assumes a seekable stream and reads from the current position into a buffer sized to the
 		// full Length.
 		byte[] l = new byte[s.Length];
-		s.Read(l, 0, l.Length);
+		int total = 0, count;
+		while (total < l.Length && (count = s.Read(l, total, l.Length - total)) > 0)
+			total += count;
 		return _ReadText(l);
 	}
 
