@@ -729,8 +729,14 @@ internal sealed class ReadOptions : IDisposable, IEquatable<ReadOptions>
 					throw IGException.Create(StringTable.Get(1990436294));
 				if (_ExtOrPath == null)
 					throw IGException.Create(StringTable.Get(1990435891));
-				using (TempFile sp = TempFile.FromBytes(_ExtOrPath, data))
-					return _ReadAnyXps(sp.GetPath());
+				using (TempFile sp = TempFile.FromBytes(_ExtOrPath, data)) {
+					ConversionResult anyResult = _ReadAnyXps(sp.GetPath());
+					if (anyResult.FilePath == sp.GetPath()) {
+						anyResult.FilePath = sp.ReadPathAndClose();
+						anyResult.IsTempFile = true;
+					}
+					return anyResult;
+				}
 			case ReadModule.MSOffice:
 				FileUtilities.ValidateNotEmpty(_ExtOrPath, StringTable.Get(1990435884));
 				using (TempFile sp = TempFile.FromBytes(_ExtOrPath, data))
@@ -1000,8 +1006,14 @@ internal sealed class ReadOptions : IDisposable, IEquatable<ReadOptions>
 					throw IGException.Create(StringTable.Get(1990436294));
 				if (_ExtOrPath == null)
 					throw IGException.Create(StringTable.Get(1990435891));
-				using (TempFile sp2 = TempFile.FromStream(_ExtOrPath, f))
-					return _ReadAnyXps(sp2.GetPath());
+				using (TempFile sp2 = TempFile.FromStream(_ExtOrPath, f)) {
+					ConversionResult anyResult = _ReadAnyXps(sp2.GetPath());
+					if (anyResult.FilePath == sp2.GetPath()) {
+						anyResult.FilePath = sp2.ReadPathAndClose();
+						anyResult.IsTempFile = true;
+					}
+					return anyResult;
+				}
 			case ReadModule.MSOffice:
 				FileUtilities.ValidateNotEmpty(_ExtOrPath, StringTable.Get(1990435884));
 				using (TempFile sp2 = TempFile.FromStream(_ExtOrPath, f))
