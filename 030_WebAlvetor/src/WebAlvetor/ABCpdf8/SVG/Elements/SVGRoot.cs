@@ -165,10 +165,11 @@ namespace WebAlvetor.ABCpdf8.SVG.Elements {
 					// perform basic setup
 					if (!setBasics) {
 						setBasics = true;
+						// The clip and transform are restored after the last child, so they do
+						// not reach the siblings that follow this element.
+						content.SaveState();
 						// clip
 						content.Rect(0, 0, sp.BBox.Width, sp.BBox.Height);
-						// The clip and transform are never restored within this method. They last
-						// for the caller's saved graphics state.
 						content.Clip();
 						// scaling for fit
 						if (null != mViewBox) {
@@ -182,6 +183,7 @@ namespace WebAlvetor.ABCpdf8.SVG.Elements {
 					childElement.ToPDF(content, sp, attributes);
 				}
 			}
+			if (setBasics) content.RestoreState();
 
 			// restore old styles
 			if (old != null) UndoReparseStyle(old);
