@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using Pims.Dal.JobsHelper;
 using Renraro;
 using Renraro.Jobs;
 using Xunit;
@@ -65,6 +66,20 @@ namespace AppServer.Tests
             Assert.Equal(JobStatus.Succeed, done.Status);
             Assert.Equal("Did it in 2 attempt(s)!", done.Result.Outputs.Single().Message);
             Assert.Contains(host.WaitForLog(job.Id.Value, LogMessageKind.AS_Retry_Exception), e => e.LogMessageKind == LogMessageKind.AS_Retry_Exception);
+        }
+
+        [Fact]
+        public void ARetriedJobReportsOnlyTheOutputsOfItsSucceedingAttempt()
+        {
+            var job = new Job { Name = "retried", CreatedBy = "tester", Settings = new JobSettings { RetryAttemptsIfFailed = 1, RetryAfterXSeconds = 0 },
+                ActionList = { new JobAction_TestJob_ByteArray { SizeOfByteArray = 10 }, new JobAction_TestJob_FailsAfterXSec { FailsAfterXSeconds = 0, OnlyFailFirstYAttempts = 1 } } };
+            JobsDALClientHelper.CreateAndPersistJob(host.Jobs, job);
+            JobsDALClientHelper.CreateAndPersistJobOperation(host.JobOperations, JobOperationType.Job_Start, job.Id, "tester");
+
+            var done = host.WaitUntilDone(job.Id.Value);
+
+            Assert.Equal(JobStatus.Succeed, done.Status);
+            Assert.Equal(new[] { nameof(JobOutput_File), nameof(JobOutput_Message) }, done.Result.Outputs.Select(o => o.OutputType));
         }
 
         [Fact]

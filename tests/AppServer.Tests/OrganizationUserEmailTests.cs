@@ -58,6 +58,23 @@ namespace AppServer.Tests
             Assert.Equal("EN", recorded.DataLanguage);
         }
 
+        [Fact]
+        public void TheMailIsInTheLanguageOfTheUsersOrganization()
+        {
+            var connection = TestDatabase.Create("renraro_test_appserver_orglanguage").ConnectionString;
+            execute(connection, @"INSERT INTO Organizations (Id, Name) VALUES (5, 'Nordic Chairs');
+                INSERT INTO OrganizationLanguages (OrganizationId, Language) VALUES (5, 'DA');
+                INSERT INTO OrganizationUsers (Id, Name, Email, Status, OrganizationId, DataLanguage) VALUES (3, 'Olga', 'olga@example.com', 20, 5, 'EN');");
+            var worker = new WorkerTask_SendOrganizationUserEmail();
+            Worker.Set(worker, "_sesInfo", new TestSession(connection, Cache.Load(connection), new UserExtended { Id = "tester", Name = "Tester", DataLanguage = "EN" }));
+            Worker.Set(worker, "internalLog", (InternalDoLog)((level, kind, message, details) => { }));
+
+            var data = new object[] { new JobAction_SendOrganizationUserEmail { OrganizationUserId = 3, MailTemplateKind = MailTemplateKind.AcceptedMail }, null, null, null, null, null };
+            Worker.Call(worker, "getData", data);
+
+            Assert.Equal("DA", (string)data[4]);
+        }
+
         static void execute(string connectionString, string sql, params (string name, object value)[] parameters)
         {
             using var connection = new NpgsqlConnection(connectionString);
