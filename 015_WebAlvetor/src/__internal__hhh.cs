@@ -496,7 +496,7 @@ internal sealed class ImageAnnotation : ButtonEventController {
 		if (source.StartsWith("data:application/pdf;base64,", StringComparison.Ordinal)) {
 			int index = source.IndexOf(";base64,", StringComparison.Ordinal);
 			if (index != -1) {
-				index += 7;
+				index += 8;
 				byte[] array = global::System.Convert.FromBase64String(source.Substring(index));
 				result = new ConversionResult();
 				result.__n431e962aca91ade8a5db3538(array);
