@@ -105,13 +105,11 @@ sealed class DeferredTag:PatternBase {
 	/// native read fills it.
 	/// </summary>
 	internal override bool HasPatternFlag () {
-		if (resources != null) {
-			CheckColorSpace ();
-			// Checked again because CheckColorSpace may just have cleared the resources.
-			if (resources != null) return resources.Packed;
-		}
-		bool result_;
+		// Checked first, as in GetResources, so resources or a flag cached for an earlier colour
+		// space are dropped before either is used.
 		CheckColorSpace ();
+		if (resources != null) return resources.Packed;
+		bool result_;
 		bool? cached_ = patternFlag;
 		if (cached_.HasValue) {
 			result_ = cached_.GetValueOrDefault ();
