@@ -62,11 +62,7 @@ internal sealed partial class CompressedStreamReader {
 		
 		// Skips the two header bytes. Reads until the buffer is full or the data ends.
 		using (var stream = new CountingDeflateStream(new MemoryStream(data!, 2, data!.Length - 2), CompressionMode.Decompress)) {
-			int total = 0, n;
-			while (total < length && (n = stream.Read(buffer, total, length - total)) > 0) {
-				total += n;
-			}
-			length = total;
+			length = stream.ReadAtLeast(buffer, length, false);
 		}
 		
 		return buffer;
