@@ -1470,8 +1470,7 @@ internal bool GetSkipFlag()
 		// The whole remaining stream is read into one array sized from Length. Length must fit in
 		// an int.
 		var bte = new byte[(int)stream.Length];
-		int total = 0, count;
-		while (total < bte.Length && (count = stream.Read(bte, total, bte.Length - total)) > 0) total += count;
+		stream.ReadAtLeast(bte, bte.Length, false);
 		return ReadTextFile(bte);
 	}
 
