@@ -60,14 +60,10 @@ internal sealed class IntegralComparer<T0> : PrimitiveComparer<T0> where T0 : st
     /// </summary>
     public override int CompareValues(T0 x, T0 y)
     {
-        long num = x.ToInt64(CultureInfo.InvariantCulture);
-        long num2 = y.ToInt64(CultureInfo.InvariantCulture);
-        long diff = unchecked(num - num2);
-        if ((num < num2) != (diff < 0) || diff > int.MaxValue || diff < int.MinValue)
-        {
-            return num < num2 ? int.MinValue : int.MaxValue;
-        }
-        return (int)diff;
+        // The difference is taken in 128 bits, where it cannot overflow, and clamped to the int
+        // range, so a gap too wide for an int still gives the right sign.
+        Int128 diff = (Int128)x.ToInt64(CultureInfo.InvariantCulture) - y.ToInt64(CultureInfo.InvariantCulture);
+        return (int)Int128.Clamp(diff, int.MinValue, int.MaxValue);
     }
 
     public override T0 Offset(T0 value, int delta)
