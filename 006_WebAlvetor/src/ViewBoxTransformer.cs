@@ -16,14 +16,15 @@ internal sealed class ViewBoxTransformer {
 	}
 	public AffineMatrix3 ComputeTransform(XRect2 viewport,XRect2 viewBox) {
 		AffineMatrix3 result=null;
+		double scaleX=viewport.Width/viewBox.Width,scaleY=viewport.Height/viewBox.Height;
 		// The first mode stretches each axis on its own, so the aspect ratio can change. For
 		// example, a 200x100 viewport over a 100x100 box gives scales 2 and 1.
-		if (fitMode==ManifestStrings.ResolveString(-42044248)) result=new AffineMatrix3(viewport.Width/viewBox.Width,0,0,viewport.Height/viewBox.Height,-viewBox.Left*(viewport.Width/viewBox.Width),-viewBox.Bottom*(viewport.Height/viewBox.Height));
+		if (fitMode==ManifestStrings.ResolveString(-42044248)) result=new AffineMatrix3(scaleX,0,0,scaleY,-viewBox.Left*scaleX,-viewBox.Bottom*scaleY);
 		else {
 		// The other modes use one uniform scale, the smaller of the two, so the whole box fits.
 		// They differ only in how the leftover space is split. For example, with a 200x100
 		// viewport and a 100x100 box the scale is 1, and the centred x offset is (200-100)/2=50.
-		double scale=Math.Min(viewport.Width/viewBox.Width,viewport.Height/viewBox.Height);
+		double scale=Math.Min(scaleX,scaleY);
 		string mode=fitMode;
 		if (mode==ManifestStrings.ResolveString(-42218695)) result=new AffineMatrix3(scale,0,0,scale,-viewBox.Left*scale,-viewBox.Bottom*scale);
 		else if (mode==ManifestStrings.ResolveString(-42218744)) result=new AffineMatrix3(scale,0,0,scale,-viewBox.Left*scale+(-viewBox.Width*scale+viewport.Width)/2,-viewBox.Bottom*scale);
