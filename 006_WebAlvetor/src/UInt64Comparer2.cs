@@ -40,7 +40,7 @@ where T0: struct, IConvertible {
 	}
 
 	public override int CompareValues(T0 left, T0 right) {
-		return left.ToUInt64(System.Globalization.CultureInfo.InvariantCulture).CompareTo(right.ToUInt64(System.Globalization.CultureInfo.InvariantCulture));
+		return Compare(left, right);
 	}
 
 	public override T0 Offset(T0 value, int delta) {
