@@ -1437,9 +1437,7 @@ internal sealed class ReadOptions : IDisposable, IEquatable<ReadOptions>
 		// Assumes a seekable stream and reads from the current position into a buffer sized to the
 		// full Length.
 		byte[] l = new byte[s.Length];
-		int total = 0, count;
-		while (total < l.Length && (count = s.Read(l, total, l.Length - total)) > 0)
-			total += count;
+		s.ReadAtLeast(l, l.Length, false);
 		return _ReadText(l);
 	}
 
