@@ -33,10 +33,7 @@ internal sealed class ZlibDecoder
         try {
             // On entry length is the buffer size; on return it is the number of bytes
             // inflated into the buffer.
-            int total = 0, n;
-            while (total < length && (n = inflater.Read(output, total, length - total)) > 0)
-                total += n;
-            length = total;
+            length = inflater.ReadAtLeast(output, length, false);
         } finally {
             inflater.Dispose();
         }
