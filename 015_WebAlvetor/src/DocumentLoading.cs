@@ -113,11 +113,11 @@ internal static class DocumentLoading
       // Obtain an easily seekable stream if necessary.
 
       cacheStr1 = Stream as NativeStream;
-      if (cacheStr1 != null)
-        ptr = cacheStr1.Pointer();
       // A NativeStream is used directly; any other stream is copied, either into a small byte
       // array or into a native stream.
-      if (cacheStr1 == null)
+      if (cacheStr1 != null)
+        ptr = cacheStr1.Pointer();
+      else
       {
         // -1 means the remaining size is unknown because the stream cannot seek.
         long len = Stream.CanSeek ? (Stream.Length - Stream.Position) : -1;
