@@ -115,14 +115,6 @@ namespace WebAlvetor.ImageGlue8
                     //set the overall alpha of the image
                     raster.SetOpacity(alpha);
 
-                    //make sure we force a call to auto rasterize, since
-                    //modifying the parameters of an object does not alter
-                    //its generation
-                    bitmap.ToCanvas().InlineImage = true;
-                    // Generation is bumped after opacity is set; the removal branch below
-                    // bumps it as well after clearing the masks.
-                    bitmap.Generation++;
-
                 }
 
                 //remove the alpha if null was passed
@@ -136,10 +128,14 @@ namespace WebAlvetor.ImageGlue8
                     raster.AlphaData = null;
 
                     bitmap.GetFrame().CachedMask = null;
-                    bitmap.ToCanvas().InlineImage = true;
-                    bitmap.Generation++;
 
                 }
+
+                //make sure we force a call to auto rasterize, since
+                //modifying the parameters of an object does not alter
+                //its generation; this follows both setting and removing the alpha
+                bitmap.ToCanvas().InlineImage = true;
+                bitmap.Generation++;
 
             }
             finally {
