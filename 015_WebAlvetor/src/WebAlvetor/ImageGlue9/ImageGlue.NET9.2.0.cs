@@ -121,17 +121,15 @@ namespace WebAlvetor.ImageGlue9
                     // becomes 0.
                     double value = Math.Max(Math.Min(alphaValue.Value, 255.0), 0.0);
                     bitmapData.SetAlphaValue(value);
-                    bitmap.ToCanvas()._invalidated = true;
-                    bitmap.Generation++;
                 }
                 else
                 {
                     bitmapData.AlphaXImage = null;
                     bitmapData.SMaskXImage = null;
                     bitmapData.soft_mask_image = null;
-                    bitmap.ToCanvas()._invalidated = true;
-                    bitmap.Generation++;
                 }
+                bitmap.ToCanvas()._invalidated = true;
+                bitmap.Generation++;
             }
             finally
             {
