@@ -604,10 +604,9 @@ namespace WebAlvetor.ABCpdf
 				// Needs a seekable stream with a known Length; any exception here is rethrown as a
 				// PDF exception.
 				data = new byte[stream.Length - stream.Position];
-				// Reads repeatedly, since a single Read call may return fewer bytes than requested.
-				int n = 0, c;
-				while (n < data.Length && (c = stream.Read(data, n, data.Length - n)) > 0)
-					n += c;
+				// Reads until the buffer is full or the stream ends, since a single Read call may
+				// return fewer bytes than requested.
+				int n = stream.ReadAtLeast(data, data.Length, false);
 				if (n < data.Length)
 					Array.Resize(ref data, n);
 			}

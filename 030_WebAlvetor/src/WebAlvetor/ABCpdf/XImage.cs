@@ -58,7 +58,7 @@ namespace WebAlvetor.ABCpdf {
 			byte[] data = null;
 			// Failures while sizing or reading the stream are rethrown as the library's own
 			// exception type.
-			try { data = new byte[stream.Length]; int total = 0, count; while (total < data.Length && (count = stream.Read(data, total, data.Length - total)) > 0) total += count; }
+			try { data = new byte[stream.Length]; stream.ReadAtLeast(data, data.Length, false); }
 			catch (System.Exception ex) { throw WebAlvetor.ABCpdf8.Internal.PDFException.Transcode(ex); }
 			SetData(data);
 		}

@@ -1647,11 +1647,7 @@ private XImage ReadTextInfo(Stream b)
 // The stream is read from its current position for Length bytes, so it is expected to be at its
 // start.
 byte[] buffer=new byte[b.Length];
-int total=0,count;
-while(total<buffer.Length&&(count=b.Read(buffer,total,buffer.Length-total))>0)
-{
-total+=count;
-}
+b.ReadAtLeast(buffer,buffer.Length,false);
 return ReadTextInfo(buffer);
 }
 

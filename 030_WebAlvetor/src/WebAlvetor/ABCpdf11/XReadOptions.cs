@@ -1205,8 +1205,7 @@ namespace WebAlvetor.ABCpdf11 {
     private AbcDoc rho_importTextStream( Stream stream ) {
       // The buffer is sized by the stream length, so the stream must be seekable.
       byte[] data = new byte[stream.Length];
-      int total = 0, count;
-      while ( total < data.Length && ( count = stream.Read( data, total, data.Length - total ) ) > 0 ) total += count;
+      stream.ReadAtLeast( data, data.Length, false );
       return rho_importTextData( data );
     }
 

@@ -617,14 +617,7 @@ namespace WebAlvetor.ABCpdf3
 			try
 			{
 				data = new byte[stream.Length - stream.Position];
-				int n = 0;
-				while (n < data.Length)
-				{
-					int c = stream.Read(data, n, data.Length - n);
-					if (c <= 0)
-						break;
-					n += c;
-				}
+				int n = stream.ReadAtLeast(data, data.Length, false);
 				if (n < data.Length)
 					Array.Resize(ref data, n);
 			}

@@ -98,11 +98,9 @@ namespace WebAlvetor.ABCpdf3
 			try
 			{
 				data = new byte[stream.Length];
-				// Reads repeatedly, since a single Read call may return fewer bytes than requested.
-				int total = 0;
-				int count;
-				while (total < data.Length && (count = stream.Read(data, total, data.Length - total)) > 0)
-					total += count;
+				// Reads until the buffer is full or the stream ends, since a single Read call may
+				// return fewer bytes than requested.
+				stream.ReadAtLeast(data, data.Length, false);
 			}
 			catch (Exception e)
 			{

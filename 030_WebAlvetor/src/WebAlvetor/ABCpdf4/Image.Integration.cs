@@ -166,9 +166,7 @@ namespace WebAlvetor.ABCpdf4
 				// The whole stream is buffered in memory. The length is cast to int, so the stream
 				// must fit in a single array.
 				data = new Byte[stream.Length];
-				int total = 0, count;
-				while (total < data.Length && (count = stream.Read(data, total, data.Length - total)) > 0)
-					total += count;
+				stream.ReadAtLeast(data, data.Length, false);
 			}
 			catch (Exception e)
 			{

@@ -95,10 +95,9 @@ internal class XImage: IDisposable {
 		byte[] buf=null;
 		try {
 			buf=new byte[stream.Length];
-			// Reads repeatedly, since a single Read call may return fewer bytes than requested.
-			int total=0, count;
-			while (total<buf.Length && (count=stream.Read(buf, total, buf.Length-total))>0)
-				total+=count;
+			// Reads until the buffer is full or the stream ends, since a single Read call may
+			// return fewer bytes than requested.
+			stream.ReadAtLeast(buf, buf.Length, false);
 			}
 		catch (Exception e) {
 			// Allocation and I/O errors are rethrown as PDF exceptions, giving callers a single

@@ -66,8 +66,7 @@ namespace WebAlvetor.ABCpdf6
 			byte[] bytes = null; 
 			try { 
 				bytes = new byte[stream.Length];
-				int total = 0, count;
-				while(total < bytes.Length && (count = stream.Read(bytes, total, bytes.Length - total)) > 0) total += count;
+				stream.ReadAtLeast(bytes, bytes.Length, false);
 			} 
 			catch(Exception e) { throw PDFException.Transcode(e); }
 			SetData(bytes);

@@ -172,13 +172,7 @@ namespace WebAlvetor.ABCpdf7 {
 			try {
 				// Any failure while allocating or reading is rethrown as a PDFException.
 				data = new byte[stream.Length];
-				int total = 0;
-				while (total < data.Length) {
-					int n = stream.Read(data, total, data.Length - total);
-					if (n <= 0)
-						break;
-					total += n;
-				}
+				stream.ReadAtLeast(data, data.Length, false);
 			} catch (Exception e) {
 				PDFException pdfex = WebAlvetor.ABCpdf8.Internal.PDFException.Transcode(e);
 				throw pdfex;

@@ -383,13 +383,7 @@ namespace WebAlvetor.ABCpdf7
 					{
 						long size = stream.Length - stream.Position;
 						data = new byte[size];
-						int offset = 0;
-						while (offset < data.Length)
-						{
-							int count = stream.Read(data, offset, checked((int)size) - offset);
-							if (count <= 0) break;
-							offset += count;
-						}
+						stream.ReadAtLeast(data, data.Length, false);
 					}
 					catch (Exception e)
 					{

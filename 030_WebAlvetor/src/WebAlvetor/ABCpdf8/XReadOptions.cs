@@ -564,12 +564,7 @@ namespace WebAlvetor.ABCpdf8
 					try {
 						available = (stream.Length - stream.Position);
 						data = new byte[available];
-						int offset = 0;
-						while (offset < data.Length) {
-							int count = stream.Read(data, offset, checked((int)available) - offset);
-							if (count <= 0) break;
-							offset += count;
-						}
+						stream.ReadAtLeast(data, data.Length, false);
 					} catch (Exception e) {
 						throw PDFException.Transcode(e);
 					}
@@ -1187,9 +1182,7 @@ namespace WebAlvetor.ABCpdf8
 		private XImage NewImageFromText(Stream inStream)
 		{
 			byte[] buffer = new byte[inStream.Length];
-			int total = 0, count;
-			while (total < buffer.Length && (count = inStream.Read(buffer, total, buffer.Length - total)) > 0)
-				total += count;
+			inStream.ReadAtLeast(buffer, buffer.Length, false);
 			return NewImageFromText(buffer);
 		}
 

@@ -71,10 +71,7 @@ namespace WebAlvetor.FlashEngine
             using (var deflateStream = new DeflateStream(new MemoryStream(_compressedData, 2, (_compressedData.Length - 2)), CompressionMode.Decompress))
             {
                 // Reads until the buffer is full or the data ends.
-                int total = 0, n;
-                while (total < length && (n = deflateStream.Read(buffer, total, length - total)) > 0)
-                    total += n;
-                length = total;
+                length = deflateStream.ReadAtLeast(buffer, length, false);
             }
             return buffer;
         }
