@@ -122,8 +122,7 @@ namespace WebAlvetor.ABCpdf8.Atoms
 			{
 				if (index < 0)
 				{
-					((ArrayAtom)atom).Add(val);
-					index = ((ArrayAtom)atom).Count - 1;
+					index = ((ArrayAtom)atom).Add(val);
 				}
 				else
 				{
