@@ -195,15 +195,20 @@ namespace WebAlvetor.ImageGlue7
 					mDoc.Dispose();
 					mDoc = null;
 				}
-				if (mImg != null)
-				{
-					if (mImgIsDisposable) mImg.Dispose();
-					mImg = null;
-				}
+				ReleaseImage();
 				Log();
 			}
 			// Keeps the canvas reachable until disposal has finished.
 			GC.KeepAlive(this);
+		}
+
+		private void ReleaseImage()
+		{
+			if (mImg != null)
+			{
+				if (mImgIsDisposable) mImg.Dispose();
+				mImg = null;
+			}
 		}
 		#endregion
 
@@ -376,11 +381,7 @@ namespace WebAlvetor.ImageGlue7
 				// Export settings are replaced with new defaults. The document is reset in place,
 				// with size 0 and both size locks open.
 				mExport = new XExport();
-				if (mImg != null)
-				{
-					if (mImgIsDisposable) mImg.Dispose();
-					mImg = null;
-				}
+				ReleaseImage();
 				if (mDoc == null) mDoc = new PdfDocument();
 				ClearDoc();
 
