@@ -20,11 +20,13 @@ namespace Renraro.ApplicationServer {
             var nextLogTime = startTime.AddSeconds(jobActionTyped.LogEveryXSeconds!.Value);
             int secondCounter = 0;
 
+            // An action that can be cancelled checks and waits on the job's token; any other
+            // waits on no token, so neither the check nor the delay below ends it.
+            var loopToken = (jobActionTyped.CancellationHandling == null || jobActionTyped.CancellationHandling == CancellationHandling.CanBeCanceled) ? token : CancellationToken.None;
+
             while (DateTime.UtcNow <= endTime) {
 
-                if (jobActionTyped.CancellationHandling == null || jobActionTyped.CancellationHandling == CancellationHandling.CanBeCanceled) {
-                    token.ThrowIfCancellationRequested();
-                }
+                loopToken.ThrowIfCancellationRequested();
 
                 // Close your eyes now!!!! we are exposing a nullable struct (Nullable<byte>) to trick scheduler into using it.
                 internalWorkerProgress(job, 
@@ -33,7 +35,7 @@ namespace Renraro.ApplicationServer {
 
                 WorkerTaskHelper.DoLogIfNeeded(jobActionTyped.LogEveryXSeconds.Value, internalLog, ref nextLogTime, ref secondCounter);
 
-                await Task.Delay(100, (jobActionTyped.CancellationHandling == null || jobActionTyped.CancellationHandling == CancellationHandling.CanBeCanceled) ? token : CancellationToken.None);
+                await Task.Delay(100, loopToken);
             }
 
             // Finish with a log to make up for cancellation
