@@ -1030,13 +1030,12 @@ internal sealed class PdfContentWriter
         // before it is skipped, which drops duplicate and out-of-order offsets.
         for (int i = 1; i < stops.Count - 1; i++)
         {
-            if (i <= 1 && stops[1].xtq() > stops[0].xtq())
+            if (stops[i].xtq() > stops[i - 1].xtq())
             {
-                text.Append(stops[i].xtq().ToString(NumberFormats.gqr(), FormatProvider()));
-            }
-            else if (stops[i].xtq() > stops[i - 1].xtq())
-            {
-                text.Append(' ');
+                if (i > 1)
+                {
+                    text.Append(' ');
+                }
                 text.Append(stops[i].xtq().ToString(NumberFormats.gqr(), FormatProvider()));
             }
         }
@@ -1046,14 +1045,17 @@ internal sealed class PdfContentWriter
         bool firstEncode = true;
         for (int i = 0; i < stops.Count - 1; i++)
         {
-            if (stops[i].xtq() < stops[i + 1].xtq() && firstEncode)
+            if (stops[i].xtq() < stops[i + 1].xtq())
             {
-                text.Append(StringTable.akyj(-1243839382));
-                firstEncode = false;
-            }
-            else if (stops[i].xtq() < stops[i + 1].xtq())
-            {
-                text.Append(StringTable.akyj(-1243839388));
+                if (firstEncode)
+                {
+                    text.Append(StringTable.akyj(-1243839382));
+                    firstEncode = false;
+                }
+                else
+                {
+                    text.Append(StringTable.akyj(-1243839388));
+                }
             }
         }
         text.Append(StringTable.akyj(-1243839457));
