@@ -79,7 +79,7 @@ namespace WebAlvetor.ABCpdf8.Internal.Exporters {
 			// transform bitmap if necessary to draw as intended
 			double[] e = mMatrix.Elements;
 			MatrixTransform t = new MatrixTransform(e[0], e[1], e[2], e[3], e[4], e[5]);
-			Rect bounds = t.TransformBounds(new Rect(0, 0, mBitmap.Width, mBitmap.Height));
+			Rect bounds = t.TransformBounds(new Rect(0, 0, mBitmap.PixelWidth, mBitmap.PixelHeight));
 			// apply clipping
 			PathGeometry pageClip = null;
 			// The clip is dropped when it fully contains the image bounds, or when the containment
