@@ -102,8 +102,10 @@ namespace WebAlvetor.ABCpdf8.Internal.Exporters.Office
         {
             mTransform = new XTransform(resScaleX, 0, 0, resScaleY, 0, 0);
             //  normalise the page box size and step up resolution
-            if (pdfBox.Width != mBox.Width || pdfBox.Height != mBox.Height)
-                mTransform.Magnify(mBox.Width / pdfBox.Width, mBox.Height / pdfBox.Height, 0, 0);
+            double pdfWidth = mLandscape ? pdfBox.Height : pdfBox.Width;
+            double pdfHeight = mLandscape ? pdfBox.Width : pdfBox.Height;
+            if (pdfWidth != mBox.Width || pdfHeight != mBox.Height)
+                mTransform.Magnify(mBox.Width / pdfWidth, mBox.Height / pdfHeight, 0, 0);
 
             // Keeps the resolution and fit scaling without the page matrix, for callers that place
             // content outside the page's own coordinates.
