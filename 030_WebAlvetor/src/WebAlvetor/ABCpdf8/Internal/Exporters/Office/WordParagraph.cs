@@ -810,7 +810,7 @@ namespace WebAlvetor.ABCpdf8.Internal.Exporters.Office
                                     sb.Append(' ');
                                 }
 
-                                AddTextRun(factory, mPar, runFormats[checkSpaceIndex >= 0 ? checkSpaceIndex : charCount], sb.ToString(), extraPitch, 0, false);
+                                AddTextRun(factory, mPar, runFormats[checkSpaceIndex >= 0 && runFormats[checkSpaceIndex] != null ? checkSpaceIndex : charCount], sb.ToString(), extraPitch, 0, false);
                             }
                         }
                     }
