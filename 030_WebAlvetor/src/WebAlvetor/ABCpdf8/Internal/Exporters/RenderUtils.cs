@@ -187,6 +187,7 @@ namespace WebAlvetor.ABCpdf8.Internal.Exporters
                 // geometry.
                 String path = CreateXPSPath(inRegion, null, new PointCallback(NewPoint));
                 mGeometry = new PathGeometry();
+                mGeometry.FillRule = inRegion.EvenOdd ? FillRule.EvenOdd : FillRule.Nonzero;
                 mGeometry.AddGeometry(System.Windows.Media.Geometry.Parse(path));
             }
 
@@ -194,6 +195,7 @@ namespace WebAlvetor.ABCpdf8.Internal.Exporters
             {
                 String path = CreateXPSPath(inRegion, inMatrix, new PointCallback(NewPoint));
                 mGeometry = new PathGeometry();
+                mGeometry.FillRule = inRegion.EvenOdd ? FillRule.EvenOdd : FillRule.Nonzero;
                 mGeometry.AddGeometry(System.Windows.Media.Geometry.Parse(path));
             }
 
@@ -201,6 +203,7 @@ namespace WebAlvetor.ABCpdf8.Internal.Exporters
             {
                 String path = CreateXPSPath(inRegion, inMatrix, inCallback);
                 mGeometry = new PathGeometry();
+                mGeometry.FillRule = inRegion.EvenOdd ? FillRule.EvenOdd : FillRule.Nonzero;
                 mGeometry.AddGeometry(System.Windows.Media.Geometry.Parse(path));
             }
 
