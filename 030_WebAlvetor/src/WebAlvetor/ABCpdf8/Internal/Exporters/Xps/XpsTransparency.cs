@@ -208,11 +208,22 @@ namespace WebAlvetor.ABCpdf8.Internal.Exporters.Xps {
 				// WPF rendering needs an STA thread. From any other apartment the work runs on a
 				// new STA thread, and the caller blocks until it is done.
 				if (Thread.CurrentThread.GetApartmentState() != System.Threading.ApartmentState.STA) {
-					Thread thread = new Thread(CreateLuminositySoftMaskImpl);
+					Exception error = null;
+					Thread thread = new Thread(delegate() {
+						try {
+							CreateLuminositySoftMaskImpl();
+						}
+						catch (Exception e) {
+							error = e;
+						}
+					});
 					thread.SetApartmentState(ApartmentState.STA);
 
 					thread.Start();
 					thread.Join();
+					if (error != null) {
+						throw error;
+					}
 				}
 				else {
 					CreateLuminositySoftMaskImpl();
