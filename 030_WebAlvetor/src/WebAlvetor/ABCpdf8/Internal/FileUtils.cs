@@ -94,11 +94,14 @@ namespace WebAlvetor.ABCpdf8.Internal {
 				if (inLen >= 32768) {
 					buffer = new byte[32768];
 					do {
-						// Read may return fewer bytes than asked, but the full block is written
-						// anyway.
-						inSrc.Read(buffer, 0, 32768);
-						inDst.Write(buffer, 0, 32768);
-						inLen -= 32768;
+						// Read may return fewer bytes than asked, so only the bytes read are
+						// written.
+						int got = inSrc.Read(buffer, 0, 32768);
+						if (got <= 0) {
+							return;
+						}
+						inDst.Write(buffer, 0, got);
+						inLen -= got;
 					} while (inLen >= 32768);
 				}
 				if (inLen > 0) {
@@ -106,8 +109,11 @@ namespace WebAlvetor.ABCpdf8.Internal {
 					if (buffer == null) {
 						buffer = new byte[available];
 					}
-					inSrc.Read(buffer, 0, available);
-					inDst.Write(buffer, 0, available);
+					int got;
+					while (available > 0 && (got = inSrc.Read(buffer, 0, available)) > 0) {
+						inDst.Write(buffer, 0, got);
+						available -= got;
+					}
 				}
 			}
 		}
