@@ -23,7 +23,7 @@ namespace WebAlvetor.ABCpdf8.Internal
         public const string ICCBasedCS = "[/ICCBased null]";
 
         // 3 channels
-        public const string LabCS = "[/Lab <</WhitePoint [0.9505 1.0000 1.0890] /Range [-128 127 -128 127]]>>]";
+        public const string LabCS = "[/Lab <</WhitePoint [0.9505 1.0000 1.0890] /Range [-128 127 -128 127]>>]";
 
         // 1 channel
         public const string IndexedCS = "[/Indexed /DeviceRGB 15 <000000 800000 008000 808000 000080 800080 008080 C0C0C0 808080 FF0000 00FF00 FFFF00 0000FF FF00FF 00FFFF FFFFFF>]";
