@@ -266,6 +266,7 @@ namespace WebAlvetor.ABCpdf8.Internal.MSHtml
 						url,
 						downloadStream,
 						new IBinaryFilter[] { new ChangeXUACompatibleFilter("8") });
+					downloadStream.Close();
 
 					// Open the resulting file
 					return AddUrlImpl(doc, new Uri(downloadFile.Path).AbsoluteUri, paged, width, disableCache, out err);
