@@ -218,6 +218,8 @@ namespace WebAlvetor.ABCpdf8.Internal.MSOfficeDetails
                 // appeared, and both are reported as a timeout.
                 if (!booted)
                 {
+                    SilentlyKill(myapp);
+                    SilentlyDelete(tf);
                     string msg = string.Format(CultureInfo.InvariantCulture, "Failed to start MSOffice application within timeout ({0} milliseconds).", timeoutMillisecs);
                     throw new TimeoutException(msg);
                 }
