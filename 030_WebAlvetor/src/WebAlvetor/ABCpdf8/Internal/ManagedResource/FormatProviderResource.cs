@@ -107,9 +107,9 @@ namespace WebAlvetor.ABCpdf8.Internal.ManagedResource
                 case MarshalType.SByte:
                     {
                         sbyte formattable = (sbyte)Marshal.ReadByte(paramList, offset);
-                        // typeList always has at least three entries after validation, so this
-                        // branch never runs, and a format pointer is always read.
-                        if (typeList.Length <= 2)
+                        // With only three entries in typeList no format string was passed, so
+                        // the provider's default format is used.
+                        if (typeList.Length <= 3)
                         {
                             formattedValue = formattable.ToString(m_provider);
                         }
@@ -125,7 +125,7 @@ namespace WebAlvetor.ABCpdf8.Internal.ManagedResource
                 case MarshalType.Byte:
                     {
                         byte formattable = Marshal.ReadByte(paramList, offset);
-                        if (typeList.Length <= 2)
+                        if (typeList.Length <= 3)
                         {
                             formattedValue = formattable.ToString(m_provider);
                         }
@@ -139,7 +139,7 @@ namespace WebAlvetor.ABCpdf8.Internal.ManagedResource
                 case MarshalType.Int16:
                     {
                         short formattable = Marshal.ReadInt16(paramList, offset);
-                        if (typeList.Length <= 2)
+                        if (typeList.Length <= 3)
                         {
                             formattedValue = formattable.ToString(m_provider);
                         }
@@ -153,7 +153,7 @@ namespace WebAlvetor.ABCpdf8.Internal.ManagedResource
                 case MarshalType.UInt16:
                     {
                         ushort formattable = unchecked((ushort)Marshal.ReadInt16(paramList, offset));
-                        if (typeList.Length <= 2)
+                        if (typeList.Length <= 3)
                         {
                             formattedValue = formattable.ToString(m_provider);
                         }
@@ -167,7 +167,7 @@ namespace WebAlvetor.ABCpdf8.Internal.ManagedResource
                 case MarshalType.Int32:
                     {
                         int formattable = Marshal.ReadInt32(paramList, offset);
-                        if (typeList.Length <= 2)
+                        if (typeList.Length <= 3)
                         {
                             formattedValue = formattable.ToString(m_provider);
                         }
@@ -181,7 +181,7 @@ namespace WebAlvetor.ABCpdf8.Internal.ManagedResource
                 case MarshalType.UInt32:
                     {
                         uint formattable = unchecked((uint)Marshal.ReadInt32(paramList, offset));
-                        if (typeList.Length <= 2)
+                        if (typeList.Length <= 3)
                         {
                             formattedValue = formattable.ToString(m_provider);
                         }
@@ -195,7 +195,7 @@ namespace WebAlvetor.ABCpdf8.Internal.ManagedResource
                 case MarshalType.Int64:
                     {
                         long formattable = Marshal.ReadInt64(paramList, offset);
-                        if (typeList.Length <= 2)
+                        if (typeList.Length <= 3)
                         {
                             formattedValue = formattable.ToString(m_provider);
                         }
@@ -209,7 +209,7 @@ namespace WebAlvetor.ABCpdf8.Internal.ManagedResource
                 case MarshalType.UInt64:
                     {
                         ulong formattable = unchecked((ulong)Marshal.ReadInt64(paramList, offset));
-                        if (typeList.Length <= 2)
+                        if (typeList.Length <= 3)
                         {
                             formattedValue = formattable.ToString(m_provider);
                         }
@@ -225,7 +225,7 @@ namespace WebAlvetor.ABCpdf8.Internal.ManagedResource
                         // A double travels as its raw 64-bit pattern, so it is read as Int64 and
                         // reinterpreted rather than converted.
                         double formattable = BitConverter.Int64BitsToDouble(Marshal.ReadInt64(paramList, offset));
-                        if (typeList.Length <= 2)
+                        if (typeList.Length <= 3)
                         {
                             formattedValue = formattable.ToString(m_provider);
                         }
@@ -242,7 +242,7 @@ namespace WebAlvetor.ABCpdf8.Internal.ManagedResource
                         // because it holds the day of week, which Parse writes but the constructor
                         // does not need.
                         DateTime formattable = new DateTime(Marshal.ReadInt32(paramList, offset), Marshal.ReadInt32(paramList, offset + 4), Marshal.ReadInt32(paramList, offset + 12), Marshal.ReadInt32(paramList, offset + 16), Marshal.ReadInt32(paramList, offset + 20), Marshal.ReadInt32(paramList, offset + 24), Marshal.ReadInt32(paramList, offset + 28), (DateTimeKind)Marshal.ReadInt32(paramList, offset + 32));
-                        if (typeList.Length <= 2)
+                        if (typeList.Length <= 3)
                         {
                             formattedValue = formattable.ToString(m_provider);
                         }
