@@ -408,13 +408,11 @@ namespace WebAlvetor.ABCpdf8.Internal {
 			List<string> _skippedUrls;
 
 			public CSSLinksEvaluator( string baseUrl, List<string> skippedUrls ) {
+				_skippedUrls = skippedUrls;
 				try {
 					_baseUri = new Uri( baseUrl );
-					_skippedUrls = skippedUrls;
 				}
-				catch ( UriFormatException ) {
-					_baseUri = new Uri( "" );
-				}
+				catch ( UriFormatException ) { }
 			}
 
 			public string MatchEvaluatorHandler( Match match ) {
@@ -429,7 +427,7 @@ namespace WebAlvetor.ABCpdf8.Internal {
 				string localFileName = Path.GetFileName( hrefStr );
 				// Only hrefs with a file-name segment are resolved against the CSS file's location
 				// and replaced with the absolute URL.
-				if ( localFileName.Length > 0 )
+				if ( localFileName.Length > 0 && _baseUri != null )
 					try {
 						//resolve url combination
 						Uri resolved = new Uri( _baseUri, hrefStr );
