@@ -264,7 +264,7 @@ namespace WebAlvetor.ABCpdf8.Internal.PdfA {
 			return NumberDef.NewItemDef(ObjectDef.PdfVersDef, flags, NumberFlags.None, 0, 0, double.NaN, double.NaN, 0, -1, enumValues);
 		}
 		private static ItemDef NewRequiredNumberItem(params KeyValuePair<double, NumberDef.EnumDef>[] enumValues) {
-			return NumberDef.NewItemDef(ObjectDef.PdfVersDef, ItemFlags.None, NumberFlags.None, 0, 0, double.NaN, double.NaN, 0, -1, enumValues);
+			return NumberDef.NewItemDef(ObjectDef.PdfVersDef, ItemFlags.Required, NumberFlags.None, 0, 0, double.NaN, double.NaN, 0, -1, enumValues);
 		}
 		private static ItemDef NewOptionalNumberItem(params KeyValuePair<double, NumberDef.EnumDef>[] enumValues) {
 			return NumberDef.NewItemDef(ObjectDef.PdfVersDef, ItemFlags.None, NumberFlags.None, 0, 0, double.NaN, double.NaN, 0, -1, enumValues);
