@@ -148,7 +148,7 @@ namespace WebAlvetor.ABCpdf8.Internal.PdfA
 											{
 												trailerDict = trailerXRefStream.Atom as DictAtom;
 											}
-											else if (_minorVers < 5)
+											else if (_minorVers < 5 || !_hasXRefStream)
 											{
 												StreamObject trailerSO = _doc.ObjectSoup.GetTrailer(_cache.Invoke);
 												if (trailerSO != null)
@@ -355,7 +355,7 @@ namespace WebAlvetor.ABCpdf8.Internal.PdfA
 
 								_containerList = 0;
 
-								if (glyphDescrIds != null)
+								if (IsPdfAPart1)
 								{
 									for (int i = 0; i < _type3FontInfoList.Count; ++i)
 									{
