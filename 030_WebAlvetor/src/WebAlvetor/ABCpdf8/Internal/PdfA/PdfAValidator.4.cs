@@ -824,12 +824,13 @@ namespace WebAlvetor.ABCpdf8.Internal.PdfA
                 for (int i = 0; i < charSet.Length; i++)
                 {
                     // CharSet is a run of names each starting with '/'. Decoding moves i to the
-                    // end of the name, and the loop's i++ then steps past the next character, so
-                    // names are expected to be separated.
+                    // end of the name, and i is stepped back one so that the loop's i++ lands on
+                    // the next character, whether or not names are separated.
                     if (charSet[i] == '/')
                     {
                         i++;
                         var name = ContentStream.DecodeRegularNameUtf8(charSet, i, charSet.Length - i, ref decodeBuffer, out i);
+                        i--;
                         // The first glyph name outside the Latin and symbol set means ToUnicode is
                         // required, and the check stops at once, returning false even if earlier
                         // errors were recorded.
