@@ -251,13 +251,14 @@ namespace WebAlvetor.ABCpdf8.Internal.PdfValidation {
                             }
                             // Abstract definitions are walked down to a concrete one. When
                             // GetConcreteType returns the definition's own type, the cache and
-                            // list are reset but objDef is unchanged, so the loop only ends if
-                            // that definition has an atom type.
+                            // list are reset and the walk stops, so this alternative does not
+                            // match.
                             while ((defAType = objDef.AtomType) == PdfAtomType.None) {
                                 PdfObjectType abstractType = objDef.GetConcreteType(resolver, obj, atom, parent);
                                 if (abstractType == objDef.Type) {
                                     cached = new CachedDef();
                                     defList.RemoveRange(defListOldCount, defList.Count - defListOldCount);
+                                    break;
                                 } else {
                                     objDef = resolver.GetDef(abstractType);
                                 }
