@@ -148,11 +148,11 @@ namespace WebAlvetor.ABCpdf8.Internal.PdfValidation {
 
 		public bool SatisfiesFactor(double v) {
 			v = Math.Abs(((v - Offset) % Factor));
-			// The remainder of (v - Offset) by Factor must be near 0 or near 1 to allow for
+			// The remainder of (v - Offset) by Factor must be near 0 or near Factor to allow for
 			// rounding error in doubles. For example, with Offset 0 and Factor 2, v = 6 gives 0
-			// and passes, while v = 7 gives 1 and counts as off-step. Only remainders below 1 are
-			// near-misses here, so the check is exact only for steps of 1 or more.
-			return v <= 2.220446049250313e-16 || v >= 0.9999999999999998;
+			// and passes, while v = 7 gives 1 and counts as off-step. The tolerance scales with
+			// the size of Factor.
+			return v <= 2.220446049250313e-16 * Math.Abs(Factor) || v >= 0.9999999999999998 * Math.Abs(Factor);
 		}
 
 
