@@ -104,12 +104,12 @@ abstract class ContentStream {
 						// byte.
 						if (++v < end) {
 							ch = s[v];
-							// Only digits and uppercase A-F count as hex; a lowercase or other
-							// char counts as 0, so "#4g" yields 0x40.
-							ret = ch >= '0' && ch <= '9' ? (ch - '0') << 4 : ch >= 'A' && ch <= 'F' ? (ch - 65 + 10) << 4 : 0;
+							// Only digits, A-F and a-f count as hex; any other char counts as 0,
+							// so "#4g" yields 0x40.
+							ret = ch >= '0' && ch <= '9' ? (ch - '0') << 4 : ch >= 'A' && ch <= 'F' ? (ch - 65 + 10) << 4 : ch >= 'a' && ch <= 'f' ? (ch - 97 + 10) << 4 : 0;
 							if (++v < end) {
 								ch = s[v];
-								ret += ch >= '0' && ch <= '9' ? ch - '0' : ch >= 'A' && ch <= 'F' ? ch - 65 + 10 : 0;
+								ret += ch >= '0' && ch <= '9' ? ch - '0' : ch >= 'A' && ch <= 'F' ? ch - 65 + 10 : ch >= 'a' && ch <= 'f' ? ch - 97 + 10 : 0;
 							}
 						}
 						bytes[m] = (byte)ret;
@@ -158,10 +158,10 @@ abstract class ContentStream {
 						int ret = 0;
 						if (++v < end) {
 							ch = s[v];
-							ret = ch >= '0' && ch <= '9' ? (ch - '0') << 4 : ch >= 'A' && ch <= 'F' ? (ch - 65 + 10) << 4 : 0;
+							ret = ch >= '0' && ch <= '9' ? (ch - '0') << 4 : ch >= 'A' && ch <= 'F' ? (ch - 65 + 10) << 4 : ch >= 'a' && ch <= 'f' ? (ch - 97 + 10) << 4 : 0;
 							if (++v < end) {
 								ch = s[v];
-								ret += ch >= '0' && ch <= '9' ? ch - '0' : ch >= 'A' && ch <= 'F' ? ch - 65 + 10 : 0;
+								ret += ch >= '0' && ch <= '9' ? ch - '0' : ch >= 'A' && ch <= 'F' ? ch - 65 + 10 : ch >= 'a' && ch <= 'f' ? ch - 97 + 10 : 0;
 							}
 						}
 						// Here the decoded value becomes a char directly with no UTF-8 step, so
