@@ -125,7 +125,7 @@ namespace WebAlvetor.ABCpdf8.Internal.Render
             _horzTextScale = 100;
             _textRender = TextRenderingMode.Fill;
             _lineWidth = 1;
-            _lineCap = LineCap.Square;
+            _lineCap = LineCap.Flat;
             _lineJoin = LineJoin.MiterClipped;
             _miterLimit = 10;
             _renderingIntent = RenderingIntent.RelativeColorimetric;
