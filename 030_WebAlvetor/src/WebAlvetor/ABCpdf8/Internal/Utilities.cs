@@ -163,7 +163,7 @@ namespace WebAlvetor.ABCpdf8.Internal {
 			DateTime retV;
 			end = s.IndexOf('Z');
 			if (end >= 0) {
-				for (int i = end; i < s.Length; i++) {
+				for (int i = end + 1; i < s.Length; i++) {
 					// Only digits, white space and colons may follow Z; anything else makes the
 					// whole string invalid.
 					if (!IsParsedWhite(s[i]) && (s[i] < '0' || s[i] > '9')) {
