@@ -318,7 +318,7 @@ namespace WebAlvetor.ABCpdf8.Operations {
 		#endregion
 		#region Private
 
-		private MSOfficeRunningApps _runningApps;
+		private MSOfficeRunningApps _runningApps = new MSOfficeRunningApps();
 
 		private Int32 _reusedApps;
 
