@@ -18,13 +18,13 @@ namespace WebAlvetor.ABCpdf8.SVG.Elements
         }
 
         /// <summary>
-        /// These defaults give a horizontal gradient from 0 to 1. MergeWithParent only fills in
-        /// ends that are null here.
+        /// Ends left null here are filled by MergeWithParent from the parent gradient, or else
+        /// with defaults that give a horizontal gradient from 0 to 1.
         /// </summary>
-        private LengthAttribute mx1 = 0;
-        private LengthAttribute my1 = 0;
-        private LengthAttribute mx2 = 1;
-        private LengthAttribute my2 = 0;
+        private LengthAttribute mx1 = null;
+        private LengthAttribute my1 = null;
+        private LengthAttribute mx2 = null;
+        private LengthAttribute my2 = null;
 
         private double mScaledX2 = 1;
         public double x2
@@ -52,17 +52,14 @@ namespace WebAlvetor.ABCpdf8.SVG.Elements
 
             LinearGradient parentGrad = base.MergeWithParent() as LinearGradient;
 
-            if (parentGrad != null)
-            {
-                if (mx1 == null)
-                    mx1 = parentGrad.mx1 ?? new LengthAttribute(0);
-                if (my1 == null)
-                    my1 = parentGrad.my1 ?? new LengthAttribute(0);
-                if (mx2 == null)
-                    mx2 = parentGrad.mx2 ?? new LengthAttribute(1);
-                if (my2 == null)
-                    my2 = parentGrad.my2 ?? new LengthAttribute(0);
-            }
+            if (mx1 == null)
+                mx1 = (parentGrad != null ? parentGrad.mx1 : null) ?? new LengthAttribute(0);
+            if (my1 == null)
+                my1 = (parentGrad != null ? parentGrad.my1 : null) ?? new LengthAttribute(0);
+            if (mx2 == null)
+                mx2 = (parentGrad != null ? parentGrad.mx2 : null) ?? new LengthAttribute(1);
+            if (my2 == null)
+                my2 = (parentGrad != null ? parentGrad.my2 : null) ?? new LengthAttribute(0);
 
             mLoaded = true;
             return null;
