@@ -117,12 +117,6 @@ namespace WebAlvetor.ABCpdf8.SVG.Elements
 		private double mInitialX = 0;
 		private double mInitialY = 0;
 
-		/// <summary>
-		/// Stays true until a move records the subpath start, and a close sets it again. So only
-		/// the first move after the start or after a close is recorded.
-		/// </summary>
-		private bool mbInitialPoint = true;
-
 		public Path(SVGElement parent) : base(parent, new Graphics.ReparsedStyles())
 		{
 			mElementType = "path";
@@ -167,6 +161,9 @@ namespace WebAlvetor.ABCpdf8.SVG.Elements
 
 			char pcmdID = COMMAND_NONE;
 			mPos = 0;
+			mAbsX = 0;
+			mAbsY = 0;
+			mLastCommand = COMMAND_NONE;
 
 			while (mPos < mData.Length)
 			{
@@ -183,10 +180,12 @@ namespace WebAlvetor.ABCpdf8.SVG.Elements
 					pcmdID = cmdID;
 
 				// A number with no letter before it repeats the last command, so "L1 2 3 4" draws
-				// two lines.
+				// two lines. After a move it continues as a line of the same kind.
 				if (char.IsDigit(cmdID) || cmdID == COMMAND_MINUS || cmdID == COMMAND_POINT)
 					if (mLastCommand != COMMAND_NONE)
-						cmdID = mLastCommand;
+						cmdID = mLastCommand == COMMAND_MOVETO ? COMMAND_LINETO
+							: mLastCommand == COMMAND_MOVETO_R ? COMMAND_LINETO_R
+							: mLastCommand;
 
 				// Handlers do not step over their command letter, because ReadDouble skips it
 				// along with separators. Only close, which reads no numbers, advances mPos itself.
@@ -336,18 +335,12 @@ namespace WebAlvetor.ABCpdf8.SVG.Elements
 
 		private void SaveInitialPoint()
 		{
-			if (mbInitialPoint)
-			{
-				mInitialX = mAbsX;
-				mInitialY = mAbsY;
-				mbInitialPoint = false;
-			}
+			mInitialX = mAbsX;
+			mInitialY = mAbsY;
 		}
 
 		private void RestoreInitialPoint()
 		{
-			mbInitialPoint = true;
-
 			mAbsX = mInitialX;
 			mAbsY = mInitialY;
 		}
@@ -779,6 +772,14 @@ namespace WebAlvetor.ABCpdf8.SVG.Elements
 			// Negative radii are treated as their magnitude.
 			rx = Math.Abs(rx);
 			ry = Math.Abs(ry);
+
+			// A zero radius draws a straight line to the end point.
+			if (rx == 0 || ry == 0)
+			{
+				mContent.Line(x, y);
+				mBbc.AddPoint(x, y);
+				return;
+			}
 
 			double sinPhi = Math.Sin(xAxisRotation * (2 * Math.PI / 360));
 			double cosPhi = Math.Cos(xAxisRotation * (2 * Math.PI / 360));
