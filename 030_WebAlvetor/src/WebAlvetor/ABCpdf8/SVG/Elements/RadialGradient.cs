@@ -105,7 +105,7 @@ namespace WebAlvetor.ABCpdf8.SVG.Elements {
 				double adjustedEnd = end / scale;
 				// A stop within 0.001 of the previous one collapses onto that offset and takes its
 				// place. It is added only when a later stop moves forward.
-				if (mStops[n].Offset < (last.Offset + 0.001)) {
+				if (adjustedEnd < (last.Offset + 0.001)) {
 					last = (mStops[n].Offset == last.Offset) ? mStops[n] : mStops[n].ShallowCopy(last.Offset);
 					first = true;
 				} else {
