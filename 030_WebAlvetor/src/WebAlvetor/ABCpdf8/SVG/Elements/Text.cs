@@ -60,12 +60,14 @@ namespace WebAlvetor.ABCpdf8.SVG.Elements
 
             mReader.MoveToContent();
 
-            // Consumes the reader up to the text end tag. Direct text and CDATA become chunks that
+            string elementName = mReader.LocalName;
+
+            // Consumes the reader up to this element's end tag. Direct text and CDATA become chunks that
             // share this element's style. Tspans are read by TextSpan and kept only if displayed,
             // and other nodes are skipped.
             while (mReader.Read())
             {
-                if (mReader.LocalName == "text" && mReader.NodeType == XmlNodeType.EndElement) break;
+                if (mReader.LocalName == elementName && mReader.NodeType == XmlNodeType.EndElement) break;
                 else if (mReader.NodeType == XmlNodeType.CDATA || mReader.NodeType == XmlNodeType.Text)
                 {
                     TextChunk textChunk = new TextChunk(mReader.Value, rpStyles.TextStyle);
