@@ -53,12 +53,13 @@ namespace WebAlvetor.ABCpdf8.SVG.Elements {
 			ReparsedStyles rp = (ReparsedStyles)mRpStyles;
 			rp.Style = new Style(this);
 			mReader.MoveToContent();
+			bool isEmpty = mReader.IsEmptyElement;
 			rp.TextStyle = new TextStyle(this);
 
 			// Reads until this span's own closing tspan tag. Each nested tspan consumes its own
 			// content and end tag in its constructor, so an inner end tag never ends the outer
 			// loop.
-			while (mReader.Read() && !(mReader.LocalName == "tspan" && mReader.NodeType == XmlNodeType.EndElement)) {
+			while (!isEmpty && mReader.Read() && !(mReader.LocalName == "tspan" && mReader.NodeType == XmlNodeType.EndElement)) {
 				if (mReader.NodeType == XmlNodeType.CDATA || mReader.NodeType == XmlNodeType.Text) {
 					TextChunk chunk = new TextChunk(mReader.Value, rp.TextStyle);
 					mTextContents.Add(chunk);
