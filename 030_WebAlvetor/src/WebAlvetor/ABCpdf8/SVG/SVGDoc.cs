@@ -162,8 +162,11 @@ namespace WebAlvetor.ABCpdf8.SVG
                         break;
                     //no need to process these blocks
                     case "clipPath":
-                        // Skip moves past the whole clipPath subtree, including its children, so
-                        // no Read follows here.
+                    case "marker":
+                    case "mask":
+                    case "symbol":
+                        // Skip moves past the whole subtree, including its children, so no Read
+                        // follows here. Marker, mask and symbol content is drawn only by reference.
                         mReader.Skip();
                         break;
                     default:
