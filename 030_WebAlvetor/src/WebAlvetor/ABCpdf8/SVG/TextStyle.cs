@@ -78,9 +78,10 @@ namespace WebAlvetor.ABCpdf8.SVG
                     // level where the last value was found rather than finding the same one again.
                     fontWeight = inherited == null ? parent.GetAttribute("font-weight", startIndex - 1, ref startIndex) : inherited.FindAttribute("font-weight", startIndex - 1, ref startIndex);
                 }
-                // By now fontWeight holds an absolute value, so this recursion cannot loop again;
+                // By now fontWeight holds an absolute value or null (meaning the default), so this
+                // recursion cannot loop again;
                 // the step offset is added before clamping, so a result like 1000 becomes 900.
-                fontWeightNumber = ParseFontWeight(fontWeight, parent, inherited);
+                fontWeightNumber = fontWeight == null ? DefaultFontWeight : ParseFontWeight(fontWeight, parent, inherited);
                 fontWeightNumber += numCreepSteps * 100;
             }
             else
