@@ -113,8 +113,8 @@ namespace WebAlvetor.ABCpdf9.Internal.Gecko
 			if (string.IsNullOrEmpty(opts.ProfileBase) && string.IsNullOrEmpty(GeckoWrapper.GetProfileBase()))
 				profile_base = UserFolder.Resolve();
 
-			// The profile base is passed to the engine only when the caller supplied one.
-			if (!string.IsNullOrEmpty(opts.ProfileBase))
+			// The profile base is passed to the engine only when one was supplied or resolved.
+			if (!string.IsNullOrEmpty(profile_base))
 				GeckoWrapper.SetProfileBase(profile_base);
 			if (!string.IsNullOrEmpty(opts.XULRunnerDirectory))
 				GeckoWrapper.SetXULRunnerDirectory(opts.XULRunnerDirectory);
