@@ -33,6 +33,7 @@ namespace WebAlvetor.ABCpdf9.Internal
 			private System.Security.Cryptography.Pkcs.SignedCms cms;
 			private bool decodeFailed;
 			private bool partial;
+			private X509Certificate2Collection extraCerts = new X509Certificate2Collection();
 
 			public Verifier(ISignatureSource source, int objectId, string subFilter, DateTime verifyTime)
 			{
@@ -96,10 +97,17 @@ namespace WebAlvetor.ABCpdf9.Internal
 				return ContainsTrusted(xchain, source.GetSettings().aile());
 			}
 
+			private X509Certificate2Collection GetAllCertificates(SignedCms signedCms)
+			{
+				var all = signedCms.Certificates;
+				all.AddRange(this.extraCerts);
+				return all;
+			}
+
 			private bool AreSignersValid(SignedCms signedCms, ChainCheck check)
 			{
 				foreach (var info in signedCms.SignerInfos) {
-					if (!IsChainValid(info.Certificate, signedCms.Certificates, check))
+					if (!IsChainValid(info.Certificate, GetAllCertificates(signedCms), check))
 						return false;
 				}
 				return true;
@@ -145,7 +153,7 @@ namespace WebAlvetor.ABCpdf9.Internal
 					System.Security.Cryptography.Pkcs.SignedCms scms = GetCms();
 					if (scms == null)
 						return false;
-					return requireSigners ? AreSignersValid(scms, ChainCheck.SignerChain) : IsAnyTrusted(scms.Certificates);
+					return requireSigners ? AreSignersValid(scms, ChainCheck.SignerChain) : IsAnyTrusted(GetAllCertificates(scms));
 				} catch (NoCertException) {
 					throw;
 				} catch {}
@@ -327,13 +335,14 @@ namespace WebAlvetor.ABCpdf9.Internal
 					this.cms = new SignedCms(ci, true);
 					this.cms.Decode(X509.DecodeString(GetContents()));
 					// For this subfilter the certificates are stored as separate document entries
-					// and are added to the CMS so chain checks can use them.
+					// and are kept alongside the CMS so chain checks can use them.
 					if (this.subFilter == avt.ugq(1274251433)) {
+						this.extraCerts.Clear();
 						int count = source.GetInt(objectId, avt.ugq(1274251410));
 						for (int i = 0; i < count; i++) {
 							var cert = source.GetString(objectId, avt.ugq(1274252591) + i.ToString(CultureInfo.InvariantCulture) + avt.ugq(1274210793));
 							var cb = X509.DecodeString(cert);
-							this.cms.Certificates.Add(new X509Certificate2(cb));
+							this.extraCerts.Add(new X509Certificate2(cb));
 						}
 					}
 				} catch {
@@ -705,8 +714,8 @@ namespace WebAlvetor.ABCpdf9.Internal
 						}
 					}
 					// Each byte becomes two hex digits, so the result must fit in half the token
-					// length.
-					if (2 * signature.Length > contentsLength)
+					// length without its two brackets.
+					if (2 * signature.Length + 2 > contentsLength)
 						throw cip.aimj(avt.ugq(1274253293));
 					WriteHex(this.Data.amkc(), contentsStart, signature, contentsLength);
 				}
@@ -878,13 +887,16 @@ namespace WebAlvetor.ABCpdf9.Internal
 					uint nx1 = (uint)(ch1 - (ch1 >= 'a' ? 87 : (ch1 >= 'A' ? 55 : 48)));
 					if (nx1 >= 16)
 						continue;
-					ch2 = (i + 1 == v.Length - 1) ? '0' : v[i + 1];
+					int j = i + 1;
+					while (j < v.Length - 1 && char.IsWhiteSpace(v, j))
+						++j;
+					ch2 = (j == v.Length - 1) ? '0' : v[j];
 					if (ch2 > '9' && ch2 < 'A')
 						continue;
 					uint nx2 = (uint)(ch2 - (ch2 >= 'a' ? 87 : (ch2 >= 'A' ? 55 : 48)));
 					if (nx2 >= 16)
 						continue;
-					++i;
+					i = j;
 					mel.WriteByte((byte)(nx2 + (16 * nx1)));
 				}
 			} else {
