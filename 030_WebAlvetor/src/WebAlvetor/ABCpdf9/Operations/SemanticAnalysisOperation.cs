@@ -310,16 +310,13 @@ namespace WebAlvetor.ABCpdf9.Operations
 					if (!visited.Contains(p))
 					{
 						// A row on the same line as its predecessor removes that predecessor from
-						// the set, so it is visited again on the next sweep. The loop only ends
-						// once no adjacent pair from index 2 on is judged to be on the same line.
+						// the set, so it is visited again on the next sweep. The row itself is
+						// marked visited, so each removal moves back one index per sweep and ends.
 						if (TextRow.IsSameLine(_rows[p - 1], _rows[p], _indentParam) && p > 1)
 						{
 							visited.Remove(p - 1);
 						}
-						else
-						{
-							visited.Add(p);
-						}
+						visited.Add(p);
 					}
 				}
 			}
