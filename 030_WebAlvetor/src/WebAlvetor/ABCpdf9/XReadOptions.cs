@@ -1817,7 +1817,7 @@ internal sealed class XReadOptions: IDisposable, IEquatable<XReadOptions> {
             // passes through unchanged.
             if(page>=1 && e.bctm().aldm()==zn.Page) {
                 int? count=e.bctm().alds();
-                if(count.Value==1) {
+                if(count.GetValueOrDefault()==1) {
                     e.bctm().aldt(page);
                 } else {
                     e.bctm().aldt(null);
