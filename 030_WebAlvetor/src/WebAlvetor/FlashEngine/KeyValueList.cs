@@ -919,11 +919,17 @@ namespace WebAlvetor.FlashEngine
 			// The values array is reordered in step with the keys, so the pairs stay together. The
 			// sort is not stable, so the order among equal keys may change. Only the first _count
 			// slots take part, and the spare capacity beyond them is left alone.
+			if (_count <= 0)
+				return;
+
 			System.Array.Sort<TKey, TValue>(_keyList, _valueList, 0, _count, comparer);
 		}
 
 		public void SortByValue(IComparer<TValue> comparer)
 		{
+			if (_count <= 0)
+				return;
+
 			System.Array.Sort<TValue, TKey>(_valueList, _keyList, 0, _count, comparer);
 		}
 
