@@ -507,12 +507,18 @@ namespace WebAlvetor.FlashEngine
 				}
 				if (matrix != null && !matrix.IsIdentity)
 				{
-					// When the image matrix is identity, invoke never runs, so the shape is
-					// neither clipped nor added to the bounds.
+					// Invoke clips to the shape and adds it to the bounds before the image
+					// matrix is concatenated.
+					bool wasSaved = saved;
 					TryInvokeAndConcatenateMatrix(ref saved, matrix, invoke);
 					if (!saved)
+					{
+						saved = wasSaved;
 						return;
+					}
 				}
+				else
+					invoke(ref saved);
 				if (!extGState.IsEmpty)
 					_content.SetExtGState(extGState.Name);
 				_content.DoXObject(color.Name);
