@@ -207,10 +207,10 @@ namespace WebAlvetor.FlashEngine {
 		public void AddRectangle(RectD rect) {
 			_content.AddRectangle(rect);
 			UnionBounds(rect);
-			// The current point is taken as the corner opposite (X, Y); e.g. a rectangle at (10,
-			// 20) sized 5 by 8 leaves it at (15, 28).
-			_x = rect.X + rect.Width;
-			_y = rect.Y + rect.Height;
+			// The rectangle closes its subpath, so the current point is left at (X, Y); e.g. a
+			// rectangle at (10, 20) sized 5 by 8 leaves it at (10, 20).
+			_x = rect.X;
+			_y = rect.Y;
 		}
 	}
 }
