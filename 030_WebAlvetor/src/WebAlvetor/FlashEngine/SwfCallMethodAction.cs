@@ -94,7 +94,7 @@ namespace WebAlvetor.FlashEngine
 				if (member != SwfData.Undefined.Instance && member != SwfData.Null.Instance)
 				{
 					swfData = context.NewTypeErrorIn(false, avt.ugq(1274242801));
-					if (swfData != null)
+					if (!(swfData is SwfData.SwfSilentError))
 					{
 						return swfData;
 					}
