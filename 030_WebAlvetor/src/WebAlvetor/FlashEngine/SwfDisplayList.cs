@@ -223,7 +223,7 @@ namespace WebAlvetor.FlashEngine
 									else
 									{
 										SwfDisplayList.PlaceMultiObjectTag	staticMultiObjectTag	=	staticDepthTag.Value as PlaceMultiObjectTag;
-										if (staticObjectBase != null)
+										if (staticMultiObjectTag != null)
 										{
 											if (displayObject2.Ratio == (staticMultiObjectTag.TopPlaceObject2 == null ? 0 : staticMultiObjectTag.TopPlaceObject2.Ratio))
 											{
@@ -354,7 +354,7 @@ namespace WebAlvetor.FlashEngine
 									else
 									{
 										PlaceMultiObjectTag	staticMultiObject	=	staticDepthTag.Value as PlaceMultiObjectTag;
-										if (staticObjectBase != null)
+										if (staticMultiObject != null)
 										{
 											if (displayObjectBase.EffectiveRatio == (staticMultiObject.TopPlaceObject2 == null ? 0 : staticMultiObject.TopPlaceObject2.Ratio))
 											{
