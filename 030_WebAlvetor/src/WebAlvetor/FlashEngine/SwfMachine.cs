@@ -169,9 +169,9 @@ namespace WebAlvetor.FlashEngine {
 
                 // Catch-up time since the timer's last anchor, in milliseconds. Example: period
                 // 40, anchor at frame 2 plus 10 ms, now frame 5 plus 0 ms gives 3 * 40 + 0 - 10 =
-                // 110, and with an interval of 50 the remainder is 10.
+                // 110, and with an interval of 50 the next firing is 40 ms away.
                 double diff = ( ( elapsedFrameCount - _elapsedFrameCount ) * period + millisecondsInFrame ) - _millisecondsInFrame;
-                double next = diff % _interval;
+                double next = ( _interval - diff % _interval ) % _interval;
                 // The anchor is moved only when the next firing still falls inside this frame, so
                 // later calls measure from that firing and not from the original start.
                 if ( period - next >= millisecondsInFrame ) {
