@@ -2172,7 +2172,7 @@ namespace WebAlvetor.FlashEngine {
 					return result;
 				}
 				else {
-					bool noMask = alpha == null && (alphaIndependent || transform.IsOpaque);
+					bool noMask = alpha == null && (transform == null || transform.IsOpaque);
 					// Original JPEG bytes are embedded unchanged when colour is not transformed,
 					// the bitmap is 24bpp RGB and the bytes sit in a MemoryStream. This avoids
 					// re-encoding. The bitmap is then locked only if a mask has to be computed.
@@ -2210,7 +2210,7 @@ namespace WebAlvetor.FlashEngine {
 							stride = -stride;
 						}
 					}
-					if (mask == null || (colorIndependent && alphaIndependent)) {
+					if (mask == null || (alphaIndependent && (colorIndependent || alpha == null))) {
 						if (passJpeg) {
 							pixMap.SetData(((MemoryStream)stream).GetBuffer(), tag.JpegStreamStartIndex, checked((int)stream.Length));
 							_g.SetInfo(pixMap.GetID(), StringTable.Get(1274252970), StringTable.Get(1274193526));
