@@ -655,7 +655,7 @@ internal abstract class SwfRenderer {
               bool unused = true;
               if(i >= _sortedStylePathList.Count) {
                 // Wrap around to the passed over short paths
-                if(iSkipped >= 0 && iSkipped != iSearchStart) {
+                if(iSkipped >= 0 && iSkipped < iSearchStart) {
                   i = iSkipped;
                   iSkipped = -1;
                   stylePath = _sortedStylePathList[i];
@@ -681,7 +681,7 @@ internal abstract class SwfRenderer {
                 if((object)stylePath.Style != (object)region.Style) {
                   iNextRegionStart = i;
 
-                  if(iSkipped >= 0 && iSkipped != iSearchStart) {
+                  if(iSkipped >= 0 && iSkipped < iSearchStart) {
                     // Wrap around to the passed over short paths
                     i = iSkipped;
                     iSkipped = -1;
@@ -742,6 +742,8 @@ internal abstract class SwfRenderer {
           // Continue with the first stroke of the next style
           if(iNextRegionStart >= 0)
             i = iNextRegionStart;
+          else
+            yield break;
 
           // This read is only reached after a style change, so i indexes a stroke that has not
           // been taken.
