@@ -1153,6 +1153,7 @@ namespace WebAlvetor.FlashEngine {
 			byte[] buffer = reader._buffer;
 			if (stream.Read(buffer, 0, 3) != 3) return Strings.ErrorSwfTooShort;
 			SwfDefineFontTag fontOwner = reader._mapDefinition(BitStream.ToUInt16(buffer, 0)) as SwfDefineFontTag;
+			if (fontOwner == null) return Strings.ErrorInvalidSwf;
 
 			SwfDefineFontTag.FontInfoTag fontInfoTag = new SwfDefineFontTag.FontInfoTag();
 			if (buffer[2] > 0 && !reader.ReadFixedString(ref fontInfoTag.FontName, buffer[2])) return Strings.ErrorSwfTooShort;
