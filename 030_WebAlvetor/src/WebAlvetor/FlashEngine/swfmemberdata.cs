@@ -21,6 +21,10 @@ namespace WebAlvetor.FlashEngine {
 					new SwfData.Function.DelegateFunction(info,funcPrototype,setter,1)) {
 			}
 			public override SwfData GetData(SwfContext context,ref SwfData.Invocation invoke,out SwfData outV) {
+				if (_getter==null) {
+					outV=SwfData.Undefined.Instance;
+					return null;
+				}
 				//	We copy this because we don't want any changes
 				//	we make for this API call to effect the caller
 				SwfData.CallArgs args=new SwfData.CallArgs(ref invoke,null);
