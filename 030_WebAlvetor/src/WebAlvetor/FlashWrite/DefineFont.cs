@@ -240,6 +240,7 @@ namespace WebAlvetor.FlashWrite {
                 += 6 + writer.Write31BitsMaxCounted(ref x, ref y);
             info.PreviousPoint.X = x;
             info.PreviousPoint.Y = y;
+            info.PreviousPointD = point;
         }
 
         public void WriteEdgeBitsTo(SwfWriter writer, ref WriteInfo info, Edge edge) {
