@@ -11,14 +11,15 @@ namespace WebAlvetor.FlashWrite
 	{
 		/// <summary>
 		/// Writes a colour for a shape record and returns the byte count; version 3 writes the
-		/// alpha byte before the colour, other versions write it without alpha.
+		/// alpha byte after the colour, other versions write it without alpha.
 		/// </summary>
 		public static uint WriteColorTo(SwfWriter writer, int shapeVersion, Color color)
 		{
 			if (shapeVersion == 3)
 			{
+				uint written = TagCore.WriteColorTo(writer, System.Drawing.Color.FromArgb(0, color));
 				writer.WriteByte(color.A);
-				return 1 + TagCore.WriteColorTo(writer, System.Drawing.Color.FromArgb(0, color));
+				return 1 + written;
 			}
 
 			// Versions other than 3 carry no alpha, so the colour is expected to be opaque here.
