@@ -162,7 +162,7 @@ namespace WebAlvetor.FlashWrite {
                 while (true) {
                     // This is the size of the largest piece, rounded toward the larger value. The
                     // piece count grows until that size fits in 17 bits.
-                    divisor = (maxValue + count - 1) / count;
+                    divisor = (Math.Abs (maxValue) + count - 1) / count;
                     bitCount = SwfWriter.GetBitCount (divisor);
                     if (bitCount <= 17)
                         break;
