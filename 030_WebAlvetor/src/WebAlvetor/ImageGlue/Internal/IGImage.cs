@@ -104,6 +104,7 @@ namespace WebAlvetor.ImageGlue.Internal
 			private Doc mDoc;
 			private double[] mOrigTransformElements;
 			private bool mTransformed;
+			private string mOrigRect;
 
 			/// <summary>
 			/// Accepts an image and doc object (the image inside the doc) and an 
@@ -170,6 +171,7 @@ namespace WebAlvetor.ImageGlue.Internal
                     mDoc.Transform.PreCombine(transform);
 
                     // use the current transform, update mDoc.Rect.
+                    mOrigRect = mDoc.Rect.String;
 					transform.Invert();
                     // The inverse maps the rect into the rotated space, so that drawing into it
                     // through the new transform lands on the original area.
@@ -191,9 +193,10 @@ namespace WebAlvetor.ImageGlue.Internal
                 {
                     if (mTransformed)
                     {
-                        // The transform is restored only if Rotate changed it, and the flag is
-                        // cleared so that a second Dispose does nothing.
+                        // The transform and rect are restored only if Rotate changed them, and
+                        // the flag is cleared so that a second Dispose does nothing.
                         mDoc.Transform.Elements = mOrigTransformElements;
+                        mDoc.Rect.String = mOrigRect;
                         mTransformed = false;
                     }
                 }
