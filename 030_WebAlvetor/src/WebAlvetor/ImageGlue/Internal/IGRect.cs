@@ -111,6 +111,7 @@ namespace WebAlvetor.ImageGlue.Internal {
 				// Need to zoom up the image
 				if(scaleUp){
 					ScaleUpAspectRatio(inner);
+					ScaleDownAspectRatio(inner);
 				}
 			}
 		}
