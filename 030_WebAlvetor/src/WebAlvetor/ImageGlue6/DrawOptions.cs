@@ -634,6 +634,8 @@ namespace WebAlvetor.ImageGlue6
 			PdfBox = inOptions.PdfBox;
 
 			ColorSpace = inOptions.ColorSpace;
+			Interpolation = inOptions.Interpolation;
+			UseIPL = inOptions.UseIPL;
 			// The RenderingMode setter runs after Transparency is copied. A Transparent or Blend
 			// mode therefore leaves Transparency true in any case.
 			RenderingMode = inOptions.RenderingMode;
