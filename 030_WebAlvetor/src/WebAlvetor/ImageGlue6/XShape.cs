@@ -199,9 +199,13 @@ namespace WebAlvetor.ImageGlue6
 		{
 			if (Options.ShapeDrawing == DrawOptions.ShapeDrawingType.Both || Options.ShapeDrawing == DrawOptions.ShapeDrawingType.Paint)
 			{
-				// When painting, a line is filled as a closed polygon. In Both mode DrawPolygon
-				// also strokes it closed before the open stroke below runs.
-				DrawPolygon();
+				// When painting, a line is filled as a closed polygon. The stroke below stays open.
+				PrepareForFill();
+
+				if (Canvas.Doc.AddPoly(IGPoint.FromPoints(PdfPoints(true)), true) <= 0)
+				{
+					throw IGException.Create("Could not draw polygon.");
+				}
 			}
 			if (Options.ShapeDrawing == DrawOptions.ShapeDrawingType.Both || Options.ShapeDrawing == DrawOptions.ShapeDrawingType.Draw)
 			{
