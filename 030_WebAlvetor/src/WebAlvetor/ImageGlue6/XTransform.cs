@@ -91,9 +91,9 @@ namespace WebAlvetor.ImageGlue6 {
 			Skew(skewX, skewY, 0, 0);
 		}
 		public void Skew(double skewX, double skewY, double anchorX, double anchorY){
-			// negate skews because they're measured CCW from the top in pdf 
-			mTransform.Skew(-skewX, -skewY, anchorX, anchorY);
+			mTransform.Skew(skewX, skewY, anchorX, anchorY);
 			if(MirrorToPDF){
+				// negate skews because they're measured CCW from the top in pdf 
 				mPdfTransform.Skew(CoordUtils.ToPdfScale(-skewX), CoordUtils.ToPdfScale(-skewY),
 					               CoordUtils.ToPdfX(anchorX), CoordUtils.ToPdfY(anchorY));
 			}
