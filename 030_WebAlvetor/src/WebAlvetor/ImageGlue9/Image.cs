@@ -830,7 +830,7 @@ namespace WebAlvetor.ImageGlue9
 					}
 					else
 					{
-						using (var target = new IO::FileStream(path, IO::FileMode.OpenOrCreate, IO::FileAccess.ReadWrite, IO::FileShare.Read))
+						using (var target = new IO::FileStream(path, (i == minsave) ? IO::FileMode.Create : IO::FileMode.OpenOrCreate, IO::FileAccess.ReadWrite, IO::FileShare.Read))
 						{
 							_doc.Imager.Save(format.Extensions[0], target); // transcode by providing actual render mode extn.
 						}
