@@ -135,7 +135,7 @@ namespace WebAlvetor.TaskGarden
         {
             get
             {
-                return _caller.Timeout;
+                return _caller != null ? _caller.Timeout : (int?)null;
             }
             set
             {
