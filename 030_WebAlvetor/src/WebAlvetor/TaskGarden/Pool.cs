@@ -397,6 +397,7 @@ namespace WebAlvetor.TaskGarden
 		{
 			Pool<TInterface> _parent;
 			int _index;
+			InstanceRecord _record;
 
 			public InstanceAcquisition(Pool<TInterface> parent)
 			{
@@ -439,12 +440,28 @@ namespace WebAlvetor.TaskGarden
 
 					ir.Atime = CurrentMilliseconds;
 					++ir.RefCount;
+					_record = ir;
 				}
 			}
 
 			public InstanceRecord InstanceRecord
 			{
-				get { return _parent._pool[_index]; }
+				get
+				{
+					lock (_parent._sync)
+					{
+						var ir = _parent._pool[_index];
+						if (!object.ReferenceEquals(ir, _record))
+						{
+							// The slot was replaced while held: move the hold to the new record.
+							_record.RefCount--;
+							ir.Atime = CurrentMilliseconds;
+							++ir.RefCount;
+							_record = ir;
+						}
+						return _record;
+					}
+				}
 			}
 
 			public Instance<TInterface> Instance
