@@ -261,7 +261,9 @@ namespace WebAlvetor.TaskGarden {
 				}
 				_stat.TotalRecycleCount++;
 				r.Dispose();
-				_pool[recycledIndex] = new InstanceRecord(NewInstance());
+				InstanceRecord fresh = new InstanceRecord(NewInstance());
+				fresh.RefCount = r.RefCount;
+				_pool[recycledIndex] = fresh;
 			}
 		}
 		#endregion
