@@ -22,8 +22,9 @@ namespace org.bouncycastle.crypto.parameters {
 
         public override bool Equals(
             object obj) {
-            // Equal when the other private key has the same x, G and P. Otherwise the base check
-            // decides, and it compares only the domain parameters.
+            // Equal when the other private key has the same x, G and P. Another private key that
+            // differs is not equal; for other objects the base check decides, comparing only the
+            // domain parameters.
             if ((obj is ElGamalPrivateKeyParameters)
                 && (((ElGamalPrivateKeyParameters)obj).getX().Equals(x))
                 && (((ElGamalPrivateKeyParameters)obj).getParameters().getG().Equals(
@@ -33,7 +34,7 @@ namespace org.bouncycastle.crypto.parameters {
                 return true;
             }
 
-            return base.Equals(obj);
+            return !(obj is ElGamalPrivateKeyParameters) && base.Equals(obj);
         }
 
         public override int GetHashCode() {
