@@ -149,12 +149,10 @@ namespace ImageStoreNET.Developer.WebControls
                 // DataSource has to be IEnumerable and yield only IVFileData items, or the casts
                 // throw.
                 IEnumerator enumerator = ((IEnumerable) DataSource).GetEnumerator();
-                enumerator.Reset();
                 while (enumerator.MoveNext())
                 {
                     fdc.Add((Core.IVFileData) enumerator.Current);
                 }
-                enumerator.Reset(); 
             }
         }
 
@@ -231,14 +229,16 @@ namespace ImageStoreNET.Developer.WebControls
                 AddFilesFromDataSource(_fileDataCollection);
                 PopulateFiles(_fileDataCollection);
 
-                // Handlers are added to Filter on each rebuild, so repeated DataBind calls pile up
-                // extra handlers.
+                // Handlers are added to Filter on each rebuild and removed again once they have run,
+                // so repeated DataBind calls do not pile up extra handlers.
+                IVFileFilterEventHandler externalFilters = Filter;
                 CreatePreSortFilters();
                 CreateSortFilters();
                 // Skip and count run after the sort. With SkipCount 2 and MaxCount 3 the result is
                 // sorted items 3 to 5.
                 CreatePostSortFilters();
                 ExecFilters(_fileDataCollection);
+                Filter = externalFilters;
             }
         }
 
