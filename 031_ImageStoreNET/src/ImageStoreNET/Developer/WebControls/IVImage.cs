@@ -93,8 +93,8 @@ namespace ImageStoreNET.Developer.WebControls
 
 		/// <summary>
 		/// Source precedence is an explicit FileId first, then the assigned FileData, then the
-		/// nearest IFileSource ancestor. LoadFileSource can return null, and then reading
-		/// CurrentFile throws.
+		/// nearest IFileSource ancestor. LoadFileSource can return null, and then CurrentFile
+		/// is null.
 		/// </summary>
 		private IVFileData CurrentFile
 		{
@@ -109,7 +109,7 @@ namespace ImageStoreNET.Developer.WebControls
 					else
 					{
 						IFileSource source = LoadFileSource();
-						_currentFile = source.CurrentFile;
+						_currentFile = source != null ? source.CurrentFile : null;
 					}
 				}
 				
@@ -148,7 +148,7 @@ namespace ImageStoreNET.Developer.WebControls
 
 			// An explicit alt attribute wins; otherwise the file's alt text is used, and an empty
 			// alt is still rendered.
-			if (image.Attributes["alt"]==null)
+			if (image.Attributes["alt"]==null && CurrentFile != null)
 				image.AlternateText = CurrentFile.AltText;
 			Controls.Add(image);
 		}
