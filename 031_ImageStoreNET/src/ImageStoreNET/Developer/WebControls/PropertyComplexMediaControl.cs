@@ -41,14 +41,16 @@ namespace ImageStoreNET.Developer.WebControls
 					if( base.PropertyData.Value != null ){
 						_values = new StringList();
 						// A stored value with fewer than three commas gives fewer than four
-						// entries, and then the Width, Height or Loop getter would index past the
-						// end.
+						// entries, so empty entries are added until indexes 0 to 3 exist for the
+						// Width, Height and Loop getters.
 						string[] val = base.PropertyData.Value.ToString().Split(',');
 						if(val != null){
 							foreach(string sval in val){
 								_values.Add(sval);
 							}
 						}
+						while (_values.Count < 4)
+							_values.Add("");
 					}
                     if (_values == null)
                     {
