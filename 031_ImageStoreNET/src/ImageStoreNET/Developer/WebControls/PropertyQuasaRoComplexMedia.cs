@@ -11,8 +11,8 @@ using ImageStoreNET.CMS;
 namespace ImageStoreNET.Developer.WebControls
 {
     /// <summary>
-    /// The property keeps one editing control, which is created up front and returned every time
-    /// CreatePropertyControl is called.
+    /// The constructor with media settings keeps them in one editing control, whose settings are
+    /// copied into a new control every time CreatePropertyControl is called.
     /// </summary>
     [Serializable()]
     [EPiServer.PlugIn.PageDefinitionTypePlugIn]
@@ -24,7 +24,6 @@ namespace ImageStoreNET.Developer.WebControls
         
         public PropertyQuasaRoComplexMedia()
         {
-            complexMediaControl = new PropertyComplexMediaControl();
         }
 
 
@@ -47,11 +46,17 @@ namespace ImageStoreNET.Developer.WebControls
         // Creates the control used for editing the properties
         public override IPropertyControl CreatePropertyControl()
         {
-            // The constructors always set the field, so the fallback only covers the case where
-            // the field is null.
+            // Only the constructor with media settings sets the field; otherwise the new control
+            // reads every setting from the property it is given.
             if (complexMediaControl != null)
             {
-                return complexMediaControl;
+                return new PropertyComplexMediaControl
+                {
+                    DataObjectID = complexMediaControl.DataObjectID,
+                    Width = complexMediaControl.Width,
+                    Height = complexMediaControl.Height,
+                    Loop = complexMediaControl.Loop
+                };
             }
             else
             {
