@@ -12,7 +12,6 @@ namespace ImageStoreNET.Developer.WebControls {
     [PageDefinitionTypePlugIn]
     public class PropertyQuasaRoFileList : PropertyLongString, System.Collections.IEnumerable {
         private readonly static ILog _log = LogManager.GetLogger(typeof(PropertyQuasaRoFileList));
-        private PropertyFileListControl fileListControl;
         private int[] _fileIds;
         internal int[] FileIds {
             get {
@@ -61,20 +60,12 @@ namespace ImageStoreNET.Developer.WebControls {
                 return collection;
             }
         }
-        public PropertyQuasaRoFileList()
-            : base() {
-            this.fileListControl = new PropertyFileListControl();
-        }
-
         /// <summary>
-        /// Returns the single control made in the constructor, so repeated calls share one
+        /// Returns a new control on every call, so repeated calls never share one
         /// instance.
         /// </summary>
         public override IPropertyControl CreatePropertyControl() {
-            if( this.fileListControl != null ) {
-                return this.fileListControl;
-            } else
-                return new PropertyFileListControl();
+            return new PropertyFileListControl();
         }
         #region IEnumerable Members
 
