@@ -27,15 +27,6 @@ namespace ImageStoreNET.Developer.WebControls
             return _usedFileURLList; }
         }
 
-        private PropertyURLControl urlControl;
-
-        public PropertyQuasaRoURL()
-        {
-            // One control instance is created here and returned on every CreatePropertyControl
-            // call.
-            this.urlControl = new PropertyURLControl();
-        }
-
         public string ValueString
         {
             get
@@ -50,8 +41,6 @@ namespace ImageStoreNET.Developer.WebControls
         
         public override IPropertyControl CreatePropertyControl()
         {
-            if (this.urlControl != null)            
-                return this.urlControl;                
             return new PropertyURLControl();
         }
 
