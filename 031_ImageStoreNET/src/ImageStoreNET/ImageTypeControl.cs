@@ -205,6 +205,8 @@ namespace ImageStoreNET
 
 			string filePath;
 			UrlBuilder urlBuilder = UrlBuilder.ParseUrl(url);
+			if (urlBuilder == null)
+				return false;
 			ConversionFormat conversionFormat = DataFactory.Instance.AllConversionFormats.GetConversionFormatByConversionFormatId(urlBuilder.ConversionFormatId);
 
 			if (urlBuilder.ConversionFormatId > 0 && !DataFactory.Instance.IsOriginalConversionFormat(conversionFormat))
