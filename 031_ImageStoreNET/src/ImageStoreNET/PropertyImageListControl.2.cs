@@ -166,7 +166,16 @@ namespace ImageStoreNET
         
         public override void ApplyEditChanges()
         {
-            SetValue(hi_propertyId.Value + 1);
+            SetValue(hi_propertyId.Value);
+        }
+
+        protected override void OnUnload(EventArgs e)
+        {
+            EPiServer.DataFactory.Instance.SavingPage -= new PageEventHandler(SavingPage);
+            EPiServer.DataFactory.Instance.SavedPage -= new PageEventHandler(SavedPage);
+            EPiServer.DataFactory.Instance.CreatingPage -= new PageEventHandler(SavingPage);
+            EPiServer.DataFactory.Instance.CreatedPage -= new PageEventHandler(SavedPage);
+            base.OnUnload(e);
         }
 
         private string _currentUICultureName;
@@ -453,7 +462,7 @@ namespace ImageStoreNET
 
 
                 // Embed.aspx is loaded from the image archive host and included on the page.
-                JScriptUtil.RegisterClientScriptIncludeBlock(typeof(Functions), DataFactory.Instance.IConfig.HostUrl() + "Embed.aspx", page); 
+                JScriptUtil.RegisterClientScriptIncludeBlock(typeof(Functions), Meridium.UriUtil.EnsureSlashAtEnd(DataFactory.Instance.IConfig.HostUrl()) + "Embed.aspx", page); 
 
                 // ImageList.js is registered once per page under CID, so several image list
                 // properties on one page share it. The constructor call below is emitted once for
@@ -461,12 +470,12 @@ namespace ImageStoreNET
                 if (!Page.ClientScript.IsClientScriptBlockRegistered(CID))
                 {
                     Page.ClientScript.RegisterClientScriptBlock(typeof(PropertyImageListControl),CID,
-                        "<script type=\"text/javascript\" src='" + DataFactory.Instance.IConfig.RootDir() + "ImageStoreNet/Scripts/ImageList.js'></script>");
+                        "<script type=\"text/javascript\" src='" + EPiBasePath + "ImageStoreNet/Scripts/ImageList.js'></script>");
                 }
                 // The order of these arguments must match the parameter order of the script's
                 // constructor. The client ids are only known here, after every child control has
                 // been added.
-                string script = "<script src='" + DataFactory.Instance.IConfig.RootDir() + "ImageStoreNet/Scripts/DialogManager.js' type='text/javascript'></script>";
+                string script = "<script src='" + EPiBasePath + "ImageStoreNet/Scripts/DialogManager.js' type='text/javascript'></script>";
                 script += "<script type=\"text/javascript\">new " + CID + "(" +
                             JScriptUtil.GetStringParameterAsJScript(ClientID) + "," +
                             JScriptUtil.GetStringParameterAsJScript(li_avaliableMetaData.ClientID) + "," +
