@@ -32,8 +32,9 @@ namespace ImageStoreNET
 					continue;
 				this.dropListImageList.Items.Add(new ListItem(imageList.SystemName, imageList.Id.ToString()));
 			}
-			// If Number matches no remaining item, such as id 2, setting SelectedValue will throw.
-			this.dropListImageList.SelectedValue = this.Number.ToString();
+			// If Number matches no remaining item, such as id 2, the empty first item stays selected.
+			if (this.dropListImageList.Items.FindByValue(this.Number.ToString()) != null)
+				this.dropListImageList.SelectedValue = this.Number.ToString();
             // Append as child control
             this.Controls.Add(this.dropListImageList);
         }
