@@ -146,7 +146,7 @@ namespace QuasaRo.EPiServer5
                     rsi.UserName = rsce.UserName;
                     rsi.Password = rsce.Password;
                     rsi.IsTrusted = true;
-                    cacheClientList.Add(new CacheClient(rsi, "/ImageStoreNET/WS/AuthenticationService/AuthenticationService.asmx"));
+                    cacheClientList.Add(new CacheClient(rsi));
                 }
             }
             else
@@ -274,7 +274,27 @@ namespace QuasaRo.EPiServer5
             {
                 return false;
             }
-            return String.Equals(uri.DnsSafeHost, remoteAddress, StringComparison.OrdinalIgnoreCase);
+            if (String.Equals(uri.DnsSafeHost, remoteAddress, StringComparison.OrdinalIgnoreCase))
+            {
+                return true;
+            }
+            try
+            {
+                foreach (System.Net.IPAddress address in System.Net.Dns.GetHostAddresses(uri.DnsSafeHost))
+                {
+                    if (String.Equals(address.ToString(), remoteAddress, StringComparison.OrdinalIgnoreCase))
+                    {
+                        return true;
+                    }
+                }
+            }
+            catch (System.Net.Sockets.SocketException)
+            {
+            }
+            catch (ArgumentException)
+            {
+            }
+            return false;
         }
 
         private string RemoveTilde(string url)
