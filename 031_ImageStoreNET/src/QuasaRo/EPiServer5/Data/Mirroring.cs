@@ -780,9 +780,9 @@ namespace QuasaRo.EPiServer5.Data
                 if (System.IO.File.Exists(path + @"\" + name))
                 {
                     FileInfo fileInfo = new FileInfo(path + @"\" + name);
-                    // An existing edited file is reused whenever the sidecar gave a positive size,
-                    // or when its length equals that size. In either case no new copy is written.
-                    if (fileSize > 0 || fileInfo.Length == fileSize)
+                    // An existing edited file is reused only when the sidecar gave a positive size
+                    // and its length equals that size. In that case no new copy is written.
+                    if (fileSize > 0 && fileInfo.Length == fileSize)
                     {
                         if (Log.IsDebugEnabled)
                             Log.Debug("Edited file already exists: " + name + ", " + fileSize);
