@@ -90,9 +90,9 @@ namespace QuasaRo.EPiServer5.Legacy.Developer.Filters
 						result = x.NrOfFiles.CompareTo(y.NrOfFiles);
 						break;
 					case IVAlbumSortBy.ParentAlbum:
-						// This throws a NullReferenceException when either album has no parent
-						// album. Equal parent names fall back to ordering by album name.
-						result = x.ParentAlbum.Name.CompareTo(y.ParentAlbum.Name);
+						// Albums without a parent album sort before those with one.
+						// Equal parent names fall back to ordering by album name.
+						result = string.Compare(x.ParentAlbum == null ? null : x.ParentAlbum.Name, y.ParentAlbum == null ? null : y.ParentAlbum.Name);
 						if (result == 0)
 						{
 							result = x.Name.CompareTo(y.Name);
