@@ -55,9 +55,9 @@ namespace QuasaRo.EPiServer5.Mirroring
 
             UrlBuilder b = UrlBuilder.ParseUrl(v);
 
-            // A non-database image is identified by its file name, so the name is set to newId and
+            // A file-system image is identified by its file name, so the name is set to newId and
             // the numeric id to -1.
-            if (b.StorageType != ImageStorageTypes.Database)
+            if (b.StorageType == ImageStorageTypes.FileSystem)
             {
                 //set query string image id to -1,
                 //so we can be sure that the image in the query string also
@@ -73,7 +73,7 @@ namespace QuasaRo.EPiServer5.Mirroring
             }
             else
             {
-                // A database image keeps its path, and the old id in the path and in any "~id~"
+                // Any other image keeps its path, and the old id in the path and in any "~id~"
                 // query token is swapped for the new numeric id.
                 if (q.Contains("~" + b.Id + "~"))
                 {
