@@ -188,7 +188,7 @@ namespace Norrovia.AuditProvider
                     }
                     // The field's system name, not its id, becomes the label of the change entry.
                     var trackValueType = productGroupField.ProductGroupField.SystemName;
-                    changesTracker.TrackChange(trackValueType, productGroupField.Value?.ToString(), productGroupBeforeValue.Value?.ToString(), "The group field value changed");
+                    changesTracker.TrackChange(trackValueType, productGroupBeforeValue.Value?.ToString(), productGroupField.Value?.ToString(), "The group field value changed");
                 }
             }
         }
