@@ -19,6 +19,7 @@ using Microsoft.AspNet.Identity.Owin;
 using Microsoft.IdentityModel.Protocols;
 using Microsoft.IdentityModel.Protocols.OpenIdConnect;
 using Microsoft.IdentityModel.Tokens;
+using Microsoft.Owin;
 using Microsoft.Owin.Security;
 using Microsoft.Owin.Security.Notifications;
 using Microsoft.Owin.Security.OpenIdConnect;
@@ -63,7 +64,7 @@ namespace Norrovia.Content.Social.Adapters.ExternalAuthentication.Okta
         private const string LoggerIdentifier = "Okta authentication";
         private int rootGroupId = 0;
         private bool rootGroupCreated = false;
-        private static string authenticationFailedReason = null;
+        private const string FailedReasonCookieName = "OktaAuthenticationFailedReason";
         private static string tempRedirectUrl;
 
         public Hashtable GetOptions(string dropdownName)
@@ -109,7 +110,7 @@ namespace Norrovia.Content.Social.Adapters.ExternalAuthentication.Okta
             options.RedirectUri = $"{HttpContext.Current.Request.Url.Scheme}{Uri.SchemeDelimiter}{HttpContext.Current.Request.Url.Host}";
             SetScope(options);
 
-            authenticationFailedReason = null;
+            HttpContext.Current.GetOwinContext().Response.Cookies.Delete(FailedReasonCookieName, new CookieOptions { Path = "/" });
             tempRedirectUrl = this.RedirectUrl;
             var authProperties = new AuthenticationProperties
             {
@@ -122,6 +123,7 @@ namespace Norrovia.Content.Social.Adapters.ExternalAuthentication.Okta
         public override ExternalLoginResult GetLoginResult()
         {
             ExternalLoginResult loginResult = new ExternalLoginResult();
+            string authenticationFailedReason = HttpContext.Current.GetOwinContext().Request.Cookies[FailedReasonCookieName];
             var externalLoginInfo = HttpContext.Current.GetOwinContext().Authentication.GetExternalLoginInfo();
 
             if (Debug)
@@ -216,14 +218,15 @@ namespace Norrovia.Content.Social.Adapters.ExternalAuthentication.Okta
                 {
                     AuthenticationFailed = context =>
                     {
-                        authenticationFailedReason = context.ProtocolMessage?.ErrorDescription;
+                        var failedReason = context.ProtocolMessage?.ErrorDescription;
 
-                        if (string.IsNullOrWhiteSpace(authenticationFailedReason))
+                        if (string.IsNullOrWhiteSpace(failedReason))
                         {
-                            authenticationFailedReason = "An error occurred while processing Okta authentication request";
+                            failedReason = "An error occurred while processing Okta authentication request";
                         }
 
-                        LogManager.System.GetLogger("Security", LoggerIdentifier).Error(authenticationFailedReason);
+                        LogManager.System.GetLogger("Security", LoggerIdentifier).Error(failedReason);
+                        context.Response.Cookies.Append(FailedReasonCookieName, failedReason);
                         context.HandleResponse();
                         context.Response.Redirect(tempRedirectUrl);
                         return Task.FromResult(true);

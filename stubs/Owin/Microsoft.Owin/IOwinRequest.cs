@@ -11,5 +11,7 @@ namespace Microsoft.Owin
         string Method { get; }
 
         IDictionary<string, string> Form { get; }
+
+        RequestCookieCollection Cookies { get; }
     }
 }

@@ -8,6 +8,8 @@ namespace Microsoft.Owin
 
         string Location { get; }
 
+        ResponseCookieCollection Cookies { get; }
+
         void Redirect(string location);
     }
 }

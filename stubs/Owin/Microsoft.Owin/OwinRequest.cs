@@ -18,5 +18,7 @@ namespace Microsoft.Owin
         public string Method { get; }
 
         public IDictionary<string, string> Form { get; }
+
+        public RequestCookieCollection Cookies { get; } = new RequestCookieCollection();
     }
 }

@@ -8,6 +8,8 @@ namespace Microsoft.Owin
 
         public string Location { get; private set; }
 
+        public ResponseCookieCollection Cookies { get; } = new ResponseCookieCollection();
+
         public void Redirect(string location)
         {
             StatusCode = 302;
