@@ -275,6 +275,8 @@ namespace Norrovia.Health.Providers
         /// run show up on these objects too.
         /// </summary>
         public override IEnumerable<Check> GetCheckList() => CheckList.Values;
+
+        private readonly Dictionary<int, string> CheckKeys = new Dictionary<int, string>();
        
         /// <summary>
         /// An id with no entry throws KeyNotFoundException rather than returning an empty result.
@@ -283,6 +285,12 @@ namespace Norrovia.Health.Providers
         public override Check RunCheck(int checkId)
         {
             Check check = CheckList[checkId];
+            if (!CheckKeys.TryGetValue(checkId, out string key))
+            {
+                key = check.CheckWhatWasRun;
+                CheckKeys[checkId] = key;
+            }
+            check.CheckWhatWasRun = key;
             ChekActions[checkId].Invoke(check);
 
             return check;
