@@ -110,10 +110,10 @@ namespace Norrovia.Scheduling.PIM.CleanupMissingAssetsAddIn
             var fileLogger = LogManager.Current.GetLogger("ScheduledTasks", $"CleanupMissingAssetsTaskAddIn{DateTime.Now.ToString("dd-MM-yyyy")}.log");
             var systemLogger = LogManager.System.GetLogger("ScheduledTasks");
             string fileAreaPath = SystemInformation.MapPath("/Files");
-            // Without subfolders, details pointing into subfolders are still matched by prefix
-            // below, so they are deleted as well.
+            // Without subfolders, details pointing into subfolders are skipped below, so they are
+            // left untouched.
             var searchOption = SearchSubFolders ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly;
-            var filesFromFileArea = new HashSet<string>();
+            var filesFromFileArea = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
             // A blank location falls back to the default, and the property keeps that value after
             // the run.
@@ -124,7 +124,9 @@ namespace Norrovia.Scheduling.PIM.CleanupMissingAssetsAddIn
 
             // The location is always rooted under "/Files"; a leading slash is trimmed first, so
             // "/Images" and "Images" both give "/Files/Images".
-            string internalDigitalAssetsLocations = "/Files/" + DigitalAssetsLocations.TrimStart('/');
+            // A location that already begins with "Files/" is not prefixed again.
+            string trimmedLocation = DigitalAssetsLocations.TrimStart('/');
+            string internalDigitalAssetsLocations = "/Files/" + (trimmedLocation.StartsWith("Files/", StringComparison.OrdinalIgnoreCase) ? trimmedLocation.Substring("Files/".Length) : trimmedLocation);
             string digitalAssetsFileDirectory = SystemInformation.MapPath(internalDigitalAssetsLocations);
 
             // If the folder does not exist the file set stays empty, so every detail under that
@@ -135,9 +137,8 @@ namespace Norrovia.Scheduling.PIM.CleanupMissingAssetsAddIn
                 foreach (string fullPath in allImages)
                 {
                     // Paths are rebuilt in the "/Files/..." form with forward slashes so they
-                    // compare directly with stored detail values; the comparison is
-                    // case-sensitive, so a value differing only in letter case is treated as
-                    // missing.
+                    // compare directly with stored detail values; the comparison ignores
+                    // letter case, matching the file system.
                     string findedImage = fullPath.Replace(fileAreaPath, "/Files").Replace("\\", "/");
                     filesFromFileArea.Add(findedImage);
                 }
@@ -153,7 +154,8 @@ namespace Norrovia.Scheduling.PIM.CleanupMissingAssetsAddIn
                 // The trailing slash keeps a sibling folder sharing the prefix, such as
                 // "/Files/Images2" against "/Files/Images", from counting as inside the scanned
                 // location.
-                bool directoryFound = detail.Value.StartsWith(internalDigitalAssetsLocations.TrimEnd('/') + "/");
+                string locationPrefix = internalDigitalAssetsLocations.TrimEnd('/') + "/";
+                bool directoryFound = detail.Value.StartsWith(locationPrefix) && (SearchSubFolders || detail.Value.IndexOf('/', locationPrefix.Length) < 0);
 
                 if (directoryFound && !filesFromFileArea.Contains(detail.Value))
                 {
