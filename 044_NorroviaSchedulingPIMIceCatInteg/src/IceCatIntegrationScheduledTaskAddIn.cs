@@ -299,13 +299,13 @@ namespace Norrovia.Scheduling.PIM.IceCatIntegration
                     throw new InvalidOperationException("Image folder '" + virtualFilderPath + "' is outside the images folder.");
                 }
                 string imagePhysicalPath = GetImagePhysicalPath(virtualFilderPath);
-                // Only the virtual path gets the /Files prefix. The virtual logos path below does
-                // not, so the detail values for product pictures and feature logos differ in that
-                // prefix.
+                // The virtual path and the virtual logos path below both get the /Files prefix
+                // after their physical paths are resolved.
                 virtualFilderPath = "/Files" + virtualFilderPath;
 
                 string virtualFolderLogosPath = ImagesPath.TrimEnd(new char[] { '/' }) + "/IceCatFeatures/";
                 string physicalIconsFolderPath = GetImagePhysicalPath(virtualFolderLogosPath);
+                virtualFolderLogosPath = "/Files" + virtualFolderLogosPath;
 
                 foreach (XmlNode node in productNode.SelectNodes("ProductGallery/ProductPicture"))
                 {
@@ -394,9 +394,8 @@ namespace Norrovia.Scheduling.PIM.IceCatIntegration
                 {
                     foreach (XmlNode featureLogoNode in productNode.SelectNodes("FeatureLogo"))
                     {
-                        // SelectSingleNode returns an element, and Value on an element is always
-                        // null, so this description is always null.
-                        string featureDescription = featureLogoNode.SelectSingleNode("Descriptions/Description")?.Value;
+                        // SelectSingleNode returns an element, so its text is read with InnerText.
+                        string featureDescription = featureLogoNode.SelectSingleNode("Descriptions/Description")?.InnerText;
                         if (featureDescription != null && !currentDetailsMap.ContainsKey(featureDescription))
                         {
                             Detail detail = new Detail
@@ -594,7 +593,7 @@ namespace Norrovia.Scheduling.PIM.IceCatIntegration
                     iceCatToDwLanguageMapper = new Dictionary<string, string>();
                     XmlDocument doc = new XmlDocument();
                     doc.Load(fileWithMappings);
-                    defaultIceCatLanguage = doc.FirstChild.Attributes["default-icecat-lang"]?.Value;
+                    defaultIceCatLanguage = doc.DocumentElement?.Attributes["default-icecat-lang"]?.Value;
                     foreach (XmlElement lang in doc.SelectNodes("//language"))
                     {
                         string mappedLanguage = lang.GetAttribute("icecat-lang");
