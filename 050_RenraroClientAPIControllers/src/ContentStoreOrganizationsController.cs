@@ -217,7 +217,7 @@ namespace Renraro.ClientAPI.Controllers
                 // with no store, or a null Categories list handled by the null-conditional, it is
                 // inactive.
                 var categoryInfo = new ApiContentStoreCategoryActiveStatus(categoryRow.ItemID, itemName, categoryRow.Brand,
-                                                                           organizationContentStore?.Categories.Any(c => c == categoryRow.ItemID) ?? false);
+                                                                           organizationContentStore?.Categories?.Any(c => c == categoryRow.ItemID) ?? false);
                 
                 // Rows arrive in hierarchical order, so a parent is registered before its
                 // children; a row whose parent was never registered is dropped with its whole
