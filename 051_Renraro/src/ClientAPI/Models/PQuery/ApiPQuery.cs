@@ -107,14 +107,12 @@ namespace Renraro.ClientAPI.Models.PQuery
             }
             // From must be set; a null From, Languages, Selects or Where throws here.
             apiQuery.From.Add(new PXmlFromFeature(this.From.Name));
-            List<IPClauseElement> clauses = new List<IPClauseElement>();
+            // Each clause is added as a plain clause, which matches the flat where list
+            // allowed in simple mode.
             foreach (var clause in Where)
             {
-                clauses.Add(new PClause(clause.ClauseFeature, clause.Operator, clause.Values));
+                apiQuery.Where.Add(new PClause(clause.ClauseFeature, clause.Operator, clause.Values));
             }
-            // All clauses are grouped in one PClauses element, which matches the flat where list
-            // allowed in simple mode.
-            apiQuery.Where.Add(new PClauses(clauses));
 
             return apiQuery;
         }
