@@ -79,7 +79,7 @@ namespace Renraro.ClientAPI.Models.StandardItemsImport
 			Shared = importMappingSet.Shared;
 			BaseFeature = importMappingSet.BaseFeature;
 			// A missing mapping list becomes an empty list, so clients always get a list. ToModel
-			// depends on that because it does not check for null.
+			// treats a null list the same way.
 			Mappings = importMappingSet.Mappings?.Select( im => new ApiImportMapping( im ) ).ToList() ??
 					   new List<ApiImportMapping>();
 			// Settings stay null when the model has none. They are not replaced by defaults.
@@ -94,14 +94,14 @@ namespace Renraro.ClientAPI.Models.StandardItemsImport
 		/// <returns>model</returns>
 		public ImportMappingSet ToModel()
 		{
-			// Mappings must not be null here. Unlike Settings it has no null check, so a
-			// deserialised set without mappings throws. Created and Modified go back as given.
+			// A null Mappings list, as from a deserialised set without mappings, is treated
+			// as an empty list. Created and Modified go back as given.
 			ImportMappingSet importMappingSet = new ImportMappingSet( Id,
 																	  Name,
 																	  UserId,
 																	  Shared,
 																	  BaseFeature,
-																	  new ImportMappings( Mappings.Select( aip => aip.ToModel() ) ),
+																	  new ImportMappings( Mappings?.Select( aip => aip.ToModel() ) ),
 																	  Settings?.ToModel(),
 																	  Created,
 																	  Modified );
