@@ -347,7 +347,8 @@ namespace Renraro.Model
                     for (int i = 0; i < values.Count; i++)
                     {
                         // IDs may arrive as long after JSON parsing, e.g. 42L becomes 42; any
-                        // other non-int type throws the cast exception.
+                        // other non-int value was never mapped to an ID and is kept as it is.
+                        if (!(values[i] is int || values[i] is long)) continue;
                         int val = values[i] is long ? (int)((long)values[i]) : (int)values[i];
                         values[i] = specs.GetSelectableStringValueFromId(featureId.Value, val, language);
                     }
