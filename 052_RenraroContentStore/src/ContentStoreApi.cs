@@ -45,23 +45,11 @@ namespace Renraro.ContentStore
                 return contentStoreSyncClient.StoresAsync(tenantId, cancellationToken);
             });
         }
-        /// <summary>
-        /// Any failure is caught inside the retried delegate, so nothing reaches the retry policy
-        /// and this call is never retried. On error the caller gets an empty GetContentStore and
-        /// cannot tell it from a real result.
-        /// </summary>
         public Task<GetContentStore> Get(Guid apiContentStoreId, CancellationToken cancellationToken = default)
         {
-            return retryPolicy.ExecuteAsync(async () =>
+            return retryPolicy.ExecuteAsync(() =>
             {
-                try
-                {
-                    return await contentStoreSyncClient.ContentStoresGETAsync(apiContentStoreId, cancellationToken);
-                }
-                catch
-                {
-                    return new GetContentStore();
-                }
+                return contentStoreSyncClient.ContentStoresGETAsync(apiContentStoreId, cancellationToken);
             });
         }
 
