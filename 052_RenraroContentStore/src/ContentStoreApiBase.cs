@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Threading.Tasks;
 using ILogger = Serilog.ILogger;
@@ -108,6 +109,10 @@ namespace Renraro.ContentStore
 
                     TokenResponse tokenResponse = await PHttpClientFactory.Instance.CreateClient(request.RequestUri).RequestClientCredentialsTokenAsync(request, cancellationToken);
 
+                    if (tokenResponse.Exception is HttpRequestException httpException)
+                    {
+                        ExceptionDispatchInfo.Capture(httpException).Throw();
+                    }
                     // Transient statuses are turned into an exception so the policy above sees
                     // them and retries; IsError alone would end the attempt.
                     if (IsTransient(tokenResponse.HttpStatusCode))
