@@ -109,6 +109,7 @@ namespace Renraro.ImporterCommon {
             // without being disposed.
             _binaryCellStringContainer = new BinaryCellStringContainer();
             var binaryCellStringsToImport = await this.getBinaryCellStringContainerWithBinaryData(importDataTable, allFeatureNameLanguages, addToLogMessage);
+            _binaryCellStringContainer = binaryCellStringsToImport;
 
             if (operatingMode == OperatingMode.UploadAndCreateXmlInDb && binaryCellStringsToImport.Any()) {
                 // Replace the images having identical origin in Binaries and then upload to BinaryData
