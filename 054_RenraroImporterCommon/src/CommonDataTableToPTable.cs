@@ -355,6 +355,10 @@ namespace Renraro.ImporterCommon
                             // hierarchy splitting is turned off.
                             MultiValueHierarchyKind multiValueHierarchyKind = commonIdDesignator == IdDesignator.NoIdDesignator ? TypeConversionUtil.GetMultiValueHierarchyKind(cFeature.MultiValues, cFeature.AllowHierarchy) : 0;
                             List<ImportValue> importValues = TypeConversionUtil.GetCellValueAsImportValues(readObject, featureNameLanguageExt, cFeature.DataType, multiValueHierarchyKind, _converter, importCell, out LookupKind lookupKind);
+                            ImportValue nonHierarchicalBase = importValues.FirstOrDefault();
+                            // This runs before the values are added to the list, so a base not
+                            // seen before records its language.
+                            bool isNewBase = nonHierarchicalBase != null && !basesDistinctList.Contains(nonHierarchicalBase);
                             // For hierarchical values every level of the path is added, so
                             // ancestors can be looked up as bases too.
                             if (multiValueHierarchyKind.HasFlag(MultiValueHierarchyKind.Hierarchical))
@@ -369,10 +373,7 @@ namespace Renraro.ImporterCommon
                                 basesDistinctList.AddRange(importValues);
                             }
                             
-                            ImportValue nonHierarchicalBase = importValues.FirstOrDefault();
-                            // This runs after the values were added to the list, so Contains is
-                            // normally true and the language is seldom recorded.
-                            if (nonHierarchicalBase != null && !basesDistinctList.Contains(nonHierarchicalBase) && featureNameLanguageExt.HasLanguage)
+                            if (isNewBase && featureNameLanguageExt.HasLanguage && !languages.Contains(featureNameLanguageExt.Language))
                             {
                                 languages.Add(featureNameLanguageExt.Language);
                             }
