@@ -115,7 +115,7 @@ namespace Renraro.ImporterCommon
          var columnNames = new List<string>();
          for (int colIdx = 1; colIdx <= worksheet.UsedRange.Columns.Count; colIdx++)
          {
-            var headerCell = worksheet.Cells[headerRow, colIdx];
+            var headerCell = worksheet.Cells[headerRow, colIdx + worksheet.UsedRange.Column - 1];
             // Interpolation turns a null cell value into "", which the caller rejects as an empty
             // header.
             var colName = $"{headerCell.Value}";
