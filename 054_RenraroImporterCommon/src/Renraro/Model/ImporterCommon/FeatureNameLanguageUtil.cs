@@ -171,7 +171,7 @@ namespace Renraro.Model.ImporterCommon
                     return IsFeatureToBeFetchedInImportPass(featureToTest, baseFeature, keyInfo, importPass);
                 };
 
-            DistinctList<FeatureNameLanguageExt> featureNameLanguagesToFetch = new DistinctList<FeatureNameLanguageExt>(allFeatureNameLanguages.Where(predicate), new FeatureNameLanguageEqualityComparer(FeatureNameLanguageCompareKind.FeatureName));
+            DistinctList<FeatureNameLanguageExt> featureNameLanguagesToFetch = new DistinctList<FeatureNameLanguageExt>(allFeatureNameLanguages.Where(predicate), new FeatureNameLanguageEqualityComparer(FeatureNameLanguageCompareKind.FeatureNameAndLanguage));
            
             // This is a second view of the same pairs, compared on name plus language, and kept in
             // step with the main list when configs are added.
@@ -186,7 +186,7 @@ namespace Renraro.Model.ImporterCommon
                 FeatureNameLanguageExt featureNameLanguage = new FeatureNameLanguageExt(configSpec.RefFeature.Name, configSpec.Language);
 
                 // For selectable features the check uses the name-and-language list. For other
-                // features it uses the main list, which compares on feature name only.
+                // features it uses the main list, which compares on feature name and language.
                 if (!(configWithDefault.RefFeature.SelectValues ? selectablesWithoutLanguageFeatureNameLanguages.Contains(featureNameLanguage) : featureNameLanguagesToFetch.Contains(featureNameLanguage)))
                 {
                     // A selectable feature with a language is added with an empty language
