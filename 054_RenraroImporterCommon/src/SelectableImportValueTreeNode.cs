@@ -283,6 +283,8 @@ namespace Renraro.ImporterCommon
 				//Exclude and duplicate value.
 				//Duplicates are not allowed to be included, since we don't know for which 
 				//duplicate we should replace with.
+				!node.IsDuplicate
+				&&
 				node.rowItemId > 0;
 		}
 
