@@ -57,9 +57,9 @@ namespace Renraro.ImporterCommon.Statistics
 
         protected string outputTimeSpan(TimeSpan timeSpan)
         {
-            // TotalHours keeps durations over 24 hours and rounds the fractional hour. For
-            // example, 90 minutes gives "02:30:00.000".
-            return string.Format("{0:00}:{1:00}:{2:00}.{3:000}", timeSpan.TotalHours, timeSpan.Minutes, timeSpan.Seconds, timeSpan.Milliseconds);
+            // TotalHours keeps durations over 24 hours and drops the fractional hour. For
+            // example, 90 minutes gives "01:30:00.000".
+            return string.Format("{0:00}:{1:00}:{2:00}.{3:000}", (long)timeSpan.TotalHours, timeSpan.Minutes, timeSpan.Seconds, timeSpan.Milliseconds);
         }
 
         #endregion
