@@ -115,12 +115,10 @@ namespace Renraro.Logic.AiIntegration
                 {
                     displayValueFormatting.UpdateDisplayValues(valueBase, row);
                     aiIntegrationPromptValue.PromptValue = $"{row.GetDisplayValue(feature, valueGeneration.Language)}";
+                    // The helpers read the row for any image or file feature referenced.
+                    getPromptImages(sesInfo, featureNames, aiIntegrationPromptValue, row);
+                    getPromptFiles(sesInfo, featureNames, aiIntegrationPromptValue, row);
                 }
-
-                // Runs even when row is null; the helpers then dereference row for any image or
-                // file feature referenced.
-                getPromptImages(sesInfo, featureNames, aiIntegrationPromptValue, row);
-                getPromptFiles(sesInfo, featureNames, aiIntegrationPromptValue, row);
             }
 
             return aiIntegrationPromptValue;
