@@ -152,10 +152,10 @@ namespace Renraro.Logic.Permits {
 			//Update the itemRow with item permissions since this has been changed.
 			if (this.itemHasPermits()) {
 				// Any row keyed on this item marks the item as holding its own permits; otherwise
-				// 0 means it has none.
+				// 0 means it has none, unless it still inherits them from another item.
 				this.itemRow.PermitID = this.itemRow.ItemID;
 			}
-			else {
+			else if (!this.HasOverriddenSecurity) {
 				this.itemRow.PermitID = 0;
 			}
 		}
