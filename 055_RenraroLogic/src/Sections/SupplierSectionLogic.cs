@@ -24,8 +24,8 @@ public static class SupplierSectionLogic {
 				.GetOrganizationById(sesInfo.CommonUserInfo.OrganizationUserInfo.OrganizationExtended.Id!.Value)
 				.ExposedBaseFeatures
 				.FirstOrDefault(e => e.ExposedBaseFeatureId == exposedBaseFeature.Id);
-			// Throws if the organization has no entry for this exposed feature.
-			supplierFilterId = organizationExposedFeature.SupplierFilterId;
+			// Stays null if the organization has no entry for this exposed feature.
+			supplierFilterId = organizationExposedFeature?.SupplierFilterId;
 		}
 		supplierFilterId ??= exposedBaseFeature.SearchId;
 
