@@ -39,13 +39,14 @@ namespace Renraro.Model
 		}
 
 		/// <summary>
-		/// ConnectionString is not merged, so a null incoming value stays null.
+		/// Null incoming values are taken from the existing settings.
 		/// </summary>
 		public void PatchValues(ISettings existingValues)
 		{
 			ContentStoreCredentials existing = existingValues as ContentStoreCredentials;
 			this.ClientId = this.ClientId ?? existing?.ClientId;
 			this.ClientSecret = this.ClientSecret ?? existing?.ClientSecret;
+			this.ConnectionString = this.ConnectionString ?? existing?.ConnectionString;
 		}
 	}
 }
