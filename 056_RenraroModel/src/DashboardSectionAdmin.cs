@@ -23,14 +23,14 @@ namespace Renraro.Model
                 return Section_TxtList.Where(x => x.SectionId == Id && x.Language.Equals(_userLanguage, StringComparison.InvariantCultureIgnoreCase)).FirstOrDefault()?.Name ?? "";
             }
 
-            // The setter matches by language only, not by section id, unlike the getter.
+            // The setter matches by section id and language, like the getter.
             set
             {
                 //Value is updated in the collection (instead of only in this object).
-                if (Section_TxtList.Any(x => x.Language.Equals(_userLanguage, StringComparison.InvariantCultureIgnoreCase)))
+                if (Section_TxtList.Any(x => x.SectionId == Id && x.Language.Equals(_userLanguage, StringComparison.InvariantCultureIgnoreCase)))
                 {
                     // ToList forces the lazy Select to run so the names are really assigned.
-                    Section_TxtList.Where(x => x.Language.Equals(_userLanguage, StringComparison.InvariantCultureIgnoreCase)).Select(x => { x.Name = value; return x; }).ToList();
+                    Section_TxtList.Where(x => x.SectionId == Id && x.Language.Equals(_userLanguage, StringComparison.InvariantCultureIgnoreCase)).Select(x => { x.Name = value; return x; }).ToList();
                     return;
                 }
 
