@@ -18,8 +18,9 @@ namespace Renraro.Model
 			if (image == null) return null;
 			using (var ms = new MemoryStream())
 			{
-				// Without an explicit format the image is saved in the format it was loaded from.
-				image.Save(ms, outputFormat ?? image.RawFormat);
+				// Without an explicit format the image is saved in the format it was loaded from;
+				// an image created in memory has no encoder for its raw format and is saved as PNG.
+				image.Save(ms, outputFormat ?? (image.RawFormat.Equals(ImageFormat.MemoryBmp) ? ImageFormat.Png : image.RawFormat));
 				return ms.ToArray();
 			}
 		}
