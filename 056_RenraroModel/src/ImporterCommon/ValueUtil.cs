@@ -70,7 +70,7 @@ namespace Renraro.Model.ImporterCommon
 
             if (o is DateTime)
             {
-                return ((DateTime)o).Date.ToString(culture.DateTimeFormat.ShortDatePattern);
+                return ((DateTime)o).Date.ToString(culture.DateTimeFormat.ShortDatePattern, culture);
             }
 
             if (o is string)
