@@ -74,7 +74,7 @@ namespace Renraro.Model
 			unchecked
 			{
 				// A null Language throws here.
-				var hashCode = (organizationLanguage.Language.GetHashCode() * 31);
+				var hashCode = (StringComparer.OrdinalIgnoreCase.GetHashCode(organizationLanguage.Language) * 31);
 
 				return hashCode;
 			}
