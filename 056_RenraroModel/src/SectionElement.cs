@@ -52,6 +52,11 @@ namespace Renraro.Model
 		/// <param name="validateId">Whether to validate ID of the section element.</param>
 		public void Validate(bool validateId = true)
 		{
+			if (validateId && (Id == null || Id <= 0))
+			{
+				throw new SectionElementValidationException("The section element ID must be a positive number.");
+			}
+
 			// Rejects numeric values cast to the enum that match no named member, as
 			// deserialization can produce them.
 			if (!Enum.IsDefined(typeof(SectionElementType), Type))
