@@ -109,6 +109,8 @@ namespace Renraro.Model
                 throw new SupplierPortalValidationException(LOC.TEXT(LOC.ID.SP_CONFIGURATION_VALIDATION_BaseFeature_FeatureAlreadyExposed, new object[] { featureIds.FirstOrDefault(f => f.ID == this.BaseFeatureId)?.Name ?? this.BaseFeatureId.ToString() }));
             if (this.CategoryFeatureId <= 0 || (this.CategoryFeatureId != null && featureIds != null && !featureIds.Any(f => f.ID == this.CategoryFeatureId.Value)))
                 throw new SupplierPortalValidationException( LOC.TEXT(LOC.ID.SP_CONFIGURATION_VALIDATION_BaseFeature_WrongFeatureId, new object[] { this.CategoryFeatureId, LOC.TEXT(LOC.ID.SP_GRID_CATEGORY_COLUMN) ?? "" }));
+            if (this.KeyFeatureId <= 0 || (this.KeyFeatureId != null && featureIds != null && !featureIds.Any(f => f.ID == this.KeyFeatureId.Value)))
+                throw new SupplierPortalValidationException(LOC.TEXT(LOC.ID.SP_CONFIGURATION_VALIDATION_BaseFeature_WrongFeatureId, new object[] { this.KeyFeatureId, LOC.TEXT(LOC.ID.SP_SUPPEXPOSEDBASEFEATURE_KEYFEATURE) ?? "" }));
            
             // Views and filter features are optional. A null id passes because a comparison with
             // null is false, but a set id must be positive and, when featureIds is given, present
