@@ -12,7 +12,14 @@ namespace Renraro.Model
 		/// <summary>
 		/// New instances default to the Free account type.
 		/// </summary>
-		public TranslationDeepLAccountType? DeepLAccountType { get; set; } = TranslationDeepLAccountType.Free;
+		public TranslationDeepLAccountType? DeepLAccountType
+		{
+			get { return deepLAccountType; }
+			set { deepLAccountType = value; deepLAccountTypeSet = true; }
+		}
+
+		private TranslationDeepLAccountType? deepLAccountType = TranslationDeepLAccountType.Free;
+		private bool deepLAccountTypeSet;
 
 		public TranslationSettings Clone()
 		{
@@ -52,7 +59,7 @@ namespace Renraro.Model
 			this.TranslationService = this.TranslationService ?? existing?.TranslationService;
 			this.GoogleTranslateAPIKey = this.GoogleTranslateAPIKey ?? existing?.GoogleTranslateAPIKey;
 			this.DeepLAPIKey = this.DeepLAPIKey ?? existing?.DeepLAPIKey;
-			this.DeepLAccountType = this.DeepLAccountType ?? existing?.DeepLAccountType;
+			this.DeepLAccountType = (deepLAccountTypeSet ? this.DeepLAccountType : null) ?? existing?.DeepLAccountType ?? this.DeepLAccountType;
 		}
 	}
 
