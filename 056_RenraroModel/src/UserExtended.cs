@@ -174,8 +174,8 @@ namespace Renraro.Model
             }
 
             // The account with id "ServiceAccount" must be a service user; base checks run
-            // afterwards, so an empty id throws here from the null Id first.
-            if (Id.Equals("ServiceAccount", StringComparison.InvariantCultureIgnoreCase) &&
+            // afterwards, so an empty id is reported by the base checks.
+            if (string.Equals(Id, "ServiceAccount", StringComparison.InvariantCultureIgnoreCase) &&
                 AccessType != UserAccessType.ServiceUser)
             {
                 throw new UserValidationServiceAccountException(LOC.TEXT(LOC.ID.ERR_SERVICE_USER_MUST_BE_SERVICE_ACCOUNT));
