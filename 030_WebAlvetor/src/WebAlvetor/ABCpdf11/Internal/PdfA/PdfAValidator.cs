@@ -4349,7 +4349,7 @@ namespace WebAlvetor.ABCpdf11.Internal.PdfA
 
 			m_currentPhase = PhaseNone;
 
-			if (pendingIds != null)
+			if (bica())
 			{
 				for (int n = 0; n < m_charProcChecks.Count; n++)
 				{
