@@ -12,7 +12,6 @@ sealed class PathDataParser : StyledElementBase
 	int position;
 	string? pathData;
 	CssLength? lengthValue;
-	bool subpathStartPending = true;
 	double currentX;
 	double currentY;
 	double controlOffsetX;
@@ -75,6 +74,9 @@ sealed class PathDataParser : StyledElementBase
 		writer = target;
 		char previousLetter = ' ';
 		position = 0;
+		currentX = 0;
+		currentY = 0;
+		lastCommand = ' ';
 		while (position < pathData.Length)
 		{
 			char command = pathData[position];
@@ -249,24 +251,18 @@ sealed class PathDataParser : StyledElementBase
 	}
 
 	/// <summary>
-	/// Only the first move after the start or after a close records the point that a later close
-	/// returns to.
+	/// Records the point that a later close returns to: each move starts a new subpath.
 	/// </summary>
 	void MarkSubpathStart()
 	{
-		if (subpathStartPending)
-		{
-			subpathStartX = currentX;
-			subpathStartY = currentY;
-			subpathStartPending = false;
-		}
+		subpathStartX = currentX;
+		subpathStartY = currentY;
 	}
 
 	void RestoreSubpathStart()
 	{
 		// After a close the current point returns to the subpath start, so the next relative
 		// command is measured from there.
-		subpathStartPending = true;
 		currentX = subpathStartX;
 		currentY = subpathStartY;
 	}
@@ -566,6 +562,13 @@ sealed class PathDataParser : StyledElementBase
 		// Negative radii count as positive. The rotation is converted from degrees to radians.
 		radiusX = Math.Abs(radiusX);
 		radiusY = Math.Abs(radiusY);
+		// A zero radius draws a straight line to the end point.
+		if (radiusX == 0 || radiusY == 0)
+		{
+			writer.LineTo(endX, endY);
+			bounds!.IncludePoint(endX, endY);
+			return;
+		}
 		double sin = Math.Sin(rotation * 0.017453292519943295);
 		double cos = Math.Cos(rotation * 0.017453292519943295);
 		double halfDx = (startX - endX) / 2;
