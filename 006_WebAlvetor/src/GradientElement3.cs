@@ -173,7 +173,7 @@ sealed partial class GradientElement3 : ContainerElement13
 			offset = clamped / spread;
 			// A stop that does not advance by more than 0.001 replaces the current stop at the
 			// current offset. It is added only once a later stop advances.
-			if (aiau[i].GetScale() < current.GetScale() + 0.001)
+			if (offset < current.GetScale() + 0.001)
 			{
 				current = aiau[i].GetScale() == current.GetScale() ? aiau[i] : aiau[i].WithScale(current.GetScale());
 				addPending = true;
