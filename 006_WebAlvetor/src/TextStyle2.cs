@@ -73,7 +73,7 @@ internal sealed class TextStyle2
                     value = session.ResolveWithFlags(ManifestStrings.ResolveString(-42213888), position - 1, ref position);
                 }
             }
-            weight = ParseWeight(value, element, session);
+            weight = value == null ? 400 : ParseWeight(value, element, session);
             weight += offset * 100;
         }
         else
