@@ -68,7 +68,7 @@ internal sealed class RenderSettings2
 				// Each lookup goes one level further out, using the index it returned last.
 				plus = ((fields == null) ? documento.ResolveIndexedAttribute(StringTable.adwg(1990283054), startIndex - 1, ref startIndex) : fields.Lookup(StringTable.adwg(1990283054), startIndex - 1, ref startIndex));
 			}
-			weight = ParseWeight(plus, documento, fields);
+			weight = plus == null ? 400 : ParseWeight(plus, documento, fields);
 			weight += num * 100;
 		}
 		else
