@@ -83,10 +83,11 @@ internal sealed class XmlGroupElement : TextRunBase
 		XmlGroupElement.XmlGroupState state = (XmlGroupElement.XmlGroupState)this.acsh;
 		state.PrimaryState = new StrokeStyle2(this);
 		this.acrv.MoveToContent();
+		bool isEmpty = this.acrv.IsEmptyElement;
 		state.SecondaryState = new RenderSettings2(this);
 		// Reads until the matching end tag; text and CDATA become bindings, and a nested start tag
 		// parses recursively as a child group.
-		while (this.acrv.Read() && (!(this.acrv.LocalName == StringTable.adwg(1990285104)) || this.acrv.NodeType != XmlNodeType.EndElement))
+		while (!isEmpty && this.acrv.Read() && (!(this.acrv.LocalName == StringTable.adwg(1990285104)) || this.acrv.NodeType != XmlNodeType.EndElement))
 		{
 			if (this.acrv.NodeType == XmlNodeType.CDATA || this.acrv.NodeType == XmlNodeType.Text)
 			{
