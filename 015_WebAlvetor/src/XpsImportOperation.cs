@@ -17,7 +17,7 @@ internal sealed partial class XpsImportOperation : EffectBase
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
     private int flags;
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-    private PrinterCache printerCache;
+    private PrinterCache printerCache = new PrinterCache();
     /// <summary>
     /// Starts at 1 and is passed to the native renderer when it asks for it through the callback.
     /// </summary>
