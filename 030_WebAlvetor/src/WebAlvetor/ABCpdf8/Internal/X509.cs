@@ -106,13 +106,15 @@ namespace WebAlvetor.ABCpdf8.Internal
 
                     // An odd last digit pairs with an implied '0', so "<A>" gives 0xA0, as PDF hex
                     // strings require.
-                    char nextch = (i + 1 == pdfString.Length - 1 ? '0' : pdfString[i + 1]);
+                    int j = i + 1;
+                    while (j < pdfString.Length - 1 && char.IsWhiteSpace(pdfString, j)) j++;
+                    char nextch = (j == pdfString.Length - 1 ? '0' : pdfString[j]);
                     uint c2 = nextch >= '0' && nextch <= '9' ? (uint)(nextch - '0') :
                                  (nextch >= 'a' && nextch <= 'f') ? (uint)(nextch - 'a' + 10) :
                                  (nextch >= 'A' && nextch <= 'F') ? (uint)(nextch - 'A' + 10) : uint.MaxValue;
                     if (c2 == uint.MaxValue) continue;
 
-                    ++i;
+                    i = j;
                     os.WriteByte((byte)(c2 + 16 * c1));
                 }
             }
@@ -391,7 +393,7 @@ namespace WebAlvetor.ABCpdf8.Internal
                 // Contents is written as a hex string, so each CMS byte takes two characters; the
                 // reserved span also holds the enclosing angle brackets, which CopyHexString
                 // writes around the digits.
-                if (2 * contents.Length > ad.ContentsEnd - ad.ContentsOffset)
+                if (2 * contents.Length + 2 > ad.ContentsEnd - ad.ContentsOffset)
                 {
                     throw PDFException.Create("Signature is too big to fit into PDF Signature dictionary.");
                 }
@@ -601,6 +603,7 @@ namespace WebAlvetor.ABCpdf8.Internal
             private string mContents;
             private SignedCms mCms;
             private bool mFailedToCreateSignedCms;
+            private X509Certificate2Collection mCertArray = new X509Certificate2Collection();
 
 
             public Verifier(ISignatureDoc inDoc, int inSignatureID, string inSubFilter, DateTime inSigningTime)
@@ -677,11 +680,17 @@ namespace WebAlvetor.ABCpdf8.Internal
                 return IsChainHasTrustAnchor(chain, mDoc.CertificatesFromUser.CertificateHashes);
             }
 
+            X509Certificate2Collection GetAllCertificates(SignedCms cms)
+            {
+                X509Certificate2Collection all = cms.Certificates;
+                all.AddRange(mCertArray);
+                return all;
+            }
             bool ValidateCertificatePath(SignedCms cms, WindowsCertStoreResultPolicy wcsrp)
             {
                 foreach (SignerInfo signer in cms.SignerInfos)
                 {
-                    if (!ValidateCertificatePath(signer.Certificate, cms.Certificates, wcsrp)) return false;
+                    if (!ValidateCertificatePath(signer.Certificate, GetAllCertificates(cms), wcsrp)) return false;
                 }
                 return true;
             }
@@ -727,7 +736,7 @@ namespace WebAlvetor.ABCpdf8.Internal
                     }
                     else
                     {
-                        return ValidateCertificateSimpleMatching(cms.Certificates);
+                        return ValidateCertificateSimpleMatching(GetAllCertificates(cms));
                     }
                 }
                 catch (NoTrustAnchorsException)
@@ -805,16 +814,17 @@ namespace WebAlvetor.ABCpdf8.Internal
                         mCms = new SignedCms(contentInfo, true);
                         mCms.Decode(GetBinaryDataFromPdfString(ContentsString));
 
-                        // Certificates from the /Cert array are added to the decoded CMS so that
+                        // Certificates from the /Cert array are kept beside the decoded CMS so that
                         // the chain checks can see them.
                         if (mSubFilter == "adbe.x509.rsa_sha1")
                         {
+                            mCertArray.Clear();
                             int n = mDoc.GetInfoInt(mSignatureID, "/V*/Cert:Count");
                             for (int i = 0; i < n; ++i)
                             {
                                 string c = mDoc.GetInfo(mSignatureID, "/V*/Cert[" + i.ToString(CultureInfo.InvariantCulture) + "]");
                                 byte[] raw = GetBinaryDataFromPdfString(c);
-                                mCms.Certificates.Add(new X509Certificate2(raw));
+                                mCertArray.Add(new X509Certificate2(raw));
                             }
                         }
                     }
