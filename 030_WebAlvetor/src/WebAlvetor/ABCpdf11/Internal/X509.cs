@@ -180,7 +180,12 @@ namespace WebAlvetor.ABCpdf11.Internal
 					}
 						
 					// An odd final digit is padded with '0'. Example: "<A>" decodes to 0xA0.
-					next = (nIndex==strDER.Length-2) ? '0' : strDER[nIndex+1];
+					int nNext = nIndex+1;
+					while(nNext<strDER.Length-1 && char.IsWhiteSpace(strDER,nNext))
+					{
+						nNext++;
+					}
+					next = (nNext==strDER.Length-1) ? '0' : strDER[nNext];
 					if(next>='0' && next<='9')
 					{
 						n2 = (uint)(next-'0');
@@ -198,7 +203,7 @@ namespace WebAlvetor.ABCpdf11.Internal
 						continue;
 					}
 					
-					nIndex++;
+					nIndex = nNext;
 					
 					ms.WriteByte((byte)(n2+16*n1));
 				}
@@ -1252,6 +1257,13 @@ namespace WebAlvetor.ABCpdf11.Internal
 				return m_info.GetCms();
 			}
 			
+			private X509Certificate2Collection GetAllCertificates()
+			{
+				X509Certificate2Collection all = GetCms().Certificates;
+				all.AddRange(m_certEntries);
+				return all;
+			}
+			
 			private void SetCms(SignedCms cms)
 			{
 				m_info.SetCms(GetDoc(),cms);
@@ -1415,7 +1427,7 @@ namespace WebAlvetor.ABCpdf11.Internal
 					if(hasSubFilter)
 					{
 						// we check all signers individually
-						if(!IsValidCertificate(sign.Certificate,GetCms().Certificates,ChainPolicyRequest.BuildSuccessfulChain))
+						if(!IsValidCertificate(sign.Certificate,GetAllCertificates(),ChainPolicyRequest.BuildSuccessfulChain))
 						{
 							return false;
 						}
@@ -1438,14 +1450,14 @@ namespace WebAlvetor.ABCpdf11.Internal
 				// With no approved roots and at least one embedded certificate, this throws
 				// PartialSignatureException instead of returning false, so the caller can ask for
 				// a trust anchor. SubjectVerify rethrows it and swallows everything else as false.
-				if(GetDoc().GetXRefDoc().ApprovedRoots().Count==0 && GetCms().Certificates.Count!=0)
+				if(GetDoc().GetXRefDoc().ApprovedRoots().Count==0 && GetAllCertificates().Count!=0)
 				{
 					// suggest to the outside world that installing a
 					// trust anchor would be *very* useful in this situation
 					throw new PartialSignatureException();
 				}
 				
-				foreach(X509Certificate2 certificate in GetCms().Certificates)
+				foreach(X509Certificate2 certificate in GetAllCertificates())
 				{
 					if(IsValidCertificate(certificate,GetDoc().GetXRefDoc().ApprovedRoots(),ChainPolicyRequest.BuildSuccessfulCertChain))
 					{
@@ -1770,10 +1782,11 @@ namespace WebAlvetor.ABCpdf11.Internal
 
 					if(GetSubFilter()==Const.SubFilterPkcs7)
 					{
+						m_certEntries.Clear();
 						for(int i=0;i<numberOfCertificates;i++)
 						{
 							byte[] certData = DecodeDER(GetDoc().GetText(GetSigField(),"C"+i.ToString(CultureInfo.InvariantCulture)+"].DER"));
-							cms.Certificates.Add(new X509Certificate2(certData));
+							m_certEntries.Add(new X509Certificate2(certData));
 						}
 					}
 				}
@@ -2138,6 +2151,7 @@ namespace WebAlvetor.ABCpdf11.Internal
 			}
 
 			private SignatureInfo m_info; 
+			private X509Certificate2Collection m_certEntries = new X509Certificate2Collection();
 			private IDoc m_iDoc;
 			private bool m_isChecked;
 		}
