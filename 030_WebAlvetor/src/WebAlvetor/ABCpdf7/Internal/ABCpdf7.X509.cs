@@ -80,13 +80,16 @@ namespace WebAlvetor.ABCpdf7.Internal
 							{
 								// An odd final digit is read as if followed by '0', e.g. "<A>"
 								// gives 0xA0.
-								uint aChar2 = (i + 1 == pdfString.Length - 1 ? '0' : (uint)pdfString[i + 1]);
+								int aNext = i + 1;
+								while (aNext < pdfString.Length - 1 && Char.IsWhiteSpace(pdfString[aNext]))
+									aNext++;
+								uint aChar2 = (aNext == pdfString.Length - 1 ? '0' : (uint)pdfString[aNext]);
 								if (aChar2 <= '9' || aChar2 >= 'A')
 								{
 									aChar2 = (aChar2 <= '9' ? aChar2 - '0' : (aChar2 < 'a' ? aChar2 - 'A' + 10 : aChar2 - 'a' + 10));
 									if (aChar2 < 16)
 									{
-										i++;
+										i = aNext;
 										aDataStream.WriteByte((byte)(aChar2 + 16 * aChar));
 									}
 								}
@@ -532,6 +535,7 @@ namespace WebAlvetor.ABCpdf7.Internal
 			private String mContents;
 
 			private SignedCms mSigner;		// .NET signer
+			private X509Certificate2Collection mCertEntries = new X509Certificate2Collection();
 
 			private PdfPKCS7 mPkcs;			// PKCS7 signer
 
@@ -593,7 +597,7 @@ namespace WebAlvetor.ABCpdf7.Internal
 						{
 							if ( mDoc.CertificateStore.Certificates.Length > 0 )
 							{
-								X509Certificate2Collection extraStore = new X509Certificate2Collection();
+								X509Certificate2Collection extraStore = new X509Certificate2Collection(mCertEntries);
 								foreach ( org.bouncycastle.x509.X509Certificate cert in mDoc.CertificateStore.Certificates )
 								{
 									extraStore.Add(new X509Certificate2(cert.getEncoded()));
@@ -603,7 +607,7 @@ namespace WebAlvetor.ABCpdf7.Internal
 							}
 							else
 							{
-								mSigner.CheckSignature(false);
+								mSigner.CheckSignature(mCertEntries, false);
 							}
 
                             return true;
@@ -618,10 +622,12 @@ namespace WebAlvetor.ABCpdf7.Internal
                         CreateSigner();
                         if (mSigner != null)
                         {
-                            org.bouncycastle.x509.X509Certificate[] aCertificateChain = new org.bouncycastle.x509.X509Certificate[mSigner.Certificates.Count];
+                            X509Certificate2Collection aCertificates = mSigner.Certificates;
+                            aCertificates.AddRange(mCertEntries);
+                            org.bouncycastle.x509.X509Certificate[] aCertificateChain = new org.bouncycastle.x509.X509Certificate[aCertificates.Count];
                             for (int i = 0; i < aCertificateChain.Length; i++)
                             {
-                                aCertificateChain[i] = new org.bouncycastle.x509.X509Certificate(mSigner.Certificates[i].GetRawCertData());
+                                aCertificateChain[i] = new org.bouncycastle.x509.X509Certificate(aCertificates[i].GetRawCertData());
                             }
 
                             return mDoc.CertificateStore.VerifyCertificates(aCertificateChain, mSigningTime);
@@ -693,7 +699,7 @@ namespace WebAlvetor.ABCpdf7.Internal
 						mSigner.Decode(X509.GetBinaryDataFromPdfString(this.ContentsString));
 
 						// For adbe.x509.rsa_sha1 the certificates are held in the Cert entry, not
-						// in the signature, so they are added explicitly.
+						// in the signature, so they are kept in mCertEntries for the checks.
 						if (mSubFilter == "adbe.x509.rsa_sha1")
 						{
 							int aCertificateCount = mDoc.GetInfoInt(mSignatureID, "/V*/Cert:Count");
@@ -701,7 +707,7 @@ namespace WebAlvetor.ABCpdf7.Internal
 							{
 								String aCertDataStr = mDoc.GetInfo(mSignatureID, "/V*/Cert[" + aCertID.ToString() + "]");
 								byte[] aCertData = X509.GetBinaryDataFromPdfString(aCertDataStr);
-								mSigner.Certificates.Add(new System.Security.Cryptography.X509Certificates.X509Certificate2(aCertData));
+								mCertEntries.Add(new System.Security.Cryptography.X509Certificates.X509Certificate2(aCertData));
 							}
 						}
 					}
