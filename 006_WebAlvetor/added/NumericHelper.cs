@@ -208,10 +208,21 @@ internal static class NumericHelper
         double length0 = Math.Sqrt(m00 * m00 + m01 * m01);
         double length1 = Math.Sqrt(m10 * m10 + m11 * m11);
         double totalLength = length0 + length1;
-        return (totalLength == 0) ? 0 : (
-            (length0 * Math.Atan2(m01, m00)
-            + length1 * Math.Atan2(-m10, m11))
+        double angle0 = Math.Atan2(m01, m00);
+        double angle1 = Math.Atan2(-m10, m11);
+        if (angle1 - angle0 > Math.PI)
+        {
+            angle1 -= 2 * Math.PI;
+        }
+        else if (angle0 - angle1 > Math.PI)
+        {
+            angle1 += 2 * Math.PI;
+        }
+        double rotation = (totalLength == 0) ? 0 : (
+            (length0 * angle0
+            + length1 * angle1)
             / totalLength
         );
+        return (rotation > Math.PI) ? rotation - 2 * Math.PI : ((rotation <= -Math.PI) ? rotation + 2 * Math.PI : rotation);
     }
 }
