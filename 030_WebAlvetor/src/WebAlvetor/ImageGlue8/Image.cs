@@ -676,7 +676,7 @@ namespace WebAlvetor.ImageGlue8 {
 					if(any){
 						_doc.artx.tvi (path);
 					}else{
-						using(FileStream stream = new FileStream (path, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.Read)){
+						using(FileStream stream = new FileStream (path, i == s ? FileMode.Create : FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.Read)){
 							_doc.artx.tvi (format.Extensions[0], stream);
 						}
 					}
