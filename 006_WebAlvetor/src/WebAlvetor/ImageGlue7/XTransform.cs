@@ -232,9 +232,9 @@ namespace WebAlvetor.ImageGlue7
     [Description("Skew horizontally and vertically about a locked anchor point.")]
     public void Skew(double skewX, double skewY, double anchorX, double anchorY)
 		{
-			// Skew angles are negated in both transforms, so the caller's sign convention is the
-			// opposite of AffineTransform's.
-			mTransform.Skew(-skewX, -skewY, anchorX, anchorY);
+			// Only the PDF copy gets the negated angles, as in Rotate, since its Y axis points the
+			// other way.
+			mTransform.Skew(skewX, skewY, anchorX, anchorY);
       if (this.MirrorToPDF)
       {
         mPdfTransform.Skew(CoordinateTransform.Identity(-skewX), CoordinateTransform.Identity(-skewY), CoordinateTransform.TransformX(anchorX), CoordinateTransform.TransformY(anchorY));
