@@ -124,9 +124,9 @@ internal sealed class ImageTransform : IDisposable, ICloneable
 
 	public void Skew(double angleX, double angleY, double x, double y)
 	{
-		// Both transforms get the negated skew angles, so a positive angleX is applied as its
-		// negative.
-		primary.Skew(-angleX, -angleY, x, y);
+		// Only the secondary gets the negated angles, as in Rotate, since its Y axis points the
+		// other way.
+		primary.Skew(angleX, angleY, x, y);
 		if (IsSecondaryEnabled())
 		{
 			secondary.Skew(CoordinateTransform.Identity(-angleX), CoordinateTransform.Identity(-angleY), CoordinateTransform.TransformX(x), CoordinateTransform.TransformY(y));
