@@ -421,7 +421,7 @@ namespace WebAlvetor.ImageGlue7
 				// The canvas is clipped before the caller's PostScript is appended. For example,
 				// at 200 x 100 this gives "0 0 moveto 0 100 lineto 200 100 lineto 200 0 lineto
 				// closepath clip".
-				newsw.AppendFormat("0 0 moveto 0 {1} lineto {0} {1} lineto {0} 0 lineto closepath clip", Width, Height);// clip to our size because ghostscript must stay in bounds
+				newsw.AppendFormat(NumberFormatInfo.InvariantInfo, "0 0 moveto 0 {1} lineto {0} {1} lineto {0} 0 lineto closepath clip\n", Width, Height);// clip to our size because ghostscript must stay in bounds
 				newsw.Append(inPS);
 				// The rendered PostScript image is temporary and is disposed once it has been
 				// drawn.
@@ -1252,6 +1252,7 @@ namespace WebAlvetor.ImageGlue7
 				if (mImg == null)
 				{
 					mImg = ToImage();
+					if (mDoc != null) mDoc.Dispose();
 					mDoc = null;
 					mImg.ScaledSize(mSize);
 					// The canvas rendered this image itself, so it owns it and may dispose it when
@@ -1272,6 +1273,7 @@ namespace WebAlvetor.ImageGlue7
 				mImgIsTransparent = false;
 				mImgIsDisposable = false;
 				mImg = value;
+				if (mDoc != null) mDoc.Dispose();
 				mDoc = null;
 				mImg.ScaledSize(mSize);
 			}
