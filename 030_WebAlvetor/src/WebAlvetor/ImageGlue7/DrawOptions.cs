@@ -620,6 +620,7 @@ namespace WebAlvetor.ImageGlue7
 			mCodePage = 0;
 			mTextCharset = StringTable.anny(1402954036);
 			mJustification = 0;
+			mTextDirection = TextDirectionType.Default;
 			mResizeCanvas = CanvasResizeType.Auto;
 		}
 
