@@ -401,6 +401,7 @@ namespace WebAlvetor.ImageGlue7
 			this.mCodePage = 0;
 			this.mTextCharset = ManifestStrings.ResolveString(-42023490);
 			this.mJustification = 0d;
+			this.mTextDirection = TextDirectionType.Default;
 			this.mResizeCanvas = ResizeCanvasType.Auto;
 		}
 
