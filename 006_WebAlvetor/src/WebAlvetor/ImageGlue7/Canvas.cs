@@ -1055,6 +1055,7 @@ namespace WebAlvetor.ImageGlue7 {
 			get {
 				if (mImg == null) {
 					mImg					= ToImage();
+					if (mDoc != null) mDoc.Dispose();
 					mDoc					= null;
 					mImg.ScaledSize(mSize);
 					// The canvas rendered this image itself, so it owns it and must dispose it.
@@ -1069,6 +1070,7 @@ namespace WebAlvetor.ImageGlue7 {
 				mImgIsTransparent		= false;
 				mImgIsDisposable		= false;
 				mImg					= value;
+				if (mDoc != null) mDoc.Dispose();
 				mDoc					= null;
 				mImg.ScaledSize(mSize);
 			}
