@@ -205,14 +205,10 @@ namespace ImageStoreNET.Developer.WebControls
 					// Every item in DataSource must be an IVAlbumData, or the cast throws an
 					// InvalidCastException.
 					IEnumerator enumer = ((IEnumerable)this.DataSource).GetEnumerator();
-					enumer.Reset();
 					while( enumer.MoveNext() )
 					{					
 						_albumDataCollection.Add((IVAlbumData)enumer.Current);
 					}
-					// The enumerator is reset again afterwards; enumerators that do not support
-					// Reset throw NotSupportedException here.
-					enumer.Reset();
 				}
 				else if( this.AlbumId > 0 )
 				{
