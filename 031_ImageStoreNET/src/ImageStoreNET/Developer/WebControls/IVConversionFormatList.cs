@@ -68,14 +68,10 @@ namespace ImageStoreNET.Developer.WebControls
                         // DataSource has to be IEnumerable and yield only IVConversionFormat
                         // items, or the casts throw.
                         IEnumerator enumerator = ((IEnumerable)_dataSource).GetEnumerator();
-                        enumerator.Reset();
                         while (enumerator.MoveNext())
                         {
                             _conversionFormatCollection.Add((Core.IVConversionFormat)enumerator.Current);
                         }
-                        // The enumerator is reset again afterwards so the caller's source is left
-                        // at its start.
-                        enumerator.Reset(); 
                     }
                     else
                     {
