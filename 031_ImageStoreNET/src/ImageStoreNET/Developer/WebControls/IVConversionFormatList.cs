@@ -76,9 +76,12 @@ namespace ImageStoreNET.Developer.WebControls
                     else
                     {
                         // LoadFileSource returns null when no parent implements IFileSource, and
-                        // this line would then throw NullReferenceException.
+                        // the list then stays empty, as it does when that parent has no file.
                         Core.IFileSource fileSource = LoadFileSource();
-                        _conversionFormatCollection = fileSource.CurrentFile.ConversionFormats;
+                        if (fileSource != null && fileSource.CurrentFile != null)
+                        {
+                            _conversionFormatCollection = fileSource.CurrentFile.ConversionFormats;
+                        }
                     }
                 }
                 return _conversionFormatCollection;
