@@ -358,6 +358,7 @@ namespace Renraro.Model
                 {
                     for (int i = 0; i < values.Count; i++)
                     {
+                        if (!(values[i] is int || values[i] is long)) continue;
                         int val = values[i] is long ? (int)((long)values[i]) : (int)values[i];
                         values[i] = specs.GetSelectableDateValueFromId(featureId.Value, val, language);
                     }
@@ -367,6 +368,7 @@ namespace Renraro.Model
                 {
                     for (int i = 0; i < values.Count; i++)
                     {
+                        if (!(values[i] is int || values[i] is long)) continue;
                         int val = values[i] is long ? (int)((long)values[i]) : (int)values[i];
                         values[i] = specs.GetSelectableNumberValueFromId(featureId.Value, val, language);
                     }
@@ -376,6 +378,7 @@ namespace Renraro.Model
                 {
                     for (int i = 0; i < values.Count; i++)
                     {
+                        if (!(values[i] is int || values[i] is long)) continue;
                         int val = values[i] is long ? (int)((long)values[i]) : (int)values[i];
                         values[i] = specs.GetSelectableTextValueFromId(featureId.Value, val, language);
                     }
