@@ -97,7 +97,7 @@ namespace Renraro.ImporterPTableBased
                     // becomes "3".
                     return ((double)renraroValue).ToString("0.###############", cultureInfo.NumberFormat);
                 case TypeCode.DateTime:
-                    return ((DateTime)renraroValue).ToString(cultureInfo.DateTimeFormat.ShortDatePattern);
+                    return ((DateTime)renraroValue).ToString(cultureInfo.DateTimeFormat.ShortDatePattern, cultureInfo);
                 case TypeCode.Boolean:
                     return ((bool)renraroValue).ToString();
                 default:
@@ -263,7 +263,7 @@ namespace Renraro.ImporterPTableBased
             else if (isDateTimeType(typeCode))
             {
                 var date = ((DateTime)value).Date;
-                valueAsString = date.ToString(culture.DateTimeFormat.ShortDatePattern);
+                valueAsString = date.ToString(culture.DateTimeFormat.ShortDatePattern, culture);
             }
             else if (isBooleanType(typeCode))
             {
