@@ -1026,7 +1026,7 @@ namespace WebAlvetor.ABCpdf7
 			{
 				if (pageNum >= 1 && e.Info.SourceType == ProcessingSourceType.Page)
 				{
-					if (e.Info.PageNumber.Value == 1)
+					if (e.Info.PageNumber.GetValueOrDefault() == 1)
 					{
 						e.Info.PageNumber = pageNum;
 					}
