@@ -1344,7 +1344,7 @@ namespace WebAlvetor.ABCpdf8
 				// pageNum. Other pages are skipped by nulling their number. A pageNum of -1
 				// imports every page.
 				if (pageNum >= 1 && e.Info.SourceType == ProcessingSourceType.Page) {
-					if (e.Info.PageNumber.Value == 1) { // if we are on first page(our normal case) set page number to what caller wants
+					if (e.Info.PageNumber.GetValueOrDefault() == 1) { // if we are on first page(our normal case) set page number to what caller wants
 						e.Info.PageNumber = pageNum;
 					} else {
 						e.Info.PageNumber = null;
