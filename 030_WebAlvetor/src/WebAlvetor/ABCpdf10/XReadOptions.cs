@@ -1851,7 +1851,7 @@ xps.ProcessingObject+=(sender,args)=>
 if(pageNumber>=1&&args.GetInfo().GetObjectType()==ProcessingObjectType.Page)
 {
 int? number=args.GetInfo().GetPageNumber();
-if(number.Value==1)
+if(number.GetValueOrDefault()==1)
 {
 args.GetInfo().SetPageNumber(new int?(pageNumber));
 }
