@@ -1628,7 +1628,7 @@ internal sealed class ReadOptions : IDisposable, IEquatable<ReadOptions>
 			// Only the requested page is imported: page 1 is remapped to pageNumber and every
 			// other page is dropped. A pageNumber below 1 imports all pages.
 			if (pageNumber >= 1 && e.Frame.Source == OperationSource.Page) {
-				if (e.Frame.PageNumber.Value == 1)
+				if (e.Frame.PageNumber.GetValueOrDefault() == 1)
 					e.Frame.PageNumber = pageNumber;
 				else
 					e.Frame.PageNumber = null;
