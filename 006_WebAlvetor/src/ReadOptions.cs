@@ -1680,7 +1680,7 @@ internal bool GetSkipFlag()
 			if ((iIndex >= 1) &&
 			    (e.Info.EventType == OperationSource.Page)) {
 				Nullable<int> pageIndex = e.Info.PageIndex;
-				if (pageIndex.Value == 1)
+				if (pageIndex.GetValueOrDefault() == 1)
 				{
 					e.Info.PageIndex = iIndex;
 				}
