@@ -36,6 +36,16 @@ namespace ImportExport.Tests
         }
 
         [Fact]
+        public void ExcelToDataTable_ReadsTheHeadersAndTheDataOfASheetWhoseColumnsStartRightOfColumnA()
+        {
+            DataTable table = ExcelToDataTable.LoadDataTableFromStream(workbook((1, new[] { "", "", "Product", "Name" }),
+                (2, new[] { "", "", "P-1", "Armchair" })), out _);
+
+            Assert.Equal(new[] { "Product", "Name" }, new[] { table.Columns[0].ColumnName, table.Columns[1].ColumnName });
+            Assert.Equal(new object[] { "P-1", "Armchair" }, table.Rows[0].ItemArray);
+        }
+
+        [Fact]
         public void ExcelToDataTable_RefusesDuplicateHeaders_AndAHeaderBelowTheData()
         {
             Assert.Throws<PCommonColumnHeaderDuplicated>(() => ExcelToDataTable.LoadDataTableFromStream(
