@@ -90,6 +90,29 @@ namespace NorroviaTasks.Tests
         }
 
         [Fact]
+        public void IceCat_FeatureLogoPictureIsSavedUnderFilesAndItsDetailLinksThere()
+        {
+            LocalServer icecat = null;
+            icecat = new LocalServer((method, path, body) => path == "/xml_s3/xml_server3.cgi?ean_upc=4445;lang=en"
+                ? (200, "<ICECAT-interface><Product ID=\"778\"><Category><Name Value=\"Notebooks\"/></Category><ProductGallery>"
+                    + "<ProductPicture Type=\"FeatureLogo\" Pic=\"" + icecat.Url + "img/logo.png\"/></ProductGallery></Product></ICECAT-interface>")
+                : (200, "PNGDATA"));
+            using (icecat)
+            {
+                Environment.SetEnvironmentVariable("NORROVIA_URL_MAP", "https://data.icecat.biz=" + icecat.Url.TrimEnd('/'));
+                var product = new Product { Id = "P44C", LanguageId = "LANG1", EAN = "4445", Number = "N44C", ManufacturerId = "M44C" };
+                ProductService.Instance.Save(product);
+                var addIn = new IceCatIntegrationScheduledTaskAddIn { Password = "secret", ProductsQuery = "ManufacturerId=M44C", ImportImages = true, FeatureIconsAssetCategoryId = "6" };
+
+                Assert.True(addIn.Run());
+
+                Assert.Equal("PNGDATA", File.ReadAllText(Path.Combine(Root, "Files/Images/IceCatFeatures/logo.png")));
+                Detail logo = DetailService.Instance.GetDetails(product).Single();
+                Assert.Equal(("/Files/Images/IceCatFeatures/logo.png", 6), (logo.Value, logo.GroupId.Value));
+            }
+        }
+
+        [Fact]
         public void IceCat_ProductWithoutEanIsLookedUpByNumberAndBrand()
         {
             using var icecat = new LocalServer((method, path, body) => (404, ""));

@@ -91,6 +91,20 @@ namespace NorroviaTasks.Tests
         }
 
         [Fact]
+        public void CleanupMissingAssets_DefaultLocationDeletesTheDetailOfAMissingFileAndKeepsThePresentOne()
+        {
+            WriteFile("Files/Images/a.jpg", "x");
+            var product = new Product { Id = "P42C", LanguageId = "LANG1" };
+            DetailService.Instance.Save(new Detail { Value = "/Files/Images/a.jpg", LanguageId = "LANG1" }, product);
+            DetailService.Instance.Save(new Detail { Value = "/Files/Images/gone.jpg", LanguageId = "LANG1" }, product);
+
+            Assert.True(new CleanupMissingAssetsTaskAddIn().Run());
+
+            Assert.Equal(new[] { "/Files/Images/a.jpg" }, DetailService.Instance.GetDetails(product).Select(d => d.Value));
+            Assert.Contains("deleted missing 1 details", ReadLogs("System/ScheduledTasks"));
+        }
+
+        [Fact]
         public void CleanupMissingAssets_InstallAddsTheTaskOnceAndKnowsItIsInstalled()
         {
             EnsureDatabase();
