@@ -62,6 +62,22 @@ namespace NorroviaProviders.Tests
         }
 
         [Fact]
+        public void Group_field_change_logs_the_old_value_as_old_and_the_new_as_new()
+        {
+            string id = "GROUP" + Guid.NewGuid().ToString("N");
+            var field = new ProductGroupField { Id = "F1", SystemName = "Season" };
+            var before = new Group { Id = id, Name = "Shoes", ShopId = "SHOP1", LanguageId = "LANG1", IsTopGroup = true, Meta = new GroupMeta(), ProductGroupFieldValues = new List<ProductGroupFieldValue> { new ProductGroupFieldValue(field, "a") } };
+            var after = new Group { Id = id, Name = "Shoes", ShopId = "SHOP1", LanguageId = "LANG1", IsTopGroup = true, Meta = new GroupMeta(), ProductGroupFieldValues = new List<ProductGroupFieldValue> { new ProductGroupFieldValue(field, "b") } };
+
+            NotificationManager.Notify(NotificationsConstants.NotificationName.Ecommerce.Group.AfterSave, new GroupNotification.AfterSaveArgs { Group = after, GroupBeforeChanges = before });
+
+            var entry = Assert.Single(EntriesFor("Group", id));
+            Assert.Equal("Group changed", entry.Action);
+            var detail = Assert.Single(entry.Details);
+            Assert.Equal(("Season", "a", "b"), (detail.Name, detail.OldValue, detail.NewValue));
+        }
+
+        [Fact]
         public void Product_variant_edit_is_named_as_variant_change()
         {
             string id = "PROD" + Guid.NewGuid().ToString("N");
