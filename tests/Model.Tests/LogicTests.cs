@@ -125,6 +125,23 @@ namespace Model.Tests
         }
 
         [Fact]
+        public void UserPermits_ItemInheritingAnotherItemsPermits_KeepsItsPermitIdWhenSavedUnchanged()
+        {
+            var s = session();
+            var legacy = new TestLegacyUsers();
+            s.DAL.LegacyUsers = legacy;
+            var productFeature = new Feature(new CFeature { ID = 100, Name = "Product", DataType = DataType.Label }, new List<string>());
+            var item = new PRow(7, productFeature, new ValueSingle(productFeature) { Default = "7" }) { PermitID = 5 };
+
+            var permits = new UserPermits_ItemAndRelatedBL(item, s);
+            permits.Save();
+
+            Assert.True(permits.HasOverriddenSecurity);
+            Assert.Single(legacy.Updates);
+            Assert.Equal(5, item.PermitID);
+        }
+
+        [Fact]
         public void TokenLogin_WithMfa_MailsACode_ThatIsExchangedForAToken()
         {
             using var smtp = new SmtpStandInServer();
