@@ -49,7 +49,7 @@ namespace EPiServerHost
                 case "editor": return Editor(args[1], args[2], args[3] == "admin");
                 case "export": return Export(args[1], args.Skip(2).ToArray());
                 case "import": return Import(args[1]);
-                case "cache": return Cache();
+                case "cache": return Cache(args.Length > 1 ? args[1] : "127.0.0.1");
             }
             Console.Error.WriteLine("unknown command " + args[0]);
             return 2;
@@ -187,11 +187,12 @@ namespace EPiServerHost
 
         /// <summary>
         /// Changes a category with a remote site listening for cache invalidation (a local stand-in
-        /// of that site on 127.0.0.1) and reports what the remote site removed from its cache.
+        /// of that site on 127.0.0.1, its URL naming the given host) and reports what the remote site
+        /// removed from its cache.
         /// </summary>
-        private static int Cache()
+        private static int Cache(string host)
         {
-            using (RemoteSiteStandIn remote = new RemoteSiteStandIn())
+            using (RemoteSiteStandIn remote = new RemoteSiteStandIn(host))
             {
                 RemoteSite.RemoteSites["remote"] = new RemoteSite { Name = "remote", Url = remote.Url, UserName = "sync", Password = "sync" };
                 Settings.Instance.RemoteCacheListenerShortNames = new[] { "remote" };

@@ -18,13 +18,14 @@ namespace EPiServerHost
         private readonly ManualResetEvent _removed = new ManualResetEvent(false);
         private string _lastRemoved;
 
-        public RemoteSiteStandIn()
+        /// <summary>The stand-in on 127.0.0.1; host is the name its URL gives (127.0.0.1, localhost).</summary>
+        public RemoteSiteStandIn(string host)
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            Url = "http://127.0.0.1:" + port;
+            Url = "http://" + host + ":" + port;
             _listener.Prefixes.Add(Url + "/");
             _listener.Start();
             new Thread(Serve) { IsBackground = true }.Start();

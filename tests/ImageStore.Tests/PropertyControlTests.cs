@@ -40,5 +40,16 @@ namespace ImageStore.Tests
                 Assert.Contains("value=\"Front\"", image);
             }
         }
+
+        [Fact]
+        public void AnImageTypeWithAnOutsideUrlOpensInEditMode()
+        {
+            using (EPiServerSite site = new EPiServerSite())
+            {
+                string image = site.Run("render", "ImageStoreNET.ImageType", "http://example.org/x.jpg~0~Alt", "edit");
+                Assert.Contains("new QuasaRoNet_ImageType(", image);
+                Assert.Contains("src=\"/ImageStoreNET/Images/noimage.gif\"", image);
+            }
+        }
     }
 }
