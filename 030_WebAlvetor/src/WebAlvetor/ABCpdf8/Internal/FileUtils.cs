@@ -89,31 +89,13 @@ namespace WebAlvetor.ABCpdf8.Internal {
 				while ((read = inSrc.Read(buffer, 0, 32768)) > 0) {
 					inDst.Write(buffer, 0, read);
 				}
-			} else {
-				buffer = null;
-				if (inLen >= 32768) {
-					buffer = new byte[32768];
-					do {
-						// Read may return fewer bytes than asked, so only the bytes read are
-						// written.
-						int got = inSrc.Read(buffer, 0, 32768);
-						if (got <= 0) {
-							return;
-						}
-						inDst.Write(buffer, 0, got);
-						inLen -= got;
-					} while (inLen >= 32768);
-				}
-				if (inLen > 0) {
-					int available = (int)inLen;
-					if (buffer == null) {
-						buffer = new byte[available];
-					}
-					int got;
-					while (available > 0 && (got = inSrc.Read(buffer, 0, available)) > 0) {
-						inDst.Write(buffer, 0, got);
-						available -= got;
-					}
+			} else if (inLen > 0) {
+				buffer = new byte[Math.Min(inLen, 32768)];
+				int got;
+				// Read may return fewer bytes than asked, so only the bytes read are written.
+				while (inLen > 0 && (got = inSrc.Read(buffer, 0, (int)Math.Min(inLen, 32768))) > 0) {
+					inDst.Write(buffer, 0, got);
+					inLen -= got;
 				}
 			}
 		}
