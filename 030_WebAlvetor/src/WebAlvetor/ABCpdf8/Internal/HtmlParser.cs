@@ -36,7 +36,7 @@ namespace WebAlvetor.ABCpdf8.Internal
 					string htmlText = _file.DetectedEncoding.GetString(_file.ResponseBytes);
 
 					if (_explorer.AddWebMark)
-						htmlText = AddWebMark(htmlText, CurrentURI.AbsoluteUri.Length);
+						htmlText = AddWebMark(htmlText);
 
 					if (_explorer.Title.Length == 0)
 						_explorer.Title = HtmlRegex.Title.Match(htmlText).Groups["Title"].ToString().Trim();
@@ -153,15 +153,16 @@ namespace WebAlvetor.ABCpdf8.Internal
 				return null;
 			}
 		}
-		private string AddWebMark(string plainText, int urlLength)
+		private string AddWebMark(string plainText)
 		{
+			string url = CurrentURI.AbsoluteUri;
 			System.Text.StringBuilder sb = new System.Text.StringBuilder();
 			sb.Append(System.Environment.NewLine);
 			sb.Append("<!-- saved from url=(");
 			// The length is padded to at least four digits, so 57 gives "0057".
-			sb.Append(string.Format("{0:0000}", urlLength));
+			sb.Append(string.Format("{0:0000}", url.Length));
 			sb.Append(")");
-			sb.Append(CurrentURI.AbsoluteUri);
+			sb.Append(url);
 			sb.Append(" -->");
 			sb.Append(System.Environment.NewLine);
 			// Only the first match is replaced, so the marker is inserted once, between the
