@@ -282,7 +282,7 @@ namespace ImageStoreNET
 </table>
 "));
 					//Add embed.aspx code
-					JScriptUtil.RegisterClientScriptIncludeBlock(typeof(Meridium.Web.JScript.Functions), Meridium.UriUtil.EnsureSlashAtEnd(DataFactory.Instance.IConfig.RootDir()) + "Embed.aspx", p);
+					JScriptUtil.RegisterClientScriptIncludeBlock(typeof(Meridium.Web.JScript.Functions), DataFactory.Instance.IConfig.RootDir() + "Embed.aspx", p);
 
 					// editpanel.js is registered only once per page, even when several image
 					// properties appear in the edit form.
@@ -291,7 +291,7 @@ namespace ImageStoreNET
 						Page.ClientScript.RegisterClientScriptBlock(typeof(ImageTypeControl), CID, "<Script type=\"text/javascript\" src='" + DataFactory.Instance.ApplicationBasePath + "ImageStoreNet/Scripts/editpanel.js'></Script>");
 					}
 
-					string script = "<script src='" + Meridium.UriUtil.EnsureSlashAtEnd(DataFactory.Instance.IConfig.RootDir()) + "ImageStoreNet/Scripts/DialogManager.js' type='text/javascript'></script>";
+					string script = "<script src='" + DataFactory.Instance.IConfig.RootDir() + "ImageStoreNet/Scripts/DialogManager.js' type='text/javascript'></script>";
 					// The arguments must stay in the order the client-side constructor named by
 					// CID expects. It binds itself to these client ids, so the controls must have
 					// been added before this script is built.

@@ -24,12 +24,12 @@ namespace QuasaRo.EPiServer5
         private string _epiVersion = null;
 		
 		/// <summary>
-		/// Get EPiServer root URL
+		/// Get EPiServer root URL, always ending in "/" so paths can be appended to it
 		/// </summary>
 		/// <returns></returns>
 		public string RootDir()
 		{
-			return Settings.Instance.SiteUrl.AbsolutePath;
+			return Meridium.UriUtil.EnsureSlashAtEnd(Settings.Instance.SiteUrl.AbsolutePath);
 		}
 
         /// <summary>

@@ -265,7 +265,7 @@ namespace ImageStoreNET.Developer.WebControls
                 Controls.Add( new LiteralControl(@"
 
 
-<script src='" + Meridium.UriUtil.EnsureSlashAtEnd(DataFactory.Instance.IConfig.RootDir()) + @"ImageStoreNet/Scripts/DialogManager.js' type='text/javascript'></script>
+<script src='" + DataFactory.Instance.IConfig.RootDir() + @"ImageStoreNet/Scripts/DialogManager.js' type='text/javascript'></script>
 
 <script type=""text/javascript"">
 	function " + this.ClientID + @"selectComplexMediaFile(){
@@ -277,7 +277,7 @@ namespace ImageStoreNET.Developer.WebControls
 		}else{
 			fileID = '';
 		}
-		var url = '" + Meridium.UriUtil.EnsureSlashAtEnd(DataFactory.Instance.IConfig.RootDir()) + @"ImageStoreNET/Edit/Default2.aspx?applicationMode2=" + appMode + @"&timestamp='+(new Date()).getTime() + fileID;
+		var url = '" + DataFactory.Instance.IConfig.RootDir() + @"ImageStoreNET/Edit/Default2.aspx?applicationMode2=" + appMode + @"&timestamp='+(new Date()).getTime() + fileID;
 		IV.OpenDialog( url, " + this.ClientID + @"ComplexMediaCallback, null, 'width=830,height=710,resizable=yes,scrollbars=no','" + this.CurrentUICultureName + @"');	
 	}
 	function " + this.ClientID + @"ComplexMediaCallback( ret ){

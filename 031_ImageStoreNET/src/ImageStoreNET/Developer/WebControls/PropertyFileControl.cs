@@ -35,7 +35,7 @@ namespace ImageStoreNET.Developer.WebControls
                 hi_fileId.Value = dataObject == null ? "" : dataObject.Id.ToString();
                 Controls.Add(hi_fileId);
                 Controls.Add(new LiteralControl("<span>" + (dataObject == null ? "" : HttpUtility.HtmlEncode(dataObject.MetaDataDefaultValue)) + "</span>"));
-                Controls.Add(new LiteralControl("<input type=\"button\" value=\"" + TranslateClass.Translate("/ImageStoreEPi/Edit/GetButton", "...") + "\" onclick=\"IV.OpenDialog('" + Meridium.UriUtil.EnsureSlashAtEnd(DataFactory.Instance.IConfig.RootDir()) + "ImageStoreNET/Edit/Default2.aspx?imageId=' + document.getElementById('" + hi_fileId.ClientID + "').value, function(ret){ if(ret && ret.length > 0) document.getElementById('" + hi_fileId.ClientID + "').value = ret[0].ID; }, null, 'width=830,height=710', '')\" />"));
+                Controls.Add(new LiteralControl("<input type=\"button\" value=\"" + TranslateClass.Translate("/ImageStoreEPi/Edit/GetButton", "...") + "\" onclick=\"IV.OpenDialog('" + DataFactory.Instance.IConfig.RootDir() + "ImageStoreNET/Edit/Default2.aspx?imageId=' + document.getElementById('" + hi_fileId.ClientID + "').value, function(ret){ if(ret && ret.length > 0) document.getElementById('" + hi_fileId.ClientID + "').value = ret[0].ID; }, null, 'width=830,height=710', '')\" />"));
                 return;
             }
 

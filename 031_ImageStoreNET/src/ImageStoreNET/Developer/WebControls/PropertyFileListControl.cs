@@ -30,7 +30,7 @@ namespace ImageStoreNET.Developer.WebControls
                 hi_fileIds.ID = PropertyData.Name;
                 hi_fileIds.Value = PropertyData.Value == null ? "" : PropertyData.Value.ToString();
                 Controls.Add(hi_fileIds);
-                Controls.Add(new LiteralControl("<input type=\"button\" value=\"...\" onclick=\"IV.OpenDialog('" + Meridium.UriUtil.EnsureSlashAtEnd(DataFactory.Instance.IConfig.RootDir()) + "ImageStoreNET/Edit/Default2.aspx?multiple=true&ids=' + document.getElementById('" + hi_fileIds.ClientID + "').value, function(ret){ if(ret){ var ids = []; for(var i = 0; i < ret.length; i++) ids.push(ret[i].ID); document.getElementById('" + hi_fileIds.ClientID + "').value = ids.join(','); } }, null, 'width=830,height=710', '')\" />"));
+                Controls.Add(new LiteralControl("<input type=\"button\" value=\"...\" onclick=\"IV.OpenDialog('" + DataFactory.Instance.IConfig.RootDir() + "ImageStoreNET/Edit/Default2.aspx?multiple=true&ids=' + document.getElementById('" + hi_fileIds.ClientID + "').value, function(ret){ if(ret){ var ids = []; for(var i = 0; i < ret.length; i++) ids.push(ret[i].ID); document.getElementById('" + hi_fileIds.ClientID + "').value = ids.join(','); } }, null, 'width=830,height=710', '')\" />"));
                 return;
             }
 

@@ -84,7 +84,7 @@ namespace ImageStoreNET.Developer.WebControls {
 					// dialog URL and the browser does not reuse a cached link editor page.
 					Controls.Add( new LiteralControl( @"
 
-			<script src='" + Meridium.UriUtil.EnsureSlashAtEnd(DataFactory.Instance.IConfig.RootDir()) + @"ImageStoreNet/Scripts/DialogManager.js' type='text/javascript'></script>
+			<script src='" + DataFactory.Instance.IConfig.RootDir() + @"ImageStoreNet/Scripts/DialogManager.js' type='text/javascript'></script>
 
 			<script language='JavaScript'>
 
