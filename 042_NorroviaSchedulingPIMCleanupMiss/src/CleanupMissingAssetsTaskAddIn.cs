@@ -148,13 +148,13 @@ namespace Norrovia.Scheduling.PIM.CleanupMissingAssetsAddIn
 
             long missingDetailsCount = 0;
 
+            // The trailing slash keeps a sibling folder sharing the prefix, such as
+            // "/Files/Images2" against "/Files/Images", from counting as inside the scanned
+            // location.
+            string locationPrefix = internalDigitalAssetsLocations.TrimEnd('/') + "/";
 
             foreach (var detail in allDetails)
             {
-                // The trailing slash keeps a sibling folder sharing the prefix, such as
-                // "/Files/Images2" against "/Files/Images", from counting as inside the scanned
-                // location.
-                string locationPrefix = internalDigitalAssetsLocations.TrimEnd('/') + "/";
                 bool directoryFound = detail.Value.StartsWith(locationPrefix) && (SearchSubFolders || detail.Value.IndexOf('/', locationPrefix.Length) < 0);
 
                 if (directoryFound && !filesFromFileArea.Contains(detail.Value))
