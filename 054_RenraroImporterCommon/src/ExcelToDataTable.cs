@@ -113,9 +113,11 @@ namespace Renraro.ImporterCommon
       public static List<string> GetDataTableColumnNames(IWorksheet worksheet, int headerRow)
       {
          var columnNames = new List<string>();
+         // colIdx is relative to the used range, and adding this offset gives the sheet column.
+         var minExcelColumn = worksheet.UsedRange.Column - 1;
          for (int colIdx = 1; colIdx <= worksheet.UsedRange.Columns.Count; colIdx++)
          {
-            var headerCell = worksheet.Cells[headerRow, colIdx + worksheet.UsedRange.Column - 1];
+            var headerCell = worksheet.Cells[headerRow, colIdx + minExcelColumn];
             // Interpolation turns a null cell value into "", which the caller rejects as an empty
             // header.
             var colName = $"{headerCell.Value}";
