@@ -25,6 +25,19 @@ namespace Desktop.Tests
         /// <summary>Runs the program's assembly with its host (mono or dotnet), as <see cref="Run"/> runs a probe.</summary>
         public static (int ExitCode, string Output) Start(string host, string assembly, IDictionary<string, string> environment, params string[] args)
         {
+            // Under load mono's Windows Forms now and then fails to start on the display; the program has not
+            // run then, and is started once more.
+            var (exitCode, output, errors) = startOnce(host, assembly, environment, args);
+            if (exitCode != 0 && output.Length == 0 && errors.Contains("System.TypeInitializationException"))
+            {
+                (exitCode, output, errors) = startOnce(host, assembly, environment, args);
+            }
+            // stderr comes after, for a failure's message.
+            return (exitCode, output + errors);
+        }
+
+        private static (int ExitCode, string Output, string Errors) startOnce(string host, string assembly, IDictionary<string, string> environment, string[] args)
+        {
             var start = new ProcessStartInfo(host) { RedirectStandardOutput = true, RedirectStandardError = true };
             start.ArgumentList.Add(assembly);
             foreach (string arg in args)
@@ -48,8 +61,7 @@ namespace Desktop.Tests
                 throw new TimeoutException(string.Join(" ", args));
             }
             process.WaitForExit();
-            // stderr comes after, for a failure's message.
-            lock (errors) return (process.ExitCode, output.Result + errors);
+            lock (errors) return (process.ExitCode, output.Result, errors.ToString());
         }
 
         // Windows Forms under mono needs an X display: Xvfb :99 unless DISPLAY is set.
