@@ -595,20 +595,13 @@ namespace WebAlvetor.ABCpdf7.Internal
                         CreateSigner();
                         if (mSigner != null)
 						{
-							if ( mDoc.CertificateStore.Certificates.Length > 0 )
+							X509Certificate2Collection extraStore = new X509Certificate2Collection(mCertEntries);
+							foreach ( org.bouncycastle.x509.X509Certificate cert in mDoc.CertificateStore.Certificates )
 							{
-								X509Certificate2Collection extraStore = new X509Certificate2Collection(mCertEntries);
-								foreach ( org.bouncycastle.x509.X509Certificate cert in mDoc.CertificateStore.Certificates )
-								{
-									extraStore.Add(new X509Certificate2(cert.getEncoded()));
-								}
+								extraStore.Add(new X509Certificate2(cert.getEncoded()));
+							}
 
-								mSigner.CheckSignature(extraStore, false);
-							}
-							else
-							{
-								mSigner.CheckSignature(mCertEntries, false);
-							}
+							mSigner.CheckSignature(extraStore, false);
 
                             return true;
                         }
