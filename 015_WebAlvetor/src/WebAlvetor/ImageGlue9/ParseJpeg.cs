@@ -711,7 +711,8 @@ namespace WebAlvetor.ImageGlue9
                         return false;
                     }
 
-                    var meta = this.Metadata;
+                    // A stored segment reads only its first 64 bytes from the stream.
+                    var meta = _override ? _packet : this.GetData(HeaderSize, Math.Min(Length - HeaderSize, 64));
                     var start = new byte[Math.Min(meta.Length, 64)];
                     Array.Copy(meta, start, start.Length);
                     if (Contains(start, new byte[] { 0, 0, 0xfe, 0xff })) return new UTF32Encoding(true, true);
