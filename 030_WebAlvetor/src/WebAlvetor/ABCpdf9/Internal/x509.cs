@@ -106,8 +106,9 @@ namespace WebAlvetor.ABCpdf9.Internal
 
 			private bool AreSignersValid(SignedCms signedCms, ChainCheck check)
 			{
+				var certificates = GetAllCertificates(signedCms);
 				foreach (var info in signedCms.SignerInfos) {
-					if (!IsChainValid(info.Certificate, GetAllCertificates(signedCms), check))
+					if (!IsChainValid(info.Certificate, certificates, check))
 						return false;
 				}
 				return true;
