@@ -18,12 +18,7 @@ namespace WebAlvetor.ImageGlue8 {
         public Image Image { get; set; }
 
 		public override Brush Clone() {
-			var t = new TextureBrush();
-			t._root = new CallbackSet();
-			t._brush.FirstFactory = () => t.Image == null ? null : t.Image.GetXImage();
-			t._brush.SecondFactory = () => t.Image == null ? null : t.Image.GetUniqueID();
-			t.Image = Image;
-			return t;
+			return new TextureBrush(Image);
 		}
 	}
 }
