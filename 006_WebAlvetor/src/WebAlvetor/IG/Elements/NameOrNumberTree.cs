@@ -702,7 +702,7 @@ namespace WebAlvetor.IG.Elements {
                 // place.
                 int leafSize = HasEntries(leaf) ? GetEntryCount(leaf)/2 : 0;
                 if (leafSize >= GetMaxNodeSize()) {
-                    SplitNode(leaf, null, 0);
+                    SplitNode(leaf);
                 }
             }
 
@@ -714,7 +714,7 @@ namespace WebAlvetor.IG.Elements {
                 int leafSize = HasEntries(Node) ? GetEntryCount(Node) : 0;
                 int intermediateSize = HasChildren(Node) ? GetChildCount(Node) : 0;
                 if (leafSize / 2 >= GetMaxNodeSize() || intermediateSize >= GetMaxNodeSize()) {
-                    SplitNode(Node, null, 0);
+                    SplitNode(Node);
                 }
             }
         }
@@ -722,10 +722,8 @@ namespace WebAlvetor.IG.Elements {
         /// <summary>
         /// Splits a subtree in the Names or Numbers tree if size of subtree hit beyond specified limits.
         /// </summary>
-        /// <param name="Node">The node to split.</param>
-        /// <param name="Parent">Node that receives the new nodes, or null to split Node in place.</param>
-        /// <param name="Index">Index at which the new nodes are inserted.</param>
-        protected void SplitNode(DisplayElement Node, DisplayElement Parent, int Index) {
+        /// <param name="Node">The node to split in place.</param>
+        protected void SplitNode(DisplayElement Node) {
             // Group size is the number of pairs or kids per new node. With the defaults 200 / 4 it
             // is 50, so a leaf of 120 pairs becomes three leaves of 50, 50 and 20. A minimum
             // greater than the maximum would give 0, so it is clamped to 1.
@@ -744,26 +742,22 @@ namespace WebAlvetor.IG.Elements {
                 return;
             }
 
-            // If Parent is null, Node is split in place, as the root always is.
-            bool isRootNode = Parent == null;
-            // A root cannot be replaced, because callers keep it through GetRoot. Instead its
-            // contents are redistributed into new kids inserted at the front of the root itself.
-            if (Parent == null) {
-                Parent = Node;
-                Index = 0;
-            }
+            // Node is split in place, as the root always is. A root cannot be replaced, because
+            // callers keep it through GetRoot. Instead its contents are redistributed into new kids
+            // inserted at the front of the node itself.
+            int Index = 0;
 
             if (HasChildren(Node)) {
                 DisplayElement child = null;
                 KeyRange childRange = null;
                 for (int I = 0; I < N; I++) {
-                    var childNode = GetChildAt(Node, isRootNode ? I + Index : I);
+                    var childNode = GetChildAt(Node, I + Index);
                     // A new group starts every groupSize items and takes its lower bound from the
                     // first item. Its upper bound is written when the group's last item, or the
                     // overall last item, is reached.
                     if (I % groupSize == 0) {
                         child = CreateNode();
-                        InsertChild(Parent, child, Index++);
+                        InsertChild(Node, child, Index++);
                         childRange = GetNodeBounds(childNode);
                     }
 
@@ -782,7 +776,7 @@ namespace WebAlvetor.IG.Elements {
                     var value = GetEntryElement(Node, I * 2 + 1);
                     if (I % groupSize == 0) {
                         leaf = CreateNode();
-                        InsertChild(Parent, leaf, Index++);
+                        InsertChild(Node, leaf, Index++);
                         // The last key is a placeholder at this point. It is always overwritten
                         // before the group's limits are stored, because the last item of every
                         // group hits the branch below.
@@ -799,17 +793,15 @@ namespace WebAlvetor.IG.Elements {
                 }
             }
 
-            // For a root, the original kids now sit after the newly inserted ones, starting at
-            // Index, and are removed. The leaf entries are dropped by clearing the array to null,
-            // which turns the root into a pure intermediate node.
-            if (isRootNode) {
-                for (int I = 0; I < intermediateSize; I++) {
-                    // Index now points just past the newly inserted group nodes, so removing there
-                    // repeatedly drops the original kids one by one.
-                    RemoveChildAt(Parent, Index);
-                }
-                ClearEntries(Parent);
+            // The original kids now sit after the newly inserted ones, starting at Index, and are
+            // removed. The leaf entries are dropped by clearing the array to null, which turns the
+            // node into a pure intermediate node.
+            for (int I = 0; I < intermediateSize; I++) {
+                // Index now points just past the newly inserted group nodes, so removing there
+                // repeatedly drops the original kids one by one.
+                RemoveChildAt(Node, Index);
             }
+            ClearEntries(Node);
         }
 
         /// <summary>
