@@ -688,9 +688,10 @@ namespace WebAlvetor.ABCpdf8.Internal
             }
             bool ValidateCertificatePath(SignedCms cms, WindowsCertStoreResultPolicy wcsrp)
             {
+                X509Certificate2Collection certificates = GetAllCertificates(cms);
                 foreach (SignerInfo signer in cms.SignerInfos)
                 {
-                    if (!ValidateCertificatePath(signer.Certificate, GetAllCertificates(cms), wcsrp)) return false;
+                    if (!ValidateCertificatePath(signer.Certificate, certificates, wcsrp)) return false;
                 }
                 return true;
             }
