@@ -7,7 +7,7 @@ namespace Renraro.Model.ImporterCommon
     {
         DoConvertIdToName,
         DoNotConvertIdToName,
-        // The name the importers' common base (054) uses.
+        // The name the common importer code uses.
         FeatureIdMustBeNone = DoConvertIdToName
     }
 }

@@ -8,7 +8,7 @@ namespace Renraro.Model.ImporterExporterCommon
         BothFeatureNameAndLanguage,
         OnlyFeatureName,
         BaseElseLocal,
-        // The name the importers' common base (054) uses.
+        // The name the common importer code uses.
         FeatureOnly = OnlyFeatureName,
         FeatureName = OnlyFeatureName,
         FeatureNameAndLanguage = BothFeatureNameAndLanguage,

@@ -8,7 +8,7 @@ namespace Renraro.Model.ImporterExporterCommon
         NoIdDesignator,
         HasIdDesignator,
         No = NoIdDesignator,
-        // The name the importers' common base (054) uses.
+        // The name the common importer code uses.
         Id = HasIdDesignator,
         IsAllIdDesignator = HasIdDesignator
     }

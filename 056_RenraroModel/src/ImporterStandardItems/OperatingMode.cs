@@ -9,7 +9,7 @@ namespace Renraro.Model.ImporterStandardItems
         QuickValidate,
         FullValidate,
         ValidateOnly,
-        // The names the importers' common base (054) uses.
+        // The names the common importer code uses.
         ImportData = Normal,
         QuickValidation = QuickValidate,
         FullValidation = FullValidate,

@@ -58,7 +58,7 @@ namespace Renraro.Actions
         WriteJson,
         WriteXml,
 
-        // Names of the action-parameter repository (049):
+        // Names the ActionParameterRepository uses:
         Timer,
         ClearData,
         CreateItem,

@@ -92,7 +92,7 @@ namespace Renraro.Actions
         WriteFileIfInputIsEmpty,
         ZippedBinariesFile,
 
-        // Names of the action-parameter repository (049):
+        // Names the ActionParameterRepository uses:
         Timer_Milliseconds,
         ClearData_Items,
         ClearData_All,
