@@ -640,7 +640,7 @@ namespace Renraro.ImporterCommon
       /// An internal error not tied to one cell: the cell line stays empty.
       /// </summary>
       public PImportInternalCellException(string message)
-         : base(message, (Cell)null)
+         : base(message, null)
       { }
    }
 

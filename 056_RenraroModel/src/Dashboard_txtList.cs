@@ -23,7 +23,7 @@ namespace Renraro.Model
 
         public IDashboard_txtList Copy()
         {
-            return new Dashboard_txtList(list.Select(x => (IDashboard_txt)x.Copy()));
+            return new Dashboard_txtList(list.Select(x => x.Copy()));
         }
 
         public void Add(IDashboard_txt text)
