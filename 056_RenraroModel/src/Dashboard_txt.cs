@@ -31,8 +31,8 @@ namespace Renraro.Model
 
         public void Validate()
         {
-            if (Name.Length > 100)
-                throw new DashboardValidationException(LOC.TEXT(LOC.ID.DASHBOARD_NAME_MAXIMUM_LENGTH_REACHED, 100));
+            if (Name.Length > DashboardConstants.MaxDashboardNameLength)
+                throw new DashboardValidationException(LOC.TEXT(LOC.ID.DASHBOARD_NAME_MAXIMUM_LENGTH_REACHED, DashboardConstants.MaxDashboardNameLength));
         }
     }
 }
