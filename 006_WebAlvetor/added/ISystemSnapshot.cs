@@ -5,7 +5,7 @@ internal partial interface ISystemSnapshot
     bool IsReady();
     double GetRatio();
     // Also declared (public) by all four implementers and called through the interface (ElementPairFactory.CreateFor,
-    // ColorMatrix3, DrawingRecorder, ShapeRenderer, Expression2.8): the kind, the operation, the colour mapping.
+    // ColorMatrix3, DrawingRecorder, ShapeRenderer, Expression2.ColorPropertyNode): the kind, the operation, the colour mapping.
     ColorKind GetPrimaryInfo();
     NumericOperation GetSecondaryInfo();
     Color32 Normalize(Color32 color);

@@ -1,5 +1,5 @@
 // The sprite definition's lookup table (frames, items, label index) under the names the frame-jump code uses
-// (Expression2.4: GetSettings().GetLookupTable().Index; PageLocation: the obfuscated mlw()): TileSource's one
+// (Expression2.ActionBuilder: GetSettings().GetLookupTable().Index; PageLocation: the obfuscated mlw()): TileSource's one
 // LookupTable getter, GetSource.
 internal sealed partial class TileSource
 {
