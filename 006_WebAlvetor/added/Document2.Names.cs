@@ -75,7 +75,7 @@ internal partial class Document2
     public void SetMetadata(int id, string key, string value) { SetInfo(id, key, value); }
 }
 
-// More names: Form = FormFields (the one FormDocument member; ImageGlue.NET9.9 reads `Document.Form.Fields`);
+// More names: Form = FormFields (the one FormDocument member; FieldCollection reads `Document.Form.Fields`);
 // FontCache = the native document (TextOnPathLayout takes a NativeHandle5 as its source; Document2's one NativeHandle5);
 // Clear = Reset ("Clear the previous document state, and start a new one"; ImageBitmap clears the canvas and reads
 // it again); gut(n) = the page object of page number n (NullableHelper walks 1..PageCount and reports a missing
