@@ -21,14 +21,14 @@ internal sealed class GradientBrush : Brush
     /// With only one colour given, the end colour is set to ColorValue.CreateOpaque() rather than
     /// being left unset.
     /// </summary>
-    public GradientBrush(Bitmap2 a, Color b)
+    public GradientBrush(Shading a, Color b)
         : this()
     {
         this.GetRoot().Font = a;
         this.GetRoot().Fill = b._color;
         this.GetRoot().Stroke = ColorValue.CreateOpaque();
     }
-    public GradientBrush(Bitmap2 a, Color b, Color e)
+    public GradientBrush(Shading a, Color b, Color e)
         : this()
     {
         this.GetRoot().Font = a;
@@ -44,14 +44,14 @@ internal sealed class GradientBrush : Brush
         return this._root as StyleKey;
     }
     /// <summary>
-    /// This is a direct cast, so a Font value that is not a Bitmap2 throws InvalidCastException. A
+    /// This is a direct cast, so a Font value that is not a Shading throws InvalidCastException. A
     /// null Font returns null.
     /// </summary>
-    public Bitmap2 GetPattern()
+    public Shading GetPattern()
     {
-        return (Bitmap2)this.GetRoot().Font;
+        return (Shading)this.GetRoot().Font;
     }
-    public void SetPattern(Bitmap2 a)
+    public void SetPattern(Shading a)
     {
         this.GetRoot().Font = a;
     }

@@ -11,13 +11,13 @@ internal sealed class LayerStack {
     private bool hasmat;
     private List<FillDescriptor> pens;
     private List<PropertySet> brushes;
-    private List<oe> paths;
+    private List<CurveBuilder> paths;
     private List<Frame> states;
     public LayerStack()
     {
         pens = new List<FillDescriptor>();
         brushes = new List<PropertySet>();
-        paths = new List<oe>();
+        paths = new List<CurveBuilder>();
         states = new List<Frame>();
     }
     public bool IsEmpty()
@@ -117,9 +117,9 @@ internal sealed class LayerStack {
         return value;
     }
 
-    public oe AddStage()
+    public CurveBuilder AddStage()
     {
-        oe value = new oe();
+        CurveBuilder value = new CurveBuilder();
         paths.Add(value);
         return value;
     }
@@ -133,7 +133,7 @@ internal sealed class LayerStack {
     {
         Rectangle2 bounds;
         int prev, count;
-        oe path;
+        CurveBuilder path;
         bool zero;
 
         // Each frame claims the stages from the previous frame's end up to the current stage
@@ -216,7 +216,7 @@ internal sealed class LayerStack {
             // A frame that claims no new stages adds nothing to the extent.
             if (index >= state.StageEnd) { continue; }
 
-            oe path = paths[index];
+            CurveBuilder path = paths[index];
             
             double num = path.hmr(state.Origin, offsetX, offsetY);
 

@@ -3103,7 +3103,7 @@ internal sealed partial class ChartAxisMapper : ContentInterpreter
         double t, v;
         double[] x = null;
         bool y = false;
-        PathStage stage;
+        CurveBuilder stage;
         bool prepared = false;
         ColorOptions n = null;
         double z = 0;
@@ -3506,7 +3506,7 @@ internal sealed partial class ChartAxisMapper : ContentInterpreter
         double i = coordinateMapper.MapX(e.X + e.Width);
         double m = coordinateMapper.MapY(e.Y);
         double p = coordinateMapper.MapY(e.Y + e.Height);
-        PathStage r, s, t, v;
+        CurveBuilder r, s, t, v;
         r = a.path.AddStage();
         r.SetX(i);
         r.SetY(m);
@@ -3531,7 +3531,7 @@ internal sealed partial class ChartAxisMapper : ContentInterpreter
                 NumericHelper.IsNearZeroSubnormal(b.Control1Y - a.Y) &&
                 NumericHelper.IsNearZeroSubnormal(b.Control2Y - b.Y))
             {
-                PathStage tmp1 = e.AddStage();
+                CurveBuilder tmp1 = e.AddStage();
                 tmp1.SetStraight(false);
                 tmp1.SetControlX(coordinateMapper.MapX((3 * (b.Control1X + b.Control2X) - (a.X + b.X)) / 4));
                 tmp1.SetControlY(coordinateMapper.MapY((3 * (b.Control1Y + b.Control2Y) - (a.Y + b.Y)) / 4));
@@ -3556,7 +3556,7 @@ internal sealed partial class ChartAxisMapper : ContentInterpreter
                     p = (3 * b.Control2Y - b.Y) / 2;
                     if (NumericHelper.IsNearZero((m - p) / Math.Min(Math.Abs(m - a.Y), Math.Abs(p - b.Y)) * x))
                     {
-                        PathStage tmp2 = e.AddStage();
+                        CurveBuilder tmp2 = e.AddStage();
                         tmp2.SetStraight(false);
                         tmp2.SetControlX(coordinateMapper.MapX((g + i) / 2));
                         tmp2.SetControlY(coordinateMapper.MapY((m + p) / 2));
@@ -3569,28 +3569,28 @@ internal sealed partial class ChartAxisMapper : ContentInterpreter
         }
         double y, q;
         // Otherwise the curve is split into four quadratics.
-        PathStage.ApproximateCubic(a.X, b.Control1X, b.Control2X, b.X, out y, out r, out s, out q);
+        CurveBuilder.ApproximateCubic(a.X, b.Control1X, b.Control2X, b.X, out y, out r, out s, out q);
         double z, u;
-        PathStage.ApproximateCubic(a.Y, b.Control1Y, b.Control2Y, b.Y, out z, out t, out v, out u);
-        PathStage tmp3 = e.AddStage();
+        CurveBuilder.ApproximateCubic(a.Y, b.Control1Y, b.Control2Y, b.Y, out z, out t, out v, out u);
+        CurveBuilder tmp3 = e.AddStage();
         tmp3.SetStraight(false);
         tmp3.SetControlX(coordinateMapper.MapX(y));
         tmp3.SetControlY(coordinateMapper.MapY(z));
         tmp3.SetX(coordinateMapper.MapX((y + r) / 2));
         tmp3.SetY(coordinateMapper.MapY((z + t) / 2));
-        PathStage tmp4 = e.AddStage();
+        CurveBuilder tmp4 = e.AddStage();
         tmp4.SetStraight(false);
         tmp4.SetControlX(coordinateMapper.MapX(r));
         tmp4.SetControlY(coordinateMapper.MapY(t));
         tmp4.SetX(coordinateMapper.MapX((r + s) / 2));
         tmp4.SetY(coordinateMapper.MapY((t + v) / 2));
-        PathStage tmp5 = e.AddStage();
+        CurveBuilder tmp5 = e.AddStage();
         tmp5.SetStraight(false);
         tmp5.SetControlX(coordinateMapper.MapX(s));
         tmp5.SetControlY(coordinateMapper.MapY(v));
         tmp5.SetX(coordinateMapper.MapX((s + q) / 2));
         tmp5.SetY(coordinateMapper.MapY((v + u) / 2));
-        PathStage tmp6 = e.AddStage();
+        CurveBuilder tmp6 = e.AddStage();
         tmp6.SetStraight(false);
         tmp6.SetControlX(coordinateMapper.MapX(q));
         tmp6.SetControlY(coordinateMapper.MapY(u));

@@ -378,7 +378,7 @@ internal partial class Document2 : IDisposable
 				// The old position is detached so later edits to it do not move the document's
 				// drawing position. A null value clears it in native code.
 				if (drawPosition!=null) drawPosition.dtk = drawPosition.dtk.ahuq();
-				nativeDocument.SetMargin((value==null) ? default(dad) : value.dtk, (DrawRectangle==null) ? default(NativeRect) : DrawRectangle.agax);
+				nativeDocument.SetMargin((value==null) ? default(NativePoint) : value.dtk, (DrawRectangle==null) ? default(NativeRect) : DrawRectangle.agax);
 				drawPosition = value;
 				if (drawPosition!=null) drawPosition.dto(MeasurementUnits,MeasureFromTop,PageSize,false);
 			}
@@ -2080,8 +2080,8 @@ internal partial class Document2 : IDisposable
 			HtmlParameterDictionary j = new HtmlParameterDictionary(f,g,h,d); EmbedSettings k = new EmbedSettings(d,j);
 			k.SetLocation(a,b); k.SetContentType((ContentKind)c);
 			fontHandler(this,k);
-			int[] l; dje_zTU67GT5WEQ73QFK79QYA7UHD56DUPRACHS6K82G4_ejd[] m; j.ExportEntries(out l,out m);
-			nativeDocument.Initialize(b,e,l,(l==null) ? 0 : l.Length,Marshal.SizeOf(typeof(dje_zTU67GT5WEQ73QFK79QYA7UHD56DUPRACHS6K82G4_ejd)),m,(m==null) ? 0 : m.Length,i);
+			int[] l; HtmlParameterJSON[] m; j.ExportEntries(out l,out m);
+			nativeDocument.Initialize(b,e,l,(l==null) ? 0 : l.Length,Marshal.SizeOf(typeof(HtmlParameterJSON)),m,(m==null) ? 0 : m.Length,i);
 		} catch { }
 	}
 

@@ -484,7 +484,7 @@ internal sealed partial class FieldBinding : GeometryBase {
 	public ushort OperandKind;
 	public Color32 Color;
 	public ushort SourceKind;
-	public StyleInfo Style;
+	public ParagraphAlign Style;
 	public ushort LeftMargin;
 	public ushort RightMargin;
 	public ushort Indent;

@@ -12,7 +12,7 @@ internal sealed class GradientBrush5 : Brush
 
 	public GradientBrush5(Shading shading, Color start) : this()
 	{
-		GetRootNode().Font = (StyleEntry)shading;
+		GetRootNode().Font = (Shading)shading;
 		GetRootNode().Fill = start._color;
 		// With only a start colour given, the end colour is an opaque default.
 		GetRootNode().Stroke = ColorValue.CreateOpaque();
@@ -20,7 +20,7 @@ internal sealed class GradientBrush5 : Brush
 
 	public GradientBrush5(Shading shading, Color start, Color end) : this()
 	{
-		GetRootNode().Font = (StyleEntry)shading;
+		GetRootNode().Font = (Shading)shading;
 		GetRootNode().Fill = start._color;
 		GetRootNode().Stroke = end._color;
 	}
@@ -37,7 +37,7 @@ internal sealed class GradientBrush5 : Brush
 
 	public void SetShading(Shading value)
 	{
-		GetRootNode().Font = (StyleEntry)value;
+		GetRootNode().Font = (Shading)value;
 	}
 
 	public Color GetStartColor()

@@ -100,7 +100,7 @@ internal sealed partial class HtmlParameterDictionary :
         var stringComparer = ordinal ? StringComparer.Ordinal : StringComparer.OrdinalIgnoreCase;
         this.inner = new Dictionary<string, Entry2>(stringComparer);
         for (var j=0; j<bufferSize; j++) {
-            var updateItem = UpdateItem.FromBuffer(keyOffset, buffer, j);
+            var updateItem = HtmlParameterJSON.FromBuffer(keyOffset, buffer, j);
             if (!inner.TryGetValue(updateItem.Name, out var pair)) {
                 if (updateItem.Reserved != 1) {
                     inner[updateItem.Name] = new(updateItem);
@@ -134,7 +134,7 @@ internal sealed partial class HtmlParameterDictionary :
     /// slot of every entry now in the Removed state, sorted ascending. bufferValue holds one record
     /// for each Added or Modified entry. Either output is null when it has nothing to hold.
     /// </summary>
-    internal void ExportEntries (out int[] indexRemoved, out UpdateItem[] bufferValue) {
+    internal void ExportEntries (out int[] indexRemoved, out HtmlParameterJSON[] bufferValue) {
         // The array size is removedItemCount plus the queued duplicate slots. For example, 2
         // removed entries and 1 duplicate slot give an array of 3, with the duplicate slot copied
         // to position 0. The removed slots then fill positions 1 and 2 through num2.
@@ -151,7 +151,7 @@ internal sealed partial class HtmlParameterDictionary :
                 indexRemovedList.CopyTo(array);
             }
         }
-        List<UpdateItem> list = null;
+        List<HtmlParameterJSON> list = null;
         foreach (var keyValuePair in inner) {
             if (keyValuePair.Value.State == EntryState.Removed) {
                 // The array is sized by removedItemCount, so that counter has to equal the number
@@ -822,7 +822,7 @@ internal sealed partial class HtmlParameterDictionary :
             this.Index = index;
         }
 
-        public Entry2 (UpdateItem item) {
+        public Entry2 (HtmlParameterJSON item) {
             // The numeric value of Reserved is taken as the EntryState, so the values stored in
             // the block and the EntryState members must agree. Only the value 1 is handled apart
             // as a removed record when loading.
@@ -844,13 +844,13 @@ internal sealed partial class HtmlParameterDictionary :
             this.Value = default;
         }
 
-        public void Update (UpdateItem item) {
+        public void Update (HtmlParameterJSON item) {
             this.State = (EntryState)item.Reserved;
             this.Index = item.Count;
             this.Value = new (item);
         }
 
-        public UpdateItem ToRecord (string key) {
+        public HtmlParameterJSON ToRecord (string key) {
             // The state and slot are written back into the exported record, the reverse of how the
             // record is read when loading.
             return Value.ToRecord((int)State, Index, key);

@@ -150,10 +150,10 @@ internal partial struct NativeHandle5 : IStateCommittable, IValidatable
     /// </summary>
     [DllImport("ImageGlue9-32.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode,
        ExactSpelling = true, EntryPoint = "NDoc_UpdateHtmlParams", SetLastError = true )]
-    public static extern void UpdateHtmlParams(IntPtr doc, string settings, IntPtr context, int[] values, int valueCount, int flags, dje_zTU67GT5WEQ73QFK79QYA7UHD56DUPRACHS6K82G4_ejd[] items, int itemCount, IntPtr userData);
+    public static extern void UpdateHtmlParams(IntPtr doc, string settings, IntPtr context, int[] values, int valueCount, int flags, HtmlParameterJSON[] items, int itemCount, IntPtr userData);
     [DllImport("ImageGlue9-64.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode,
        ExactSpelling = true, EntryPoint = "NDoc_UpdateHtmlParams", SetLastError = true )]
-    public static extern void UpdateHtmlParams64(IntPtr doc, string settings, IntPtr context, int[] values, int valueCount, int flags, dje_zTU67GT5WEQ73QFK79QYA7UHD56DUPRACHS6K82G4_ejd[] items, int itemCount, IntPtr userData);
+    public static extern void UpdateHtmlParams64(IntPtr doc, string settings, IntPtr context, int[] values, int valueCount, int flags, HtmlParameterJSON[] items, int itemCount, IntPtr userData);
 
     /// <summary>
     /// Page and similar getters return integer object IDs, not positions. Page numbers and IDs are

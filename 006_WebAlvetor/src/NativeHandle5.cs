@@ -444,7 +444,7 @@ nativeHandle
             valueCount,
         int
             options,
-        NativeInitEntry[]
+        HtmlParameterJSON[]
             entries,
         int
             entryCount,
@@ -757,14 +757,14 @@ nativeHandle
                 );
     }
     public
-        dad
+        NativePoint
         GetMargin
         (
         )
     {
         return
             new
-                dad
+                NativePoint
                 (
                 false,
                 WebAlvetor.IG.Internal.Product.Uses32Bit
@@ -788,7 +788,7 @@ nativeHandle
         void
         SetMargin
         (
-        dad
+        NativePoint
             source,
         NativeRect
             rect

@@ -8,7 +8,7 @@ using WebAlvetor.IG.Elements;
 
 internal sealed class PageRenderer : IDisposable
 {
-  private lm mainPDF;
+  private Document2 mainPDF;
   private bool attachMainPDFToGroup;
   private List<PageRenderer.PageEntry> loadedPdfFiles;
   private Dictionary<int, PageRenderer.PageEntry> loadedPages;
@@ -17,7 +17,7 @@ internal sealed class PageRenderer : IDisposable
   public bool UsePrintLayout = false;
   private static Dictionary<string, PageRenderer.FontFlag> _fontTextRenderMap = new Dictionary<string, PageRenderer.FontFlag>();
 
-  public PageRenderer(lm _mainPDF, bool _attachMainPDFToGroup)
+  public PageRenderer(Document2 _mainPDF, bool _attachMainPDFToGroup)
   {
     this.mainPDF = _mainPDF;
     this.attachMainPDFToGroup = _attachMainPDFToGroup;
@@ -527,7 +527,7 @@ internal sealed class PageRenderer : IDisposable
   /// Removes structure entries whose annotations are no longer on any page. A structure element
   /// left with only nested elements is then flattened into its parent at the same position.
   /// </summary>
-  private static void PostScriptRegistration(lm doc)
+  private static void PostScriptRegistration(Document2 doc)
   {
     PageRenderer.FieldCollector collector = new PageRenderer.FieldCollector();
     StructureTree tree = new StructureTree(doc);
@@ -584,7 +584,7 @@ internal sealed class PageRenderer : IDisposable
   /// Writes a placeholder into empty resource streams and sets the symbolic or nonsymbolic
   /// descriptor flag for each font. Any exception is swallowed.
   /// </summary>
-  private void optimizeGlyphSizing(lm doc)
+  private void optimizeGlyphSizing(Document2 doc)
   {
     try
     {
@@ -712,7 +712,7 @@ internal sealed class PageRenderer : IDisposable
   /// Drops trailing pages one at a time while they are small, draw nothing and hold no text. The
   /// first page is never removed.
   /// </summary>
-  private void removeHiddenText(lm doc)
+  private void removeHiddenText(Document2 doc)
   {
     try
     {
@@ -752,7 +752,7 @@ internal sealed class PageRenderer : IDisposable
   /// Groups the link annotations on each page by target and merges duplicates into one rect
   /// covering all of them. Titles with a link prefix keep their raw title as the group key.
   /// </summary>
-  private void unflattenDocumentRenderings(lm doc)
+  private void unflattenDocumentRenderings(Document2 doc)
   {
     try
     {
@@ -962,7 +962,7 @@ internal sealed class PageRenderer : IDisposable
   internal sealed class PageEntry : IDisposable
   {
     public string key;
-    public lm document;
+    public Document2 document;
     private bool ownsMainPDF;
     public string url;
     public DocumentInfo result;
@@ -973,11 +973,11 @@ internal sealed class PageRenderer : IDisposable
     public Dictionary<int, List<PageRenderer.UriLink>> uriLinksByPage;
 
     public PageEntry(int _id)
-      : this(_id, new lm(), true)
+      : this(_id, new Document2(), true)
     {
     }
 
-    public PageEntry(int _id, lm _filteredPdf, bool _ownsMainPDF)
+    public PageEntry(int _id, Document2 _filteredPdf, bool _ownsMainPDF)
     {
       // The key is the entry's position in loadedPdfFiles plus a fixed suffix. ResolveLinks
       // prefixes destination names with it.

@@ -1325,7 +1325,7 @@ internal sealed class StyleKey : ObjectCloner
 		target.Stroke = this.Stroke;
 	}
 
-	public vb Font;
+	public Shading Font;
 
 	public ColorValue Fill;
 

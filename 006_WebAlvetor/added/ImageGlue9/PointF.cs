@@ -52,7 +52,7 @@ public struct PointF
         _y = v.Y;
     }
 
-    internal PointValue ToPointV() => new PointValue(_x, _y);
+    internal Point2D ToPointV() => new Point2D(_x, _y);
 
     public static PointF[] FromArray(Point[] points)
     {

@@ -86,8 +86,8 @@ namespace WebAlvetor.ImageGlue8
 		/// <summary>
 		/// These internal conversions copy X and Y as they are; nothing here rounds or checks them.
 		/// </summary>
-		internal PointInt ToPointVInt() => new PointInt(_x, _y);
-		internal PointValue ToPointV() => new PointValue(_x, _y);
+		internal IntPoint2 ToPointVInt() => new IntPoint2(_x, _y);
+		internal Point2D ToPointV() => new Point2D(_x, _y);
 
 		/// <summary>
 		/// Offset this Point by dx horizontally and dy vertically.

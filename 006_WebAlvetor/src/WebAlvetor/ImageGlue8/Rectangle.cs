@@ -128,7 +128,7 @@ namespace WebAlvetor.ImageGlue8
         public override string ToString() => $"{StringTable.ResolveString(-42188422)}{X}{StringTable.ResolveString(-42188429)}{Y}{StringTable.ResolveString(-42349978)}{Width}{StringTable.ResolveString(-42349967)}{Height}";
 
 		internal Margins ToRectVInt() => new (_loc.X, _loc.Y, _size.Width, _size.Height);
-		internal RectangleDouble ToRectV() => new (_loc.X, _loc.Y, _size.Width, _size.Height);
+		internal RectangleD ToRectV() => new (_loc.X, _loc.Y, _size.Width, _size.Height);
 
 		/// <summary>
 		/// Tests whether this <see cref="Rectangle"/> contains the specified point.

@@ -24,11 +24,11 @@ namespace WebAlvetor.ImageGlue8
 		/// The by-value overload forwards its copy by reference; the CA1045 suppression covers that
 		/// ref parameter.
 		/// </summary>
-		internal RectangleF(RectangleDouble rect) : this(ref rect) {}
+		internal RectangleF(RectangleD rect) : this(ref rect) {}
 		/// <summary>
 		/// The new rectangle copies the four values and keeps no link to the source.
 		/// </summary>
-		internal RectangleF([In] ref RectangleDouble rect) { _loc = new PointF(rect.X, rect.Y); _size = new SizeF(rect.Width, rect.Height); }
+		internal RectangleF([In] ref RectangleD rect) { _loc = new PointF(rect.X, rect.Y); _size = new SizeF(rect.Width, rect.Height); }
 #pragma warning restore CA1045 // Do not pass types by reference
 		/// <summary>
 		/// Create a new RectangleF from { x, y } and { width, height }
@@ -133,7 +133,7 @@ namespace WebAlvetor.ImageGlue8
         /// </summary>
         public override string ToString() => $"{StringTable.ResolveString(-42188422)}{X}{StringTable.ResolveString(-42188429)}{Y}{StringTable.ResolveString(-42349978)}{Width}{StringTable.ResolveString(-42349967)}{Height}";
 
-		internal RectangleDouble ToRectV() => new RectangleDouble(_loc.X, _loc.Y, _size.Width, _size.Height);
+		internal RectangleD ToRectV() => new RectangleD(_loc.X, _loc.Y, _size.Width, _size.Height);
 
 		/// <summary>
 		/// Tests whether this <see cref="RectangleF"/> contains the specified point.

@@ -102,7 +102,7 @@ namespace WebAlvetor.ImageGlue8 {
 		}
 
 		public bool IsVisible(double x, double y) {
-			return V.ContainsPoint(ref Cache, new PointValue(x, y));
+			return V.ContainsPoint(ref Cache, new Point2D(x, y));
 		}
 
 		internal bool IsVisible(PointF pt, Graphics g) {
@@ -110,7 +110,7 @@ namespace WebAlvetor.ImageGlue8 {
 		}
 
 		internal bool IsVisible(double x, double y, Graphics g) {
-			return V.ContainsPoint(ref Cache, new PointValue(x, y));
+			return V.ContainsPoint(ref Cache, new Point2D(x, y));
 		}
 
 		public bool IsVisible(RectangleF rect) {
@@ -118,7 +118,7 @@ namespace WebAlvetor.ImageGlue8 {
 		}
 
 		public bool IsVisible(double x, double y, double width, double height) {
-			return V.ContainsRect(ref Cache, new RectangleDouble(x, y, width, height));
+			return V.ContainsRect(ref Cache, new RectangleD(x, y, width, height));
 		}
 
 		internal bool IsVisible(RectangleF rect, Graphics g) {
@@ -126,7 +126,7 @@ namespace WebAlvetor.ImageGlue8 {
 		}
 
 		internal bool IsVisible(double x, double y, double width, double height, Graphics g) {
-			return V.ContainsRect(ref Cache, new RectangleDouble(x, y, width, height));
+			return V.ContainsRect(ref Cache, new RectangleD(x, y, width, height));
 		}
 
 		public void Intersect(RectangleF rect) {

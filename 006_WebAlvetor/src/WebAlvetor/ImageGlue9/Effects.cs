@@ -34,7 +34,7 @@ namespace WebAlvetor.ImageGlue9 {
 			try {
 			AdjustColors<object>(bitmap,InvertColor,null,null);
 			} finally {
-			ImageLogger.Write(ImageLogger.LogKind.OperationLog,_log.Id,$"Invert",_start,_log.Sequence++);
+			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"Invert",_start,_log.Sequence++);
 			}
 		}
 
@@ -68,7 +68,7 @@ namespace WebAlvetor.ImageGlue9 {
 			bitmap.ToCanvas().NeedsRender=true;
 			bitmap.Generation++;
 			} finally {
-			ImageLogger.Write(ImageLogger.LogKind.OperationLog,_log.Id,$"SetAlpha",_start,_log.Sequence++);
+			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"SetAlpha",_start,_log.Sequence++);
 			}
 		}
 
@@ -95,7 +95,7 @@ namespace WebAlvetor.ImageGlue9 {
 			bitmap.ToCanvas().NeedsRender=true;
 			bitmap.Generation++;
 			} finally {
-			ImageLogger.Write(ImageLogger.LogKind.OperationLog,_log.Id,$"SetAlpha",_start,_log.Sequence++);
+			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"SetAlpha",_start,_log.Sequence++);
 			}
 		}
 
@@ -119,7 +119,7 @@ namespace WebAlvetor.ImageGlue9 {
 				}
 
 				if (ColorSpace.RGB!=ColorSpaceMapper.GetColorSpace(_this)) {
-					var colorSpace=new ColorImage(_this.Ctx,ColorSpaceKind.DeviceRGB);
+					var colorSpace=new ColorSpaceConverter(_this.Ctx,ColorSpaceKind.DeviceRGB);
 				_this.SetColorSpace(colorSpace);
 				}
 
@@ -128,7 +128,7 @@ namespace WebAlvetor.ImageGlue9 {
 				bitmap.ToCanvas().NeedsRender=true;
 				bitmap.Generation++;
 			} finally {
-			ImageLogger.Write(ImageLogger.LogKind.OperationLog,_log.Id,$"ReduceColors",_start,_log.Sequence++);
+			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"ReduceColors",_start,_log.Sequence++);
 			}
 		}
 
@@ -143,7 +143,7 @@ namespace WebAlvetor.ImageGlue9 {
 			try {
 			AdjustColors<object>(bitmap,action,null,null);
 			} finally {
-			ImageLogger.Write(ImageLogger.LogKind.OperationLog,_log.Id,$"AdjustColors",_start,_log.Sequence++);
+			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"AdjustColors",_start,_log.Sequence++);
 			}
 		}
 
@@ -160,7 +160,7 @@ namespace WebAlvetor.ImageGlue9 {
 			try {
 			AdjustColors(bitmap,null,func,context);
 			} finally {
-			ImageLogger.Write(ImageLogger.LogKind.OperationLog,_log.Id,$"AdjustColors",_start,_log.Sequence++);
+			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"AdjustColors",_start,_log.Sequence++);
 			}
 		}
 
@@ -247,7 +247,7 @@ namespace WebAlvetor.ImageGlue9 {
 				effect.Apply(_this);
 			} finally {if (effect!=null) ((IDisposable)effect).Dispose();}
 			} finally {
-			ImageLogger.Write(ImageLogger.LogKind.OperationLog,_log.Id,$"AutoLevels",_start,_log.Sequence++);
+			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"AutoLevels",_start,_log.Sequence++);
 			}
 		}
 
@@ -273,7 +273,7 @@ namespace WebAlvetor.ImageGlue9 {
 					effect.Apply(_this);
 				} finally {if (effect!=null) ((IDisposable)effect).Dispose();}
 			} finally {
-			ImageLogger.Write(ImageLogger.LogKind.OperationLog,_log.Id,$"Brightness",_start,_log.Sequence++);
+			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"Brightness",_start,_log.Sequence++);
 			}
 		}
 
@@ -297,7 +297,7 @@ namespace WebAlvetor.ImageGlue9 {
 					effect.Apply(_this);
 				} finally {if (effect!=null) ((IDisposable)effect).Dispose();}
 			} finally {
-			ImageLogger.Write(ImageLogger.LogKind.OperationLog,_log.Id,$"Contrast",_start,_log.Sequence++);
+			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"Contrast",_start,_log.Sequence++);
 			}
 		}
 
@@ -341,7 +341,7 @@ namespace WebAlvetor.ImageGlue9 {
 				effect.Apply(image);
 			} finally {if (effect!=null) ((IDisposable)effect).Dispose();}
 			} finally {
-			ImageLogger.Write(ImageLogger.LogKind.OperationLog,_log.Id,$"Convolution",_start,_log.Sequence++);
+			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"Convolution",_start,_log.Sequence++);
 			}
 		}
 
@@ -364,7 +364,7 @@ namespace WebAlvetor.ImageGlue9 {
 				effect.Apply(_this);
 			} finally {if (effect!=null) ((IDisposable)effect).Dispose();}
 			} finally {
-			ImageLogger.Write(ImageLogger.LogKind.OperationLog,_log.Id,$"Despeckle",_start,_log.Sequence++);
+			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"Despeckle",_start,_log.Sequence++);
 			}
 		}
 
@@ -385,7 +385,7 @@ namespace WebAlvetor.ImageGlue9 {
 				effect.Apply(_this);
 			} finally {if (effect!=null) ((IDisposable)effect).Dispose();}
 			} finally {
-			ImageLogger.Write(ImageLogger.LogKind.OperationLog,_log.Id,$"Equalize",_start,_log.Sequence++);
+			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"Equalize",_start,_log.Sequence++);
 			}
 		}
 
@@ -411,7 +411,7 @@ namespace WebAlvetor.ImageGlue9 {
 					effect.Apply(_this);
 				} finally {if (effect!=null) ((IDisposable)effect).Dispose();}
 			} finally {
-			ImageLogger.Write(ImageLogger.LogKind.OperationLog,_log.Id,$"GaussianBlur",_start,_log.Sequence++);
+			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"GaussianBlur",_start,_log.Sequence++);
 			}
 		}
 
@@ -437,7 +437,7 @@ namespace WebAlvetor.ImageGlue9 {
 				return new System.Collections.Generic.Dictionary<ColorChannel,double[]>{[ColorChannel.Red]=parameters["Red"].GetKerningValues(),[ColorChannel.Green]=parameters["Green"].GetKerningValues(),[ColorChannel.Blue]=parameters["Blue"].GetKerningValues()};
 			} finally {if (effect!=null) ((IDisposable)effect).Dispose();}
 			} finally {
-			ImageLogger.Write(ImageLogger.LogKind.OperationLog,_log.Id,$"Histogram",_start,_log.Sequence++);
+			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"Histogram",_start,_log.Sequence++);
 			}
 		}
 
@@ -461,7 +461,7 @@ namespace WebAlvetor.ImageGlue9 {
 					effect.Apply(_this);
 				} finally {if (effect!=null) ((IDisposable)effect).Dispose();}
 			} finally {
-			ImageLogger.Write(ImageLogger.LogKind.OperationLog,_log.Id,$"Laplacian",_start,_log.Sequence++);
+			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"Laplacian",_start,_log.Sequence++);
 			}
 		}
 
@@ -490,7 +490,7 @@ namespace WebAlvetor.ImageGlue9 {
 				effect.Apply(_this);
 			} finally {if (effect!=null) ((IDisposable)effect).Dispose();}
 			} finally {
-			ImageLogger.Write(ImageLogger.LogKind.OperationLog,_log.Id,$"Levels",_start,_log.Sequence++);
+			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"Levels",_start,_log.Sequence++);
 			}
 		}
 
@@ -522,7 +522,7 @@ namespace WebAlvetor.ImageGlue9 {
 					effect.Apply(_this);
 				} finally {if (effect!=null) ((IDisposable)effect).Dispose();}
 			} finally {
-			ImageLogger.Write(ImageLogger.LogKind.OperationLog,_log.Id,$"Median",_start,_log.Sequence++);
+			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"Median",_start,_log.Sequence++);
 			}
 		}
 
@@ -551,7 +551,7 @@ namespace WebAlvetor.ImageGlue9 {
 				effect.Apply(_this);
 			} finally {if (effect!=null) ((IDisposable)effect).Dispose();}
 			} finally {
-			ImageLogger.Write(ImageLogger.LogKind.OperationLog,_log.Id,$"Pinch",_start,_log.Sequence++);
+			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"Pinch",_start,_log.Sequence++);
 			}
 		}
 
@@ -580,7 +580,7 @@ namespace WebAlvetor.ImageGlue9 {
 				effect.Apply(_this);
 			} finally {if (effect!=null) ((IDisposable)effect).Dispose();}
 			} finally {
-			ImageLogger.Write(ImageLogger.LogKind.OperationLog,_log.Id,$"Ripple",_start,_log.Sequence++);
+			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"Ripple",_start,_log.Sequence++);
 			}
 		}
 
@@ -601,7 +601,7 @@ namespace WebAlvetor.ImageGlue9 {
 				effect.Apply(_this);
 			} finally {if (effect!=null) ((IDisposable)effect).Dispose();}
 			} finally {
-			ImageLogger.Write(ImageLogger.LogKind.OperationLog,_log.Id,$"Sharpen",_start,_log.Sequence++);
+			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"Sharpen",_start,_log.Sequence++);
 			}
 		}
 
@@ -628,7 +628,7 @@ namespace WebAlvetor.ImageGlue9 {
 				effect.Apply(_this);
 			} finally {if (effect!=null) ((IDisposable)effect).Dispose();}
 			} finally {
-			ImageLogger.Write(ImageLogger.LogKind.OperationLog,_log.Id,$"Twirl",_start,_log.Sequence++);
+			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"Twirl",_start,_log.Sequence++);
 			}
 		}
 
@@ -656,7 +656,7 @@ namespace WebAlvetor.ImageGlue9 {
 				effect.Apply(_this);
 			} finally {if (effect!=null) ((IDisposable)effect).Dispose();}
 			} finally {
-			ImageLogger.Write(ImageLogger.LogKind.OperationLog,_log.Id,$"UnsharpMask",_start,_log.Sequence++);
+			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"UnsharpMask",_start,_log.Sequence++);
 			}
 		}
 
@@ -689,7 +689,7 @@ namespace WebAlvetor.ImageGlue9 {
 				effect.Apply(_this);
 			} finally {if (effect!=null) ((IDisposable)effect).Dispose();}
 			} finally {
-			ImageLogger.Write(ImageLogger.LogKind.OperationLog,_log.Id,$"Wave",_start,_log.Sequence++);
+			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"Wave",_start,_log.Sequence++);
 			}
 		}
 

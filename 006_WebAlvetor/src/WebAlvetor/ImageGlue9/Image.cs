@@ -14,7 +14,7 @@ namespace WebAlvetor.ImageGlue9 {
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)] internal int Generation;
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)] int _id = Interlocked.Increment (ref _count);
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)] internal ImageData? _image;
-		[DebuggerBrowsable (DebuggerBrowsableState.Never)] internal PdfDocument? _doc;
+		[DebuggerBrowsable (DebuggerBrowsableState.Never)] internal Document2? _doc;
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)] internal ImageLog _log = new ();
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)] PointF _dpi = new (DefaultDpi, DefaultDpi);
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)] ObjectIndexMap? _resources;
@@ -54,7 +54,7 @@ namespace WebAlvetor.ImageGlue9 {
 			}
 		}
 
-		internal void Init (PdfDocument doc, double hres, double vres)
+		internal void Init (Document2 doc, double hres, double vres)
 		{
 			_doc = doc;
 			_dpi = new PointF (hres, vres);
@@ -341,7 +341,7 @@ namespace WebAlvetor.ImageGlue9 {
 		{
 			var start = DateTime.Now;
 			Image image = new Bitmap (filename);
-			ImageLogger.Write (ImageLogger.LogKind.CanvasLog, image._log.Identifier, StringDecoder.ResolveString (-42336988), start, image._log.Revision++);
+			LogWriter.Write (LogWriter.LogKind.CanvasLog, image._log.Identifier, StringDecoder.ResolveString (-42336988), start, image._log.Revision++);
 			return image;
 		}
 
@@ -349,7 +349,7 @@ namespace WebAlvetor.ImageGlue9 {
 		{
 			var start = DateTime.Now;
 			Image image = new Bitmap (stream);
-			ImageLogger.Write (ImageLogger.LogKind.CanvasLog, image._log.Identifier, StringDecoder.ResolveString (-42336969), start, image._log.Revision++);
+			LogWriter.Write (LogWriter.LogKind.CanvasLog, image._log.Identifier, StringDecoder.ResolveString (-42336969), start, image._log.Revision++);
 			return image;
 		}
 
@@ -362,7 +362,7 @@ namespace WebAlvetor.ImageGlue9 {
 			thumb.SetResolution (HorizontalResolution, VerticalResolution);
 			using (Graphics g = Graphics.FromImage (thumb))
 				g.DrawImage (this, thumb.Bounds);
-			ImageLogger.Write (ImageLogger.LogKind.CanvasLog, _log.Identifier, StringDecoder.ResolveString (-42337020), start, _log.Revision ++);
+			LogWriter.Write (LogWriter.LogKind.CanvasLog, _log.Identifier, StringDecoder.ResolveString (-42337020), start, _log.Revision ++);
 			return thumb;
 		}
 
@@ -416,7 +416,7 @@ namespace WebAlvetor.ImageGlue9 {
 
 			((Bitmap)this).Resize (bounds, matrix);
 
-			ImageLogger.Write (ImageLogger.LogKind.SaveLog, _log.Identifier, StringDecoder.ResolveString (-42336916), start, _log.Revision++);
+			LogWriter.Write (LogWriter.LogKind.SaveLog, _log.Identifier, StringDecoder.ResolveString (-42336916), start, _log.Revision++);
 		}
 
 		public virtual int AddFrame (FrameDimension dimension)
@@ -482,8 +482,8 @@ namespace WebAlvetor.ImageGlue9 {
 						this._doc.PdfOptionsProperty.Save (format.Extensions[0], fs);
 				}
 			} else throw new InvalidOperationException (StringDecoder.ResolveString (-42336855));
-			ImageLogger.Write (ImageLogger.LogKind.SaveLog, _log.Identifier, StringDecoder.ResolveString (-42336893), start, _log.Revision ++);
-			ImageLogger.Write (ImageLogger.LogKind.CanvasLog, _log.Identifier, StringDecoder.ResolveString (-42336893), start, _log.Revision ++, path);
+			LogWriter.Write (LogWriter.LogKind.SaveLog, _log.Identifier, StringDecoder.ResolveString (-42336893), start, _log.Revision ++);
+			LogWriter.Write (LogWriter.LogKind.CanvasLog, _log.Identifier, StringDecoder.ResolveString (-42336893), start, _log.Revision ++, path);
 		}
 
 		public void Save(Stream stream, ImageFormat format, EncoderParameters parameters)
@@ -514,7 +514,7 @@ namespace WebAlvetor.ImageGlue9 {
 					_doc.PdfOptionsProperty.Save (ext, stream);
 				}
 			} else throw new InvalidOperationException (StringDecoder.ResolveString (-42336855));
-			ImageLogger.Write (ImageLogger.LogKind.SaveLog, _log.Identifier, StringDecoder.ResolveString (-42336893), start, _log.Revision ++);
+			LogWriter.Write (LogWriter.LogKind.SaveLog, _log.Identifier, StringDecoder.ResolveString (-42336893), start, _log.Revision ++);
 		}
 
 		void SetEncoderParameters (EncoderParameters parameters, ImageFormat format)

@@ -77,9 +77,9 @@ public struct Point
  
     public override readonly string ToString() => $"{"X="}{X}{", Y="}{Y}";
     
-    internal readonly IntegerPoint ToPointVInt() => new IntegerPoint(_x, _y);
+    internal readonly IntPoint2 ToPointVInt() => new IntPoint2(_x, _y);
 
-    internal readonly PointValue ToPointV() => new PointValue(_x, _y);
+    internal readonly Point2D ToPointV() => new Point2D(_x, _y);
 
     public void Offset(int dx, int dy)
     {
