@@ -2,7 +2,7 @@ using System;
 
 partial class Document2
 {
-    public virtual int AddLine(double x1, double y1, double x2, double y2, dnb startEnding, dnb endEnding, double startScale, double endScale)
+    public virtual int AddLine(double x1, double y1, double x2, double y2, LineEndingStyle startEnding, LineEndingStyle endEnding, double startScale, double endScale)
     {
         int id = nativeDocument.AddLine(x1, y1, x2, y2);
         GC.KeepAlive(this);
@@ -21,7 +21,7 @@ partial class Document2
         return id;
     }
 
-    public int __na35bc2af2e720fa4b7dceaf9(double x1, double y1, double x2, double y2, dnb startEnding, dnb endEnding, double startScale, double endScale)
+    public int __na35bc2af2e720fa4b7dceaf9(double x1, double y1, double x2, double y2, LineEndingStyle startEnding, LineEndingStyle endEnding, double startScale, double endScale)
     {
         return AddLine(x1, y1, x2, y2, startEnding, endEnding, startScale, endScale);
     }

@@ -25,7 +25,7 @@ internal sealed partial class PdfColor
 		using (PdfColor copy = new PdfColor(this.NativeColor.tmh()))
 		{
 			GC.KeepAlive((object) this);
-			copy.ColorSpace = (ColorSpaceKind2) acolorspace;
+			copy.ColorSpace = (PdfColor.Space) acolorspace;
 			double value = copy.NativeColor.GetComponent(aindex);
 			if (value < 0.0)
 				value = 0.0;

@@ -79,7 +79,7 @@ internal sealed class ActionReader
             table[37] = new RemoveSpriteOperator();
             table[38] = new TraceAction();
             table[39] = new DragStartCommand();
-            table[40] = new dca();
+            table[40] = new DragEndCommand();
             table[41] = new StringLessThanOperator();
             table[42] = new ThrowOperator();
             table[43] = new CastOperation();
@@ -118,7 +118,7 @@ internal sealed class ActionReader
             table[80] = new IncrementOperator();
             table[81] = new DecrementOperator();
             table[82] = new CallMethodOperator();
-            table[83] = new ob();
+            table[83] = new NewMethodOperator();
             table[84] = new InstanceOfOperator();
             table[85] = new InheritedMemberResolver();
             table[96] = new BitAndOperator();

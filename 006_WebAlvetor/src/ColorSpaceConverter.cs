@@ -156,7 +156,7 @@ sealed class ColorSpaceConverter : IndirectObject, IEquatable<ColorSpaceConverte
                 if (array != null)
                 {
                     WhitePointCache = PdfColor.FromAtoms(array);
-                    WhitePointCache.ColorSpace = ColorSpaceKind2.Read;
+                    WhitePointCache.ColorSpace = PdfColor.Space.Read;
                     WhitePointCache.SetChangeHandler(new PdfColor.ColorChangedHandler((PdfColor color, object owner) =>
                     {
                         ((ColorSpaceConverter)owner).WhitePoint = color;
@@ -207,7 +207,7 @@ sealed class ColorSpaceConverter : IndirectObject, IEquatable<ColorSpaceConverte
                 if (array != null)
                 {
                     BlackPointCache = PdfColor.FromAtoms(array);
-                    BlackPointCache.ColorSpace = ColorSpaceKind2.Read;
+                    BlackPointCache.ColorSpace = PdfColor.Space.Read;
                     BlackPointCache.SetChangeHandler(new PdfColor.ColorChangedHandler((PdfColor color, object owner) =>
                     {
                         ((ColorSpaceConverter)owner).BlackPoint = color;

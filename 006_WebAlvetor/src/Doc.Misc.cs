@@ -625,7 +625,7 @@ internal partial class Document2 : IDisposable
 	}
 
 	[Category("Operation")]
-	public virtual int AddLine(double s1,double s2,double s3,double s4,dnb ld,dnb ld5)
+	public virtual int AddLine(double s1,double s2,double s3,double s4,LineEndingStyle ld,LineEndingStyle ld5)
 	{
 		if (DrawRectangle==null) throw new ArgumentNullException(ManifestStrings.ResolveString(-42059854));
 		if (DrawColor==null) throw new ArgumentNullException(ManifestStrings.ResolveString(-42048983));
@@ -633,7 +633,7 @@ internal partial class Document2 : IDisposable
 		return AddLine(s1,s2,s3,s4,ld,ld5,1,1);
 	}
 	
-	internal virtual Tuple<string,double> BuildLineEnding(double s3,PointD2 s4,double nd,double nd1,dnb ld)
+	internal virtual Tuple<string,double> BuildLineEnding(double s3,PointD2 s4,double nd,double nd1,LineEndingStyle ld)
 	{
 		string s5 = null;
 		string s = GetInfo(0,ManifestStrings.ResolveString(-42060797));
@@ -641,28 +641,28 @@ internal partial class Document2 : IDisposable
 		switch (ld)
 		{
 			// Arrow kinds with no ending, and unknown values, return null rather than throwing.
-			case dnb.None: return null;
-			case dnb.Dash: s5 = ManifestStrings.ResolveString(-42060680); break;
-			case dnb.Dot: s5 = ManifestStrings.ResolveString(-42060714); d4 = 2; break;
-			case dnb.BigDot: s5 = ManifestStrings.ResolveString(-42060412); d4 = 2; break;
-			case dnb.DashDot: s5 = ManifestStrings.ResolveString(-42060302); d4 = 1; break;
-			case dnb.DoubleDotDash: s5 = ManifestStrings.ResolveString(-42071495); d4 = 2; break;
-			case dnb.DoubleDash: s5 = ManifestStrings.ResolveString(-42071521); break;
-			case dnb.DoubleDot: s5 = ManifestStrings.ResolveString(-42071430); break;
-			case dnb.Chevron1:
+			case LineEndingStyle.None: return null;
+			case LineEndingStyle.Dash: s5 = ManifestStrings.ResolveString(-42060680); break;
+			case LineEndingStyle.Dot: s5 = ManifestStrings.ResolveString(-42060714); d4 = 2; break;
+			case LineEndingStyle.BigDot: s5 = ManifestStrings.ResolveString(-42060412); d4 = 2; break;
+			case LineEndingStyle.DashDot: s5 = ManifestStrings.ResolveString(-42060302); d4 = 1; break;
+			case LineEndingStyle.DoubleDotDash: s5 = ManifestStrings.ResolveString(-42071495); d4 = 2; break;
+			case LineEndingStyle.DoubleDash: s5 = ManifestStrings.ResolveString(-42071521); break;
+			case LineEndingStyle.DoubleDot: s5 = ManifestStrings.ResolveString(-42071430); break;
+			case LineEndingStyle.Chevron1:
 				double d1 = Math.Atan2(1.5,4);
 				// The chevron offset comes from its half-angle, atan2(1.5,4), about 0.359 rad. nd1
 				// is used as a divisor, so it must not be zero.
 				double d2 = ((1/nd1)-(1/Math.Cos(d1)))/(2*Math.Tan(d1));
 				s5 = ManifestStrings.ResolveString(-42071487)+NumberAtom.FormatNumber(-d2)+ManifestStrings.ResolveString(-42071472);
 				break;
-			case dnb.Chevron2:
+			case LineEndingStyle.Chevron2:
 				double d3 = Math.Atan2(1.5,3);
 				double d4d1 = ((1/nd1)-(1/Math.Cos(d3)))/(2*Math.Tan(d3));
 				s5 = ManifestStrings.ResolveString(-42071487)+NumberAtom.FormatNumber(-d4d1)+ManifestStrings.ResolveString(-42071416);
 				break;
-			case dnb.Ant: s5 = ManifestStrings.ResolveString(-42071321); break;
-			case dnb.Parking: s5 = ManifestStrings.ResolveString(-42071346); d4 = 2; break;
+			case LineEndingStyle.Ant: s5 = ManifestStrings.ResolveString(-42071321); break;
+			case LineEndingStyle.Parking: s5 = ManifestStrings.ResolveString(-42071346); d4 = 2; break;
 			default: return null;
 		}
 		AffineTransform zc = new AffineTransform();
@@ -1715,13 +1715,13 @@ internal partial class Document2 : IDisposable
 	/// Clear the error feedback status.
 	/// </summary>
 	[Category("Operation")]
-	public virtual void ClearErrors() { ClearErrors((ari)(-1)); }
+	public virtual void ClearErrors() { ClearErrors((ErrorKinds)(-1)); }
 	
 	/// <summary>
 	/// Clear the error feedback status.
 	/// </summary>
 	[Category("Operation")]
-	public virtual void ClearErrors(ari m1) { GetInfo(0,ManifestStrings.ResolveString(-42071687)+((int)m1).ToString(NumberFormatInfo.InvariantInfo)); }
+	public virtual void ClearErrors(ErrorKinds m1) { GetInfo(0,ManifestStrings.ResolveString(-42071687)+((int)m1).ToString(NumberFormatInfo.InvariantInfo)); }
 	
 	/// <summary>
 	/// The page number (one is the first page).

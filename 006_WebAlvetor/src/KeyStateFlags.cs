@@ -127,13 +127,13 @@ internal struct KeyStateFlags
         return (ushort)((ushort)bits & 511u);
     }
 
-    public bjs GetKeyCode()
+    public KeyCode GetKeyCode()
     {
         // 65024 is 0xFE00; shifting right by 9 gives 0..127, e.g. raw 0x0401 gives key code 2.
-        return (bjs)(byte)(((uint)((ushort)bits) & 65024u) >>> 9);
+        return (KeyCode)(byte)(((uint)((ushort)bits) & 65024u) >>> 9);
     }
 
-    public void SetKeyCode(bjs value)
+    public void SetKeyCode(KeyCode value)
     {
         // Only 7 bits fit; the top bit of the byte shifts out of the ushort and is lost.
         ushort shifted = (ushort)((byte)value << 9);

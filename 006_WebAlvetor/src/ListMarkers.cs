@@ -326,7 +326,7 @@ internal static class ListMarkers
     {
         PdfColor color = new PdfColor();
         color.ColorString = value;
-        color.ColorSpace = ColorSpaceKind2.Rgb;
+        color.ColorSpace = PdfColor.Space.Rgb;
         if (color.ColorString != ManifestStrings.ResolveString(-42391056) || force)
         {
             sb.Append(ManifestStrings.ResolveString(-42391092));

@@ -146,17 +146,17 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
       case OperatorKind.Gray:
         if (length != 1)
           throw IGException.Create(ManifestStrings.ResolveString(-42387376));
-        color.ColorSpace = ColorSpaceKind2.Gray;
+        color.ColorSpace = PdfColor.Space.Gray;
         break;
       case OperatorKind.Rgb:
         if (length != 3)
           throw IGException.Create(ManifestStrings.ResolveString(-42387301));
-        color.ColorSpace = ColorSpaceKind2.Rgb;
+        color.ColorSpace = PdfColor.Space.Rgb;
         break;
       case OperatorKind.Cmyk:
         if (length != 4)
           throw IGException.Create(ManifestStrings.ResolveString(-42387264));
-        color.ColorSpace = ColorSpaceKind2.Cmyk;
+        color.ColorSpace = PdfColor.Space.Cmyk;
         break;
       case OperatorKind.Pattern:
       case OperatorKind.NamedPattern:
@@ -167,7 +167,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
           color.PatternName = nameAtom.Text;
           --length;
         }
-        color.ColorSpace = ColorSpaceKind2.Pattern;
+        color.ColorSpace = PdfColor.Space.Pattern;
         // Pattern colors have no fixed arity, so the component view is resized to the operand
         // count before the components are filled in.
         color.componentView.Resize(length);
@@ -201,7 +201,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
     PdfColor color = new PdfColor();
     // The count is cast straight to the color space: 1, 3 and 4 are the gray, RGB and CMYK values
     // passed to SetColorSpace elsewhere in this class.
-    color.ColorSpace = (ColorSpaceKind2) count;
+    color.ColorSpace = (PdfColor.Space) count;
     for (int index = 0; index < count; ++index)
     {
       if (!((object) atoms[index] is NumberAtom numberAtom))
@@ -373,28 +373,28 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
   /// </summary>
   internal void WriteOperator(ArrayAtom atoms, int index, bool stroking)
   {
-    ColorSpaceKind2 colorSpace = this.ColorSpace;
+    PdfColor.Space colorSpace = this.ColorSpace;
     string str;
     switch (colorSpace)
     {
-      case ColorSpaceKind2.Gray:
+      case PdfColor.Space.Gray:
         // The component count is checked against the space, so a color whose count does not match
         // its space is not written with the wrong arity.
         if (this.Components.Count != 1)
           throw new ArgumentException(ManifestStrings.ResolveString(-42386974));
         str = stroking ? ManifestStrings.ResolveString(-42045504) : ManifestStrings.ResolveString(-42046290);
         break;
-      case ColorSpaceKind2.Rgb:
+      case PdfColor.Space.Rgb:
         if (this.Components.Count != 3)
           throw new ArgumentException(ManifestStrings.ResolveString(-42385888));
         str = stroking ? ManifestStrings.ResolveString(-42046273) : ManifestStrings.ResolveString(-42046298);
         break;
-      case ColorSpaceKind2.Cmyk:
+      case PdfColor.Space.Cmyk:
         if (this.Components.Count != 4)
           throw new ArgumentException(ManifestStrings.ResolveString(-42385823));
         str = stroking ? ManifestStrings.ResolveString(-42072283) : ManifestStrings.ResolveString(-42037650);
         break;
-      case ColorSpaceKind2.Pattern:
+      case PdfColor.Space.Pattern:
         str = stroking ? ManifestStrings.ResolveString(-42046309) : ManifestStrings.ResolveString(-42046323);
         break;
       default:
@@ -404,7 +404,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
       atoms.Insert(index++, (Atom) new NumberAtom(this.Components[index1]));
     // A pattern name is written after the numeric components, which mirrors how FromOperands
     // takes it off the end of the operand list.
-    if (colorSpace == ColorSpaceKind2.Pattern && this.PatternName != null)
+    if (colorSpace == PdfColor.Space.Pattern && this.PatternName != null)
       atoms.Insert(index++, (Atom) new NameAtom(this.PatternName));
     atoms.Insert(index, (Atom) new OperatorAtom(str));
   }
@@ -609,7 +609,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
   {
     // Setting the space first raises a change. The value is then clamped to the range 0 to 1, so
     // 1.5 is stored as 1.0 and -0.2 as 0.0.
-    this.ColorSpace = (ColorSpaceKind2) acolorspace;
+    this.ColorSpace = (PdfColor.Space) acolorspace;
     if (avalue < 0.0)
       avalue = 0.0;
     if (avalue > 1.0)
@@ -659,9 +659,9 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
   /// <summary>The native color space for the set color operator.</summary>
   [Category("Settings")]
   [Description("The native color space for the set color operator.")]
-  public ColorSpaceKind2 ColorSpace
+  public PdfColor.Space ColorSpace
   {
-    get => (ColorSpaceKind2) this.NativeColor.GetColorSpace();
+    get => (PdfColor.Space) this.NativeColor.GetColorSpace();
     set
     {
       this.NativeColor.SetColorSpace((int) value);
@@ -915,15 +915,15 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
     this.NativeColor.SetAlpha((int) byte.MaxValue);
     switch (this.ColorSpace)
     {
-      case ColorSpaceKind2.Gray:
+      case PdfColor.Space.Gray:
         this.NativeColor.SetGray(PdfColor.random.Next(256));
         break;
-      case ColorSpaceKind2.Rgb:
+      case PdfColor.Space.Rgb:
         this.NativeColor.SetRed(PdfColor.random.Next(256));
         this.NativeColor.SetGreen(PdfColor.random.Next(256));
         this.NativeColor.SetBlue(PdfColor.random.Next(256));
         break;
-      case ColorSpaceKind2.Cmyk:
+      case PdfColor.Space.Cmyk:
         this.NativeColor.SetCyan(PdfColor.random.Next(101));
         this.NativeColor.SetMagenta(PdfColor.random.Next(101));
         this.NativeColor.SetYellow(PdfColor.random.Next(101));

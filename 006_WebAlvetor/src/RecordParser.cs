@@ -1746,7 +1746,7 @@ internal sealed partial class RecordParser : IDisposable {
 			pos += 2;
 		}
 		if (field.Context.HasLayout()) {
-			field.Alignment = (TextAlignment)buf[pos];
+			field.Alignment = (ParagraphAlign)buf[pos];
 			pos += 1;
 			field.LeftMargin = BitStreamReader.GetUInt16LittleEndian(buf, pos);
 			pos += 2;

@@ -8,7 +8,7 @@ using System.Threading;
 using WebAlvetor.ImageGlue.Internal;
 
 internal sealed class PendingBatch {
-	public bjs Header;
+	public KeyCode Header;
 
 	public List<Operation> Items;
 

@@ -1911,7 +1911,7 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 				if (!font.IsNull()) {
 					double spacing = 0d;
 					TextStyle3 style = new TextStyle3();
-					style.CharacterUsage = CharacterUsageMode.Dynamic;
+					style.CharacterUsage = UsageLevel.Dynamic;
 					style.Size = fontSize;
 					if (bold) {
 						style.Bold = true;

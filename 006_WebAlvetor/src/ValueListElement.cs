@@ -81,7 +81,7 @@ internal sealed class ValueListElement : Element {
 	public PdfColor ToAtomData() {
 		GetValues();
 		PdfColor color = new PdfColor();
-		color.ColorSpace = ColorSpaceKind2.Boxed;
+		color.ColorSpace = PdfColor.Space.Boxed;
 		color.Components.Clear();
 		foreach (double item in GetValues()) {
 			color.Components.Add(item);

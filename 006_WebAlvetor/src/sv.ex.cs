@@ -275,11 +275,11 @@ internal sealed partial class StructureTree {
 				_h.CurrentPage = pm.page.ObjectId;
 				_h.__na35bc2af2e720fa4b7dceaf9( pm.bounds.Right, pm.bounds.Bottom,
 											   _h.VisiblePageSize.Right, _h.VisiblePageSize.Bottom,
-											   dnb.kjb, dnb.kjf, 5, 5 );
+											   LineEndingStyle.kjb, LineEndingStyle.kjf, 5, 5 );
 				_h.CurrentPage = cm.page.ObjectId;
 				_h.__na35bc2af2e720fa4b7dceaf9( _h.VisiblePageSize.Left, _h.VisiblePageSize.Top,
 											   cm.bounds.Left, cm.bounds.Top,
-											   dnb.kjb, dnb.kjf, 5, 5 );
+											   LineEndingStyle.kjb, LineEndingStyle.kjf, 5, 5 );
 
 				return;
 			}
@@ -287,7 +287,7 @@ internal sealed partial class StructureTree {
 			double l1 = ( pm.bounds.Right < cm.bounds.Left ) ? cm.bounds.Left : cm.bounds.Right;
 			double f2 = ( pm.bounds.Bottom > cm.bounds.Top ) ? pm.bounds.Bottom : pm.bounds.Top;
 			double f1 = ( pm.bounds.Bottom > cm.bounds.Top ) ? cm.bounds.Top : cm.bounds.Bottom;
-			_h.__na35bc2af2e720fa4b7dceaf9( l2, f2, l1, f1, dnb.kjb, dnb.kjf, 5, 5 );
+			_h.__na35bc2af2e720fa4b7dceaf9( l2, f2, l1, f1, LineEndingStyle.kjb, LineEndingStyle.kjf, 5, 5 );
 		}
 
 		/// <summary>

@@ -278,17 +278,17 @@ namespace WebAlvetor.ImageGlue7{
 		[Description("The native color space for the color.")]
 		public ColorSpaceType ColorSpace{
 			get {
-				if(mColor.ColorSpace == ColorSpaceKind2.DeviceGray){
+				if(mColor.ColorSpace == PdfColor.Space.DeviceGray){
 					return ColorSpaceType.DeviceGray;
 				}
-				if(mColor.ColorSpace == ColorSpaceKind2.DeviceCMYK){
+				if(mColor.ColorSpace == PdfColor.Space.DeviceCMYK){
 					return ColorSpaceType.DeviceCMYK;
 				}
 				return ColorSpaceType.DeviceRGB;
 			}
 			set {
 				// Any value other than CMYK or gray sets RGB.
-				mColor.ColorSpace = value == ColorSpaceType.DeviceCMYK ? ColorSpaceKind2.DeviceCMYK : (value == ColorSpaceType.DeviceGray ? ColorSpaceKind2.DeviceGray : ColorSpaceKind2.DeviceRGB);
+				mColor.ColorSpace = value == ColorSpaceType.DeviceCMYK ? PdfColor.Space.DeviceCMYK : (value == ColorSpaceType.DeviceGray ? PdfColor.Space.DeviceGray : PdfColor.Space.DeviceRGB);
 			}
 		}
 		

@@ -35,7 +35,7 @@ namespace WebAlvetor.ImageGlue8
 		/// Creates a new <see cref="Point"/> from a packed value holding X in the low word and Y in the high word.
 		/// </summary>
 		/// <param name="dw">The packed co-ordinates.</param>
-		public Point(int dw) { _x = AngleConverter.TruncateToShort(dw); _y = AngleConverter.HighWord(dw); }
+		public Point(int dw) { _x = MathUtil.TruncateToShort(dw); _y = MathUtil.HighWord(dw); }
 
 		/// <summary>
 		/// A Static field representing an uninitialized Point.

@@ -210,7 +210,7 @@ namespace WebAlvetor.ImageGlue8
 				x = Math.Max(X, rect.X);
 				// The overlap is measured from the larger left edge x. A result of zero or less
 				// means the spans do not overlap horizontally.
-				width = AngleConverter.MinExtent(X, Width, rect.X, rect.Width, x);
+				width = MathUtil.MinExtent(X, Width, rect.X, rect.Width, x);
 			}
 			if (width > 0)
 			{
@@ -220,7 +220,7 @@ namespace WebAlvetor.ImageGlue8
 				_loc.X = x;
 				_size.Width = width;
                 x = Math.Max(Y, rect.Y);
-                width = AngleConverter.MinExtent(Y, Height, rect.Y, rect.Height, x);
+                width = MathUtil.MinExtent(Y, Height, rect.Y, rect.Height, x);
             }
 			// Here width holds the vertical overlap, or still the zero left by a failed horizontal
 			// test.
@@ -275,11 +275,11 @@ namespace WebAlvetor.ImageGlue8
 			// width is computed; swapping these lines would feed it the new x. Zero-size
 			// rectangles are not skipped, so their positions still widen the result.
 			int x = Math.Min(a.X, b.X);
-			a.Width = AngleConverter.MaxExtent(a.X, a.Width, b.X, b.Width, x);
+			a.Width = MathUtil.MaxExtent(a.X, a.Width, b.X, b.Width, x);
 			a._loc.X = x;
             // The vertical axis follows the same order: height first, then the top edge.
             x = Math.Min(a.Y, b.Y);
-            a.Height = AngleConverter.MaxExtent(a.Y, a.Height, b.Y, b.Height, x);
+            a.Height = MathUtil.MaxExtent(a.Y, a.Height, b.Y, b.Height, x);
             a._loc.Y = x;
             return a;
 		}

@@ -212,14 +212,14 @@ namespace WebAlvetor.ImageGlue8
 				x = Math.Max(X, rect.X);
 				// The overlap is measured from the larger left edge x. A result of zero or less
 				// means no horizontal overlap.
-				width = AngleConverter.MinExtent(X, Width, rect.X, rect.Width, x);
+				width = MathUtil.MinExtent(X, Width, rect.X, rect.Width, x);
 			}
 			if (width > 0.0)
 			{
 				_loc.X = x;
 				_size.Width = width;
                 x = Math.Max(Y, rect.Y);
-                width = AngleConverter.MinExtent(Y, Height, rect.Y, rect.Height, x);
+                width = MathUtil.MinExtent(Y, Height, rect.Y, rect.Height, x);
             }
 			// Here width holds the vertical overlap, or still the zero left by a failed horizontal
 			// test.
@@ -258,10 +258,10 @@ namespace WebAlvetor.ImageGlue8
 			// MaxExtent must see the original a.X and a.Y, so each new edge is stored only after
 			// its extent is computed. Zero-size rectangles are not skipped.
 			double x = Math.Min(a.X, b.X);
-			a.Width = AngleConverter.MaxExtent(a.X, a.Width, b.X, b.Width, x);
+			a.Width = MathUtil.MaxExtent(a.X, a.Width, b.X, b.Width, x);
 			a._loc.X = x;
             x = Math.Min(a.Y, b.Y);
-            a.Height = AngleConverter.MaxExtent(a.Y, a.Height, b.Y, b.Height, x);
+            a.Height = MathUtil.MaxExtent(a.Y, a.Height, b.Y, b.Height, x);
             a._loc.Y = x;
             return a;
         }

@@ -262,7 +262,7 @@ namespace WebAlvetor.ImageGlue9 {
 			try {
 				// An amount that is effectively zero returns before rasterizing, so the bitmap is
 				// left untouched; the call is still logged.
-				if (AngleConverter.IsNearMinimum(amount)) return;
+				if (MathUtil.IsNearMinimum(amount)) return;
 				var _this=bitmap.Rasterize();
 				ImageEffect effect=null;
 				try{
@@ -286,7 +286,7 @@ namespace WebAlvetor.ImageGlue9 {
 			var _log=bitmap._log;
 			var _start=DateTime.Now;
 			try {
-				if (AngleConverter.IsNearMinimum(amount)) return;
+				if (MathUtil.IsNearMinimum(amount)) return;
 				var _this=bitmap.Rasterize();
 				ImageEffect effect=null;
 				try{
@@ -400,7 +400,7 @@ namespace WebAlvetor.ImageGlue9 {
 			try {
 				// A radius that is effectively zero returns before rasterizing, leaving the bitmap
 				// unchanged.
-				if (AngleConverter.IsNearMinimum(radius)) return;
+				if (MathUtil.IsNearMinimum(radius)) return;
 				var _this=bitmap.Rasterize();
 				ImageEffect effect=null;
 				try{
@@ -450,7 +450,7 @@ namespace WebAlvetor.ImageGlue9 {
 			var _log=bitmap._log;
 			var _start=DateTime.Now;
 			try {
-				if (AngleConverter.IsNearMinimum(radius)) return;
+				if (MathUtil.IsNearMinimum(radius)) return;
 				var _this=bitmap.Rasterize();
 				ImageEffect effect=null;
 				try{

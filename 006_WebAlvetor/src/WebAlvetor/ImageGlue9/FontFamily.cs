@@ -48,7 +48,7 @@ namespace WebAlvetor.ImageGlue9
 		/// </summary>
 		public static FontFamily GenericSerif {
 			get {
-				return FontFamilyCache<FontFamily,PointListAdapter.FontAccessor>.GetPrimary();
+				return FontFamilyCache<FontFamily,GeometryAccessors.FontAccessor>.GetPrimary();
 			}
 		}
 		/// <summary>
@@ -56,7 +56,7 @@ namespace WebAlvetor.ImageGlue9
 		/// </summary>
 		public static FontFamily GenericSansSerif {
 			get {
-				return FontFamilyCache<FontFamily,PointListAdapter.FontAccessor>.GetSecondary();
+				return FontFamilyCache<FontFamily,GeometryAccessors.FontAccessor>.GetSecondary();
 			}
 		}
 		/// <summary>
@@ -64,7 +64,7 @@ namespace WebAlvetor.ImageGlue9
 		/// </summary>
 		public static FontFamily GenericMonospace {
 			get {
-				return FontFamilyCache<FontFamily,PointListAdapter.FontAccessor>.GetTertiary();
+				return FontFamilyCache<FontFamily,GeometryAccessors.FontAccessor>.GetTertiary();
 			}
 		}
 		/// <summary>
@@ -72,7 +72,7 @@ namespace WebAlvetor.ImageGlue9
 		/// </summary>
 		public static FontFamily BuiltInSerif {
 			get {
-				return FontFamilyCache<FontFamily,PointListAdapter.FontAccessor>.GetDefaultPrimary();
+				return FontFamilyCache<FontFamily,GeometryAccessors.FontAccessor>.GetDefaultPrimary();
 			}
 		}
 		/// <summary>
@@ -80,7 +80,7 @@ namespace WebAlvetor.ImageGlue9
 		/// </summary>
 		public static FontFamily BuiltInSansSerif {
 			get {
-				return FontFamilyCache<FontFamily,PointListAdapter.FontAccessor>.GetDefaultSecondary();
+				return FontFamilyCache<FontFamily,GeometryAccessors.FontAccessor>.GetDefaultSecondary();
 			}
 		}
 		/// <summary>
@@ -88,7 +88,7 @@ namespace WebAlvetor.ImageGlue9
 		/// </summary>
 		public static FontFamily BuiltInMonospace {
 			get {
-				return FontFamilyCache<FontFamily,PointListAdapter.FontAccessor>.GetDefaultTertiary();
+				return FontFamilyCache<FontFamily,GeometryAccessors.FontAccessor>.GetDefaultTertiary();
 			}
 		}
 		/// <summary>
@@ -99,7 +99,7 @@ namespace WebAlvetor.ImageGlue9
 		public static FontFamily BuiltInFromGeneric( GenericFontFamilies family ) {
 			// A null result from the cache means the generic kind has no built-in family, which is
 			// reported as an invalid enum value rather than returned.
-			FontFamily ret = FontFamilyCache<FontFamily,PointListAdapter.FontAccessor>.GetByIndex( (FormatKind2) family );
+			FontFamily ret = FontFamilyCache<FontFamily,GeometryAccessors.FontAccessor>.GetByIndex( (FormatKind2) family );
 			if ( ret == null ) {
 				throw new InvalidEnumArgumentException();
 			}
@@ -108,7 +108,7 @@ namespace WebAlvetor.ImageGlue9
 		public static FontFamily BuiltInFromName( string name ) {
 			// A null result means no built-in family has this name; the caller gets an
 			// ArgumentException rather than a null reference.
-			FontFamily ret = FontFamilyCache<FontFamily,PointListAdapter.FontAccessor>.GetByName( name );
+			FontFamily ret = FontFamilyCache<FontFamily,GeometryAccessors.FontAccessor>.GetByName( name );
 			if ( ret == null ) {
 				throw new ArgumentException( StringDecoder.Decode(-42336274) + name + StringDecoder.Decode(-42182077), StringDecoder.Decode(-42349701) );
 			}

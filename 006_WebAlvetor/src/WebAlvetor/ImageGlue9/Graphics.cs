@@ -10,7 +10,7 @@ namespace WebAlvetor.ImageGlue9 {
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
     internal IGraphicsContext<HandleHolder> _canvas;
 
-    private Graphics(Canvas2 canvas) {
+    private Graphics(PageRenderer2 canvas) {
       _canvas = new GraphicsCanvas(canvas);
     }
 
@@ -213,13 +213,13 @@ namespace WebAlvetor.ImageGlue9 {
     public void RotateTransform(double angle) {
       // Angles are given in degrees and converted to radians for the engine. The other angle-based
       // calls on this surface follow the same rule.
-      _canvas.ScaleBy(AngleConverter.DegreesToRadians(angle));
+      _canvas.ScaleBy(MathUtil.DegreesToRadians(angle));
     }
 
     public void RotateTransform(double angle, MatrixOrder order) {
       switch (order) {
-        case MatrixOrder.Prepend: _canvas.ScaleBy(AngleConverter.DegreesToRadians(angle)); return;
-        case MatrixOrder.Append: _canvas.RotateBy(AngleConverter.DegreesToRadians(angle)); return;
+        case MatrixOrder.Prepend: _canvas.ScaleBy(MathUtil.DegreesToRadians(angle)); return;
+        case MatrixOrder.Append: _canvas.RotateBy(MathUtil.DegreesToRadians(angle)); return;
         default: throw new InvalidEnumArgumentException();
       }
     }
@@ -285,7 +285,7 @@ namespace WebAlvetor.ImageGlue9 {
       if (pts == null) { throw new ArgumentNullException(); }
       // A polygon needs at least two points, so empty and single-point arrays throw.
       if (pts.Length <= 1) { throw new ArgumentException(); }
-      _canvas.FillPolygon<PointF>(brush._root, PointListAdapter.WrapCharRanges((IList<PointF>)pts), (FillRule2)mode);
+      _canvas.FillPolygon<PointF>(brush._root, GeometryAccessors.WrapCharRanges((IList<PointF>)pts), (FillRule2)mode);
     }
 
     public void FillPolygon(Brush brush, Point[] pts) {
@@ -305,7 +305,7 @@ namespace WebAlvetor.ImageGlue9 {
     }
 
     public void FillPie(Brush brush, RectangleF rect, double startAngle, double sweepAngle) {
-      _canvas.FillPie(brush._root, rect.ToRectV(), AngleConverter.DegreesToRadians(startAngle), AngleConverter.DegreesToRadians(sweepAngle));
+      _canvas.FillPie(brush._root, rect.ToRectV(), MathUtil.DegreesToRadians(startAngle), MathUtil.DegreesToRadians(sweepAngle));
     }
 
     public void FillPie(Brush brush, double x, double y, double width, double height, double startAngle, double sweepAngle) {
@@ -325,7 +325,7 @@ namespace WebAlvetor.ImageGlue9 {
       if (points == null) { throw new ArgumentNullException(); }
       // A closed curve needs at least three points.
       if (points.Length <= 2) { throw new ArgumentException(); }
-      _canvas.FillPolygonScaled<PointF>(brush._root, PointListAdapter.WrapCharRanges((IList<PointF>)points), (FillRule2)mode, tension);
+      _canvas.FillPolygonScaled<PointF>(brush._root, GeometryAccessors.WrapCharRanges((IList<PointF>)points), (FillRule2)mode, tension);
     }
 
     public void FillClosedCurve(Brush brush, Point[] points) {
@@ -409,22 +409,22 @@ namespace WebAlvetor.ImageGlue9 {
 
     public void DrawArc(Pen pen, RectangleF rect, double startAngle, double sweepAngle) {
       if (pen == null) { throw new ArgumentNullException(); }
-      _canvas.DrawArc(ref pen._pen, rect.ToRectV(), AngleConverter.DegreesToRadians(startAngle), AngleConverter.DegreesToRadians(sweepAngle));
+      _canvas.DrawArc(ref pen._pen, rect.ToRectV(), MathUtil.DegreesToRadians(startAngle), MathUtil.DegreesToRadians(sweepAngle));
     }
 
     public void DrawArc(Pen pen, double x, double y, double width, double height, double startAngle, double sweepAngle) {
       if (pen == null) { throw new ArgumentNullException(); }
-      _canvas.DrawArc(ref pen._pen, new RectangleD(x, y, width, height), AngleConverter.DegreesToRadians(startAngle), AngleConverter.DegreesToRadians(sweepAngle));
+      _canvas.DrawArc(ref pen._pen, new RectangleD(x, y, width, height), MathUtil.DegreesToRadians(startAngle), MathUtil.DegreesToRadians(sweepAngle));
     }
 
     public void DrawPie(Pen pen, RectangleF rect, double startAngle, double sweepAngle) {
       if (pen == null) { throw new ArgumentNullException(); }
-      _canvas.DrawPie(ref pen._pen, rect.ToRectV(), AngleConverter.DegreesToRadians(startAngle), AngleConverter.DegreesToRadians(sweepAngle));
+      _canvas.DrawPie(ref pen._pen, rect.ToRectV(), MathUtil.DegreesToRadians(startAngle), MathUtil.DegreesToRadians(sweepAngle));
     }
 
     public void DrawPie(Pen pen, double x, double y, double width, double height, double startAngle, double sweepAngle) {
       if (pen == null) { throw new ArgumentNullException(); }
-      _canvas.DrawPie(ref pen._pen, new RectangleD(x, y, width, height), AngleConverter.DegreesToRadians(startAngle), AngleConverter.DegreesToRadians(sweepAngle));
+      _canvas.DrawPie(ref pen._pen, new RectangleD(x, y, width, height), MathUtil.DegreesToRadians(startAngle), MathUtil.DegreesToRadians(sweepAngle));
     }
 
     public void DrawCurve(Pen pen, PointF[] points) {
@@ -432,13 +432,13 @@ namespace WebAlvetor.ImageGlue9 {
       if (points.Length <= 1) { throw new ArgumentException(); }
       // Only the first points.Length - 1 points are passed as the count, so a 2-point array gives
       // a count of 1; the check above guarantees the count is at least 1.
-      _canvas.DrawCurve<PointF>(ref pen._pen, PointListAdapter.WrapCharRanges((IList<PointF>)points), 0, points.Length - 1 /* last one must be removed from count */, 0.5);
+      _canvas.DrawCurve<PointF>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<PointF>)points), 0, points.Length - 1 /* last one must be removed from count */, 0.5);
     }
 
     public void DrawCurve(Pen pen, PointF[] points, double tension) {
       if (pen == null || points == null) { throw new ArgumentNullException(); }
       if (points.Length <= 1) { throw new ArgumentException(); }
-      _canvas.DrawCurve<PointF>(ref pen._pen, PointListAdapter.WrapCharRanges((IList<PointF>)points), 0, points.Length - 1 /* last one must be removed from count */, tension);
+      _canvas.DrawCurve<PointF>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<PointF>)points), 0, points.Length - 1 /* last one must be removed from count */, tension);
     }
 
     public void DrawCurve(Pen pen, PointF[] points, int offset, int count) {
@@ -447,43 +447,43 @@ namespace WebAlvetor.ImageGlue9 {
       // points, offset 1 and count 3 pass, but offset 2 and count 3 throw. A negative offset is
       // not rejected here.
       if (count <= 0 || points.Length <= (offset + count)) { throw new ArgumentException(); }
-      _canvas.DrawCurve<PointF>(ref pen._pen, PointListAdapter.WrapCharRanges((IList<PointF>)points), offset, count, 0.5);
+      _canvas.DrawCurve<PointF>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<PointF>)points), offset, count, 0.5);
     }
 
     public void DrawCurve(Pen pen, PointF[] points, int offset, int count, double tension) {
       if (pen == null || points == null) { throw new ArgumentNullException(); }
       if (count <= 0 || points.Length <= (offset + count)) { throw new ArgumentException(); }
-      _canvas.DrawCurve<PointF>(ref pen._pen, PointListAdapter.WrapCharRanges((IList<PointF>)points), offset, count, tension);
+      _canvas.DrawCurve<PointF>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<PointF>)points), offset, count, tension);
     }
 
     public void DrawCurve(Pen pen, Point[] points) {
       if (pen == null || points == null) { throw new ArgumentNullException(); }
       if (points.Length <= 1) { throw new ArgumentException(); }
-      _canvas.DrawCurve<Point>(ref pen._pen, PointListAdapter.WrapCharRanges((IList<Point>)points), 0, points.Length - 1 /* last one must be removed from count */, 0.5);
+      _canvas.DrawCurve<Point>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<Point>)points), 0, points.Length - 1 /* last one must be removed from count */, 0.5);
     }
 
     public void DrawCurve(Pen pen, Point[] points, double tension) {
       if (pen == null || points == null) { throw new ArgumentNullException(); }
       if (points.Length <= 1) { throw new ArgumentException(); }
-      _canvas.DrawCurve<Point>(ref pen._pen, PointListAdapter.WrapCharRanges((IList<Point>)points), 0, points.Length - 1 /* last one must be removed from count */, tension);
+      _canvas.DrawCurve<Point>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<Point>)points), 0, points.Length - 1 /* last one must be removed from count */, tension);
     }
 
     public void DrawCurve(Pen pen, Point[] points, int offset, int count) {
       if (pen == null || points == null) { throw new ArgumentNullException(); }
       if (count <= 0 || points.Length <= (offset + count)) { throw new ArgumentException(); }
-      _canvas.DrawCurve<Point>(ref pen._pen, PointListAdapter.WrapCharRanges((IList<Point>)points), offset, count, 0.5);
+      _canvas.DrawCurve<Point>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<Point>)points), offset, count, 0.5);
     }
 
     public void DrawCurve(Pen pen, Point[] points, int offset, int count, double tension) {
       if (pen == null || points == null) { throw new ArgumentNullException(); }
       if (count <= 0 || points.Length <= (offset + count)) { throw new ArgumentException(); }
-      _canvas.DrawCurve<Point>(ref pen._pen, PointListAdapter.WrapCharRanges((IList<Point>)points), offset, count, tension);
+      _canvas.DrawCurve<Point>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<Point>)points), offset, count, tension);
     }
 
     public void DrawClosedCurve(Pen pen, PointF[] points) {
       if (pen == null || points == null) { throw new ArgumentNullException(); }
       if (points.Length <= 2) { throw new ArgumentException(); }
-      _canvas.DrawSpline<PointF>(ref pen._pen, PointListAdapter.WrapCharRanges((IList<PointF>)points), 0.5);
+      _canvas.DrawSpline<PointF>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<PointF>)points), 0.5);
     }
 
     public void DrawClosedCurve(Pen pen, PointF[] points, double tension, FillMode fillMode) {
@@ -491,43 +491,43 @@ namespace WebAlvetor.ImageGlue9 {
       if (points.Length <= 2) { throw new ArgumentException(); }
       // fillMode is accepted for signature compatibility but is not passed to the engine, so only
       // the tension affects the outline.
-      _canvas.DrawSpline<PointF>(ref pen._pen, PointListAdapter.WrapCharRanges((IList<PointF>)points), tension);
+      _canvas.DrawSpline<PointF>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<PointF>)points), tension);
     }
 
     public void DrawClosedCurve(Pen pen, Point[] points) {
       if (pen == null || points == null) { throw new ArgumentNullException(); }
       if (points.Length <= 2) { throw new ArgumentException(); }
-      _canvas.DrawSpline<Point>(ref pen._pen, PointListAdapter.WrapCharRanges((IList<Point>)points), 0.5);
+      _canvas.DrawSpline<Point>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<Point>)points), 0.5);
     }
 
     public void DrawClosedCurve(Pen pen, Point[] points, double tension, FillMode fillMode) {
       if (pen == null || points == null) { throw new ArgumentNullException(); }
       if (points.Length <= 2) { throw new ArgumentException(); }
-      _canvas.DrawSpline<Point>(ref pen._pen, PointListAdapter.WrapCharRanges((IList<Point>)points), tension);
+      _canvas.DrawSpline<Point>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<Point>)points), tension);
     }
 
     public void DrawLines(Pen pen, PointF[] points) {
       if (pen == null || points == null) { throw new ArgumentNullException(); }
       if (points.Length <= 1) { throw new ArgumentException(); }
-      _canvas.DrawPolyline<PointF>(ref pen._pen, PointListAdapter.WrapCharRanges((IList<PointF>)points));
+      _canvas.DrawPolyline<PointF>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<PointF>)points));
     }
 
     public void DrawLines(Pen pen, Point[] points) {
       if (pen == null || points == null) { throw new ArgumentNullException(); }
       if (points.Length <= 1) { throw new ArgumentException(); }
-      _canvas.DrawPolyline<Point>(ref pen._pen, PointListAdapter.WrapCharRanges((IList<Point>)points));
+      _canvas.DrawPolyline<Point>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<Point>)points));
     }
 
     public void DrawPolygon(Pen pen, PointF[] points) {
       if (pen == null || points == null) { throw new ArgumentNullException(); }
       if (points.Length <= 1) { throw new ArgumentException(); }
-      _canvas.DrawPolygon<PointF>(ref pen._pen, PointListAdapter.WrapCharRanges((IList<PointF>)points));
+      _canvas.DrawPolygon<PointF>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<PointF>)points));
     }
 
     public void DrawPolygon(Pen pen, Point[] points) {
       if (pen == null || points == null) { throw new ArgumentNullException(); }
       if (points.Length <= 1) { throw new ArgumentException(); }
-      _canvas.DrawPolygon<Point>(ref pen._pen, PointListAdapter.WrapCharRanges((IList<Point>)points));
+      _canvas.DrawPolygon<Point>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<Point>)points));
     }
 
     public void DrawBeziers(Pen pen, PointF[] points) {
@@ -536,26 +536,26 @@ namespace WebAlvetor.ImageGlue9 {
       // 10 and so on. A length of 5 fails the modulo test, and 1 passes that test but is rejected
       // by the length check.
       if (points.Length <= 3 || (points.Length % 3) != 1) { throw new ArgumentException(); }
-      _canvas.DrawClosedCurve<PointF>(ref pen._pen, PointListAdapter.WrapCharRanges((IList<PointF>)points));
+      _canvas.DrawClosedCurve<PointF>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<PointF>)points));
     }
 
     public void DrawBeziers(Pen pen, Point[] points) {
       if (pen == null || points == null) { throw new ArgumentNullException(); }
       if (points.Length <= 3 || (points.Length % 3) != 1) { throw new ArgumentException(); }
-      _canvas.DrawClosedCurve<Point>(ref pen._pen, PointListAdapter.WrapCharRanges((IList<Point>)points));
+      _canvas.DrawClosedCurve<Point>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<Point>)points));
     }
 
     public void DrawRectangles(Pen pen, RectangleF[] rects) {
       if (pen == null || rects == null) { throw new ArgumentNullException(); }
       // An empty array is rejected rather than drawing nothing.
       if (rects.Length == 0) { throw new ArgumentException(); }
-      _canvas.DrawRectangles<RectangleF>(ref pen._pen, PointListAdapter.WrapCharRanges((IList<RectangleF>)rects));
+      _canvas.DrawRectangles<RectangleF>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<RectangleF>)rects));
     }
 
     public void DrawRectangles(Pen pen, Rectangle[] rects) {
       if (pen == null || rects == null) { throw new ArgumentNullException(); }
       if (rects.Length == 0) { throw new ArgumentException(); }
-      _canvas.DrawRectangles<Rectangle>(ref pen._pen, PointListAdapter.WrapCharRanges((IList<Rectangle>)rects));
+      _canvas.DrawRectangles<Rectangle>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<Rectangle>)rects));
     }
 
     public void DrawPath(Pen pen, GraphicsPath path) {

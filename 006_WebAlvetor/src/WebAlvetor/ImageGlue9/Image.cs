@@ -13,14 +13,14 @@ namespace WebAlvetor.ImageGlue9 {
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)] static int _count;
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)] internal int Generation;
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)] int _id = Interlocked.Increment (ref _count);
-		[DebuggerBrowsable (DebuggerBrowsableState.Never)] internal ImageData? _image;
+		[DebuggerBrowsable (DebuggerBrowsableState.Never)] internal ManagedImage? _image;
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)] internal Document2? _doc;
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)] internal ImageLog _log = new ();
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)] PointF _dpi = new (DefaultDpi, DefaultDpi);
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)] ObjectIndexMap? _resources;
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)] List<FrameState?> _frames = new ();
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)] int _frame;
-		[DebuggerBrowsable (DebuggerBrowsableState.Never)] SortedDictionary<int, Canvas2>? _canvasMap;
+		[DebuggerBrowsable (DebuggerBrowsableState.Never)] SortedDictionary<int, PageRenderer2>? _canvasMap;
 
 		internal Image () {
 		}
@@ -31,7 +31,7 @@ namespace WebAlvetor.ImageGlue9 {
 			public Rectangle Bounds;
 			public RectangleF PhysicalBounds;
 			public PixelFormat PixelFormat;
-			public ImageData? Source;
+			public ManagedImage? Source;
 			public string? FormatName;
 			public Size info => Bounds.Size;
 			public string? clippingPathString => Source?.GetClippingPath();
@@ -43,7 +43,7 @@ namespace WebAlvetor.ImageGlue9 {
 		/// <returns>A clone of this <see cref="Image"/>.</returns>
 		public abstract Image Clone ();
 
-		internal void Init (ImageData image)
+		internal void Init (ManagedImage image)
 		{
 			_image = image;
 			_doc = new ();
@@ -68,7 +68,7 @@ namespace WebAlvetor.ImageGlue9 {
 		public void Dispose ()
 		{
 			if (_canvasMap != null && _canvasMap.Count > 0) {
-				foreach (KeyValuePair<int, Canvas2> pair in _canvasMap)
+				foreach (KeyValuePair<int, PageRenderer2> pair in _canvasMap)
 					pair.Value.Dispose ();
 				_canvasMap.Clear ();
 				_canvasMap = null;
@@ -96,7 +96,7 @@ namespace WebAlvetor.ImageGlue9 {
 		internal FrameState GetFrame ()
 		{
 			_doc!.PageNumber = _frame;
-			ImageData? image = _image;
+			ManagedImage? image = _image;
 			if (image != null) {
 				if (_frame < 1 || _frame > image.FrameCount)
 					image = null;
@@ -132,7 +132,7 @@ namespace WebAlvetor.ImageGlue9 {
 			return Math.Round (v);
 		}
 
-		PixelFormat GetPixelFormatImage (ImageData image)
+		PixelFormat GetPixelFormatImage (ManagedImage image)
 		{
 			ColorSpace colorSpace = ColorSpace.RGB;
 			int colorAxis = 3;
@@ -297,33 +297,33 @@ namespace WebAlvetor.ImageGlue9 {
 		{
 		}
 
-		internal Canvas2? GetCanvas ()
+		internal PageRenderer2? GetCanvas ()
 		{
-			Canvas2? canvas =null;
+			PageRenderer2? canvas =null;
 			_canvasMap?.TryGetValue (_frame, out canvas);
 			return canvas;
 		}
 
-		internal void SetCanvas (Canvas2 canvas)
+		internal void SetCanvas (PageRenderer2 canvas)
 		{
 			(_canvasMap ??= new ()).Add (_frame, canvas);
 		}
 
-		internal Canvas2 ToCanvas ()
+		internal PageRenderer2 ToCanvas ()
 		{
-			Canvas2? canvas = GetCanvas ();
+			PageRenderer2? canvas = GetCanvas ();
 			if (canvas == null) {
 				_ = RealizeFrame ();
 				_resources ??= new (_doc!);
 				FrameState frame = GetFrame();
-				SetCanvas (canvas = Canvas2.Create (_doc!, _resources, _doc!.CurrentPage, frame.HorizontalResolution, frame.VerticalResolution));
+				SetCanvas (canvas = PageRenderer2.Create (_doc!, _resources, _doc!.CurrentPage, frame.HorizontalResolution, frame.VerticalResolution));
 			}
 			return canvas;
 		}
 
 		private protected bool FlushCanvasGraphics ()
 		{
-			Canvas2? canvas = GetCanvas ();
+			PageRenderer2? canvas = GetCanvas ();
 			canvas?.TryClose();
 			return canvas != null;
 		}
@@ -331,7 +331,7 @@ namespace WebAlvetor.ImageGlue9 {
 		private protected void FlushAllCanvasGraphics ()
 		{
 			if (_canvasMap == null) return;
-			foreach (KeyValuePair<int, Canvas2> pair in _canvasMap) {
+			foreach (KeyValuePair<int, PageRenderer2> pair in _canvasMap) {
 				if (pair.Value.widget != null)
 					pair.Value.widget.FlushFrames (FlushKind.InPlace, null);
 			}
@@ -607,11 +607,11 @@ namespace WebAlvetor.ImageGlue9 {
 			_doc.PdfOptionsProperty.BackgroundColor = this.Backdrop.ToXColor ();
 		}
 
-		internal ImageData GetXImage ()
+		internal ManagedImage GetXImage ()
 		{
 			FrameState frame = GetFrame ();
 			if (frame.Source != null) return frame.Source;
-			Canvas2 canvas = ToCanvas ();
+			PageRenderer2 canvas = ToCanvas ();
 			canvas.TryClose();
 			var image = _image;
 			if (canvas.isOpen || image == null) {

@@ -344,15 +344,15 @@ public sealed class Pen : IDisposable
     internal void RotateTransform(double angle)
     {
         // Angles are given in degrees and converted to radians for the stroker.
-        _pen.Stroker.Rotate(AngleConverter.DegreesToRadians(angle));
+        _pen.Stroker.Rotate(MathUtil.DegreesToRadians(angle));
     }
 
     internal void RotateTransform(double angle, MatrixOrder order)
     {
         switch (order)
         {
-            case MatrixOrder.Prepend: _pen.Stroker.Rotate(AngleConverter.DegreesToRadians(angle)); break;
-            case MatrixOrder.Append: _pen.Stroker.RotateWithOffset(AngleConverter.DegreesToRadians(angle)); break;
+            case MatrixOrder.Prepend: _pen.Stroker.Rotate(MathUtil.DegreesToRadians(angle)); break;
+            case MatrixOrder.Append: _pen.Stroker.RotateWithOffset(MathUtil.DegreesToRadians(angle)); break;
             default: throw new InvalidEnumArgumentException();
         }
     }

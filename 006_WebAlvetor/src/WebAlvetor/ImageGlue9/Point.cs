@@ -32,8 +32,8 @@ public struct Point
 
     public Point(int dw)
     {
-        _x = AngleConverter.TruncateToShort(dw);
-        _y = AngleConverter.HighWord(dw);
+        _x = MathUtil.TruncateToShort(dw);
+        _y = MathUtil.HighWord(dw);
     }
 
     public int X

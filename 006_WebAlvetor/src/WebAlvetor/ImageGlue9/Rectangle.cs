@@ -171,7 +171,7 @@ public struct Rectangle
             num = Math.Max(X, rect.X);
             // num is the later of the two left edges, and num2 is the overlap width measured from
             // it.
-            num2 = AngleConverter.MinExtent(X, Width, rect.X, rect.Width, num);
+            num2 = MathUtil.MinExtent(X, Width, rect.X, rect.Width, num);
         }
 
         if (num2 > 0) {
@@ -180,7 +180,7 @@ public struct Rectangle
             _loc.X = num;
             _size.Width = num2;
             num = Math.Max(Y, rect.Y);
-            num2 = AngleConverter.MinExtent(Y, Height, rect.Y, rect.Height, num);
+            num2 = MathUtil.MinExtent(Y, Height, rect.Y, rect.Height, num);
         }
 
         if (num2 > 0) {
@@ -228,10 +228,10 @@ public struct Rectangle
     public static Rectangle Union(Rectangle a, Rectangle b)
     {
         int num = Math.Min(a.X, b.X);
-        a.Width = AngleConverter.MaxExtent(a.X, a.Width, b.X, b.Width, num);
+        a.Width = MathUtil.MaxExtent(a.X, a.Width, b.X, b.Width, num);
         a._loc.X = num;
         num = Math.Min(a.Y, b.Y);
-        a.Height = AngleConverter.MaxExtent(a.Y, a.Height, b.Y, b.Height, num);
+        a.Height = MathUtil.MaxExtent(a.Y, a.Height, b.Y, b.Height, num);
         a._loc.Y = num;
         return a;
     }
@@ -517,14 +517,14 @@ public struct RectangleF
         double num2 = 0.0;
         if (Width > 0.0 && Height > 0.0 && rect.Width > 0.0 && rect.Height > 0.0) {
             num = Math.Max(X, rect.X);
-            num2 = AngleConverter.MinExtent(X, Width, rect.X, rect.Width, num);
+            num2 = MathUtil.MinExtent(X, Width, rect.X, rect.Width, num);
         }
 
         if (num2 > 0.0) {
             _loc.X = num;
             _size.Width = num2;
             num = Math.Max(Y, rect.Y);
-            num2 = AngleConverter.MinExtent(Y, Height, rect.Y, rect.Height, num);
+            num2 = MathUtil.MinExtent(Y, Height, rect.Y, rect.Height, num);
         }
 
         if (num2 > 0.0) {
@@ -557,10 +557,10 @@ public struct RectangleF
     public static RectangleF Union(RectangleF a, RectangleF b)
     {
         double num = Math.Min(a.X, b.X);
-        a.Width = AngleConverter.MaxExtent(a.X, a.Width, b.X, b.Width, num);
+        a.Width = MathUtil.MaxExtent(a.X, a.Width, b.X, b.Width, num);
         a._loc.X = num;
         num = Math.Min(a.Y, b.Y);
-        a.Height = AngleConverter.MaxExtent(a.Y, a.Height, b.Y, b.Height, num);
+        a.Height = MathUtil.MaxExtent(a.Y, a.Height, b.Y, b.Height, num);
         a._loc.Y = num;
         return a;
     }

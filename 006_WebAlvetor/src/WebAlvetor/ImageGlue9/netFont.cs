@@ -213,7 +213,7 @@ namespace WebAlvetor.ImageGlue9 {
 				// The family is created lazily with double-checked locking; the shared lock
 				// serialises creation across fonts.
 				if (_family==null) {
-					lock (FontFamilyCache<FontFamily,PointListAdapter.FontAccessor>.SyncRoot) {
+					lock (FontFamilyCache<FontFamily,GeometryAccessors.FontAccessor>.SyncRoot) {
 						if (_family==null) {
 							var _this=new FontFamily();
 							_font.Normalize(ref _this._family);

@@ -1,6 +1,6 @@
 using System.Runtime.CompilerServices;
 
-internal sealed class ob : Operation
+internal sealed class NewMethodOperator : Operation
 {
 	[SpecialName]
 	public override OperatorKind Kind()

@@ -1,4 +1,4 @@
-internal enum dnb
+internal enum LineEndingStyle
 {
     kjb = 0,
     kjf = 1,

@@ -1,6 +1,6 @@
 using System.Runtime.CompilerServices;
 
-internal sealed class dca : Operation
+internal sealed class DragEndCommand : Operation
 {
 	[SpecialName]
 	public override OperatorKind Kind()

@@ -1,3 +1,0 @@
-internal enum bjs : byte
-{
-}
