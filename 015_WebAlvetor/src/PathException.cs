@@ -6,7 +6,7 @@ using System.Security.Cryptography;
 /// </summary>
 internal sealed class PathException : Exception
 {
-  public PathException(string a) : base(a)
+  public PathException(string message) : base(message)
   {
   }
 }

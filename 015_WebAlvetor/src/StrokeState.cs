@@ -4,17 +4,17 @@ internal struct StrokeState
 {
 	private StrokeFlags flags;
 
-	private void SetFlag(StrokeFlags a, bool b)
+	private void SetFlag(StrokeFlags flag, bool value)
 	{
-		if (b)
+		if (value)
 		{
-			flags |= a;
+			flags |= flag;
 		}
 		else
 		{
 			// Clearing builds the mask in byte width so the complement of a single flag keeps only
 			// the other defined bits; for example clearing HasScalingStrokes (1) from 3 leaves 2.
-			flags = (StrokeFlags)((byte)((uint)flags & (uint)(byte)(~(byte)a)));
+			flags = (StrokeFlags)((byte)((uint)flags & (uint)(byte)(~(byte)flag)));
 		}
 	}
 
@@ -36,9 +36,9 @@ internal struct StrokeState
 	/// Any byte is accepted as is, including bits outside the two named flags; those bits show up
 	/// in ToString as a number.
 	/// </summary>
-	public void SetBits(byte a)
+	public void SetBits(byte value)
 	{
-		flags = (StrokeFlags)a;
+		flags = (StrokeFlags)value;
 	}
 
 	/// <summary>
@@ -49,9 +49,9 @@ internal struct StrokeState
 		return 0 != (flags & StrokeFlags.HasScalingStrokes);
 	}
 
-	public void SetScalingStrokes(bool a)
+	public void SetScalingStrokes(bool value)
 	{
-		SetFlag(StrokeFlags.HasScalingStrokes, a);
+		SetFlag(StrokeFlags.HasScalingStrokes, value);
 	}
 
 	/// <summary>
@@ -62,9 +62,9 @@ internal struct StrokeState
 		return 0 != (flags & StrokeFlags.HasNonScalingStrokes);
 	}
 
-	public void SetNonScalingStrokes(bool a)
+	public void SetNonScalingStrokes(bool value)
 	{
-		SetFlag(StrokeFlags.HasNonScalingStrokes, a);
+		SetFlag(StrokeFlags.HasNonScalingStrokes, value);
 	}
 
 	[Flags]
