@@ -14,7 +14,7 @@ internal struct RenderFlags
 
     private RenderFlag flags;
 
-    private void set(RenderFlag flag, bool value)
+    private void SetFlag(RenderFlag flag, bool value)
     {
         if (value)
             flags |= flag;
@@ -48,7 +48,7 @@ internal struct RenderFlags
 
     public void SetPreserveAlpha(bool value)
     {
-        set(RenderFlag.PreserveAlpha, value);
+        SetFlag(RenderFlag.PreserveAlpha, value);
     }
 
     public bool GetClamp()
@@ -58,6 +58,6 @@ internal struct RenderFlags
 
     public void SetClamp(bool value)
     {
-        set(RenderFlag.Clamp, value);
+        SetFlag(RenderFlag.Clamp, value);
     }
 }
