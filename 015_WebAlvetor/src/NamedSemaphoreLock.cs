@@ -26,13 +26,13 @@ internal struct NamedSemaphoreLock
     if (fileName == null)
       return;
     string hashCode = NamedSemaphoreLock.StableHash(fileName).ToString();
-    string str1 = Path.GetFileName(fileName);
+    string shortName = Path.GetFileName(fileName);
     // The name is capped so that short name, hash and the fixed overhead of 10 stay within 260
     // characters; a 300-character file name with an 11-character hash is cut to 239.
-    int num = 10 + hashCode.Length;
-    if (str1.Length + num > 260)
-      str1 = str1.Substring(0, 260 - num);
-    string name = StringTable.Get(1990413048) + str1 + hashCode;
+    int reservedLength = 10 + hashCode.Length;
+    if (shortName.Length + reservedLength > 260)
+      shortName = shortName.Substring(0, 260 - reservedLength);
+    string name = StringTable.Get(1990413048) + shortName + hashCode;
     try
     {
       // Initial and maximum counts are equal, so each WaitOne takes one slot and Release must see
