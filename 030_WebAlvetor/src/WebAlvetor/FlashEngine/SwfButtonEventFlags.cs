@@ -174,15 +174,15 @@ namespace WebAlvetor.FlashEngine
 				SwfButtonEventFlags.EventFlags eventFlags = this._flags & SwfButtonEventFlags.EventFlags.KeyCodeMask;
 				// Shifting right by nine moves bits 9 to 15 down, so the result is always in 0 to
 				// 127.
-				return (SwfKeyCode)(byte)((ushort)eventFlags >> 9);
+				return (SwfKeyCode)(byte)((ushort)eventFlags >> KeyCodeShiftCount);
 			}
 			set
 			{
 				// Only the low seven bits of the key code survive; the eighth is lost when the
 				// ushort cast drops bit 16, so 0x80 << 9 becomes 0.
-				SwfButtonEventFlags.EventFlags eventFlags = (SwfButtonEventFlags.EventFlags)((ushort)((byte)value << 9));
+				SwfButtonEventFlags.EventFlags eventFlags = (SwfButtonEventFlags.EventFlags)((ushort)((byte)value << KeyCodeShiftCount));
 				// Transition bits are kept and any previous key code is replaced, not merged.
-				this._flags = ((this._flags & (SwfButtonEventFlags.EventFlags)511) | eventFlags);
+				this._flags = ((this._flags & SwfButtonEventFlags.EventFlags.NonKeyPressMask) | eventFlags);
 			}
 		}
 	}

@@ -33,7 +33,7 @@ namespace WebAlvetor.FlashEngine {
 			get {
 				// Bit 32 marks an edge record; when it is clear the lower bits describe a style
 				// change.
-				return ((byte)((byte)_flags & (byte)32) != (byte)0);
+				return (_flags & RecordFlags.IsEdge) != 0;
 			}
 			set {
 				SetFlag(RecordFlags.IsEdge, value);
@@ -42,7 +42,7 @@ namespace WebAlvetor.FlashEngine {
 
 		public bool HasMoveTo {
 			get {
-				return ((byte)((byte)_flags & (byte)1) != (byte)0);
+				return (_flags & RecordFlags.HasMoveTo) != 0;
 			}
 			set {
 				SetFlag(RecordFlags.HasMoveTo, value);
@@ -51,7 +51,7 @@ namespace WebAlvetor.FlashEngine {
 
 		public bool HasFillStyle0 {
 			get {
-				return ((byte)((byte)_flags & (byte)2) != (byte)0);
+				return (_flags & RecordFlags.HasFillStyle0) != 0;
 			}
 			set {
 				SetFlag(RecordFlags.HasFillStyle0, value);
@@ -60,7 +60,7 @@ namespace WebAlvetor.FlashEngine {
 
 		public bool HasFillStyle1 {
 			get {
-				return ((byte)((byte)_flags & (byte)4) != (byte)0);
+				return (_flags & RecordFlags.HasFillStyle1) != 0;
 			}
 			set {
 				SetFlag(RecordFlags.HasFillStyle1, value);
@@ -69,7 +69,7 @@ namespace WebAlvetor.FlashEngine {
 
 		public bool HasLineStyle {
 			get {
-				return ((byte)((byte)_flags & (byte)8) != (byte)0);
+				return (_flags & RecordFlags.HasLineStyle) != 0;
 			}
 			set {
 				SetFlag(RecordFlags.HasLineStyle, value);
@@ -78,7 +78,7 @@ namespace WebAlvetor.FlashEngine {
 
 		public bool HasNewStyles {
 			get {
-				return ((byte)((byte)_flags & (byte)16) != (byte)0);
+				return (_flags & RecordFlags.HasNewStyles) != 0;
 			}
 			set {
 				SetFlag(RecordFlags.HasNewStyles, value);
@@ -88,7 +88,7 @@ namespace WebAlvetor.FlashEngine {
 		public bool IsStraightEdge {
 			get {
 				// Shares bit 16 with HasNewStyles; its meaning depends on IsEdge.
-				return ((byte)((byte)_flags & (byte)16) != (byte)0);
+				return (_flags & RecordFlags.IsStraightEdge) != 0;
 			}
 			set {
 				SetFlag(RecordFlags.HasNewStyles, value);
@@ -98,12 +98,12 @@ namespace WebAlvetor.FlashEngine {
 		public byte RawEdgeBitCount {
 			get {
 				// The low four bits hold the edge bit count and overlap the style-change flags.
-				return (byte)((byte)((byte)_flags & (byte)15));
+				return (byte)(_flags & RecordFlags.EdgeBitCountMask);
 			}
 			set {
 				// Keeps the upper four bits; the value is expected to fit in 0 to 15, otherwise it
 				// spills into the flags.
-				_flags = (RecordFlags)((byte)((byte)((byte)_flags & (byte)240) | value));
+				_flags = (RecordFlags)(((byte)_flags & 240) | value);
 			}
 		}
 
