@@ -28,7 +28,7 @@ internal struct ClipEventFlags
     /// </summary>
     public ushort GetFlagsUShort()
     {
-        return ((ushort)((uint)flags));
+        return (ushort)flags;
     }
     /// <summary>
     /// Replaces every flag; the upper bits end up cleared because the value is only 16 bits wide.

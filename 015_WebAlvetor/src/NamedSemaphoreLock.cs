@@ -69,7 +69,7 @@ internal struct NamedSemaphoreLock
       this.acquired = false;
     }
     this.semaphore.Dispose();
-    this.semaphore = (Semaphore) null;
+    this.semaphore = null;
     return flag;
   }
 }

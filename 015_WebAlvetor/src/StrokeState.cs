@@ -14,7 +14,7 @@ internal struct StrokeState
 		{
 			// Clearing builds the mask in byte width so the complement of a single flag keeps only
 			// the other defined bits; for example clearing HasScalingStrokes (1) from 3 leaves 2.
-			flags = (StrokeFlags)((byte)((uint)flags & (uint)(byte)(~(byte)flag)));
+			flags = (StrokeFlags)((byte)flags & ~(byte)flag);
 		}
 	}
 
