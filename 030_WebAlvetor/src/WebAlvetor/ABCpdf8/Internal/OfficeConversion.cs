@@ -492,8 +492,7 @@ internal sealed class OpenOfficeDocument : IDisposable {
 						0, // search parameter (ignored for anything but _self)
 						new object [] { property } // array of input properties
 			};
-			object document = Invoke(Desktop, "loadComponentFromUrl", BindingFlags.InvokeMethod, parameters);
-			return document;
+			return Invoke(Desktop, "loadComponentFromUrl", BindingFlags.InvokeMethod, parameters);
 		}
 		finally {
 			System.Runtime.InteropServices.Marshal.ReleaseComObject(property);
