@@ -245,9 +245,9 @@ internal struct PointD : System.IEquatable<PointD>
 	/// Equals and GetHashCode use the default struct behaviour, while the typed Equals and
 	/// operators compare X and Y with double.Equals, under which NaN equals NaN.
 	/// </summary>
-	public override bool Equals(object o)
+	public override bool Equals(object other)
 	{
-		return base.Equals(o);
+		return base.Equals(other);
 	}
 
 	public override int GetHashCode()
@@ -255,9 +255,9 @@ internal struct PointD : System.IEquatable<PointD>
 		return base.GetHashCode();
 	}
 
-	public bool Equals(PointD s)
+	public bool Equals(PointD other)
 	{
-		return X.Equals(s.X) && Y.Equals(s.Y);
+		return X.Equals(other.X) && Y.Equals(other.Y);
 	}
 
 	public static bool operator ==(PointD a, PointD b)
