@@ -10,12 +10,12 @@ internal static class ElementExtensions
 	/// </summary>
 	public static XRect2 ExtractFirstValue(this SvgDocument _this)
 	{
-		if (_this.GetElements() == null)
+		if (_this.GetChildren() == null)
 			return null;
 
 		// Returns the rectangle of the first entry whose annotation carries one; entries without
 		// it are skipped, so an empty list gives null.
-		foreach (Element entry in _this.GetElements())
+		foreach (Element entry in _this.GetChildren())
 		{
 			AnnotationColorElement annotation = new AnnotationColorElement(entry.GetAtom(), entry.GetDocument());
 			if (annotation.GetRect() != null)
@@ -30,7 +30,7 @@ internal static class ElementExtensions
 	/// </summary>
 	public static PageRef GetElementBinding(this SvgDocument _this)
 	{
-		StyleRule pageElement = _this.itm();
+		StyleRule pageElement = _this.GetStyle();
 		if (pageElement == null)
 			return null;
 		return pageElement.GetOwningDocument() as PageRef;
@@ -43,7 +43,7 @@ internal static class ElementExtensions
 	{
 		// Walks up through parents that are structure elements; the first one that refers to a
 		// page wins.
-		for (SvgDocument current = _this; current != null; current = current.iti() as SvgDocument)
+		for (SvgDocument current = _this; current != null; current = current.GetHead() as SvgDocument)
 		{
 			PageRef result = current.GetElementBinding();
 			if (result != null)
@@ -62,7 +62,7 @@ internal static class ElementExtensions
 	/// </summary>
 	public static void SetElementBinding(this SvgDocument _this, PageRef page)
 	{
-		_this.itn(page == null ? null : new StyleRule(page));
+		_this.SetStyle(page == null ? null : new StyleRule(page));
 	}
 
 	/// <summary>
@@ -72,7 +72,7 @@ internal static class ElementExtensions
 	{
 		// Appending means inserting at the current child count, or at 0 when the new parent has no
 		// children yet.
-		int startIndex = parent == null || parent.GetKids() == null ? 0 : parent.GetKids().Count;
+		int startIndex = parent == null || parent.GetDefs() == null ? 0 : parent.GetDefs().Count;
 		ReparentElement(_this, parent, startIndex);
 	}
 
@@ -84,25 +84,25 @@ internal static class ElementExtensions
 	{
 		// The element is detached first, so moving it within the same parent shifts indexes after
 		// its old position by one.
-		SvgDocument oldParent = _this.iti() as SvgDocument;
+		SvgDocument oldParent = _this.GetHead() as SvgDocument;
 		if (oldParent != null)
-			oldParent.GetKids().Remove(_this);
+			oldParent.GetDefs().Remove(_this);
 
 		if (parent != null)
 		{
-			if (parent.GetKids() == null)
+			if (parent.GetDefs() == null)
 				parent.SetKids(new ArrayElement<Element>(parent, CreateMode.Default));
 
 			// Indexes past the end are clamped so the insert appends instead of throwing; negative
 			// indexes are not clamped.
-			if (index > parent.GetKids().Count)
-				index = parent.GetKids().Count;
+			if (index > parent.GetDefs().Count)
+				index = parent.GetDefs().Count;
 
-			parent.GetKids().Insert(index, _this);
+			parent.GetDefs().Insert(index, _this);
 		}
 
 		// The parent link is set even when parent is null, which leaves the element detached.
-		_this.SetParent(parent);
+		_this.SetHead(parent);
 	}
 
 	/// <summary>
@@ -114,13 +114,13 @@ internal static class ElementExtensions
 		string defaultKind = "[string ElementExtensions.SetValueElement default kind]";
 		AnnotationColorElement annotation = null;
 
-		if (_this.GetElements() == null)
+		if (_this.GetChildren() == null)
 			_this.SetElements(new ArrayElement<Element>(_this, CreateMode.Default));
 		else
 		{
 			// An entry matches if it already holds a rectangle or has the default kind; the first match is reused so
 			// repeated calls never add duplicates.
-			foreach (Element entry in _this.GetElements())
+			foreach (Element entry in _this.GetChildren())
 			{
 				annotation = new AnnotationColorElement(entry.GetAtom(), entry.GetDocument());
 				if (annotation.GetRect() != null)
@@ -139,7 +139,7 @@ internal static class ElementExtensions
 				return null;
 
 			annotation = new AnnotationColorElement(_this, CreateMode.Default);
-			_this.GetElements().Add(annotation);
+			_this.GetChildren().Add(annotation);
 		}
 
 		if (annotation.Caption() == null)
@@ -159,10 +159,10 @@ internal static class ElementExtensions
 		if (visitor((Element)_this))
 			return;
 
-		if (_this.GetKids() == null)
+		if (_this.GetDefs() == null)
 			return;
 
-		foreach (Element e in _this.GetKids())
+		foreach (Element e in _this.GetDefs())
 		{
 			if (path != null)
 				path.Add(_this);

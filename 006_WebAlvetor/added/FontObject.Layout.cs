@@ -19,7 +19,7 @@ partial class FontObject
     internal int pez()
     {
         int id;
-        Utilities.TryParseInt(Handle.GetStringAttribute(ManifestStrings.ResolveString(-42242489), null), out id);
+        Utilities.TryParseInt(Handle.GetInfo(ManifestStrings.ResolveString(-42242489), null), out id);
         GC.KeepAlive(this);
         return id;
     }

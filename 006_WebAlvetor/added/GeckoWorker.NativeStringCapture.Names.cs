@@ -4,7 +4,7 @@ namespace WebAlvetor.IG.Internal.Gecko
 	{
 		internal sealed partial class NativeStringCapture
 		{
-			public string almi => _result;
+			public string Result => _result;
 		}
 	}
 }

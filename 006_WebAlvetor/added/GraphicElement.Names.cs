@@ -2,12 +2,8 @@
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class GraphicElement {
-	internal NumericArrayElement2 GetColor() { return GetBackground(); }
 	internal void SetColor(NumericArrayElement2 value) { Background = SetElement<NumericArrayElement2>(ManifestStrings.ResolveString(-42070764), false, null, value); }
-	internal ContainerElement12 GetNames() { return GetStroke(); }
 	internal void SetNames(ContainerElement12 value) { Stroke = SetElement<ContainerElement12>(ManifestStrings.ResolveString(-42012017), false, null, value); }
-	internal NamedElement6 GetLink() { return GetShadow(); }
 	internal void SetLink(NamedElement6 value) { Shadow = SetElement<NamedElement6>(ManifestStrings.ResolveString(-42011671), false, null, value); }
-	internal FormFieldElement2 GetField() { return GetTransform(); }
 	internal void SetField(FormFieldElement2 value) { Transform = SetElement<FormFieldElement2>(ManifestStrings.ResolveString(-42071027), false, null, value); }
 }

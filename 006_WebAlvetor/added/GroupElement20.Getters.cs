@@ -7,12 +7,7 @@ internal sealed partial class GroupElement20<TValue>
     internal ArrayElement<GroupElement20<TValue>> GetGroups() { if (Groups == null) { Groups = GetArrayElement<GroupElement20<TValue>>(ManifestStrings.ResolveString(-42021727), false, true, false, CreateGroupItem); } return Groups; }
     internal ArrayElement<Element> GetPairs() { if (Pairs == null) { Pairs = GetArrayElement<Element>(ManifestStrings.ResolveString(-42073897), false, true, false, CreatePairItem); } return Pairs; }
     internal AtomicArrayElement<string> GetRange() { if (Range == null) { Range = GetAtomicArrayElement<string>(ManifestStrings.ResolveString(-42020241), true, AtomicTypes.Strings); } return Range; }
-    internal ArrayElement<GroupElement20<TValue>> GetKids() { return GetGroups(); }
     internal void SetKids(ArrayElement<GroupElement20<TValue>> value) { Groups = SetArrayElement<GroupElement20<TValue>>(ManifestStrings.ResolveString(-42021727), false, true, false, CreateGroupItem, value); }
-    internal ArrayElement<Element> GetNames() { return GetPairs(); }
     internal void SetNames(ArrayElement<Element> value) { Pairs = SetArrayElement<Element>(ManifestStrings.ResolveString(-42073897), false, true, false, CreatePairItem, value); }
-    internal AtomicArrayElement<string> GetLimits() { return GetRange(); }
     internal void SetLimits(IList<string> values) { Range = SetAtomicArrayElement<string>(ManifestStrings.ResolveString(-42020241), AtomicTypes.Strings, Range, values); }
-    internal ArrayElement<Element> GetItems() { return GetPairs(); }
-    internal void SetItems(ArrayElement<Element> value) { SetNames(value); }
 }

@@ -8,7 +8,6 @@ internal sealed partial class GroupElement4 {
 	// The Accept locals declared `var`: the Element entry (-42011947) and the name tree (-42045604).
 	internal Element GetLink() { if (Link == null) { Link = GetElement<Element>(ManifestStrings.ResolveString(-42011947), false, global::ElementFactory.CreateElement); } return Link; }
 	internal GroupElement20<Element> GetItemTree() { if (Items == null) { Items = GetElement<GroupElement20<Element>>(ManifestStrings.ResolveString(-42045604), false, null); } return Items; }
-	internal ArrayElement<GraphicElement> GetItems() { return GetChildren(); }
 	internal void SetItems(ArrayElement<GraphicElement> value) { Children = SetArrayElement<GraphicElement>(ManifestStrings.ResolveString(-42011940), false, true, false, null, value); }
 	internal void SetTitle(Element value) { Link = SetElement<Element>(ManifestStrings.ResolveString(-42011947), false, null, value); }
 }

@@ -13,7 +13,7 @@ internal sealed class ItemFactory : ValueNode2
     public override INumericProperty GetGlyph(ushort uid)
     {
         RenderedState tmp = new();
-        tmp.Width = Root.akxt(uid);
+        tmp.Width = Root.Interpolate(uid);
         tmp.color = Interpolator.Interpolate(uid, Offset.X, Offset.Y);
         return tmp;
     }

@@ -5,8 +5,6 @@ internal static partial class OfficeInstallLocator
 	internal sealed partial class OfficeInstallInfo
 	{
 		public FileVersionInfo VersionInfo { get { return fileVersionInfo; } }
-		public FileVersionInfo FileVersion { get { return fileVersionInfo; } }
-		public FileVersionInfo adhe { get { return fileVersionInfo; } }
 		public int MajorVersion { get { return majorVersion; } }
 	}
 }

@@ -1,11 +1,10 @@
 // PairElement's entries as aic's builder reads and writes them; each name is the one field of its element
-// type: GetHeader/SetHeader = the HeaderFooterElement entry (lmq), SetBody = the ContainerElement11 entry
+// type: GetHeader/SetHeader = the HeaderFooterElement entry, SetBody = the ContainerElement11 entry
 // (lms; aic hands it the section it filled). Setters store with Element.SetElement under the getter's key
 // and flags; SetRect is PageElement2's.
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class PairElement {
-	internal HeaderFooterElement GetHeader() { return lmq(); }
 	internal void SetHeader(HeaderFooterElement value) { leading = SetElement<HeaderFooterElement>(ManifestStrings.ResolveString(-42022061), false, null, value); }
 	internal void SetBody(ContainerElement11 value) { trailing = SetElement<ContainerElement11>(ManifestStrings.ResolveString(-42022883), false, null, value); }
 }

@@ -8,6 +8,4 @@ internal partial struct PathCursor
 	public double GetTop() { double value = this.view.GetTop(); GC.KeepAlive(this.owner); return value; }
 	public double GetWidth() { double value = this.view.GetWidth(); GC.KeepAlive(this.owner); return value; }
 	public double GetHeight() { double value = this.view.GetHeight(); GC.KeepAlive(this.owner); return value; }
-	public double GetScale() { return GetWidth(); }
-	public double GetSkew() { return GetHeight(); }
 }

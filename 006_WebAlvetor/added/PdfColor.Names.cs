@@ -9,7 +9,6 @@ internal sealed partial class PdfColor
 		return count;
 	}
 
-	internal int aczu() => this.GetComponentCount();
 
 	internal double GetComponent(int aindex)
 	{
@@ -42,26 +41,12 @@ internal sealed partial class PdfColor
 		return value;
 	}
 
-	public void SetColor(PdfColor ain) => this.CopyFrom(ain);
 
-	public void SetValue(PdfColor ain) => this.CopyFrom(ain);
 
-	public string Name
-	{
-		get => this.PatternName;
-		set => this.PatternName = value;
-	}
 
-	internal string aniy
-	{
-		get => this.ColorString;
-		set => this.ColorString = value;
-	}
 
-	internal void __n7d8558b88df904d9cdeeffd2(int ared, int agreen, int ablue) => this.SetRgb(ared, agreen, ablue);
 
 	// ImageGlueHelpers.FormatRectangle hands a Color32 as (G, B, A, R): Color32 keeps the alpha first (R) and then red,
 	// green, blue (G, B, A), as its FromBytes callers, the transform in cxs (red scale on G, green on B, blue on A) and
 	// InvariantNumbers.FormatTriple (the colour's three bytes G, B, A) use it: red, green, blue, alpha = SetRgb's four ints.
-	internal void SetComponents(int ared, int agreen, int ablue, int alpha) => this.SetRgb(ared, agreen, ablue, alpha);
 }

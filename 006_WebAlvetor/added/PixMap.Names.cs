@@ -2,13 +2,10 @@ using System;
 
 internal sealed partial class PixMap
 {
-	public int Bpc { get { return BitsPerComponent; } }
 	public void SetBpc(int value) { SetRenderQuality(value); }
 	public void SetConstantAlpha(double value) { SetResolution(value); }
-	public ObjectCollection Ctx { get { return ObjectSoup; } }
 	public void SetColorSpace(ColorSpaceConverter colorSpace) { Convert(colorSpace); }
 	public void SetPalette(string palette, int maxSize, bool dither) { DrawText(palette, maxSize, dither); }
-	internal string abqm(string name) { return GetValue(name); }
 	public void Separate() { Normalize(); }
 
 	public void SetContent(byte[] data, int offset, int length)

@@ -87,7 +87,7 @@ internal sealed partial class SequenceNode : NamedChildContainer
 
 	public void QueueNode(Evaluator2 evaluator, List<Operation> operations)
 	{
-		Expression2 error = evaluator.RunBlock(new TileWrapper(this), evaluator.GetScopes().Extend(GetContext()), operations);
+		Expression2 error = evaluator.RunBlock(new TileWrapper(this), evaluator.GetScopes().WithWrapper(GetContext()), operations);
 		if (!evaluator.IsNullValue(error))
 		{
 			evaluator.HandleValue(error);

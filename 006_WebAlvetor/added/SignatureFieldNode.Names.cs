@@ -1,10 +1,8 @@
-// SignatureFieldNode's entries as other code reads and writes them under other names: each name pair is the one
-// field of its element type (GetProperty/SetProperty = PropertyElement2); the getter is the one Accept uses, setters store with Element.SetElement
-// under that getter's key and flags.
+// SignatureFieldNode's entry setters: each stores with Element.SetElement under its getter's key and flags
+// (SetProperty: GetProperties').
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class SignatureFieldNode {
-	internal PropertyElement2 GetProperty() { return GetProperties(); }
 	internal void SetProperty(PropertyElement2 value) { Properties = SetElement<PropertyElement2>(ManifestStrings.ResolveString(-42071027), false, null, value); }
 	// SetAction (LinkBlock: the file specification it builds for the linked file or URL) = D, the one Element entry a
 	// file specification goes in: the class is the PDF media clip data dictionary (its Accept reads Type, S (checked

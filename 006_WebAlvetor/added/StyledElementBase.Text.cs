@@ -34,14 +34,14 @@ internal abstract partial class StyledElementBase
         }
 
         TextStyle2 style = text.GetReference();
-        doc.TextStyle.amqs = style.FontSize;
+        doc.TextStyle.LineSpacing = style.FontSize;
 
         string markup = GetStyleString(style, text.GetLabel());
         int id = doc.__n728b37ac2fcedfaaeb34b7da(markup);
         // Nothing added (usually a face that cannot be used): one retry with the default font, which the run keeps.
         if (id == 0)
         {
-            style.FontFamily = GetContext().GetExportSettings().GetLabel();
+            style.FontFamily = GetContext().GetSettings().GetLabel();
             markup = GetStyleString(style, text.GetLabel());
             id = doc.__n728b37ac2fcedfaaeb34b7da(markup);
         }

@@ -8,12 +8,9 @@ internal sealed partial class ValueElement
     internal void SetIdTree(GroupElement20<SvgDocument> value) { Sequence = SetElement<GroupElement20<SvgDocument>>(ManifestStrings.ResolveString(-42032802), false, null, value); }
     internal ElementArray<Element> nkx() { if (Children == null) { Children = GetElement<ElementArray<Element>>(ManifestStrings.ResolveString(-42032725), false, null); } return Children; }
     internal void nky(ElementArray<Element> value) { Children = SetElement<ElementArray<Element>>(ManifestStrings.ResolveString(-42032725), false, null, value); }
-    internal Element nlb() { if (Owner == null) { Owner = GetElement<Element>(ManifestStrings.ResolveString(-42032751), false, global::ElementFactory.CreateElement); } return Owner; }
+    internal Element GetRoleElement() { if (Owner == null) { Owner = GetElement<Element>(ManifestStrings.ResolveString(-42032751), false, global::ElementFactory.CreateElement); } return Owner; }
     internal void nlc(Element value) { Owner = SetElement<Element>(ManifestStrings.ResolveString(-42032751), false, null, value); }
-    internal Element GetRoleElement() { return nlb(); }
-    internal DictElement<ArrayElement<AnnotatedElement>> nld() { if (Groups == null) { Groups = GetDictElement<ArrayElement<AnnotatedElement>>(ManifestStrings.ResolveString(-42032669), false, new Element.ElementFactory(CreateGroupArray)); } return Groups; }
-    internal void nle(DictElement<ArrayElement<AnnotatedElement>> value) { Groups = SetDictElement<ArrayElement<AnnotatedElement>>(ManifestStrings.ResolveString(-42032669), false, new Element.ElementFactory(CreateGroupArray), value); }
-    internal DictElement<ArrayElement<AnnotatedElement>> GetClassMap() { return nld(); }
-    internal void SetClassMap(DictElement<ArrayElement<AnnotatedElement>> value) { nle(value); }
-    internal Element GetClassElement() { return nld(); }
+    internal DictElement<ArrayElement<AnnotatedElement>> GetClassMap() { if (Groups == null) { Groups = GetDictElement<ArrayElement<AnnotatedElement>>(ManifestStrings.ResolveString(-42032669), false, new Element.ElementFactory(CreateGroupArray)); } return Groups; }
+    internal void SetClassMap(DictElement<ArrayElement<AnnotatedElement>> value) { Groups = SetDictElement<ArrayElement<AnnotatedElement>>(ManifestStrings.ResolveString(-42032669), false, new Element.ElementFactory(CreateGroupArray), value); }
+    internal Element GetClassElement() { return GetClassMap(); }
 }

@@ -7,8 +7,4 @@ internal sealed partial class ValueListElement2 {
 	// Two more `var`-local getters of its Accept: the GroupElement15 entry and the number array.
 	internal GroupElement15 GetLeadChild() { if (LeadChild == null) { LeadChild = GetElement<GroupElement15>(ManifestStrings.ResolveString(-42067397), false, global::ElementFactory.CreateElement); } return LeadChild; }
 	internal AtomicArrayElement<double> GetValueItems() { if (ValueItems == null) { ValueItems = GetAtomicArrayElement<double>(ManifestStrings.ResolveString(-42018545), true, AtomicTypes.Numbers); } return ValueItems; }
-	// PageRenderer's adnw (a GroupElement15) = the one GroupElement15 entry; AtomElement's Add(RectangleElement), right
-	// after creating the annotation, = its rectangle (PageElement2's Rect: the one RectangleElement entry of its chain).
-	internal GroupElement15 adnw() { return GetLeadChild(); }
-	internal void Add(RectangleElement value) { SetRect(value); }
 }

@@ -193,8 +193,8 @@ internal sealed class ActionReader
         Operation[] table;
         IList<PendingFixup> fixups;
         int limit;
-        BitStreamReader reader = parser.jim();
-        buffer = parser.jio();
+        BitStreamReader reader = parser.GetReader();
+        buffer = parser.GetBytes();
         table = GetActionTable();
         if (actions == null)
         {
@@ -343,7 +343,7 @@ internal sealed class ActionReader
         {
             case ValueKind2.String:
                 stringValue = new Expression2.StringValue();
-                if (!parser.jhm(ref stringValue.Value, ref length))
+                if (!parser.ReadStringInStream(ref stringValue.Value, ref length))
                 {
                     return ManifestStrings.ResolveString(-42048684);
                 }
@@ -351,7 +351,7 @@ internal sealed class ActionReader
                 break;
             case ValueKind2.Single:
                 floatValue = new Expression2.FloatValue();
-                if (!parser.jhf(ref floatValue.Value))
+                if (!parser.ReadSingle(ref floatValue.Value))
                 {
                     return ManifestStrings.ResolveString(-42048684);
                 }
@@ -366,7 +366,7 @@ internal sealed class ActionReader
                 break;
             case ValueKind2.Register:
                 register = new RegisterOperandBase.RegisterOperand();
-                if (!parser.jha(ref register.RegisterIndex))
+                if (!parser.ReadByte(ref register.RegisterIndex))
                 {
                     return ManifestStrings.ResolveString(-42048684);
                 }
@@ -375,7 +375,7 @@ internal sealed class ActionReader
                 break;
             case ValueKind2.Boolean:
                 byte flag = 0;
-                if (!parser.jha(ref flag))
+                if (!parser.ReadByte(ref flag))
                 {
                     return ManifestStrings.ResolveString(-42048684);
                 }
@@ -384,7 +384,7 @@ internal sealed class ActionReader
                 break;
             case ValueKind2.Double:
                 numberValue = new Expression2.NumberValue();
-                if (!parser.jhg(ref numberValue.Value))
+                if (!parser.ReadDouble(ref numberValue.Value))
                 {
                     return ManifestStrings.ResolveString(-42048684);
                 }
@@ -393,7 +393,7 @@ internal sealed class ActionReader
                 break;
             case ValueKind2.Int32:
                 integerValue = new Expression2.IntegerValue();
-                if (!parser.jhd(ref integerValue.Value))
+                if (!parser.ReadInt32(ref integerValue.Value))
                 {
                     return ManifestStrings.ResolveString(-42048684);
                 }
@@ -408,7 +408,7 @@ internal sealed class ActionReader
                     return ManifestStrings.ResolveString(-42048637);
                 }
                 index8 = 0;
-                if (!parser.jha(ref index8))
+                if (!parser.ReadByte(ref index8))
                 {
                     return ManifestStrings.ResolveString(-42048684);
                 }
@@ -427,7 +427,7 @@ internal sealed class ActionReader
                     return ManifestStrings.ResolveString(-42048637);
                 }
                 index16 = 0;
-                if (!parser.jhc(ref index16))
+                if (!parser.ReadUInt16(ref index16))
                 {
                     return ManifestStrings.ResolveString(-42048684);
                 }
@@ -449,7 +449,7 @@ internal sealed class ActionReader
                 }
                 remaining = recordLength - length;
                 payload = new byte[remaining];
-                if (parser.jim().ReadRaw(payload, 0, remaining) != remaining)
+                if (parser.GetReader().ReadRaw(payload, 0, remaining) != remaining)
                 {
                     return ManifestStrings.ResolveString(-42048684);
                 }
@@ -506,12 +506,12 @@ internal sealed class ActionReader
     {
         var recordParser = owner.parser;
         ushort length = 0;
-        if (!recordParser.jhc(ref length))
+        if (!recordParser.ReadUInt16(ref length))
         {
             return ManifestStrings.ResolveString(-42048684);
         }
         var data = new byte[(int)length];
-        if (recordParser.jim().ReadRaw(data, 0, length) != length)
+        if (recordParser.GetReader().ReadRaw(data, 0, length) != length)
         {
             return ManifestStrings.ResolveString(-42048684);
         }
@@ -535,7 +535,7 @@ internal sealed class ActionReader
             {
                 return ManifestStrings.ResolveString(-42048637);
             }
-            if (!parser.jjf((uint)(length - consumed)))
+            if (!parser.Skip((uint)(length - consumed)))
             {
                 return ManifestStrings.ResolveString(-42048684);
             }
@@ -547,8 +547,8 @@ internal sealed class ActionReader
     private static string ReadGoToFrame(ActionReader owner, ref Operation action, OperatorKind kind)
     {
         var recordParser = owner.parser;
-        byte[] buffer = recordParser.jio();
-        if (recordParser.jim().ReadRaw(buffer, 0, 4) != 4)
+        byte[] buffer = recordParser.GetBytes();
+        if (recordParser.GetReader().ReadRaw(buffer, 0, 4) != 4)
         {
             return ManifestStrings.ResolveString(-42048684);
         }
@@ -565,17 +565,17 @@ internal sealed class ActionReader
     {
         var recordParser = owner.parser;
         ushort length = 0;
-        if (!recordParser.jhc(ref length))
+        if (!recordParser.ReadUInt16(ref length))
         {
             return ManifestStrings.ResolveString(-42048684);
         }
         int consumed = 0;
         var pair = new NameValuePair();
-        if (!recordParser.jhm(ref pair.Name, ref consumed))
+        if (!recordParser.ReadStringInStream(ref pair.Name, ref consumed))
         {
             return ManifestStrings.ResolveString(-42048684);
         }
-        if (!recordParser.jhm(ref pair.Value, ref consumed))
+        if (!recordParser.ReadStringInStream(ref pair.Value, ref consumed))
         {
             return ManifestStrings.ResolveString(-42048684);
         }
@@ -586,8 +586,8 @@ internal sealed class ActionReader
     private static string ReadStoreRegister(ActionReader owner, ref Operation action, OperatorKind kind)
     {
         var recordParser = owner.parser;
-        byte[] buffer = recordParser.jio();
-        if (recordParser.jim().ReadRaw(buffer, 0, 3) != 3)
+        byte[] buffer = recordParser.GetBytes();
+        if (recordParser.GetReader().ReadRaw(buffer, 0, 3) != 3)
         {
             return ManifestStrings.ResolveString(-42048684);
         }
@@ -602,8 +602,8 @@ internal sealed class ActionReader
     {
         int index;
         var recordParser = owner.parser;
-        byte[] buffer = recordParser.jio();
-        if (recordParser.jim().ReadRaw(buffer, 0, 4) != 4)
+        byte[] buffer = recordParser.GetBytes();
+        if (recordParser.GetReader().ReadRaw(buffer, 0, 4) != 4)
         {
             return ManifestStrings.ResolveString(-42048684);
         }
@@ -615,7 +615,7 @@ internal sealed class ActionReader
         string[] strings = new string[(int)count];
         for (index = 0; index < count; index++)
         {
-            if (!recordParser.jhm(ref strings[index], ref consumed))
+            if (!recordParser.ReadStringInStream(ref strings[index], ref consumed))
             {
                 return ManifestStrings.ResolveString(-42048684);
             }
@@ -636,8 +636,8 @@ internal sealed class ActionReader
     private static string ReadStrictMode(ActionReader owner, ref Operation action, OperatorKind kind)
     {
         var recordParser = owner.parser;
-        byte[] buffer = recordParser.jio();
-        if (recordParser.jim().ReadRaw(buffer, 0, 3) != 3)
+        byte[] buffer = recordParser.GetBytes();
+        if (recordParser.GetReader().ReadRaw(buffer, 0, 3) != 3)
         {
             return ManifestStrings.ResolveString(-42048684);
         }
@@ -661,8 +661,8 @@ internal sealed class ActionReader
     private static string ReadWaitForFrame(ActionReader owner, ref Operation action, OperatorKind kind)
     {
         var recordParser = owner.parser;
-        byte[] buffer = recordParser.jio();
-        if (recordParser.jim().ReadRaw(buffer, 0, 5) != 5)
+        byte[] buffer = recordParser.GetBytes();
+        if (recordParser.GetReader().ReadRaw(buffer, 0, 5) != 5)
         {
             return ManifestStrings.ResolveString(-42048684);
         }
@@ -678,13 +678,13 @@ internal sealed class ActionReader
     {
         var recordParser = owner.parser;
         ushort length = 0;
-        if (!recordParser.jhc(ref length))
+        if (!recordParser.ReadUInt16(ref length))
         {
             return ManifestStrings.ResolveString(-42048684);
         }
         int consumed = 0;
         var assignment = new TargetAssignment();
-        if (!recordParser.jhm(ref assignment.targetName, ref consumed))
+        if (!recordParser.ReadStringInStream(ref assignment.targetName, ref consumed))
         {
             return ManifestStrings.ResolveString(-42048684);
         }
@@ -696,20 +696,20 @@ internal sealed class ActionReader
     {
         var recordParser = owner.parser;
         ushort length = 0;
-        if (!recordParser.jhc(ref length))
+        if (!recordParser.ReadUInt16(ref length))
         {
             return ManifestStrings.ResolveString(-42048684);
         }
         int consumed = 0;
         var statement = new GoToLabelStatement();
         string label = null;
-        if (!recordParser.jhm(ref label, ref consumed))
+        if (!recordParser.ReadStringInStream(ref label, ref consumed))
         {
             return ManifestStrings.ResolveString(-42048684);
         }
         // The label and statement are handed to the delegate from the parser, before the record's
         // trailing bytes are checked.
-        recordParser.jja()(label, statement);
+        recordParser.GetValueSink()(label, statement);
         action = statement;
         return owner.FinishAction(consumed, length);
     }
@@ -717,8 +717,8 @@ internal sealed class ActionReader
     private static string ReadWaitForFrame2(ActionReader owner, ref Operation action, OperatorKind kind)
     {
         var recordParser = owner.parser;
-        byte[] buffer = recordParser.jio();
-        if (recordParser.jim().ReadRaw(buffer, 0, 3) != 3)
+        byte[] buffer = recordParser.GetBytes();
+        if (recordParser.GetReader().ReadRaw(buffer, 0, 3) != 3)
         {
             return ManifestStrings.ResolveString(-42048684);
         }
@@ -741,8 +741,8 @@ internal sealed class ActionReader
         byte[] registers;
         string[] names;
         ushort bodyLength;
-        BitStreamReader reader = recordParser.jim();
-        buffer = recordParser.jio();
+        BitStreamReader reader = recordParser.GetReader();
+        buffer = recordParser.GetBytes();
         if (reader.ReadRaw(buffer, 0, 2) != 2)
         {
             return ManifestStrings.ResolveString(-42048684);
@@ -750,7 +750,7 @@ internal sealed class ActionReader
         length = BitStreamReader.GetUInt16LittleEndian(buffer, 0);
         consumed = 0;
         context.target = new FunctionSignature();
-        if (!recordParser.jhm(ref context.target.Name, ref consumed))
+        if (!recordParser.ReadStringInStream(ref context.target.Name, ref consumed))
         {
             return ManifestStrings.ResolveString(-42048684);
         }
@@ -765,11 +765,11 @@ internal sealed class ActionReader
         names = new string[(int)parameterCount];
         for (index = 0; index < parameterCount; index++)
         {
-            if (!recordParser.jha(ref registers[index]))
+            if (!recordParser.ReadByte(ref registers[index]))
             {
                 return ManifestStrings.ResolveString(-42048684);
             }
-            if (!recordParser.jhm(ref names[index], ref consumed))
+            if (!recordParser.ReadStringInStream(ref names[index], ref consumed))
             {
                 return ManifestStrings.ResolveString(-42048684);
             }
@@ -878,8 +878,8 @@ internal sealed class ActionReader
     private static string ReadTry(ActionReader owner, ref Operation action, OperatorKind kind)
     {
         var recordParser = owner.parser;
-        byte[] buffer = recordParser.jio();
-        if (recordParser.jim().ReadRaw(buffer, 0, 9) != 9)
+        byte[] buffer = recordParser.GetBytes();
+        if (recordParser.GetReader().ReadRaw(buffer, 0, 9) != 9)
         {
             return ManifestStrings.ResolveString(-42048684);
         }
@@ -905,7 +905,7 @@ internal sealed class ActionReader
         if (tryNode.Target.sxx())
         {
             consumed = 8;
-            if (!recordParser.jha(ref tryNode.Kind3))
+            if (!recordParser.ReadByte(ref tryNode.Kind3))
             {
                 return ManifestStrings.ResolveString(-42048684);
             }
@@ -913,7 +913,7 @@ internal sealed class ActionReader
         else
         {
             consumed = 7;
-            if (!recordParser.jhm(ref tryNode.Label, ref consumed))
+            if (!recordParser.ReadStringInStream(ref tryNode.Label, ref consumed))
             {
                 return ManifestStrings.ResolveString(-42048684);
             }
@@ -926,8 +926,8 @@ internal sealed class ActionReader
     {
         var context = new WithContext();
         var recordParser = owner.parser;
-        byte[] buffer = recordParser.jio();
-        if (recordParser.jim().ReadRaw(buffer, 0, 4) != 4)
+        byte[] buffer = recordParser.GetBytes();
+        if (recordParser.GetReader().ReadRaw(buffer, 0, 4) != 4)
         {
             return ManifestStrings.ResolveString(-42048684);
         }
@@ -961,8 +961,8 @@ internal sealed class ActionReader
         PushAction.PushValueAction valueAction;
         PushAction.PushNamesAction namesAction;
         PushAction.PushValuesAction valuesAction;
-        BitStreamReader reader = recordParser.jim();
-        buffer = recordParser.jio();
+        BitStreamReader reader = recordParser.GetReader();
+        buffer = recordParser.GetBytes();
         if (reader.ReadRaw(buffer, 0, 3) != 3)
         {
             return ManifestStrings.ResolveString(-42048684);
@@ -1071,8 +1071,8 @@ internal sealed class ActionReader
         uint distance;
         byte[] buffer;
         uint end;
-        BitStreamReader reader = recordParser.jim();
-        buffer = recordParser.jio();
+        BitStreamReader reader = recordParser.GetReader();
+        buffer = recordParser.GetBytes();
         if (reader.ReadRaw(buffer, 0, 4) != 4)
         {
             return ManifestStrings.ResolveString(-42048684);
@@ -1120,8 +1120,8 @@ internal sealed class ActionReader
     private static string ReadGetUrl2(ActionReader owner, ref Operation action, OperatorKind kind)
     {
         var recordParser = owner.parser;
-        byte[] buffer = recordParser.jio();
-        if (recordParser.jim().ReadRaw(buffer, 0, 3) != 3)
+        byte[] buffer = recordParser.GetBytes();
+        if (recordParser.GetReader().ReadRaw(buffer, 0, 3) != 3)
         {
             return ManifestStrings.ResolveString(-42048684);
         }
@@ -1138,32 +1138,32 @@ internal sealed class ActionReader
         var recordParser = owner.parser;
         int index, consumed;
         ushort length = 0;
-        if (!recordParser.jhc(ref length))
+        if (!recordParser.ReadUInt16(ref length))
         {
             return ManifestStrings.ResolveString(-42048684);
         }
         consumed = 0;
         context.definition = new DefineFunctionNode();
-        if (!recordParser.jhm(ref context.definition.FunctionName, ref consumed))
+        if (!recordParser.ReadStringInStream(ref context.definition.FunctionName, ref consumed))
         {
             return ManifestStrings.ResolveString(-42048684);
         }
         ushort parameterCount = 0;
-        if (!recordParser.jhc(ref parameterCount))
+        if (!recordParser.ReadUInt16(ref parameterCount))
         {
             return ManifestStrings.ResolveString(-42048684);
         }
         string[] names = new string[(int)parameterCount];
         for (index = 0; index < parameterCount; index++)
         {
-            if (!recordParser.jhm(ref names[index], ref consumed))
+            if (!recordParser.ReadStringInStream(ref names[index], ref consumed))
             {
                 return ManifestStrings.ResolveString(-42048684);
             }
         }
         context.definition.Parameters = names;
         ushort bodyLength = 0;
-        if (!recordParser.jhc(ref bodyLength))
+        if (!recordParser.ReadUInt16(ref bodyLength))
         {
             return ManifestStrings.ResolveString(-42048684);
         }
@@ -1184,7 +1184,7 @@ internal sealed class ActionReader
     private static string ReadCall(ActionReader owner, ref Operation action, OperatorKind kind)
     {
         ushort length = 0;
-        if (!owner.parser.jhc(ref length))
+        if (!owner.parser.ReadUInt16(ref length))
         {
             return ManifestStrings.ResolveString(-42048684);
         }
@@ -1202,8 +1202,8 @@ internal sealed class ActionReader
     {
         PageLocation location;
         var recordParser = owner.parser;
-        byte[] buffer = recordParser.jio();
-        if (recordParser.jim().ReadRaw(buffer, 0, 3) != 3)
+        byte[] buffer = recordParser.GetBytes();
+        if (recordParser.GetReader().ReadRaw(buffer, 0, 3) != 3)
         {
             return ManifestStrings.ResolveString(-42048684);
         }
@@ -1216,7 +1216,7 @@ internal sealed class ActionReader
         // consumed.
         if (location.target.HasSceneBias2())
         {
-            if (!recordParser.jhc(ref location.offset))
+            if (!recordParser.ReadUInt16(ref location.offset))
             {
                 return ManifestStrings.ResolveString(-42048684);
             }
@@ -1369,7 +1369,7 @@ internal sealed class AtomContainer : ResourceContainer
     /// </summary>
     public AtomContainer(Document2 document, XRect2 rect) : base(document)
     {
-        GetResourceContext().sut(new RectangleElement(ArrayAtom.FindArray(rect), this));
+        GetResourceContext().SetRect(new RectangleElement(ArrayAtom.FindArray(rect), this));
     }
 
     internal AtomContainer(NativeThingHandle handle, ObjectCollection objects) : base(handle, objects)

@@ -198,7 +198,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 		// Tokens with no category label get no prefix at all, not even the name.
 		if (this.GetCategoryText(token) is string text)
 		{
-			return text + token.Name + ManifestStrings.ResolveString(-42041696) + message;
+			return text + token.Text + ManifestStrings.ResolveString(-42041696) + message;
 		}
 		return message;
 	}
@@ -220,7 +220,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 		}
 		if (message != null)
 		{
-			FormulaBuilder.PrependParts(ref item, message, token.Name, ManifestStrings.ResolveString(-42303190));
+			FormulaBuilder.PrependParts(ref item, message, token.Text, ManifestStrings.ResolveString(-42303190));
 		}
 		this.tan.Add(item);
 	}

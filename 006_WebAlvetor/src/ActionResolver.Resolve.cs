@@ -69,14 +69,14 @@ internal sealed partial class ActionResolver : PdfLexerBase
 		// returned as the warning flag.
 		switch (a & ~0x20)
 		{
-		case 2: b = this.IsFlagFive() ? OperatorToken.pav() : OperatorToken.ozh(); break;
-		case 3: b = this.IsFlagFive() ? OperatorToken.pax() : OperatorToken.ozi(); break;
-		case 4: b = this.IsFlagFive() ? OperatorToken.pav() : OperatorToken.ozj(); break;
-		case 5: b = this.IsFlagFive() ? OperatorToken.paz() : OperatorToken.ozk(); break;
-		case 6: b = this.IsFlagFive() ? OperatorToken.paw() : OperatorToken.ozl(); break;
-		case 7: b = this.IsFlagFive() ? OperatorToken.pav() : OperatorToken.ozm(); break;
-		case 8: b = this.IsFlagFive() ? OperatorToken.pay() : OperatorToken.ozn(); break;
-		default: b = OperatorToken.oya(); break;
+		case 2: b = this.IsFlagFive() ? OperatorToken.Binary32() : OperatorToken.Unary32(); break;
+		case 3: b = this.IsFlagFive() ? OperatorToken.Binary34() : OperatorToken.Unary33(); break;
+		case 4: b = this.IsFlagFive() ? OperatorToken.Binary32() : OperatorToken.Unary34(); break;
+		case 5: b = this.IsFlagFive() ? OperatorToken.Binary36() : OperatorToken.Unary35(); break;
+		case 6: b = this.IsFlagFive() ? OperatorToken.Binary33() : OperatorToken.Unary36(); break;
+		case 7: b = this.IsFlagFive() ? OperatorToken.Binary32() : OperatorToken.Unary37(); break;
+		case 8: b = this.IsFlagFive() ? OperatorToken.Binary35() : OperatorToken.Unary38(); break;
+		default: b = OperatorToken.Empty(); break;
 		}
 		return (a & 0x20) != 0;
 	}
@@ -86,12 +86,12 @@ internal sealed partial class ActionResolver : PdfLexerBase
 		if (a == ManifestStrings.ResolveString(-42252131)) return;
 		if (string.IsNullOrEmpty(a))
 		{
-			ReportError(OperatorToken.oya(), ManifestStrings.ResolveString(-42212850), new object[] { e.Source.ObjectId });
+			ReportError(OperatorToken.Empty(), ManifestStrings.ResolveString(-42212850), new object[] { e.Source.ObjectId });
 			return;
 		}
 		if (!a.StartsWith(ManifestStrings.ResolveString(-42212763), StringComparison.Ordinal))
 		{
-			ReportError(OperatorToken.oya(), ManifestStrings.ResolveString(-42212751), new object[] { e.Source.ObjectId, a });
+			ReportError(OperatorToken.Empty(), ManifestStrings.ResolveString(-42212751), new object[] { e.Source.ObjectId, a });
 			return;
 		}
 		int m = -1, i;
@@ -146,7 +146,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 			ReportInvalidObject(e.Source, a);
 			return;
 		}
-		ReportError(OperatorToken.oya(), ManifestStrings.ResolveString(-42212639), new object[] { e.Source.ObjectId, e.Source.Generation, a.Length <= 0 ? string.Empty : ManifestStrings.ResolveString(-42056028), a });
+		ReportError(OperatorToken.Empty(), ManifestStrings.ResolveString(-42212639), new object[] { e.Source.ObjectId, e.Source.Generation, a.Length <= 0 ? string.Empty : ManifestStrings.ResolveString(-42056028), a });
 	}
 
 	private string GetStringProperty(DictAtom a, string b)
@@ -188,7 +188,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 					ActionResolver.PendingItem c = tt[--a];
 					if (c.resource != null)
 					{
-						c.resource.ftr = true;
+						c.resource.OwnsHandle = true;
 						c.resource.Dispose();
 						tt.RemoveAt(a);
 					}

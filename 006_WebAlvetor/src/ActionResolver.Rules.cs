@@ -639,7 +639,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 				if (end < 0) end = subtype.Length;
 				if (end - start == 3 && string.Compare(subtype, start, ManifestStrings.ResolveString(-42263871), 0, 3, StringComparison.OrdinalIgnoreCase) == 0)
 				{
-					entry.Marked = true;
+					entry.IsTagged = true;
 					break;
 				}
 
@@ -668,12 +668,12 @@ internal sealed partial class ActionResolver : PdfLexerBase
 		}
 		else
 		{
-			if (entry.Marked)
+			if (entry.IsTagged)
 			{
 				existing = ruleEntries[start];
-				if (!existing.Marked)
+				if (!existing.IsTagged)
 				{
-					existing.Marked = true;
+					existing.IsTagged = true;
 					// TaggedValue is copied out of the list, so the changed copy must be written
 					// back.
 					ruleEntries[start] = existing;

@@ -729,7 +729,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
                     {
                         ApplyAnnotation(writer.Target, queue ?? parentQueue, node);
                     }
-                    DerivedStyleNode derived = node.CheckSecondFlag(applies) ? node.Style as DerivedStyleNode : null;
+                    DerivedStyleNode derived = node.CheckSecondFlag(applies) ? node.Builder as DerivedStyleNode : null;
                     if (derived != null)
                     {
                         ColorSpaceBase2 style = FormulaBuilder.Find(derived.CreateLayout());

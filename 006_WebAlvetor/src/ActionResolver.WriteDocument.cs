@@ -45,16 +45,16 @@ internal sealed partial class ActionResolver : PdfLexerBase {
 		// Looks for a matching entry among the catalog's numbered keys. foundEntry later decides
 		// whether page usage is tracked at all.
 		if (IsFlagFive() || IsFlagTwo()) {
-			int keys = DocumentSource.nativeDocument.GetInteger(rootId, ManifestStrings.ResolveString(-42212507), Context.Callback);
+			int keys = DocumentSource.nativeDocument.GetIntAttribute(rootId, ManifestStrings.ResolveString(-42212507), Context.Callback);
 			GC.KeepAlive(DocumentSource);
 			for (int k = 0; k < keys; k++) {
 				string index = k.ToString();
-				if (DocumentSource.nativeDocument.GetString(rootId, ManifestStrings.ResolveString(-42212543) + index + ManifestStrings.ResolveString(-42212440), Context.Callback) != ManifestStrings.ResolveString(-42021012)) {
+				if (DocumentSource.nativeDocument.GetStringAttribute(rootId, ManifestStrings.ResolveString(-42212543) + index + ManifestStrings.ResolveString(-42212440), Context.Callback) != ManifestStrings.ResolveString(-42021012)) {
 					continue;
 				}
 
 				foundEntry = true;
-				int valuesKey = DocumentSource.nativeDocument.GetInteger(rootId, ManifestStrings.ResolveString(-42212543) + index + ManifestStrings.ResolveString(-42212423), Context.Callback);
+				int valuesKey = DocumentSource.nativeDocument.GetIntAttribute(rootId, ManifestStrings.ResolveString(-42212543) + index + ManifestStrings.ResolveString(-42212423), Context.Callback);
 				GC.KeepAlive(DocumentSource);
 				OperationQueue valuesHolder = valuesKey == 0 ? null : Resolve(valuesKey, null);
 				IccProfile values = valuesHolder == null ? null : valuesHolder.Source as IccProfile;
@@ -666,19 +666,19 @@ internal sealed partial class ActionResolver : PdfLexerBase {
 					if (buffer == null) {
 						OnBeginContent(entry.Value.Source);
 					}
-					else if (buffer.Length <= 4 || (!entry.IsDeclared && !Utilities.MatchesStringAt(buffer.Pointer, buffer.Length, ManifestStrings.ResolveString(-42213243)))) {
-						if (entry.IsDeclared || IsFlagFour()) {
+					else if (buffer.Length <= 4 || (!entry.IsTagged && !Utilities.MatchesStringAt(buffer.Address, buffer.Length, ManifestStrings.ResolveString(-42213243)))) {
+						if (entry.IsTagged || IsFlagFour()) {
 							ReportError(IsFlagFour() ? OperatorToken.Sandbox() : OperatorToken.Error(), className, new object[] { entry.Value.Source.ObjectId, null, ManifestStrings.ResolveString(-42263841) });
 						}
 					}
-					else if (entry.IsDeclared && Utilities.MatchesStringAt(buffer.Pointer, buffer.Length, ManifestStrings.ResolveString(-42213231))) {
+					else if (entry.IsTagged && Utilities.MatchesStringAt(buffer.Address, buffer.Length, ManifestStrings.ResolveString(-42213231))) {
 						ReportError(IsFlagFour() ? OperatorToken.Sandbox() : OperatorToken.Error(), className, new object[] { entry.Value.Source.ObjectId, null, ManifestStrings.ResolveString(-42213139) });
 					}
 					else {
 						string error = null;
-						document.nativeDocument.ReadFromData(buffer.Pointer, buffer.Length, null, 0, offset, (NativeCallDispatcher.DispatchCallback)null, out error);
+						document.nativeDocument.ReadFromData(buffer.Address, buffer.Length, null, 0, offset, (NativeCallDispatcher.DispatchCallback)null, out error);
 						if (error != null) {
-							if (entry.IsDeclared || IsFlagFour()) {
+							if (entry.IsTagged || IsFlagFour()) {
 								ReportError(IsFlagFour() ? OperatorToken.Sandbox() : OperatorToken.Error(), className, new object[] { entry.Value.Source.ObjectId.ToString(PdfLexerBase.GetInvariantNumberFormat()) + ManifestStrings.ResolveString(-42303190), null, error });
 							}
 						}
@@ -746,7 +746,7 @@ internal sealed partial class ActionResolver : PdfLexerBase {
 							nested.tan = tan;
 							nested.resultSegments = resultSegments;
 
-							document.nativeDocument.ReadFromData(buffer.Pointer, buffer.Length, null, 0, offset, nested.Context.Callback, out error);
+							document.nativeDocument.ReadFromData(buffer.Address, buffer.Length, null, 0, offset, nested.Context.Callback, out error);
 							GC.KeepAlive(document);
 
 							if (error != null) {

@@ -474,10 +474,10 @@ sealed partial class AffineTransform : IDisposable, IEquatable<AffineTransform>,
         int length = points.Length;
 		for (int i = 0; i < length; ++i)
 		{
-			double x = points[i].x;
-			double y = points[i].y;
-			points[i].x = (a * x) + (c * y) + e;
-			points[i].y = (b * x) + (d * y) + f;
+			double x = points[i].X;
+			double y = points[i].Y;
+			points[i].X = (a * x) + (c * y) + e;
+			points[i].Y = (b * x) + (d * y) + f;
 		}
 		return points;
     }

@@ -77,7 +77,7 @@ internal partial class Annotation2 : IndirectObject, IEquatable<Annotation2>
 	internal static Annotation2 Create(NativeThingHandle parser, ObjectCollection o, bool multithreaded)
 	{
 		Annotation2 annotation = null;
-		string subType = parser.GetName(ManifestStrings.ResolveString(-42426723), null);
+		string subType = parser.GetInfo(ManifestStrings.ResolveString(-42426723), null);
 		if (subType != null)
 		{
 			// The subtype is first sorted by length and then by one distinguishing character, so
@@ -240,7 +240,7 @@ internal partial class Annotation2 : IndirectObject, IEquatable<Annotation2>
 		}
 
 		// fallback if generic blob or no subtype..
-		if ((multithreaded || !String.IsNullOrEmpty(parser.GetName(ManifestStrings.ResolveString(-42426650), null))))
+		if ((multithreaded || !String.IsNullOrEmpty(parser.GetInfo(ManifestStrings.ResolveString(-42426650), null))))
 		{
 			annotation = new Annotation2(parser, o);
 		}
@@ -254,7 +254,7 @@ internal partial class Annotation2 : IndirectObject, IEquatable<Annotation2>
 	/// <param name="color">The color to apply.</param>
 	public void ApplyColor(PdfColor color)
 	{
-		GetAppearance().SetColorComponents(color.Components);
+		GetAppearance().SetColor(color.Components);
 	}
 
 	/// <summary> Gets the default action of the annotation.
@@ -397,9 +397,9 @@ internal partial class Annotation2 : IndirectObject, IEquatable<Annotation2>
 		node.SetArticle(new ArticleElement(node, CreateMode.adopt_contents));
 		// The length is cast to int, so a file of more than int.MaxValue bytes gives a wrapped
 		// size.
-		node.GetArticle().SetLevel((int)file.Length);
-		node.GetArticle().SetDescription(StringAtom.FormatDate(file.LastWriteTimeUtc));
-		node.GetArticle().SetTitle(StringAtom.FormatDate(file.CreationTimeUtc));
+		node.GetContent().SetLevel((int)file.Length);
+		node.GetContent().SetDescription(StringAtom.FormatDate(file.LastWriteTimeUtc));
+		node.GetContent().SetTitle(StringAtom.FormatDate(file.CreationTimeUtc));
 		return node;
 	}
 
@@ -414,9 +414,9 @@ internal partial class Annotation2 : IndirectObject, IEquatable<Annotation2>
 		node.SetName(ManifestStrings.ResolveString(-42022099));
 		node.SetLabel(GetMimeType(name));
 		node.SetArticle(new ArticleElement(node, CreateMode.adopt_contents));
-		node.GetArticle().SetLevel(data.Length);
-		node.GetArticle().SetDescription(StringAtom.FormatDate(modified));
-		node.GetArticle().SetTitle(StringAtom.FormatDate(created));
+		node.GetContent().SetLevel(data.Length);
+		node.GetContent().SetDescription(StringAtom.FormatDate(modified));
+		node.GetContent().SetTitle(StringAtom.FormatDate(created));
 		return node;
 	}
 

@@ -10,7 +10,7 @@ internal sealed class AnnotationElement3 : Annotation2
 		// A new annotation is built in the appearance's document; a loaded one binds to this
 		// object directly.
 		SetAnnotation (new ValueRangeElement (GetAppearance ().GetOwningDocument ()));
-		Annotation ().SetRectangle (new RectangleElement ((WebAlvetor.IG.Atoms.Atom)ArrayAtom.FindArray (rect), (IndirectObject)this));
+		Annotation ().SetRect (new RectangleElement ((WebAlvetor.IG.Atoms.Atom)ArrayAtom.FindArray (rect), (IndirectObject)this));
 		Annotation ().SetInteriorColor (interiorColor.Components);
 		Annotation ().SetColor (color.Components);
 	}

@@ -584,17 +584,17 @@ internal sealed partial class ActionResolver : PdfLexerBase
         private bool CheckWidgetAction(ImageState state, IndirectObject channel, Atom atom, OperationQueue queue,
             OperationQueue fallbackQueue, LabeledNode node)
         {
-            if (node.Expression.Conditions is not null)
+            if (node.Builder.Conditions is not null)
             {
                 var kind = atom == null ? AtomFlags.Unknown : atom.Descriptor.GetFlags();
                 // Keeps the atom alive until its descriptor flags have been read.
                 System.GC.KeepAlive(atom);
                 string stateName = null;
                 for (var index = 0;
-                     index < node.Expression.Conditions.Length;
+                     index < node.Builder.Conditions.Length;
                      index++)
                 {
-                    if (node.Expression.Conditions[index] is not ComparerBase comparer)
+                    if (node.Builder.Conditions[index] is not ComparerBase comparer)
                         continue;
                     AtomFlag flags = 0;
                     if ((ClassifyAtom(state, comparer, atom, kind,
@@ -607,17 +607,17 @@ internal sealed partial class ActionResolver : PdfLexerBase
                 }
             }
 
-            if (node.Expression is not DerivedStyleNode derived)
+            if (node.Builder is not DerivedStyleNode derived)
             {
                 // inCycle is saved and restored around nested validation, so recursion through
                 // ValidateOperands sees the flag while the outer state is kept.
                 var wasInCycle = inCycle;
                 inCycle = true;
-                var style = node.Expression.CreateStyle();
+                var style = node.Builder.CreateStyle();
                 var link = AtomLink.ForAtom(atom, queue);
                 var derivedState = new ImageState(style, in link);
                 var valid = ValidateOperands(
-                    new StateHandle(node.Expression.CreateStyle(),
+                    new StateHandle(node.Builder.CreateStyle(),
                         queue is null ? channel : queue.Source, derivedState),
                     OperatorToken.GetDefault(), atom, queue, fallbackQueue);
                 derivedState.ReleaseBounds();

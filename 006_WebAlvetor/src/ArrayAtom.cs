@@ -89,7 +89,7 @@ internal sealed partial class ArrayAtom : Atom, IList<Atom>, IList, IEquatable<A
             for (var index = 0; index<streams.Count; index++) {
                 var stream = streams[index];
                 if (stream==null) throw new Exception("ConvertAtoms: null Atom");
-                pointers[index] = stream.Handle.GetPointer();
+                pointers[index] = stream.Handle.GetRawPointer();
             }
         }
         string error = null;

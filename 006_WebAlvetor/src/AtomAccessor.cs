@@ -26,7 +26,7 @@ internal sealed class AtomAccessor : IAtomAccessor
     /// Returns null when the id is not a stream object. It throws when the data cannot be fetched
     /// or is longer than int.MaxValue, since a managed array cannot hold it.
     /// </summary>
-    public byte[] ReadBytes(int id) { var stream = document.IndirectObjectStore[id] as StreamObject; if (stream == null) return null; byte[] data; using (var buffer = stream.GetData(true)) { if (buffer == null) throw WebAlvetor.ImageGlue.Internal.IGException.Create(ManifestStrings.ResolveString(-42061280) + id.ToString() + ManifestStrings.ResolveString(-42046708)); if (buffer.Length > int.MaxValue) throw WebAlvetor.ImageGlue.Internal.IGException.Create(ManifestStrings.ResolveString(-42061286) + id.ToString() + ManifestStrings.ResolveString(-42061205)); data = new byte[(int)buffer.Length]; NativeInterop.CopyArray(buffer.Pointer, data, 0, (int)buffer.Length); } return data; }
+    public byte[] ReadBytes(int id) { var stream = document.IndirectObjectStore[id] as StreamObject; if (stream == null) return null; byte[] data; using (var buffer = stream.GetData(true)) { if (buffer == null) throw WebAlvetor.ImageGlue.Internal.IGException.Create(ManifestStrings.ResolveString(-42061280) + id.ToString() + ManifestStrings.ResolveString(-42046708)); if (buffer.Length > int.MaxValue) throw WebAlvetor.ImageGlue.Internal.IGException.Create(ManifestStrings.ResolveString(-42061286) + id.ToString() + ManifestStrings.ResolveString(-42061205)); data = new byte[(int)buffer.Length]; NativeInterop.CopyArray(buffer.Address, data, 0, (int)buffer.Length); } return data; }
     /// <summary>
     /// Only raises the minimum version and never lowers it, so calls in any order leave the highest
     /// requested value.

@@ -13,7 +13,7 @@ sealed class AtomBinding : Annotation2
 	{
 		SetGroup(new UnitIntervalElement(GetAppearance().GetOwningDocument()));
 		GetGroup().SetRect(new RectangleElement(ArrayAtom.FindArray(rect), this));
-		GetGroup().SetBorderColor(borderColor.Components);
+		GetGroup().SetColor(borderColor.Components);
 		GetGroup().SetBackgroundColor(backgroundColor.Components);
 	}
 

@@ -13,7 +13,7 @@ internal sealed class AtomElement : Annotation2
     /// </summary>
     public AtomElement(Document2 lhdContext, XRect2 lhdDocumentBaseUri) : base(lhdContext, ManifestStrings.ResolveString(-42374025)) {
         SetBinding(new ValueListElement2(GetAppearance().GetOwningDocument()));
-        GetBinding().Add(new RectangleElement(ArrayAtom.FindArray(lhdDocumentBaseUri), this));
+        GetBinding().SetRect(new RectangleElement(ArrayAtom.FindArray(lhdDocumentBaseUri), this));
     }
     /// <summary>
     /// Wraps an existing native object; the binding is made over this element and no rectangle is

@@ -18,7 +18,7 @@ internal sealed class AtomLayer : Annotation2
 		SetState(new ContainerElement14(GetAppearance().GetOwningDocument()));
 		// The rectangle element is added only after SetState, because GetState must already return
 		// the new container here.
-		GetState().sut(new RectangleElement(ArrayAtom.FindArray(b), this));
+		GetState().SetRect(new RectangleElement(ArrayAtom.FindArray(b), this));
 	}
 
 	internal AtomLayer(NativeThingHandle a, ObjectCollection b) : base(a, b)

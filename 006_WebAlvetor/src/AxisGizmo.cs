@@ -37,25 +37,25 @@ sealed class AxisGizmo : Annotation2
         first.SetDescription(ManifestStrings.ResolveString(-42428627));
 
         first.SetColor(new NumericArrayElement2(first, CreateMode.Default));
-        first.GetColor().SetId(ManifestStrings.ResolveString(-42009208));
-        first.GetColor().SetLabel(ManifestStrings.ResolveString(-42060123));
-        first.GetColor().SetUnit(ManifestStrings.ResolveString(-42065539));
+        first.GetBackground().SetId(ManifestStrings.ResolveString(-42009208));
+        first.GetBackground().SetLabel(ManifestStrings.ResolveString(-42060123));
+        first.GetBackground().SetUnit(ManifestStrings.ResolveString(-42065539));
         // The two elements differ only in caption, description, color, secondary name, link mode,
         // offset and matrix; every other setting is kept the same so they match.
-        first.GetColor().SetValues(new List<double> { 1, 1, 1 });
+        first.GetBackground().SetValues(new List<double> { 1, 1, 1 });
 
         first.SetNames(new ContainerElement12(first, CreateMode.Default));
-        first.GetNames().SetPrimaryName(ManifestStrings.ResolveString(-42022023));
-        first.GetNames().SetSecondaryName(ManifestStrings.ResolveString(-42019461));
+        first.GetStroke().SetPrimaryName(ManifestStrings.ResolveString(-42022023));
+        first.GetStroke().SetSecondaryName(ManifestStrings.ResolveString(-42019461));
 
         first.SetLink(new NamedElement6(first, CreateMode.Default));
-        first.GetLink().SetHref(ManifestStrings.ResolveString(-42009100));
-        first.GetLink().SetMode(ManifestStrings.ResolveString(-42012044));
+        first.GetShadow().SetHref(ManifestStrings.ResolveString(-42009100));
+        first.GetShadow().SetMode(ManifestStrings.ResolveString(-42012044));
 
         first.SetField(new FormFieldElement2(first, CreateMode.Default));
-        first.GetField().SetFieldName(ManifestStrings.ResolveString(-42071027));
-        first.GetField().SetPadding(45);
-        first.GetField().SetSource(new Element(Atom.FromString(ManifestStrings.ResolveString(-42428611)), first.GetDocument()));
+        first.GetTransform().SetFieldName(ManifestStrings.ResolveString(-42071027));
+        first.GetTransform().SetPadding(45);
+        first.GetTransform().SetSource(new Element(Atom.FromString(ManifestStrings.ResolveString(-42428611)), first.GetDocument()));
 
         first.SetOffset(4);
 
@@ -70,23 +70,23 @@ sealed class AxisGizmo : Annotation2
         second.SetDescription(ManifestStrings.ResolveString(-42428656));
 
         second.SetColor(new NumericArrayElement2(second, CreateMode.Default));
-        second.GetColor().SetId(ManifestStrings.ResolveString(-42009208));
-        second.GetColor().SetLabel(ManifestStrings.ResolveString(-42060123));
-        second.GetColor().SetUnit(ManifestStrings.ResolveString(-42065539));
-        second.GetColor().SetValues(new List<double> { .1, .1, .1 });
+        second.GetBackground().SetId(ManifestStrings.ResolveString(-42009208));
+        second.GetBackground().SetLabel(ManifestStrings.ResolveString(-42060123));
+        second.GetBackground().SetUnit(ManifestStrings.ResolveString(-42065539));
+        second.GetBackground().SetValues(new List<double> { .1, .1, .1 });
 
         second.SetNames(new ContainerElement12(second, CreateMode.Default));
-        second.GetNames().SetPrimaryName(ManifestStrings.ResolveString(-42022023));
-        second.GetNames().SetSecondaryName(ManifestStrings.ResolveString(-42019465));
+        second.GetStroke().SetPrimaryName(ManifestStrings.ResolveString(-42022023));
+        second.GetStroke().SetSecondaryName(ManifestStrings.ResolveString(-42019465));
 
         second.SetLink(new NamedElement6(second, CreateMode.Default));
-        second.GetLink().SetHref(ManifestStrings.ResolveString(-42009100));
-        second.GetLink().SetMode(ManifestStrings.ResolveString(-42012140));
+        second.GetShadow().SetHref(ManifestStrings.ResolveString(-42009100));
+        second.GetShadow().SetMode(ManifestStrings.ResolveString(-42012140));
 
         second.SetField(new FormFieldElement2(second, CreateMode.Default));
-        second.GetField().SetFieldName(ManifestStrings.ResolveString(-42071027));
-        second.GetField().SetPadding(45);
-        second.GetField().SetSource(new Element(Atom.FromString(ManifestStrings.ResolveString(-42428611)), second.GetDocument()));
+        second.GetTransform().SetFieldName(ManifestStrings.ResolveString(-42071027));
+        second.GetTransform().SetPadding(45);
+        second.GetTransform().SetSource(new Element(Atom.FromString(ManifestStrings.ResolveString(-42428611)), second.GetDocument()));
 
         second.SetOffset(10);
 
@@ -100,8 +100,8 @@ sealed class AxisGizmo : Annotation2
 
         GroupElement4 group = new GroupElement4(stream);
         group.SetItems(new ArrayElement<GraphicElement>(style, CreateMode.Default));
-        group.GetItems().Add(first);
-        group.GetItems().Add(second);
+        group.GetChildren().Add(first);
+        group.GetChildren().Add(second);
         group.SetTitle(new Element(new StringAtom(ManifestStrings.ResolveString(-42428627)), style.GetDocument()));
 
         GetSources().AddGroup(group);

@@ -26,7 +26,7 @@ internal sealed class BoundedLayout : StyledElementBase
         base.Load();
         if (Reader.HasAttributes)
         {
-            ExportSettings2 settings = GetContext().GetExportSettings();
+            ExportSettings2 settings = GetContext().GetSettings();
             string text = string.Empty;
             while (Reader.MoveToNextAttribute())
             {

@@ -530,8 +530,8 @@ internal sealed class LayerStack {
         public int WriteDelta(PackedBitWriter pipe_, ref AffineMap map, int fillBits, int lineBits, ref Frame previous, ref IntPair pen)
         {
             ShapeRecordFlags flags = default(ShapeRecordFlags);
-            int moveX = NumericHelper.ClampToInt32(map.ApplyX(Origin.aise));
-            int moveY = NumericHelper.ClampToInt32(map.ApplyY(Origin.aisf));
+            int moveX = NumericHelper.ClampToInt32(map.ApplyX(Origin.X));
+            int moveY = NumericHelper.ClampToInt32(map.ApplyY(Origin.Y));
 
             // A move is written only when the clamped start point differs from the current pen
             // position.

@@ -267,7 +267,7 @@ internal abstract class CharacterMapBase<T0, T1> : CharMapBuilder2<T0>, ICharact
             {
                 return null;
             }
-            uint length = ((buffer.Pointer == IntPtr.Zero) ? 0u : buffer.Length);
+            uint length = ((buffer.Address == IntPtr.Zero) ? 0u : buffer.Length);
             if (length > 2147483647u)
             {
                 return null;
@@ -275,7 +275,7 @@ internal abstract class CharacterMapBase<T0, T1> : CharMapBuilder2<T0>, ICharact
             byte[] bytes = new byte[(int)length];
             if (length > 0u)
             {
-                NativeInterop.CopyArray(buffer.Pointer, bytes, 0, (int)length);
+                NativeInterop.CopyArray(buffer.Address, bytes, 0, (int)length);
             }
             return bytes;
         }

@@ -68,7 +68,7 @@ internal sealed class CharsetEncoder
         seenReplacements = new Dictionary<Replacement, bool>();
         // The entry rewrite runs before the try block, so the encodings it saves are restored by
         // Finish whenever a later stage returns early or throws.
-        if (operation.rtt())
+        if (operation.GetOption4())
             RewriteFontEntries();
         try
         {
@@ -210,7 +210,7 @@ internal sealed class CharsetEncoder
             }
 
             FontInfo info     = new FontInfo();
-            string   baseFont = DocumentOptimizer.ResolveFontName(font.PostScriptName, operation.rtr(), info);
+            string   baseFont = DocumentOptimizer.ResolveFontName(font.PostScriptName, operation.GetOption3(), info);
             // A font whose name cannot be resolved is still reported as processed, but it gets no
             // entry, so every later stage ignores it.
             if (baseFont != null)
@@ -619,7 +619,7 @@ internal sealed class CharsetEncoder
                     using (data)
                     {
                         widthArray = BuildSimpleWidths(encoding, vertical, widths, dw,
-                                                       data == null ? IntPtr.Zero : data.ftp,
+                                                       data == null ? IntPtr.Zero : data.Address,
                                                        data == null ? 0u : data.Length,
                                                        glyphToUnicode, out firstChar, out lastChar);
                     }
@@ -819,7 +819,7 @@ internal sealed class CharsetEncoder
 
             // This is called before the bytes are read, so GetBytes below sees the stream as
             // prepared by that call.
-            stream.hro();
+            stream.Decompress();
 
             int    start  = 0;
             byte[] buffer = stream.GetBytes();

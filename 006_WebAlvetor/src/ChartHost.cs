@@ -236,7 +236,7 @@ internal sealed partial class ChartHost
         }
 
         PathCursor cursor = region.ToBuilder();
-        return new Rectangle2(cursor.GetX(), cursor.GetY(), cursor.GetWidth(), cursor.GetHeight());
+        return new Rectangle2(cursor.GetLeft(), cursor.GetBottom(), cursor.GetWidth(), cursor.GetHeight());
     }
 
     /// <summary>
@@ -456,13 +456,13 @@ internal sealed partial class ChartHost
                             // With no transform the matrix undoes the display scale and moves to
                             // the rect origin. For example, scales of 2 and 2 on a rect at (10,
                             // 20) give scale factors 0.5 and offsets 10 and 20.
-                            matrix = new AffineMatrix3(1 / scaleX, 0.0, 0.0, 1 / scaleY, cursor.GetX(), cursor.GetY());
+                            matrix = new AffineMatrix3(1 / scaleX, 0.0, 0.0, 1 / scaleY, cursor.GetLeft(), cursor.GetBottom());
                         }
                         else
                         {
                             elements = transform.Values;
                             matrix = new AffineMatrix3(elements[0], elements[1], elements[2], elements[3], elements[4], elements[5]);
-                            matrix.SetOffset(cursor.GetX(), cursor.GetY());
+                            matrix.SetOffset(cursor.GetLeft(), cursor.GetBottom());
                             matrix.Scale(1 / scaleX, 1 / scaleY);
                             // An unrotated result is dropped, so an axis-aligned transform goes to
                             // the renderer unchanged and no matrix is written.
@@ -484,8 +484,8 @@ internal sealed partial class ChartHost
                             scale.Enabled = true;
                             scale.ScaleX = scaleX;
                             scale.ScaleY = scaleY;
-                            scale.OffsetX = -cursor.GetX();
-                            scale.OffsetY = -cursor.GetY();
+                            scale.OffsetX = -cursor.GetLeft();
+                            scale.OffsetY = -cursor.GetBottom();
                         }
                     }
                 }

@@ -143,7 +143,7 @@ internal sealed class TiledImageEncoder<T, T2> : IDisposable
 		// An empty path returns false without writing anything; a null path throws.
 		if (pathOut.Length == 0) { return false; }
 		using (GeometryOperation io = CreateOutput(format))
-		using (ImageOutput ugo = io.CreateProxy(options.Page, width, height)) {
+		using (ImageOutput ugo = io.CreateProxy(options.Resource, width, height)) {
 			// FileMode.Create truncates an existing file.
 			using (FileStream fs = new FileStream(pathOut, FileMode.Create, FileAccess.Write)) { ugo.WriteTo(fs, in options); }
 		}
@@ -154,7 +154,7 @@ internal sealed class TiledImageEncoder<T, T2> : IDisposable
 		string resultHead;
 		MemoryStream ms;
 		using (GeometryOperation io = CreateOutput(imageFormat))
-		using (ImageOutput ugo = io.CreateProxy(options.Page, width, height)) {
+		using (ImageOutput ugo = io.CreateProxy(options.Resource, width, height)) {
 			ms = new MemoryStream();
 			ugo.WriteTo(ms, in options);
 			// When format is false, only the raw base64 is returned, with no data URI prefix.

@@ -13,7 +13,7 @@ internal sealed class ColorBlender : ValueNode2
     public override INumericProperty GetGlyph(ushort uid)
     {
         RenderedState tmp = new();
-        tmp.Width = Root.akxt(uid);
+        tmp.Width = Root.Interpolate(uid);
         tmp.source = source;
         tmp.timing = timing;
         tmp.curve = curve.GetChild(uid);

@@ -286,7 +286,7 @@ sealed class ColorSpaceConverter : IndirectObject, IEquatable<ColorSpaceConverte
     [Description("Any ICC Color Profile associated with this color space.")]
     public IccProfile IccProfile
     {
-        get { if (Soup == null) return null; int objectId = abop.GetPropInt32(LookupKeys3.LookupKey056, 0); GC.KeepAlive(this); return Soup[objectId] as IccProfile; }
+        get { if (Soup == null) return null; int objectId = Handle.GetPropInt32(LookupKeys3.LookupKey056, 0); GC.KeepAlive(this); return Soup[objectId] as IccProfile; }
         set
         {
             // Setting a different profile requires the object to belong to a document. The profile
@@ -308,7 +308,7 @@ sealed class ColorSpaceConverter : IndirectObject, IEquatable<ColorSpaceConverte
                     objectId = value.ObjectId;
                 }
                 ColorSpaceType = ColorSpaceKind.ICCBased;
-                abop.SetPropInt32(LookupKeys3.LookupKey056, 0, objectId);
+                Handle.SetPropInt32(LookupKeys3.LookupKey056, 0, objectId);
                 if (!IccProfile.onj())
                 {
                     throw WebAlvetor.ImageGlue.Internal.IGException.Create(ManifestStrings.ResolveString(-42430440));

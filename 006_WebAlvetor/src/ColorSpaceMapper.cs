@@ -21,7 +21,7 @@ internal sealed class ColorSpaceMapper {
     case ColorSpaceKind.ICCBased:
       // An ICC-based space is classified by its alternate space, recursing until a device or
       // calibrated kind is reached.
-      return GetColorSpace(pixMap, pixMap.ColorSpace.IccProfile.Alternate);
+      return GetColorSpace(pixMap, pixMap.ColorSpace.IccProfile.AlternateColorSpace);
     case ColorSpaceKind.Indexed:
       // An indexed space is classified by its base space, which is the second entry of the
       // colour-space array.
@@ -45,7 +45,7 @@ internal sealed class ColorSpaceMapper {
     case ColorSpaceKind.ICCBased:
       // As in GetColorSpace, an ICC profile is resolved through its alternate; DeviceN and unknown
       // kinds become RGB.
-      return ResolveColorSpace(converter, converter.IccProfile.Alternate);
+      return ResolveColorSpace(converter, converter.IccProfile.AlternateColorSpace);
     case ColorSpaceKind.DeviceN:
     default:
       return WebAlvetor.ImageGlue9.ColorSpace.RGB;

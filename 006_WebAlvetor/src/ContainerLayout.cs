@@ -18,10 +18,10 @@ Enabled = false;
 		{
 // The scope is pushed before the base load and popped after children are collected, so both read
 // inside it.
-scopeReader = Context.fpy().ReadScope(Reader);
+scopeReader = Context.GetLoadContext().ReadScope(Reader);
 base.Load();
-Context.fqa(ManifestStrings.ResolveString(-42267497), this, children);
-Context.fpy().PopScope();
+Context.ReadChildren(ManifestStrings.ResolveString(-42267497), this, children);
+Context.GetLoadContext().PopScope();
 		}
 
 	protected override void OnAdvance(SessionState affine, ElementNode2.PendingState param)

@@ -894,7 +894,7 @@ internal sealed partial class PairElement : PageElement2
 					visitor.ProcessOperator(text);
 				}
 				visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42022061));
-				HeaderFooterElement headerFooter = lmq();
+				HeaderFooterElement headerFooter = GetHeader();
 				if (headerFooter != null)
 				{
 					headerFooter.Accept(visitor);

@@ -161,7 +161,7 @@ abstract partial class ContentInterpreter : IDisposable {
 		if (stream == null) {
 			return false;
 		}
-		ObjectKind2 kind = stream.Handle.GetObjectType().Kind;
+		ObjectKind2 kind = stream.Handle.GetObjectType().Value;
 		// This keeps the stream alive until its header has been read.
 		GC.KeepAlive(stream);
 		return kind == ObjectKind2.Form;
@@ -932,7 +932,7 @@ abstract partial class ContentInterpreter : IDisposable {
 	private protected virtual string RunFormContent(StreamObject form, ColorOptions formState, FormContext context, Rectangle2 bounds, AffineMatrix3 matrix, NativeBuffer data) {
 		DictAtom group;
 		NameAtom subtype;
-		ContentStreamParserBase parser = new PdfContentParser(form, data.Pointer, data.Length);
+		ContentStreamParserBase parser = new PdfContentParser(form, data.Address, data.Length);
 		// The caller's base index is kept locally and put back last, so nested forms unwind in
 		// strict LIFO order.
 		int savedBaseIndex = baseStateIndex;

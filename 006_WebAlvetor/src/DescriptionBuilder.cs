@@ -83,12 +83,12 @@ internal static class DescriptionBuilder
         /// </summary>
         public static BoundingBox AdjustBounds(ManagedImage source, BoundingBox bounds)
         {
-            if (source.ogw() != 0 && source.ogu() && source.Frames != null)
+            if (source.GetRotation() != 0 && source.GetSmoothing() && source.Frames != null)
             {
                 XRect2 original = new(bounds.lvf());
                 XRect2 rotated = new();
                 AffineTransform transform = new();
-                transform.Rotate(source.ogw(), original.Left, original.Bottom);
+                transform.Rotate(source.GetRotation(), original.Left, original.Bottom);
                 transform.TransformRectTo(original.Left, original.Bottom, original.Right, original.Top, rotated);
                 rotated.SetBottomLeft(original.Left - rotated.Left, original.Bottom - rotated.Bottom);
                 return new BoundingBox(rotated.Text);
@@ -98,10 +98,10 @@ internal static class DescriptionBuilder
 
         private void ApplyRotation(BoundingBox bounds)
         {
-            if (image.ogw() != 0 && image.ogu() && image.Frames != null)
+            if (image.GetRotation() != 0 && image.GetSmoothing() && image.Frames != null)
             {
                 AffineTransform transform = new();
-                transform.Rotate(-image.ogw(), bounds.GetLeft(), bounds.GetTop());
+                transform.Rotate(-image.GetRotation(), bounds.GetLeft(), bounds.GetTop());
                 XRect2 rotated = new();
                 transform.TransformRectTo(document.DrawRectangle.Left, document.DrawRectangle.Bottom, document.DrawRectangle.Right, document.DrawRectangle.Top, rotated);
                 // Shift so the rotated draw rectangle keeps its top-left on the original top-left.

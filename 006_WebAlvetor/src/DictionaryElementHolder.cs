@@ -19,7 +19,7 @@ internal sealed class DictionaryElementHolder : ResourceContainer
 		appearances[onName] = ObjectSoup.GetRootHandle().FormFields.CreateOnAppearance();
 		appearances[ManifestStrings.ResolveString(-42028752)] = ObjectSoup.GetRootHandle().FormFields.CreateOffAppearance();
 		GetResourceContext().SetSequence(new SequenceElement2(GetResourceContext(), CreateMode.Default));
-		GetResourceContext().GetSequence().SetAppearances(appearances);
+		GetResourceContext().GetSequence().SetNormal(appearances);
 	}
 
 	internal DictionaryElementHolder(NativeThingHandle handle, ObjectCollection collection) : base(handle, collection)

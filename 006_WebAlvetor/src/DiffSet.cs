@@ -818,13 +818,13 @@ internal sealed partial class DiffSet : IEnumerable<KeyValuePair<int, IClipRegio
 				BaseOperand sourceOperand = source as BaseOperand;
 				if (sourceOperand == null)
 				{
-					operand.Target.ahpv(source._fillPaint != null);
-					operand.Target.ahpt(source._strokePaint != null);
+					operand.Target.SetHasColorTransform(source._fillPaint != null);
+					operand.Target.SetHasMatrix(source._strokePaint != null);
 				}
 				else
 				{
-					operand.Target.ahpv(sourceOperand.Target.ahpu());
-					operand.Target.ahpt(sourceOperand.Target.ahps());
+					operand.Target.SetHasColorTransform(sourceOperand.Target.GetHasColorTransform());
+					operand.Target.SetHasMatrix(sourceOperand.Target.GetHasMatrix());
 				}
 			}
 			target._fillPaint = source._fillPaint;
@@ -1083,7 +1083,7 @@ internal sealed partial class DiffSet : IEnumerable<KeyValuePair<int, IClipRegio
 			ChainedEntry chained;
 			IClipRegion existing;
 			BaseOperand previous;
-			switch (operand.Target.ahpr())
+			switch (operand.Target.GetObjectAction())
 			{
 				default:
 					{
@@ -1222,7 +1222,7 @@ internal sealed partial class DiffSet : IEnumerable<KeyValuePair<int, IClipRegio
 							}
 							// This flag is cleared only on the path that builds a new record. The
 							// in-place merges above keep whatever flags MergeRecord derived.
-							record.Target.ahpo(false);
+							record.Target.SetHasMove(false);
 						}
 						break;
 					}
@@ -1309,17 +1309,17 @@ internal sealed partial class DiffSet : IEnumerable<KeyValuePair<int, IClipRegio
 		{
 			if (source._fillPaint != null)
 			{
-				target.Target.ahpv(true);
+				target.Target.SetHasColorTransform(true);
 				target._fillPaint = source._fillPaint;
 			}
 			if (source._strokePaint != null)
 			{
-				target.Target.ahpt(true);
+				target.Target.SetHasMatrix(true);
 				target._strokePaint = source._strokePaint;
 			}
-			if (source.Target.ahpw())
+			if (source.Target.GetHasRatio())
 			{
-				target.Target.ahpx(true);
+				target.Target.SetHasRatio(true);
 				target.Width = source.Width;
 			}
 		}
@@ -1336,32 +1336,32 @@ internal sealed partial class DiffSet : IEnumerable<KeyValuePair<int, IClipRegio
 			CopyOperand(record, operand);
 			if (record._fillPaint == null)
 			{
-				record.Target.ahpv(previous.Target.ahpu());
+				record.Target.SetHasColorTransform(previous.Target.GetHasColorTransform());
 				record._fillPaint = previous._fillPaint;
 			}
 			if (record._strokePaint == null)
 			{
-				record.Target.ahpt(previous.Target.ahps());
+				record.Target.SetHasMatrix(previous.Target.GetHasMatrix());
 				record._strokePaint = previous._strokePaint;
 			}
-			if (!record.Target.ahpw())
+			if (!record.Target.GetHasRatio())
 			{
-				record.Target.ahpx(previous.Target.ahpw());
+				record.Target.SetHasRatio(previous.Target.GetHasRatio());
 				record.Width = previous.Width;
 			}
 			if (record.Label == null)
 			{
-				record.Target.ahpz(previous.Target.ahpy());
+				record.Target.SetHasName(previous.Target.GetHasName());
 				record.Label = previous.Label;
 			}
-			if (!record.Target.ahqa())
+			if (!record.Target.GetHasClipDepth())
 			{
-				record.Target.ahqb(previous.Target.ahqa());
+				record.Target.SetHasClipDepth(previous.Target.GetHasClipDepth());
 				record.Height = previous.Height;
 			}
 			if (record.Format.lanes == null)
 			{
-				record.Target.ahqd(previous.Target.ahqc());
+				record.Target.SetHasClipActions(previous.Target.GetHasClipActions());
 				record.Format = previous.Format;
 			}
 			ObjectRecord previousRecord = previous as ObjectRecord;
@@ -1369,17 +1369,17 @@ internal sealed partial class DiffSet : IEnumerable<KeyValuePair<int, IClipRegio
 			{
 				if (record.Items == null)
 				{
-					record.Target.ahqf(previousRecord.Target.ahqe());
+					record.Target.SetHasFilters(previousRecord.Target.GetHasFilters());
 					record.Items = previousRecord.Items;
 				}
-				if (!record.Target.ahqg())
+				if (!record.Target.GetHasBlendMode())
 				{
-					record.Target.ahqh(previousRecord.Target.ahqg());
+					record.Target.SetHasBlendMode(previousRecord.Target.GetHasBlendMode());
 					record.Parent = previousRecord.Parent;
 				}
-				if (!record.Target.ahqi())
+				if (!record.Target.GetHasCacheAsBitmap())
 				{
-					record.Target.ahqj(previousRecord.Target.ahqi());
+					record.Target.SetHasCacheAsBitmap(previousRecord.Target.GetHasCacheAsBitmap());
 					record.Flags = previousRecord.Flags;
 				}
 			}

@@ -378,7 +378,7 @@ internal partial class Document2 : IDisposable
 				// The old position is detached so later edits to it do not move the document's
 				// drawing position. A null value clears it in native code.
 				if (drawPosition!=null) drawPosition.dtk = drawPosition.dtk.ahuq();
-				nativeDocument.SetMargin((value==null) ? default(NativePoint) : value.dtk, (DrawRectangle==null) ? default(NativeRect) : DrawRectangle.agax);
+				nativeDocument.SetMargin((value==null) ? default(NativePoint) : value.dtk, (DrawRectangle==null) ? default(NativeRect) : DrawRectangle.nativeRect);
 				drawPosition = value;
 				if (drawPosition!=null) drawPosition.dto(MeasurementUnits,MeasureFromTop,PageSize,false);
 			}
@@ -402,8 +402,8 @@ internal partial class Document2 : IDisposable
 			{
 				// The old rectangle gets its own native copy, so later edits to it no longer
 				// affect the document.
-				if (drawRectangle!=null) drawRectangle.agax = drawRectangle.agax.aahy();
-				if (value!=null) nativeDocument.SetPadding(value.agax);
+				if (drawRectangle!=null) drawRectangle.nativeRect = drawRectangle.nativeRect.aahy();
+				if (value!=null) nativeDocument.SetPadding(value.nativeRect);
 				drawRectangle = value;
 				if (drawRectangle!=null) drawRectangle.Apply(MeasurementUnits,MeasureFromTop,PageSize,false,this);
 			}
@@ -425,8 +425,8 @@ internal partial class Document2 : IDisposable
 		{
 			if ((object)value != (object)pageSize)
 			{
-				if (pageSize!=null) pageSize.agax = pageSize.agax.aahy();
-				if (value!=null) nativeDocument.SetBorder(value.agax);
+				if (pageSize!=null) pageSize.nativeRect = pageSize.nativeRect.aahy();
+				if (value!=null) nativeDocument.SetBorder(value.nativeRect);
 				pageSize = value;
 				if (pageSize!=null) pageSize.Apply(MeasurementUnits,MeasureFromTop,PageSize,false,this);
 			}
@@ -602,7 +602,7 @@ internal partial class Document2 : IDisposable
 		string s4;
 		try
 		{
-			NativeRect.NativeRectView st = new NativeRect.NativeRectView(DrawRectangle.agax);
+			NativeRect.NativeRectView st = new NativeRect.NativeRectView(DrawRectangle.nativeRect);
 			// The unit square is mapped onto the draw rectangle: scale by width and height, then
 			// move to the left-bottom corner.
 			zc.Append(st.GetWidth(),0,0,st.GetHeight(),st.GetLeft(),st.GetBottom());
@@ -670,7 +670,7 @@ internal partial class Document2 : IDisposable
 		// the result is appended to a copy of the default transformation.
 		zc.__nd044c34fe90b3dedee10fdef(nd1*nd,nd1*nd,0,0);
 		zc.Rotate(s3,0,0);
-		zc.Translate(s4.amml,s4.ammm);
+		zc.Translate(s4.X,s4.Y);
 		AffineTransform zc2 = DefaultTransformation.abhw();
 		zc2.Append(zc);
 		return new Tuple<string, double>(ManifestStrings.ResolveString(-42071257)+zc2.StringForm+ManifestStrings.ResolveString(-42071236)+s+ManifestStrings.ResolveString(-42056028)+s5+ManifestStrings.ResolveString(-42071285),d4);
@@ -756,7 +756,7 @@ internal partial class Document2 : IDisposable
 	{
 		if (DrawRectangle==null) throw new ArgumentNullException(ManifestStrings.ResolveString(-42059854));
 		if (DefaultTransformation==null) throw new ArgumentNullException(ManifestStrings.ResolveString(-42059897));
-		int r = nativeDocument.Process(x.nativeDocument,g,(w==null) ? default(NativeRect) : w.agax);
+		int r = nativeDocument.Process(x.nativeDocument,g,(w==null) ? default(NativeRect) : w.nativeRect);
 		GC.KeepAlive(this);
 		GC.KeepAlive(x);
 		GC.KeepAlive(w);
@@ -863,7 +863,7 @@ internal partial class Document2 : IDisposable
 
 	private int ImportPage(NativeHandle5 a,int b,XRect2 c)
 	{
-		int o = nativeDocument.Process(a,b,(c==null) ? default(NativeRect) : c.agax);
+		int o = nativeDocument.Process(a,b,(c==null) ? default(NativeRect) : c.nativeRect);
 		GC.KeepAlive(this);
 		GC.KeepAlive(c);
 		return o;
@@ -1365,7 +1365,7 @@ internal partial class Document2 : IDisposable
 			// before it is read; the name is restored in the finally block.
 			if (v3 && (whstr==tempFileName)) tempFileName = null;
 			Reset();
-			nativeDocument.amas(whstr,fpath,((b1) ? 1 : 0),ImageGlueHelpers.OffsetByOne(n),null,out s);
+			nativeDocument.ReadFromPath(whstr,fpath,((b1) ? 1 : 0),ImageGlueHelpers.OffsetByOne(n),null,out s);
 			GC.KeepAlive(this);
 		}
 		finally { if (v3) tempFileName = whstr; }

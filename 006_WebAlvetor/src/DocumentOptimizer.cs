@@ -23,23 +23,23 @@ internal sealed class DocumentOptimizer
     public void Execute()
     {
         // The list is reset at the start of every run.
-        context.rvc(new List<string>());
+        context.SetNameList(new List<string>());
 
         SortedDictionary<int, bool> mods;
         FontObject[] f;
 
         // Page markup must be flattened first: image and font work below walk the objects that
         // this step rewrites.
-        if (context.rud() || context.ruf())
+        if (context.GetOption9() || context.GetOption10())
         {
             if (log != null)
             {
-                log.AppendLine($"{ManifestStrings.ResolveString(-42377381)}{context.rud()}{ManifestStrings.ResolveString(-42377307)}{context.ruf()}");
+                log.AppendLine($"{ManifestStrings.ResolveString(-42377381)}{context.GetOption9()}{ManifestStrings.ResolveString(-42377307)}{context.GetOption10()}");
             }
 
             ResourceGraphWriter markup = new ResourceGraphWriter();
-            markup.WriteMainProperties = context.rud();
-            markup.WriteExtraProperties = context.ruf();
+            markup.WriteMainProperties = context.GetOption9();
+            markup.WriteExtraProperties = context.GetOption10();
 
             var keys = context.GetDocument().afpx().Keys;
 
@@ -76,14 +76,14 @@ internal sealed class DocumentOptimizer
         // Filled by subsetting and applied at the end, after stream re-encoding, in UpdateFonts.
         mods = new SortedDictionary<int, bool>();
 
-        if (context.rtx() || context.rtv())
+        if (context.GetOption6() || context.GetOption5())
         {
             if (log != null) log.AppendLine(ManifestStrings.ResolveString(-42377252));
             ProcessImages();
             if (log != null) log.AppendLine(ManifestStrings.ResolveString(-42378183));
         }
 
-        if (context.GetOptimizeImages() || context.rtp())
+        if (context.GetOptimizeImages() || context.GetOption2())
         {
             // Both font steps work on the same font array, taken once.
             f = this.context.GetDocument().afpw().IndirectObjectStore.Catalog.ikm();
@@ -95,7 +95,7 @@ internal sealed class DocumentOptimizer
                 if (log != null) log.AppendLine(ManifestStrings.ResolveString(-42378120));
             }
 
-            if (context.rtp())
+            if (context.GetOption2())
             {
                 if (log != null) log.AppendLine(ManifestStrings.ResolveString(-42378146));
                 SubsetFonts(f, mods);
@@ -103,7 +103,7 @@ internal sealed class DocumentOptimizer
             }
         }
 
-        if (context.rtz())
+        if (context.GetOption7())
         {
             if (log != null) log.AppendLine(ManifestStrings.ResolveString(-42378093));
             ReencodeStreams();
@@ -123,7 +123,7 @@ internal sealed class DocumentOptimizer
 
         IDictionary<int, CancelArgs> modifiedImages = NotifyImages(d, images);
 
-        if (context.rtv())
+        if (context.GetOption5())
         {
             if (log != null) log.AppendLine(ManifestStrings.ResolveString(-42377987));
 
@@ -133,7 +133,7 @@ internal sealed class DocumentOptimizer
 
             if (log != null) log.AppendLine(ManifestStrings.ResolveString(-42378030));
         }
-        if (context.rtx())
+        if (context.GetOption6())
         {
             if (log != null) log.AppendLine(ManifestStrings.ResolveString(-42377936));
 
@@ -308,9 +308,9 @@ internal sealed class DocumentOptimizer
     private static int ComputeImageHash(PixMap a)
     {
         a.SetValue(ManifestStrings.ResolveString(-42377865), string.Empty);
-        if (a.abqm(ManifestStrings.ResolveString(-42377914)).Contains(ManifestStrings.ResolveString(-42055027)))
+        if (a.GetValue(ManifestStrings.ResolveString(-42377914)).Contains(ManifestStrings.ResolveString(-42055027)))
         {
-            a.SetValue(ManifestStrings.ResolveString(-42377914), a.abqm(ManifestStrings.ResolveString(-42377904)));
+            a.SetValue(ManifestStrings.ResolveString(-42377914), a.GetValue(ManifestStrings.ResolveString(-42377904)));
         }
         return a.abow(h.PixelFormat);
     }
@@ -335,7 +335,7 @@ internal sealed class DocumentOptimizer
 
         // Gray conversion is tried only with a tolerance above one step in 16 bits; 0 or less
         // turns it off.
-        bool grayAllowed = context.ruz() > 1.0 / 65535;
+        bool grayAllowed = context.GetMonoThreshold() > 1.0 / 65535;
 
         SortedDictionary<int, ImagePlan> resizes = new SortedDictionary<int, ImagePlan>();
         groups = new HashSet<SharedImageGroup>();
@@ -379,7 +379,7 @@ internal sealed class DocumentOptimizer
 
             if (isMask)
             {
-                result = new ImagePlan(c.GetPage(), width, height, context.rut(), context.ruv(), context.rux(), 1, log);
+                result = new ImagePlan(c.GetPage(), width, height, context.GetGrayResolution(), context.GetMonoCompression(), context.GetMonoQuality(), 1, log);
             }
             else if (lossless)
             {
@@ -387,21 +387,21 @@ internal sealed class DocumentOptimizer
             }
             else if (multiComponent)
             {
-                result = new ImagePlan(c.GetPage(), width, height, context.ruh(), context.ruj(), context.rul(), 0, log);
+                result = new ImagePlan(c.GetPage(), width, height, context.GetDefaultResolution(), context.GetColorCompression(), context.GetColorQuality(), 0, log);
                 if (grayAllowed)
                 {
-                    result.GrayTolerance = context.ruz();
+                    result.GrayTolerance = context.GetMonoThreshold();
 
-                    result.GrayPlan = new ImagePlan(c.GetPage(), width, height, context.run(), context.rup(), context.rur(), 0, log);
+                    result.GrayPlan = new ImagePlan(c.GetPage(), width, height, context.GetColorResolution(), context.GetGrayCompression(), context.GetGrayQuality(), 0, log);
                 }
             }
             else if (grayLevels)
             {
-                result = new ImagePlan(c.GetPage(), width, height, context.run(), context.rup(), context.rur(), 0, log);
+                result = new ImagePlan(c.GetPage(), width, height, context.GetColorResolution(), context.GetGrayCompression(), context.GetGrayQuality(), 0, log);
             }
             else if (bilevel)
             {
-                result = new ImagePlan(c.GetPage(), width, height, context.rut(), context.ruv(), context.rux(), 1, log);
+                result = new ImagePlan(c.GetPage(), width, height, context.GetGrayResolution(), context.GetMonoCompression(), context.GetMonoQuality(), 1, log);
             }
             if (result != null)
             {
@@ -431,7 +431,7 @@ internal sealed class DocumentOptimizer
 
                     // Soft masks take the gray-level settings with at least 8 bits, since they
                     // hold graded alpha.
-                    resize_mask = new ImagePlan(mask, maskWidth, maskHeight, context.run(), context.rup(), context.rur(), Math.Max(8, mask.BitsPerComponent), log);
+                    resize_mask = new ImagePlan(mask, maskWidth, maskHeight, context.GetColorResolution(), context.GetGrayCompression(), context.GetGrayQuality(), Math.Max(8, mask.BitsPerComponent), log);
 
                     resizes[mask.ObjectId] = resize_mask;
                 }
@@ -481,14 +481,14 @@ internal sealed class DocumentOptimizer
                 resizes.TryGetValue(mask.ObjectId, out resize_primary);
                 if (resize_primary == null)
                 {
-                    dpi = context.rut();
+                    dpi = context.GetGrayResolution();
                     // An image mask is resized at no lower resolution than its image so the
                     // image's pixels stay in step with its mask.
                     if (result.Resolution.HasValue)
                     {
                         dpi = Math.Max(dpi, result.Resolution.Value);
                     }
-                    resize_primary = new ImagePlan(mask, width, height, dpi, context.ruv(), context.rux(), 1, log);
+                    resize_primary = new ImagePlan(mask, width, height, dpi, context.GetMonoCompression(), context.GetMonoQuality(), 1, log);
                     resizes[mask.ObjectId] = resize_primary;
                 }
                 resize_primary.TargetWidth = Math.Max(resize_primary.TargetWidth, result.TargetWidth);
@@ -613,7 +613,7 @@ internal sealed class DocumentOptimizer
             // Symbolic simple fonts are reported as processed without renaming.
             if (c.IsComposite || (c.DescriptorFlags & FontObject.PatternType.Symbolic) != FontObject.PatternType.Symbolic)
             {
-                bbbb = ResolveFontName(c.PostScriptName, context.rtr(), null);
+                bbbb = ResolveFontName(c.PostScriptName, context.GetOption3(), null);
                 if (bbbb != null)
                 {
                     if (bbbb != c.PostScriptName)
@@ -637,7 +637,7 @@ internal sealed class DocumentOptimizer
 
         CharsetEncoder c = new CharsetEncoder(this.context, a, b);
 
-        c.SetLogMessages(this.context.rvb());
+        c.SetLogMessages(this.context.GetNameList());
 
         c.Process();
     }
@@ -663,7 +663,7 @@ internal sealed class DocumentOptimizer
 
         foreach (StreamObject img in list1)
         {
-            if (this.context.rub() && !prohibit.Contains(img.ObjectId) && img.IsEncoded)
+            if (this.context.GetOption8() && !prohibit.Contains(img.ObjectId) && img.IsEncoded)
             {
                 bool bbb = true;
                 foreach (var bbb2 in img.CompressionSequence)
@@ -688,7 +688,7 @@ internal sealed class DocumentOptimizer
                     try
                     {
                         store.AddObject(tmp);
-                        tmp.hro();
+                        tmp.Decompress();
                         tmp.IsWellFormed();
                         if (tmp.EncodedLength < img.EncodedLength)
                         {
@@ -1172,7 +1172,7 @@ internal sealed class DocumentOptimizer
             // DeviceRGB.
             if (cs == ColorSpaceKind.ICCBased)
             {
-                cs = Image.ColorSpace.IccProfile.amuo;
+                cs = Image.ColorSpace.IccProfile.AlternateColorSpace;
             }
             if (cs == ColorSpaceKind.DeviceRGB)
             {
@@ -1267,7 +1267,7 @@ internal sealed class DocumentOptimizer
                 case CompressionMethod.Ascii85:
                     if (!same)
                     {
-                        Image.hro();
+                        Image.Decompress();
                         if (Predictor > 0)
                         {
                             Image.SetRenderQuality(Predictor);
@@ -1278,7 +1278,7 @@ internal sealed class DocumentOptimizer
                 case CompressionMethod.AsciiHex:
                     if (!same)
                     {
-                        Image.hro();
+                        Image.Decompress();
                         if (Predictor > 0)
                         {
                             Image.SetRenderQuality(Predictor);
@@ -1289,7 +1289,7 @@ internal sealed class DocumentOptimizer
                 case CompressionMethod.Flate:
                     if (!same)
                     {
-                        Image.hro();
+                        Image.Decompress();
                         if (Predictor > 0)
                         {
                             Image.SetRenderQuality(Predictor);
@@ -1300,7 +1300,7 @@ internal sealed class DocumentOptimizer
                 case CompressionMethod.Ccitt:
                     if (!same)
                     {
-                        Image.hro();
+                        Image.Decompress();
                         if (Predictor > 0)
                         {
                             Image.SetRenderQuality(Predictor);
@@ -1314,7 +1314,7 @@ internal sealed class DocumentOptimizer
                     // when already in use.
                     if (!same || Quality < 100)
                     {
-                        Image.hro();
+                        Image.Decompress();
                         if (Predictor > 0)
                         {
                             Image.SetRenderQuality(Predictor);
@@ -1325,7 +1325,7 @@ internal sealed class DocumentOptimizer
                 case CompressionMethod.Jpx:
                     if (!same || Quality < 100)
                     {
-                        Image.hro();
+                        Image.Decompress();
                         if (Predictor > 0)
                         {
                             Image.SetRenderQuality(Predictor);
@@ -1336,7 +1336,7 @@ internal sealed class DocumentOptimizer
                 case CompressionMethod.RunLength:
                     if (!same)
                     {
-                        Image.hro();
+                        Image.Decompress();
                         if (Predictor > 0)
                         {
                             Image.SetRenderQuality(Predictor);
@@ -1347,7 +1347,7 @@ internal sealed class DocumentOptimizer
                 case CompressionMethod.Jbig2:
                     if (!same)
                     {
-                        Image.hro();
+                        Image.Decompress();
                         if (Predictor > 0)
                         {
                             Image.SetRenderQuality(Predictor);

@@ -331,10 +331,10 @@ internal sealed partial class DrawingRecorder : IRealNumberOps {
         this._buffer.WriteBytes(source, length);
     }
     public static int ResolveFontId(PageRenderer2 context, PageRenderer2.FontSizeKey key) {
-        return context.document.AddName(string.Format(NumberFormatInfo.InvariantInfo, ManifestStrings.ResolveString(-42188223), key.Id));
+        return context.document.AddName(string.Format(NumberFormatInfo.InvariantInfo, ManifestStrings.ResolveString(-42188223), key.Value));
     }
     public static int ResolveGraphicStateId(PageRenderer2 context, PageRenderer2.FontSizeKey key) {
-        return context.document.AddName(string.Format(NumberFormatInfo.InvariantInfo, ManifestStrings.ResolveString(-42188100), key.Id));
+        return context.document.AddName(string.Format(NumberFormatInfo.InvariantInfo, ManifestStrings.ResolveString(-42188100), key.Value));
     }
     /// <summary>
     /// Values at or above 1e-05 count as true at once; smaller ones count only if both the raw and
@@ -590,7 +590,7 @@ internal sealed partial class DrawingRecorder : IRealNumberOps {
                     switch (current.Kind) {
                         case EntryKind.Index:
                             if ((indexCache is null) || !indexCache.TryGetValue(current.Index, out bytes)) {
-                                bytes = renderer.GetEncodedBytes(renderer.GetGlyphEncoder().GetIndexPrefix(), current.Index, 47);
+                                bytes = renderer.GetEncodedBytes(renderer.GetGlyphEncoder().GetFirstKey(), current.Index, 47);
                                 if (indexCache is null) {
                                     indexCache = new SortedDictionary<int, byte[]>();
                                 }
@@ -599,7 +599,7 @@ internal sealed partial class DrawingRecorder : IRealNumberOps {
                             break;
                         case EntryKind.Resource:
                             if ((resourceCache is null) || !resourceCache.TryGetValue(current.Index, out bytes)) {
-                                bytes = renderer.GetEncodedBytes(renderer.GetGlyphEncoder().GetResourcePrefix(), current.Index, 47);
+                                bytes = renderer.GetEncodedBytes(renderer.GetGlyphEncoder().GetSecondKey(), current.Index, 47);
                                 if (resourceCache is null) {
                                     resourceCache = new SortedDictionary<int, byte[]>();
                                 }
@@ -608,7 +608,7 @@ internal sealed partial class DrawingRecorder : IRealNumberOps {
                             break;
                         case EntryKind.Shading:
                             if ((shadingCache is null) || !shadingCache.TryGetValue(current.Index, out bytes)) {
-                                bytes = renderer.GetEncodedBytes(renderer.GetGlyphEncoder().GetShadingPrefix(), current.Index, 47);
+                                bytes = renderer.GetEncodedBytes(renderer.GetGlyphEncoder().GetThirdKey(), current.Index, 47);
                                 if (shadingCache is null) {
                                     shadingCache = new SortedDictionary<int, byte[]>();
                                 }
@@ -647,7 +647,7 @@ internal sealed partial class DrawingRecorder : IRealNumberOps {
             // A page with nothing recorded writes no content stream.
             if (total > 0) {
                 var view = new ChunkedView<byte>(this._chunks, this._current, this._position, values);
-                renderer.WriteStream(renderer.GetGlyphEncoder().GetContentName(), total, view);
+                renderer.WriteStream(renderer.GetGlyphEncoder().GetIdentityKey(), total, view);
             }
         }
         /// <summary>

@@ -48,8 +48,8 @@ internal struct DualListCache<TFirst, TSecond> : IDisposable where TFirst : clas
   public void SetFirstItem(TFirst item) { if (firstList == null) { firstList = new List<TFirst>(1); firstList.Add(item); } else if (firstList.Count > 1) { firstList.Clear(); firstList.Add(item); } else if (firstList.Count == 1) { firstList[0] = item; } else { if (firstList.Capacity < 1) { firstList.Capacity = 1; } firstList.Add(item); }
     if (secondList == null) { secondList = new List<TSecond>(); } else { secondList.Clear(); } }
   public String ReadPaths(IPathSink sink, IListReader reader) {
-    BitStreamReader bitReader = parser.GetBitReader();
-    Byte[] buffer = parser.GetBuffer();
+    BitStreamReader bitReader = parser.GetReader();
+    Byte[] buffer = parser.GetBytes();
     Boolean skipStyles = sink.ShouldSkipFill();
     Int32 bit = 0; Int32 available = 0;
     IntPair pen = default(IntPair);

@@ -163,7 +163,7 @@ internal sealed class ElementNode : StyledElementBase
 
                 if (child.GetResources() != null)
                 {
-                    aidr(child.GetResources().anlr);
+                    aidr(child.GetResources().Text);
                 }
             }
         }

@@ -159,7 +159,7 @@ internal static class ElementTransformHelper
 		{
 			subset.AddObject(root, keepReference);
 		}
-		DictElement<ArrayElement<AnnotatedElement>> sourceClassMap = sourceCatalog.GetStructRoot().GetClassMap();
+		DictElement<ArrayElement<AnnotatedElement>> sourceClassMap = sourceCatalog.GetPageTransitions().GetClassMap();
 		int classMapId = 0;
 		if (sourceClassMap != null)
 		{
@@ -232,11 +232,11 @@ internal static class ElementTransformHelper
 		foreach (IndirectObject root in roots)
 		{
 			SvgDocument child = new SvgDocument(target.IndirectObjectStore[(int)handles.ForwardMap[root.ObjectId]]);
-			group.GetKids().Add(child);
-			child.SetParent(group);
+			group.GetDefs().Add(child);
+			child.SetHead(group);
 		}
-		parent.GetKids().Insert(insertAt, group);
-		group.SetParent(parent);
+		parent.GetDefs().Insert(insertAt, group);
+		group.SetHead(parent);
 		List<SvgDocument> elements = new List<SvgDocument>();
 		ElementExtensions.VisitElements(group, element =>
 		{
@@ -254,9 +254,9 @@ internal static class ElementTransformHelper
 		foreach (SvgDocument element in elements)
 		{
 			bool pageSet = false;
-			for (int index = 0; index < element.GetKids().Count; index++)
+			for (int index = 0; index < element.GetDefs().Count; index++)
 			{
-				Element kid = element.GetKids()[index];
+				Element kid = element.GetDefs()[index];
 				// A kid that is a bare number is turned into a content reference bound to the
 				// placed stream. Only the first such kid sets the element's page.
 				if (kid.GetNumber() != null)
@@ -265,10 +265,10 @@ internal static class ElementTransformHelper
 					contentReference.SetName(ManifestStrings.ResolveString(-42022905));
 					contentReference.SetLength(kid.GetNumber().IntValue);
 					contentReference.SetStream(appearance);
-					element.GetKids()[index] = contentReference;
+					element.GetDefs()[index] = contentReference;
 					if (!pageSet)
 					{
-						element.SetPage(pageRule);
+						element.SetStyle(pageRule);
 						pageSet = true;
 					}
 				}
@@ -277,7 +277,7 @@ internal static class ElementTransformHelper
 					// An existing content reference with no stream gets the placed stream, because
 					// otherwise it would resolve against the element's page.
 					ImageResourceElement existing = kid as ImageResourceElement;
-					if (existing != null && existing.GetStream() == null)
+					if (existing != null && existing.GetMask() == null)
 					{
 						existing.SetStream(appearance);
 					}
@@ -320,16 +320,16 @@ internal static class ElementTransformHelper
 			IndirectObject classMapObject = target.IndirectObjectStore[(int)handles.ForwardMap[classMapId]];
 			// If the target has no class map, the copied one is used as is. Otherwise only keys
 			// the target lacks are added, so existing target classes are kept.
-			if (targetCatalog.GetStructRoot().GetClassMap() == null)
+			if (targetCatalog.GetPageTransitions().GetClassMap() == null)
 			{
-				targetCatalog.GetStructRoot().SetClassMap(new DictElement<ArrayElement<AnnotatedElement>>(classMapObject));
+				targetCatalog.GetPageTransitions().SetClassMap(new DictElement<ArrayElement<AnnotatedElement>>(classMapObject));
 			}
 			else
 			{
 				ValueElement holder = new ValueElement(targetCatalog, CreateMode.Default);
 				holder.SetClassMap(new DictElement<ArrayElement<AnnotatedElement>>(classMapObject));
 				DictElement<ArrayElement<AnnotatedElement>> copiedClassMap = holder.GetClassMap();
-				DictElement<ArrayElement<AnnotatedElement>> targetClassMap = targetCatalog.GetStructRoot().GetClassMap();
+				DictElement<ArrayElement<AnnotatedElement>> targetClassMap = targetCatalog.GetPageTransitions().GetClassMap();
 				using (DictElement<ArrayElement<AnnotatedElement>>.DictionaryEnumerator entries = copiedClassMap.GetDictEnumerator())
 				{
 					while (entries.MoveNext())
@@ -345,7 +345,7 @@ internal static class ElementTransformHelper
 		}
 		// Copied elements that have a title are indexed in the target ID tree when the source has
 		// one. Titles the target already uses are not overwritten.
-		if (sourceCatalog.GetStructRoot().GetIdTree() != null)
+		if (sourceCatalog.GetPageTransitions().GetIdTree() != null)
 		{
 			Dictionary<string, SvgDocument> byTitle = new Dictionary<string, SvgDocument>();
 			ElementExtensions.VisitElements(group, element =>
@@ -361,12 +361,12 @@ internal static class ElementTransformHelper
 			}, null);
 			if (byTitle.Count > 0)
 			{
-				if (targetCatalog.GetStructRoot().GetIdTree() == null)
+				if (targetCatalog.GetPageTransitions().GetIdTree() == null)
 				{
-					targetCatalog.GetStructRoot().SetIdTree(new GroupElement20<SvgDocument>(group, CreateMode.Default));
-					targetCatalog.GetStructRoot().GetIdTree().SetNames(new ArrayElement<Element>(group, CreateMode.Default));
+					targetCatalog.GetPageTransitions().SetIdTree(new GroupElement20<SvgDocument>(group, CreateMode.Default));
+					targetCatalog.GetPageTransitions().GetIdTree().SetNames(new ArrayElement<Element>(group, CreateMode.Default));
 				}
-				ElementTree<SvgDocument> idTree = new ElementTree<SvgDocument>(targetCatalog.GetStructRoot().GetIdTree());
+				ElementTree<SvgDocument> idTree = new ElementTree<SvgDocument>(targetCatalog.GetPageTransitions().GetIdTree());
 				foreach (KeyValuePair<string, SvgDocument> pair in byTitle)
 				{
 					if (!idTree.ContainsKey(pair.Key))
@@ -388,11 +388,11 @@ internal static class ElementTransformHelper
 	public static void FindInsertPoint(Document2 doc, StructureTree tree, out SvgDocument parent, out int index)
 	{
 		parent = tree.GetStructTree();
-		if (parent.GetKids() == null)
+		if (parent.GetDefs() == null)
 		{
 			parent.SetKids(new ArrayElement<Element>(parent, CreateMode.Default));
 		}
-		index = tree.GetStructTree().GetKids().Count;
+		index = tree.GetStructTree().GetDefs().Count;
 		int savedPage = doc.CurrentPage;
 		try
 		{
@@ -416,10 +416,10 @@ internal static class ElementTransformHelper
 					continue;
 				}
 				SvgDocument last = new SvgDocument(roots[roots.Count - 1]);
-				if (last.GetParent() != null && last.GetParent().GetOwningDocument() != null)
+				if (last.GetHead() != null && last.GetHead().GetOwningDocument() != null)
 				{
-					SvgDocument container = new SvgDocument(last.GetParent().GetOwningDocument());
-					int position = container.GetKids().IndexOf(last);
+					SvgDocument container = new SvgDocument(last.GetHead().GetOwningDocument());
+					int position = container.GetDefs().IndexOf(last);
 					if (position >= 0)
 					{
 						parent = container;
@@ -436,11 +436,11 @@ internal static class ElementTransformHelper
 				if (matches.Count > 0)
 				{
 					parent = matches[matches.Count - 1];
-					if (parent.GetKids() == null)
+					if (parent.GetDefs() == null)
 					{
 						parent.SetKids(new ArrayElement<Element>(parent, CreateMode.Default));
 					}
-					index = parent.GetKids().Count;
+					index = parent.GetDefs().Count;
 				}
 			}
 		}
@@ -480,15 +480,15 @@ internal static class ElementTransformHelper
 				{
 					objects.Remove(element.GetOwningDocument());
 				}
-				else if (element.GetParent() != null)
+				else if (element.GetHead() != null)
 				{
-					SvgDocument parent = element.GetParent() as SvgDocument;
+					SvgDocument parent = element.GetHead() as SvgDocument;
 					// A parent with no parent of its own is the root, so collapsing stops below
 					// it.
-					if (parent != null && parent.GetParent() != null && parent.GetKids() != null)
+					if (parent != null && parent.GetHead() != null && parent.GetDefs() != null)
 					{
 						bool allIncluded = true;
-						foreach (Element kid in parent.GetKids())
+						foreach (Element kid in parent.GetDefs())
 						{
 							allIncluded = kid.GetOwningDocument() == null || objects.Contains(kid.GetOwningDocument());
 							if (!allIncluded)
@@ -498,7 +498,7 @@ internal static class ElementTransformHelper
 						}
 						if (allIncluded)
 						{
-							foreach (Element kid in parent.GetKids())
+							foreach (Element kid in parent.GetDefs())
 							{
 								objects.Remove(kid.GetOwningDocument());
 							}
@@ -517,7 +517,7 @@ internal static class ElementTransformHelper
 			// Climbs from the last element seen until one subtree contains every survivor, so the
 			// list follows document order. If no single subtree holds them all, the visit at the
 			// root is kept.
-			for (SvgDocument ancestor = new SvgDocument(last); ancestor != null; ancestor = new SvgDocument(ancestor.GetParent().GetOwningDocument()))
+			for (SvgDocument ancestor = new SvgDocument(last); ancestor != null; ancestor = new SvgDocument(ancestor.GetHead().GetOwningDocument()))
 			{
 				ordered.Clear();
 				ElementExtensions.VisitElements(ancestor, element =>
@@ -528,7 +528,7 @@ internal static class ElementTransformHelper
 					}
 					return false;
 				}, null);
-				if (ordered.Count == objects.Count || ancestor.GetParent() == null)
+				if (ordered.Count == objects.Count || ancestor.GetHead() == null)
 				{
 					break;
 				}
@@ -706,7 +706,7 @@ internal static class ElementTransformHelper
 	{
 		ref NativeHandle5 targetNative = ref target.nativeDocument;
 		NativeHandle5 sourceNative = source.nativeDocument;
-		NativeRect area = rect != null ? rect.Native : default(NativeRect);
+		NativeRect area = rect != null ? rect.NativeRect : default(NativeRect);
 		int result = targetNative.Process(sourceNative, page, area, nativeOption, handles != null ? handles.GetHandle() : IntPtr.Zero);
 		// Keeps the managed wrappers alive until the native call returns, so their handles aren't
 		// finalized mid-call.

@@ -17,7 +17,7 @@ internal sealed class EllipseElement2 : StyledElementBase
 		base.Load();
 		if (Reader.HasAttributes)
 		{
-			ExportSettings2 settings = GetContext().GetExportSettings();
+			ExportSettings2 settings = GetContext().GetSettings();
 			string value = string.Empty;
 			// Unrecognised attributes are skipped; a repeated attribute overwrites the earlier
 			// value.

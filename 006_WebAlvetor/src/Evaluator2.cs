@@ -756,7 +756,7 @@ internal sealed partial class Evaluator2 {
 	}
 
 	public Expression2 BindValue(string key, Expression2 value) {
-		return scopes.Bind(this, key, value);
+		return scopes.PutValue(this, key, value);
 	}
 
 	internal NameScope.CachedScope GetBindingSnapshot() {

@@ -338,7 +338,7 @@ internal sealed partial class ExportSettings4 {
 				StringBuilder content = new StringBuilder();
 				if ((element == null) && (record == null)) {
 					structId = document.AddObject(ManifestStrings.ResolveString(-42372564));
-					document.SetEntry(structId, ManifestStrings.ResolveString(-42372507), current.document.GetBounds().RectText);
+					document.SetEntry(structId, ManifestStrings.ResolveString(-42372507), current.document.GetBounds().Text);
 					if (this.emitEmptyValues) {
 						document.SetEntry(structId, ManifestStrings.ResolveString(-42372536), current.document.GetText());
 					}
@@ -352,7 +352,7 @@ internal sealed partial class ExportSettings4 {
 					if (!serializedIds.TryGetValue(serialized, out serializedId)) {
 						IndirectObject serializedObject = new IndirectObject();
 						serializedObject.Content = new StringAtom(serialized);
-						serializedId = document.IndirectObjectStore.Add(serializedObject);
+						serializedId = document.IndirectObjectStore.AddObject(serializedObject);
 						serializedIds[serialized] = serializedId;
 					}
 					document.SetEntry(structId, ManifestStrings.ResolveString(-42372447), serializedId);
@@ -398,7 +398,7 @@ internal sealed partial class ExportSettings4 {
 					} else {
 						structId = document.AddObject(ManifestStrings.ResolveString(-42372284));
 					}
-					document.SetEntry(structId, ManifestStrings.ResolveString(-42372507), record.Bounds.RectText);
+					document.SetEntry(structId, ManifestStrings.ResolveString(-42372507), record.Bounds.Text);
 					content.AppendLine(ManifestStrings.ResolveString(-42372202));
 					content.AppendLine(record.Owner.ObjectId.ToString());
 					content.Append(ManifestStrings.ResolveString(-42372109));
@@ -414,7 +414,7 @@ internal sealed partial class ExportSettings4 {
 					code = element.GetDefaultCode();
 					structId = document.AddObject(ManifestStrings.ResolveString(-42373061));
 					document.SetEntry(structId, ManifestStrings.ResolveString(-42373046), element.Text);
-					document.SetEntry(structId, ManifestStrings.ResolveString(-42372507), element.Bounds.RectText);
+					document.SetEntry(structId, ManifestStrings.ResolveString(-42372507), element.Bounds.Text);
 					int elementCode = element.GetDefaultCode();
 					// For bullets the entry is looked up by the alternate code, which StartSection
 					// stored as a section when the block was read.

@@ -1181,7 +1181,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                     // Text is first parsed as an exact 32-bit integer. Only when that fails is it
                     // looked up as a label in the lookup table's ordinal index. A label that is in
                     // neither place makes the call a no-op apart from the play state.
-                    if (!Evaluator2.TryParseInt32Exact(label, out index) && !node.GetSettings().GetLookupTable().Index.TryGetValue(label, out index))
+                    if (!Evaluator2.TryParseInt32Exact(label, out index) && !node.GetSettings().GetSource().Index.TryGetValue(label, out index))
                     {
                         return evaluator.PushNull();
                     }
@@ -1293,12 +1293,12 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 // calculation. For example, depth 1 is stored as 16385. Apply only acts on stored
                 // values strictly between 16384 and 1064960.
                 state.FieldOwner._renderMode = depth + 16384;
-                state.FieldOwner.Target.SetIndexSpecified(true);
+                state.FieldOwner.Target.SetHasCharacter(true);
                 // Only a non-empty label is recorded on the record; otherwise just the index is
                 // marked as specified.
                 if (label != string.Empty)
                 {
-                    state.FieldOwner.Target.SetLabelSpecified(true);
+                    state.FieldOwner.Target.SetHasName(true);
                     state.FieldOwner.Label = label;
                 }
                 state.FieldOwner._isClipped = true;
@@ -1362,10 +1362,10 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 resolver.Writer = state.Sequence.GetStyle();
                 state.NotifyOwner = new ObjectRecord();
                 state.NotifyOwner._renderMode = depth + 16384;
-                state.NotifyOwner.Target.SetIndexSpecified(true);
+                state.NotifyOwner.Target.SetHasCharacter(true);
                 if (label != string.Empty)
                 {
-                    state.NotifyOwner.Target.SetLabelSpecified(true);
+                    state.NotifyOwner.Target.SetHasName(true);
                     state.NotifyOwner.Label = label;
                 }
                 state.NotifyOwner._isClipped = true;
@@ -1475,7 +1475,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 }
                 // The work is done by the parent's diff set, given both the parent and this node's
                 // owner record.
-                node.GetParent().GetDiffSet().ApplyHit(evaluator, node.GetParent(), owner);
+                node.GetParent().GetChildSet().ApplyHit(evaluator, node.GetParent(), owner);
                 return evaluator.PushNull();
             }
 

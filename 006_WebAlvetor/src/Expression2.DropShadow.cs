@@ -885,7 +885,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 
             if (flags.IsPreloadParent())
             {
-                registers[register] = (Expression2)evaluator.GetGlobalObject().GetParent()?.GetScriptValue() ?? Undefined.Instance;
+                registers[register] = (Expression2)evaluator.GetGlobalObject().GetParent()?.GetContext() ?? Undefined.Instance;
                 if (++register >= registers.Length)
                     return null;
             }

@@ -15,6 +15,6 @@ internal sealed partial class ExpressionWrapper : SessionBase
 	/// </summary>
 	public override ScriptDocument CreateSession()
 	{
-		return Container.CreateSession();
+		return Container.GetStyle();
 	}
 }

@@ -44,10 +44,10 @@ internal sealed class ExtendedPage : Layer
 	{
 		// The scope read here must be popped after base loading and child registration, so that
 		// pushes and pops stay balanced.
-		scopeReader = Context.fpy().ReadScope(Reader);
+		scopeReader = Context.GetLoadContext().ReadScope(Reader);
 		base.Load();
-		Context.fqa(ManifestStrings.ResolveString(-42220019), this, aaah);
-		Context.fpy().PopScope();
+		Context.ReadChildren(ManifestStrings.ResolveString(-42220019), this, Children);
+		Context.GetLoadContext().PopScope();
 	}
 
 	protected sealed override void OnAdvance(SessionState state, ElementNode2.PendingState pending)
@@ -138,9 +138,9 @@ internal sealed class ExtendedPage : Layer
 		{
 			writer.AppendMatrix(LocalTransform);
 		}
-		for (int i = 0; i < aaah.Count; i++)
+		for (int i = 0; i < Children.Count; i++)
 		{
-			ElementNode2 child = aaah[i];
+			ElementNode2 child = Children[i];
 			if (IsRenderable(child))
 			{
 				child.Write(writer, context, scopes);

@@ -58,7 +58,7 @@ using WebAlvetor.IG.Elements;
             {
                 if (FieldNames == null)
                 {
-                    FieldNames = Document.IndirectObjectStore.RootCatalog.GetFieldNames();
+                    FieldNames = Document.IndirectObjectStore.Catalog.GetFieldNames();
                 }
                 if (FieldCollection == null)
                 {
@@ -165,7 +165,7 @@ using WebAlvetor.IG.Elements;
         [Category("Settings")]
         public string[] ListFieldNames()
         {
-            return Document.IndirectObjectStore.RootCatalog.GetFieldNames();
+            return Document.IndirectObjectStore.Catalog.GetFieldNames();
         }
 
         /// <summary>
@@ -296,7 +296,7 @@ using WebAlvetor.IG.Elements;
         [Category("Operation")]
         public string AddCatalogEntry(IndirectObject a, string b, string c)
         {
-            Catalog catalog = Document.IndirectObjectStore.RootCatalog;
+            Catalog catalog = Document.IndirectObjectStore.Catalog;
             return catalog.FindOrCreateKey(catalog, a, ManifestStrings.ResolveString(-42386353), b, c);
         }
 
@@ -352,13 +352,13 @@ using WebAlvetor.IG.Elements;
                 int id = Document.AddOval(false);
                 string content = Document.GetInfo(id, ManifestStrings.ResolveString(-42029047));
                 Document.DeletePage(id);
-                var color = Document.DrawColor.Name;
-                Document.DrawColor.Name = ManifestStrings.ResolveString(-42391056);
+                var color = Document.DrawColor.PatternName;
+                Document.DrawColor.PatternName = ManifestStrings.ResolveString(-42391056);
                 Document.DrawRectangle.Text = ManifestStrings.ResolveString(-42386269);
                 id = Document.AddOval(true);
                 string extra = Document.GetInfo(id, ManifestStrings.ResolveString(-42029047));
                 Document.DeletePage(id);
-                Document.DrawColor.Name = color;
+                Document.DrawColor.PatternName = color;
                 Document.DrawRectangle.Text = text;
                 // The combo appearance is the base content followed by the extra marker content;
                 // the base appearance has the base content alone.
@@ -403,24 +403,24 @@ using WebAlvetor.IG.Elements;
         /// </summary>
         public void EnsureAcroForm()
         {
-            PageElement3 catalog = new PageElement3(Document.IndirectObjectStore.RootCatalog);
-            if (catalog.GetAcroForm() == null)
+            PageElement3 catalog = new PageElement3(Document.IndirectObjectStore.Catalog);
+            if (catalog.GetPageActions() == null)
             {
                 catalog.SetAcroForm(new GroupElement12(catalog, CreateMode.Owned));
             }
-            if (catalog.GetAcroForm().GetFieldArray() == null)
+            if (catalog.GetPageActions().GetItems() == null)
             {
-                catalog.GetAcroForm().SetFieldArray(new ArrayElement<CompositeElement5>(catalog, CreateMode.Default));
+                catalog.GetPageActions().SetFieldArray(new ArrayElement<CompositeElement5>(catalog, CreateMode.Default));
             }
-            if (catalog.GetAcroForm().GetDefaultResources() == null)
+            if (catalog.GetPageActions().GetContainer() == null)
             {
-                catalog.GetAcroForm().SetDefaultResources(new ContainerElement8(catalog, CreateMode.Default));
+                catalog.GetPageActions().SetDefaultResources(new ContainerElement8(catalog, CreateMode.Default));
             }
-            if (catalog.GetAcroForm().GetDefaultResources().GetFonts() == null)
+            if (catalog.GetPageActions().GetContainer().GetFonts() == null)
             {
-                catalog.GetAcroForm().GetDefaultResources().SetFonts(new DictElement<CaptionElement3>(catalog, CreateMode.Default));
+                catalog.GetPageActions().GetContainer().SetFonts(new DictElement<CaptionElement3>(catalog, CreateMode.Default));
             }
-            DictAtom key = catalog.GetAcroForm().GetDefaultResources().GetFonts().GetDictionary();
+            DictAtom key = catalog.GetPageActions().GetContainer().GetFonts().GetDictionary();
             if (!key.HasKey(ManifestStrings.ResolveString(-42181137)))
             {
                 AddCatalogEntry(Document.IndirectObjectStore[Document.AddFont(ManifestStrings.ResolveString(-42065746), TextEncoding.Latin)], ManifestStrings.ResolveString(-42072043), ManifestStrings.ResolveString(-42181137));
@@ -434,9 +434,9 @@ using WebAlvetor.IG.Elements;
                 AddCatalogEntry(Document.IndirectObjectStore[Document.AddFont(ManifestStrings.ResolveString(-42028069), TextEncoding.Latin)], ManifestStrings.ResolveString(-42072043), ManifestStrings.ResolveString(-42184190));
             }
             // When the field array is held by reference, it is set again through the setter.
-            if (catalog.GetAcroForm().GetFieldArray().GetReference() != null)
+            if (catalog.GetPageActions().GetItems().GetReference() != null)
             {
-                catalog.GetAcroForm().SetFieldArray(catalog.GetAcroForm().GetFieldArray());
+                catalog.GetPageActions().SetFieldArray(catalog.GetPageActions().GetItems());
             }
         }
 
@@ -648,7 +648,7 @@ using WebAlvetor.IG.Elements;
         private static void RemoveFromParentKids(Document2 a, int b)
         {
             ArrayAtom kids = null;
-            Catalog catalog = a.IndirectObjectStore.RootCatalog;
+            Catalog catalog = a.IndirectObjectStore.Catalog;
             IndirectObject item = a.IndirectObjectStore[b];
             IndirectObject parent = catalog.ResolveObject(Atom.GetChild(item.Content, ManifestStrings.ResolveString(-42010631)));
             if (parent == null)
@@ -717,8 +717,8 @@ using WebAlvetor.IG.Elements;
             PageElement3 catalog = new PageElement3(Document.IndirectObjectStore[Document.RootCatalogId]);
             CompositeElement5 element = new CompositeElement5(a);
             CompositeElement5 parent = element.GetParent();
-            GroupElement12 acroForm = catalog.GetAcroForm();
-            ArrayElement<CompositeElement5> siblings = parent != null ? parent.GetKids() : acroForm.GetFieldArray();
+            GroupElement12 acroForm = catalog.GetPageActions();
+            ArrayElement<CompositeElement5> siblings = parent != null ? parent.GetKids() : acroForm.GetItems();
             var groups = new Dictionary<string, List<CompositeElement5>>();
             // Siblings without a caption are skipped, since a null caption cannot be a dictionary key.
             foreach (CompositeElement5 sibling in siblings)
@@ -751,7 +751,7 @@ using WebAlvetor.IG.Elements;
                     }
                     else
                     {
-                        acroForm.GetFieldArray().Add(merged);
+                        acroForm.GetItems().Add(merged);
                     }
                     foreach (CompositeElement5 item in group.Value)
                     {

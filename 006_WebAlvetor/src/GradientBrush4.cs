@@ -90,7 +90,7 @@ internal sealed class GradientBrush4 : Brush
    /// </summary>
    public RectangleF GetBounds()
    {
-      return new RectangleF(GetRoot().Bounds.TransformBounds(ref GetRoot().Font));
+      return new RectangleF(GetRoot().Bounds.GetTransformedBounds(ref GetRoot().Font));
    }
 
    public ColorArrayAdapter GetLinearBlend()

@@ -30,7 +30,7 @@ sealed partial class GradientElement3 : ContainerElement13
 
 	public GradientElement3(string id, ElementNode2 element) : base(element, new LayoutData())
 	{
-		aiaw = id;
+		referenceId = id;
 		Load();
 	}
 
@@ -63,7 +63,7 @@ sealed partial class GradientElement3 : ContainerElement13
 	{
 		// aiax ensures values are inherited from the referenced gradient only once. This method
 		// always returns null.
-		if (aiax)
+		if (active)
 			return null;
 		GradientElement3? referenced = base.ResolveReference() as GradientElement3;
 		if (referenced is not null)
@@ -81,13 +81,13 @@ sealed partial class GradientElement3 : ContainerElement13
 			if (scaleLength is null)
 				scaleLength = referenced.scaleLength ?? new CssLength(0);
 		}
-		aiax = true;
+		active = true;
 		return null;
 	}
 
 	public override void Load()
 	{
-		ExportSettings2 settings = GetContext().fpt();
+		ExportSettings2 settings = GetContext().GetSettings();
 		string? value = Reader.GetAttribute(ManifestStrings.ResolveString(-42245991));
 		if (value is not null)
 			startXLength = CssLength.Parse(value, settings);
@@ -122,9 +122,9 @@ sealed partial class GradientElement3 : ContainerElement13
 		ScaledBox current;
 		List<ScaledBox> result = new List<ScaledBox>();
 		// With no stops the result is empty. A single stop is returned unchanged.
-		if (aiau.Count is 1)
-			result.Add(aiau[0]);
-		if (aiau.Count <= 1)
+		if (Boxes.Count is 1)
+			result.Add(Boxes[0]);
+		if (Boxes.Count <= 1)
 			return result;
 		double offset;
 		double spread = 1;
@@ -144,12 +144,12 @@ sealed partial class GradientElement3 : ContainerElement13
 		{
 			// In absolute units, scale is measured against the diagonal divided by sqrt(2). A 300
 			// by 400 box gives 500 / sqrt(2), about 353.6.
-			scale = scaleLength!.ToPoints(Math.Sqrt(Context.fpu().Width * Context.fpu().Width + Context.fpu().Height * Context.fpu().Height) / Math.Sqrt(2));
-			startX = startXLength!.ToPoints(Context.fpu().Width);
-			startY = startYLength!.ToPoints(Context.fpu().Height);
-			endX = endXLength!.ToPoints(Context.fpu().Width);
-			endY = endYLength!.ToPoints(Context.fpu().Height);
-			XRect2 rect = Context.fpu();
+			scale = scaleLength!.ToPoints(Math.Sqrt(Context.GetViewport().Width * Context.GetViewport().Width + Context.GetViewport().Height * Context.GetViewport().Height) / Math.Sqrt(2));
+			startX = startXLength!.ToPoints(Context.GetViewport().Width);
+			startY = startYLength!.ToPoints(Context.GetViewport().Height);
+			endX = endXLength!.ToPoints(Context.GetViewport().Width);
+			endY = endYLength!.ToPoints(Context.GetViewport().Height);
+			XRect2 rect = Context.GetViewport();
 			double leftMax = Math.Max(Distance(startX, startY, rect.Left, rect.Bottom), Distance(startX, startY, rect.Left, rect.Top));
 			double rightMax = Math.Max(Distance(startX, startY, rect.Right, rect.Bottom), Distance(startX, startY, rect.Right, rect.Top));
 			// Spread is the distance from the start to the farthest corner, divided by scale.
@@ -162,20 +162,20 @@ sealed partial class GradientElement3 : ContainerElement13
 			scale *= spread;
 		else
 			spread = 1;
-		current = aiau[0];
+		current = Boxes[0];
 		// The first stop is always placed at offset 0.
 		if (current.GetScale() != 0)
 			current = current.WithScale(0);
 		addPending = true;
-		for (int i = 0; i < aiau.Count; i++)
+		for (int i = 0; i < Boxes.Count; i++)
 		{
-			clamped = Math.Min(1, aiau[i].GetScale());
+			clamped = Math.Min(1, Boxes[i].GetScale());
 			offset = clamped / spread;
 			// A stop that does not advance by more than 0.001 replaces the current stop at the
 			// current offset. It is added only once a later stop advances.
 			if (offset < current.GetScale() + 0.001)
 			{
-				current = aiau[i].GetScale() == current.GetScale() ? aiau[i] : aiau[i].WithScale(current.GetScale());
+				current = Boxes[i].GetScale() == current.GetScale() ? Boxes[i] : Boxes[i].WithScale(current.GetScale());
 				addPending = true;
 				continue;
 			}
@@ -184,16 +184,16 @@ sealed partial class GradientElement3 : ContainerElement13
 			// Offsets above 0.999 snap to 1, and the loop ends once 1 is reached.
 			if (offset > 0.999)
 				offset = 1;
-			current = aiau[i].GetScale() == offset ? aiau[i] : aiau[i].WithScale(offset);
+			current = Boxes[i].GetScale() == offset ? Boxes[i] : Boxes[i].WithScale(offset);
 			result.Add(current);
 			addPending = false;
 			if (offset >= 1)
 				break;
 			if (clamped >= 1)
 			{
-				if (i + 1 >= aiau.Count)
+				if (i + 1 >= Boxes.Count)
 					break;
-				current = aiau[aiau.Count - 1];
+				current = Boxes[Boxes.Count - 1];
 				if (current.GetScale() == offset)
 					break;
 				current = current.WithScale(offset);

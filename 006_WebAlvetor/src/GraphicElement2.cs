@@ -907,7 +907,7 @@ internal static class VersionInfo {
 	}
 	public static System.Diagnostics.FileVersionInfo GetFileVersionInfo(
 	) {
-		return OfficeInstallLocator.GetInstallInfo(ProductKind.ImageGlue).FileVersion;
+		return OfficeInstallLocator.GetInstallInfo(ProductKind.ImageGlue).VersionInfo;
 	}
 }
 [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto)]

@@ -70,7 +70,7 @@ sealed class ScriptCallInfo {
 		argCount = argc;
 		// With no cons handle, 'this', the constructor and isConstruct keep their defaults.
 		if (cons != IntPtr.Zero) {
-			jsContext.Bridge.GetCallInfo(cons, out thisHandle, out constructorHandle, out isConstruct);
+			jsContext.Bridge.GetFunctionInfo(cons, out thisHandle, out constructorHandle, out isConstruct);
 		}
 	}
 	[CategoryAttribute("Settings")]
@@ -516,7 +516,7 @@ sealed class FormXObject : StreamObject, IEquatable<FormXObject> {
 		// KeepAlive holds the wrapper until the native call returns, so the finalizer cannot
 		// release the handle during the call. The same pattern is used throughout
 		// DocumentEncryption.
-		int ans = NativeBridge.GetValue(LookupKeys3.LookupKey053, 0);
+		int ans = NativeBridge.GetPropInt32(LookupKeys3.LookupKey053, 0);
 		GC.KeepAlive(this);
 		return ans;
 	}

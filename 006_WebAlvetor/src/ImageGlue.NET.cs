@@ -198,7 +198,7 @@ internal sealed class ColorSpaceResolver {
         case ColorSpaceKind.ICCBased:
             // ICC-based spaces resolve through their alternate space, recursing until a device or
             // calibrated kind is reached.
-            return ResolveColorSpace(pixMap, pixMap.ColorSpace.IccProfile.Alternate);
+            return ResolveColorSpace(pixMap, pixMap.ColorSpace.IccProfile.AlternateColorSpace);
         case ColorSpaceKind.Indexed:
             // Indexed spaces resolve through the base space stored as child 1 of the color space
             // array.
@@ -219,7 +219,7 @@ internal sealed class ColorSpaceResolver {
         case ColorSpaceKind.DeviceCMYK:
             return WebAlvetor.ImageGlue8.ColorSpace.CMYK;
         case ColorSpaceKind.ICCBased:
-            return ResolveColorSpace(converter, converter.IccProfile.Alternate);
+            return ResolveColorSpace(converter, converter.IccProfile.AlternateColorSpace);
         case ColorSpaceKind.DeviceN:
         default:
             return WebAlvetor.ImageGlue8.ColorSpace.RGB;

@@ -909,7 +909,7 @@ internal sealed class ZipEntryReader
 	public string ReadEntry(Stream stream)
 	{
 		RecordParser parser = new RecordParser(new BitStreamReader(stream));
-		string text = parser.ReadSignature(ref header);
+		string text = parser.ReadHeader(ref header);
 		if (text != null)
 		{
 			return text;
@@ -923,7 +923,7 @@ internal sealed class ZipEntryReader
 		// Frame data offsets start after the 8-byte header. ReadFrameHeader advances dataOffset
 		// from there.
 		dataOffset = 8;
-		text = parser.ReadFrameHeader(ref header, ref dataOffset);
+		text = parser.ReadFrameInfo(ref header, ref dataOffset);
 		if (text != null)
 		{
 			return text;

@@ -212,7 +212,7 @@ internal sealed partial class TextOnPathLayout
     {
         // Font metrics come from the source in units per 1000 em and are scaled by the font scale.
         // Example: ascent 800 at scale 12 gives 9.6.
-        return double.Parse(GetDataSource().amad(GetRowIndex(), ManifestStrings.ResolveString(-42065447), null), NumberFormatInfo.InvariantInfo) * GetScale() / 1000d;
+        return double.Parse(GetDataSource().GetStringAttribute(GetRowIndex(), ManifestStrings.ResolveString(-42065447), null), NumberFormatInfo.InvariantInfo) * GetScale() / 1000d;
     }
 
     /// <summary>
@@ -223,7 +223,7 @@ internal sealed partial class TextOnPathLayout
     {
         // The descent is stored as negative, so it is negated here to give a positive depth and a
         // positive text height.
-        return -double.Parse(GetDataSource().amad(GetRowIndex(), ManifestStrings.ResolveString(-42024757), null), NumberFormatInfo.InvariantInfo) * GetScale() / 1000d;
+        return -double.Parse(GetDataSource().GetStringAttribute(GetRowIndex(), ManifestStrings.ResolveString(-42024757), null), NumberFormatInfo.InvariantInfo) * GetScale() / 1000d;
     }
 
     /// <summary>
@@ -232,7 +232,7 @@ internal sealed partial class TextOnPathLayout
     /// <returns>advance</returns>
     public double GetAdvance()
     {
-        return double.Parse(GetDataSource().amad(GetRowIndex(), ManifestStrings.ResolveString(-42072274), null), NumberFormatInfo.InvariantInfo) * GetScale() / 1000d;
+        return double.Parse(GetDataSource().GetStringAttribute(GetRowIndex(), ManifestStrings.ResolveString(-42072274), null), NumberFormatInfo.InvariantInfo) * GetScale() / 1000d;
     }
 
     /// <summary>
@@ -253,7 +253,7 @@ internal sealed partial class TextOnPathLayout
         int i;
         // The returned width list may be split on commas, colons, equals signs or spaces. Empty
         // entries and tokens that do not parse leave 0 in their slot.
-        string[] parts = GetDataSource().amad(GetRowIndex(), string.Format(NumberFormatInfo.InvariantInfo, ManifestStrings.ResolveString(-42188466), GetText()), null).Split(new char[] { ',', ':', '=', ' ' });
+        string[] parts = GetDataSource().GetStringAttribute(GetRowIndex(), string.Format(NumberFormatInfo.InvariantInfo, ManifestStrings.ResolveString(-42188466), GetText()), null).Split(new char[] { ',', ':', '=', ' ' });
         double[] result = new double[(parts != null ? parts.Length : 0)];
         double value = 0d;
         double m = GetScale() / 1000d;
@@ -619,7 +619,7 @@ internal sealed class TextPathElement : ShapeElement4
         }
         pathAttribute = Reader.GetAttribute(ManifestStrings.ResolveString(-42219951));
         // ..read size..
-        ExportSettings2 fmt = GetContext().fpt();
+        ExportSettings2 fmt = GetContext().GetSettings();
         string width = Reader.GetAttribute(ManifestStrings.ResolveString(-42042339));
         if (width != null)
             widthLength = CssLength.Parse(width, fmt);
@@ -652,7 +652,7 @@ internal sealed class TextPathElement : ShapeElement4
         // ..font size..
         if (fontSize > 0d)
         {
-            writer.GetHost().TextStyle.amqs = fontSize;
+            writer.GetHost().TextStyle.LineSpacing = fontSize;
         }
         // ..do normal processing..
         base.Write(writer, context, scopes);

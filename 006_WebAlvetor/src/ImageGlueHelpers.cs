@@ -163,7 +163,7 @@ internal static partial class ImageGlueHelpers {
                 NativeThingHandle pageObject = default(NativeThingHandle);
                 try {
                     pageObject = FetchEntry(documentHandle, handle.GetPageId(page), false, null);
-                    if (!pageObject.IsSatisfied() && pageObject.GetObjectType().Kind == ObjectKind2.Page && pageObject.TryGetBounds(cropBox)) {
+                    if (!pageObject.IsSatisfied() && pageObject.GetObjectType().Value == ObjectKind2.Page && pageObject.TryGetBounds(cropBox)) {
                         options.SetCropBox(cropBox);
                         if (collectGarbage) {
                             GC.Collect();
@@ -596,7 +596,7 @@ internal static partial class ImageGlueHelpers {
         // The soup object and the old cached object are kept alive across the native calls that
         // work on data they own.
         GC.KeepAlive(soup);
-        if (obj != null && !entry.IsSatisfied() && NativeThingHandle.AreEqual(cachedHandle, entry) && entry.GetObjectType().Kind == map.GetCreationType(obj)) {
+        if (obj != null && !entry.IsSatisfied() && NativeThingHandle.AreEqual(cachedHandle, entry) && entry.GetObjectType().Value == map.GetCreationType(obj)) {
             entry.Commit();
             return obj;
         }
@@ -614,7 +614,7 @@ internal static partial class ImageGlueHelpers {
         if (entry.IsInvalid() || entry.IsSatisfied()) {
             return false;
         }
-        bool hasAlpha = entry.GetObjectType().HasAlpha;
+        bool hasAlpha = entry.GetObjectType().HighFlag;
         entry.Commit();
         return hasAlpha;
     }
@@ -660,7 +660,7 @@ internal static partial class ImageGlueHelpers {
         }
         NativeThingHandle entry = FetchRootEntry(document, callback);
         GC.KeepAlive(soup);
-        if (obj != null && !entry.IsSatisfied() && NativeThingHandle.AreEqual(cachedHandle, entry) && entry.GetObjectType().Kind == map.GetCreationType(obj)) {
+        if (obj != null && !entry.IsSatisfied() && NativeThingHandle.AreEqual(cachedHandle, entry) && entry.GetObjectType().Value == map.GetCreationType(obj)) {
             entry.Commit();
             return obj;
         }
@@ -1185,7 +1185,7 @@ internal static partial class ImageGlueHelpers {
         }
         PdfColor pdfColor = new PdfColor();
         // The components are handed over in G, B, A, R order.
-        pdfColor.SetComponents(color.Value.G, color.Value.B, color.Value.A, color.Value.R);
+        pdfColor.SetRgb(color.Value.G, color.Value.B, color.Value.A, color.Value.R);
         string text = pdfColor.ColorString;
         pdfColor.Dispose();
         return text;

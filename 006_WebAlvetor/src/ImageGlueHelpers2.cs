@@ -553,11 +553,11 @@ internal static partial class ImageGlueHelpers2 {
     a.Execute(d,paramvalue);
   }
   public static bool HasNullFilter(NativeThingHandle c) { 
-    return c.GetStringAttribute(ManifestStrings.ResolveString(-42242438),null)==ManifestStrings.ResolveString(-42047718); 
+    return c.GetInfo(ManifestStrings.ResolveString(-42242438),null)==ManifestStrings.ResolveString(-42047718); 
   }
   public static int ReadObjectNumber(NativeThingHandle c) {
     int have;
-    Utilities.TryParseInt(c.GetStringAttribute(ManifestStrings.ResolveString(-42242489),null), out have);
+    Utilities.TryParseInt(c.GetInfo(ManifestStrings.ResolveString(-42242489),null), out have);
     // A zero or unparsable attribute falls back to the object's own id.
     return have!=0 ? have : c.GetId();
   }
@@ -567,13 +567,13 @@ internal static partial class ImageGlueHelpers2 {
   }
   public static bool IsFlagEnabled(NativeThingHandle t) {
     if (!HasNullFilter(t)) return false;
-    string value = t.GetStringAttribute(ManifestStrings.ResolveString(-42242425),null);
+    string value = t.GetInfo(ManifestStrings.ResolveString(-42242425),null);
     if (value!=null && value.Length>0) {
       if (value.EndsWith(ManifestStrings.ResolveString(-42072751), StringComparison.InvariantCulture)) return false;
       if (value.EndsWith(ManifestStrings.ResolveString(-42073366), StringComparison.InvariantCulture)) return true;
     }
     int number;
-    Utilities.TryParseInt(t.GetStringAttribute(ManifestStrings.ResolveString(-42242327),null), out number);
+    Utilities.TryParseInt(t.GetInfo(ManifestStrings.ResolveString(-42242327),null), out number);
     return number==1;
   }
   public static int ResolveNestedInt(NativeHandle5 c,NativeThingHandle t) {
@@ -606,7 +606,7 @@ internal static partial class ImageGlueHelpers2 {
           c.SetStringValue(d.GetId(), ManifestStrings.ResolveString(-42242295),string.Empty);
           c.SetStringValue(d.GetId(), ManifestStrings.ResolveString(-42242286),ManifestStrings.ResolveString(-42061333));
           g = ImageGlueHelpers.FetchEntry(b,d.GetSizeY(),false,(NativeCallDispatcher.DispatchCallback)null);
-          filter = NativeThingHandle.FromName(ManifestStrings.ResolveString(-42242182));
+          filter = NativeThingHandle.Create(ManifestStrings.ResolveString(-42242182));
           if (!NativeThingHandle.AreEqual(filter,g)) {
             b.FindItem(filter);
             d.SetSizeY(filter.GetId());
@@ -650,7 +650,7 @@ internal static partial class ImageGlueHelpers2 {
           break;
         default:
           d.ExecuteIndexed(c,8);
-          filter = NativeThingHandle.FromName(ManifestStrings.ResolveString(-42028373));
+          filter = NativeThingHandle.Create(ManifestStrings.ResolveString(-42028373));
           WriteStreamMetadata(d,b,c,filter,-1,false);
           data = handle.GetBytesValue();
           // Color data is converted to 8 bits and then reordered from RGB to BGR, the byte order

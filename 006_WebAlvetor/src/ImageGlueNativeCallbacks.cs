@@ -12,11 +12,11 @@ internal sealed class ImageJob : Annotation2 {
     /// </summary>
     public ImageJob(Document2 document, double[] pixelSize, PdfColor c) : base(document, ManifestStrings.ResolveString(-42375859)) {
         SetSession(new PageElement(GetAppearance().GetOwningDocument()));
-        GetSession().SetName(ManifestStrings.ResolveString(-42021265));
+        GetSession().SetSource(ManifestStrings.ResolveString(-42021265));
         GetSession().SetPixelSize(pixelSize);
         // The rectangle comes from an array built from pixelSize and 0.5 and is tied to this
         // object.
-        GetSession().SetRectangle(new RectangleElement((WebAlvetor.IG.Atoms.Atom)ArrayAtom.FindArray(Annotation2.BuildArray(pixelSize, 0.5)), (IndirectObject)this));
+        GetSession().SetRect(new RectangleElement((WebAlvetor.IG.Atoms.Atom)ArrayAtom.FindArray(Annotation2.BuildArray(pixelSize, 0.5)), (IndirectObject)this));
         GetSession().SetBackgroundColor(c.Components);
     }
     /// <summary>
@@ -65,7 +65,7 @@ internal struct ImageHandle : IStateCommittable, IValidatable {
         // The cast fails only when the validated handle is unsatisfied and its object type Id
         // differs from the source's. The validated handle is committed before the throw, and an
         // unsatisfied handle of the same type is returned as is.
-        if (!jj.IsSatisfied() && jj.GetObjectType().Id != ii.GetObjectType().Id) {
+        if (!jj.IsSatisfied() && jj.GetObjectType().Value != ii.GetObjectType().Value) {
             jj.Commit();
             throw new InvalidCastException();
         }
@@ -132,7 +132,7 @@ internal struct ImageHandle : IStateCommittable, IValidatable {
     public void Execute(NativeHandle5 target, string command) {
         // The command goes to the target under this handle's cursor position. Any non-empty
         // returned text becomes an exception, and null or empty text means success.
-        string tt = target.DoCallBack(GetId(), command, null);
+        string tt = target.GetStringAttribute(GetId(), command, null);
         if (!String.IsNullOrEmpty(tt))
             throw IGException.Create(tt);
     }
@@ -144,7 +144,7 @@ internal struct ImageHandle : IStateCommittable, IValidatable {
         System.Globalization.NumberFormatInfo invariant = System.Globalization.NumberFormatInfo.InvariantInfo;
         // Invariant formatting keeps the command text the same under any current culture.
         String tt = ManifestStrings.ResolveString(-42299109) + b.ToString(invariant) + ManifestStrings.ResolveString(-42047742) + c.ToString(invariant);
-        target.DoCallBack(GetId(), tt, null);
+        target.GetStringAttribute(GetId(), tt, null);
         return callback.GetFlag();
     }
     public void Run(NativeHandle5 target) {

@@ -387,7 +387,7 @@ sealed internal class ImageInfoScanner : ContentInterpreter2
         visitedPatterns.Add( rg.GetAtom() );
 
         StreamObject p;
-        int? n = emitter.ObjectSoup.amtt.nik( rg.GetAtom(), ManifestStrings.ResolveString(-42020968) );
+        int? n = emitter.ObjectSoup.AtomConverter.nik( rg.GetAtom(), ManifestStrings.ResolveString(-42020968) );
         // A pattern without the type entry is skipped after being marked visited.
         if ( !n.HasValue )
         {

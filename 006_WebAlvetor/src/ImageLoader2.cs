@@ -112,31 +112,31 @@ sealed partial class ImageLoader2 : System.IDisposable
   /// <summary>
   /// All the getters below return 0 or a neutral value while no image is loaded.
   /// </summary>
-  public int GetPageCount() => this.image != null ? this.image.ogd() : 0;
+  public int GetPageCount() => this.image != null ? this.image.GetDepth() : 0;
 
   public int GetPixelWidth() => this.image != null ? this.image.FrameWidth : 0;
 
   public int GetPixelHeight() => this.image != null ? this.image.FrameHeight : 0;
 
-  public int GetFrameCount() => this.image == null ? 0 : this.image.ogw();
+  public int GetFrameCount() => this.image == null ? 0 : this.image.GetRotation();
 
   public int GetDuration()
   {
     if (this.image == null)
       return 0;
-    int duration = (int) this.image.ogr();
+    int duration = (int) this.image.GetDuration();
     // A negative or zero duration from the image is reported as 0.
     return duration <= 0 ? 0 : duration;
   }
 
   public bool HasAlpha()
   {
-    return this.image != null && this.image.ohe();
+    return this.image != null && this.image.HasColorProfile();
   }
 
   public ColorSpace2 GetColorSpace()
   {
-    return this.image != null ? this.ConvertColorSpace(this.image.ohc()) : ColorSpace2.None;
+    return this.image != null ? this.ConvertColorSpace(this.image.GetColorSpace()) : ColorSpace2.None;
   }
 
   public int GetBitDepth() => this.image != null ? this.image.FrameCount : 0;
@@ -168,7 +168,7 @@ sealed partial class ImageLoader2 : System.IDisposable
     if (this.image == null)
       return 0.0;
     if (this.moduleType == ImageLoader2.ModuleType.QuickTimeMovie)
-      return this.image.ogs();
+      return this.image.GetMovieTime();
     return this.image.FrameRate == 0.0 || this.image.CurrentFrame < 1 ? 0.0 : (double) (this.image.CurrentFrame - 1) / this.image.FrameRate;
   }
 
@@ -265,7 +265,7 @@ sealed partial class ImageLoader2 : System.IDisposable
       }
       if (!flag)
       {
-        ElementCollection extensions = AppEnvironment.GetConfiguration().kds().almt();
+        ElementCollection extensions = AppEnvironment.GetConfiguration().kds().GetGeneralSettings();
         // An extension with no configuration entry uses the configuration's default entry.
         ExtensionElement entry = extensions[lower] ?? extensions[ManifestStrings.ResolveString(-42208626)];
         ConfigElementCollection importModules = entry != null ? entry.ImportModules : (ConfigElementCollection) null;
@@ -285,7 +285,7 @@ sealed partial class ImageLoader2 : System.IDisposable
       // An explicit module list is filtered by the modules configured for this extension. With no
       // configuration for the extension, the list is used unfiltered. Duplicates are dropped and
       // order is kept.
-      ImportModuleKind[] allowed = AppEnvironment.GetConfiguration().kds().almt()[lower]?.ImportModules?.ToArray();
+      ImportModuleKind[] allowed = AppEnvironment.GetConfiguration().kds().GetGeneralSettings()[lower]?.ImportModules?.ToArray();
       foreach (ImageLoader2.ModuleType module in this.GetModuleTypes())
       {
         if (allowed == null || System.Array.IndexOf<ImportModuleKind>(allowed, this.ConvertModule(module)) >= 0)
@@ -343,7 +343,7 @@ sealed partial class ImageLoader2 : System.IDisposable
     // detection.
     if (candidates.Count > 0)
     {
-      ImportModuleKind[] disabled = AppEnvironment.GetConfiguration().kds().almv()?.ToArray();
+      ImportModuleKind[] disabled = AppEnvironment.GetConfiguration().kds().GetSecuritySettings()?.ToArray();
       if (disabled != null && disabled.Length != 0)
         candidates.RemoveAll(module => System.Array.IndexOf<ImportModuleKind>(disabled, this.ConvertModule(module)) >= 0);
     }
@@ -352,7 +352,7 @@ sealed partial class ImageLoader2 : System.IDisposable
 
   private bool IsModuleDisabled(ImageLoader2.ModuleType module)
   {
-    foreach (ModuleConfigEntry configEntry in AppEnvironment.GetConfiguration().kds().almv())
+    foreach (ModuleConfigEntry configEntry in AppEnvironment.GetConfiguration().kds().GetSecuritySettings())
     {
       if (this.ConvertModule(configEntry.ModuleType) == module)
         return true;
@@ -500,9 +500,9 @@ sealed partial class ImageLoader2 : System.IDisposable
     else if (data != null)
       text = System.Text.Encoding.Default.GetString(data);
     // The limit comes from configuration, and text of exactly that length is accepted.
-    if (text == null || text.Length <= AppEnvironment.GetConfiguration().kds().almz())
+    if (text == null || text.Length <= AppEnvironment.GetConfiguration().kds().GetRetryDelay())
       return;
-    throw WebAlvetor.ImageGlue6.IGException.Create(string.Format(ManifestStrings.ResolveString(-42341853), (object) text.Length, (object) AppEnvironment.GetConfiguration().kds().almz()));
+    throw WebAlvetor.ImageGlue6.IGException.Create(string.Format(ManifestStrings.ResolveString(-42341853), (object) text.Length, (object) AppEnvironment.GetConfiguration().kds().GetRetryDelay()));
   }
 
   /// <summary>
@@ -598,7 +598,7 @@ sealed partial class ImageLoader2 : System.IDisposable
   private void ApplySettings()
   {
     // The viewport is recomputed only when this setting actually changes.
-    if (this.image.ogu() != this.GetSettings().IsClipEnabled())
+    if (this.image.GetSmoothing() != this.GetSettings().IsClipEnabled())
     {
       this.image.SetSmoothing(this.GetSettings().IsClipEnabled());
       this.UpdateViewport();
@@ -794,7 +794,7 @@ sealed partial class ImageLoader2 : System.IDisposable
       return;
     // Physical bounds are in points, so they are converted at 72 per inch. For example, a width of
     // 612 at 150 DPI gives 612 * 150 / 72 = 1275 pixels.
-    if (this.image.PhysicalBounds.anlw > 0.0 && this.image.PhysicalBounds.anlx > 0.0)
+    if (this.image.PhysicalBounds.Width > 0.0 && this.image.PhysicalBounds.Height > 0.0)
     {
       // For document formats, the settings' DPI limits override the image DPI.
       bool useSettings = this.GetSettings() != null && this.IsDocumentFormat();
@@ -808,7 +808,7 @@ sealed partial class ImageLoader2 : System.IDisposable
         dpiY = this.GetDpiY();
       else
         dpiY = this.GetSettings().GetHighLimit().Value;
-      this.viewport = new BoundingBox(this.image.PhysicalBounds.anlt * dpiX / 72.0, this.image.PhysicalBounds.anlu * dpiY / 72.0, this.image.PhysicalBounds.anlw * dpiX / 72.0, this.image.PhysicalBounds.anlx * dpiY / 72.0);
+      this.viewport = new BoundingBox(this.image.PhysicalBounds.Left * dpiX / 72.0, this.image.PhysicalBounds.Bottom * dpiY / 72.0, this.image.PhysicalBounds.Width * dpiX / 72.0, this.image.PhysicalBounds.Height * dpiY / 72.0);
     }
     else
     {

@@ -486,7 +486,7 @@ internal sealed class ImageMapWriter<T0,T1>:IMarkupHost,ChangeInfo,IDisposable
 		double p = pageBounds.Height;
 		if (pageBounds.Width>0 && pageBounds.Height>0) {
 			double v = e.GetUserUnit();
-			pageBounds.Scale(v,v);
+			pageBounds.Magnify(v,v);
 		}
 		pageMatrix=new AffineMatrix3(scaleX,0,0,scaleY,0,0);
 		// If the user unit changed the page size, the matrix is scaled by the same ratio.

@@ -16,7 +16,7 @@ internal sealed class ImageSourcePlugin : StyledElementBase {
 
     public override void Load() {
       base.Load();
-      ExportSettings2 a=GetContext().GetExportSettings();
+      ExportSettings2 a=GetContext().GetSettings();
       left=ValueParser.ParseMeasurement(Reader.GetAttribute(ManifestStrings.ResolveString(-42041456)),a);
       top=ValueParser.ParseMeasurement(Reader.GetAttribute(ManifestStrings.ResolveString(-42041368)),a);
       width=ValueParser.ParseMeasurement(Reader.GetAttribute(ManifestStrings.ResolveString(-42042339)),a);
@@ -42,7 +42,7 @@ internal sealed class ImageSourcePlugin : StyledElementBase {
           start+=7;
           byte[] data=System.Convert.FromBase64String(source.Substring(start));
           image=new ManagedImage();
-          image.LoadData(data);
+          image.LoadBytes(data);
         }
       }
       else {
@@ -50,7 +50,7 @@ internal sealed class ImageSourcePlugin : StyledElementBase {
         if (ValueParser.IsExistingFile(source))
           image.LoadFile(source);
         else {
-          System.IO.FileInfo f=new System.IO.FileInfo(Context.GetFilePath());
+          System.IO.FileInfo f=new System.IO.FileInfo(Context.GetSourcePath());
           string g=f.DirectoryName+ManifestStrings.ResolveString(-42292584)+source;
           if (ValueParser.IsExistingFile(g))
             image.LoadFile(g);

@@ -26,7 +26,7 @@ internal sealed partial class JsValue : Interop.INativeObject {
             case Interop.JsValueKind.Null:
                 return context.nullValue;
             case Interop.JsValueKind.Boolean:
-                return context.Engine.ToBoolean(handle)
+                return context.Engine.GetBoolean(handle)
                     ? context.trueValue
                     : context.falseValue;
             default:
@@ -51,7 +51,7 @@ internal sealed partial class JsValue : Interop.INativeObject {
         // The same handle is treated as equal before asking the engine, which saves a native call.
         return obj is JsValue other &&
                (this.handle == other.handle ||
-                this.context.Engine.StrictEquals(this.handle,
+                this.context.Engine.TestProperty(this.handle,
                     other.handle));
     }
 
@@ -62,10 +62,10 @@ internal sealed partial class JsValue : Interop.INativeObject {
         // alike; objects fall back to the handle.
         switch (this.ValueType) {
             case JsValue.JsType.Undefined:
-                return this.context.Engine.GetUndefined()
+                return this.context.Engine.GetUndefinedHandle()
                     .GetHashCode();
             case JsValue.JsType.Null:
-                return this.context.Engine.GetNull()
+                return this.context.Engine.GetNullHandle()
                     .GetHashCode();
             case JsValue.JsType.Number:
                 return this.GetNumber().GetHashCode();
@@ -73,9 +73,9 @@ internal sealed partial class JsValue : Interop.INativeObject {
                 return this.GetString().GetHashCode();
             case JsValue.JsType.Boolean:
                 return this.GetBoolean()
-                    ? this.context.Engine.GetTrue()
+                    ? this.context.Engine.GetTrueValue()
                           .GetHashCode()
-                    : this.context.Engine.GetFalse()
+                    : this.context.Engine.GetFalseValue()
                           .GetHashCode();
             default:
                 return this.handle.GetHashCode();
@@ -88,15 +88,15 @@ internal sealed partial class JsValue : Interop.INativeObject {
 
     [Category("Settings")]
     public bool GetBoolean() =>
-        this.context.Engine.ToBoolean(this.handle);
+        this.context.Engine.GetBoolean(this.handle);
 
     [Category("Settings")]
     public double GetNumber() =>
-        this.context.Engine.ToNumber(this.handle);
+        this.context.Engine.GetDouble(this.handle);
 
     [Category("Settings")]
     public int GetInt32() =>
-        this.context.Engine.ToInt32(this.handle);
+        this.context.Engine.GetInt32(this.handle);
 
     /// <summary>
     /// The engine's unsigned conversion is returned as int, so values above int.MaxValue come back
@@ -104,51 +104,51 @@ internal sealed partial class JsValue : Interop.INativeObject {
     /// </summary>
     [Category("Settings")]
     public int GetUInt32() =>
-        this.context.Engine.ToUInt32(this.handle);
+        this.context.Engine.GetLength(this.handle);
 
     [Category("Settings")]
     public string GetString() =>
-        this.context.Engine.ToStringValue(this.handle);
+        this.context.Engine.GetString(this.handle);
 
     [Category("Settings")]
     public bool GetBooleanTarget() =>
-        this.context.Engine.ToBoolean(
-            this.context.Engine.GetFirst(this.handle));
+        this.context.Engine.GetBoolean(
+            this.context.Engine.CreateFunctionHandle(this.handle));
 
     [Category("Settings")]
     public double GetNumberTarget() =>
-        this.context.Engine.ToNumber(
-            this.context.Engine.GetSecond(this.handle));
+        this.context.Engine.GetDouble(
+            this.context.Engine.CreateArrayHandle(this.handle));
 
     [Category("Settings")]
     public int GetInt32Target() =>
-        this.context.Engine.ToInt32(
-            this.context.Engine.GetSecond(this.handle));
+        this.context.Engine.GetInt32(
+            this.context.Engine.CreateArrayHandle(this.handle));
 
     [Category("Settings")]
     public string GetStringTarget() =>
-        this.context.Engine.ToStringValue(
-            this.context.Engine.GetThird(this.handle));
+        this.context.Engine.GetString(
+            this.context.Engine.CreateDateHandle(this.handle));
 
     [Category("Settings")]
     public JsValue GetFirstChild() =>
         JsValue.Wrap(this.context,
-            this.context.Engine.GetFirst(this.handle));
+            this.context.Engine.CreateFunctionHandle(this.handle));
 
     [Category("Settings")]
     public JsValue GetSecondChild() =>
         JsValue.Wrap(this.context,
-            this.context.Engine.GetSecond(this.handle));
+            this.context.Engine.CreateArrayHandle(this.handle));
 
     [Category("Settings")]
     public JsValue GetThirdChild() =>
         JsValue.Wrap(this.context,
-            this.context.Engine.GetThird(this.handle));
+            this.context.Engine.CreateDateHandle(this.handle));
 
     [Category("Settings")]
     public JsValue GetFourthChild() =>
         JsValue.Wrap(this.context,
-            this.context.Engine.GetFourth(this.handle));
+            this.context.Engine.CreateRegExpHandle(this.handle));
 
     [Category("Settings")]
     public JsValue GetProperty(string name) {
@@ -170,7 +170,7 @@ internal sealed partial class JsValue : Interop.INativeObject {
             throw new ArgumentNullException(
                 ManifestStrings.ResolveString(-42427954));
         }
-        this.context.Engine.SetProperty(this.handle, name,
+        this.context.Engine.SetNamedProperty(this.handle, name,
             value.handle);
     }
 
@@ -180,7 +180,7 @@ internal sealed partial class JsValue : Interop.INativeObject {
             throw new ArgumentNullException(
                 ManifestStrings.ResolveString(-42427963));
         }
-        return this.context.Engine.HasProperty(this.handle,
+        return this.context.Engine.HasNamedProperty(this.handle,
             name);
     }
 
@@ -191,7 +191,7 @@ internal sealed partial class JsValue : Interop.INativeObject {
                 ManifestStrings.ResolveString(-42427952));
         }
         return JsValue.Wrap(this.context,
-            this.context.Engine.GetOwnProperty(this.handle,
+            this.context.Engine.GetNamedProperty(this.handle,
                 name));
     }
 
@@ -205,7 +205,7 @@ internal sealed partial class JsValue : Interop.INativeObject {
             throw new ArgumentNullException(
                 ManifestStrings.ResolveString(-42426822));
         }
-        this.context.Engine.SetNamedValue(this.handle, name, value);
+        this.context.Engine.WritePropertyValue(this.handle, name, value);
     }
 
     [Category("Settings")]
@@ -229,7 +229,7 @@ internal sealed partial class JsValue : Interop.INativeObject {
                 throw new ArgumentNullException(
                     ManifestStrings.ResolveString(-42186198));
             }
-            this.context.Engine.SetPropertyCached(
+            this.context.Engine.WriteProperty(
                 this.handle, property.Key, property.Value,
                 ref cache);
         }
@@ -248,7 +248,7 @@ internal sealed partial class JsValue : Interop.INativeObject {
                 ManifestStrings.ResolveString(-42426858));
         }
         return JsValue.Wrap(this.context,
-            this.context.Engine.CallFunction(this.handle,
+            this.context.Engine.CallWithArguments(this.handle,
                 arguments, arguments.Count));
     }
 

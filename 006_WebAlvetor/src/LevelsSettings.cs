@@ -613,7 +613,7 @@ internal sealed class PixelBufferLock : IDisposable
     public nint GetDataPointer()
     {
         if (this.buffer == null) return IntPtr.Zero;
-        return buffer.Pointer + dataOffset;
+        return buffer.Address + dataOffset;
     }
 
     internal uint GetDataLength()
@@ -629,7 +629,7 @@ internal sealed class PixelBufferLock : IDisposable
             // With copy set, the lock works on a clone added to the document, and that clone is
             // disposed with the lock. The source is not touched.
             PixMap copy = (PixMap)pixMap.CloneObject();
-            pixMap.Document.Objects.Add(copy);
+            pixMap.Document.Objects.AddObject(copy);
             pixMap = copy;
         }
 
@@ -759,7 +759,7 @@ internal sealed partial class ToneCurveSampler : ContainerElement13
     /// </summary>
     protected override ContainerElement13 ResolveReference()
     {
-        if (IsResolved) return null;
+        if (active) return null;
         ToneCurveSampler parent = base.ResolveReference() as ToneCurveSampler;
         if (parent != null)
         {
@@ -772,7 +772,7 @@ internal sealed partial class ToneCurveSampler : ContainerElement13
             if (!hasEndY)
                 endY = parent.endY ?? new CssLength(0);
         }
-        IsResolved = true;
+        active = true;
         return null;
     }
 
@@ -813,8 +813,8 @@ internal sealed partial class ToneCurveSampler : ContainerElement13
         List<ScaledBox> result = new List<ScaledBox>();
         // A single stop is returned unchanged, and no stops give an empty list. At least two stops
         // are needed to define a direction.
-        if (Stops.Count == 1) result.Add(Stops[0]);
-        if (Stops.Count <= 1) return result;
+        if (Boxes.Count == 1) result.Add(Boxes[0]);
+        if (Boxes.Count <= 1) return result;
         spread = 1;
         int i;
         double x1, y1, x2, y2, t;
@@ -845,14 +845,14 @@ internal sealed partial class ToneCurveSampler : ContainerElement13
         maxX = x2 + (x2 - x1) * spread;
         maxY = y2 + (y2 - y1) * spread;
 
-        stop = Stops[0];
+        stop = Boxes[0];
         // The first stop is forced to position 0 so that the output always begins at the start of
         // the range.
         if (stop.GetScale() != 0) stop = stop.WithScale(0);
         pending = true;
-        for (i = 0; i < Stops.Count; i++)
+        for (i = 0; i < Boxes.Count; i++)
         {
-            double r = Math.Min(1, Stops[i].GetScale());
+            double r = Math.Min(1, Boxes[i].GetScale());
             // Maps a stop's position r into the extended range [min, max], which covers spread
             // segment lengths on each side. Example: start (0,0) and end (1,0) in relative mode
             // give spread 2. So r=0 maps to 2/5 = 0.4, r=1 maps to 3/5 = 0.6, minX is -2 and maxX
@@ -862,7 +862,7 @@ internal sealed partial class ToneCurveSampler : ContainerElement13
             // the same position, so positions stay strictly increasing.
             if (t < stop.GetScale() + 0.001)
             {
-                stop = Stops[i].WithScale(stop.GetScale());
+                stop = Boxes[i].WithScale(stop.GetScale());
                 pending = true;
             }
             else
@@ -872,7 +872,7 @@ internal sealed partial class ToneCurveSampler : ContainerElement13
                 // Values within 0.001 of the end are snapped to exactly 1 so that the loop stops.
                 if (t > 0.999)
                     t = 1;
-                stop = Stops[i].WithScale(t);
+                stop = Boxes[i].WithScale(t);
                 result.Add(stop);
                 pending = false;
                 if (t >= 1) break;
@@ -880,8 +880,8 @@ internal sealed partial class ToneCurveSampler : ContainerElement13
                 // carried to the end instead.
                 if (r >= 1)
                 {
-                    if (i + 1 >= Stops.Count) break;
-                    stop = Stops[Stops.Count - 1].WithScale(t);
+                    if (i + 1 >= Boxes.Count) break;
+                    stop = Boxes[Boxes.Count - 1].WithScale(t);
                     pending = true;
                     break;
                 }

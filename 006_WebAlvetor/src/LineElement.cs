@@ -12,7 +12,7 @@ internal sealed class LineElement : Annotation2
 	{
 		SetHandle(new PlaceObjectElement(GetAppearance().GetOwningDocument()));
 		// The rectangle is the bounding box of the two endpoints, whatever order they come in.
-		GetHandle().SetRectangle(new RectangleElement(ArrayAtom.FindArray(XRect2.FromPoints(new PointD2[] { start, end })), this));
+		GetHandle().SetRect(new RectangleElement(ArrayAtom.FindArray(XRect2.FromPoints(new PointD2[] { start, end })), this));
 		GetHandle().SetLineCoordinates(new double[] { start.X, start.Y, end.X, end.Y });
 		GetHandle().SetColor(color.Components);
 	}
@@ -44,7 +44,7 @@ internal sealed class LineElement : Annotation2
 	{
 		// Passing null clears the enabled state and passes null on as the contents.
 		GetHandle().SetEnabled(text != null);
-		GetHandle().SetContents(text);
+		GetHandle().SetCaption(text);
 	}
 
 	public void AddTextElement(string text)

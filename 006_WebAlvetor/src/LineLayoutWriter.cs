@@ -1116,7 +1116,7 @@ internal sealed class LineLayoutWriter<T0, T1> : LayoutContainer, IDisposable wh
                 this.shading = shading;
                 this.style = style;
 
-                matrix = new AffineMatrix3(snapshot.GetSnapshot().dxa().abht, snapshot.GetSnapshot().dxa());
+                matrix = new AffineMatrix3(snapshot.GetSnapshot().GetPixelBuffer().abht, snapshot.GetSnapshot().GetPixelBuffer());
                 matrix.Append(transform);
                 ComputeBounds();
             }
@@ -1128,7 +1128,7 @@ internal sealed class LineLayoutWriter<T0, T1> : LayoutContainer, IDisposable wh
 
             private void ComputeLength()
             {
-                double[] offsets = snapshot.GetSnapshot().dxe();
+                double[] offsets = snapshot.GetSnapshot().GetWeightsB();
 
                 length = 0;
                 for (int i = 0; i < CharCount(); i++)
@@ -1137,7 +1137,7 @@ internal sealed class LineLayoutWriter<T0, T1> : LayoutContainer, IDisposable wh
                     {
                         length -= offsets[i];
                     }
-                    length += snapshot.GetSnapshot().dxc()[i];
+                    length += snapshot.GetSnapshot().GetWeightsA()[i];
                 }
                 // Advances are stored in hundredths, with offsets taken away, and are divided by
                 // 100 here.
@@ -1161,27 +1161,27 @@ internal sealed class LineLayoutWriter<T0, T1> : LayoutContainer, IDisposable wh
             }
             public string Text()
             {
-                return snapshot.GetSnapshot().dwy();
+                return snapshot.GetSnapshot().GetName();
             }
             public int CharCount()
             {
-                return snapshot.GetSnapshot().dxc().Length;
+                return snapshot.GetSnapshot().GetWeightsA().Length;
             }
             public double FontScale()
             {
-                return snapshot.GetSnapshot().dxu();
+                return snapshot.GetSnapshot().GetMarginRight();
             }
             internal bool IsStartAligned()
             {
-                return snapshot.GetSnapshot().dya();
+                return snapshot.GetSnapshot().HasMask();
             }
             internal bool IsEndAligned()
             {
-                return snapshot.GetSnapshot().dyb();
+                return snapshot.GetSnapshot().HasInvert();
             }
             internal bool IsHidden()
             {
-                return snapshot.GetSnapshot().dyc();
+                return snapshot.GetSnapshot().IsNone();
             }
             public double Start()
             {
@@ -1243,11 +1243,11 @@ internal sealed class LineLayoutWriter<T0, T1> : LayoutContainer, IDisposable wh
                 }
                 // Spacing is the stored advance in hundredths minus the coefficient for the glyph,
                 // multiplied by the scale.
-                return (snapshot.GetSnapshot().dxc()[index] / 100.0 - shading.GetCoefficients()[index]) * Scale();
+                return (snapshot.GetSnapshot().GetWeightsA()[index] / 100.0 - shading.GetCoefficients()[index]) * Scale();
             }
             public double Kerning(int index)
             {
-                double[] offsets = snapshot.GetSnapshot().dxe();
+                double[] offsets = snapshot.GetSnapshot().GetWeightsB();
                 if (offsets != null && index < offsets.Length)
                 {
                     return -offsets[index] / 100.0 * Scale();

@@ -36,7 +36,7 @@ internal sealed class LinkBlock : Annotation2 {
         }
         // The root must exist first, because every element created below is parented to Root().
         SetRoot(new ObjectGroupElement((IndirectObject)this));
-        Root().SetBounds(new RectangleElement((WebAlvetor.IG.Atoms.Atom)ArrayAtom.FindArray(rect), (IndirectObject)this));
+        Root().SetRect(new RectangleElement((WebAlvetor.IG.Atoms.Atom)ArrayAtom.FindArray(rect), (IndirectObject)this));
         action = new GoToAction((WebAlvetor.IG.Elements.Element)Root(), CreateMode.Direct);
         action.SetTypeName(ManifestStrings.ResolveString(-42022250));
         if (isUrl) {
@@ -49,12 +49,12 @@ internal sealed class LinkBlock : Annotation2 {
             action.SetTitle(file.Name);
             action.SetDescription(file.Name);
             action.SetSlot(new SlotElement((WebAlvetor.IG.Elements.Element)Root(), CreateMode.Direct));
-            action.GetSlot().SetContent(CreateEmbeddedFile(file));
+            action.GetHead().SetContent(CreateEmbeddedFile(file));
         }
         field = new SignatureFieldNode((WebAlvetor.IG.Elements.Element)Root(), CreateMode.Indirect);
         field.SetDescription(ManifestStrings.ResolveString(-42021068));
         field.SetProperty(new PropertyElement2((WebAlvetor.IG.Elements.Element)Root(), CreateMode.Direct));
-        field.GetProperty().SetDescription(ManifestStrings.ResolveString(-42370458));
+        field.GetProperties().SetDescription(ManifestStrings.ResolveString(-42370458));
         field.SetFieldName(name);
         field.SetAction(action);
         holder = new HeaderFooterElement2((WebAlvetor.IG.Elements.Element)Root(), CreateMode.Indirect);
@@ -69,7 +69,7 @@ internal sealed class LinkBlock : Annotation2 {
         // The group is added as the only child of a new container, so any children the root had
         // before are replaced.
         Root().SetChildren(new ContainerElement19((WebAlvetor.IG.Elements.Element)Root(), CreateMode.Direct));
-        Root().GetChildren().Add(group);
+        Root().GetContainer().Add(group);
     }
     /// <summary>
     /// Wraps an existing native object. It creates a root view but builds none of the child

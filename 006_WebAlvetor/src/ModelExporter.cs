@@ -100,7 +100,7 @@ internal sealed class ModelExporter<TextureDataContainerT, TeccSiConstantContain
         {
             // The clip bounds come from the clip content in its own space and are mapped by
             // matrix, not transform, because the tag filter applies only to the image.
-            Bounds3 clip = Activator.CreateInstance<TextureDataContainerT>().GetBounds(frame.GetPayload().GetContent());
+            Bounds3 clip = Activator.CreateInstance<TextureDataContainerT>().GetBounds(frame.GetPayload().GetValue());
             clip = Vector3D.GetBounds(new PointD[]
             {
                 matrix.TransformPoint(new PointD(clip.X, clip.Y)),

@@ -139,7 +139,7 @@ internal sealed class NameResolver :
     }
     public IndirectObject LookupAtom(
       ref WebAlvetor.IG.Atoms.Atom a) {
-      var b = source.Soup.ResolveReference(ref a, out var _);
+      var b = source.Soup.FindObject(ref a, out var _);
       return b;
     }
     /// <summary>

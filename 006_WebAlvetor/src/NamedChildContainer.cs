@@ -290,7 +290,7 @@ internal abstract partial class NamedChildContainer : ElementBinding
 		{
 			SequenceNode imageDatum = resultingContext.GetNode().GetSequenceNode();
 
-			Expression2 definition = editor.RunBlockRange(imageDatum == null ? editor.GetContext() : new TileWrapper(imageDatum), imageDatum == null ? editor.GetScopes() : editor.GetScopes().Extend(imageDatum.GetContext()), null, 0, 0, new Evaluator2.EvaluateHandler(delegate () { return SetVariableAction.ResolveQualified(editor, model.FieldName, new Expression2.StringValue(model.FieldValue)); }));
+			Expression2 definition = editor.RunBlockRange(imageDatum == null ? editor.GetContext() : new TileWrapper(imageDatum), imageDatum == null ? editor.GetScopes() : editor.GetScopes().WithWrapper(imageDatum.GetContext()), null, 0, 0, new Evaluator2.EvaluateHandler(delegate () { return SetVariableAction.ResolveQualified(editor, model.FieldName, new Expression2.StringValue(model.FieldValue)); }));
 
 			if (!editor.IsNullValue(definition))
 			{

@@ -1238,7 +1238,7 @@ nativeHandle
             value;
         Utilities.TryParseInt
             (
-            GetAttributeText
+            GetStringAttribute
                 (
                 id,
                 key,
@@ -1265,7 +1265,7 @@ nativeHandle
         // As with the int form, a parse failure is ignored rather than reported.
         Utilities.TryParseLong
             (
-            GetAttributeText
+            GetStringAttribute
                 (
                 id,
                 key,
@@ -1294,7 +1294,7 @@ nativeHandle
         // parsing fails, double.TryParse leaves 0 with no error.
         double.TryParse
             (
-            GetAttributeText
+            GetStringAttribute
                 (
                 id,
                 key,
@@ -1331,7 +1331,7 @@ nativeHandle
         // Exact ordinal string comparison against a resolved constant. Any other text, including a
         // different letter case or a missing attribute, yields false.
         return
-            GetAttributeText
+            GetStringAttribute
                 (
                 id,
                 key,
@@ -1368,7 +1368,7 @@ nativeHandle
             !
                 Utilities.TryParseInt
                     (
-                    GetAttributeText
+                    GetStringAttribute
                         (
                         id,
                         key,
@@ -1436,7 +1436,7 @@ nativeHandle
         return
             Utilities.ParsePdfDate
                 (
-                GetAttributeText
+                GetStringAttribute
                     (
                     id,
                     key,

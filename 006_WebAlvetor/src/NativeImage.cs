@@ -223,11 +223,11 @@ internal sealed class NativeImage
 					// are discarded.
 					break;
 				}
-				if (capture.almi == null)
+				if (capture.Result == null)
 				{
 					throw new ArgumentNullException(ManifestStrings.ResolveString(-42183829));
 				}
-				stringArray[i] = capture.almi;
+				stringArray[i] = capture.Result;
 			}
 		}
 		if (s != null)
@@ -263,7 +263,7 @@ internal sealed class NativeImage
 	{
 		NativeStringCapture capture = new NativeStringCapture();
 		getNameProc(capture.GetCallback(), IntPtr.Zero);
-		return capture.almi;
+		return capture.Result;
 	}
 
 	public BrowserKind Open(string value)
@@ -275,7 +275,7 @@ internal sealed class NativeImage
 	{
 		NativeStringCapture capture = new NativeStringCapture();
 		getDescriptionProc(capture.GetCallback(), IntPtr.Zero);
-		return capture.almi;
+		return capture.Result;
 	}
 
 	public BrowserKind Select(string value)
@@ -287,7 +287,7 @@ internal sealed class NativeImage
 	{
 		NativeStringCapture capture = new NativeStringCapture();
 		getPathProc(capture.GetCallback(), IntPtr.Zero);
-		return capture.almi;
+		return capture.Result;
 	}
 
 	public BrowserKind Remove(string value)

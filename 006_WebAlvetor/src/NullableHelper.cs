@@ -479,7 +479,7 @@ internal static class NullableHelper
             if (j.Key == null) throw new ArgumentNullException(ManifestStrings.ResolveString(-42061444));
             c.Entries.Append(j.Key, ToExpression(j.Value, c.Context, d));
         }
-        c.Context.RunBlockRange(new TileWrapper(resolvers.GetTarget()), c.Context.GetScopes().ypz(resolvers.GetTarget().zgs()), null, 0, 0, c.BuildRoot);
+        c.Context.RunBlockRange(new TileWrapper(resolvers.GetTarget()), c.Context.GetScopes().WithWrapper(resolvers.GetTarget().zgs()), null, 0, 0, c.BuildRoot);
     }
 
     private static Expression2 ToExpression(object value, Evaluator2 evaluator, ParallelKeyValueList<object, Expression2.ScriptObject> cache)
@@ -603,17 +603,17 @@ internal static class NullableHelper
 
         internal void AdjustFrameDelay(object sender, CancelArgs args)
         {
-            if (args.amvk.anme == OperationSource.MultiFrameImage)
+            if (args.amvk.EventType == OperationSource.MultiFrameImage)
             {
-                if (args.amvk.anmj.HasValue)
+                if (args.amvk.FrameIndex.HasValue)
                 {
                     switch (Mode)
                     {
                     // Modes 2 and 3 scale the frame's own value by a per-mille factor and add 1;
                     // for example 50 times 500 gives 1 + 25 = 26.
-                    case 2: args.amvk.anmj = 1+(long)((args.amvk.anml.Value*Delay)/1000.0); break;
-                    case 3: args.amvk.anmj = 1+(long)((args.amvk.anml.Value*Delays[0])/1000.0); break;
-                    default: args.amvk.anmj = Delay; break;
+                    case 2: args.amvk.FrameIndex = 1+(long)((args.amvk.FramesPerSecond.Value*Delay)/1000.0); break;
+                    case 3: args.amvk.FrameIndex = 1+(long)((args.amvk.FramesPerSecond.Value*Delays[0])/1000.0); break;
+                    default: args.amvk.FrameIndex = Delay; break;
                     }
                     // Tags the operation so that CaptureFrameInfo can recognise the result.
                     args.amvj = OperationSource.MultiFrameImage;

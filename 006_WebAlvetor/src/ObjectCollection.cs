@@ -774,7 +774,7 @@ internal sealed partial class ObjectCollection :
 		}
 		ObjectKind2 ImageGlueHelpers.IObjectCache<IndirectObject, ObjectCollection>.GetCreationType(IndirectObject obj)
 		{
-			return obj.CreationType;
+			return obj.Kind;
 		}
 	}
 

@@ -40,7 +40,7 @@ internal static class ObjectFactory
 	{
 		PackedValue type = handle.GetObjectType();
 		IndirectObject obj = CreateObject(handle, collection, type);
-		obj.CreationType = type.Value;
+		obj.Kind = type.Value;
 		return obj;
 	}
 

@@ -40,11 +40,11 @@ internal sealed class OcrTextImporter : ContextBase
             // restore them.
             lock (document)
             {
-                string savedColor = document.DrawColor.aniy;
-                string savedRectangle = document.DrawRectangle.anlr;
-                int savedFont = document.TextStyle.amrh;
-                double savedSize = document.TextStyle.amqo;
-                double savedSpacing = document.TextStyle.amqq;
+                string savedColor = document.DrawColor.ColorString;
+                string savedRectangle = document.DrawRectangle.Text;
+                int savedFont = document.TextStyle.FontId;
+                double savedSize = document.TextStyle.Size;
+                double savedSpacing = document.TextStyle.CharacterSpacing;
                 string savedTransformation = document.DefaultTransformation.anhc;
                 try
                 {
@@ -56,7 +56,7 @@ internal sealed class OcrTextImporter : ContextBase
                             if (renderer.GetLeftStyle() != null)
                             {
                                 ApplyBox(document, VisionClient.MeasureOrientation(block.boundingBox, renderer.GetMarginTop()));
-                                document.DrawColor.aniy = renderer.GetLeftStyle().aniy;
+                                document.DrawColor.ColorString = renderer.GetLeftStyle().ColorString;
                                 document.__n5e41c6d086df4d5383df324c();
                             }
 
@@ -65,7 +65,7 @@ internal sealed class OcrTextImporter : ContextBase
                                 if (renderer.GetFooterStyle() != null)
                                 {
                                     ApplyBox(document, VisionClient.MeasureOrientation(paragraph.boundingBox, renderer.GetMarginTop()));
-                                    document.DrawColor.aniy = renderer.GetFooterStyle().aniy;
+                                    document.DrawColor.ColorString = renderer.GetFooterStyle().ColorString;
                                     document.__n5e41c6d086df4d5383df324c();
                                 }
 
@@ -81,10 +81,10 @@ internal sealed class OcrTextImporter : ContextBase
                                     ApplyBox(document, VisionClient.MeasureOrientation(word.boundingBox, renderer.GetMarginTop()));
                                     // The word box is kept so the confidence mark can be drawn
                                     // over it after text drawing has changed the rectangle.
-                                    string wordRectangle = document.DrawRectangle.anlr;
+                                    string wordRectangle = document.DrawRectangle.Text;
                                     if (renderer.GetHeaderStyle() != null)
                                     {
-                                        document.DrawColor.aniy = renderer.GetHeaderStyle().aniy;
+                                        document.DrawColor.ColorString = renderer.GetHeaderStyle().ColorString;
                                         document.__n5e41c6d086df4d5383df324c();
                                     }
 
@@ -95,12 +95,12 @@ internal sealed class OcrTextImporter : ContextBase
                                         // example, a box 100 wide holding a 4-letter word 70 wide
                                         // gives (100-70)/3 = 10. A single character gets 0, which
                                         // avoids dividing by zero.
-                                        document.TextStyle.amqo = document.DrawRectangle.anlx;
+                                        document.TextStyle.Size = document.DrawRectangle.Height;
                                         document.CurrentFontId = owner.dts.FindFont(text).ObjectId;
-                                        double textWidth = document.__n6fe98f59a2616d5eb37d24dc(text, document.TextStyle.amqo, 0d, 0d, false, false, 0d);
-                                        document.TextStyle.amqq = text.Length > 1 ? (document.DrawRectangle.anlw - textWidth) / (text.Length - 1) : 0d;
-                                        document.DrawRectangle.anlv = LineSpacing;
-                                        document.DrawRectangle.anlu = 0d;
+                                        double textWidth = document.__n6fe98f59a2616d5eb37d24dc(text, document.TextStyle.Size, 0d, 0d, false, false, 0d);
+                                        document.TextStyle.CharacterSpacing = text.Length > 1 ? (document.DrawRectangle.Width - textWidth) / (text.Length - 1) : 0d;
+                                        document.DrawRectangle.Right = LineSpacing;
+                                        document.DrawRectangle.Bottom = 0d;
                                         if (renderer.GetHeaderStyle() == null)
                                         {
                                             // With no header style the word is HTML-encoded inside
@@ -117,15 +117,15 @@ internal sealed class OcrTextImporter : ContextBase
 
                                     if (renderer.GetRightStyle() != null)
                                     {
-                                        document.DrawRectangle.anlr = wordRectangle;
+                                        document.DrawRectangle.Text = wordRectangle;
                                         // A missing confidence counts as 1, so the doubt is 0 and
                                         // no mark is drawn. Doubt 0.3 scales the box height to
                                         // 30%.
                                         double doubt = 1d - word.confidence.GetValueOrDefault(1d);
                                         if (doubt > RuntimeSettings.GetScale())
                                         {
-                                            document.DrawRectangle.anlx = document.DrawRectangle.anlx * doubt;
-                                            document.DrawColor.aniy = renderer.GetRightStyle().aniy;
+                                            document.DrawRectangle.Height = document.DrawRectangle.Height * doubt;
+                                            document.DrawColor.ColorString = renderer.GetRightStyle().ColorString;
                                             document.__n07a37832f3247125c44148dd();
                                         }
                                     }
@@ -142,11 +142,11 @@ internal sealed class OcrTextImporter : ContextBase
                 }
                 finally
                 {
-                    document.DrawColor.aniy = savedColor;
-                    document.DrawRectangle.anlr = savedRectangle;
-                    document.TextStyle.amrh = savedFont;
-                    document.TextStyle.amqo = savedSize;
-                    document.TextStyle.amqq = savedSpacing;
+                    document.DrawColor.ColorString = savedColor;
+                    document.DrawRectangle.Text = savedRectangle;
+                    document.TextStyle.FontId = savedFont;
+                    document.TextStyle.Size = savedSize;
+                    document.TextStyle.CharacterSpacing = savedSpacing;
                     document.DefaultTransformation.anhc = savedTransformation;
                 }
             }
@@ -161,7 +161,7 @@ internal sealed class OcrTextImporter : ContextBase
             Point2D origin = ToPagePoint(box.Item1);
             Point2D3 size = ToPageSize(box.Item2);
             int angle = -box.Item3;
-            document.DrawRectangle.__n51dea16628cd549351ff121e(0d, 0d, size.adye, size.Y);
+            document.DrawRectangle.__n51dea16628cd549351ff121e(0d, 0d, size.X, size.Y);
             document.DefaultTransformation.__n488c059f7801e61ba992e531();
             document.DefaultTransformation.__n44031bc30bd96828fe03267f(angle, 0d, 0d);
             document.DefaultTransformation.__n871d7d24633148b536738ae1(origin.X, origin.Y);
@@ -180,7 +180,7 @@ internal sealed class OcrTextImporter : ContextBase
 
         private Point2D3 ToPageSize(Point2D3 size)
         {
-            return new Point2D3(size.adye / (float)Scale, size.Y / (float)Scale);
+            return new Point2D3(size.X / (float)Scale, size.Y / (float)Scale);
         }
     }
 #nullable restore

@@ -102,7 +102,7 @@ sealed class PageLocation : Operation
         }
         // Exact integer text is read first. Anything else is looked up as a frame label in the
         // node's table.
-        if (!Evaluator2.TryParseInt32Exact(path, out index) && !node.GetSettings().mlw().Index.TryGetValue(path, out index))
+        if (!Evaluator2.TryParseInt32Exact(path, out index) && !node.GetSettings().GetSource().Index.TryGetValue(path, out index))
         {
             index = -1;
         }

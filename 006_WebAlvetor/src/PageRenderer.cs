@@ -304,7 +304,7 @@ internal sealed class PageRenderer : IDisposable
       // A url binding always targets the first rendered page of its entry. This assumes every
       // entry in loadedPdfFiles has at least one page.
       bindings[entry.url.ToLowerInvariant()] = new PageRenderer.PageBinding(entry.pages[0], null);
-      Catalog catalog = entry.document.IndirectObjectStore.amtv;
+      Catalog catalog = entry.document.IndirectObjectStore.Catalog;
       DictAtom names = catalog.ResolveAtom(Atom.GetChild(catalog.Content, ManifestStrings.ResolveString(-42073821))) as DictAtom;
       if (names != null && names.Count > 0)
       {
@@ -534,7 +534,7 @@ internal sealed class PageRenderer : IDisposable
     if (tree.GetStructTree() == null)
       return;
     HashSet<int> annotationIds = new HashSet<int>();
-    foreach (PageRef page in doc.IndirectObjectStore.amtv.Pages.afri())
+    foreach (PageRef page in doc.IndirectObjectStore.Catalog.Pages.afri())
     {
       foreach (Annotation2 annotation in page.GetFormFields())
         annotationIds.Add(annotation.ObjectId);
@@ -543,36 +543,36 @@ internal sealed class PageRenderer : IDisposable
     ElementExtensions.VisitElements(tree.GetStructTree(), new Func<Element, bool>(collector.CollectField), null);
     foreach (SvgDocument element in collector.fields)
     {
-      if (element.ito() != null)
+      if (element.GetDefs() != null)
       {
         bool hasContent = false;
         // The loop walks backwards so removals do not disturb the indexes still to be visited.
         // Entries with id 0 or unknown ids are dropped.
-        for (int index = element.ito().Count - 1; index >= 0; --index)
+        for (int index = element.GetDefs().Count - 1; index >= 0; --index)
         {
-          LabeledElement child = element.ito()[index] as LabeledElement;
+          LabeledElement child = element.GetDefs()[index] as LabeledElement;
           if (child != null)
           {
-            int id = child.gnu() != null && child.gnu().GetOwningDocument() != null ? child.gnu().GetOwningDocument().ObjectId : 0;
+            int id = child.GetFallbackElement() != null && child.GetFallbackElement().GetOwningDocument() != null ? child.GetFallbackElement().GetOwningDocument().ObjectId : 0;
             if (!annotationIds.Contains(id))
             {
-              element.ito().RemoveAt(index);
+              element.GetDefs().RemoveAt(index);
               continue;
             }
           }
-          if (!(element.ito()[index] is SvgDocument))
+          if (!(element.GetDefs()[index] is SvgDocument))
             hasContent = true;
         }
         if (!hasContent)
         {
-          SvgDocument parent = (SvgDocument) element.iti();
+          SvgDocument parent = (SvgDocument) element.GetHead();
           if (parent != null)
           {
-            int position = parent.ito().IndexOf(element);
+            int position = parent.GetDefs().IndexOf(element);
             // Children are reparented in reverse order at the same position, which keeps their
             // original order.
-            for (int index = element.ito().Count - 1; index >= 0; --index)
-              ElementExtensions.ReparentElement((SvgDocument) element.ito()[index], parent, position);
+            for (int index = element.GetDefs().Count - 1; index >= 0; --index)
+              ElementExtensions.ReparentElement((SvgDocument) element.GetDefs()[index], parent, position);
             ElementExtensions.ReparentElement(element, null);
           }
         }
@@ -591,7 +591,7 @@ internal sealed class PageRenderer : IDisposable
       List<IndirectObject> resources = new List<IndirectObject>();
       List<FontObject> fonts = new List<FontObject>();
       HashSet<int> visited = new HashSet<int>();
-      foreach (PageRef page in doc.IndirectObjectStore.amtv.Pages.afri())
+      foreach (PageRef page in doc.IndirectObjectStore.Catalog.Pages.afri())
       {
         foreach (Atom atom in page.CollectAtoms(ManifestStrings.ResolveString(-42072043), true, true, true, true, visited))
         {
@@ -767,7 +767,7 @@ internal sealed class PageRenderer : IDisposable
           AtomElement element = fields[index] as AtomElement;
           if (element == null)
             continue;
-          GroupElement15 group = element.GetBinding().adnw();
+          GroupElement15 group = element.GetBinding().GetLeadChild();
           if (group == null || group.GetKind() != ManifestStrings.ResolveString(-42070235))
             continue;
           FlaggedElement flagged = new FlaggedElement(group.GetAtom(), (IndirectObject) element);
@@ -783,9 +783,9 @@ internal sealed class PageRenderer : IDisposable
               bool skip = false;
               // Elements whose first entry is not the integer 0 are skipped and never grouped,
               // when there are more than two entries.
-              if (pageElement.svi() != null && pageElement.svi().Count > 2)
+              if (pageElement.GetChildren() != null && pageElement.GetChildren().Count > 2)
               {
-                NumberAtom first = pageElement.svi()[0].GetNumber();
+                NumberAtom first = pageElement.GetChildren()[0].GetNumber();
                 if (first == null || !first.IsIntegerFormat || first.IntValue != 0)
                   skip = true;
               }
@@ -795,7 +795,7 @@ internal sealed class PageRenderer : IDisposable
               // them share one group key.
               pageElement.SetTitle(null);
               pageElement.SetSource(null);
-              pageElement.sut(null);
+              pageElement.SetRect(null);
               pageElement.svj(null);
               title = copy.ToString();
             }

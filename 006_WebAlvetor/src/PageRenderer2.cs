@@ -220,12 +220,12 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 	{
 		// Ids are cached in a sorted map keyed by exact double value. Sizes that differ only
 		// slightly each get their own resource id.
-		if (this.indexMap.abbe == null
-			|| !this.indexMap.abbe.TryGetValue(a, out int hpt))
+		if (this.indexMap.PrimarySizes == null
+			|| !this.indexMap.PrimarySizes.TryGetValue(a, out int hpt))
 		{
 			hpt = DrawingRecorder.ResolveFontId(this, a);
-			this.indexMap.abbe ??= new SortedDictionary<FontSizeKey, int>();
-			this.indexMap.abbe.Add(a, hpt);
+			this.indexMap.PrimarySizes ??= new SortedDictionary<FontSizeKey, int>();
+			this.indexMap.PrimarySizes.Add(a, hpt);
 		}
 
 		return hpt;
@@ -233,12 +233,12 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 
 	public int GetGlyphHeight(FontSizeKey a)
 	{
-		if (this.indexMap.abbf == null
-			|| !this.indexMap.abbf.TryGetValue(a, out int hpt))
+		if (this.indexMap.SecondarySizes == null
+			|| !this.indexMap.SecondarySizes.TryGetValue(a, out int hpt))
 		{
 			hpt = DrawingRecorder.ResolveGraphicStateId(this, a);
-			this.indexMap.abbf ??= new SortedDictionary<FontSizeKey, int>();
-			this.indexMap.abbf.Add(a, hpt);
+			this.indexMap.SecondarySizes ??= new SortedDictionary<FontSizeKey, int>();
+			this.indexMap.SecondarySizes.Add(a, hpt);
 		}
 
 		return hpt;
@@ -296,7 +296,7 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 
 	public FontEncodingInfo GetEncodingInfo(FontHandle fontObj)
 	{
-		if (!this.indexMap.abbg.TryGetValue(fontObj, out FontEncodingInfo o))
+		if (!this.indexMap.FontEncodings.TryGetValue(fontObj, out FontEncodingInfo o))
 		{
 			TextEncoding aae = TextEncoding.Latin;
 
@@ -322,7 +322,7 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 			if (fontObj.HasKerning())
 				o.Flags |= RenderFlags.Native | RenderFlags.Embed;
 
-			this.indexMap.abbg.Add(fontObj, o);
+			this.indexMap.FontEncodings.Add(fontObj, o);
 		}
 
 		return o;
@@ -349,12 +349,12 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 		string pulldownName = null;
 		// Resource names are cached per content object, because the same image needs its own name
 		// in each page or form that uses it.
-		entry.abbn.TryGetValue(this.contentId, out pulldownName);
+		entry.PrimaryStrings.TryGetValue(this.contentId, out pulldownName);
 		if (pulldownName == null)
 		{
-			pulldownName = this.document.IndirectObjectStore.amtv.FindOrCreateKey(this.document.IndirectObjectStore[this.contentId], this.document.IndirectObjectStore[entry.abbm], ManifestStrings.ResolveString(-42185838),
+			pulldownName = this.document.IndirectObjectStore.Catalog.FindOrCreateKey(this.document.IndirectObjectStore[this.contentId], this.document.IndirectObjectStore[entry.UseCount], ManifestStrings.ResolveString(-42185838),
 				ManifestStrings.ResolveString(-42064151), ManifestStrings.ResolveString(-42070719));
-			entry.abbn[this.contentId] = pulldownName;
+			entry.PrimaryStrings[this.contentId] = pulldownName;
 		}
 
 		return pulldownName;
@@ -373,12 +373,12 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 		}
 
 		string xobjectName = null;
-		entry.abbo.TryGetValue(this.contentId, out xobjectName);
+		entry.SecondaryStrings.TryGetValue(this.contentId, out xobjectName);
 		if (xobjectName == null)
 		{
-			xobjectName = this.document.IndirectObjectStore.amtv.FindOrCreateKey(this.document.IndirectObjectStore[this.contentId], this.document.IndirectObjectStore[entry.abbm], ManifestStrings.ResolveString(-42185838),
+			xobjectName = this.document.IndirectObjectStore.Catalog.FindOrCreateKey(this.document.IndirectObjectStore[this.contentId], this.document.IndirectObjectStore[entry.UseCount], ManifestStrings.ResolveString(-42185838),
 				ManifestStrings.ResolveString(-42067327), ManifestStrings.ResolveString(-42071027));
-			entry.abbo[this.contentId] = xobjectName;
+			entry.SecondaryStrings[this.contentId] = xobjectName;
 		}
 
 		return xobjectName;
@@ -402,12 +402,12 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 		}
 
 		string xobjectName = null;
-		entry.abbo.TryGetValue(this.contentId, out xobjectName);
+		entry.SecondaryStrings.TryGetValue(this.contentId, out xobjectName);
 		if (xobjectName == null)
 		{
-			xobjectName = this.document.IndirectObjectStore.amtv.FindOrCreateKey(this.document.IndirectObjectStore[this.contentId], this.document.IndirectObjectStore[entry.abbm], ManifestStrings.ResolveString(-42185838),
+			xobjectName = this.document.IndirectObjectStore.Catalog.FindOrCreateKey(this.document.IndirectObjectStore[this.contentId], this.document.IndirectObjectStore[entry.UseCount], ManifestStrings.ResolveString(-42185838),
 				ManifestStrings.ResolveString(-42067327), ManifestStrings.ResolveString(-42071027));
-			entry.abbo[this.contentId] = xobjectName;
+			entry.SecondaryStrings[this.contentId] = xobjectName;
 		}
 
 		return xobjectName;

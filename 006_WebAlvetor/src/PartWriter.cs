@@ -37,7 +37,7 @@ internal sealed class PartWriter<T0, T1> : IDrawingContext, IDisposable where T0
 		// index gives both the name and the path.
 		partIndex = writer.GetStore().NextRelationId();
 		partName = string.Format(ManifestStrings.ResolveString(-42244294), partIndex);
-		using ImageOutput output = geometry.CreateProxy(options.Format, false);
+		using ImageOutput output = geometry.CreateProxy(options.Resource, false);
 		string path = string.Format(ManifestStrings.ResolveString(-42244297), partIndex, output.GetFileExtension(in options));
 		part = writer.GetStore().GetPackage().CreatePart(new Uri(path, UriKind.Relative), output.GetMimeType(in options));
 		// The relationship points to the path without its first six characters, so the target is

@@ -31,7 +31,7 @@ sealed class PathDataParser : StyledElementBase
 		base.Load();
 		if (Reader.HasAttributes)
 		{
-			ExportSettings2 settings = GetContext().fpt();
+			ExportSettings2 settings = GetContext().GetSettings();
 			string attr = string.Empty;
 			// If an attribute appears twice, the later value wins.
 			while (Reader.MoveToNextAttribute())

@@ -28,7 +28,7 @@ IStoreConverter<PointD, System.Windows.Point>
  /// <summary>
  /// PointD and Point convert field for field, so a round trip keeps both coordinates exactly.
  /// </summary>
- public static System.Windows.Point ToPoint(PointD a) { return new System.Windows.Point(a.aise, a.aisf); }
+ public static System.Windows.Point ToPoint(PointD a) { return new System.Windows.Point(a.X, a.Y); }
  public static PointD ToStoredPoint(System.Windows.Point a) { return new PointD(a.X, a.Y); }
 
  /// <summary>

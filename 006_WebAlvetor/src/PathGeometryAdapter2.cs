@@ -183,7 +183,7 @@ internal partial struct PathGeometryAdapter2 : PdfImageSupport.ICodec<PathGeomet
 		System.Windows.Media.Imaging.BitmapPalette palette = null;
 		if (a.Resource is object)
 		{
-			switch (a.Resource.GetColorCount())
+			switch (a.Resource.GetCount())
 			{
 				case 2:
 					pixelFormat = System.Windows.Media.PixelFormats.Indexed1;
@@ -198,13 +198,13 @@ internal partial struct PathGeometryAdapter2 : PdfImageSupport.ICodec<PathGeomet
 					pixelFormat = System.Windows.Media.PixelFormats.Indexed8;
 					break;
 				default:
-					throw new System.InvalidOperationException(ManifestStrings.ResolveString(-42422226) + a.Resource.GetColorCount().ToString() + ManifestStrings.ResolveString(-42046708));
+					throw new System.InvalidOperationException(ManifestStrings.ResolveString(-42422226) + a.Resource.GetCount().ToString() + ManifestStrings.ResolveString(-42046708));
 			}
 
-			var colors = new System.Windows.Media.Color[a.Resource.GetColorCount()];
-			for (var i = 0; i < a.Resource.GetColorCount(); ++i)
+			var colors = new System.Windows.Media.Color[a.Resource.GetCount()];
+			for (var i = 0; i < a.Resource.GetCount(); ++i)
 			{
-				colors[i] = ToColor(a.Resource.GetColor(i));
+				colors[i] = ToColor(a.Resource.GetPixel(i));
 			}
 
 			palette = new System.Windows.Media.Imaging.BitmapPalette(colors);

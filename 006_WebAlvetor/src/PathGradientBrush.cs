@@ -88,7 +88,7 @@ internal sealed class PathGradientBrush : Brush
     /// </summary>
     public RectangleF GetBounds()
     {
-        return new RectangleF(GetRoot().Bounds.ahhv(ref GetRoot().Font));
+        return new RectangleF(GetRoot().Bounds.GetTransformedBounds(ref GetRoot().Font));
     }
 
     public ColorBufferWrapper GetTexture()

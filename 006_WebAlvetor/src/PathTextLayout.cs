@@ -142,7 +142,7 @@ internal sealed partial class PathTextLayout
 		}
 		GetCanvas().Doc.Font = GetFontId();
 		GetCanvas().Doc.TextStyle.Size = GetScaledFontSize();
-		GetCanvas().Doc.Color.SetValue( GetTextState().GetTextColor().mColor );
+		GetCanvas().Doc.Color.CopyFrom( GetTextState().GetTextColor().mColor );
 		GetCanvas().SetTextSize( GetTextState().GetTextSize() );
 		GetCanvas().SetFontTextStyle( GetTextState().GetTextStyle() );
 		BoundingBox box = GetTextState().ComputeBoundsFromPoint( GetCanvas().GetSize() );
@@ -160,9 +160,9 @@ internal sealed partial class PathTextLayout
 		return GetBounds();
 	}
 	private void LayoutLine() {
-		GetCanvas().Doc.TextStyle.CharSpacing = GetSpacing();
-		GetCanvas().Doc.TextStyle.VPos = GetTextState().GetVTextOffset();
-		GetCanvas().Doc.TextStyle.HPos = GetTextState().GetHTextOffset();
+		GetCanvas().Doc.TextStyle.CharacterSpacing = GetSpacing();
+		GetCanvas().Doc.TextStyle.VerticalPositioning = GetTextState().GetVTextOffset();
+		GetCanvas().Doc.TextStyle.HorizontalPositioning = GetTextState().GetHTextOffset();
 		int id = GetCanvas().Doc.AddText( GetText() );
 		if ( id <= 0 ) {
 			throw IGException.Create( string.Format( ManifestStrings.ResolveString( -42340614 ), GetText() ) );
@@ -355,7 +355,7 @@ internal sealed partial class PathTextLayout
 			origin.SetY( to.GetY() );
 		}
 		BoundingBox box = new BoundingBox( origin.GetX(), origin.GetY(), GetGlyphWidths()[ index ] + 4.0, GetTextWidth() );
-		GetCanvas().Doc.Rect.String = CoordinateTransform.ToPoint( box ).GetString();
+		GetCanvas().Doc.Rect.Text = CoordinateTransform.ToPoint( box ).GetString();
 		double offset = CoordinateTransform.Identity( GetBaselineOffset() );
 		// The translate and rotate are undone in reverse order after the text is added. This
 		// leaves the shared transform, including its Degrees unit, as it was for the next glyph.

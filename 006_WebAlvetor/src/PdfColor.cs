@@ -576,7 +576,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
   {
     // The index is checked against the component count, unlike SetColorSpaceComponent, which
     // writes without checking.
-    if (aindex < 0 || aindex >= this.aczu())
+    if (aindex < 0 || aindex >= this.GetComponentCount())
       throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42385770));
     this.NativeColor.SetComponent(aindex, avalue);
     GC.KeepAlive((object) this);

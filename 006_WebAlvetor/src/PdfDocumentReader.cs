@@ -76,7 +76,7 @@ internal sealed class PdfDocumentReader : System.IDisposable
             }
             else
             {
-                result = this.parser.ReadBody(ref info, ref count);
+                result = this.parser.ReadFrameInfo(ref info, ref count);
             }
         }
         return result;
@@ -173,7 +173,7 @@ internal sealed class PdfDocumentReader : System.IDisposable
         string text = null;
         for (;;)
         {
-            text = this.parser.ReadNext(ref element);
+            text = this.parser.ReadTag(ref element);
             if (text != null)
             {
                 break;
@@ -284,7 +284,7 @@ internal sealed class PdfDocumentReader : System.IDisposable
         else
         {
             ushort num = 0;
-            parser.GetReader().TryReadUInt16BigEndian(parser.GetBuffer(), ref num);
+            parser.GetReader().TryReadUInt16BigEndian(parser.GetBytes(), ref num);
             // The two header bytes read as a big-endian value must be a multiple of 31 to pass as
             // a valid header check.
             if ((num % 31 != 0))

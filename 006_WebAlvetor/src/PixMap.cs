@@ -29,7 +29,7 @@ internal sealed partial class PixMap : StreamObject, IEquatable<PixMap>
     public static PixMap FindPixMap(ObjectCollection collection, ManagedImage image)
     {
         // Import keeps the image source only when the image has a loader that asks to preserve it.
-        int num = collection.GetRootHandle().ImportInternal(image, image.loader != null && image.loader.PreserveSource, false, true);
+        int num = collection.GetRootHandle().ImportInternal(image, image.loader != null && image.loader.PreserveTransparency, false, true);
         return collection.GetRootHandle().IndirectObjectStore[num] as PixMap;
     }
 
@@ -451,7 +451,7 @@ internal sealed partial class PixMap : StreamObject, IEquatable<PixMap>
         Document2 document = this.Document;
         // Document state is captured first because the export changes the page, rectangle and
         // options, and the finally block restores them.
-        string savedRect = document.DrawRectangle.RectString;
+        string savedRect = document.DrawRectangle.Text;
         int savedPage = document.CurrentPage;
         double savedDpiX = document.PdfOptionsProperty.DpiX;
         double savedDpiY = document.PdfOptionsProperty.DpiY;
@@ -470,7 +470,7 @@ internal sealed partial class PixMap : StreamObject, IEquatable<PixMap>
             // An ICC-based space is mapped to the base space of its profile to choose the output
             // color model.
             if (kind == ColorSpaceKind.ICCBased)
-                kind = this.ColorSpace.IccProfile.BaseSpace;
+                kind = this.ColorSpace.IccProfile.AlternateColorSpace;
             switch (kind)
             {
                 case ColorSpaceKind.DeviceGray:
@@ -528,7 +528,7 @@ internal sealed partial class PixMap : StreamObject, IEquatable<PixMap>
             // The temporary page is removed and the saved settings restored on every path,
             // including a failed export.
             document.DeletePage(tempPage);
-            document.DrawRectangle.RectString = savedRect;
+            document.DrawRectangle.Text = savedRect;
             document.CurrentPage = savedPage;
             document.PdfOptionsProperty.DpiX = savedDpiX;
             document.PdfOptionsProperty.DpiY = savedDpiY;

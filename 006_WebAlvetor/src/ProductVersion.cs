@@ -13,6 +13,6 @@ internal static class ProductVersion
 
 	public static FileVersionInfo GetFileVersionInfo()
 	{
-		return OfficeInstallLocator.GetInstallInfo((ProductKind)2).adhe;
+		return OfficeInstallLocator.GetInstallInfo((ProductKind)2).VersionInfo;
 	}
 }

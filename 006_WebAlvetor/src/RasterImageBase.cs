@@ -15,9 +15,9 @@ internal abstract class RasterImageBase : IDisposable
       /// Width and height round the page size to the nearest integer, and are 0 when there is no
       /// canvas.
       /// </summary>
-      public int GetWidth() => this.canvas == null ? 0 : (int) Math.Round(this.canvas.PageSize.anlw);
+      public int GetWidth() => this.canvas == null ? 0 : (int) Math.Round(this.canvas.PageSize.Width);
 
-      public int GetHeight() => this.canvas == null ? 0 : (int) Math.Round(this.canvas.PageSize.anlx);
+      public int GetHeight() => this.canvas == null ? 0 : (int) Math.Round(this.canvas.PageSize.Height);
 
       /// <summary>
       /// Reuses an existing canvas after a reset, then sets both the draw rectangle and the page

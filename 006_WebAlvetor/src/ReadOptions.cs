@@ -1454,8 +1454,8 @@ internal bool GetSkipFlag()
 		var element = new ManagedImage();
 		element.StateC = imageSp.PageCount;
 		PathCursor format = imageSp.PageSize.ToBuilder();
-		element.Gamma = format.GetScale();
-		element.Threshold = format.GetSkew();
+		element.Gamma = format.GetWidth();
+		element.Threshold = format.GetHeight();
 		// Document-backed images report 72 resolution, with size taken from the page size.
 		element.Tolerance = 72;
 		element.Opacity = 72;
@@ -1626,18 +1626,18 @@ internal bool GetSkipFlag()
 						// the height becomes 183600/400 = 459.
 						double width = e.Info.Width.Value;
 						double height = e.Info.Height.Value;
-						var rectWidth = outputBox.GetScale() * height;
-						var rectHeight = outputBox.GetSkew() * width;
+						var rectWidth = outputBox.GetWidth() * height;
+						var rectHeight = outputBox.GetHeight() * width;
 						if (rectHeight > rectWidth) {
 							var scale = rectWidth / width;
 							outputBox.SetSkew(scale);
-							if (contentBox.GetSkew() > scale) {
+							if (contentBox.GetHeight() > scale) {
 								contentBox.SetSkew(scale);
 							}
 						} else if (rectHeight < rectWidth) {
 							var scale = rectHeight / height;
 							outputBox.SetScale(scale);
-							if (contentBox.GetScale() > scale) {
+							if (contentBox.GetWidth() > scale) {
 								contentBox.SetScale(scale);
 							}
 						}
@@ -2336,7 +2336,7 @@ internal bool GetSkipFlag()
 		public int ReadFlags(){return document.PageNumber;}
         public void WriteFlags(int value){document.PageNumber=value;}
 		public int ReadOffset(){return document.PageCount;}
-        public NativeRect.NativeRectView ReadKind(){return new NativeRect.NativeRectView(document.PageSize.Handle);}
+        public NativeRect.NativeRectView ReadKind(){return new NativeRect.NativeRectView(document.PageSize.NativeRect);}
 
 		public void WriteOffset(int page) {
 			document.DeletePage(page);

@@ -153,7 +153,7 @@ internal sealed partial class RecordParser : IDisposable {
 			flags = buf[2];
 			do {
 				record = new ResourceRecord();
-				record.Info.SetRaw(flags);
+				record.Info.SetBits(flags);
 				if (rd.ReadRaw(buf, 0, 4) != 4) {
 					return ManifestStrings.ResolveString(ErrFile);
 				}
@@ -229,7 +229,7 @@ internal sealed partial class RecordParser : IDisposable {
 			flags = buf[5];
 			do {
 				record = new SourceEntry();
-				record.Info.SetRaw(flags);
+				record.Info.SetBits(flags);
 				if (rd.ReadRaw(buf, 0, 4) != 4) {
 					return ManifestStrings.ResolveString(ErrFile);
 				}
@@ -242,13 +242,13 @@ internal sealed partial class RecordParser : IDisposable {
 				if (!ctx.ReadColorTransformWithAlpha(ref record.ColorTransform, ref readBytes)) {
 					return ManifestStrings.ResolveString(ErrFile);
 				}
-				if (record.Info.HasFilterList()) {
+				if (record.Info.GetHasFilters()) {
 					err = ctx.ReadFilterList(ref record.Filters, ref readBytes);
 					if (err != null) {
 						return err;
 					}
 				}
-				if (record.Info.HasBlendMode()) {
+				if (record.Info.GetHasBlendMode()) {
 					if (rd.ReadRaw(buf, 0, 1) != 1) {
 						return ManifestStrings.ResolveString(ErrFile);
 					}
@@ -987,13 +987,13 @@ internal sealed partial class RecordParser : IDisposable {
 			return ManifestStrings.ResolveString(ErrFile);
 		}
 		var place = new NodeKindRecord();
-		place.Target.SetRaw(buf[0]);
+		place.Target.SetByte(buf[0]);
 		place._renderMode = BitStreamReader.GetUInt16LittleEndian(buf, 1);
 		string err = ctx.ReadPlacement(place, len <= 3u ? 0u : len - 3u);
 		if (err != null) {
 			return err;
 		}
-		if (place.Target.HasClipActions()) {
+		if (place.Target.GetHasClipActions()) {
 			err = ctx.ReadClipActions(ref place.Format);
 			if (err != null) {
 				return err;
@@ -1010,9 +1010,9 @@ internal sealed partial class RecordParser : IDisposable {
 			return ManifestStrings.ResolveString(ErrFile);
 		}
 		var place = new ObjectRecord();
-		place.Target.SetRaw(BitStreamReader.GetUInt16LittleEndian(buf, 0));
+		place.Target.SetUShort(BitStreamReader.GetUInt16LittleEndian(buf, 0));
 		place._renderMode = BitStreamReader.GetUInt16LittleEndian(buf, 2);
-		if (place.Target.HasClassName() || place.Target.HasImage() && place.Target.HasCharacter()) {
+		if (place.Target.GetHasClassName() || place.Target.GetHasImage() && place.Target.GetHasCharacter()) {
 			if (!ctx.ReadStringInStream(ref place.Name)) {
 				return ManifestStrings.ResolveString(ErrFile);
 			}
@@ -1021,22 +1021,22 @@ internal sealed partial class RecordParser : IDisposable {
 		if (err != null) {
 			return err;
 		}
-		if (place.Target.HasFilterList()) {
+		if (place.Target.GetHasFilters()) {
 			err = ctx.ReadFilterList(ref place.Items);
 			if (err != null) {
 				return err;
 			}
 		}
-		if (place.Target.HasBlendMode()) {
+		if (place.Target.GetHasBlendMode()) {
 			if (rd.ReadRaw(buf, 0, 1) != 1) {
 				return ManifestStrings.ResolveString(ErrFile);
 			}
 			place.Parent = (FilterMode)buf[0];
 		}
-		if (place.Target.HasCacheAsBitmap() && !ctx.ReadByte(ref place.Flags)) {
+		if (place.Target.GetHasCacheAsBitmap() && !ctx.ReadByte(ref place.Flags)) {
 			return ManifestStrings.ResolveString(ErrFile);
 		}
-		if (place.Target.HasClipActions()) {
+		if (place.Target.GetHasClipActions()) {
 			err = ctx.ReadClipActions(ref place.Format);
 			if (err != null) {
 				return err;
@@ -1047,14 +1047,14 @@ internal sealed partial class RecordParser : IDisposable {
 	}
 
 	private string ReadPlacement(BaseOperand place, uint len) {
-		if (place.Target.HasCharacter()) {
+		if (place.Target.GetHasCharacter()) {
 			ushort id = 0;
 			if (!ReadUInt16(ref id)) {
 				return ManifestStrings.ResolveString(ErrFile);
 			}
 			place._painter = m_getCode(id) as GeometryBase;
 		}
-		if (place.Target.HasMatrix()) {
+		if (place.Target.GetHasMatrix()) {
 			TransformState matrix;
 			matrix = default(TransformState);
 			if (!ReadMatrix(ref matrix)) {
@@ -1062,16 +1062,16 @@ internal sealed partial class RecordParser : IDisposable {
 			}
 			place._strokePaint = matrix;
 		}
-		if (place.Target.HasColorTransform() && !ReadColorTransformWithAlpha(ref place._fillPaint)) {
+		if (place.Target.GetHasColorTransform() && !ReadColorTransformWithAlpha(ref place._fillPaint)) {
 			return ManifestStrings.ResolveString(ErrFile);
 		}
-		if (place.Target.HasRatio() && !ReadUInt16(ref place.Width)) {
+		if (place.Target.GetHasRatio() && !ReadUInt16(ref place.Width)) {
 			return ManifestStrings.ResolveString(ErrFile);
 		}
-		if (place.Target.HasName() && !ReadStringInStream(ref place.Label)) {
+		if (place.Target.GetHasName() && !ReadStringInStream(ref place.Label)) {
 			return ManifestStrings.ResolveString(ErrFile);
 		}
-		if (place.Target.HasClipDepth() && !ReadUInt16(ref place.Height)) {
+		if (place.Target.GetHasClipDepth() && !ReadUInt16(ref place.Height)) {
 			return ManifestStrings.ResolveString(ErrFile);
 		}
 		return null;
@@ -1170,8 +1170,8 @@ internal sealed partial class RecordParser : IDisposable {
 				byte cols = m_buf[0];
 				byte rows = m_buf[1];
 				var convolution = new TextureLayer();
-				convolution.Divisor = BitStreamReader.GetSingle(m_buf, 2);
-				convolution.Bias = BitStreamReader.GetSingle(m_buf, 6);
+				convolution.OffsetX = BitStreamReader.GetSingle(m_buf, 2);
+				convolution.OffsetY = BitStreamReader.GetSingle(m_buf, 6);
 				int matrixBytes = 4 * rows * cols;
 				int n = matrixBytes + 5;
 				if (m_buf.Length < n) {
@@ -1186,8 +1186,8 @@ internal sealed partial class RecordParser : IDisposable {
 						values[x, y] = BitStreamReader.GetSingle(m_buf, 4 * (x + cols * y));
 					}
 				}
-				convolution.Matrix = values;
-				convolution.DefaultColor = DecodeRgba(m_buf, matrixBytes);
+				convolution.Transform = values;
+				convolution.Color = DecodeRgba(m_buf, matrixBytes);
 				convolution.Mode.SetRawValue(m_buf[matrixBytes + 4]);
 				filters[(int)i] = convolution;
 				readBytes += 11 + n;
@@ -1235,7 +1235,7 @@ internal sealed partial class RecordParser : IDisposable {
 		PositionedValue[] stops = new PositionedValue[(int)count];
 		for (int i = 0; i < count; i++) {
 			stops[i].Color = DecodeRgba(m_buf, 4 * i);
-			stops[i].Ratio = m_buf[4 * count + i];
+			stops[i].Position = m_buf[4 * count + i];
 		}
 		filter.Items = stops;
 		filter.StartExtent.Raw = BitStreamReader.GetInt32LittleEndian(m_buf, colorBytes);
@@ -1323,11 +1323,11 @@ internal sealed partial class RecordParser : IDisposable {
 		if (rd.ReadRaw(buf, 0, 1) != 1) {
 			return ManifestStrings.ResolveString(ErrFile);
 		}
-		info.position.SetRaw(buf[0]);
+		info.position.SetByte(buf[0]);
 		if (font == null) {
 			return ManifestStrings.ResolveString(ErrCorrupted);
 		}
-		if (!ctx.ReadCharArray(ref info.symbols, font.ChildLists.Length, info.position.IsWide())) {
+		if (!ctx.ReadCharArray(ref info.symbols, font.ChildLists.Length, info.position.IsWideCode())) {
 			return ManifestStrings.ResolveString(ErrFile);
 		}
 		if (font != null && font.innerNode == null) {
@@ -1357,9 +1357,9 @@ internal sealed partial class RecordParser : IDisposable {
 		if (rd.ReadRaw(buf, 0, 2) != 2) {
 			return ManifestStrings.ResolveString(ErrFile);
 		}
-		info.position.SetRaw(buf[0]);
+		info.position.SetByte(buf[0]);
 		info.tag = buf[1];
-		if (!ctx.ReadCharArray(ref info.symbols, font.ChildLists.Length, info.position.IsWide())) {
+		if (!ctx.ReadCharArray(ref info.symbols, font.ChildLists.Length, info.position.IsWideCode())) {
 			return ManifestStrings.ResolveString(ErrFile);
 		}
 		font.innerNode = info;
@@ -1611,11 +1611,11 @@ internal sealed partial class RecordParser : IDisposable {
 					pos += colorSize;
 				}
 				if (run.Owner.HasXOffset()) {
-					run.Metrics.X = BitStreamReader.GetInt16LittleEndian(m_buf, pos);
+					run.Metrics.First = BitStreamReader.GetInt16LittleEndian(m_buf, pos);
 					pos += 2;
 				}
 				if (run.Owner.HasYOffset()) {
-					run.Metrics.Y = BitStreamReader.GetInt16LittleEndian(m_buf, pos);
+					run.Metrics.Second = BitStreamReader.GetInt16LittleEndian(m_buf, pos);
 					pos += 2;
 				}
 				if (run.Owner.HasFont()) {
@@ -1712,40 +1712,40 @@ internal sealed partial class RecordParser : IDisposable {
 		if (rd.ReadRaw(buf, 0, 2) != 2) {
 			return ManifestStrings.ResolveString(ErrFile);
 		}
-		field.Context.SetRaw(BitStreamReader.GetUInt16LittleEndian(buf, 0));
+		field.Context.SetBits(BitStreamReader.GetUInt16LittleEndian(buf, 0));
 		size = 0;
-		if (field.Context.HasFont()) {
+		if (field.Context.GetHasFont()) {
 			size += 4;
 		}
-		if (field.Context.HasTextColor()) {
+		if (field.Context.GetHasColor()) {
 			size += 4;
 		}
-		if (field.Context.HasMaxLength()) {
+		if (field.Context.GetHasMaxLength()) {
 			size += 2;
 		}
-		if (field.Context.HasLayout()) {
+		if (field.Context.GetHasLayout()) {
 			size += 9;
 		}
 		if (rd.ReadRaw(buf, 0, size) != size) {
 			return ManifestStrings.ResolveString(ErrFile);
 		}
 		pos = 0;
-		if (field.Context.HasFont()) {
+		if (field.Context.GetHasFont()) {
 			field.Scope = ctx.m_getCode(BitStreamReader.GetUInt16LittleEndian(buf, 0)) as ScannerBase;
 			field.OperandKind = BitStreamReader.GetUInt16LittleEndian(buf, 2);
 			pos = 4;
 		}
-		if (field.Context.HasTextColor()) {
+		if (field.Context.GetHasColor()) {
 			field.TextColor = DecodeRgba(buf, pos);
 			pos += 4;
 		} else {
 			field.TextColor = Color32.Black();
 		}
-		if (field.Context.HasMaxLength()) {
+		if (field.Context.GetHasMaxLength()) {
 			field.SourceKind = BitStreamReader.GetUInt16LittleEndian(buf, pos);
 			pos += 2;
 		}
-		if (field.Context.HasLayout()) {
+		if (field.Context.GetHasLayout()) {
 			field.Alignment = (ParagraphAlign)buf[pos];
 			pos += 1;
 			field.LeftMargin = BitStreamReader.GetUInt16LittleEndian(buf, pos);
@@ -1759,7 +1759,7 @@ internal sealed partial class RecordParser : IDisposable {
 		if (!ctx.ReadStringInStream(ref field.VariableName)) {
 			return ManifestStrings.ResolveString(ErrFile);
 		}
-		if (field.Context.HasText() && !ctx.ReadStringInStream(ref field.InitialText)) {
+		if (field.Context.GetHasText() && !ctx.ReadStringInStream(ref field.InitialText)) {
 			return ManifestStrings.ResolveString(ErrFile);
 		}
 		field.Owner = ctx.m_document;

@@ -144,8 +144,8 @@ internal struct RecordReader : IDisposable
 				strokes.Capacity = num;
 			}
 		}
-		BitStreamReader stream = parser.jim();
-		byte[] array = parser.jio();
+		BitStreamReader stream = parser.GetReader();
+		byte[] array = parser.GetBytes();
 		// For example, with 4-byte colours a record is 6 bytes, so one chunk holds min(8192 / 6,
 		// count) = 1365 records, which is 8190 bytes.
 		int num2 = 2 + reader.GetRecordSize();
@@ -155,7 +155,7 @@ internal struct RecordReader : IDisposable
 		{
 			// The parser's shared scratch buffer is grown only when it is too small, and the
 			// larger buffer is stored back on the parser so later reads reuse it.
-			parser.jip(array = new byte[num4]);
+			parser.SetBuf(array = new byte[num4]);
 		}
 		for (;;)
 		{
@@ -209,8 +209,8 @@ internal struct RecordReader : IDisposable
 				strokes.Capacity = num;
 			}
 		}
-		BitStreamReader stream = parser.jim();
-		byte[] array = parser.jio();
+		BitStreamReader stream = parser.GetReader();
+		byte[] array = parser.GetBytes();
 		uint num2 = (uint)reader.GetRecordSize();
 		for (int i = 0; i < count; i++)
 		{
@@ -276,7 +276,7 @@ internal struct RecordReader : IDisposable
 				fills.Capacity = num;
 			}
 		}
-		parser.jim();
+		parser.GetReader();
 		ColorSpaceBase fill = null;
 		// The same fill variable is reused for every iteration. This works because ReadFill
 		// assigns a newly created object on each success.
@@ -300,7 +300,7 @@ internal struct RecordReader : IDisposable
 	private static string ReadFill(RecordParser parser, ref ColorSpaceBase fill, ref uint position, RecordReader.RecordReaderBase reader)
 	{
 		byte kind = 0;
-		if (!parser.jha(ref kind))
+		if (!parser.ReadByte(ref kind))
 		{
 			return ManifestStrings.ResolveString(-42048684);
 		}
@@ -351,7 +351,7 @@ internal struct RecordReader : IDisposable
 			// The focal gradient carries a 2-byte fixed-point radius after the common gradient
 			// body.
 			FixedPoint radius = default(FixedPoint);
-			if (!parser.jhb(ref radius.Raw))
+			if (!parser.ReadInt16(ref radius.Raw))
 			{
 				return ManifestStrings.ResolveString(-42048684);
 			}
@@ -418,20 +418,20 @@ internal struct RecordReader : IDisposable
 	private static string ReadGradient(RecordParser parser, PartsNode gradient, ref uint position, RecordReader.RecordReaderBase reader)
 	{
 		TransformState bounds = default(TransformState);
-		if (!parser.jho(ref bounds, ref position))
+		if (!parser.ReadMatrix(ref bounds, ref position))
 		{
 			return ManifestStrings.ResolveString(-42048684);
 		}
 		gradient.Primary = bounds;
-		BitStreamReader stream = parser.jim();
-		byte[] array = parser.jio();
+		BitStreamReader stream = parser.GetReader();
+		byte[] array = parser.GetBytes();
 		if (stream.ReadRaw(array, 0, 1) != 1)
 		{
 			return ManifestStrings.ResolveString(-42048684);
 		}
 		position += 1u;
-		gradient.Secondary.qsj(array[0]);
-		uint num = gradient.Secondary.qsk();
+		gradient.Secondary.FromByte(array[0]);
+		uint num = gradient.Secondary.GetRecordCount();
 		if (num <= 0u)
 		{
 			gradient.Children = null;
@@ -444,7 +444,7 @@ internal struct RecordReader : IDisposable
 			int i = num2 * (int)num;
 			if (array.Length < i)
 			{
-				parser.jip(array = new byte[i]);
+				parser.SetBuf(array = new byte[i]);
 			}
 			if (stream.ReadRaw(array, 0, i) != i)
 			{
@@ -456,8 +456,8 @@ internal struct RecordReader : IDisposable
 			uint num4 = 0u;
 			while (num4 < num)
 			{
-				array2[(int)num4].agas = array[num3];
-				array2[(int)num4].agat = reader.ReadCoordinate(array, num3 + 1);
+				array2[(int)num4].Position = array[num3];
+				array2[(int)num4].Color = reader.ReadCoordinate(array, num3 + 1);
 				num4 += 1u;
 				num3 += num2;
 			}
@@ -469,15 +469,15 @@ internal struct RecordReader : IDisposable
 	private static string ReadBitmapFill(RecordParser parser, ReferenceHolder bitmap, ref uint position)
 	{
 		ushort num = 0;
-		if (!parser.jhc(ref num))
+		if (!parser.ReadUInt16(ref num))
 		{
 			return ManifestStrings.ResolveString(-42048684);
 		}
 		position += 2u;
 		// The 2-byte id is resolved through the parser's lookup. If the result is not an
 		// ElementBase, Primary becomes null while reading continues.
-		bitmap.Primary = parser.jiw().Invoke(num) as ElementBase;
-		if (!parser.jho(ref bitmap.Secondary, ref position))
+		bitmap.Primary = parser.GetObjectResolver().Invoke(num) as ElementBase;
+		if (!parser.ReadMatrix(ref bitmap.Secondary, ref position))
 		{
 			return ManifestStrings.ResolveString(-42048684);
 		}
@@ -488,7 +488,7 @@ internal struct RecordReader : IDisposable
 	{
 		public override bool ReadCount(RecordParser parser, ref ushort count, ref uint position)
 		{
-			return parser.jgz(ref count, ref position);
+			return parser.ReadExtendedUInt16(ref count, ref position);
 		}
 
 		public override string ReadSecondList(RecordParser parser, ref List<NumericSlotBase> items, int count, ref uint position)
@@ -507,12 +507,12 @@ internal struct RecordReader : IDisposable
 
 		public override Color32 ReadCoordinate(byte[] bytes, int offset)
 		{
-			return RecordParser.jgx(bytes, offset);
+			return RecordParser.DecodeRgba(bytes, offset);
 		}
 
 		public override bool ReadColor(RecordParser parser, ref Color32 color)
 		{
-			return parser.jhi(ref color);
+			return parser.ReadRgba(ref color);
 		}
 	}
 
@@ -524,7 +524,7 @@ internal struct RecordReader : IDisposable
 		/// </summary>
 		public override bool ReadCount(RecordParser parser, ref ushort count, ref uint position)
 		{
-			if (!parser.jgy(ref count))
+			if (!parser.ReadByteAsUInt16(ref count))
 			{
 				return false;
 			}
@@ -544,12 +544,12 @@ internal struct RecordReader : IDisposable
 
 		public override Color32 ReadCoordinate(byte[] bytes, int offset)
 		{
-			return RecordParser.jgw(bytes, offset);
+			return RecordParser.DecodeRgb(bytes, offset);
 		}
 
 		public override bool ReadColor(RecordParser parser, ref Color32 color)
 		{
-			return parser.jhh(ref color);
+			return parser.ReadRgb(ref color);
 		}
 	}
 
@@ -557,7 +557,7 @@ internal struct RecordReader : IDisposable
 	{
 		public override bool ReadCount(RecordParser parser, ref ushort count, ref uint position)
 		{
-			return parser.jgz(ref count, ref position);
+			return parser.ReadExtendedUInt16(ref count, ref position);
 		}
 
 		public override string ReadSecondList(RecordParser parser, ref List<NumericSlotBase> items, int count, ref uint position)
@@ -572,12 +572,12 @@ internal struct RecordReader : IDisposable
 
 		public override Color32 ReadCoordinate(byte[] bytes, int offset)
 		{
-			return RecordParser.jgw(bytes, offset);
+			return RecordParser.DecodeRgb(bytes, offset);
 		}
 
 		public override bool ReadColor(RecordParser parser, ref Color32 color)
 		{
-			return parser.jhh(ref color);
+			return parser.ReadRgb(ref color);
 		}
 	}
 
@@ -585,7 +585,7 @@ internal struct RecordReader : IDisposable
 	{
 		public override bool ReadCount(RecordParser parser, ref ushort count, ref uint position)
 		{
-			return parser.jgz(ref count, ref position);
+			return parser.ReadExtendedUInt16(ref count, ref position);
 		}
 
 		public override string ReadSecondList(RecordParser parser, ref List<NumericSlotBase> items, int count, ref uint position)
@@ -600,12 +600,12 @@ internal struct RecordReader : IDisposable
 
 		public override Color32 ReadCoordinate(byte[] bytes, int offset)
 		{
-			return RecordParser.jgx(bytes, offset);
+			return RecordParser.DecodeRgba(bytes, offset);
 		}
 
 		public override bool ReadColor(RecordParser parser, ref Color32 color)
 		{
-			return parser.jhi(ref color);
+			return parser.ReadRgba(ref color);
 		}
 	}
 

@@ -63,7 +63,7 @@ internal abstract class RecordSet : ItemAccessBase
             {
                 for (int i = 0; i < this.Slots.Length; i++)
                 {
-                    if (this.Slots[i].Keys.Interpolate(this.Row) == item.agas)
+                    if (this.Slots[i].Keys.Interpolate(this.Row) == item.Position)
                     {
                         return i;
                     }
@@ -90,8 +90,8 @@ internal abstract class RecordSet : ItemAccessBase
                 get
                 {
                     PositionedValue result = default(PositionedValue);
-                    result.agas = this.Slots[index].Keys.Interpolate(this.Row);
-                    result.agat = this.Slots[index].Values.Select(this.Row);
+                    result.Position = this.Slots[index].Keys.Interpolate(this.Row);
+                    result.Color = this.Slots[index].Values.Select(this.Row);
                     return result;
                 }
                 set
@@ -133,8 +133,8 @@ internal abstract class RecordSet : ItemAccessBase
                 }
                 for (int i = 0; i < this.Slots.Length; i++)
                 {
-                    array[arrayIndex + i].agas = this.Slots[i].Keys.Interpolate(this.Row);
-                    array[arrayIndex + i].agat = this.Slots[i].Values.Select(this.Row);
+                    array[arrayIndex + i].Position = this.Slots[i].Keys.Interpolate(this.Row);
+                    array[arrayIndex + i].Color = this.Slots[i].Values.Select(this.Row);
                 }
             }
 
@@ -156,8 +156,8 @@ internal abstract class RecordSet : ItemAccessBase
                 for (int i = 0; i < this.Slots.Length; i = i + 1)
                 {
                     PositionedValue result = default(PositionedValue);
-                    result.agas = this.Slots[i].Keys.Interpolate(this.Row);
-                    result.agat = this.Slots[i].Values.Select(this.Row);
+                    result.Position = this.Slots[i].Keys.Interpolate(this.Row);
+                    result.Color = this.Slots[i].Values.Select(this.Row);
                     yield return result;
                 }
             }

@@ -467,7 +467,7 @@ internal partial struct RenderCache<T0, T1> where T0 : struct, IRenderOptions wh
          }
          if (flags.HasFlag(RenderFlags.FullBounds) || drawn != null)
          {
-            if (stream.Handle.GetObjectType().Kind == ObjectKind2.FormXObject)
+            if (stream.Handle.GetObjectType().Value == ObjectKind2.FormXObject)
             {
                DictAtom dict = stream.Content as DictAtom;
                if (dict != null)
@@ -516,7 +516,7 @@ internal partial struct RenderCache<T0, T1> where T0 : struct, IRenderOptions wh
       {
          // SkipFinalize leaves a form XObject in its current state so that more content can be
          // appended later.
-         if (stream.Handle.GetObjectType().Kind == ObjectKind2.FormXObject)
+         if (stream.Handle.GetObjectType().Value == ObjectKind2.FormXObject)
          {
             stream.Reset();
          }
@@ -527,7 +527,7 @@ internal partial struct RenderCache<T0, T1> where T0 : struct, IRenderOptions wh
          ReferenceAtom2 reference;
          // A plain stream is linked straight into the page. A form XObject is wrapped in a new
          // content stream that calls it by its resource name.
-         if (stream.Handle.GetObjectType().Kind != ObjectKind2.FormXObject)
+         if (stream.Handle.GetObjectType().Value != ObjectKind2.FormXObject)
          {
             reference = new ReferenceAtom2(stream);
          }

@@ -22,7 +22,7 @@ internal sealed class RenderOperation : OperationBase {
 		document.PdfOptionsProperty.zzy();
 		// The options handle comes from the current page and is committed and reset when the
 		// operation is disposed.
-		options = page.abop.amlf();
+		options = page.Handle.amlf();
 		GC.KeepAlive(page);
 	}
 
@@ -60,7 +60,7 @@ internal sealed class RenderOperation : OperationBase {
 			}
 			OperationBase.OperationDispatcher dispatcher = new OperationBase.OperationDispatcher(this, soup);
 			ImageCodec codec = new ImageCodec(new ArrayOpKind(dispatcher.Process));
-			codec.ExecuteCommand(page.abop, options, path, page.Document.nativeDocument.alxt());
+			codec.ExecuteCommand(page.Handle, options, path, page.Document.nativeDocument.alxt());
 			// Keeps the dispatcher's references and the page reachable until the codec call has
 			// returned.
 			dispatcher.KeepReferencesAlive();
@@ -80,7 +80,7 @@ internal sealed class RenderOperation : OperationBase {
 			}
 			OperationBase.OperationDispatcher dispatcher = new OperationBase.OperationDispatcher(this, soup);
 			ImageCodec codec = new ImageCodec(new ArrayOpKind(dispatcher.Process));
-			codec.TransferToStream(page.abop, options, path, stream, page.Document.nativeDocument.alxt());
+			codec.TransferToStream(page.Handle, options, path, stream, page.Document.nativeDocument.alxt());
 			dispatcher.KeepReferencesAlive();
 			GC.KeepAlive(page);
 		} finally {
@@ -98,7 +98,7 @@ internal sealed class RenderOperation : OperationBase {
 			}
 			OperationBase.OperationDispatcher dispatcher = new OperationBase.OperationDispatcher(this, soup);
 			ImageCodec codec = new ImageCodec(new ArrayOpKind(dispatcher.Process));
-			byte[] data = codec.GetBytes(page.abop, options, path);
+			byte[] data = codec.GetBytes(page.Handle, options, path);
 			dispatcher.KeepReferencesAlive();
 			GC.KeepAlive(page);
 			return data;
@@ -117,7 +117,7 @@ internal sealed class RenderOperation : OperationBase {
 			}
 			OperationBase.OperationDispatcher dispatcher = new OperationBase.OperationDispatcher(this, soup);
 			ImageCodec codec = new ImageCodec(new ArrayOpKind(dispatcher.Process));
-			System.Drawing.Bitmap bitmap = codec.GetBitmap(page.abop, options);
+			System.Drawing.Bitmap bitmap = codec.GetBitmap(page.Handle, options);
 			dispatcher.KeepReferencesAlive();
 			GC.KeepAlive(page);
 			return bitmap;

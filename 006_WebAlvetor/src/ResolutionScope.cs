@@ -79,9 +79,9 @@ internal sealed partial class ResolutionScope : ContentStateManager
 		if(primaryResolver!=null) {
 			return primaryResolver(sip, out hasPreSignature);
 		} else {
-			IndirectObject svSrc=GetCurrentState().GetRootObject().Value;
+			IndirectObject svSrc=GetCurrentState().GetEntries().Value;
 			hasPreSignature=svSrc!=null;
-			AffineMatrix3 matrix=GetCurrentState().GetMatrix();
+			AffineMatrix3 matrix=GetCurrentState().GetBaseLayer();
 			// A clipped matrix keeps the source; an unclipped, unrotated one drops it so the
 			// cached camera frame is reused, and a rotated one is inverted before building.
 			if(svSrc!=null&&matrix!=null&&!matrix.IsClipped()) {
@@ -118,8 +118,8 @@ internal sealed partial class ResolutionScope : ContentStateManager
 		if(itemResolver!=null) {
 			return itemResolver(signature);
 		} else {
-			IndirectObject svSrc=GetCurrentState().GetRootObject().Value;
-			AffineMatrix3 matrix=GetCurrentState().GetMatrix();
+			IndirectObject svSrc=GetCurrentState().GetEntries().Value;
+			AffineMatrix3 matrix=GetCurrentState().GetBaseLayer();
 			// Same choice as the viewport overload: unrotated drops the source to reuse the cached
 			// form, rotated inverts the matrix.
 			if(svSrc!=null&&matrix!=null&&!matrix.IsClipped()) {

@@ -196,7 +196,7 @@ internal sealed class ResourceCounter:
 		DictAtom shading;
 		byte[] data;
 		ArrayAtom content;
-		int? patternType = owner.ObjectSoup.Reader.GetInt(resource.GetAtom(), ManifestStrings.ResolveString(-42020968));
+		int? patternType = owner.ObjectSoup.AtomConverter.GetInt(resource.GetAtom(), ManifestStrings.ResolveString(-42020968));
 		if (!patternType.HasValue)
 			return;
 		// Type 1 is a tiling pattern; its content stream is walked for further counts.

@@ -253,7 +253,7 @@ internal sealed class RevisionEditor
             {
                 continue;
             }
-            a = item.GetParent() as SvgDocument;
+            a = item.GetHead() as SvgDocument;
             if ((a != null) && a.GetClass() == ManifestStrings.ResolveString(-42247771) && (a.GetChildren() != null))
             {
                 h = new XRect2();

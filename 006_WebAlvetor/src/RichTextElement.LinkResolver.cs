@@ -14,7 +14,7 @@ internal sealed partial class RichTextElement {
 			}
 			// The value is converted into whichever text form matches the current raw-mode
 			// setting.
-			if (this._element._options.IsRawMode()) {
+			if (this._element._options.GetHtml()) {
 				return value.ToText(this._evaluator, out this._element._markupText);
 			}
 			return value.ToText(this._evaluator, out this._element._plainText);

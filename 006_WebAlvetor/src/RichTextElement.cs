@@ -38,17 +38,17 @@ internal sealed partial class RichTextElement : ElementBinding {
 		// A SourceKind of zero or below means no fixed width, stored as null rather than as 0.
 		this._fixedWidth = (binding.SourceKind <= 0) ? null : ((double?)binding.SourceKind);
 
-		this._measureDirty = this._options.IsEditable();
+		this._measureDirty = this._options.GetBorder();
 		this._foreground = Color32.White();
 		this._background = Color32.Black();
 		// Without auto-size the alignment is None, and the width and height getters return the
 		// stored bounds instead of measuring.
-		this._alignment = this._options.IsAutoSize() ? TextAlign.Left : TextAlign.None;
+		this._alignment = this._options.GetAutoSize() ? TextAlign.Left : TextAlign.None;
 
 		this._variableName = binding.VariableName;
 		// The initial text is stored in only one form, chosen by the raw-mode flag. The other
 		// field stays null until first requested.
-		if (this._options.IsRawMode()) {
+		if (this._options.GetHtml()) {
 			this._markupText = binding.InitialText;
 		} else {
 			this._plainText = binding.InitialText;
@@ -104,39 +104,39 @@ internal sealed partial class RichTextElement : ElementBinding {
 	}
 
 	public bool IsWrapped() {
-		return this._options.IsWrapped();
+		return this._options.GetPassword();
 	}
 
 	public void SetWrapped(bool value) {
-		this._options.SetWrapped(value);
+		this._options.SetPassword(value);
 	}
 
 	public bool IsScaled() {
-		return this._options.IsScaled();
+		return this._options.GetMultiline();
 	}
 
 	public void SetScaled(bool value) {
-		this._options.SetScaled(value);
+		this._options.SetMultiline(value);
 	}
 
 	public bool IsLineBreakable() {
-		return this._options.IsLineBreakable();
+		return this._options.GetWordWrap();
 	}
 
 	public void SetLineBreakable(bool value) {
-		this._options.SetLineBreakable(value);
+		this._options.SetWordWrap(value);
 	}
 
 	public bool IsMarkupEnabled() {
-		return this._options.IsMarkupEnabled();
+		return this._options.GetUseOutlines();
 	}
 
 	public void SetMarkupEnabled(bool value) {
-		this._options.SetMarkupEnabled(value);
+		this._options.SetUseOutlines(value);
 	}
 
 	public bool IsRawMode() {
-		return this._options.IsRawMode();
+		return this._options.GetHtml();
 	}
 
 	/// <summary>
@@ -144,7 +144,7 @@ internal sealed partial class RichTextElement : ElementBinding {
 	/// Clearing it first would lose the content.
 	/// </summary>
 	public void SetRawMode(bool value) {
-		if (value == this._options.IsRawMode()) {
+		if (value == this._options.GetHtml()) {
 			return;
 		}
 		if (!value) {
@@ -154,7 +154,7 @@ internal sealed partial class RichTextElement : ElementBinding {
 			}
 			this._markupText = null;
 		}
-		this._options.SetRawMode(value);
+		this._options.SetHtml(value);
 	}
 
 	public bool IsMeasureDirty() {
@@ -174,11 +174,11 @@ internal sealed partial class RichTextElement : ElementBinding {
 	}
 
 	public bool IsEditable2() {
-		return this._options.IsEditable();
+		return this._options.GetBorder();
 	}
 
 	public void SetEditable(bool value) {
-		this._options.SetEditable(value);
+		this._options.SetBorder(value);
 	}
 
 	public Color32 GetBackground() {
@@ -190,11 +190,11 @@ internal sealed partial class RichTextElement : ElementBinding {
 	}
 
 	public bool IsUnderlined() {
-		return this._options.IsUnderlined();
+		return this._options.GetNoSelect();
 	}
 
 	public void SetUnderlined(bool value) {
-		this._options.SetUnderlined(value);
+		this._options.SetNoSelect(value);
 	}
 
 	public TextAlign GetAlignment() {
@@ -243,7 +243,7 @@ internal sealed partial class RichTextElement : ElementBinding {
 	public void SetMarkupText(string text) {
 		this._markupText = text;
 		this._plainText = null;
-		this._options.SetRawMode(true);
+		this._options.SetHtml(true);
 		this._paragraphAlign = default(ParagraphAlign?);
 	}
 
@@ -255,7 +255,7 @@ internal sealed partial class RichTextElement : ElementBinding {
 	public void SetPlainText(string text) {
 		this._markupText = null;
 		this._plainText = text;
-		this._options.SetRawMode(false);
+		this._options.SetHtml(false);
 		// The paragraph alignment was parsed from the old markup, so it is cleared with it.
 		this._paragraphAlign = default(ParagraphAlign?);
 	}
@@ -461,7 +461,7 @@ internal sealed partial class RichTextElement : ElementBinding {
 		NameScope scope;
 		// Inside a sequence, the variable is resolved in that sequence's context instead of the
 		// evaluator's own.
-		SequenceNode sequence = this.FindEnclosingSequence();
+		SequenceNode sequence = this.GetCurrentNode();
 		if (sequence == null) {
 			wrapper = resolver._evaluator.GetContext();
 			scope = resolver._evaluator.GetScopes();
@@ -481,7 +481,7 @@ internal sealed partial class RichTextElement : ElementBinding {
 		}
 		TileWrapper wrapper;
 		NameScope scope;
-		SequenceNode sequence = this.FindEnclosingSequence();
+		SequenceNode sequence = this.GetCurrentNode();
 		if (sequence == null) {
 			wrapper = factory._evaluator.GetContext();
 			scope = factory._evaluator.GetScopes();
@@ -579,7 +579,7 @@ internal sealed partial class RichTextElement : ElementBinding {
 
 	public void ExtractFontInfo(ref string fontName, ref double fontSize, ref bool bold, ref bool italic) {
 		// Font tags are read only from raw markup; plain text carries no tags.
-		if (!this._options.IsRawMode() || this._markupText == null) {
+		if (!this._options.GetHtml() || this._markupText == null) {
 			return;
 		}
 
@@ -710,7 +710,7 @@ internal sealed partial class RichTextElement : ElementBinding {
 		double offset = (includeInset ? inset : 0.0);
 		// The embedded-glyph path is used only when markup is enabled and the scanner supplies
 		// both a character buffer and per-glyph advances.
-		if (this._options.IsMarkupEnabled() && this._scanner != null && this._scanner.Buffer != null && this._scanner.Context != null && this._scanner.Context.Offsets != null) {
+		if (this._options.GetUseOutlines() && this._scanner != null && this._scanner.Buffer != null && this._scanner.Context != null && this._scanner.Context.Offsets != null) {
 			Expression2 pending = this.BuildElement(evaluator);
 			if (pending != null) {
 				width = 0.0;
@@ -721,7 +721,7 @@ internal sealed partial class RichTextElement : ElementBinding {
 			if (string.IsNullOrEmpty(text)) {
 				return RichTextElement.ScaleSize(metrics, scale, offset, 0.0, out width, out height);
 			}
-			if (this._options.IsRawMode()) {
+			if (this._options.GetHtml()) {
 				this.ExtractFontInfo(ref fontName, ref fontSize, ref bold, ref italic);
 			}
 			// A near-zero size, or a face from markup that differs from the embedded font's name,
@@ -786,7 +786,7 @@ internal sealed partial class RichTextElement : ElementBinding {
 			return RichTextElement.ScaleSize(metrics, scale, offset, 0.0, out width, out height);
 		}
 		fontName = this._format.GetCaption();
-		if (this._options.IsRawMode()) {
+		if (this._options.GetHtml()) {
 			this.ExtractFontInfo(ref fontName, ref fontSize, ref bold, ref italic);
 		}
 		if (NumericHelper.IsNearZero(fontSize)) {
@@ -809,7 +809,7 @@ internal sealed partial class RichTextElement : ElementBinding {
 			// are disposed in the finally, including on the early return.
 			bitmap = new Bitmap(1, 1);
 			graphics = Graphics.FromImage(bitmap);
-			if (!this._options.IsLineBreakable()) {
+			if (!this._options.GetWordWrap()) {
 				size = graphics.MeasureString(plain, font);
 			} else {
 				// With wrapping, the available width is the bounds minus the inset. If none is

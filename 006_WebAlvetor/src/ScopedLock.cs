@@ -41,10 +41,10 @@ internal sealed class ScopedLock : IDisposable,ClipRegion.IChangeListener {
 	private ClipRegion.IChangeListener GetListener() {
 		// Changes are reported back to the handle only while it is tracking; otherwise no listener
 		// is passed.
-		if(!Guard.Handle.IsTracking())return null;
+		if(!Guard.Handle.IsShared())return null;
 		return this;
 		}
-	void ClipRegion.IChangeListener.NotifyChanged() {Guard.Handle.MarkChanged();}
+	void ClipRegion.IChangeListener.NotifyChanged() {Guard.Handle.Release();}
 	public bool TryAcquire(Point2D in_Point) {
 		return GetRegion().ContainsPoint(ref GetSnapshot(), in_Point);
 		}

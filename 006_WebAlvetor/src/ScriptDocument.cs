@@ -571,7 +571,7 @@ internal sealed class ScriptDocument {
       if (function != null) {
         // The call binds the holder's parent together with the node context.
         Expression2.CallArgs args = new Expression2.CallArgs(new Expression2.ArgumentBinding(holder.Parent, context), (Expression2.ArgumentList)null);
-        error = evaluator.RunInScope(new TileWrapper(node), evaluator.GetScopes().Extend(node.GetContext()), ref args, function);
+        error = evaluator.RunInScope(new TileWrapper(node), evaluator.GetScopes().WithWrapper(node.GetContext()), ref args, function);
         if (!evaluator.IsNullValue(error)) {
           evaluator.HandleValue(error);
         }

@@ -24,11 +24,11 @@ internal sealed class ScriptedLayer : Layer {
 	/// The scope read here is popped after registration, so the scope stack is left as before.
 	/// </summary>
 	public override void Load() {
-		this.attributes = this.Context.GetScopes().ReadScope(this.Reader);
+		this.attributes = this.Context.GetLoadContext().ReadScope(this.Reader);
 
-		this.Context.Register(ManifestStrings.ResolveString(-42217739), this, this.Identifier);
+		this.Context.ReadChildren(ManifestStrings.ResolveString(-42217739), this, this.Children);
 
-		this.Context.GetScopes().PopScope();
+		this.Context.GetLoadContext().PopScope();
 	}
 	#endregion
 	#region public methods

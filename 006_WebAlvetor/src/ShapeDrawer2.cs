@@ -153,7 +153,7 @@ internal sealed class ShapeDrawer2
 			this.GetTarget().Doc.SetFillPattern(this.GetTarget().Doc.AddPattern(this.GetOptions().Pattern.RealImage));
 			return;
 		}
-		this.GetTarget().Doc.CurrentColor.SetColor(this.GetOptions().PaintColor.mColor);
+		this.GetTarget().Doc.CurrentColor.CopyFrom(this.GetOptions().PaintColor.mColor);
 	}
 
 	internal void ApplyPen()
@@ -164,7 +164,7 @@ internal sealed class ShapeDrawer2
 		{
 			this.GetTarget().Doc.SetFillPattern(0);
 		}
-		this.GetTarget().Doc.CurrentColor.SetColor(this.GetOptions().PenColor.mColor);
+		this.GetTarget().Doc.CurrentColor.CopyFrom(this.GetOptions().PenColor.mColor);
 		this.GetTarget().Doc.LineWidth = this.GetOptions().PenSize;
 	}
 

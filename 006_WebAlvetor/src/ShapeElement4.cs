@@ -39,7 +39,7 @@ internal class ShapeElement4 : StyledElementBase
     {
         base.Load();
 
-        clipResource = Context.GetScopes().ReadScope(Reader);
+        clipResource = Context.GetLoadContext().ReadScope(Reader);
 
         ElementState state = (ElementState)Pending;
 
@@ -47,7 +47,7 @@ internal class ShapeElement4 : StyledElementBase
         state.placement = new TextStyle2(this);
 
         // Tabulator na ose X
-        ExportSettings2 settings = GetContext().GetExportSettings();
+        ExportSettings2 settings = GetContext().GetSettings();
 
         string startValue = Reader.GetAttribute(ManifestStrings.ResolveString(-42041456));
         if (startValue != null)
@@ -87,7 +87,7 @@ internal class ShapeElement4 : StyledElementBase
             }
         }
         // Pops the scope pushed by ReadScope above, keeping the scope stack balanced.
-        Context.GetScopes().PopScope();
+        Context.GetLoadContext().PopScope();
     }
 
     protected override void OnAdvance(SessionState session, ElementNode2.PendingState previous)
@@ -196,7 +196,7 @@ internal class ShapeElement4 : StyledElementBase
                 // Presun na dalsi pozici
                 if (element.GetResources() != null)
                 {
-                    aidr(element.GetResources().anlr);
+                    aidr(element.GetResources().Text);
                 }
             }
         }

@@ -146,7 +146,7 @@ internal sealed partial class ShapeLayout<T0, T1> : HashedNameBase where T0 : Pd
 
 	private PointD OffsetPoint(PointD point, AffineMatrix3 matrix) {
 		double x, y;
-		matrix.TransformPoint(point.aise, point.aisf, out x, out y);
+		matrix.TransformPoint(point.X, point.Y, out x, out y);
 		x -= bounds.X;
 		y -= bounds.Y;
 		return new PointD(x, y);

@@ -116,12 +116,12 @@ internal partial struct ShapeReader : IDisposable {
             }
 
             var stream = cache.GetStream();
-            var buffer = stream.GetBuffer();
+            var buffer = stream.GetBytes();
             // Bytes that were not consumed before the declared end are skipped, so the next record
             // starts at the right offset.
-            if ( !stream.GetBitReader().SkipOrReadBytes( ref buffer, size - cache.GetPosition() ) )
+            if ( !stream.GetReader().SkipOrReadBytes( ref buffer, size - cache.GetPosition() ) )
                 return ManifestStrings.ResolveString( -42048684 );
-            stream.SetBuffer( buffer );
+            stream.SetBuf( buffer );
         }
 
         // 最后检查形状数据
@@ -146,8 +146,8 @@ internal partial struct ShapeReader : IDisposable {
                 dst.Capacity = count;
         }
 
-        var reader = source.GetBitReader();
-        var buffer = source.GetBuffer();
+        var reader = source.GetReader();
+        var buffer = source.GetBytes();
 
         // Records are read in batches of at most 682. At 12 bytes each, that is 8184 bytes, which
         // keeps the buffer just under 8 KiB.
@@ -157,7 +157,7 @@ internal partial struct ShapeReader : IDisposable {
         int bufferCount = bufferSize * maxBatch;
 
         if ( buffer.Length < bufferCount )
-            source.SetBuffer( buffer = new byte[ bufferCount ] );
+            source.SetBuf( buffer = new byte[ bufferCount ] );
 
         while ( true ) {
             if ( reader.ReadRaw( buffer, 0, bufferCount ) != bufferCount )
@@ -166,8 +166,8 @@ internal partial struct ShapeReader : IDisposable {
 
             for ( int i = 0; i < bufferCount; i += bufferSize ) {
                 var item = new ItemFactory();
-                item.Root.First = BitStreamReader.GetUInt16LittleEndian( buffer, i );
-                item.Root.Second = BitStreamReader.GetUInt16LittleEndian( buffer, i + 2 );
+                item.Root.Min = BitStreamReader.GetUInt16LittleEndian( buffer, i );
+                item.Root.Max = BitStreamReader.GetUInt16LittleEndian( buffer, i + 2 );
                 item.Offset.X = RecordParser.DecodeRgba( buffer, i + 4 );
                 item.Offset.Y = RecordParser.DecodeRgba( buffer, i + 8 );
                 dst.Add( item );
@@ -203,8 +203,8 @@ internal partial struct ShapeReader : IDisposable {
                 dst.Capacity = count;
         }
 
-        var reader = source.GetBitReader();
-        var buffer = source.GetBuffer();
+        var reader = source.GetReader();
+        var buffer = source.GetBytes();
 
         for ( int i = 0; i < amount; i++ ) {
             // This assumes the shared buffer already holds at least 8 bytes. The method never
@@ -214,8 +214,8 @@ internal partial struct ShapeReader : IDisposable {
             dataSize += 6;
 
             var item = new ColorBlender();
-            item.Root.First = BitStreamReader.GetUInt16LittleEndian( buffer, 0 );
-            item.Root.Second = BitStreamReader.GetUInt16LittleEndian( buffer, 2 );
+            item.Root.Min = BitStreamReader.GetUInt16LittleEndian( buffer, 0 );
+            item.Root.Max = BitStreamReader.GetUInt16LittleEndian( buffer, 2 );
             item.source.SetFlags( BitStreamReader.GetUInt16LittleEndian( buffer, 4 ) );
 
             // A non-zero mode uses the fixed timing value 3, and no timing field is read from the
@@ -269,7 +269,7 @@ internal partial struct ShapeReader : IDisposable {
         }
 
         // The result of this call is not used.
-        source.GetBitReader();
+        source.GetReader();
         for ( uint i = 0; i < (uint)amount; i++ ) {
             ItemAccessBase tmp = null;
             var err = ReadPaint( source, ref tmp, ref dataSize );
@@ -288,15 +288,15 @@ internal partial struct ShapeReader : IDisposable {
     /// <param name="dataSize">已增加的字节数</param>
     private static string ReadPaint( RecordParser source, ref ItemAccessBase dst, ref uint dataSize ) {
         var id = default( byte );
-        if ( !source.TryReadByte( ref id ) )
+        if ( !source.ReadByte( ref id ) )
             return ManifestStrings.ResolveString( -42048684 );
         dataSize += sizeof( byte );
 
         // An unknown paint id fails the whole read with a separate error string.
         switch ( (PaintKind)id ) {
             case PaintKind.Solid: {
-                    var buffer = source.GetBuffer();
-                    if ( source.GetBitReader().ReadRaw( buffer, 0, 8 ) != 8 )
+                    var buffer = source.GetBytes();
+                    if ( source.GetReader().ReadRaw( buffer, 0, 8 ) != 8 )
                         return ManifestStrings.ResolveString( -42048684 );
                     dataSize += 8;
 
@@ -329,9 +329,9 @@ internal partial struct ShapeReader : IDisposable {
                     if ( err != null )
                         return err;
 
-                    var buffer = source.GetBuffer();
+                    var buffer = source.GetBytes();
 
-                    if ( source.GetBitReader().ReadRaw( buffer, 0, 4 ) != 4 )
+                    if ( source.GetReader().ReadRaw( buffer, 0, 4 ) != 4 )
                         return ManifestStrings.ResolveString( -42048684 );
                     dataSize += 4;
 
@@ -391,13 +391,13 @@ internal partial struct ShapeReader : IDisposable {
     /// </summary>
     private static string ReadGradient( RecordParser source, RecordSet dst, ref uint dataSize ) {
         // 变换参数
-        if ( !source.TryReadEntry( ref dst.Host.First, ref dataSize ) )
+        if ( !source.ReadMatrix( ref dst.Host.First, ref dataSize ) )
             return ManifestStrings.ResolveString( -42048684 );
-        if ( !source.TryReadEntry( ref dst.Host.Second, ref dataSize ) )
+        if ( !source.ReadMatrix( ref dst.Host.Second, ref dataSize ) )
             return ManifestStrings.ResolveString( -42048684 );
 
-        var reader = source.GetBitReader();
-        var buffer = source.GetBuffer();
+        var reader = source.GetReader();
+        var buffer = source.GetBytes();
 
         // 渐变参数
         if ( reader.ReadRaw( buffer, 0, 1 ) != 1 )
@@ -405,8 +405,8 @@ internal partial struct ShapeReader : IDisposable {
         dataSize += 1;
 
         // The header byte encodes the number of gradient entries that follow.
-        dst.Palette.SetHeader( buffer[ 0 ] );
-        var gradientCount = dst.Palette.GetCount();
+        dst.Palette.FromByte( buffer[ 0 ] );
+        var gradientCount = dst.Palette.GetRecordCount();
 
         if ( gradientCount <= 0 )
             dst.Slots = null;
@@ -419,7 +419,7 @@ internal partial struct ShapeReader : IDisposable {
             // than that.
             var gradientSize = itemSize * (int)gradientCount;
             if ( buffer.Length < gradientSize )
-                source.SetBuffer( buffer = new byte[ gradientSize ] );
+                source.SetBuf( buffer = new byte[ gradientSize ] );
 
             if ( reader.ReadRaw( buffer, 0, gradientSize ) != gradientSize )
                 return ManifestStrings.ResolveString( -42048684 );
@@ -430,9 +430,9 @@ internal partial struct ShapeReader : IDisposable {
             int startOffset = 0;
             uint i = 0;
             while ( i < gradientCount ) {
-                gradient[ i ].Keys.First = buffer[ startOffset ];
+                gradient[ i ].Keys.Low = buffer[ startOffset ];
                 gradient[ i ].Values.First = RecordParser.DecodeRgba( buffer, startOffset + 1 );
-                gradient[ i ].Keys.Second = buffer[ startOffset + 5 ];
+                gradient[ i ].Keys.High = buffer[ startOffset + 5 ];
                 gradient[ i ].Values.Second = RecordParser.DecodeRgba( buffer, startOffset + 6 );
 
                 i++;
@@ -450,18 +450,18 @@ internal partial struct ShapeReader : IDisposable {
     /// </summary>
     private static string ReadBitmapPaint( RecordParser source, LayerSourceBase dst, ref uint dataSize ) {
         ushort id = 0;
-        if ( !source.TryReadUInt16( ref id ) )
+        if ( !source.ReadUInt16( ref id ) )
             return ManifestStrings.ResolveString( -42048684 );
         dataSize += sizeof( ushort );
 
         // The paint's id is resolved at read time. A resolver result that is not an ElementBase
         // leaves Source as null.
-        dst.Source = source.GetResolver()( id ) as ElementBase;
+        dst.Source = source.GetObjectResolver()( id ) as ElementBase;
 
         // 变换参数
-        if ( !source.TryReadEntry( ref dst.Grid.First, ref dataSize ) )
+        if ( !source.ReadMatrix( ref dst.Grid.First, ref dataSize ) )
             return ManifestStrings.ResolveString( -42048684 );
-        if ( !source.TryReadEntry( ref dst.Grid.Second, ref dataSize ) )
+        if ( !source.ReadMatrix( ref dst.Grid.Second, ref dataSize ) )
             return ManifestStrings.ResolveString( -42048684 );
 
         return null;
@@ -800,7 +800,7 @@ internal partial struct ShapeReader : IDisposable {
         public abstract string ReadSecondList( RecordParser source, ref List<ValueNode2> dst, int amount, ref uint dataSize );
 
         public bool ReadCount( RecordParser source, ref ushort dst, ref uint dataSize )
-            => source.TryReadCount( ref dst, ref dataSize );
+            => source.ReadExtendedUInt16( ref dst, ref dataSize );
 
         public string ReadFirstList( RecordParser source, ref List<ItemAccessBase> dst, int amount, ref uint dataSize )
             => ReadPaints( source, ref dst, amount, ref dataSize );

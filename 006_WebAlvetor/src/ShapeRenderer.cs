@@ -1460,7 +1460,7 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 		}
 		// The graphics state is pushed only once per active layer run, and a new resource is set
 		// only when it differs from the one in force.
-		if (!ReferenceEquals(context.GetCurrentState().GetResource().Value, frame.Value)) {
+		if (!ReferenceEquals(context.GetCurrentState().GetEntries().Value, frame.Value)) {
 			if (!layerActive) {
 				context.PushState();
 				layerActive = true;
@@ -1567,7 +1567,7 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 		BaseOperand operand = segment as BaseOperand;
 		// An object is a clip layer when its clip target is set and its own depth does not exceed
 		// its clip depth.
-		bool isClipLayer = operand != null && operand.Target.IsSet() && !(operand._renderMode > operand.Height);
+		bool isClipLayer = operand != null && operand.Target.GetHasClipDepth() && !(operand._renderMode > operand.Height);
 		try {
 			// Error reporting is suppressed while a clip layer is active and restored in finally.
 			context.SetIgnoreErrors(layerActive);
@@ -1654,7 +1654,7 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 		// inside the clip geometry.
 		List<List<AssemblyEmitContext.ChainEntry>> savedStack = layerStack;
 		BaseOperand operand = segment as BaseOperand;
-		bool isClipLayer = operand != null && operand.Target.IsSet() && !(operand._renderMode > operand.Height);
+		bool isClipLayer = operand != null && operand.Target.GetHasClipDepth() && !(operand._renderMode > operand.Height);
 		try {
 			context.SetIgnoreErrors(layerActive);
 			if (!isClipLayer) {
@@ -1749,7 +1749,7 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 		bool pushed = false;
 		bool clipped = false;
 		BaseOperand operand = segment as BaseOperand;
-		bool isClipLayer = operand != null && operand.Target.IsSet() && !(operand._renderMode > operand.Height);
+		bool isClipLayer = operand != null && operand.Target.GetHasClipDepth() && !(operand._renderMode > operand.Height);
 		try {
 			context.SetIgnoreErrors(layerActive);
 			AffineMatrix3 layout = null;
@@ -1786,7 +1786,7 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 							active.Invert();
 						}
 					}
-					matrix = context.GetCurrentState().GetMatrix();
+					matrix = context.GetCurrentState().GetBaseLayer();
 					if (matrix.IsClipped()) {
 						matrix = active;
 					}
@@ -2121,7 +2121,7 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 		bool pushed = false;
 		AssemblyEmitContext.SlotKey slot = default(AssemblyEmitContext.SlotKey);
 		BaseOperand operand = segment as BaseOperand;
-		bool isClipLayer = operand != null && operand.Target.IsSet() && !(operand._renderMode > operand.Height);
+		bool isClipLayer = operand != null && operand.Target.GetHasClipDepth() && !(operand._renderMode > operand.Height);
 		try {
 			context.SetIgnoreErrors(layerActive);
 			AffineMatrix3 matrix;
@@ -2190,7 +2190,7 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 				// in place.
 				if (font == null || scale == 0d) {
 					for (int index = 0; index < run.Glyphs.Length; index++) {
-						matrix.OffsetX += run.Glyphs[index].Advance;
+						matrix.OffsetX += run.Glyphs[index].Width;
 					}
 				}
 				else {
@@ -2206,7 +2206,7 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 						}
 					}
 					for (int index = 0; index < run.Glyphs.Length; index++) {
-						uint glyph = run.Glyphs[index].Index;
+						uint glyph = run.Glyphs[index].CharIndex;
 						// Glyph indices outside the font's table are skipped but still advance the
 						// pen.
 						if (glyph < font.ChildLists.Length) {
@@ -2225,7 +2225,7 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 								}
 							}
 						}
-						matrix.OffsetX += run.Glyphs[index].Advance;
+						matrix.OffsetX += run.Glyphs[index].Width;
 					}
 				}
 			}
@@ -2261,7 +2261,7 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 		bool pushed = false;
 		AssemblyEmitContext.SlotKey slot = default(AssemblyEmitContext.SlotKey);
 		BaseOperand operand = segment as BaseOperand;
-		bool isClipLayer = operand != null && operand.Target.IsSet() && !(operand._renderMode > operand.Height);
+		bool isClipLayer = operand != null && operand.Target.GetHasClipDepth() && !(operand._renderMode > operand.Height);
 		try {
 			context.SetIgnoreErrors(layerActive);
 			if (!isClipLayer) {
@@ -2435,11 +2435,11 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 		where EdgeT : class, IEndpointProvider<PointT>
 		where PointT : struct
 		where PointFT : struct {
-		if (path.Style.LineStyle == null) {
+		if (path.Style.Third == null) {
 			return;
 		}
 		bool open;
-		AxisOptions stroke = CreateStroke(path.Style.LineStyle.GetGlyph(ratio), colorTransform, out open);
+		AxisOptions stroke = CreateStroke(path.Style.Third.GetGlyph(ratio), colorTransform, out open);
 		if (stroke == null) {
 			return;
 		}
@@ -2450,7 +2450,7 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 			PointD end = edge.GetPoint(ratio);
 			// A new subpath is started only when the builder is empty, so connected edges form one
 			// path.
-			if (cursor.GetBuilder().GetPointCount() <= 0) {
+			if (cursor.GetBuilder().GetCount() <= 0) {
 				cursor.MoveTo(start);
 			}
 			if (edge.HasEndpoint()) {
@@ -2528,13 +2528,13 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 		if (node.GetStyle() == null) {
 			// A non-invertible placement, reported by IsRotated returning false, leaves nothing to
 			// draw.
-			if (!context.GetCurrentState().GetMatrix().IsRotated()) {
+			if (!context.GetCurrentState().GetBaseLayer().IsRotated()) {
 				return null;
 			}
-			matrix = context.GetCurrentState().GetMatrix().Clone();
+			matrix = context.GetCurrentState().GetBaseLayer().Clone();
 		}
 		else {
-			matrix = new AffineMatrix3(context.GetCurrentState().GetMatrix(), node.GetStyle());
+			matrix = new AffineMatrix3(context.GetCurrentState().GetBaseLayer(), node.GetStyle());
 			if (!matrix.IsRotated()) {
 				return null;
 			}
@@ -2570,13 +2570,13 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 	private IdentityBase CreateGradientFill(IDocumentNode node, ISystemSnapshot colorTransform) {
 		AffineMatrix3 matrix;
 		if (node.GetStyle() == null) {
-			if (!context.GetCurrentState().GetMatrix().IsRotated()) {
+			if (!context.GetCurrentState().GetBaseLayer().IsRotated()) {
 				return null;
 			}
-			matrix = context.GetCurrentState().GetMatrix().Clone();
+			matrix = context.GetCurrentState().GetBaseLayer().Clone();
 		}
 		else {
-			matrix = new AffineMatrix3(context.GetCurrentState().GetMatrix(), node.GetStyle());
+			matrix = new AffineMatrix3(context.GetCurrentState().GetBaseLayer(), node.GetStyle());
 			if (!matrix.IsRotated()) {
 				return null;
 			}

@@ -43,15 +43,15 @@ internal sealed partial class StructureTree {
 		// the two flags and the next key.
 		PageElement3 document = new PageElement3( _doc );
 
-		if ( document.ulk() == null ) {
+		if ( document.GetPageBounds() == null ) {
 			document.ull( new CollectionElement( document, CreateMode.Default ) );
 		}
-		document.ulk().SetSixthFlag( true );
+		document.GetPageBounds().SetSixthFlag( true );
 
-		if ( document.ume() == null ) {
+		if ( document.GetPageRotation() == null ) {
 			document.umf( new MarkInfoDictionary( document, CreateMode.Default ) );
 		}
-		document.ume().SetEnabled( true );
+		document.GetPageRotation().SetEnabled( true );
 
 		// A root wrapper with no owning object is treated like no root at all, so a new root
 		// object is created and all three wrappers are rebuilt around it.
@@ -81,12 +81,12 @@ internal sealed partial class StructureTree {
 
 		// An entry that exists but is not a dictionary is replaced, not reused, so later code can
 		// rely on a dictionary atom here.
-		if ( _parentTree.nlb() == null || !( _parentTree.nlb().GetAtom() is DictAtom ) ) {
+		if ( _parentTree.GetRoleElement() == null || !( _parentTree.GetRoleElement().GetAtom() is DictAtom ) ) {
 			_parentTree.nlc( new Element( new DictAtom(), _parentTree.GetDocument() ) );
 		}
 
-		if ( _parentTree.nld() == null || !( _parentTree.nld().GetAtom() is DictAtom ) ) {
-			_parentTree.nle( new DictElement<ArrayElement<AnnotatedElement>>( _parentTree, CreateMode.Default ) );
+		if ( _parentTree.GetClassMap() == null || !( _parentTree.GetClassMap().GetAtom() is DictAtom ) ) {
+			_parentTree.SetClassMap( new DictElement<ArrayElement<AnnotatedElement>>( _parentTree, CreateMode.Default ) );
 		}
 
 		ElementNumberTree<Element> parentTree = new ElementNumberTree<Element>( _parentTree.nkx() );
@@ -140,8 +140,8 @@ internal sealed partial class StructureTree {
 		if ( element.GetClass() == type ) {
 			results.Add( element );
 		}
-		if ( element.ito() != null ) {
-			foreach ( Element child in element.ito() ) {
+		if ( element.GetDefs() != null ) {
+			foreach ( Element child in element.GetDefs() ) {
 				if ( child is SvgDocument ) {
 					_FindElementsOfType( (SvgDocument)child, results, type );
 				}
@@ -163,8 +163,8 @@ internal sealed partial class StructureTree {
 			return;
 		}
 		results.Add( element );
-		if ( element.ito() != null ) {
-			foreach ( Element child in element.ito() ) {
+		if ( element.GetDefs() != null ) {
+			foreach ( Element child in element.GetDefs() ) {
 				SvgDocument childSvElement = child as SvgDocument;
 				if ( childSvElement == null ) {
 					results.Add( child );
@@ -469,10 +469,10 @@ internal sealed partial class StructureTree {
 		if ( page != null ) {
 			return page;
 		}
-		if ( page == null && element.ito() != null ) {
-			int count = element.ito().Count;
+		if ( page == null && element.GetDefs() != null ) {
+			int count = element.GetDefs().Count;
 			for ( int i = 0; i < count; i++ ) {
-				SvgDocument childSv = element.ito()[i] as SvgDocument;
+				SvgDocument childSv = element.GetDefs()[i] as SvgDocument;
 				if ( childSv != null ) {
 					PageRef childPage = _AddPagesToTree( childSv, level + 1 );
 					if ( childPage == null ) {
@@ -488,9 +488,9 @@ internal sealed partial class StructureTree {
 			if ( page != null && level != 0 ) {
 				ElementExtensions.SetElementBinding( element, page );
 				for ( int i = 0; i < count; i++ ) {
-					SvgDocument childSv = element.ito()[i] as SvgDocument;
+					SvgDocument childSv = element.GetDefs()[i] as SvgDocument;
 					if ( childSv != null ) {
-						childSv.itn( null );
+						childSv.SetStyle( null );
 					}
 				}
 			}

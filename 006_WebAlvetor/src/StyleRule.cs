@@ -269,12 +269,12 @@ internal sealed partial class StyleRule : Element
 						break;
 					}
 					loops.Add(ani);
-					layout = temp.aghj();
+					layout = temp.GetTrailer();
 					if (layout != null)
 					{
 						break;
 					}
-					temp = temp.aghd();
+					temp = temp.GetNested();
 				}
 				if (layout == null)
 				{
@@ -306,12 +306,12 @@ internal sealed partial class StyleRule : Element
 						break;
 					}
 					loops.Add(ani);
-					first = temp.aghl();
+					first = temp.GetCaption();
 					if (first != null)
 					{
 						break;
 					}
-					temp = temp.aghd();
+					temp = temp.GetNested();
 				}
 				if (first == null)
 				{

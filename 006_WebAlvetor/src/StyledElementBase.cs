@@ -45,13 +45,13 @@ internal abstract partial class StyledElementBase : ElementNode2
 		if (data.StrokeOpacity != 0d)
 		{
 			ColorParser stroke = data.StrokeBrush;
-			if (stroke != null && (!stroke.HasBrush() || stroke.GetBrush().GetOpacity() != 0d))
+			if (stroke != null && (!stroke.HasBrush() || stroke.GetBrush().GetWidth() != 0d))
 				return false;
 		}
 		if (data.FillOpacity != 0d)
 		{
 			ColorParser fill = data.FillBrush;
-			if (fill != null && (!fill.HasBrush() || fill.GetBrush().GetOpacity() != 0d))
+			if (fill != null && (!fill.HasBrush() || fill.GetBrush().GetWidth() != 0d))
 				return false;
 		}
 		return true;
@@ -132,8 +132,8 @@ internal abstract partial class StyledElementBase : ElementNode2
 			}
 			else if (fill.HasBrush())
 			{
-				ColorParser color = fill.GetBrush().GetColor();
-				data.FillOpacity = fill.GetBrush().GetOpacity();
+				ColorParser color = fill.GetBrush().GetLabel();
+				data.FillOpacity = fill.GetBrush().GetWidth();
 				writer.SetStrokeColor(color.GetComponents());
 			}
 			else
@@ -166,8 +166,8 @@ internal abstract partial class StyledElementBase : ElementNode2
 			}
 			else if (stroke.HasBrush())
 			{
-				ColorParser color = stroke.GetBrush().GetColor();
-				data.StrokeOpacity = stroke.GetBrush().GetOpacity();
+				ColorParser color = stroke.GetBrush().GetLabel();
+				data.StrokeOpacity = stroke.GetBrush().GetWidth();
 				writer.SetFillColor(color.GetComponents());
 			}
 			else

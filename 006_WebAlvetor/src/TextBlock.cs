@@ -101,7 +101,7 @@ internal sealed class TextBlock {
             int sizeLength = 0;
             sizeLengths.TryGetValue(size, out sizeLength);
             sizeLengths[size] = sizeLength+segment.GetText().Length;
-            var color = segment.GetDisplayName().Name;
+            var color = segment.GetDisplayName().PatternName;
             int colorLength = 0;
             colorLengths.TryGetValue(color, out colorLength);
             colorLengths[color] = colorLength+segment.GetText().Length;

@@ -33,8 +33,8 @@ internal sealed class TextLabelElement : Annotation2
 		// requested height.
 		rect.Width = rect.Height * aspect;
 		SetContent(new TemplateElement(GetAppearance().GetOwningDocument()));
-		GetContent().SetRectangle(new RectangleElement(ArrayAtom.FindArray(rect), this));
-		GetContent().SetContents(text);
+		GetContent().SetRect(new RectangleElement(ArrayAtom.FindArray(rect), this));
+		GetContent().SetCaption(text);
 		if (!string.IsNullOrEmpty(text)) {
 			// Text is stripped by the pattern and upper-cased before lookup, so matching ignores
 			// case and the removed characters.
@@ -56,7 +56,7 @@ internal sealed class TextLabelElement : Annotation2
 			GetContent().SetOpacity(color.Alpha / 255d);
 		}
 		GetContent().SetAppearanceEntry(new SequenceElement2(GetContent(), CreateMode.Default));
-		GetContent().GetAppearanceEntry().SetNormal(new AppearanceStream(form));
+		GetContent().GetTable().SetNormal(new AppearanceStream(form));
 	}
 
 	internal TextLabelElement(NativeThingHandle handle, ObjectCollection objects) : base(handle, objects)
@@ -98,9 +98,9 @@ internal sealed class TextLabelElement : Annotation2
 		string colorString = doc.DrawColor.ColorString;
 		int fontId = doc.CurrentFontId;
 		int textSize = doc.TextSize;
-		double horizontalPosition = doc.TextStyle.HorizontalPosition;
+		double horizontalPosition = doc.TextStyle.HorizontalPositioning;
 		int alpha = doc.DrawColor.Alpha;
-		double charSpacing = doc.TextStyle.CharSpacing;
+		double charSpacing = doc.TextStyle.CharacterSpacing;
 		double wordSpacing = doc.TextStyle.WordSpacing;
 		var drawPosition = doc.DrawPosition.Value;
 		FormXObject result;
@@ -111,10 +111,10 @@ internal sealed class TextLabelElement : Annotation2
 			doc.DrawColor.ColorString = color.ColorString;
 			doc.CurrentFontId = doc.AddFont(ManifestStrings.ResolveString(-42065691));
 			doc.TextSize = 28;
-			doc.TextStyle.CharSpacing = 0d;
+			doc.TextStyle.CharacterSpacing = 0d;
 			doc.TextStyle.WordSpacing = 0d;
 			doc.DrawPosition.Value = ManifestStrings.ResolveString(-42370994);
-			doc.TextStyle.HorizontalPosition = -1d;
+			doc.TextStyle.HorizontalPositioning = -1d;
 			int textId = doc.AddText(text);
 			XRect2 textRect = new XRect2(doc.GetInfo(textId, ManifestStrings.ResolveString(-42059854)));
 			// The rectangle width follows the measured text plus 23 units of margin for the frame
@@ -136,9 +136,9 @@ internal sealed class TextLabelElement : Annotation2
 			doc.DrawColor.ColorString = colorString;
 			doc.TextSize = textSize;
 			doc.CurrentFontId = fontId;
-			doc.TextStyle.HorizontalPosition = horizontalPosition;
+			doc.TextStyle.HorizontalPositioning = horizontalPosition;
 			doc.DrawColor.Alpha = alpha;
-			doc.TextStyle.CharSpacing = charSpacing;
+			doc.TextStyle.CharacterSpacing = charSpacing;
 			doc.TextStyle.WordSpacing = wordSpacing;
 			doc.DrawPosition.Value = drawPosition;
 		}

@@ -513,10 +513,10 @@ internal sealed class TextOperation {
 						// matching end element always has a level to pop.
 						if (target==null) { target = new PathDataReader(); }
 						viewport=new ViewportTransform(viewport);
-						viewport.abae=target;
+						viewport.Path=target;
 					}
 					else if (reader.NodeType==XmlNodeType.EndElement) {
-						if (viewport!=null) { viewport=viewport.abad; }
+						if (viewport!=null) { viewport=viewport.Parent; }
 					}
 				}
 				else if (useTagFilter || states!=null) {

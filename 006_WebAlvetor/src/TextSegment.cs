@@ -259,7 +259,7 @@ internal sealed partial class TextSegment
     {
         if (run.Target == null)
             return true;
-        return run.Target.Contains(point);
+        return run.Target.HitTest(point);
     }
 
     /// <summary>

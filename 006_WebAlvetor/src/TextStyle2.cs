@@ -106,13 +106,13 @@ internal sealed class TextStyle2
         }
         else
         {
-            this.FontFamily = element.GetContext().GetExportSettings().GetLabel();
+            this.FontFamily = element.GetContext().GetSettings().GetLabel();
         }
         value = element.ResolveAttribute(ManifestStrings.ResolveString(-42028241), ColorSpace3.FontSize);
         CssLength length;
         if (value != null)
         {
-            ExportSettings2 settings = element.GetContext().GetExportSettings();
+            ExportSettings2 settings = element.GetContext().GetSettings();
             // Named sizes are matched by length and one character before the full compare, using a
             // scale step of 1.2 from 12 points: for example 12 × 1.2 = 14.4 and 12 ÷ 1.2 ≈ 10. Any
             // other text is parsed as a CSS length.
@@ -267,7 +267,7 @@ internal sealed class TextStyle2
         }
         else
         {
-            this.FontFamily = element.GetContext().GetExportSettings().GetLabel();
+            this.FontFamily = element.GetContext().GetSettings().GetLabel();
         }
         string size;
         if (!session.TryResolve(ManifestStrings.ResolveString(-42028241), ColorSpace3.FontSize, out size))
@@ -280,7 +280,7 @@ internal sealed class TextStyle2
         }
         else
         {
-            ExportSettings2 settings = element.GetContext().GetExportSettings();
+            ExportSettings2 settings = element.GetContext().GetSettings();
             CssLength length;
             // Same named-size table as LoadFrom; the two must be kept in step.
             switch (size.Length)

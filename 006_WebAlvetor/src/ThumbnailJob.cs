@@ -39,7 +39,7 @@ internal sealed class ThumbnailJob : ExportBase {
                 scaled = (PixMap)scaled.CloneObject();
                 // The clone is added to the document's object store before it is resampled and is
                 // removed once it has been saved.
-                document.IndirectObjectStore.Add(scaled);
+                document.IndirectObjectStore.AddObject(scaled);
                 scaled.Resample(width, height);
             }
             stream = new MemoryStream();

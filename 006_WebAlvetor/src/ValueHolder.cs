@@ -35,7 +35,7 @@ internal abstract class ValueHolder<T0> : GeometryOperation
 		// When there is no result set, current is left unchanged rather than reset.
 		if (a.GetResultSet() != null)
 		{
-			current = a.GetResultSet().GetCurrent();
+			current = a.GetResultSet().GetValue();
 		}
 	}
 
@@ -44,7 +44,7 @@ internal abstract class ValueHolder<T0> : GeometryOperation
 		// When there is no payload, current is left unchanged.
 		if (a.GetPayload() != null)
 		{
-			current = a.GetPayload().GetCurrent();
+			current = a.GetPayload().GetValue();
 		}
 	}
 }

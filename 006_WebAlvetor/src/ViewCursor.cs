@@ -105,7 +105,7 @@ internal sealed class ViewCursor
 	/// </summary>
 	public void MoveTo(PointD a)
 	{
-		MoveTo(a.aise, a.aisf);
+		MoveTo(a.X, a.Y);
 	}
 
 	/// <summary>
@@ -133,7 +133,7 @@ internal sealed class ViewCursor
 	/// </summary>
 	public void LineTo(PointD a)
 	{
-		LineTo(a.aise, a.aisf);
+		LineTo(a.X, a.Y);
 	}
 
 	/// <summary>
@@ -164,7 +164,7 @@ internal sealed class ViewCursor
 	/// </summary>
 	public void CurveTo(PointD a, PointD b, PointD c)
 	{
-		CurveTo(a.aise, a.aisf, b.aise, b.aisf, c.aise, c.aisf);
+		CurveTo(a.X, a.Y, b.X, b.Y, c.X, c.Y);
 	}
 
 	/// <summary>

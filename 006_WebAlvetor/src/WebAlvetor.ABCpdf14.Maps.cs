@@ -1045,7 +1045,7 @@ internal sealed class EllipseElement : StyledElementBase
 		base.Load();
 		if (this.Reader.HasAttributes)
 		{
-			ExportSettings2 settings = this.GetContext().fpt();
+			ExportSettings2 settings = this.GetContext().GetSettings();
 			string value = string.Empty;
 			while (this.Reader.MoveToNextAttribute())
 			{

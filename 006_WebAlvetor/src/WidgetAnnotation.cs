@@ -10,9 +10,9 @@ internal sealed class WidgetAnnotation : Annotation2
 	{
 		// The dictionary must exist before the rectangle, name and value are stored in it.
 		this.SetDictionary(new SettingsElement(this.GetAppearance().GetOwningDocument()));
-		this.GetDictionary().sut(new RectangleElement(ArrayAtom.FindArray(rect), this));
+		this.GetDictionary().SetRect(new RectangleElement(ArrayAtom.FindArray(rect), this));
 		this.GetDictionary().SetName(ManifestStrings.ResolveString(-42370847));
-		this.GetDictionary().suv(value);
+		this.GetDictionary().SetCaption(value);
 		// A property holder is added only when a holder rectangle is given.
 		if (holderRect != null)
 		{

@@ -362,7 +362,7 @@ internal sealed class WriteContext
 			Hidden = false;
 			Names = null;
 			Source = source;
-			Count = source.GetElements() != null ? source.GetElements().Count : 0;
+			Count = source.GetChildren() != null ? source.GetChildren().Count : 0;
 			Index = index;
 			Options = options;
 		}

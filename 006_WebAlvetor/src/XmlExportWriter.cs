@@ -46,7 +46,7 @@ internal sealed class XmlExportWriter<TCodec, TData> : ElementWriter<TCodec, TDa
 		return renderer.RenderTag(tag, key, in colors, new ElementRegistry.ElementFactory(CreatePartWriter));
 	}
 	public override string Serialize(NativeTextRun run, in ImageOutput.ExportOptions options) {
-		return renderer.RenderRun(options.Page, run, new ElementRegistry.ElementFactory(CreatePartWriter));
+		return renderer.RenderRun(options.Resource, run, new ElementRegistry.ElementFactory(CreatePartWriter));
 	}
 	public override void SetName(string name) {
 		renderer.ParseState(name);

@@ -360,25 +360,25 @@ internal sealed class EmbeddedFileElement : Annotation2 {
 	/// </summary>
 	public EmbeddedFileElement (Document2 document, XRect2 rect, string path)  : base (document, ManifestStrings.ResolveString(-42374397)) {
 		SetContentRoot (new GroupElement19 (GetAppearance().GetOwningDocument ()));
-		GetContentRoot().SetBounds (new RectangleElement (ArrayAtom.FindArray (rect), (IndirectObject)this));
+		GetContentRoot().SetRect (new RectangleElement (ArrayAtom.FindArray (rect), (IndirectObject)this));
 		GoToAction action = new GoToAction (GetContentRoot(), CreateMode.Default);
 		action.SetTypeName (ManifestStrings.ResolveString(-42022250));
 		FileInfo file = new FileInfo (path);
 		action.SetTitle (file.Name);
 		action.SetDescription (file.Name);
 		action.SetSlot (new SlotElement (GetContentRoot(), CreateMode.Default));
-		action.GetSlot ().SetContent (CreateEmbeddedFile (file));
+		action.GetHead ().SetContent (CreateEmbeddedFile (file));
 		GetContentRoot().AddChild (action);
 	}
 	public EmbeddedFileElement (Document2 document, XRect2 rect, byte[] data, string name, DateTime created, DateTime modified)  : base (document, ManifestStrings.ResolveString(-42374397)) {
 		SetContentRoot (new GroupElement19 (GetAppearance().GetOwningDocument ()));
-		GetContentRoot().SetBounds (new RectangleElement (ArrayAtom.FindArray (rect), (IndirectObject)this));
+		GetContentRoot().SetRect (new RectangleElement (ArrayAtom.FindArray (rect), (IndirectObject)this));
 		GoToAction action = new GoToAction (GetContentRoot(), CreateMode.Default);
 		action.SetTypeName (ManifestStrings.ResolveString(-42022250));
 		action.SetTitle (name);
 		action.SetDescription (name);
 		action.SetSlot (new SlotElement (GetContentRoot(), CreateMode.Default));
-		action.GetSlot ().SetContent (CreateEmbeddedFile (data, name, created, modified));
+		action.GetHead ().SetContent (CreateEmbeddedFile (data, name, created, modified));
 		GetContentRoot().AddChild (action);
 	}
 	/// <summary>

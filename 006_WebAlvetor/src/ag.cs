@@ -11,15 +11,15 @@ using System.Text;
 		public DelegatingTagRenderer(ElementNode2 node) : base(node,new StyledElementBase.StyleData()) { TagName=ManifestStrings.ResolveString(-42219867);
 			Load(); }
 		public override void Load() { base.Load();
-			ExportSettings2 settings=GetContext().GetExportSettings();
-			scopeAttributes=Context.GetScopeStack().ReadScope(Reader);
+			ExportSettings2 settings=GetContext().GetSettings();
+			scopeAttributes=Context.GetLoadContext().ReadScope(Reader);
 			reference=Reader.GetAttribute(ManifestStrings.ResolveString(-42217696));
 			offsetX=ValueParser.ParseMeasurement(Reader.GetAttribute(ManifestStrings.ResolveString(-42041456)),settings);
 			offsetY=ValueParser.ParseMeasurement(Reader.GetAttribute(ManifestStrings.ResolveString(-42041368)),settings);
 			if (LocalTransform==null) { LocalTransform=new AffineMatrix3(); }
 			// The scope stack is copied before the pop, so the scope pushed by Load can be used at
 			// write time when the caller passes no stack.
-			scopeSnapshot=new ScopeStack(Context.GetScopeStack()); Context.GetScopeStack().PopScope(); }
+			scopeSnapshot=new ScopeStack(Context.GetLoadContext()); Context.GetLoadContext().PopScope(); }
 		/// <summary>
 		/// The offset is applied at each write because lengths in relative units depend on the
 		/// store's reference size, which is only known here.

@@ -715,7 +715,7 @@ internal sealed class ImageHyperlinkElement : Annotation2
         {
             System.IO.FileInfo fileInfo = new System.IO.FileInfo(href);
             action.SetSlot(new SlotElement(GetContent(), CreateMode.Direct));
-            action.GetSlot().SetFileSpec(CreateEmbeddedFile(fileInfo));
+            action.GetHead().SetFileSpec(CreateEmbeddedFile(fileInfo));
             text = TrimFileName(fileInfo.Name);
         }
 
@@ -729,9 +729,9 @@ internal sealed class ImageHyperlinkElement : Annotation2
         section.SetCode("area");
         section.SetGroup(new GroupElement20<SimpleElement3>(GetContent(), CreateMode.Indirect));
 
-        section.GetGroup().SetItems(new ArrayElement<Element>(GetContent(), CreateMode.Direct));
-        section.GetGroup().GetItems().Add(new Element(new StringAtom(text), GetContent().GetDocument()));
-        section.GetGroup().GetItems().Add(action);
+        section.GetGroup().SetNames(new ArrayElement<Element>(GetContent(), CreateMode.Direct));
+        section.GetGroup().GetPairs().Add(new Element(new StringAtom(text), GetContent().GetDocument()));
+        section.GetGroup().GetPairs().Add(action);
 
         ContainerElement6 entry = new ContainerElement6(GetContent(), CreateMode.Indirect);
         entry.SetLabel(ManifestStrings.ResolveString(-42011140));
@@ -755,8 +755,8 @@ internal sealed class ImageHyperlinkElement : Annotation2
         HeaderFooterElement header = new HeaderFooterElement(GetContent(), CreateMode.Indirect);
         header.SetLabel("alt");
         header.SetTextBlock(new ContainerElement7(GetContent(), CreateMode.Direct));
-        header.GetTextBlock().SetText(ManifestStrings.ResolveString(-42021901));
-        header.GetTextBlock().SetSection(entry);
+        header.GetHeader().SetText(ManifestStrings.ResolveString(-42021901));
+        header.GetHeader().SetSection(entry);
 
         GetContent().SetHeader(header);
     }
@@ -881,22 +881,22 @@ internal sealed class ImageHyperlinkElement : Annotation2
 
     public void SetAltText(string title)
     {
-        GetContent().GetHeader().GetTextBlock().SetAlignment(title);
+        GetContent().GetHeader().GetHeader().SetAlignment(title);
     }
 
     public void SetComment(string body)
     {
-        if (GetContent().GetHeader().GetNote() == null)
+        if (GetContent().GetHeader().GetFooter() == null)
         {
             GetContent().GetHeader().SetNote(new LabelledTextElement(GetAppearance(), CreateMode.Direct));
         }
 
-        GetContent().GetHeader().GetNote().SetSecondText(body);
+        GetContent().GetHeader().GetFooter().SetSecondText(body);
     }
 
     public void SetUrl(string href)
     {
-        ActionElement2 action = GetContent().GetHeader().GetTextBlock().GetSection().GetEntries()[0].GetAction();
+        ActionElement2 action = GetContent().GetHeader().GetHeader().GetSection().GetEntries()[0].GetAction();
 
         if (string.IsNullOrEmpty(href))
         {

@@ -820,7 +820,7 @@ internal sealed class ChildContainerElement : Annotation2
 		// The series is built on the appearance's owning document, and it starts with one
 		// rectangle made from the given bounds.
 		this.SetChildren(new SeriesElement(GetAppearance().GetOwningDocument()));
-		GetChildren().Add(new RectangleElement(ArrayAtom.FindArray(item), this));
+		GetChildren().SetRect(new RectangleElement(ArrayAtom.FindArray(item), this));
 	}
 
 	internal ChildContainerElement(NativeThingHandle wrap, ObjectCollection doc)

@@ -188,7 +188,7 @@ internal sealed partial class FontSubset
             // The stream, descriptor and descendant font are cloned and added to the soup rather
             // than edited, so the originals stay untouched when the subset is not used.
             this.Stream = (this.Stream.CloneObject() as StreamObject);
-            this.Primary.ObjectSoup.Add(this.Stream);
+            this.Primary.ObjectSoup.AddObject(this.Stream);
             this.Stream.Decode();
             this.Stream.SetData(array3);
             this.Stream.IsWellFormed();
@@ -204,11 +204,11 @@ internal sealed partial class FontSubset
                 if (flag2)
                 {
                     this.Secondary = (this.Secondary.CloneObject() as FontObject);
-                    this.Primary.ObjectSoup.Add(this.Secondary);
+                    this.Primary.ObjectSoup.AddObject(this.Secondary);
                     this.Primary.SetIndex(this.Secondary.ObjectId);
                 }
                 this.Info = this.Info.CloneObject();
-                this.Primary.ObjectSoup.Add(this.Info);
+                this.Primary.ObjectSoup.AddObject(this.Info);
                 Atom.RemoveChild(this.Info.Content, ManifestStrings.ResolveString(-42024565));
                 if (flag2)
                 {

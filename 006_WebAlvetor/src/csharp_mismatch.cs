@@ -368,7 +368,7 @@ internal sealed class ShapeDrawer {
             GetCanvas().Doc.SetLayer(GetCanvas().Doc.ReadObjectAt(new ManagedImage(GetDrawing().GetPattern())));
             return;
         }
-        GetCanvas().Doc.DrawColor.SetColor(GetDrawing().GetPaintColor().mColor);
+        GetCanvas().Doc.DrawColor.CopyFrom(GetDrawing().GetPaintColor().mColor);
     }
     internal void ApplyStroke() {
         // Returns to layer 0 so a pattern layer selected for a fill does not carry over into the
@@ -376,7 +376,7 @@ internal sealed class ShapeDrawer {
         if (GetCanvas().Doc.GetLayer() != 0) {
             GetCanvas().Doc.SetLayer(0);
         }
-        GetCanvas().Doc.DrawColor.SetColor(GetDrawing().GetPenColor().mColor);
+        GetCanvas().Doc.DrawColor.CopyFrom(GetDrawing().GetPenColor().mColor);
         GetCanvas().Doc.LineWidth = GetDrawing().GetPenSize();
     }
     /// <summary>

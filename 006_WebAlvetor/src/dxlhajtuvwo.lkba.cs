@@ -59,7 +59,7 @@ internal sealed partial class XRect2 : IDisposable, IEquatable<XRect2>, ICompara
 		int index;
 		// Starting from the extreme values means the first point always sets all four bounds.
 		double minX=double.MaxValue,minY=double.MaxValue,maxX=double.MinValue,maxY=double.MinValue;
-		for (index=0;index<points.Length;index++) { minX=System.Math.Min(points[index].amml,minX);maxX=System.Math.Max(points[index].amml,maxX);minY=System.Math.Min(points[index].ammm,minY);maxY=System.Math.Max(points[index].ammm,maxY); }
+		for (index=0;index<points.Length;index++) { minX=System.Math.Min(points[index].X,minX);maxX=System.Math.Max(points[index].X,maxX);minY=System.Math.Min(points[index].Y,minY);maxY=System.Math.Max(points[index].Y,maxY); }
 		XRect2 rect=new XRect2();rect.SetEdges(minX,minY,maxX,maxY);return rect;
 	}
 
@@ -218,10 +218,10 @@ internal sealed partial class XRect2 : IDisposable, IEquatable<XRect2>, ICompara
 	/// <summary> The rectangle as a System.Drawing Rectangle.</summary>
 	[Description("The rectangle as a System.Drawing Rectangle.")]
 	[Category("Settings")]
-	public Rectangle DrawingRect { get { RectContext context=this.nativeRect.GetContext();int height,pageHeight,x,y,width;bool flip;x=Convert.ToInt32(this.Left);y=Convert.ToInt32(this.Top);width=Convert.ToInt32(this.Width);height=Convert.ToInt32(this.Height);Convert.ToInt32(context.dje_zEBH4J8UAYMHXDGQ_ejd);flip=true;pageHeight=(this.parent!=null)?Convert.ToInt32(context.dje_zRC592UQCNG3CF9A_ejd):height;return new Rectangle(x,flip?pageHeight-y:y,width,height); }
+	public Rectangle DrawingRect { get { RectContext context=this.nativeRect.GetContext();int height,pageHeight,x,y,width;bool flip;x=Convert.ToInt32(this.Left);y=Convert.ToInt32(this.Top);width=Convert.ToInt32(this.Width);height=Convert.ToInt32(this.Height);Convert.ToInt32(context.Right);flip=true;pageHeight=(this.parent!=null)?Convert.ToInt32(context.Top):height;return new Rectangle(x,flip?pageHeight-y:y,width,height); }
 		// The incoming Y values are measured from the top, so they are subtracted from the context
 		// height to give bottom-up coordinates; X values are kept as they are.
-		set { RectContext context=this.nativeRect.GetContext();bool invertY,keepX;double left,bottom,right,top;keepX=true;invertY=true;left=keepX?value.Left:context.dje_zEBH4J8UAYMHXDGQ_ejd-value.Left;bottom=invertY?context.dje_zRC592UQCNG3CF9A_ejd-value.Bottom:value.Bottom;right=keepX?value.Right:context.dje_zEBH4J8UAYMHXDGQ_ejd-value.Right;top=invertY?context.dje_zRC592UQCNG3CF9A_ejd-value.Top:value.Top;SetEdges(left,bottom,right,top);ApplyLayout(); }
+		set { RectContext context=this.nativeRect.GetContext();bool invertY,keepX;double left,bottom,right,top;keepX=true;invertY=true;left=keepX?value.Left:context.Right-value.Left;bottom=invertY?context.Top-value.Bottom:value.Bottom;right=keepX?value.Right:context.Right-value.Right;top=invertY?context.Top-value.Top:value.Top;SetEdges(left,bottom,right,top);ApplyLayout(); }
 	}
 	/// <summary> Converts a System.Drawing Rectangle.</summary>
 	public static implicit operator XRect2(Rectangle rectangle) { return new XRect2(){DrawingRect=rectangle};}
@@ -272,7 +272,7 @@ internal sealed partial class XRect2 : IDisposable, IEquatable<XRect2>, ICompara
 		double x,y;
 		// Tests the segment against the top, right, bottom and left edges in that order and stops
 		// at the first crossing.
-		if (SegmentIntersection(left,top,right,top, start.amml,start.ammm,end.amml,end.ammm,tolerance, out x,out y) || SegmentIntersection(right,top,right,bottom, start.amml,start.ammm,end.amml,end.ammm,tolerance, out x,out y) || SegmentIntersection(right,bottom,left,bottom, start.amml,start.ammm,end.amml,end.ammm,tolerance, out x,out y) || SegmentIntersection(left,bottom,left,top, start.amml,start.ammm,end.amml,end.ammm,tolerance, out x,out y)) { return true;}
+		if (SegmentIntersection(left,top,right,top, start.X,start.Y,end.X,end.Y,tolerance, out x,out y) || SegmentIntersection(right,top,right,bottom, start.X,start.Y,end.X,end.Y,tolerance, out x,out y) || SegmentIntersection(right,bottom,left,bottom, start.X,start.Y,end.X,end.Y,tolerance, out x,out y) || SegmentIntersection(left,bottom,left,top, start.X,start.Y,end.X,end.Y,tolerance, out x,out y)) { return true;}
 		return false;
 	}
 	/// <summary> Union with rects.</summary>
@@ -321,7 +321,7 @@ internal sealed partial class XRect2 : IDisposable, IEquatable<XRect2>, ICompara
 	public bool HasArea { get { return System.Math.Abs(this.Width) > System.Single.Epsilon && System.Math.Abs(this.Height) > System.Single.Epsilon; } }
 	/// <summary> Test if the rect contains the given point.</summary>
 	[Category("Settings")]
-	public bool Contains(PointD2 point) { if (point==null) {return false;}return this.Contains(point.amml,point.ammm); }
+	public bool Contains(PointD2 point) { if (point==null) {return false;}return this.Contains(point.X,point.Y); }
 	/// <summary> Test if the rect contains the given point.</summary>
 	[Category("Settings")]
 	public bool Contains(PointF point) { return this.Contains(point.X,point.Y); }
@@ -399,7 +399,7 @@ internal sealed partial class XRect2 : IDisposable, IEquatable<XRect2>, ICompara
 	internal static PointD2 SegmentIntersection(PointD2 start1, PointD2 end1, PointD2 start2, PointD2 end2, double tolerance)
 	{
 		double x,y;
-		if (!SegmentIntersection(start1.amml,start1.ammm,end1.amml,end1.ammm,start2.amml,start2.ammm,end2.amml,end2.ammm,tolerance, out x,out y))
+		if (!SegmentIntersection(start1.X,start1.Y,end1.X,end1.Y,start2.X,start2.Y,end2.X,end2.Y,tolerance, out x,out y))
 		{
 			return null;
 		}

@@ -53,8 +53,8 @@ internal class PdfContentParser : ContentStreamParserBase
 
     public void RestoreState(ObjectHandle state)
     {
-        _data = state.Data;
-        _length = state.Length;
+        _data = state.Pointer;
+        _length = state.Index;
         _position = state.Slot;
     }
 

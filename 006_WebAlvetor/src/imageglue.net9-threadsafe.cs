@@ -777,7 +777,7 @@ internal partial struct ColorEntry {
                 resolver.OnBeginContent(obj);
                 return null;
             }
-            parser = new ResourceEntry.ResourceStream( Queues[0] , buffer.Pointer, buffer.Length);
+            parser = new ResourceEntry.ResourceStream( Queues[0] , buffer.Address, buffer.Length);
         }
         parser.SetListener( resolver );
         return parser;
@@ -936,10 +936,10 @@ internal sealed class GroupElement6 : Layer {
     {
         // The scope is read before the base load and popped after registering, so children load
         // within it.
-        scope = Context.GetScopes().ReadScope( Reader );
+        scope = Context.GetLoadContext().ReadScope( Reader );
         base.Load();
-        Context.Register( ManifestStrings.ResolveString(-42046290) , this , Children );
-        Context.GetScopes().PopScope();
+        Context.ReadChildren( ManifestStrings.ResolveString(-42046290) , this , Children );
+        Context.GetLoadContext().PopScope();
     }
 
     protected override void OnAdvance ( SessionState state , ElementNode2.PendingState inner )

@@ -242,11 +242,11 @@ internal sealed partial class ActionResolver : PdfLexerBase
 			dataRef = PdfLexerBase.ExcludeNullOrReferenceAtom(ResolveAtom(dataRef, null));
 			if (dataRef == null)
 			{
-				AddError(IsFlagFive() ? OperatorToken.ozq() : OperatorToken.oyc(), ManifestStrings.ResolveString(-42211499));
+				AddError(IsFlagFive() ? OperatorToken.Binary02() : OperatorToken.Unary02(), ManifestStrings.ResolveString(-42211499));
 			}
 			if (invalid)
 			{
-				AddError(IsFlagFive() ? OperatorToken.ozq() : OperatorToken.oyc(), ManifestStrings.ResolveString(-42211428));
+				AddError(IsFlagFive() ? OperatorToken.Binary02() : OperatorToken.Unary02(), ManifestStrings.ResolveString(-42211428));
 			}
 			// In fallback mode both atoms must resolve and be equal. A missing header atom stops
 			// the checks at that point.
@@ -255,12 +255,12 @@ internal sealed partial class ActionResolver : PdfLexerBase
 				headerRef = PdfLexerBase.ExcludeNullOrReferenceAtom(ResolveAtom(headerRef, null));
 				if (headerRef == null)
 				{
-					AddError(IsFlagFive() ? OperatorToken.ozq() : OperatorToken.oyc(), ManifestStrings.ResolveString(-42211392));
+					AddError(IsFlagFive() ? OperatorToken.Binary02() : OperatorToken.Unary02(), ManifestStrings.ResolveString(-42211392));
 					return;
 				}
 				if (!WebAlvetor.IG.Atoms.Atom.AreEqual(dataRef, headerRef) && !dataRef.Equals(headerRef))
 				{
-					AddError(IsFlagFive() ? OperatorToken.ozq() : OperatorToken.oyc(), ManifestStrings.ResolveString(-42212246));
+					AddError(IsFlagFive() ? OperatorToken.Binary02() : OperatorToken.Unary02(), ManifestStrings.ResolveString(-42212246));
 				}
 			}
 		}
@@ -1148,7 +1148,7 @@ internal sealed partial class IndentedTableWriter<TCodec, TSample> where TCodec 
 
 	private static string GetLineJoin(ShapeLayout<TCodec, TSample> shape)
 	{
-		switch (shape.GetOutline().yoz())
+		switch (shape.GetOutline().GetExtendFlags())
 		{
 		case NativeTextRun.ExtendMode.Miter:
 			return ManifestStrings.ResolveString(-42292762);
@@ -1164,7 +1164,7 @@ internal sealed partial class IndentedTableWriter<TCodec, TSample> where TCodec 
 
 	private static string GetLineCap(ShapeLayout<TCodec, TSample> shape)
 	{
-		switch (shape.GetOutline().ypb())
+		switch (shape.GetOutline().GetGradientType())
 		{
 		case NativeTextRun.CapStyle.Square:
 			return ManifestStrings.ResolveString(-42044276);
@@ -1339,7 +1339,7 @@ internal sealed partial class PropertyDefinition : Interop.IAccessorDescriptor<S
 		{
 			if (getterValue != null)
 			{
-				return getterValue.agxe;
+				return getterValue.handle;
 			}
 			return System.IntPtr.Zero;
 		}
@@ -1351,7 +1351,7 @@ internal sealed partial class PropertyDefinition : Interop.IAccessorDescriptor<S
 		{
 			if (setterValue != null)
 			{
-				return setterValue.agxe;
+				return setterValue.handle;
 			}
 			return System.IntPtr.Zero;
 		}

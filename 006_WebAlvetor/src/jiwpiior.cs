@@ -112,7 +112,7 @@ internal sealed class SortedCellLayout {
 				this.SetBounds(ElementExtensions.ExtractFirstValue(document));
 				// The first annotation colour element that has a rectangle overrides the bounds
 				// taken from the document; later ones are ignored.
-				foreach (Element elt in document.GetElements()) {
+				foreach (Element elt in document.GetChildren()) {
 					if (elt is AnnotationColorElement) {
 						RectangleElement rect = ((AnnotationColorElement)elt).GetRect();
 						if (rect != null) {

@@ -72,7 +72,7 @@ internal static class EmbedSupport
 
         public void Embed(NativeHandle5 handle, ActionResolver resolver, out string error)
         {
-            handle.amat(Data, -1, Name, Flags, Kind, resolver.CreateCallback(), out error);
+            handle.ReadFromData(Data, -1, Name, Flags, Kind, resolver.CreateCallback(), out error);
         }
 
         public void Release()
@@ -97,7 +97,7 @@ internal static class EmbedSupport
 
         public void Embed(NativeHandle5 handle, ActionResolver resolver, out string error)
         {
-            handle.amas(Path, Name, Flags, Kind, resolver.CreateCallback(), out error);
+            handle.ReadFromPath(Path, Name, Flags, Kind, resolver.CreateCallback(), out error);
         }
 
         public void Release()
@@ -196,7 +196,7 @@ internal static class EmbedSupport
         {
             if (this.buffer != null)
             {
-                handle.amat(this.buffer, this.bufferLength, this.Name, this.Flags, this.Kind, resolver.CreateCallback(), out error);
+                handle.ReadFromData(this.buffer, this.bufferLength, this.Name, this.Flags, this.Kind, resolver.CreateCallback(), out error);
                 return;
             }
 
@@ -344,10 +344,10 @@ internal struct LineEquation
     /// </summary>
     public LineEquation(RotatedAxis axis)
     {
-        this.SetSlope(axis.Sin / axis.aelo);
-        this.SetIntercept(axis.Cross / axis.aelo);
+        this.SetSlope(axis.Sin / axis.Cos);
+        this.SetIntercept(axis.Cross / axis.Cos);
         this.anchorX = 0d;
-        this.angle = Math.Atan2(axis.Sin, axis.aelo);
+        this.angle = Math.Atan2(axis.Sin, axis.Cos);
     }
 
     /// <summary>

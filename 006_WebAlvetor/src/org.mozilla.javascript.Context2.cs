@@ -187,11 +187,11 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                             // Ratios are clamped to the range 0–255. NaN fails both tests and
                             // falls through to 0.
                             if (number >= 255d) {
-                                stops[(int)index].Ratio = 255d;
+                                stops[(int)index].Position = 255d;
                             } else if (number > 0d) {
-                                stops[(int)index].Ratio = number;
+                                stops[(int)index].Position = number;
                             } else {
-                                stops[(int)index].Ratio = 0d;
+                                stops[(int)index].Position = 0d;
                             }
                         }
                         // The stops are attached before the matrix is read. If a later argument
@@ -533,7 +533,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
             /// its fill styles began. Paths with neither fill style are left open.
             /// </summary>
             private void AppendSegmentStop(System.Collections.Generic.List<PathBuilder2> group, PathBuilder2 path) {
-                if (path.StyleMap.FillStyle == null && path.StyleMap.AltFillStyle == null) {
+                if (path.StyleMap.First == null && path.StyleMap.Second == null) {
                     return;
                 }
                 PathBuilder2 first = path;
@@ -543,7 +543,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                 int i = group.Count - 1;
                 while (i > 0) {
                     i--;
-                    if (group[i].StyleMap.FillStyle != path.StyleMap.FillStyle || group[i].StyleMap.AltFillStyle != path.StyleMap.AltFillStyle) {
+                    if (group[i].StyleMap.First != path.StyleMap.First || group[i].StyleMap.Second != path.StyleMap.Second) {
                         break;
                     }
                     first = group[i];
@@ -685,7 +685,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                     // match the current ones. Otherwise a new path in the same group starts where
                     // the previous one ended, so the outline stays connected across style changes.
                     if (path.SegmentList.Count > 0) {
-                        if (path.StyleMap.LineStyle != builder.source || path.StyleMap.FillStyle != builder.cursorState || path.StyleMap.AltFillStyle != null) {
+                        if (path.StyleMap.Third != builder.source || path.StyleMap.First != builder.cursorState || path.StyleMap.Second != null) {
                             IntPair start = path.GetCurrentPoint();
                             path = new PathBuilder2();
                             path.origin = start;
@@ -696,9 +696,9 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                 }
                 // The styles are written even on a reused or new empty path, so that path takes on
                 // the current styles before its first segment.
-                path.StyleMap.LineStyle = builder.source;
-                path.StyleMap.FillStyle = builder.cursorState;
-                path.StyleMap.AltFillStyle = null;
+                path.StyleMap.Third = builder.source;
+                path.StyleMap.First = builder.cursorState;
+                path.StyleMap.Second = null;
                 line = new PathBuilder2.LinePath();
                 line.Target.First = (int)x;
                 line.Target.Second = (int)y;
@@ -779,7 +779,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                     group = groups[groups.Count - 1];
                     path = group[group.Count - 1];
                     if (path.SegmentList.Count > 0) {
-                        if (path.StyleMap.LineStyle != builder.source || path.StyleMap.FillStyle != builder.cursorState || path.StyleMap.AltFillStyle != null) {
+                        if (path.StyleMap.Third != builder.source || path.StyleMap.First != builder.cursorState || path.StyleMap.Second != null) {
                             IntPair start = path.GetCurrentPoint();
                             path = new PathBuilder2();
                             path.origin = start;
@@ -788,9 +788,9 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                         }
                     }
                 }
-                path.StyleMap.LineStyle = builder.source;
-                path.StyleMap.FillStyle = builder.cursorState;
-                path.StyleMap.AltFillStyle = null;
+                path.StyleMap.Third = builder.source;
+                path.StyleMap.First = builder.cursorState;
+                path.StyleMap.Second = null;
                 // The control point and anchor use the same ×20 and int truncation as line
                 // targets.
                 curve = new PathBuilder2.CurvePath();
@@ -816,7 +816,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                     }
                     // The width and height are set from the offsets times 20 before the group is
                     // applied. For example, an offset of 2 gives 40.
-                    Rectangle2 bounds = group.Element.GetRectangle();
+                    Rectangle2 bounds = group.Element.GetRawBounds();
                     bounds.Width = 20d * OffsetX;
                     bounds.Height = 20d * OffsetY;
                     TargetNode.GetDiffSet().ApplyGroup(TargetLayer, TargetNode, TargetOwner);

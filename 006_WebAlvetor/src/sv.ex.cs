@@ -33,7 +33,7 @@ internal sealed partial class StructureTree {
 
 		private void Walk( SvgDocument element, PageRef currentPage ) {
 			Element child;
-			PageRef page = element.itm() != null ? element.itm().GetOwningDocument() as PageRef : null;
+			PageRef page = element.GetStyle() != null ? element.GetStyle().GetOwningDocument() as PageRef : null;
 			if ( page != null ) {
 				currentPage = page;
 			}
@@ -46,9 +46,9 @@ internal sealed partial class StructureTree {
 			LabeledElement childReference;
 			StreamObject[] streams;
 			IndirectObject target, owner;
-			int elementCount = element.ito() != null ? element.ito().Count : 0;
+			int elementCount = element.GetDefs() != null ? element.GetDefs().Count : 0;
 			for ( int i = 0; i < elementCount; i++ ) {
-				child = element.ito()[i];
+				child = element.GetDefs()[i];
 				_childIndex = i;
 				if ( child == null ) {
 					continue;
@@ -57,22 +57,22 @@ internal sealed partial class StructureTree {
 					childSv = (SvgDocument)child;
 					// Repairs the child's parent link when it is missing or points at a different
 					// object than the element being walked.
-					if ( childSv.iti() == null || childSv.iti().GetOwningDocument() == null ) {
-						childSv.itj( element );
-					} else if ( element.GetOwningDocument() != null && childSv.iti().GetOwningDocument().ObjectId != element.GetOwningDocument().ObjectId ) {
-						childSv.itj( element );
+					if ( childSv.GetHead() == null || childSv.GetHead().GetOwningDocument() == null ) {
+						childSv.SetHead( element );
+					} else if ( element.GetOwningDocument() != null && childSv.GetHead().GetOwningDocument().ObjectId != element.GetOwningDocument().ObjectId ) {
+						childSv.SetHead( element );
 					}
 					Walk( childSv, currentPage );
 				} else if ( child is LabeledElement ) {
 					childReference = (LabeledElement)child;
-					page = childReference.gns() != null ? childReference.gns().GetOwningDocument() as PageRef : null;
+					page = childReference.GetContent() != null ? childReference.GetContent().GetOwningDocument() as PageRef : null;
 					if ( page != null ) {
 						currentPage = page;
 					}
 					if ( currentPage == null ) {
 						OnWarning( ManifestStrings.ResolveString( -42369922 ), child );
 					}
-					target = childReference.gnu() != null ? childReference.gnu().GetOwningDocument() : null;
+					target = childReference.GetFallbackElement() != null ? childReference.GetFallbackElement().GetOwningDocument() : null;
 					if ( target == null ) {
 						OnWarning( ManifestStrings.ResolveString( -42369967 ), child );
 					} else {
@@ -80,13 +80,13 @@ internal sealed partial class StructureTree {
 					}
 				} else if ( child is ImageResourceElement ) {
 					image = (ImageResourceElement)child;
-					page = image.snz() != null ? image.snz().GetOwningDocument() as PageRef : null;
+					page = image.GetColorSpace() != null ? image.GetColorSpace().GetOwningDocument() as PageRef : null;
 					if ( page != null ) {
 						currentPage = page;
 					}
-					owner = image.sod() != null ? image.sod().GetOwningDocument() : null;
+					owner = image.GetResource() != null ? image.GetResource().GetOwningDocument() : null;
 					int? mcid = image.GetLength();
-					stream = image.sob() != null ? image.sob().GetOwningDocument() as StreamObject : null;
+					stream = image.GetMask() != null ? image.GetMask().GetOwningDocument() as StreamObject : null;
 					if ( stream == null && currentPage != null ) {
 						streams = currentPage.GetContentStreams();
 						// Multiple content streams are merged first so a marked content id can be
@@ -303,57 +303,57 @@ internal sealed partial class StructureTree {
 				level += 16;
 			}
 			level -= _colorCount;
-			_h.TextStyle.amqo = 3.0;
+			_h.TextStyle.Size = 3.0;
 			_h.LineWidth = 0.3;
 
 			switch ( level % 16 ) {
 				case 0:
-					_h.DrawColor.__n7d8558b88df904d9cdeeffd2( ( 230 ), ( 20 ), ( 70 ) );
+					_h.DrawColor.SetRgb( ( 230 ), ( 20 ), ( 70 ) );
 					break;
 				case 1:
-					_h.DrawColor.__n7d8558b88df904d9cdeeffd2( ( 60 ), ( 180 ), ( 70 ) );
+					_h.DrawColor.SetRgb( ( 60 ), ( 180 ), ( 70 ) );
 					break;
 				case 2:
-					_h.DrawColor.__n7d8558b88df904d9cdeeffd2( ( 250 ), ( 220 ), ( 20 ) );
+					_h.DrawColor.SetRgb( ( 250 ), ( 220 ), ( 20 ) );
 					break;
 				case 3:
-					_h.DrawColor.__n7d8558b88df904d9cdeeffd2( ( 0 ), ( 130 ), ( 200 ) );
+					_h.DrawColor.SetRgb( ( 0 ), ( 130 ), ( 200 ) );
 					break;
 				case 4:
-					_h.DrawColor.__n7d8558b88df904d9cdeeffd2( ( 70 ), ( 240 ), ( 240 ) );
+					_h.DrawColor.SetRgb( ( 70 ), ( 240 ), ( 240 ) );
 					break;
 				case 5:
-					_h.DrawColor.__n7d8558b88df904d9cdeeffd2( ( 140 ), ( 30 ), ( 180 ) );
+					_h.DrawColor.SetRgb( ( 140 ), ( 30 ), ( 180 ) );
 					break;
 				case 6:
-					_h.DrawColor.__n7d8558b88df904d9cdeeffd2( ( 210 ), ( 240 ), ( 60 ) );
+					_h.DrawColor.SetRgb( ( 210 ), ( 240 ), ( 60 ) );
 					break;
 				case 7:
-					_h.DrawColor.__n7d8558b88df904d9cdeeffd2( ( 250 ), ( 190 ), ( 210 ) );
+					_h.DrawColor.SetRgb( ( 250 ), ( 190 ), ( 210 ) );
 					break;
 				case 8:
-					_h.DrawColor.__n7d8558b88df904d9cdeeffd2( ( 240 ), ( 50 ), ( 230 ) );
+					_h.DrawColor.SetRgb( ( 240 ), ( 50 ), ( 230 ) );
 					break;
 				case 9:
-					_h.DrawColor.__n7d8558b88df904d9cdeeffd2( ( 240 ), ( 130 ), ( 50 ) );
+					_h.DrawColor.SetRgb( ( 240 ), ( 130 ), ( 50 ) );
 					break;
 				case 10:
-					_h.DrawColor.__n7d8558b88df904d9cdeeffd2( ( 130 ), ( 130 ), ( 0 ) );
+					_h.DrawColor.SetRgb( ( 130 ), ( 130 ), ( 0 ) );
 					break;
 				case 11:
-					_h.DrawColor.__n7d8558b88df904d9cdeeffd2( ( 130 ), ( 130 ), ( 130 ) );
+					_h.DrawColor.SetRgb( ( 130 ), ( 130 ), ( 130 ) );
 					break;
 				case 12:
-					_h.DrawColor.__n7d8558b88df904d9cdeeffd2( ( 170 ), ( 110 ), ( 40 ) );
+					_h.DrawColor.SetRgb( ( 170 ), ( 110 ), ( 40 ) );
 					break;
 				case 13:
-					_h.DrawColor.__n7d8558b88df904d9cdeeffd2( ( 0 ), ( 0 ), ( 130 ) );
+					_h.DrawColor.SetRgb( ( 0 ), ( 0 ), ( 130 ) );
 					break;
 				case 14:
-					_h.DrawColor.__n7d8558b88df904d9cdeeffd2( ( 0 ), ( 130 ), ( 130 ) );
+					_h.DrawColor.SetRgb( ( 0 ), ( 130 ), ( 130 ) );
 					break;
 				case 15:
-					_h.DrawColor.__n7d8558b88df904d9cdeeffd2( ( 130 ), ( 0 ), ( 0 ) );
+					_h.DrawColor.SetRgb( ( 130 ), ( 0 ), ( 0 ) );
 					break;
 			}
 		}
@@ -760,11 +760,11 @@ internal sealed partial class StructureTree {
 			string indent = new string( '\t', _depth );
 			string tag = element.GetId() == ManifestStrings.ResolveString( -42073717 ) ? ManifestStrings.ResolveString( -42008838 ) : element.GetClass();
 			output.Append( indent + ManifestStrings.ResolveString( -42053623 ) + tag );
-			if ( element.itm() != null ) {
+			if ( element.GetStyle() != null ) {
 				int parentInternalCode = 0;
-				if ( element.itm().GetOwningDocument() == null ) {
+				if ( element.GetStyle().GetOwningDocument() == null ) {
 					OnWarning( ManifestStrings.ResolveString( -42369409 ), element );
-				} else if ( _pageNumbers.TryGetValue( element.itm().GetOwningDocument().ObjectId, out parentInternalCode ) == false ) {
+				} else if ( _pageNumbers.TryGetValue( element.GetStyle().GetOwningDocument().ObjectId, out parentInternalCode ) == false ) {
 					OnWarning( ManifestStrings.ResolveString( -42369363 ), element );
 				} else {
 					output.Append( $"{ManifestStrings.ResolveString( -42369300 )}{parentInternalCode + 1}{ManifestStrings.ResolveString( -42054799 )}" );
@@ -920,13 +920,13 @@ internal sealed partial class StructureTree {
 			// Removing from the end keeps the earlier indexes valid while deleting.
 			for ( int ug = e.Count - 1; ug >= 0; --ug ) {
 				if ( e[ug] == false ) {
-					element.ito().RemoveAt( ug );
+					element.GetDefs().RemoveAt( ug );
 				}
 			}
 			// An element left without children and whose class is in the list is marked for
 			// removal from its parent.
 			if ( _included != null ) {
-				if ( ( element.ito() == null ) || ( element.ito().Count == 0 ) ) {
+				if ( ( element.GetDefs() == null ) || ( element.GetDefs().Count == 0 ) ) {
 					if ( _included.Contains( element.GetClass() ) ) {
 						// The stack holds the root-level list pushed in Filter, so the root's own
 						// flag lands there and never causes a removal.
@@ -1000,8 +1000,8 @@ internal sealed partial class StructureTree {
 				if ( string.IsNullOrEmpty( c ) == false ) {
 					element.SetMask( c );
 					ElementExtensions.SetValueElement( element, p.state );
-					if ( element.itm() == null ) {
-						element.itn( new StyleRule( page ) );
+					if ( element.GetStyle() == null ) {
+						element.SetStyle( new StyleRule( page ) );
 					}
 				}
 			}

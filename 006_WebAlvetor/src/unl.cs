@@ -835,7 +835,7 @@ internal partial struct ResourceEntry
 			resolver.OnBeginContent(this.resource.Source);
 			return null;
 		}
-		ResourceEntry.ResourceStream stream = new ResourceEntry.ResourceStream(this.resource, buffer.Pointer, buffer.Length);
+		ResourceEntry.ResourceStream stream = new ResourceEntry.ResourceStream(this.resource, buffer.Address, buffer.Length);
 		stream.SetListener(resolver);
 		return stream;
 	}

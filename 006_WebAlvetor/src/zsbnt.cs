@@ -308,7 +308,7 @@ internal sealed class LayerSet : ResourceReference
       // handler; it is null when the tag has no event handler.
       myEntry._fillPaint = mySnapshot;
 
-      byte myPlanes = myRecord.Info.GetPlaneMask();
+      byte myPlanes = myRecord.Info.GetStateMask();
       for (int myPlane = 0; myPlane < 4; myPlane++)
       {
         // Bit n of the plane mask selects plane n; only bits 0 to 3 are tested, so higher bits are
@@ -343,11 +343,11 @@ internal sealed class LayerSet : ResourceReference
       // Each source gets its own record, marked active, visible and enabled, with the start and
       // end taken from the source info.
       ObjectRecord myRecord = new ObjectRecord();
-      myRecord.Target.SetActive(true);
-      myRecord.Target.SetVisible(true);
-      myRecord.Target.SetEnabled(true);
-      myRecord.Target.SetStart(mySource.Info.GetStart());
-      myRecord.Target.SetEnd(mySource.Info.GetEnd());
+      myRecord.Target.SetHasCharacter(true);
+      myRecord.Target.SetHasMatrix(true);
+      myRecord.Target.SetHasColorTransform(true);
+      myRecord.Target.SetHasFilters(mySource.Info.GetHasFilters());
+      myRecord.Target.SetHasBlendMode(mySource.Info.GetHasBlendMode());
       myRecord._renderMode = mySource.Flags;
       myRecord._painter = mySource.Parent;
       myRecord._strokePaint = (ILayoutMetrics)mySource.Content;
@@ -355,7 +355,7 @@ internal sealed class LayerSet : ResourceReference
       myRecord.Items = mySource.Children;
       myRecord.Parent = mySource.Owner;
 
-      byte myPlanes = mySource.Info.GetPlaneMask();
+      byte myPlanes = mySource.Info.GetStateMask();
       for (int myPlane = 0; myPlane < 4; myPlane++)
       {
         if ((myPlanes & (1 << myPlane)) != 0)

@@ -415,7 +415,7 @@ namespace WebAlvetor.ImageGlue6
             string box = mDoc.TextStyle.ToString();
             mDoc.Reset();
             mDoc.CurrentPage = mDoc.AddPage();
-            mDoc.TextStyle.String = box;
+            mDoc.TextStyle.StyleDescription = box;
             // These public setters lock both dimensions, so the unlock has to come after them.
             Width = 0;
             Height = 0;
@@ -538,12 +538,12 @@ namespace WebAlvetor.ImageGlue6
         {
             string width = Doc.DefaultTransformation.Width;
             Doc.DefaultTransformation.Width = "0.0000002";
-            Doc.DrawRectangle.String = CoordinateTransform.ToRect(inRect).GetString();
+            Doc.DrawRectangle.Text = CoordinateTransform.ToRect(inRect).GetString();
             if (Doc.GetLayer() != 0)
             {
                 Doc.SetLayer(0);
             }
-            Doc.DrawColor.SetColor(mBackgroundColor.mColor);
+            Doc.DrawColor.CopyFrom(mBackgroundColor.mColor);
             Doc.FillRect();
             Doc.DefaultTransformation.Width = width;
         }

@@ -362,7 +362,7 @@ namespace WebAlvetor.ImageGlue6
 				mFormat = inImage.GetFormatName();
 				// Auto rotation is applied before any Image is built, so each recorded frame
 				// reflects the current AutoRotate setting.
-				inImage.GetSource().SetAutoRotation( AutoRotate );
+				inImage.GetSource().SetSmoothing( AutoRotate );
 				if ( ReadImages )
 				{
 					mImages = new Image[inImage.GetBitDepth()];
@@ -393,9 +393,9 @@ namespace WebAlvetor.ImageGlue6
 			// Auxiliary data is requested only for the kinds the caller enabled. With both flags
 			// off, no metadata is captured.
 			if ( ReadExif )
-				inImage.GetOptions().SetAuxiliary( ExportFormat.Exif, true );
+				inImage.GetOptions().SetFlag( ExportFormat.Exif, true );
 			if ( ReadIPTC )
-				inImage.GetOptions().SetAuxiliary( ExportFormat.IPTC, true );
+				inImage.GetOptions().SetFlag( ExportFormat.IPTC, true );
 		}
 
 		/// <exclude/>

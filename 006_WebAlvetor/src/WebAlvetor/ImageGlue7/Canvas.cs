@@ -286,8 +286,8 @@ namespace WebAlvetor.ImageGlue7 {
 		public void Erase() {
 			DateTime now = DateTime.Now;
 			// Reaching Doc here switches an image-mode canvas back to a document first.
-			Doc.DrawColor.SetColor(mBackgroundColor.mColor);
-			Doc.DrawRectangle.String = CoordinateTransform.ToRect(new XRect(Width, Height).String).String;
+			Doc.DrawColor.CopyFrom(mBackgroundColor.mColor);
+			Doc.DrawRectangle.Text = CoordinateTransform.ToRect(new XRect(Width, Height).String).Text;
 			Doc.FillRect();
 			mOperationLog.Write(ID, "Erase", now, mOperationCounter++);
 		}
@@ -616,9 +616,9 @@ namespace WebAlvetor.ImageGlue7 {
 			if (inSize.GetX() > 0 && inSize.GetY() > 0) {
 				// The invariant culture and G17 make the numbers use '.' and round-trip exactly,
 				// whatever the thread culture.
-				inDoc.PageSize.String   = string.Format(NumberFormatInfo.InvariantInfo, "<5 0 2000 0 0 2000> %% Origin:{0:G17} {1:G17}", inSize.GetX(), inSize.GetY());
-				inDoc.SetInfo(inDoc.CurrentPage, "Size", inDoc.PageSize.String);
-				inDoc.SetInfo(inDoc.CurrentPage, "Origin", inDoc.PageSize.String);
+				inDoc.PageSize.Text   = string.Format(NumberFormatInfo.InvariantInfo, "<5 0 2000 0 0 2000> %% Origin:{0:G17} {1:G17}", inSize.GetX(), inSize.GetY());
+				inDoc.SetInfo(inDoc.CurrentPage, "Size", inDoc.PageSize.Text);
+				inDoc.SetInfo(inDoc.CurrentPage, "Origin", inDoc.PageSize.Text);
 			}
 		}
 		[Category("Operation")]
@@ -810,7 +810,7 @@ namespace WebAlvetor.ImageGlue7 {
 			string box = mDoc.TextStyle.ToString();
 			mDoc.Reset();
             mDoc.CurrentPage = mDoc.AddPage();
-			mDoc.TextStyle.String = box;
+			mDoc.TextStyle.StyleDescription = box;
 			// These public setters lock both dimensions. That is why the unlock has to come after
 			// them.
 			Width		= 0;
@@ -899,11 +899,11 @@ namespace WebAlvetor.ImageGlue7 {
 		private void ColorBackground(BoundingBox inRect) {
 			string width        = Doc.DefaultTransformation.Width;
 			Doc.DefaultTransformation.Width = "0.0000002";
-			Doc.DrawRectangle.String = CoordinateTransform.ToRect(inRect).GetString();
+			Doc.DrawRectangle.Text = CoordinateTransform.ToRect(inRect).GetString();
 			if (Doc.GetLayer() != 0) {
 				Doc.SetLayer(0);
 			}
-			Doc.DrawColor.SetColor(mBackgroundColor.mColor);
+			Doc.DrawColor.CopyFrom(mBackgroundColor.mColor);
 			Doc.FillRect();
 			Doc.DefaultTransformation.Width = width;
 		}

@@ -306,7 +306,7 @@ namespace WebAlvetor.ImageGlue7
       // These settings are reapplied on every draw because the shared document state may have been
       // changed by other drawing since construction.
       this.Canvas.Doc.TextStyle.Size = this.PdfTextSize;
-      this.Canvas.Doc.Color.SetValue(this.Options.TextColor.mColor);
+      this.Canvas.Doc.Color.CopyFrom(this.Options.TextColor.mColor);
 			this.Canvas.SetTextSize(this.Options.TextSize);
 			this.Canvas.SetFontTextStyle(this.Options.TextStyle);
 

@@ -180,7 +180,7 @@ namespace WebAlvetor.ImageGlue8 {
 		private PixelFormat GetPixelFormatImage (ManagedImage image) {
 			ColorSpace cs = ColorSpace.RGB;
 			int colorComponentCount = 3;
-			switch (image.GetColorSpaceKind ()) {
+			switch (image.GetColorSpace ()) {
 				case ColorSpaceKind.DeviceRGB:
 				case ColorSpaceKind.CalRGB:
 					cs = ColorSpace.RGB;
@@ -196,7 +196,7 @@ namespace WebAlvetor.ImageGlue8 {
 					colorComponentCount = 4;
 					break;
 			}
-			int totalBPP = image.GetBitsPerPixel ();
+			int totalBPP = image.GetDepth ();
 			// Three components at 32 bits means RGB plus an alpha channel, so the depth is 8 per
 			// component rather than 32/3, which would truncate to 10.
 			int bpc = colorComponentCount == 3 && totalBPP == 32 ? 8 : totalBPP / colorComponentCount;
@@ -252,7 +252,7 @@ namespace WebAlvetor.ImageGlue8 {
 					// it can be read as a converter without touching the group entry itself.
 					IndirectObject ics_ref = new IndirectObject ();
 					ics_ref.Content = csAtom.Duplicate ();
-					_doc.IndirectObjectStore.Add (ics_ref);
+					_doc.IndirectObjectStore.AddObject (ics_ref);
 					ics = ics_ref.Copy () as ColorSpaceConverter;
 				}
 			}
@@ -371,7 +371,7 @@ namespace WebAlvetor.ImageGlue8 {
 		/// <summary>
 		/// The background color and transparent color of this image.
 		/// </summary>
-		public Color Backdrop { get { return new Color (ToCanvas ().GetBackgroundColor ()); } set { ToCanvas ().SetGraphicsMatrix (value._color); } }
+		public Color Backdrop { get { return new Color (ToCanvas ().GetGraphicsMatrix ()); } set { ToCanvas ().SetGraphicsMatrix (value._color); } }
 
 		/// <summary>
 		/// Gets the pixel format of this image.

@@ -77,7 +77,7 @@ namespace WebAlvetor.ImageGlue8 {
         /// An unshared handle gets no listener and changes in place.
         /// </summary>
         private ClipRegion.IChangeListener CopiesOnChange => _region.Handle.IsShared() ? this : null;
-        void ClipRegion.IChangeListener.NotifyChanged() => _region.Handle.CopyIfNeeded();
+        void ClipRegion.IChangeListener.NotifyChanged() => _region.Handle.Release();
 
         public void MakeEmpty() {
 			_region.Release();

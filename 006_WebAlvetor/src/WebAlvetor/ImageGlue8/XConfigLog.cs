@@ -10,10 +10,10 @@ namespace WebAlvetor.ImageGlue8 {
         }
         public bool Logging {
             get {
-                return mConfig.GetConfigSection().GetLogOperations().Enabled;
+                return mConfig.GetConfigSection().GetLogOperations().Logging;
             }
             set {
-                mConfig.GetConfigSection().GetLogOperations().Enabled = value;
+                mConfig.GetConfigSection().GetLogOperations().Logging = value;
             }
         }
         public int MinTime {
@@ -56,18 +56,18 @@ namespace WebAlvetor.ImageGlue8 {
         }
         public string OperationFile {
             get {
-                return mConfig.GetConfigSection().GetLogOperations().LogOperationFile;
+                return mConfig.GetConfigSection().GetLogOperations().OperationFile;
             }
             set {
-                mConfig.GetConfigSection().GetLogOperations().LogOperationFile = value;
+                mConfig.GetConfigSection().GetLogOperations().OperationFile = value;
             }
         }
         public string BitmapFile {
             get {
-                return mConfig.GetConfigSection().GetLogOperations().LogBitmapFile;
+                return mConfig.GetConfigSection().GetLogOperations().CanvasFile;
             }
             set {
-                mConfig.GetConfigSection().GetLogOperations().LogBitmapFile = value;
+                mConfig.GetConfigSection().GetLogOperations().CanvasFile = value;
             }
         }
     }

@@ -268,7 +268,7 @@ public sealed class Bitmap : Image
 
         // The old page bottom is kept so content can be shifted by the change in height once the
         // page is resized.
-        double prior = _doc.PageSize.bottom;
+        double prior = _doc.PageSize.Bottom;
 
         frame.Bounds = newBaseRectangle;
 
@@ -282,7 +282,7 @@ public sealed class Bitmap : Image
         PageRenderer2 doEvents = ToCanvas();
         doEvents.TryClose();
 
-        double now = _doc.PageSize.bottom;
+        double now = _doc.PageSize.Bottom;
 
         if (_doc.LayerCount > 0)
         {

@@ -23,7 +23,7 @@ public class BitmapData : IDisposable
     public int Stride { get; private set; }
     internal uint Size { get { return _stm!.Length - (uint)_offset; } }
     public PixelFormat PixelFormat { get; private set; }
-    public IntPtr Scan0 { get { return _stm!.Pointer + _offset; } }
+    public IntPtr Scan0 { get { return _stm!.Address + _offset; } }
 
     internal BitmapData(PixMap pm, PixelFormat format)
     {
@@ -286,7 +286,7 @@ public class BitmapData : IDisposable
             // Only the shorter buffer's length is copied, so a size mismatch truncates instead of
             // overrunning.
             result = Math.Min(oldStm!.Length, newStm!.Length);
-            ExcelNativeMethods.CopyMemory(newStm.Pointer, oldStm.Pointer, result);
+            ExcelNativeMethods.CopyMemory(newStm.Address, oldStm.Address, result);
         }
         GC.KeepAlive(src);
         GC.KeepAlive(dst);

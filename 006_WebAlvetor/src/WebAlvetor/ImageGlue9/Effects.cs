@@ -114,12 +114,12 @@ namespace WebAlvetor.ImageGlue9 {
 				var _this=bitmap.Rasterize();
 				// The palette is applied to 8 bits per component in RGB, so depth and colour space
 				// are converted first when they differ.
-				if (_this.Bpc!=8) {
+				if (_this.BitsPerComponent!=8) {
 					_this.SetBpc(8);
 				}
 
 				if (ColorSpace.RGB!=ColorSpaceMapper.GetColorSpace(_this)) {
-					var colorSpace=new ColorSpaceConverter(_this.Ctx,ColorSpaceKind.DeviceRGB);
+					var colorSpace=new ColorSpaceConverter(_this.ObjectSoup,ColorSpaceKind.DeviceRGB);
 				_this.SetColorSpace(colorSpace);
 				}
 

@@ -119,7 +119,7 @@ namespace WebAlvetor.ImageGlue9 {
 				frame.FormatName = image?.GetFormatName ();
 				_frames[_frame - 1] = frame;
 				_doc.PageSize.SetRect (frame.PhysicalBounds.ToXRect ());
-				_doc.SetInfo (_doc.CurrentPage, StringDecoder.ResolveString (-42375306), _doc.PageSize.String);
+				_doc.SetInfo (_doc.CurrentPage, StringDecoder.ResolveString (-42375306), _doc.PageSize.Text);
 			}
 			return frame;
 		}
@@ -136,7 +136,7 @@ namespace WebAlvetor.ImageGlue9 {
 		{
 			ColorSpace colorSpace = ColorSpace.RGB;
 			int colorAxis = 3;
-			switch (image.GetColorSpaceKind()) {
+			switch (image.GetColorSpace()) {
 			case ColorSpaceKind.DeviceRGB:
 			case ColorSpaceKind.CalRGB:
 				colorSpace = ColorSpace.RGB;
@@ -152,7 +152,7 @@ namespace WebAlvetor.ImageGlue9 {
 				colorAxis = 4;
 				break;
 			}
-			int bpp = image.GetBitsPerPixel ();
+			int bpp = image.GetDepth ();
 			int bitsPerComponent = colorAxis == 3 && bpp == 32 ? 8 : bpp / colorAxis;
 			if (RawFormat == ImageFormat.Jpeg) {
 				bitsPerComponent = 8;
@@ -193,7 +193,7 @@ namespace WebAlvetor.ImageGlue9 {
 					// This is an indirect color space
 					IndirectObject holder = new ();
 					holder.Content = colorSpaceAtom.Duplicate ();
-					_doc.IndirectObjectStore.Add (holder);
+					_doc.IndirectObjectStore.AddObject (holder);
 					image = holder.Copy () as ColorSpaceConverter;
 				}
 			}
@@ -260,7 +260,7 @@ namespace WebAlvetor.ImageGlue9 {
 		public double VerticalResolution => GetFrame().VerticalResolution;
 		public SizeF PhysicalDimension => GetFrame().PhysicalBounds.Size;
 		public Color Backdrop {
-			get => new Color (ToCanvas().GetBackdrop ());
+			get => new Color (ToCanvas().GetGraphicsMatrix ());
 			set => ToCanvas().SetGraphicsMatrix (value._color);
 		}
 
@@ -522,7 +522,7 @@ namespace WebAlvetor.ImageGlue9 {
 			FrameState frame = GetFrame ();
 
 			_doc!.SetInfo (0, StringDecoder.ResolveString (-42395704), StringDecoder.ResolveString (-42046743));
-			_doc.DrawRectangle.String = _doc.PageSize.String;
+			_doc.DrawRectangle.Text = _doc.PageSize.Text;
 
 			_doc.PdfOptionsProperty.DotsPerInchX = HorizontalResolution;
 			_doc.PdfOptionsProperty.DotsPerInchY = VerticalResolution;
@@ -617,7 +617,7 @@ namespace WebAlvetor.ImageGlue9 {
 			if (canvas.isOpen || image == null) {
 				ReadOptions target = new () { Module = ImportModuleKind.Pdf };
 				target.SetPageLimit (8);
-				canvas.document.DrawRectangle.String = canvas.document.PageSize.String;
+				canvas.document.DrawRectangle.Text = canvas.document.PageSize.Text;
 				image = target.WrapDocument (canvas.document);
 			}
 			return image;

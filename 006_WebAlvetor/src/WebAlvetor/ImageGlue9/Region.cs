@@ -97,7 +97,7 @@ namespace WebAlvetor.ImageGlue9 {
 		/// NotifyChanged then calls Unshare. When the handle is not shared, null is passed.
 		/// </summary>
 		private ClipRegion.IChangeListener CopiesOnChange { get { return _region.Handle.IsShared() ? this : null; } }
-		void ClipRegion.IChangeListener.NotifyChanged() { _region.Handle.Unshare(); }
+		void ClipRegion.IChangeListener.NotifyChanged() { _region.Handle.Release(); }
 
 		/// <summary>
 		/// Initializes the Region to an empty interior, which means it contains no points in its interior.

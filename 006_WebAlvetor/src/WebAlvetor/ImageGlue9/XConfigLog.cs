@@ -95,10 +95,10 @@ public sealed class XConfigLog
 	/// </summary>
 	public string BitmapFile {
         get {
-            return mConfig.GetConfigSection().GetOperationLog().BitmapFile;
+            return mConfig.GetConfigSection().GetOperationLog().CanvasFile;
         }
         set {
-            mConfig.GetConfigSection().GetOperationLog().BitmapFile = value;
+            mConfig.GetConfigSection().GetOperationLog().CanvasFile = value;
         }
     }
 }

@@ -168,7 +168,7 @@ namespace WebAlvetor.IG.Elements {
             if (typeof(TKey) == typeof(string)) {
                 // A node counts as a leaf when its entries array exists, even if it is empty. A
                 // node with neither entries nor kids makes the traversals throw.
-                return ((GroupElement20<TVal>)(object)Node).GetNames() != null;
+                return ((GroupElement20<TVal>)(object)Node).GetPairs() != null;
             }
 
             if (typeof(TKey) == typeof(int)) {
@@ -185,7 +185,7 @@ namespace WebAlvetor.IG.Elements {
         /// <returns>The total number of elements of the key-value pairs in a leaf node.</returns>
         protected int GetEntryCount(DisplayElement LeafNode) {
             if (typeof(TKey) == typeof(string)) {
-                return ((GroupElement20<TVal>)(object)LeafNode).GetNames().Count;
+                return ((GroupElement20<TVal>)(object)LeafNode).GetPairs().Count;
             }
 
             if (typeof(TKey) == typeof(int)) {
@@ -203,7 +203,7 @@ namespace WebAlvetor.IG.Elements {
         /// <returns>Key or value element of the node.</returns>
         protected Element GetEntryElement(DisplayElement LeafNode, int Index) {
             if (typeof(TKey) == typeof(string)) {
-                return ((GroupElement20<TVal>)(object)LeafNode).GetNames()[Index];
+                return ((GroupElement20<TVal>)(object)LeafNode).GetPairs()[Index];
             }
 
             if (typeof(TKey) == typeof(int)) {
@@ -234,14 +234,14 @@ namespace WebAlvetor.IG.Elements {
                 var leafNode = (GroupElement20<TVal>)(object)LeafNode;
                 // The entries array is created on first insert, which is what turns a bare node
                 // into a leaf for HasEntries.
-                if (leafNode.GetNames() == null) {
+                if (leafNode.GetPairs() == null) {
                     leafNode.SetNames(new ArrayElement<Element>(leafNode, default(CreateMode)));
                 }
 
-                if (Index < leafNode.GetNames().Count) {
-                    leafNode.GetNames().Insert(Index, Element);
+                if (Index < leafNode.GetPairs().Count) {
+                    leafNode.GetPairs().Insert(Index, Element);
                 } else {
-                    leafNode.GetNames().Add(Element);
+                    leafNode.GetPairs().Add(Element);
                 }
             } else if (typeof(TKey) == typeof(int)) {
                 var leafNode = (ElementArray<TVal>)(object)LeafNode;
@@ -266,7 +266,7 @@ namespace WebAlvetor.IG.Elements {
         /// <param name="Index">Index of the element to remove.</param>
         protected void RemoveEntryAt(DisplayElement LeafNode, int Index) {
             if (typeof(TKey) == typeof(string)) {
-                ((GroupElement20<TVal>)(object)LeafNode).GetNames().RemoveAt(Index);
+                ((GroupElement20<TVal>)(object)LeafNode).GetPairs().RemoveAt(Index);
             } else if (typeof(TKey) == typeof(int)) {
                 ((ElementArray<TVal>)(object)LeafNode).GetNumbers().RemoveAt(Index);
             } else {
@@ -329,7 +329,7 @@ namespace WebAlvetor.IG.Elements {
         /// <returns>True if Node is an intermediate node, false otherwise.</returns>
         protected bool HasChildren(DisplayElement Node) {
             if (typeof(TKey) == typeof(string)) {
-                return ((GroupElement20<TVal>)(object)Node).GetKids() != null;
+                return ((GroupElement20<TVal>)(object)Node).GetGroups() != null;
             }
 
             if (typeof(TKey) == typeof(int)) {
@@ -346,7 +346,7 @@ namespace WebAlvetor.IG.Elements {
         /// <returns>Number of kid nodes in the intermediate node.</returns>
         protected int GetChildCount(DisplayElement IntermediateNode) {
             if (typeof(TKey) == typeof(string)) {
-                var kids = ((GroupElement20<TVal>)(object)IntermediateNode).GetKids();
+                var kids = ((GroupElement20<TVal>)(object)IntermediateNode).GetGroups();
                 // An absent kids array counts as zero kids instead of throwing.
                 return kids == null ? 0 : kids.Count;
             }
@@ -367,7 +367,7 @@ namespace WebAlvetor.IG.Elements {
         /// <returns>Kid node at the specified <paramref name="Index" /></returns>
         protected DisplayElement GetChildAt(DisplayElement IntermediateNode, int Index) {
             if (typeof(TKey) == typeof(string)) {
-                return ((GroupElement20<TVal>)(object)IntermediateNode).GetKids()[Index];
+                return ((GroupElement20<TVal>)(object)IntermediateNode).GetGroups()[Index];
             }
 
             if (typeof(TKey) == typeof(int)) {
@@ -396,14 +396,14 @@ namespace WebAlvetor.IG.Elements {
         protected void InsertChild(DisplayElement IntermediateNode, DisplayElement Intermediate, int Index) {
             if (typeof(TKey) == typeof(string)) {
                 var intermediateNode = (GroupElement20<TVal>)(object)IntermediateNode;
-                if (intermediateNode.GetKids() == null) {
+                if (intermediateNode.GetGroups() == null) {
                     intermediateNode.SetKids(new ArrayElement<GroupElement20<TVal>>(intermediateNode, default(CreateMode)));
                 }
 
-                if (Index < intermediateNode.GetKids().Count) {
-                    intermediateNode.GetKids().Insert(Index, (GroupElement20<TVal>)(object)Intermediate);
+                if (Index < intermediateNode.GetGroups().Count) {
+                    intermediateNode.GetGroups().Insert(Index, (GroupElement20<TVal>)(object)Intermediate);
                 } else {
-                    intermediateNode.GetKids().Add((GroupElement20<TVal>)(object)Intermediate);
+                    intermediateNode.GetGroups().Add((GroupElement20<TVal>)(object)Intermediate);
                 }
             } else if (typeof(TKey) == typeof(int)) {
                 var intermediateNode = (ElementArray<TVal>)(object)IntermediateNode;
@@ -428,7 +428,7 @@ namespace WebAlvetor.IG.Elements {
         /// <param name="Index">Index of the kid node to remove.</param>
         protected void RemoveChildAt(DisplayElement IntermediateNode, int Index) {
             if (typeof(TKey) == typeof(string)) {
-                ((GroupElement20<TVal>)(object)IntermediateNode).GetKids().RemoveAt(Index);
+                ((GroupElement20<TVal>)(object)IntermediateNode).GetGroups().RemoveAt(Index);
             } else if (typeof(TKey) == typeof(int)) {
                 ((ElementArray<TVal>)(object)IntermediateNode).GetKids().RemoveAt(Index);
             } else {
@@ -445,7 +445,7 @@ namespace WebAlvetor.IG.Elements {
         /// <returns>Range of node values.</returns>
         protected KeyRange GetNodeBounds(DisplayElement Node) {
             if (typeof(TKey) == typeof(string)) {
-                var limits = ((GroupElement20<TVal>)(object)Node).GetLimits();
+                var limits = ((GroupElement20<TVal>)(object)Node).GetRange();
                 // Limits need at least two elements. Fewer, or none at all as on a root, gives
                 // null, and callers must handle that.
                 if (limits != null && limits.Count >= 2) {
@@ -503,10 +503,10 @@ namespace WebAlvetor.IG.Elements {
             // number again means the tree loops back on itself, and that throws instead of
             // recursing forever.
             if (RootNode.GetReference() != null) {
-                if (Locks.Contains(RootNode.GetReference().Number)) {
+                if (Locks.Contains(RootNode.GetReference().ObjectNumber)) {
                     throw new ArgumentException(ManifestStrings.ResolveString(-42017582));
                 }
-                Locks.Add(RootNode.GetReference().Number);
+                Locks.Add(RootNode.GetReference().ObjectNumber);
             }
             if (HasChildren(RootNode)) {
                 for (int I = 0, Size = GetChildCount(RootNode); I < Size; I++) {
@@ -559,10 +559,10 @@ namespace WebAlvetor.IG.Elements {
         /// <param name="Locks">Locks hash set to avoid circular references.</param>
         protected void InsertValue(TKey Key, TVal Value, DisplayElement Node, List<PathStep> Path, bool IsKeyNew, HashSet<int> Locks) {
             if (Node.GetReference() != null) {
-                if (Locks.Contains(Node.GetReference().Number)) {
+                if (Locks.Contains(Node.GetReference().ObjectNumber)) {
                     throw new ArgumentException(ManifestStrings.ResolveString(-42017582));
                 }
-                Locks.Add(Node.GetReference().Number);
+                Locks.Add(Node.GetReference().ObjectNumber);
             }
 
             if (HasChildren(Node)) {
@@ -906,7 +906,7 @@ namespace WebAlvetor.IG.Elements {
                     var child = GetChildAt(Node, I);
                     // Kids are tracked by their owning document's object number, which is a
                     // different key from the reference numbers used by FindValue and InsertValue.
-                    var number = child.GetOwningDocument().ObjectNumber;
+                    var number = child.GetOwningDocument().ObjectId;
                     if (Locks.Contains(number)) {
                         throw new ArgumentException(ManifestStrings.ResolveString(-42017582));
                     }
@@ -937,7 +937,7 @@ namespace WebAlvetor.IG.Elements {
                 for (int I = 0, Size = GetChildCount(Node); I < Size; I++) {
                     var child = GetChildAt(Node, I);
                     if (child.GetOwningDocument() != null) {
-                        var number = child.GetOwningDocument().ObjectNumber;
+                        var number = child.GetOwningDocument().ObjectId;
                         if (Locks.Contains(number)) {
                             throw new ArgumentException(ManifestStrings.ResolveString(-42017582));
                         }
@@ -968,7 +968,7 @@ namespace WebAlvetor.IG.Elements {
             if (HasChildren(Node)) {
                 for (int I = 0, Size = GetChildCount(Node); I < Size; I++) {
                     var child = GetChildAt(Node, I);
-                    var number = child.GetOwningDocument().ObjectNumber;
+                    var number = child.GetOwningDocument().ObjectId;
                     if (Locks.Contains(number)) {
                         throw new ArgumentException(ManifestStrings.ResolveString(-42017582));
                     }

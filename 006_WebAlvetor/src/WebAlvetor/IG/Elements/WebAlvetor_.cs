@@ -100,7 +100,7 @@ protected virtual void AttachDocument(IndirectObject owner) {
 // adds nothing to the soup.
 if (GetOwnsAtom()) {
 IndirectObject created = IndirectObject.Create(ManifestStrings.ResolveString(-42011564));
-owner.ObjectSoup.Add(created);
+owner.ObjectSoup.AddObject(created);
 Initialize(created);
 return;
 }
@@ -204,7 +204,7 @@ else if ((object)source != null && source.GetAtom() != null) {
 if (indirect) {
 IndirectObject created = new IndirectObject();
 created.Content = source.GetAtom().Duplicate();
-source.GetDocument().ObjectSoup.Add(created);
+source.GetDocument().ObjectSoup.AddObject(created);
 copy = new ReferenceAtom2(created);
 }
 else {

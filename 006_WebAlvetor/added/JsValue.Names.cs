@@ -1,4 +1,0 @@
-internal sealed partial class JsValue
-{
-    internal System.IntPtr agxe => this.handle;
-}

@@ -1,6 +1,0 @@
-internal sealed partial class LabeledNode
-{
-    public ExpressionBuilder3 Expression => Builder;
-
-    public ExpressionBuilder3 Style => Builder;
-}

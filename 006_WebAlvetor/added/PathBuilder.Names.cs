@@ -1,5 +1,0 @@
-internal sealed partial class PathBuilder {
-    public int GetPointCount() {
-        return GetCount();
-    }
-}

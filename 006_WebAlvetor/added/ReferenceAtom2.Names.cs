@@ -1,4 +1,0 @@
-internal sealed partial class ReferenceAtom2
-{
-	public int Number { get { return ObjectNumber; } }
-}

@@ -1,4 +1,0 @@
-internal partial struct RotatedAxis
-{
-    public double aelo { get { return Cos; } }
-}

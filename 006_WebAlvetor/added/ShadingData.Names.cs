@@ -1,6 +1,0 @@
-internal sealed partial class ShadingData
-{
-      public NativeTextRun.ExtendMode yoz() => this.GetExtendFlags();
-
-      public NativeTextRun.CapStyle ypb() => this.GetGradientType();
-}

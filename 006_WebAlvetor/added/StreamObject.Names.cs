@@ -1,7 +1,0 @@
-internal partial class StreamObject
-{
-	public bool hro()
-	{
-		return Decompress();
-	}
-}
