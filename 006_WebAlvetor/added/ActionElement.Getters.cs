@@ -7,13 +7,6 @@ internal sealed partial class ActionElement {
 	internal AppearanceStream GetNormalIcon() { if (normalIcon == null) { normalIcon = GetElement<AppearanceStream>(ManifestStrings.ResolveString(-42070719), true, global::ElementFactory.CreateElement); } return normalIcon; }
 	internal AppearanceStream GetRolloverIcon() { if (rolloverIcon == null) { rolloverIcon = GetElement<AppearanceStream>(ManifestStrings.ResolveString(-42070675), true, global::ElementFactory.CreateElement); } return rolloverIcon; }
 	internal AppearanceStream GetAlternateIcon() { if (alternateIcon == null) { alternateIcon = GetElement<AppearanceStream>(ManifestStrings.ResolveString(-42070662), true, global::ElementFactory.CreateElement); } return alternateIcon; }
-	// SetContents sets the normal caption; SetStartValues/SetOffset the border colour; SetEndValues/SetScale/SetColor the background colour.
 	internal void SetBorderColor(System.Collections.Generic.IList<double> value) { borderColor = SetAtomicArrayElement<double>(ManifestStrings.ResolveString(-42070775), AtomicTypes.Numbers, GetBorderColor(), value); }
 	internal void SetBackgroundColor(System.Collections.Generic.IList<double> value) { backgroundColor = SetAtomicArrayElement<double>(ManifestStrings.ResolveString(-42070764), AtomicTypes.Numbers, GetBackgroundColor(), value); }
-	internal void SetStartValues(System.Collections.Generic.IList<double> value) { SetBorderColor(value); }
-	internal void SetEndValues(System.Collections.Generic.IList<double> value) { SetBackgroundColor(value); }
-	internal void SetOffset(System.Collections.Generic.IList<double> value) { SetBorderColor(value); }
-	internal void SetScale(System.Collections.Generic.IList<double> value) { SetBackgroundColor(value); }
-	internal void SetColor(System.Collections.Generic.IList<double> value) { SetBackgroundColor(value); }
-	internal void SetContents(string value) { SetNormalCaption(value); }
 }

@@ -1,8 +1,5 @@
 internal partial class Annotation2
 {
-	internal static XRect2 BuildArray(double[] points, double inset) { return GetBounds(points, inset); }
-	internal static XRect2 fmu(double[] points, double inset) { return GetBounds(points, inset); }
-
 	[System.Flags]
 	internal enum FormFieldFlags
 	{

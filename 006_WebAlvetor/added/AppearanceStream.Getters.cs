@@ -14,5 +14,4 @@ partial class AppearanceStream {
 	// The Element entry Accept reads as GetParent() right after its key; Element's own calls stay on its member.
 	internal new Element GetParent() { if (Parent == null) { Parent = GetElement<Element>(ManifestStrings.ResolveString(-42070047), false, global::ElementFactory.CreateElement); } return Parent; }
 	// FormDocument's GetBBox (a new form XObject's bounding box, set with SetRect) = the one RectangleElement entry.
-	internal RectangleElement GetBBox() { return GetAlternate(); }
 }

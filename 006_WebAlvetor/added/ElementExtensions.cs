@@ -18,8 +18,8 @@ internal static class ElementExtensions
 		foreach (Element entry in _this.GetChildren())
 		{
 			AnnotationColorElement annotation = new AnnotationColorElement(entry.GetAtom(), entry.GetDocument());
-			if (annotation.GetRect() != null)
-				return XRect2.FromValues(annotation.GetRect().GetCoordinates());
+			if (annotation.AppearanceElement() != null)
+				return XRect2.FromValues(annotation.AppearanceElement().GetCoordinates());
 		}
 
 		return null;
@@ -123,7 +123,7 @@ internal static class ElementExtensions
 			foreach (Element entry in _this.GetChildren())
 			{
 				annotation = new AnnotationColorElement(entry.GetAtom(), entry.GetDocument());
-				if (annotation.GetRect() != null)
+				if (annotation.AppearanceElement() != null)
 					break;
 				else if (annotation.Caption() == defaultKind)
 					break;

@@ -460,7 +460,7 @@ internal sealed class ImageState
 				{
 					if (first.transform != null)
 					{
-						return second.transform != null && WebAlvetor.IG.Atoms.Atom.AreEqual(first.transform.ahue, second.transform.ahue);
+						return second.transform != null && WebAlvetor.IG.Atoms.Atom.AreEqual(first.transform.Key, second.transform.Key);
 					}
 					return second.transform == null;
 				}

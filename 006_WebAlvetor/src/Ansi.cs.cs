@@ -210,7 +210,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
             if ((flags & AtomFlag.Transformed) != 0)
             {
                 var table = state.GetTransform();
-                if (table != null && !Atom.AreEqual(table.Anchor, target))
+                if (table != null && !Atom.AreEqual(table.Key, target))
                 {
                     trace.WriteEntry(this, OperatorToken.GetDefault(),
                         FormatMessage(ManifestStrings.ResolveString(-42263771), new object[]
@@ -220,10 +220,10 @@ internal sealed partial class ActionResolver : PdfLexerBase
                                 : ManifestStrings.ResolveString(-42263698) +
                                   queue.Source.ObjectId.ToString(GetInvariantNumberFormat()) +
                                   ManifestStrings.ResolveString(-42041671),
-                            table.OwnerObject == null
+                            table.Target == null
                                 ? string.Empty
                                 : ManifestStrings.ResolveString(-42056028) +
-                                  table.OwnerObject.ObjectId.ToString(GetInvariantNumberFormat())
+                                  table.Target.ObjectId.ToString(GetInvariantNumberFormat())
                         }));
                     succeeded = false;
                 }
@@ -586,7 +586,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
         {
             if (node.Builder.Conditions is not null)
             {
-                var kind = atom == null ? AtomFlags.Unknown : atom.Descriptor.GetFlags();
+                var kind = atom == null ? AtomFlags.Unknown : atom.Descriptor.GetAtomValue();
                 // Keeps the atom alive until its descriptor flags have been read.
                 System.GC.KeepAlive(atom);
                 string stateName = null;
@@ -769,7 +769,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
                         // The atom kind is read once, on first need. A null atom stays Unknown.
                         if (kind == AtomFlags.Unknown && atom is not null)
                         {
-                            kind = atom.Descriptor.GetFlags();
+                            kind = atom.Descriptor.GetAtomValue();
                             System.GC.KeepAlive(atom);
                         }
 

@@ -8,8 +8,8 @@ internal sealed class ChartWidget : ResourceContainer {
 	public ChartWidget(Document2 doc, XRect2 rect, string text) : base(doc) {
 		GetResourceContext().SetRect(new RectangleElement((Atom)ArrayAtom.FindArray(rect), (IndirectObject)this));
 		GetResourceContext().SetAction(new ActionElement((IndirectObject)this));
-		GetResourceContext().GetStyle().SetColor(new double[] {0.75293});
-		GetResourceContext().GetStyle().SetContents(text);
+		GetResourceContext().GetBorder().SetBackgroundColor(new double[] {0.75293});
+		GetResourceContext().GetBorder().SetNormalCaption(text);
 	}
 	internal ChartWidget(NativeThingHandle a, ObjectCollection b) : base(a, b) {
 	}

@@ -65,7 +65,7 @@ internal sealed class TiledImageEncoder<T, T2> : IDisposable
 	}
 
 	public TiledImageEncoder(DeferredTag tag, PdfImageSupport.ImageFlags flags, StateStack<T, T2>.StackFrame frame, AffineMatrix3 matrix, bool t) {
-		parentTransform = new AffineMatrix3(tag.GetFilter().Transform, tag.GetFilter());
+		parentTransform = new AffineMatrix3(tag.GetFilter().NativeMatrix, tag.GetFilter());
 		transform = matrix.Clone();
 		// A clipped matrix is kept separately in transform and is not folded into the parent
 		// transform.
@@ -80,7 +80,7 @@ internal sealed class TiledImageEncoder<T, T2> : IDisposable
 	}
 
 	public TiledImageEncoder(PathSegment2 segment, StateStack<T, T2>.StackFrame frame, AffineMatrix3 matrix, bool t) {
-		parentTransform = new AffineMatrix3(segment.GetFilter().Transform, segment.GetFilter());
+		parentTransform = new AffineMatrix3(segment.GetFilter().NativeMatrix, segment.GetFilter());
 		transform = matrix.Clone();
 		if (!transform.IsClipped()) { parentTransform.Append(transform); }
 		stackFrame = new StateStack<T, T2>.StackFrame(frame);

@@ -113,7 +113,7 @@ internal sealed partial class DictAtom : Atom, IDictionary<string,Atom>, IDictio
 	/// <summary>Removes all elements from the dictionary.</summary>
 	[Category("Settings")]
 	[Description("Removes all elements from the dictionary.")]
-	public void Clear() {Handle.Invoke(LookupKeys.LookupKey32,0); System.GC.KeepAlive(this);}
+	public void Clear() {Handle.GetInt32Prop(LookupKeys.LookupKey32,0); System.GC.KeepAlive(this);}
 
 	/// <summary>Test whether the specified key pair exists.</summary>
 	[Category("Settings")]

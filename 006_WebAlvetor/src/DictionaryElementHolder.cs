@@ -11,15 +11,15 @@ internal sealed class DictionaryElementHolder : ResourceContainer
 		GetResourceContext().SetRect(new RectangleElement(ArrayAtom.FindArray(rect), this));
 		GetResourceContext().SetAction(new ActionElement(GetResourceContext(), CreateMode.Default));
 		// Start and end values are set to 0 and 1.
-		GetResourceContext().GetAction().SetStartValues(new double[1]);
-		GetResourceContext().GetAction().SetEndValues(new double[] { 1d });
+		GetResourceContext().GetBorder().SetBorderColor(new double[1]);
+		GetResourceContext().GetBorder().SetBackgroundColor(new double[] { 1d });
 		GetResourceContext().SetSubtitle(isOn ? onName : ManifestStrings.ResolveString(-42028752));
 		DictElement<AppearanceStream> appearances = new DictElement<AppearanceStream>(GetResourceContext(), CreateMode.Default);
 		// Both appearances go into one dictionary, keyed by the on name and the off name.
 		appearances[onName] = ObjectSoup.GetRootHandle().FormFields.CreateOnAppearance();
 		appearances[ManifestStrings.ResolveString(-42028752)] = ObjectSoup.GetRootHandle().FormFields.CreateOffAppearance();
 		GetResourceContext().SetSequence(new SequenceElement2(GetResourceContext(), CreateMode.Default));
-		GetResourceContext().GetSequence().SetNormal(appearances);
+		GetResourceContext().GetTable().SetNormal(appearances);
 	}
 
 	internal DictionaryElementHolder(NativeThingHandle handle, ObjectCollection collection) : base(handle, collection)

@@ -474,8 +474,8 @@ internal partial class Document2 : IDisposable
 		{
 			if ((object)value != (object)defaultTransformation)
 			{
-				if (defaultTransformation!=null) defaultTransformation.abht = defaultTransformation.abht.lfs();
-				if (value!=null) nativeDocument.SetFont(value.abht);
+				if (defaultTransformation!=null) defaultTransformation.NativeMatrix = defaultTransformation.NativeMatrix.lfs();
+				if (value!=null) nativeDocument.SetFont(value.NativeMatrix);
 				defaultTransformation = value;
 			}
 			GC.KeepAlive(defaultTransformation);
@@ -598,7 +598,7 @@ internal partial class Document2 : IDisposable
 		if ((whst==null) || (whst.ObjectId!=r)) whst = (StreamObject)IndirectObjectStore[r];
 		double r2,r3;
 		string s = xc.GetNamedValue(whst,ManifestStrings.ResolveString(-42064151),ManifestStrings.ResolveString(-42064238)+r.ToString());
-		AffineTransform zc = DefaultTransformation.abhw();
+		AffineTransform zc = DefaultTransformation.Clone();
 		string s4;
 		try
 		{
@@ -668,10 +668,10 @@ internal partial class Document2 : IDisposable
 		AffineTransform zc = new AffineTransform();
 		// Scale is the product of nd1 and nd, then rotation and translation to the end point, and
 		// the result is appended to a copy of the default transformation.
-		zc.__nd044c34fe90b3dedee10fdef(nd1*nd,nd1*nd,0,0);
+		zc.Magnify(nd1*nd,nd1*nd,0,0);
 		zc.Rotate(s3,0,0);
 		zc.Translate(s4.X,s4.Y);
-		AffineTransform zc2 = DefaultTransformation.abhw();
+		AffineTransform zc2 = DefaultTransformation.Clone();
 		zc2.Append(zc);
 		return new Tuple<string, double>(ManifestStrings.ResolveString(-42071257)+zc2.StringForm+ManifestStrings.ResolveString(-42071236)+s+ManifestStrings.ResolveString(-42056028)+s5+ManifestStrings.ResolveString(-42071285),d4);
 	}

@@ -212,7 +212,7 @@ internal sealed class PageScaler
 		
 		dimensions = new AffineMatrix3(source.GetMatrix().NativeMatrix, source.GetMatrix());
 		dimensions.TransformVector(GetImage().Width, GetImage().Height, out cw, out ch);
-		frame = source.GetMatrix().GetExtent();
+		frame = source.GetMatrix().GetMatrixNorm();
 		// Ratio of the source extent to the transformed image size. For example, with frame.X 400
 		// and cw 200, nw is 2 and OffsetX becomes 200.
 		nw = System.Math.Abs(frame.X / cw);

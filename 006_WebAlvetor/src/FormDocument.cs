@@ -375,7 +375,7 @@ using WebAlvetor.IG.Elements;
         {
             FormXObject xobject = (FormXObject)Document.IndirectObjectStore[Document.AddObject(ManifestStrings.ResolveString(-42386253))];
             var appearance = new AppearanceStream(xobject);
-            appearance.GetBBox().ApplyRect(a);
+            appearance.GetAlternate().ApplyRect(a);
             if (b != null)
             {
                 appearance.GetSub().SetXObjects(new DictElement<FormField2>(appearance, CreateMode.Default));

@@ -91,7 +91,7 @@ internal struct FormatDescriptor
 			entry = ImageGlueHelpers.FetchEntry(document, entryId, true, null);
 			if (!entry.IsSatisfied())
 			{
-				if (entry.GetAtom().alva() == AtomFlags.Text)
+				if (entry.GetAtom().GetAtomValue() == AtomFlags.Text)
 				{
 					text = entry.amkr(LookupKeys3.LookupKey080, codeStart, 0, null);
 				}

@@ -29,7 +29,7 @@ internal sealed class GlyphRunLayout<T0, T1> : IDisposable where T0 : PdfImageSu
     this.entry = this.imageMap.FindElement(this.shading.GetColorSpaceName());
     if (this.entry == null)
       throw new InvalidOperationException(ManifestStrings.ResolveString(-42293254));
-    this.matrix = new AffineMatrix3(this.snapshot.GetSnapshot().GetPixelBuffer().Transform, (IDisposable) this.snapshot.GetSnapshot().GetPixelBuffer());
+    this.matrix = new AffineMatrix3(this.snapshot.GetSnapshot().GetPixelBuffer().NativeMatrix, (IDisposable) this.snapshot.GetSnapshot().GetPixelBuffer());
     // The caller's matrix is appended after the buffer's own transform.
     this.matrix.Append(e);
     this.Initialize();

@@ -14,14 +14,14 @@ internal sealed class TransformedGroup : ResourceContainer
                 ArrayAtom.FindArray(objType),
                 this);
 
-        GetResourceContext().SetBounds(rectangle);
+        GetResourceContext().SetRect(rectangle);
 
         var action = new ActionElement(GetResourceContext());
         GetResourceContext().SetAction(action);
 
         // Sets a scale of 1.0 and an offset of three zeros.
-        this.GetResourceContext().GetSettings().SetScale(new double[] { 1.0 });
-        GetResourceContext().GetSettings().SetOffset(new double[] { 0.0, 0.0, 0.0 });
+        this.GetResourceContext().GetBorder().SetBackgroundColor(new double[] { 1.0 });
+        GetResourceContext().GetBorder().SetBorderColor(new double[] { 0.0, 0.0, 0.0 });
     }
 
     internal

@@ -434,7 +434,7 @@ internal static partial class ImageGlueHelpers2 {
   }
   public static IList<Tuple<string,int>> ParseTupleList(AtomHandle a,IEnumerable<string> b) {
     int lookupKey = LookupKeys.LookupKey27;
-    string text = a.Translate(lookupKey,b is string[] ? string.Join(ManifestStrings.ResolveString(-42047742),(string[])b) : b==null ? null : string.Join(ManifestStrings.ResolveString(-42047742),b));
+    string text = a.GetNamedString(lookupKey,b is string[] ? string.Join(ManifestStrings.ResolveString(-42047742),(string[])b) : b==null ? null : string.Join(ManifestStrings.ResolveString(-42047742),b));
     int i,j,k;
     List<Tuple<string,int>> result = new List<Tuple<string, int>>();
     // The translated text is read as "number,name" pairs separated by commas, e.g. "3,A,5,B" gives
@@ -455,7 +455,7 @@ internal static partial class ImageGlueHelpers2 {
   }
   public static IList<Pair<string, int>> ParseCountList(AtomHandle a, IEnumerable<string> b) {
     int lookupKey = LookupKeys.LookupKey27;
-    string text = a.Translate(lookupKey, b is string[] ? string.Join(ManifestStrings.ResolveString(-42047742), (string[])b) : b == null ? null : string.Join(ManifestStrings.ResolveString(-42047742), b));
+    string text = a.GetNamedString(lookupKey, b is string[] ? string.Join(ManifestStrings.ResolveString(-42047742), (string[])b) : b == null ? null : string.Join(ManifestStrings.ResolveString(-42047742), b));
     int i, j, k;
     List<Pair<string, int>> result = new List<Pair<string, int>>();
     for (i = 0; i < text.Length; i = j) {

@@ -16,7 +16,7 @@ internal sealed class ImageJob : Annotation2 {
         GetSession().SetPixelSize(pixelSize);
         // The rectangle comes from an array built from pixelSize and 0.5 and is tied to this
         // object.
-        GetSession().SetRect(new RectangleElement((WebAlvetor.IG.Atoms.Atom)ArrayAtom.FindArray(Annotation2.BuildArray(pixelSize, 0.5)), (IndirectObject)this));
+        GetSession().SetRect(new RectangleElement((WebAlvetor.IG.Atoms.Atom)ArrayAtom.FindArray(Annotation2.GetBounds(pixelSize, 0.5)), (IndirectObject)this));
         GetSession().SetBackgroundColor(c.Components);
     }
     /// <summary>

@@ -167,7 +167,7 @@ sealed internal class ImageInfoScanner : ContentInterpreter2
                         break;
                     }
                     // The operand just before the operator names the graphics-state resource.
-                    AtomContextPair rf = GetResolver().nlv( emitter, LookupKind.ExtGState, ops.GetEnum(index - 1, (Enum)null) );
+                    AtomContextPair rf = GetResolver().Lookup( emitter, LookupKind.ExtGState, ops.GetEnum(index - 1, (Enum)null) );
                     DictAtom rgo2 = emitter.ResolveAtom( rf != null ? rf.GetAtom() : null ) as DictAtom;
                     GetImageInfo().HasVectorAlpha = rgo2 != null && ( rgo2.HasKey(ManifestStrings.ResolveString(-42046207)) || rgo2.HasKey( ManifestStrings.ResolveString(-42046200)) );
                     if (GetImageInfo().HasVectorAlpha && GetCancelCheck() != null && GetCancelCheck()())
@@ -339,7 +339,7 @@ sealed internal class ImageInfoScanner : ContentInterpreter2
         {
             return;
         }
-        AtomContextPair rgo = GetResolver().nlv( emitter,
+        AtomContextPair rgo = GetResolver().Lookup( emitter,
             LookupKind.ColorSpace,
             name
             );
@@ -373,7 +373,7 @@ sealed internal class ImageInfoScanner : ContentInterpreter2
         {
             return;
         }
-        AtomContextPair rg = GetResolver().nlv( emitter,
+        AtomContextPair rg = GetResolver().Lookup( emitter,
             LookupKind.Pattern,
             pattern
             );
@@ -387,7 +387,7 @@ sealed internal class ImageInfoScanner : ContentInterpreter2
         visitedPatterns.Add( rg.GetAtom() );
 
         StreamObject p;
-        int? n = emitter.ObjectSoup.AtomConverter.nik( rg.GetAtom(), ManifestStrings.ResolveString(-42020968) );
+        int? n = emitter.ObjectSoup.AtomConverter.TryGetInt( rg.GetAtom(), ManifestStrings.ResolveString(-42020968) );
         // A pattern without the type entry is skipped after being marked visited.
         if ( !n.HasValue )
         {
@@ -426,7 +426,7 @@ sealed internal class ImageInfoScanner : ContentInterpreter2
         // Assumes the operand before the operator is a name; any other atom throws an invalid
         // cast.
         string rgs = ( (NameAtom)ops[index - 1] ).Text;
-        AtomContextPair rg = GetResolver().nlv( emitter,
+        AtomContextPair rg = GetResolver().Lookup( emitter,
             LookupKind.XObject,
             rgs
             );
@@ -445,10 +445,10 @@ sealed internal class ImageInfoScanner : ContentInterpreter2
             ImageInfoScanner analyze = new ImageInfoScanner(this);
             // The child starts from a copy of the current transformation, then the form's own
             // matrix is applied on top.
-            analyze.PeekGraphicsState().kjr().__n5d5cf30bc21873b9bc07c0e8(PeekGraphicsState().kjr());
+            analyze.PeekGraphicsState().kjr().Assign(PeekGraphicsState().kjr());
             if (rgo.Matrix != null)
             {
-                analyze.PeekGraphicsState().kjr().__ne636f89d4c009982258ef812(rgo.Matrix);
+                analyze.PeekGraphicsState().kjr().Append(rgo.Matrix);
             }
             analyze.SetContext( rgo );
             analyze.ProcessContent( rgo, rgc );

@@ -1095,14 +1095,14 @@ internal sealed partial class ImageRenderOptions
     /// </summary>
     internal void ApplyToCanvas(Canvas canvas, BoundingBox bounds)
     {
-        canvas.Doc.Transform.Label = GetMargins().GetSecondaryLabel();
+        canvas.Doc.Transform.StringForm = GetMargins().GetSecondaryLabel();
         canvas.Doc.Rect.Text = CoordinateTransform.ToPoint(bounds.ToRect()).Text;
         if (GetOrigin() != null)
         {
             PointD2 origin = CoordinateTransform.ToPoint(GetOrigin().GetX(), GetOrigin().GetY());
             XRect2 originBounds;
             originBounds = new XRect2();
-            canvas.Doc.Transform.TransformRect(canvas.Doc.Rect.Left, canvas.Doc.Rect.Bottom, canvas.Doc.Rect.Right, canvas.Doc.Rect.Top, originBounds);
+            canvas.Doc.Transform.TransformRectTo(canvas.Doc.Rect.Left, canvas.Doc.Rect.Bottom, canvas.Doc.Rect.Right, canvas.Doc.Rect.Top, originBounds);
             // Translation is by the gap between the origin and the transformed rect's top-left, so
             // the origin ends up on the rect's top-left after any earlier transform steps.
             canvas.Doc.Transform.Translate(origin.X - originBounds.Left, origin.Y - originBounds.Top);
@@ -1115,17 +1115,17 @@ internal sealed partial class ImageRenderOptions
             PointD2 pivot = GetOrigin() == null ? CoordinateTransform.ToPoint(0.0, 0.0) : CoordinateTransform.ToPoint(GetOrigin().GetX(), GetOrigin().GetY());
             XRect2 currentBounds;
             currentBounds = new XRect2();
-            canvas.Doc.Transform.TransformRect(canvas.Doc.Rect.Left, canvas.Doc.Rect.Bottom, canvas.Doc.Rect.Right, canvas.Doc.Rect.Top, currentBounds);
+            canvas.Doc.Transform.TransformRectTo(canvas.Doc.Rect.Left, canvas.Doc.Rect.Bottom, canvas.Doc.Rect.Right, canvas.Doc.Rect.Top, currentBounds);
             if (GetMaxSize().Value.Width > 0)
             {
                 if (currentBounds.Width > GetMaxSize().Value.Width)
                 {
                     double widthScale;
                     widthScale = GetMaxSize().Value.Width / currentBounds.Width;
-                    canvas.Doc.Transform.Scale(widthScale, widthScale, pivot.X, pivot.Y);
+                    canvas.Doc.Transform.Magnify(widthScale, widthScale, pivot.X, pivot.Y);
                     // The rect is transformed again after the width scale so the height check
                     // below sees the already-reduced height.
-                    canvas.Doc.Transform.TransformRect(canvas.Doc.Rect.Left, canvas.Doc.Rect.Bottom, canvas.Doc.Rect.Right, canvas.Doc.Rect.Top, currentBounds);
+                    canvas.Doc.Transform.TransformRectTo(canvas.Doc.Rect.Left, canvas.Doc.Rect.Bottom, canvas.Doc.Rect.Right, canvas.Doc.Rect.Top, currentBounds);
                 }
             }
 
@@ -1135,7 +1135,7 @@ internal sealed partial class ImageRenderOptions
                 {
                     double heightScale;
                     heightScale = GetMaxSize().Value.Height / currentBounds.Height;
-                    canvas.Doc.Transform.Scale(heightScale, heightScale, pivot.X, pivot.Y);
+                    canvas.Doc.Transform.Magnify(heightScale, heightScale, pivot.X, pivot.Y);
                 }
             }
         }

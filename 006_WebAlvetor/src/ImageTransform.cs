@@ -110,10 +110,10 @@ internal sealed class ImageTransform : IDisposable, ICloneable
 
 	public void Scale(double scaleX, double scaleY, double x, double y)
 	{
-		primary.Scale(scaleX, scaleY, x, y);
+		primary.Magnify(scaleX, scaleY, x, y);
 		if (IsSecondaryEnabled())
 		{
-			secondary.Scale(CoordinateTransform.Identity(scaleX), CoordinateTransform.Identity(scaleY), CoordinateTransform.TransformX(x), CoordinateTransform.TransformY(y));
+			secondary.Magnify(CoordinateTransform.Identity(scaleX), CoordinateTransform.Identity(scaleY), CoordinateTransform.TransformX(x), CoordinateTransform.TransformY(y));
 		}
 	}
 

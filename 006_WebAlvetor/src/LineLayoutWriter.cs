@@ -1116,7 +1116,7 @@ internal sealed class LineLayoutWriter<T0, T1> : LayoutContainer, IDisposable wh
                 this.shading = shading;
                 this.style = style;
 
-                matrix = new AffineMatrix3(snapshot.GetSnapshot().GetPixelBuffer().abht, snapshot.GetSnapshot().GetPixelBuffer());
+                matrix = new AffineMatrix3(snapshot.GetSnapshot().GetPixelBuffer().NativeMatrix, snapshot.GetSnapshot().GetPixelBuffer());
                 matrix.Append(transform);
                 ComputeBounds();
             }

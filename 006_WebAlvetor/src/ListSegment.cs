@@ -158,7 +158,7 @@ internal sealed class OpacityElement : Annotation2 {
   private ElementNode3 brush;
   public OpacityElement(Document2 a,double[] b,PdfColor e,PdfColor g) : base(a,ManifestStrings.ResolveString(-42375835)) {
             // The rectangle is built from the bounds passed through fmu with 0.5.
-            this.SetBrush(new ElementNode3(this.GetAppearance().GetOwningDocument()));this.GetBrush().afes(b);this.GetBrush().SetRect(new RectangleElement(ArrayAtom.FindArray(Annotation2.fmu(b,0.5)),this));this.GetBrush().SetColor(e.Components);this.GetBrush().afey(g.Components);
+            this.SetBrush(new ElementNode3(this.GetAppearance().GetOwningDocument()));this.GetBrush().afes(b);this.GetBrush().SetRect(new RectangleElement(ArrayAtom.FindArray(Annotation2.GetBounds(b,0.5)),this));this.GetBrush().SetColor(e.Components);this.GetBrush().afey(g.Components);
   }
   internal OpacityElement(NativeThingHandle a,ObjectCollection b) : base(a,b) {
             this.SetBrush(new ElementNode3(this));

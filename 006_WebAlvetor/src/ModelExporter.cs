@@ -68,7 +68,7 @@ internal sealed class ModelExporter<TextureDataContainerT, TeccSiConstantContain
         AffineMatrix3 transform = matrix.Clone();
         if (tag.GetFilter() != null && !tag.GetFilter().IsIdentity())
         {
-            transform.Prepend(tag.GetFilter().Elements, tag.GetFilter());
+            transform.Prepend(tag.GetFilter().NativeMatrix, tag.GetFilter());
         }
 
         // The returned index becomes the pen's texture index, so pens refer to encoders by

@@ -17,7 +17,7 @@ sealed class NumberAtom : WebAlvetor.IG.Atoms.Atom, IEquatable<NumberAtom>, ICom
 	public NumberAtom()
 	{
 		// Each constructor makes a new native number atom before setting any value.
-		albm = AtomHandle.altj(AtomFlags.Number);
+		albm = AtomHandle.Create(AtomFlags.Number);
 	}
 
 	[System.ComponentModel.Category("Settings")]
@@ -25,7 +25,7 @@ sealed class NumberAtom : WebAlvetor.IG.Atoms.Atom, IEquatable<NumberAtom>, ICom
 	public NumberAtom(
 			int value)
 	{
-		albm = AtomHandle.altj(AtomFlags.Number);
+		albm = AtomHandle.Create(AtomFlags.Number);
 		// Integer and long values use LookupKey10 and real values use LookupKey11, so the last
 		// setter called chooses the stored format.
 		albm.SetInt32Prop(LookupKeys.LookupKey10, 0,
@@ -40,7 +40,7 @@ sealed class NumberAtom : WebAlvetor.IG.Atoms.Atom, IEquatable<NumberAtom>, ICom
 	public NumberAtom(
 			long value)
 	{
-		albm = AtomHandle.altj(AtomFlags.Number);
+		albm = AtomHandle.Create(AtomFlags.Number);
 		albm.SetInt64Prop(LookupKeys.LookupKey10, 0,
 			value);
 		GC.KeepAlive(this);
@@ -51,7 +51,7 @@ sealed class NumberAtom : WebAlvetor.IG.Atoms.Atom, IEquatable<NumberAtom>, ICom
 	public NumberAtom(
 			double value)
 	{
-		albm = AtomHandle.altj(AtomFlags.Number);
+		albm = AtomHandle.Create(AtomFlags.Number);
 		albm.SetDoubleProp(LookupKeys.LookupKey11, 0,
 			value);
 		GC.KeepAlive(this);

@@ -45,7 +45,7 @@ internal sealed class OcrTextImporter : ContextBase
                 int savedFont = document.TextStyle.FontId;
                 double savedSize = document.TextStyle.Size;
                 double savedSpacing = document.TextStyle.CharacterSpacing;
-                string savedTransformation = document.DefaultTransformation.anhc;
+                string savedTransformation = document.DefaultTransformation.StringForm;
                 try
                 {
                     document.PageNumber = PageIndex;
@@ -147,7 +147,7 @@ internal sealed class OcrTextImporter : ContextBase
                     document.TextStyle.FontId = savedFont;
                     document.TextStyle.Size = savedSize;
                     document.TextStyle.CharacterSpacing = savedSpacing;
-                    document.DefaultTransformation.anhc = savedTransformation;
+                    document.DefaultTransformation.StringForm = savedTransformation;
                 }
             }
         }
@@ -162,9 +162,9 @@ internal sealed class OcrTextImporter : ContextBase
             Point2D3 size = ToPageSize(box.Item2);
             int angle = -box.Item3;
             document.DrawRectangle.__n51dea16628cd549351ff121e(0d, 0d, size.X, size.Y);
-            document.DefaultTransformation.__n488c059f7801e61ba992e531();
-            document.DefaultTransformation.__n44031bc30bd96828fe03267f(angle, 0d, 0d);
-            document.DefaultTransformation.__n871d7d24633148b536738ae1(origin.X, origin.Y);
+            document.DefaultTransformation.Reset();
+            document.DefaultTransformation.Rotate(angle, 0d, 0d);
+            document.DefaultTransformation.Translate(origin.X, origin.Y);
         }
 
         /// <summary>

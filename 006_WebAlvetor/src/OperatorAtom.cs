@@ -57,14 +57,14 @@ internal sealed class OperatorAtom : Atom, IEquatable<OperatorAtom>, IComparable
 	[Description("Create an operator atom.")]
 	public OperatorAtom()
 	{
-		albm = AtomHandle.altj(AtomFlags.Operator);
+		albm = AtomHandle.Create(AtomFlags.Operator);
 	}
 
 	[Category("Settings")]
 	[Description("Create an operator atom for a string.")]
 	public OperatorAtom(string text)
 	{
-		albm = AtomHandle.altj(AtomFlags.Operator);
+		albm = AtomHandle.Create(AtomFlags.Operator);
 		// A null text leaves the property unset.
 		if (text != null)
 		{
@@ -80,7 +80,7 @@ internal sealed class OperatorAtom : Atom, IEquatable<OperatorAtom>, IComparable
 	{
 		get
 		{
-			return (string)albm.alus(LookupKeys.LookupKey15, 0);
+			return (string)albm.GetStringProp(LookupKeys.LookupKey15, 0);
 		}
 		set
 		{

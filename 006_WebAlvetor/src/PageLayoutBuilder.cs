@@ -117,7 +117,7 @@ using System.Xml;
 			// omits that matrix.
 			inverseTransform = transform.Clone();
 			// The source is passed as IDisposable together with its matrix.
-			transform.Append(source.Elements, (IDisposable)source);
+			transform.Append(source.NativeMatrix, (IDisposable)source);
 		}
 
 		public void LoadPageData(LayoutState state)

@@ -420,12 +420,12 @@ internal sealed class PageRenderer : IDisposable
       else
         transform = new AffineTransform(new XRect2(loadedPdf.layout.GetTarget().PageSize.Text), loadedPdf.layout.GetRoot().DrawRectangle);
       foreach (Annotation2 annotation in pAuc.GetFormFields())
-        resolvedRects.Add(XRect2.FromPoints(transform.__n34afc839e6d1eb3efec988bb(annotation.Rect.GetCorners())));
+        resolvedRects.Add(XRect2.FromPoints(transform.TransformPoints(annotation.Rect.GetCorners())));
       AffineTransform style;
       if (loadedPdf.layout == null)
         style = new AffineTransform();
       else
-        style = loadedPdf.layout.GetRoot().DefaultTransformation.abhw();
+        style = loadedPdf.layout.GetRoot().DefaultTransformation.Clone();
       List<PageRenderer.JumpLink> jumpLinks = new List<PageRenderer.JumpLink>();
       loadedPdf.jumpLinksByPage[pageId] = jumpLinks;
       List<PageRenderer.UriLink> uriLinks = new List<PageRenderer.UriLink>();

@@ -42,7 +42,7 @@ internal sealed class PathDataReader {
 			points=GeometryHelpers.ParsePoints(end>command ? data.Substring(command+1,end-command-1):String.Empty);
 			if (points.Length>0) {
 				if (matrix!=null) GeometryHelpers.TransformPoints(matrix,points);
-				if (transform!=null) { GeometryHelpers.TransformPoints(transform.abht,points); GC.KeepAlive(transform); } }
+				if (transform!=null) { GeometryHelpers.TransformPoints(transform.NativeMatrix,points); GC.KeepAlive(transform); } }
 			switch(data[command]) {
 			// A new M closes any open subpath. A leading M with no points throws on points[0].
 			case 'M': if (open) builder.ClosePath();

@@ -111,7 +111,7 @@ internal sealed class ResourceCounter:
 			// Once vector alpha is found, later graphics-state operators skip the resource lookup.
 			if (!GetImageInfo().HasVectorAlpha) {
 				// The graphics-state name is taken from the operand just before the operator.
-				AtomContextPair state = GetResolver().FindResource(owner, LookupKind.ExtGState, operands.GetEnum(index - 1, null));
+				AtomContextPair state = GetResolver().Lookup(owner, LookupKind.ExtGState, operands.GetEnum(index - 1, null));
 				var dict = owner.ResolveAtom(state != null ? state.GetAtom() : null) as DictAtom;
 				GetImageInfo().HasVectorAlpha = dict != null && (dict.HasKey(ManifestStrings.ResolveString(-42046207)) || dict.HasKey(ManifestStrings.ResolveString(-42046200)));
 				if (GetImageInfo().HasVectorAlpha)
@@ -167,7 +167,7 @@ internal sealed class ResourceCounter:
 	void AddColorSpace(IndirectObject owner, string spaceName) {
 		if (spaceName == ManifestStrings.ResolveString(-42067327))
 			return;
-		AtomContextPair resource = GetResolver().FindResource(owner, LookupKind.ColorSpace, spaceName);
+		AtomContextPair resource = GetResolver().Lookup(owner, LookupKind.ColorSpace, spaceName);
 		if (resource == null || resource.GetAtom() == null) {
 			if (spaceName == ManifestStrings.ResolveString(-42045617))
 				colorSpaces.Add(defaultSpace1);
@@ -188,7 +188,7 @@ internal sealed class ResourceCounter:
 	void AddPattern(IndirectObject owner, string patternName) {
 		if (string.IsNullOrEmpty(patternName))
 			return;
-		AtomContextPair resource = GetResolver().FindResource(owner, LookupKind.Pattern, patternName);
+		AtomContextPair resource = GetResolver().Lookup(owner, LookupKind.Pattern, patternName);
 		if (resource == null || resource.GetAtom() == null || visitedPatterns.Contains(resource.GetAtom()))
 			return;
 		visitedPatterns.Add(resource.GetAtom());
@@ -196,7 +196,7 @@ internal sealed class ResourceCounter:
 		DictAtom shading;
 		byte[] data;
 		ArrayAtom content;
-		int? patternType = owner.ObjectSoup.AtomConverter.GetInt(resource.GetAtom(), ManifestStrings.ResolveString(-42020968));
+		int? patternType = owner.ObjectSoup.AtomConverter.TryGetInt(resource.GetAtom(), ManifestStrings.ResolveString(-42020968));
 		if (!patternType.HasValue)
 			return;
 		// Type 1 is a tiling pattern; its content stream is walked for further counts.
@@ -235,7 +235,7 @@ internal sealed class ResourceCounter:
 		ResourceCounter child;
 		byte[] data;
 		var xobjectName = ((NameAtom)operands[index - 1]).Text;
-		AtomContextPair resource = GetResolver().FindResource(owner, LookupKind.XObject, xobjectName);
+		AtomContextPair resource = GetResolver().Lookup(owner, LookupKind.XObject, xobjectName);
 		if (resource == null)
 			return;
 		form = resource.GetContext() as FormXObject;
@@ -247,9 +247,9 @@ internal sealed class ResourceCounter:
 			child = new ResourceCounter(this);
 			// The form is walked with the current transform, multiplied by the form's own matrix
 			// when it has one.
-			child.PeekGraphicsState().GetTransform().CopyFrom(PeekGraphicsState().GetTransform());
+			child.PeekGraphicsState().GetTransform().Assign(PeekGraphicsState().GetTransform());
 			if (form.Matrix != null)
-				child.PeekGraphicsState().GetTransform().Multiply(form.Matrix);
+				child.PeekGraphicsState().GetTransform().Append(form.Matrix);
 			child.SetSource(form);
 			child.ProcessContent(form, content);
 			// A form counts as a vector image once its content has been walked.

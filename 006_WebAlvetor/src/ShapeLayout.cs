@@ -77,9 +77,9 @@ internal sealed partial class ShapeLayout<T0, T1> : HashedNameBase where T0 : Pd
 			transform.Prepend(baseTransform);
 		}
 		finalTransform = transform;
-		if (run.Style() != null && !run.Style().GetColorSpace().abhx()) {
+		if (run.Style() != null && !run.Style().GetColorSpace().IsIdentity()) {
 			finalTransform = finalTransform.Clone();
-			finalTransform.Prepend(run.Style().GetColorSpace().abht, run.Style().GetColorSpace());
+			finalTransform.Prepend(run.Style().GetColorSpace().NativeMatrix, run.Style().GetColorSpace());
 		} else if (ReferenceEquals(finalTransform, baseTransform)) {
 			finalTransform = finalTransform.Clone();
 		}

@@ -191,7 +191,7 @@ internal partial class CompositeMatcher : ExpressionBuilder3
 			}
 			if (atomFlags == (AtomFlags)8)
 			{
-				atomFlags = atom.albm.alva();
+				atomFlags = atom.albm.GetAtomValue();
 				System.GC.KeepAlive(atom);
 			}
 			switch (kind)

@@ -144,7 +144,7 @@ sealed partial class FormField3 : IndirectObject, IEquatable<FormField3>
   
   [Category("Settings")]
   [Description("The partial field name.")]
-  public string PartialName { get { string a = ObjectSoup.AtomConverter.nim(Content, ManifestStrings.ResolveString(-42055035)); if (a != null) return a; return string.Empty; } set { if (value == null) Atom.RemoveChild(Content, ManifestStrings.ResolveString(-42055035)); else Atom.SetChild(Content, ManifestStrings.ResolveString(-42055035), new StringAtom(value)); } }
+  public string PartialName { get { string a = ObjectSoup.AtomConverter.GetString(Content, ManifestStrings.ResolveString(-42055035)); if (a != null) return a; return string.Empty; } set { if (value == null) Atom.RemoveChild(Content, ManifestStrings.ResolveString(-42055035)); else Atom.SetChild(Content, ManifestStrings.ResolveString(-42055035), new StringAtom(value)); } }
   
   [Category("Settings")]
   [Description("The format for this field.")]

@@ -114,7 +114,7 @@ internal sealed class SortedCellLayout {
 				// taken from the document; later ones are ignored.
 				foreach (Element elt in document.GetChildren()) {
 					if (elt is AnnotationColorElement) {
-						RectangleElement rect = ((AnnotationColorElement)elt).GetRect();
+						RectangleElement rect = ((AnnotationColorElement)elt).AppearanceElement();
 						if (rect != null) {
 							this.SetBounds(XRect2.FromValues(rect.GetCoordinates()));
 							break;

@@ -628,7 +628,7 @@ internal sealed partial class StructureTree {
 				base.ExecuteOperator( page, ig, op, opIndex );
 				if ( op == ManifestStrings.ResolveString( -42046454 ) ) {
 					string xObject = ( (NameAtom)ig[opIndex - 1] ).Text;
-					FormXObject formXObject = GetResolver().nlv( page, LookupKind.XObject, xObject )?.GetContext() as FormXObject;
+					FormXObject formXObject = GetResolver().Lookup( page, LookupKind.XObject, xObject )?.GetContext() as FormXObject;
 					if ( formXObject == null ) {
 						return;
 					}
@@ -641,9 +641,9 @@ internal sealed partial class StructureTree {
 					TextExtractor fv = new TextExtractor( this );
 					// The nested extractor starts from this extractor's current transform, with
 					// the form's own matrix applied on top when present.
-					fv.PeekGraphicsState().kjr().__n5d5cf30bc21873b9bc07c0e8( PeekGraphicsState().kjr() );
+					fv.PeekGraphicsState().kjr().Assign( PeekGraphicsState().kjr() );
 					if ( formXObject.Matrix != null ) {
-						fv.PeekGraphicsState().kjr().__ne636f89d4c009982258ef812( formXObject.Matrix );
+						fv.PeekGraphicsState().kjr().Append( formXObject.Matrix );
 					}
 					fv.Extract( formXObject, formXObjectIg, texts != null, states != null );
 					if ( texts != null ) {
@@ -686,7 +686,7 @@ internal sealed partial class StructureTree {
 						? XRect2.FromEdges( 0, 0, advance, 1 )
 						: XRect2.FromEdges( 0, 0, 1, advance );
 					XRect2 bounds = XRect2.FromPoints(
-						GetTextState().kia( PeekGraphicsState() ).__n34afc839e6d1eb3efec988bb( rect.GetCorners() ) );
+						GetTextState().kia( PeekGraphicsState() ).TransformPoints( rect.GetCorners() ) );
 					XRect2 existing = null;
 					states.TryGetValue( _currentIndex, out existing );
 					if ( existing == null ) {

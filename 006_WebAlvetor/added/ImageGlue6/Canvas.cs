@@ -536,8 +536,8 @@ namespace WebAlvetor.ImageGlue6
         /// </summary>
         private void ColorBackground(BoundingBox inRect)
         {
-            string width = Doc.DefaultTransformation.Width;
-            Doc.DefaultTransformation.Width = "0.0000002";
+            string width = Doc.DefaultTransformation.StringForm;
+            Doc.DefaultTransformation.StringForm = "0.0000002";
             Doc.DrawRectangle.Text = CoordinateTransform.ToRect(inRect).GetString();
             if (Doc.GetLayer() != 0)
             {
@@ -545,7 +545,7 @@ namespace WebAlvetor.ImageGlue6
             }
             Doc.DrawColor.CopyFrom(mBackgroundColor.mColor);
             Doc.FillRect();
-            Doc.DefaultTransformation.Width = width;
+            Doc.DefaultTransformation.StringForm = width;
         }
 
         internal int AddFont(string fontName, string language)

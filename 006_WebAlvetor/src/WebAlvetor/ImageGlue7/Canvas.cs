@@ -897,15 +897,15 @@ namespace WebAlvetor.ImageGlue7 {
 		/// switched to 0 and left there.
 		/// </summary>
 		private void ColorBackground(BoundingBox inRect) {
-			string width        = Doc.DefaultTransformation.Width;
-			Doc.DefaultTransformation.Width = "0.0000002";
+			string width        = Doc.DefaultTransformation.StringForm;
+			Doc.DefaultTransformation.StringForm = "0.0000002";
 			Doc.DrawRectangle.Text = CoordinateTransform.ToRect(inRect).GetString();
 			if (Doc.GetLayer() != 0) {
 				Doc.SetLayer(0);
 			}
 			Doc.DrawColor.CopyFrom(mBackgroundColor.mColor);
 			Doc.FillRect();
-			Doc.DefaultTransformation.Width = width;
+			Doc.DefaultTransformation.StringForm = width;
 		}
 
         internal void SetFontAsUnicode() {

@@ -676,7 +676,7 @@ namespace WebAlvetor.ImageGlue7
 		{
 			// The matrix is reset from this transform before any pin or limit adjustment, so each
 			// call starts from the same base.
-			inCanvas.Doc.Matrix.Text = mTransform.PdfTransformString;
+			inCanvas.Doc.Matrix.StringForm = mTransform.PdfTransformString;
 			inCanvas.Doc.Rect.Text = CoordinateTransform.ToRect(inRect.GetRect()).Text;
 
 			// get pin shift
@@ -686,7 +686,7 @@ namespace WebAlvetor.ImageGlue7
 				XRect2 bRect = new XRect2();
 				// Map the document rect through the current matrix to find where its top-left
 				// corner lands, then translate so that corner lands on the pin in PDF coordinates.
-				inCanvas.Doc.Matrix.MapRect(inCanvas.Doc.Rect.Left, inCanvas.Doc.Rect.Bottom, inCanvas.Doc.Rect.Right, inCanvas.Doc.Rect.Top, bRect);
+				inCanvas.Doc.Matrix.TransformRectTo(inCanvas.Doc.Rect.Left, inCanvas.Doc.Rect.Bottom, inCanvas.Doc.Rect.Right, inCanvas.Doc.Rect.Top, bRect);
 				inCanvas.Doc.Matrix.Translate(pinSize.X - bRect.Left, pinSize.Y - bRect.Top);
 			}
 			// limit size
@@ -695,14 +695,14 @@ namespace WebAlvetor.ImageGlue7
                 // anchored corner does not move while the size shrinks.
                 PointD2 pinSize = (Pin == null) ? CoordinateTransform.ToPoint(0d, 0d) : CoordinateTransform.ToPoint(Pin.GetX(), Pin.GetY());
                 XRect2 bRect = new XRect2();
-				inCanvas.Doc.Matrix.MapRect(inCanvas.Doc.Rect.Left, inCanvas.Doc.Rect.Bottom, inCanvas.Doc.Rect.Right, inCanvas.Doc.Rect.Top, bRect);
+				inCanvas.Doc.Matrix.TransformRectTo(inCanvas.Doc.Rect.Left, inCanvas.Doc.Rect.Bottom, inCanvas.Doc.Rect.Right, inCanvas.Doc.Rect.Top, bRect);
 				if (Limit.Value.Width > 0) {
 					if (bRect.Width > Limit.Value.Width) {
 						double newFactor = Limit.Value.Width / bRect.Width;
-						inCanvas.Doc.Matrix.Scale(newFactor, newFactor, pinSize.X, pinSize.Y);
+						inCanvas.Doc.Matrix.Magnify(newFactor, newFactor, pinSize.X, pinSize.Y);
 						// Re-map after the width scaling so the height test below measures the
 						// already-reduced box.
-						inCanvas.Doc.Matrix.MapRect(inCanvas.Doc.Rect.Left, inCanvas.Doc.Rect.Bottom, inCanvas.Doc.Rect.Right, inCanvas.Doc.Rect.Top, bRect);
+						inCanvas.Doc.Matrix.TransformRectTo(inCanvas.Doc.Rect.Left, inCanvas.Doc.Rect.Bottom, inCanvas.Doc.Rect.Right, inCanvas.Doc.Rect.Top, bRect);
 					}
 				}
 				if (Limit.Value.Height > 0) {
@@ -710,7 +710,7 @@ namespace WebAlvetor.ImageGlue7
 						// Uniform scaling is used here too, so a box held to a height limit keeps
 						// its proportions.
 						double newFactor = Limit.Value.Height / bRect.Height;
-						inCanvas.Doc.Matrix.Scale(newFactor, newFactor, pinSize.X, pinSize.Y);
+						inCanvas.Doc.Matrix.Magnify(newFactor, newFactor, pinSize.X, pinSize.Y);
 					}
 				}
 			}

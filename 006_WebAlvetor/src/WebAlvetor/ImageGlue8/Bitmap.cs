@@ -465,15 +465,15 @@ public sealed class Bitmap : Image
         var doc = canvas.document;
         // The default transformation and draw rectangle are saved and cleared so the pixmap is
         // written at page size with no transform. They are restored afterwards.
-        var randomID = doc.DefaultTransformation.Value;
+        var randomID = doc.DefaultTransformation.StringForm;
         var logicalPageType = doc.DrawRectangle.Text;
-        doc.DefaultTransformation.Clear();
+        doc.DefaultTransformation.Reset();
         doc.DrawRectangle.Text = doc.PageSize.Text;
         doc.Data(result);
         // Clearing the current page makes the next access see the newly written pixmap data.
         GetFrame().Source = null;
         canvas.isOpen = false;
-        doc.DefaultTransformation.Value = randomID;
+        doc.DefaultTransformation.StringForm = randomID;
         doc.DrawRectangle.Text = logicalPageType;
         return result;
     }

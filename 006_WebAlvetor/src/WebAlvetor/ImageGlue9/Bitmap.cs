@@ -391,17 +391,17 @@ public sealed class Bitmap : Image
         Document2 doc = doEvents.document;
         // The transformation and draw rectangle are saved here and put back after rendering so the
         // rasterize step has no lasting effect on them.
-        string oldDir = doc.DefaultTransformation.Value;
+        string oldDir = doc.DefaultTransformation.StringForm;
         string oldOFN = doc.DrawRectangle.Text;
 
-        doc.DefaultTransformation.LeaveDir();
+        doc.DefaultTransformation.Reset();
         doc.DrawRectangle.Text = doc.PageSize.Text;
         doc.FinalizeTarget(pm);
         // The cached frame bitmap is dropped because the page has just been rendered again.
         GetFrame().Source = null;
         doEvents.isOpen = false;
 
-        doc.DefaultTransformation.Value = oldDir;
+        doc.DefaultTransformation.StringForm = oldDir;
         doc.DrawRectangle.Text = oldOFN;
         return pm;
     }

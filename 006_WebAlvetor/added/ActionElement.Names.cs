@@ -1,3 +1,0 @@
-internal sealed partial class ActionElement {
-	internal void SetTarget(string value) { SetNormalCaption(value); }
-}
