@@ -23,7 +23,7 @@ namespace WebAlvetor.IG.Elements
             {
                 if (!AllowsNulls() || !(GetDocument().ResolveAtom(item) is AtomNull))
                 {
-                    GetVisitor().__nc7f2f9e2456c529f880eaff1(index);
+                    GetVisitor().BeginIndex(index);
                     GetVisitor().ReportTypeMismatch(typeof(T).Name, null, item);
                 }
             }

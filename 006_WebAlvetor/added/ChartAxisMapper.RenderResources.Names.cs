@@ -11,10 +11,5 @@ internal sealed partial class ChartAxisMapper
         public CallMethodOperator RegisterOperation => callMethod;
 
         public FunctionCallNode TargetOperation => functionCall;
-
-        public MemberSetBinding CreateNamedOperation()
-        {
-            return GetMemberSetBinding();
-        }
     }
 }

@@ -1,4 +1,4 @@
-// Cluster's fields under the names its callers use: Line, Parent, ColumnBounds and Role/Label/Name.
+// Cluster's fields under the names its callers use: Line, Parent, ColumnBounds and Role.
 internal sealed partial class Cluster
 {
 	public TextLine Line
@@ -24,8 +24,4 @@ internal sealed partial class Cluster
 		get { return subtypeIdentifier; }
 		set { subtypeIdentifier = value; }
 	}
-
-	public string Label { get { return subtypeIdentifier; } }
-
-	public string Name { get { return subtypeIdentifier; } }
 }

@@ -1,13 +1,13 @@
 internal sealed partial class ColorModels
 {
-	internal string SourceProfile { set { IccRgb = value; } }
-	internal string TargetProfile { set { IccCmyk = value; } }
-	internal string EmbeddedProfile { set { IccGray = value; } }
-	internal string PrintProfile { set { IccOutput = value; } }
-	internal void SetSubject(string subject) { SetComment(subject); }
-	internal int FrameCount { set { TiffStrips = value; } }
-	internal string Generator { set { DefaultHalftone = value; } }
-	internal bool Optimize { set { AntiAlias = value; } }
+	internal string SourceProfile { set { DefaultRgbProfile = value; } }
+	internal string TargetProfile { set { DefaultCmykProfile = value; } }
+	internal string EmbeddedProfile { set { DefaultGrayProfile = value; } }
+	internal string PrintProfile { set { OutputProfile = value; } }
+	internal void SetSubject(string subject) { SetBackgroundColor(subject); }
+	internal int FrameCount { set { NumberOfOutputStrips = value; } }
+	internal string Generator { set { Halftone = value; } }
+	internal bool Optimize { set { AntiAliasEntireScene = value; } }
 
 	internal double FolderAutoJPEGQuality
 	{

@@ -19,7 +19,7 @@ namespace WebAlvetor.IG.Elements
             element = Create<T>(GetStorageMode(), item, GetDocument(), key);
             if (element == null && GetVisitor() != null)
             {
-                GetVisitor().__nc7f2f9e2456c529f880eaff1(key);
+                GetVisitor().BeginKey(key);
                 GetVisitor().ReportTypeMismatch(typeof(T).Name, null, item);
             }
             _cache[item] = element;

@@ -88,14 +88,14 @@ namespace WebAlvetor.IG.Elements
             {
                 if (GetVisitor() != null)
                 {
-                    GetVisitor().__nc7f2f9e2456c529f880eaff1(index);
+                    GetVisitor().BeginIndex(index);
                     GetVisitor().EndBlock();
                 }
             }
             T element = Create<T>(factory, item, GetDocument(), index);
             if (element == null && GetVisitor() != null)
             {
-                GetVisitor().__nc7f2f9e2456c529f880eaff1(index);
+                GetVisitor().BeginIndex(index);
                 GetVisitor().ReportTypeMismatch(typeof(T).Name, null, item);
             }
             return element;

@@ -51,25 +51,25 @@ internal sealed partial class ActionElement2 : Element {
 
 	public override void Accept(ContentVisitor visitor) {
 		try {
-			if(!visitor.Begin(this)) { return; }
+			if(!visitor.BeginElement(this)) { return; }
 			base.Accept(visitor);
 			SetVisitor(visitor);
-			visitor.Begin(ManifestStrings.ResolveString(-42045466));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
 			string? pageKind = GetPageKind();
 			// Only page kinds outside the accepted value are reported as operators.
 			if((!(pageKind == ManifestStrings.ResolveString(-42022728))) && (pageKind != null)) { visitor.ProcessOperator(pageKind); }
-			visitor.Begin(ManifestStrings.ResolveString(-42030103));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42030103));
 			Element? owner = GetOwner();
 			// Reading Text when the owner is a plain string lets the visitor check that value, and
 			// Accept then walks it as an element.
 			if(owner != null && owner.GetAtom() is StringAtom ownerAtom) { _ = ownerAtom.Text; }
 			owner?.Accept(visitor);
-			visitor.Begin(ManifestStrings.ResolveString(-42030087));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42030087));
 			string? linkType = GetLinkType();
 			if((!(linkType == ManifestStrings.ResolveString(-42046147))) && (!(linkType == ManifestStrings.ResolveString(-42030117))) && (!(linkType == ManifestStrings.ResolveString(-42072953))) && (!(linkType == ManifestStrings.ResolveString(-42031064))) && (linkType != null)) { visitor.ProcessOperator(linkType); }
-			visitor.Begin(ManifestStrings.ResolveString(-42030160));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42030160));
 			GetRole();
-			visitor.Begin(ManifestStrings.ResolveString(-42030133));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42030133));
 			ArrayElement<MeasureElement2>? items = GetItems();
 			if(items != null) {
 				int count = items.Count;
@@ -87,7 +87,7 @@ internal sealed partial class ActionElement2 : Element {
 				}
 			}
 
-			visitor.Begin(ManifestStrings.ResolveString(-42030178));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42030178));
 			Element? fallback = GetFallback();
 			if(fallback != null && fallback.GetAtom() is StringAtom fallbackAtom) { _ = fallbackAtom.Text; }
 			fallback?.Accept(visitor);

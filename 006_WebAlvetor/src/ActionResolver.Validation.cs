@@ -583,7 +583,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
                 else if (baseWriter.Target.GetLayerIndex() != 0)
                 {
                     entry = CachedStreams[found];
-                    if (entry.MergeLayer(baseWriter.Target.GetLayerIndex()))
+                    if (entry.AddId(baseWriter.Target.GetLayerIndex()))
                     {
                         CachedStreams[found] = entry;
                     }

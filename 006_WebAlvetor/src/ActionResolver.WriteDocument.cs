@@ -143,8 +143,8 @@ internal sealed partial class ActionResolver : PdfLexerBase {
 		int streamCount = CachedStreams == null ? 0 : CachedStreams.Count;
 		for (int i = 0; i < streamCount; i++) {
 			ColorEntry cached = CachedStreams[i];
-			for (int j = 0; j < cached.objects.Length; j++) {
-				IncrementRefCount(collector.refCounts, cached.objects[j].ObjectId, true);
+			for (int j = 0; j < cached.Objects.Length; j++) {
+				IncrementRefCount(collector.refCounts, cached.Objects[j].ObjectId, true);
 			}
 		}
 		int definitionCount = definitions == null ? 0 : definitions.Count;
@@ -277,13 +277,13 @@ internal sealed partial class ActionResolver : PdfLexerBase {
 
 			columnIndex = pageIndex;
 			ColorEntry stream = CachedStreams[pageIndex];
-			ContentStreamParserBase parser = stream.OpenContent(this, collect);
+			ContentStreamParserBase parser = stream.CreateParser(this, collect);
 			if (parser != null) {
 				if (usage != null) {
 					bool isEmbeddable = false;
-					if (stream.ownerId != 0) {
+					if (stream.Id != 0) {
 						isEmbeddable = true;
-						OperationQueue owner = Resolve(stream.ownerId, null);
+						OperationQueue owner = Resolve(stream.Id, null);
 						DictAtom ownerDict = owner == null ? null : owner.RootAtom as DictAtom;
 						if (ownerDict != null && !PdfLexerBase.IsNullOrReferenceAtom(ResolveAtom(ownerDict[ManifestStrings.ResolveString(-42045578)], null))) {
 							isEmbeddable = false;
@@ -294,7 +294,7 @@ internal sealed partial class ActionResolver : PdfLexerBase {
 					reader.SetCollectingItems(isEmbeddable);
 				}
 
-				reader.SetResources(stream.CreateRenderer(Context.RenderOptions));
+				reader.SetResources(stream.CreateResolver(Context.RenderOptions));
 
 				if (schema == null) {
 					schema = FormulaBuilder.Find(PdfObjectKind.Contents);
@@ -304,43 +304,43 @@ internal sealed partial class ActionResolver : PdfLexerBase {
 
 				if (usage != null) {
 					if (!reader.IsExtGStateEnabled()) {
-						if (stream.ownerId != 0) {
-							if (stream.ownerIds == null) {
+						if (stream.Id != 0) {
+							if (stream.Ids == null) {
 								// SortedDictionary.Add throws on a duplicate key. Each owner id
 								// must therefore be recorded only once across all streams and
 								// definitions.
-								usage.Add(stream.ownerId, 4);
+								usage.Add(stream.Id, 4);
 							}
 							else {
-								for (int j = 0; j < stream.ownerIds.Count; j++) {
-									usage.Add(stream.ownerIds[j], 4);
+								for (int j = 0; j < stream.Ids.Count; j++) {
+									usage.Add(stream.Ids[j], 4);
 								}
 							}
 						}
 					}
 					else if (reader.HasTransparency()) {
-						if (stream.ownerIds == null) {
-							usage.Add(stream.ownerId, 2);
+						if (stream.Ids == null) {
+							usage.Add(stream.Id, 2);
 						}
 						else {
-							for (int j = 0; j < stream.ownerIds.Count; j++) {
-								usage.Add(stream.ownerIds[j], 2);
+							for (int j = 0; j < stream.Ids.Count; j++) {
+								usage.Add(stream.Ids[j], 2);
 							}
 						}
 					}
 					else {
 						List<int> indices = reader.GetIndexList();
-						if (stream.ownerIds == null) {
-							usage.Add(stream.ownerId, 0);
+						if (stream.Ids == null) {
+							usage.Add(stream.Id, 0);
 							if (indices != null && indices.Count > 0) {
-								merger.MergeIntoDictionary(ref references, indices, stream.ownerId, stream.ownerIds);
+								merger.MergeIntoDictionary(ref references, indices, stream.Id, stream.Ids);
 							}
 						}
 						else {
-							for (int j = 0; j < stream.ownerIds.Count; j++) {
-								usage.Add(stream.ownerIds[j], 0);
+							for (int j = 0; j < stream.Ids.Count; j++) {
+								usage.Add(stream.Ids[j], 0);
 								if (indices != null && indices.Count > 0) {
-									merger.MergeIntoDictionary(ref references, indices, stream.ownerId, stream.ownerIds);
+									merger.MergeIntoDictionary(ref references, indices, stream.Id, stream.Ids);
 								}
 							}
 						}

@@ -715,7 +715,7 @@ internal sealed class ImageState
 		{
 			// The new node starts from the current node's start pair only when the filter asks for
 			// it and a node exists; otherwise it starts from a default pair.
-			AtomLink startPair = (filter.__n2a0d37837aff5dada43411a5() && node != null) ? node.GetStartPair() : new AtomLink();
+			AtomLink startPair = (filter.IsCustom() && node != null) ? node.GetStartPair() : new AtomLink();
 			newNode = CreateNode(filter, in link, in startPair);
 		}
 		else

@@ -909,7 +909,7 @@ internal sealed class TextElement4 : Element
 
 			base.Accept(visitor);
 			SetVisitor(visitor);
-			visitor.BeginElement(ManifestStrings.ResolveString(-42045466));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
 			string link = GetText();
 			// The operator is processed only when the text is non-null and differs from the other
 			// string that is skipped.

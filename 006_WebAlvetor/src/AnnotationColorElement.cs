@@ -342,7 +342,7 @@ internal sealed partial class AnnotationColorElement : AnnotationElement
         {
             // When the visitor declines the element, nothing is checked; the finally block still
             // runs and calls EndElement.
-            if (!a.Enter(this))
+            if (!a.BeginElement(this))
             {
                 return;
             }
@@ -350,7 +350,7 @@ internal sealed partial class AnnotationColorElement : AnnotationElement
             // The visitor is set before any child array is checked, because each array is given
             // GetVisitor() and would otherwise receive null.
             SetVisitor(a);
-            a.Enter(ManifestStrings.ResolveString(-42029166));
+            a.BeginKey(ManifestStrings.ResolveString(-42029166));
             string text = Caption();
             // Null means the key is absent and counts as valid; any other value not in the
             // accepted set is reported as an invalid operator.
@@ -358,13 +358,13 @@ internal sealed partial class AnnotationColorElement : AnnotationElement
             {
                 a.ProcessOperator(text);
             }
-            a.Enter(ManifestStrings.ResolveString(-42030046));
+            a.BeginKey(ManifestStrings.ResolveString(-42030046));
             string text2 = Tooltip();
             if (text2 != ManifestStrings.ResolveString(-42029627) && text2 != ManifestStrings.ResolveString(-42029616) && text2 != ManifestStrings.ResolveString(-42032593) && text2 != null)
             {
                 a.ProcessOperator(text2);
             }
-            a.Enter(ManifestStrings.ResolveString(-42029908));
+            a.BeginKey(ManifestStrings.ResolveString(-42029908));
             IList<double> list = ColorComponentList();
             if (list != null)
             {
@@ -402,7 +402,7 @@ internal sealed partial class AnnotationColorElement : AnnotationElement
                     ColorComponents.SetVisitor(null);
                 }
             }
-            a.Enter(ManifestStrings.ResolveString(-42030032));
+            a.BeginKey(ManifestStrings.ResolveString(-42030032));
             IList<double?> list2 = OptionalComponentList();
             if (list2 != null)
             {
@@ -443,7 +443,7 @@ internal sealed partial class AnnotationColorElement : AnnotationElement
                     OptionalComponents.SetVisitor(null);
                 }
             }
-            a.Enter(ManifestStrings.ResolveString(-42030074));
+            a.BeginKey(ManifestStrings.ResolveString(-42030074));
             IList<string> list3 = ColorSpaceNameList();
             if (list3 != null)
             {
@@ -472,7 +472,7 @@ internal sealed partial class AnnotationColorElement : AnnotationElement
                     ColorSpaceNames.SetVisitor(null);
                 }
             }
-            a.Enter(ManifestStrings.ResolveString(-42029898));
+            a.BeginKey(ManifestStrings.ResolveString(-42029898));
             IList<double?> list4 = OptionalLevelList();
             if (list4 != null)
             {
@@ -505,7 +505,7 @@ internal sealed partial class AnnotationColorElement : AnnotationElement
                     OptionalLevels.SetVisitor(null);
                 }
             }
-            a.Enter(ManifestStrings.ResolveString(-42029928));
+            a.BeginKey(ManifestStrings.ResolveString(-42029928));
             IList<double> list5 = CoordinateList();
             if (list5 != null)
             {
@@ -525,7 +525,7 @@ internal sealed partial class AnnotationColorElement : AnnotationElement
                     Coordinates.SetVisitor(null);
                 }
             }
-            a.Enter(ManifestStrings.ResolveString(-42048983));
+            a.BeginKey(ManifestStrings.ResolveString(-42048983));
             IList<double> list6 = TintList();
             if (list6 != null)
             {
@@ -555,25 +555,25 @@ internal sealed partial class AnnotationColorElement : AnnotationElement
                     Tint.SetVisitor(null);
                 }
             }
-            a.Enter(ManifestStrings.ResolveString(-42030060));
+            a.BeginKey(ManifestStrings.ResolveString(-42030060));
             // Numeric keys are read once so that a read failure is caught and reported, but their
             // values are never range-checked.
             Width();
-            a.Enter(ManifestStrings.ResolveString(-42029846));
+            a.BeginKey(ManifestStrings.ResolveString(-42029846));
             Height();
-            a.Enter(ManifestStrings.ResolveString(-42029958));
+            a.BeginKey(ManifestStrings.ResolveString(-42029958));
             Opacity();
-            a.Enter(ManifestStrings.ResolveString(-42029086));
+            a.BeginKey(ManifestStrings.ResolveString(-42029086));
             Rotation();
-            a.Enter(ManifestStrings.ResolveString(-42029829));
+            a.BeginKey(ManifestStrings.ResolveString(-42029829));
             Scale();
-            a.Enter(ManifestStrings.ResolveString(-42029070));
+            a.BeginKey(ManifestStrings.ResolveString(-42029070));
             string text4 = Layout();
             if (text4 != ManifestStrings.ResolveString(-42010681) && text4 != ManifestStrings.ResolveString(-42056974) && text4 != ManifestStrings.ResolveString(-42063711) && text4 != ManifestStrings.ResolveString(-42032548) && text4 != null)
             {
                 a.ProcessOperator(text4);
             }
-            a.Enter(ManifestStrings.ResolveString(-42045524));
+            a.BeginKey(ManifestStrings.ResolveString(-42045524));
             RectangleElement appearance = AppearanceElement();
             // The appearance rectangle checks itself with the same visitor; a missing rectangle is
             // not reported.
@@ -581,7 +581,7 @@ internal sealed partial class AnnotationColorElement : AnnotationElement
             {
                 appearance.Accept(a);
             }
-            a.Enter(ManifestStrings.ResolveString(-42065499));
+            a.BeginKey(ManifestStrings.ResolveString(-42065499));
             Element element = Source();
             // Numeric values are read but never reported; only a name outside the accepted set is
             // passed to the visitor, so a number here always passes.
@@ -597,7 +597,7 @@ internal sealed partial class AnnotationColorElement : AnnotationElement
                     a.ProcessOperator(name);
                 }
             }
-            a.Enter(ManifestStrings.ResolveString(-42065487));
+            a.BeginKey(ManifestStrings.ResolveString(-42065487));
             Element element2 = Target();
             if (element2 != null && element2.GetAtom() is NumberAtom numberAtom2)
             {
@@ -611,19 +611,19 @@ internal sealed partial class AnnotationColorElement : AnnotationElement
                     a.ProcessOperator(name2);
                 }
             }
-            a.Enter(ManifestStrings.ResolveString(-42029880));
+            a.BeginKey(ManifestStrings.ResolveString(-42029880));
             string text5 = Format();
             if (text5 != ManifestStrings.ResolveString(-42024050) && text5 != ManifestStrings.ResolveString(-42032475) && text5 != ManifestStrings.ResolveString(-42024037) && text5 != ManifestStrings.ResolveString(-42032548) && text5 != null)
             {
                 a.ProcessOperator(text5);
             }
-            a.Enter(ManifestStrings.ResolveString(-42030008));
+            a.BeginKey(ManifestStrings.ResolveString(-42030008));
             string text6 = Encoding();
             if (text6 != ManifestStrings.ResolveString(-42010681) && text6 != ManifestStrings.ResolveString(-42056974) && text6 != ManifestStrings.ResolveString(-42063711) && text6 != null)
             {
                 a.ProcessOperator(text6);
             }
-            a.Enter(ManifestStrings.ResolveString(-42029778));
+            a.BeginKey(ManifestStrings.ResolveString(-42029778));
             IList<string> list7 = ModeList();
             if (list7 != null)
             {
@@ -645,7 +645,7 @@ internal sealed partial class AnnotationColorElement : AnnotationElement
                     Modes.SetVisitor(null);
                 }
             }
-            a.Enter(ManifestStrings.ResolveString(-42029702));
+            a.BeginKey(ManifestStrings.ResolveString(-42029702));
             IList<int> list8 = IndexList();
             if (list8 != null)
             {
@@ -668,9 +668,9 @@ internal sealed partial class AnnotationColorElement : AnnotationElement
                     Indices.SetVisitor(null);
                 }
             }
-            a.Enter(ManifestStrings.ResolveString(-42029707));
+            a.BeginKey(ManifestStrings.ResolveString(-42029707));
             Thickness();
-            a.Enter(ManifestStrings.ResolveString(-42029863));
+            a.BeginKey(ManifestStrings.ResolveString(-42029863));
             Element element3 = Anchor();
             if (element3 != null && element3.GetAtom() is NumberAtom numberAtom3)
             {
@@ -685,7 +685,7 @@ internal sealed partial class AnnotationColorElement : AnnotationElement
                     a.ProcessOperator(name3);
                 }
             }
-            a.Enter(ManifestStrings.ResolveString(-42029735));
+            a.BeginKey(ManifestStrings.ResolveString(-42029735));
             IList<double> list9 = ExtentList();
             if (list9 != null)
             {
@@ -715,7 +715,7 @@ internal sealed partial class AnnotationColorElement : AnnotationElement
                     Extents.SetVisitor(null);
                 }
             }
-            a.Enter(ManifestStrings.ResolveString(-42029657));
+            a.BeginKey(ManifestStrings.ResolveString(-42029657));
             double? num15 = Spacing();
             double? num16 = num15;
             double num17 = 0.0;
@@ -725,39 +725,39 @@ internal sealed partial class AnnotationColorElement : AnnotationElement
             {
                 a.ProcessOperator(num15.ToString());
             }
-            a.Enter(ManifestStrings.ResolveString(-42029695));
+            a.BeginKey(ManifestStrings.ResolveString(-42029695));
             string text8 = Kind();
             if (text8 != ManifestStrings.ResolveString(-42046147) && text8 != ManifestStrings.ResolveString(-42021207) && text8 != ManifestStrings.ResolveString(-42032458) && text8 != ManifestStrings.ResolveString(-42032511) && text8 != null)
             {
                 a.ProcessOperator(text8);
             }
-            a.Enter(ManifestStrings.ResolveString(-42029118));
+            a.BeginKey(ManifestStrings.ResolveString(-42029118));
             string text9 = Border();
             if (text9 != ManifestStrings.ResolveString(-42010681) && text9 != ManifestStrings.ResolveString(-42056974) && text9 != ManifestStrings.ResolveString(-42063711) && text9 != ManifestStrings.ResolveString(-42032548) && text9 != ManifestStrings.ResolveString(-42032489) && text9 != null)
             {
                 a.ProcessOperator(text9);
             }
-            a.Enter(ManifestStrings.ResolveString(-42029763));
+            a.BeginKey(ManifestStrings.ResolveString(-42029763));
             string text10 = Filter();
             if (text10 != ManifestStrings.ResolveString(-42024050) && text10 != ManifestStrings.ResolveString(-42024037) && text10 != ManifestStrings.ResolveString(-42032412) && text10 != ManifestStrings.ResolveString(-42073541) && text10 != null)
             {
                 a.ProcessOperator(text10);
             }
-            a.Enter(ManifestStrings.ResolveString(-42029586));
+            a.BeginKey(ManifestStrings.ResolveString(-42029586));
             string text11 = Bookmark();
             if (text11 != ManifestStrings.ResolveString(-42043342) && text11 != ManifestStrings.ResolveString(-42032466) && text11 != null)
             {
                 a.ProcessOperator(text11);
             }
-            a.Enter(ManifestStrings.ResolveString(-42029824));
+            a.BeginKey(ManifestStrings.ResolveString(-42029824));
             string text12 = Hint();
             if (text12 != ManifestStrings.ResolveString(-42032394) && text12 != ManifestStrings.ResolveString(-42032436) && text12 != ManifestStrings.ResolveString(-42046178) && text12 != null)
             {
                 a.ProcessOperator(text12);
             }
-            a.Enter(ManifestStrings.ResolveString(-42029986));
+            a.BeginKey(ManifestStrings.ResolveString(-42029986));
             Priority();
-            a.Enter(ManifestStrings.ResolveString(-42029102));
+            a.BeginKey(ManifestStrings.ResolveString(-42029102));
             IList<double> list10 = WeightList();
             if (list10 != null)
             {
@@ -775,7 +775,7 @@ internal sealed partial class AnnotationColorElement : AnnotationElement
                     Weights.SetVisitor(null);
                 }
             }
-            a.Enter(ManifestStrings.ResolveString(-42029801));
+            a.BeginKey(ManifestStrings.ResolveString(-42029801));
             IList<double> list11 = OffsetList();
             if (list11 != null)
             {

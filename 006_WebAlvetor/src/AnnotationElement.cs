@@ -64,18 +64,18 @@ internal partial class AnnotationElement : AnnotatedElement {
 	/// </summary>
 	public override void Accept(ContentVisitor visitor) {
 		try {
-			if(!visitor.Begin(this)) { return; }
+			if(!visitor.BeginElement(this)) { return; }
 			base.Accept(visitor);
 			// While set, value reads report to the visitor; the finally block always clears it,
 			// even after an error.
 			SetVisitor(visitor);
-			visitor.Begin(ManifestStrings.ResolveString(-42070639));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070639));
 			string? label = GetLabel();
 			if(label == null) { visitor.BeginBlock(); }
 			// Values on the known-values list pass quietly; any other non-null value is reported
 			// to the visitor as an operator.
 			if((!(label == ManifestStrings.ResolveString(-42070551))) && (!(label == ManifestStrings.ResolveString(-42070534))) && (!(label == ManifestStrings.ResolveString(-42070543))) && (!(label == ManifestStrings.ResolveString(-42070586))) && (label != null)) { visitor.ProcessOperator(label); }
-			visitor.Begin(ManifestStrings.ResolveString(-42032422));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42032422));
 			string? filter = GetFilter();
 			if((filter != null)
 				&& (!(filter == ManifestStrings.ResolveString(-42032247))) && (!(filter == ManifestStrings.ResolveString(-42046147)))
@@ -85,26 +85,26 @@ internal partial class AnnotationElement : AnnotatedElement {
 				&& (!(filter == ManifestStrings.ResolveString(-42032252)))) {
 				visitor.ProcessOperator(filter);
 			}
-			visitor.Begin(ManifestStrings.ResolveString(-42032338));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42032338));
 			GetHidden();
-			visitor.Begin(ManifestStrings.ResolveString(-42032334));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42032334));
 			GetAppearance();
-			visitor.Begin(ManifestStrings.ResolveString(-42032378));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42032378));
 			string? mode = GetMode();
 			if((!(mode == ManifestStrings.ResolveString(-42055378))) && (!(mode == ManifestStrings.ResolveString(-42033110))) && (!(mode == ManifestStrings.ResolveString(-42033117))) && (!(mode == ManifestStrings.ResolveString(-42033096))) && (mode != null)) { visitor.ProcessOperator(mode); }
-			visitor.Begin(ManifestStrings.ResolveString(-42032355));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42032355));
 			string? contents = GetContents();
 			if((!(contents == ManifestStrings.ResolveString(-42033103))) && (!(contents == ManifestStrings.ResolveString(-42033138))) && (!(contents == ManifestStrings.ResolveString(-42033148))) && (contents != null)) { visitor.ProcessOperator(contents); }
-			visitor.Begin(ManifestStrings.ResolveString(-42032273));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42032273));
 			string? title = GetTitle();
 			if((!(title == ManifestStrings.ResolveString(-42033103))) && (!(title == ManifestStrings.ResolveString(-42033138))) && (!(title == ManifestStrings.ResolveString(-42033148))) && (title != null)) { visitor.ProcessOperator(title); }
-			visitor.Begin(ManifestStrings.ResolveString(-42072653));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42072653));
 			GetTint();
-			visitor.Begin(ManifestStrings.ResolveString(-42032309));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42032309));
 			GetRotation();
-			visitor.Begin(ManifestStrings.ResolveString(-42032263));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42032263));
 			GetBorderWidth();
-			visitor.Begin(ManifestStrings.ResolveString(-42032315));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42032315));
 			// Reading each item with the array visitor set lets the visitor check every entry; the
 			// visitor is cleared again in finally.
 			IList<string>? list = GetNames();
@@ -122,12 +122,12 @@ internal partial class AnnotationElement : AnnotatedElement {
 				}
 			}
 
-			visitor.Begin(ManifestStrings.ResolveString(-42032223));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42032223));
 			string? description = GetDescription();
 			if((!(description == ManifestStrings.ResolveString(-42033130))) && (!(description == ManifestStrings.ResolveString(-42033044))) && (!(description == ManifestStrings.ResolveString(-42033031))) && (description != null)) { visitor.ProcessOperator(description); }
-			visitor.Begin(ManifestStrings.ResolveString(-42032297));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42032297));
 			GetCreator();
-			visitor.Begin(ManifestStrings.ResolveString(-42032195));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42032195));
 			GetModified();
 			return;
 		} catch(Exception ex) {

@@ -1185,7 +1185,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
             var previous = PdfObjectKind.None;
             while (true)
             {
-                var next = space.ResolveKind(context, owner, atom, target, previous);
+                var next = space.ResolveValueType(context, owner, atom, target, previous);
                 if (next == space.ValueType || next == 0)
                     return space;
                 previous = space.ValueType;
@@ -1239,7 +1239,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
             switch (this.kind)
             {
                 case 1:
-                    reference = CachedStreams[columnIndex].Reference;
+                    reference = CachedStreams[columnIndex].Owner;
                     kind = PdfLexerBase.ObjectKind.OutputIsInteractive;
                     break;
                 case 2:

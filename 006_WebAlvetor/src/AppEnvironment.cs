@@ -64,7 +64,7 @@ internal static class AppEnvironment {
 
     public static IList<string> GetKnownNames() {
         lock (ILocker) {
-            return Array.AsReadOnly(ColorModels.GetNames());
+            return Array.AsReadOnly(ColorModels.ListFloatToStringModes());
         }
     }
 

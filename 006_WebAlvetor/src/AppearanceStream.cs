@@ -274,7 +274,7 @@ partial class AppearanceStream : FormField2
     {
         try
         {
-            if (!visitor.__nc7f2f9e2456c529f880eaff1(this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
@@ -282,7 +282,7 @@ partial class AppearanceStream : FormField2
             // The visitor is stored on this element during the walk so nested steps can reach it
             // through GetVisitor; the finally block clears it again.
             SetVisitor(visitor);
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070989));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
             string text = GetKind();
             // A missing kind opens a block. A present kind is passed on as an operator unless it
             // equals the one excluded value.
@@ -294,7 +294,7 @@ partial class AppearanceStream : FormField2
             {
                 visitor.ProcessOperator(text);
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42023278));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42023278));
             int? version = GetVersion();
             // A null version and a version of 1 are both skipped, so only other values reach the
             // visitor. For example, 3 is emitted as the operator "3".
@@ -302,7 +302,7 @@ partial class AppearanceStream : FormField2
             {
                 visitor.ProcessOperator(version.ToString());
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045524));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045524));
             RectangleElement alternate = GetAlternate();
             // A missing alternate rectangle opens a block in place of visiting a child.
             if (alternate == null)
@@ -313,7 +313,7 @@ partial class AppearanceStream : FormField2
             {
                 alternate.Accept(visitor);
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045357));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045357));
             IList<double> matrix = GetMatrix();
             if (matrix != null)
             {
@@ -339,25 +339,25 @@ partial class AppearanceStream : FormField2
                     Matrix.SetVisitor(null);
                 }
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045604));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045604));
             ContainerElement8 sub = GetSub();
             if (sub != null)
             {
                 sub.Accept(visitor);
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045574));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045574));
             GraphicElement3 sequence = GetSequence();
             if (sequence != null)
             {
                 sequence.Accept(visitor);
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42023171));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42023171));
             ListElement4 channel = GetChannel();
             if (channel != null)
             {
                 channel.Accept(visitor);
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42073780));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42073780));
             UriAction action = GetUriAction();
             if (action != null)
             {
@@ -369,7 +369,7 @@ partial class AppearanceStream : FormField2
                 }
                 action.Accept(visitor);
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42073611));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42073611));
             DictElement<StringValueElement2> entries = GetEntries();
             if (entries != null)
             {
@@ -387,21 +387,21 @@ partial class AppearanceStream : FormField2
                     }
                 }
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42023255));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42023255));
             // These getters are called only for their effect on the visitor after the key is
             // announced; their return values are discarded.
             GetLabel();
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42071022));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42071022));
             GetDepth();
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42023236));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42023236));
             GetRank();
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42023221));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42023221));
             PageContentElement stream = GetStream();
             if (stream != null)
             {
                 stream.Accept(visitor);
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070047));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070047));
             Element parent = GetParent();
             if (parent != null)
             {
@@ -411,23 +411,23 @@ partial class AppearanceStream : FormField2
                     element.Accept(visitor);
                 }
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42008641));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42008641));
             GetTitle();
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42023296));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42023296));
             SimpleElement2 tint = GetTint();
             if (tint != null)
             {
                 tint.Accept(visitor);
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42022370));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42022370));
             ContainerElement2 range = GetRange();
             if (range != null)
             {
                 range.Accept(visitor);
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42023187));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42023187));
             GetPrefix();
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42012446));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42012446));
             DictElement<ColorSpaceElement2> resources = GetResources();
             if (resources != null)
             {

@@ -61,12 +61,12 @@ internal sealed partial class ArrayContainerElement : Element {
 	
 	public override void Accept(ContentVisitor context) {
 		try {
-			if (!context.Enter(this)) {
+			if (!context.BeginElement(this)) {
 				return;
 			}
 			base.Accept(context);
 			SetVisitor(context);
-			context.Enter(ManifestStrings.ResolveString(-42019902));
+			context.BeginKey(ManifestStrings.ResolveString(-42019902));
 			ArrayElement<ResourceLinkElement> items = GetItemsElement();
 			// A missing item array opens a block; an empty but present array opens nothing and
 			// visits no items.
@@ -92,7 +92,7 @@ internal sealed partial class ArrayContainerElement : Element {
 					ItemsElement.SetVisitor(null);
 				}
 			}
-			context.Enter(ManifestStrings.ResolveString(-42071005));
+			context.BeginKey(ManifestStrings.ResolveString(-42071005));
 			GroupElement9 single = GetSingleElement();
 			if (single == null) {
 				context.BeginBlock();
@@ -100,7 +100,7 @@ internal sealed partial class ArrayContainerElement : Element {
 			if (single != null) {
 				single.Accept(context);
 			}
-			context.Enter(ManifestStrings.ResolveString(-42020860));
+			context.BeginKey(ManifestStrings.ResolveString(-42020860));
 			ArrayElement<GroupElement9> nestedItems = GetNestedItemsElement();
 			// Unlike the first array, a missing nested array opens no block.
 			if (nestedItems != null) {

@@ -41,17 +41,17 @@ internal sealed partial class ArrayDataElement : DoubleArrayElement
     {
         try
         {
-            if (!visitor.Enter(this)) return;
+            if (!visitor.BeginElement(this)) return;
             base.Accept(visitor);
             SetVisitor(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42064030));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42064030));
             int count;
             int? bitDepth = GetBitDepth();
             if (!bitDepth.HasValue) visitor.BeginBlock();
             // The bit depth is reported only when it is present and not 3; an absent value opens a
             // block instead.
             if (bitDepth.HasValue && bitDepth.GetValueOrDefault() != 3) visitor.ProcessOperator(bitDepth.ToString());
-            visitor.Enter(ManifestStrings.ResolveString(-42064016));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42064016));
             IList<double> values = GetValues();
             if (values == null) visitor.BeginBlock();
             if (values != null)
@@ -73,7 +73,7 @@ internal sealed partial class ArrayDataElement : DoubleArrayElement
                     Values.SetVisitor(null);
                 }
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42064051));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42064051));
             IList<double> weights = GetWeights();
             if (weights != null)
             {
@@ -91,7 +91,7 @@ internal sealed partial class ArrayDataElement : DoubleArrayElement
                     Weights.SetVisitor(null);
                 }
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42041916));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42041916));
             var elements = GetElements();
             if (elements == null) visitor.BeginBlock();
             if (elements != null)
@@ -114,7 +114,7 @@ internal sealed partial class ArrayDataElement : DoubleArrayElement
                     Elements.SetVisitor(null);
                 }
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42063989));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42063989));
             IList<bool> flags = GetFlags();
             if (flags != null)
             {

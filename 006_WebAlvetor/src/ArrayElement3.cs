@@ -147,13 +147,13 @@ internal sealed partial class ArrayElement3 : Element
 	{
 		try
 		{
-			if (!a.Visit(this))
+			if (!a.BeginElement(this))
 			{
 				return;
 			}
 			base.Accept(a);
 			SetVisitor(a);
-			a.Visit(ManifestStrings.ResolveString(-42045466));
+			a.BeginKey(ManifestStrings.ResolveString(-42045466));
 			string result = GetTitle();
 			// The title is passed on only when it is non-null and differs from that one fixed
 			// value.
@@ -161,7 +161,7 @@ internal sealed partial class ArrayElement3 : Element
 			{
 				a.ProcessOperator(result);
 			}
-			a.Visit(ManifestStrings.ResolveString(-42071005));
+			a.BeginKey(ManifestStrings.ResolveString(-42071005));
 			IList<int> list = GetIntValues();
 			// A missing int list is signalled with BeginBlock instead of being skipped silently.
 			if (list == null)
@@ -197,21 +197,21 @@ internal sealed partial class ArrayElement3 : Element
 					IntValues.SetVisitor(null);
 				}
 			}
-			a.Visit(ManifestStrings.ResolveString(-42024844));
+			a.BeginKey(ManifestStrings.ResolveString(-42024844));
 			// These getters are called for their effect while the visitor is attached; their
 			// return values are not used.
 			GetPriority();
-			a.Visit(ManifestStrings.ResolveString(-42071027));
+			a.BeginKey(ManifestStrings.ResolveString(-42071027));
 			GetOffset();
-			a.Visit(ManifestStrings.ResolveString(-42070639));
+			a.BeginKey(ManifestStrings.ResolveString(-42070639));
 			GetLength();
-			a.Visit(ManifestStrings.ResolveString(-42055035));
+			a.BeginKey(ManifestStrings.ResolveString(-42055035));
 			GetEnabled();
-			a.Visit(ManifestStrings.ResolveString(-42024883));
+			a.BeginKey(ManifestStrings.ResolveString(-42024883));
 			GetVisible();
-			a.Visit(ManifestStrings.ResolveString(-42055027));
+			a.BeginKey(ManifestStrings.ResolveString(-42055027));
 			GetLimit();
-			a.Visit(ManifestStrings.ResolveString(-42024870));
+			a.BeginKey(ManifestStrings.ResolveString(-42024870));
 			IList<string> iList = GetTextValues();
 			if (iList != null)
 			{

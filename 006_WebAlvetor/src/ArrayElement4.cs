@@ -103,7 +103,7 @@ internal sealed partial class ArrayElement4 : LeafElement
 
             base.Accept(writer);
             SetVisitor(writer);
-            writer.WriteName(ManifestStrings.ResolveString(-42045466));
+            writer.BeginKey(ManifestStrings.ResolveString(-42045466));
             string type = GetLeadText();
 
             // A null type is not written, and neither is the single value compared here.
@@ -112,7 +112,7 @@ internal sealed partial class ArrayElement4 : LeafElement
                 writer.ProcessOperator(type);
             }
 
-            writer.WriteName(ManifestStrings.ResolveString(-42019647));
+            writer.BeginKey(ManifestStrings.ResolveString(-42019647));
             IList<string> kids = GetKids();
 
             // With no kids an empty block is written in place of the list.
@@ -143,7 +143,7 @@ internal sealed partial class ArrayElement4 : LeafElement
                 }
             }
 
-            writer.WriteName(ManifestStrings.ResolveString(-42019626));
+            writer.BeginKey(ManifestStrings.ResolveString(-42019626));
             GetAutoFlag();
         }
         catch (Exception e)

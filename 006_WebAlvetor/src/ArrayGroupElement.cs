@@ -74,14 +74,14 @@ internal sealed partial class ArrayGroupElement:GroupElement15 {
       // still clears the visitor and ends the element.
       try{
         // Should render.
-        if(!a.Enter(this))
+        if(!a.BeginElement(this))
           return;
         // The base attributes are visited first, and the visitor is stored only after the early
         // return, so a refused element leaves no visitor behind.
         base.Accept(a);
         SetVisitor(a);
         // Mark attribute name.
-        a.Enter(ManifestStrings.ResolveString(-42045496));
+        a.BeginKey(ManifestStrings.ResolveString(-42045496));
         // A missing kind opens a block, and a kind equal to the default is skipped, so only an
         // explicit non-default kind is emitted.
         string b=GetKind();
@@ -91,7 +91,7 @@ internal sealed partial class ArrayGroupElement:GroupElement15 {
         if(b!=ManifestStrings.ResolveString(-42070185) && b!=null)
           a.ProcessOperator(b);
         // Mark attribute name.
-        a.Enter(ManifestStrings.ResolveString(-42030862));
+        a.BeginKey(ManifestStrings.ResolveString(-42030862));
         // A missing child array opens a block, and any null entries are skipped.
         ArrayElement<Element>c=GetChildren();
         if(c==null)
@@ -114,7 +114,7 @@ internal sealed partial class ArrayGroupElement:GroupElement15 {
           }
         }
         // Mark attribute name.
-        a.Enter(ManifestStrings.ResolveString(-42030898));
+        a.BeginKey(ManifestStrings.ResolveString(-42030898));
         // The value is read but not emitted, so only the attribute name reaches the visitor.
         GetCollapsed();
       }catch(Exception ex){

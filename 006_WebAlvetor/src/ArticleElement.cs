@@ -65,27 +65,27 @@ internal sealed partial class ArticleElement: Element {
   }
   public override void Accept(ContentVisitor visitor) {
     try {
-      if (!(visitor.Visit(this))) {
+      if (!(visitor.BeginElement(this))) {
         return;
       }
       // The visitor may decline this element; EndElement still runs from finally in that case.
       base.Accept(visitor);
       SetVisitor(visitor);
-      visitor.Visit(ManifestStrings.ResolveString(-42072690));
+      visitor.BeginKey(ManifestStrings.ResolveString(-42072690));
       // Getter results are discarded; the calls only let the attached visitor observe each read in
       // order.
       GetLevel();
-      visitor.Visit(ManifestStrings.ResolveString(-42072681));
+      visitor.BeginKey(ManifestStrings.ResolveString(-42072681));
       GetTitle();
-      visitor.Visit(ManifestStrings.ResolveString(-42072699));
+      visitor.BeginKey(ManifestStrings.ResolveString(-42072699));
       GetDescription();
-      visitor.Visit(ManifestStrings.ResolveString(-42021684));
+      visitor.BeginKey(ManifestStrings.ResolveString(-42021684));
       OffsetElement child;
       child=GetChild();
       if (child!=null) {
         child.Accept(visitor);
       }
-      visitor.Visit(ManifestStrings.ResolveString(-42021670));
+      visitor.BeginKey(ManifestStrings.ResolveString(-42021670));
       GetFooter();
     }
     catch (System.Exception ex) {

@@ -66,19 +66,19 @@ internal sealed partial class ValueListElement3 : ElementBase3 {
 				try {
 			// A false result means the visitor declines this element: the walk stops, but the
 			// finally block still calls EndElement.
-			if (!builder.Enter (this)) return;
+			if (!builder.BeginElement (this)) return;
 			base.Accept (builder);
 			// The element's visitor is set after the base walk and cleared in the finally block,
 			// so array visitors taken from GetVisitor are valid only during this walk.
 			SetVisitor (builder);
-			builder.Enter (ManifestStrings.ResolveString (-42070989));
+			builder.BeginKey (ManifestStrings.ResolveString (-42070989));
 			string result = GetSource ();
 			if (result == null) builder.BeginBlock ();
 			// Any non-null value outside the four accepted names goes to the visitor as a
 			// non-standard value; null is reported once as a missing required value through
 			// BeginBlock above, and is excluded here so it is never reported twice.
 			if (result != ManifestStrings.ResolveString (-42021287) && result != ManifestStrings.ResolveString (-42021207) && result != ManifestStrings.ResolveString (-42021250) && result != ManifestStrings.ResolveString (-42021191) && result != null) builder.ProcessOperator (result);
-			builder.Enter (ManifestStrings.ResolveString (-42018545));
+			builder.BeginKey (ManifestStrings.ResolveString (-42018545));
 			IList<double> values = GetValues ();
 			if (values == null) builder.BeginBlock ();
 			// The loop only reads each entry; the value is discarded, and the reads take place
@@ -96,7 +96,7 @@ internal sealed partial class ValueListElement3 : ElementBase3 {
 					Values.SetVisitor (null);
 				}
 			}
-			builder.Enter (ManifestStrings.ResolveString (-42074012));
+			builder.BeginKey (ManifestStrings.ResolveString (-42074012));
 			// The text value is read only so the visitor sees the key; no standard set is checked
 			// for it here.
 			GetText ();
@@ -180,16 +180,16 @@ internal sealed partial class CompositeElement7 : Element {
 
 		public override void Accept (ContentVisitor builder) {
 				try {
-			if (!builder.Enter (this)) return;
+			if (!builder.BeginElement (this)) return;
 			base.Accept (builder);
 			SetVisitor (builder);
-			builder.Enter (ManifestStrings.ResolveString (-42045466));
+			builder.BeginKey (ManifestStrings.ResolveString (-42045466));
 			string marker = GetMarker ();
 			if (marker == null) builder.BeginBlock ();
 			// Only one marker value is accepted; a null marker is reported as missing and any
 			// other value as non-standard.
 			if (marker != ManifestStrings.ResolveString (-42022293) && marker != null) builder.ProcessOperator (marker);
-			builder.Enter (ManifestStrings.ResolveString (-42019902));
+			builder.BeginKey (ManifestStrings.ResolveString (-42019902));
 			ArrayElement<ResourceLinkElement> items = GetItems ();
 			// A missing items array is not reported even though the key is flagged as required;
 			// only the entries that are present are visited, and null entries are skipped.
@@ -205,12 +205,12 @@ internal sealed partial class CompositeElement7 : Element {
 					Items.SetVisitor (null);
 				}
 			}
-			builder.Enter (ManifestStrings.ResolveString (-42071027));
+			builder.BeginKey (ManifestStrings.ResolveString (-42071027));
 			string title = GetTitle ();
 			// Title is a required key, yet a null title is not passed to BeginBlock here; only a
 			// non-null value outside the four accepted names is reported.
 			if (title != ManifestStrings.ResolveString (-42019882) && title != ManifestStrings.ResolveString (-42020830) && title != ManifestStrings.ResolveString (-42020802) && title != ManifestStrings.ResolveString (-42020853) && title != null) builder.ProcessOperator (title);
-			builder.Enter (ManifestStrings.ResolveString (-42019879));
+			builder.BeginKey (ManifestStrings.ResolveString (-42019879));
 			ArrayElement<Element> children = GetChildren ();
 			if (children != null) {
 				int count = children.Count;
@@ -323,29 +323,29 @@ internal sealed partial class SeriesElement : ElementBase3 {
 
 		public override void Accept (ContentVisitor builder) {
 				try {
-			if (!builder.Enter (this)) return;
+			if (!builder.BeginElement (this)) return;
 			base.Accept (builder);
 			SetVisitor (builder);
-			builder.Enter (ManifestStrings.ResolveString (-42070989));
+			builder.BeginKey (ManifestStrings.ResolveString (-42070989));
 			string result = GetSource ();
 			if (result == null) builder.BeginBlock ();
 			// Only one source value is accepted here; a null source is reported as missing, any
 			// other value as non-standard.
 			if (result != ManifestStrings.ResolveString (-42021348) && result != null) builder.ProcessOperator (result);
-			builder.Enter (ManifestStrings.ResolveString (-42023983));
+			builder.BeginKey (ManifestStrings.ResolveString (-42023983));
 			// Caption is a required name value; only its absence is reported, and its content is
 			// never checked.
 			if (GetCaption () == null) builder.BeginBlock ();
-			builder.Enter (ManifestStrings.ResolveString (-42046420));
+			builder.BeginKey (ManifestStrings.ResolveString (-42046420));
 			int? order = GetOrder ();
 			// Order is accepted only in the range 0 to 2 inclusive; a value below 0 or above 2 is
 			// passed to the visitor as text, and an absent order is not reported because the key
 			// is not required.
 			if (order != null && order < 0) builder.ProcessOperator (order.ToString ());
 			if (order != null && order > 2) builder.ProcessOperator (order.ToString ());
-			builder.Enter (ManifestStrings.ResolveString (-42010781));
+			builder.BeginKey (ManifestStrings.ResolveString (-42010781));
 			GetDescription ();
-			builder.Enter (ManifestStrings.ResolveString (-42023231));
+			builder.BeginKey (ManifestStrings.ResolveString (-42023231));
 			IList<double> samples = GetSamples ();
 			if (samples != null) {
 				int count = samples.Count;
@@ -358,21 +358,21 @@ internal sealed partial class SeriesElement : ElementBase3 {
 					Samples.SetVisitor (null);
 				}
 			}
-			builder.Enter (ManifestStrings.ResolveString (-42074012));
+			builder.BeginKey (ManifestStrings.ResolveString (-42074012));
 			string text = GetText ();
 			// The text key accepts three names; the first is the same name accepted for source
 			// above.
 			if (text != ManifestStrings.ResolveString (-42021348) && text != ManifestStrings.ResolveString (-42023209) && text != ManifestStrings.ResolveString (-42023111) && text != null) builder.ProcessOperator (text);
-			builder.Enter (ManifestStrings.ResolveString (-42072899));
+			builder.BeginKey (ManifestStrings.ResolveString (-42072899));
 			ShapeElement fillStyle = GetFillStyle ();
 			if (fillStyle != null) fillStyle.Accept (builder);
-			builder.Enter (ManifestStrings.ResolveString (-42074090));
+			builder.BeginKey (ManifestStrings.ResolveString (-42074090));
 			RectangleElement shape = GetShape ();
 			if (shape != null) shape.Accept (builder);
-			builder.Enter (ManifestStrings.ResolveString (-42072913));
+			builder.BeginKey (ManifestStrings.ResolveString (-42072913));
 			GroupElement16 label = GetLabel ();
 			if (label != null) label.Accept (builder);
-			builder.Enter (ManifestStrings.ResolveString (-42023202));
+			builder.BeginKey (ManifestStrings.ResolveString (-42023202));
 			string kind = GetKind ();
 			// Kind is checked against ten accepted names; any other non-null value is reported,
 			// and a missing kind is not reported because the key is optional.
@@ -484,10 +484,10 @@ internal sealed partial class WrapperElement2 : Element {
 
 		public override void Accept (ContentVisitor builder) {
 				try {
-			if (!builder.Enter (this)) return;
+			if (!builder.BeginElement (this)) return;
 			base.Accept (builder);
 			SetVisitor (builder);
-			builder.Enter (ManifestStrings.ResolveString (-42071005));
+			builder.BeginKey (ManifestStrings.ResolveString (-42071005));
 			ExplicitDestination content = GetContent ();
 			// A missing content value is reported as missing; otherwise the destination is walked
 			// with the same visitor.
@@ -560,14 +560,14 @@ internal sealed partial class ContainerElement14 : ElementBase3 {
 
 		public override void Accept (ContentVisitor builder) {
 				try {
-			if (!builder.Enter (this)) return;
+			if (!builder.BeginElement (this)) return;
 			base.Accept (builder);
 			SetVisitor (builder);
-			builder.Enter (ManifestStrings.ResolveString (-42070989));
+			builder.BeginKey (ManifestStrings.ResolveString (-42070989));
 			string result = GetSource ();
 			if (result == null) builder.BeginBlock ();
 			if (result != ManifestStrings.ResolveString (-42021136) && result != null) builder.ProcessOperator (result);
-			builder.Enter (ManifestStrings.ResolveString (-42018219));
+			builder.BeginKey (ManifestStrings.ResolveString (-42018219));
 			ArrayElement<Element> parts = GetParts ();
 			// Parts is required, so a null array is reported as missing; null entries inside a
 			// present array are skipped without being reported.
@@ -586,14 +586,14 @@ internal sealed partial class ContainerElement14 : ElementBase3 {
 			}
 			// Footer is flagged as required, but a null footer is only skipped here, not reported
 			// as missing.
-			builder.Enter (ManifestStrings.ResolveString (-42072913));
+			builder.BeginKey (ManifestStrings.ResolveString (-42072913));
 			GroupElement16 footer = GetFooter ();
 			if (footer != null) footer.Accept (builder);
-			builder.Enter (ManifestStrings.ResolveString (-42074012));
+			builder.BeginKey (ManifestStrings.ResolveString (-42074012));
 			GetText ();
 			// This key is flagged as allowing multiple values; each non-null entry is walked in
 			// order.
-			builder.Enter (ManifestStrings.ResolveString (-42018137));
+			builder.BeginKey (ManifestStrings.ResolveString (-42018137));
 			ArrayElement<Element> notes = GetNotes ();
 			if (notes != null) {
 				int count = notes.Count;

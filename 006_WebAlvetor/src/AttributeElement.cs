@@ -75,7 +75,7 @@ internal sealed partial class AttributeElement : Element
 			}
 			base.Accept(a);
 			SetVisitor(a);
-			a.BeginElement(ManifestStrings.ResolveString(-42023426));
+			a.BeginKey(ManifestStrings.ResolveString(-42023426));
 			string kindName = GetKindName();
 			// Names equal to any of the listed excluded values are not passed to the visitor as
 			// operators.
@@ -83,13 +83,13 @@ internal sealed partial class AttributeElement : Element
 			{
 				a.ProcessOperator(kindName);
 			}
-			a.BeginElement(ManifestStrings.ResolveString(-42045496));
+			a.BeginKey(ManifestStrings.ResolveString(-42045496));
 			string secondName = GetSecondName();
 			if (!(secondName == ManifestStrings.ResolveString(-42067397)) && !(secondName == ManifestStrings.ResolveString(-42071027)) && secondName != null)
 			{
 				a.ProcessOperator(secondName);
 			}
-			a.BeginElement(ManifestStrings.ResolveString(-42067397));
+			a.BeginKey(ManifestStrings.ResolveString(-42067397));
 			IList<double> values = GetArrayValues();
 			if (values != null)
 			{
@@ -115,7 +115,7 @@ internal sealed partial class AttributeElement : Element
 					ArrayValues.SetVisitor(null);
 				}
 			}
-			a.BeginElement(ManifestStrings.ResolveString(-42023433));
+			a.BeginKey(ManifestStrings.ResolveString(-42023433));
 			GetFlagValue();
 		}
 		catch (Exception ex)

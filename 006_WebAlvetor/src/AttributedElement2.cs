@@ -76,20 +76,20 @@ internal class AttributedElement2 : WebAlvetor.IG.Elements.Element
         // visitor and ends the element.
         try
         {
-            if (!context.__nc7f2f9e2456c529f880eaff1(this))
+            if (!context.BeginElement(this))
             {
                 return;
             }
             base.Accept(context);
             SetVisitor(context);
-            context.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045466));
+            context.BeginKey(ManifestStrings.ResolveString(-42045466));
             string sta = GetTitle();
             if (ManifestStrings.ResolveString(-42018307) != sta
                 && sta != null)
             {
                 context.ProcessOperator(sta);
             }
-            context.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045496));
+            context.BeginKey(ManifestStrings.ResolveString(-42045496));
             string stb = GetDescription();
             // A missing description begins a block before the check below skips processing it.
             if (stb == null)
@@ -103,7 +103,7 @@ internal class AttributedElement2 : WebAlvetor.IG.Elements.Element
                 context.ProcessOperator(stb);
             }
 
-            context.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42059125));
+            context.BeginKey(ManifestStrings.ResolveString(-42059125));
             GetSummary();
         }
         catch (System.Exception exc)

@@ -74,12 +74,12 @@ internal sealed partial class BindingElement : Element
     {
         try
         {
-            if (!visitor.Enter(this))
+            if (!visitor.BeginElement(this))
                 return;
             base.Accept(visitor);
             SetVisitor(visitor);
 
-            visitor.Enter(ManifestStrings.ResolveString(-42074039));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42074039));
             ArrayElement<StyleRule> entries = GetEntries();
             if (entries == null)
             {
@@ -106,7 +106,7 @@ internal sealed partial class BindingElement : Element
                 }
             }
 
-            visitor.Enter(ManifestStrings.ResolveString(-42030871));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42030871));
             Element target = ResolveTarget();
             // Both reads are thrown away. ResolveTarget only returns a target whose atom is a name
             // or a string.
@@ -115,7 +115,7 @@ internal sealed partial class BindingElement : Element
             if (target != null && target.GetAtom() is StringAtom text)
                 _ = text.Text;
 
-            visitor.Enter(ManifestStrings.ResolveString(-42065587));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42065587));
             ArrayElement<ColorSpaceElement2> nodes = GetNodes();
             // Unlike the entries array, a missing nodes array is not flagged.
             if (nodes != null)

@@ -66,14 +66,14 @@ internal sealed partial class OptionalFlagElement : WebAlvetor.IG.Elements.Eleme
 	public override void Accept(ContentVisitor visitor){
 		// Returning here still runs the finally block, so EndElement is called and the visitor
 		// cleared even when the visitor declines this element.
-		try { if (!visitor.Visit(this)){ return; }
+		try { if (!visitor.BeginElement(this)){ return; }
 		// The base walk runs before the visitor is stored, so base properties are visited without
 		// it attached to this element.
 		base.Accept(visitor);
 		// The visitor is kept on the element only for the rest of this walk. The finally block
 		// always resets it to null.
 		base.SetVisitor(visitor);
-		visitor.Visit(ManifestStrings.ResolveString(-42070132));
+		visitor.BeginKey(ManifestStrings.ResolveString(-42070132));
 		ImageElement2 inner = GetInner();
 		if (inner == null) {
 			visitor.BeginBlock();
@@ -87,9 +87,9 @@ internal sealed partial class OptionalFlagElement : WebAlvetor.IG.Elements.Eleme
 			}
 			inner.Accept(visitor);
 		}
-		visitor.Visit(ManifestStrings.ResolveString(-42070120));
+		visitor.BeginKey(ManifestStrings.ResolveString(-42070120));
 		GetFlag();
-		visitor.Visit(ManifestStrings.ResolveString(-42070047));
+		visitor.BeginKey(ManifestStrings.ResolveString(-42070047));
 		ResourceLinkElement extra = GetExtra();
 		if (extra != null) {
 			extra.Accept(visitor);
@@ -178,48 +178,48 @@ internal sealed class TextFieldElement : WebAlvetor.IG.Elements.Element{
 	public override void Accept(ContentVisitor visitor){
 		// As in the other elements, an early return still reaches the finally block, which clears
 		// the visitor and calls EndElement.
-		try { if (!visitor.Visit(this)){ return; }
+		try { if (!visitor.BeginElement(this)){ return; }
 		base.Accept(visitor);
 		base.SetVisitor(visitor);
-		visitor.Visit(ManifestStrings.ResolveString(-42045466));
+		visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
 		string label = GetLabel();
 		// A null label or one equal to the excluded constant is not passed on as an operator.
 		if(label != ManifestStrings.ResolveString(-42022137) && label != null) {
 			visitor.ProcessOperator(label);
 		}
-		visitor.Visit(ManifestStrings.ResolveString(-42070981));
+		visitor.BeginKey(ManifestStrings.ResolveString(-42070981));
 		if (GetCaption() == null) {
 			visitor.BeginBlock();
 		}
-		visitor.Visit(ManifestStrings.ResolveString(-42070798));
+		visitor.BeginKey(ManifestStrings.ResolveString(-42070798));
 		if (!GetWidth().HasValue) {
 			visitor.BeginBlock();
 		}
-		visitor.Visit(ManifestStrings.ResolveString(-42070790));
+		visitor.BeginKey(ManifestStrings.ResolveString(-42070790));
 		string hint = GetHint();
 		// The hint is forwarded only if it is non-null and matches none of the four excluded
 		// constants.
 		if (hint != ManifestStrings.ResolveString(-42071005) && hint != ManifestStrings.ResolveString(-42070790) && hint != ManifestStrings.ResolveString(-42055027) && hint != ManifestStrings.ResolveString(-42055035) && hint != null) {
 			visitor.ProcessOperator(hint);
 		}
-		visitor.Visit(ManifestStrings.ResolveString(-42071005));
+		visitor.BeginKey(ManifestStrings.ResolveString(-42071005));
 		System.Nullable<int> order = GetOrder();
 		// A lifted comparison with null is false, so only a stored order of zero or below is
 		// forwarded. For example, 0 is passed as "0", while 1 or an absent value is not.
 		if (order < 1 && order != null) {
 			visitor.ProcessOperator(order.ToString());
 		}
-		visitor.Visit(ManifestStrings.ResolveString(-42024504));
+		visitor.BeginKey(ManifestStrings.ResolveString(-42024504));
 		GetRequired();
-		visitor.Visit(ManifestStrings.ResolveString(-42024844));
+		visitor.BeginKey(ManifestStrings.ResolveString(-42024844));
 		GetPrefix();
-		visitor.Visit(ManifestStrings.ResolveString(-42074090));
+		visitor.BeginKey(ManifestStrings.ResolveString(-42074090));
 		GetSuffix();
-		visitor.Visit(ManifestStrings.ResolveString(-42071824));
+		visitor.BeginKey(ManifestStrings.ResolveString(-42071824));
 		GetFormat();
-		visitor.Visit(ManifestStrings.ResolveString(-42020077));
+		visitor.BeginKey(ManifestStrings.ResolveString(-42020077));
 		GetMask();
-		visitor.Visit(ManifestStrings.ResolveString(-42070639));
+		visitor.BeginKey(ManifestStrings.ResolveString(-42070639));
 		string tooltip = GetTooltip();
 		// A null tooltip, or one equal to either excluded constant, is not forwarded.
 		if(tooltip != ManifestStrings.ResolveString(-42045496) && tooltip != ManifestStrings.ResolveString(-42071027) && tooltip != null) {
@@ -326,10 +326,10 @@ internal sealed partial class LinkedElement : DataElement3{
 		return kind;
 	}
 	public override void Accept(ContentVisitor visitor){
-		try { if (!visitor.Visit(this)){ return; }
+		try { if (!visitor.BeginElement(this)){ return; }
 		base.Accept(visitor);
 		base.SetVisitor(visitor);
-		visitor.Visit(ManifestStrings.ResolveString(-42070989));
+		visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
 		string label = this.GetLabel();
 		if (label == null) {
 			visitor.BeginBlock();
@@ -339,7 +339,7 @@ internal sealed partial class LinkedElement : DataElement3{
 		if (label != ManifestStrings.ResolveString(-42009184) && label != null) {
 			visitor.ProcessOperator(label);
 		}
-		visitor.Visit(ManifestStrings.ResolveString(-42009233));
+		visitor.BeginKey(ManifestStrings.ResolveString(-42009233));
 		WebAlvetor.IG.Elements.Element target = this.GetTarget();
 		// A target whose atom is not a string atom skips the text read but is still walked below.
 		if (target != null) {
@@ -351,7 +351,7 @@ internal sealed partial class LinkedElement : DataElement3{
 		if (target != null) {
 			target.Accept(visitor);
 		}
-		visitor.Visit(ManifestStrings.ResolveString(-42009327));
+		visitor.BeginKey(ManifestStrings.ResolveString(-42009327));
 		GraphicElement graphic = this.GetGraphic();
 		// A missing graphic opens an empty block in its place, which keeps the visitor's block
 		// structure consistent.
@@ -361,7 +361,7 @@ internal sealed partial class LinkedElement : DataElement3{
 		if (graphic != null) {
 			graphic.Accept(visitor);
 		}
-		visitor.Visit(ManifestStrings.ResolveString(-42009174));
+		visitor.BeginKey(ManifestStrings.ResolveString(-42009174));
 		this.GetCode();
 		}
 		catch (System.Exception error){ visitor.ReportError(this, error); }
@@ -449,35 +449,35 @@ internal sealed partial class CollectionElement2 : WebAlvetor.IG.Elements.Elemen
 	public override void Accept(ContentVisitor visitor){
 		// Declining this element still triggers the finally block, so EndElement is always paired
 		// with Visit.
-		try { if (!visitor.Visit(this)){ return; }
+		try { if (!visitor.BeginElement(this)){ return; }
 		base.Accept(visitor);
 		base.SetVisitor(visitor);
-		visitor.Visit(ManifestStrings.ResolveString(-42045466));
+		visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
 		string name = GetName17();
 		if(name != ManifestStrings.ResolveString(-42022536) && name != null) {
 			visitor.ProcessOperator(name);
 		}
-		visitor.Visit(ManifestStrings.ResolveString(-42067397));
+		visitor.BeginKey(ManifestStrings.ResolveString(-42067397));
 		GetEnabled();
-		visitor.Visit(ManifestStrings.ResolveString(-42070798));
+		visitor.BeginKey(ManifestStrings.ResolveString(-42070798));
 		GetVisible();
-		visitor.Visit(ManifestStrings.ResolveString(-42070639));
+		visitor.BeginKey(ManifestStrings.ResolveString(-42070639));
 		GetLocked();
-		visitor.Visit(ManifestStrings.ResolveString(-42045496));
+		visitor.BeginKey(ManifestStrings.ResolveString(-42045496));
 		GetPrintable();
-		visitor.Visit(ManifestStrings.ResolveString(-42055027));
+		visitor.BeginKey(ManifestStrings.ResolveString(-42055027));
 		GetCount();
-		visitor.Visit(ManifestStrings.ResolveString(-42071005));
+		visitor.BeginKey(ManifestStrings.ResolveString(-42071005));
 		WebAlvetor.IG.Elements.Element header = this.GetHeader();
 		if (header != null) {
 			header.Accept(visitor);
 		}
-		visitor.Visit(ManifestStrings.ResolveString(-42018342));
+		visitor.BeginKey(ManifestStrings.ResolveString(-42018342));
 		WebAlvetor.IG.Elements.Element footer = this.GetFooter();
 		if (footer != null) {
 			footer.Accept(visitor);
 		}
-		visitor.Visit(ManifestStrings.ResolveString(-42073366));
+		visitor.BeginKey(ManifestStrings.ResolveString(-42073366));
 		WebAlvetor.IG.Elements.ArrayElement<IndexedListElement> items = this.GetItems();
 		if (items != null) {
 			// The count is read once before the loop. Each slot is checked for null, and empty
@@ -498,7 +498,7 @@ internal sealed partial class CollectionElement2 : WebAlvetor.IG.Elements.Elemen
 				this.Items.SetVisitor(null);
 			}
 		}
-		visitor.Visit(ManifestStrings.ResolveString(-42071027));
+		visitor.BeginKey(ManifestStrings.ResolveString(-42071027));
 		System.Collections.Generic.IList<string> tags = this.GetTags();
 		if (tags != null) {
 			int count2 = tags.Count;
@@ -514,7 +514,7 @@ internal sealed partial class CollectionElement2 : WebAlvetor.IG.Elements.Elemen
 				this.Tags.SetVisitor(null);
 			}
 		}
-		visitor.Visit(ManifestStrings.ResolveString(-42054987));
+		visitor.BeginKey(ManifestStrings.ResolveString(-42054987));
 		System.Collections.Generic.IList<string> keys = this.GetKeys();
 		if (keys != null) {
 			int count3 = keys.Count;

@@ -103,7 +103,7 @@ public override void Accept (ContentVisitor visitor)
 {
  try 
 {
-if (!visitor .Enter (this))
+if (!visitor .BeginElement (this))
 return ;
 base .Accept (visitor) ;
 SetVisitor (visitor) ;
@@ -112,7 +112,7 @@ if (innerAction !=null)
 innerAction .Accept (visitor) ;
 if (innerAction ==null)
 visitor .BeginBlock () ;
-visitor .Enter (ManifestStrings .ResolveString (-42064030)) ;
+visitor .BeginKey (ManifestStrings .ResolveString (-42064030)) ;
 {
 int ?bitDepth =GetBitDepth ();
 // A missing value opens a block; a present value of 7 is accepted, any other is reported.
@@ -125,17 +125,17 @@ if (bitDepth .HasValue &&bitDepth .GetValueOrDefault () !=7)
 visitor .ProcessOperator (bitDepth .ToString ()) ;
 }
 }
-visitor .Enter (ManifestStrings .ResolveString (-42031742)) ;
+visitor .BeginKey (ManifestStrings .ResolveString (-42031742)) ;
 if (!GetLeft () .HasValue)
 {
 visitor .BeginBlock () ;
 }
-visitor .Enter (ManifestStrings .ResolveString (-42065582)) ;
+visitor .BeginKey (ManifestStrings .ResolveString (-42065582)) ;
 if (!GetTop () .HasValue)
 {
 visitor .BeginBlock () ;
 }
-visitor .Enter (ManifestStrings .ResolveString (-42018245)) ;
+visitor .BeginKey (ManifestStrings .ResolveString (-42018245)) ;
 IList<double> coordinates =GetCoordinates ();
 if (coordinates ==null)
 {
@@ -159,7 +159,7 @@ finally
 Coordinates .SetVisitor (null) ;
 }
 }
-visitor .Enter (ManifestStrings .ResolveString (-42041916)) ;
+visitor .BeginKey (ManifestStrings .ResolveString (-42041916)) ;
 ArrayElement <SampleElement >samples =GetSamples ();
 if (samples !=null)
 {
@@ -180,7 +180,7 @@ finally
 Samples .SetVisitor (null) ;
 }
 }
-visitor .Enter (ManifestStrings .ResolveString (-42031638)) ;
+visitor .BeginKey (ManifestStrings .ResolveString (-42031638)) ;
 {
 int ?borderStyle =GetBorderStyle ();
 if (!borderStyle .HasValue)

@@ -85,12 +85,12 @@ internal sealed class BoundedIntElement : ElementNode4
 	public override void Accept(ContentVisitor visitor)
 	{
 		try {
-			if (!visitor.Visit(this)) {
+			if (!visitor.BeginElement(this)) {
 				return;
 			}
 			base.Accept(visitor);
 			SetVisitor(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42045268));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045268));
 			// A missing value compares false both ways under lifted comparisons, so an absent
 			// limit is never reported; only values outside 0 to 1 are, e.g. 2 or -1.
 			System.Nullable<int> limit = GetLimit();

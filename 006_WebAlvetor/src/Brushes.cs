@@ -217,7 +217,7 @@ internal sealed partial class ColorSpaceElement : Element
     {
         try
         {
-            if (!a.Enter(this))
+            if (!a.BeginElement(this))
             {
                 return;
             }
@@ -226,14 +226,14 @@ internal sealed partial class ColorSpaceElement : Element
             // Attached after base.Accept, so the base pass runs without this element's visitor.
             // The finally block clears it again.
             SetVisitor(a);
-            a.Enter(ManifestStrings.ResolveString(-42045466));
+            a.BeginKey(ManifestStrings.ResolveString(-42045466));
             string title = Title;
             if (title != ManifestStrings.ResolveString(-42022903) && title != null)
             {
                 a.ProcessOperator(title);
             }
 
-            a.Enter(ManifestStrings.ResolveString(-42058400));
+            a.BeginKey(ManifestStrings.ResolveString(-42058400));
             // A missing Identifier opens a block on the visitor. The same is done for a missing
             // Info below.
             if (Identifier == null)
@@ -241,15 +241,15 @@ internal sealed partial class ColorSpaceElement : Element
                 a.BeginBlock();
             }
 
-            a.Enter(ManifestStrings.ResolveString(-42024437));
+            a.BeginKey(ManifestStrings.ResolveString(-42024437));
             _ = RegistryName;
-            a.Enter(ManifestStrings.ResolveString(-42058550));
+            a.BeginKey(ManifestStrings.ResolveString(-42058550));
             if (Info == null)
             {
                 a.BeginBlock();
             }
 
-            a.Enter(ManifestStrings.ResolveString(-42024013));
+            a.BeginKey(ManifestStrings.ResolveString(-42024013));
             IList<string> names = NameList;
             if (names != null)
             {
@@ -270,7 +270,7 @@ internal sealed partial class ColorSpaceElement : Element
                 }
             }
 
-            a.Enter(ManifestStrings.ResolveString(-42030801));
+            a.BeginKey(ManifestStrings.ResolveString(-42030801));
             IList<int> flags = FlagList;
             if (flags != null)
             {
@@ -289,7 +289,7 @@ internal sealed partial class ColorSpaceElement : Element
                 }
             }
 
-            a.Enter(ManifestStrings.ResolveString(-42030840));
+            a.BeginKey(ManifestStrings.ResolveString(-42030840));
             ArrayElement<NestedElement> items = ItemList;
             if (items != null)
             {
@@ -312,7 +312,7 @@ internal sealed partial class ColorSpaceElement : Element
                 }
             }
 
-            a.Enter(ManifestStrings.ResolveString(-42030741));
+            a.BeginKey(ManifestStrings.ResolveString(-42030741));
             IList<int> sizes = SizeList;
             if (sizes != null)
             {
@@ -338,21 +338,21 @@ internal sealed partial class ColorSpaceElement : Element
                 }
             }
 
-            a.Enter(ManifestStrings.ResolveString(-42008641));
+            a.BeginKey(ManifestStrings.ResolveString(-42008641));
             _ = Profile;
-            a.Enter(ManifestStrings.ResolveString(-42046231));
+            a.BeginKey(ManifestStrings.ResolveString(-42046231));
             _ = ProfileKind;
-            a.Enter(ManifestStrings.ResolveString(-42030824));
+            a.BeginKey(ManifestStrings.ResolveString(-42030824));
             _ = Colorant;
-            a.Enter(ManifestStrings.ResolveString(-42030785));
+            a.BeginKey(ManifestStrings.ResolveString(-42030785));
             _ = Signature;
-            a.Enter(ManifestStrings.ResolveString(-42030747));
+            a.BeginKey(ManifestStrings.ResolveString(-42030747));
             _ = Version;
-            a.Enter(ManifestStrings.ResolveString(-42055027));
+            a.BeginKey(ManifestStrings.ResolveString(-42055027));
             _ = Components;
-            a.Enter(ManifestStrings.ResolveString(-42073366));
+            a.BeginKey(ManifestStrings.ResolveString(-42073366));
             _ = Depth;
-            a.Enter(ManifestStrings.ResolveString(-42030759));
+            a.BeginKey(ManifestStrings.ResolveString(-42030759));
             Element pending = PendingValue;
             // Only a non-null pending element with an attached visitor is passed on, as a resource
             // reference.
@@ -361,9 +361,9 @@ internal sealed partial class ColorSpaceElement : Element
                 GetVisitor().ProcessResource(pending.GetReference());
             }
 
-            a.Enter(ManifestStrings.ResolveString(-42030674));
+            a.BeginKey(ManifestStrings.ResolveString(-42030674));
             _ = Intent;
-            a.Enter(ManifestStrings.ResolveString(-42030670));
+            a.BeginKey(ManifestStrings.ResolveString(-42030670));
             string description = Description;
             // A null Description and the three listed values are accepted. Any other string is
             // reported.
@@ -621,14 +621,14 @@ internal sealed partial class RangedValueElement : Element
     {
         try
         {
-            if (!a.Enter(this))
+            if (!a.BeginElement(this))
             {
                 return;
             }
 
             base.Accept(a);
             SetVisitor(a);
-            a.Enter(ManifestStrings.ResolveString(-42010681));
+            a.BeginKey(ManifestStrings.ResolveString(-42010681));
             Element start = StartValue;
             // A numeric start is reported only when it is negative. For example, -1 is reported
             // and 0 is not.
@@ -663,7 +663,7 @@ internal sealed partial class RangedValueElement : Element
                 }
             }
 
-            a.Enter(ManifestStrings.ResolveString(-42017192));
+            a.BeginKey(ManifestStrings.ResolveString(-42017192));
             Element finish = FinishValue;
             if (finish != null && finish.GetAtom() is NumberAtom)
             {
@@ -689,9 +689,9 @@ internal sealed partial class RangedValueElement : Element
                 }
             }
 
-            a.Enter(ManifestStrings.ResolveString(-42017109));
+            a.BeginKey(ManifestStrings.ResolveString(-42017109));
             _ = Opacity;
-            a.Enter(ManifestStrings.ResolveString(-42017091));
+            a.BeginKey(ManifestStrings.ResolveString(-42017091));
             double? threshold = Threshold;
             // Comparisons with a null double? are false, so a missing Threshold is never reported.
             // Values outside 0 to 1 are reported, for example 1.5.
@@ -704,9 +704,9 @@ internal sealed partial class RangedValueElement : Element
                 a.ProcessOperator(threshold.ToString());
             }
 
-            a.Enter(ManifestStrings.ResolveString(-42017138));
+            a.BeginKey(ManifestStrings.ResolveString(-42017138));
             _ = Invert;
-            a.Enter(ManifestStrings.ResolveString(-42017114));
+            a.BeginKey(ManifestStrings.ResolveString(-42017114));
             string mode = Mode;
             // A null Mode and the four listed values are accepted. Any other string is reported as
             // it stands.
@@ -715,9 +715,9 @@ internal sealed partial class RangedValueElement : Element
                 a.ProcessOperator(mode);
             }
 
-            a.Enter(ManifestStrings.ResolveString(-42017123));
+            a.BeginKey(ManifestStrings.ResolveString(-42017123));
             _ = Smooth;
-            a.Enter(ManifestStrings.ResolveString(-42017053));
+            a.BeginKey(ManifestStrings.ResolveString(-42017053));
             IList<int> bounds = BoundsList;
             if (bounds != null)
             {
@@ -747,7 +747,7 @@ internal sealed partial class RangedValueElement : Element
                 }
             }
 
-            a.Enter(ManifestStrings.ResolveString(-42017027));
+            a.BeginKey(ManifestStrings.ResolveString(-42017027));
             IList<double> values = ValueList;
             if (values != null)
             {

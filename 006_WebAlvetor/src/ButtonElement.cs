@@ -64,18 +64,18 @@ internal sealed partial class ButtonElement : GroupElement15
     {
       // The early return on a missing target still runs the finally block, so EndElement is always
       // called.
-      if (!a.Visit((Element) this))
+      if (!a.BeginElement((Element) this))
         return;
       base.Accept(a);
       this.SetVisitor(a);
-      a.Visit(ManifestStrings.ResolveString(-42045496));
+      a.BeginKey(ManifestStrings.ResolveString(-42045496));
       string kind = this.GetKind();
       // A null kind opens a block and is not processed.
       if (kind == null)
         a.BeginBlock();
       if (!(kind == ManifestStrings.ResolveString(-42070282)) && kind != null)
         a.ProcessOperator(kind);
-      a.Visit(ManifestStrings.ResolveString(-42070282));
+      a.BeginKey(ManifestStrings.ResolveString(-42070282));
       ImageElement4 target = this.GetActionTarget();
       if (target == null)
         a.BeginBlock();

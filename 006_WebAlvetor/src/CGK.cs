@@ -463,19 +463,19 @@ internal sealed partial class ListElement2:WebAlvetor.IG.Elements.Element
 	{try{
 		// Returning early here skips the finally's EndElement only in the sense that it still
 		// runs; every entered element gets EndElement even when Enter refuses it.
-		if(!(a).Enter(this)) return;
+		if(!(a).BeginElement(this)) return;
 
 		base.Accept(a);
 		// The visitor is set after base.Accept so that child lookups below can use GetVisitor; the
 		// finally block clears it again.
 		SetVisitor(a);
 
-		(a).Enter(ManifestStrings.ResolveString(-42012317));
+		(a).BeginKey(ManifestStrings.ResolveString(-42012317));
 		WebAlvetor.IG.Elements.Element c=ParentElement();
 		if(c!=null)
 			c.Accept(a);
 
-		(a).Enter(ManifestStrings.ResolveString(-42012385));
+		(a).BeginKey(ManifestStrings.ResolveString(-42012385));
 		System.Collections.Generic.IList<System.String> d=Items();
 		if(d!=null)
 		{int count;int i;
@@ -489,7 +489,7 @@ internal sealed partial class ListElement2:WebAlvetor.IG.Elements.Element
 			}finally{items.SetVisitor(null);}
 		}
 
-		(a).Enter(ManifestStrings.ResolveString(-42012304));
+		(a).BeginKey(ManifestStrings.ResolveString(-42012304));
 		WebAlvetor.IG.Elements.Element e=Content();
 		if(e!=null)
 			e.Accept(a);
@@ -600,34 +600,34 @@ internal sealed partial class ResourceElement2:WebAlvetor.IG.Elements.Element
 		Accept(
 		ContentVisitor a)
 	{try{
-		if(!(a).Enter(this)) return;
+		if(!(a).BeginElement(this)) return;
 
 		base.Accept(a);
 		SetVisitor(a);
 
-		(a).Enter(ManifestStrings.ResolveString(-42045466));
+		(a).BeginKey(ManifestStrings.ResolveString(-42045466));
 		System.String
 			b=Name();if(b!=ManifestStrings.ResolveString(-42022205) && b!=(null))
 			{(a).ProcessOperator(b);};
 
-		(a).Enter(ManifestStrings.ResolveString(-42045524));
+		(a).BeginKey(ManifestStrings.ResolveString(-42045524));
 		RectangleElement c=Resource();
 		// A missing resource opens a block on the visitor instead of visiting a child.
 		if(c==null) (a).BeginBlock();
 		if(c!=null)
 			c.Accept(a);
 
-		(a).Enter(ManifestStrings.ResolveString(-42008641));
+		(a).BeginKey(ManifestStrings.ResolveString(-42008641));
 		// The filter is read only to touch its value while the visitor is attached; nothing is
 		// checked.
 		Filter();
 
-		(a).Enter(ManifestStrings.ResolveString(-42023296));
+		(a).BeginKey(ManifestStrings.ResolveString(-42023296));
 		SimpleElement2 d=FilterObject();
 		if(d!=null)
 			d.Accept(a);
 
-		(a).Enter(ManifestStrings.ResolveString(-42022370));
+		(a).BeginKey(ManifestStrings.ResolveString(-42022370));
 		ContainerElement2 e=Container();
 		if(e!=null)
 			e.Accept(a);
@@ -722,12 +722,12 @@ internal sealed class PredictorParametersElement:ElementNode4
 		Accept(
 		ContentVisitor a)
 	{try{
-		if(!(a).Enter(this)) return;
+		if(!(a).BeginElement(this)) return;
 
 		base.Accept(a);
 		SetVisitor(a);
 
-		(a).Enter(ManifestStrings.ResolveString(-42024860));
+		(a).BeginKey(ManifestStrings.ResolveString(-42024860));
 		System.Nullable<System.Int32>
 			d=Predictor();if( d!=(null))
 			switch(d.Value)
@@ -748,14 +748,14 @@ internal sealed class PredictorParametersElement:ElementNode4
 				{(a).ProcessOperator(d.ToString());}break;
 			};
 
-		(a).Enter(ManifestStrings.ResolveString(-42072760));
+		(a).BeginKey(ManifestStrings.ResolveString(-42072760));
 		// A lifted comparison with null is false, so a missing Colors value is never reported;
 		// only a present value below 1 is.
 		System.Nullable<System.Int32>
 			b=Colors();if(b<1)
 			{(a).ProcessOperator(b.ToString());};
 
-		(a).Enter(ManifestStrings.ResolveString(-42065582));
+		(a).BeginKey(ManifestStrings.ResolveString(-42065582));
 		System.Nullable<System.Int32>
 			c=BitsPerComponent();if( c!=(null))
 			switch(c.Value)
@@ -777,13 +777,13 @@ internal sealed class PredictorParametersElement:ElementNode4
 				{(a).ProcessOperator(c.ToString());}break;
 			};
 
-		(a).Enter(ManifestStrings.ResolveString(-42072300));
+		(a).BeginKey(ManifestStrings.ResolveString(-42072300));
 		// Only a present negative column count is reported; a missing value or zero passes.
 		System.Nullable<System.Int32>
 			f=Columns();if(f<0)
 			{(a).ProcessOperator(f.ToString());};
 
-		(a).Enter(ManifestStrings.ResolveString(-42018532));
+		(a).BeginKey(ManifestStrings.ResolveString(-42018532));
 		// Rows outside 0 to 1 is reported, for example 2 or -1; a missing value passes because
 		// both lifted comparisons are false.
 		System.Nullable<System.Int32>
@@ -939,7 +939,7 @@ internal sealed partial class NamedElement3:WebAlvetor.IG.Elements.Element
 		Accept(
 		ContentVisitor a)
 	{try{
-		if(!(a).Enter(this)) return;
+		if(!(a).BeginElement(this)) return;
 
 		base.Accept(a);
 		SetVisitor(a);
@@ -950,31 +950,31 @@ internal sealed partial class NamedElement3:WebAlvetor.IG.Elements.Element
 		// Without an inner element a block is opened in its place.
 		if(c==null) (a).BeginBlock();
 
-		(a).Enter(ManifestStrings.ResolveString(-42045466));
+		(a).BeginKey(ManifestStrings.ResolveString(-42045466));
 		System.String
 			b=Name();if(b!=ManifestStrings.ResolveString(-42070382) && b!=(null))
 			{(a).ProcessOperator(b);};
 
-		(a).Enter(ManifestStrings.ResolveString(-42055027));
+		(a).BeginKey(ManifestStrings.ResolveString(-42055027));
 		// A missing size opens a block on the visitor.
 		if(!Size().HasValue) (a).BeginBlock();
 
-		(a).Enter(ManifestStrings.ResolveString(-42070798));
+		(a).BeginKey(ManifestStrings.ResolveString(-42070798));
 		Major();
 
-		(a).Enter(ManifestStrings.ResolveString(-42055011));
+		(a).BeginKey(ManifestStrings.ResolveString(-42055011));
 		Minor();
 
-		(a).Enter(ManifestStrings.ResolveString(-42055399));
+		(a).BeginKey(ManifestStrings.ResolveString(-42055399));
 		// Three identifier values and null pass silently; any other identifier is reported.
 		System.String
 			d=Identifier();if(d!=ManifestStrings.ResolveString(-42029231) && d!=ManifestStrings.ResolveString(-42029137) && d!=ManifestStrings.ResolveString(-42029128) && d!=(null))
 			{(a).ProcessOperator(d);};
 
-		(a).Enter(ManifestStrings.ResolveString(-42011760));
+		(a).BeginKey(ManifestStrings.ResolveString(-42011760));
 		Subtype();
 
-		(a).Enter(ManifestStrings.ResolveString(-42018666));
+		(a).BeginKey(ManifestStrings.ResolveString(-42018666));
 		// The linked element is passed on as a resource reference only while a visitor is
 		// attached.
 		WebAlvetor.IG.Elements.Element

@@ -40,16 +40,16 @@ internal sealed class CaptionElement : GroupElement15
   {
     try
     {
-      if (_Parser.Node(this) == false) {return;}
+      if (_Parser.BeginElement(this) == false) {return;}
       base.Accept(_Parser);
       SetVisitor(_Parser);
-      _Parser.Node(ManifestStrings.ResolveString(-42045496));
+      _Parser.BeginKey(ManifestStrings.ResolveString(-42045496));
       // A null kind opens a block; a set kind is passed on as an operator unless it equals the one
       // excluded value.
       string kind = GetKind();
       if (kind == null) {_Parser.BeginBlock();}
       if (kind != ManifestStrings.ResolveString(-42070278) && kind != null) {_Parser.ProcessOperator(kind);}
-      _Parser.Node(ManifestStrings.ResolveString(-42059125));
+      _Parser.BeginKey(ManifestStrings.ResolveString(-42059125));
       string caption = GetCaption();
       // As with the kind, null opens a block; the four listed caption values are not passed on as
       // operators.

@@ -58,12 +58,12 @@ internal class CaptionElement2 : Element
     {
         try
         {
-            if (!visitor.Visit(this))
+            if (!visitor.BeginElement(this))
                 return;
             base.Accept(visitor);
             SetVisitor(visitor);
             {
-                visitor.Visit(ManifestStrings.ResolveString(-42045466));
+                visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
                 string text = GetCaption();
                 if (!(text == ManifestStrings.ResolveString(-42067327)) && text != null)
                     visitor.ProcessOperator(text);

@@ -45,7 +45,7 @@ internal class CaptionElement3 : Element {
 			if( !a.BeginElement( this ) ) return;
 			base.Accept( a );
 			SetVisitor( a );
-			a.BeginElement( ManifestStrings.ResolveString( -42045466 ) );
+			a.BeginKey( ManifestStrings.ResolveString( -42045466 ) );
 			string b = GetText();
 			// A missing text value opens an empty block; a present value that does not match the
 			// excluded string is passed on as an operator.

@@ -110,7 +110,7 @@ internal sealed partial class CaptionedElement : Element
             // Set after base.Accept, so the base visit runs without this element's visitor
             // attached.
             SetVisitor( out_doc );
-            out_doc.BeginElement( ManifestStrings.ResolveString(-42045466) );
+            out_doc.BeginKey( ManifestStrings.ResolveString(-42045466) );
             string href = GetCaption();
             // A null caption and one equal to the excluded value are both skipped, so neither
             // reaches ProcessOperator.
@@ -118,13 +118,13 @@ internal sealed partial class CaptionedElement : Element
             {
                 out_doc.ProcessOperator( href );
             }
-            out_doc.BeginElement( ManifestStrings.ResolveString(-42070798) );
+            out_doc.BeginKey( ManifestStrings.ResolveString(-42070798) );
             // A missing body opens a block in place of a value.
             if (GetBody() == null)
             {
                 out_doc.BeginBlock();
             }
-            out_doc.BeginElement( ManifestStrings.ResolveString(-42067397) );
+            out_doc.BeginKey( ManifestStrings.ResolveString(-42067397) );
             Element old_doc = GetLinkedElement();
             if (old_doc != null && GetVisitor() != null)
             {

@@ -99,7 +99,7 @@ internal sealed partial class ChainedElement : Element
             }
             base.Accept( out_doc );
             SetVisitor( out_doc );
-            out_doc.BeginElement( ManifestStrings.ResolveString(-42055027) );
+            out_doc.BeginKey( ManifestStrings.ResolveString(-42055027) );
             string print = GetTitle();
             if (print == null)
             {
@@ -111,9 +111,9 @@ internal sealed partial class ChainedElement : Element
             {
                 out_doc.ProcessOperator( print );
             }
-            out_doc.BeginElement( ManifestStrings.ResolveString(-42059125) );
+            out_doc.BeginKey( ManifestStrings.ResolveString(-42059125) );
             GetSubtitle();
-            out_doc.BeginElement( ManifestStrings.ResolveString(-42071027) );
+            out_doc.BeginKey( ManifestStrings.ResolveString(-42071027) );
             Element componentr = GetFirstOperand();
             // Each operand is read as an int when it holds a number or as text when it holds a
             // string. The result is discarded.
@@ -125,7 +125,7 @@ internal sealed partial class ChainedElement : Element
             {
                 _ = ((StringAtom)(object)componentr.GetAtom()).Text;
             }
-            out_doc.BeginElement( ManifestStrings.ResolveString(-42067397) );
+            out_doc.BeginKey( ManifestStrings.ResolveString(-42067397) );
             Element componentg = GetSecondOperand();
             if (componentg != null && (object)componentg.GetAtom() is NumberAtom)
             {
@@ -135,7 +135,7 @@ internal sealed partial class ChainedElement : Element
             {
                 _ = ((StringAtom)(object)componentg.GetAtom()).Text;
             }
-            out_doc.BeginElement( ManifestStrings.ResolveString(-42055035) );
+            out_doc.BeginKey( ManifestStrings.ResolveString(-42055035) );
             ChainedElement componentb = GetNextLink();
             if (componentb != null)
             {

@@ -221,7 +221,7 @@ internal sealed class CharsetEncoder
             }
 
             ProcessedObjectEventArgs notify = new ProcessedObjectEventArgs(font, true);
-            notify.UserData = args.amvj;
+            notify.UserData = args.Tag;
             operation.OnProcessed(notify);
         }
 
@@ -871,7 +871,7 @@ internal sealed class CharsetEncoder
 
             stream.IsWellFormed();
             ProcessedObjectEventArgs notify = new ProcessedObjectEventArgs(stream, true);
-            notify.UserData = args.amvj;
+            notify.UserData = args.Tag;
 
             operation.OnProcessed(notify);
         }

@@ -2839,7 +2839,7 @@ internal sealed partial class ChartAxisMapper : ContentInterpreter
             if ((a & PaintMode.Stroke) != 0)
             {
                 // Pattern strokes are drawn as bitmaps; a failed pattern drops that paint mode.
-                if (ReferenceEquals(r.GetSourceProfile(), ColorOptions.PatternSpace))
+                if (ReferenceEquals(r.GetSourceProfile(), ColorOptions.AlternateName))
                 {
                     if (!s3 && !(p[0] is VectorPath.AnchoredSegment))
                     {
@@ -2861,7 +2861,7 @@ internal sealed partial class ChartAxisMapper : ContentInterpreter
 
             if ((a & PaintMode.Fill) != 0)
             {
-                if (ReferenceEquals(r.GetDestProfile(), ColorOptions.PatternSpace))
+                if (ReferenceEquals(r.GetDestProfile(), ColorOptions.AlternateName))
                 {
                     if (!s3 && !(p[0] is VectorPath.AnchoredSegment))
                     {

@@ -170,23 +170,23 @@ internal sealed partial class ChartElement : MeasureElement {
 		try {
 			// A visitor that declines the element returns at once, but the finally block still
 			// clears the visitor and calls EndElement.
-			if(!visitor.Enter(this)) {
+			if(!visitor.BeginElement(this)) {
 				return;
 			}
 			base.Accept(visitor);
 			SetVisitor(visitor);
-			visitor.Enter(ManifestStrings.ResolveString(-42045466));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
 			string label = GetLabel();
 			if(!(label == ManifestStrings.ResolveString(-42023221)) && label != null) {
 				visitor.ProcessOperator(label);
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42074043));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42074043));
 			// BeginBlock marks a required entry that is missing; entries checked without it are
 			// optional.
 			if(!GetSize().HasValue) {
 				visitor.BeginBlock();
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42070790));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070790));
 			SimpleElement3 header = Header();
 			if(header == null) {
 				visitor.BeginBlock();
@@ -194,11 +194,11 @@ internal sealed partial class ChartElement : MeasureElement {
 			if(header != null) {
 				header.Accept(visitor);
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42008893));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42008893));
 			Code();
-			visitor.Enter(ManifestStrings.ResolveString(-42026131));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42026131));
 			Title();
-			visitor.Enter(ManifestStrings.ResolveString(-42072690));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42072690));
 			IList<int> dimensions = Dimensions();
 			if(dimensions == null) {
 				visitor.BeginBlock();
@@ -224,7 +224,7 @@ internal sealed partial class ChartElement : MeasureElement {
 					DimensionValues.SetVisitor(null);
 				}
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42026178));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42026178));
 			RectangleElement content = Content();
 			if(content == null) {
 				visitor.BeginBlock();
@@ -232,7 +232,7 @@ internal sealed partial class ChartElement : MeasureElement {
 			if(content != null) {
 				content.Accept(visitor);
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42026116));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42026116));
 			IList<double> bounds = Bounds();
 			// Bounds, scale, extent and extra are optional: a null array is skipped without
 			// BeginBlock.
@@ -250,7 +250,7 @@ internal sealed partial class ChartElement : MeasureElement {
 					BoundsValues.SetVisitor(null);
 				}
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42067436));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42067436));
 			IList<double> padding = Padding();
 			if(padding == null) {
 				visitor.BeginBlock();
@@ -269,7 +269,7 @@ internal sealed partial class ChartElement : MeasureElement {
 					PaddingValues.SetVisitor(null);
 				}
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42019041));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42019041));
 			IList<double> scale = Scale();
 			if(scale != null) {
 				c = scale.Count;
@@ -285,12 +285,12 @@ internal sealed partial class ChartElement : MeasureElement {
 					ScaleValues.SetVisitor(null);
 				}
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42026164));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42026164));
 			string caption = Caption();
 			if(!(caption == ManifestStrings.ResolveString(-42012430)) && !(caption == ManifestStrings.ResolveString(-42026052)) && !(caption == ManifestStrings.ResolveString(-42067290)) && caption != null) {
 				visitor.ProcessOperator(caption);
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42048983));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42048983));
 			ArrayElement<Element> items = Items();
 			if(items != null) {
 				c = items.Count;
@@ -307,7 +307,7 @@ internal sealed partial class ChartElement : MeasureElement {
 					ItemElements.SetVisitor(null);
 				}
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42026231));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42026231));
 			double? opacity = Opacity();
 			// Lifted comparisons are false for null, so an absent opacity is never reported; only
 			// values outside 0 to 1 are.
@@ -317,9 +317,9 @@ internal sealed partial class ChartElement : MeasureElement {
 			if(opacity > 1d) {
 				visitor.ProcessOperator(opacity.ToString());
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42026148));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42026148));
 			Visible();
-			visitor.Enter(ManifestStrings.ResolveString(-42026068));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42026068));
 			IList<int> extent = Extent();
 			if(extent != null) {
 				c = extent.Count;
@@ -335,7 +335,7 @@ internal sealed partial class ChartElement : MeasureElement {
 					ExtentValues.SetVisitor(null);
 				}
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42026221));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42026221));
 			IList<int> extra = Extra();
 			if(extra != null) {
 				c = extra.Count;
@@ -348,9 +348,9 @@ internal sealed partial class ChartElement : MeasureElement {
 					ExtraIndices.SetVisitor(null);
 				}
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42021087));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42021087));
 			Enabled();
-			visitor.Enter(ManifestStrings.ResolveString(-42026236));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42026236));
 			ArrayElement<Element> tail = Tail();
 			if(tail != null) {
 				c = tail.Count;

@@ -356,7 +356,7 @@ internal sealed partial class ChartHost
                 }
 
                 processed = new ProcessedObjectEventArgs(result, result != null);
-                processed.UserData = args.UserData;
+                processed.UserData = args.Tag;
                 this.OnProcessed(processed);
             }
 
@@ -514,7 +514,7 @@ internal sealed partial class ChartHost
             // Processed carries only the success flag here, not the object, and keeps the user
             // data from the frame's own Processing event.
             processed = new ProcessedObjectEventArgs(null, result != null);
-            processed.UserData = args.UserData;
+            processed.UserData = args.Tag;
             this.OnProcessed(processed);
         }
 

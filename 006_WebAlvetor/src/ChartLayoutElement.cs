@@ -83,14 +83,14 @@ internal sealed partial class ChartLayoutElement : WebAlvetor.IG.Elements.Elemen
     /// </summary>
     public override void Accept(ContentVisitor visitor) {
         try {
-            if (!visitor.Enter((WebAlvetor.IG.Elements.Element)this)) {
+            if (!visitor.BeginElement((WebAlvetor.IG.Elements.Element)this)) {
                 return;
             }
             base.Accept(visitor);
             // The visitor is stored so nested elements and arrays can reach it through GetVisitor.
             // It is cleared again in the finally block.
             SetVisitor(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42072690));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42072690));
             System.Nullable<int> startLimit = GetStartLimit();
             if (!startLimit.HasValue) {
                 visitor.BeginBlock();
@@ -103,7 +103,7 @@ internal sealed partial class ChartLayoutElement : WebAlvetor.IG.Elements.Elemen
             if (ContainsReferenceForKey(ManifestStrings.ResolveString(-42072690))) {
                 visitor.ProcessOperator(startLimit.ToString());
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42008849));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42008849));
             System.Nullable<int> endLimit = GetEndLimit();
             // For the end limit, only strictly negative values are reported here. Zero passes.
             if (endLimit.HasValue && endLimit.Value < 0) {
@@ -112,7 +112,7 @@ internal sealed partial class ChartLayoutElement : WebAlvetor.IG.Elements.Elemen
             if (ContainsReferenceForKey(ManifestStrings.ResolveString(-42008849))) {
                 visitor.ProcessOperator(endLimit.ToString());
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42008838));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42008838));
             PageElement3 layout = GetLayout();
             if (layout == null) {
                 visitor.BeginBlock();
@@ -125,12 +125,12 @@ internal sealed partial class ChartLayoutElement : WebAlvetor.IG.Elements.Elemen
                 }
                 layout.Accept(visitor);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42008847));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42008847));
             StyledElement format = GetFormat();
             if (format != null) {
                 format.Accept(visitor);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42008872));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42008872));
             DocumentInfoElement border = GetBorder();
             if (border != null) {
                 if (border.GetReference() == null && GetVisitor() != null) {
@@ -138,7 +138,7 @@ internal sealed partial class ChartLayoutElement : WebAlvetor.IG.Elements.Elemen
                 }
                 border.Accept(visitor);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42008893));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42008893));
             System.Collections.Generic.IList<string> tags = GetTags();
             if (tags != null) {
                 int tagCount = tags.Count;
@@ -158,7 +158,7 @@ internal sealed partial class ChartLayoutElement : WebAlvetor.IG.Elements.Elemen
                     Tags.SetVisitor(null);
                 }
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42024854));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42024854));
             System.Nullable<int> itemCount = GetCount();
             if (itemCount.HasValue && itemCount.Value <= 0) {
                 visitor.ProcessOperator(itemCount.ToString());

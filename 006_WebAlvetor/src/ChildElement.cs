@@ -44,11 +44,11 @@ internal sealed partial class ChildElement : ColorSpaceElement2 {
 
     public override void Accept (ContentVisitor a) {
         try {
-            if (!a.Begin (this))
+            if (!a.BeginElement (this))
                 return;
             base.Accept (a);
             SetVisitor (a);
-            a.Begin (ManifestStrings.ResolveString (-42074111));
+            a.BeginKey (ManifestStrings.ResolveString (-42074111));
             TransformElement b = GetTransform ();
             // A missing transform is flagged; a present one is visited as a child element.
             if (b == null) { a.BeginBlock (); }

@@ -105,7 +105,7 @@ internal sealed partial class ChildGroupElement : Element
     {
         try
         {
-            if (!visitor.Enter(this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
@@ -114,7 +114,7 @@ internal sealed partial class ChildGroupElement : Element
             // The visitor is set on this element for the whole walk and cleared in the outer
             // finally, even when a child throws.
             SetVisitor(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42045466));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
             // The name is passed to ProcessOperator only when it is non-null and differs from one
             // specific resolved value.
             string text = GetName16();
@@ -123,7 +123,7 @@ internal sealed partial class ChildGroupElement : Element
                 visitor.ProcessOperator(text);
             }
 
-            visitor.Enter(ManifestStrings.ResolveString(-42017225));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42017225));
             ArrayElement<ContainerElement17> first = GetFirstChildren();
             if (first != null)
             {
@@ -147,7 +147,7 @@ internal sealed partial class ChildGroupElement : Element
                 }
             }
 
-            visitor.Enter(ManifestStrings.ResolveString(-42067397));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42067397));
             ArrayElement<ContainerElement17> second = GetSecondChildren();
             if (second != null)
             {
@@ -167,7 +167,7 @@ internal sealed partial class ChildGroupElement : Element
                 }
             }
 
-            visitor.Enter(ManifestStrings.ResolveString(-42017268));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42017268));
             ArrayElement<ContainerElement17> third = GetThirdChildren();
             if (third != null)
             {

@@ -69,29 +69,29 @@ internal sealed partial class ChildGroupElement2 : Element {
 	/// </summary>
 	public override void Accept(ContentVisitor a) {
 		try {
-			if (!a.Visit(this)) {
+			if (!a.BeginElement(this)) {
 				return;
 			}
 			base.Accept(a);
 			SetVisitor(a);
-			a.Visit(ManifestStrings.ResolveString(-42072283));
+			a.BeginKey(ManifestStrings.ResolveString(-42072283));
 			ContentElement4 child = GetFirstChild();
 			// A child's own Accept handles its errors, so one bad child does not stop the later
 			// ones here.
 			if (child != null) {
 				child.Accept(a);
 			}
-			a.Visit(ManifestStrings.ResolveString(-42070790));
+			a.BeginKey(ManifestStrings.ResolveString(-42070790));
 			ContentElement4 child2 = GetSecondChild();
 			if (child2 != null) {
 				child2.Accept(a);
 			}
-			a.Visit(ManifestStrings.ResolveString(-42073366));
+			a.BeginKey(ManifestStrings.ResolveString(-42073366));
 			ContentElement4 child3 = GetThirdChild();
 			if (child3 != null) {
 				child3.Accept(a);
 			}
-			a.Visit(ManifestStrings.ResolveString(-42070798));
+			a.BeginKey(ManifestStrings.ResolveString(-42070798));
 			ContentElement4 child4 = GetFourthChild();
 			if (child4 != null) {
 				child4.Accept(a);

@@ -60,12 +60,12 @@ internal sealed partial class ChildListElement : GroupElement {
 
     public override void Accept(ContentVisitor visitor) {
         try {
-            if (!visitor.Enter(this)) {
+            if (!visitor.BeginElement(this)) {
                 return;
             }
             base.Accept(visitor);
             this.SetVisitor(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42045466));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
             {
                 // The entry read through GetLabel is the first key; it is accepted only as the one
                 // allowed value or absent.
@@ -74,7 +74,7 @@ internal sealed partial class ChildListElement : GroupElement {
                     visitor.ProcessOperator(label);
                 }
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42045496));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045496));
             {
                 string title = this.GetTitle();
                 // A missing entry here is both flagged as required and skipped by the value check
@@ -86,7 +86,7 @@ internal sealed partial class ChildListElement : GroupElement {
                     visitor.ProcessOperator(title);
                 }
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42055027));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42055027));
             {
                 int i;
                 ArrayElement<GroupElement> children = this.GetChildren();

@@ -129,12 +129,12 @@ internal sealed partial class ColorCalibrationElement : Element
 	public override void Accept(ContentVisitor visitor)
 	{
 		try {
-			if (!visitor.Visit(this)) {
+			if (!visitor.BeginElement(this)) {
 				return;
 			}
 			base.Accept(visitor);
 			SetVisitor(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42074077));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42074077));
 			IList<double> whitePoint = GetWhitePoint();
 			if (whitePoint == null) {
 				visitor.BeginBlock();
@@ -163,7 +163,7 @@ internal sealed partial class ColorCalibrationElement : Element
 					WhitePoint.SetVisitor(null);
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42074064));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42074064));
 			IList<double> blackPoint = GetBlackPoint();
 			if (blackPoint != null) {
 				int blackCount = blackPoint.Count;
@@ -182,7 +182,7 @@ internal sealed partial class ColorCalibrationElement : Element
 					BlackPoint.SetVisitor(null);
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42064412));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42064412));
 			IList<double> coefficients = GetCoefficients();
 			if (coefficients != null) {
 				int coefficientCount = coefficients.Count;

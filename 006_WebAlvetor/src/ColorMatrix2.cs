@@ -84,14 +84,14 @@ internal sealed partial class ColorMatrix2 : CaptionElement2
 	{
 		try
 		{
-			if (!a.__nc7f2f9e2456c529f880eaff1(this))
+			if (!a.BeginElement(this))
 			{
 				return;
 			}
 			base.Accept(a);
 			SetVisitor(a);
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42020968));
+			a.BeginKey(ManifestStrings.ResolveString(-42020968));
 			// A missing row count opens a block; a present count other than 2 is reported. For
 			// example, 3 is reported as "3".
 			int? rowCount = GetRowCount();
@@ -104,7 +104,7 @@ internal sealed partial class ColorMatrix2 : CaptionElement2
 				a.ProcessOperator(rowCount.ToString());
 			}
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42064112));
+			a.BeginKey(ManifestStrings.ResolveString(-42064112));
 			DoubleArrayElement values = zbo();
 			if (values == null)
 			{
@@ -115,7 +115,7 @@ internal sealed partial class ColorMatrix2 : CaptionElement2
 				values.Accept(a);
 			}
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045357));
+			a.BeginKey(ManifestStrings.ResolveString(-42045357));
 			IList<double> matrix = zbq();
 			if (matrix != null)
 			{
@@ -143,7 +143,7 @@ internal sealed partial class ColorMatrix2 : CaptionElement2
 				}
 			}
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42021927));
+			a.BeginKey(ManifestStrings.ResolveString(-42021927));
 			ConfigElement outline = zbs();
 			if (outline != null)
 			{

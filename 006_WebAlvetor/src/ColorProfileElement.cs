@@ -84,19 +84,19 @@ internal sealed partial class ColorProfileElement : Element {
 	/// </summary>
 	public override void Accept(ContentVisitor a) {
 		try {
-			if (!a.Visit(this)) {
+			if (!a.BeginElement(this)) {
 				return;
 			}
 			base.Accept(a);
 			SetVisitor(a);
-			a.Visit(ManifestStrings.ResolveString(-42045466));
+			a.BeginKey(ManifestStrings.ResolveString(-42045466));
 			string text = Name();
 			// A missing name is not reported here, and one equal to the accepted value is skipped;
 			// any other name is passed to the visitor.
 			if (text != null && text != ManifestStrings.ResolveString(-42072800)) {
 				a.ProcessOperator(text);
 			}
-			a.Visit(ManifestStrings.ResolveString(-42072953));
+			a.BeginKey(ManifestStrings.ResolveString(-42072953));
 			IList<double> list = GetFirstVector();
 			if (list != null) {
 				int num = list.Count;
@@ -125,7 +125,7 @@ internal sealed partial class ColorProfileElement : Element {
 					FirstVector.SetVisitor(null);
 				}
 			}
-			a.Visit(ManifestStrings.ResolveString(-42072940));
+			a.BeginKey(ManifestStrings.ResolveString(-42072940));
 			IList<double> list2 = GetSecondVector();
 			if (list2 != null) {
 				int num3 = list2.Count;
@@ -147,7 +147,7 @@ internal sealed partial class ColorProfileElement : Element {
 					SecondVector.SetVisitor(null);
 				}
 			}
-			a.Visit(ManifestStrings.ResolveString(-42072839));
+			a.BeginKey(ManifestStrings.ResolveString(-42072839));
 			IList<double> list3 = GetThirdVector();
 			if (list3 != null) {
 				int num5 = list3.Count;
@@ -169,7 +169,7 @@ internal sealed partial class ColorProfileElement : Element {
 					ThirdVector.SetVisitor(null);
 				}
 			}
-			a.Visit(ManifestStrings.ResolveString(-42072882));
+			a.BeginKey(ManifestStrings.ResolveString(-42072882));
 			IList<double> list4 = GetFourthVector();
 			if (list4 != null) {
 				int num7 = list4.Count;
@@ -191,7 +191,7 @@ internal sealed partial class ColorProfileElement : Element {
 					FourthVector.SetVisitor(null);
 				}
 			}
-			a.Visit(ManifestStrings.ResolveString(-42072868));
+			a.BeginKey(ManifestStrings.ResolveString(-42072868));
 			IList<double> list5 = GetFifthVector();
 			if (list5 != null) {
 				int num9 = list5.Count;

@@ -89,15 +89,15 @@ internal sealed partial class ColorSpaceElement3 : Element
     // the visitor and ends the element, even when visiting stops early.
     try
     {
-      if (!avisitor.__nc7f2f9e2456c529f880eaff1((Element) this))
+      if (!avisitor.BeginElement((Element) this))
         return;
       base.Accept(avisitor);
       // Each key is announced and its getter is called, so the visitor observes the value read
       // while it is attached.
       this.SetVisitor(avisitor);
-      avisitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42021670));
+      avisitor.BeginKey(ManifestStrings.ResolveString(-42021670));
       this.GetTypeName();
-      avisitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42020374));
+      avisitor.BeginKey(ManifestStrings.ResolveString(-42020374));
       IList<string> strings = this.adbt();
       if (strings != null)
       {
@@ -115,13 +115,13 @@ internal sealed partial class ColorSpaceElement3 : Element
           this.StringArray.SetVisitor((ContentVisitor) null);
         }
       }
-      avisitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42020354));
+      avisitor.BeginKey(ManifestStrings.ResolveString(-42020354));
       this.GetBaseName();
-      avisitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42020401));
+      avisitor.BeginKey(ManifestStrings.ResolveString(-42020401));
       this.GetRangeName();
-      avisitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42020385));
+      avisitor.BeginKey(ManifestStrings.ResolveString(-42020385));
       this.GetDefaultName();
-      avisitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42019283));
+      avisitor.BeginKey(ManifestStrings.ResolveString(-42019283));
       ArrayElement<SimpleElement3> elements = this.adcb();
       if (elements != null)
       {

@@ -422,12 +422,12 @@ internal sealed partial class TemplateElement : ElementBase3 {
 		try {
 			// A false answer skips the whole body, but the finally block still clears the visitor
 			// and calls EndElement, so every element is closed exactly once.
-			if (!visitor.__nc7f2f9e2456c529f880eaff1((Element)this)) {
+			if (!visitor.BeginElement((Element)this)) {
 				return;
 			}
 			base.Accept(visitor);
 			this.SetVisitor(visitor);
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070989));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
 			string op = this.suq();
 			if (op == null) {
 				visitor.BeginBlock();
@@ -435,11 +435,11 @@ internal sealed partial class TemplateElement : ElementBase3 {
 			if (!(op == ManifestStrings.ResolveString(-42022418)) && op != null) {
 				visitor.ProcessOperator(op);
 			}
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42008641));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42008641));
 			// GetName and Text are read for their effect through the attached visitor;
 			// their return values are not used here.
 			this.GetName();
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42074012));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42074012));
 			_ = this.Text;
 		} catch (Exception ex) {
 			visitor.ReportError(this, ex);

@@ -279,13 +279,13 @@ internal sealed partial class GroupElement5 : Element
 			string b;
 			// Even when the visitor declines, the finally block still runs, so EndElement is
 			// always paired with the Visit call.
-			if (!a.Visit(this))
+			if (!a.BeginElement(this))
 			{
 				return;
 			}
 			base.Accept(a);
 			SetVisitor(a);
-			a.Visit(ManifestStrings.ResolveString(-42045466));
+			a.BeginKey(ManifestStrings.ResolveString(-42045466));
 			string name = GetName8();
 			// Names equal to the excluded constant are visited but not passed on as operators. The
 			// same applies to the three excluded values below.
@@ -293,13 +293,13 @@ internal sealed partial class GroupElement5 : Element
 			{
 				a.ProcessOperator(name);
 			}
-			a.Visit(ManifestStrings.ResolveString(-42021494));
+			a.BeginKey(ManifestStrings.ResolveString(-42021494));
 			b = GetValue();
 			if (b != ManifestStrings.ResolveString(-42021393) && b != ManifestStrings.ResolveString(-42021386) && b != ManifestStrings.ResolveString(-42021410) && b != null)
 			{
 				a.ProcessOperator(b);
 			}
-			a.Visit(ManifestStrings.ResolveString(-42021479));
+			a.BeginKey(ManifestStrings.ResolveString(-42021479));
 			ArrayElement<Element> items = GetChildren();
 			if (items != null)
 			{

@@ -649,7 +649,7 @@ internal sealed partial class WrappedElement : ColorSpaceElement2
         {
             // Even on this early return the finally block still runs, so EndElement is always
             // paired with Begin and the visitor is cleared.
-            if (!writer.Begin(this))
+            if (!writer.BeginElement(this))
             {
                 return;
             }
@@ -658,7 +658,7 @@ internal sealed partial class WrappedElement : ColorSpaceElement2
 
             SetVisitor(writer);
 
-            writer.Begin(ManifestStrings.ResolveString(-42074111));
+            writer.BeginKey(ManifestStrings.ResolveString(-42074111));
 
             ArrayValueElement content = GetContent();
             if (content == null)
@@ -798,7 +798,7 @@ internal sealed partial class AttributedElement : PageElement2
         {
             // The early return still runs the finally block, so EndElement is always called and
             // the visitor is always reset.
-            if (!writer.Begin(this))
+            if (!writer.BeginElement(this))
             {
                 return;
             }
@@ -815,7 +815,7 @@ internal sealed partial class AttributedElement : PageElement2
 
             // Keys are written in a fixed sequence, and each one is followed by its value when the
             // value is present.
-            writer.Begin(ManifestStrings.ResolveString(-42070989));
+            writer.BeginKey(ManifestStrings.ResolveString(-42070989));
 
             string key = GetSource();
             if (key == null)
@@ -828,7 +828,7 @@ internal sealed partial class AttributedElement : PageElement2
                 writer.ProcessOperator(key);
             }
 
-            writer.Begin(ManifestStrings.ResolveString(-42072751));
+            writer.BeginKey(ManifestStrings.ResolveString(-42072751));
 
             string type = GetRole();
             if (type != ManifestStrings.ResolveString(-42059125) && type != ManifestStrings.ResolveString(-42070719) && type != ManifestStrings.ResolveString(-42070639) && type != ManifestStrings.ResolveString(-42071027) && type != ManifestStrings.ResolveString(-42055035) && type != null)
@@ -836,7 +836,7 @@ internal sealed partial class AttributedElement : PageElement2
                 writer.ProcessOperator(type);
             }
 
-            writer.Begin(ManifestStrings.ResolveString(-42030960));
+            writer.BeginKey(ManifestStrings.ResolveString(-42030960));
 
             ActionElement p = GetBorder();
             if (p != null)
@@ -844,7 +844,7 @@ internal sealed partial class AttributedElement : PageElement2
                 p.Accept(writer);
             }
 
-            writer.Begin(ManifestStrings.ResolveString(-42067397));
+            writer.BeginKey(ManifestStrings.ResolveString(-42067397));
 
             GroupElement15 m = GetShadow();
             if (m != null)
@@ -852,7 +852,7 @@ internal sealed partial class AttributedElement : PageElement2
                 m.Accept(writer);
             }
 
-            writer.Begin(ManifestStrings.ResolveString(-42073682));
+            writer.BeginKey(ManifestStrings.ResolveString(-42073682));
 
             ContainerElement19 c = GetMargin();
             if (c != null)
@@ -860,7 +860,7 @@ internal sealed partial class AttributedElement : PageElement2
                 c.Accept(writer);
             }
 
-            writer.Begin(ManifestStrings.ResolveString(-42072913));
+            writer.BeginKey(ManifestStrings.ResolveString(-42072913));
 
             GroupElement16 k = GetPadding();
             if (k != null)
@@ -868,7 +868,7 @@ internal sealed partial class AttributedElement : PageElement2
                 k.Accept(writer);
             }
 
-            writer.Begin(ManifestStrings.ResolveString(-42010631));
+            writer.BeginKey(ManifestStrings.ResolveString(-42010631));
 
             CompositeElement5 elem = GetInnerElement();
             if (elem != null)
@@ -882,7 +882,7 @@ internal sealed partial class AttributedElement : PageElement2
                 elem.Accept(writer);
             }
 
-            writer.Begin(ManifestStrings.ResolveString(-42026608));
+            writer.BeginKey(ManifestStrings.ResolveString(-42026608));
 
             MeasurementElement j = GetExtension();
             if (j != null)

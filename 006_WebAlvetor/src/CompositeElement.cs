@@ -109,32 +109,32 @@ sealed partial class CompositeElement : CaptionElement3
 
 			// A missing value opens a block; certain reserved values are skipped rather than
 			// passed to the visitor.
-			visitor.BeginElement(ManifestStrings.ResolveString(-42045466));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
 			string text = GetText();
 			if (text == null)
 				visitor.BeginBlock();
 			if (text != ManifestStrings.ResolveString(-42072043) && text != null)
 				visitor.ProcessOperator(text);
 
-			visitor.BeginElement(ManifestStrings.ResolveString(-42070989));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
 			string id = GetId();
 			if (id == null)
 				visitor.BeginBlock();
 			if (id != ManifestStrings.ResolveString(-42073253) && id != ManifestStrings.ResolveString(-42073170) && id != null)
 				visitor.ProcessOperator(id);
 
-			visitor.BeginElement(ManifestStrings.ResolveString(-42073311));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073311));
 			if (GetClassName() == null)
 				visitor.BeginBlock();
 
-			visitor.BeginElement(ManifestStrings.ResolveString(-42073296));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073296));
 			ConfigElement2 fill = GetFillStyle();
 			if (fill == null)
 				visitor.BeginBlock();
 			if (fill != null)
 				fill.Accept(visitor);
 
-			visitor.BeginElement(ManifestStrings.ResolveString(-42073340));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073340));
 			GraphicElement2 line = GetLineStyle();
 			if (line == null)
 				visitor.BeginBlock();
@@ -147,10 +147,10 @@ sealed partial class CompositeElement : CaptionElement3
 				line.Accept(visitor);
 			}
 
-			visitor.BeginElement(ManifestStrings.ResolveString(-42073239));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073239));
 			GetTabIndex();
 
-			visitor.BeginElement(ManifestStrings.ResolveString(-42046352));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42046352));
 			ArrayElement<Element> children = GetChildElements();
 			if (children != null)
 			{
@@ -173,7 +173,7 @@ sealed partial class CompositeElement : CaptionElement3
 				}
 			}
 
-			visitor.BeginElement(ManifestStrings.ResolveString(-42073217));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073217));
 			IList<double> values = GetMatrixValues();
 			if (values != null)
 			{
@@ -196,7 +196,7 @@ sealed partial class CompositeElement : CaptionElement3
 				}
 			}
 
-			visitor.BeginElement(ManifestStrings.ResolveString(-42073242));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073242));
 			ArrayElement<Element> trailing = GetTrailingElements();
 			if (trailing != null)
 			{
@@ -217,7 +217,7 @@ sealed partial class CompositeElement : CaptionElement3
 				}
 			}
 
-			visitor.BeginElement(ManifestStrings.ResolveString(-42073227));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073227));
 			Element single = GetSingleChild();
 			if (single != null)
 			{

@@ -105,21 +105,21 @@ internal sealed partial class CompositeElement2 : Element
     {
         try
         {
-            if (!visitor.Visit(this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
             base.Accept(visitor);
             SetVisitor(visitor);
 
-            visitor.Visit(ManifestStrings.ResolveString(-42045466));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
             string name = GetName18();
             if (name != ManifestStrings.ResolveString(-42011607) && name != null)
             {
                 visitor.ProcessOperator(name);
             }
 
-            visitor.Visit(ManifestStrings.ResolveString(-42010631));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42010631));
             CompositeElement2 header = GetHeader();
             // A missing header opens a block. A header held inline, with no indirect reference,
             // first closes the current block before it is visited.
@@ -136,7 +136,7 @@ internal sealed partial class CompositeElement2 : Element
                 header.Accept(visitor);
             }
 
-            visitor.Visit(ManifestStrings.ResolveString(-42010678));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42010678));
             ArrayElement<Element> children = GetChildren();
             if (children != null)
             {
@@ -161,7 +161,7 @@ internal sealed partial class CompositeElement2 : Element
                 }
             }
 
-            visitor.Visit(ManifestStrings.ResolveString(-42010681));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42010681));
             StyleRule start = GetStart();
             if (start != null)
             {
@@ -174,7 +174,7 @@ internal sealed partial class CompositeElement2 : Element
                 start.Accept(visitor);
             }
 
-            visitor.Visit(ManifestStrings.ResolveString(-42063711));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42063711));
             StyleRule end = GetEnd();
             if (end != null)
             {
@@ -185,14 +185,14 @@ internal sealed partial class CompositeElement2 : Element
                 end.Accept(visitor);
             }
 
-            visitor.Visit(ManifestStrings.ResolveString(-42010669));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42010669));
             Element content = GetContent();
             if (content != null)
             {
                 content.Accept(visitor);
             }
 
-            visitor.Visit(ManifestStrings.ResolveString(-42070951));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070951));
             ArrayElement<SimpleElement3> attributes = GetAttributes();
             if (attributes != null)
             {

@@ -71,7 +71,7 @@ internal sealed partial class CompositeElement3 : WebAlvetor.IG.Elements.Element
         {
             // If the visitor declines the element, the early return still runs the finally block,
             // so EndElement is always called.
-            if (!visitor.__nc7f2f9e2456c529f880eaff1((WebAlvetor.IG.Elements.Element)this))
+            if (!visitor.BeginElement((WebAlvetor.IG.Elements.Element)this))
             {
                 return;
             }
@@ -79,31 +79,31 @@ internal sealed partial class CompositeElement3 : WebAlvetor.IG.Elements.Element
             SetVisitor(visitor);
             // The key is announced before each part is visited, even when that part is absent, so
             // the visitor always sees all five keys in a fixed order.
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42010851));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42010851));
             ContentElement4 lead = xvt();
             if (lead != null)
             {
                 lead.Accept(visitor);
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42010774));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42010774));
             ContentElement4 second = xvv();
             if (second != null)
             {
                 second.Accept(visitor);
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42010781));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42010781));
             ContentElement4 third = xvx();
             if (third != null)
             {
                 third.Accept(visitor);
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42010760));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42010760));
             ContentElement4 fourth = xvz();
             if (fourth != null)
             {
                 fourth.Accept(visitor);
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42060254));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42060254));
             ContentElement4 fifth = xwb();
             if (fifth != null)
             {

@@ -81,7 +81,7 @@ internal sealed partial class CompositeElement4 : Element
 	{
 		try
 		{
-			if (!visitor.Enter(this))
+			if (!visitor.BeginElement(this))
 			{
 				// When Enter declines, the finally block still calls EndElement for this element.
 				return;
@@ -90,7 +90,7 @@ internal sealed partial class CompositeElement4 : Element
 			// The visitor is recorded so child handling can reach it; the finally block always
 			// clears it again.
 			SetVisitor(visitor);
-			visitor.Enter(ManifestStrings.ResolveString(-42018828));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42018828));
 			ColorSpaceElement primary = GetPrimaryChild();
 			if (primary != null)
 			{
@@ -101,7 +101,7 @@ internal sealed partial class CompositeElement4 : Element
 				}
 				primary.Accept(visitor);
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42018850));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42018850));
 			ColorSpaceElement tertiary = GetTertiaryChild();
 			if (tertiary != null)
 			{

@@ -78,16 +78,16 @@ internal sealed partial class ConditionalElement : Element
 	{
 		try
 		{
-			if (!a.Enter(this))
+			if (!a.BeginElement(this))
 				return;
 			base.Accept(a);
 			SetVisitor(a);
-			a.Enter(ManifestStrings.ResolveString(-42059125));
+			a.BeginKey(ManifestStrings.ResolveString(-42059125));
 			if (GetStartValue() == null)
 			{
 				a.BeginBlock();
 			}
-			a.Enter(ManifestStrings.ResolveString(-42073366));
+			a.BeginKey(ManifestStrings.ResolveString(-42073366));
 			Element element = GetChild();
 			if (element == null)
 			{
@@ -98,9 +98,9 @@ internal sealed partial class ConditionalElement : Element
 			{
 				GetVisitor().ProcessResource(element.GetReference());
 			}
-			a.Enter("ElseIf");
+			a.BeginKey("ElseIf");
 			GetEndValue();
-			a.Enter(ManifestStrings.ResolveString(-42072751));
+			a.BeginKey(ManifestStrings.ResolveString(-42072751));
 			GetIsEnabled();
 			return;
 		}

@@ -217,34 +217,34 @@ internal sealed partial class ConfigElement:Element {
       // ends the element.
       try{
         // Should render.
-        if(!a.Enter(this))
+        if(!a.BeginElement(this))
           return;
         // Attributes are visited in a fixed order, each one preceded by an Enter call with its
         // key. Reordering the steps changes the output.
         base.Accept(a);
         SetVisitor(a);
         // Mark attribute name.
-        a.Enter(ManifestStrings.ResolveString(-42045466));
+        a.BeginKey(ManifestStrings.ResolveString(-42045466));
         string g=GetTitle();
         // Ignore default, render others.
         if(g!=ManifestStrings.ResolveString(-42021927) && g!=null)
           a.ProcessOperator(g);
         // Mark attribute name.
-        a.Enter(ManifestStrings.ResolveString(-42023802));
+        a.BeginKey(ManifestStrings.ResolveString(-42023802));
         // Number and flag attributes are only read here, so the visitor receives just their key
         // names.
         GetWidth();
         // Mark attribute name.
-        a.Enter(ManifestStrings.ResolveString(-42023777));
+        a.BeginKey(ManifestStrings.ResolveString(-42023777));
         GetColumns();
         // Mark attribute name.
-        a.Enter(ManifestStrings.ResolveString(-42023788));
+        a.BeginKey(ManifestStrings.ResolveString(-42023788));
         GetRows();
         // Mark attribute name.
-        a.Enter(ManifestStrings.ResolveString(-42023699));
+        a.BeginKey(ManifestStrings.ResolveString(-42023699));
         GetHeight();
         // Mark attribute name.
-        a.Enter(ManifestStrings.ResolveString(-42071005));
+        a.BeginKey(ManifestStrings.ResolveString(-42071005));
         ArrayElement<Element>P=GetChildren();
         if(P!=null){
           int r;
@@ -262,22 +262,22 @@ internal sealed partial class ConfigElement:Element {
           }
         }
         // Mark attribute name.
-        a.Enter(ManifestStrings.ResolveString(-42070675));
+        a.BeginKey(ManifestStrings.ResolveString(-42070675));
         string s=GetCaption();
         // Ignore default, render others.
         if(s!=ManifestStrings.ResolveString(-42023577) && s!=ManifestStrings.ResolveString(-42023614) && s!=ManifestStrings.ResolveString(-42045992) && s!=ManifestStrings.ResolveString(-42023511) && s!=null)
           a.ProcessOperator(s);
         // Mark attribute name.
-        a.Enter(ManifestStrings.ResolveString(-42023693));
+        a.BeginKey(ManifestStrings.ResolveString(-42023693));
         GetEnabled();
         // Mark attribute name.
-        a.Enter(ManifestStrings.ResolveString(-42023736));
+        a.BeginKey(ManifestStrings.ResolveString(-42023736));
         GetVisible();
         // Mark attribute name.
-        a.Enter(ManifestStrings.ResolveString(-42023636));
+        a.BeginKey(ManifestStrings.ResolveString(-42023636));
         GetDepth();
         // Mark attribute name.
-        a.Enter(ManifestStrings.ResolveString(-42072043));
+        a.BeginKey(ManifestStrings.ResolveString(-42072043));
         ArrayElement<Element>U=GetExtras();
         if(U!=null){
           int t;
@@ -295,12 +295,12 @@ internal sealed partial class ConfigElement:Element {
           }
         }
         // Mark attribute name.
-        a.Enter(ManifestStrings.ResolveString(-42070764));
+        a.BeginKey(ManifestStrings.ResolveString(-42070764));
         SampleElement v=GetKind();
         if(v!=null)
           v.Accept(a);
         // Mark attribute name.
-        a.Enter(ManifestStrings.ResolveString(-42023622));
+        a.BeginKey(ManifestStrings.ResolveString(-42023622));
         Element k=GetLabel();
         // A name value is emitted unless it equals the default, and the element is then visited
         // whatever its atom holds.
@@ -314,12 +314,12 @@ internal sealed partial class ConfigElement:Element {
           k.Accept(a);
         }
         // Mark attribute name.
-        a.Enter(ManifestStrings.ResolveString(-42023632));
+        a.BeginKey(ManifestStrings.ResolveString(-42023632));
         SampleElement e=GetStyle();
         if(e!=null)
           e.Accept(a);
         // Mark attribute name.
-        a.Enter(ManifestStrings.ResolveString(-42023797));
+        a.BeginKey(ManifestStrings.ResolveString(-42023797));
         Element p=GetHeader();
         if(p!=null && p.GetAtom() is NameAtom x){
           string hq=x.Text;
@@ -331,7 +331,7 @@ internal sealed partial class ConfigElement:Element {
           p.Accept(a);
         }
         // Mark attribute name.
-        a.Enter(ManifestStrings.ResolveString(-42054917));
+        a.BeginKey(ManifestStrings.ResolveString(-42054917));
         Element aj=GetFooter();
         if(aj!=null && aj.GetAtom() is NameAtom h){
           string i=h.Text;
@@ -353,7 +353,7 @@ internal sealed partial class ConfigElement:Element {
           }
         }
         // Mark attribute name.
-        a.Enter(ManifestStrings.ResolveString(-42023666));
+        a.BeginKey(ManifestStrings.ResolveString(-42023666));
         Element ar=GetPrefix();
         if(ar!=null && ar.GetAtom() is NameAtom n){
           string pm=n.Text;
@@ -374,7 +374,7 @@ internal sealed partial class ConfigElement:Element {
           }
         }
         // Mark attribute name.
-        a.Enter(ManifestStrings.ResolveString(-42023743));
+        a.BeginKey(ManifestStrings.ResolveString(-42023743));
         Element q=GetSuffix();
         if(q!=null && q.GetAtom() is NameAtom sn){
           string sr=sn.Text;
@@ -386,16 +386,16 @@ internal sealed partial class ConfigElement:Element {
           q.Accept(a);
         }
         // Mark attribute name.
-        a.Enter(ManifestStrings.ResolveString(-42023686));
+        a.BeginKey(ManifestStrings.ResolveString(-42023686));
         GetOpacity();
         // Mark attribute name.
-        a.Enter(ManifestStrings.ResolveString(-42023714));
+        a.BeginKey(ManifestStrings.ResolveString(-42023714));
         GetSpacing();
         // Mark attribute name.
-        a.Enter(ManifestStrings.ResolveString(-42011674));
+        a.BeginKey(ManifestStrings.ResolveString(-42011674));
         GetLocked();
         // Mark attribute name.
-        a.Enter(ManifestStrings.ResolveString(-42045463));
+        a.BeginKey(ManifestStrings.ResolveString(-42045463));
         // Tag names from a fixed set are skipped with continue, and only names outside it are
         // emitted. The switch on length and then on one character keeps the comparisons few.
         IList<string>av=GetTags();
@@ -503,7 +503,7 @@ internal sealed partial class ConfigElement:Element {
           }
         }
         // Mark attribute name.
-        a.Enter(ManifestStrings.ResolveString(-42045480));
+        a.BeginKey(ManifestStrings.ResolveString(-42045480));
         Element ax=GetBody();
         // The name text is read but never emitted, so only the child is visited.
         if(ax!=null && ax.GetAtom() is NameAtom aw){
@@ -514,25 +514,25 @@ internal sealed partial class ConfigElement:Element {
           ax.Accept(a);
         }
         // Mark attribute name.
-        a.Enter(ManifestStrings.ResolveString(-42046207));
+        a.BeginKey(ManifestStrings.ResolveString(-42046207));
         GetMargin();
         // Mark attribute name.
-        a.Enter(ManifestStrings.ResolveString(-42046200));
+        a.BeginKey(ManifestStrings.ResolveString(-42046200));
         GetPadding();
         // Mark attribute name.
-        a.Enter(ManifestStrings.ResolveString(-42008610));
+        a.BeginKey(ManifestStrings.ResolveString(-42008610));
         GetBold();
         // Mark attribute name.
-        a.Enter(ManifestStrings.ResolveString(-42023721));
+        a.BeginKey(ManifestStrings.ResolveString(-42023721));
         GetItalic();
         // Mark attribute name.
-        a.Enter(ManifestStrings.ResolveString(-42023662));
+        a.BeginKey(ManifestStrings.ResolveString(-42023662));
         string ak=GetFont();
         // Three font values count as defaults and are not emitted.
         if(ak!=ManifestStrings.ResolveString(-42023544) && ak!=ManifestStrings.ResolveString(-42023551) && ak!=ManifestStrings.ResolveString(-42023490) && ak!=null)
           a.ProcessOperator(ak);
         // Mark attribute name.
-        a.Enter(ManifestStrings.ResolveString(-42023676));
+        a.BeginKey(ManifestStrings.ResolveString(-42023676));
         IList<double>ay=GetWeights();
         if(ay!=null){
           int azc=ay.Count;

@@ -64,15 +64,15 @@ internal sealed class ConfigElement2 : Element{
 		try{
 			// A false result skips the children, but the finally block still runs, so EndElement
 			// is called even for a skipped element.
-			if(!in_Action.Visit(this)) return;
+			if(!in_Action.BeginElement(this)) return;
 			base.Accept(in_Action);
 			SetVisitor(in_Action);
-			in_Action.Visit(ManifestStrings.ResolveString(-42073204));
+			in_Action.BeginKey(ManifestStrings.ResolveString(-42073204));
 			// An absent value opens an empty block for that key instead of visiting a value.
 			if(this.GetLabel()==null) in_Action.BeginBlock();
-			in_Action.Visit(ManifestStrings.ResolveString(-42073185));
+			in_Action.BeginKey(ManifestStrings.ResolveString(-42073185));
 			if(this.GetTitle()==null) in_Action.BeginBlock();
-			in_Action.Visit(ManifestStrings.ResolveString(-42073106));
+			in_Action.BeginKey(ManifestStrings.ResolveString(-42073106));
 			if(this.GetOrder()==null) in_Action.BeginBlock();
 			}
 		catch(Exception E){in_Action.ReportError(this,E);}

@@ -74,21 +74,21 @@ internal sealed partial class ContainerBlock : WebAlvetor.IG.Elements.Element
         {
             try
             {
-                if (!visitor.__nc7f2f9e2456c529f880eaff1(this))
+                if (!visitor.BeginElement(this))
                 {
                     return;
                 }
 
                 base.Accept(visitor);
                 SetVisitor(visitor);
-                visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42073366));
+                visitor.BeginKey(ManifestStrings.ResolveString(-42073366));
                 // A block is begun only when the spacing is missing.
                 if (GetSpacing() == null)
                 {
                     visitor.BeginBlock();
                 }
 
-                visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070798));
+                visitor.BeginKey(ManifestStrings.ResolveString(-42070798));
                 // Null items are skipped. The holder's visitor is cleared in finally even if a
                 // child throws.
                 WebAlvetor.IG.Elements.ArrayElement<ImageOverlayElement> items = lqw();

@@ -111,14 +111,14 @@ internal sealed partial class ContainerElement
     {
         try
         {
-            if (!visitor.Enter(this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
 
             base.Accept(visitor);
             this.SetVisitor(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42029129));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42029129));
             WebAlvetor.IG.Elements.Element parent = this.GetParent();
             // For a string parent, only its text is read; the parent is still visited either way.
             if (parent != null && parent.GetAtom() is StringAtom)
@@ -131,13 +131,13 @@ internal sealed partial class ContainerElement
                 parent.Accept(visitor);
             }
 
-            visitor.Enter(ManifestStrings.ResolveString(-42009449));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42009449));
             this.GetName2();
-            visitor.Enter(ManifestStrings.ResolveString(-42055399));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42055399));
             this.GetDescription();
-            visitor.Enter(ManifestStrings.ResolveString(-42045496));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045496));
             this.GetPosition();
-            visitor.Enter(ManifestStrings.ResolveString(-42070798));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070798));
             ImageOverlayElement source = this.GetSource();
             if (source != null)
             {

@@ -91,15 +91,15 @@ using WebAlvetor.IG.Elements;
 
 		public override void Accept( ContentVisitor visitor ){
 			try{
-				if (!visitor.__nc7f2f9e2456c529f880eaff1(this)) return;
+				if (!visitor.BeginElement(this)) return;
 				base.Accept(visitor);
 				SetVisitor( visitor );
 
-				visitor.__nc7f2f9e2456c529f880eaff1(ResolveString(-42045466));
+				visitor.BeginKey(ResolveString(-42045466));
 				string primary = GetPrimaryName();
 				if( primary!=ResolveString(-42022023) && primary!=null ) visitor.ProcessOperator(primary);
 
-				visitor.__nc7f2f9e2456c529f880eaff1(ResolveString(-42070989));
+				visitor.BeginKey(ResolveString(-42070989));
 				string secondary = GetSecondaryName();
 				// Opens a block only when the secondary value is missing.
 				if( secondary==null ) visitor.BeginBlock();
@@ -116,7 +116,7 @@ using WebAlvetor.IG.Elements;
 					secondary==ResolveString(-42030467) );
 				if( secondary!=null && !known ) visitor.ProcessOperator(secondary);
 
-				visitor.__nc7f2f9e2456c529f880eaff1(ResolveString(-42070753));
+				visitor.BeginKey(ResolveString(-42070753));
 				// Iterates the accessor's result but sets the visitor on the field. The finally
 				// clears it again even if a child throws.
 				ArrayElement<Element> children = GetChildElements();
@@ -132,7 +132,7 @@ using WebAlvetor.IG.Elements;
 					}finally{ childElements.SetVisitor(null); }
 				}
 
-				visitor.__nc7f2f9e2456c529f880eaff1(ResolveString(-42019563));
+				visitor.BeginKey(ResolveString(-42019563));
 				Element cached = GetCachedElement();
 				// A name-atom cached value is emitted as text, except for the excluded string.
 				if( cached!=null && cached.GetAtom() is NameAtom ){
@@ -152,12 +152,12 @@ using WebAlvetor.IG.Elements;
 					}
 				}
 
-				visitor.__nc7f2f9e2456c529f880eaff1(ResolveString(-42070639));
+				visitor.BeginKey(ResolveString(-42070639));
 				// The offset and scale keys are announced, but their values are only read and
 				// never emitted.
 				GetOffset();
 
-				visitor.__nc7f2f9e2456c529f880eaff1(ResolveString(-42019486));
+				visitor.BeginKey(ResolveString(-42019486));
 				GetScale();
 			}catch(Exception error){ visitor.ReportError( this, error ); }finally{ SetVisitor(null); visitor.EndElement(this); }
 		}

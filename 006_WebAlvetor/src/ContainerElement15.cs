@@ -100,13 +100,13 @@ internal sealed partial class ContainerElement15 : WebAlvetor.IG.Elements.Elemen
 	{
 		try
 		{
-			if (!a.__nc7f2f9e2456c529f880eaff1(this))
+			if (!a.BeginElement(this))
 			{
 				return;
 			}
 			base.Accept(a);
 			SetVisitor(a);
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070790));
+			a.BeginKey(ManifestStrings.ResolveString(-42070790));
 			var a2 = GetChildrenFirst();
 			if (a2 != null)
 			{
@@ -133,7 +133,7 @@ internal sealed partial class ContainerElement15 : WebAlvetor.IG.Elements.Elemen
 					ChildrenFirst.SetVisitor(null);
 				}
 			}
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42021675));
+			a.BeginKey(ManifestStrings.ResolveString(-42021675));
 			var a3 = GetChildrenSecond();
 			if (a3 != null)
 			{
@@ -157,7 +157,7 @@ internal sealed partial class ContainerElement15 : WebAlvetor.IG.Elements.Elemen
 					ChildrenSecond.SetVisitor(null);
 				}
 			}
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42021598));
+			a.BeginKey(ManifestStrings.ResolveString(-42021598));
 			var a4 = GetChildrenThird();
 			if (a4 != null)
 			{
@@ -181,7 +181,7 @@ internal sealed partial class ContainerElement15 : WebAlvetor.IG.Elements.Elemen
 					ChildrenThird.SetVisitor(null);
 				}
 			}
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42021684));
+			a.BeginKey(ManifestStrings.ResolveString(-42021684));
 			var a5 = GetChildrenFourth();
 			if (a5 != null)
 			{
@@ -205,7 +205,7 @@ internal sealed partial class ContainerElement15 : WebAlvetor.IG.Elements.Elemen
 					ChildrenFourth.SetVisitor(null);
 				}
 			}
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42021576));
+			a.BeginKey(ManifestStrings.ResolveString(-42021576));
 			var a6 = GetChildrenFifth();
 			if (a6 != null)
 			{

@@ -67,13 +67,13 @@ internal sealed partial class ContainerElement18 : PageElement2
 	{
 		try
 		{
-			if (!visitor.Visit(this))
+			if (!visitor.BeginElement(this))
 			{
 				return;
 			}
 			base.Accept(visitor);
 			SetVisitor(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42070989));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
 			string source = GetSource();
 			if (source == null)
 			{
@@ -85,7 +85,7 @@ internal sealed partial class ContainerElement18 : PageElement2
 			{
 				visitor.ProcessOperator(source);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42022237));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42022237));
 			// The body is visited as a nested element only when present.
 			StringValueElement body = GetBody();
 			if (body != null)

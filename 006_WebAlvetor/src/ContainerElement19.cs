@@ -106,7 +106,7 @@ internal sealed partial class ContainerElement19 : Element {
 		try {
 			// A visitor that declines the element skips all children, yet the finally block still
 			// ends the element.
-			if (!context.Enter(this)) {
+			if (!context.BeginElement(this)) {
 				return;
 			}
 			base.Accept(context);
@@ -115,52 +115,52 @@ internal sealed partial class ContainerElement19 : Element {
 			SetVisitor(context);
 			// Each key is entered before its child is visited, even when that child is absent, so
 			// the visitor sees every key in a fixed order.
-			context.Enter(ManifestStrings.ResolveString(-42055399));
+			context.BeginKey(ManifestStrings.ResolveString(-42055399));
 			GroupElement15 childOne = GetChildElementOne();
 			if (childOne != null) {
 				childOne.Accept(context);
 			}
-			context.Enter(ManifestStrings.ResolveString(-42070997));
+			context.BeginKey(ManifestStrings.ResolveString(-42070997));
 			GroupElement15 childTwo = GetChildElementTwo();
 			if (childTwo != null) {
 				childTwo.Accept(context);
 			}
-			context.Enter(ManifestStrings.ResolveString(-42071005));
+			context.BeginKey(ManifestStrings.ResolveString(-42071005));
 			GroupElement15 childThree = GetChildElementThree();
 			if (childThree != null) {
 				childThree.Accept(context);
 			}
-			context.Enter(ManifestStrings.ResolveString(-42070981));
+			context.BeginKey(ManifestStrings.ResolveString(-42070981));
 			GroupElement15 childFour = GetChildElementFour();
 			if (childFour != null) {
 				childFour.Accept(context);
 			}
-			context.Enter(ManifestStrings.ResolveString(-42070018));
+			context.BeginKey(ManifestStrings.ResolveString(-42070018));
 			GroupElement15 childFive = GetChildElementFive();
 			if (childFive != null) {
 				childFive.Accept(context);
 			}
-			context.Enter(ManifestStrings.ResolveString(-42070025));
+			context.BeginKey(ManifestStrings.ResolveString(-42070025));
 			GroupElement15 childSix = GetChildElementSix();
 			if (childSix != null) {
 				childSix.Accept(context);
 			}
-			context.Enter(ManifestStrings.ResolveString(-42070068));
+			context.BeginKey(ManifestStrings.ResolveString(-42070068));
 			GroupElement15 childSeven = GetChildElementSeven();
 			if (childSeven != null) {
 				childSeven.Accept(context);
 			}
-			context.Enter(ManifestStrings.ResolveString(-42070075));
+			context.BeginKey(ManifestStrings.ResolveString(-42070075));
 			GroupElement15 childEight = GetChildElementEight();
 			if (childEight != null) {
 				childEight.Accept(context);
 			}
-			context.Enter(ManifestStrings.ResolveString(-42070062));
+			context.BeginKey(ManifestStrings.ResolveString(-42070062));
 			GroupElement15 childNine = GetChildElementNine();
 			if (childNine != null) {
 				childNine.Accept(context);
 			}
-			context.Enter(ManifestStrings.ResolveString(-42055357));
+			context.BeginKey(ManifestStrings.ResolveString(-42055357));
 			GroupElement15 childTen = GetChildElementTen();
 			if (childTen != null) {
 				childTen.Accept(context);

@@ -106,12 +106,12 @@ internal sealed partial class ContainerElement2 :
     // Any exception is reported to the visitor rather than thrown, and the finally block always
     // clears the visitor and closes the element, even when Enter returned false.
     try {
-      if (!a.Enter(this)) {
+      if (!a.BeginElement(this)) {
         return;
       }
       base.Accept(a);
       SetVisitor(a);
-      a.Enter(ManifestStrings.ResolveString(-42045466));
+      a.BeginKey(ManifestStrings.ResolveString(-42045466));
       string c = GetId();
       if (c == null) {
         a.BeginBlock();
@@ -123,7 +123,7 @@ internal sealed partial class ContainerElement2 :
           a.ProcessOperator(c);
         }
       }
-      a.Enter(ManifestStrings.ResolveString(-42070989));
+      a.BeginKey(ManifestStrings.ResolveString(-42070989));
       string d = GetLabel();
       if (d == null) {
         a.BeginBlock();
@@ -133,7 +133,7 @@ internal sealed partial class ContainerElement2 :
           a.ProcessOperator(d);
         }
       }
-      a.Enter(ManifestStrings.ResolveString(-42073897));
+      a.BeginKey(ManifestStrings.ResolveString(-42073897));
       System.Collections.Generic.IList<string> e = GetStrings();
       if (e == null) {
         a.BeginBlock();
@@ -163,7 +163,7 @@ internal sealed partial class ContainerElement2 :
           StringCache.SetVisitor(null);
         }
       }
-      a.Enter(ManifestStrings.ResolveString(-42018860));
+      a.BeginKey(ManifestStrings.ResolveString(-42018860));
       WebAlvetor.IG.Elements.ArrayElement<WebAlvetor.IG.Elements.Element> i = GetElements();
       if (i == null) {
         a.BeginBlock();

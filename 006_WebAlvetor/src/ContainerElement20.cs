@@ -92,14 +92,14 @@ internal sealed partial class ContainerElement20 : Element
     {
         try
         {
-            if (!visitor.Enter(this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
 
             base.Accept(visitor);
             SetVisitor(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42045466));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
             string identifier = GetIdentifier();
             // A null identifier or the excluded value is not sent to ProcessOperator.
             if (identifier != ManifestStrings.ResolveString(-42022826) && (identifier != null))
@@ -109,21 +109,21 @@ internal sealed partial class ContainerElement20 : Element
 
             // Parts are visited in a fixed order: left, right, then tail. Each is skipped when
             // null.
-            visitor.Enter(ManifestStrings.ResolveString(-42065499));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42065499));
             PdfAuxObject14 left = GetLeftPart();
             if (left != null)
             {
                 left.Accept(visitor);
             }
 
-            visitor.Enter(ManifestStrings.ResolveString(-42065487));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42065487));
             PdfAuxObject14 right = GetRightPart();
             if (right != null)
             {
                 right.Accept(visitor);
             }
 
-            visitor.Enter(ManifestStrings.ResolveString(-42067436));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42067436));
             FrameElement2 tail = GetTailPart();
             if (tail != null)
             {

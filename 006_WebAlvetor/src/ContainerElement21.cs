@@ -96,7 +96,7 @@ internal sealed partial class ContainerElement21 : Element {
 	/// </summary>
 	public override void Accept(ContentVisitor context) {
 		try {
-			if (context.Enter(this)) {
+			if (context.BeginElement(this)) {
 				base.Accept(context);
 				SetVisitor(context);
 				TypedArrayElement content = GetContentNode();
@@ -108,7 +108,7 @@ internal sealed partial class ContainerElement21 : Element {
 				if (content == null) {
 					context.BeginBlock();
 				}
-				context.Enter(ManifestStrings.ResolveString(-42045466));
+				context.BeginKey(ManifestStrings.ResolveString(-42045466));
 				string text = GetTitle();
 				if (text == null) {
 					context.BeginBlock();
@@ -117,15 +117,15 @@ internal sealed partial class ContainerElement21 : Element {
 				if (text != ManifestStrings.ResolveString(-42011175) && text != null) {
 					context.ProcessOperator(text);
 				}
-				context.Enter(ManifestStrings.ResolveString(-42059125));
+				context.BeginKey(ManifestStrings.ResolveString(-42059125));
 				if (!GetWidth().HasValue) {
 					context.BeginBlock();
 				}
-				context.Enter(ManifestStrings.ResolveString(-42019971));
+				context.BeginKey(ManifestStrings.ResolveString(-42019971));
 				if (!GetHeight().HasValue) {
 					context.BeginBlock();
 				}
-				context.Enter(ManifestStrings.ResolveString(-42063657));
+				context.BeginKey(ManifestStrings.ResolveString(-42063657));
 				ContainerElement21 child = GetChild();
 				if (child != null) {
 					// A child with no reference ends the current block on the stored visitor

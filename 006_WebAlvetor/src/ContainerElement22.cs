@@ -70,13 +70,13 @@ internal sealed partial class ContainerElement22 : Element
 			// The visitor is set only while this element is being walked and is always cleared in
 			// finally, even on error.
 			SetVisitor (visitor);
-			visitor.WriteKey (ManifestStrings.ResolveString (-42070989));
+			visitor.BeginKey (ManifestStrings.ResolveString (-42070989));
 			string name = Name ();
 			// The name is passed on only when it is not null and not one of the two excluded
 			// values.
 			if (!(name == ManifestStrings.ResolveString (-42067309)) && !(name == ManifestStrings.ResolveString (-42012462)) && name != null)
 				visitor.ProcessOperator (name);
-			visitor.WriteKey (ManifestStrings.ResolveString (-42012446));
+			visitor.BeginKey (ManifestStrings.ResolveString (-42012446));
 			DictElement<ColorSpaceElement2> children = GetChildElements ();
 			if (children != null) {
 				// Null entries are skipped, and keys are written even when their values are
@@ -89,11 +89,11 @@ internal sealed partial class ContainerElement22 : Element
 					}
 				}
 			}
-			visitor.WriteKey (ManifestStrings.ResolveString (-42012430));
+			visitor.BeginKey (ManifestStrings.ResolveString (-42012430));
 			ItemListElement style = GetContentStyle ();
 			if (style != null)
 				style.Accept (visitor);
-			visitor.WriteKey (ManifestStrings.ResolveString (-42012468));
+			visitor.BeginKey (ManifestStrings.ResolveString (-42012468));
 			ListElement2 format = GetContentFormat ();
 			if (format != null)
 				format.Accept (visitor);

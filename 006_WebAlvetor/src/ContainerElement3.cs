@@ -38,7 +38,7 @@ sealed partial class ContainerElement3:ColorSpaceElement2 {
 			if (!owner_.BeginElement (this)) return;
 			base.Accept (owner_);
 			SetVisitor (owner_);
-			owner_.BeginElement (ManifestStrings.ResolveString (-42074111));
+			owner_.BeginKey (ManifestStrings.ResolveString (-42074111));
 			ColorCalibrationElement contents_ = GetCalibration ();
 			// With no calibration, an empty block is opened in its place.
 			if (contents_ == null) {

@@ -52,20 +52,20 @@ internal sealed partial class ContainerElement4 : Element {
 	//[[Description("[Internal Use Only] Passes the current contents to a visitor.")]]
 	public override void Accept(ContentVisitor data) {
 		try {
-			if(!data.__nc7f2f9e2456c529f880eaff1(this)) return; base.Accept(data); SetVisitor(data);
+			if(!data.BeginElement(this)) return; base.Accept(data); SetVisitor(data);
 			// Nothing is emitted when the value is missing or equals "Table".
-			data.__nc7f2f9e2456c529f880eaff1("Artifact"); { string temp=GetName11(); if(temp!="Table" && temp!=null) data.ProcessOperator(temp); }
+			data.BeginKey("Artifact"); { string temp=GetName11(); if(temp!="Table" && temp!=null) data.ProcessOperator(temp); }
 			// Every non-null entry of the dictionary is visited in enumerator order. Null values
 			// are skipped.
-			data.__nc7f2f9e2456c529f880eaff1("Table"); { DictElement<ListContainerElement> temp=qaq(); if(temp!=null) using(DictElement<ListContainerElement>.DictionaryEnumerator en=temp.GetDictEnumerator()) { while(en.MoveNext()) { KeyValuePair<string,ListContainerElement> kvt=en.Current; if(kvt.Value!=null) kvt.Value.Accept(data); } } }
-			data.__nc7f2f9e2456c529f880eaff1("TH"); { ArrayElement<TypedArrayElement> temp=qas(); if(temp!=null) { int p=temp.Count;
+			data.BeginKey("Table"); { DictElement<ListContainerElement> temp=qaq(); if(temp!=null) using(DictElement<ListContainerElement>.DictionaryEnumerator en=temp.GetDictEnumerator()) { while(en.MoveNext()) { KeyValuePair<string,ListContainerElement> kvt=en.Current; if(kvt.Value!=null) kvt.Value.Accept(data); } } }
+			data.BeginKey("TH"); { ArrayElement<TypedArrayElement> temp=qas(); if(temp!=null) { int p=temp.Count;
 			// The visitor is attached to the field for the duration of the loop and always cleared
 			// by finally, even when an item throws. The count is read once, before the loop.
 			try { Rows.SetVisitor(GetVisitor()); for(int n=0;n<p;++n) { TypedArrayElement item=temp[n]; if(item!=null) item.Accept(data); } } finally { Rows.SetVisitor(null); } } }
-			data.__nc7f2f9e2456c529f880eaff1("TBody"); { ArrayElement<TypedArrayElement> temp=qau(); if(temp!=null) { int p=temp.Count;
+			data.BeginKey("TBody"); { ArrayElement<TypedArrayElement> temp=qau(); if(temp!=null) { int p=temp.Count;
 			// Same pattern as above: the visitor is attached for the loop and cleared in finally.
 			try { Columns.SetVisitor(GetVisitor()); for(int n=0;n<p;++n) { TypedArrayElement item=temp[n]; if(item!=null) item.Accept(data); } } finally { Columns.SetVisitor(null); } } }
-			data.__nc7f2f9e2456c529f880eaff1("TFoot"); { ArrayElement<TypedArrayElement> temp=qaw(); if(temp!=null) { int p=temp.Count;
+			data.BeginKey("TFoot"); { ArrayElement<TypedArrayElement> temp=qaw(); if(temp!=null) { int p=temp.Count;
 			// Same pattern as above: the visitor is attached for the loop and cleared in finally.
 			try { Cells.SetVisitor(GetVisitor()); for(int n=0;n<p;++n) { TypedArrayElement item=temp[n]; if(item!=null) item.Accept(data); } } finally { Cells.SetVisitor(null); } } }
 		} catch(Exception ex) { data.ReportError(this,ex); } finally { SetVisitor(null); data.EndElement(this); }

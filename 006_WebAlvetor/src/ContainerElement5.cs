@@ -60,7 +60,7 @@ internal sealed partial class ContainerElement5 : AnnotatedElement {
 
 	public override void Accept(ContentVisitor visitor) {
 		try {
-			if (!visitor.Enter(this)) {
+			if (!visitor.BeginElement(this)) {
 				return;
 			}
 
@@ -68,7 +68,7 @@ internal sealed partial class ContainerElement5 : AnnotatedElement {
 			// Children read the visitor through this element while they are walked, so it is
 			// cleared in the outer finally even on failure.
 			SetVisitor(visitor);
-			visitor.Enter(ManifestStrings.ResolveString(-42070639));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070639));
 			string value = GetLabel();
 			// A missing label or children array still opens an empty block, so the visitor sees
 			// both keys.
@@ -80,7 +80,7 @@ internal sealed partial class ContainerElement5 : AnnotatedElement {
 				visitor.ProcessOperator(value);
 			}
 
-			visitor.Enter(ManifestStrings.ResolveString(-42071027));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42071027));
 			ArrayElement<ConditionalElement> arrayElement = GetChildren();
 			if (arrayElement == null) {
 				visitor.BeginBlock();

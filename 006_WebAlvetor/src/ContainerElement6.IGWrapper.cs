@@ -54,14 +54,14 @@ internal sealed partial class ContainerElement6 : Element {
     try {
       // A visitor that declines the element skips all of it, but the finally block still calls
       // EndElement.
-      if (!_visitor.Enter(this)) {return;}
+      if (!_visitor.BeginElement(this)) {return;}
       base.Accept(_visitor);
       SetVisitor(_visitor);
-      _visitor.Enter(ManifestStrings.ResolveString(-42045466));
+      _visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
       string _label = GetLabel();
       // The label is passed on unless it is null or equal to the excluded value.
       if (_label != ManifestStrings.ResolveString(-42011140) && _label != null) {_visitor.ProcessOperator(_label);}
-      _visitor.Enter(ManifestStrings.ResolveString(-42070989));
+      _visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
       string _title = GetTitle();
       if (_title != ManifestStrings.ResolveString(-42009251)
           && _title != ManifestStrings.ResolveString(-42030316)
@@ -70,11 +70,11 @@ internal sealed partial class ContainerElement6 : Element {
           && _title != null) {
         _visitor.ProcessOperator(_title);
       }
-      _visitor.Enter(ManifestStrings.ResolveString(-42008641));
+      _visitor.BeginKey(ManifestStrings.ResolveString(-42008641));
       Element _content = GetContent();
       // The content is reported as a resource reference rather than visited as a child element.
       if (_content != null && GetVisitor() != null) {GetVisitor().ProcessResource(_content.GetReference());}
-      _visitor.Enter(ManifestStrings.ResolveString(-42030332));
+      _visitor.BeginKey(ManifestStrings.ResolveString(-42030332));
       ArrayElement<TypedElement> _children = GetChildren();
       if (_children != null) {
         int _count = _children.Count;

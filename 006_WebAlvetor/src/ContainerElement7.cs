@@ -80,18 +80,18 @@ internal sealed partial class ContainerElement7 : Element {
 	/// </summary>
 	public override void Accept(ContentVisitor visitor) {
 		try {
-			if (!visitor.__nc7f2f9e2456c529f880eaff1(this)) {
+			if (!visitor.BeginElement(this)) {
 				return;
 			}
 			base.Accept(visitor);
 			SetVisitor(visitor);
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045466));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
 			string? text;
 			text = Text();
 			if (text != null && text != ManifestStrings.ResolveString(-42021901)) {
 				visitor.ProcessOperator(text);
 			}
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42030441));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42030441));
 			string? alignment;
 			alignment = Alignment();
 			// Three alignment values are accepted as they are, and any other non-null value is
@@ -99,13 +99,13 @@ internal sealed partial class ContainerElement7 : Element {
 			if (alignment != null && alignment != ManifestStrings.ResolveString(-42009489) && alignment != ManifestStrings.ResolveString(-42070068) && alignment != ManifestStrings.ResolveString(-42070062)) {
 				visitor.ProcessOperator(alignment);
 			}
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42030361));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42030361));
 			CustomElement? custom;
 			custom = wxs();
 			if (custom != null) {
 				custom.Accept(visitor);
 			}
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42072736));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42072736));
 			GraphicElement? graphic;
 			graphic = wxu();
 			if (graphic != null) {
@@ -116,22 +116,22 @@ internal sealed partial class ContainerElement7 : Element {
 				}
 				graphic.Accept(visitor);
 			}
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42030345));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42030345));
 			ContainerElement6? marker;
-			marker = wxw();
+			marker = GetSection();
 			if (marker != null) {
 				if (marker.GetReference() == null && GetVisitor() != null) {
 					GetVisitor()!.EndBlock();
 				}
 				marker.Accept(visitor);
 			}
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42030373));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42030373));
 			ControlElement? control;
 			control = wxy();
 			if (control != null) {
 				control.Accept(visitor);
 			}
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42030290));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42030290));
 			ArrayElement<SimpleElement3>? itemList;
 			itemList = wya();
 			if (itemList != null) {

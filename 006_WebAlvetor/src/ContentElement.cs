@@ -56,10 +56,10 @@ internal sealed partial class ContentElement : AnnotatedElement
         {
             // Returning here still runs the finally block, so EndElement is called even when Enter
             // declined the element.
-            if (!visitor.Enter(this)) return;
+            if (!visitor.BeginElement(this)) return;
             base.Accept(visitor);
             SetVisitor(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42070639));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070639));
             string label = GetLabel();
             // A null label opens a block, and the chain below skips null, so the operator is never
             // processed for a missing label.
@@ -75,7 +75,7 @@ internal sealed partial class ContentElement : AnnotatedElement
             {
                 visitor.ProcessOperator(label);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42045466));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
             string leadingText = GetLeadingText();
             // Leading text follows the same rule: listed values are passed over, null is ignored,
             // anything else goes to ProcessOperator.
@@ -88,7 +88,7 @@ internal sealed partial class ContentElement : AnnotatedElement
             {
                 visitor.ProcessOperator(leadingText);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42045524));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045524));
             RectangleElement child = GetChildElement();
             // The embedded rectangle is optional; a null child is skipped but its key is still
             // entered.
@@ -96,7 +96,7 @@ internal sealed partial class ContentElement : AnnotatedElement
             {
                 child.Accept(visitor);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42070989));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
             string trailingText = GetTrailingText();
             if (trailingText == ManifestStrings.ResolveString(-42073548)) { }
             else if (trailingText != null)

@@ -584,17 +584,17 @@ internal sealed partial class ContentElement2 : Element
 		{
 			// Children are visited only when the visitor accepts this element. The finally block
 			// still calls EndElement either way, so every begin is paired with an end.
-			if (visitor.__nc7f2f9e2456c529f880eaff1(this))
+			if (visitor.BeginElement(this))
 			{
 				base.Accept(visitor);
 				SetVisitor(visitor);
-				visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070790));
+				visitor.BeginKey(ManifestStrings.ResolveString(-42070790));
 				SimpleElement3 caption = llq();
 				if (caption != null)
 				{
 					caption.Accept(visitor);
 				}
-				visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42008893));
+				visitor.BeginKey(ManifestStrings.ResolveString(-42008893));
 				IList<string> stringCollection = lls();
 				if (stringCollection != null)
 				{
@@ -620,7 +620,7 @@ internal sealed partial class ContentElement2 : Element
 						Keywords.SetVisitor(null);
 					}
 				}
-				visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42024209));
+				visitor.BeginKey(ManifestStrings.ResolveString(-42024209));
 				ArrayElement<PageContainer> arrayElement = llu();
 				ElementGroup3 footer;
 				if (arrayElement != null)
@@ -643,9 +643,9 @@ internal sealed partial class ContentElement2 : Element
 						Sections.SetVisitor(null);
 					}
 				}
-				visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42024200));
+				visitor.BeginKey(ManifestStrings.ResolveString(-42024200));
 				GetCaption();
-				visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42074039));
+				visitor.BeginKey(ManifestStrings.ResolveString(-42074039));
 				ArrayElement<ListElement> arrayElement2 = lly();
 				if (arrayElement2 != null)
 				{
@@ -667,13 +667,13 @@ internal sealed partial class ContentElement2 : Element
 						Rows.SetVisitor(null);
 					}
 				}
-				visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42022160));
+				visitor.BeginKey(ManifestStrings.ResolveString(-42022160));
 				string text = GetTag();
 				if (!(text == ManifestStrings.ResolveString(-42024235)) && !(text == ManifestStrings.ResolveString(-42024130)) && !(text == ManifestStrings.ResolveString(-42024182)) && !(text == ManifestStrings.ResolveString(-42024188)) && !(text == ManifestStrings.ResolveString(-42024174)) && !(text == ManifestStrings.ResolveString(-42024088)) && text != null)
 				{
 					visitor.ProcessOperator(text);
 				}
-				visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42024203));
+				visitor.BeginKey(ManifestStrings.ResolveString(-42024203));
 				ArrayElement<PageElement2> arrayElement3 = lmc();
 				if (arrayElement3 != null)
 				{
@@ -695,7 +695,7 @@ internal sealed partial class ContentElement2 : Element
 						Cells.SetVisitor(null);
 					}
 				}
-				visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42021479));
+				visitor.BeginKey(ManifestStrings.ResolveString(-42021479));
 				TypedArrayElement options = lme();
 				if (options != null)
 				{
@@ -707,9 +707,9 @@ internal sealed partial class ContentElement2 : Element
 					}
 					options.Accept(visitor);
 				}
-				visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42012664));
+				visitor.BeginKey(ManifestStrings.ResolveString(-42012664));
 				GetNote();
-				visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42024250));
+				visitor.BeginKey(ManifestStrings.ResolveString(-42024250));
 				ArrayElement<SimpleElement3> arrayElement4 = lmi();
 				if (arrayElement4 != null)
 				{
@@ -731,7 +731,7 @@ internal sealed partial class ContentElement2 : Element
 						Children.SetVisitor(null);
 					}
 				}
-				visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070255));
+				visitor.BeginKey(ManifestStrings.ResolveString(-42070255));
 				footer = lmk();
 				if (footer != null)
 				{
@@ -877,11 +877,11 @@ internal sealed partial class PairElement : PageElement2
 	{
 		try
 		{
-			if (visitor.__nc7f2f9e2456c529f880eaff1(this))
+			if (visitor.BeginElement(this))
 			{
 				base.Accept(visitor);
 				SetVisitor(visitor);
-				visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070989));
+				visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
 				string text = GetSource();
 				// A missing value opens a block on the visitor. Any present value other than the
 				// excluded one is passed on as an operator.
@@ -893,13 +893,13 @@ internal sealed partial class PairElement : PageElement2
 				{
 					visitor.ProcessOperator(text);
 				}
-				visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42022061));
+				visitor.BeginKey(ManifestStrings.ResolveString(-42022061));
 				HeaderFooterElement headerFooter = GetHeader();
 				if (headerFooter != null)
 				{
 					headerFooter.Accept(visitor);
 				}
-				visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42022883));
+				visitor.BeginKey(ManifestStrings.ResolveString(-42022883));
 				ContainerElement11 container = lms();
 				// A missing container opens a block in the same way as a missing source value.
 				if (container == null)

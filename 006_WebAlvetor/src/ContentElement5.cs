@@ -64,18 +64,18 @@ internal sealed partial class ContentElement5 : ElementBase3
 		// the visitor and ends the element, even when the first check declines the visit.
 		try
 		{
-			if (!visitor.__nc7f2f9e2456c529f880eaff1(this))
+			if (!visitor.BeginElement(this))
 				return;
 			base.Accept(visitor);
 			this.SetVisitor(visitor);
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070989));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
 			string op = this.suq();
 			// A missing operator still opens a block.
 			if (op == null)
 				visitor.BeginBlock();
 			if (op != ManifestStrings.ResolveString(-42070382) && op != null)
 				visitor.ProcessOperator(op);
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070382));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070382));
 			NamedElement3 named = this.ajmp();
 			if (named == null)
 				visitor.BeginBlock();
@@ -87,7 +87,7 @@ internal sealed partial class ContentElement5 : ElementBase3
 					this.GetVisitor().EndBlock();
 				named.Accept(visitor);
 			}
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42008641));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42008641));
 			this.GetName();
 		}
 		catch (Exception ex)

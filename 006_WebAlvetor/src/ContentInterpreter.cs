@@ -1333,7 +1333,7 @@ abstract partial class ContentInterpreter : IDisposable {
 
 		Atom space;
 		if (name == ManifestStrings.ResolveString(-42067327)) {
-			space = ColorOptions.DefaultSpaceName;
+			space = ColorOptions.AlternateName;
 		} else if (name == ManifestStrings.ResolveString(-42045617)) {
 			space = new NameAtom(ManifestStrings.ResolveString(-42045617));
 		} else if (name == ManifestStrings.ResolveString(-42065539)) {

@@ -7,9 +7,9 @@ using WebAlvetor.IG.Atoms;
 /// </summary>
 internal abstract partial class ContentVisitor
 {
-    public abstract bool __nc7f2f9e2456c529f880eaff1(WebAlvetor.IG.Elements.Element element);
-    public abstract void __nc7f2f9e2456c529f880eaff1(string text);
-    public abstract void __nc7f2f9e2456c529f880eaff1(int value);
+    public abstract bool BeginElement(WebAlvetor.IG.Elements.Element element);
+    public abstract void BeginKey(string text);
+    public abstract void BeginIndex(int value);
     public abstract void EndElement(WebAlvetor.IG.Elements.Element element);
     public abstract void ProcessResource(ReferenceAtom2 reference);
     public abstract void SetProperty(string name, ElementFlags flags);
@@ -17,7 +17,7 @@ internal abstract partial class ContentVisitor
     public abstract void ProcessOperator(string op);
     public abstract void BeginBlock();
     public abstract void EndBlock();
-    public abstract void __n4f4acca12827de22c8823ee7(string first, string second, Atom atom);
+    public abstract void ReportTypeMismatch(string first, string second, Atom atom);
     public abstract void SetSize(int width, int height);
     public abstract void ReportError(WebAlvetor.IG.Elements.Element element, Exception error);
     public abstract void Finish();

@@ -91,21 +91,21 @@ internal sealed partial class ControlElement : Element
     {
         try
         {
-            if (!visitor.Enter(this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
 
             base.Accept(visitor);
             SetVisitor(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42045466));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
             string identifier = GetIdentifier();
             if (identifier != ManifestStrings.ResolveString(-42022694) && (identifier != null))
             {
                 visitor.ProcessOperator(identifier);
             }
 
-            visitor.Enter(ManifestStrings.ResolveString(-42009552));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42009552));
             string title = GetTitle();
             // Two title values, as well as null, are not sent to ProcessOperator.
             if (title != ManifestStrings.ResolveString(-42009475) && (title != ManifestStrings.ResolveString(-42009524)) && (title != null))
@@ -113,22 +113,22 @@ internal sealed partial class ControlElement : Element
                 visitor.ProcessOperator(title);
             }
 
-            visitor.Enter(ManifestStrings.ResolveString(-42009588));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42009588));
             ContainerElement20 settings = GetSettings();
             if (settings != null)
             {
                 settings.Accept(visitor);
             }
 
-            visitor.Enter(ManifestStrings.ResolveString(-42009575));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42009575));
             // The boolean values are read only to run their lookup under the key just entered; the
             // results are discarded.
             GetEnabled();
-            visitor.Enter(ManifestStrings.ResolveString(-42030986));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42030986));
             GetVisible();
-            visitor.Enter(ManifestStrings.ResolveString(-42031013));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42031013));
             GetChecked();
-            visitor.Enter(ManifestStrings.ResolveString(-42031019));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42031019));
             GetRequired();
             return;
         }

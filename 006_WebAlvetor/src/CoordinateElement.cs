@@ -63,12 +63,12 @@ internal sealed partial class CoordinateElement : DoubleArrayElement {
     /// </summary>
     public override void Accept(ContentVisitor visitor) {
         try {
-            if (!visitor.Enter((WebAlvetor.IG.Elements.Element)this)) {
+            if (!visitor.BeginElement((WebAlvetor.IG.Elements.Element)this)) {
                 return;
             }
             base.Accept(visitor);
             SetVisitor(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42064030));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42064030));
             System.Nullable<int> bitDepth = GetBitDepth();
             if (!bitDepth.HasValue) {
                 visitor.BeginBlock();
@@ -77,7 +77,7 @@ internal sealed partial class CoordinateElement : DoubleArrayElement {
             if ((bitDepth.HasValue && bitDepth.GetValueOrDefault() != 1)) {
                 visitor.ProcessOperator(bitDepth.ToString());
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42064051));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42064051));
             System.Collections.Generic.IList<double> xValues = GetXValues();
             if (xValues != null) {
                 int xCount = xValues.Count;
@@ -95,7 +95,7 @@ internal sealed partial class CoordinateElement : DoubleArrayElement {
                     XValues.SetVisitor(null);
                 }
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42045357));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045357));
             System.Collections.Generic.IList<double> yValues = GetYValues();
             if (yValues != null) {
                 int yCount = yValues.Count;
@@ -111,7 +111,7 @@ internal sealed partial class CoordinateElement : DoubleArrayElement {
                     YValues.SetVisitor(null);
                 }
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42041916));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42041916));
             WebAlvetor.IG.Elements.ArrayElement<SampleElement> points = GetPoints();
             // A missing points array opens a block. A present one has each non-null point visited,
             // and null entries are skipped.

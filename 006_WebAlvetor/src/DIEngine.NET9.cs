@@ -59,7 +59,7 @@ internal sealed partial class ContentElement3 : ColorSpaceElement2 {
         try {
             // When the visitor declines this element, nothing below runs, but the finally block
             // still clears the visitor and calls EndElement.
-            if (!visitor.Enter(this)) {
+            if (!visitor.BeginElement(this)) {
                 return;
             }
             base.Accept(visitor);
@@ -67,12 +67,12 @@ internal sealed partial class ContentElement3 : ColorSpaceElement2 {
             // detaches it, even after an error.
             SetVisitor(visitor);
 
-            visitor.Enter(ManifestStrings.ResolveString(-42008641));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42008641));
             if (GetLabel() == null) {
                 visitor.BeginBlock();
             }
 
-            visitor.Enter(ManifestStrings.ResolveString(-42012371));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42012371));
             ColorSpaceElement2 bz = GetColorSpace();
             if (bz == null) {
                 visitor.BeginBlock();
@@ -81,7 +81,7 @@ internal sealed partial class ContentElement3 : ColorSpaceElement2 {
                 bz.Accept(visitor);
             }
 
-            visitor.Enter(ManifestStrings.ResolveString(-42012405));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42012405));
 
             SampleElement e = GetSample();
             if (e == null) {

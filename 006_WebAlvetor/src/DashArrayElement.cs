@@ -73,13 +73,13 @@ internal sealed partial class DashArrayElement : SampleElement
 	{
 		try
 		{
-			if (!visitor.Visit(this))
+			if (!visitor.BeginElement(this))
 			{
 				return;
 			}
 			base.Accept(visitor);
 			this.SetVisitor(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42020939));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42020939));
 			System.Nullable<int> count = this.GetCount();
 			if (!count.HasValue)
 			{
@@ -91,7 +91,7 @@ internal sealed partial class DashArrayElement : SampleElement
 			{
 				visitor.ProcessOperator(count.ToString());
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42059099));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42059099));
 			System.Collections.Generic.IList<double> dashes = this.GetDashes();
 			if (dashes != null)
 			{
@@ -111,7 +111,7 @@ internal sealed partial class DashArrayElement : SampleElement
 					this.Dashes.SetVisitor(null);
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42059086));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42059086));
 			System.Collections.Generic.IList<double> phases = this.GetDashPhases();
 			if (phases != null)
 			{
@@ -129,7 +129,7 @@ internal sealed partial class DashArrayElement : SampleElement
 					this.DashPhases.SetVisitor(null);
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42059125));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42059125));
 			// Spacing is required, so a missing value starts a block.
 			if (!this.Spacing().HasValue)
 			{

@@ -132,7 +132,7 @@ internal sealed partial class DashStyleElement : CaptionElement2
 	{
 		try
 		{
-			if (!a.Enter(this))
+			if (!a.BeginElement(this))
 			{
 				return;
 			}
@@ -147,7 +147,7 @@ internal sealed partial class DashStyleElement : CaptionElement2
 			{
 				a.BeginBlock();
 			}
-			a.Enter(ManifestStrings.ResolveString(-42020968));
+			a.BeginKey(ManifestStrings.ResolveString(-42020968));
 			Nullable<int> rows = GetRows();
 			if (!rows.HasValue)
 			{
@@ -158,17 +158,17 @@ internal sealed partial class DashStyleElement : CaptionElement2
 			{
 				a.ProcessOperator(rows.ToString());
 			}
-			a.Enter(ManifestStrings.ResolveString(-42031748));
+			a.BeginKey(ManifestStrings.ResolveString(-42031748));
 			if (!GetColumns().HasValue)
 			{
 				a.BeginBlock();
 			}
-			a.Enter(ManifestStrings.ResolveString(-42031796));
+			a.BeginKey(ManifestStrings.ResolveString(-42031796));
 			if (!GetDepth().HasValue)
 			{
 				a.BeginBlock();
 			}
-			a.Enter(ManifestStrings.ResolveString(-42045524));
+			a.BeginKey(ManifestStrings.ResolveString(-42045524));
 			RectangleElement rect = GetRect();
 			if (rect == null)
 			{
@@ -178,12 +178,12 @@ internal sealed partial class DashStyleElement : CaptionElement2
 			{
 				rect.Accept(a);
 			}
-			a.Enter(ManifestStrings.ResolveString(-42064133));
+			a.BeginKey(ManifestStrings.ResolveString(-42064133));
 			if (!GetWidth().HasValue)
 			{
 				a.BeginBlock();
 			}
-			a.Enter(ManifestStrings.ResolveString(-42064137));
+			a.BeginKey(ManifestStrings.ResolveString(-42064137));
 			Nullable<double> height = GetHeight();
 			if (!height.HasValue)
 			{
@@ -194,7 +194,7 @@ internal sealed partial class DashStyleElement : CaptionElement2
 			{
 				a.ProcessOperator(height.ToString());
 			}
-			a.Enter(ManifestStrings.ResolveString(-42045604));
+			a.BeginKey(ManifestStrings.ResolveString(-42045604));
 			ContainerElement8 resources = GetResources();
 			if (resources == null)
 			{
@@ -204,7 +204,7 @@ internal sealed partial class DashStyleElement : CaptionElement2
 			{
 				resources.Accept(a);
 			}
-			a.Enter(ManifestStrings.ResolveString(-42045357));
+			a.BeginKey(ManifestStrings.ResolveString(-42045357));
 			IList<double> matrix = GetMatrix();
 			if (matrix != null)
 			{

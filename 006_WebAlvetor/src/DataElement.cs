@@ -171,20 +171,20 @@ internal sealed partial class DataElement : MetadataElement
         {
             // If the visitor declines the element, nothing is visited, but the finally block still
             // runs EndElement.
-            if (!a.Enter(this))
+            if (!a.BeginElement(this))
             {
                 return;
             }
             base.Accept(a);
             SetVisitor(a);
-            a.Enter(ManifestStrings.ResolveString(-42045466));
+            a.BeginKey(ManifestStrings.ResolveString(-42045466));
             string text = GetLabel();
             // A null label and the one excluded label value are both skipped.
             if (text != ManifestStrings.ResolveString(-42009358) && text != null)
             {
                 a.ProcessOperator(text);
             }
-            a.Enter(ManifestStrings.ResolveString(-42070989));
+            a.BeginKey(ManifestStrings.ResolveString(-42070989));
             string text2 = GetCaption();
             // A missing caption opens a block but still falls through to the check below, which
             // skips null.
@@ -196,7 +196,7 @@ internal sealed partial class DataElement : MetadataElement
             {
                 a.ProcessOperator(text2);
             }
-            a.Enter(ManifestStrings.ResolveString(-42070976));
+            a.BeginKey(ManifestStrings.ResolveString(-42070976));
             IList<double> list = GetValuesX();
             if (list == null)
             {
@@ -222,7 +222,7 @@ internal sealed partial class DataElement : MetadataElement
                     ValuesX.SetVisitor(null);
                 }
             }
-            a.Enter(ManifestStrings.ResolveString(-42009505));
+            a.BeginKey(ManifestStrings.ResolveString(-42009505));
             IList<double> list2 = GetValuesY();
             if (list2 == null)
             {
@@ -244,10 +244,10 @@ internal sealed partial class DataElement : MetadataElement
                     ValuesY.SetVisitor(null);
                 }
             }
-            a.Enter(ManifestStrings.ResolveString(-42009471));
+            a.BeginKey(ManifestStrings.ResolveString(-42009471));
             // The result is not used; the read itself is the visit.
             GetPrimaryText();
-            a.Enter(ManifestStrings.ResolveString(-42009427));
+            a.BeginKey(ManifestStrings.ResolveString(-42009427));
             IList<double> list3 = GetOffsets();
             if (list3 == null)
             {
@@ -269,9 +269,9 @@ internal sealed partial class DataElement : MetadataElement
                     Offsets.SetVisitor(null);
                 }
             }
-            a.Enter(ManifestStrings.ResolveString(-42009442));
+            a.BeginKey(ManifestStrings.ResolveString(-42009442));
             GetSecondaryText();
-            a.Enter(ManifestStrings.ResolveString(-42070712));
+            a.BeginKey(ManifestStrings.ResolveString(-42070712));
             IList<double> list4 = GetWeights();
             if (list4 == null)
             {
@@ -293,7 +293,7 @@ internal sealed partial class DataElement : MetadataElement
                     Weights.SetVisitor(null);
                 }
             }
-            a.Enter(ManifestStrings.ResolveString(-42009464));
+            a.BeginKey(ManifestStrings.ResolveString(-42009464));
             IList<double> list5 = GetBounds();
             if (list5 == null)
             {
@@ -315,9 +315,9 @@ internal sealed partial class DataElement : MetadataElement
                     Bounds.SetVisitor(null);
                 }
             }
-            a.Enter(ManifestStrings.ResolveString(-42009449));
+            a.BeginKey(ManifestStrings.ResolveString(-42009449));
             GetMinimum();
-            a.Enter(ManifestStrings.ResolveString(-42070798));
+            a.BeginKey(ManifestStrings.ResolveString(-42070798));
             // Ratios must hold three items; a different count is reported through SetSize with the
             // expected and actual counts.
             IList<double> list6 = GetRatios();
@@ -351,21 +351,21 @@ internal sealed partial class DataElement : MetadataElement
                     Ratios.SetVisitor(null);
                 }
             }
-            a.Enter(ManifestStrings.ResolveString(-42073366));
+            a.BeginKey(ManifestStrings.ResolveString(-42073366));
             if (!GetMaximum().HasValue)
             {
                 a.BeginBlock();
             }
-            a.Enter(ManifestStrings.ResolveString(-42070981));
+            a.BeginKey(ManifestStrings.ResolveString(-42070981));
             if (GetUnits() == null)
             {
                 a.BeginBlock();
             }
-            a.Enter(ManifestStrings.ResolveString(-42071027));
+            a.BeginKey(ManifestStrings.ResolveString(-42071027));
             GetDigits();
-            a.Enter(ManifestStrings.ResolveString(-42009364));
+            a.BeginKey(ManifestStrings.ResolveString(-42009364));
             GetFormat();
-            a.Enter(ManifestStrings.ResolveString(-42045496));
+            a.BeginKey(ManifestStrings.ResolveString(-42045496));
             TextElement6 nested = GetNested();
             if (nested != null)
             {

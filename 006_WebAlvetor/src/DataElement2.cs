@@ -298,7 +298,7 @@ try {
 
 // A false result from Visit skips the whole walk. The outer finally still clears the visitor and
 // calls EndElement, so EndElement is always paired with Accept.
-if (!a.Visit(this)) {
+if (!a.BeginElement(this)) {
 
 return;
 
@@ -310,7 +310,7 @@ base.Accept(a);
 // GetVisitor().
 SetVisitor(a);
 
-a.Visit(ManifestStrings.ResolveString(-42045466));
+a.BeginKey(ManifestStrings.ResolveString(-42045466));
 
 {
 
@@ -326,7 +326,7 @@ a.ProcessOperator(b);
 
 }
 
-a.Visit(ManifestStrings.ResolveString(-42070989));
+a.BeginKey(ManifestStrings.ResolveString(-42070989));
 
 {
 
@@ -344,7 +344,7 @@ a.ProcessOperator(b);
 
 }
 
-a.Visit(ManifestStrings.ResolveString(-42070976));
+a.BeginKey(ManifestStrings.ResolveString(-42070976));
 
 {
 
@@ -380,7 +380,7 @@ Minimums.SetVisitor(null);
 
 }
 
-a.Visit(ManifestStrings.ResolveString(-42009505));
+a.BeginKey(ManifestStrings.ResolveString(-42009505));
 
 {
 
@@ -412,7 +412,7 @@ Maximums.SetVisitor(null);
 
 }
 
-a.Visit(ManifestStrings.ResolveString(-42009516));
+a.BeginKey(ManifestStrings.ResolveString(-42009516));
 
 {
 
@@ -444,7 +444,7 @@ Offsets.SetVisitor(null);
 
 }
 
-a.Visit(ManifestStrings.ResolveString(-42009471));
+a.BeginKey(ManifestStrings.ResolveString(-42009471));
 
 {
 
@@ -452,7 +452,7 @@ string b = GetCaption3();
 
 }
 
-a.Visit(ManifestStrings.ResolveString(-42009427));
+a.BeginKey(ManifestStrings.ResolveString(-42009427));
 
 {
 
@@ -484,7 +484,7 @@ Scales.SetVisitor(null);
 
 }
 
-a.Visit(ManifestStrings.ResolveString(-42009414));
+a.BeginKey(ManifestStrings.ResolveString(-42009414));
 
 {
 
@@ -516,7 +516,7 @@ Gains.SetVisitor(null);
 
 }
 
-a.Visit(ManifestStrings.ResolveString(-42009442));
+a.BeginKey(ManifestStrings.ResolveString(-42009442));
 
 {
 
@@ -524,7 +524,7 @@ string b = GetTooltip();
 
 }
 
-a.Visit(ManifestStrings.ResolveString(-42070712));
+a.BeginKey(ManifestStrings.ResolveString(-42070712));
 
 {
 
@@ -556,7 +556,7 @@ Biases.SetVisitor(null);
 
 }
 
-a.Visit(ManifestStrings.ResolveString(-42009421));
+a.BeginKey(ManifestStrings.ResolveString(-42009421));
 
 {
 
@@ -588,7 +588,7 @@ Thresholds.SetVisitor(null);
 
 }
 
-a.Visit(ManifestStrings.ResolveString(-42009464));
+a.BeginKey(ManifestStrings.ResolveString(-42009464));
 
 {
 
@@ -620,7 +620,7 @@ Tolerances.SetVisitor(null);
 
 }
 
-a.Visit(ManifestStrings.ResolveString(-42009449));
+a.BeginKey(ManifestStrings.ResolveString(-42009449));
 
 {
 
@@ -628,7 +628,7 @@ System.Nullable<double> b = GetOpacity();
 
 }
 
-a.Visit(ManifestStrings.ResolveString(-42070798));
+a.BeginKey(ManifestStrings.ResolveString(-42070798));
 
 {
 
@@ -683,7 +683,7 @@ Ranges.SetVisitor(null);
 
 }
 
-a.Visit(ManifestStrings.ResolveString(-42073366));
+a.BeginKey(ManifestStrings.ResolveString(-42073366));
 
 {
 
@@ -695,7 +695,7 @@ if (b.HasValue == false) a.BeginBlock();
 
 }
 
-a.Visit(ManifestStrings.ResolveString(-42071027));
+a.BeginKey(ManifestStrings.ResolveString(-42071027));
 
 {
 
@@ -703,7 +703,7 @@ System.Nullable<int> b = GetIndex();
 
 }
 
-a.Visit(ManifestStrings.ResolveString(-42009364));
+a.BeginKey(ManifestStrings.ResolveString(-42009364));
 
 {
 
@@ -711,7 +711,7 @@ string b = GetFormat();
 
 }
 
-a.Visit(ManifestStrings.ResolveString(-42009371));
+a.BeginKey(ManifestStrings.ResolveString(-42009371));
 
 {
 
@@ -719,7 +719,7 @@ System.Nullable<bool> b = GetEnabled();
 
 }
 
-a.Visit(ManifestStrings.ResolveString(-42045496));
+a.BeginKey(ManifestStrings.ResolveString(-42045496));
 
 {
 

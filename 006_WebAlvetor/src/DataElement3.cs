@@ -100,7 +100,7 @@ internal partial class DataElement3 : Element
     {
         try
         {
-            if (!visitor.Enter(this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
@@ -109,7 +109,7 @@ internal partial class DataElement3 : Element
             SetVisitor(visitor);
             // Each key is entered before its value is read, so a value that fails is attributed to
             // that key.
-            visitor.Enter(ManifestStrings.ResolveString(-42045466));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
             string identifier = GetIdentifier();
             // A null identifier or the excluded value is not sent to ProcessOperator.
             if (identifier != ManifestStrings.ResolveString(-42024316) && (identifier != null))
@@ -117,9 +117,9 @@ internal partial class DataElement3 : Element
                 visitor.ProcessOperator(identifier);
             }
 
-            visitor.Enter(ManifestStrings.ResolveString(-42070989));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
             string label = GetLabel();
-            visitor.Enter(ManifestStrings.ResolveString(-42024309));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42024309));
             MetadataElement metadata = GetMetadata();
             // BeginBlock is called only when the label equals the given value and metadata is
             // missing.

@@ -142,19 +142,19 @@ internal sealed partial class DataSeriesElement : MetadataElement {
 	/// </summary>
 	public override void Accept(ContentVisitor visitor) {
 		try {
-			if (!visitor.__nc7f2f9e2456c529f880eaff1(this)) {
+			if (!visitor.BeginElement(this)) {
 				return;
 			}
 			base.Accept(visitor);
 			SetVisitor(visitor);
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045466));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
 			string? caption;
 			string? label;
 			label = GetLabel();
 			if (label != null && label != ManifestStrings.ResolveString(-42009358)) {
 				visitor.ProcessOperator(label);
 			}
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070989));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
 			caption = GetCaption();
 			// A missing caption opens a block, while a present one is checked against a single
 			// accepted value.
@@ -164,7 +164,7 @@ internal sealed partial class DataSeriesElement : MetadataElement {
 			if (caption != null && caption != ManifestStrings.ResolveString(-42011958)) {
 				visitor.ProcessOperator(caption);
 			}
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070976));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070976));
 			IList<double>? valueList;
 			valueList = wuh();
 			if (valueList == null) {
@@ -184,7 +184,7 @@ internal sealed partial class DataSeriesElement : MetadataElement {
 					values.SetVisitor(null);
 				}
 			}
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42009505));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42009505));
 			IList<double>? weightList;
 			weightList = wuj();
 			if (weightList == null) {
@@ -202,7 +202,7 @@ internal sealed partial class DataSeriesElement : MetadataElement {
 					weights.SetVisitor(null);
 				}
 			}
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42009427));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42009427));
 			IList<double>? offsetList;
 			offsetList = wul();
 			if (offsetList == null) {
@@ -220,11 +220,11 @@ internal sealed partial class DataSeriesElement : MetadataElement {
 					offsets.SetVisitor(null);
 				}
 			}
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42009442));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42009442));
 			string? title;
 			title = Title();
 			_ = title;
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42011921));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42011921));
 			// Unlike the other lists, the min and max bound lists open no block when they are
 			// absent.
 			IList<double>? minList;
@@ -241,7 +241,7 @@ internal sealed partial class DataSeriesElement : MetadataElement {
 					minBounds.SetVisitor(null);
 				}
 			}
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42011932));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42011932));
 			IList<double>? maxList;
 			maxList = wur();
 			if (maxList != null) {
@@ -256,7 +256,7 @@ internal sealed partial class DataSeriesElement : MetadataElement {
 					maxBounds.SetVisitor(null);
 				}
 			}
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070712));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070712));
 			IList<double>? tickList;
 			tickList = wut();
 			if (tickList == null) {
@@ -274,7 +274,7 @@ internal sealed partial class DataSeriesElement : MetadataElement {
 					ticks.SetVisitor(null);
 				}
 			}
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42009421));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42009421));
 			IList<double>? intervalList;
 			intervalList = wuv();
 			if (intervalList == null) {
@@ -292,7 +292,7 @@ internal sealed partial class DataSeriesElement : MetadataElement {
 					intervals.SetVisitor(null);
 				}
 			}
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42009464));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42009464));
 			IList<double>? sizeList;
 			sizeList = wux();
 			if (sizeList == null) {
@@ -310,15 +310,15 @@ internal sealed partial class DataSeriesElement : MetadataElement {
 					sizes.SetVisitor(null);
 				}
 			}
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42011907));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42011907));
 			double? radius;
 			radius = Radius();
 			_ = radius;
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42009449));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42009449));
 			double? angle;
 			angle = Angle();
 			_ = angle;
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070798));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070798));
 			IList<double>? ratioList;
 			ratioList = wvd();
 			// This list is expected to hold exactly three entries. A different count is passed to
@@ -347,32 +347,32 @@ internal sealed partial class DataSeriesElement : MetadataElement {
 					ratios.SetVisitor(null);
 				}
 			}
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42073366));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073366));
 			// Only whether a value exists is checked here; the number itself is not range-checked.
 			if (!Offset().HasValue) {
 				visitor.BeginBlock();
 			}
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070981));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070981));
 			if (Caption() == null) {
 				visitor.BeginBlock();
 			}
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42071027));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42071027));
 			int? precision;
 			precision = Precision();
 			_ = precision;
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42009364));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42009364));
 			string? tooltip;
 			tooltip = Tooltip();
 			_ = tooltip;
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42060123));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42060123));
 			bool? visible;
 			visible = Visible();
 			_ = visible;
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42055027));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42055027));
 			bool? enabled;
 			enabled = Enabled();
 			_ = enabled;
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045496));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045496));
 			TextElement6? style;
 			style = wvr();
 			if (style != null) {

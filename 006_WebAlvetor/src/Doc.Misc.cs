@@ -1210,7 +1210,7 @@ internal partial class Document2 : IDisposable
 				// Each page is drawn at its own visible box before its content is written out.
 				DrawRectangle.Text = VisiblePageSize.Text;
 				SetInfo(0,ManifestStrings.ResolveString(-42072005),i.ToString()+ManifestStrings.ResolveString(-42072029)+c.ToString());
-				using (MemoryStream m = new MemoryStream(PdfOptionsProperty.__n148b38ec6348efbd6f7dd3dd(ManifestStrings.ResolveString(-42072050))))
+				using (MemoryStream m = new MemoryStream(PdfOptionsProperty.SaveToBytes(ManifestStrings.ResolveString(-42072050))))
 				{
 					using (StreamReader n = new StreamReader(m))
 					{

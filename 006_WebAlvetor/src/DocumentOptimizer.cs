@@ -580,7 +580,7 @@ internal sealed class DocumentOptimizer
             if (argsi4 != null)
             {
                 ProcessedObjectEventArgs argsi5 = new ProcessedObjectEventArgs(akt.Value.Image, flag);
-                argsi5.UserData = argsi4.amvj;
+                argsi5.UserData = argsi4.Tag;
                 context.OnProcessed(argsi5);
             }
             if (log != null) log.AppendLine(ManifestStrings.ResolveString(-42380657));
@@ -626,7 +626,7 @@ internal sealed class DocumentOptimizer
                 }
             }
             ProcessedObjectEventArgs argsi2 = new ProcessedObjectEventArgs(c, true);
-            argsi2.UserData = argsi.amvj;
+            argsi2.UserData = argsi.Tag;
             context.OnProcessed(argsi2);
         }
     }

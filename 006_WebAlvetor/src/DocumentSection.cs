@@ -123,14 +123,14 @@ internal sealed partial class DocumentSection : LabelElement3
         {
             try
             {
-                if (!visitor.__nc7f2f9e2456c529f880eaff1(this))
+                if (!visitor.BeginElement(this))
                 {
                     return;
                 }
 
                 base.Accept(visitor);
                 SetVisitor(visitor);
-                visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045466));
+                visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
                 string label = GetLabel();
                 // A value equal to its default name is not emitted, and neither is null, so only
                 // non-default labels reach the visitor.
@@ -139,30 +139,30 @@ internal sealed partial class DocumentSection : LabelElement3
                     visitor.ProcessOperator(label);
                 }
 
-                visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42031660));
+                visitor.BeginKey(ManifestStrings.ResolveString(-42031660));
                 VisitNames(visitor, lpa(), GroupNames, -42026377);
-                visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42026457));
+                visitor.BeginKey(ManifestStrings.ResolveString(-42026457));
                 // The return value is discarded, so no operator is emitted for this key; only the
                 // read takes place.
                 GetLabel2();
-                visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42073366));
+                visitor.BeginKey(ManifestStrings.ResolveString(-42073366));
                 string caption = GetCaption();
                 if (caption != ManifestStrings.ResolveString(-42026426) && caption != null)
                 {
                     visitor.ProcessOperator(caption);
                 }
 
-                visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42024203));
+                visitor.BeginKey(ManifestStrings.ResolveString(-42024203));
                 // The trailing ids are default names that are skipped when emitted; for example, a
                 // filter list holding only those eight names emits nothing.
                 VisitNames(visitor, lpg(), FilterNames, -42026404, -42057224, -42026327, -42026310, -42020795, -42026483, -42026313, -42026466);
-                visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42022410));
+                visitor.BeginKey(ManifestStrings.ResolveString(-42022410));
                 VisitNames(visitor, lpi(), SortNames, -42048576, -42026366, -42057224, -42026344, -42026310, -42020795, -42026483, -42026347, -42026388, -42026244);
-                visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42026435));
+                visitor.BeginKey(ManifestStrings.ResolveString(-42026435));
                 VisitNames(visitor, lpk(), ColumnNames, -42026327);
-                visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42023050));
+                visitor.BeginKey(ManifestStrings.ResolveString(-42023050));
                 VisitNames(visitor, lpm(), KeyNames, -42026304);
-                visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42071027));
+                visitor.BeginKey(ManifestStrings.ResolveString(-42071027));
                 // Read for its side effects only; the flag itself is never emitted.
                 GetVisible();
             }

@@ -123,14 +123,14 @@ internal partial class DoubleArrayElement
     {
         try
         {
-            if (!visitor.Enter(this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
 
             base.Accept(visitor);
             this.SetVisitor(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42064030));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42064030));
             int i;
             ColorSpaceElement2 content;
             System.Collections.Generic.IList<double> values;
@@ -151,7 +151,7 @@ internal partial class DoubleArrayElement
                 }
             }
 
-            visitor.Enter(ManifestStrings.ResolveString(-42065587));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42065587));
             content = this.GetContent();
             if (content == null)
             {
@@ -163,7 +163,7 @@ internal partial class DoubleArrayElement
                 content.Accept(visitor);
             }
 
-            visitor.Enter(ManifestStrings.ResolveString(-42072953));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42072953));
             values = this.GetNumericValues();
             if (values != null)
             {
@@ -184,14 +184,14 @@ internal partial class DoubleArrayElement
                 }
             }
 
-            visitor.Enter(ManifestStrings.ResolveString(-42045524));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045524));
             style = this.GetStyle();
             if (style != null)
             {
                 style.Accept(visitor);
             }
 
-            visitor.Enter(ManifestStrings.ResolveString(-42030881));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42030881));
             this.GetSmoothing();
         }
         catch (System.Exception ex)

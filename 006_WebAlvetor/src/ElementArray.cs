@@ -83,13 +83,13 @@ internal sealed partial class ElementArray<T> : DisplayElement
     {
         try
         {
-            if (!visitor.Enter(this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
             base.Accept(visitor);
             this.SetVisitor(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42021727));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42021727));
             Element entry;
             int index;
             ArrayElement<ElementArray<T>> nodes = this.GetChildNodes();
@@ -116,7 +116,7 @@ internal sealed partial class ElementArray<T> : DisplayElement
                     nodes.SetVisitor(null);
                 }
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42019992));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42019992));
             ArrayElement<Element> items = this.GetEntries();
             if (items != null)
             {
@@ -140,7 +140,7 @@ internal sealed partial class ElementArray<T> : DisplayElement
                             // but the walk continues.
                             if (index % 2 == 0)
                             {
-                                visitor.Enter(index);
+                                visitor.BeginIndex(index);
                                 visitor.ProcessResource(entry.GetReference());
                                 if (entry.GetNumber() == null)
                                 {
@@ -157,7 +157,7 @@ internal sealed partial class ElementArray<T> : DisplayElement
                                 }
                                 else
                                 {
-                                    visitor.Enter(index);
+                                    visitor.BeginIndex(index);
                                     visitor.ReportTypeMismatch(typeof(T).Name, entry.GetType().Name, entry.GetAtom());
                                 }
                             }
@@ -169,7 +169,7 @@ internal sealed partial class ElementArray<T> : DisplayElement
                     items.SetVisitor(null);
                 }
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42020241));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42020241));
             IList<int> bounds = this.GetRange();
             if (bounds != null)
             {

@@ -114,54 +114,54 @@ internal sealed partial class ElementContainer : WebAlvetor.IG.Elements.Element
         {
             // A visitor that declines the element skips everything, but the finally block still
             // clears the visitor and calls EndElement.
-            if (!visitor.Enter(this)) return;
+            if (!visitor.BeginElement(this)) return;
 
             base.Accept(visitor);
             // The visitor is held on the element only for the duration of this walk and is cleared
             // in the finally block.
             SetVisitor(visitor);
 
-            visitor.Enter(ManifestStrings.ResolveString(-42073821));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42073821));
             GroupElement20<WebAlvetor.IG.Elements.Element> baseElement = GetBaseElement();
             if (baseElement != null) baseElement.Accept(visitor);
 
-            visitor.Enter(ManifestStrings.ResolveString(-42070976));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070976));
             GroupElement20<AppearanceStream> descriptors = GetDescriptors();
             if (descriptors != null) descriptors.Accept(visitor);
 
-            visitor.Enter(ManifestStrings.ResolveString(-42070255));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070255));
             GroupElement20<ContentElement4> headers = GetHeaders();
             if (headers != null) headers.Accept(visitor);
 
-            visitor.Enter(ManifestStrings.ResolveString(-42074039));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42074039));
             GroupElement20<StyleRule> primaryLink = GetPrimaryLink();
             if (primaryLink != null) primaryLink.Accept(visitor);
 
-            visitor.Enter(ManifestStrings.ResolveString(-42023943));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42023943));
             GroupElement20<StyleRule> secondaryLink = GetSecondaryLink();
             if (secondaryLink != null) secondaryLink.Accept(visitor);
 
-            visitor.Enter(ManifestStrings.ResolveString(-42016898));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42016898));
             GroupElement20<GroupElement17> primaryDict = GetPrimaryDict();
             if (primaryDict != null) primaryDict.Accept(visitor);
 
-            visitor.Enter(ManifestStrings.ResolveString(-42016908));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42016908));
             GroupElement20<GroupElement17> secondaryDict = GetSecondaryDict();
             if (secondaryDict != null) secondaryDict.Accept(visitor);
 
-            visitor.Enter(ManifestStrings.ResolveString(-42016957));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42016957));
             GroupElement20<SimpleElement3> tagItem = GetTagItem();
             if (tagItem != null) tagItem.Accept(visitor);
 
-            visitor.Enter(ManifestStrings.ResolveString(-42016937));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42016937));
             GroupElement20<EmbeddedSlideShow> extras = GetExtras();
             if (extras != null) extras.Accept(visitor);
 
-            visitor.Enter(ManifestStrings.ResolveString(-42016919));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42016919));
             GroupElement20<GroupElement> entries = GetEntries();
             if (entries != null) entries.Accept(visitor);
 
-            visitor.Enter(ManifestStrings.ResolveString(-42016848));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42016848));
             GroupElement20<TypedArrayElement> footer = GetFooter();
             if (footer != null) footer.Accept(visitor);
             return;

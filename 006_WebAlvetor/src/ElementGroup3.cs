@@ -98,13 +98,13 @@ internal sealed partial class ElementGroup3 : Element
     {
         try
         {
-            if (!visitor.Enter(this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
             base.Accept(visitor);
             this.SetVisitor(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42024050));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42024050));
             var first = this.GetFirstChild();
             if (first != null)
             {
@@ -117,7 +117,7 @@ internal sealed partial class ElementGroup3 : Element
                 }
             }
             first?.Accept(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42024037));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42024037));
             var second = this.GetSecondChild();
             if (second != null)
             {
@@ -128,7 +128,7 @@ internal sealed partial class ElementGroup3 : Element
                 }
             }
             second?.Accept(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42024041));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42024041));
             var third = this.GetThirdChild();
             if (third != null)
             {
@@ -139,7 +139,7 @@ internal sealed partial class ElementGroup3 : Element
                 }
             }
             third?.Accept(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42071737));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42071737));
             int index;
             var items = this.GetChildren();
             if (items != null)

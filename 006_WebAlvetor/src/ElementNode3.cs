@@ -176,11 +176,11 @@ internal sealed partial class ElementNode3 : ElementBase3
 	{
 		try
 		{
-			if (obj.Enter(this))
+			if (obj.BeginElement(this))
 			{
 				base.Accept(obj);
 				SetVisitor(obj);
-				obj.Enter(ManifestStrings.ResolveString(-42070989));
+				obj.BeginKey(ManifestStrings.ResolveString(-42070989));
 				string text = GetKindName();
 				// A missing kind name opens a block, while one particular value is left
 				// unreported; any other name is passed to the visitor.
@@ -192,7 +192,7 @@ internal sealed partial class ElementNode3 : ElementBase3
 				{
 					obj.ProcessOperator(text);
 				}
-				obj.Enter(ManifestStrings.ResolveString(-42019827));
+				obj.BeginKey(ManifestStrings.ResolveString(-42019827));
 				IList<double> list = GetWeights();
 				if (list == null)
 				{
@@ -216,7 +216,7 @@ internal sealed partial class ElementNode3 : ElementBase3
 						Weights.SetVisitor(null);
 					}
 				}
-				obj.Enter(ManifestStrings.ResolveString(-42023202));
+				obj.BeginKey(ManifestStrings.ResolveString(-42023202));
 				ArrayElement<Element> arrayElement = GetItems();
 				if (arrayElement != null)
 				{
@@ -235,10 +235,10 @@ internal sealed partial class ElementNode3 : ElementBase3
 						Items.SetVisitor(null);
 					}
 				}
-				obj.Enter(ManifestStrings.ResolveString(-42072913));
+				obj.BeginKey(ManifestStrings.ResolveString(-42072913));
 				GroupElement16 group = GetGroup();
 				group?.Accept(obj);
-				obj.Enter(ManifestStrings.ResolveString(-42072924));
+				obj.BeginKey(ManifestStrings.ResolveString(-42072924));
 				IList<double> list2 = GetFractions();
 				if (list2 != null)
 				{
@@ -266,20 +266,20 @@ internal sealed partial class ElementNode3 : ElementBase3
 						Fractions.SetVisitor(null);
 					}
 				}
-				obj.Enter(ManifestStrings.ResolveString(-42072899));
+				obj.BeginKey(ManifestStrings.ResolveString(-42072899));
 				ShapeElement shape = GetStyle();
 				shape?.Accept(obj);
-				obj.Enter(ManifestStrings.ResolveString(-42074012));
+				obj.BeginKey(ManifestStrings.ResolveString(-42074012));
 				text = Text;
 				// Three fixed names and null are skipped; any other name is passed to the visitor.
 				if (!(text == ManifestStrings.ResolveString(-42019812)) && !(text == ManifestStrings.ResolveString(-42019741)) && !(text == ManifestStrings.ResolveString(-42019765)) && text != null)
 				{
 					obj.ProcessOperator(text);
 				}
-				obj.Enter(ManifestStrings.ResolveString(-42023296));
+				obj.BeginKey(ManifestStrings.ResolveString(-42023296));
 				SimpleElement2 appearance = GetAppearance();
 				appearance?.Accept(obj);
-				obj.Enter(ManifestStrings.ResolveString(-42018137));
+				obj.BeginKey(ManifestStrings.ResolveString(-42018137));
 				ArrayElement<Element> arrayElement2 = GetChildren();
 				if (arrayElement2 != null)
 				{

@@ -49,7 +49,7 @@ internal abstract class ElementTracker : ContentVisitor {
    public System.Collections.Generic.HashSet<int> GetTrackedRefIds() { return new System.Collections.Generic.HashSet<int>(refCounts.Keys); }
 
    /// <remarks/>
-   public override bool __nc7f2f9e2456c529f880eaff1(WebAlvetor.IG.Elements.Element a) {
+   public override bool BeginElement(WebAlvetor.IG.Elements.Element a) {
       if (GetSeenTypeNames()!=null) { GetSeenTypeNames().Add(a.GetType().Name); }
       if (GetElementStack()!=null) { GetElementStack().Push(new ElementState(a)); }
       if (a.GetParent()!=null) {
@@ -98,10 +98,10 @@ internal abstract class ElementTracker : ContentVisitor {
    }
 
    /// <remarks/>
-   public override void __nc7f2f9e2456c529f880eaff1(string a) { if (GetElementStack()!=null) { GetElementStack().Peek().SetText(a); } }
+   public override void BeginKey(string a) { if (GetElementStack()!=null) { GetElementStack().Peek().SetText(a); } }
 
    /// <remarks/>
-   public override void __nc7f2f9e2456c529f880eaff1(int a) { if (GetElementStack()!=null) { GetElementStack().Peek().SetIndex(a); } }
+   public override void BeginIndex(int a) { if (GetElementStack()!=null) { GetElementStack().Peek().SetIndex(a); } }
 
    /// <remarks/>
    public override void ProcessResource(ReferenceAtom2 a) {
@@ -114,7 +114,7 @@ internal abstract class ElementTracker : ContentVisitor {
    }
 
    /// <remarks/>
-   public override void __n4f4acca12827de22c8823ee7(string a, string b, Atom e) { if (e is ReferenceAtom2) { ProcessResource((ReferenceAtom2)e); } }
+   public override void ReportTypeMismatch(string a, string b, Atom e) { if (e is ReferenceAtom2) { ProcessResource((ReferenceAtom2)e); } }
 
    /// <remarks/>
    public string BuildElementPath() {

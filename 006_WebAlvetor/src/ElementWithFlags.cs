@@ -90,13 +90,13 @@ internal sealed partial class ElementWithFlags : GroupElement15
 	{
 		try
 		{
-			if (!visitor.Visit(this))
+			if (!visitor.BeginElement(this))
 			{
 				return;
 			}
 			base.Accept(visitor);
 			SetVisitor(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42045496));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045496));
 			string kind = GetKind();
 			// A missing kind opens a block instead of emitting an operator.
 			if (kind == null)
@@ -107,13 +107,13 @@ internal sealed partial class ElementWithFlags : GroupElement15
 			{
 				visitor.ProcessOperator(kind);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42071005));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42071005));
 			Element element = GetCachedElement();
 			if (element != null)
 			{
 				element.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42023758));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42023758));
 			ExplicitDestination state = GetCachedState();
 			if (state != null)
 			{

@@ -111,19 +111,19 @@ internal sealed partial class ActionElement : Element {
         try {
             // A visitor that declines the element skips the walk entirely, yet the finally block
             // still clears the visitor and calls EndElement, so Begin and EndElement stay paired.
-            if (!visitor.Begin(this)) {
+            if (!visitor.BeginElement(this)) {
                 return;
             }
             base.Accept(visitor);
             // The visitor is set before any getter runs so that values read during the walk are
             // reported to it; the finally block always clears it, even after an error.
             SetVisitor(visitor);
-            visitor.Begin(ManifestStrings.ResolveString(-42055027));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42055027));
             // The result is discarded; the call is made only so the value is read under the active
             // visitor.
             GetRotation();
 
-            visitor.Begin(ManifestStrings.ResolveString(-42070775));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070775));
             IList<double> border = GetBorderColor();
             if (border != null) {
                 int borderCount = border.Count;
@@ -148,7 +148,7 @@ internal sealed partial class ActionElement : Element {
                 }
             }
 
-            visitor.Begin(ManifestStrings.ResolveString(-42070764));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070764));
             IList<double> background = GetBackgroundColor();
             if (background != null) {
                 int backgroundCount = background.Count;
@@ -168,14 +168,14 @@ internal sealed partial class ActionElement : Element {
                 }
             }
 
-            visitor.Begin(ManifestStrings.ResolveString(-42046207));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42046207));
             GetNormalCaption();
-            visitor.Begin(ManifestStrings.ResolveString(-42070778));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070778));
             GetRolloverCaption();
-            visitor.Begin(ManifestStrings.ResolveString(-42070753));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070753));
             GetAlternateCaption();
 
-            visitor.Begin(ManifestStrings.ResolveString(-42070719));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070719));
             AppearanceStream normal = GetNormalIcon();
             if (normal != null) {
                 // An icon stream with no reference is held directly in this dictionary, so the
@@ -186,7 +186,7 @@ internal sealed partial class ActionElement : Element {
                 normal.Accept(visitor);
             }
 
-            visitor.Begin(ManifestStrings.ResolveString(-42070675));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070675));
             AppearanceStream rollover = GetRolloverIcon();
             if (rollover != null) {
                 if (rollover.GetReference() == null && GetVisitor() != null) {
@@ -195,7 +195,7 @@ internal sealed partial class ActionElement : Element {
                 rollover.Accept(visitor);
             }
 
-            visitor.Begin(ManifestStrings.ResolveString(-42070662));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070662));
             AppearanceStream alternate = GetAlternateIcon();
             if (alternate != null) {
                 if (alternate.GetReference() == null && GetVisitor() != null) {
@@ -204,13 +204,13 @@ internal sealed partial class ActionElement : Element {
                 alternate.Accept(visitor);
             }
 
-            visitor.Begin(ManifestStrings.ResolveString(-42070669));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070669));
             AttributeElement fit = GetIconFit();
             if (fit != null) {
                 fit.Accept(visitor);
             }
 
-            visitor.Begin(ManifestStrings.ResolveString(-42070712));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070712));
             GetTextPosition();
         } catch (System.Exception ex) {
             visitor.ReportError(this, ex);

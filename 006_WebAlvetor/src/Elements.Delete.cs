@@ -83,11 +83,11 @@ internal sealed partial class FlagElement : PageElement2
     {
         try
         {
-            if (!queries.__nc7f2f9e2456c529f880eaff1(this)) return;
+            if (!queries.BeginElement(this)) return;
             base.Accept(queries);
             SetVisitor(queries);
 
-            queries.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070989));
+            queries.BeginKey(ManifestStrings.ResolveString(-42070989));
             {
                 // A null source opens a block, one particular value is ignored, and any other
                 // value is passed on as an operator.
@@ -97,7 +97,7 @@ internal sealed partial class FlagElement : PageElement2
                 else if (s != null) queries.ProcessOperator(s);
             }
 
-            queries.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42010631));
+            queries.BeginKey(ManifestStrings.ResolveString(-42010631));
             {
                 PageElement2 p = mon();
                 if (p != null)
@@ -112,7 +112,7 @@ internal sealed partial class FlagElement : PageElement2
                 }
             }
 
-            queries.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42017063));
+            queries.BeginKey(ManifestStrings.ResolveString(-42017063));
             {
                 // The value is read only for its side effects; the result is discarded.
                 GetFlag();

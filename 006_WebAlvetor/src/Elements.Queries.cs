@@ -106,29 +106,29 @@ internal sealed partial class GroupElement3 : WebAlvetor.IG.Elements.Element
         {
             // A false return from the visitor skips the whole element, yet the finally block still
             // clears the visitor and closes the element.
-            if (!queries.__nc7f2f9e2456c529f880eaff1(this)) return;
+            if (!queries.BeginElement(this)) return;
             base.Accept(queries);
             SetVisitor(queries);
 
-            queries.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42073351));
+            queries.BeginKey(ManifestStrings.ResolveString(-42073351));
             {
                 StitchingFunction e = moe();
                 if (e != null) e.Accept(queries);
             }
 
-            queries.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42073397));
+            queries.BeginKey(ManifestStrings.ResolveString(-42073397));
             {
                 StitchingFunction g = mog();
                 if (g != null) g.Accept(queries);
             }
 
-            queries.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42073382));
+            queries.BeginKey(ManifestStrings.ResolveString(-42073382));
             {
                 StitchingFunction i = moi();
                 if (i != null) i.Accept(queries);
             }
 
-            queries.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42073388));
+            queries.BeginKey(ManifestStrings.ResolveString(-42073388));
             {
                 StitchingFunction k = mok();
                 if (k != null) k.Accept(queries);

@@ -105,11 +105,11 @@ internal sealed class EngineSettingsAccessor
 	{
 		get
 		{
-			return settings.GetEngineSettings().UserName;
+			return settings.GetEngineSettings().Endpoint;
 		}
 		set
 		{
-			settings.GetEngineSettings().UserName = value;
+			settings.GetEngineSettings().Endpoint = value;
 		}
 	}
 
@@ -119,11 +119,11 @@ internal sealed class EngineSettingsAccessor
 	{
 		get
 		{
-			return settings.GetEngineSettings().Domain;
+			return settings.GetEngineSettings().Account;
 		}
 		set
 		{
-			settings.GetEngineSettings().Domain = value;
+			settings.GetEngineSettings().Account = value;
 		}
 	}
 
@@ -147,11 +147,11 @@ internal sealed class EngineSettingsAccessor
 	{
 		get
 		{
-			return settings.GetEngineSettings().LoadProfile;
+			return settings.GetEngineSettings().ValidateCertificate;
 		}
 		set
 		{
-			settings.GetEngineSettings().LoadProfile = value;
+			settings.GetEngineSettings().ValidateCertificate = value;
 		}
 	}
 
@@ -161,11 +161,11 @@ internal sealed class EngineSettingsAccessor
 	{
 		get
 		{
-			return settings.GetEngineSettings().IdleTimeoutMs;
+			return settings.GetEngineSettings().TimeoutMilliseconds;
 		}
 		set
 		{
-			settings.GetEngineSettings().IdleTimeoutMs = value;
+			settings.GetEngineSettings().TimeoutMilliseconds = value;
 		}
 	}
 

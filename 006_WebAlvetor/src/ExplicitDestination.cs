@@ -55,10 +55,10 @@ public override void Accept (ContentVisitor visitor)
 {
  try 
 {
-if (!visitor .Enter (this))
+if (!visitor .BeginElement (this))
 return ;
 base .Accept (visitor) ;
-visitor .Enter (ManifestStrings .ResolveString (-42012664)) ;
+visitor .BeginKey (ManifestStrings .ResolveString (-42012664)) ;
 Element destination =GetDestination ();
 if (destination ==null)
 visitor .BeginBlock () ;

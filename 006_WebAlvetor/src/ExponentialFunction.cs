@@ -91,13 +91,13 @@ internal sealed partial class ExponentialFunction : WebAlvetor.IG.Elements.Eleme
 	{
 		try
 		{
-			if (!visitor.Visit(this))
+			if (!visitor.BeginElement(this))
 			{
 				return;
 			}
 			base.Accept(visitor);
 			this.SetVisitor(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42074077));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42074077));
 			IList<double> c0 = this.GetC0();
 			if (c0 == null)
 			{
@@ -127,7 +127,7 @@ internal sealed partial class ExponentialFunction : WebAlvetor.IG.Elements.Eleme
 					this.c0Array.SetVisitor(null);
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42074064));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42074064));
 			IList<double> c1 = this.GetC1();
 			if (c1 != null)
 			{
@@ -153,7 +153,7 @@ internal sealed partial class ExponentialFunction : WebAlvetor.IG.Elements.Eleme
 					this.c1Array.SetVisitor(null);
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42051099));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42051099));
 			double? exponent = this.GetExponent();
 			// Only an exponent that is present and <= 0 is reported. A missing exponent gives a
 			// default of 0 but is excluded by the HasValue test.

@@ -219,7 +219,7 @@ internal sealed partial class ExportSettings4 {
 								// counter.
 								ExportSettings4.StartSection(sectionCounts, sectionIds, ref currentCode, ref currentSection, ref nextIndex, chain.GetAltCode(), chain.ResolveCode());
 							}
-							chain.Name = ((line.Page != null) ? line.Page.Label : null);
+							chain.Name = ((line.Page != null) ? line.Page.Role : null);
 							// Priority is drawn from the running counter only for unlabelled
 							// chains. Labelled chains keep their default priority.
 							if (chain.Name == null) {
@@ -282,14 +282,14 @@ internal sealed partial class ExportSettings4 {
 		writer.ContentsByKey = contentsByKey;
 		writer.ObjectIdMap = sectionIds;
 		writer.Process();
-		foreach (KeyValuePair<int, StringBuilder> streamText in writer.Streams) {
+		foreach (KeyValuePair<int, StringBuilder> streamText in writer.Buffers) {
 			StreamObject stream = operation.GetDocument().GetPageSource().IndirectObjectStore[streamText.Key] as StreamObject;
 			if (stream != null) {
 				stream.Decode();
 				string text = streamText.Value.ToString();
 				// Reordering is tried only when compression is on and the writer marked this
 				// stream. Otherwise the plain text is written.
-				if (this.GetCompressStreams() && writer.MarkedStreamIds.Contains(streamText.Key)) {
+				if (this.GetCompressStreams() && writer.FlaggedIds.Contains(streamText.Key)) {
 					ArrayAtom tokens = ArrayAtom.FromText(text);
 					if (ExportSettings4.ReorderMarkedContent(document, tokens)) {
 						byte[] data = tokens.GetBytes();

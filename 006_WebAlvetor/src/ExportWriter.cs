@@ -62,12 +62,12 @@ sealed class ExportWriter : ExportBase
 			docPage.PageSize.Text=docSource.PageSize.Text;
 			docPage.DrawRectangle.Text=docSource.PageSize.Text;
 			docPage.__nc41462153ecefebd93cbcd24(docSource,nPage,(XRect2)null);
-			docPage.PdfOptionsProperty.angk=false;
-			docPage.PdfOptionsProperty.anfh=this.dtq.GetPointsPerInch();
+			docPage.PdfOptionsProperty.AllowPageRotationChangesByPdf=false;
+			docPage.PdfOptionsProperty.OutputResolution=this.dtq.GetPointsPerInch();
 			// Only text operators are passed to the rendering of the single-page copy.
-			docPage.PdfOptionsProperty.zys(textOperators);
+			docPage.PdfOptionsProperty.SetPageNumbers(textOperators);
 			
-			byte[] byContents=docPage.PdfOptionsProperty.__n148b38ec6348efbd6f7dd3dd(ManifestStrings.ResolveString(-42384299));
+			byte[] byContents=docPage.PdfOptionsProperty.SaveToBytes(ManifestStrings.ResolveString(-42384299));
 			// The rendered bytes are sent as Base64 text.
 			string sContents=System.Convert.ToBase64String(byContents,0,byContents.Length);
 			importer.context=new VisionClient(sContents,this.dtq.GetTitle());

@@ -98,17 +98,17 @@ sealed partial class FieldElement : GroupElement15
 	{
 		try
 		{
-			if(iBuilder.__nc7f2f9e2456c529f880eaff1(this) == false) return;
+			if(iBuilder.BeginElement(this) == false) return;
 			base.Accept(iBuilder);
 			this.SetVisitor(iBuilder);
-			iBuilder.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045496));
+			iBuilder.BeginKey(ManifestStrings.ResolveString(-42045496));
 			string sTmpScrap;
 			sTmpScrap = this.GetKind();
 			// A missing kind opens a block, the default kind is ignored, and any other kind is
 			// reported.
 			if(sTmpScrap == null) iBuilder.BeginBlock();
 			else if(sTmpScrap != ManifestStrings.ResolveString(-42070290)) iBuilder.ProcessOperator(sTmpScrap);
-			iBuilder.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42017262));
+			iBuilder.BeginKey(ManifestStrings.ResolveString(-42017262));
 			GroupElement14 cviTmpScrap;
 			cviTmpScrap = this.phf();
 			if(cviTmpScrap != null)
@@ -118,11 +118,11 @@ sealed partial class FieldElement : GroupElement15
 				if(cviTmpScrap.GetReference() == null && this.GetVisitor() != null) this.GetVisitor().EndBlock();
 				cviTmpScrap.Accept(iBuilder);
 			}
-			iBuilder.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42055035));
+			iBuilder.BeginKey(ManifestStrings.ResolveString(-42055035));
 			// The notes are read but not checked, so only a failure while reading them is
 			// reported.
 			this.GetNotes();
-			iBuilder.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42017181));
+			iBuilder.BeginKey(ManifestStrings.ResolveString(-42017181));
 			string sPattern;
 			sPattern = this.GetCode();
 			// Null and the four listed codes are accepted; any other code is reported.

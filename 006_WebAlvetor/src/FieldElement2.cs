@@ -51,15 +51,15 @@ internal sealed class FieldElement2 : Element {
 	//[[Description("[Internal Use Only] Passes the current contents to a visitor.")]]
 	public override void Accept(ContentVisitor data) {
 		try {
-			if(!data.__nc7f2f9e2456c529f880eaff1(this)) return; base.Accept(data); SetVisitor(data);
+			if(!data.BeginElement(this)) return; base.Accept(data); SetVisitor(data);
 			// Nothing is emitted when the value is missing or equals "TH".
-			data.__nc7f2f9e2456c529f880eaff1("Artifact"); { string temp=GetTitle(); if(temp!="TH" && temp!=null) data.ProcessOperator(temp); }
+			data.BeginKey("Artifact"); { string temp=GetTitle(); if(temp!="TH" && temp!=null) data.ProcessOperator(temp); }
 			// Only a missing label affects the visitor, by opening a block.
-			data.__nc7f2f9e2456c529f880eaff1("TH:Scope"); { var temp=GetLabel(); if(temp==null) data.BeginBlock(); }
+			data.BeginKey("TH:Scope"); { var temp=GetLabel(); if(temp==null) data.BeginBlock(); }
 			// Only a missing count opens a block. A present count emits nothing.
-			data.__nc7f2f9e2456c529f880eaff1("TH:Key"); { var temp=GetCount(); if(temp==null) data.BeginBlock(); }
+			data.BeginKey("TH:Key"); { var temp=GetCount(); if(temp==null) data.BeginBlock(); }
 			// The value is read here but nothing reaches the visitor for this key.
-			data.__nc7f2f9e2456c529f880eaff1("TH:Sum"); { var temp=GetDescription(); } //Discarded unused value
+			data.BeginKey("TH:Sum"); { var temp=GetDescription(); } //Discarded unused value
 		} catch(Exception ex) { data.ReportError(this,ex); } finally { SetVisitor(null); data.EndElement(this); }
 	}
 	#endregion Overrides

@@ -110,39 +110,39 @@ internal sealed partial class FieldSetElement : Element
     {
         try
         {
-            if (!visitor.Visit(this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
             base.Accept(visitor);
             SetVisitor(visitor);
 
-            visitor.Visit(ManifestStrings.ResolveString(-42045466));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
             string caption = GetCaption();
             if (caption != ManifestStrings.ResolveString(-42073910) && caption != null)
             {
                 visitor.ProcessOperator(caption);
             }
 
-            visitor.Visit(ManifestStrings.ResolveString(-42072705));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42072705));
             TextElement4 title = GetTitle();
             if (title != null)
             {
                 title.Accept(visitor);
             }
 
-            visitor.Visit(ManifestStrings.ResolveString(-42071005));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42071005));
             // The kind is read but not checked, so any name value passes.
             GetKind();
 
-            visitor.Visit(ManifestStrings.ResolveString(-42072811));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42072811));
             TextArrayElement toolbar = GetToolbar();
             if (toolbar != null)
             {
                 toolbar.Accept(visitor);
             }
 
-            visitor.Visit(ManifestStrings.ResolveString(-42072736));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42072736));
             string label = GetLabel();
             // The label accepts four values, one of which shares its resolved string with the kind
             // key; any other non-null label is reported.
@@ -155,7 +155,7 @@ internal sealed partial class FieldSetElement : Element
                 visitor.ProcessOperator(label);
             }
 
-            visitor.Visit(ManifestStrings.ResolveString(-42072821));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42072821));
             FormElement icon = GetIcon();
             if (icon != null)
             {
@@ -168,21 +168,21 @@ internal sealed partial class FieldSetElement : Element
                 icon.Accept(visitor);
             }
 
-            visitor.Visit(ManifestStrings.ResolveString(-42045604));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045604));
             GroupElement20<TypedArrayElement> items = GetItems();
             if (items != null)
             {
                 items.Accept(visitor);
             }
 
-            visitor.Visit(ManifestStrings.ResolveString(-42072760));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42072760));
             ColorProfileElement table = GetTable();
             if (table != null)
             {
                 table.Accept(visitor);
             }
 
-            visitor.Visit(ManifestStrings.ResolveString(-42072805));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42072805));
             TableElement border = GetBorder();
             if (border != null)
             {
@@ -193,7 +193,7 @@ internal sealed partial class FieldSetElement : Element
                 border.Accept(visitor);
             }
 
-            visitor.Visit(ManifestStrings.ResolveString(-42072763));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42072763));
             StyledElement2 footer = GetFooter();
             if (footer != null)
             {

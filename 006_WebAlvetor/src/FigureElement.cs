@@ -97,20 +97,20 @@ internal sealed partial class FigureElement : Element
     {
         try
         {
-            if (!renderer.__nc7f2f9e2456c529f880eaff1(this))
+            if (!renderer.BeginElement(this))
                 return;
             base.Accept(renderer);
 
             SetVisitor(renderer);
 
-            renderer.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070639));
+            renderer.BeginKey(ManifestStrings.ResolveString(-42070639));
             {
                 GroupElement15 actualText = pzh();
                 if (actualText != null)
                     actualText.Accept(renderer);
             }
 
-            renderer.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070798));
+            renderer.BeginKey(ManifestStrings.ResolveString(-42070798));
             {
                 GroupElement15 actualText = pzj();
                 if (actualText != null)

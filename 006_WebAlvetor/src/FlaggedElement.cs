@@ -64,14 +64,14 @@ internal sealed class FlaggedElement : GroupElement15 {
 
 	public override void Accept(ContentVisitor visitor) {
 		try {
-			if (!visitor.Visit(this)) return;
+			if (!visitor.BeginElement(this)) return;
 
 			base.Accept(visitor);
 
 			SetVisitor(visitor);
 
 			// Kind.
-			visitor.Visit(ManifestStrings.ResolveString(-42045496));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045496));
 			{
 				string kind = this.GetKind();
 				if (kind == null)
@@ -83,13 +83,13 @@ internal sealed class FlaggedElement : GroupElement15 {
 			}
 
 			// Title.
-			visitor.Visit(ManifestStrings.ResolveString(-42070235));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070235));
 			if (this.GetTitle() == null)
 				// Missing value.
 				visitor.BeginBlock();
 
 			// Enabled flag.
-			visitor.Visit(ManifestStrings.ResolveString(-42026276));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42026276));
 			this.GetEnabled();
 
 			return;

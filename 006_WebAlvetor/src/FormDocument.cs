@@ -464,7 +464,7 @@ using WebAlvetor.IG.Elements;
                 if (child.GetOwningDocument().ObjectId != parentId)
                 {
                     child.SetParent(parent);
-                    parent.GetKids().Add(child);
+                    parent.GetChildItems().Add(child);
                 }
                 // The first non-null label and default value found among the kids move up to the
                 // parent. All kid values are cleared, so only the parent holds them.
@@ -475,7 +475,7 @@ using WebAlvetor.IG.Elements;
 
                 if (defaultValue == null)
                 {
-                    defaultValue = child.GetDefaultValue();
+                    defaultValue = child.GetSecondLink();
                 }
 
                 child.SetLabel(null);
@@ -716,9 +716,9 @@ using WebAlvetor.IG.Elements;
             bool result = false;
             PageElement3 catalog = new PageElement3(Document.IndirectObjectStore[Document.RootCatalogId]);
             CompositeElement5 element = new CompositeElement5(a);
-            CompositeElement5 parent = element.GetParent();
+            CompositeElement5 parent = element.GetLinkedNode();
             GroupElement12 acroForm = catalog.GetPageActions();
-            ArrayElement<CompositeElement5> siblings = parent != null ? parent.GetKids() : acroForm.GetItems();
+            ArrayElement<CompositeElement5> siblings = parent != null ? parent.GetChildItems() : acroForm.GetItems();
             var groups = new Dictionary<string, List<CompositeElement5>>();
             // Siblings without a caption are skipped, since a null caption cannot be a dictionary key.
             foreach (CompositeElement5 sibling in siblings)
@@ -746,7 +746,7 @@ using WebAlvetor.IG.Elements;
                     merged.SetKids(new ArrayElement<CompositeElement5>(merged, CreateMode.Default));
                     if (parent != null)
                     {
-                        parent.GetKids().Add(merged);
+                        parent.GetChildItems().Add(merged);
                         merged.SetParent(parent);
                     }
                     else
@@ -780,20 +780,20 @@ using WebAlvetor.IG.Elements;
                             item.SetRepeatCount(repeatCount);
                         }
 
-                        if (item.GetValue() != null)
+                        if (item.GetFirstLink() != null)
                         {
-                            merged.SetValue(item.GetValue());
+                            merged.SetValue(item.GetFirstLink());
                             item.SetValue(null);
                         }
-                        if (item.GetDefaultValue() != null)
+                        if (item.GetSecondLink() != null)
                         {
-                            merged.SetDefaultValue(item.GetDefaultValue());
+                            merged.SetDefaultValue(item.GetSecondLink());
                             item.SetDefaultValue(null);
                         }
                         // Each item moves from the sibling list into the merged field's kids and
                         // gets the merged field as its parent.
                         siblings.Remove(item);
-                        merged.GetKids().Add(item);
+                        merged.GetChildItems().Add(item);
                         item.SetParent(merged);
                     }
                 }

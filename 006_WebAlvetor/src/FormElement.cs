@@ -89,54 +89,54 @@ internal sealed partial class FormElement : Element {
 
     public override void Accept(ContentVisitor a) {
       try {
-        if (!a.Visit(this))
+        if (!a.BeginElement(this))
           return;
         base.Accept(a);
         SetVisitor(a);
-        a.Visit(ManifestStrings.ResolveString(-42045466));
+        a.BeginKey(ManifestStrings.ResolveString(-42045466));
         { string name=GetName3();
           if (!(name==ManifestStrings.ResolveString(-42072821) || name==null))
             a.ProcessOperator(name);
         }
-        a.Visit(ManifestStrings.ResolveString(-42020205));
+        a.BeginKey(ManifestStrings.ResolveString(-42020205));
         if (GetHeader()==null)
           a.BeginBlock();
-        a.Visit(ManifestStrings.ResolveString(-42008641));
+        a.BeginKey(ManifestStrings.ResolveString(-42008641));
         if (GetFooter()==null)
           a.BeginBlock();
-        a.Visit(ManifestStrings.ResolveString(-42072653));
+        a.BeginKey(ManifestStrings.ResolveString(-42072653));
         GetRowStyle();
-        a.Visit(ManifestStrings.ResolveString(-42020107));
+        a.BeginKey(ManifestStrings.ResolveString(-42020107));
         GetCellStyle();
-        a.Visit(ManifestStrings.ResolveString(-42008893));
+        a.BeginKey(ManifestStrings.ResolveString(-42008893));
         if (GetBorder()==null)
           a.BeginBlock();
-        a.Visit(ManifestStrings.ResolveString(-42074043));
+        a.BeginKey(ManifestStrings.ResolveString(-42074043));
         GetPadding();
-        a.Visit(ManifestStrings.ResolveString(-42020119));
+        a.BeginKey(ManifestStrings.ResolveString(-42020119));
         if (GetSpacing()==null)
           a.BeginBlock();
-        a.Visit(ManifestStrings.ResolveString(-42020156));
+        a.BeginKey(ManifestStrings.ResolveString(-42020156));
         { string target=GetTarget();
           if (!(target==ManifestStrings.ResolveString(-42020090)||target==ManifestStrings.ResolveString(-42023490) || target==null))
             a.ProcessOperator(target);
         }
-        a.Visit(ManifestStrings.ResolveString(-42020098));
+        a.BeginKey(ManifestStrings.ResolveString(-42020098));
         GetAlign();
-        a.Visit(ManifestStrings.ResolveString(-42020063));
+        a.BeginKey(ManifestStrings.ResolveString(-42020063));
         GetVAlign();
-        a.Visit(ManifestStrings.ResolveString(-42020137));
+        a.BeginKey(ManifestStrings.ResolveString(-42020137));
         GroupElement20<Element> childGroup=GetChildren();
         if (childGroup!=null) childGroup.Accept(a);
-        a.Visit(ManifestStrings.ResolveString(-42020046));
+        a.BeginKey(ManifestStrings.ResolveString(-42020046));
         TextElement4 styles=GetRowStyles();
         if (styles!=null) styles.Accept(a);
-        a.Visit(ManifestStrings.ResolveString(-42045604));
+        a.BeginKey(ManifestStrings.ResolveString(-42045604));
         GroupElement20<TypedArrayElement> items=GetFieldItems();
         if (items==null)
           a.BeginBlock();
         if (items!=null) items.Accept(a);
-        a.Visit(ManifestStrings.ResolveString(-42070551));
+        a.BeginKey(ManifestStrings.ResolveString(-42070551));
         System.Collections.Generic.IList<string> options=GetOptionValues();
         if (options==null)
           a.BeginBlock();

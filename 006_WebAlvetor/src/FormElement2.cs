@@ -34,12 +34,12 @@ internal sealed partial class FormElement2 : ColorSpaceElement2 {
 
 	public override void Accept(ContentVisitor visitor) {
 		try {
-			if(!visitor.Begin(this)) { return; }
+			if(!visitor.BeginElement(this)) { return; }
 			base.Accept(visitor);
 			SetVisitor(visitor);
 			// Array-backed form: the keys here label positions for the visitor, and BeginBlock
 			// marks parts that are missing.
-			visitor.Begin(ManifestStrings.ResolveString(-42073897));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073897));
 			IList<string>? nameList = GetNames();
 			if(nameList == null) { visitor.BeginBlock(); }
 			if(nameList != null) {
@@ -49,15 +49,15 @@ internal sealed partial class FormElement2 : ColorSpaceElement2 {
 				}
 			}
 
-			visitor.Begin(ManifestStrings.ResolveString(-42012371));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42012371));
 			ColorSpaceElement2? alternate = GetAlternate();
 			if(alternate == null) { visitor.BeginBlock(); }
 			alternate?.Accept(visitor);
-			visitor.Begin(ManifestStrings.ResolveString(-42012405));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42012405));
 			SampleElement? sample = GetSample();
 			if(sample == null) { visitor.BeginBlock(); }
 			sample?.Accept(visitor);
-			visitor.Begin(ManifestStrings.ResolveString(-42074111));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42074111));
 			ContainerElement22? container = GetContainer();
 			container?.Accept(visitor);
 		} catch(Exception ex) {

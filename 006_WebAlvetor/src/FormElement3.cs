@@ -93,7 +93,7 @@ internal sealed partial class FormElement3 : Element
             {
                 base.Accept(garb);
                 this.SetVisitor(garb);
-                garb.BeginProperty(ManifestStrings.ResolveString(-42045466));
+                garb.BeginKey(ManifestStrings.ResolveString(-42045466));
                 string text = this.GetName31();
                 // A missing name is skipped, and so is a name equal to one particular resolved
                 // value.
@@ -101,19 +101,19 @@ internal sealed partial class FormElement3 : Element
                 {
                     garb.ProcessOperator(text);
                 }
-                garb.BeginProperty(ManifestStrings.ResolveString(-42018415));
+                garb.BeginKey(ManifestStrings.ResolveString(-42018415));
                 ChildGroupElement label = this.GetLabel();
                 if (label != null)
                 {
                     label.Accept(garb);
                 }
-                garb.BeginProperty(ManifestStrings.ResolveString(-42018322));
+                garb.BeginKey(ManifestStrings.ResolveString(-42018322));
                 NumericOptionsElement left = this.GetLeft();
                 if (left != null)
                 {
                     left.Accept(garb);
                 }
-                garb.BeginProperty(ManifestStrings.ResolveString(-42072899));
+                garb.BeginKey(ManifestStrings.ResolveString(-42072899));
                 NumericOptionsElement right = this.GetRight();
                 if (right != null)
                 {

@@ -111,12 +111,12 @@ internal sealed partial class FormElement4 : PageElement2
     {
         try
         {
-            if (!visitor.Enter(this))
+            if (!visitor.BeginElement(this))
                 return;
             base.Accept(visitor);
             SetVisitor(visitor);
 
-            visitor.Enter(ManifestStrings.ResolveString(-42070989));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
             string source = GetSource();
             // A missing source is flagged. A source equal to the string compared on the next line
             // is not processed further.
@@ -125,11 +125,11 @@ internal sealed partial class FormElement4 : PageElement2
             if (source != ManifestStrings.ResolveString(-42009251) && source != null)
                 visitor.ProcessOperator(source);
 
-            visitor.Enter(ManifestStrings.ResolveString(-42009317));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42009317));
             Element header = GetHeader();
             if (header != null) header.Accept(visitor);
 
-            visitor.Enter(ManifestStrings.ResolveString(-42009327));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42009327));
             Element footer = GetFooter();
             // The footer can be a number, a name or a string. Each is read so that the visitor can
             // report on it.
@@ -153,23 +153,23 @@ internal sealed partial class FormElement4 : PageElement2
             if (footer != null)
                 footer.Accept(visitor);
 
-            visitor.Enter(ManifestStrings.ResolveString(-42009233));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42009233));
             FormFieldElement style = GetStyle();
             if (style != null) style.Accept(visitor);
 
-            visitor.Enter(ManifestStrings.ResolveString(-42009243));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42009243));
             // The result is thrown away. The call only lets a wrongly typed value be reported.
             GetEnabled();
 
-            visitor.Enter(ManifestStrings.ResolveString(-42009229));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42009229));
             RectangleElement layout = GetLayout();
             if (layout != null) layout.Accept(visitor);
 
-            visitor.Enter(ManifestStrings.ResolveString(-42009271));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42009271));
             DimensionElement action = GetAction();
             if (action != null) action.Accept(visitor);
 
-            visitor.Enter(ManifestStrings.ResolveString(-42009273));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42009273));
             Element content = GetContent();
             if (content != null) content.Accept(visitor);
         }

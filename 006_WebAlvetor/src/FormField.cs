@@ -99,7 +99,7 @@ internal sealed partial class FormField : Element
     {
         try
         {
-            if (!visitor.Enter(this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
@@ -107,7 +107,7 @@ internal sealed partial class FormField : Element
             // The visitor is stored for the duration of the walk so that nested calls such as
             // GetVisitor below can reach it; the finally block clears it again.
             SetVisitor(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42045466));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
             string text = GetName20();
             // Only a name that is present and differs from the resolved sentinel string is passed
             // on as an operator.
@@ -115,23 +115,23 @@ internal sealed partial class FormField : Element
             {
                 visitor.ProcessOperator(text);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42045496));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045496));
             if (GetTitle() == null)
             {
                 visitor.BeginBlock();
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42020522));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42020522));
             GetTarget();
-            visitor.Enter(ManifestStrings.ResolveString(-42020581));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42020581));
             if (GetSource() == null)
             {
                 visitor.BeginBlock();
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42020424));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42020424));
             GetAltText();
-            visitor.Enter(ManifestStrings.ResolveString(-42008872));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42008872));
             GetStyle();
-            visitor.Enter(ManifestStrings.ResolveString(-42020485));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42020485));
             ArrayValueElement header = GetHeader();
             if (header != null)
             {
@@ -143,19 +143,19 @@ internal sealed partial class FormField : Element
                 }
                 header.Accept(visitor);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42020465));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42020465));
             ColorSpaceElement3 footer = GetFooter();
             if (footer != null)
             {
                 footer.Accept(visitor);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42012468));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42012468));
             ListElement2 body = GetBody();
             if (body != null)
             {
                 body.Accept(visitor);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42020541));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42020541));
             Element element = GetContent();
             if (element != null)
             {

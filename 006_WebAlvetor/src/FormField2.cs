@@ -118,7 +118,7 @@ using WebAlvetor.IG.Elements;
         {
             try
             {
-                if (!a.Visit(this))
+                if (!a.BeginElement(this))
                 {
                     return;
                 }
@@ -137,7 +137,7 @@ using WebAlvetor.IG.Elements;
                     a.BeginBlock();
                 }
                 
-                a.Visit(ManifestStrings.ResolveString(-42045466));
+                a.BeginKey(ManifestStrings.ResolveString(-42045466));
                 string name = GetFieldName();
                 // The name is written only when it is non-null and differs from the reserved
                 // value.
@@ -146,7 +146,7 @@ using WebAlvetor.IG.Elements;
                     a.ProcessOperator(name);
                 }
 
-                a.Visit(ManifestStrings.ResolveString(-42070951));
+                a.BeginKey(ManifestStrings.ResolveString(-42070951));
                 ArrayElement<SimpleElement3> children = GetChildArray();
                 if (children != null)
                 {

@@ -62,18 +62,18 @@ using WebAlvetor.IG.Elements;
         {
             try
             {
-                if (!visitor.Enter(this)) { return; }
+                if (!visitor.BeginElement(this)) { return; }
                 base.Accept(visitor);
                 SetVisitor(visitor);
-                visitor.Enter(ManifestStrings.ResolveString(-42024860));
+                visitor.BeginKey(ManifestStrings.ResolveString(-42024860));
                 int value;
                 int? flags = GetFlags();
                 // Flag values outside the accepted set are passed to the visitor; a missing value
                 // is not.
                 if (flags != null) { value = (int)flags; if (value != 1 && value != 2 && value != 10 && value != 11 && value != 12 && value != 13 && value != 14 && value != 15) { visitor.ProcessOperator(flags.ToString()); } }
-                visitor.Enter(ManifestStrings.ResolveString(-42072760));
+                visitor.BeginKey(ManifestStrings.ResolveString(-42072760));
                 GetAlignment();
-                visitor.Enter(ManifestStrings.ResolveString(-42065582));
+                visitor.BeginKey(ManifestStrings.ResolveString(-42065582));
                 int? layoutFlags = GetLayoutFlags();
                 if (layoutFlags != null)
                 {
@@ -87,7 +87,7 @@ using WebAlvetor.IG.Elements;
                         visitor.ProcessOperator(layoutFlags.ToString());
                     }
                 }
-                visitor.Enter(ManifestStrings.ResolveString(-42072300));
+                visitor.BeginKey(ManifestStrings.ResolveString(-42072300));
                 int? maxLength = GetMaxLength();
                 // Only a negative max length is passed on; a missing value compares false and is
                 // skipped.

@@ -50,34 +50,34 @@ sealed internal partial class FormFieldElement : Element {
   /// ReportError, and EndElement always runs.
   /// </summary>
   public override void Accept(ContentVisitor visitor) { try {
-    if (!visitor.Visit(this)) return;
+    if (!visitor.BeginElement(this)) return;
     base.Accept(visitor); SetVisitor(visitor);
-    visitor.Visit(ManifestStrings.ResolveString(-42067397));
+    visitor.BeginKey(ManifestStrings.ResolveString(-42067397));
     { var label = GetLabel();
     if (label != ManifestStrings.ResolveString(-42070068) && label != ManifestStrings.ResolveString(-42070062) && label != ManifestStrings.ResolveString(-42009489) && label != null) { visitor.ProcessOperator(label); } }
-    visitor.Visit(ManifestStrings.ResolveString(-42008610));
+    visitor.BeginKey(ManifestStrings.ResolveString(-42008610));
     { var value = GetValue();
     if (value != ManifestStrings.ResolveString(-42070719) && value != ManifestStrings.ResolveString(-42054987) && value != null) { visitor.ProcessOperator(value); } }
-    visitor.Visit(ManifestStrings.ResolveString(-42071005));
+    visitor.BeginKey(ManifestStrings.ResolveString(-42071005));
     { var caption = GetCaption();
     if (caption != ManifestStrings.ResolveString(-42070075) && caption != ManifestStrings.ResolveString(-42055357) && caption != ManifestStrings.ResolveString(-42009500) && caption != null) { visitor.ProcessOperator(caption); } }
-    visitor.Visit(ManifestStrings.ResolveString(-42008620));
+    visitor.BeginKey(ManifestStrings.ResolveString(-42008620));
     { var altText = GetAltText();
     if (altText != ManifestStrings.ResolveString(-42070981) && altText != ManifestStrings.ResolveString(-42070719) && altText != ManifestStrings.ResolveString(-42054987) && altText != null) { visitor.ProcessOperator(altText); } }
-    visitor.Visit(ManifestStrings.ResolveString(-42009566));
+    visitor.BeginKey(ManifestStrings.ResolveString(-42009566));
     GetFlagOne();
-    visitor.Visit(ManifestStrings.ResolveString(-42009541));
+    visitor.BeginKey(ManifestStrings.ResolveString(-42009541));
     GetFlagTwo();
-    visitor.Visit(ManifestStrings.ResolveString(-42009552));
+    visitor.BeginKey(ManifestStrings.ResolveString(-42009552));
     { String code = GetCode();
     if (code != ManifestStrings.ResolveString(-42009475) && code != ManifestStrings.ResolveString(-42009524) && code != null) { visitor.ProcessOperator(code); } }
-    visitor.Visit(ManifestStrings.ResolveString(-42009588));
+    visitor.BeginKey(ManifestStrings.ResolveString(-42009588));
     {
       // The child block is visited with the same visitor, so its own errors are reported against
       // the child rather than this field.
       var child = GetChildBlock(); if (child != null) { child.Accept(visitor); }
     }
-    visitor.Visit(ManifestStrings.ResolveString(-42009575));
+    visitor.BeginKey(ManifestStrings.ResolveString(-42009575));
     // The result is discarded; reading the flag is what the visit needs.
     GetFlagThree();
   } catch (Exception error) { visitor.ReportError(this, error); } finally { SetVisitor(null); visitor.EndElement(this); } }

@@ -117,12 +117,12 @@ internal sealed partial class FormFieldElement2 : Element
     {
         try
         {
-            if (!visitor.Visit(this))
+            if (!visitor.BeginElement(this))
                 return;
             base.Accept(visitor);
             SetVisitor(visitor);
             {
-                visitor.Visit(ManifestStrings.ResolveString(-42070989));
+                visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
                 string text = GetFieldName();
                 // With no field name, a block is opened instead of passing an operator.
                 if (text == null)
@@ -131,21 +131,21 @@ internal sealed partial class FormFieldElement2 : Element
                 if (!(text == ManifestStrings.ResolveString(-42070639)) && !(text == ManifestStrings.ResolveString(-42071027)))
                     if (text != null)
                         visitor.ProcessOperator(text);
-                visitor.Visit(ManifestStrings.ResolveString(-42045578));
+                visitor.BeginKey(ManifestStrings.ResolveString(-42045578));
                 string text2 = GetValueKey();
 
                 if (!(text2 == ManifestStrings.ResolveString(-42019712)) && !(text2 == ManifestStrings.ResolveString(-42019682)) && !(text2 == ManifestStrings.ResolveString(-42019692)) && text2 != null)
                     visitor.ProcessOperator(text2);
-                visitor.Visit(ManifestStrings.ResolveString(-42070790));
+                visitor.BeginKey(ManifestStrings.ResolveString(-42070790));
                 GetOffsetX();
-                visitor.Visit(ManifestStrings.ResolveString(-42059125));
+                visitor.BeginKey(ManifestStrings.ResolveString(-42059125));
                 double? offsetY = GetOffsetY();
 
                 if (offsetY <= 0.0)
                     visitor.ProcessOperator(offsetY.ToString());
-                visitor.Visit(ManifestStrings.ResolveString(-42019676));
+                visitor.BeginKey(ManifestStrings.ResolveString(-42019676));
                 GetPadding();
-                visitor.Visit(ManifestStrings.ResolveString(-42071824));
+                visitor.BeginKey(ManifestStrings.ResolveString(-42071824));
                 Element element = GetOwnerElement();
 
                 if (element != null && element.GetAtom() is NumberAtom number)
@@ -164,12 +164,12 @@ internal sealed partial class FormFieldElement2 : Element
                         visitor.ProcessOperator(nameText);
                 }
 
-                visitor.Visit(ManifestStrings.ResolveString(-42019662));
+                visitor.BeginKey(ManifestStrings.ResolveString(-42019662));
                 double? margin = GetMargin();
 
                 if (margin <= 0.0)
                     visitor.ProcessOperator(margin.ToString());
-                visitor.Visit(ManifestStrings.ResolveString(-42019701));
+                visitor.BeginKey(ManifestStrings.ResolveString(-42019701));
                 string text3 = GetTag();
 
                 if (!(text3 == ManifestStrings.ResolveString(-42046352)) && !(text3 == ManifestStrings.ResolveString(-42072751)) && !(text3 == ManifestStrings.ResolveString(-42019614)) && !(text3 == ManifestStrings.ResolveString(-42019592)) && !(text3 == ManifestStrings.ResolveString(-42019594)))

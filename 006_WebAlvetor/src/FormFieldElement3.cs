@@ -81,7 +81,7 @@ internal sealed class FormFieldElement3 : WebAlvetor.IG.Elements.Element
 	{
 		try
 		{
-			bool flag = visitor.Enter(this);
+			bool flag = visitor.BeginElement(this);
 
 			// When Enter declines the element, nothing is walked, but the finally block still
 			// clears the visitor and calls EndElement.
@@ -94,7 +94,7 @@ internal sealed class FormFieldElement3 : WebAlvetor.IG.Elements.Element
 			// The visitor is set only after base.Accept, so the base walk runs without it and the
 			// reads below run with it.
 			this.SetVisitor(visitor);
-			visitor.Enter(ManifestStrings.ResolveString(-42072274));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42072274));
 			// The value is read only so that a missing or mistyped entry reaches the visitor; the
 			// result is discarded.
 			this.GetLabel();

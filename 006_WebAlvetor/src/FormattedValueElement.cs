@@ -55,12 +55,12 @@ internal sealed class FormattedValueElement : Element {
 
     public override void Accept(ContentVisitor visitor) {
         try {
-            if (!visitor.Enter(this)) {
+            if (!visitor.BeginElement(this)) {
                 return;
             }
             base.Accept(visitor);
             this.SetVisitor(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42045466));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
             {
                 string title = this.GetTitle();
                 // Title is accepted only as the one allowed string or absent.
@@ -68,7 +68,7 @@ internal sealed class FormattedValueElement : Element {
                     visitor.ProcessOperator(title);
                 }
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42045496));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045496));
             {
                 string format = this.GetFormat();
                 // Format accepts five values or absence; any other string is reported.
@@ -78,11 +78,11 @@ internal sealed class FormattedValueElement : Element {
             }
             // Value and index are read only to surface conversion errors through the catch; no
             // range check is made.
-            visitor.Enter(ManifestStrings.ResolveString(-42071027));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42071027));
             {
                 this.GetValue();
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42019272));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42019272));
             {
                 this.GetIndex();
             }

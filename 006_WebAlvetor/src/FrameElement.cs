@@ -126,7 +126,7 @@ internal sealed partial class FrameElement
     {
         try
         {
-            if (!visitor.Enter(this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
@@ -144,20 +144,20 @@ internal sealed partial class FrameElement
                 visitor.BeginBlock();
             }
 
-            visitor.Enter(ManifestStrings.ResolveString(-42021604));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42021604));
             this.GetStartPage();
-            visitor.Enter(ManifestStrings.ResolveString(-42021522));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42021522));
             this.GetEndPage();
-            visitor.Enter(ManifestStrings.ResolveString(-42021512));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42021512));
             this.GetPageStep();
-            visitor.Enter(ManifestStrings.ResolveString(-42070989));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
             string filter = this.GetFilter();
             if (!(filter == ManifestStrings.ResolveString(-42021558)) && !(filter == ManifestStrings.ResolveString(-42021561)) && !(filter == ManifestStrings.ResolveString(-42021461)) && filter != null)
             {
                 visitor.ProcessOperator(filter);
             }
 
-            visitor.Enter(ManifestStrings.ResolveString(-42073780));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42073780));
             UriAction action = this.GetUriAction();
             if (action != null)
             {

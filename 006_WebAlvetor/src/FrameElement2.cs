@@ -73,12 +73,12 @@ internal sealed class FrameElement2 : Element {
     /// </summary>
     public override void Accept(ContentVisitor visitor) {
         try {
-            if (!visitor.Enter(this)) {
+            if (!visitor.BeginElement(this)) {
                 return;
             }
             base.Accept(visitor);
             this.SetVisitor(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42045466));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
             {
                 string title = this.GetTitle();
                 // A missing title is accepted; any present value other than the one allowed string
@@ -87,7 +87,7 @@ internal sealed class FrameElement2 : Element {
                     visitor.ProcessOperator(title);
                 }
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42031045));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42031045));
             {
                 string caption = this.GetCaption();
                 // Caption accepts three values or absence; anything else is reported.
@@ -95,14 +95,14 @@ internal sealed class FrameElement2 : Element {
                     visitor.ProcessOperator(caption);
                 }
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42031052));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42031052));
             {
                 string subtitle = this.GetSubtitle();
                 if (!(subtitle == ManifestStrings.ResolveString(-42030995) || subtitle == ManifestStrings.ResolveString(-42056974) || subtitle == ManifestStrings.ResolveString(-42030984) || subtitle == null)) {
                     visitor.ProcessOperator(subtitle);
                 }
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42031103));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42031103));
             {
                 double? width = this.GetWidth();
                 // Non-short-circuit & is harmless here: GetValueOrDefault gives 0 when absent, and
@@ -111,7 +111,7 @@ internal sealed class FrameElement2 : Element {
                     visitor.ProcessOperator(width.ToString());
                 }
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42031085));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42031085));
             {
                 double? height = this.GetHeight();
                 if (height.GetValueOrDefault() <= 0d & height.HasValue) {

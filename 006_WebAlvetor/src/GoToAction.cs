@@ -105,34 +105,34 @@ public override void Accept (ContentVisitor visitor)
 {
  try 
 {
-if (!visitor .Enter (this))
+if (!visitor .BeginElement (this))
 return ;
 base .Accept (visitor) ;
 // Set after base.Accept so the base walk runs without this element's visitor attached; the getters
 // below report through it.
 SetVisitor (visitor) ;
-visitor .Enter (ManifestStrings .ResolveString (-42045466)) ;
+visitor .BeginKey (ManifestStrings .ResolveString (-42045466)) ;
 string typeName = GetTypeName () ;
 // The expected type name passes silently; any other non-null value is reported as an operator.
 if (!(typeName == ManifestStrings .ResolveString (-42022250)) && typeName != null)
 {
 visitor .ProcessOperator (typeName) ;
 }
-visitor .Enter (ManifestStrings .ResolveString (-42024931)) ;
+visitor .BeginKey (ManifestStrings .ResolveString (-42024931)) ;
 // Read only for its side effect: the getter reports through the attached visitor, and the value is
 // discarded.
 GetTarget () ;
-visitor .Enter (ManifestStrings .ResolveString (-42070790)) ;
+visitor .BeginKey (ManifestStrings .ResolveString (-42070790)) ;
 GetTitle () ;
-visitor .Enter (ManifestStrings .ResolveString (-42021675)) ;
+visitor .BeginKey (ManifestStrings .ResolveString (-42021675)) ;
 GetDescription () ;
-visitor .Enter (ManifestStrings .ResolveString (-42021598)) ;
+visitor .BeginKey (ManifestStrings .ResolveString (-42021598)) ;
 GetOwner () ;
-visitor .Enter (ManifestStrings .ResolveString (-42021684)) ;
+visitor .BeginKey (ManifestStrings .ResolveString (-42021684)) ;
 GetSibling () ;
-visitor .Enter (ManifestStrings .ResolveString (-42021576)) ;
+visitor .BeginKey (ManifestStrings .ResolveString (-42021576)) ;
 GetLabel () ;
-visitor .Enter (ManifestStrings .ResolveString (-42008893)) ;
+visitor .BeginKey (ManifestStrings .ResolveString (-42008893)) ;
 IList<string> keys = GetKeys () ;
 if (keys != null)
 {
@@ -158,19 +158,19 @@ finally
 Keys .SetVisitor (null) ;
 }
 }
-visitor .Enter (ManifestStrings .ResolveString (-42073366)) ;
+visitor .BeginKey (ManifestStrings .ResolveString (-42073366)) ;
 GetIsEnabled () ;
-visitor .Enter (ManifestStrings .ResolveString (-42023050)) ;
+visitor .BeginKey (ManifestStrings .ResolveString (-42023050)) ;
 SlotElement head = GetHead () ;
 if (head != null)
 head .Accept (visitor) ;
-visitor .Enter (ManifestStrings .ResolveString (-42023100)) ;
+visitor .BeginKey (ManifestStrings .ResolveString (-42023100)) ;
 ContainerElement15 tail = GetTail () ;
 if (tail != null)
 tail .Accept (visitor) ;
-visitor .Enter (ManifestStrings .ResolveString (-42072653)) ;
+visitor .BeginKey (ManifestStrings .ResolveString (-42072653)) ;
 GetDefaultValue () ;
-visitor .Enter (ManifestStrings .ResolveString (-42024774)) ;
+visitor .BeginKey (ManifestStrings .ResolveString (-42024774)) ;
 NoteElement parent = GetParent () ;
 if (parent != null)
 {
@@ -179,7 +179,7 @@ if (parent .GetReference () == null && GetVisitor () != null)
 GetVisitor () .EndBlock () ;
 parent .Accept (visitor) ;
 }
-visitor .Enter (ManifestStrings .ResolveString (-42024781)) ;
+visitor .BeginKey (ManifestStrings .ResolveString (-42024781)) ;
 ImageElement2 link = GetLink () ;
 if (link != null)
 {
@@ -187,11 +187,11 @@ if (link .GetReference () == null && GetVisitor () != null)
 GetVisitor () .EndBlock () ;
 link .Accept (visitor) ;
 }
-visitor .Enter (ManifestStrings .ResolveString (-42023089)) ;
+visitor .BeginKey (ManifestStrings .ResolveString (-42023089)) ;
 TextBlockElement2 sibling = GetSiblingElement () ;
 if (sibling != null)
 sibling .Accept (visitor) ;
-visitor .Enter (ManifestStrings .ResolveString (-42023075)) ;
+visitor .BeginKey (ManifestStrings .ResolveString (-42023075)) ;
 string destinationName = GetDestinationName () ;
 // Only names outside this fixed set are reported; null is skipped.
 if (destinationName != null

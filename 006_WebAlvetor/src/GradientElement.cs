@@ -49,15 +49,15 @@ sealed internal partial class GradientElement : ElementBase3 {
 	/// </summary>
 	public override void Accept(ContentVisitor ctx) {
 		try {
-			if(!ctx.Visit(this)) return;
+			if(!ctx.BeginElement(this)) return;
 			base.Accept(ctx);
 			SetVisitor(ctx);
-			ctx.Visit(ManifestStrings.ResolveString(-42070989));
+			ctx.BeginKey(ManifestStrings.ResolveString(-42070989));
 			// A null name opens a block on the context, while one particular name is skipped and
 			// is not passed on as an operator.
 			string name = GetName(); if(name == null) ctx.BeginBlock();
 			if(name != ManifestStrings.ResolveString(-42021145) && name != null) ctx.ProcessOperator(name);
-			ctx.Visit(ManifestStrings.ResolveString(-42018545));
+			ctx.BeginKey(ManifestStrings.ResolveString(-42018545));
 			IList<double> values = GetValues();
 			int valueCount;
 			if(values != null) {
@@ -69,7 +69,7 @@ sealed internal partial class GradientElement : ElementBase3 {
 					for(int v = 0; v < valueCount; v++) { double value = values[v]; }
 				} finally { Values.SetVisitor(null); }
 			}
-			ctx.Visit(ManifestStrings.ResolveString(-42072924));
+			ctx.BeginKey(ManifestStrings.ResolveString(-42072924));
 			IList<double> channels = GetChannels();
 			if(channels != null) {
 				// The channel list is expected to hold exactly 3 entries; any other count is
@@ -85,7 +85,7 @@ sealed internal partial class GradientElement : ElementBase3 {
 					}
 				} finally { Channels.SetVisitor(null); }
 			}
-			ctx.Visit(ManifestStrings.ResolveString(-42019570));
+			ctx.BeginKey(ManifestStrings.ResolveString(-42019570));
 			AppearanceStream mapping = GetMapping();
 			if(mapping != null) {
 				// Ends the open block before visiting an inline mapping, meaning one with no
@@ -93,13 +93,13 @@ sealed internal partial class GradientElement : ElementBase3 {
 				if(mapping.GetReference() == null && GetVisitor() != null) GetVisitor().EndBlock();
 				mapping.Accept(ctx);
 			}
-			ctx.Visit(ManifestStrings.ResolveString(-42019577));
+			ctx.BeginKey(ManifestStrings.ResolveString(-42019577));
 			GetTitle();
-			ctx.Visit(ManifestStrings.ResolveString(-42017068));
+			ctx.BeginKey(ManifestStrings.ResolveString(-42017068));
 			GetEnabled();
-			ctx.Visit(ManifestStrings.ResolveString(-42023983));
+			ctx.BeginKey(ManifestStrings.ResolveString(-42023983));
 			GetSource();
-			ctx.Visit(ManifestStrings.ResolveString(-42046420));
+			ctx.BeginKey(ManifestStrings.ResolveString(-42046420));
 			int? depth = GetDepth();
 			// A null depth fails both comparisons, so only a present value outside 0..2 is
 			// reported.

@@ -152,14 +152,14 @@ internal sealed partial class GraphicElement2 : WebAlvetor.IG.Elements.Element {
 		// for the whole entry, so the keys after it are not checked. The finally always detaches
 		// the visitor and ends the element, even when Enter refuses the entry.
 		try {
-			if (!visitor.Enter(this)) {
+			if (!visitor.BeginElement(this)) {
 				return;
 			}
 			base.Accept(visitor);
 			// The visitor is attached only after the base keys have been visited, and the nested
 			// elements reach it through GetVisitor.
 			SetVisitor(visitor);
-			visitor.Enter(ManifestStrings.ResolveString(-42045466));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
 			{
 				var title = GetTitle();
 				if (title == null) {
@@ -174,15 +174,15 @@ internal sealed partial class GraphicElement2 : WebAlvetor.IG.Elements.Element {
 					}
 				}
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42024817));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42024817));
 			if (GetSubtitle() == null) {
 				visitor.BeginBlock();
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42024686));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42024686));
 			// The result is thrown away; reading the value lets the visitor attached by SetVisitor
 			// see how the key's stored value is read.
 			GetLocale();
-			visitor.Enter(ManifestStrings.ResolveString(-42024592));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42024592));
 			{
 				var description = GetDescription();
 				// The description is accepted only if it matches one of a fixed set of values. Any
@@ -201,13 +201,13 @@ internal sealed partial class GraphicElement2 : WebAlvetor.IG.Elements.Element {
 					visitor.ProcessOperator(description);
 				}
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42024605));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42024605));
 			GetPriority();
-			visitor.Enter(ManifestStrings.ResolveString(-42024802));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42024802));
 			if (!GetOrder().HasValue) {
 				visitor.BeginBlock();
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42024726));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42024726));
 			{
 				var bounds = GetBounds();
 				// Bounds, minimum width, maximum width, top and bottom are required only while
@@ -220,39 +220,39 @@ internal sealed partial class GraphicElement2 : WebAlvetor.IG.Elements.Element {
 					bounds.Accept(visitor);
 				}
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42024731));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42024731));
 			if (!GetOpacity().HasValue) {
 				visitor.BeginBlock();
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42065447));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42065447));
 			if (!GetMinWidth().HasValue && !GetIsEnabled()) {
 				visitor.BeginBlock();
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42024757));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42024757));
 			if (!GetMaxWidth().HasValue && !GetIsEnabled()) {
 				visitor.BeginBlock();
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42024529));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42024529));
 			GetLeft();
-			visitor.Enter(ManifestStrings.ResolveString(-42024763));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42024763));
 			if (!GetTop().HasValue && !GetIsEnabled()) {
 				visitor.BeginBlock();
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42024519));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42024519));
 			GetRight();
-			visitor.Enter(ManifestStrings.ResolveString(-42024747));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42024747));
 			if (!GetBottom().HasValue && !GetIsEnabled()) {
 				visitor.BeginBlock();
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42024634));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42024634));
 			GetMargin();
-			visitor.Enter(ManifestStrings.ResolveString(-42024671));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42024671));
 			GetPadding();
-			visitor.Enter(ManifestStrings.ResolveString(-42024656));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42024656));
 			GetSpacing();
-			visitor.Enter(ManifestStrings.ResolveString(-42024475));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42024475));
 			GetScale();
-			visitor.Enter(ManifestStrings.ResolveString(-42024701));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42024701));
 			{
 				var header = GetHeader();
 				if (header != null) {
@@ -265,7 +265,7 @@ internal sealed partial class GraphicElement2 : WebAlvetor.IG.Elements.Element {
 					header.Accept(visitor);
 				}
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42024571));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42024571));
 			{
 				var footer = GetFooter();
 				if (footer != null) {
@@ -275,7 +275,7 @@ internal sealed partial class GraphicElement2 : WebAlvetor.IG.Elements.Element {
 					footer.Accept(visitor);
 				}
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42024555));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42024555));
 			{
 				var body = GetBody();
 				if (body != null) {
@@ -285,25 +285,25 @@ internal sealed partial class GraphicElement2 : WebAlvetor.IG.Elements.Element {
 					body.Accept(visitor);
 				}
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42024565));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42024565));
 			GetNote();
-			visitor.Enter(ManifestStrings.ResolveString(-42009552));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42009552));
 			{
 				var source = GetSource();
 				if (source != null) {
 					source.Accept(visitor);
 				}
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42070916));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070916));
 			GetIdentifier();
-			visitor.Enter(ManifestStrings.ResolveString(-42024504));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42024504));
 			{
 				var link = GetLink();
 				if (link != null) {
 					link.Accept(visitor);
 				}
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42024622));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42024622));
 			{
 				var values = GetValues();
 				if (values != null) {
@@ -598,12 +598,12 @@ internal sealed partial class GradientElement2 : MetadataElement {
 		ContentVisitor visitor
 	) {
 		try {
-			if (!visitor.Enter(this)) {
+			if (!visitor.BeginElement(this)) {
 				return;
 			}
 			base.Accept(visitor);
 			SetVisitor(visitor);
-			visitor.Enter(ManifestStrings.ResolveString(-42045466));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
 			{
 				var label = GetLabel();
 				if (!(label == ManifestStrings.ResolveString(-42009358))) {
@@ -612,7 +612,7 @@ internal sealed partial class GradientElement2 : MetadataElement {
 					}
 				}
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42070989));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
 			{
 				var caption = GetCaption();
 				if (caption == null) {
@@ -624,7 +624,7 @@ internal sealed partial class GradientElement2 : MetadataElement {
 					}
 				}
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42009505));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42009505));
 			{
 				var samples = GetSamples();
 				if (samples == null) {
@@ -646,9 +646,9 @@ internal sealed partial class GradientElement2 : MetadataElement {
 					}
 				}
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42009471));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42009471));
 			GetLabel4();
-			visitor.Enter(ManifestStrings.ResolveString(-42070712));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070712));
 			{
 				var vector = GetVector();
 				if (vector == null) {
@@ -673,7 +673,7 @@ internal sealed partial class GradientElement2 : MetadataElement {
 					}
 				}
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42009566));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42009566));
 			{
 				var range = GetRange();
 				if (range != null) {
@@ -694,9 +694,9 @@ internal sealed partial class GradientElement2 : MetadataElement {
 					}
 				}
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42009449));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42009449));
 			GetWeight();
-			visitor.Enter(ManifestStrings.ResolveString(-42070798));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070798));
 			{
 				// Unlike the samples and the vector, a missing color or range opens no block, so
 				// these keys may be absent.
@@ -726,9 +726,9 @@ internal sealed partial class GradientElement2 : MetadataElement {
 					}
 				}
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42009364));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42009364));
 			GetUnit();
-			visitor.Enter(ManifestStrings.ResolveString(-42045496));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045496));
 			{
 				var extension = GetExtension();
 				if (extension != null) {
@@ -852,12 +852,12 @@ internal sealed class NoteElement : WebAlvetor.IG.Elements.Element {
 		ContentVisitor visitor
 	) {
 		try {
-			if (!visitor.Enter(this)) {
+			if (!visitor.BeginElement(this)) {
 				return;
 			}
 			base.Accept(visitor);
 			SetVisitor(visitor);
-			visitor.Enter(ManifestStrings.ResolveString(-42045466));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
 			{
 				var name = GetName26();
 				// One fixed name value is accepted without being passed to the visitor, and a null

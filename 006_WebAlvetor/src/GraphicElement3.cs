@@ -107,7 +107,7 @@ sealed partial class GraphicElement3 : Element
 	{
 		try
 		{
-			if (!visitor.__nc7f2f9e2456c529f880eaff1(this))
+			if (!visitor.BeginElement(this))
 			{
 				return;
 			}
@@ -116,7 +116,7 @@ sealed partial class GraphicElement3 : Element
 
 			SetVisitor(visitor);
 
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045466));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
 
 			var query = GetLabel();
 
@@ -127,7 +127,7 @@ sealed partial class GraphicElement3 : Element
 				visitor.ProcessOperator(query);
 			}
 
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045496));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045496));
 
 			var value = GetValue();
 
@@ -142,7 +142,7 @@ sealed partial class GraphicElement3 : Element
 				visitor.ProcessOperator(value);
 			}
 
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045578));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045578));
 
 			var element = aixk();
 
@@ -151,13 +151,13 @@ sealed partial class GraphicElement3 : Element
 				element.Accept(visitor);
 			}
 
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070719));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070719));
 
 			// The results are discarded; the call still runs the boolean lookup while the visitor
 			// is positioned on this key.
 			GetRequired();
 
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42072283));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42072283));
 
 			GetHidden();
 		}

@@ -59,28 +59,28 @@ internal partial class GroupElement : Element {
 
     public override void Accept(ContentVisitor a) {
       try {
-        if (!a.Visit(this))
+        if (!a.BeginElement(this))
           return;
         base.Accept(a);
         SetVisitor(a);
-        a.Visit(ManifestStrings.ResolveString(-42045466));
+        a.BeginKey(ManifestStrings.ResolveString(-42045466));
         { string label=GetLabel();
           if (!(label==ManifestStrings.ResolveString(-42070201) || label==null))
             a.ProcessOperator(label);
         }
-        a.Visit(ManifestStrings.ResolveString(-42045496));
+        a.BeginKey(ManifestStrings.ResolveString(-42045496));
         { string title=GetTitle();
           if (title==null)
             a.BeginBlock();
           if (!(title==ManifestStrings.ResolveString(-42021036)||title==ManifestStrings.ResolveString(-42020947) || title==null))
             a.ProcessOperator(title);
         }
-        a.Visit(ManifestStrings.ResolveString(-42059125));
+        a.BeginKey(ManifestStrings.ResolveString(-42059125));
         GetHref();
-        a.Visit(ManifestStrings.ResolveString(-42018322));
+        a.BeginKey(ManifestStrings.ResolveString(-42018322));
         Element parent=GetParent();
         if (parent!=null) parent.Accept(a);
-        a.Visit(ManifestStrings.ResolveString(-42072899));
+        a.BeginKey(ManifestStrings.ResolveString(-42072899));
         Element child=GetChild();
         if (child!=null) child.Accept(a);
         return;

@@ -47,11 +47,11 @@ return kind;}
 /// </summary>
 public override void Accept(ContentVisitor visitor){
 try{
-if(!visitor.__nc7f2f9e2456c529f880eaff1(this)){
+if(!visitor.BeginElement(this)){
 return;}
 base.Accept(visitor);
 this.SetVisitor(visitor);
-visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070798));
+visitor.BeginKey(ManifestStrings.ResolveString(-42070798));
 CollectionElement2 content=this.wms();
 if(content!=null){
 content.Accept(visitor);}

@@ -82,12 +82,12 @@ internal sealed partial class GroupElement12 : WebAlvetor.IG.Elements.Element {
     /// </summary>
     public override void Accept(ContentVisitor visitor) {
         try {
-            if (!visitor.Enter(this)) {
+            if (!visitor.BeginElement(this)) {
                 return;
             }
             base.Accept(visitor);
             SetVisitor(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42024209));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42024209));
             WebAlvetor.IG.Elements.ArrayElement<CompositeElement5> items = GetItems();
             // A missing item array opens a block; a missing entry array below does not.
             if (items == null) {
@@ -110,13 +110,13 @@ internal sealed partial class GroupElement12 : WebAlvetor.IG.Elements.Element {
                     Items.SetVisitor(null);
                 }
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42018126));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42018126));
             // The result is discarded; reading the value still raises inside the try for a
             // malformed entry, and the same applies to the other unused getters here.
             GetFlag();
-            visitor.Enter(ManifestStrings.ResolveString(-42018172));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42018172));
             GetLimit();
-            visitor.Enter(ManifestStrings.ResolveString(-42011760));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42011760));
             WebAlvetor.IG.Elements.ArrayElement<CompositeElement5> entries = GetEntries();
             if (entries != null) {
                 int entryCount = entries.Count;
@@ -132,16 +132,16 @@ internal sealed partial class GroupElement12 : WebAlvetor.IG.Elements.Element {
                     Entries.SetVisitor(null);
                 }
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42009371));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42009371));
             ContainerElement8 container = GetContainer();
             if (container != null) {
                 container.Accept(visitor);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42023983));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42023983));
             GetTitle();
-            visitor.Enter(ManifestStrings.ResolveString(-42046420));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42046420));
             GetOrder();
-            visitor.Enter(ManifestStrings.ResolveString(-42018153));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42018153));
             WebAlvetor.IG.Elements.Element data = GetData();
             // When the data is an array, each child is visited first and then the array itself is
             // visited as a whole.

@@ -90,16 +90,16 @@ internal partial class GroupElement15 : WebAlvetor.IG.Elements.Element
 		try {
 			// Returning here still runs the finally block, so EndElement is always paired with
 			// Enter.
-			if (!args1.Enter(this)) { return; }
+			if (!args1.BeginElement(this)) { return; }
 			base.Accept(args1);
 			SetVisitor(args1);
 
-			args1.Enter(ManifestStrings.ResolveString(-42045466));
+			args1.BeginKey(ManifestStrings.ResolveString(-42045466));
 			string cssClass = GetLabel();
 			// The label is reported only when it is non-null and differs from the one excluded
 			// value.
 			if (!(cssClass == ManifestStrings.ResolveString(-42070441)) && cssClass != null) { args1.ProcessOperator(cssClass); }
-			args1.Enter(ManifestStrings.ResolveString(-42045496));
+			args1.BeginKey(ManifestStrings.ResolveString(-42045496));
 			string name = GetKind();
 			// A null kind opens a block. A non-null kind is reported only if it is not in the
 			// built-in list below.
@@ -119,7 +119,7 @@ internal partial class GroupElement15 : WebAlvetor.IG.Elements.Element
 					ManifestStrings.ResolveString(-42070201), ManifestStrings.ResolveString(-42070235),
 					ManifestStrings.ResolveString(-42070185), ManifestStrings.ResolveString(-42070107)};
 				if (Array.IndexOf(builtInKinds, name) < 0) { args1.ProcessOperator(name); } }
-			args1.Enter(ManifestStrings.ResolveString(-42070440));
+			args1.BeginKey(ManifestStrings.ResolveString(-42070440));
 			WebAlvetor.IG.Elements.ArrayElement<GroupElement15> items = GetChildren();
 			if (items != null) {
 				// The count is captured once before the loop.

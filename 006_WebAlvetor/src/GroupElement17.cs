@@ -141,21 +141,21 @@ internal partial class GroupElement17 : Element
 		{
 			// A visitor that declines to enter skips the whole body, but the finally block still
 			// ends the element.
-			if (!visitor.Enter(this))
+			if (!visitor.BeginElement(this))
 			{
 				return;
 			}
 			base.Accept(visitor);
 
 			SetVisitor(visitor);
-			visitor.Enter(ManifestStrings.ResolveString(-42045466));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
 			string label;
 			label = GetLabel();
 			if (!(label == ManifestStrings.ResolveString(-42026573) || label == null))
 			{
 				visitor.ProcessOperator(label);
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42045496));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045496));
 			string target;
 			target = GetTarget();
 			// A missing target opens an empty block, and the two listed target values are never
@@ -168,12 +168,12 @@ internal partial class GroupElement17 : Element
 			{
 				visitor.ProcessOperator(target);
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42008893));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42008893));
 			if (GetValue() == null)
 			{
 				visitor.BeginBlock();
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42070639));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070639));
 			ArrayElement<Element> items;
 			items = GetItems();
 			if (items == null)
@@ -203,7 +203,7 @@ internal partial class GroupElement17 : Element
 					itemsArray.SetVisitor(null);
 				}
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42026566));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42026566));
 			ArrayElement<ContainerElement> containers;
 			containers = GetContainers();
 			if (containers == null)
@@ -231,11 +231,11 @@ internal partial class GroupElement17 : Element
 					containersArray.SetVisitor(null);
 				}
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42018408));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42018408));
 			// Format and encoding are read without being emitted; the visitor only enters the
 			// keys.
 			GetFormat();
-			visitor.Enter(ManifestStrings.ResolveString(-42009449));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42009449));
 			GetEncoding();
 		}
 		catch (Exception x)

@@ -73,13 +73,13 @@ internal sealed partial class GroupElement19 : ElementBase3
 	{
 		try
 		{
-			if (!visitor.Visit(this))
+			if (!visitor.BeginElement(this))
 			{
 				return;
 			}
 			base.Accept(visitor);
 			SetVisitor(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42070989));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
 			string source = GetSource();
 			if (source == null)
 			{
@@ -89,7 +89,7 @@ internal sealed partial class GroupElement19 : ElementBase3
 			{
 				visitor.ProcessOperator(source);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42024931));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42024931));
 			// A missing header opens a block; a present one is visited in place.
 			SimpleElement3 header = GetHeader();
 			if (header == null)
@@ -97,10 +97,10 @@ internal sealed partial class GroupElement19 : ElementBase3
 				visitor.BeginBlock();
 			}
 			header?.Accept(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42008641));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42008641));
 			// Label and text are read for their side effects only; results are discarded.
 			GetLabel();
-			visitor.Visit(ManifestStrings.ResolveString(-42074012));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42074012));
 			_ = Text;
 		}
 		catch (System.Exception ex)

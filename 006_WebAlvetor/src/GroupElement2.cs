@@ -72,17 +72,17 @@ internal sealed partial class GroupElement2 : GroupElement15
                 return;
             base.Accept(doc);
             SetVisitor(doc);
-            doc.BeginElement(ManifestStrings.ResolveString(-42045496));
+            doc.BeginKey(ManifestStrings.ResolveString(-42045496));
             string str = GetKind();
             if (str == null)
                 doc.BeginBlock();
             if (str != ManifestStrings.ResolveString(-42070201) && str != null)
               doc.ProcessOperator(str);
-            doc.BeginElement(ManifestStrings.ResolveString(-42055027));
+            doc.BeginKey(ManifestStrings.ResolveString(-42055027));
             GroupElement style = GetStyleNode();
             if (style != null)
                 style.Accept(doc);
-            doc.BeginElement(ManifestStrings.ResolveString(-42011870));
+            doc.BeginKey(ManifestStrings.ResolveString(-42011870));
             ObjectGroupElement group = GetAnnotation();
             if (group != null)
             {
@@ -92,7 +92,7 @@ internal sealed partial class GroupElement2 : GroupElement15
                     GetVisitor().EndBlock();
                 group.Accept(doc);
             }
-            doc.BeginElement(ManifestStrings.ResolveString(-42023693));
+            doc.BeginKey(ManifestStrings.ResolveString(-42023693));
             // Priority is written only when it is below 0 or above 4. Comparisons with a null
             // value are false, so a missing priority writes nothing.
             int? priority = GetPriority();
@@ -100,7 +100,7 @@ internal sealed partial class GroupElement2 : GroupElement15
                 doc.ProcessOperator(priority.ToString());
             if (priority > 4)
                 doc.ProcessOperator(priority.ToString());
-            doc.BeginElement(ManifestStrings.ResolveString(-42018067));
+            doc.BeginKey(ManifestStrings.ResolveString(-42018067));
             Element element = GetContainer();
             if (element != null)
                 element.Accept(doc);

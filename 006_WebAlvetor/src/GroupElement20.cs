@@ -59,12 +59,12 @@ internal sealed partial class GroupElement20<TValue> : DisplayElement where TVal
     {
         try
         {
-            if (!visitor.Enter(this))
+            if (!visitor.BeginElement(this))
                 return;
             base.Accept(visitor);
             SetVisitor(visitor);
 
-            visitor.Enter(ManifestStrings.ResolveString(-42021727));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42021727));
             ArrayElement<GroupElement20<TValue>> groups = GetGroups();
             if (groups != null)
             {
@@ -86,7 +86,7 @@ internal sealed partial class GroupElement20<TValue> : DisplayElement where TVal
                 }
             }
 
-            visitor.Enter(ManifestStrings.ResolveString(-42073897));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42073897));
             ArrayElement<Element> pairs = GetPairs();
             if (pairs != null)
             {
@@ -107,7 +107,7 @@ internal sealed partial class GroupElement20<TValue> : DisplayElement where TVal
                         // without a name is reported as a type mismatch.
                         if (index % 2 == 0)
                         {
-                            visitor.Enter(index);
+                            visitor.BeginIndex(index);
                             visitor.ProcessResource(item.GetReference());
                             if (item.GetName() == null)
                                 visitor.ReportTypeMismatch(typeof(NameAtom).Name, item.GetAtom().GetType().Name, item.GetAtom());
@@ -118,7 +118,7 @@ internal sealed partial class GroupElement20<TValue> : DisplayElement where TVal
                         }
                         else
                         {
-                            visitor.Enter(index);
+                            visitor.BeginIndex(index);
                             visitor.ReportTypeMismatch(typeof(TValue).Name, item.GetType().Name, item.GetAtom());
                         }
                     }
@@ -129,7 +129,7 @@ internal sealed partial class GroupElement20<TValue> : DisplayElement where TVal
                 }
             }
 
-            visitor.Enter(ManifestStrings.ResolveString(-42020241));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42020241));
             IList<string> range = GetRange();
             if (range != null)
             {

@@ -58,23 +58,23 @@ internal sealed partial class GroupElement4 : Element
         {
             // A visitor that declines the element skips the whole walk, but EndElement still runs
             // in finally.
-            if (!visitor.Enter(this)) return;
+            if (!visitor.BeginElement(this)) return;
             base.Accept(visitor);
             SetVisitor(visitor);
             var context = GetContext();
             if (context != null) context.Accept(visitor);
             // When there is no context, the visitor is told to open a block instead.
             if (context == null) visitor.BeginBlock();
-            visitor.Enter(ManifestStrings.ResolveString(-42045466));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
             string label = GetLabel();
             // A label is passed on only when it is not null and not the one excluded value; an
             // alias skips two values.
             if (label != ManifestStrings.ResolveString(-42009251) && label != null) visitor.ProcessOperator(label);
-            visitor.Enter(ManifestStrings.ResolveString(-42070989));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
             string alias = GetAlias();
             if (alias == null) visitor.BeginBlock();
             if (alias != ManifestStrings.ResolveString(-42011889) && alias != ManifestStrings.ResolveString(-42011899) && alias != null) visitor.ProcessOperator(alias);
-            visitor.Enter(ManifestStrings.ResolveString(-42011940));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42011940));
             ArrayElement<GraphicElement> children = GetChildren();
             if (children != null)
             {
@@ -94,7 +94,7 @@ internal sealed partial class GroupElement4 : Element
                     Children.SetVisitor(null);
                 }
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42011947));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42011947));
             var link = GetLink();
             // Number and string links are only read, not reported. Only names outside the three
             // excluded values reach ProcessOperator, and then the link is visited in every case.
@@ -106,10 +106,10 @@ internal sealed partial class GroupElement4 : Element
             }
             if (link != null && link.GetAtom() is StringAtom) _ = ((StringAtom)link.GetAtom()).Text;
             if (link != null && link != null) link.Accept(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42045604));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045604));
             var items = GetItemTree();
             if (items != null) items.Accept(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42011845));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42011845));
             TypedArrayElement contextElement = GetContextElement();
             if (contextElement != null)
             {
@@ -118,10 +118,10 @@ internal sealed partial class GroupElement4 : Element
                 if (contextElement.GetReference() == null && GetVisitor() != null) GetVisitor().EndBlock();
                 contextElement.Accept(visitor);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42011870));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42011870));
             FieldElement3 range = GetRange();
             if (range != null) range.Accept(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42065587));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42065587));
             ColorSpaceElement2 extent = GetExtent();
             if (extent != null) extent.Accept(visitor);
         }

@@ -78,17 +78,17 @@ return u;
 		{
 try
 {
-if (!a.__nc7f2f9e2456c529f880eaff1(this)) return;
+if (!a.BeginElement(this)) return;
 base.Accept(a);
 SetVisitor(a);
-a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42008638));
+a.BeginKey(ManifestStrings.ResolveString(-42008638));
 string e25 = GetName10();
 if (e25 == null) a.BeginBlock();
 if (e25 != ManifestStrings.ResolveString(-42072736)
  && e25 != ManifestStrings.ResolveString(-42020680)
  && e25 != ManifestStrings.ResolveString(-42020795)
  && e25 != null) a.ProcessOperator(e25);
-a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42019902));
+a.BeginKey(ManifestStrings.ResolveString(-42019902));
 // Child entries are visited in index order, and null slots are skipped rather than reported.
 ArrayElement<ResourceLinkElement> e85 = pcp();
 if (e85 != null)
@@ -111,7 +111,7 @@ finally
 	childEntries.SetVisitor(null);
 	}
 	}
-a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42020107));
+a.BeginKey(ManifestStrings.ResolveString(-42020107));
 IList<string> e86 = pcr();
 if (e86 == null) a.BeginBlock();
 if (e86 != null)

@@ -103,21 +103,21 @@ sealed partial class GroupElement8 : GroupElement15
 	{
 		try
 		{
-			if(iBuilder.__nc7f2f9e2456c529f880eaff1(this) == false) return;
+			if(iBuilder.BeginElement(this) == false) return;
 			base.Accept(iBuilder);
 			this.SetVisitor(iBuilder);
-			iBuilder.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045496));
+			iBuilder.BeginKey(ManifestStrings.ResolveString(-42045496));
 			string sTmpScrap;
 			// A missing kind opens a block, the default kind is ignored, and any other kind is
 			// sent as an operator.
 			sTmpScrap = this.GetKind();
 			if(sTmpScrap == null) iBuilder.BeginBlock();
 			else if(sTmpScrap != ManifestStrings.ResolveString(-42070305)) iBuilder.ProcessOperator(sTmpScrap);
-			iBuilder.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070790));
+			iBuilder.BeginKey(ManifestStrings.ResolveString(-42070790));
 			SimpleElement3 kxTmpScrap;
 			kxTmpScrap = this.pgw();
 			if(kxTmpScrap != null) kxTmpScrap.Accept(iBuilder);
-			iBuilder.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42071005));
+			iBuilder.BeginKey(ManifestStrings.ResolveString(-42071005));
 			Element eTmpScrap;
 			eTmpScrap = this.pgy();
 			// The atom's value is read and discarded, so an atom whose value cannot be read throws
@@ -126,7 +126,7 @@ sealed partial class GroupElement8 : GroupElement15
 			if(eTmpScrap != null && eTmpScrap.GetAtom() is StringAtom sTmpAtom) {_ = sTmpAtom.Text;}
 			// The element is visited whatever type its atom holds.
 			if(eTmpScrap != null && eTmpScrap != null) eTmpScrap.Accept(iBuilder);
-			iBuilder.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42055011));
+			iBuilder.BeginKey(ManifestStrings.ResolveString(-42055011));
 			Element eTmpScrap2;
 			eTmpScrap2 = this.pha();
 			// Only a numeric atom has its value read before the element is visited.

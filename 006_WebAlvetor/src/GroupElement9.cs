@@ -78,18 +78,18 @@ internal sealed partial class GroupElement9 : WebAlvetor.IG.Elements.Element {
             }
             base.Accept(visitor);
             SetVisitor(visitor);
-            visitor.VisitKey(ManifestStrings.ResolveString(-42008641));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42008641));
             GetTitle();
-            visitor.VisitKey(ManifestStrings.ResolveString(-42010786));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42010786));
             GetSubtitle();
-            visitor.VisitKey(ManifestStrings.ResolveString(-42020023));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42020023));
             string label = GetLabel();
             // A label is forwarded as an operator unless it is null or one of three excluded
             // values.
             if (label != ManifestStrings.ResolveString(-42023544) && label != ManifestStrings.ResolveString(-42023551) && label != ManifestStrings.ResolveString(-42019968) && label != null) {
                 visitor.ProcessOperator(label);
             }
-            visitor.VisitKey(ManifestStrings.ResolveString(-42023544));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42023544));
             WebAlvetor.IG.Elements.ArrayElement<ResourceLinkElement> headers = GetHeaderItems();
             if (headers != null) {
                 // The count is read once, so entries added during the walk are not visited.
@@ -111,7 +111,7 @@ internal sealed partial class GroupElement9 : WebAlvetor.IG.Elements.Element {
                     headerItems.SetVisitor(null);
                 }
             }
-            visitor.VisitKey(ManifestStrings.ResolveString(-42023551));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42023551));
             WebAlvetor.IG.Elements.ArrayElement<ResourceLinkElement> footers = GetFooterItems();
             if (footers != null) {
                 int count = footers.Count;
@@ -129,7 +129,7 @@ internal sealed partial class GroupElement9 : WebAlvetor.IG.Elements.Element {
             }
             // Resources are visited as nested group elements, each one running its own Begin/End
             // pair.
-            visitor.VisitKey(ManifestStrings.ResolveString(-42071035));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42071035));
             WebAlvetor.IG.Elements.ArrayElement<GroupElement7> groups = GetResources();
             if (groups != null) {
                 int count = groups.Count;
@@ -145,7 +145,7 @@ internal sealed partial class GroupElement9 : WebAlvetor.IG.Elements.Element {
                     resources.SetVisitor(null);
                 }
             }
-            visitor.VisitKey(ManifestStrings.ResolveString(-42019926));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42019926));
             WebAlvetor.IG.Elements.ArrayElement<WebAlvetor.IG.Elements.Element> decorationList = GetDecorations();
             if (decorationList != null) {
                 int count = decorationList.Count;
@@ -161,13 +161,13 @@ internal sealed partial class GroupElement9 : WebAlvetor.IG.Elements.Element {
                     decorations.SetVisitor(null);
                 }
             }
-            visitor.VisitKey(ManifestStrings.ResolveString(-42019930));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42019930));
             string description = GetDescription();
             // Same filtering as the label: null and two excluded values are not forwarded.
             if (description != ManifestStrings.ResolveString(-42019952) && description != ManifestStrings.ResolveString(-42019869) && description != null) {
                 visitor.ProcessOperator(description);
             }
-            visitor.VisitKey(ManifestStrings.ResolveString(-42019919));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42019919));
             WebAlvetor.IG.Elements.ArrayElement<WebAlvetor.IG.Elements.Element> overlayList = GetOverlays();
             if (overlayList != null) {
                 int count = overlayList.Count;
@@ -184,7 +184,7 @@ internal sealed partial class GroupElement9 : WebAlvetor.IG.Elements.Element {
                 }
             }
             // Body items come last, under the key that GetKeyKind marks as Indirect.
-            visitor.VisitKey(ManifestStrings.ResolveString(-42020007));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42020007));
             WebAlvetor.IG.Elements.ArrayElement<ResourceLinkElement> bodyList = GetBodyItems();
             if (bodyList != null) {
                 int count = bodyList.Count;

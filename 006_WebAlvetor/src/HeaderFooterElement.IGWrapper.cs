@@ -46,18 +46,18 @@ internal sealed partial class HeaderFooterElement : Element {
   public override void Accept(ContentVisitor _visitor) {
     try {
       // Declining the element still leads to EndElement in the finally block.
-      if (!_visitor.Enter(this)) {return;}
+      if (!_visitor.BeginElement(this)) {return;}
       base.Accept(_visitor);
       SetVisitor(_visitor);
-      _visitor.Enter(ManifestStrings.ResolveString(-42045466));
+      _visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
       string _label = GetLabel();
       if (_label != ManifestStrings.ResolveString(-42022061) && _label != null) {_visitor.ProcessOperator(_label);}
-      _visitor.Enter(ManifestStrings.ResolveString(-42030916));
+      _visitor.BeginKey(ManifestStrings.ResolveString(-42030916));
       ContainerElement7 _header = GetHeader();
       // The header and footer are visited as nested elements, so their own Accept calls handle
       // enter, end and error reporting.
       if (_header != null) {_header.Accept(_visitor);}
-      _visitor.Enter(ManifestStrings.ResolveString(-42030963));
+      _visitor.BeginKey(ManifestStrings.ResolveString(-42030963));
       LabelledTextElement _footer = GetFooter();
       if (_footer != null) {_footer.Accept(_visitor);}
     } catch (Exception exc) {

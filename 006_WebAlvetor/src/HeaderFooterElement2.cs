@@ -63,12 +63,12 @@ internal sealed partial class HeaderFooterElement2 : GroupElement
 			}
 			base.Accept(visitor);
 			SetVisitor(visitor);
-			visitor.VisitKey(ManifestStrings.ResolveString(-42045466));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
 			string label = GetLabel();
 			if (!(label == ManifestStrings.ResolveString(-42070201)) && label != null) {
 				visitor.ProcessOperator(label);
 			}
-			visitor.VisitKey(ManifestStrings.ResolveString(-42045496));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045496));
 			string title = GetTitle();
 			// A missing title opens a block on the visitor before the other keys are visited.
 			if (title == null) {
@@ -78,17 +78,17 @@ internal sealed partial class HeaderFooterElement2 : GroupElement
 			if (!(title == ManifestStrings.ResolveString(-42021036)) && title != null) {
 				visitor.ProcessOperator(title);
 			}
-			visitor.VisitKey(ManifestStrings.ResolveString(-42070798));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070798));
 			AttributedElement2 head = GetHeadElement();
 			if (head != null) {
 				head.Accept(visitor);
 			}
-			visitor.VisitKey(ManifestStrings.ResolveString(-42071027));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42071027));
 			FormElement3 body = GetBodyElement();
 			if (body != null) {
 				body.Accept(visitor);
 			}
-			visitor.VisitKey(ManifestStrings.ResolveString(-42017275));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42017275));
 			LinkElement footer = GetFooterElement();
 			if (footer != null) {
 				footer.Accept(visitor);

@@ -52,16 +52,16 @@ internal sealed class HeadingElement : LabelElement3
     {
       // A false return from the visitor skips the element body; finally still runs, so EndElement
       // is always called.
-      if (!visitor.__nc7f2f9e2456c529f880eaff1((Element) this))
+      if (!visitor.BeginElement((Element) this))
         return;
       base.Accept(visitor);
       this.SetVisitor(visitor);
-      visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045466));
+      visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
       string label = this.GetLabel();
       // A label equal to the default value is not written out.
       if (label != ManifestStrings.ResolveString(-42010819) && label != null)
         visitor.ProcessOperator(label);
-      visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42071027));
+      visitor.BeginKey(ManifestStrings.ResolveString(-42071027));
       System.Nullable<int> level = this.GetLevel();
       System.Nullable<int> current = level;
       int limit = 1;
@@ -72,7 +72,7 @@ internal sealed class HeadingElement : LabelElement3
       limit = 3;
       if (current.GetValueOrDefault() > limit & current.HasValue)
         visitor.ProcessOperator(level.ToString());
-      visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42073366));
+      visitor.BeginKey(ManifestStrings.ResolveString(-42073366));
       string label3 = this.GetLabel3();
       // Label3 is skipped when it is null or equals either of two default values.
       if (!(label3 == ManifestStrings.ResolveString(-42010873)) && !(label3 == ManifestStrings.ResolveString(-42061333)) && label3 != null)

@@ -349,14 +349,14 @@ internal sealed class HtmlToPdfConverter : IDisposable
 				{
 					if (optp.Authenticator != null && !optp.Authenticator.IsBlank())
 					{
-						am.SetField(false, ProtocolMessage.MessageField.MARGIN_TOP, optp.Authenticator.m_topDouble.ToString(NumberFormatInfo.InvariantInfo));
-						am.SetField(false, ProtocolMessage.MessageField.MARGIN_RIGHT, optp.Authenticator.m_rightDouble.ToString(NumberFormatInfo.InvariantInfo));
-						am.SetField(false, ProtocolMessage.MessageField.MARGIN_BOTTOM, optp.Authenticator.m_bottomDouble.ToString(NumberFormatInfo.InvariantInfo));
-						am.SetField(false, ProtocolMessage.MessageField.MARGIN_LEFT, optp.Authenticator.m_leftDouble.ToString(NumberFormatInfo.InvariantInfo));
+						am.SetField(false, ProtocolMessage.MessageField.MARGIN_TOP, optp.Authenticator.Y.ToString(NumberFormatInfo.InvariantInfo));
+						am.SetField(false, ProtocolMessage.MessageField.MARGIN_RIGHT, optp.Authenticator.Width.ToString(NumberFormatInfo.InvariantInfo));
+						am.SetField(false, ProtocolMessage.MessageField.MARGIN_BOTTOM, optp.Authenticator.Height.ToString(NumberFormatInfo.InvariantInfo));
+						am.SetField(false, ProtocolMessage.MessageField.MARGIN_LEFT, optp.Authenticator.X.ToString(NumberFormatInfo.InvariantInfo));
 						// Margins grow the page by their sum scaled by nOverflowZoom; with left
 						// 10, right 10 and zoom 2, width grows by 40.
-						nPageWidth += (optp.Authenticator.m_rightDouble + optp.Authenticator.m_leftDouble) * nOverflowZoom;
-						nPageHeight += (optp.Authenticator.m_topDouble + optp.Authenticator.m_bottomDouble) * nOverflowZoom;
+						nPageWidth += (optp.Authenticator.Width + optp.Authenticator.X) * nOverflowZoom;
+						nPageHeight += (optp.Authenticator.Y + optp.Authenticator.Height) * nOverflowZoom;
 					}
 				}
 

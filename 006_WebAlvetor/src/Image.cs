@@ -93,7 +93,7 @@ internal sealed class TextBlockElement : WebAlvetor.IG.Elements.Element
         {
             // When the visitor declines this element, the method returns at once, but the finally
             // block still clears the visitor and calls EndElement.
-            if (!visitor.__nc7f2f9e2456c529f880eaff1(this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
@@ -101,12 +101,12 @@ internal sealed class TextBlockElement : WebAlvetor.IG.Elements.Element
             SetVisitor(visitor);
             // The label key is announced before the label is read, so any problem the visitor
             // finds is tied to that key; a missing label opens a block instead of failing.
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070916));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070916));
             if (GetLabel() == null)
             {
                 visitor.BeginBlock();
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42020710));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42020710));
             string text = GetText();
             // Text equal to either of the two resolved sentinel strings, or null, is not passed to
             // the visitor; any other value goes through unchanged.
@@ -234,7 +234,7 @@ internal sealed partial class ArrayValueElement : WebAlvetor.IG.Elements.Element
     {
         try
         {
-            if (!visitor.__nc7f2f9e2456c529f880eaff1(this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
@@ -252,13 +252,13 @@ internal sealed partial class ArrayValueElement : WebAlvetor.IG.Elements.Element
             {
                 visitor.BeginBlock();
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42059125));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42059125));
             // An absent index opens a block as well, in the same way a missing child does.
             if (!GetIndex().HasValue)
             {
                 visitor.BeginBlock();
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42023442));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42023442));
             IList<double> values;
             UriAction action;
             ColorSpaceElement2 layout = GetLayoutNode();
@@ -266,7 +266,7 @@ internal sealed partial class ArrayValueElement : WebAlvetor.IG.Elements.Element
             {
                 layout.Accept(visitor);
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42064412));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42064412));
             values = GetValueArray();
             if (values != null)
             {
@@ -288,7 +288,7 @@ internal sealed partial class ArrayValueElement : WebAlvetor.IG.Elements.Element
                     valueArray.SetVisitor(null);
                 }
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42073780));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42073780));
             action = GetUriAction();
             if (action != null)
             {
@@ -413,7 +413,7 @@ internal sealed class DocumentInfoElement : WebAlvetor.IG.Elements.Element
     {
         try
         {
-            if (!visitor.__nc7f2f9e2456c529f880eaff1(this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
@@ -421,25 +421,25 @@ internal sealed class DocumentInfoElement : WebAlvetor.IG.Elements.Element
             SetVisitor(visitor);
             // Each key is announced and then its value is read, in the same order as the key table
             // in GetKeyKind, so the visitor sees the entries in a stable order.
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42010767));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42010767));
             // The return values are ignored; these reads serve only to run the value checks while
             // the key is current.
             GetStringEntry1();
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42010803));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42010803));
             GetStringEntry2();
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42073034));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42073034));
             GetStringEntry3();
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42010694));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42010694));
             GetStringEntry4();
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42010786));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42010786));
             GetStringEntry5();
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42010699));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42010699));
             GetStringEntry6();
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42072681));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42072681));
             GetStringEntry7();
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42072699));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42072699));
             GetStringEntry8();
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42010712));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42010712));
             string text = GetTextValue();
             // Three resolved sentinel strings and null are filtered out; any other text is passed
             // on as an operator.

@@ -61,31 +61,31 @@ internal sealed partial class ImageElement : NamedIndexedElement {
 
     public override void Accept(ContentVisitor a) {
       try {
-        if (!a.Visit(this))
+        if (!a.BeginElement(this))
           return;
         base.Accept(a);
         SetVisitor(a);
-        a.Visit(ManifestStrings.ResolveString(-42045466));
+        a.BeginKey(ManifestStrings.ResolveString(-42045466));
         { string name=GetName4();
           if (!(name==ManifestStrings.ResolveString(-42023521) || name==null))
             a.ProcessOperator(name);
         }
-        a.Visit(ManifestStrings.ResolveString(-42020882));
+        a.BeginKey(ManifestStrings.ResolveString(-42020882));
         { int? index=GetIndex();
           if (index==null)
             a.BeginBlock();
           if (index!=null && index.Value!=1)
             a.ProcessOperator(index.ToString());
         }
-        a.Visit(ManifestStrings.ResolveString(-42031227));
+        a.BeginKey(ManifestStrings.ResolveString(-42031227));
         GetCaption();
-        a.Visit(ManifestStrings.ResolveString(-42031138));
+        a.BeginKey(ManifestStrings.ResolveString(-42031138));
         if (GetWidth()==null)
           a.BeginBlock();
-        a.Visit(ManifestStrings.ResolveString(-42032082));
+        a.BeginKey(ManifestStrings.ResolveString(-42032082));
         if (GetHeight()==null)
           a.BeginBlock();
-        a.Visit(ManifestStrings.ResolveString(-42032070));
+        a.BeginKey(ManifestStrings.ResolveString(-42032070));
         Element frame=GetFrameElement();
         if (frame!=null && frame.GetAtom() is NameAtom) {
           { string frameName=((NameAtom)frame.GetAtom()).Text;
@@ -116,9 +116,9 @@ internal sealed partial class ImageElement : NamedIndexedElement {
         }
         if (frame!=null)
           frame.Accept(a);
-        a.Visit(ManifestStrings.ResolveString(-42032119));
+        a.BeginKey(ManifestStrings.ResolveString(-42032119));
         GetVisible();
-        a.Visit(ManifestStrings.ResolveString(-42031128));
+        a.BeginKey(ManifestStrings.ResolveString(-42031128));
         Element caption=GetCaptionElement();
         if (caption!=null && caption.GetAtom() is NameAtom) {
           { string captionName=((NameAtom)caption.GetAtom()).Text;

@@ -186,7 +186,7 @@ internal sealed partial class ImageElement2 : FormField2
 		{
 			// A visitor that declines this element skips the whole walk; the finally block still
 			// calls EndElement.
-			if (!visitor.Visit(this))
+			if (!visitor.BeginElement(this))
 			{
 				return;
 			}
@@ -194,7 +194,7 @@ internal sealed partial class ImageElement2 : FormField2
 			// The visitor is stored on this element for the walk and always cleared in the finally
 			// block, even after an error.
 			SetVisitor(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42070989));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
 			string filter = GetFilter();
 			// A missing value opens a block on the visitor; width and height below follow the same
 			// rule.
@@ -206,30 +206,30 @@ internal sealed partial class ImageElement2 : FormField2
 			{
 				visitor.ProcessOperator(filter);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42065499));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42065499));
 			int? width = GetWidth();
 			if (!width.HasValue)
 			{
 				visitor.BeginBlock();
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42065487));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42065487));
 			int? height = GetHeight();
 			if (!height.HasValue)
 			{
 				visitor.BeginBlock();
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42065587));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42065587));
 			ColorSpaceElement2 colorSpaceElement = sdg();
 			colorSpaceElement?.Accept(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42018258));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42018258));
 			string format = GetFormat();
 			if (format != ManifestStrings.ResolveString(-42023577) && format != ManifestStrings.ResolveString(-42023614) && format != ManifestStrings.ResolveString(-42045992) && format != ManifestStrings.ResolveString(-42023511) && format != null)
 			{
 				visitor.ProcessOperator(format);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42018299));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42018299));
 			bool? imageMask = GetImageMask();
-			visitor.Visit(ManifestStrings.ResolveString(-42045443));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045443));
 			Element element = sdo();
 			// Only atomic double arrays are read element by element here; any other element is
 			// passed on to the visitor whole.
@@ -246,7 +246,7 @@ internal sealed partial class ImageElement2 : FormField2
 				}
 			}
 			element?.Accept(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42018245));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42018245));
 			IList<double> list2 = sdq();
 			if (list2 != null)
 			{
@@ -266,9 +266,9 @@ internal sealed partial class ImageElement2 : FormField2
 					filterValues.SetVisitor(null);
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42018283));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42018283));
 			GetInterpolate();
-			visitor.Visit(ManifestStrings.ResolveString(-42018252));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42018252));
 			ArrayElement<OptionalFlagElement> arrayElement = sdu();
 			if (arrayElement != null)
 			{
@@ -287,7 +287,7 @@ internal sealed partial class ImageElement2 : FormField2
 					itemArray.SetVisitor(null);
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42045480));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045480));
 			ImageElement2 image = sdw();
 			if (image != null)
 			{
@@ -299,18 +299,18 @@ internal sealed partial class ImageElement2 : FormField2
 				}
 				image.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42023476));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42023476));
 			GetSMaskInData();
-			visitor.Visit(ManifestStrings.ResolveString(-42008641));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42008641));
 			GetName12();
-			visitor.Visit(ManifestStrings.ResolveString(-42071022));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42071022));
 			GetColorTransform();
-			visitor.Visit(ManifestStrings.ResolveString(-42008893));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42008893));
 			GetDecodeKey();
-			visitor.Visit(ManifestStrings.ResolveString(-42023221));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42023221));
 			PageContentElement pageContent = seg();
 			pageContent?.Accept(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42073780));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073780));
 			UriAction action = GetUriAction();
 			if (action != null)
 			{
@@ -320,16 +320,16 @@ internal sealed partial class ImageElement2 : FormField2
 				}
 				action.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42070047));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070047));
 			Element element2 = sei();
 			element2?.Accept(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42023296));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42023296));
 			SimpleElement2 simpleElement = sek();
 			simpleElement?.Accept(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42022370));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42022370));
 			ContainerElement2 container = sem();
 			container?.Accept(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42023470));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42023470));
 			IList<double> list3 = seo();
 			if (list3 != null)
 			{
@@ -347,7 +347,7 @@ internal sealed partial class ImageElement2 : FormField2
 					decodeValues.SetVisitor(null);
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42065582));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42065582));
 			int? bitsPerComponent = GetBitsPerComponent();
 			// Assumes the owning document is a StreamObject; any other type gives a null and the
 			// resulting exception is reported through the catch below.

@@ -82,54 +82,54 @@ internal sealed class ImageElement3 : WebAlvetor.IG.Elements.Element
     {
       // Returning here still runs the finally block, so EndElement is called even for a rejected
       // node.
-      if (_Parser.Node(this) == false) {return;}
+      if (_Parser.BeginElement(this) == false) {return;}
       base.Accept(_Parser);
       // Set after base.Accept so the base pass does not report through this visitor; cleared in
       // finally so a later getter call reports nothing.
       SetVisitor(_Parser);
-      _Parser.Node(ManifestStrings.ResolveString(-42018105));
+      _Parser.BeginKey(ManifestStrings.ResolveString(-42018105));
       GetIntSlot01();
-      _Parser.Node(ManifestStrings.ResolveString(-42017993));
+      _Parser.BeginKey(ManifestStrings.ResolveString(-42017993));
       GetIntSlot02();
-      _Parser.Node(ManifestStrings.ResolveString(-42017937));
+      _Parser.BeginKey(ManifestStrings.ResolveString(-42017937));
       GetIntSlot03();
-      _Parser.Node(ManifestStrings.ResolveString(-42017924));
+      _Parser.BeginKey(ManifestStrings.ResolveString(-42017924));
       GetIntSlot04();
-      _Parser.Node(ManifestStrings.ResolveString(-42017981));
+      _Parser.BeginKey(ManifestStrings.ResolveString(-42017981));
       GetIntSlot05();
-      _Parser.Node(ManifestStrings.ResolveString(-42017883));
+      _Parser.BeginKey(ManifestStrings.ResolveString(-42017883));
       GetIntSlot06();
-      _Parser.Node(ManifestStrings.ResolveString(-42018001));
+      _Parser.BeginKey(ManifestStrings.ResolveString(-42018001));
       GetIntSlot07();
-      _Parser.Node(ManifestStrings.ResolveString(-42017919));
+      _Parser.BeginKey(ManifestStrings.ResolveString(-42017919));
       GetIntSlot08();
-      _Parser.Node(ManifestStrings.ResolveString(-42017813));
+      _Parser.BeginKey(ManifestStrings.ResolveString(-42017813));
       GetIntSlot09();
-      _Parser.Node(ManifestStrings.ResolveString(-42018021));
+      _Parser.BeginKey(ManifestStrings.ResolveString(-42018021));
       GetIntSlot10();
-      _Parser.Node(ManifestStrings.ResolveString(-42017849));
+      _Parser.BeginKey(ManifestStrings.ResolveString(-42017849));
       GetIntSlot11();
-      _Parser.Node(ManifestStrings.ResolveString(-42018771));
+      _Parser.BeginKey(ManifestStrings.ResolveString(-42018771));
       GetIntSlot12();
-      _Parser.Node(ManifestStrings.ResolveString(-42018764));
+      _Parser.BeginKey(ManifestStrings.ResolveString(-42018764));
       GetIntSlot13();
-      _Parser.Node(ManifestStrings.ResolveString(-42018785));
+      _Parser.BeginKey(ManifestStrings.ResolveString(-42018785));
       GetIntSlot14();
-      _Parser.Node(ManifestStrings.ResolveString(-42018707));
+      _Parser.BeginKey(ManifestStrings.ResolveString(-42018707));
       GetIntSlot15();
-      _Parser.Node(ManifestStrings.ResolveString(-42018701));
+      _Parser.BeginKey(ManifestStrings.ResolveString(-42018701));
       GetIntSlot16();
-      _Parser.Node(ManifestStrings.ResolveString(-42017962));
+      _Parser.BeginKey(ManifestStrings.ResolveString(-42017962));
       GetIntSlot17();
-      _Parser.Node(ManifestStrings.ResolveString(-42018751));
+      _Parser.BeginKey(ManifestStrings.ResolveString(-42018751));
       GetIntSlot18();
-      _Parser.Node(ManifestStrings.ResolveString(-42018729));
+      _Parser.BeginKey(ManifestStrings.ResolveString(-42018729));
       GetIntSlot19();
-      _Parser.Node(ManifestStrings.ResolveString(-42018651));
+      _Parser.BeginKey(ManifestStrings.ResolveString(-42018651));
       GetIntSlot20();
-      _Parser.Node(ManifestStrings.ResolveString(-42017795));
+      _Parser.BeginKey(ManifestStrings.ResolveString(-42017795));
       GetFlag();
-      _Parser.Node(ManifestStrings.ResolveString(-42018677));
+      _Parser.BeginKey(ManifestStrings.ResolveString(-42018677));
       GetLabel();
       return;
     }

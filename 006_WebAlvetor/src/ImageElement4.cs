@@ -113,11 +113,11 @@ internal sealed class ImageElement4 : WebAlvetor.IG.Elements.Element
 	{
 		try
 		{
-			if (a.Enter(this))
+			if (a.BeginElement(this))
 			{
 				base.Accept(a);
 				this.SetVisitor(a);
-				a.Enter(ManifestStrings.ResolveString(-42045466));
+				a.BeginKey(ManifestStrings.ResolveString(-42045466));
 				var b = this.GetLabel();
 				// Values equal to the listed default strings are skipped and are not passed to
 				// ProcessOperator.
@@ -126,7 +126,7 @@ internal sealed class ImageElement4 : WebAlvetor.IG.Elements.Element
 					a.ProcessOperator(b);
 				}
 
-				a.Enter(ManifestStrings.ResolveString(-42045496));
+				a.BeginKey(ManifestStrings.ResolveString(-42045496));
 				var c = this.GetCaption();
 				if (c is object)
 				{
@@ -164,23 +164,23 @@ internal sealed class ImageElement4 : WebAlvetor.IG.Elements.Element
 					}
 				}
 
-				a.Enter(ManifestStrings.ResolveString(-42071005));
+				a.BeginKey(ManifestStrings.ResolveString(-42071005));
 				this.GetWidth();
-				a.Enter(ManifestStrings.ResolveString(-42031559));
+				a.BeginKey(ManifestStrings.ResolveString(-42031559));
 				var d = this.GetSource();
 				if (d is object && d != ManifestStrings.ResolveString(-42072751) && d != ManifestStrings.ResolveString(-42073366))
 				{
 					a.ProcessOperator(d);
 				}
 
-				a.Enter(ManifestStrings.ResolveString(-42046231));
+				a.BeginKey(ManifestStrings.ResolveString(-42046231));
 				var e = this.GetHref();
 				if (e is object && e != ManifestStrings.ResolveString(-42070719) && e != ManifestStrings.ResolveString(-42070639))
 				{
 					a.ProcessOperator(e);
 				}
 
-				a.Enter(ManifestStrings.ResolveString(-42031562));
+				a.BeginKey(ManifestStrings.ResolveString(-42031562));
 				var f = this.GetTargetElement();
 				if (f is object && f.GetAtom() is NumberAtom)
 				{
@@ -196,9 +196,9 @@ internal sealed class ImageElement4 : WebAlvetor.IG.Elements.Element
 					}
 				}
 
-				a.Enter(ManifestStrings.ResolveString(-42020077));
+				a.BeginKey(ManifestStrings.ResolveString(-42020077));
 				this.GetHeight();
-				a.Enter(ManifestStrings.ResolveString(-42055011));
+				a.BeginKey(ManifestStrings.ResolveString(-42055011));
 				this.GetIsVisible();
 			}
 		}

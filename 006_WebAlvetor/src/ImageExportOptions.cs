@@ -71,12 +71,12 @@ internal sealed class ImageExportOptions
     [Category("Settings")]
     public void ApplyScale(double a)
     {
-        Settings.Scale(a);
+        Settings.SetPosition(a);
     }
 
     [Category("Settings")]
     public void ApplyScale(double a, double b)
     {
-        Settings.Scale(a, b);
+        Settings.SetPosition(a, b);
     }
 }

@@ -142,12 +142,12 @@ internal sealed partial class ContentElement4 : GroupElement15 {
         try {
             // A visitor that declines the element skips its contents, but the finally block still
             // calls EndElement.
-            if (!visitor.Begin(this)) {
+            if (!visitor.BeginElement(this)) {
                 return;
             }
             base.Accept(visitor);
             SetVisitor(visitor);
-            visitor.Begin(ManifestStrings.ResolveString(-42045496));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045496));
             string kind = GetKind();
             // A null kind opens a block instead of emitting an operator. The kind compared against
             // below is also skipped as an operator.
@@ -157,7 +157,7 @@ internal sealed partial class ContentElement4 : GroupElement15 {
             if (kind != ManifestStrings.ResolveString(-42070255) && kind != null) {
                 visitor.ProcessOperator(kind);
             }
-            visitor.Begin(ManifestStrings.ResolveString(-42018067));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42018067));
             WebAlvetor.IG.Elements.Element child = GetChildElement();
             if (child != null) {
                 child.Accept(visitor);

@@ -149,7 +149,7 @@ internal sealed partial class ContainerElement9 : MeasureElement
 		{
 			// When Visit declines the element, the finally block still runs EndElement. Begin and
 			// end stay paired.
-			if (!visitor.Visit(this))
+			if (!visitor.BeginElement(this))
 			{
 				return;
 			}
@@ -157,28 +157,28 @@ internal sealed partial class ContainerElement9 : MeasureElement
 			// The visitor is set after base.Accept and always cleared in finally, so a nested
 			// visit cannot leave it set.
 			SetVisitor(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42045466));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
 			string text = GetLabel();
 			if (!(text == ManifestStrings.ResolveString(-42023221)) && text != null)
 			{
 				visitor.ProcessOperator(text);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42074043));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42074043));
 			// A missing size opens a block.
 			if (!GetSize().HasValue)
 			{
 				visitor.BeginBlock();
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42070790));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070790));
 			SimpleElement3 childRef = GetChildRef();
 			if (childRef == null)
 			{
 				visitor.BeginBlock();
 			}
 			childRef?.Accept(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42026106));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42026106));
 			GetName24();
-			visitor.Visit(ManifestStrings.ResolveString(-42026236));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42026236));
 			ArrayElement<Element> arrayElement = GetChildElements();
 			if (arrayElement != null)
 			{
@@ -199,7 +199,7 @@ internal sealed partial class ContainerElement9 : MeasureElement
 					ChildElements.SetVisitor(null);
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42072690));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42072690));
 			IList<double> list = GetChildWeights();
 			if (list != null)
 			{
@@ -225,12 +225,12 @@ internal sealed partial class ContainerElement9 : MeasureElement
 					ChildWeights.SetVisitor(null);
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42026178));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42026178));
 			RectangleElement childStyle = GetChildStyle();
 			childStyle?.Accept(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42026148));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42026148));
 			GetEnabled();
-			visitor.Visit(ManifestStrings.ResolveString(-42026101));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42026101));
 			Element element2 = GetChildItem();
 			if (element2 != null)
 			{
@@ -252,7 +252,7 @@ internal sealed partial class ContainerElement9 : MeasureElement
 					}
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42026090));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42026090));
 			IList<int> list3 = GetChildOrder();
 			if (list3 != null)
 			{
@@ -275,7 +275,7 @@ internal sealed partial class ContainerElement9 : MeasureElement
 					ChildOrder.SetVisitor(null);
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42026000));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42026000));
 			int? num = GetLimit();
 			// Limit values below 1 or above 3 are reported. Null is not checked.
 			if (num < 1 && num.HasValue)
@@ -562,13 +562,13 @@ internal sealed partial class ToggleElement : GroupElement15
 	{
 		try
 		{
-			if (!visitor.Visit(this))
+			if (!visitor.BeginElement(this))
 			{
 				return;
 			}
 			base.Accept(visitor);
 			SetVisitor(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42045496));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045496));
 			string text = GetKind();
 			// A missing kind opens a block. A non-null kind other than the default key value is
 			// reported.
@@ -580,7 +580,7 @@ internal sealed partial class ToggleElement : GroupElement15
 			{
 				visitor.ProcessOperator(text);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42070382));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070382));
 			NamedElement3 childContent = GetChildContent();
 			if (childContent == null)
 			{
@@ -595,7 +595,7 @@ internal sealed partial class ToggleElement : GroupElement15
 				}
 				childContent.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42017091));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42017091));
 			double? num = GetValue();
 			double num2 = num.GetValueOrDefault();
 			// Value is expected in 0..1. Out-of-range values are reported. NaN fails both
@@ -609,11 +609,11 @@ internal sealed partial class ToggleElement : GroupElement15
 			{
 				visitor.ProcessOperator(num.ToString());
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42017123));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42017123));
 			GetShowLabel();
-			visitor.Visit(ManifestStrings.ResolveString(-42017068));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42017068));
 			GetAutoScale();
-			visitor.Visit(ManifestStrings.ResolveString(-42029221));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42029221));
 			GetReadOnly();
 		}
 		catch (Exception ex)
@@ -745,19 +745,19 @@ internal sealed partial class ListContainerElement : Element
 	{
 		try
 		{
-			if (!visitor.Visit(this))
+			if (!visitor.BeginElement(this))
 			{
 				return;
 			}
 			base.Accept(visitor);
 			SetVisitor(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42045466));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
 			string text = GetCaption();
 			if (!(text == ManifestStrings.ResolveString(-42011525)) && text != null)
 			{
 				visitor.ProcessOperator(text);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42024013));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42024013));
 			ArrayElement<TypedArrayElement> arrayElement = GetChildrenMain();
 			if (arrayElement != null)
 			{
@@ -776,7 +776,7 @@ internal sealed partial class ListContainerElement : Element
 					ChildrenMain.SetVisitor(null);
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42029284));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42029284));
 			ArrayElement<TypedArrayElement> arrayElement2 = GetChildrenSecondary();
 			if (arrayElement2 != null)
 			{
@@ -795,7 +795,7 @@ internal sealed partial class ListContainerElement : Element
 					ChildrenSecondary.SetVisitor(null);
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42029206));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42029206));
 			ArrayElement<TypedArrayElement> arrayElement3 = GetChildrenTertiary();
 			if (arrayElement3 != null)
 			{
@@ -814,9 +814,9 @@ internal sealed partial class ListContainerElement : Element
 					ChildrenTertiary.SetVisitor(null);
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42011809));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42011809));
 			GetFooter();
-			visitor.Visit(ManifestStrings.ResolveString(-42009449));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42009449));
 			TypedArrayElement childRoot = GetChildRoot();
 			if (childRoot != null)
 			{

@@ -89,11 +89,11 @@ internal sealed partial class GeometryElement : DoubleArrayElement
     // paired with Enter, even when the element is skipped or throws.
     try
     {
-      if (!visitor.Enter((Element) this))
+      if (!visitor.BeginElement((Element) this))
         return;
       base.Accept(visitor);
       this.SetVisitor(visitor);
-      visitor.Enter(ManifestStrings.ResolveString(-42064030));
+      visitor.BeginKey(ManifestStrings.ResolveString(-42064030));
       // A missing bit depth opens a block. A depth of 2 is treated as the expected value and is
       // not reported; any other present value is passed on as text.
       int? bitDepth = this.GetBitDepth();
@@ -101,7 +101,7 @@ internal sealed partial class GeometryElement : DoubleArrayElement
         visitor.BeginBlock();
       if (bitDepth.HasValue && bitDepth.GetValueOrDefault() != 2)
         visitor.ProcessOperator(bitDepth.ToString());
-      visitor.Enter(ManifestStrings.ResolveString(-42064016));
+      visitor.BeginKey(ManifestStrings.ResolveString(-42064016));
       IList<double> samples = this.GetSamples();
       if (samples == null)
         visitor.BeginBlock();
@@ -130,7 +130,7 @@ internal sealed partial class GeometryElement : DoubleArrayElement
           this.Samples.SetVisitor((ContentVisitor) null);
         }
       }
-      visitor.Enter(ManifestStrings.ResolveString(-42064051));
+      visitor.BeginKey(ManifestStrings.ResolveString(-42064051));
       IList<double> samplePair = this.GetSamplePair();
       // Unlike the samples, a missing pair opens no block. It is only size-checked, against 2,
       // when present.
@@ -152,7 +152,7 @@ internal sealed partial class GeometryElement : DoubleArrayElement
           this.SamplePair.SetVisitor((ContentVisitor) null);
         }
       }
-      visitor.Enter(ManifestStrings.ResolveString(-42041916));
+      visitor.BeginKey(ManifestStrings.ResolveString(-42041916));
       ArrayElement<SampleElement> subElements = this.GetSubElements();
       if (subElements == null)
         visitor.BeginBlock();
@@ -175,7 +175,7 @@ internal sealed partial class GeometryElement : DoubleArrayElement
           this.SubElements.SetVisitor((ContentVisitor) null);
         }
       }
-      visitor.Enter(ManifestStrings.ResolveString(-42063989));
+      visitor.BeginKey(ManifestStrings.ResolveString(-42063989));
       IList<bool> toggles = this.GetToggles();
       // A missing toggle array opens no block. A present one must hold exactly two entries.
       if (toggles != null)
@@ -495,27 +495,27 @@ internal sealed partial class StyledTextElement : CaptionElement3
   {
     try
     {
-      if (!visitor.Enter((Element) this))
+      if (!visitor.BeginElement((Element) this))
         return;
       base.Accept(visitor);
       this.SetVisitor(visitor);
-      visitor.Enter(ManifestStrings.ResolveString(-42045466));
+      visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
       string text = this.GetText();
       if (text == null)
         visitor.BeginBlock();
       // A missing text opens a block. A text equal to the default string is not reported.
       if (!(text == ManifestStrings.ResolveString(-42072043)) && text != null)
         visitor.ProcessOperator(text);
-      visitor.Enter(ManifestStrings.ResolveString(-42070989));
+      visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
       string title = this.Title();
       if (title == null)
         visitor.BeginBlock();
       if (!(title == ManifestStrings.ResolveString(-42022518)) && !(title == ManifestStrings.ResolveString(-42022441)) && title != null)
         visitor.ProcessOperator(title);
-      visitor.Enter(ManifestStrings.ResolveString(-42008641));
+      visitor.BeginKey(ManifestStrings.ResolveString(-42008641));
       // The caption is read only so that the visitor sees the access; no check follows.
       this.Caption();
-      visitor.Enter(ManifestStrings.ResolveString(-42073311));
+      visitor.BeginKey(ManifestStrings.ResolveString(-42073311));
       string identifier = this.Identifier();
       if (identifier == null)
         visitor.BeginBlock();
@@ -619,13 +619,13 @@ internal sealed partial class StyledTextElement : CaptionElement3
             break;
         }
       }
-      visitor.Enter(ManifestStrings.ResolveString(-42031350));
+      visitor.BeginKey(ManifestStrings.ResolveString(-42031350));
       if (!this.MinIndex().HasValue && !relaxed)
         visitor.BeginBlock();
-      visitor.Enter(ManifestStrings.ResolveString(-42031334));
+      visitor.BeginKey(ManifestStrings.ResolveString(-42031334));
       if (!this.MaxIndex().HasValue && !relaxed)
         visitor.BeginBlock();
-      visitor.Enter(ManifestStrings.ResolveString(-42031339));
+      visitor.BeginKey(ManifestStrings.ResolveString(-42031339));
       IList<double> offsets = this.GetOffsets();
       if (offsets == null && !relaxed)
         visitor.BeginBlock();
@@ -645,7 +645,7 @@ internal sealed partial class StyledTextElement : CaptionElement3
           this.Offsets.SetVisitor((ContentVisitor) null);
         }
       }
-      visitor.Enter(ManifestStrings.ResolveString(-42073340));
+      visitor.BeginKey(ManifestStrings.ResolveString(-42073340));
       GraphicElement2 content = this.GetContent();
       if (content == null && !relaxed)
         visitor.BeginBlock();
@@ -657,7 +657,7 @@ internal sealed partial class StyledTextElement : CaptionElement3
           this.GetVisitor().EndBlock();
         content.Accept(visitor);
       }
-      visitor.Enter(ManifestStrings.ResolveString(-42022160));
+      visitor.BeginKey(ManifestStrings.ResolveString(-42022160));
       Element owner = this.GetOwner();
       // The owner's name is reported only when the owner is a name atom and its text is none of
       // the three accepted names. The owner element itself is visited regardless.
@@ -669,7 +669,7 @@ internal sealed partial class StyledTextElement : CaptionElement3
       }
       if (owner != null && owner != null)
         owner.Accept(visitor);
-      visitor.Enter(ManifestStrings.ResolveString(-42031258));
+      visitor.BeginKey(ManifestStrings.ResolveString(-42031258));
       TypedArrayElement extra = this.GetExtra();
       if (extra != null)
       {
@@ -800,17 +800,17 @@ internal sealed partial class LayerElement : Element
   {
     try
     {
-      if (!visitor.Enter((Element) this))
+      if (!visitor.BeginElement((Element) this))
         return;
       base.Accept(visitor);
       this.SetVisitor(visitor);
-      visitor.Enter(ManifestStrings.ResolveString(-42070790));
+      visitor.BeginKey(ManifestStrings.ResolveString(-42070790));
       SimpleElement3 shape = this.GetShape();
       if (shape == null)
         visitor.BeginBlock();
       if (shape != null)
         shape.Accept(visitor);
-      visitor.Enter(ManifestStrings.ResolveString(-42016970));
+      visitor.BeginKey(ManifestStrings.ResolveString(-42016970));
       IList<int> orders = this.GetOrders();
       if (orders != null)
       {
@@ -836,10 +836,10 @@ internal sealed partial class LayerElement : Element
           this.Orders.SetVisitor((ContentVisitor) null);
         }
       }
-      visitor.Enter(ManifestStrings.ResolveString(-42017021));
+      visitor.BeginKey(ManifestStrings.ResolveString(-42017021));
       // The single order value is read for the visitor's benefit and not checked here.
       this.Order();
-      visitor.Enter(ManifestStrings.ResolveString(-42016996));
+      visitor.BeginKey(ManifestStrings.ResolveString(-42016996));
       Element parentElement = this.GetParentElement();
       if (parentElement != null && parentElement != null)
         parentElement.Accept(visitor);
@@ -937,17 +937,17 @@ internal sealed partial class OffsetElement : Element
   {
     try
     {
-      if (!visitor.Enter((Element) this))
+      if (!visitor.BeginElement((Element) this))
         return;
       base.Accept(visitor);
       this.SetVisitor(visitor);
-      visitor.Enter(ManifestStrings.ResolveString(-42070989));
+      visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
       // Left and top are read only so that the visitor sees the access; null values raise nothing
       // here.
       this.Left();
-      visitor.Enter(ManifestStrings.ResolveString(-42010786));
+      visitor.BeginKey(ManifestStrings.ResolveString(-42010786));
       this.Top();
-      visitor.Enter(ManifestStrings.ResolveString(-42018462));
+      visitor.BeginKey(ManifestStrings.ResolveString(-42018462));
       TypedArrayElement child = this.GetChildElement();
       if (child != null)
       {

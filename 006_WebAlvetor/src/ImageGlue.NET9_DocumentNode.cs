@@ -123,7 +123,7 @@ internal sealed partial class DocumentNode : AttributedElement2
     {
         try
         {
-            if (writer.BeginEntry(this) == false)
+            if (writer.BeginElement(this) == false)
             {
                 return;
             }
@@ -133,7 +133,7 @@ internal sealed partial class DocumentNode : AttributedElement2
             base.Accept(writer);
 
             SetVisitor(writer);
-            writer.BeginEntry(ManifestStrings.ResolveString(-42045466));
+            writer.BeginKey(ManifestStrings.ResolveString(-42045466));
             {
                 String
                     title;
@@ -144,7 +144,7 @@ internal sealed partial class DocumentNode : AttributedElement2
                 }
             }
 
-            writer.BeginEntry(ManifestStrings.ResolveString(-42045496));
+            writer.BeginKey(ManifestStrings.ResolveString(-42045496));
             {
                 String
                     description;
@@ -162,7 +162,7 @@ internal sealed partial class DocumentNode : AttributedElement2
                 }
             }
 
-            writer.BeginEntry(ManifestStrings.ResolveString(-42071005));
+            writer.BeginKey(ManifestStrings.ResolveString(-42071005));
             {
                 DocumentNode
                     parentNode;
@@ -178,7 +178,7 @@ internal sealed partial class DocumentNode : AttributedElement2
                 }
             }
 
-            writer.BeginEntry(ManifestStrings.ResolveString(-42018329));
+            writer.BeginKey(ManifestStrings.ResolveString(-42018329));
             {
                 IList<String>
                     nameList;
@@ -211,7 +211,7 @@ internal sealed partial class DocumentNode : AttributedElement2
                 }
             }
 
-            writer.BeginEntry(ManifestStrings.ResolveString(-42018322));
+            writer.BeginKey(ManifestStrings.ResolveString(-42018322));
             {
                 Element
                     firstChildElement;
@@ -222,7 +222,7 @@ internal sealed partial class DocumentNode : AttributedElement2
                 }
             }
 
-            writer.BeginEntry(ManifestStrings.ResolveString(-42072899));
+            writer.BeginKey(ManifestStrings.ResolveString(-42072899));
             {
                 Element
                     lastChildElement;

@@ -133,7 +133,7 @@ internal sealed partial class ReferenceNode2 : Element
     {
         try
         {
-            if (writer.BeginEntry(this) == false)
+            if (writer.BeginElement(this) == false)
             {
                 return;
             }
@@ -157,7 +157,7 @@ internal sealed partial class ReferenceNode2 : Element
                 writer.BeginBlock();
             }
 
-            writer.BeginEntry(ManifestStrings.ResolveString(-42045466));
+            writer.BeginKey(ManifestStrings.ResolveString(-42045466));
             {
                 String
                     name;
@@ -168,12 +168,12 @@ internal sealed partial class ReferenceNode2 : Element
                 }
             }
 
-            writer.BeginEntry(ManifestStrings.ResolveString(-42070989));
+            writer.BeginKey(ManifestStrings.ResolveString(-42070989));
             // The label is read but nothing is written for it, so this entry stays empty in the
             // output.
             GetLabel();
 
-            writer.BeginEntry(ManifestStrings.ResolveString(-42012638));
+            writer.BeginKey(ManifestStrings.ResolveString(-42012638));
             {
                 ArticleElement
                     article;
@@ -184,7 +184,7 @@ internal sealed partial class ReferenceNode2 : Element
                 }
             }
 
-            writer.BeginEntry(ManifestStrings.ResolveString(-42021577));
+            writer.BeginKey(ManifestStrings.ResolveString(-42021577));
             // The count is read but nothing is written for it, so this entry stays empty in the
             // output.
             GetCount();

@@ -40,13 +40,13 @@ using WebAlvetor.IG.Elements;
     /// are reported instead of thrown.
     /// </summary>
     public override void Accept(ContentVisitor writer) {try{
-      if (!writer.Begin(this)) return;
+      if (!writer.BeginElement(this)) return;
       base.Accept(writer);
       // The visitor is attached only for the two reads below and is cleared in the finally block.
       SetVisitor(writer);
-      writer.Begin(ManifestStrings.ResolveString(-42008893));
+      writer.BeginKey(ManifestStrings.ResolveString(-42008893));
       ReadPrimaryText();
-      writer.Begin(ManifestStrings.ResolveString(-42045496));
+      writer.BeginKey(ManifestStrings.ResolveString(-42045496));
       ReadSecondaryText();
     }catch(Exception exc){writer.ReportError(this,exc);
     }finally{SetVisitor(null);writer.EndElement(this);}}
@@ -146,16 +146,16 @@ using WebAlvetor.IG.Elements;
     /// paired with the call. Exceptions go to ReportError rather than out to the caller.
     /// </summary>
     public override void Accept(ContentVisitor writer) {try{
-      if (!writer.Begin(this)) return;
+      if (!writer.BeginElement(this)) return;
       base.Accept(writer);
       // The visitor is set after base.Accept has run and is cleared in the finally block. Readers
       // called during the walk report to this writer.
       SetVisitor(writer);
-      writer.Begin(ManifestStrings.ResolveString(-42045466));
+      writer.BeginKey(ManifestStrings.ResolveString(-42045466));
       string label=GetLabel();
       // A null label, or one equal to the resolved default, is not handed to the writer.
       if (label!=ManifestStrings.ResolveString(-42009358) && label!=null) writer.ProcessOperator(label);
-      writer.Begin(ManifestStrings.ResolveString(-42070989));
+      writer.BeginKey(ManifestStrings.ResolveString(-42070989));
       string caption=GetCaption();
       // A missing value calls BeginBlock, which is how a required entry that is absent gets
       // reported. The same pattern is used for the other required arrays below.
@@ -163,7 +163,7 @@ using WebAlvetor.IG.Elements;
       // A null caption is reported as missing. A caption equal to the resolved default is not
       // handed on.
       if (caption!=ManifestStrings.ResolveString(-42012015) && caption!=null) writer.ProcessOperator(caption);
-      writer.Begin(ManifestStrings.ResolveString(-42070976));
+      writer.BeginKey(ManifestStrings.ResolveString(-42070976));
       IList<double> starts=GetStartValues();
       if (starts==null) writer.BeginBlock();
       // Each entry is read while the array's own visitor is attached, so its checker sees every
@@ -172,48 +172,48 @@ using WebAlvetor.IG.Elements;
         try {startValues.SetVisitor(GetVisitor());
         for (int i=0;i<count;++i) {_=starts[i];}}finally{
         startValues.SetVisitor(null);}}
-      writer.Begin(ManifestStrings.ResolveString(-42009505));
+      writer.BeginKey(ManifestStrings.ResolveString(-42009505));
       IList<double> ends=GetEndValues();
       if (ends==null) writer.BeginBlock();
       if (ends!=null) {int count=ends.Count;
         try {endValues.SetVisitor(GetVisitor());
         for (int i=0;i<count;++i) {_=ends[i];}}finally{
         endValues.SetVisitor(null);}}
-      writer.Begin(ManifestStrings.ResolveString(-42009471));
+      writer.BeginKey(ManifestStrings.ResolveString(-42009471));
       ReadFirstName();
-      writer.Begin(ManifestStrings.ResolveString(-42009427));
+      writer.BeginKey(ManifestStrings.ResolveString(-42009427));
       IList<double> mids=GetMidValues();
       if (mids==null) writer.BeginBlock();
       if (mids!=null) {int count=mids.Count;
         try {midValues.SetVisitor(GetVisitor());
         for (int i=0;i<count;++i) {_=mids[i];}}finally{
         midValues.SetVisitor(null);}}
-      writer.Begin(ManifestStrings.ResolveString(-42009442));
+      writer.BeginKey(ManifestStrings.ResolveString(-42009442));
       ReadSecondName();
-      writer.Begin(ManifestStrings.ResolveString(-42009516));
+      writer.BeginKey(ManifestStrings.ResolveString(-42009516));
       IList<double> weightList=GetWeights();
       if (weightList==null) writer.BeginBlock();
       if (weightList!=null) {int count=weightList.Count;
         try {weights.SetVisitor(GetVisitor());
         for (int i=0;i<count;++i) {_=weightList[i];}}finally{
         weights.SetVisitor(null);}}
-      writer.Begin(ManifestStrings.ResolveString(-42070712));
+      writer.BeginKey(ManifestStrings.ResolveString(-42070712));
       IList<double> limitList=GetLimits();
       if (limitList==null) writer.BeginBlock();
       if (limitList!=null) {int count=limitList.Count;
         try {limits.SetVisitor(GetVisitor());
         for (int i=0;i<count;++i) {_=limitList[i];}}finally{
         limits.SetVisitor(null);}}
-      writer.Begin(ManifestStrings.ResolveString(-42009464));
+      writer.BeginKey(ManifestStrings.ResolveString(-42009464));
       IList<double> spacingList=GetSpacings();
       if (spacingList==null) writer.BeginBlock();
       if (spacingList!=null) {int count=spacingList.Count;
         try {spacings.SetVisitor(GetVisitor());
         for (int i=0;i<count;++i) {_=spacingList[i];}}finally{
         spacings.SetVisitor(null);}}
-      writer.Begin(ManifestStrings.ResolveString(-42009449));
+      writer.BeginKey(ManifestStrings.ResolveString(-42009449));
       ReadFirstNumber();
-      writer.Begin(ManifestStrings.ResolveString(-42070798));
+      writer.BeginKey(ManifestStrings.ResolveString(-42070798));
       IList<double> triplet=GetTripletValues();
       // A missing triplet is not reported, unlike the required entries above.
       if (triplet!=null) {int count=triplet.Count;
@@ -227,16 +227,16 @@ using WebAlvetor.IG.Elements;
         if (value<0d) writer.ProcessOperator(value.ToString());
         if (value>1d) writer.ProcessOperator(value.ToString());}}finally{
       tripletValues.SetVisitor(null);}}
-      writer.Begin(ManifestStrings.ResolveString(-42073366));
+      writer.BeginKey(ManifestStrings.ResolveString(-42073366));
       // Only an absent number is reported; the value itself is not range-checked.
       if (!ReadSecondNumber().HasValue) writer.BeginBlock();
-      writer.Begin(ManifestStrings.ResolveString(-42070981));
+      writer.BeginKey(ManifestStrings.ResolveString(-42070981));
       if (ReadThirdName()==null) writer.BeginBlock();
-      writer.Begin(ManifestStrings.ResolveString(-42071027));
+      writer.BeginKey(ManifestStrings.ResolveString(-42071027));
       ReadCount();
-      writer.Begin(ManifestStrings.ResolveString(-42009364));
+      writer.BeginKey(ManifestStrings.ResolveString(-42009364));
       ReadFourthName();
-      writer.Begin(ManifestStrings.ResolveString(-42045496));
+      writer.BeginKey(ManifestStrings.ResolveString(-42045496));
       TextElement6 child=GetChildElement();
       if (child!=null) {
         // A child that has no reference ends the current block before it walks itself. This only

@@ -198,28 +198,28 @@ sealed internal class ImageInfoScanner : ContentInterpreter2
                     }
                     break;
                 case OperatorKind.StrokeColor:
-                    AddColorSpace( emitter, PeekGraphicsState().kjs() );
+                    AddColorSpace( emitter, PeekGraphicsState().GetStrokeColorSpace() );
                     if (GetCancelCheck() != null && GetCancelCheck()())
                     {
                         state.Changed = true;
                     }
                     break;
                 case OperatorKind.FillColor:
-                    AddColorSpace( emitter, PeekGraphicsState().kju() );
+                    AddColorSpace( emitter, PeekGraphicsState().GetFillColorSpace() );
                     if (GetCancelCheck() != null && GetCancelCheck()())
                     {
                         state.Changed = true;
                     }
                     break;
                 case OperatorKind.StrokePattern:
-                    ProcessPattern( emitter, PeekGraphicsState().kjy() );
+                    ProcessPattern( emitter, PeekGraphicsState().GetStrokePatternName() );
                     if (GetCancelCheck() != null && GetCancelCheck()())
                     {
                         state.Changed = true;
                     }
                     break;
                 case OperatorKind.FillPattern:
-                    ProcessPattern( emitter, PeekGraphicsState().kkc() );
+                    ProcessPattern( emitter, PeekGraphicsState().GetFillPatternName() );
                     if (GetCancelCheck() != null && GetCancelCheck()())
                     {
                         state.Changed = true;
@@ -445,10 +445,10 @@ sealed internal class ImageInfoScanner : ContentInterpreter2
             ImageInfoScanner analyze = new ImageInfoScanner(this);
             // The child starts from a copy of the current transformation, then the form's own
             // matrix is applied on top.
-            analyze.PeekGraphicsState().kjr().Assign(PeekGraphicsState().kjr());
+            analyze.PeekGraphicsState().GetPathBuffer().Assign(PeekGraphicsState().GetPathBuffer());
             if (rgo.Matrix != null)
             {
-                analyze.PeekGraphicsState().kjr().Append(rgo.Matrix);
+                analyze.PeekGraphicsState().GetPathBuffer().Append(rgo.Matrix);
             }
             analyze.SetContext( rgo );
             analyze.ProcessContent( rgo, rgc );

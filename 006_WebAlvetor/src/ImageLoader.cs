@@ -540,7 +540,7 @@ internal partial class AnnotatedElement : Element {
     /// </summary>
     public override void Accept(ContentVisitor visitor) {
         try {
-            if (!visitor.Visit(this)) {
+            if (!visitor.BeginElement(this)) {
                 return;
             }
             base.Accept(visitor);
@@ -549,7 +549,7 @@ internal partial class AnnotatedElement : Element {
             if (child != null) {
                 child.Accept(visitor);
             }
-            visitor.Visit(ManifestStrings.ResolveString(-42070639));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070639));
             string label = GetLabel();
             if (label == null) {
                 visitor.BeginBlock();
@@ -558,7 +558,7 @@ internal partial class AnnotatedElement : Element {
             if (label != ManifestStrings.ResolveString(-42070551) && label != ManifestStrings.ResolveString(-42070534) && label != ManifestStrings.ResolveString(-42070543) && label != ManifestStrings.ResolveString(-42070586) && label != ManifestStrings.ResolveString(-42070748) && label != null) {
                 visitor.ProcessOperator(label);
             }
-            visitor.Visit(ManifestStrings.ResolveString(-42073443));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42073443));
             NamedElement2 content = GetContent();
             if (content != null) {
                 // The block is ended only for inline content, meaning content with no indirect
@@ -696,39 +696,39 @@ internal partial class StyledElement : Element {
 
     public override void Accept(ContentVisitor visitor) {
         try {
-            if (!visitor.Visit(this)) {
+            if (!visitor.BeginElement(this)) {
                 return;
             }
             base.Accept(visitor);
             SetVisitor(visitor);
-            visitor.Visit(ManifestStrings.ResolveString(-42058400));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42058400));
             if (GetName14() == null) {
                 visitor.BeginBlock();
             }
-            visitor.Visit(ManifestStrings.ResolveString(-42024437));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42024437));
             string value = GetValue();
             if (value != ManifestStrings.ResolveString(-42024336) && value != ManifestStrings.ResolveString(-42024380) && value != ManifestStrings.ResolveString(-42024280) && value != null) {
                 visitor.ProcessOperator(value);
             }
-            visitor.Visit(ManifestStrings.ResolveString(-42073366));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42073366));
             int? level = GetLevel();
             // With a null level, both lifted comparisons are false, so only a present value
             // outside 0 to 5 is reported.
             if (level < 0 || level > 5) {
                 visitor.ProcessOperator(level.ToString());
             }
-            visitor.Visit(ManifestStrings.ResolveString(-42008816));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42008816));
             GetStart();
-            visitor.Visit(ManifestStrings.ResolveString(-42024421));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42024421));
             Element linked = GetLinkedElement();
             if (linked != null) {
                 linked.Accept(visitor);
             }
-            visitor.Visit(ManifestStrings.ResolveString(-42024432));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42024432));
             GetTarget();
-            visitor.Visit(ManifestStrings.ResolveString(-42024337));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42024337));
             GetRel();
-            visitor.Visit(ManifestStrings.ResolveString(-42024326));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42024326));
             GetDirection();
         } catch (Exception ex) {
             visitor.ReportError(this, ex);

@@ -458,13 +458,13 @@ internal sealed class ImageMapWriter<T0,T1>:IMarkupHost,ChangeInfo,IDisposable
 
 	private void ComputeResolution(Document2 a) {
 		scaleX=1;
-		double b = a.PdfOptionsProperty.HorizontalResolution;
+		double b = a.PdfOptionsProperty.DotsPerInchX;
 		if (b!=72.0) {
 			// Only divides when 72/b cannot overflow or underflow; for example 144 dpi gives a
 			// scale of 0.5.
 			if (b<1.0 ? b*double.MaxValue>72.0 : b*2.220446049250313e-16<72.0) scaleX=72.0/b;
 		}
-		scaleY=1; double e = a.PdfOptionsProperty.VerticalResolution;
+		scaleY=1; double e = a.PdfOptionsProperty.DotsPerInchY;
 		if (e!=72.0) {
 			if (e<1.0 ? e*double.MaxValue>72.0 : e*2.220446049250313e-16<72.0) scaleY=72.0/e;
 		}

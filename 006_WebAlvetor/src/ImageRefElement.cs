@@ -46,12 +46,12 @@ internal sealed class ImageRefElement : Element {
 
     public override void Accept(ContentVisitor a) {
         try {
-            if (!a.Visit(this)) {
+            if (!a.BeginElement(this)) {
                 return;
             }
             base.Accept(a);
             SetVisitor(a);
-            a.Visit(ManifestStrings.ResolveString(-42018355));
+            a.BeginKey(ManifestStrings.ResolveString(-42018355));
             {
                 GetImageName();
             }

@@ -1096,7 +1096,7 @@ internal sealed partial class ImageRenderOptions
     internal void ApplyToCanvas(Canvas canvas, BoundingBox bounds)
     {
         canvas.Doc.Transform.StringForm = GetMargins().GetSecondaryLabel();
-        canvas.Doc.Rect.Text = CoordinateTransform.ToPoint(bounds.ToRect()).Text;
+        canvas.Doc.Rect.Text = CoordinateTransform.ApplyTransform(bounds.ToRect()).Text;
         if (GetOrigin() != null)
         {
             PointD2 origin = CoordinateTransform.ToPoint(GetOrigin().GetX(), GetOrigin().GetY());

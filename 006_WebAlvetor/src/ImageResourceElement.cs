@@ -53,12 +53,12 @@ internal sealed partial class ImageResourceElement : WebAlvetor.IG.Elements.Elem
      }
      public override void Accept(ContentVisitor visitor) {
           try {
-               if (!visitor.Visit(this)) {
+               if (!visitor.BeginElement(this)) {
                     return;
                }
                base.Accept(visitor);
                SetVisitor(visitor);
-               visitor.Visit(ManifestStrings.ResolveString(-42045466));
+               visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
                string name = GetName15();
                // A missing name opens a block, and no operator is passed to the visitor.
                if (name == null) {
@@ -68,7 +68,7 @@ internal sealed partial class ImageResourceElement : WebAlvetor.IG.Elements.Elem
                if (!(name == ManifestStrings.ResolveString(-42022905)) && name != null) {
                     visitor.ProcessOperator(name);
                }
-               visitor.Visit(ManifestStrings.ResolveString(-42018473));
+               visitor.BeginKey(ManifestStrings.ResolveString(-42018473));
                StyleRule colorSpace = GetColorSpace();
                if (colorSpace != null) {
                     // An inline colour space, one with no reference, first closes the open block
@@ -79,7 +79,7 @@ internal sealed partial class ImageResourceElement : WebAlvetor.IG.Elements.Elem
                     }
                     colorSpace.Accept(visitor);
                }
-               visitor.Visit(ManifestStrings.ResolveString(-42018388));
+               visitor.BeginKey(ManifestStrings.ResolveString(-42018388));
                AppearanceStream mask = GetMask();
                if (mask != null) {
                     // The mask follows the same rule: the block is closed only for an inline
@@ -89,14 +89,14 @@ internal sealed partial class ImageResourceElement : WebAlvetor.IG.Elements.Elem
                     }
                     mask.Accept(visitor);
                }
-               visitor.Visit(ManifestStrings.ResolveString(-42018374));
+               visitor.BeginKey(ManifestStrings.ResolveString(-42018374));
                WebAlvetor.IG.Elements.Element resource = GetResource();
                // Only the resource's reference is passed on. The resource element is not visited
                // itself.
                if (resource != null && GetVisitor() != null) {
                     GetVisitor().ProcessResource(resource.GetReference());
                }
-               visitor.Visit(ManifestStrings.ResolveString(-42018472));
+               visitor.BeginKey(ManifestStrings.ResolveString(-42018472));
                // An absent length opens a block, the same way the filter element treats an absent
                // count.
                if (!GetLength().HasValue) {

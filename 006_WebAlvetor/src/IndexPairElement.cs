@@ -68,19 +68,19 @@ internal sealed partial class IndexPairElement : Element {
     /// </summary>
     public override void Accept(ContentVisitor visitor) {
         try {
-            if (!visitor.Enter(this)) {
+            if (!visitor.BeginElement(this)) {
                 return;
             }
             base.Accept(visitor);
             this.SetVisitor(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42045466));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
             {
                 string title = this.GetTitle();
                 if (!(title == ManifestStrings.ResolveString(-42022580) || title == null)) {
                     visitor.ProcessOperator(title);
                 }
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42073366));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42073366));
             {
                 int i;
                 IList<int> indices = this.GetIndices();
@@ -112,7 +112,7 @@ internal sealed partial class IndexPairElement : Element {
                     }
                 }
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42046231));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42046231));
             {
                 // Read only so a malformed value throws and is reported through the catch.
                 this.GetLimit();

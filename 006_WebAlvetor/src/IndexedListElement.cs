@@ -53,30 +53,30 @@ sealed internal partial class IndexedListElement : Element {
   /// propagated. EndElement always runs, even when Visit(this) declines the element early.
   /// </summary>
   public override void Accept(ContentVisitor visitor) { try {
-    if (!visitor.Visit(this)) return;
+    if (!visitor.BeginElement(this)) return;
     base.Accept(visitor); SetVisitor(visitor);
-    visitor.Visit(ManifestStrings.ResolveString(-42045466));
+    visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
     { String name = GetName13();
     if (name != ManifestStrings.ResolveString(-42022641) && name != null) { visitor.ProcessOperator(name); } }
-    visitor.Visit(ManifestStrings.ResolveString(-42070981));
+    visitor.BeginKey(ManifestStrings.ResolveString(-42070981));
     // A missing title opens a block before the integer lists are checked.
     if (GetTitle() == null) { visitor.BeginBlock(); }
-    visitor.Visit(ManifestStrings.ResolveString(-42054987));
+    visitor.BeginKey(ManifestStrings.ResolveString(-42054987));
     // Only negative entries are reported. The array element carries the visitor just for this
     // loop, and the finally block detaches it even if reading an entry throws.
     IList<Int32> primary = GetPrimaryInts(); if (primary != null) { Int32 primaryCount = primary.Count; try { primaryInts.SetVisitor(GetVisitor()); for (Int32 index = 0; index < primaryCount; index++) { Int32 value = primary[index];
       if (value < 0) { visitor.ProcessOperator(value.ToString()); }
     } } finally { primaryInts.SetVisitor(null); } }
-    visitor.Visit(ManifestStrings.ResolveString(-42029195));
+    visitor.BeginKey(ManifestStrings.ResolveString(-42029195));
     // The result is discarded; the call exists only to make a bad value surface during the visit.
     GetEnabled();
-    visitor.Visit(ManifestStrings.ResolveString(-42072751));
+    visitor.BeginKey(ManifestStrings.ResolveString(-42072751));
     IList<Int32> secondary = GetSecondaryInts(); if (secondary != null) { Int32 secondaryCount = secondary.Count; try { secondaryInts.SetVisitor(GetVisitor()); for (Int32 index = 0; index < secondaryCount; index++) { Int32 value = secondary[index];
       if (value < 0) { visitor.ProcessOperator(value.ToString()); }
     } } finally { secondaryInts.SetVisitor(null); } }
-    visitor.Visit(ManifestStrings.ResolveString(-42029246));
+    visitor.BeginKey(ManifestStrings.ResolveString(-42029246));
     GetVisible();
-    visitor.Visit(ManifestStrings.ResolveString(-42019662));
+    visitor.BeginKey(ManifestStrings.ResolveString(-42019662));
     // Entries are read only to force access through the element. No label value is reported.
     IList<String> labelList = GetLabels(); if (labelList != null) { Int32 labelCount = labelList.Count; try { labels.SetVisitor(GetVisitor()); for (Int32 index = 0; index < labelCount; index++) { _ = labelList[index];
     } } finally { labels.SetVisitor(null); } }

@@ -61,12 +61,12 @@ internal sealed partial class IntegerListElement : GroupElement17 {
 
 	public override void Accept(ContentVisitor a) {
 		try {
-			if (!a.Visit(this)) {
+			if (!a.BeginElement(this)) {
 				return;
 			}
 			base.Accept(a);
 			SetVisitor(a);
-			a.Visit(ManifestStrings.ResolveString(-42045496));
+			a.BeginKey(ManifestStrings.ResolveString(-42045496));
 			string text = GetTarget();
 			// A missing required value opens a block on the visitor, which is how absence is
 			// reported here.
@@ -77,7 +77,7 @@ internal sealed partial class IntegerListElement : GroupElement17 {
 			if (text != null && text != ManifestStrings.ResolveString(-42021098)) {
 				a.ProcessOperator(text);
 			}
-			a.Visit(ManifestStrings.ResolveString(-42055027));
+			a.BeginKey(ManifestStrings.ResolveString(-42055027));
 			IList<int> list = GetIntValues();
 			if (list == null) {
 				a.BeginBlock();

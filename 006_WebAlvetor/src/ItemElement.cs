@@ -104,22 +104,22 @@ sealed class ItemElement : WebAlvetor.IG.Elements.Element
 	{
 		try
 		{
-			if(iBuilder.__nc7f2f9e2456c529f880eaff1(this) == false) return;
+			if(iBuilder.BeginElement(this) == false) return;
 			base.Accept(iBuilder);
 			this.SetVisitor(iBuilder);
-			iBuilder.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045466));
+			iBuilder.BeginKey(ManifestStrings.ResolveString(-42045466));
 			string sTitle;
 			sTitle = this.GetTitle();
 			// Null and the default title are accepted; any other title is reported.
 			if(sTitle != ManifestStrings.ResolveString(-42022224) && sTitle != null) iBuilder.ProcessOperator(sTitle);
-			iBuilder.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045496));
+			iBuilder.BeginKey(ManifestStrings.ResolveString(-42045496));
 			string sTmpScrap;
 			sTmpScrap = this.GetLocation();
 			// A missing location opens a block; the two listed strings are accepted and anything
 			// else is reported.
 			if(sTmpScrap == null) iBuilder.BeginBlock();
 			else if(sTmpScrap != ManifestStrings.ResolveString(-42018067) && sTmpScrap != ManifestStrings.ResolveString(-42030453)) iBuilder.ProcessOperator(sTmpScrap);
-			iBuilder.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42030402));
+			iBuilder.BeginKey(ManifestStrings.ResolveString(-42030402));
 			// The spacing is only read, so a read failure is the only problem reported for it.
 			this.GetSpacing();
 			return;

@@ -63,15 +63,15 @@ internal sealed partial class ItemListElement : Element {
     /// </summary>
     public override void Accept( ContentVisitor xw ) {
         try {
-            if ( !xw.Enter( this ) ) { return; }
+            if ( !xw.BeginElement( this ) ) { return; }
             base.Accept( xw );
             SetVisitor( xw );
-            xw.Enter( ManifestStrings.ResolveString(-42065587) );
+            xw.BeginKey( ManifestStrings.ResolveString(-42065587) );
             ColorSpaceElement2 blah = GetContent();
             // A missing entry opens a block on the visitor in place of visiting a value.
             if ( blah == null ) { xw.BeginBlock(); }
             if ( blah != null ) { blah.Accept( xw ); }
-            xw.Enter( ManifestStrings.ResolveString(-42012350) );
+            xw.BeginKey( ManifestStrings.ResolveString(-42012350) );
             IList<string> blah2 = GetNames();
             if ( blah2 == null ) { xw.BeginBlock(); }
             if ( blah2 != null ) {

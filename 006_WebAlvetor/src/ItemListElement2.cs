@@ -67,13 +67,13 @@ internal sealed partial class ItemListElement2 : CaptionElement3
     {
         try
         {
-            if (!visitor.__nc7f2f9e2456c529f880eaff1((WebAlvetor.IG.Elements.Element)this))
+            if (!visitor.BeginElement((WebAlvetor.IG.Elements.Element)this))
             {
                 return;
             }
             base.Accept(visitor);
             SetVisitor(visitor);
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045466));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
             string text = GetText();
             // A missing text value opens a block instead of being processed.
             if (text == null)
@@ -86,7 +86,7 @@ internal sealed partial class ItemListElement2 : CaptionElement3
             {
                 visitor.ProcessOperator(text);
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070989));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
             string label = GetLabel();
             if (label == null)
             {
@@ -98,14 +98,14 @@ internal sealed partial class ItemListElement2 : CaptionElement3
             {
                 visitor.ProcessOperator(label);
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42073311));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42073311));
             // Only the absence of the source is reported; its value is never passed to the
             // visitor.
             if (GetSource() == null)
             {
                 visitor.BeginBlock();
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42022160));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42022160));
             WebAlvetor.IG.Elements.Element content = xwm();
             // The name text is read and discarded. The content is visited whether or not it is a
             // name.
@@ -117,7 +117,7 @@ internal sealed partial class ItemListElement2 : CaptionElement3
             {
                 content.Accept(visitor);
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42031242));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42031242));
             WebAlvetor.IG.Elements.ArrayElement<CompositeElement> items = xwo();
             // A missing item list opens a block instead of being walked.
             if (items == null)
@@ -148,7 +148,7 @@ internal sealed partial class ItemListElement2 : CaptionElement3
                     Items.SetVisitor((ContentVisitor)null);
                 }
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42031258));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42031258));
             TypedArrayElement extra = xwq();
             if (extra != null)
             {

@@ -50,11 +50,11 @@ internal sealed class LabelElement : PageElement2 {
 	//[[Description("[Internal Use Only] Passes the current contents to a visitor.")]]
 	public override void Accept(ContentVisitor data) {
 		try {
-			if(!data.__nc7f2f9e2456c529f880eaff1(this)) return; base.Accept(data); SetVisitor(data);
+			if(!data.BeginElement(this)) return; base.Accept(data); SetVisitor(data);
 			// A missing value opens a block. A present value is emitted unless it equals "TR".
-			data.__nc7f2f9e2456c529f880eaff1("TH"); { string temp=GetSource(); if(temp==null) data.BeginBlock(); if(temp!="TR" && temp!=null) data.ProcessOperator(temp); }
+			data.BeginKey("TH"); { string temp=GetSource(); if(temp==null) data.BeginBlock(); if(temp!="TR" && temp!=null) data.ProcessOperator(temp); }
 			// The value is read here but nothing reaches the visitor for this key.
-			data.__nc7f2f9e2456c529f880eaff1("TR"); { var temp=GetCaption2(); } //Discarded unused value
+			data.BeginKey("TR"); { var temp=GetCaption2(); } //Discarded unused value
 		} catch(Exception ex) { data.ReportError(this,ex); } finally { SetVisitor(null); data.EndElement(this); }
 	}
 	#endregion Overrides

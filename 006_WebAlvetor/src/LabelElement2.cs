@@ -59,18 +59,18 @@ internal sealed partial class LabelElement2 : WebAlvetor.IG.Elements.Element {
     /// </summary>
     public override void Accept(ContentVisitor visitor) {
         try {
-            if (!visitor.Enter((WebAlvetor.IG.Elements.Element)this)) {
+            if (!visitor.BeginElement((WebAlvetor.IG.Elements.Element)this)) {
                 return;
             }
             base.Accept(visitor);
             SetVisitor(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42045466));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
             string name = GetName22();
             // A null name and one particular name value are both left unreported.
             if (name != ManifestStrings.ResolveString(-42022576) && name != null) {
                 visitor.ProcessOperator(name);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42045496));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045496));
             string kind = GetKind();
             // A missing kind opens a block. Three accepted values and null produce no operator.
             if (kind == null) {
@@ -79,7 +79,7 @@ internal sealed partial class LabelElement2 : WebAlvetor.IG.Elements.Element {
             if (kind != ManifestStrings.ResolveString(-42070719) && kind != ManifestStrings.ResolveString(-42070790) && kind != ManifestStrings.ResolveString(-42055035) && kind != null) {
                 visitor.ProcessOperator(kind);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42055035));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42055035));
             MeasuredElement style = GetStyle();
             if (style != null) {
                 style.Accept(visitor);

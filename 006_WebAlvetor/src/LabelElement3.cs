@@ -66,11 +66,11 @@ internal class LabelElement3 : Element {
     public override void Accept (ContentVisitor a) {
         try {
             // A false from Begin skips the walk, yet the finally block still calls EndElement.
-            if (!a.Begin (this))
+            if (!a.BeginElement (this))
                 return;
             base.Accept (a);
             SetVisitor (a);
-            a.Begin (ManifestStrings.ResolveString (-42045466));
+            a.BeginKey (ManifestStrings.ResolveString (-42045466));
             string b = GetLabel ();
             // The label is written only when it is set and differs from the string it is compared
             // with.

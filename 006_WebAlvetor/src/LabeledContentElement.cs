@@ -66,19 +66,19 @@ internal sealed partial class LabeledContentElement : Element {
     /// </summary>
     public override void Accept(ContentVisitor visitor) {
         try {
-            if (!visitor.Enter(this)) {
+            if (!visitor.BeginElement(this)) {
                 return;
             }
             base.Accept(visitor);
             this.SetVisitor(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42008641));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42008641));
             {
                 // Missing label is flagged through BeginBlock.
                 if (this.GetLabel() == null) {
                     visitor.BeginBlock();
                 }
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42070790));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070790));
             {
                 SimpleElement3 content = this.GetContent();
                 if (content != null) {

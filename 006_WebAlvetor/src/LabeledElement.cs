@@ -58,7 +58,7 @@ internal sealed partial class LabeledElement : WebAlvetor.IG.Elements.Element {
             }
             base.Accept(visitor);
             SetVisitor(visitor);
-            visitor.BeginElement(ManifestStrings.ResolveString(-42045466));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
             string label = GetLabel();
             if (label == null) {
                 visitor.BeginBlock();
@@ -66,7 +66,7 @@ internal sealed partial class LabeledElement : WebAlvetor.IG.Elements.Element {
             if (!(label == ManifestStrings.ResolveString(-42022298)) && label != null) {
                 visitor.ProcessOperator(label);
             }
-            visitor.BeginElement(ManifestStrings.ResolveString(-42018473));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42018473));
             StyleRule rule = GetContent();
             if (rule != null) {
                 if (rule.GetReference() == null && GetVisitor() != null) {
@@ -74,7 +74,7 @@ internal sealed partial class LabeledElement : WebAlvetor.IG.Elements.Element {
                 }
                 rule.Accept(visitor);
             }
-            visitor.BeginElement(ManifestStrings.ResolveString(-42019993));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42019993));
             WebAlvetor.IG.Elements.Element fallback = GetFallbackElement();
             if (fallback == null) {
                 visitor.BeginBlock();

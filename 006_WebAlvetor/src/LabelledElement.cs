@@ -89,21 +89,21 @@ internal sealed class LabelledElement
     {
         try
         {
-            if (!visitor.Enter(this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
 
             base.Accept(visitor);
             this.SetVisitor(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42045466));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
             string label = this.GetLabel();
             if (!(label == ManifestStrings.ResolveString(-42022333)) && label != null)
             {
                 visitor.ProcessOperator(label);
             }
 
-            visitor.Enter(ManifestStrings.ResolveString(-42073366));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42073366));
             System.Nullable<int> order = this.GetOrder();
             if (!order.HasValue)
             {
@@ -115,7 +115,7 @@ internal sealed class LabelledElement
                 visitor.ProcessOperator(order.ToString());
             }
 
-            visitor.Enter(ManifestStrings.ResolveString(-42046231));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42046231));
             // The index is read while its key is entered, but nothing is checked here.
             this.GetIndex();
         }

@@ -100,12 +100,12 @@ internal sealed partial class LabelledElement2 : FormField2
 	public override void Accept(ContentVisitor visitor)
 	{
 		try {
-			if (!visitor.Visit(this)) {
+			if (!visitor.BeginElement(this)) {
 				return;
 			}
 			base.Accept(visitor);
 			SetVisitor(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42070989));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
 			string text = GetLabel();
 			// A missing label opens a block instead of being reported.
 			if (text == null) {
@@ -115,7 +115,7 @@ internal sealed partial class LabelledElement2 : FormField2
 			if (!(text == ManifestStrings.ResolveString(-42071824)) && text != null) {
 				visitor.ProcessOperator(text);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42019758));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42019758));
 			TypedArrayElement target = GetTarget();
 			if (target != null) {
 				// A target held directly rather than by reference closes the current block before

@@ -71,14 +71,14 @@ internal sealed class LabelledTextElement : Element
     {
         try
         {
-            if (!visitor.Visit(this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
             base.Accept(visitor);
             SetVisitor(visitor);
 
-            visitor.Visit(ManifestStrings.ResolveString(-42045466));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
             string first = GetFirstText();
             // The first text has one accepted value; any other non-null value goes to the visitor.
             if (first != ManifestStrings.ResolveString(-42022658) && first != null)
@@ -86,7 +86,7 @@ internal sealed class LabelledTextElement : Element
                 visitor.ProcessOperator(first);
             }
 
-            visitor.Visit(ManifestStrings.ResolveString(-42030441));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42030441));
             string second = GetSecondText();
             // The second text accepts three values; anything else non-null is reported.
             if (second != ManifestStrings.ResolveString(-42009500)

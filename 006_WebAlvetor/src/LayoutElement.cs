@@ -70,15 +70,15 @@ internal sealed class LayoutElement : NamedTextElement
             if (!doc.BeginElement(this)) return;
             base.Accept(doc);
             SetVisitor(doc);
-            doc.BeginElement(ManifestStrings.ResolveString(-42045466));
+            doc.BeginKey(ManifestStrings.ResolveString(-42045466));
             string str = GetTextName();
             if ((str != ManifestStrings.ResolveString(-42018350)) && (str != null)) doc.ProcessOperator(str);
-            doc.BeginElement(ManifestStrings.ResolveString(-42045496));
+            doc.BeginKey(ManifestStrings.ResolveString(-42045496));
             string y = GetTextValue();
             // A missing value opens a block in place of the value.
             if (y == null) doc.BeginBlock();
             if ((y != ManifestStrings.ResolveString(-42070790)) && (y != null)) doc.ProcessOperator(y);
-            doc.BeginElement(ManifestStrings.ResolveString(-42070790));
+            doc.BeginKey(ManifestStrings.ResolveString(-42070790));
             // A missing count opens a block; a count that is present writes nothing here.
             if (!(GetCount().HasValue))
                 doc.BeginBlock();

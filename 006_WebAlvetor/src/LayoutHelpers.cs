@@ -8,7 +8,7 @@ internal static class LayoutHelpers {
 	/// </summary>
 	public static void GetResolutionScale(Document2 doc , out double scaleX,out double scaleY){
 		scaleX = scaleY =1;
-		double resolutionX = doc.PdfOptionsProperty.anfi ;
+		double resolutionX = doc.PdfOptionsProperty.DotsPerInchX ;
 		if (resolutionX != 72) {
 			// This guards the division by checking that 72/resolution is not beyond the largest
 			// double for small inputs, and not below machine epsilon for large ones.
@@ -16,7 +16,7 @@ internal static class LayoutHelpers {
 				scaleX = (72.0/resolutionX);
 			}
 		}
-		double resolutionY = doc.PdfOptionsProperty.anfj ;
+		double resolutionY = doc.PdfOptionsProperty.DotsPerInchY ;
 		if (resolutionY != 72) {
 			if (resolutionY < 1.0?resolutionY * double.MaxValue > 72.0:resolutionY * 2.2204460492503131E-16 <72.0){
 				scaleY = (72.0/resolutionY);

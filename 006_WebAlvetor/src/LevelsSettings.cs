@@ -368,13 +368,13 @@ internal sealed partial class ThresholdElement : Element
         {
             // When the visitor declines, the children are skipped, but the finally block still
             // calls EndElement.
-            if (!visitor.Visit(this))
+            if (!visitor.BeginElement(this))
                 return;
             base.Accept(visitor);
             SetVisitor(visitor);
-            visitor.Visit(ManifestStrings.ResolveString(-42046352));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42046352));
             GetIterations();
-            visitor.Visit(ManifestStrings.ResolveString(-42055011));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42055011));
             IList<double> levels = GetLevels();
             if (levels != null)
             {
@@ -404,16 +404,16 @@ internal sealed partial class ThresholdElement : Element
                     Levels.SetVisitor(null);
                 }
             }
-            visitor.Visit(ManifestStrings.ResolveString(-42070639));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070639));
             double? threshold = GetThreshold();
             // A null threshold compares false on both sides, so a missing value is not reported.
             if (threshold < 0d)
                 visitor.ProcessOperator(threshold.ToString());
             if (threshold > 1d)
                 visitor.ProcessOperator(threshold.ToString());
-            visitor.Visit(ManifestStrings.ResolveString(-42046231));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42046231));
             GetStep();
-            visitor.Visit(ManifestStrings.ResolveString(-42070790));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070790));
             ArrayElement3 context = GetContext();
             if (context != null)
                 context.Accept(visitor);
@@ -966,18 +966,18 @@ internal sealed partial class ImageRecordElement : Element
     {
         try
         {
-            if (!visitor.Visit(this))
+            if (!visitor.BeginElement(this))
                 return;
             base.Accept(visitor);
             SetVisitor(visitor);
-            visitor.Visit(ManifestStrings.ResolveString(-42045466));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
             string title = GetTitle();
             if (title != ManifestStrings.ResolveString(-42012028) && title != null)
                 visitor.ProcessOperator(title);
-            visitor.Visit(ManifestStrings.ResolveString(-42059125));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42059125));
             if (GetTag() == null)
                 visitor.BeginBlock();
-            visitor.Visit(ManifestStrings.ResolveString(-42011999));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42011999));
             TypedElement descriptor = GetDescriptor();
             if (descriptor != null)
             {
@@ -987,24 +987,24 @@ internal sealed partial class ImageRecordElement : Element
                     GetVisitor().EndBlock();
                 descriptor.Accept(visitor);
             }
-            visitor.Visit(ManifestStrings.ResolveString(-42011984));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42011984));
             Element body = GetBody();
             if (body != null)
                 body.Accept(visitor);
-            visitor.Visit(ManifestStrings.ResolveString(-42012017));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42012017));
             ContainerElement12 trailer = GetTrailer();
             if (trailer != null)
                 trailer.Accept(visitor);
-            visitor.Visit(ManifestStrings.ResolveString(-42070639));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070639));
             double? opacity = GetOpacity();
             // Opacity is expected in [0, 1]. A null value is not reported.
             if (opacity < 0d)
                 visitor.ProcessOperator(opacity.ToString());
             if (opacity > 1d)
                 visitor.ProcessOperator(opacity.ToString());
-            visitor.Visit(ManifestStrings.ResolveString(-42073366));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42073366));
             GetVisible();
-            visitor.Visit(ManifestStrings.ResolveString(-42046231));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42046231));
             IList<double> values = GetValues();
             if (values != null)
             {

@@ -103,7 +103,7 @@ sealed partial class Line2 : Element
 	{
 		try
 		{
-			if (!visitor.__nc7f2f9e2456c529f880eaff1(this))
+			if (!visitor.BeginElement(this))
 			{
 				return;
 			}
@@ -112,7 +112,7 @@ sealed partial class Line2 : Element
 
 			SetVisitor(visitor);
 
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42011999));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42011999));
 
 			var group = aixa();
 
@@ -132,7 +132,7 @@ sealed partial class Line2 : Element
 				group.Accept(visitor);
 			}
 
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42011984));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42011984));
 
 			var query = aixc();
 

@@ -69,12 +69,12 @@ internal sealed partial class LinkElement : Element {
     /// </summary>
     public override void Accept(ContentVisitor visitor) {
         try {
-            if (!visitor.Enter(this)) {
+            if (!visitor.BeginElement(this)) {
                 return;
             }
             base.Accept(visitor);
             SetVisitor(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42045466));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
             {
                 var target = GetTarget();
                 // A target equal to the sentinel string, or a null target, is never passed to
@@ -83,14 +83,14 @@ internal sealed partial class LinkElement : Element {
                     visitor.ProcessOperator(target);
                 }
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42018322));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42018322));
             {
                 var child = GetLinkChild();
                 if (child != null) {
                     child.Accept(visitor);
                 }
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42072899));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42072899));
             {
                 var caption = GetLinkCaption();
                 if (caption != null) {

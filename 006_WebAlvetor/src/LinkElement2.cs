@@ -53,18 +53,18 @@ internal sealed class LinkElement2 : WebAlvetor.IG.Elements.Element {
     /// </summary>
     public override void Accept(ContentVisitor visitor) {
         try {
-            if (!visitor.Enter((WebAlvetor.IG.Elements.Element)this)) {
+            if (!visitor.BeginElement((WebAlvetor.IG.Elements.Element)this)) {
                 return;
             }
             base.Accept(visitor);
             SetVisitor(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42045466));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
             string alias = GetAlias();
             // Null and one particular alias value are not reported.
             if (alias != ManifestStrings.ResolveString(-42067383) && alias != null) {
                 visitor.ProcessOperator(alias);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42071005));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42071005));
             WebAlvetor.IG.Elements.Element target = GetTarget();
             // The target's value is read only when it is a number or a string atom.
             if ((target != null && (object)target.GetAtom() is NumberAtom)) {
@@ -75,7 +75,7 @@ internal sealed class LinkElement2 : WebAlvetor.IG.Elements.Element {
                 StringAtom text = (StringAtom)(object)target.GetAtom();
                 string value = text.Text;
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42071027));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42071027));
             string caption = GetCaption();
         } catch (System.Exception ex) {
             visitor.ReportError(this, ex);

@@ -55,12 +55,12 @@ internal sealed class LinkElement3: Element {
   }
   public override void Accept(ContentVisitor visitor) {
     try {
-      if (!(visitor.Visit(this))) {
+      if (!(visitor.BeginElement(this))) {
         return;
       }
       base.Accept(visitor);
       SetVisitor(visitor);
-      visitor.Visit(ManifestStrings.ResolveString(-42045466));
+      visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
       string url;
       url=GetUrl();
       // A missing url opens a block on the visitor, while a present url other than the one
@@ -71,10 +71,10 @@ internal sealed class LinkElement3: Element {
       if (!(url==ManifestStrings.ResolveString(-42022352))&&url!=null) {
         visitor.ProcessOperator(url);
       }
-      visitor.Visit(ManifestStrings.ResolveString(-42023019));
+      visitor.BeginKey(ManifestStrings.ResolveString(-42023019));
       // Return values are unused; the reads exist for the visitor to observe.
       GetWeight();
-      visitor.Visit(ManifestStrings.ResolveString(-42022944));
+      visitor.BeginKey(ManifestStrings.ResolveString(-42022944));
       GetLabel();
     }
     catch (System.Exception ex) {

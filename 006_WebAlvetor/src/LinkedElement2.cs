@@ -117,7 +117,7 @@ internal sealed partial class LinkedElement2 : Element
     {
         try
         {
-            if (!visitor.Enter(this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
@@ -136,7 +136,7 @@ internal sealed partial class LinkedElement2 : Element
                 visitor.BeginBlock();
             }
 
-            visitor.Enter(ManifestStrings.ResolveString(-42045466));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
             string identifier = GetIdentifier();
             if (identifier == null)
             {
@@ -148,13 +148,13 @@ internal sealed partial class LinkedElement2 : Element
                 visitor.ProcessOperator(identifier);
             }
 
-            visitor.Enter(ManifestStrings.ResolveString(-42073089));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42073089));
             if (GetTarget() == null)
             {
                 visitor.BeginBlock();
             }
 
-            visitor.Enter(ManifestStrings.ResolveString(-42073296));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42073296));
             Element first = GetFirstChild();
             if (first == null)
             {
@@ -166,11 +166,11 @@ internal sealed partial class LinkedElement2 : Element
                 first.Accept(visitor);
             }
 
-            visitor.Enter(ManifestStrings.ResolveString(-42073138));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42073138));
             // The index is read only to run its lookup under the key just entered; the result is
             // discarded.
             GetIndex();
-            visitor.Enter(ManifestStrings.ResolveString(-42073126));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42073126));
             Element second = GetSecondChild();
             if (second != null && second.GetAtom() is NameAtom)
             {

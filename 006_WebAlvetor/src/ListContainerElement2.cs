@@ -61,7 +61,7 @@ internal sealed partial class ListContainerElement2 : PageElement2
 			}
 			base.Accept(visitor);
 			SetVisitor(visitor);
-			visitor.VisitKey(ManifestStrings.ResolveString(-42070989));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
 			string source = GetSource();
 			// A missing source opens a block on the visitor; this one value, and null, are not
 			// passed on as operators.
@@ -71,9 +71,9 @@ internal sealed partial class ListContainerElement2 : PageElement2
 			if (!(source == ManifestStrings.ResolveString(-42021325)) && source != null) {
 				visitor.ProcessOperator(source);
 			}
-			visitor.VisitKey(ManifestStrings.ResolveString(-42023255));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42023255));
 			GetText();
-			visitor.VisitKey(ManifestStrings.ResolveString(-42074043));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42074043));
 			ArrayElement<Element> children = GetChildElements();
 			if (children != null) {
 				int count = children.Count;
@@ -91,7 +91,7 @@ internal sealed partial class ListContainerElement2 : PageElement2
 					childElements.SetVisitor(null);
 				}
 			}
-			visitor.VisitKey(ManifestStrings.ResolveString(-42031431));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42031431));
 			IList<string> names = GetNameList();
 			if (names != null) {
 				int count = names.Count;
@@ -105,7 +105,7 @@ internal sealed partial class ListContainerElement2 : PageElement2
 				}
 			}
 			// This key is classified as optional but is not among the keys added by CollectKeys.
-			visitor.VisitKey(ManifestStrings.ResolveString(-42031473));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42031473));
 			ArrayElement<CaptionElement3> items = GetItemElements();
 			if (items != null) {
 				int count = items.Count;

@@ -47,18 +47,18 @@ internal sealed partial class ListElement3 : GroupElement15 {
     }
     public override void Accept (ContentVisitor a) {
         try {
-            if (!a.Begin (this))
+            if (!a.BeginElement (this))
                 return;
             base.Accept (a);
             SetVisitor (a);
-            a.Begin (ManifestStrings.ResolveString (-42045496));
+            a.BeginKey (ManifestStrings.ResolveString (-42045496));
             string b = GetKind ();
             // A missing kind is flagged; a kind equal to the compared string is left out.
             if (b == null) { a.BeginBlock (); }
             if (!(b == ManifestStrings.ResolveString (-42070153) || b == null)){
                 a.ProcessOperator (b);
             }
-            a.Begin (ManifestStrings.ResolveString (-42024209));
+            a.BeginKey (ManifestStrings.ResolveString (-42024209));
             ArrayElement<CompositeElement5> c = GetItems ();
             if (c != null) {
                 int d = c.Count;
@@ -78,7 +78,7 @@ internal sealed partial class ListElement3 : GroupElement15 {
                     ItemList.SetVisitor (null);
                 }
             }
-            a.Begin (ManifestStrings.ResolveString (-42024802));
+            a.BeginKey (ManifestStrings.ResolveString (-42024802));
             // Depth is read but its value is not written out.
             GetDepth ();
             return;

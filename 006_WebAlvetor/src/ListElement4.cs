@@ -53,21 +53,21 @@ internal sealed partial class ListElement4 : WebAlvetor.IG.Elements.Element {
     /// <remarks/>
     public override void Accept(ContentVisitor a) {
        try {
-          if (!a.Visit(this)) { 
+          if (!a.BeginElement(this)) { 
              return; 
           } 
           base.Accept(a);
           SetVisitor(a);
-          a.Visit(ManifestStrings.ResolveString(-42070790));
+          a.BeginKey(ManifestStrings.ResolveString(-42070790));
           // A missing prefix starts an empty block instead of visiting a child.
           SimpleElement3 prefix = GetPrefix(); if (prefix==null) { a.BeginBlock(); }; if (prefix!=null) { prefix.Accept(a); }
-          a.Visit(ManifestStrings.ResolveString(-42070943));
+          a.BeginKey(ManifestStrings.ResolveString(-42070943));
           WebAlvetor.IG.Elements.Element target = GetTarget();
           // The target is only read, not visited; the discards force its value to be resolved for
           // number or string atoms.
           if (target!=null && target.GetAtom() is NumberAtom number) { _ = number.IntValue; }
           if (target!=null && target.GetAtom() is StringAtom text) { _ = text.Text; }
-          a.Visit(ManifestStrings.ResolveString(-42008893));
+          a.BeginKey(ManifestStrings.ResolveString(-42008893));
           System.Collections.Generic.IList<string> names = GetNames();
           if (names!=null) {
              int count = names.Count;

@@ -204,17 +204,17 @@ internal sealed class StyledElement2 : Element {
   public override void Accept(ContentVisitor a) {
             try {
               // When the visitor declines the element, the finally block still calls EndElement.
-              if (!a.__nc7f2f9e2456c529f880eaff1(this)){return;}
+              if (!a.BeginElement(this)){return;}
                 base.Accept(a);
                 this.SetVisitor(a);
-                a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045466));
+                a.BeginKey(ManifestStrings.ResolveString(-42045466));
                 string e=this.GetLabel();
                 // Sentinel and null values are skipped so they are not written as operators.
                 if ((e!=ManifestStrings.ResolveString(-42067353))&&(e!=null)){a.ProcessOperator(e);}
-                a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42067452));
+                a.BeginKey(ManifestStrings.ResolveString(-42067452));
                 string f=this.GetTooltip();
                 if ((((f!=ManifestStrings.ResolveString(-42072751))&&(f!=ManifestStrings.ResolveString(-42073366)))&&(f!=ManifestStrings.ResolveString(-42059125)))&&(f!=null)){a.ProcessOperator(f);}
-                a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42067436));
+                a.BeginKey(ManifestStrings.ResolveString(-42067436));
                 // The result is discarded.
                 this.GetWidth();
                 return;
@@ -286,22 +286,22 @@ internal sealed partial class ContainerElement17 : Element {
   }
   public override void Accept(ContentVisitor a) {
             try {
-              if (!a.__nc7f2f9e2456c529f880eaff1(this)){return;}
+              if (!a.BeginElement(this)){return;}
                 base.Accept(a);
                 this.SetVisitor(a);
-                a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045466));
+                a.BeginKey(ManifestStrings.ResolveString(-42045466));
                 var b=this.GetLabel();
                 if ((b!=ManifestStrings.ResolveString(-42022764))&&(b!=null)){a.ProcessOperator(b);}
-                a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42017223));
+                a.BeginKey(ManifestStrings.ResolveString(-42017223));
                 var f=this.akui();
                 // A missing first child still opens an empty block, so the output keeps its
                 // structure.
                 if (f==null){a.BeginBlock();}
                 if (f!=null){f.Accept(a);}
-                a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42018322));
+                a.BeginKey(ManifestStrings.ResolveString(-42018322));
                 var h=this.akuk();
                 if (h!=null){h.Accept(a);}
-                a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42072899));
+                a.BeginKey(ManifestStrings.ResolveString(-42072899));
                 var j=this.akum();
                 if (j!=null){j.Accept(a);}
                 return;

@@ -84,7 +84,7 @@ sealed class MarkInfoDictionary : Element
 	{
 		try
 		{
-			if (!visitor.__nc7f2f9e2456c529f880eaff1(this))
+			if (!visitor.BeginElement(this))
 			{
 				return;
 			}
@@ -93,15 +93,15 @@ sealed class MarkInfoDictionary : Element
 
 			SetVisitor(visitor);
 
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42018436));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42018436));
 
 			GetEnabled();
 
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42020867));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42020867));
 
 			GetSelected();
 
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42018487));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42018487));
 
 			GetRequired();
 		}

@@ -83,13 +83,13 @@ sealed class MarkupElement : WebAlvetor.IG.Elements.Element
         {
             // When the visitor declines the element, the method returns early, but the finally
             // block still calls EndElement.
-            if (!visitor.__nc7f2f9e2456c529f880eaff1(this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
             base.Accept(visitor);
             this.SetVisitor(visitor);
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070989));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
             string text = this.GetSourceText();
             if (text == null)
             {

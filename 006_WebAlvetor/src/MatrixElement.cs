@@ -49,7 +49,7 @@ internal sealed class MatrixElement : WebAlvetor.IG.Elements.Element {
             // The visitor is set only after the base element has been visited, and it is cleared
             // in the finally block.
             SetVisitor(visitor);
-            visitor.VisitKey(ManifestStrings.ResolveString(-42045357));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045357));
             System.Collections.Generic.IList<double> list = GetValues();
             // A missing array starts a block on the visitor. A wrong count is reported as expected
             // 6 against the actual count, e.g. SetSize(6, 4).

@@ -95,29 +95,29 @@ internal sealed partial class MeasureElement2 : WebAlvetor.IG.Elements.Element
 		try {
 			// Returning here still runs the finally block, so EndElement is always paired with
 			// Enter.
-			if (!args1.Enter(this)) { return; }
+			if (!args1.BeginElement(this)) { return; }
 			base.Accept(args1);
 			SetVisitor(args1);
 
-			args1.Enter(ManifestStrings.ResolveString(-42045466));
+			args1.BeginKey(ManifestStrings.ResolveString(-42045466));
 			string cssClass = GetCaption();
 			// The caption is reported only when it is non-null and differs from the one excluded
 			// value.
 			if (!(cssClass == ManifestStrings.ResolveString(-42008606)) && cssClass != null) { args1.ProcessOperator(cssClass); }
-			args1.Enter(ManifestStrings.ResolveString(-42070989));
+			args1.BeginKey(ManifestStrings.ResolveString(-42070989));
 			string id = GetUnit();
 			// The unit is skipped when it is null or equals either of the two excluded values.
 			if (!(id == ManifestStrings.ResolveString(-42008579)) && !(id == ManifestStrings.ResolveString(-42008638)) && id != null) { args1.ProcessOperator(id); }
-			args1.Enter(ManifestStrings.ResolveString(-42008641));
+			args1.BeginKey(ManifestStrings.ResolveString(-42008641));
 			string abc = GetSource();
 			// A null source opens a block. A non-null source is read but not passed to the
 			// visitor.
 			if (abc == null) { args1.BeginBlock(); }
-			args1.Enter(ManifestStrings.ResolveString(-42008681));
+			args1.BeginKey(ManifestStrings.ResolveString(-42008681));
 			double? maxHeight = GetScale();
 			// A missing scale opens a block. A present value is not reported here.
 			if (maxHeight == null) { args1.BeginBlock(); }
-			args1.Enter(ManifestStrings.ResolveString(-42067397));
+			args1.BeginKey(ManifestStrings.ResolveString(-42067397));
 			GroupElement15 pull2 = GetChild();
 			// A missing child opens a block. Otherwise the child is visited with the same visitor.
 			if (pull2 == null) { args1.BeginBlock(); }

@@ -55,11 +55,11 @@ sealed partial class NamedElement:Element {
 			if (!owner_.BeginElement (this)) return;
 			base.Accept (owner_);
 			SetVisitor (owner_);
-			owner_.BeginElement (ManifestStrings.ResolveString (-42045466));
+			owner_.BeginKey (ManifestStrings.ResolveString (-42045466));
 			string action_ = GetTargetName ();
 			// A null name or the special name emits no operator.
 			if (action_ != ManifestStrings.ResolveString (-42011968) && action_ != null) owner_.ProcessOperator (action_);
-			owner_.BeginElement (ManifestStrings.ResolveString (-42009317));
+			owner_.BeginKey (ManifestStrings.ResolveString (-42009317));
 			GroupElement4 contents_ = GetInnerNode ();
 			// With no contents, an empty block is opened in their place.
 			if (contents_ == null) {

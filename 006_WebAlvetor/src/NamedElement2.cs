@@ -77,23 +77,23 @@ internal sealed partial class NamedElement2 : Element
   {
     try
     {
-      if (!a.Visit((Element) this))
+      if (!a.BeginElement((Element) this))
         return;
       base.Accept(a);
       this.SetVisitor(a);
-      a.Visit(ManifestStrings.ResolveString(-42045466));
+      a.BeginKey(ManifestStrings.ResolveString(-42045466));
       string name = this.GetName25();
       if (!(name == ManifestStrings.ResolveString(-42020171)) && name != null)
         a.ProcessOperator(name);
-      a.Visit(ManifestStrings.ResolveString(-42073443));
+      a.BeginKey(ManifestStrings.ResolveString(-42073443));
       // A missing class name opens a block.
       if (this.GetClassName() == null)
         a.BeginBlock();
-      a.Visit(ManifestStrings.ResolveString(-42072705));
+      a.BeginKey(ManifestStrings.ResolveString(-42072705));
       SimpleElement3 content = this.GetContentElement();
       if (content != null)
         content.Accept(a);
-      a.Visit(ManifestStrings.ResolveString(-42020187));
+      a.BeginKey(ManifestStrings.ResolveString(-42020187));
       Element parent = this.GetParentElement();
       if (parent != null)
         parent.Accept(a);

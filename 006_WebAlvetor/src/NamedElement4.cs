@@ -55,12 +55,12 @@ internal sealed partial class NamedElement4 : GroupElement15 {
     /// </summary>
     public override void Accept(ContentVisitor visitor) {
         try {
-            if (!visitor.Enter(this)) {
+            if (!visitor.BeginElement(this)) {
                 return;
             }
             base.Accept(visitor);
             SetVisitor(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42045496));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045496));
             string kindName = GetKind();
             // A missing kind opens a block; any value other than the one excluded constant is
             // passed on as an operator.
@@ -70,7 +70,7 @@ internal sealed partial class NamedElement4 : GroupElement15 {
             if (kindName != ManifestStrings.ResolveString(-42070170) && kindName != null) {
                 visitor.ProcessOperator(kindName);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42023771));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42023771));
             PageElement2 page = GetPage();
             // A missing page opens a block instead of being visited.
             if (page == null) {
@@ -79,7 +79,7 @@ internal sealed partial class NamedElement4 : GroupElement15 {
             if (page != null) {
                 page.Accept(visitor);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42073366));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42073366));
             WebAlvetor.IG.Elements.Element target = GetTarget();
             if (target != null && target.GetAtom() is NumberAtom) {
                 _ = ((NumberAtom)target.GetAtom()).IntValue;

@@ -85,18 +85,18 @@ internal sealed class NamedElement6 : Element
     {
         try
         {
-            if (visitor.__nc7f2f9e2456c529f880eaff1(this))
+            if (visitor.BeginElement(this))
             {
                 base.Accept(visitor);
                 this.SetVisitor(visitor);
-                visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045466));
+                visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
                 string text = this.GetHref();
                 // Both a null href and the one excluded value are skipped.
                 if (text != ManifestStrings.ResolveString(-42009100) && text != null)
                 {
                     visitor.ProcessOperator(text);
                 }
-                visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070989));
+                visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
                 string text2 = this.GetMode();
                 if (text2 == null)
                 {

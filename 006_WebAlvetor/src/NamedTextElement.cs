@@ -65,15 +65,15 @@ internal class NamedTextElement : Element
   {
     try
     {
-      if (!a.Visit((Element) this))
+      if (!a.BeginElement((Element) this))
         return;
       base.Accept(a);
       this.SetVisitor(a);
-      a.Visit(ManifestStrings.ResolveString(-42045466));
+      a.BeginKey(ManifestStrings.ResolveString(-42045466));
       string name = this.GetTextName();
       if (!(name == ManifestStrings.ResolveString(-42018350)) && name != null)
         a.ProcessOperator(name);
-      a.Visit(ManifestStrings.ResolveString(-42045496));
+      a.BeginKey(ManifestStrings.ResolveString(-42045496));
       string textValue = this.GetTextValue();
       // A null text value opens a block. Three reserved values are skipped and not processed as
       // operators.

@@ -889,13 +889,13 @@ internal sealed class TextNode : ElementNode4
     {
         try
         {
-            if (!visitor.__nc7f2f9e2456c529f880eaff1(this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
             base.Accept(visitor);
             SetVisitor(visitor);
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045466));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
             string text = GetPrimaryText();
             // A null primary text, or one equal to a fixed value, is not passed to the visitor as
             // an operator.
@@ -903,7 +903,7 @@ internal sealed class TextNode : ElementNode4
             {
                 visitor.ProcessOperator(text);
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42008641));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42008641));
             GetSecondaryText();
         }
         catch (Exception ex)
@@ -1035,13 +1035,13 @@ internal sealed partial class ArrayNode : SampleElement
     {
         try
         {
-            if (!visitor.__nc7f2f9e2456c529f880eaff1(this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
             base.Accept(visitor);
             SetVisitor(visitor);
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42020939));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42020939));
             int? count;
             count = GetCount();
             // A missing count opens a block. A count of 3 is not written out.
@@ -1053,7 +1053,7 @@ internal sealed partial class ArrayNode : SampleElement
             {
                 visitor.ProcessOperator(count.ToString());
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42031694));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42031694));
             WebAlvetor.IG.Elements.ArrayElement<SampleElement> children = iig();
             // A missing child array opens a block in its place. Null entries inside the array are
             // skipped.
@@ -1085,7 +1085,7 @@ internal sealed partial class ArrayNode : SampleElement
                     Children.SetVisitor(null);
                 }
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42022955));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42022955));
             var firstValues = iii();
             if (firstValues == null)
             {
@@ -1108,7 +1108,7 @@ internal sealed partial class ArrayNode : SampleElement
                     FirstValues2.SetVisitor(null);
                 }
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42031188));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42031188));
             var secondValues = iik();
             if (secondValues == null)
             {

@@ -27,8 +27,8 @@ internal static class NullableHelper
         // With no usable dpi on either axis the page keeps its device size and is not scaled.
         if (!(dpiX > 0) && !(dpiY > 0))
         {
-            info.Brush.xqw = width;
-            info.Brush.xqx = height;
+            info.Brush.Width = width;
+            info.Brush.Height = height;
             scaleX = 1;
             scaleY = 1;
             return;
@@ -43,17 +43,17 @@ internal static class NullableHelper
         if (double.IsInfinity(scaleX) || double.IsNaN(scaleX))
         {
             scaleX = 1;
-            info.Brush.xqw = width;
+            info.Brush.Width = width;
         }
         else
         {
             double j = System.Math.Round(scaleX*width);
             // If the scaled width would overflow an int, it is clamped and the scale is recomputed
             // so that scale times width stays at int.MaxValue.
-            if (j <= int.MaxValue) info.Brush.xqw = (int)j;
+            if (j <= int.MaxValue) info.Brush.Width = (int)j;
             else
             {
-                info.Brush.xqw = int.MaxValue;
+                info.Brush.Width = int.MaxValue;
                 scaleX = int.MaxValue/(double)width;
             }
         }
@@ -61,15 +61,15 @@ internal static class NullableHelper
         if (double.IsInfinity(scaleY) || double.IsNaN(scaleY))
         {
             scaleY = 1;
-            info.Brush.xqx = height;
+            info.Brush.Height = height;
         }
         else
         {
             double htmp1 = System.Math.Round(scaleY*height);
-            if (htmp1 <= int.MaxValue) info.Brush.xqx = (int)htmp1;
+            if (htmp1 <= int.MaxValue) info.Brush.Height = (int)htmp1;
             else
             {
-                info.Brush.xqx = int.MaxValue;
+                info.Brush.Height = int.MaxValue;
                 scaleY = int.MaxValue/(double)height;
             }
         }
@@ -603,20 +603,20 @@ internal static class NullableHelper
 
         internal void AdjustFrameDelay(object sender, CancelArgs args)
         {
-            if (args.amvk.EventType == OperationSource.MultiFrameImage)
+            if (args.Info.EventType == OperationSource.MultiFrameImage)
             {
-                if (args.amvk.FrameIndex.HasValue)
+                if (args.Info.FrameIndex.HasValue)
                 {
                     switch (Mode)
                     {
                     // Modes 2 and 3 scale the frame's own value by a per-mille factor and add 1;
                     // for example 50 times 500 gives 1 + 25 = 26.
-                    case 2: args.amvk.FrameIndex = 1+(long)((args.amvk.FramesPerSecond.Value*Delay)/1000.0); break;
-                    case 3: args.amvk.FrameIndex = 1+(long)((args.amvk.FramesPerSecond.Value*Delays[0])/1000.0); break;
-                    default: args.amvk.FrameIndex = Delay; break;
+                    case 2: args.Info.FrameIndex = 1+(long)((args.Info.FramesPerSecond.Value*Delay)/1000.0); break;
+                    case 3: args.Info.FrameIndex = 1+(long)((args.Info.FramesPerSecond.Value*Delays[0])/1000.0); break;
+                    default: args.Info.FrameIndex = Delay; break;
                     }
                     // Tags the operation so that CaptureFrameInfo can recognise the result.
-                    args.amvj = OperationSource.MultiFrameImage;
+                    args.Tag = OperationSource.MultiFrameImage;
                 }
             }
         }

@@ -102,7 +102,7 @@ sealed partial class NumericArrayElement : DoubleArrayElement
     {
         try
         {
-            if (!visitor.__nc7f2f9e2456c529f880eaff1(this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
@@ -117,7 +117,7 @@ sealed partial class NumericArrayElement : DoubleArrayElement
             {
                 visitor.BeginBlock();
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42064030));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42064030));
             int? res_BitsPerComponent = this.GetBitDepth();
             if (res_BitsPerComponent == null)
             {
@@ -129,17 +129,17 @@ sealed partial class NumericArrayElement : DoubleArrayElement
             {
                 visitor.ProcessOperator(res_BitsPerComponent.ToString());
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42031742));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42031742));
             if (!this.GetFirstValue().HasValue)
             {
                 visitor.BeginBlock();
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42065582));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42065582));
             if (!this.GetSecondValue().HasValue)
             {
                 visitor.BeginBlock();
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42018245));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42018245));
             IList<double> paramArry = this.GetDoubleValues();
             if (paramArry == null)
             {
@@ -163,7 +163,7 @@ sealed partial class NumericArrayElement : DoubleArrayElement
                     this.doubleItems.SetVisitor(null!);
                 }
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42041916));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42041916));
             WebAlvetor.IG.Elements.ArrayElement<SampleElement> arr = this.GetStyleValues();
             if (arr != null)
             {
@@ -186,7 +186,7 @@ sealed partial class NumericArrayElement : DoubleArrayElement
                     this.styleItems.SetVisitor(null!);
                 }
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42031638));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42031638));
             if (!this.GetThirdValue().HasValue)
             {
                 visitor.BeginBlock();

@@ -54,29 +54,29 @@ internal sealed partial class NumericOptionsElement : Element {
 	
 	public override void Accept(ContentVisitor context) {
 		try {
-			if (!context.Enter(this)) {
+			if (!context.BeginElement(this)) {
 				return;
 			}
 			base.Accept(context);
 			SetVisitor(context);
-			context.Enter(ManifestStrings.ResolveString(-42073366));
+			context.BeginKey(ManifestStrings.ResolveString(-42073366));
 			// The getters are called only for their side effect of reading the value while the
 			// visitor is set; the results are discarded.
 			GetOrder();
-			context.Enter(ManifestStrings.ResolveString(-42070798));
+			context.BeginKey(ManifestStrings.ResolveString(-42070798));
 			GetEnabled();
-			context.Enter(ManifestStrings.ResolveString(-42070790));
+			context.BeginKey(ManifestStrings.ResolveString(-42070790));
 			GetLimit();
-			context.Enter(ManifestStrings.ResolveString(-42071005));
+			context.BeginKey(ManifestStrings.ResolveString(-42071005));
 			// The inner element is visited between the limit and the active keys, matching the key
 			// order above.
 			LabelElement2 inner = GetInnerElement();
 			if (inner != null) {
 				inner.Accept(context);
 			}
-			context.Enter(ManifestStrings.ResolveString(-42067397));
+			context.BeginKey(ManifestStrings.ResolveString(-42067397));
 			GetActive();
-			context.Enter(ManifestStrings.ResolveString(-42070778));
+			context.BeginKey(ManifestStrings.ResolveString(-42070778));
 			GetScale();
 			return;
 		}

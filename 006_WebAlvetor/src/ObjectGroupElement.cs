@@ -72,12 +72,12 @@ internal sealed partial class ObjectGroupElement : PageElement2 {
 
     public override void Accept(ContentVisitor a) {
         try {
-            if (!a.Visit(this)) {
+            if (!a.BeginElement(this)) {
                 return;
             }
             base.Accept(a);
             SetVisitor(a);
-            a.Visit(ManifestStrings.ResolveString(-42070989));
+            a.BeginKey(ManifestStrings.ResolveString(-42070989));
             {
                 string source = GetSource();
                 if (source == null) {
@@ -87,25 +87,25 @@ internal sealed partial class ObjectGroupElement : PageElement2 {
                     a.ProcessOperator(source);
                 }
             }
-            a.Visit(ManifestStrings.ResolveString(-42055035));
+            a.BeginKey(ManifestStrings.ResolveString(-42055035));
             {
                 GetClassName();
             }
-            a.Visit(ManifestStrings.ResolveString(-42030960));
+            a.BeginKey(ManifestStrings.ResolveString(-42030960));
             {
                 ActionElement groupElement = GetGroup();
                 if (groupElement != null) {
                     groupElement.Accept(a);
                 }
             }
-            a.Visit(ManifestStrings.ResolveString(-42067397));
+            a.BeginKey(ManifestStrings.ResolveString(-42067397));
             {
                 GroupElement15 clipElement = GetClip();
                 if (clipElement != null) {
                     clipElement.Accept(a);
                 }
             }
-            a.Visit(ManifestStrings.ResolveString(-42073682));
+            a.BeginKey(ManifestStrings.ResolveString(-42073682));
             {
                 ContainerElement19 containerElement = GetContainer();
                 if (containerElement != null) {

@@ -68,12 +68,12 @@ internal sealed partial class ObjectListElement : GroupElement15 {
 	/// </summary>
 	public override void Accept(ContentVisitor visitor) {
 		try {
-			if (!visitor.__nc7f2f9e2456c529f880eaff1(this)) {
+			if (!visitor.BeginElement(this)) {
 				return;
 			}
 			base.Accept(visitor);
 			SetVisitor(visitor);
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045496));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045496));
 			string? kind;
 			kind = GetKind();
 			// A missing kind opens a block. A present kind other than the single accepted value is
@@ -84,7 +84,7 @@ internal sealed partial class ObjectListElement : GroupElement15 {
 			if (kind != null && kind != ManifestStrings.ResolveString(-42070221)) {
 				visitor.ProcessOperator(kind);
 			}
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070790));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070790));
 			SimpleElement3? headerElement;
 			headerElement = wwz();
 			if (headerElement == null) {
@@ -93,7 +93,7 @@ internal sealed partial class ObjectListElement : GroupElement15 {
 			if (headerElement != null) {
 				headerElement.Accept(visitor);
 			}
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42024209));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42024209));
 			ArrayElement<CompositeElement5>? childList;
 			childList = wxb();
 			if (childList != null) {
@@ -111,11 +111,11 @@ internal sealed partial class ObjectListElement : GroupElement15 {
 					children2.SetVisitor(null);
 				}
 			}
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42024802));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42024802));
 			int? gap;
 			gap = Gap();
 			_ = gap;
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42024565));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42024565));
 			string? footer;
 			footer = Footer();
 			_ = footer;

@@ -61,13 +61,13 @@ internal sealed partial class ObjectReference : ElementNode4
 	{
 		try
 		{
-			if (!visitor.Visit(this))
+			if (!visitor.BeginElement(this))
 			{
 				return;
 			}
 			base.Accept(visitor);
 			this.SetVisitor(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42018054));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42018054));
 			TypedArrayElement targetElement = this.GetTarget();
 			if (targetElement != null)
 			{

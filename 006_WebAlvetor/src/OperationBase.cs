@@ -264,7 +264,7 @@ abstract class OperationBase : IDisposable
 				}
 
 				// The handler's tag is carried over to ObjectProcessed as UserData.
-				userData = query.amvj;
+				userData = query.Tag;
 			}
 
 			succeeded = NativeHandle5.alxi(handle, data) != IntPtr.Zero;

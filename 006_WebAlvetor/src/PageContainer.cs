@@ -217,12 +217,12 @@ internal sealed partial class PageContainer : Element {
         try {
             // If the visitor declines this element, the finally block still clears the visitor and
             // calls EndElement.
-            if (!visitor.Enter(this)) {
+            if (!visitor.BeginElement(this)) {
                 return;
             }
             base.Accept(visitor);
             SetVisitor(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42021727));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42021727));
             {
                 var entries = GetEntries();
                 if (entries != null) {
@@ -241,13 +241,13 @@ internal sealed partial class PageContainer : Element {
                     }
                 }
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42055035));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42055035));
             // A missing title opens a block on the visitor; a present title adds nothing here.
             if (GetTitle() == null) {
                 visitor.BeginBlock();
             }
 
-            visitor.Enter(ManifestStrings.ResolveString(-42073366));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42073366));
             {
                 var content = GetContent();
                 if (content != null) {
@@ -270,40 +270,40 @@ internal sealed partial class PageContainer : Element {
                 }
                 content?.Accept(visitor);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42073031));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42073031));
             // The numeric getters run for each key but their results are discarded, so only the
             // Enter call reaches the visitor.
             GetNumber2();
-            visitor.Enter(ManifestStrings.ResolveString(-42024097));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42024097));
             GetGeneration();
-            visitor.Enter(ManifestStrings.ResolveString(-42024021));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42024021));
             GetRevision();
-            visitor.Enter(ManifestStrings.ResolveString(-42070790));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070790));
             GetVersion();
-            visitor.Enter(ManifestStrings.ResolveString(-42024068));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42024068));
             GetPriority();
-            visitor.Enter(ManifestStrings.ResolveString(-42024117));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42024117));
             GetOrder();
-            visitor.Enter(ManifestStrings.ResolveString(-42070976));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070976));
             {
                 var header = GetHeader();
                 header?.Accept(visitor);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42024025));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42024025));
             {
                 var footer = GetFooter();
                 if (footer != null) {
                     footer.Accept(visitor);
                 }
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42070669));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070669));
             {
                 var border = GetBorder();
                 if (border != null) {
                     border.Accept(visitor);
                 }
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42024090));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42024090));
             {
                 var items = GetItems();
                 // A missing items array opens a block, mirroring how a missing title is handled
@@ -325,19 +325,19 @@ internal sealed partial class PageContainer : Element {
                     }
                 }
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42067397));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42067397));
             {
                 var shading = GetShading();
                 if (shading != null) {
                     shading.Accept(visitor);
                 }
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42073682));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42073682));
             {
                 var textStyle = GetTextStyle();
                 textStyle?.Accept(visitor);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42024122));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42024122));
             {
                 var caption = GetCaption();
                 if (caption != null) {

@@ -129,17 +129,17 @@ sealed partial class PageElement : ElementBase3
 		{
 			// A false answer means the visitor declines this element; the finally block still ends
 			// it.
-			if(iBuilder.__nc7f2f9e2456c529f880eaff1(this) == false) return;
+			if(iBuilder.BeginElement(this) == false) return;
 			base.Accept(iBuilder);
 			this.SetVisitor(iBuilder);
-			iBuilder.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070989));
+			iBuilder.BeginKey(ManifestStrings.ResolveString(-42070989));
 			string sTmpScrap;
 			sTmpScrap = this.GetSource();
 			// A missing value opens a block; a value equal to the default string is passed over
 			// silently, and any other value is sent as an operator.
 			if(sTmpScrap == null) iBuilder.BeginBlock();
 			else if(sTmpScrap != ManifestStrings.ResolveString(-42021265)) iBuilder.ProcessOperator(sTmpScrap);
-			iBuilder.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42019827));
+			iBuilder.BeginKey(ManifestStrings.ResolveString(-42019827));
 			IList<double> drTmpScrap1;
 			drTmpScrap1 = this.pgd();
 			if(drTmpScrap1 == null) iBuilder.BeginBlock();
@@ -158,7 +158,7 @@ sealed partial class PageElement : ElementBase3
 				}
 				finally {this.NumberBuffer.SetVisitor(null);}
 			}
-			iBuilder.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42023202));
+			iBuilder.BeginKey(ManifestStrings.ResolveString(-42023202));
 			IList<string> sTmpScrap1;
 			sTmpScrap1 = this.pgf();
 			if(sTmpScrap1 != null)
@@ -190,11 +190,11 @@ sealed partial class PageElement : ElementBase3
 				}
 				finally {this.StringBuffer.SetVisitor(null);}
 			}
-			iBuilder.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42072913));
+			iBuilder.BeginKey(ManifestStrings.ResolveString(-42072913));
 			GroupElement16 drTmpScrap;
 			drTmpScrap = this.pgh();
 			if(drTmpScrap != null) drTmpScrap.Accept(iBuilder);
-			iBuilder.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42072924));
+			iBuilder.BeginKey(ManifestStrings.ResolveString(-42072924));
 			IList<double> drTmpScrap2;
 			drTmpScrap2 = this.pgj();
 			if(drTmpScrap2 != null)
@@ -214,21 +214,21 @@ sealed partial class PageElement : ElementBase3
 				}
 				finally {this.Ratios.SetVisitor(null);}
 			}
-			iBuilder.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42072899));
+			iBuilder.BeginKey(ManifestStrings.ResolveString(-42072899));
 			Element eTmpScrap2;
 			eTmpScrap2 = this.pgl();
 			if(eTmpScrap2 != null) eTmpScrap2.Accept(iBuilder);
-			iBuilder.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42074012));
+			iBuilder.BeginKey(ManifestStrings.ResolveString(-42074012));
 			string sPattern;
 			sPattern = this.Text;
 			// Null and the three listed strings are accepted captions; any other caption is
 			// reported.
 			if(sPattern != ManifestStrings.ResolveString(-42019812) && sPattern != ManifestStrings.ResolveString(-42019741) && sPattern != ManifestStrings.ResolveString(-42019765) && sPattern != null) iBuilder.ProcessOperator(sPattern);
-			iBuilder.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42023296));
+			iBuilder.BeginKey(ManifestStrings.ResolveString(-42023296));
 			SimpleElement2 cxpTmpScrap;
 			cxpTmpScrap = this.pgn();
 			if(cxpTmpScrap != null) cxpTmpScrap.Accept(iBuilder);
-			iBuilder.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42018137));
+			iBuilder.BeginKey(ManifestStrings.ResolveString(-42018137));
 			WebAlvetor.IG.Elements.ArrayElement<WebAlvetor.IG.Elements.Element> eaTmpScrap;
 			eaTmpScrap = this.pgp();
 			if(eaTmpScrap != null)

@@ -89,24 +89,24 @@ using System; using System.Text; using System.Diagnostics; using System.Diagnost
 		/// </summary>
 		public override void Accept( ContentVisitor xw ) {
 			try {
-				if ( !xw.Enter( this ) ) { return; }
+				if ( !xw.BeginElement( this ) ) { return; }
 				base.Accept( xw );
 				SetVisitor( xw );
-				xw.Enter( ManifestStrings.ResolveString(-42045466) );
+				xw.BeginKey( ManifestStrings.ResolveString(-42045466) );
 				string blah = GetTitle();
 				// A title that differs from the expected value is reported; a missing title is
 				// not.
 				if ( blah != ManifestStrings.ResolveString(-42070802) && blah != null ) { xw.ProcessOperator( blah ); }
-				xw.Enter( ManifestStrings.ResolveString(-42070989) );
+				xw.BeginKey( ManifestStrings.ResolveString(-42070989) );
 				string v1 = GetSource();
 				if ( v1 == null ) { xw.BeginBlock(); }
-				xw.Enter( ManifestStrings.ResolveString(-42059854) );
+				xw.BeginKey( ManifestStrings.ResolveString(-42059854) );
 				RectangleElement blah1 = GetFrame();
 				if ( blah1 == null ) { xw.BeginBlock(); }
 				if ( blah1 != null ) { blah1.Accept( xw ); }
-				xw.Enter( ManifestStrings.ResolveString(-42058550) );
+				xw.BeginKey( ManifestStrings.ResolveString(-42058550) );
 				string v2 = GetCaption();
-				xw.Enter( ManifestStrings.ResolveString(-42071027) );
+				xw.BeginKey( ManifestStrings.ResolveString(-42071027) );
 				StyleRule blah2 = GetBody();
 				if ( blah2 != null ) {
 					// A body held directly, not by reference, first ends the visitor's current
@@ -114,18 +114,18 @@ using System; using System.Text; using System.Diagnostics; using System.Diagnost
 					if ( blah2.GetReference() == null && GetVisitor() != null ) { GetVisitor().EndBlock(); }
 					blah2.Accept( xw );
 				}
-				xw.Enter( ManifestStrings.ResolveString(-42070965) );
+				xw.BeginKey( ManifestStrings.ResolveString(-42070965) );
 				string v3 = GetFooter();
-				xw.Enter( ManifestStrings.ResolveString(-42046231) );
+				xw.BeginKey( ManifestStrings.ResolveString(-42046231) );
 				string v4 = GetHeading();
-				xw.Enter( ManifestStrings.ResolveString(-42070790) );
+				xw.BeginKey( ManifestStrings.ResolveString(-42070790) );
 				int? v5 = GetColumnCount();
-				xw.Enter( ManifestStrings.ResolveString(-42070976) );
+				xw.BeginKey( ManifestStrings.ResolveString(-42070976) );
 				SequenceElement2 blah3 = GetTable();
 				if ( blah3 != null ) { blah3.Accept( xw ); }
-				xw.Enter( ManifestStrings.ResolveString(-42071035) );
+				xw.BeginKey( ManifestStrings.ResolveString(-42071035) );
 				string v6 = GetSubtitle();
-				xw.Enter( ManifestStrings.ResolveString(-42070954) );
+				xw.BeginKey( ManifestStrings.ResolveString(-42070954) );
 				ArrayElement<Element> blah4 = GetChildren();
 				if ( blah4 != null ) {
 					int c8 = blah4.Count;
@@ -141,7 +141,7 @@ using System; using System.Text; using System.Diagnostics; using System.Diagnost
 						Children.SetVisitor( null );
 					}
 				}
-				xw.Enter( ManifestStrings.ResolveString(-42070798) );
+				xw.BeginKey( ManifestStrings.ResolveString(-42070798) );
 				IList<double> blah5 = GetValues();
 				if ( blah5 != null ) {
 					int c9 = blah5.Count;
@@ -159,14 +159,14 @@ using System; using System.Text; using System.Diagnostics; using System.Diagnost
 						Values.SetVisitor( null );
 					}
 				}
-				xw.Enter( ManifestStrings.ResolveString(-42071022) );
+				xw.BeginKey( ManifestStrings.ResolveString(-42071022) );
 				int? v7 = GetRowCount();
-				xw.Enter( ManifestStrings.ResolveString(-42070047) );
+				xw.BeginKey( ManifestStrings.ResolveString(-42070047) );
 				Element blah6 = GetLegend();
 				if ( blah6 != null ) { blah6.Accept( xw ); }
-				xw.Enter( ManifestStrings.ResolveString(-42070943) );
+				xw.BeginKey( ManifestStrings.ResolveString(-42070943) );
 				int? v8 = GetSpacing();
-				xw.Enter( ManifestStrings.ResolveString(-42070951) );
+				xw.BeginKey( ManifestStrings.ResolveString(-42070951) );
 				ArrayElement<SimpleElement3> blah7 = GetEntries();
 				if ( blah7 != null ) {
 					int c10 = blah7.Count;
@@ -180,11 +180,11 @@ using System; using System.Text; using System.Diagnostics; using System.Diagnost
 						Entries.SetVisitor( null );
 					}
 				}
-				xw.Enter( ManifestStrings.ResolveString(-42046200) );
+				xw.BeginKey( ManifestStrings.ResolveString(-42046200) );
 				double? v9 = GetScale();
-				xw.Enter( ManifestStrings.ResolveString(-42046207) );
+				xw.BeginKey( ManifestStrings.ResolveString(-42046207) );
 				double? v10 = GetOffset();
-				xw.Enter( ManifestStrings.ResolveString(-42045463) );
+				xw.BeginKey( ManifestStrings.ResolveString(-42045463) );
 				string v11 = GetAlignment();
 				// Alignment must be one of these fixed names; any other non-null value is
 				// reported.
@@ -206,7 +206,7 @@ using System; using System.Text; using System.Diagnostics; using System.Diagnost
 					|| v11 == ManifestStrings.ResolveString(-42045966)
 					|| v11 == ManifestStrings.ResolveString(-42048983);
 				if ( v11 != null && !known ) { xw.ProcessOperator( v11 ); }
-				xw.Enter( ManifestStrings.ResolveString(-42070916) );
+				xw.BeginKey( ManifestStrings.ResolveString(-42070916) );
 				string v12 = GetNote();
 			} catch ( Exception data ) {
 				xw.ReportError( this, data );

@@ -301,7 +301,7 @@ internal sealed partial class PageElement3 : WebAlvetor.IG.Elements.Element
 	{
 		try
 		{
-			if (!visitor.Visit(this))
+			if (!visitor.BeginElement(this))
 			{
 				return;
 			}
@@ -309,7 +309,7 @@ internal sealed partial class PageElement3 : WebAlvetor.IG.Elements.Element
 			// Set after base.Accept so the nested element checks below, which test GetVisitor, see
 			// this visitor; the finally block clears it again.
 			this.SetVisitor(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42045466));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
 			string kind = this.Kind();
 			// A missing value for a required key starts a block, letting the visitor mark the
 			// omission.
@@ -323,16 +323,16 @@ internal sealed partial class PageElement3 : WebAlvetor.IG.Elements.Element
 			{
 				visitor.ProcessOperator(kind);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42074043));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42074043));
 			// The result is discarded; only the read happens.
 			this.Version();
-			visitor.Visit(ManifestStrings.ResolveString(-42073951));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073951));
 			Extensions resources = this.GetPageResources();
 			if (resources != null)
 			{
 				resources.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42074039));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42074039));
 			GroupElement13 contents = this.GetPageContents();
 			if (contents == null)
 			{
@@ -351,19 +351,19 @@ internal sealed partial class PageElement3 : WebAlvetor.IG.Elements.Element
 				}
 				contents.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42073930));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073930));
 			ElementArray<FormattedValueElement> fonts = this.GetPageFonts();
 			if (fonts != null)
 			{
 				fonts.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42073897));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073897));
 			ElementContainer extensions = this.GetPageExtensions();
 			if (extensions != null)
 			{
 				extensions.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42073821));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073821));
 			WebAlvetor.IG.Elements.DictElement<WebAlvetor.IG.Elements.Element> entries = this.GetPageEntries();
 			if (entries != null)
 			{
@@ -381,13 +381,13 @@ internal sealed partial class PageElement3 : WebAlvetor.IG.Elements.Element
 					}
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42073845));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073845));
 			CollectionElement bounds = this.GetPageBounds();
 			if (bounds != null)
 			{
 				bounds.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42073977));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073977));
 			string filter = this.Filter();
 			// The listed values are not reported; only a filter outside that set, and not null,
 			// reaches ProcessOperator.
@@ -395,14 +395,14 @@ internal sealed partial class PageElement3 : WebAlvetor.IG.Elements.Element
 			{
 				visitor.ProcessOperator(filter);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42073837));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073837));
 			string decode = this.Decode();
 			// Same rule as the filter: listed values and null are not reported.
 			if (decode != ManifestStrings.ResolveString(-42072440) && decode != ManifestStrings.ResolveString(-42072422) && decode != ManifestStrings.ResolveString(-42072344) && decode != ManifestStrings.ResolveString(-42072328) && decode != ManifestStrings.ResolveString(-42072375) && decode != ManifestStrings.ResolveString(-42072379) && decode != null)
 			{
 				visitor.ProcessOperator(decode);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42073758));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073758));
 			ContainerElement10 crop = this.GetPageCrop();
 			if (crop != null)
 			{
@@ -412,7 +412,7 @@ internal sealed partial class PageElement3 : WebAlvetor.IG.Elements.Element
 				}
 				crop.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42074025));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42074025));
 			WebAlvetor.IG.Elements.ArrayElement<ReferenceElement> boxes = this.GetPageBoxes();
 			if (boxes != null)
 			{
@@ -439,31 +439,31 @@ internal sealed partial class PageElement3 : WebAlvetor.IG.Elements.Element
 					this.PageBoxes.SetVisitor(null);
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42073964));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073964));
 			WebAlvetor.IG.Elements.Element parent = this.GetPageParent();
 			if (parent != null)
 			{
 				parent.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42073682));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073682));
 			CompositeElement3 links = this.GetPageLinks();
 			if (links != null)
 			{
 				links.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42070235));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070235));
 			FormFieldElement3 group = this.GetPageGroup();
 			if (group != null)
 			{
 				group.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42073731));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073731));
 			GroupElement12 actions = this.GetPageActions();
 			if (actions != null)
 			{
 				actions.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42073780));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073780));
 			UriAction uriAction = this.GetUriAction();
 			if (uriAction != null)
 			{
@@ -473,28 +473,28 @@ internal sealed partial class PageElement3 : WebAlvetor.IG.Elements.Element
 				}
 				uriAction.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42073717));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073717));
 			ValueElement transitions = this.GetPageTransitions();
 			if (transitions != null)
 			{
 				transitions.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42073761));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073761));
 			MarkInfoDictionary rotation = this.GetPageRotation();
 			if (rotation != null)
 			{
 				rotation.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42070916));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070916));
 			// The result is discarded; only the read happens.
 			this.Language();
-			visitor.Visit(ManifestStrings.ResolveString(-42073883));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073883));
 			ContainerBlock labels = this.GetPageLabels();
 			if (labels != null)
 			{
 				labels.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42073631));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073631));
 			WebAlvetor.IG.Elements.ArrayElement<FormField> annotations = this.GetPageAnnotations();
 			if (annotations != null)
 			{
@@ -516,31 +516,31 @@ internal sealed partial class PageElement3 : WebAlvetor.IG.Elements.Element
 					this.PageAnnotations.SetVisitor(null);
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42073611));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073611));
 			WebAlvetor.IG.Elements.Element metadata = this.GetPageMetadata();
 			if (metadata != null)
 			{
 				metadata.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42073643));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073643));
 			ArrayContainerElement pageFilter = this.GetPageFilter();
 			if (pageFilter != null)
 			{
 				pageFilter.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42073893));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073893));
 			CompositeElement4 structure = this.GetPageStructure();
 			if (structure != null)
 			{
 				structure.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42073793));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073793));
 			WebAlvetor.IG.Elements.Element tabOrder = this.GetPageTabOrder();
 			if (tabOrder != null)
 			{
 				tabOrder.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42072520));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42072520));
 			WebAlvetor.IG.Elements.ArrayElement<PageElement4> images = this.GetPageImages();
 			if (images != null)
 			{
@@ -562,22 +562,22 @@ internal sealed partial class PageElement3 : WebAlvetor.IG.Elements.Element
 					this.PageImages.SetVisitor(null);
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42073910));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073910));
 			FieldSetElement colorSpace = this.GetPageColorSpace();
 			if (colorSpace != null)
 			{
 				colorSpace.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42073700));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073700));
 			// The result is discarded; only the read happens.
 			this.IsHidden();
-			visitor.Visit(ManifestStrings.ResolveString(-42073689));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073689));
 			ContainerElement4 layout = this.GetPageLayout();
 			if (layout != null)
 			{
 				layout.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42070951));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070951));
 			WebAlvetor.IG.Elements.ArrayElement<SimpleElement3> shadings = this.GetPageShadings();
 			if (shadings != null)
 			{
@@ -599,13 +599,13 @@ internal sealed partial class PageElement3 : WebAlvetor.IG.Elements.Element
 					this.PageShadings.SetVisitor(null);
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42073659));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073659));
 			StringListElement2 matrix = this.GetPageMatrix();
 			if (matrix != null)
 			{
 				matrix.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42073667));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073667));
 			ContentElement2 outline = this.GetPageOutline();
 			if (outline != null)
 			{

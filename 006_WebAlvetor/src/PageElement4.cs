@@ -92,24 +92,24 @@ internal sealed partial class PageElement4 : Element {
 	/// </summary>
 	public override void Accept(ContentVisitor visitor) {
 		try {
-			if (!visitor.Enter(this))
+			if (!visitor.BeginElement(this))
 				return;
 			base.Accept(visitor);
 			SetVisitor(visitor);
-			visitor.Enter(ManifestStrings.ResolveString(-42045466));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
 			string identifier = GetIdentifier();
 			// Emits the identifier as an operator only when it is present and differs from one
 			// reserved value.
 			if (!(identifier == ManifestStrings.ResolveString(-42022275)) && identifier != null)
 				visitor.ProcessOperator(identifier);
-			visitor.Enter(ManifestStrings.ResolveString(-42045496));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045496));
 			string label = GetLabel();
 			// A missing label opens a block instead of emitting an operator.
 			if (label == null)
 				visitor.BeginBlock();
 			if (!(label == ManifestStrings.ResolveString(-42021044)) && label != null)
 				visitor.ProcessOperator(label);
-			visitor.Enter(ManifestStrings.ResolveString(-42030505));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42030505));
 			ArrayElement<ItemElement> items = GetItems();
 			if (items != null) {
 				int index;
@@ -127,18 +127,18 @@ internal sealed partial class PageElement4 : Element {
 					Items.SetVisitor(null);
 				}
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42073366));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073366));
 			Element resources = GetResources();
 			if (resources != null && resources != null)
 				resources.Accept(visitor);
-			visitor.Enter(ManifestStrings.ResolveString(-42030420));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42030420));
 			// The order key is announced, but its value is only read and not visited.
 			GetOrder();
-			visitor.Enter(ManifestStrings.ResolveString(-42008847));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42008847));
 			StyledElement annotations = GetAnnotations();
 			if (annotations != null)
 				annotations.Accept(visitor);
-			visitor.Enter(ManifestStrings.ResolveString(-42030502));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42030502));
 			ColorSpaceElement layout = GetLayout();
 			if (layout != null)
 				layout.Accept(visitor);

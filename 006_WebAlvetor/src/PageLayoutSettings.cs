@@ -83,14 +83,14 @@ internal sealed class PageLayoutSettings : WebAlvetor.IG.Elements.Element
         {
             try
             {
-                if (!visitor.__nc7f2f9e2456c529f880eaff1(this))
+                if (!visitor.BeginElement(this))
                 {
                     return;
                 }
 
                 base.Accept(visitor);
                 SetVisitor(visitor);
-                visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070790));
+                visitor.BeginKey(ManifestStrings.ResolveString(-42070790));
                 // A block is begun only when the code is absent, never when a code value is
                 // present.
                 if (GetCode() == null)
@@ -98,12 +98,12 @@ internal sealed class PageLayoutSettings : WebAlvetor.IG.Elements.Element
                     visitor.BeginBlock();
                 }
 
-                visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42071005));
+                visitor.BeginKey(ManifestStrings.ResolveString(-42071005));
                 // Prefix, suffix and name are read but never emitted to the visitor.
                 GetPrefix();
-                visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070639));
+                visitor.BeginKey(ManifestStrings.ResolveString(-42070639));
                 GetSuffix();
-                visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42071027));
+                visitor.BeginKey(ManifestStrings.ResolveString(-42071027));
                 GetName6();
             }
             catch (System.Exception ex)

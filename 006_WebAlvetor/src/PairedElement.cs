@@ -80,14 +80,14 @@ internal sealed partial class PairedElement : Element
     {
         try
         {
-            if(!a.__nc7f2f9e2456c529f880eaff1(this))
+            if(!a.BeginElement(this))
                 return;
 
             base.Accept(a);
 
             SetVisitor(a); 
 
-            a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42055011)); 
+            a.BeginKey(ManifestStrings.ResolveString(-42055011)); 
 
             NamedTextElement element = yvj();
 
@@ -95,7 +95,7 @@ internal sealed partial class PairedElement : Element
                 element.Accept(a);
 
 
-            a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42055399)); 
+            a.BeginKey(ManifestStrings.ResolveString(-42055399)); 
 
             NamedTextElement element2 = yvl();
 

@@ -113,7 +113,7 @@ internal sealed class PathGradientBrush : Brush
     public void SetBlend(BlendSettings a)
     {
         blend = a;
-        GetRoot().Outline = a != null ? a.agez : null;
+        GetRoot().Outline = a != null ? a.Data : null;
 
     }
 

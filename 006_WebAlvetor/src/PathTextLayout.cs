@@ -355,7 +355,7 @@ internal sealed partial class PathTextLayout
 			origin.SetY( to.GetY() );
 		}
 		BoundingBox box = new BoundingBox( origin.GetX(), origin.GetY(), GetGlyphWidths()[ index ] + 4.0, GetTextWidth() );
-		GetCanvas().Doc.Rect.Text = CoordinateTransform.ToPoint( box ).GetString();
+		GetCanvas().Doc.Rect.Text = CoordinateTransform.ApplyTransform( box ).GetString();
 		double offset = CoordinateTransform.Identity( GetBaselineOffset() );
 		// The translate and rotate are undone in reverse order after the text is added. This
 		// leaves the shared transform, including its Degrees unit, as it was for the next glyph.

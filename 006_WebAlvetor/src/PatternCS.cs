@@ -72,7 +72,7 @@ sealed partial class PatternCS : ColorSpaceElement2
 	{
 		try
 		{
-			if (!visitor.__nc7f2f9e2456c529f880eaff1(this))
+			if (!visitor.BeginElement(this))
 			{
 				return;
 			}
@@ -81,7 +81,7 @@ sealed partial class PatternCS : ColorSpaceElement2
 
 			SetVisitor(visitor);
 
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42018981));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42018981));
 
 			// Visits the single child, if present, under its one key.
 			var query = aixr();

@@ -1118,19 +1118,19 @@ internal sealed class PropertyElement2 : Element
 	{
 		try
 		{
-			if (!a.Begin(this)) return;
+			if (!a.BeginElement(this)) return;
 			base.Accept(a);
 
 			SetVisitor(a);
 
-			a.Begin(ManifestStrings.ResolveString(-42045466));
+			a.BeginKey(ManifestStrings.ResolveString(-42045466));
 			string b;
 
 			b = GetLabel();
 			// A null label is skipped, and so is a label equal to the resolved sentinel text.
 			if (b != ManifestStrings.ResolveString(-42022833) && b != null) a.ProcessOperator(b);
 
-			a.Begin(ManifestStrings.ResolveString(-42017248));
+			a.BeginKey(ManifestStrings.ResolveString(-42017248));
 			GetDescription();
 		}
 		catch (Exception x) { a.ReportError(this, x); }

@@ -537,23 +537,23 @@ internal sealed partial class FieldLayoutElement : Element
     {
         try
         {
-            if (!visitor.Visit(this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
             base.Accept(visitor);
             this.SetVisitor(visitor);
-            visitor.Visit(ManifestStrings.ResolveString(-42021823));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42021823));
             if (this.GetVersion() == null)
             {
                 visitor.BeginBlock();
             }
-            visitor.Visit(ManifestStrings.ResolveString(-42054987));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42054987));
             if (this.GetHeight() == null)
             {
                 visitor.BeginBlock();
             }
-            visitor.Visit(ManifestStrings.ResolveString(-42072751));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42072751));
             IList<int> indices = this.GetIndices();
             if (indices == null)
             {
@@ -577,27 +577,27 @@ internal sealed partial class FieldLayoutElement : Element
                     this.cachedValues.SetVisitor(null);
                 }
             }
-            visitor.Visit(ManifestStrings.ResolveString(-42070639));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070639));
             if (this.GetWidth() == null)
             {
                 visitor.BeginBlock();
             }
-            visitor.Visit(ManifestStrings.ResolveString(-42055399));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42055399));
             if (this.GetLeft() == null)
             {
                 visitor.BeginBlock();
             }
-            visitor.Visit(ManifestStrings.ResolveString(-42059125));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42059125));
             if (this.GetTop() == null)
             {
                 visitor.BeginBlock();
             }
-            visitor.Visit(ManifestStrings.ResolveString(-42055035));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42055035));
             if (this.GetRight() == null)
             {
                 visitor.BeginBlock();
             }
-            visitor.Visit(ManifestStrings.ResolveString(-42071027));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42071027));
             this.GetBottom();
         }
         catch (Exception ex)

@@ -453,8 +453,8 @@ internal sealed partial class PixMap : StreamObject, IEquatable<PixMap>
         // options, and the finally block restores them.
         string savedRect = document.DrawRectangle.Text;
         int savedPage = document.CurrentPage;
-        double savedDpiX = document.PdfOptionsProperty.DpiX;
-        double savedDpiY = document.PdfOptionsProperty.DpiY;
+        double savedDpiX = document.PdfOptionsProperty.DotsPerInchX;
+        double savedDpiY = document.PdfOptionsProperty.DotsPerInchY;
         ColorModels.ColorModel savedColorModel = document.PdfOptionsProperty.ColorSpace;
         int savedBits = document.PdfOptionsProperty.BitsPerComponent;
         int tempPage = document.AddPage();
@@ -489,7 +489,7 @@ internal sealed partial class PixMap : StreamObject, IEquatable<PixMap>
                     break;
             }
             document.PdfOptionsProperty.BitsPerComponent = this.BitsPerComponent;
-            document.PdfOptionsProperty.Save(path, stream != null, stream, true);
+            document.PdfOptionsProperty.doSaveToFile(path, stream != null, stream, true);
         }
         catch (Exception ex1)
         {
@@ -530,8 +530,8 @@ internal sealed partial class PixMap : StreamObject, IEquatable<PixMap>
             document.DeletePage(tempPage);
             document.DrawRectangle.Text = savedRect;
             document.CurrentPage = savedPage;
-            document.PdfOptionsProperty.DpiX = savedDpiX;
-            document.PdfOptionsProperty.DpiY = savedDpiY;
+            document.PdfOptionsProperty.DotsPerInchX = savedDpiX;
+            document.PdfOptionsProperty.DotsPerInchY = savedDpiY;
             document.PdfOptionsProperty.ColorSpace = savedColorModel;
             document.PdfOptionsProperty.BitsPerComponent = savedBits;
         }

@@ -150,12 +150,12 @@ internal sealed partial class PlaceObjectElement : ElementBase3 {
 
     public override void Accept(ContentVisitor a) {
         try {
-            if (!a.Visit(this)) {
+            if (!a.BeginElement(this)) {
                 return;
             }
             base.Accept(a);
             SetVisitor(a);
-            a.Visit(ManifestStrings.ResolveString(-42070989));
+            a.BeginKey(ManifestStrings.ResolveString(-42070989));
             {
                 string source = GetSource();
                 if (source == null) {
@@ -165,7 +165,7 @@ internal sealed partial class PlaceObjectElement : ElementBase3 {
                     a.ProcessOperator(source);
                 }
             }
-            a.Visit(ManifestStrings.ResolveString(-42054987));
+            a.BeginKey(ManifestStrings.ResolveString(-42054987));
             {
                 IList<double> scales = GetScaleValues();
                 if (scales == null) {
@@ -186,14 +186,14 @@ internal sealed partial class PlaceObjectElement : ElementBase3 {
                     }
                 }
             }
-            a.Visit(ManifestStrings.ResolveString(-42072913));
+            a.BeginKey(ManifestStrings.ResolveString(-42072913));
             {
                 GroupElement16 matrixElement = GetMatrix();
                 if (matrixElement != null) {
                     matrixElement.Accept(a);
                 }
             }
-            a.Visit(ManifestStrings.ResolveString(-42023202));
+            a.BeginKey(ManifestStrings.ResolveString(-42023202));
             {
                 IList<string> labelList = GetLabels();
                 if (labelList != null) {
@@ -276,7 +276,7 @@ internal sealed partial class PlaceObjectElement : ElementBase3 {
                     }
                 }
             }
-            a.Visit(ManifestStrings.ResolveString(-42072924));
+            a.BeginKey(ManifestStrings.ResolveString(-42072924));
             {
                 IList<double> ratios = GetRatioValues();
                 if (ratios != null) {
@@ -297,53 +297,53 @@ internal sealed partial class PlaceObjectElement : ElementBase3 {
                     }
                 }
             }
-            a.Visit(ManifestStrings.ResolveString(-42018663));
+            a.BeginKey(ManifestStrings.ResolveString(-42018663));
             {
                 double? clipDepth = GetClipDepth();
                 if (clipDepth.GetValueOrDefault() <= 0.0 && clipDepth.HasValue) {
                     a.ProcessOperator(clipDepth.ToString());
                 }
             }
-            a.Visit(ManifestStrings.ResolveString(-42018577));
+            a.BeginKey(ManifestStrings.ResolveString(-42018577));
             {
                 double? ratio = GetRatio();
                 if (ratio.GetValueOrDefault() < 0.0 && ratio.HasValue) {
                     a.ProcessOperator(ratio.ToString());
                 }
             }
-            a.Visit(ManifestStrings.ResolveString(-42018587));
+            a.BeginKey(ManifestStrings.ResolveString(-42018587));
             {
                 GetEnabled();
             }
-            a.Visit(ManifestStrings.ResolveString(-42074012));
+            a.BeginKey(ManifestStrings.ResolveString(-42074012));
             {
                 string name = Text;
                 if (!(name == ManifestStrings.ResolveString(-42018615)) && !(name == ManifestStrings.ResolveString(-42018599)) && name != null) {
                     a.ProcessOperator(name);
                 }
             }
-            a.Visit(ManifestStrings.ResolveString(-42018573));
+            a.BeginKey(ManifestStrings.ResolveString(-42018573));
             {
                 double? depth = GetDepth();
                 if (depth.GetValueOrDefault() < 0.0 && depth.HasValue) {
                     a.ProcessOperator(depth.ToString());
                 }
             }
-            a.Visit(ManifestStrings.ResolveString(-42018666));
+            a.BeginKey(ManifestStrings.ResolveString(-42018666));
             {
                 string className = GetClassName();
                 if (!(className == ManifestStrings.ResolveString(-42073541)) && !(className == ManifestStrings.ResolveString(-42018515)) && className != null) {
                     a.ProcessOperator(className);
                 }
             }
-            a.Visit(ManifestStrings.ResolveString(-42023296));
+            a.BeginKey(ManifestStrings.ResolveString(-42023296));
             {
                 SimpleElement2 transform = GetColorTransform();
                 if (transform != null) {
                     transform.Accept(a);
                 }
             }
-            a.Visit(ManifestStrings.ResolveString(-42011760));
+            a.BeginKey(ManifestStrings.ResolveString(-42011760));
             {
                 IList<double> limits = GetScaleLimits();
                 if (limits != null) {

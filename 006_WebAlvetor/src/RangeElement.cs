@@ -52,16 +52,16 @@ internal sealed class RangeElement : Element {
     /// </summary>
     public override void Accept(ContentVisitor visitor) {
         try {
-            if (!visitor.Enter(this)) {
+            if (!visitor.BeginElement(this)) {
                 return;
             }
             base.Accept(visitor);
             this.SetVisitor(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42054104));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42054104));
             {
                 this.GetMinimum();
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42055214));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42055214));
             {
                 this.GetMaximum();
             }

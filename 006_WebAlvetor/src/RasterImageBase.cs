@@ -51,16 +51,16 @@ internal abstract class RasterImageBase : IDisposable
       /// </summary>
       public void WriteToStream(Stream stream, int? quality)
       {
-            int previous = this.canvas.PdfOptionsProperty.anfw;
+            int previous = this.canvas.PdfOptionsProperty.Quality;
             try
             {
                   if (quality.HasValue)
-                        this.canvas.PdfOptionsProperty.anfw = quality.Value;
-                  this.canvas.PdfOptionsProperty.__n50b41232e3b04c7c487d6679(ManifestStrings.ResolveString(-42287510), stream);
+                        this.canvas.PdfOptionsProperty.Quality = quality.Value;
+                  this.canvas.PdfOptionsProperty.SaveToFile(ManifestStrings.ResolveString(-42287510), stream);
             }
             finally
             {
-                  this.canvas.PdfOptionsProperty.anfw = previous;
+                  this.canvas.PdfOptionsProperty.Quality = previous;
             }
       }
 }

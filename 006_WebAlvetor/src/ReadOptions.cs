@@ -1606,7 +1606,7 @@ internal bool GetSkipFlag()
 					// Every frame index is redirected to the requested frame, so only that frame
 					// is imported. The event is tagged so that ObjectProcessed can recognise it.
 					e.Info.FrameIndex = lFrame;
-					e.UserData = (object)OperationSource.MultiFrameImage;
+					e.Tag = (object)OperationSource.MultiFrameImage;
 					if(verifyInputs) {
 
 						ChartHost re = (sender as ChartHost);
@@ -1691,7 +1691,7 @@ internal bool GetSkipFlag()
 					info.PageIndex = pageIndex;
 				}
 			}
-			e.UserData = (object)e.Info.EventType;
+			e.Tag = (object)e.Info.EventType;
 			return;
 		});
 		swfRenderer.ObjectProcessed += new IndirectObjectOperationHandler((object sender, ProcessedObjectEventArgs e) =>

@@ -2330,13 +2330,13 @@ internal sealed partial class RecordParser : IDisposable {
 		}
 		var bitmap = new ColorBuffer2();
 		bitmap.Index = BitStreamReader.GetUInt16LittleEndian(buf, 0);
-		bitmap.Format = (ColorBuffer2.Payload)buf[2];
+		bitmap.Data = (ColorBuffer2.Payload)buf[2];
 		bitmap.Flags = BitStreamReader.GetUInt16LittleEndian(buf, 3);
 		bitmap.Mode = BitStreamReader.GetUInt16LittleEndian(buf, 5);
 		int headerSize = 7;
 		int size;
 		byte[] bytes;
-		if (bitmap.Format == ColorBuffer2.Payload.ColorMapped) {
+		if (bitmap.Data == ColorBuffer2.Payload.ColorMapped) {
 			byte colors = 0;
 			if (!ctx.ReadByte(ref colors)) {
 				return ManifestStrings.ResolveString(ErrFile);

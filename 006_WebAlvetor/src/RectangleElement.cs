@@ -56,13 +56,13 @@ internal sealed class RectangleElement : Element
 	{
 		try
 		{
-			if (!visitor.Visit(this))
+			if (!visitor.BeginElement(this))
 			{
 				return;
 			}
 			base.Accept(visitor);
 			this.SetVisitor(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42059854));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42059854));
 			IList<double> coordinates = this.GetCoordinates();
 			// A missing coordinate list opens a block; a list of any length but four is reported
 			// with the expected and actual sizes.

@@ -45,7 +45,7 @@ internal sealed partial class ReferenceAtom : ColorSpaceBase2
 				return ValueType;
 			}
 			// CreateStyle is called twice, once to test and once to use.
-			return builder.CreateStyle().ResolveKind(context, obj, atom, parent, fallback);
+			return builder.CreateStyle().ResolveValueType(context, obj, atom, parent, fallback);
 		}
 		return node.CreateLayout();
 	}

@@ -83,18 +83,18 @@ internal sealed partial class ReferenceElement : Element
 	{
 		try
 		{
-			if (!a.Enter(this))
+			if (!a.BeginElement(this))
 				return;
 			base.Accept(a);
 			SetVisitor(a);
-			a.Enter("ArraySizeFeatureActive");
+			a.BeginKey("ArraySizeFeatureActive");
 			string pat = GetReference2();
 			// "On" and null are not passed to ProcessOperator; any other value is.
 			if (!(pat == "On") && pat != null)
 			{
 				a.ProcessOperator(pat);
 			}
-			a.Enter("ElseIf");
+			a.BeginKey("ElseIf");
 			SectionElement2 inner = GetInnerElement();
 			// A missing inner element still opens a block so the visitor sees a consistent
 			// structure.
@@ -108,7 +108,7 @@ internal sealed partial class ReferenceElement : Element
 					GetVisitor().EndBlock();
 				inner.Accept(a);
 			}
-			a.Enter("StartProc");
+			a.BeginKey("StartProc");
 			DocumentInfoElement outer = GetOuterElement();
 			if (outer != null)
 			{

@@ -133,10 +133,10 @@ internal sealed class ResourceCounter:
 			AddColorSpace(owner, PeekGraphicsState().GetFillColorSpace());
 			StopIfCancelled();
 		} else if (name == ManifestStrings.ResolveString(-42046309)) {
-			AddPattern(owner, PeekGraphicsState().GetStrokePattern());
+			AddPattern(owner, PeekGraphicsState().GetStrokePatternName());
 			StopIfCancelled();
 		} else if (name == ManifestStrings.ResolveString(-42046323)) {
-			AddPattern(owner, PeekGraphicsState().GetFillPattern());
+			AddPattern(owner, PeekGraphicsState().GetFillPatternName());
 			StopIfCancelled();
 		} else if (name == ManifestStrings.ResolveString(-42060110)) {
 			GetImageInfo().RasterImageCount++;
@@ -247,9 +247,9 @@ internal sealed class ResourceCounter:
 			child = new ResourceCounter(this);
 			// The form is walked with the current transform, multiplied by the form's own matrix
 			// when it has one.
-			child.PeekGraphicsState().GetTransform().Assign(PeekGraphicsState().GetTransform());
+			child.PeekGraphicsState().GetPathBuffer().Assign(PeekGraphicsState().GetPathBuffer());
 			if (form.Matrix != null)
-				child.PeekGraphicsState().GetTransform().Append(form.Matrix);
+				child.PeekGraphicsState().GetPathBuffer().Append(form.Matrix);
 			child.SetSource(form);
 			child.ProcessContent(form, content);
 			// A form counts as a vector image once its content has been walked.

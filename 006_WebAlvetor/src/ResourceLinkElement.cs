@@ -115,12 +115,12 @@ internal sealed partial class ResourceLinkElement : Element
 	public override void Accept(ContentVisitor visitor)
 	{
 		try {
-			if (!visitor.Visit(this)) {
+			if (!visitor.BeginElement(this)) {
 				return;
 			}
 			base.Accept(visitor);
 			SetVisitor(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42045466));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
 			string text = GetLinkName();
 			// A missing link name opens a block; a present one is reported unless it equals one
 			// reserved value.
@@ -130,13 +130,13 @@ internal sealed partial class ResourceLinkElement : Element
 			if (!(text == ManifestStrings.ResolveString(-42070733)) && text != null) {
 				visitor.ProcessOperator(text);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42008641));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42008641));
 			// Only the absence of the target name is acted on; its value is never reported.
 			if (GetTargetName() == null) {
 				visitor.BeginBlock();
 			}
 			// The visit order here is fixed and differs from the key order in GetKeyKind.
-			visitor.Visit(ManifestStrings.ResolveString(-42019850));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42019850));
 			TemplateElement2 child = GetChild();
 			if (child != null) {
 				child.Accept(visitor);

@@ -215,13 +215,13 @@ internal sealed partial class SampledFunction : CaptionElement3
 	{
 		try
 		{
-			if (!visitor.Visit(this))
+			if (!visitor.BeginElement(this))
 			{
 				return;
 			}
 			base.Accept(visitor);
 			this.SetVisitor(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42045466));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
 			string text = this.GetText();
 			if (text == null)
 			{
@@ -231,7 +231,7 @@ internal sealed partial class SampledFunction : CaptionElement3
 			{
 				visitor.ProcessOperator(text);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42070989));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
 			string title = this.GetTitle();
 			if (title == null)
 			{
@@ -241,9 +241,9 @@ internal sealed partial class SampledFunction : CaptionElement3
 			{
 				visitor.ProcessOperator(title);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42008641));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42008641));
 			this.GetSubtype();
-			visitor.Visit(ManifestStrings.ResolveString(-42024726));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42024726));
 			RectangleElement domain = this.GetDomain();
 			if (domain == null)
 			{
@@ -253,7 +253,7 @@ internal sealed partial class SampledFunction : CaptionElement3
 			{
 				domain.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42031779));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42031779));
 			IList<double> sampleValues = this.GetSamples();
 			if (sampleValues == null)
 			{
@@ -283,7 +283,7 @@ internal sealed partial class SampledFunction : CaptionElement3
 					this.samples.SetVisitor(null);
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42031710));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42031710));
 			WebAlvetor.IG.Elements.DictElement<TypedArrayElement> entryDict = this.GetEntries();
 			if (entryDict != null)
 			{
@@ -299,7 +299,7 @@ internal sealed partial class SampledFunction : CaptionElement3
 					}
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42022160));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42022160));
 			GroupElement5 encode = this.GetEncode();
 			if (encode == null)
 			{
@@ -309,19 +309,19 @@ internal sealed partial class SampledFunction : CaptionElement3
 			{
 				encode.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42031350));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42031350));
 			int? bitsPerSample = this.GetBitsPerSample();
 			if (bitsPerSample == null)
 			{
 				visitor.BeginBlock();
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42031334));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42031334));
 			int? order = this.GetOrder();
 			if (order == null)
 			{
 				visitor.BeginBlock();
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42031339));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42031339));
 			IList<double> range = this.GetRange();
 			if (range == null)
 			{
@@ -343,7 +343,7 @@ internal sealed partial class SampledFunction : CaptionElement3
 					this.rangeArray.SetVisitor(null);
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42073340));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073340));
 			GraphicElement2 matrixElement = this.GetMatrix();
 			// A matrix with no reference ends the current block before it is visited.
 			if (matrixElement != null)
@@ -355,13 +355,13 @@ internal sealed partial class SampledFunction : CaptionElement3
 				}
 				matrixElement.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42045604));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045604));
 			ContainerElement8 flagsElement = this.GetFlags();
 			if (flagsElement != null)
 			{
 				flagsElement.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42031258));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42031258));
 			TypedArrayElement nameElement = this.GetName();
 			if (nameElement != null)
 			{

@@ -97,21 +97,21 @@ internal sealed partial class SampledFunction2 : WebAlvetor.IG.Elements.Element 
         try {
             // When the visitor declines the element, the finally block still runs and EndElement
             // is reported.
-            if (!visitor.Enter(this)) {
+            if (!visitor.BeginElement(this)) {
                 return;
             }
             base.Accept(visitor);
             SetVisitor(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42010767));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42010767));
             if (GetTitle() == null) {
                 visitor.BeginBlock();
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42010631));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42010631));
             WebAlvetor.IG.Elements.Element parent = GetParent();
             if (parent != null) {
                 parent.Accept(visitor);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42008849));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42008849));
             SampledFunction2 previous = GetPrevious();
             if (previous != null) {
                 // A child with no indirect reference is inline, and the open block is ended before
@@ -121,7 +121,7 @@ internal sealed partial class SampledFunction2 : WebAlvetor.IG.Elements.Element 
                 }
                 previous.Accept(visitor);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42070440));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070440));
             SampledFunction2 next = GetNext();
             if (next != null) {
                 if (next.GetReference() == null && GetVisitor() != null) {
@@ -129,7 +129,7 @@ internal sealed partial class SampledFunction2 : WebAlvetor.IG.Elements.Element 
                 }
                 next.Accept(visitor);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42019971));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42019971));
             SampledFunction2 first = GetFirst();
             if (first != null) {
                 if (first.GetReference() == null && GetVisitor() != null) {
@@ -137,7 +137,7 @@ internal sealed partial class SampledFunction2 : WebAlvetor.IG.Elements.Element 
                 }
                 first.Accept(visitor);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42020549));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42020549));
             SampledFunction2 last = GetLast();
             if (last != null) {
                 if (last.GetReference() == null && GetVisitor() != null) {
@@ -145,11 +145,11 @@ internal sealed partial class SampledFunction2 : WebAlvetor.IG.Elements.Element 
                 }
                 last.Accept(visitor);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42020554));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42020554));
             // Getters whose result is discarded still read the value, so a bad entry raises inside
             // the try and is reported through ReportError.
             GetCount();
-            visitor.Enter(ManifestStrings.ResolveString(-42018501));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42018501));
             WebAlvetor.IG.Elements.Element destination = GetDestination();
             if (destination != null && destination.GetAtom() is NameAtom) {
                 _ = ((NameAtom)destination.GetAtom()).Text;
@@ -160,12 +160,12 @@ internal sealed partial class SampledFunction2 : WebAlvetor.IG.Elements.Element 
             if (destination != null) {
                 destination.Accept(visitor);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42067397));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42067397));
             GroupElement15 action = GetAction();
             if (action != null) {
                 action.Accept(visitor);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42020606));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42020606));
             WebAlvetor.IG.Elements.Element structure = GetStructure();
             if (structure != null) {
                 if (structure.GetReference() == null && GetVisitor() != null) {
@@ -173,7 +173,7 @@ internal sealed partial class SampledFunction2 : WebAlvetor.IG.Elements.Element 
                 }
                 structure.Accept(visitor);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42070798));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070798));
             // A color other than three components is reported by size, and each component outside
             // 0 to 1 is reported as text; for example 1.5 gives one report, while 0 and 1 pass.
             System.Collections.Generic.IList<double> color = GetColor();
@@ -199,7 +199,7 @@ internal sealed partial class SampledFunction2 : WebAlvetor.IG.Elements.Element 
                     Values.SetVisitor(null);
                 }
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42070790));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070790));
             GetLength();
         } catch (System.Exception exception) {
             visitor.ReportError(this, exception);

@@ -49,13 +49,13 @@ internal sealed class ScaledElement2 : CompositeElement5
     {
         try
         {
-            if (!visitor.__nc7f2f9e2456c529f880eaff1((WebAlvetor.IG.Elements.Element)this))
+            if (!visitor.BeginElement((WebAlvetor.IG.Elements.Element)this))
             {
                 return;
             }
             base.Accept(visitor);
             SetVisitor(visitor);
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42031570));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42031570));
             // The value read is thrown away; the key is announced but nothing is visited under it.
             GetScale();
             return;

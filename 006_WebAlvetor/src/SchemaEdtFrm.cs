@@ -74,17 +74,17 @@ internal class NamedIndexedElement : Element
         // visitor and ends the element, even when Enter declines.
         try
         {
-            if (!d.Enter(this)) return;
+            if (!d.BeginElement(this)) return;
             base.Accept(d);
             SetVisitor(d);
-            d.Enter(ManifestStrings.ResolveString(-42045466));
+            d.BeginKey(ManifestStrings.ResolveString(-42045466));
             string name = GetName4();
             // This name value and null are not passed on as operators.
             if (!(name == ManifestStrings.ResolveString(-42023521)) && name != null)
             {
                 d.ProcessOperator(name);
             }
-            d.Enter(ManifestStrings.ResolveString(-42020882));
+            d.BeginKey(ManifestStrings.ResolveString(-42020882));
             // A missing index opens a block in the visitor.
             if (!GetIndex().HasValue)
             {
@@ -192,16 +192,16 @@ internal sealed partial class TextListElement : LabelElement3
     {
         try
         {
-            if (!d.Enter(this)) return;
+            if (!d.BeginElement(this)) return;
             base.Accept(d);
             SetVisitor(d);
-            d.Enter(ManifestStrings.ResolveString(-42045466));
+            d.BeginKey(ManifestStrings.ResolveString(-42045466));
             string label = GetLabel();
             if (!(label == ManifestStrings.ResolveString(-42010819)) && label != null)
             {
                 d.ProcessOperator(label);
             }
-            d.Enter(ManifestStrings.ResolveString(-42070441));
+            d.BeginKey(ManifestStrings.ResolveString(-42070441));
             string title = GetTitle();
             if (title == null)
             {
@@ -213,7 +213,7 @@ internal sealed partial class TextListElement : LabelElement3
             {
                 d.ProcessOperator(title);
             }
-            d.Enter(ManifestStrings.ResolveString(-42024209));
+            d.BeginKey(ManifestStrings.ResolveString(-42024209));
             IList<string> items = GetItems();
             if (items != null)
             {
@@ -233,7 +233,7 @@ internal sealed partial class TextListElement : LabelElement3
                     listItems.SetVisitor(null);
                 }
             }
-            d.Enter(ManifestStrings.ResolveString(-42073366));
+            d.BeginKey(ManifestStrings.ResolveString(-42073366));
             string note = GetNote();
             if (!(note == ManifestStrings.ResolveString(-42010873)) && !(note == ManifestStrings.ResolveString(-42061333)) && note != null)
             {

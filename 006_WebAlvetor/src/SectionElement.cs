@@ -58,21 +58,21 @@ internal sealed partial class SectionElement : NamedIndexedElement {
 			// Enter the visit only when the visitor accepts this element. Once SetVisitor is
 			// called, the finally block always clears it and always calls EndElement, even when
 			// the visitor declines part way or an exception is reported instead of thrown.
-			if(!data.__nc7f2f9e2456c529f880eaff1(this)) return; base.Accept(data); SetVisitor(data);
+			if(!data.BeginElement(this)) return; base.Accept(data); SetVisitor(data);
 			// The value is passed to ProcessOperator only when it is present and differs from
 			// "Cell", so the default value produces no output.
-			data.__nc7f2f9e2456c529f880eaff1("Artifact"); { string temp=GetName4(); if(temp!="Cell" && temp!=null) data.ProcessOperator(temp); }
+			data.BeginKey("Artifact"); { string temp=GetName4(); if(temp!="Cell" && temp!=null) data.ProcessOperator(temp); }
 			// A missing index opens a block. A present index is emitted only when it is not 6, so
 			// 6 acts as the default and is left out.
-			data.__nc7f2f9e2456c529f880eaff1("Cell:PlacementHints"); { int ? temp=GetIndex(); if(temp==null) data.BeginBlock(); if(temp!=null && temp.GetValueOrDefault()!=6) data.ProcessOperator(temp.ToString()); }
+			data.BeginKey("Cell:PlacementHints"); { int ? temp=GetIndex(); if(temp==null) data.BeginBlock(); if(temp!=null && temp.GetValueOrDefault()!=6) data.ProcessOperator(temp.ToString()); }
 			// The value is read here but nothing is sent to the visitor for this key.
-			data.__nc7f2f9e2456c529f880eaff1("Cell:ActualText"); { var temp=GetTitle(); } //Discarded unused value
+			data.BeginKey("Cell:ActualText"); { var temp=GetTitle(); } //Discarded unused value
 			// Only a missing value affects the visitor. A present width emits nothing.
-			data.__nc7f2f9e2456c529f880eaff1("Cell:Alt"); { var temp=GetWidth(); if(temp==null) data.BeginBlock(); }
-			data.__nc7f2f9e2456c529f880eaff1("Cell:Contents"); { var temp=GetHeight(); if(temp==null) data.BeginBlock(); }
+			data.BeginKey("Cell:Alt"); { var temp=GetWidth(); if(temp==null) data.BeginBlock(); }
+			data.BeginKey("Cell:Contents"); { var temp=GetHeight(); if(temp==null) data.BeginBlock(); }
 			// The scope is emitted only when it is a name other than "Column". A present child is
 			// still visited whatever atom it holds.
-			data.__nc7f2f9e2456c529f880eaff1("Cell:Scope"); { Element temp=qah(); if(temp!=null && temp.GetAtom() is NameAtom) { string stemp=(temp.GetAtom() as NameAtom).Text; if(stemp!="Column" && stemp!=null) data.ProcessOperator(stemp); }; if(temp!=null) temp.Accept(data); }
+			data.BeginKey("Cell:Scope"); { Element temp=qah(); if(temp!=null && temp.GetAtom() is NameAtom) { string stemp=(temp.GetAtom() as NameAtom).Text; if(stemp!="Column" && stemp!=null) data.ProcessOperator(stemp); }; if(temp!=null) temp.Accept(data); }
 		} catch(Exception ex) { data.ReportError(this,ex); } finally { SetVisitor(null); data.EndElement(this); }
 	}
 	#endregion Overrides

@@ -59,13 +59,13 @@ internal sealed partial class SectionElement2 : Element
     /// </summary>
     public override void Accept(ContentVisitor xw) {
         try {
-            if (!xw.Enter(this)) { return; }
+            if (!xw.BeginElement(this)) { return; }
             base.Accept(xw);
             SetVisitor(xw);
-            xw.Enter(ManifestStrings.ResolveString(-42045466));
+            xw.BeginKey(ManifestStrings.ResolveString(-42045466));
             string blah = GetTitle();
             if (blah != ManifestStrings.ResolveString(-42073374) && blah != null) { xw.ProcessOperator(blah); }
-            xw.Enter(ManifestStrings.ResolveString(-42055035));
+            xw.BeginKey(ManifestStrings.ResolveString(-42055035));
             ReferenceElement blah1 = GetHeader();
             if (blah1 != null) {
                 // A child held directly rather than by reference first ends the visitor's current
@@ -73,7 +73,7 @@ internal sealed partial class SectionElement2 : Element
                 if (blah1.GetReference() == null && GetVisitor() != null) { GetVisitor().EndBlock(); }
                 blah1.Accept(xw);
             }
-            xw.Enter(ManifestStrings.ResolveString(-42059125));
+            xw.BeginKey(ManifestStrings.ResolveString(-42059125));
             // Left and right are sections themselves, so the walk recurses into them. A section
             // that reaches itself through these entries is not guarded against here.
             SectionElement2 blah2 = GetLeft();
@@ -82,7 +82,7 @@ internal sealed partial class SectionElement2 : Element
                 if (blah2.GetReference() == null && GetVisitor() != null) { GetVisitor().EndBlock(); }
                 blah2.Accept(xw);
             }
-            xw.Enter(ManifestStrings.ResolveString(-42073366));
+            xw.BeginKey(ManifestStrings.ResolveString(-42073366));
             // Reuses the variable for the right entry; the left result is no longer needed.
             blah2 = GetRight();
             if (blah2 == null) { xw.BeginBlock(); }
@@ -90,14 +90,14 @@ internal sealed partial class SectionElement2 : Element
                 if (blah2.GetReference() == null && GetVisitor() != null) { GetVisitor().EndBlock(); }
                 blah2.Accept(xw);
             }
-            xw.Enter(ManifestStrings.ResolveString(-42071027));
+            xw.BeginKey(ManifestStrings.ResolveString(-42071027));
             StyleRule blah4 = GetBodyContent();
             if (blah4 == null) { xw.BeginBlock(); }
             if (blah4 != null) {
                 if (blah4.GetReference() == null && GetVisitor() != null) { GetVisitor().EndBlock(); }
                 blah4.Accept(xw);
             }
-            xw.Enter(ManifestStrings.ResolveString(-42055027));
+            xw.BeginKey(ManifestStrings.ResolveString(-42055027));
             RectangleElement blah3 = GetFooter();
             if (blah3 == null) { xw.BeginBlock(); }
             if (blah3 != null) { blah3.Accept(xw); }

@@ -113,31 +113,31 @@ internal sealed partial class SectionElement3 : SimpleElement2
         {
             // If Enter declines, this return skips the keys below, but the finally block still
             // detaches the visitor and calls EndElement.
-            if (!visitor.Enter(this))
+            if (!visitor.BeginElement(this))
                 return;
             base.Accept(visitor);
             // The visitor is attached here so the getters below report through it. The finally
             // block detaches it again.
             SetVisitor(visitor);
 
-            visitor.Enter(ManifestStrings.ResolveString(-42045466));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
             string primary = GetPrimaryText();
             // A null value or the string it is compared with is never passed to ProcessOperator.
             // Every other value is.
             if (primary != ManifestStrings.ResolveString(-42023296) && primary != null)
                 visitor.ProcessOperator(primary);
 
-            visitor.Enter(ManifestStrings.ResolveString(-42070989));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
             string secondary = GetSecondaryText();
             if (secondary != ManifestStrings.ResolveString(-42022467) && secondary != null)
                 visitor.ProcessOperator(secondary);
 
-            visitor.Enter(ManifestStrings.ResolveString(-42055027));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42055027));
             // Only a missing label is flagged. A label that is present gets no further check.
             if (GetLabel() == null)
                 visitor.BeginBlock();
 
-            visitor.Enter(ManifestStrings.ResolveString(-42070997));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070997));
             ArrayElement<TextFieldElement> body = GetBodyItems();
             // A missing body, footer or rows array is flagged with BeginBlock. A missing headers,
             // cells or notes array is passed over silently.
@@ -146,36 +146,36 @@ internal sealed partial class SectionElement3 : SimpleElement2
             else
                 AcceptItems(body, BodyItems, visitor);
 
-            visitor.Enter(ManifestStrings.ResolveString(-42019528));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42019528));
             ArrayElement<TextFieldElement> headers = GetHeaderItems();
             if (headers != null)
                 AcceptItems(headers, HeaderItems, visitor);
 
-            visitor.Enter(ManifestStrings.ResolveString(-42071005));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42071005));
             ArrayElement<TextFieldElement> footers = GetFooterItems();
             if (footers == null)
                 visitor.BeginBlock();
             else
                 AcceptItems(footers, FooterItems, visitor);
 
-            visitor.Enter(ManifestStrings.ResolveString(-42067397));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42067397));
             ArrayElement<TextFieldElement> rows = GetRowItems();
             if (rows == null)
                 visitor.BeginBlock();
             else
                 AcceptItems(rows, RowItems, visitor);
 
-            visitor.Enter(ManifestStrings.ResolveString(-42055035));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42055035));
             ArrayElement<TextFieldElement> cells = GetCellItems();
             if (cells != null)
                 AcceptItems(cells, CellItems, visitor);
 
-            visitor.Enter(ManifestStrings.ResolveString(-42045496));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045496));
             ArrayElement<TextFieldElement> notes = GetNoteItems();
             if (notes != null)
                 AcceptItems(notes, NoteItems, visitor);
 
-            visitor.Enter(ManifestStrings.ResolveString(-42070639));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070639));
             IList<double> values = GetValueSlots();
             if (values != null)
             {
@@ -203,7 +203,7 @@ internal sealed partial class SectionElement3 : SimpleElement2
                 }
             }
 
-            visitor.Enter(ManifestStrings.ResolveString(-42019536));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42019536));
             // The result is thrown away. The call only exists so a wrongly typed value is
             // reported.
             GetScale();

@@ -78,13 +78,13 @@ internal sealed partial class SequenceElement : Element
 	{
 		try
 		{
-			if (!visitor.Visit(this))
+			if (!visitor.BeginElement(this))
 			{
 				return;
 			}
 			base.Accept(visitor);
 			this.SetVisitor(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42045466));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
 			// Each key is announced to the visitor before its value is checked, so any report that
 			// follows is tied to that key.
 			string name = this.GetName9();
@@ -92,7 +92,7 @@ internal sealed partial class SequenceElement : Element
 			{
 				visitor.ProcessOperator(name);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42045496));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045496));
 			string label = this.GetLabel();
 			// A missing label opens a block; a present label goes on to the operator check below.
 			if (label == null)
@@ -103,7 +103,7 @@ internal sealed partial class SequenceElement : Element
 			{
 				visitor.ProcessOperator(label);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42045504));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045504));
 			FormField2 field = this.GetPageImportInst();
 			// A missing linked field opens a block instead of being walked.
 			if (field == null)
@@ -120,7 +120,7 @@ internal sealed partial class SequenceElement : Element
 				}
 				field.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42070775));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070775));
 			IList<double> matrix = this.GetMatrix();
 			if (matrix != null)
 			{
@@ -140,7 +140,7 @@ internal sealed partial class SequenceElement : Element
 					this.Values.SetVisitor(null);
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42054917));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42054917));
 			Element element = this.GetPageTransformer();
 			// Only a name-typed transform has its text checked as an operator; any non-null
 			// transform is still walked below.

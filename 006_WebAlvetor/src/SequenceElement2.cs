@@ -82,23 +82,23 @@ internal sealed partial class SequenceElement2 : Element
 	{
 		try
 		{
-			if (!a.Enter(this))
+			if (!a.BeginElement(this))
 				return;
 			base.Accept(a);
 			SetVisitor(a);
-			a.Enter(ManifestStrings.ResolveString(-42059125));
+			a.BeginKey(ManifestStrings.ResolveString(-42059125));
 			Element first = GetFirstChild();
 			if (first != null)
 			{
 				first.Accept(a);
 			}
-			a.Enter(ManifestStrings.ResolveString(-42055027));
+			a.BeginKey(ManifestStrings.ResolveString(-42055027));
 			Element second = GetSecondChild();
 			if (second != null)
 			{
 				second.Accept(a);
 			}
-			a.Enter(ManifestStrings.ResolveString(-42071005));
+			a.BeginKey(ManifestStrings.ResolveString(-42071005));
 			Element third = GetThirdChild();
 			if (third != null)
 			{

@@ -101,7 +101,7 @@ internal sealed partial class SettingsElement : ElementBase3
             }
             base.Accept( out_doc );
             SetVisitor( out_doc );
-            out_doc.BeginElement( ManifestStrings.ResolveString(-42070989) );
+            out_doc.BeginKey( ManifestStrings.ResolveString(-42070989) );
             string href = GetTypeName();
             // A missing type opens a block. A null type is also excluded from ProcessOperator by
             // the next test.
@@ -113,17 +113,17 @@ internal sealed partial class SettingsElement : ElementBase3
             {
                 out_doc.ProcessOperator( href );
             }
-            out_doc.BeginElement( ManifestStrings.ResolveString(-42017063) );
+            out_doc.BeginKey( ManifestStrings.ResolveString(-42017063) );
             // The return value is discarded. Calls like this one only read the value during the
             // visit.
             GetEnabled();
-            out_doc.BeginElement( ManifestStrings.ResolveString(-42008641) );
+            out_doc.BeginKey( ManifestStrings.ResolveString(-42008641) );
             GetName();
-            out_doc.BeginElement( ManifestStrings.ResolveString(-42030862) );
+            out_doc.BeginKey( ManifestStrings.ResolveString(-42030862) );
             GetHint();
-            out_doc.BeginElement( ManifestStrings.ResolveString(-42032679) );
+            out_doc.BeginKey( ManifestStrings.ResolveString(-42032679) );
             GetTooltip();
-            out_doc.BeginElement( ManifestStrings.ResolveString(-42074012) );
+            out_doc.BeginKey( ManifestStrings.ResolveString(-42074012) );
             _ = Text;
         }
         catch (System.Exception ex)

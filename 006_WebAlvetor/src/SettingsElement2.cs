@@ -68,16 +68,16 @@ internal sealed partial class SettingsElement2 : NamedIndexedElement {
         try {
             // Returning here still runs the finally block, so EndElement is always paired with
             // Begin.
-            if (!a.Begin (this))
+            if (!a.BeginElement (this))
                 return;
             base.Accept (a);
             SetVisitor (a);
-            a.Begin (ManifestStrings.ResolveString (-42045466));
+            a.BeginKey (ManifestStrings.ResolveString (-42045466));
             string b = GetName4 ();
             if (b != ManifestStrings.ResolveString (-42023521) && b != null){
                 a.ProcessOperator (b);
             }
-            a.Begin (ManifestStrings.ResolveString (-42020882));
+            a.BeginKey (ManifestStrings.ResolveString (-42020882));
             int? c = GetIndex ();
             // A missing index is flagged through BeginBlock; an index of 16 is left out of the
             // output.
@@ -85,19 +85,19 @@ internal sealed partial class SettingsElement2 : NamedIndexedElement {
             if (c != null && c != 16){
                 a.ProcessOperator (c.ToString ());
             }
-            a.Begin (ManifestStrings.ResolveString (-42031227));
+            a.BeginKey (ManifestStrings.ResolveString (-42031227));
             // Title, left and top are read for the visit but their values are not written out.
             GetTitle ();
-            a.Begin (ManifestStrings.ResolveString (-42065499));
+            a.BeginKey (ManifestStrings.ResolveString (-42065499));
             // Width and height are flagged when absent; their values are not written out here.
             if (GetWidth () == null) { a.BeginBlock (); }
-            a.Begin (ManifestStrings.ResolveString (-42065487));
+            a.BeginKey (ManifestStrings.ResolveString (-42065487));
             if (GetHeight () == null) { a.BeginBlock (); }
-            a.Begin (ManifestStrings.ResolveString (-42031117));
+            a.BeginKey (ManifestStrings.ResolveString (-42031117));
             GetLeft ();
-            a.Begin (ManifestStrings.ResolveString (-42031156));
+            a.BeginKey (ManifestStrings.ResolveString (-42031156));
             GetTop ();
-            a.Begin (ManifestStrings.ResolveString (-42031128));
+            a.BeginKey (ManifestStrings.ResolveString (-42031128));
             Element d = GetTarget ();
             // A target backed by a name atom has its name text written before the target is
             // visited.

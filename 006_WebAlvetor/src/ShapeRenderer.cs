@@ -746,7 +746,7 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 		if (element.Graphics == null || element.Flags <= 0 || element.Mode <= 0) {
 			return Slot<SourcePair>.Empty();
 		}
-		switch (element.Format) {
+		switch (element.Data) {
 			case ColorBuffer2.Payload.Rgb24:
 				// Each 24-bit pixel takes four bytes, and the first byte is skipped when reading.
 				// So the stride is exactly 4 × width with no further padding.

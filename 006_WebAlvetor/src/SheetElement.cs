@@ -144,7 +144,7 @@ internal sealed partial class SheetElement : SampleElement
     {
         try
         {
-            if (!renderer.__nc7f2f9e2456c529f880eaff1(this))
+            if (!renderer.BeginElement(this))
                 return;
             base.Accept(renderer);
 
@@ -158,7 +158,7 @@ internal sealed partial class SheetElement : SampleElement
                     renderer.BeginBlock();
             }
 
-            renderer.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42020939));
+            renderer.BeginKey(ManifestStrings.ResolveString(-42020939));
             {
                 int? count = GetCount();
                 if (!count.HasValue)
@@ -169,7 +169,7 @@ internal sealed partial class SheetElement : SampleElement
                     renderer.ProcessOperator(count.ToString());
             }
 
-            renderer.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42072690));
+            renderer.BeginKey(ManifestStrings.ResolveString(-42072690));
             {
                 IList<int> widths = pzq();
                 if (widths == null)
@@ -196,14 +196,14 @@ internal sealed partial class SheetElement : SampleElement
                 }
             }
 
-            renderer.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42031272));
+            renderer.BeginKey(ManifestStrings.ResolveString(-42031272));
             {
                 int? columns = Columns();
                 if (!columns.HasValue)
                     renderer.BeginBlock();
             }
 
-            renderer.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42019926));
+            renderer.BeginKey(ManifestStrings.ResolveString(-42019926));
             {
                 // A null row count fails both comparisons and writes nothing. Values from 1 to 3
                 // are also skipped.
@@ -214,7 +214,7 @@ internal sealed partial class SheetElement : SampleElement
                     renderer.ProcessOperator(rows.ToString());
             }
 
-            renderer.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42031188));
+            renderer.BeginKey(ManifestStrings.ResolveString(-42031188));
             {
                 IList<double> columnWidths = pzw();
                 if (columnWidths != null)
@@ -235,7 +235,7 @@ internal sealed partial class SheetElement : SampleElement
                 }
             }
 
-            renderer.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42018245));
+            renderer.BeginKey(ManifestStrings.ResolveString(-42018245));
             {
                 IList<double> rowHeights = pzy();
                 if (rowHeights != null)

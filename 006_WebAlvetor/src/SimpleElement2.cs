@@ -88,17 +88,17 @@ using WebAlvetor.IG.Elements;
 			// the visitor and calls EndElement, even on an early return.
 			try{
 				// A false result means the visitor declines this element, so no keys are reported.
-				if (!visitor.__nc7f2f9e2456c529f880eaff1(this)) return;
+				if (!visitor.BeginElement(this)) return;
 				base.Accept(visitor);
 				SetVisitor( visitor );
 
-				visitor.__nc7f2f9e2456c529f880eaff1(ResolveString(-42045466));
+				visitor.BeginKey(ResolveString(-42045466));
 				string primary = GetPrimaryText();
 				// A missing value and the excluded string are both treated as absent and produce
 				// no operator.
 				if( primary!=ResolveString(-42023296) && primary!=null ) visitor.ProcessOperator(primary);
 
-				visitor.__nc7f2f9e2456c529f880eaff1(ResolveString(-42070989));
+				visitor.BeginKey(ResolveString(-42070989));
 				string secondary = GetSecondaryText();
 				// The secondary value has two excluded strings as well as null.
 				if( secondary!=ResolveString(-42022467) && secondary!=ResolveString(-42009273) && secondary!=null ) visitor.ProcessOperator(secondary);

@@ -61,12 +61,12 @@ internal sealed partial class SingleChildElement : GroupElement15 {
     /// </summary>
     public override void Accept(ContentVisitor visitor) {
         try {
-            if (!visitor.Enter(this)) {
+            if (!visitor.BeginElement(this)) {
                 return;
             }
             base.Accept(visitor);
             this.SetVisitor(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42045496));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045496));
             {
                 string kind = this.GetKind();
                 // Absence is flagged once here; the value check below then accepts null, so it is
@@ -78,7 +78,7 @@ internal sealed partial class SingleChildElement : GroupElement15 {
                     visitor.ProcessOperator(kind);
                 }
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42070790));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070790));
             {
                 SimpleElement3 child = this.GetChild();
                 // A missing child is flagged; a present one is visited recursively with the same

@@ -77,21 +77,21 @@ internal sealed partial class SourceBlock : NamedIndexedElement
     {
         try
         {
-            if (!visitor.__nc7f2f9e2456c529f880eaff1(this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
 
             base.Accept(visitor);
             SetVisitor(visitor);
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045466));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
             string name = GetName4();
             if (name != ManifestStrings.ResolveString(-42023521) && name != null)
             {
                 visitor.ProcessOperator(name);
             }
 
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42020882));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42020882));
             // With no index a block is begun; an index of 10 is treated as the default and not
             // emitted, so only values other than 10 are written, for example "3".
             System.Nullable<int> index = GetIndex();
@@ -105,22 +105,22 @@ internal sealed partial class SourceBlock : NamedIndexedElement
                 visitor.ProcessOperator(index.ToString());
             }
 
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42031227));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42031227));
             GetTitle();
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42031175));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42031175));
             // Width and height only begin a block when missing; present values are not emitted.
             if (!GetWidth().HasValue)
             {
                 visitor.BeginBlock();
             }
 
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42031221));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42031221));
             if (!GetHeight().HasValue)
             {
                 visitor.BeginBlock();
             }
 
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42031128));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42031128));
             // When the child's atom is a name, that name is emitted unless it is the default. Any
             // non-null child is then visited in turn, whatever its atom type.
             WebAlvetor.IG.Elements.Element child = lqf();

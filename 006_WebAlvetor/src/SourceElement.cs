@@ -91,14 +91,14 @@ internal sealed partial class SourceElement : WebAlvetor.IG.Elements.Element {
 	/// </summary>
 	public override void Accept(ContentVisitor visitor) {
 		try {
-			if (!visitor.Visit(this)) return;
+			if (!visitor.BeginElement(this)) return;
 
 			base.Accept(visitor);
 
 			SetVisitor(visitor);
 
 			// Name.
-			visitor.Visit(ManifestStrings.ResolveString(-42045466));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
 			{
 				string name = this.GetName30();
 				if (name != ManifestStrings.ResolveString(-42022096) && name != null)
@@ -106,7 +106,7 @@ internal sealed partial class SourceElement : WebAlvetor.IG.Elements.Element {
 			}
 
 			// Source.
-			visitor.Visit(ManifestStrings.ResolveString(-42070441));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070441));
 			{
 				string source = this.GetSource();
 				// A null source both opens a block and skips the operator check, since the final
@@ -122,7 +122,7 @@ internal sealed partial class SourceElement : WebAlvetor.IG.Elements.Element {
 			}
 
 			// Items.
-			visitor.Visit(ManifestStrings.ResolveString(-42024209));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42024209));
 			{
 				System.Collections.Generic.IList<string> items = this.GetItems();
 				if (items != null) {
@@ -143,7 +143,7 @@ internal sealed partial class SourceElement : WebAlvetor.IG.Elements.Element {
 			}
 
 			// Priority.
-			visitor.Visit(ManifestStrings.ResolveString(-42071027));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42071027));
 			{
 				System.Nullable<int> priority = this.GetPriority();
 				// Comparisons with a null priority are false, so a missing priority reports

@@ -95,13 +95,13 @@ internal sealed partial class StitchingFunction : WebAlvetor.IG.Elements.Element
 	{
 		try
 		{
-			if (!visitor.Visit(this))
+			if (!visitor.BeginElement(this))
 			{
 				return;
 			}
 			base.Accept(visitor);
 			this.SetVisitor(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42070798));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070798));
 			IList<double> bounds = this.GetBounds();
 			if (bounds != null)
 			{
@@ -131,9 +131,9 @@ internal sealed partial class StitchingFunction : WebAlvetor.IG.Elements.Element
 					this.boundsArray.SetVisitor(null);
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42046352));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42046352));
 			this.GetDomainLimit();
-			visitor.Visit(ManifestStrings.ResolveString(-42045496));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045496));
 			string blendMode = this.GetBlendMode();
 			// The blend value may equal either of two resolved names. A null value is not
 			// reported.
@@ -141,7 +141,7 @@ internal sealed partial class StitchingFunction : WebAlvetor.IG.Elements.Element
 			{
 				visitor.ProcessOperator(blendMode);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42071005));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42071005));
 			WebAlvetor.IG.Elements.ArrayElement<WebAlvetor.IG.Elements.Element> functionArray = this.GetFunctions();
 			if (functionArray != null)
 			{

@@ -48,12 +48,12 @@ internal sealed partial class StreamFilterElement : StyledElement {
           try {
                // A false return from Visit skips the whole body. The finally block still clears
                // the visitor and closes the element, so every Visit is matched by an EndElement.
-               if (!visitor.Visit(this)) {
+               if (!visitor.BeginElement(this)) {
                     return;
                }
                base.Accept(visitor);
                SetVisitor(visitor);
-               visitor.Visit(ManifestStrings.ResolveString(-42019647));
+               visitor.BeginKey(ManifestStrings.ResolveString(-42019647));
                IList<string> values = GetValues();
                if (values != null) {
                     int count = values.Count;
@@ -70,7 +70,7 @@ internal sealed partial class StreamFilterElement : StyledElement {
                          Values.SetVisitor(null);
                     }
                }
-               visitor.Visit(ManifestStrings.ResolveString(-42071027));
+               visitor.BeginKey(ManifestStrings.ResolveString(-42071027));
                // An absent count opens a block on the visitor.
                if (!GetCount().HasValue) {
                     visitor.BeginBlock();

@@ -94,11 +94,11 @@ internal sealed partial class StringListElement : WebAlvetor.IG.Elements.Element
  {
   try
   {
-   if (a.Enter(this))
+   if (a.BeginElement(this))
    {
     base.Accept(a);
     this.SetVisitor(a);
-    a.Enter(ManifestStrings.ResolveString(-42045466));
+    a.BeginKey(ManifestStrings.ResolveString(-42045466));
     string text = this.GetCaption();
     if (text == null)
     {
@@ -110,7 +110,7 @@ internal sealed partial class StringListElement : WebAlvetor.IG.Elements.Element
     {
      a.ProcessOperator(text);
     }
-    a.Enter(ManifestStrings.ResolveString(-42008641));
+    a.BeginKey(ManifestStrings.ResolveString(-42008641));
     IList<string> list = this.GetNames();
     if (list == null)
     {

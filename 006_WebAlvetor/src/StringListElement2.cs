@@ -33,14 +33,14 @@ sealed internal partial class StringListElement2 : WebAlvetor.IG.Elements.Elemen
 
 	public override void Accept(ContentVisitor ctx) {
 		try {
-			if(!ctx.Visit(this)) return;
+			if(!ctx.BeginElement(this)) return;
 			base.Accept(ctx);
 			SetVisitor(ctx);
-			ctx.Visit(ManifestStrings.ResolveString(-42045466));
+			ctx.BeginKey(ManifestStrings.ResolveString(-42045466));
 			string label = GetLabel();
 			// The label is passed on as an operator unless it is null or one particular value.
 			if(!(label == ManifestStrings.ResolveString(-42073659)) && label != null) ctx.ProcessOperator(label);
-			ctx.Visit(ManifestStrings.ResolveString(-42011598));
+			ctx.BeginKey(ManifestStrings.ResolveString(-42011598));
 			CompositeElement2 child = GetChild();
 			// A missing child opens a block. An inline child, meaning one with no reference, ends
 			// the open block before it is visited.
@@ -49,9 +49,9 @@ sealed internal partial class StringListElement2 : WebAlvetor.IG.Elements.Elemen
 				if(child.GetReference() == null && GetVisitor() != null) GetVisitor().EndBlock();
 				child.Accept(ctx);
 			}
-			ctx.Visit(ManifestStrings.ResolveString(-42011642));
+			ctx.BeginKey(ManifestStrings.ResolveString(-42011642));
 			GetCount();
-			ctx.Visit(ManifestStrings.ResolveString(-42011628));
+			ctx.BeginKey(ManifestStrings.ResolveString(-42011628));
 			IList<string> items = GetItems();
 			if(items != null) {
 				int itemCount = items.Count;

@@ -78,19 +78,19 @@ internal sealed partial class StringValueElement2 : Element
 	{
 		try
 		{
-			if (!visitor.Visit(this))
+			if (!visitor.BeginElement(this))
 			{
 				return;
 			}
 			base.Accept(visitor);
 			SetVisitor(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42023255));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42023255));
 			// A missing label opens a block in place of a name.
 			if (GetLabel() == null)
 			{
 				visitor.BeginBlock();
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42019182));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42019182));
 			Element target = GetTarget();
 			// The target is reported by its reference as a resource, not traversed, so the
 			// target's own contents are not visited from here.

@@ -70,18 +70,18 @@ return u;
 		{
 try
 {
-if (!a.__nc7f2f9e2456c529f880eaff1(this)) return;
+if (!a.BeginElement(this)) return;
 base.Accept(a);
 SetVisitor(a);
-a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045466));
+a.BeginKey(ManifestStrings.ResolveString(-42045466));
 string e6 = GetTitle();
 if (e6 == null)a.BeginBlock();
 if (e6 != ManifestStrings.ResolveString(-42022387)
  && e6 != null) a.ProcessOperator(e6);
-a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42023019));
+a.BeginKey(ManifestStrings.ResolveString(-42023019));
 // The size and caption values are read only so each access happens while the visitor is set.
 GetSize();
-a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42022944));
+a.BeginKey(ManifestStrings.ResolveString(-42022944));
 GetCaption();
 }
 catch (Exception e)

@@ -210,14 +210,14 @@ internal sealed partial class StyleRule : Element
 	{
 		try
 		{
-			if (!a.__nc7f2f9e2456c529f880eaff1(this))
+			if (!a.BeginElement(this))
 			{
 				return;
 			}
 			base.Accept(a);
 			SetVisitor(a);
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045466));
+			a.BeginKey(ManifestStrings.ResolveString(-42045466));
 			string title = GetTitle();
 			// A missing title opens a block; a title other than the two accepted values is passed
 			// on to ProcessOperator.
@@ -230,7 +230,7 @@ internal sealed partial class StyleRule : Element
 				a.ProcessOperator(title);
 			}
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42010631));
+			a.BeginKey(ManifestStrings.ResolveString(-42010631));
 			GroupElement13 owner = yyx();
 			if (owner == null)
 			{
@@ -247,12 +247,12 @@ internal sealed partial class StyleRule : Element
 				owner.Accept(a);
 			}
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42023255));
+			a.BeginKey(ManifestStrings.ResolveString(-42023255));
 			GetCaption();
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045604));
+			a.BeginKey(ManifestStrings.ResolveString(-42045604));
 			// This key is announced twice in a row, as is the one further down.
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045604));
+			a.BeginKey(ManifestStrings.ResolveString(-42045604));
 			ContainerElement8 layout = yzb();
 			// When the layout is not set here, the owner chain is searched for an inherited value.
 			// The loop stops when it has already seen a document object id, so a cyclic owner
@@ -289,8 +289,8 @@ internal sealed partial class StyleRule : Element
 				layout.Accept(a);
 			}
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42019279));
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42019279));
+			a.BeginKey(ManifestStrings.ResolveString(-42019279));
+			a.BeginKey(ManifestStrings.ResolveString(-42019279));
 			RectangleElement first = yzd();
 			// Same inherited lookup as the layout, with the same cycle guard and the same result
 			// that a found value is not visited.
@@ -324,42 +324,42 @@ internal sealed partial class StyleRule : Element
 				first.Accept(a);
 			}
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42073351));
+			a.BeginKey(ManifestStrings.ResolveString(-42073351));
 			RectangleElement second = yzf();
 			if (second != null)
 			{
 				second.Accept(a);
 			}
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42073397));
+			a.BeginKey(ManifestStrings.ResolveString(-42073397));
 			RectangleElement third = yzh();
 			if (third != null)
 			{
 				third.Accept(a);
 			}
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42073382));
+			a.BeginKey(ManifestStrings.ResolveString(-42073382));
 			RectangleElement fourth = yzj();
 			if (fourth != null)
 			{
 				fourth.Accept(a);
 			}
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42073388));
+			a.BeginKey(ManifestStrings.ResolveString(-42073388));
 			RectangleElement fifth = yzl();
 			if (fifth != null)
 			{
 				fifth.Accept(a);
 			}
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42019206));
+			a.BeginKey(ManifestStrings.ResolveString(-42019206));
 			GroupElement3 text = yzn();
 			if (text != null)
 			{
 				text.Accept(a);
 			}
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42058550));
+			a.BeginKey(ManifestStrings.ResolveString(-42058550));
 			ArrayElement<TypedArrayElement> segments = yzp();
 			if (segments != null)
 			{
@@ -385,19 +385,19 @@ internal sealed partial class StyleRule : Element
 				}
 			}
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42017021));
+			a.BeginKey(ManifestStrings.ResolveString(-42017021));
 			// Getters whose results are discarded still read the value, so the visitor can observe
 			// the read.
 			GetIndex();
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045574));
+			a.BeginKey(ManifestStrings.ResolveString(-42045574));
 			GraphicElement3 graphic = yzt();
 			if (graphic != null)
 			{
 				graphic.Accept(a);
 			}
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42024781));
+			a.BeginKey(ManifestStrings.ResolveString(-42024781));
 			ImageElement2 box = yzv();
 			if (box != null)
 			{
@@ -408,7 +408,7 @@ internal sealed partial class StyleRule : Element
 				box.Accept(a);
 			}
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42055011));
+			a.BeginKey(ManifestStrings.ResolveString(-42055011));
 			ArrayElement<SectionElement2> rows = yzx();
 			if (rows != null)
 			{
@@ -431,17 +431,17 @@ internal sealed partial class StyleRule : Element
 				}
 			}
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42020219));
+			a.BeginKey(ManifestStrings.ResolveString(-42020219));
 			GetWeight();
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070282));
+			a.BeginKey(ManifestStrings.ResolveString(-42070282));
 			ImageElement4 font = zab();
 			if (font != null)
 			{
 				font.Accept(a);
 			}
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42024203));
+			a.BeginKey(ManifestStrings.ResolveString(-42024203));
 			ArrayElement<PageElement2> borders = zad();
 			if (borders != null)
 			{
@@ -464,14 +464,14 @@ internal sealed partial class StyleRule : Element
 				}
 			}
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42073682));
+			a.BeginKey(ManifestStrings.ResolveString(-42073682));
 			FigureElement shadow = zaf();
 			if (shadow != null)
 			{
 				shadow.Accept(a);
 			}
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42073780));
+			a.BeginKey(ManifestStrings.ResolveString(-42073780));
 			UriAction action = GetUriAction();
 			if (action != null)
 			{
@@ -482,7 +482,7 @@ internal sealed partial class StyleRule : Element
 				action.Accept(a);
 			}
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42073611));
+			a.BeginKey(ManifestStrings.ResolveString(-42073611));
 			DictElement<StringValueElement2> attributes = zah();
 			if (attributes != null)
 			{
@@ -499,23 +499,23 @@ internal sealed partial class StyleRule : Element
 				}
 			}
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42023236));
+			a.BeginKey(ManifestStrings.ResolveString(-42023236));
 			GetOrder();
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42008893));
+			a.BeginKey(ManifestStrings.ResolveString(-42008893));
 			GetLabel();
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42019160));
+			a.BeginKey(ManifestStrings.ResolveString(-42019160));
 			GetScale();
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42019138));
+			a.BeginKey(ManifestStrings.ResolveString(-42019138));
 			BindingElement cell = zap();
 			if (cell != null)
 			{
 				cell.Accept(a);
 			}
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42019217));
+			a.BeginKey(ManifestStrings.ResolveString(-42019217));
 			string mode = GetMode();
 			// Null and the five listed modes pass silently; any other mode is reported.
 			if (mode != ManifestStrings.ResolveString(-42055027)
@@ -528,17 +528,17 @@ internal sealed partial class StyleRule : Element
 				a.ProcessOperator(mode);
 			}
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42019328));
+			a.BeginKey(ManifestStrings.ResolveString(-42019328));
 			GetNote();
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42019255));
+			a.BeginKey(ManifestStrings.ResolveString(-42019255));
 			NodeElement image = zav();
 			if (image != null)
 			{
 				image.Accept(a);
 			}
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42019239));
+			a.BeginKey(ManifestStrings.ResolveString(-42019239));
 			double? opacity = GetOpacity();
 			// A null opacity compares false here, so only values at or below zero are reported.
 			if (opacity <= 0d)
@@ -546,7 +546,7 @@ internal sealed partial class StyleRule : Element
 				a.ProcessOperator(opacity.ToString());
 			}
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42019167));
+			a.BeginKey(ManifestStrings.ResolveString(-42019167));
 			ArrayElement<ResourceElement2> links = zaz();
 			if (links != null)
 			{
@@ -569,7 +569,7 @@ internal sealed partial class StyleRule : Element
 				}
 			}
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070951));
+			a.BeginKey(ManifestStrings.ResolveString(-42070951));
 			ArrayElement<SimpleElement3> shapes = zbb();
 			if (shapes != null)
 			{
@@ -592,7 +592,7 @@ internal sealed partial class StyleRule : Element
 				}
 			}
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42073631));
+			a.BeginKey(ManifestStrings.ResolveString(-42073631));
 			ArrayElement<FormField> marks = zbd();
 			if (marks != null)
 			{
@@ -615,7 +615,7 @@ internal sealed partial class StyleRule : Element
 				}
 			}
 
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42011607));
+			a.BeginKey(ManifestStrings.ResolveString(-42011607));
 			CompositeElement2 extra = zbf();
 			if (extra != null)
 			{

@@ -102,14 +102,14 @@ internal sealed partial class StyledElement3 : Element
 			// block, so an exception is reported without leaving it attached.
 			base.Accept(visitor);
 			SetVisitor(visitor);
-			visitor.VisitKey(ManifestStrings.ResolveString(-42045466));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
 			string label = GetLabel();
 			if (!(label == ManifestStrings.ResolveString(-42022492)) && label != null) {
 				visitor.ProcessOperator(label);
 			}
-			visitor.VisitKey(ManifestStrings.ResolveString(-42058400));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42058400));
 			GetDescription();
-			visitor.VisitKey(ManifestStrings.ResolveString(-42024437));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42024437));
 			IList<string> leading = GetLeadingNames();
 			if (leading != null) {
 				int count = leading.Count;
@@ -124,7 +124,7 @@ internal sealed partial class StyledElement3 : Element
 					leadingNames.SetVisitor(null);
 				}
 			}
-			visitor.VisitKey(ManifestStrings.ResolveString(-42029459));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42029459));
 			IList<string> excluded = GetExcludedNames();
 			if (excluded != null) {
 				int count = excluded.Count;
@@ -142,12 +142,12 @@ internal sealed partial class StyledElement3 : Element
 					excludedNames.SetVisitor(null);
 				}
 			}
-			visitor.VisitKey(ManifestStrings.ResolveString(-42024013));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42024013));
 			ContainerElement16 inner = GetInnerElement();
 			if (inner != null) {
 				inner.Accept(visitor);
 			}
-			visitor.VisitKey(ManifestStrings.ResolveString(-42029497));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42029497));
 			IList<string> middle = GetMiddleNames();
 			if (middle != null) {
 				int count = middle.Count;
@@ -160,17 +160,17 @@ internal sealed partial class StyledElement3 : Element
 					middleNames.SetVisitor(null);
 				}
 			}
-			visitor.VisitKey(ManifestStrings.ResolveString(-42029487));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42029487));
 			Element parent = GetParentElement();
 			if (parent != null) {
 				parent.Accept(visitor);
 			}
-			visitor.VisitKey(ManifestStrings.ResolveString(-42029539));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42029539));
 			ArrayHolder sub = GetSubElement();
 			if (sub != null) {
 				sub.Accept(visitor);
 			}
-			visitor.VisitKey(ManifestStrings.ResolveString(-42029393));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42029393));
 			IList<string> trailing = GetTrailingNames();
 			if (trailing != null) {
 				int count = trailing.Count;
@@ -183,18 +183,18 @@ internal sealed partial class StyledElement3 : Element
 					trailingNames.SetVisitor(null);
 				}
 			}
-			visitor.VisitKey(ManifestStrings.ResolveString(-42029415));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42029415));
 			GetEnabled();
-			visitor.VisitKey(ManifestStrings.ResolveString(-42029456));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42029456));
 			string source = GetSource();
 			if (!(source == ManifestStrings.ResolveString(-42045803)) && !(source == ManifestStrings.ResolveString(-42045799)) && !(source == ManifestStrings.ResolveString(-42029268)) && source != null) {
 				visitor.ProcessOperator(source);
 			}
-			visitor.VisitKey(ManifestStrings.ResolveString(-42029386));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42029386));
 			GetTooltip();
-			visitor.VisitKey(ManifestStrings.ResolveString(-42073031));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073031));
 			GetIndex();
-			visitor.VisitKey(ManifestStrings.ResolveString(-42073366));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073366));
 			GetWeight();
 		} catch (Exception ex) {
 			visitor.ReportError(this, ex);

@@ -112,9 +112,9 @@ internal abstract partial class StyledElementBase : ElementNode2
 				bool painted = false;
 				// A paint relative to the bounding box is skipped when the box is degenerate,
 				// below 1e-06 in either dimension.
-				if (!fill.GetPaint().IsBoundingBoxRelative() || BoundingBox.Width > 1e-06 && BoundingBox.Height > 1e-06)
+				if (!fill.GetPaint().IsRelative() || BoundingBox.Width > 1e-06 && BoundingBox.Height > 1e-06)
 				{
-					fill.GetPaint().Prepare(GetProperties(), BoundingBox);
+					fill.GetPaint().Initialize(GetProperties(), BoundingBox);
 					ColorParser fallbackColor;
 					double opacity;
 					painted = writer.WritePaint(fill.GetPaint(), false, ref opacityApplied, out fallbackColor, out opacity);
@@ -148,9 +148,9 @@ internal abstract partial class StyledElementBase : ElementNode2
 			if (stroke.HasPaint())
 			{
 				bool painted = false;
-				if (!stroke.GetPaint().IsBoundingBoxRelative() || BoundingBox.Width > 1e-06 && BoundingBox.Height > 1e-06)
+				if (!stroke.GetPaint().IsRelative() || BoundingBox.Width > 1e-06 && BoundingBox.Height > 1e-06)
 				{
-					stroke.GetPaint().Prepare(GetProperties(), BoundingBox);
+					stroke.GetPaint().Initialize(GetProperties(), BoundingBox);
 					ColorParser fallbackColor;
 					double opacity;
 					painted = writer.WritePaint(stroke.GetPaint(), true, ref opacityApplied, out fallbackColor, out opacity);

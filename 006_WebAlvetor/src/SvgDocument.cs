@@ -214,7 +214,7 @@ internal sealed partial class SvgDocument : Element
 	{
 		try
 		{
-			if (!visitor.Visit(this))
+			if (!visitor.BeginElement(this))
 			{
 				return;
 			}
@@ -222,20 +222,20 @@ internal sealed partial class SvgDocument : Element
 			// Stores the visitor so nested calls can reach it through GetVisitor; the finally
 			// block clears it.
 			SetVisitor(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42045466));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
 			string text = GetId();
 			// The id is passed on only when it is present and differs from the sentinel string.
 			if (text != ManifestStrings.ResolveString(-42022271) && text != null)
 			{
 				visitor.ProcessOperator(text);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42045496));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045496));
 			// A block is opened only when no class is set.
 			if (GetClass() == null)
 			{
 				visitor.BeginBlock();
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42071027));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42071027));
 			Element head = GetHead();
 			if (head != null)
 			{
@@ -247,9 +247,9 @@ internal sealed partial class SvgDocument : Element
 				}
 				head.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42008893));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42008893));
 			GetTitle();
-			visitor.Visit(ManifestStrings.ResolveString(-42018473));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42018473));
 			StyleRule style = GetStyle();
 			if (style != null)
 			{
@@ -259,7 +259,7 @@ internal sealed partial class SvgDocument : Element
 				}
 				style.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42072283));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42072283));
 			ArrayElement<Element> arrayElement = GetDefs();
 			if (arrayElement != null)
 			{
@@ -283,7 +283,7 @@ internal sealed partial class SvgDocument : Element
 					Defs.SetVisitor(null);
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42067397));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42067397));
 			ArrayElement<Element> arrayElement2 = GetChildren();
 			if (arrayElement2 != null)
 			{
@@ -305,7 +305,7 @@ internal sealed partial class SvgDocument : Element
 					Children.SetVisitor(null);
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42070798));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070798));
 			Element element3 = GetExtra();
 			if (element3 != null && element3.GetAtom() is NameAtom nameAtom)
 			{
@@ -329,24 +329,24 @@ internal sealed partial class SvgDocument : Element
 					}
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42055027));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42055027));
 			int? num = GetOpacityIndex();
 			// Only negative values are passed on. A null value compares false here and is skipped.
 			if (num < 0)
 			{
 				visitor.ProcessOperator(num.ToString());
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42055035));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42055035));
 			GetDescription();
-			visitor.Visit(ManifestStrings.ResolveString(-42070916));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070916));
 			GetTransform();
-			visitor.Visit(ManifestStrings.ResolveString(-42018329));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42018329));
 			GetFilter();
-			visitor.Visit(ManifestStrings.ResolveString(-42055399));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42055399));
 			GetClipPath();
-			visitor.Visit(ManifestStrings.ResolveString(-42032876));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42032876));
 			GetMask();
-			visitor.Visit(ManifestStrings.ResolveString(-42023171));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42023171));
 			ArrayElement<SvgDocument> groups = GetGroups();
 			if (groups != null)
 			{
@@ -368,7 +368,7 @@ internal sealed partial class SvgDocument : Element
 					Groups.SetVisitor(null);
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42070951));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070951));
 			ArrayElement<SimpleElement3> arrayElement3 = GetLinks();
 			if (arrayElement3 != null)
 			{
@@ -390,7 +390,7 @@ internal sealed partial class SvgDocument : Element
 					Links.SetVisitor(null);
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42073443));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073443));
 			NamedElement2 metadata = GetMetadata();
 			if (metadata != null)
 			{
@@ -400,9 +400,9 @@ internal sealed partial class SvgDocument : Element
 				}
 				metadata.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42032795));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42032795));
 			GetHref();
-			visitor.Visit(ManifestStrings.ResolveString(-42032820));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42032820));
 			GetRole();
 		}
 		catch (Exception ex)

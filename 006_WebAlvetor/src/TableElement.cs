@@ -115,19 +115,19 @@ internal sealed partial class TableElement : Element
     {
         try
         {
-            if (!renderer.__nc7f2f9e2456c529f880eaff1(this))
+            if (!renderer.BeginElement(this))
                 return;
 
             base.Accept(renderer);
 
             SetVisitor(renderer);
 
-            renderer.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045466));
+            renderer.BeginKey(ManifestStrings.ResolveString(-42045466));
             string kind = Kind();
             if (kind != ManifestStrings.ResolveString(-42022358) && kind != null)
                 renderer.ProcessOperator(kind);
 
-            renderer.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42008893));
+            renderer.BeginKey(ManifestStrings.ResolveString(-42008893));
             {
                 int? start = Start();
                 if (!start.HasValue)
@@ -138,14 +138,14 @@ internal sealed partial class TableElement : Element
                     renderer.ProcessOperator(start.ToString());
             }
 
-            renderer.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42008641));
+            renderer.BeginKey(ManifestStrings.ResolveString(-42008641));
             {
                 string label = Label();
                 if (label == null)
                     renderer.BeginBlock();
             }
 
-            renderer.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42010631));
+            renderer.BeginKey(ManifestStrings.ResolveString(-42010631));
             {
                 TableElement a = pyn();
                 if (a != null)
@@ -158,7 +158,7 @@ internal sealed partial class TableElement : Element
                 }
             }
 
-            renderer.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42024877));
+            renderer.BeginKey(ManifestStrings.ResolveString(-42024877));
             {
                 TableElement a = pyp();
                 if (a != null)
@@ -169,7 +169,7 @@ internal sealed partial class TableElement : Element
                 }
             }
 
-            renderer.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070440));
+            renderer.BeginKey(ManifestStrings.ResolveString(-42070440));
             {
                 TableElement a = pyr();
                 if (a != null)
@@ -180,29 +180,29 @@ internal sealed partial class TableElement : Element
                 }
             }
 
-            renderer.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42024774));
+            renderer.BeginKey(ManifestStrings.ResolveString(-42024774));
             {
                 NoteElement a = pyt();
                 if (a != null)
                     a.Accept(renderer);
             }
 
-            renderer.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42072653));
+            renderer.BeginKey(ManifestStrings.ResolveString(-42072653));
             {
                 string scope = Scope();
             }
 
-            renderer.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42072681));
+            renderer.BeginKey(ManifestStrings.ResolveString(-42072681));
             {
                 string variant = Variant();
             }
 
-            renderer.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42072699));
+            renderer.BeginKey(ManifestStrings.ResolveString(-42072699));
             {
                 string layout = Layout();
             }
 
-            renderer.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42024781));
+            renderer.BeginKey(ManifestStrings.ResolveString(-42024781));
             {
                 ImageElement2 a = pzb();
                 if (a != null)
@@ -213,7 +213,7 @@ internal sealed partial class TableElement : Element
                 }
             }
 
-            renderer.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42024785));
+            renderer.BeginKey(ManifestStrings.ResolveString(-42024785));
             {
                 IList<double> averageLineTops = pzd();
                 if (averageLineTops != null)

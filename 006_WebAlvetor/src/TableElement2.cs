@@ -188,7 +188,7 @@ internal sealed partial class TableElement2 : WebAlvetor.IG.Elements.Element
  {
   try
   {
-   if (a.Enter(this))
+   if (a.BeginElement(this))
    {
     base.Accept(a);
     this.SetVisitor(a);
@@ -201,7 +201,7 @@ internal sealed partial class TableElement2 : WebAlvetor.IG.Elements.Element
     {
      a.BeginBlock();
     }
-    a.Enter(ManifestStrings.ResolveString(-42045466));
+    a.BeginKey(ManifestStrings.ResolveString(-42045466));
     string text = this.GetTitle();
     if (text == null)
     {
@@ -211,7 +211,7 @@ internal sealed partial class TableElement2 : WebAlvetor.IG.Elements.Element
     {
      a.ProcessOperator(text);
     }
-    a.Enter(ManifestStrings.ResolveString(-42072690));
+    a.BeginKey(ManifestStrings.ResolveString(-42072690));
     int? num = this.GetWidth();
     if (num == null)
     {
@@ -227,7 +227,7 @@ internal sealed partial class TableElement2 : WebAlvetor.IG.Elements.Element
     {
      a.ProcessOperator(num.ToString());
     }
-    a.Enter(ManifestStrings.ResolveString(-42008873));
+    a.BeginKey(ManifestStrings.ResolveString(-42008873));
     IList<int> list = this.GetRanges();
     if (this.ContainsReferenceForKey(ManifestStrings.ResolveString(-42008770)))
     {
@@ -272,13 +272,13 @@ internal sealed partial class TableElement2 : WebAlvetor.IG.Elements.Element
       this.rangeList.SetVisitor(null);
      }
     }
-    a.Enter(ManifestStrings.ResolveString(-42008849));
+    a.BeginKey(ManifestStrings.ResolveString(-42008849));
     int? num7 = this.GetHeight();
     if (this.ContainsReferenceForKey(ManifestStrings.ResolveString(-42008849)))
     {
      a.ProcessOperator(num7.ToString());
     }
-    a.Enter(ManifestStrings.ResolveString(-42046352));
+    a.BeginKey(ManifestStrings.ResolveString(-42046352));
     IList<int> list2 = this.GetOffsets();
     if (list2 == null)
     {
@@ -306,7 +306,7 @@ internal sealed partial class TableElement2 : WebAlvetor.IG.Elements.Element
       this.offsetList.SetVisitor(null);
      }
     }
-    a.Enter(ManifestStrings.ResolveString(-42008838));
+    a.BeginKey(ManifestStrings.ResolveString(-42008838));
     PageElement3 bfz = this.GetItemSpec();
     if (bfz == null)
     {
@@ -322,13 +322,13 @@ internal sealed partial class TableElement2 : WebAlvetor.IG.Elements.Element
      }
      bfz.Accept(a);
     }
-    a.Enter(ManifestStrings.ResolveString(-42008847));
+    a.BeginKey(ManifestStrings.ResolveString(-42008847));
     StyledElement cia = this.GetValueSpec();
     if (cia != null)
     {
      cia.Accept(a);
     }
-    a.Enter(ManifestStrings.ResolveString(-42008872));
+    a.BeginKey(ManifestStrings.ResolveString(-42008872));
     DocumentInfoElement bky = this.GetFlags();
     if (bky != null)
     {
@@ -338,7 +338,7 @@ internal sealed partial class TableElement2 : WebAlvetor.IG.Elements.Element
      }
      bky.Accept(a);
     }
-    a.Enter(ManifestStrings.ResolveString(-42008893));
+    a.BeginKey(ManifestStrings.ResolveString(-42008893));
     IList<string> list3 = this.GetPairs();
     if (list3 != null)
     {

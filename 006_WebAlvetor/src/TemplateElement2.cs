@@ -70,7 +70,7 @@ internal sealed partial class TemplateElement2 : WebAlvetor.IG.Elements.Element 
        try {
           // A false return means the visitor refuses this element (for example a shared dictionary
           // already owned elsewhere); children are then skipped.
-          if (!a.Visit(this)) { 
+          if (!a.BeginElement(this)) { 
              return; 
           } 
           base.Accept(a);
@@ -79,21 +79,21 @@ internal sealed partial class TemplateElement2 : WebAlvetor.IG.Elements.Element 
           SetVisitor(a);
           // Each key name is announced before its child so the visitor can label the child in its
           // element path; an absent child still records the key.
-          a.Visit(ManifestStrings.ResolveString(-42020842));
+          a.BeginKey(ManifestStrings.ResolveString(-42020842));
           TextPairElement caption = GetCaption(); if (caption!=null) { caption.Accept(a); }
-          a.Visit(ManifestStrings.ResolveString(-42020790));
+          a.BeginKey(ManifestStrings.ResolveString(-42020790));
           TextBlockElement scope = GetScope(); if (scope!=null) { scope.Accept(a); }
-          a.Visit(ManifestStrings.ResolveString(-42020795));
+          a.BeginKey(ManifestStrings.ResolveString(-42020795));
           TextValueElement binding = GetBinding(); if (binding!=null) { binding.Accept(a); }
-          a.Visit(ManifestStrings.ResolveString(-42020778));
+          a.BeginKey(ManifestStrings.ResolveString(-42020778));
           RangeElement marker = GetMarker(); if (marker!=null) { marker.Accept(a); }
-          a.Visit(ManifestStrings.ResolveString(-42020680));
+          a.BeginKey(ManifestStrings.ResolveString(-42020680));
           PdfAuxObject10 region = GetRegion(); if (region!=null) { region.Accept(a); }
-          a.Visit(ManifestStrings.ResolveString(-42072736));
+          a.BeginKey(ManifestStrings.ResolveString(-42072736));
           TextElement anchor = GetAnchor(); if (anchor!=null) { anchor.Accept(a); }
-          a.Visit(ManifestStrings.ResolveString(-42020691));
+          a.BeginKey(ManifestStrings.ResolveString(-42020691));
           StringListElement frame = GetFrame(); if (frame!=null) { frame.Accept(a); }
-          a.Visit(ManifestStrings.ResolveString(-42020764));
+          a.BeginKey(ManifestStrings.ResolveString(-42020764));
           MarkupElement cursor = GetCursor(); if (cursor!=null) { cursor.Accept(a); }
           return;
        }

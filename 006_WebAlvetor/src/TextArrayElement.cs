@@ -108,14 +108,14 @@ internal sealed partial class TextArrayElement : Element
         // clears the visitor and ends the element, even on the early return.
         try
         {
-            if(!a.__nc7f2f9e2456c529f880eaff1(this))
+            if(!a.BeginElement(this))
                 return;
 
             base.Accept(a);
 
             SetVisitor(a); 
 
-            a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045466)); 
+            a.BeginKey(ManifestStrings.ResolveString(-42045466)); 
 
             string text = GetName23();
             
@@ -125,7 +125,7 @@ internal sealed partial class TextArrayElement : Element
                 a.ProcessOperator(text);
 
 
-            a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045496)); 
+            a.BeginKey(ManifestStrings.ResolveString(-42045496)); 
 
             IList<string> list = ytk();
 
@@ -154,7 +154,7 @@ internal sealed partial class TextArrayElement : Element
                 }
             }
 
-            a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42067397)); 
+            a.BeginKey(ManifestStrings.ResolveString(-42067397)); 
 
             IList<bool> list2 = ytm();
 
@@ -318,14 +318,14 @@ internal sealed partial class ContainerElement8 : Element
     {
         try
         {
-            if(!a.__nc7f2f9e2456c529f880eaff1(this))
+            if(!a.BeginElement(this))
                 return;
 
             base.Accept(a);
 
             SetVisitor(a); 
 
-            a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42021927)); 
+            a.BeginKey(ManifestStrings.ResolveString(-42021927)); 
 
             DictElement<ConfigElement> dictElement = ytw();
 
@@ -341,7 +341,7 @@ internal sealed partial class ContainerElement8 : Element
                     }
 
 
-            a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42065587)); 
+            a.BeginKey(ManifestStrings.ResolveString(-42065587)); 
 
             DictElement<ColorSpaceElement2> dictElement2 = yty();
 
@@ -357,7 +357,7 @@ internal sealed partial class ContainerElement8 : Element
                     }
                     
 
-            a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42067327)); 
+            a.BeginKey(ManifestStrings.ResolveString(-42067327)); 
 
             DictElement<CaptionElement2> dictElement3 = yua();
 
@@ -373,7 +373,7 @@ internal sealed partial class ContainerElement8 : Element
                     }
                     
 
-            a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42064112)); 
+            a.BeginKey(ManifestStrings.ResolveString(-42064112)); 
 
             DictElement<DoubleArrayElement> dictElement4 = yuc();
 
@@ -389,9 +389,9 @@ internal sealed partial class ContainerElement8 : Element
                     }
                     
 
-            a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42064151)); 
+            a.BeginKey(ManifestStrings.ResolveString(-42064151)); 
 
-            DictElement<FormField2> dictElement5 = yue();
+            DictElement<FormField2> dictElement5 = GetXObjects();
 
             if(dictElement5 != null)
                 using(DictElement<FormField2>.DictionaryEnumerator enumerator = dictElement5.GetDictEnumerator())
@@ -405,9 +405,9 @@ internal sealed partial class ContainerElement8 : Element
                     }
                     
 
-            a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42072043)); 
+            a.BeginKey(ManifestStrings.ResolveString(-42072043)); 
 
-            DictElement<CaptionElement3> dictElement6 = yug();
+            DictElement<CaptionElement3> dictElement6 = GetFonts();
 
             if(dictElement6 != null)
                 using(DictElement<CaptionElement3>.DictionaryEnumerator enumerator = dictElement6.GetDictEnumerator())
@@ -421,7 +421,7 @@ internal sealed partial class ContainerElement8 : Element
                     }
 
 
-            a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42064256)); 
+            a.BeginKey(ManifestStrings.ResolveString(-42064256)); 
 
             IList<string> list = yui();
 
@@ -444,7 +444,7 @@ internal sealed partial class ContainerElement8 : Element
                 }
             }
 
-            a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42030458)); 
+            a.BeginKey(ManifestStrings.ResolveString(-42030458)); 
 
             DictElement<Element> dictElement7 = yuk();
 
@@ -598,7 +598,7 @@ internal sealed class ValueElement2 : SampleElement
     {
         try
         {
-            if(!a.__nc7f2f9e2456c529f880eaff1(this))
+            if(!a.BeginElement(this))
                 return;
 
             base.Accept(a);
@@ -613,7 +613,7 @@ internal sealed class ValueElement2 : SampleElement
             if(b == null)
                 a.BeginBlock();
 
-            a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42020939));
+            a.BeginKey(ManifestStrings.ResolveString(-42020939));
 
             int? num = GetCount();
 
@@ -785,14 +785,14 @@ internal sealed partial class SlotElement : Element
     {
         try
         {
-            if(!a.__nc7f2f9e2456c529f880eaff1(this))
+            if(!a.BeginElement(this))
                 return;
 
             base.Accept(a);
 
             SetVisitor(a); 
 
-            a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070790)); 
+            a.BeginKey(ManifestStrings.ResolveString(-42070790)); 
 
             ReferenceNode2 node = yuv();
 
@@ -807,7 +807,7 @@ internal sealed partial class SlotElement : Element
             }
 
 
-            a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42021675)); 
+            a.BeginKey(ManifestStrings.ResolveString(-42021675)); 
 
             ReferenceNode2 node2 = yux();
 
@@ -820,7 +820,7 @@ internal sealed partial class SlotElement : Element
             }
 
 
-            a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42021598)); 
+            a.BeginKey(ManifestStrings.ResolveString(-42021598)); 
 
             ReferenceNode2 node3 = yuz();
 
@@ -833,7 +833,7 @@ internal sealed partial class SlotElement : Element
             }
 
 
-            a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42021684)); 
+            a.BeginKey(ManifestStrings.ResolveString(-42021684)); 
 
             ReferenceNode2 node4 = yvb();
 
@@ -846,7 +846,7 @@ internal sealed partial class SlotElement : Element
             }
 
 
-            a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42021576)); 
+            a.BeginKey(ManifestStrings.ResolveString(-42021576)); 
 
             ReferenceNode2 node5 = yvd();
 

@@ -64,20 +64,20 @@ internal sealed class TextBlockElement2 : Element {
 
     public override void Accept (ContentVisitor a) {
         try {
-            if (!a.Begin (this))
+            if (!a.BeginElement (this))
                 return;
             base.Accept (a);
             SetVisitor (a);
-            a.Begin (ManifestStrings.ResolveString (-42045466));
+            a.BeginKey (ManifestStrings.ResolveString (-42045466));
             string b = GetText ();
             // Text is written only when it is non-null and differs from the compared string.
             if (b != ManifestStrings.ResolveString (-42024416) && b != null){
                 a.ProcessOperator (b);
             }
-            a.Begin (ManifestStrings.ResolveString (-42070989));
+            a.BeginKey (ManifestStrings.ResolveString (-42070989));
             // Missing alternate text is flagged; the link is only read, never flagged or written.
             if (GetAlt () == null) { a.BeginBlock (); }
-            a.Begin (ManifestStrings.ResolveString (-42074043));
+            a.BeginKey (ManifestStrings.ResolveString (-42074043));
             GetHref ();
             return;
         }

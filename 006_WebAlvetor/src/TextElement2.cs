@@ -58,13 +58,13 @@ internal sealed class TextElement2 : GroupElement17
     {
         try
         {
-            if (!visitor.__nc7f2f9e2456c529f880eaff1((WebAlvetor.IG.Elements.Element)this))
+            if (!visitor.BeginElement((WebAlvetor.IG.Elements.Element)this))
             {
                 return;
             }
             base.Accept(visitor);
             SetVisitor(visitor);
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045496));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045496));
             string target = GetTarget();
             if (target == null)
             {
@@ -75,10 +75,10 @@ internal sealed class TextElement2 : GroupElement17
             {
                 visitor.ProcessOperator(target);
             }
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42055035));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42055035));
             // The name values are read and discarded, so the visitor sees only their keys.
             GetName21();
-            visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42026598));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42026598));
             GetNote();
             return;
         }

@@ -92,13 +92,13 @@ internal sealed partial class TextElement3 : AppearanceStream
 	{
 		try
 		{
-			if (!a.__nc7f2f9e2456c529f880eaff1(this))
+			if (!a.BeginElement(this))
 			{
 				return;
 			}
 			base.Accept(a);
 			SetVisitor(a);
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42031459));
+			a.BeginKey(ManifestStrings.ResolveString(-42031459));
 			string text = GetTitle2();
 			// A missing title opens a block on the visitor; a title outside the six excluded
 			// values is passed on as an operator. A null title is never passed as an operator.
@@ -110,7 +110,7 @@ internal sealed partial class TextElement3 : AppearanceStream
 			{
 				a.ProcessOperator(text);
 			}
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42031381));
+			a.BeginKey(ManifestStrings.ResolveString(-42031381));
 			IList<string> list = GetNames();
 			if (list != null)
 			{
@@ -130,7 +130,7 @@ internal sealed partial class TextElement3 : AppearanceStream
 					Names.SetVisitor(null);
 				}
 			}
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42031370));
+			a.BeginKey(ManifestStrings.ResolveString(-42031370));
 			var a4 = GetChildItems();
 			if (a4 != null)
 			{
@@ -154,7 +154,7 @@ internal sealed partial class TextElement3 : AppearanceStream
 					ChildItems.SetVisitor(null);
 				}
 			}
-			a.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42031420));
+			a.BeginKey(ManifestStrings.ResolveString(-42031420));
 			// Read for its effect only; the returned subtitle is discarded.
 			GetSubtitle();
 		}

@@ -40,20 +40,20 @@ internal sealed partial class TextElement5 : NamedTextElement {
    /// <remarks/>
    public override void Accept(ContentVisitor a) {
       try {
-         if (!a.Visit(this)) { 
+         if (!a.BeginElement(this)) { 
             return; 
          } 
          base.Accept(a);
          SetVisitor(a);
-         a.Visit(ManifestStrings.ResolveString(-42045466));
+         a.BeginKey(ManifestStrings.ResolveString(-42045466));
          string textName = GetTextName();
          // The default name is skipped, so only non-default names are passed on as operators.
          if (textName!=ManifestStrings.ResolveString(-42018350)&&textName!=null) { a.ProcessOperator(textName); }
-         a.Visit(ManifestStrings.ResolveString(-42045496));
+         a.BeginKey(ManifestStrings.ResolveString(-42045496));
          // A null value starts an empty block; a value equal to the content key is not passed on.
          string textValue = GetTextValue(); if (textValue==null) { a.BeginBlock(); }
          if (textValue!=ManifestStrings.ResolveString(-42055035)&&textValue!=null) { a.ProcessOperator(textValue); }
-         a.Visit(ManifestStrings.ResolveString(-42055035));
+         a.BeginKey(ManifestStrings.ResolveString(-42055035));
          // Missing content starts an empty block instead of visiting a child.
          MeasuredElement content = GetContent(); if (content==null) { a.BeginBlock(); }; if (content!=null) { content.Accept(a); }
          return;

@@ -78,14 +78,14 @@ internal sealed partial class TextElement6 : ElementBase3
     {
         try
         {
-            if (!visitor.Enter(this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
 
             base.Accept(visitor);
             SetVisitor(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42070989));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
             string info = GetInfo();
             // A missing info value calls BeginBlock; null and the excluded value are not sent to
             // ProcessOperator.
@@ -99,7 +99,7 @@ internal sealed partial class TextElement6 : ElementBase3
                 visitor.ProcessOperator(info);
             }
 
-            visitor.Enter(ManifestStrings.ResolveString(-42074012));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42074012));
             // Text is read only to run its lookup under the key just entered.
             _ = Text;
             return;

@@ -120,7 +120,7 @@ sealed class TextLine
 	public string GetPageName()
 	{
 		if (this.Page == null) return null;
-		return this.Page.Name;
+		return this.Page.Role;
 	}
 
 	public PixMap GetFontInfo()

@@ -56,19 +56,19 @@ internal sealed class TextPairElement : Element {
 	
 	public override void Accept(ContentVisitor context) {
 		try {
-			if (!context.Enter(this)) {
+			if (!context.BeginElement(this)) {
 				return;
 			}
 			base.Accept(context);
 			SetVisitor(context);
-			context.Enter(ManifestStrings.ResolveString(-42010786));
+			context.BeginKey(ManifestStrings.ResolveString(-42010786));
 			string label = GetLabel();
 			// BeginBlock is signalled only when the value is missing, so a visitor sees an open
 			// block for each absent key.
 			if (label == null) {
 				context.BeginBlock();
 			}
-			context.Enter(ManifestStrings.ResolveString(-42070989));
+			context.BeginKey(ManifestStrings.ResolveString(-42070989));
 			string description = GetDescription();
 			if (description == null) {
 				context.BeginBlock();

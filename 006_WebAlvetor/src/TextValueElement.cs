@@ -67,14 +67,14 @@ internal sealed class TextValueElement : Element
     {
         try
         {
-            if (!visitor.Visit(this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
             base.Accept(visitor);
             SetVisitor(visitor);
 
-            visitor.Visit(ManifestStrings.ResolveString(-42020684));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42020684));
             string text = GetText();
             // Both accepted values pass silently; any other non-null text is reported as an
             // operator.

@@ -94,28 +94,28 @@ internal sealed partial class ToggleField : GroupElement15
 		try {
 			// Returning here still runs the finally block, so EndElement is called even when the
 			// visitor declines the element.
-			if (!args1.Enter(this)) { return; }
+			if (!args1.BeginElement(this)) { return; }
 			base.Accept(args1);
 			SetVisitor(args1);
 
-			args1.Enter(ManifestStrings.ResolveString(-42045496));
+			args1.BeginKey(ManifestStrings.ResolveString(-42045496));
 			string name = GetKind();
 			// A null kind opens a block. A kind equal to the one excluded value is not reported as
 			// an operator.
 			if (name == null) { args1.BeginBlock(); }
 			if (!(name == ManifestStrings.ResolveString(-42070390)) && name != null) { args1.ProcessOperator(name); }
-			args1.Enter(ManifestStrings.ResolveString(-42070790));
+			args1.BeginKey(ManifestStrings.ResolveString(-42070790));
 			SimpleElement3 pull = GetContent();
 			if (pull == null) { args1.BeginBlock(); }
 			if (pull != null) { pull.Accept(args1); }
-			args1.Enter(ManifestStrings.ResolveString(-42071005));
+			args1.BeginKey(ManifestStrings.ResolveString(-42071005));
 			Element pull1 = GetSourceElement();
 			if (pull1 != null && pull1.GetAtom() is NameAtom) { _ = ((NameAtom)pull1.GetAtom()).Text; }
 			if (pull1 != null && pull1.GetAtom() is StringAtom) { _ = ((StringAtom)pull1.GetAtom()).Text; }
 			if (pull1 != null) { pull1.Accept(args1); }
-			args1.Enter(ManifestStrings.ResolveString(-42021446));
+			args1.BeginKey(ManifestStrings.ResolveString(-42021446));
 			GetChecked();
-			args1.Enter(ManifestStrings.ResolveString(-42023758));
+			args1.BeginKey(ManifestStrings.ResolveString(-42023758));
 			ExplicitDestination pull2 = GetDestination();
 			if (pull2 != null) { pull2.Accept(args1); }
 			return; }

@@ -157,19 +157,19 @@ internal partial class TypedArrayElement : Element
 	{
 		try
 		{
-			if (!visitor.Visit(this))
+			if (!visitor.BeginElement(this))
 			{
 				return;
 			}
 			base.Accept(visitor);
 			SetVisitor(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42008816));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42008816));
 			// A missing count opens a block rather than leaving the entry silently absent.
 			if (!GetCount().HasValue)
 			{
 				visitor.BeginBlock();
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42058400));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42058400));
 			IList<string> names = GetNameList();
 			if (names != null)
 			{
@@ -193,7 +193,7 @@ internal partial class TypedArrayElement : Element
 					NameList.SetVisitor(null);
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42033036));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42033036));
 			ArrayElement<ElementNode4> children = GetChildList();
 			if (children != null)
 			{
@@ -215,13 +215,13 @@ internal partial class TypedArrayElement : Element
 					ChildList.SetVisitor(null);
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42070790));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070790));
 			SimpleElement3 extra = GetExtraData();
 			if (extra != null)
 			{
 				extra.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42033062));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42033062));
 			IList<string> valueNames = GetValueNameList();
 			if (valueNames != null)
 			{
@@ -243,7 +243,7 @@ internal partial class TypedArrayElement : Element
 					ValueNameList.SetVisitor(null);
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42033068));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42033068));
 			ArrayElement<ElementNode4> valueChildren = GetValueChildList();
 			if (valueChildren != null)
 			{
@@ -265,7 +265,7 @@ internal partial class TypedArrayElement : Element
 					ValueChildList.SetVisitor(null);
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42032965));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42032965));
 			int? maxIndex = GetMaxIndex();
 			// A null maximum index compares false here, so only a present, negative value is
 			// emitted.

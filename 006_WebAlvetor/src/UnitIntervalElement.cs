@@ -113,14 +113,14 @@ internal sealed partial class UnitIntervalElement : ElementBase3
     {
         try
         {
-            if (!visitor.Visit(this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
             base.Accept(visitor);
             SetVisitor(visitor);
 
-            visitor.Visit(ManifestStrings.ResolveString(-42070989));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
             // A missing subtype opens a block on the visitor; a present subtype outside the
             // allowed value is passed on as an operator.
             string subtype = GetSubtype();
@@ -133,14 +133,14 @@ internal sealed partial class UnitIntervalElement : ElementBase3
                 visitor.ProcessOperator(subtype);
             }
 
-            visitor.Visit(ManifestStrings.ResolveString(-42072913));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42072913));
             GroupElement16 metadata = GetMetadata();
             if (metadata != null)
             {
                 metadata.Accept(visitor);
             }
 
-            visitor.Visit(ManifestStrings.ResolveString(-42072924));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42072924));
             // Each value is expected to lie in the closed range 0 to 1; 0 and 1 themselves pass,
             // while -0.5 or 1.2 are reported.
             IList<double> values = GetValues();
@@ -171,21 +171,21 @@ internal sealed partial class UnitIntervalElement : ElementBase3
                 }
             }
 
-            visitor.Visit(ManifestStrings.ResolveString(-42072899));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42072899));
             ShapeElement layout = GetLayout();
             if (layout != null)
             {
                 layout.Accept(visitor);
             }
 
-            visitor.Visit(ManifestStrings.ResolveString(-42074090));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42074090));
             RectangleElement style = GetStyle();
             if (style != null)
             {
                 style.Accept(visitor);
             }
 
-            visitor.Visit(ManifestStrings.ResolveString(-42074012));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42074012));
             // The tag name is read only for its side effects on the visitor; its value is not
             // checked.
             _ = Text;

@@ -84,7 +84,7 @@ public override void Accept (ContentVisitor visitor)
 {
  try 
 {
-if (!visitor .Enter (this))
+if (!visitor .BeginElement (this))
 return ;
 base .Accept (visitor) ;
 SetVisitor (visitor) ;
@@ -93,7 +93,7 @@ if (innerAction !=null)
 innerAction .Accept (visitor) ;
 if (innerAction ==null)
 visitor .BeginBlock () ;
-visitor .Enter (ManifestStrings .ResolveString (-42045466)) ;
+visitor .BeginKey (ManifestStrings .ResolveString (-42045466)) ;
 {
 // A missing value opens a block; a value equal to the expected constant passes, other values are
 // reported.
@@ -107,7 +107,7 @@ if (!(uri ==ManifestStrings .ResolveString (-42073780)) &&uri !=null)
 visitor .ProcessOperator (uri) ;
 }
 }
-visitor .Enter (ManifestStrings .ResolveString (-42070989)) ;
+visitor .BeginKey (ManifestStrings .ResolveString (-42070989)) ;
 {
 string mode =GetMode ();
 if (mode ==null)

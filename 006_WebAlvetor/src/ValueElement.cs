@@ -148,7 +148,7 @@ internal sealed partial class ValueElement : WebAlvetor.IG.Elements.Element
         // not.
         if (GetVisitor() != null && m != null)
         {
-            GetVisitor().VisitReference(a as ReferenceAtom2);
+            GetVisitor().ProcessResource(a as ReferenceAtom2);
         }
         DeferredAssignment p = null;
         if (m == null)

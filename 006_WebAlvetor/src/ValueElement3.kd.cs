@@ -79,13 +79,13 @@ internal sealed class ValueElement3 : WebAlvetor.IG.Elements.Element
 	{
 		try
 		{
-			if (!visitor.Visit(this))
+			if (!visitor.BeginElement(this))
 			{
 				return;
 			}
 			base.Accept(visitor);
 			SetVisitor(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42045466));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
 			// The name is reported as an operator unless it is null or equals the one excluded
 			// value.
 			string name = GetName32();
@@ -93,7 +93,7 @@ internal sealed class ValueElement3 : WebAlvetor.IG.Elements.Element
 			{
 				visitor.ProcessOperator(name);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42070989));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
 			string kind = GetKind();
 			if (kind == null)
 			{
@@ -125,18 +125,18 @@ internal sealed class ValueElement3 : WebAlvetor.IG.Elements.Element
 			{
 				visitor.ProcessOperator(kind);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42059125));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42059125));
 			if (GetTitle() == null)
 			{
 				visitor.BeginBlock();
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42070639));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070639));
 			// Order, enabled and visible are read only for their side effects during the visit;
 			// their values are discarded.
 			GetOrder();
-			visitor.Visit(ManifestStrings.ResolveString(-42073366));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073366));
 			GetEnabled();
-			visitor.Visit(ManifestStrings.ResolveString(-42055399));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42055399));
 			GetVisible();
 		}
 		catch (System.Exception ex)

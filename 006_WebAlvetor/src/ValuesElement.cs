@@ -73,7 +73,7 @@ internal sealed partial class ValuesElement : DoubleArrayElement {
     }
     public override void Accept (ContentVisitor a) {
         try {
-            if (!a.Begin (this))
+            if (!a.BeginElement (this))
                 return;
             base.Accept (a);
             SetVisitor (a);
@@ -84,18 +84,18 @@ internal sealed partial class ValuesElement : DoubleArrayElement {
                 c.Accept (a);
             }
             if (c == null) { a.BeginBlock (); }
-            a.Begin (ManifestStrings.ResolveString (-42064030));
+            a.BeginKey (ManifestStrings.ResolveString (-42064030));
             int? d = GetBitDepth ();
             if (d == null) { a.BeginBlock (); }
             // A bit depth of 5 is left out of the output; a missing one is flagged.
             if (d != null && d != 5){
                 a.ProcessOperator (d.ToString ());
             }
-            a.Begin (ManifestStrings.ResolveString (-42031742));
+            a.BeginKey (ManifestStrings.ResolveString (-42031742));
             if (GetCount () == null) { a.BeginBlock (); }
-            a.Begin (ManifestStrings.ResolveString (-42065582));
+            a.BeginKey (ManifestStrings.ResolveString (-42065582));
             if (GetCapacity () == null) { a.BeginBlock (); }
-            a.Begin (ManifestStrings.ResolveString (-42018245));
+            a.BeginKey (ManifestStrings.ResolveString (-42018245));
             b = GetValues ();
             if (b == null) { a.BeginBlock (); }
             if (b != null) {
@@ -113,7 +113,7 @@ internal sealed partial class ValuesElement : DoubleArrayElement {
                     DoubleArray.SetVisitor (null);
                 }
             }
-            a.Begin (ManifestStrings.ResolveString (-42041916));
+            a.BeginKey (ManifestStrings.ResolveString (-42041916));
             ArrayElement<SampleElement> h = GetItems ();
             if (h != null) {
                 int i = h.Count;
@@ -131,7 +131,7 @@ internal sealed partial class ValuesElement : DoubleArrayElement {
                     ItemArray.SetVisitor (null);
                 }
             }
-            a.Begin (ManifestStrings.ResolveString (-42031677));
+            a.BeginKey (ManifestStrings.ResolveString (-42031677));
             if (GetLimit () == null) { a.BeginBlock (); }
             return;
         }

@@ -172,7 +172,7 @@ internal partial class CompositeMatcher : ExpressionBuilder3
 						// self-loop.
 						while ((kind = style.CreateWriter()) == 0)
 						{
-							PdfObjectKind next = style.__n59cbc3a7fecf6bb6786c5d83(context, target, atom, parentAtom, previous);
+							PdfObjectKind next = style.ResolveValueType(context, target, atom, parentAtom, previous);
 							if (next == style.ValueType || next == 0)
 							{
 								state.Clear();
@@ -423,13 +423,13 @@ internal sealed partial class FormControlElement : GroupElement15
 	{
 		try
 		{
-			if (!visitor.__nc7f2f9e2456c529f880eaff1(this))
+			if (!visitor.BeginElement(this))
 			{
 				return;
 			}
 			base.Accept(visitor);
 			this.SetVisitor(visitor);
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045496));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045496));
 			string kind = this.GetKind();
 			if (kind == null)
 			{
@@ -439,21 +439,21 @@ internal sealed partial class FormControlElement : GroupElement15
 			{
 				visitor.ProcessOperator(kind);
 			}
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070790));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070790));
 			SimpleElement3 contentElement = this.mkr();
 			if (contentElement != null)
 			{
 				contentElement.Accept(visitor);
 			}
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42071005));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42071005));
 			WebAlvetor.IG.Elements.Element parent = this.mkt();
 			if (parent != null)
 			{
 				parent.Accept(visitor);
 			}
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42021446));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42021446));
 			this.IsRequired();
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42055035));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42055035));
 			ChainedElement chained = this.mkx();
 			if (chained != null)
 			{
@@ -915,7 +915,7 @@ internal sealed partial class PathSequence : CompositeMatcher
 						PdfObjectKind previous = PdfObjectKind.None;
 						while (true)
 						{
-							PdfObjectKind next = streamStyle.__n59cbc3a7fecf6bb6786c5d83(context, target, atom, parentAtom, previous);
+							PdfObjectKind next = streamStyle.ResolveValueType(context, target, atom, parentAtom, previous);
 							if (next == streamStyle.ValueType || next == 0)
 							{
 								break;
@@ -960,7 +960,7 @@ internal sealed partial class PathSequence : CompositeMatcher
 							PdfObjectKind previousKind = PdfObjectKind.None;
 							while (true)
 							{
-								PdfObjectKind nextKind = dictionaryStyle.__n59cbc3a7fecf6bb6786c5d83(context, target, atom, parentAtom, previousKind);
+								PdfObjectKind nextKind = dictionaryStyle.ResolveValueType(context, target, atom, parentAtom, previousKind);
 								if (nextKind == dictionaryStyle.ValueType || nextKind == 0)
 								{
 									break;
@@ -1186,13 +1186,13 @@ internal sealed partial class ButtonControl : GroupElement15
 	{
 		try
 		{
-			if (!visitor.__nc7f2f9e2456c529f880eaff1(this))
+			if (!visitor.BeginElement(this))
 			{
 				return;
 			}
 			base.Accept(visitor);
 			this.SetVisitor(visitor);
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42045496));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045496));
 			string kind = this.GetKind();
 			if (kind == null)
 			{
@@ -1202,19 +1202,19 @@ internal sealed partial class ButtonControl : GroupElement15
 			{
 				visitor.ProcessOperator(kind);
 			}
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42070790));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070790));
 			SimpleElement3 contentElement = this.mmq();
 			if (contentElement != null)
 			{
 				contentElement.Accept(visitor);
 			}
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42018103));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42018103));
 			WebAlvetor.IG.Elements.Element label = this.mms();
 			if (label != null)
 			{
 				label.Accept(visitor);
 			}
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42021684));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42021684));
 			WebAlvetor.IG.Elements.Element icon = this.mmu();
 			// The icon and extra entries are passed as resource references rather than visited as
 			// elements.
@@ -1222,13 +1222,13 @@ internal sealed partial class ButtonControl : GroupElement15
 			{
 				this.GetVisitor().ProcessResource(icon.GetReference());
 			}
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42021576));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42021576));
 			WebAlvetor.IG.Elements.Element extra = this.mmw();
 			if (extra != null && this.GetVisitor() != null)
 			{
 				this.GetVisitor().ProcessResource(extra.GetReference());
 			}
-			visitor.__nc7f2f9e2456c529f880eaff1(ManifestStrings.ResolveString(-42021446));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42021446));
 			this.GetChecked();
 		}
 		catch (System.Exception ex)

@@ -19,18 +19,18 @@ sealed internal partial class WrapperElement : ColorSpaceElement2 {
     public static Element.ElementFactory CloseHandler;
   }
   public override void Accept(ContentVisitor visitor) { try {
-    if (!visitor.Visit(this)) return;
+    if (!visitor.BeginElement(this)) return;
     base.Accept(visitor); SetVisitor(visitor);
-    visitor.Visit(ManifestStrings.ResolveString(-42018181));
+    visitor.BeginKey(ManifestStrings.ResolveString(-42018181));
     { var inner = GetInner(); if (inner == null) { visitor.BeginBlock(); }
       if (inner != null) { inner.Accept(visitor); } }
-    visitor.Visit(ManifestStrings.ResolveString(-42018228));
+    visitor.BeginKey(ManifestStrings.ResolveString(-42018228));
     { var alpha = GetAlpha();
       if (!alpha.HasValue) { visitor.BeginBlock(); }
       // An alpha entry is reported only when it lies outside 0 to 255 inclusive. For example, 256
       // or -1 is flagged, while 0 and 255 pass.
       if (alpha.HasValue && (alpha.Value < 0 || alpha.Value > 255)) { visitor.ProcessOperator(ManifestStrings.ResolveString(-42018228)); } }
-    visitor.Visit(ManifestStrings.ResolveString(-42018216));
+    visitor.BeginKey(ManifestStrings.ResolveString(-42018216));
     { var lookup = GetLookup();
       if (lookup == null) { visitor.BeginBlock(); }
       if (lookup != null) { lookup.Accept(visitor); } }

@@ -86,12 +86,12 @@ internal sealed class MeasurementElement : WebAlvetor.IG.Elements.Element {
 	/// </summary>
 	public override void Accept (ContentVisitor visitor) {
 		try {
-			if (!visitor.Enter(this)) {
+			if (!visitor.BeginElement(this)) {
 				return;
 			}
 			base.Accept (visitor);
 			SetVisitor (visitor);
-			visitor.Enter(ManifestStrings.ResolveString(-42045466));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
 			{
 				var title = GetTitle();
 				if (title == null) {
@@ -102,17 +102,17 @@ internal sealed class MeasurementElement : WebAlvetor.IG.Elements.Element {
 					visitor.ProcessOperator(title);
 				}
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42074043));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42074043));
 			if (GetMinValue().HasValue == false) {
 				visitor.BeginBlock();
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42019041));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42019041));
 			// These getters are called for their effect during the visit and their results are not
 			// used.
 			GetMaxValue();
-			visitor.Enter(ManifestStrings.ResolveString(-42019059));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42019059));
 			GetCaption();
-			visitor.Enter(ManifestStrings.ResolveString(-42019092));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42019092));
 			{
 				var description = GetDescription();
 				if (description == null) {
@@ -122,27 +122,27 @@ internal sealed class MeasurementElement : WebAlvetor.IG.Elements.Element {
 					visitor.ProcessOperator(description);
 				}
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42065499));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42065499));
 			if (GetLeft().HasValue == false) {
 				visitor.BeginBlock();
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42065487));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42065487));
 			if (GetTop().HasValue == false) {
 				visitor.BeginBlock();
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42019076));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42019076));
 			if (GetRight().HasValue == false) {
 				visitor.BeginBlock();
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42019124));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42019124));
 			if (GetBottom().HasValue == false) {
 				visitor.BeginBlock();
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42019107));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42019107));
 			GetWeight();
-			visitor.Enter(ManifestStrings.ResolveString(-42019029));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42019029));
 			GetOpacity();
-			visitor.Enter(ManifestStrings.ResolveString(-42019010));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42019010));
 			GetRotation();
 			return;
 		}
@@ -284,19 +284,19 @@ internal sealed partial class ContainerElement10 : WebAlvetor.IG.Elements.Elemen
 	}
 	public override void Accept (ContentVisitor visitor) {
 		try {
-			if (!visitor.Enter(this)) {
+			if (!visitor.BeginElement(this)) {
 				return;
 			}
 			base.Accept (visitor);
 			SetVisitor (visitor);
-			visitor.Enter(ManifestStrings.ResolveString(-42045466));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
 			{
 				var title = GetTitle();
 				if (title != ManifestStrings.ResolveString(-42073758) && title != null) {
 					visitor.ProcessOperator(title);
 				}
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42019971));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42019971));
 			{
 				// A part that has no indirect reference is inline, so the current block is ended
 				// before the part visits itself.
@@ -308,7 +308,7 @@ internal sealed partial class ContainerElement10 : WebAlvetor.IG.Elements.Elemen
 					first.Accept (visitor);
 				}
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42020549));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42020549));
 			{
 				var second = GetSecondPart();
 				if (second != null) {
@@ -318,7 +318,7 @@ internal sealed partial class ContainerElement10 : WebAlvetor.IG.Elements.Elemen
 					second.Accept (visitor);
 				}
 			}
-			visitor.Enter(ManifestStrings.ResolveString(-42020554));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42020554));
 			GetPriority();
 			return;
 		}

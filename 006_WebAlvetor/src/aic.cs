@@ -729,9 +729,9 @@ internal sealed class ImageHyperlinkElement : Annotation2
         section.SetCode("area");
         section.SetGroup(new GroupElement20<SimpleElement3>(GetContent(), CreateMode.Indirect));
 
-        section.GetGroup().SetNames(new ArrayElement<Element>(GetContent(), CreateMode.Direct));
-        section.GetGroup().GetPairs().Add(new Element(new StringAtom(text), GetContent().GetDocument()));
-        section.GetGroup().GetPairs().Add(action);
+        section.Primary().SetNames(new ArrayElement<Element>(GetContent(), CreateMode.Direct));
+        section.Primary().GetPairs().Add(new Element(new StringAtom(text), GetContent().GetDocument()));
+        section.Primary().GetPairs().Add(action);
 
         ContainerElement6 entry = new ContainerElement6(GetContent(), CreateMode.Indirect);
         entry.SetLabel(ManifestStrings.ResolveString(-42011140));
@@ -745,10 +745,10 @@ internal sealed class ImageHyperlinkElement : Annotation2
         typed.GetAction().SetLinkType("0");
         typed.SetGoTo(action);
         entry.SetEntries(new ArrayElement<TypedElement>(GetContent(), CreateMode.Direct));
-        entry.GetEntries().Add(typed);
+        entry.GetChildren().Add(typed);
 
         section.SetSections(new ArrayElement<ContainerElement6>(GetContent(), CreateMode.Direct));
-        section.GetSections().Add(entry);
+        section.Items().Add(entry);
 
         GetContent().SetBody(section);
 
@@ -896,7 +896,7 @@ internal sealed class ImageHyperlinkElement : Annotation2
 
     public void SetUrl(string href)
     {
-        ActionElement2 action = GetContent().GetHeader().GetHeader().GetSection().GetEntries()[0].GetAction();
+        ActionElement2 action = GetContent().GetHeader().GetHeader().GetSection().GetChildren()[0].GetAction();
 
         if (string.IsNullOrEmpty(href))
         {

@@ -104,20 +104,20 @@ internal sealed partial class ElementGroup2 : Element
 		{
 			// When the visitor returns false, this element and its children are skipped entirely,
 			// but the finally below still ends the element.
-			if (!fn.Enter(this))
+			if (!fn.BeginElement(this))
 			{
 				return;
 			}
 			base.Accept(fn);
 			SetVisitor(fn);
-			fn.Enter(ManifestStrings.ResolveString(-42070981));
+			fn.BeginKey(ManifestStrings.ResolveString(-42070981));
 			// A missing name is signalled by opening a block instead of reporting an error; a
 			// present name is not checked further.
 			if (GetName27() == null)
 			{
 				fn.BeginBlock();
 			}
-			fn.Enter(ManifestStrings.ResolveString(-42070798));
+			fn.BeginKey(ManifestStrings.ResolveString(-42070798));
 			ArrayElement<Element> impList = GetChildList();
 			if (impList != null)
 			{
@@ -291,13 +291,13 @@ internal sealed class FieldElement3 : Element
 	{
 		try
 		{
-			if (!fn.Enter(this))
+			if (!fn.BeginElement(this))
 			{
 				return;
 			}
 			base.Accept(fn);
 			SetVisitor(fn);
-			fn.Enter(ManifestStrings.ResolveString(-42045466));
+			fn.BeginKey(ManifestStrings.ResolveString(-42045466));
 			string str = GetFirstValue();
 			// A null first value and the one excluded string are both passed over; any other
 			// string is handed to the visitor as an operator to check.
@@ -305,7 +305,7 @@ internal sealed class FieldElement3 : Element
 			{
 				fn.ProcessOperator(str);
 			}
-			fn.Enter(ManifestStrings.ResolveString(-42070989));
+			fn.BeginKey(ManifestStrings.ResolveString(-42070989));
 			string str2 = GetSecondValue();
 			// Three strings are exempt here; anything else that is present is reported, and a
 			// missing value reports nothing.
@@ -313,12 +313,12 @@ internal sealed class FieldElement3 : Element
 			{
 				fn.ProcessOperator(str2);
 			}
-			fn.Enter(ManifestStrings.ResolveString(-42070075));
+			fn.BeginKey(ManifestStrings.ResolveString(-42070075));
 			// The index is read but nothing is checked against it, so a stored value of any size
 			// passes; the read still runs inside the try, so a failure surfaces through
 			// ReportError.
 			GetIndex();
-			fn.Enter(ManifestStrings.ResolveString(-42009384));
+			fn.BeginKey(ManifestStrings.ResolveString(-42009384));
 			double? num = GetRatio();
 			double? num2 = num;
 			// GetValueOrDefault() is 0.0 when the ratio is absent, so the non-bitwise null test is
@@ -501,13 +501,13 @@ internal sealed partial class GroupElement13 : Element
 	{
 		try
 		{
-			if (!fn.Enter(this))
+			if (!fn.BeginElement(this))
 			{
 				return;
 			}
 			base.Accept(fn);
 			SetVisitor(fn);
-			fn.Enter(ManifestStrings.ResolveString(-42045466));
+			fn.BeginKey(ManifestStrings.ResolveString(-42045466));
 			string name = this.GetName28();
 			if (name == null)
 			{
@@ -517,7 +517,7 @@ internal sealed partial class GroupElement13 : Element
 			{
 				fn.ProcessOperator(name);
 			}
-			fn.Enter(ManifestStrings.ResolveString(-42010631));
+			fn.BeginKey(ManifestStrings.ResolveString(-42010631));
 			GroupElement13 nestedGroup = this.GetNested();
 			// Expanded with a nested group present draws a warning, and collapsed with none opens
 			// a block; the other two combinations pass silently.
@@ -539,7 +539,7 @@ internal sealed partial class GroupElement13 : Element
 				}
 				nestedGroup.Accept(fn);
 			}
-			fn.Enter(ManifestStrings.ResolveString(-42021727));
+			fn.BeginKey(ManifestStrings.ResolveString(-42021727));
 			ArrayElement<Element> childList = this.GetChildList();
 			if (childList == null)
 			{
@@ -567,30 +567,30 @@ internal sealed partial class GroupElement13 : Element
 					this.children.SetVisitor(null);
 				}
 			}
-			fn.Enter(ManifestStrings.ResolveString(-42020554));
+			fn.BeginKey(ManifestStrings.ResolveString(-42020554));
 			if (!this.GetOrder().HasValue)
 			{
 				fn.BeginBlock();
 			}
-			fn.Enter(ManifestStrings.ResolveString(-42045604));
+			fn.BeginKey(ManifestStrings.ResolveString(-42045604));
 			ContainerElement8 trailerElement = this.GetTrailer();
 			if (trailerElement != null)
 			{
 				trailerElement.Accept(fn);
 			}
-			fn.Enter(ManifestStrings.ResolveString(-42019279));
+			fn.BeginKey(ManifestStrings.ResolveString(-42019279));
 			RectangleElement captionElement = this.GetCaption();
 			if (captionElement != null)
 			{
 				captionElement.Accept(fn);
 			}
-			fn.Enter(ManifestStrings.ResolveString(-42073351));
+			fn.BeginKey(ManifestStrings.ResolveString(-42073351));
 			RectangleElement frameElement = this.GetFrame();
 			if (frameElement != null)
 			{
 				frameElement.Accept(fn);
 			}
-			fn.Enter(ManifestStrings.ResolveString(-42017021));
+			fn.BeginKey(ManifestStrings.ResolveString(-42017021));
 			// The limit is read but not validated; the read stays inside the try so a failing
 			// lookup is still reported.
 			this.GetLimit();
@@ -741,13 +741,13 @@ internal sealed partial class NamedTextElement2 : ElementBase3
 	{
 		try
 		{
-			if (!fn.Enter(this))
+			if (!fn.BeginElement(this))
 			{
 				return;
 			}
 			base.Accept(fn);
 			SetVisitor(fn);
-			fn.Enter(ManifestStrings.ResolveString(-42070989));
+			fn.BeginKey(ManifestStrings.ResolveString(-42070989));
 			string primary = this.GetPrimaryText();
 			// A missing primary text opens a block; the one excluded value and null are not sent
 			// on as operators.
@@ -759,19 +759,19 @@ internal sealed partial class NamedTextElement2 : ElementBase3
 			{
 				fn.ProcessOperator(primary);
 			}
-			fn.Enter(ManifestStrings.ResolveString(-42074090));
+			fn.BeginKey(ManifestStrings.ResolveString(-42074090));
 			RectangleElement rect = this.GetBounds();
 			if (rect != null)
 			{
 				rect.Accept(fn);
 			}
-			fn.Enter(ManifestStrings.ResolveString(-42074001));
+			fn.BeginKey(ManifestStrings.ResolveString(-42074001));
 			string str = this.GetText();
 			if (!(str == ManifestStrings.ResolveString(-42071027)) && !(str == ManifestStrings.ResolveString(-42046147)) && str != null)
 			{
 				fn.ProcessOperator(str);
 			}
-			fn.Enter(ManifestStrings.ResolveString(-42074012));
+			fn.BeginKey(ManifestStrings.ResolveString(-42074012));
 			// The content value is read but not checked, though a failure while reading it is
 			// still reported through the catch.
 			_ = this.Text;
@@ -936,13 +936,13 @@ internal sealed partial class TransformElement : Element
 	{
 		try
 		{
-			if (!fn.Enter(this))
+			if (!fn.BeginElement(this))
 			{
 				return;
 			}
 			base.Accept(fn);
 			SetVisitor(fn);
-			fn.Enter(ManifestStrings.ResolveString(-42074077));
+			fn.BeginKey(ManifestStrings.ResolveString(-42074077));
 			IList<double> color = GetFirstValues();
 			if (color == null)
 			{
@@ -976,7 +976,7 @@ internal sealed partial class TransformElement : Element
 					this.firstValues.SetVisitor(null);
 				}
 			}
-			fn.Enter(ManifestStrings.ResolveString(-42074064));
+			fn.BeginKey(ManifestStrings.ResolveString(-42074064));
 			IList<double> border = GetSecondValues();
 			if (border != null)
 			{
@@ -1003,7 +1003,7 @@ internal sealed partial class TransformElement : Element
 					this.secondValues.SetVisitor(null);
 				}
 			}
-			fn.Enter(ManifestStrings.ResolveString(-42051099));
+			fn.BeginKey(ManifestStrings.ResolveString(-42051099));
 			IList<double> authorColor = GetThirdValues();
 			if (authorColor != null)
 			{
@@ -1027,7 +1027,7 @@ internal sealed partial class TransformElement : Element
 					this.thirdValues.SetVisitor(null);
 				}
 			}
-			fn.Enter(ManifestStrings.ResolveString(-42045357));
+			fn.BeginKey(ManifestStrings.ResolveString(-42045357));
 			IList<double> clipColor = GetMatrix();
 			if (clipColor != null)
 			{

@@ -105,21 +105,21 @@ public override void Accept(ContentVisitor visitor)
       try
       {
         // A false result skips the whole walk but still reaches the finally block.
-        if (!visitor.Visit(this)) return;
+        if (!visitor.BeginElement(this)) return;
         base.Accept(visitor);
         SetVisitor(visitor);
-        visitor.Visit(ManifestStrings.ResolveString(-42045466));
+        visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
         string label;
         label = GetLabel();
         // A null label, or one equal to the compared value, is not passed to ProcessOperator.
         if (!(label == ManifestStrings.ResolveString(-42012609) || label == null)) visitor.ProcessOperator(label);
-        visitor.Visit(ManifestStrings.ResolveString(-42011718));
+        visitor.BeginKey(ManifestStrings.ResolveString(-42011718));
         // A block is opened only when no caption is set.
         if (GetCaption() == null) visitor.BeginBlock();
-        visitor.Visit(ManifestStrings.ResolveString(-42011749));
+        visitor.BeginKey(ManifestStrings.ResolveString(-42011749));
         // The return value is discarded; the call is made only for its read.
         GetDescription();
-        visitor.Visit(ManifestStrings.ResolveString(-42011725));
+        visitor.BeginKey(ManifestStrings.ResolveString(-42011725));
         System.Collections.Generic.IList<double> doubles;
         doubles = GetDoubleValues();
         if(doubles!=null)
@@ -146,7 +146,7 @@ public override void Accept(ContentVisitor visitor)
             DoubleValues.SetVisitor(null);
           }
         }
-        visitor.Visit(ManifestStrings.ResolveString(-42011767));
+        visitor.BeginKey(ManifestStrings.ResolveString(-42011767));
         System.Collections.Generic.IList<string> strings;
         strings = GetStringValues();
         if(strings!=null)
@@ -166,17 +166,17 @@ public override void Accept(ContentVisitor visitor)
             StringValues.SetVisitor(null);
           }
         }
-        visitor.Visit(ManifestStrings.ResolveString(-42011760));
+        visitor.BeginKey(ManifestStrings.ResolveString(-42011760));
         System.Nullable<double> offset;
         offset = GetOffset();
         // A lifted comparison with null is false, so only a present, negative offset reaches
         // ProcessOperator.
         if(offset < 0 && offset!=null) visitor.ProcessOperator(offset.ToString());
-        visitor.Visit(ManifestStrings.ResolveString(-42071027));
+        visitor.BeginKey(ManifestStrings.ResolveString(-42071027));
         FormFieldElement2 transform;
         transform = GetTransform();
         if(transform!=null) transform.Accept(visitor);
-        visitor.Visit(ManifestStrings.ResolveString(-42070639));
+        visitor.BeginKey(ManifestStrings.ResolveString(-42070639));
         AppearanceStream border;
         border = GetBorder();
         if(border!=null) {
@@ -186,19 +186,19 @@ public override void Accept(ContentVisitor visitor)
                         GetVisitor().EndBlock();
                     border.Accept(visitor);
                 }
-        visitor.Visit(ManifestStrings.ResolveString(-42070764));
+        visitor.BeginKey(ManifestStrings.ResolveString(-42070764));
         NumericArrayElement2 background;
         background = GetBackground();
         if(background!=null) background.Accept(visitor);
-        visitor.Visit(ManifestStrings.ResolveString(-42012017));
+        visitor.BeginKey(ManifestStrings.ResolveString(-42012017));
         ContainerElement12 stroke;
         stroke = GetStroke();
         if(stroke!=null) stroke.Accept(visitor);
-        visitor.Visit(ManifestStrings.ResolveString(-42011671));
+        visitor.BeginKey(ManifestStrings.ResolveString(-42011671));
         NamedElement6 shadow;
         shadow = GetShadow();
         if(shadow!=null) shadow.Accept(visitor);
-        visitor.Visit(ManifestStrings.ResolveString(-42011674));
+        visitor.BeginKey(ManifestStrings.ResolveString(-42011674));
         ArrayElement<ColorValue2> segments;
         segments = GetSegments();
         if(segments!=null)
@@ -219,7 +219,7 @@ public override void Accept(ContentVisitor visitor)
             Segments.SetVisitor(null);
           }
         }
-        visitor.Visit(ManifestStrings.ResolveString(-42011649));
+        visitor.BeginKey(ManifestStrings.ResolveString(-42011649));
         ArrayElement<ImageRecordElement> markers;
         markers = GetMarkers();
         if(markers!=null)
@@ -240,16 +240,16 @@ public override void Accept(ContentVisitor visitor)
             Markers.SetVisitor(null);
           }
         }
-        visitor.Visit(ManifestStrings.ResolveString(-42011660));
+        visitor.BeginKey(ManifestStrings.ResolveString(-42011660));
         // Read only for effect; the value is ignored.
         GetEnabled();
-        visitor.Visit(ManifestStrings.ResolveString(-42011699));
+        visitor.BeginKey(ManifestStrings.ResolveString(-42011699));
         string hint;
         hint = GetHint();
         // Null and the two compared values are skipped; any other hint is passed to
         // ProcessOperator.
         if (!(hint == ManifestStrings.ResolveString(-42046231) || hint == ManifestStrings.ResolveString(-42011889) || hint == null)) visitor.ProcessOperator(hint);
-        visitor.Visit(ManifestStrings.ResolveString(-42011686));
+        visitor.BeginKey(ManifestStrings.ResolveString(-42011686));
         ArrayElement<MetadataElement> annotations;
         annotations = GetAnnotations();
         if(annotations!=null)
@@ -270,7 +270,7 @@ public override void Accept(ContentVisitor visitor)
             Annotations.SetVisitor(null);
           }
         }
-        visitor.Visit(ManifestStrings.ResolveString(-42011693));
+        visitor.BeginKey(ManifestStrings.ResolveString(-42011693));
         ImageElement2 anchor;
         anchor = GetAnchor();
         if(anchor!=null) {
@@ -279,7 +279,7 @@ public override void Accept(ContentVisitor visitor)
                         GetVisitor().EndBlock();
                     anchor.Accept(visitor);
                 }
-        visitor.Visit(ManifestStrings.ResolveString(-42012638));
+        visitor.BeginKey(ManifestStrings.ResolveString(-42012638));
         ArrayElement<Line2> lines;
         lines = GetLines();
         if(lines!=null)

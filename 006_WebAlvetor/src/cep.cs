@@ -453,19 +453,19 @@ internal class MetadataElement : WebAlvetor.IG.Elements.Element {
   }
   public override void Accept(ContentVisitor context) {
     try {
-      if (!context.Enter(this)) return;
+      if (!context.BeginElement(this)) return;
       base.Accept(context);
       SetVisitor(context);
-      context.Enter(ManifestStrings.ResolveString(-42045466));
+      context.BeginKey(ManifestStrings.ResolveString(-42045466));
       string val = GetLabel();
       if (val != ManifestStrings.ResolveString(-42009358) && val != null) {
         context.ProcessOperator(val);
       }
-      context.Enter(ManifestStrings.ResolveString(-42070989));
+      context.BeginKey(ManifestStrings.ResolveString(-42070989));
       if (GetCaption() == null) { 
         context.BeginBlock();
       }
-      context.Enter(ManifestStrings.ResolveString(-42011989));
+      context.BeginKey(ManifestStrings.ResolveString(-42011989));
       GetLink();
     } catch (Exception x) {
       context.ReportError(this, x);
@@ -525,11 +525,11 @@ internal sealed partial class ValueRangeElement : ElementBase3 {
   }
   public override void Accept(ContentVisitor context) {
     try {
-      if (!context.Enter(this)) return;
+      if (!context.BeginElement(this)) return;
       base.Accept(context);
 
       SetVisitor(context);
-      context.Enter(ManifestStrings.ResolveString(-42070989));
+      context.BeginKey(ManifestStrings.ResolveString(-42070989));
 
       string val = GetTypeName();
       if (val == null) context.BeginBlock();
@@ -537,13 +537,13 @@ internal sealed partial class ValueRangeElement : ElementBase3 {
         context.ProcessOperator(val);
       }
 
-      context.Enter(ManifestStrings.ResolveString(-42072913));
+      context.BeginKey(ManifestStrings.ResolveString(-42072913));
       {
         GroupElement16 itemDef = GetOutline();
         if (itemDef != null) itemDef.Accept(context);
       }
 
-      context.Enter(ManifestStrings.ResolveString(-42072924));
+      context.BeginKey(ManifestStrings.ResolveString(-42072924));
       {
         IList<double> items = GetValues();
         if (items != null) {
@@ -566,19 +566,19 @@ internal sealed partial class ValueRangeElement : ElementBase3 {
         }
       }
 
-      context.Enter(ManifestStrings.ResolveString(-42072899));
+      context.BeginKey(ManifestStrings.ResolveString(-42072899));
       {
         ShapeElement itemDef = GetStyleRef();
         if (itemDef != null) itemDef.Accept(context);
       }
 
-      context.Enter(ManifestStrings.ResolveString(-42074090));
+      context.BeginKey(ManifestStrings.ResolveString(-42074090));
       {
         RectangleElement itemDef = GetTag();
         if (itemDef != null) itemDef.Accept(context);
       }
 
-      context.Enter(ManifestStrings.ResolveString(-42074012));
+      context.BeginKey(ManifestStrings.ResolveString(-42074012));
       _ = Text;
     }
     catch (Exception x) {

@@ -787,12 +787,12 @@ internal sealed class ActionListWriter : ValueResolver {
     public void PushNamedDouble(ref ChartAxisMapper.RenderResources resources, string name, double value) {
         Push(name);
         Push(value);
-        actions.Add((Operation)resources.CreateNamedOperation());
+        actions.Add((Operation)resources.GetMemberSetBinding());
     }
     public void PushNamedByte(ref ChartAxisMapper.RenderResources resources, string name, byte value) {
         Push(name);
         PushByte(value);
-        actions.Add((Operation)resources.CreateNamedOperation());
+        actions.Add((Operation)resources.GetMemberSetBinding());
     }
     public void PushTargetRef(ref ChartAxisMapper.RenderResources resources, string name) {
         PushWithOperation(name, resources.TargetOperation);

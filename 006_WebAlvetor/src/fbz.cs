@@ -117,19 +117,19 @@ internal sealed class DimensionElement:WebAlvetor.IG.Elements.Element {
         try {
             // When StartElement declines the element, the early return still passes through
             // finally, so EndElement is called for it too.
-            if(!a.StartElement(this))return;
+            if(!a.BeginElement(this))return;
             base.Accept(a);SetVisitor(a);
             // Each getter is called right after its StartKey so the visitor set above sees the
             // value under that key; keys are visited in this fixed order.
-            a.StartKey(ManifestStrings.ResolveString(-42011885));GetNullableValue1();
-            a.StartKey(ManifestStrings.ResolveString(-42011799));GetNullableValue2();
-            a.StartKey(ManifestStrings.ResolveString(-42011809));GetTextValue1();
-            a.StartKey(ManifestStrings.ResolveString(-42011801));GetNullableValue3();
-            a.StartKey(ManifestStrings.ResolveString(-42011779));GetNullableValue4();
-            a.StartKey(ManifestStrings.ResolveString(-42011820));GetTextValue2();
-            a.StartKey(ManifestStrings.ResolveString(-42011829));GetNullableValue5();
-            a.StartKey(ManifestStrings.ResolveString(-42011839));GetNullableValue6();
-            a.StartKey(ManifestStrings.ResolveString(-42011731));GetTextValue3();
+            a.BeginKey(ManifestStrings.ResolveString(-42011885));GetNullableValue1();
+            a.BeginKey(ManifestStrings.ResolveString(-42011799));GetNullableValue2();
+            a.BeginKey(ManifestStrings.ResolveString(-42011809));GetTextValue1();
+            a.BeginKey(ManifestStrings.ResolveString(-42011801));GetNullableValue3();
+            a.BeginKey(ManifestStrings.ResolveString(-42011779));GetNullableValue4();
+            a.BeginKey(ManifestStrings.ResolveString(-42011820));GetTextValue2();
+            a.BeginKey(ManifestStrings.ResolveString(-42011829));GetNullableValue5();
+            a.BeginKey(ManifestStrings.ResolveString(-42011839));GetNullableValue6();
+            a.BeginKey(ManifestStrings.ResolveString(-42011731));GetTextValue3();
         } catch(System.Exception ex) {
             a.ReportError(this,ex);
         } finally {

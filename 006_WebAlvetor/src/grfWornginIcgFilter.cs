@@ -579,13 +579,13 @@ internal sealed partial class ChoiceFieldNode : CompositeElement5
     {
         try
         {
-            if (!visitor.Enter(this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
             base.Accept(visitor);
             SetVisitor(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42029519));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42029519));
             SourceElement source = GetSource();
             if (source != null)
             {
@@ -597,7 +597,7 @@ internal sealed partial class ChoiceFieldNode : CompositeElement5
                 }
                 source.Accept(visitor);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42022492));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42022492));
             StyledElement3 annotation = GetAnnotation();
             if (annotation != null)
             {
@@ -726,13 +726,13 @@ ManifestStrings.ResolveString(-42071005)
     {
         try
         {
-            if (!visitor.Enter(this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
             base.Accept(visitor);
             SetVisitor(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42045466));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
             string description;
             int index;
             string title = GetTitle();
@@ -740,7 +740,7 @@ ManifestStrings.ResolveString(-42071005)
             {
                 visitor.ProcessOperator(title);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42045496));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045496));
             description = GetDescription();
             if (description == null)
             {
@@ -750,22 +750,22 @@ ManifestStrings.ResolveString(-42071005)
             {
                 visitor.ProcessOperator(description);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42071005));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42071005));
             System.Collections.Generic.IList<string> options;
             WebAlvetor.IG.Elements.Element content = GetContent();
             if (content != null)
             {
                 content.Accept(visitor);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42018408));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42018408));
             GetFieldName();
-            visitor.Enter(ManifestStrings.ResolveString(-42071027));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42071027));
             PropertyElement2 properties = GetProperties();
             if (properties != null)
             {
                 properties.Accept(visitor);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42018329));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42018329));
             options = GetOptionValues();
             ChildGroupElement children;
             WebAlvetor.IG.Elements.Element auxiliary, additional;
@@ -787,19 +787,19 @@ ManifestStrings.ResolveString(-42071005)
                     OptionValues.SetVisitor(null);
                 }
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42018415));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42018415));
             children = GetChildren();
             if (children != null)
             {
                 children.Accept(visitor);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42018322));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42018322));
             auxiliary = GetAuxiliary();
             if (auxiliary != null)
             {
                 auxiliary.Accept(visitor);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42072899));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42072899));
             additional = GetAdditional();
             if (additional != null)
             {
@@ -912,19 +912,19 @@ ManifestStrings.ResolveString(-42046231)
     {
         try
         {
-            if (!visitor.Enter(this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
             base.Accept(visitor);
             SetVisitor(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42045466));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
             string textName = GetTextName();
             if (!(textName == ManifestStrings.ResolveString(-42018350)) && textName != null)
             {
                 visitor.ProcessOperator(textName);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42045496));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045496));
             string textValue = GetTextValue();
             if (textValue == null)
             {
@@ -934,7 +934,7 @@ ManifestStrings.ResolveString(-42046231)
             {
                 visitor.ProcessOperator(textValue);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42046231));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42046231));
             if (GetExportName() == null)
             {
                 visitor.BeginBlock();

@@ -338,7 +338,7 @@ internal sealed class ExportSettings
             else
             {
                 PrepareDocument(workPath, false);
-                GetCanvas().Doc.PdfOptionsProperty.Save(workPath);
+                GetCanvas().Doc.PdfOptionsProperty.SaveToFile(workPath);
             }
             // The paths differ only when a temporary file was used. Any existing file at the
             // target is deleted first because File.Move does not overwrite by default.
@@ -381,7 +381,7 @@ internal sealed class ExportSettings
             // The second argument true tells PrepareDocument that it was given a format rather
             // than a path, so it adds the prefix again before taking the extension.
             PrepareDocument(format, true);
-            return GetCanvas().Doc.PdfOptionsProperty.ToBytes(format);
+            return GetCanvas().Doc.PdfOptionsProperty.SaveToBytes(format);
         }
         catch (IGException ex)
         {
@@ -631,7 +631,7 @@ internal sealed class ExportSettings
     }
     private void PrepareDocument(string path, bool extensionOnly)
     {
-        GetCanvas().Doc.DrawRectangle.Text = CoordinateTransform.ToPoint(new BoundingBox(GetCanvas().Width, GetCanvas().Height)).GetText();
+        GetCanvas().Doc.DrawRectangle.Text = CoordinateTransform.ApplyTransform(new BoundingBox(GetCanvas().Width, GetCanvas().Height)).GetText();
         // Quality is rounded to the nearest whole number by adding 0.5 and truncating. For example
         // 72.5 gives 73 and 72.4 gives 72. SetQuality keeps it within 0 to 100, so the cast cannot
         // go negative.
@@ -643,10 +643,10 @@ internal sealed class ExportSettings
         {
             SetUseBackground(true);
         }
-        GetCanvas().Doc.PdfOptionsProperty.SetTransparentColor(GetBackgroundColor());
-        GetCanvas().Doc.PdfOptionsProperty.UseAlpha = GetUseBackground();
-        GetCanvas().Doc.PdfOptionsProperty.SetHRes(GetHorizontalResolution());
-        GetCanvas().Doc.PdfOptionsProperty.SetVRes(GetVerticalResolution());
+        GetCanvas().Doc.PdfOptionsProperty.SetRenderMode(GetBackgroundColor());
+        GetCanvas().Doc.PdfOptionsProperty.SaveAlpha = GetUseBackground();
+        GetCanvas().Doc.PdfOptionsProperty.SetOutputResX(GetHorizontalResolution());
+        GetCanvas().Doc.PdfOptionsProperty.SetOutputResY(GetVerticalResolution());
         if (IsResolutionFormat(path))
         {
             GetCanvas().Doc.PdfOptionsProperty.DotsPerInchX = GetHorizontalResolution();
@@ -661,8 +661,8 @@ internal sealed class ExportSettings
         GetCanvas().Doc.PdfOptionsProperty.PrintProfile = GetPrintProfilePath();
         // Bits per channel starts at 8 and is set to 1 only later, in the monochrome branch. The
         // bit depth is applied separately on the next line.
-        GetCanvas().Doc.PdfOptionsProperty.BitsPerChannel = 8;
-        GetCanvas().Doc.PdfOptionsProperty.SetDepth(GetBitDepth());
+        GetCanvas().Doc.PdfOptionsProperty.BitsPerComponent = 8;
+        GetCanvas().Doc.PdfOptionsProperty.SetGamma(GetBitDepth());
         // A creator equal to either of these two values forces a gray color model, whatever color
         // space was chosen.
         if (GeneralUtilities.EqualsIgnoreCase(GetCreator(), ManifestStrings.ResolveString(-42395831)) || GeneralUtilities.EqualsIgnoreCase(GetCreator(), ManifestStrings.ResolveString(-42395815)))
@@ -689,7 +689,7 @@ internal sealed class ExportSettings
             // a listed template or bit depth 1 takes this branch.
             if (GetBitDepth() == 1 || ValueParser2.IndexOfValue(GetMetadataTemplate(), monochromeTemplates) >= 0)
             {
-                GetCanvas().Doc.PdfOptionsProperty.BitsPerChannel = 1;
+                GetCanvas().Doc.PdfOptionsProperty.BitsPerComponent = 1;
                 GetCanvas().Doc.PdfOptionsProperty.ColorSpace = ColorModels.ColorModel.Gray;
                 GetCanvas().Doc.SetInfo(0, ManifestStrings.ResolveString(-42395704), ManifestStrings.ResolveString(-42061333));
             }
@@ -698,13 +698,13 @@ internal sealed class ExportSettings
         // into a separate field.
         GetCanvas().Doc.PdfOptionsProperty.Generator = ManifestStrings.ResolveString(-42395695);
         GetCanvas().Doc.PdfOptionsProperty.SetPalette(GetCreator());
-        GetCanvas().Doc.PdfOptionsProperty.SetTitle(GetTitle());
-        GetCanvas().Doc.PdfOptionsProperty.SetAuthor(GetAuthor());
+        GetCanvas().Doc.PdfOptionsProperty.SetBackgroundValues(GetTitle());
+        GetCanvas().Doc.PdfOptionsProperty.SetBackgroundColorSpace(GetAuthor());
         GetCanvas().Doc.PdfOptionsProperty.SetSubject(GetSubject());
         GetCanvas().Doc.PdfOptionsProperty.SetProgressive(GetProgressive());
-        GetCanvas().Doc.PdfOptionsProperty.SetDither(GetDither());
+        GetCanvas().Doc.PdfOptionsProperty.SetReverseOrder(GetDither());
         GetCanvas().Doc.PdfOptionsProperty.FrameCount = GetFrames();
-        GetCanvas().Doc.PdfOptionsProperty.SetCompression(GetMetadataTemplate());
+        GetCanvas().Doc.PdfOptionsProperty.SetPaletteName(GetMetadataTemplate());
         GetCanvas().Doc.PdfOptionsProperty.Optimize = GetOptimize();
     }
     /// <summary>

@@ -152,7 +152,7 @@ internal sealed class TextRegionMarker : ContentInterpreter2 {
         // The text run is modelled as a box one unit tall (or wide when vertical) and as long as
         // its advance, then moved to page space with the current text and graphics transforms.
         XRect2 box = (vertical == false) ? XRect2.FromEdges( 0 , 0 , advance , 1 ) : XRect2.FromEdges( 0 , 0 , 1 , advance );
-        XRect2 placed = XRect2.FromPoints( GetTextState().GetTransform( PeekGraphicsState() ).TransformPoints( box.GetCorners() ) );
+        XRect2 placed = XRect2.FromPoints( GetTextState().CreateTextRenderMatrix( PeekGraphicsState() ).TransformPoints( box.GetCorners() ) );
         // The secondary area is tested first, so text lying inside both areas counts as secondary.
         if (secondaryArea != null && secondaryArea.Contains(placed)) {
             secondaryCount ++;
@@ -1163,19 +1163,19 @@ internal sealed partial class Extensions : Element {
     public override void Accept ( ContentVisitor visitor )
     {
         try {
-            if (!visitor.Enter( this )) {
+            if (!visitor.BeginElement( this )) {
                 return;
             }
             base.Accept( visitor );
             SetVisitor( visitor );
-            visitor.Enter( ManifestStrings.ResolveString(-42045466) );
+            visitor.BeginKey( ManifestStrings.ResolveString(-42045466) );
             string text = GetEntryValue();
             // A missing value, or the one default value, is not passed to the visitor as an
             // operator.
             if (!(text == ManifestStrings.ResolveString(-42073951) || text == null)) {
                 visitor.ProcessOperator( text );
             }
-            visitor.Enter( ManifestStrings.ResolveString(-42024260) );
+            visitor.BeginKey( ManifestStrings.ResolveString(-42024260) );
             FieldElement2 field = GetFieldElement();
             if (field != null) {
                 field.Accept( visitor );

@@ -245,30 +245,30 @@ internal sealed partial class SizedFrame:CaptionElement3 {
 		try {
 			// When the visitor declines this element, the method returns at once; the finally
 			// block still clears the visitor and signals EndElement.
-			if (!visitor.Visit(this)) return;
+			if (!visitor.BeginElement(this)) return;
 			base.Accept(visitor);
 			this.SetVisitor(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42045466));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
 			string text = this.GetText();
 			// A missing value opens a block before the next key is visited; a value equal to the
 			// shown default is not passed as an operator.
 			if (text == null) visitor.BeginBlock();
 			if (text != ManifestStrings.ResolveString(-42072043) && text != null) visitor.ProcessOperator(text);
-			visitor.Visit(ManifestStrings.ResolveString(-42070989));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
 			string frameName = this.Name();
 			if (frameName == null) visitor.BeginBlock();
 			if (frameName != ManifestStrings.ResolveString(-42021363) && frameName != null) visitor.ProcessOperator(frameName);
-			visitor.Visit(ManifestStrings.ResolveString(-42008641));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42008641));
 			// The value is read only so the visitor can observe the access; the result is
 			// discarded.
 			this.Caption();
-			visitor.Visit(ManifestStrings.ResolveString(-42073311));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073311));
 			if (this.Source() == null) visitor.BeginBlock();
-			visitor.Visit(ManifestStrings.ResolveString(-42031350));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42031350));
 			this.Width();
-			visitor.Visit(ManifestStrings.ResolveString(-42031334));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42031334));
 			this.Height();
-			visitor.Visit(ManifestStrings.ResolveString(-42031339));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42031339));
 			IList<double> valueList = this.Values();
 			if (valueList != null) {
 				int count = valueList.Count;
@@ -285,7 +285,7 @@ internal sealed partial class SizedFrame:CaptionElement3 {
 					this.values.SetVisitor(null);
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42073340));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073340));
 			GraphicElement2 style = this.StyleRef();
 			if (style != null) {
 				// A style that is not a reference is inline, so the open block is closed before
@@ -293,7 +293,7 @@ internal sealed partial class SizedFrame:CaptionElement3 {
 				if (style.GetReference() == null && this.GetVisitor() != null) this.GetVisitor().EndBlock();
 				style.Accept(visitor);
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42022160));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42022160));
 			Element childElement = this.Child();
 			if (childElement != null && childElement.GetAtom() is NameAtom) {
 				string name = ((NameAtom)childElement.GetAtom()).Text;
@@ -302,7 +302,7 @@ internal sealed partial class SizedFrame:CaptionElement3 {
 				if (name != ManifestStrings.ResolveString(-42021393) && name != ManifestStrings.ResolveString(-42021386) && name != ManifestStrings.ResolveString(-42021410) && name != null) visitor.ProcessOperator(name);
 			}
 			if (childElement != null) childElement.Accept(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42031258));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42031258));
 			TypedArrayElement handlerElement = this.Handler();
 			if (handlerElement != null) {
 				if (handlerElement.GetReference() == null && this.GetVisitor() != null) this.GetVisitor().EndBlock();
@@ -392,19 +392,19 @@ internal sealed class MeasuredElement:Element {
 	}
 	public override void Accept(ContentVisitor visitor) {
 		try {
-			if (!visitor.Visit(this)) return;
+			if (!visitor.BeginElement(this)) return;
 			base.Accept(visitor);
 			this.SetVisitor(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42045466));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
 			string alias = this.Alias();
 			if (alias != ManifestStrings.ResolveString(-42022190) && alias != null) visitor.ProcessOperator(alias);
-			visitor.Visit(ManifestStrings.ResolveString(-42045496));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045496));
 			string target = this.Target();
 			if (target == null) visitor.BeginBlock();
 			// A target equal to the key string itself is treated as the default and is not passed
 			// as an operator.
 			if (target != ManifestStrings.ResolveString(-42045496) && target != null) visitor.ProcessOperator(target);
-			visitor.Visit(ManifestStrings.ResolveString(-42073366));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073366));
 			// A missing weight opens a block; a present weight is not read further here.
 			if (!this.Weight().HasValue) visitor.BeginBlock();
 			return;
@@ -471,22 +471,22 @@ internal sealed partial class GroupElement14:PageElement2 {
 	}
 	public override void Accept(ContentVisitor visitor) {
 		try {
-			if (!visitor.Visit(this)) return;
+			if (!visitor.BeginElement(this)) return;
 			base.Accept(visitor);
 			this.SetVisitor(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42070989));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
 			string source = this.GetSource();
 			if (source == null) visitor.BeginBlock();
 			// The source is skipped as an operator when it equals the content key string.
 			if (source != ManifestStrings.ResolveString(-42070290) && source != null) visitor.ProcessOperator(source);
-			visitor.Visit(ManifestStrings.ResolveString(-42055035));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42055035));
 			this.GetTagValue();
-			visitor.Visit(ManifestStrings.ResolveString(-42070290));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070290));
 			LayerElement layer = this.Content();
 			if (layer == null) visitor.BeginBlock();
 			// A missing content layer opens a block instead of being visited.
 			if (layer != null) layer.Accept(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42067397));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42067397));
 			Element bodyElement = this.Body();
 			if (bodyElement != null) bodyElement.Accept(visitor);
 			return;
@@ -546,16 +546,16 @@ internal sealed partial class ContainerElement11:Element {
 	}
 	public override void Accept(ContentVisitor visitor) {
 		try {
-			if (!visitor.Visit(this)) return;
+			if (!visitor.BeginElement(this)) return;
 			base.Accept(visitor);
 			this.SetVisitor(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42045466));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
 			string code = this.Code();
 			if (code != ManifestStrings.ResolveString(-42022883) && code != null) visitor.ProcessOperator(code);
-			visitor.Visit(ManifestStrings.ResolveString(-42030212));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42030212));
 			GroupElement20<SimpleElement3> primaryElement = this.Primary();
 			if (primaryElement != null) primaryElement.Accept(visitor);
-			visitor.Visit(ManifestStrings.ResolveString(-42030263));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42030263));
 			ArrayElement<ContainerElement6> itemArray = this.Items();
 			if (itemArray != null) {
 				int count = itemArray.Count;
@@ -571,7 +571,7 @@ internal sealed partial class ContainerElement11:Element {
 					this.items.SetVisitor(null);
 				}
 			}
-			visitor.Visit(ManifestStrings.ResolveString(-42030254));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42030254));
 			ArrayElement<GraphicElement> childArray = this.Children();
 			if (childArray != null) {
 				int count = childArray.Count;

@@ -124,7 +124,7 @@ internal sealed partial class ShapeElement3 : SimpleElement2
 	{
 		try
 		{
-			bool flag = visitor.Enter(this);
+			bool flag = visitor.BeginElement(this);
 
 			if (!flag)
 			{
@@ -133,7 +133,7 @@ internal sealed partial class ShapeElement3 : SimpleElement2
 
 			base.Accept(visitor);
 			this.SetVisitor(visitor);
-			visitor.Enter(ManifestStrings.ResolveString(-42045466));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
 			string text = this.GetPrimaryText();
 
 			// A null value or one equal to the default string sends no operator to the visitor.
@@ -142,7 +142,7 @@ internal sealed partial class ShapeElement3 : SimpleElement2
 				visitor.ProcessOperator(text);
 			}
 
-			visitor.Enter(ManifestStrings.ResolveString(-42070989));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
 			string secondary = this.GetSecondaryText();
 
 			// BeginBlock runs only when the entry is absent; a value equal to the default string
@@ -157,7 +157,7 @@ internal sealed partial class ShapeElement3 : SimpleElement2
 				visitor.ProcessOperator(secondary);
 			}
 
-			visitor.Enter(ManifestStrings.ResolveString(-42022955));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42022955));
 			IList<double> list = this.GetCoordinates();
 
 			if (list != null)
@@ -182,7 +182,7 @@ internal sealed partial class ShapeElement3 : SimpleElement2
 				}
 			}
 
-			visitor.Enter(ManifestStrings.ResolveString(-42022914));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42022914));
 			LinkElement3 matrix = this.GetMatrix();
 
 			if (matrix == null)
@@ -195,7 +195,7 @@ internal sealed partial class ShapeElement3 : SimpleElement2
 				matrix.Accept(visitor);
 			}
 
-			visitor.Enter(ManifestStrings.ResolveString(-42023898));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42023898));
 			LinkElement3 bounds = this.GetBounds();
 
 			if (bounds != null)
@@ -203,7 +203,7 @@ internal sealed partial class ShapeElement3 : SimpleElement2
 				bounds.Accept(visitor);
 			}
 
-			visitor.Enter(ManifestStrings.ResolveString(-42023876));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42023876));
 			IList<string> list2 = this.GetNames();
 
 			if (list2 != null)
@@ -259,7 +259,7 @@ internal sealed partial class ShapeElement3 : SimpleElement2
 				}
 			}
 
-			visitor.Enter(ManifestStrings.ResolveString(-42022924));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42022924));
 			IList<double> list3 = this.GetOffsets();
 
 			// A missing offsets array opens a block, while a missing scales array below does not.
@@ -286,7 +286,7 @@ internal sealed partial class ShapeElement3 : SimpleElement2
 				}
 			}
 
-			visitor.Enter(ManifestStrings.ResolveString(-42022973));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42022973));
 			IList<double> list4 = this.GetScales();
 
 			if (list4 != null)
@@ -307,7 +307,7 @@ internal sealed partial class ShapeElement3 : SimpleElement2
 				}
 			}
 
-			visitor.Enter(ManifestStrings.ResolveString(-42022946));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42022946));
 			IList<double> list5 = this.GetFactors();
 
 			if (list5 != null)
@@ -476,7 +476,7 @@ internal sealed partial class ContainerElement16 : WebAlvetor.IG.Elements.Elemen
 	{
 		try
 		{
-			bool flag = visitor.Enter(this);
+			bool flag = visitor.BeginElement(this);
 
 			if (!flag)
 			{
@@ -485,7 +485,7 @@ internal sealed partial class ContainerElement16 : WebAlvetor.IG.Elements.Elemen
 
 			base.Accept(visitor);
 			this.SetVisitor(visitor);
-			visitor.Enter(ManifestStrings.ResolveString(-42045466));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
 			string text = this.GetTitle();
 
 			// The title produces an operator only when it is non-null and differs from the default
@@ -495,11 +495,11 @@ internal sealed partial class ContainerElement16 : WebAlvetor.IG.Elements.Elemen
 				visitor.ProcessOperator(text);
 			}
 
-			visitor.Enter(ManifestStrings.ResolveString(-42073031));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073031));
 			// Several getters in this method are called only to validate their entries, and their
 			// results are dropped.
 			this.GetPriority();
-			visitor.Enter(ManifestStrings.ResolveString(-42073034));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073034));
 			IList<string> list = this.GetNames();
 
 			if (list != null)
@@ -521,7 +521,7 @@ internal sealed partial class ContainerElement16 : WebAlvetor.IG.Elements.Elemen
 				}
 			}
 
-			visitor.Enter(ManifestStrings.ResolveString(-42073070));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073070));
 			ArrayElement<WebAlvetor.IG.Elements.Element> arrayElement = this.GetChildren();
 
 			if (arrayElement != null)
@@ -550,7 +550,7 @@ internal sealed partial class ContainerElement16 : WebAlvetor.IG.Elements.Elemen
 				}
 			}
 
-			visitor.Enter(ManifestStrings.ResolveString(-42072990));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42072990));
 			IList<string> list2 = this.GetTags();
 
 			if (list2 != null)
@@ -572,7 +572,7 @@ internal sealed partial class ContainerElement16 : WebAlvetor.IG.Elements.Elemen
 				}
 			}
 
-			visitor.Enter(ManifestStrings.ResolveString(-42072963));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42072963));
 			IList<string> list3 = this.GetLabels();
 
 			if (list3 != null)
@@ -594,7 +594,7 @@ internal sealed partial class ContainerElement16 : WebAlvetor.IG.Elements.Elemen
 				}
 			}
 
-			visitor.Enter(ManifestStrings.ResolveString(-42073010));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073010));
 			IList<string> list4 = this.GetNotes();
 
 			if (list4 != null)
@@ -616,17 +616,17 @@ internal sealed partial class ContainerElement16 : WebAlvetor.IG.Elements.Elemen
 				}
 			}
 
-			visitor.Enter(ManifestStrings.ResolveString(-42073020));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073020));
 			this.GetComment();
-			visitor.Enter(ManifestStrings.ResolveString(-42073088));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42073088));
 			this.GetSubject();
-			visitor.Enter(ManifestStrings.ResolveString(-42072130));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42072130));
 			this.GetKeywords();
-			visitor.Enter(ManifestStrings.ResolveString(-42072185));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42072185));
 			this.GetCreator();
-			visitor.Enter(ManifestStrings.ResolveString(-42072090));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42072090));
 			this.GetProducer();
-			visitor.Enter(ManifestStrings.ResolveString(-42072123));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42072123));
 			IList<string> list5 = this.GetExtras();
 
 			if (list5 != null)
@@ -833,7 +833,7 @@ internal sealed partial class AnnotationElement2 : WebAlvetor.IG.Elements.Elemen
 	{
 		try
 		{
-			bool flag = visitor.Enter(this);
+			bool flag = visitor.BeginElement(this);
 
 			if (!flag)
 			{
@@ -842,7 +842,7 @@ internal sealed partial class AnnotationElement2 : WebAlvetor.IG.Elements.Elemen
 
 			base.Accept(visitor);
 			this.SetVisitor(visitor);
-			visitor.Enter(ManifestStrings.ResolveString(-42023991));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42023991));
 			LabeledContentElement header = this.GetHeader();
 
 			// A missing header opens a block instead of being walked.
@@ -856,7 +856,7 @@ internal sealed partial class AnnotationElement2 : WebAlvetor.IG.Elements.Elemen
 				header.Accept(visitor);
 			}
 
-			visitor.Enter(ManifestStrings.ResolveString(-42024209));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42024209));
 			ArrayElement<CompositeElement5> arrayElement = this.GetEntries();
 
 			if (arrayElement != null)
@@ -883,7 +883,7 @@ internal sealed partial class AnnotationElement2 : WebAlvetor.IG.Elements.Elemen
 				}
 			}
 
-			visitor.Enter(ManifestStrings.ResolveString(-42023996));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42023996));
 			this.GetHidden();
 			return;
 		}
@@ -1002,7 +1002,7 @@ internal sealed partial class IntegerListElement2 : CompositeElement5
 	{
 		try
 		{
-			bool flag = visitor.Enter(this);
+			bool flag = visitor.BeginElement(this);
 
 			if (!flag)
 			{
@@ -1011,9 +1011,9 @@ internal sealed partial class IntegerListElement2 : CompositeElement5
 
 			base.Accept(visitor);
 			this.SetVisitor(visitor);
-			visitor.Enter(ManifestStrings.ResolveString(-42067257));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42067257));
 			this.GetCount();
-			visitor.Enter(ManifestStrings.ResolveString(-42070719));
+			visitor.BeginKey(ManifestStrings.ResolveString(-42070719));
 			IList<int> list = this.GetValues();
 
 			if (list != null)

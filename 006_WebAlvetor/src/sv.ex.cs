@@ -641,9 +641,9 @@ internal sealed partial class StructureTree {
 					TextExtractor fv = new TextExtractor( this );
 					// The nested extractor starts from this extractor's current transform, with
 					// the form's own matrix applied on top when present.
-					fv.PeekGraphicsState().kjr().Assign( PeekGraphicsState().kjr() );
+					fv.PeekGraphicsState().GetPathBuffer().Assign( PeekGraphicsState().GetPathBuffer() );
 					if ( formXObject.Matrix != null ) {
-						fv.PeekGraphicsState().kjr().Append( formXObject.Matrix );
+						fv.PeekGraphicsState().GetPathBuffer().Append( formXObject.Matrix );
 					}
 					fv.Extract( formXObject, formXObjectIg, texts != null, states != null );
 					if ( texts != null ) {
@@ -686,7 +686,7 @@ internal sealed partial class StructureTree {
 						? XRect2.FromEdges( 0, 0, advance, 1 )
 						: XRect2.FromEdges( 0, 0, 1, advance );
 					XRect2 bounds = XRect2.FromPoints(
-						GetTextState().kia( PeekGraphicsState() ).TransformPoints( rect.GetCorners() ) );
+						GetTextState().CreateTextRenderMatrix( PeekGraphicsState() ).TransformPoints( rect.GetCorners() ) );
 					XRect2 existing = null;
 					states.TryGetValue( _currentIndex, out existing );
 					if ( existing == null ) {

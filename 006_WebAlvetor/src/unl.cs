@@ -879,7 +879,7 @@ internal partial struct ResourceEntry
 	{
 		// The first child is stored inline. childIndices is used only as the list of extra
 		// children, and starts as null.
-		return ColorEntry.TryAddIndex(ref this.firstChild, ref this.childIndices, index);
+		return ColorEntry.AddId(ref this.firstChild, ref this.childIndices, index);
 	}
 	internal sealed class ItemMatcher
 	{

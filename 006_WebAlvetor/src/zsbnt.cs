@@ -122,28 +122,28 @@ internal sealed partial class ImageOverlayElement : Element
     {
       // When the visitor declines the element, the method returns early, but the finally block
       // still clears the visitor and calls EndElement.
-      if (!theVisitor.Enter(this)) { return; }
+      if (!theVisitor.BeginElement(this)) { return; }
       base.Accept(theVisitor);
       SetVisitor(theVisitor);
-      theVisitor.Enter(ManifestStrings.ResolveString(-42073020));
+      theVisitor.BeginKey(ManifestStrings.ResolveString(-42073020));
       // A missing title opens a block on the visitor before the remaining entries are entered.
       if (GetTitle() == null) { theVisitor.BeginBlock(); }
-      theVisitor.Enter(ManifestStrings.ResolveString(-42054987));
+      theVisitor.BeginKey(ManifestStrings.ResolveString(-42054987));
       GetWidth();
-      theVisitor.Enter(ManifestStrings.ResolveString(-42070790));
+      theVisitor.BeginKey(ManifestStrings.ResolveString(-42070790));
       GetHeight();
-      theVisitor.Enter(ManifestStrings.ResolveString(-42071027));
+      theVisitor.BeginKey(ManifestStrings.ResolveString(-42071027));
       Element myContent = GetContent();
       if (myContent != null && myContent.GetAtom() is StringAtom myText)
       {
         _ = myText.Text;
       }
       if (myContent != null) { myContent.Accept(theVisitor); }
-      theVisitor.Enter(ManifestStrings.ResolveString(-42018408));
+      theVisitor.BeginKey(ManifestStrings.ResolveString(-42018408));
       GetCaption();
-      theVisitor.Enter(ManifestStrings.ResolveString(-42072751));
+      theVisitor.BeginKey(ManifestStrings.ResolveString(-42072751));
       GetDescription();
-      theVisitor.Enter(ManifestStrings.ResolveString(-42045496));
+      theVisitor.BeginKey(ManifestStrings.ResolveString(-42045496));
       AlignedElement myAlignment = GetAlignment();
       if (myAlignment != null) { myAlignment.Accept(theVisitor); }
     }
@@ -528,15 +528,15 @@ internal sealed partial class ColorValue2 : Element
   {
     try
     {
-      if (!theVisitor.Enter(this)) { return; }
+      if (!theVisitor.BeginElement(this)) { return; }
       base.Accept(theVisitor);
       SetVisitor(theVisitor);
-      theVisitor.Enter(ManifestStrings.ResolveString(-42045466));
+      theVisitor.BeginKey(ManifestStrings.ResolveString(-42045466));
       string myTypeName = GetTypeName();
       // A type name equal to the resolved string, or a missing one, is not passed to
       // ProcessOperator.
       if (!(myTypeName == ManifestStrings.ResolveString(-42009117)) && myTypeName != null) { theVisitor.ProcessOperator(myTypeName); }
-      theVisitor.Enter(ManifestStrings.ResolveString(-42070798));
+      theVisitor.BeginKey(ManifestStrings.ResolveString(-42070798));
       IList<double> myComponents = GetComponents();
       if (myComponents != null)
       {
@@ -559,7 +559,7 @@ internal sealed partial class ColorValue2 : Element
           Components.SetVisitor(null);
         }
       }
-      theVisitor.Enter(ManifestStrings.ResolveString(-42070639));
+      theVisitor.BeginKey(ManifestStrings.ResolveString(-42070639));
       IList<double?> myOptionalComponents = GetOptionalComponents();
       // A missing optional component array opens a block on the visitor, while a missing main
       // component array does not.
@@ -581,13 +581,13 @@ internal sealed partial class ColorValue2 : Element
           OptionalComponents.SetVisitor(null);
         }
       }
-      theVisitor.Enter(ManifestStrings.ResolveString(-42070068));
+      theVisitor.BeginKey(ManifestStrings.ResolveString(-42070068));
       double? myOpacity = GetOpacity();
       // Both comparisons are false when the opacity is null, so only a present value below 0 or
       // above 1 is reported to the visitor.
       if (myOpacity < 0) { theVisitor.ProcessOperator(myOpacity.ToString()); }
       if (myOpacity > 1) { theVisitor.ProcessOperator(myOpacity.ToString()); }
-      theVisitor.Enter(ManifestStrings.ResolveString(-42070075));
+      theVisitor.BeginKey(ManifestStrings.ResolveString(-42070075));
       ArrayElement<Element> myChildren = GetChildren();
       if (myChildren != null)
       {
@@ -607,9 +607,9 @@ internal sealed partial class ColorValue2 : Element
           Children.SetVisitor(null);
         }
       }
-      theVisitor.Enter(ManifestStrings.ResolveString(-42009187));
+      theVisitor.BeginKey(ManifestStrings.ResolveString(-42009187));
       GetVisible();
-      theVisitor.Enter(ManifestStrings.ResolveString(-42072924));
+      theVisitor.BeginKey(ManifestStrings.ResolveString(-42072924));
       ArrayElement<Element> myAnnotations = GetAnnotations();
       if (myAnnotations != null)
       {
@@ -628,9 +628,9 @@ internal sealed partial class ColorValue2 : Element
           Annotations.SetVisitor(null);
         }
       }
-      theVisitor.Enter(ManifestStrings.ResolveString(-42009110));
+      theVisitor.BeginKey(ManifestStrings.ResolveString(-42009110));
       GetLocked();
-      theVisitor.Enter(ManifestStrings.ResolveString(-42060123));
+      theVisitor.BeginKey(ManifestStrings.ResolveString(-42060123));
       GetHidden();
     }
     catch (Exception theException)

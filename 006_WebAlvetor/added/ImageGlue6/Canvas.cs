@@ -538,7 +538,7 @@ namespace WebAlvetor.ImageGlue6
         {
             string width = Doc.DefaultTransformation.StringForm;
             Doc.DefaultTransformation.StringForm = "0.0000002";
-            Doc.DrawRectangle.Text = CoordinateTransform.ToRect(inRect).GetString();
+            Doc.DrawRectangle.Text = CoordinateTransform.ApplyTransform(inRect).GetString();
             if (Doc.GetLayer() != 0)
             {
                 Doc.SetLayer(0);

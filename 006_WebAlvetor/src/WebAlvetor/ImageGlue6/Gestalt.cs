@@ -121,8 +121,8 @@ namespace WebAlvetor.ImageGlue6 {
 		/// </summary>
 		[Description("The maximum image dimensions that ImageGlue should accept."), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
 		public virtual int MaxSize {
-			get { return AppEnvironment.GetConfiguration().GetImageSettings().GetMaxSize(); }
-			set { AppEnvironment.GetConfiguration().GetImageSettings().SetMaxSize(value); }
+			get { return AppEnvironment.GetConfiguration().GetConfigSection().GetMaxSize(); }
+			set { AppEnvironment.GetConfiguration().GetConfigSection().SetMaxSize(value); }
 		}
 		/// <summary>
 		/// The charset to be used when returning fonts.

@@ -287,7 +287,7 @@ namespace WebAlvetor.ImageGlue7 {
 			DateTime now = DateTime.Now;
 			// Reaching Doc here switches an image-mode canvas back to a document first.
 			Doc.DrawColor.CopyFrom(mBackgroundColor.mColor);
-			Doc.DrawRectangle.Text = CoordinateTransform.ToRect(new XRect(Width, Height).String).Text;
+			Doc.DrawRectangle.Text = CoordinateTransform.LoadTransform(new XRect(Width, Height).String).Text;
 			Doc.FillRect();
 			mOperationLog.Write(ID, "Erase", now, mOperationCounter++);
 		}
@@ -899,7 +899,7 @@ namespace WebAlvetor.ImageGlue7 {
 		private void ColorBackground(BoundingBox inRect) {
 			string width        = Doc.DefaultTransformation.StringForm;
 			Doc.DefaultTransformation.StringForm = "0.0000002";
-			Doc.DrawRectangle.Text = CoordinateTransform.ToRect(inRect).GetString();
+			Doc.DrawRectangle.Text = CoordinateTransform.ApplyTransform(inRect).GetString();
 			if (Doc.GetLayer() != 0) {
 				Doc.SetLayer(0);
 			}

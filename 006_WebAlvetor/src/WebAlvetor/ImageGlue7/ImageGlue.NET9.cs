@@ -487,7 +487,7 @@ namespace WebAlvetor.ImageGlue7
                 }
                 if (!lMetaData)
                 {
-                    ElementCollection lConfig = AppEnvironment.GetConfiguration().GetSettings().GetExtensions();
+                    ElementCollection lConfig = AppEnvironment.GetConfiguration().GetConfigSection().GetExtensions();
                     // An extension with no config entry falls back to the entry under the shared
                     // default key. When neither exists, nothing is added.
                     ExtensionElement lLoad = lConfig[lExtension] ?? lConfig[ManifestStrings.ResolveString(-42208626)];
@@ -605,7 +605,7 @@ namespace WebAlvetor.ImageGlue7
                 // LoadImage passes false here and checks the licence module by module, so the user
                 // gets a per-module message instead of an empty list.
                 bool lNoPro = inCheckLicense && ! AppEnvironment.IsLicensed();
-                ImportModuleKind[] lDisabled = AppEnvironment.GetConfiguration().GetSettings().GetDisabledModules()?.ToArray();
+                ImportModuleKind[] lDisabled = AppEnvironment.GetConfiguration().GetConfigSection().GetDisabledModules()?.ToArray();
                 if (lNoPro || lDisabled != null && lDisabled.Length != 0)
                 {
                     // A module is dropped when it needs a licence the process lacks, or when its
@@ -622,7 +622,7 @@ namespace WebAlvetor.ImageGlue7
         /// </summary>
         private static bool ModuleIsDisabled(XImageLoadOptions.ModuleType inModule)
         {
-            ConfigElementCollection lDisabled = AppEnvironment.GetConfiguration().GetSettings().GetDisabledModules();
+            ConfigElementCollection lDisabled = AppEnvironment.GetConfiguration().GetConfigSection().GetDisabledModules();
             foreach (ModuleConfigEntry lDisableModule in lDisabled)
             {
                 if (ConvertModule(lDisableModule.ModuleType) == inModule)
@@ -1345,9 +1345,9 @@ namespace WebAlvetor.ImageGlue7
                 {
                     // The dpi is written to the source document's options and stays there for
                     // later renders.
-                    mImage.Frames.PdfOptionsProperty.HorizontalDpi = dotsPerInch;
+                    mImage.Frames.PdfOptionsProperty.OutputResolution = dotsPerInch;
                 }
-                lData = mImage.Frames.PdfOptionsProperty.ToBytes(ManifestStrings.ResolveString(-42287492));
+                lData = mImage.Frames.PdfOptionsProperty.SaveToBytes(ManifestStrings.ResolveString(-42287492));
             }
             else
             {

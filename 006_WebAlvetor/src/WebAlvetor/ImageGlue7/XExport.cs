@@ -417,7 +417,7 @@ namespace WebAlvetor.ImageGlue7 {
 				else
 				{
 					PrepareForRendering(inCanvas, inFile, false);
-					inCanvas.Doc.PdfOptionsProperty.Save(inFile);
+					inCanvas.Doc.PdfOptionsProperty.SaveToFile(inFile);
 					if (IsJpeg(inFile))
 					{
 						// The metadata blocks are embedded into the saved file in the order IRB,
@@ -474,7 +474,7 @@ namespace WebAlvetor.ImageGlue7 {
 					}
 				}
 				PrepareForRendering(inCanvas, inName, true);
-				byte[] bytes2 = (inCanvas.Doc.PdfOptionsProperty.ToBytes(inName));
+				byte[] bytes2 = (inCanvas.Doc.PdfOptionsProperty.SaveToBytes(inName));
 				if (IsJpeg(inName))
 				{
 					// Only IPTC and Exif are embedded into byte output; IRB data is not applied on
@@ -514,7 +514,7 @@ namespace WebAlvetor.ImageGlue7 {
 				// Bitmap output is always in RGB, whatever color space was set by
 				// PrepareForRendering.
 				inCanvas.Doc.PdfOptionsProperty.ColorSpace = ColorModels.ColorModel.Rgb;
-				return (inCanvas.Doc.PdfOptionsProperty.GetBitmap());
+				return (inCanvas.Doc.PdfOptionsProperty.SaveToBitmap());
 			}
 			catch (IGException e1)
 			{
@@ -669,25 +669,25 @@ namespace WebAlvetor.ImageGlue7 {
 
 		private void PrepareForRendering(Canvas inCanvas, string inFileOrType, bool isType)
 		{
-			inCanvas.Doc.DrawRectangle.Text = CoordinateTransform.ToPoint(new BoundingBox(inCanvas.Width, inCanvas.Height)).ToText();
+			inCanvas.Doc.DrawRectangle.Text = CoordinateTransform.ApplyTransform(new BoundingBox(inCanvas.Width, inCanvas.Height)).ToText();
 			// Quality is rounded to the nearest integer, for example 49.5 gives 50.
 			inCanvas.Doc.PdfOptionsProperty.Quality = (int)(Quality + 0.5);
 			// A transparent color needs an alpha channel, so it turns on UseAlpha, and that change
 			// stays on this object.
 			if (TransparentColor != null) UseAlpha = true;
-			inCanvas.Doc.PdfOptionsProperty.SetTransparentColor(TransparentColorString());
-			inCanvas.Doc.PdfOptionsProperty.UseAlpha = UseAlpha;
-			inCanvas.Doc.PdfOptionsProperty.SetHRes(HRes);
-			inCanvas.Doc.PdfOptionsProperty.SetVRes(VRes);
+			inCanvas.Doc.PdfOptionsProperty.SetRenderMode(TransparentColorString());
+			inCanvas.Doc.PdfOptionsProperty.SaveAlpha = UseAlpha;
+			inCanvas.Doc.PdfOptionsProperty.SetOutputResX(HRes);
+			inCanvas.Doc.PdfOptionsProperty.SetOutputResY(VRes);
 			inCanvas.Doc.PdfOptionsProperty.ColorSpace = ConvertColorSpace(ColorSpace);
-			inCanvas.Doc.PdfOptionsProperty.IccRgb = IccRgb;
-			inCanvas.Doc.PdfOptionsProperty.IccCmyk = IccCmyk;
-			inCanvas.Doc.PdfOptionsProperty.IccGray = IccGray;
-			inCanvas.Doc.PdfOptionsProperty.IccOutput = EmbedColorProfile;
+			inCanvas.Doc.PdfOptionsProperty.DefaultRgbProfile = IccRgb;
+			inCanvas.Doc.PdfOptionsProperty.DefaultCmykProfile = IccCmyk;
+			inCanvas.Doc.PdfOptionsProperty.DefaultGrayProfile = IccGray;
+			inCanvas.Doc.PdfOptionsProperty.OutputProfile = EmbedColorProfile;
 			// The bit depth starts at 8 here, and the TIFF and PNG rules below may then override
 			// it.
 			inCanvas.Doc.PdfOptionsProperty.BitsPerComponent = 8;
-			inCanvas.Doc.PdfOptionsProperty.SetDepth(Depth);
+			inCanvas.Doc.PdfOptionsProperty.SetGamma(Depth);
 			if (Palette != null)
 			{
 				// Grayscale and black-and-white palettes force a gray color model, replacing the
@@ -719,19 +719,19 @@ namespace WebAlvetor.ImageGlue7 {
 				box.Move(0,792 - inCanvas.Height);
 				SetPDFBox(inCanvas.Doc, "MediaBox", box, Pdf.Scale);
 			}
-			inCanvas.Doc.PdfOptionsProperty.DefaultHalftone = DefaultHalftone;
-			inCanvas.Doc.PdfOptionsProperty.SetAuthor(Author);
-			inCanvas.Doc.PdfOptionsProperty.SetTitle(Title);
-			inCanvas.Doc.PdfOptionsProperty.SetComment(Comment);
-			inCanvas.Doc.PdfOptionsProperty.SetInterlace(Interlace);
-			inCanvas.Doc.PdfOptionsProperty.SetDither(Dither);
-			inCanvas.Doc.PdfOptionsProperty.TiffStrips = NumTiffStrips;
-			inCanvas.Doc.PdfOptionsProperty.SetCompression(Compression);
-			inCanvas.Doc.PdfOptionsProperty.Progressive = Progressive;
-			inCanvas.Doc.PdfOptionsProperty.AntiAlias = AntiAlias;
+			inCanvas.Doc.PdfOptionsProperty.Halftone = DefaultHalftone;
+			inCanvas.Doc.PdfOptionsProperty.SetBackgroundColorSpace(Author);
+			inCanvas.Doc.PdfOptionsProperty.SetBackgroundValues(Title);
+			inCanvas.Doc.PdfOptionsProperty.SetBackgroundColor(Comment);
+			inCanvas.Doc.PdfOptionsProperty.SetBackgroundOpacity(Interlace);
+			inCanvas.Doc.PdfOptionsProperty.SetReverseOrder(Dither);
+			inCanvas.Doc.PdfOptionsProperty.NumberOfOutputStrips = NumTiffStrips;
+			inCanvas.Doc.PdfOptionsProperty.SetPaletteName(Compression);
+			inCanvas.Doc.PdfOptionsProperty.JpegProgressive = Progressive;
+			inCanvas.Doc.PdfOptionsProperty.AntiAliasEntireScene = AntiAlias;
 			inCanvas.Doc.PdfOptionsProperty.SetPalette(((Palette == null) ? string.Empty : Palette.Encode()));
-			inCanvas.Doc.PdfOptionsProperty.Append = Append;
-			inCanvas.Doc.PdfOptionsProperty.Overprint = Overprint;
+			inCanvas.Doc.PdfOptionsProperty.AppendFile = Append;
+			inCanvas.Doc.PdfOptionsProperty.ApplyOverprint = Overprint;
 		}
 
 		/// <summary>

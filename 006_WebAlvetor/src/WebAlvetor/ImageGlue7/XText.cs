@@ -694,7 +694,7 @@ namespace WebAlvetor.ImageGlue7
       // The box width is made very large so the single character never wraps inside the box.
       BoundingBox box = new BoundingBox(p.GetX(), p.GetY(), (this.Widths[index] + LeadingW) * 100.0 /*unlimited*/, this.LineHeight);
 
-      this.Canvas.Doc.Rect.Text = CoordinateTransform.MapRect(box).GetString();
+      this.Canvas.Doc.Rect.Text = CoordinateTransform.ApplyTransform(box).GetString();
 
 			double vOffset = CoordinateTransform.Identity(this.VertOffset);
       this.Canvas.Doc.Transform.Translate(0, vOffset);

@@ -666,7 +666,7 @@ namespace WebAlvetor.ImageGlue8 {
 				int endOffset = multipage ? _frames.Count : _frame;
 				for (i = startOffset; i <= endOffset; i++) {
 					// The first frame creates the output, and each later frame is appended to it.
-					_doc.PdfOptionsProperty.Append = (i != startOffset);
+					_doc.PdfOptionsProperty.AppendFile = (i != startOffset);
 					// Selecting each frame changes the active frame. After a multipage save, the
 					// last frame stays active.
 					SelectActiveFrame (FrameDimension.Page, i - 1);
@@ -677,12 +677,12 @@ namespace WebAlvetor.ImageGlue8 {
 					// through a stream using the format's primary extension, so the file's name
 					// does not decide its content.
 					if (compatiblePath) {
-						_doc.PdfOptionsProperty.Save (path);
+						_doc.PdfOptionsProperty.SaveToFile (path);
 					} else {
 						// The first frame replaces any existing file, and later frames open it
 						// so they can be appended.
 						using (FileStream outFileStream = new FileStream (path, i == startOffset ? FileMode.Create : FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.Read)) {
-							_doc.PdfOptionsProperty.Save (format.Extensions [0], outFileStream);
+							_doc.PdfOptionsProperty.SaveToFile (format.Extensions [0], outFileStream);
 						}
 					}
 				}
@@ -721,12 +721,12 @@ namespace WebAlvetor.ImageGlue8 {
 				int startOffset = multipage ? 1 : _frame;
 				int endOffset = multipage ? _frames.Count : _frame;
 				for (i = startOffset; i <= endOffset; i++) {
-					_doc.PdfOptionsProperty.Append = (i != startOffset);
+					_doc.PdfOptionsProperty.AppendFile = (i != startOffset);
 					SelectActiveFrame (FrameDimension.Page, i - 1);
 					RealizeFrame ();
 					FlushCanvasGraphics ();
 					SetEncoderParameters (parameters, format);
-					_doc.PdfOptionsProperty.Save (targetExt, stream);
+					_doc.PdfOptionsProperty.SaveToFile (targetExt, stream);
 				}
 			} else {
 				throw new InvalidOperationException (ManifestStrings.ResolveString (-42336855));
@@ -740,27 +740,27 @@ namespace WebAlvetor.ImageGlue8 {
 			_doc.DrawRectangle.Text = _doc.PageSize.Text;
 			_doc.PdfOptionsProperty.DotsPerInchX = HorizontalResolution;
 			_doc.PdfOptionsProperty.DotsPerInchY = VerticalResolution;
-			_doc.PdfOptionsProperty.SetOutputDpiX (parameters.HorizontalResolution.GetValueOrDefault (HorizontalResolution));
-			_doc.PdfOptionsProperty.SetOutputDpiY (parameters.VerticalResolution.GetValueOrDefault (VerticalResolution));
+			_doc.PdfOptionsProperty.SetOutputResX (parameters.HorizontalResolution.GetValueOrDefault (HorizontalResolution));
+			_doc.PdfOptionsProperty.SetOutputResY (parameters.VerticalResolution.GetValueOrDefault (VerticalResolution));
 			if (parameters.RoundResolution) {
 				_doc.PdfOptionsProperty.DotsPerInchX = Math.Round (_doc.PdfOptionsProperty.DotsPerInchX);
 				_doc.PdfOptionsProperty.DotsPerInchY = Math.Round (_doc.PdfOptionsProperty.DotsPerInchY);
-				_doc.PdfOptionsProperty.SetOutputDpiX (Math.Round (_doc.PdfOptionsProperty.GetOutputDpiX ()));
-				_doc.PdfOptionsProperty.SetOutputDpiY (Math.Round (_doc.PdfOptionsProperty.GetOutputDpiY ()));
+				_doc.PdfOptionsProperty.SetOutputResX (Math.Round (_doc.PdfOptionsProperty.GetOutputResolutionX ()));
+				_doc.PdfOptionsProperty.SetOutputResY (Math.Round (_doc.PdfOptionsProperty.GetOutputResolutionY ()));
 			}
 			_doc.PdfOptionsProperty.Quality = parameters.Quality;
-			_doc.PdfOptionsProperty.SetTransparentColor (parameters.TransparentColorString (frame.HorizontalResolution, frame.VerticalResolution));
+			_doc.PdfOptionsProperty.SetRenderMode (parameters.TransparentColorString (frame.HorizontalResolution, frame.VerticalResolution));
 			// Alpha is used by default only for PNG, unless UseAlpha states otherwise. Setting a
 			// transparent colour also turns on transparency.
 			bool useAlpha = parameters.UseAlpha.HasValue ? parameters.UseAlpha.Value : format == ImageFormat.Png;
-			_doc.PdfOptionsProperty.Transparent = useAlpha || parameters.TransparentColor.HasValue;
-			_doc.PdfOptionsProperty.IccRgb = EncoderParameters.ResolveColorProfile (parameters.IccRgb);
-			_doc.PdfOptionsProperty.IccCmyk = EncoderParameters.ResolveColorProfile (parameters.IccCmyk);
-			_doc.PdfOptionsProperty.IccGray = EncoderParameters.ResolveColorProfile (parameters.IccGray);
-			_doc.PdfOptionsProperty.IccOutput = EncoderParameters.ResolveColorProfile (parameters.EmbedColorProfile);
+			_doc.PdfOptionsProperty.SaveAlpha = useAlpha || parameters.TransparentColor.HasValue;
+			_doc.PdfOptionsProperty.DefaultRgbProfile = EncoderParameters.ResolveColorProfile (parameters.IccRgb);
+			_doc.PdfOptionsProperty.DefaultCmykProfile = EncoderParameters.ResolveColorProfile (parameters.IccCmyk);
+			_doc.PdfOptionsProperty.DefaultGrayProfile = EncoderParameters.ResolveColorProfile (parameters.IccGray);
+			_doc.PdfOptionsProperty.OutputProfile = EncoderParameters.ResolveColorProfile (parameters.EmbedColorProfile);
 			// The default is 8 bits per channel. Some formats below raise it to 16, or lower it to
 			// 1 for bilevel TIFF.
-			_doc.PdfOptionsProperty.BitsPerChannel = 8;
+			_doc.PdfOptionsProperty.BitsPerComponent = 8;
 			ColorSpace cs = parameters.ColorSpace.GetValueOrDefault (PixelFormat.ColorSpace);
 			if (cs == ColorSpace.Gray) _doc.PdfOptionsProperty.ColorSpace = ColorModels.ColorModel.Gray;
 			else if (cs == ColorSpace.CMYK) _doc.PdfOptionsProperty.ColorSpace = ColorModels.ColorModel.Cmyk;
@@ -781,42 +781,42 @@ namespace WebAlvetor.ImageGlue8 {
 				// codecs only encode 1-bit gray.
 				isBilevel = isBilevel || bilevelTypes.Contains (parameters.Compression);
 				if (isBilevel) {
-					_doc.PdfOptionsProperty.BitsPerChannel = 1;
+					_doc.PdfOptionsProperty.BitsPerComponent = 1;
 					_doc.PdfOptionsProperty.ColorSpace = ColorModels.ColorModel.Gray;
 					_doc.SetInfo (0, ManifestStrings.ResolveString (-42395704), ManifestStrings.ResolveString (-42061333));
 				} else {
-					if (PixelFormat.BitsPerComponent == 16) _doc.PdfOptionsProperty.BitsPerChannel = 16;
+					if (PixelFormat.BitsPerComponent == 16) _doc.PdfOptionsProperty.BitsPerComponent = 16;
 				}
 			} else if (format == ImageFormat.Psd || format == ImageFormat.Jp2) {
-				if (PixelFormat.BitsPerComponent == 16) _doc.PdfOptionsProperty.BitsPerChannel = 16;
+				if (PixelFormat.BitsPerComponent == 16) _doc.PdfOptionsProperty.BitsPerComponent = 16;
 			} else if (format == ImageFormat.Jpeg) {
 				// JPEG is always 8 BPC
 			} else if (format == ImageFormat.Bmp) {
 				// BMP and PNG output cannot carry CMYK, so CMYK becomes RGB. Formats not listed
 				// here are always written as RGB.
 				if (_doc.PdfOptionsProperty.ColorSpace == ColorModels.ColorModel.Cmyk) _doc.PdfOptionsProperty.ColorSpace = ColorModels.ColorModel.Rgb;
-				_doc.PdfOptionsProperty.BitsPerChannel = 8;
+				_doc.PdfOptionsProperty.BitsPerComponent = 8;
 			} else if (format == ImageFormat.Png) {
-				if (PixelFormat.BitsPerComponent == 16 && PixelFormat.ColorSpace == ColorSpace.Gray) _doc.PdfOptionsProperty.BitsPerChannel = 16;
+				if (PixelFormat.BitsPerComponent == 16 && PixelFormat.ColorSpace == ColorSpace.Gray) _doc.PdfOptionsProperty.BitsPerComponent = 16;
 				if (_doc.PdfOptionsProperty.ColorSpace == ColorModels.ColorModel.Cmyk) _doc.PdfOptionsProperty.ColorSpace = ColorModels.ColorModel.Rgb;
 			} else {
 				_doc.PdfOptionsProperty.ColorSpace = ColorModels.ColorModel.Rgb;
 			}
 			Halftone h = parameters.DefaultHalftone ?? new Halftone ();
 			_doc.PdfOptionsProperty.Halftone = h.ToString ();
-			_doc.PdfOptionsProperty.SetAuthor (parameters.Author);
-			_doc.PdfOptionsProperty.SetTitle (parameters.Title);
-			_doc.PdfOptionsProperty.SetComment (parameters.Comment);
-			_doc.PdfOptionsProperty.SetInterlace (parameters.Interlace);
-			_doc.PdfOptionsProperty.SetDither (parameters.Dither);
-			_doc.PdfOptionsProperty.NumStrips = parameters.NumTiffStrips;
-			_doc.PdfOptionsProperty.SetCompression (parameters.Compression.ToString ());
-			_doc.PdfOptionsProperty.Progressive = parameters.Progressive;
-			_doc.PdfOptionsProperty.AntiAlias = parameters.AntiAlias;
+			_doc.PdfOptionsProperty.SetBackgroundColorSpace (parameters.Author);
+			_doc.PdfOptionsProperty.SetBackgroundValues (parameters.Title);
+			_doc.PdfOptionsProperty.SetBackgroundColor (parameters.Comment);
+			_doc.PdfOptionsProperty.SetBackgroundOpacity (parameters.Interlace);
+			_doc.PdfOptionsProperty.SetReverseOrder (parameters.Dither);
+			_doc.PdfOptionsProperty.NumberOfOutputStrips = parameters.NumTiffStrips;
+			_doc.PdfOptionsProperty.SetPaletteName (parameters.Compression.ToString ());
+			_doc.PdfOptionsProperty.JpegProgressive = parameters.Progressive;
+			_doc.PdfOptionsProperty.AntiAliasEntireScene = parameters.AntiAlias;
 			_doc.PdfOptionsProperty.SetPalette (parameters.Palette == null ? string.Empty : parameters.Palette.Encode ());
-			_doc.PdfOptionsProperty.Overprint = parameters.Overprint;
-			_doc.PdfOptionsProperty.AllowIntentChanges = parameters.AllowIntentChanges;
-			_doc.PdfOptionsProperty.RenderingIntent = (RenderingIntent2) parameters.RenderingIntent;
+			_doc.PdfOptionsProperty.ApplyOverprint = parameters.Overprint;
+			_doc.PdfOptionsProperty.AllowPdfToSpecifyRenderingIntent = parameters.AllowIntentChanges;
+			_doc.PdfOptionsProperty.DefaultRenderingIntent = (RenderingIntent2) parameters.RenderingIntent;
 			_doc.PdfOptionsProperty.BackgroundColor = Backdrop.ToXColor ();
 		}
 

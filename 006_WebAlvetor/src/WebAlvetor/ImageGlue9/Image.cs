@@ -471,15 +471,15 @@ namespace WebAlvetor.ImageGlue9 {
 				int frs = isMulti ? 1 : frp;
 				int fre = isMulti ? this._frames.Count : this._frame;
 				for (int fr = frs; fr <= fre; fr ++) {
-					this._doc!.PdfOptionsProperty.Append = fr != frs;
+					this._doc!.PdfOptionsProperty.AppendFile = fr != frs;
 					this.SelectActiveFrame (FrameDimension.Page, fr - 1);
 					_ = RealizeFrame ();
 					FlushCanvasGraphics ();
 					this.SetEncoderParameters (parameters, format);
 					if (mapped)
-						_doc.PdfOptionsProperty.Save (path);
+						_doc.PdfOptionsProperty.SaveToFile (path);
 					else using (var fs = new FileStream (path, fr == frs ? FileMode.Create : FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.Read))
-						this._doc.PdfOptionsProperty.Save (format.Extensions[0], fs);
+						this._doc.PdfOptionsProperty.SaveToFile (format.Extensions[0], fs);
 				}
 			} else throw new InvalidOperationException (StringDecoder.ResolveString (-42336855));
 			LogWriter.Write (LogWriter.LogKind.SaveLog, _log.Identifier, StringDecoder.ResolveString (-42336893), start, _log.Revision ++);
@@ -506,12 +506,12 @@ namespace WebAlvetor.ImageGlue9 {
 				int frs = isMulti ? 1 : this._frame;
 				int fre = isMulti ? this._frames.Count : this._frame;
 				for (int fr = frs; fr <= fre; fr ++) {
-					this._doc!.PdfOptionsProperty.Append = fr != frs;
+					this._doc!.PdfOptionsProperty.AppendFile = fr != frs;
 					this.SelectActiveFrame (FrameDimension.Page, fr - 1);
 					_ = RealizeFrame ();
 					FlushCanvasGraphics ();
 					this.SetEncoderParameters (parameters, format);
-					_doc.PdfOptionsProperty.Save (ext, stream);
+					_doc.PdfOptionsProperty.SaveToFile (ext, stream);
 				}
 			} else throw new InvalidOperationException (StringDecoder.ResolveString (-42336855));
 			LogWriter.Write (LogWriter.LogKind.SaveLog, _log.Identifier, StringDecoder.ResolveString (-42336893), start, _log.Revision ++);
@@ -526,23 +526,23 @@ namespace WebAlvetor.ImageGlue9 {
 
 			_doc.PdfOptionsProperty.DotsPerInchX = HorizontalResolution;
 			_doc.PdfOptionsProperty.DotsPerInchY = VerticalResolution;
-			_doc.PdfOptionsProperty.SetOutputResolutionX (parameters.HorizontalResolution ?? HorizontalResolution);
-			_doc.PdfOptionsProperty.SetOutputResolutionY (parameters.VerticalResolution ?? VerticalResolution);
+			_doc.PdfOptionsProperty.SetOutputResX (parameters.HorizontalResolution ?? HorizontalResolution);
+			_doc.PdfOptionsProperty.SetOutputResY (parameters.VerticalResolution ?? VerticalResolution);
 			if (parameters.RoundResolution) {
 				_doc.PdfOptionsProperty.DotsPerInchX = Math.Round (_doc.PdfOptionsProperty.DotsPerInchX);
 				_doc.PdfOptionsProperty.DotsPerInchY = Math.Round (_doc.PdfOptionsProperty.DotsPerInchY);
-				_doc.PdfOptionsProperty.SetOutputResolutionX (Math.Round (_doc.PdfOptionsProperty.GetOutputResolutionX ()));
-				_doc.PdfOptionsProperty.SetOutputResolutionY (Math.Round (_doc.PdfOptionsProperty.GetOutputResolutionY ()));
+				_doc.PdfOptionsProperty.SetOutputResX (Math.Round (_doc.PdfOptionsProperty.GetOutputResolutionX ()));
+				_doc.PdfOptionsProperty.SetOutputResY (Math.Round (_doc.PdfOptionsProperty.GetOutputResolutionY ()));
 			}
 			_doc.PdfOptionsProperty.Quality = parameters.Quality;
-			_doc.PdfOptionsProperty.SetTransparentColor (parameters.TransparentColorString (frame.HorizontalResolution, frame.VerticalResolution));
+			_doc.PdfOptionsProperty.SetRenderMode (parameters.TransparentColorString (frame.HorizontalResolution, frame.VerticalResolution));
 
 			bool useAlpha = parameters.UseAlpha ?? format == ImageFormat.Png;
 			_doc.PdfOptionsProperty.SaveAlpha = useAlpha || parameters.TransparentColor != null;
-			_doc.PdfOptionsProperty.IccRgb = EncoderParameters.ResolveColorProfile (parameters.IccRgb);
-			_doc.PdfOptionsProperty.IccCmyk = EncoderParameters.ResolveColorProfile (parameters.IccCmyk);
-			_doc.PdfOptionsProperty.IccGray = EncoderParameters.ResolveColorProfile (parameters.IccGray);
-			_doc.PdfOptionsProperty.EmbedColorProfile = EncoderParameters.ResolveColorProfile (parameters.EmbedColorProfile);
+			_doc.PdfOptionsProperty.DefaultRgbProfile = EncoderParameters.ResolveColorProfile (parameters.IccRgb);
+			_doc.PdfOptionsProperty.DefaultCmykProfile = EncoderParameters.ResolveColorProfile (parameters.IccCmyk);
+			_doc.PdfOptionsProperty.DefaultGrayProfile = EncoderParameters.ResolveColorProfile (parameters.IccGray);
+			_doc.PdfOptionsProperty.OutputProfile = EncoderParameters.ResolveColorProfile (parameters.EmbedColorProfile);
 
 			// 20180118 File formats that do not support 16-bit: jpeg
 			_doc.PdfOptionsProperty.BitsPerComponent = 8;
@@ -590,20 +590,20 @@ namespace WebAlvetor.ImageGlue9 {
 			}
 
 			var halftone = parameters.DefaultHalftone ?? new Halftone ();
-			_doc.PdfOptionsProperty.HalftoneText = halftone.ToString ();
-			_doc.PdfOptionsProperty.SetAuthor (parameters.Author);
-			_doc.PdfOptionsProperty.SetTitle (parameters.Title);
-			_doc.PdfOptionsProperty.SetComment (parameters.Comment);
-			_doc.PdfOptionsProperty.SetInterlace (parameters.Interlace);
-			_doc.PdfOptionsProperty.SetDither (parameters.Dither);
-			_doc.PdfOptionsProperty.NumTiffStrips = parameters.NumTiffStrips;
-			_doc.PdfOptionsProperty.SetCompression (parameters.Compression.ToString ());
-			_doc.PdfOptionsProperty.Progressive = parameters.Progressive;
-			_doc.PdfOptionsProperty.AntiAlias = parameters.AntiAlias;
+			_doc.PdfOptionsProperty.Halftone = halftone.ToString ();
+			_doc.PdfOptionsProperty.SetBackgroundColorSpace (parameters.Author);
+			_doc.PdfOptionsProperty.SetBackgroundValues (parameters.Title);
+			_doc.PdfOptionsProperty.SetBackgroundColor (parameters.Comment);
+			_doc.PdfOptionsProperty.SetBackgroundOpacity (parameters.Interlace);
+			_doc.PdfOptionsProperty.SetReverseOrder (parameters.Dither);
+			_doc.PdfOptionsProperty.NumberOfOutputStrips = parameters.NumTiffStrips;
+			_doc.PdfOptionsProperty.SetPaletteName (parameters.Compression.ToString ());
+			_doc.PdfOptionsProperty.JpegProgressive = parameters.Progressive;
+			_doc.PdfOptionsProperty.AntiAliasEntireScene = parameters.AntiAlias;
 			_doc.PdfOptionsProperty.SetPalette (parameters.Palette == null ? string.Empty : parameters.Palette.Encode ());
-			_doc.PdfOptionsProperty.Overprint = parameters.Overprint;
-			_doc.PdfOptionsProperty.AllowIntentChanges = parameters.AllowIntentChanges;
-			_doc.PdfOptionsProperty.RenderingIntent = (RenderingIntent2)parameters.RenderingIntent;
+			_doc.PdfOptionsProperty.ApplyOverprint = parameters.Overprint;
+			_doc.PdfOptionsProperty.AllowPdfToSpecifyRenderingIntent = parameters.AllowIntentChanges;
+			_doc.PdfOptionsProperty.DefaultRenderingIntent = (RenderingIntent2)parameters.RenderingIntent;
 			_doc.PdfOptionsProperty.BackgroundColor = this.Backdrop.ToXColor ();
 		}
 

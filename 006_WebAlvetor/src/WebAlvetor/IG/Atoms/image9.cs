@@ -925,17 +925,17 @@ internal sealed partial class TypedElement : Element {
     /// </summary>
     public override void Accept(ContentVisitor visitor) {
         try {
-            if (!visitor.Enter(this)) {
+            if (!visitor.BeginElement(this)) {
                 return;
             }
             base.Accept(visitor);
             SetVisitor(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42045466));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42045466));
             string text = GetTypeName();
             if (!(text == ManifestStrings.ResolveString(-42022013)) && text != null) {
                 visitor.ProcessOperator(text);
             }
-            visitor.Enter(ManifestStrings.ResolveString(-42070989));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
             switch (GetSubtypeName()) {
                 case null:
                     visitor.BeginBlock();
@@ -949,9 +949,9 @@ internal sealed partial class TypedElement : Element {
                     break;
             }
 
-            visitor.Enter(ManifestStrings.ResolveString(-42012638));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42012638));
             GetAction()?.Accept(visitor);
-            visitor.Enter(ManifestStrings.ResolveString(-42030172));
+            visitor.BeginKey(ManifestStrings.ResolveString(-42030172));
             SimpleElement3 content;
             switch (content = GetContents()) {
                 case null:

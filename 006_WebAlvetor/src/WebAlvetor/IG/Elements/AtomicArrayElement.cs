@@ -169,7 +169,7 @@ namespace WebAlvetor.IG.Elements
 				}
 			}
 
-			if(base.GetVisitor() != null) { base.GetVisitor().__n4f4acca12827de22c8823ee7( s, atom != null ? atom.GetType().Name : ManifestStrings.ResolveString( -42045152 ), atom ); }
+			if(base.GetVisitor() != null) { base.GetVisitor().ReportTypeMismatch( s, atom != null ? atom.GetType().Name : ManifestStrings.ResolveString( -42045152 ), atom ); }
 
 			return default;
 		}
