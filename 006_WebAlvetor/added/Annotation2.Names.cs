@@ -18,7 +18,7 @@ internal partial class Annotation2
         get
         {
             Document2 document = Document;
-            return document == null ? null : document.ReadName(ObjectId, ManifestStrings.ResolveString(-42180899));
+            return document == null ? null : document.GetInfo(ObjectId, ManifestStrings.ResolveString(-42180899));
         }
     }
 }

@@ -19,9 +19,9 @@ internal sealed class CallMethodOperator : Operation
 		if (function == null)
 			return Expression2.FunctionObject.SkipItems(evaluator) ?? evaluator.PushNull();
 		if (receiver == null)
-			return function.eiu(evaluator);
+			return function.Invoke(evaluator);
 		Expression2.ArgumentBinding binding = new Expression2.ArgumentBinding(holder == null ? receiver.Parent : holder.Parent, receiver);
-		return function.eiu(evaluator, ref binding);
+		return function.Invoke(evaluator, ref binding);
 	}
 }
 
@@ -67,7 +67,7 @@ internal static class MethodLookup
 			receiver = new Expression2.TextValue(evaluator.GetEnvironment(), text);
 		}
 		Expression2 value;
-		result = receiver.GetProperty(evaluator, receiver, name, out value, out holder);
+		result = receiver.GetValue(evaluator, receiver, name, out value, out holder);
 		if (result != null)
 			return result is Expression2.LabeledNode ? null : result;
 		function = value as Expression2.FunctionObject;

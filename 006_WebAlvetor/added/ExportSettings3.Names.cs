@@ -1,9 +1,5 @@
 internal sealed partial class ExportSettings3
 {
-	public string Format { set { DefaultFileExtension = value; } }
-	public string Extension { set { DefaultFileExtension = value; } }
-	public string FileExtension { set { DefaultFileExtension = value; } }
-
 	public int Quality
 	{
 		get { int a = writer.GetLevel(); GC.KeepAlive(document); return a; }
@@ -20,8 +16,6 @@ internal sealed partial class ExportSettings3
 		set { writer = value; }
 	}
 
-	public string FileName { set { DefaultFileExtension = value; } }
-
 	public bool __nfd0e0eca2791a382152f88c5()
 	{ bool a = writer.GetFlagX(); GC.KeepAlive(document); return a; }
 
@@ -33,6 +27,4 @@ internal sealed partial class ExportSettings3
 		get { bool a = writer.GetSnapping(); GC.KeepAlive(document); return a; }
 		set { writer.SetSnapping(value); GC.KeepAlive(document); }
 	}
-
-	public bool Enabled { set { Alpha = value; } }
 }

@@ -22,7 +22,7 @@ internal sealed class ExtendsOperator : Operation
 		}
 		Expression2 prototypeValue;
 		Expression2.ScriptObject holder;
-		error = superclass.GetProperty(evaluator, superclass, ManifestStrings.ResolveString(-42047657), out prototypeValue, out holder);
+		error = superclass.GetValue(evaluator, superclass, ManifestStrings.ResolveString(-42047657), out prototypeValue, out holder);
 		if (error != null && !(error is Expression2.LabeledNode))
 		{
 			return error;
@@ -31,6 +31,6 @@ internal sealed class ExtendsOperator : Operation
 		Expression2.ScriptObject prototype = superPrototype == null
 			? new Expression2.ScriptObject(evaluator.GetEnvironment())
 			: Expression2.ScriptObject.CreateChild(evaluator.GetEnvironment().CreateContext(), superPrototype, superclass);
-		return subclass.SetProperty(evaluator, ManifestStrings.ResolveString(-42047657), prototype);
+		return subclass.SetValue(evaluator, ManifestStrings.ResolveString(-42047657), prototype);
 	}
 }

@@ -136,7 +136,7 @@ internal static class SignatureHelpers
 				NativeInterop.WriteInt64At(output, 0L);
 				return null;
 			}
-			IndirectObject obj = ObjectFactory.CreateObject(new NativeThingHandle(pointer), (document == null) ? null : document.Objects);
+			IndirectObject obj = ObjectFactory.CreateObject(new NativeThingHandle(pointer), (document == null) ? null : document.IndirectObjectStore);
 			NativeInterop.WriteInt64At(output, taken);
 			return obj;
 		}

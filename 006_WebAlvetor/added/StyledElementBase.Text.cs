@@ -48,8 +48,8 @@ internal abstract partial class StyledElementBase
         if (id > 0)
         {
             aidr(doc.GetInfo(id, ManifestStrings.ResolveString(-42059854)));
-            writer.AppendContent(doc.GetImageContent(id, ManifestStrings.ResolveString(-42029047)));
-            doc.RegisterResource(doc.CurrentPage, ManifestStrings.ResolveString(-42217736), id);
+            writer.AppendContent(doc.GetInfo(id, ManifestStrings.ResolveString(-42029047)));
+            doc.SetInfo(doc.CurrentPage, ManifestStrings.ResolveString(-42217736), id);
         }
     }
 

@@ -886,7 +886,7 @@ internal sealed class ActionReader
         ushort length = BitStreamReader.GetUInt16LittleEndian(buffer, 0);
         var tryNode = new TryNode();
         // The flag byte must be set before sxx() is read below.
-        tryNode.Target.sxs(buffer[2]);
+        tryNode.Target.SetValue(buffer[2]);
         var context = new TryContext(owner, tryNode);
         // The blocks start right after this record. Zero-length blocks resolve to 0 without a
         // fixup.
@@ -902,7 +902,7 @@ internal sealed class ActionReader
         int consumed;
         // consumed is 7 for the flag byte and three 16-bit lengths, plus either a one-byte
         // register or a catch name string.
-        if (tryNode.Target.sxx())
+        if (tryNode.Target.IsCatchInRegister())
         {
             consumed = 8;
             if (!recordParser.ReadByte(ref tryNode.Kind3))

@@ -12,11 +12,11 @@ internal sealed class AtomAccessor : IAtomAccessor
     public int Count() { return document.RootCatalogId; }
     public IntList GetKind() { return kind; }
     public int LookupId(string name) { return document.GetObjectId(name); }
-    public string ReadText(int id, string key) { return document.ReadText(id, key); }
-    public int ReadInt(int id, string key) { return document.ReadInt(id, key); }
+    public string ReadText(int id, string key) { return document.GetInfo(id, key); }
+    public int ReadInt(int id, string key) { return document.GetInfoInt(id, key); }
     public long ReadLong(int id, string key) { return document.ReadLong(id, key); }
-    public void WriteValue(int id, string key, string value) { document.WriteValue(id, key, value); }
-    public void WriteValue(int id, string key, int value) { document.WriteValue(id, key, value); }
+    public void WriteValue(int id, string key, string value) { document.SetInfo(id, key, value); }
+    public void WriteValue(int id, string key, int value) { document.SetInfo(id, key, value); }
     /// <summary>
     /// The new stream takes its id from the store it is created in; that id is returned to the
     /// caller.

@@ -700,7 +700,7 @@ internal partial class Bookmark : IndirectObject, System.Collections.Generic.ILi
         Insert(index, bookmark);
         bookmark.Title = title;
         if (Soup != null && Soup.GetRootHandle() != null) {
-            int pageId = Soup.GetRootHandle().CurrentPageId;
+            int pageId = Soup.GetRootHandle().CurrentPage;
             if (pageId != 0) {
                 bookmark.DestinationId = pageId;
             }
@@ -732,7 +732,7 @@ internal partial class Bookmark : IndirectObject, System.Collections.Generic.ILi
             if (bookmark != null) {
                 // The removed child's id is passed to Commit before the child is dropped from the
                 // managed array.
-                Soup.GetRootHandle().Commit(bookmark.ObjectId);
+                Soup.GetRootHandle().Delete(bookmark.ObjectId);
             }
             var items = new Bookmark[children.Length - 1];
             Array.Copy(children, 0, items, 0, index);

@@ -914,7 +914,7 @@ internal sealed class PlatformRecord : FeatureSetBase
         // throws.
         if (e == 1)
         {
-            a.SaveOptionsProperty.Enabled = false;
+            a.SaveOptionsProperty.Alpha = false;
         }
 
         // Buffer of 12 masks, filled by GetConformityFlags for level 4 and part e. The call's

@@ -198,7 +198,7 @@ internal sealed partial class ExportSettings3
 	/// </summary>
 	[Category("Settings")]
 	[Description("Whether duplicate objects should be detected and factored out.")]
-	public bool DeduplicateObjects{get{return document.GetBoolOption(0,ManifestStrings.ResolveString(-42399259));}set{document.SetOption(0,ManifestStrings.ResolveString(-42399259),value);}}
+	public bool DeduplicateObjects{get{return document.ReadBool(0,ManifestStrings.ResolveString(-42399259));}set{document.SetInfo(0,ManifestStrings.ResolveString(-42399259),value);}}
 
 
 	/// <summary>
@@ -206,7 +206,7 @@ internal sealed partial class ExportSettings3
 	/// </summary>
 	[Category("Settings")]
 	[Description("Whether to preflight objects in the document.")]
-	public bool PreflightObjects{get{return document.GetBoolOption(0,ManifestStrings.ResolveString(-42399244));}set{document.SetOption(0,ManifestStrings.ResolveString(-42399244),value);}}
+	public bool PreflightObjects{get{return document.ReadBool(0,ManifestStrings.ResolveString(-42399244));}set{document.SetInfo(0,ManifestStrings.ResolveString(-42399244),value);}}
 
 
 	/// <summary>
@@ -214,7 +214,7 @@ internal sealed partial class ExportSettings3
 	/// </summary>
 	[Category("Settings")]
 	[Description("Whether to compress catalog metadata in the document.")]
-	public bool CompressCatalog{get{return document.GetBoolOption(0,ManifestStrings.ResolveString(-42399292));}set{document.SetOption(0,ManifestStrings.ResolveString(-42399292),value);}}
+	public bool CompressCatalog{get{return document.ReadBool(0,ManifestStrings.ResolveString(-42399292));}set{document.SetInfo(0,ManifestStrings.ResolveString(-42399292),value);}}
 
 
 	/// <summary>
@@ -225,9 +225,9 @@ internal sealed partial class ExportSettings3
 	public int? LosslessCompressionLevel{
 		// int.MinValue stands for "not set" in the option store, so reading it back gives null; a
 		// level really equal to int.MinValue cannot be stored.
-		get{int b=document.GetIntOption(0,ManifestStrings.ResolveString(-42398161));if(b==int.MinValue) return null;return b;}
+		get{int b=document.GetInfoInt(0,ManifestStrings.ResolveString(-42398161));if(b==int.MinValue) return null;return b;}
 		// A null level is written as int.MinValue so that the getter maps it back to null.
-		set{var a=value.GetValueOrDefault(int.MinValue);document.SetOption(0,ManifestStrings.ResolveString(-42398161),a);}}
+		set{var a=value.GetValueOrDefault(int.MinValue);document.SetInfo(0,ManifestStrings.ResolveString(-42398161),a);}}
 
 
 	/// <summary>

@@ -38,7 +38,7 @@ sealed class CastOperation : Operation
             return evaluator.CreateQuotedError(true, ManifestStrings.ResolveString(-42049399));
         }
         bool handled;
-        result = function.eiv(evaluator, target, out handled);
+        result = function.HasInstance(evaluator, target, out handled);
         if (result != null)
         {
             return evaluator.NullToUndefined(result);

@@ -145,7 +145,7 @@ internal sealed class CharsetEncoder
                 map.__n46f20d0ab28dd9461545c33b(font.ObjectId, ManifestStrings.ResolveString(-42393426), string.Empty);
 
                 string encoding   = map.__n70ffd6865396cb8ff3f043f1(font.ObjectId, ManifestStrings.ResolveString(-42186180));
-                int    encodingId = map.__n1054646f54f012b58019396c(encoding);
+                int    encodingId = map.AddObject(encoding);
                 map.__n46f20d0ab28dd9461545c33b(font.ObjectId, ManifestStrings.ResolveString(-42186180), ManifestStrings.ResolveString(-42393412));
                 map.__n46f20d0ab28dd9461545c33b(font.ObjectId, ManifestStrings.ResolveString(-42180854), name);
                 map.__n46f20d0ab28dd9461545c33b(font.ObjectId, ManifestStrings.ResolveString(-42392756), flags);
@@ -519,7 +519,7 @@ internal sealed class CharsetEncoder
             IDictionary<char, char>  glyphToUnicode = encoding == TextEncoding.Latin ? info.Font.GlyphToUnicode : null;
 
             int root       = map.__n3eee61cc1ece42395bc3e0f5(fontId, ManifestStrings.ResolveString(-42242489));
-            int descendant = map.__n1054646f54f012b58019396c(map.__n70ffd6865396cb8ff3f043f1(root, ManifestStrings.ResolveString(-42186180)));
+            int descendant = map.AddObject(map.__n70ffd6865396cb8ff3f043f1(root, ManifestStrings.ResolveString(-42186180)));
 
             map.__n46f20d0ab28dd9461545c33b(fontId, ManifestStrings.ResolveString(-42374980), string.Empty);
             map.__n46f20d0ab28dd9461545c33b(fontId, ManifestStrings.ResolveString(-42180728), descendant);

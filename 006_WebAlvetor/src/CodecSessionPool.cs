@@ -872,6 +872,6 @@ internal sealed class VariableFunction : Operation {
 		}
 
 		Expression2.ScriptObject composite;
-		return pobj.ProvideOnSelf(k, pobj, s.Substring(idxC + 1), out resultVar, out composite);
+		return pobj.GetValue(k, pobj, s.Substring(idxC + 1), out resultVar, out composite);
 	}
 }

@@ -700,7 +700,7 @@ internal sealed partial class ColorModels
 			return false;
 		}
 		// The text output honours RenderFieldsAndAnnotations.
-		ext = parent.RenderText( textFormat, RenderFieldsAndAnnotations );
+		ext = parent.GetPageText( textFormat, RenderFieldsAndAnnotations );
 		return true;
 	}
 
@@ -802,10 +802,10 @@ internal sealed partial class ColorModels
 		get {
 			// Stored as an integer property in slot 0 of the parent; any non-zero value reads as
 			// true.
-			return parent.GetIntProperty( 0, ManifestStrings.ResolveString( -42399484 ) ) != 0;
+			return parent.GetInfoInt( 0, ManifestStrings.ResolveString( -42399484 ) ) != 0;
 		}
 		set {
-			parent.SetIntProperty( 0, ManifestStrings.ResolveString( -42399484 ), value ? 1 : 0 );
+			parent.SetInfo( 0, ManifestStrings.ResolveString( -42399484 ), value ? 1 : 0 );
 		}
 	}
 

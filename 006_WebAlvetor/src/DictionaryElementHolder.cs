@@ -16,8 +16,8 @@ internal sealed class DictionaryElementHolder : ResourceContainer
 		GetResourceContext().SetSubtitle(isOn ? onName : ManifestStrings.ResolveString(-42028752));
 		DictElement<AppearanceStream> appearances = new DictElement<AppearanceStream>(GetResourceContext(), CreateMode.Default);
 		// Both appearances go into one dictionary, keyed by the on name and the off name.
-		appearances[onName] = ObjectSoup.GetRootHandle().FormFields.CreateOnAppearance();
-		appearances[ManifestStrings.ResolveString(-42028752)] = ObjectSoup.GetRootHandle().FormFields.CreateOffAppearance();
+		appearances[onName] = ObjectSoup.GetRootHandle().FormFields.GetOnAppearance();
+		appearances[ManifestStrings.ResolveString(-42028752)] = ObjectSoup.GetRootHandle().FormFields.GetOffAppearance();
 		GetResourceContext().SetSequence(new SequenceElement2(GetResourceContext(), CreateMode.Default));
 		GetResourceContext().GetTable().SetNormal(appearances);
 	}

@@ -983,7 +983,7 @@ internal sealed partial class DiffSet : IEnumerable<KeyValuePair<int, IClipRegio
 					{
 						index--;
 						ExpressionWrapper wrapper = blocks[index] as ExpressionWrapper;
-						if (wrapper != null && object.ReferenceEquals(wrapper.ainl, atom))
+						if (wrapper != null && object.ReferenceEquals(wrapper.Atom, atom))
 						{
 							blocks[index] = null;
 							return;

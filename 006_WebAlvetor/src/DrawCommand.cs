@@ -97,10 +97,10 @@ internal sealed class DrawCommand : ValueResolver {
     /// 设置填充参数的缩放与偏移
     /// </summary>
     public void SetFillBounds( double scaleX, double scaleY, double offsetX, double offsetY ) {
-        fill.CornerOne.Set( scaleX );
-        fill.CornerTwo.Set( scaleY );
-        fill.CornerThree.Clear();
-        fill.CornerFour.Clear();
+        fill.CornerOne.SetNumber( scaleX );
+        fill.CornerTwo.SetNumber( scaleY );
+        fill.CornerThree.SetZero();
+        fill.CornerFour.SetZero();
         fill.OffsetX = NumericHelper.ClampToInt32( offsetX );
         fill.OffsetY = NumericHelper.ClampToInt32( offsetY );
     }
@@ -115,10 +115,10 @@ internal sealed class DrawCommand : ValueResolver {
     /// 设置颜色变换的乘数与偏移
     /// </summary>
     public void SetStrokeParams( double redMultiplier, double greenMultiplier, double blueMultiplier, double alphaMultiplier, double redOffset, double greenOffset, double blueOffset, double alphaOffset ) {
-        stroke.redMultiplier.Set( redMultiplier );
-        stroke.greenMultiplier.Set( greenMultiplier );
-        stroke.blueMultiplier.Set( blueMultiplier );
-        stroke.alphaMultiplier.Set( alphaMultiplier );
+        stroke.redMultiplier.SetDouble( redMultiplier );
+        stroke.greenMultiplier.SetDouble( greenMultiplier );
+        stroke.blueMultiplier.SetDouble( blueMultiplier );
+        stroke.alphaMultiplier.SetDouble( alphaMultiplier );
 
         stroke.redOffset = NumericHelper.ClampToShort( redOffset );
         stroke.greenOffset = NumericHelper.ClampToShort( greenOffset );

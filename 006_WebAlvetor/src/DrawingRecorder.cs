@@ -331,10 +331,10 @@ internal sealed partial class DrawingRecorder : IRealNumberOps {
         this._buffer.WriteBytes(source, length);
     }
     public static int ResolveFontId(PageRenderer2 context, PageRenderer2.FontSizeKey key) {
-        return context.document.AddName(string.Format(NumberFormatInfo.InvariantInfo, ManifestStrings.ResolveString(-42188223), key.Value));
+        return context.document.AddObject(string.Format(NumberFormatInfo.InvariantInfo, ManifestStrings.ResolveString(-42188223), key.Value));
     }
     public static int ResolveGraphicStateId(PageRenderer2 context, PageRenderer2.FontSizeKey key) {
-        return context.document.AddName(string.Format(NumberFormatInfo.InvariantInfo, ManifestStrings.ResolveString(-42188100), key.Value));
+        return context.document.AddObject(string.Format(NumberFormatInfo.InvariantInfo, ManifestStrings.ResolveString(-42188100), key.Value));
     }
     /// <summary>
     /// Values at or above 1e-05 count as true at once; smaller ones count only if both the raw and

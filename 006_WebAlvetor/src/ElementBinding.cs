@@ -141,7 +141,7 @@ abstract internal partial class ElementBinding {
 	/// </summary>
 	public AffineMatrix3 GetEffectiveTransform() { bool allIdentity = true; AffineMatrix3 ctm = null; if(Owner != null && Owner._strokePaint != null) { ctm = Owner._strokePaint.GetBounds(); if((object)ctm != (object)Owner._strokePaint) allIdentity = false; } for(var here = Parent; here != null; here = here.Parent) { if(here.Owner != null && here.Owner._strokePaint != null) { if(ctm == null) { ctm = here.Owner._strokePaint.GetBounds(); if((object)ctm != (object)here.Owner._strokePaint) allIdentity = false; } else ctm = new AffineMatrix3(here.Owner._strokePaint, ctm); } } if(allIdentity && ctm != null) return ctm.Clone(); return ctm; }
 	public Expression2 FindTarget(Evaluator2 context, string key, out Expression2 error) { Expression2.ScriptObject owner; return Context.GetValue(context, Context, key, out error, out owner); }
-	public Expression2 ApplyTarget(Evaluator2 context, string key, Expression2 newValue) { return Context.AssignMember(context, key, newValue); }
+	public Expression2 ApplyTarget(Evaluator2 context, string key, Expression2 newValue) { return Context.SetValue(context, key, newValue); }
 	public Expression2 TryFindFlag(Evaluator2 context, string key, out bool had) { had = Context.Delete(key); return null; }
 	public virtual void Render(Evaluator2 context) {}
 	public void Enable(Evaluator2 context) { SetEnabled(context, true); }

@@ -621,7 +621,7 @@ internal sealed partial class Evaluator2 {
 			}
 			Expression2 member;
 			Expression2.ScriptObject owner;
-			Expression2 next2 = current.GetMember(this, current, path.Substring(start, i - start), out member, out owner);
+			Expression2 next2 = current.GetValue(this, current, path.Substring(start, i - start), out member, out owner);
 			if (next2 != null) {
 				value = null;
 				return next2;
@@ -644,7 +644,7 @@ internal sealed partial class Evaluator2 {
 		this.tile = scopeTile;
 		scopes = scope;
 		currentObject = scopeTile.GetTile();
-		Expression2 ret = function.Call(this, ref args);
+		Expression2 ret = function.Invoke(this, ref args);
 		tile = savedTile;
 		scopes = savedScopes;
 		currentObject = savedObject;
@@ -833,11 +833,11 @@ internal sealed partial class Evaluator2 {
 		rangeStart = cursor;
 		rangeEnd = cursor + node.BeginLine;
 		result = RunStatements();
-		if (null != result && node.Target.HasCatch()) {
+		if (null != result && node.Target.HasCatchBlock()) {
 			NameScope savedScopes = this.scopes;
 			// The caught value is bound either as a locked member of a new fallback scope object
 			// or directly into a local slot. An out-of-range slot index is ignored.
-			if (!node.Target.StoresInSlot()) {
+			if (!node.Target.IsCatchInRegister()) {
 				catchScope = new Expression2.ScriptObject(environment);
 				catchScope.SetMember(node.Label, result, Expression2.ScriptObject.PropertyFlags.Locked);
 				this.scopes = this.scopes.WithFallback(catchScope);
@@ -849,10 +849,10 @@ internal sealed partial class Evaluator2 {
 			rangeEnd += node.EndLine;
 			result = RunStatements();
 			this.scopes = savedScopes;
-		} else if (node.Target.HasCatch()) {
+		} else if (node.Target.HasCatchBlock()) {
 			rangeEnd += node.EndLine;
 		}
-		if (node.Target.HasFinally()) {
+		if (node.Target.HasFinallyBlock()) {
 			cursor = rangeEnd;
 			rangeStart = rangeEnd;
 			rangeEnd += node.Nesting;

@@ -175,7 +175,7 @@ internal sealed partial class ExportSettings4 {
 		// The nested option set in the constructor is replaced on every build by ForceRebuild.
 		operation.SetKeepNested(this.GetForceRebuild());
 		Document2 document = operation.GetDocument().GetPageSource();
-		ListMarkers.AutoFitEnabled = document.GetEntryText(document.RootCatalogId, ManifestStrings.ResolveString(-42369726)) != ManifestStrings.ResolveString(-42026722);
+		ListMarkers.AutoFitEnabled = document.GetInfo(document.RootCatalogId, ManifestStrings.ResolveString(-42369726)) != ManifestStrings.ResolveString(-42026722);
 		operation.SetJustification(ListMarkers.AutoFitEnabled ? TextStyle3.Justification.Left : TextStyle3.Justification.Right);
 		List<TextLine> lines = this.builder.GetFinalLines();
 		int[] levels = this.builder.GetOutputIndices();
@@ -385,7 +385,7 @@ internal sealed partial class ExportSettings4 {
 					// and table passes below can attach them.
 					if ((page != null) && ((page.GetItemKind() != 0) || (page.Header != null))) {
 						elementIds[page] = structId;
-						parentKeys[page] = document.GetEntryInt(parents.Peek(), ManifestStrings.ResolveString(-42372369));
+						parentKeys[page] = document.GetInfoInt(parents.Peek(), ManifestStrings.ResolveString(-42372369));
 						parentIds[page] = parents.Peek();
 						linkToParent = false;
 					}
@@ -413,7 +413,7 @@ internal sealed partial class ExportSettings4 {
 				} else if (element != null) {
 					code = element.GetDefaultCode();
 					structId = document.AddObject(ManifestStrings.ResolveString(-42373061));
-					document.SetEntry(structId, ManifestStrings.ResolveString(-42373046), element.Text);
+					document.SetEntry(structId, ManifestStrings.ResolveString(-42373046), element.Name);
 					document.SetEntry(structId, ManifestStrings.ResolveString(-42372507), element.Bounds.Text);
 					int elementCode = element.GetDefaultCode();
 					// For bullets the entry is looked up by the alternate code, which StartSection
@@ -607,7 +607,7 @@ internal sealed partial class ExportSettings4 {
 			foreach (FontObject fontObject in fonts) {
 				if (fontObject.IsComposite) {
 					int descriptorId = fontObject.GetDescriptorId();
-					if ((document.GetEntryText(descriptorId, ManifestStrings.ResolveString(-42180611)) == ManifestStrings.ResolveString(-42073170)) && (document.GetEntryText(descriptorId, ManifestStrings.ResolveString(-42371140)) == string.Empty)) {
+					if ((document.GetInfo(descriptorId, ManifestStrings.ResolveString(-42180611)) == ManifestStrings.ResolveString(-42073170)) && (document.GetInfo(descriptorId, ManifestStrings.ResolveString(-42371140)) == string.Empty)) {
 						document.SetEntry(descriptorId, ManifestStrings.ResolveString(-42371200), ManifestStrings.ResolveString(-42371177));
 					}
 					StreamObject map = document.IndirectObjectStore.Catalog.ResolveObject(WebAlvetor.IG.Atoms.Atom.GetChild(fontObject.Content, ManifestStrings.ResolveString(-42031258))) as StreamObject;
@@ -640,7 +640,7 @@ internal sealed partial class ExportSettings4 {
 		}
 		// The entry is set on the catalog only when neither the root nor the catalog already has
 		// one.
-		if ((document.GetEntryText(rootId, ManifestStrings.ResolveString(-42371751)) == string.Empty) && (document.GetEntryText(document.RootCatalogId, ManifestStrings.ResolveString(-42371751)) == string.Empty)) {
+		if ((document.GetInfo(rootId, ManifestStrings.ResolveString(-42371751)) == string.Empty) && (document.GetInfo(document.RootCatalogId, ManifestStrings.ResolveString(-42371751)) == string.Empty)) {
 			document.SetEntry(document.RootCatalogId, ManifestStrings.ResolveString(-42371751), ManifestStrings.ResolveString(-42371755));
 		}
 		document.SetEntry(document.RootCatalogId, ManifestStrings.ResolveString(-42371680), ManifestStrings.ResolveString(-42371664));

@@ -25,7 +25,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 
 				Expression2 property;
 				ScriptObject holder;
-				Expression2 result = args.GetTarget().GetProperty(evaluator, args.GetTarget(), ManifestStrings.ResolveString(-42043354), out property, out holder);
+				Expression2 result = args.GetTarget().GetValue(evaluator, args.GetTarget(), ManifestStrings.ResolveString(-42043354), out property, out holder);
 
 				FunctionObject function;
 				FunctionObject.CallDef callDef = property as FunctionObject.CallDef;

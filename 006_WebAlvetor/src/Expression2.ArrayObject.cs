@@ -552,7 +552,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                 Expression2.ScriptObject holder;
                 // Properties are read in a fixed order: the four multipliers, then the four
                 // offsets. The first failure returns immediately.
-                error = (channels.GetProperty(
+                error = (channels.GetValue(
                         evaluator,
                         channels,
                         ManifestStrings.ResolveString(-42055478),
@@ -566,7 +566,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                 // Multipliers use a magnitude of 100, matching the percentages from
                 // ReadColorChannels.
                 factors.RedFactor = NumericHelper.NormalizeByMagnitude(number, 100);
-                error = (channels.GetProperty(
+                error = (channels.GetValue(
                         evaluator,
                         channels,
                         ManifestStrings.ResolveString(-42055485),
@@ -578,7 +578,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                 }
 
                 factors.GreenFactor = NumericHelper.NormalizeByMagnitude(number, 100);
-                error = (channels.GetProperty(
+                error = (channels.GetValue(
                         evaluator,
                         channels,
                         ManifestStrings.ResolveString(-42055464),
@@ -590,7 +590,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                 }
 
                 factors.BlueFactor = NumericHelper.NormalizeByMagnitude(number, 100);
-                error = (channels.GetProperty(
+                error = (channels.GetValue(
                         evaluator,
                         channels,
                         ManifestStrings.ResolveString(-42055471),
@@ -602,7 +602,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                 }
 
                 factors.AlphaFactor = NumericHelper.NormalizeByMagnitude(number, 100);
-                error = (channels.GetProperty(
+                error = (channels.GetValue(
                         evaluator,
                         channels,
                         ManifestStrings.ResolveString(-42055378),
@@ -618,7 +618,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                 // Offsets use a magnitude of 255, matching the 0-255 values from
                 // ReadColorChannels.
                 factors.RedOffset = NumericHelper.NormalizeByMagnitude(number, 255);
-                error = (channels.GetProperty(
+                error = (channels.GetValue(
                         evaluator,
                         channels,
                         ManifestStrings.ResolveString(-42055385),
@@ -630,7 +630,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                 }
 
                 factors.GreenOffset = NumericHelper.NormalizeByMagnitude(number, 255);
-                error = (channels.GetProperty(
+                error = (channels.GetValue(
                         evaluator,
                         channels,
                         ManifestStrings.ResolveString(-42055364),
@@ -642,7 +642,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                 }
 
                 factors.BlueOffset = NumericHelper.NormalizeByMagnitude(number, 255);
-                error = (channels.GetProperty(
+                error = (channels.GetValue(
                         evaluator,
                         channels,
                         ManifestStrings.ResolveString(-42055371),

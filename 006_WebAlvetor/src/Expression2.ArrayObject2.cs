@@ -358,7 +358,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
             {
                 return base.SetValue(program, name, holder, value);
             }
-            return SetProperty(program, index, name, holder, value);
+            return SetValue(program, index, name, holder, value);
         }
 
         /// <summary>Copies this array into a new one with the same prototype.</summary>
@@ -488,7 +488,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                     ScriptObject holder;
                     // For targets that are not arrays the length comes from an ordinary property
                     // lookup instead of the Length field.
-                    Expression2 error = args.GetTarget().GetProperty(program, args.GetTarget(), ManifestStrings.ResolveString(-42049091), this, out value, out holder);
+                    Expression2 error = args.GetTarget().GetValue(program, args.GetTarget(), ManifestStrings.ResolveString(-42049091), this, out value, out holder);
                     if (error != null)
                     {
                         return program.NullToUndefined(error);
@@ -518,7 +518,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 {
                     // Objects that are not arrays just get the length property stored, with no
                     // elements removed.
-                    error = args.GetTarget().SetProperty(program, ManifestStrings.ResolveString(-42049091), this, value);
+                    error = args.GetTarget().SetValue(program, ManifestStrings.ResolveString(-42049091), this, value);
                     if (error != null)
                     {
                         return program.NullToUndefined(error);
@@ -678,7 +678,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 ScriptObject holder;
                 // The length is read through the length property, so these functions also work on
                 // objects that are not arrays.
-                Expression2 error = target.GetProperty(program, target, ManifestStrings.ResolveString(-42049091), out value, out holder) ?? value.ToUInt(program, out length);
+                Expression2 error = target.GetValue(program, target, ManifestStrings.ResolveString(-42049091), out value, out holder) ?? value.ToUInt(program, out length);
                 if (error != null)
                 {
                     return program.NullToUndefined(error);
@@ -720,7 +720,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 }
 
                 string text = string.Empty;
-                error = target.GetProperty(program, target, ManifestStrings.ResolveString(-42046743), out value, out holder);
+                error = target.GetValue(program, target, ManifestStrings.ResolveString(-42046743), out value, out holder);
                 if (error != null)
                 {
                     return program.NullToUndefined(error);
@@ -747,7 +747,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 for (uint index = 1u; index < length; index++)
                 {
                     builder.Append(separator);
-                    error = target.GetProperty(program, target, index.ToString(invariant), out value, out holder);
+                    error = target.GetValue(program, target, index.ToString(invariant), out value, out holder);
                     if (error != null)
                     {
                         return program.NullToUndefined(error);
@@ -776,7 +776,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 uint length = 0u;
                 Expression2 value;
                 ScriptObject holder;
-                Expression2 error = target.GetProperty(program, target, ManifestStrings.ResolveString(-42049091), out value, out holder) ?? value.ToUInt(program, out length);
+                Expression2 error = target.GetValue(program, target, ManifestStrings.ResolveString(-42049091), out value, out holder) ?? value.ToUInt(program, out length);
                 if (error != null)
                 {
                     return program.NullToUndefined(error);
@@ -784,7 +784,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 // An empty target gets length set to zero and returns null.
                 if (length <= 0u)
                 {
-                    error = target.SetProperty(program, ManifestStrings.ResolveString(-42049091), IntegerValue.Zero);
+                    error = target.SetValue(program, ManifestStrings.ResolveString(-42049091), IntegerValue.Zero);
                     if (error != null)
                     {
                         return program.NullToUndefined(error);
@@ -809,7 +809,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 {
                     target.Delete(key);
                 }
-                error = target.SetProperty(program, ManifestStrings.ResolveString(-42049091), length);
+                error = target.SetValue(program, ManifestStrings.ResolveString(-42049091), length);
                 if (error != null)
                 {
                     return program.NullToUndefined(error);
@@ -828,7 +828,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 uint length = 0u;
                 Expression2 value;
                 ScriptObject holder;
-                Expression2 error = target.GetProperty(program, target, ManifestStrings.ResolveString(-42049091), out value, out holder) ?? value.ToUInt(program, out length);
+                Expression2 error = target.GetValue(program, target, ManifestStrings.ResolveString(-42049091), out value, out holder) ?? value.ToUInt(program, out length);
                 if (error != null)
                 {
                     return program.NullToUndefined(error);
@@ -840,7 +840,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                     // Each value is written at the current length, and the length grows as values
                     // go in; one failure stops the loop after the earlier values were already
                     // written.
-                    error = args.GetArgument(program, index, out value) ?? target.SetProperty(program, length, value);
+                    error = args.GetArgument(program, index, out value) ?? target.SetValue(program, length, value);
                     if (error != null)
                     {
                         return program.NullToUndefined(error);
@@ -858,7 +858,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 {
                     newLength = new IntegerValue((int)length);
                 }
-                error = target.SetProperty(program, ManifestStrings.ResolveString(-42049091), newLength);
+                error = target.SetValue(program, ManifestStrings.ResolveString(-42049091), newLength);
                 if (error != null)
                 {
                     return program.NullToUndefined(error);
@@ -877,7 +877,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 uint length = 0u;
                 Expression2 value;
                 ScriptObject holder;
-                Expression2 error = target.GetProperty(program, target, ManifestStrings.ResolveString(-42049091), out value, out holder) ?? value.ToUInt(program, out length);
+                Expression2 error = target.GetValue(program, target, ManifestStrings.ResolveString(-42049091), out value, out holder) ?? value.ToUInt(program, out length);
                 if (error != null)
                 {
                     return program.NullToUndefined(error);
@@ -918,7 +918,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                     // is deleted, so holes move with their position.
                     if (hasUpper)
                     {
-                        error = target.SetProperty(program, lower, lowerKey, upperValue);
+                        error = target.SetValue(program, lower, lowerKey, upperValue);
                         if (error != null)
                         {
                             return program.NullToUndefined(error);
@@ -931,7 +931,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 
                     if (hasLower)
                     {
-                        error = target.SetProperty(program, upper, upperKey, lowerValue);
+                        error = target.SetValue(program, upper, upperKey, lowerValue);
                         if (error != null)
                         {
                             return program.NullToUndefined(error);
@@ -956,7 +956,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 uint length = 0u;
                 Expression2 value;
                 ScriptObject holder;
-                Expression2 error = target.GetProperty(program, target, ManifestStrings.ResolveString(-42049091), out value, out holder) ?? value.ToUInt(program, out length);
+                Expression2 error = target.GetValue(program, target, ManifestStrings.ResolveString(-42049091), out value, out holder) ?? value.ToUInt(program, out length);
                 if (error != null)
                 {
                     return program.NullToUndefined(error);
@@ -964,7 +964,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 // An empty target gets length set to zero and returns null, the same as Pop.
                 if (length <= 0u)
                 {
-                    error = target.SetProperty(program, ManifestStrings.ResolveString(-42049091), IntegerValue.Zero);
+                    error = target.SetValue(program, ManifestStrings.ResolveString(-42049091), IntegerValue.Zero);
                     if (error != null)
                     {
                         return program.NullToUndefined(error);
@@ -1004,7 +1004,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                     }
                     else
                     {
-                        error = target.SetProperty(program, index, previousKey, value);
+                        error = target.SetValue(program, index, previousKey, value);
                         if (error != null)
                         {
                             return program.NullToUndefined(error);
@@ -1020,7 +1020,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 {
                     target.Delete(previousKey);
                 }
-                error = target.SetProperty(program, ManifestStrings.ResolveString(-42049091), length);
+                error = target.SetValue(program, ManifestStrings.ResolveString(-42049091), length);
                 if (error != null)
                 {
                     return program.NullToUndefined(error);
@@ -1080,7 +1080,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 uint length = 0u;
                 Expression2 value;
                 ScriptObject holder;
-                Expression2 error = target.GetProperty(program, target, ManifestStrings.ResolveString(-42049091), out value, out holder) ?? value.ToUInt(program, out length);
+                Expression2 error = target.GetValue(program, target, ManifestStrings.ResolveString(-42049091), out value, out holder) ?? value.ToUInt(program, out length);
                 if (error != null)
                 {
                     return program.NullToUndefined(error);
@@ -1170,7 +1170,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 uint length = 0u;
                 Expression2 value;
                 ScriptObject holder;
-                Expression2 error = target.GetProperty(program, target, ManifestStrings.ResolveString(-42049091), out value, out holder) ?? value.ToUInt(program, out length);
+                Expression2 error = target.GetValue(program, target, ManifestStrings.ResolveString(-42049091), out value, out holder) ?? value.ToUInt(program, out length);
                 if (error != null)
                 {
                     return program.NullToUndefined(error);
@@ -1235,7 +1235,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 uint length = 0u;
                 Expression2 value;
                 ScriptObject holder;
-                Expression2 error = target.GetProperty(program, target, ManifestStrings.ResolveString(-42049091), out value, out holder) ?? value.ToUInt(program, out length);
+                Expression2 error = target.GetValue(program, target, ManifestStrings.ResolveString(-42049091), out value, out holder) ?? value.ToUInt(program, out length);
                 if (error != null)
                 {
                     return program.NullToUndefined(error);
@@ -1284,7 +1284,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 else
                 {
                     uint keyCount = 0u;
-                    error = keyObject.GetProperty(program, keyObject, ManifestStrings.ResolveString(-42049091), out value, out holder) ?? value.ToUInt(program, out keyCount);
+                    error = keyObject.GetValue(program, keyObject, ManifestStrings.ResolveString(-42049091), out value, out holder) ?? value.ToUInt(program, out keyCount);
                     if (error != null)
                     {
                         return program.NullToUndefined(error);

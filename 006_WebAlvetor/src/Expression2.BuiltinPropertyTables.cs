@@ -750,7 +750,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 				return evaluator.CreateQuotedPairError(true, ManifestStrings.ResolveString(-42042422), ManifestStrings.ResolveString(-42042549));
 			}
 			// Without spacing this reports null, not zero.
-			if (!element.HasSpacing())
+			if (!element.IsConvertible())
 			{
 				return evaluator.PushNull();
 			}
@@ -939,7 +939,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 				uint length = 0u;
 				// The length is read from the source object and converted with ToUInt. It is read
 				// only when the lookup itself did not fail; the first error found is returned.
-				Expression2 error = source.GetIndexedSlot(evaluator, source, ManifestStrings.ResolveString(-42049091), out item, out Expression2.ScriptObject holder) ?? item.ToUInt(evaluator, out length);
+				Expression2 error = source.GetValue(evaluator, source, ManifestStrings.ResolveString(-42049091), out item, out Expression2.ScriptObject holder) ?? item.ToUInt(evaluator, out length);
 				if (error != null)
 				{
 					return evaluator.NullToUndefined(error);
@@ -950,7 +950,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 				int count = 0;
 				for (uint index = 0u; index < length; index += 1u)
 				{
-					error = source.GetIndexedSlot(evaluator, source, index.ToString(NumberFormatInfo.InvariantInfo), out item, out holder);
+					error = source.GetValue(evaluator, source, index.ToString(NumberFormatInfo.InvariantInfo), out item, out holder);
 					if (error != null)
 					{
 						return evaluator.NullToUndefined(error);
@@ -1212,7 +1212,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 				{
 					return null;
 				}
-				return this.SetPropertyValue(evaluator, name, value);
+				return this.SetValue(evaluator, name, value);
 			}
 			else
 			{
@@ -1255,7 +1255,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 					{
 						return null;
 					}
-					return this.SetPropertyValue(evaluator, index, name, value);
+					return this.SetValue(evaluator, index, name, value);
 				}
 			}
 		}

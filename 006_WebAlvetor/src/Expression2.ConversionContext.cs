@@ -279,7 +279,7 @@ internal abstract partial class Expression2
                     value = new StringValue(text);
                 }
                 ReferenceValue reference = new ReferenceValue(evaluator.GetEnvironment());
-                error = reference.SetProperty(evaluator, ManifestStrings.ResolveString(-42044596), value);
+                error = reference.SetValue(evaluator, ManifestStrings.ResolveString(-42044596), value);
                 if (!evaluator.IsNullValue(error))
                 {
                     return error;

@@ -42,7 +42,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                 // A non-null result from the lookup of the prototype property is returned at once,
                 // before a target object exists. The looked-up value itself comes back through
                 // prototypeValue.
-                result = FindProperty(evaluator, (Expression2.ScriptObject)this, ManifestStrings.ResolveString(-42047657), out prototypeValue, out owner);
+                result = GetValue(evaluator, (Expression2.ScriptObject)this, ManifestStrings.ResolveString(-42047657), out prototypeValue, out owner);
                 if (!evaluator.IsNullValue(result)) {
                     return result;
                 }
@@ -81,7 +81,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                 Expression2.ScriptObject owner;
                 // A non-null lookup result ends the call before a target is created or the handler
                 // runs.
-                result = FindProperty(evaluator, (Expression2.ScriptObject)this, ManifestStrings.ResolveString(-42047657), out prototypeValue, out owner);
+                result = GetValue(evaluator, (Expression2.ScriptObject)this, ManifestStrings.ResolveString(-42047657), out prototypeValue, out owner);
                 if (!evaluator.IsNullValue(result)) {
                     return result;
                 }

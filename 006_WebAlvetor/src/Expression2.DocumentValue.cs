@@ -120,7 +120,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
 				for (int index = 0, valueCount = values.Count; index < valueCount; index++) {
 					// Sorted values are written back to indices 0..values.Count-1, which compacts
 					// any holes toward the end.
-					Expression2 error = target.SetProperty(evaluator, (uint)index, values[index]);
+					Expression2 error = target.SetValue(evaluator, (uint)index, values[index]);
 					if (error != null) {
 						return evaluator.NullToUndefined(error);
 					}
@@ -129,7 +129,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
 				// The slots from values.Count up to count held undefined bindings and are
 				// rewritten as the Undefined value.
 				for (int index = values.Count; index < count; index++) {
-					Expression2 error = target.SetProperty(evaluator, (uint)index, Undefined.Instance);
+					Expression2 error = target.SetValue(evaluator, (uint)index, Undefined.Instance);
 					if (error != null) {
 						return evaluator.NullToUndefined(error);
 					}
@@ -173,7 +173,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
 				uint length = 0u;
 				Expression2 value;
 				ScriptObject holder;
-				error = target.GetProperty(evaluator, target, ManifestStrings.ResolveString(-42049091), out value, out holder) ?? value.ToUInt(evaluator, out length);
+				error = target.GetValue(evaluator, target, ManifestStrings.ResolveString(-42049091), out value, out holder) ?? value.ToUInt(evaluator, out length);
 				if (error != null) {
 					return evaluator.NullToUndefined(error);
 				}
@@ -241,7 +241,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
 							return evaluator.NullToUndefined(error);
 						}
 						if (found) {
-							error = target.SetProperty(evaluator, destination, value);
+							error = target.SetValue(evaluator, destination, value);
 							if (error != null) {
 								return evaluator.NullToUndefined(error);
 							}
@@ -266,7 +266,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
 							return evaluator.NullToUndefined(error);
 						}
 						if (found) {
-							error = target.SetProperty(evaluator, destination, value);
+							error = target.SetValue(evaluator, destination, value);
 							if (error != null) {
 								return evaluator.NullToUndefined(error);
 							}
@@ -278,12 +278,12 @@ internal abstract partial class Expression2 : RegisterOperandBase {
 				// Inserted items are written after the tail has moved, so they never clobber items
 				// that have not yet been moved.
 				for (uint index = 2u, destination = start; index < argumentCount; index++, destination++) {
-					error = args.GetArgument(evaluator, index, out value) ?? target.SetProperty(evaluator, destination, value);
+					error = args.GetArgument(evaluator, index, out value) ?? target.SetValue(evaluator, destination, value);
 					if (error != null) {
 						return evaluator.NullToUndefined(error);
 					}
 				}
-				error = target.SetProperty(evaluator, ManifestStrings.ResolveString(-42049091), length - deleteCount + insertCount);
+				error = target.SetValue(evaluator, ManifestStrings.ResolveString(-42049091), length - deleteCount + insertCount);
 				if (error != null) {
 					return evaluator.NullToUndefined(error);
 				}
@@ -303,7 +303,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
 				uint length = 0u;
 				Expression2 value;
 				ScriptObject holder;
-				error = target.GetProperty(evaluator, target, ManifestStrings.ResolveString(-42049091), out value, out holder) ?? value.ToUInt(evaluator, out length);
+				error = target.GetValue(evaluator, target, ManifestStrings.ResolveString(-42049091), out value, out holder) ?? value.ToUInt(evaluator, out length);
 				if (error != null) {
 					return evaluator.NullToUndefined(error);
 				}
@@ -331,7 +331,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
 						return evaluator.NullToUndefined(error);
 					}
 					if (found) {
-						error = target.SetProperty(evaluator, destination, value);
+						error = target.SetValue(evaluator, destination, value);
 						if (error != null) {
 							return evaluator.NullToUndefined(error);
 						}
@@ -340,12 +340,12 @@ internal abstract partial class Expression2 : RegisterOperandBase {
 					}
 				}
 				for (uint index = 0u; index < argumentCount; index++) {
-					error = args.GetArgument(evaluator, index, out value) ?? target.SetProperty(evaluator, index, value);
+					error = args.GetArgument(evaluator, index, out value) ?? target.SetValue(evaluator, index, value);
 					if (error != null) {
 						return evaluator.NullToUndefined(error);
 					}
 				}
-				error = target.SetProperty(evaluator, ManifestStrings.ResolveString(-42049091), length + shift);
+				error = target.SetValue(evaluator, ManifestStrings.ResolveString(-42049091), length + shift);
 				if (error != null) {
 					return evaluator.NullToUndefined(error);
 				}
@@ -481,7 +481,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
 						Expression2 error;
 						Expression2 key;
 						ScriptObject holder;
-						error = pathRoot.GetProperty(context, pathRoot, level.ToString(format), out key, out holder);
+						error = pathRoot.GetValue(context, pathRoot, level.ToString(format), out key, out holder);
 						if (error != null) {
 							throw new ScriptException(ManifestStrings.ResolveString(-42047846), error);
 						}
@@ -708,7 +708,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
 			}
 			loaded = true;
 			ScriptObject holder;
-			error = GetProperty(evaluator, this, ManifestStrings.ResolveString(-42053634), out value, out holder);
+			error = GetValue(evaluator, this, ManifestStrings.ResolveString(-42053634), out value, out holder);
 			if (error != null) {
 				return error;
 			}
@@ -964,7 +964,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
 					owner.byteLength = 0;
 				}
 				owner.loaded = true;
-				error = owner.GetProperty(evaluator, owner, ManifestStrings.ResolveString(-42053634), out value, out holder);
+				error = owner.GetValue(evaluator, owner, ManifestStrings.ResolveString(-42053634), out value, out holder);
 				if (error != null) {
 					return error;
 				}

@@ -19,7 +19,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
             // Reads the script-visible length property, which a script may have changed, rather
             // than the count recorded when the call was made. The returned list therefore follows
             // the current length.
-            error = LookupProperty(evaluator, this, ManifestStrings.ResolveString(-42049091), out value, out ScriptObject holder);
+            error = GetValue(evaluator, this, ManifestStrings.ResolveString(-42049091), out value, out ScriptObject holder);
             if (error != null)
             {
                 list = null;

@@ -937,7 +937,7 @@ this.alignment = null;
 				int max = 0;
 				// The length is read through the object's own property lookup, so any object with
 				// a numeric length property is accepted.
-				e = frame.GetProperty(evaluator,frame,ManifestStrings.ResolveString(-42049091),out p,out ScriptObject m)??p.ToInteger(evaluator, out max);
+				e = frame.GetValue(evaluator,frame,ManifestStrings.ResolveString(-42049091),out p,out ScriptObject m)??p.ToInteger(evaluator, out max);
 				if (e != null) {
 					return evaluator.NullToUndefined(e);
 				}
@@ -953,7 +953,7 @@ this.alignment = null;
 					int v = 0;
 					// A missing index is read like any other property and passes through
 					// ToInteger, so no error is raised for it by this method.
-					e = frame.GetProperty(evaluator,frame,i.ToString(nfi),out p,out m)??p.ToInteger(evaluator, out v);
+					e = frame.GetValue(evaluator,frame,i.ToString(nfi),out p,out m)??p.ToInteger(evaluator, out v);
 					if (e != null) {
 						return evaluator.NullToUndefined(e);
 					}

@@ -94,7 +94,7 @@ internal abstract partial class Expression2
                     value = Undefined.Instance;
                     return null;
                 }
-                return Parent.FindSlot(evaluator, outerScope, name, stop, out value, out holder);
+                return Parent.GetValue(evaluator, outerScope, name, stop, out value, out holder);
             }
 
             internal override Evaluator FindMember(ScriptObject receiver, string name, out ScriptObject target, out ScriptObject holder)
@@ -105,7 +105,7 @@ internal abstract partial class Expression2
                     target = receiver;
                     return Undefined.Instance;
                 }
-                return Parent.FindEvaluator(receiver, name, out target, out holder);
+                return Parent.FindMember(receiver, name, out target, out holder);
             }
 
             /// <summary>

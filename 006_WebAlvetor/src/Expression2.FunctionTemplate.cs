@@ -189,7 +189,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 									}
 									else
 									{
-										ownError = this.PutValue(evaluator, this.columnNames[(int)ownIndex], ownValue);
+										ownError = this.SetValue(evaluator, this.columnNames[(int)ownIndex], ownValue);
 										if (((object)ownError) != (object)(null))
 										{
 											argumentsObject = null;
@@ -206,7 +206,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 									// With a zero offset the original key is reused as the
 									// property name; otherwise the name is rebuilt from the
 									// rebased index.
-									ownError = result.PutValue(evaluator, ownIndex, ((offset == 0u) ? entry.Key : ownIndex.ToString(invariant)), ownValue);
+									ownError = result.SetValue(evaluator, ownIndex, ((offset == 0u) ? entry.Key : ownIndex.ToString(invariant)), ownValue);
 									if (((object)ownError) != (object)(null))
 									{
 										argumentsObject = null;
@@ -255,7 +255,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 										}
 										else
 										{
-											inheritedError = this.PutValue(evaluator, this.columnNames[(int)inheritedIndex], inheritedValue);
+											inheritedError = this.SetValue(evaluator, this.columnNames[(int)inheritedIndex], inheritedValue);
 											if (((object)inheritedError) != (object)(null))
 											{
 												argumentsObject = null;
@@ -269,7 +269,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 									}
 									else
 									{
-										inheritedError = result.PutValue(evaluator, inheritedIndex, ((offset == 0u) ? inheritedEntry.Key : inheritedIndex.ToString(invariant)), inheritedValue);
+										inheritedError = result.SetValue(evaluator, inheritedIndex, ((offset == 0u) ? inheritedEntry.Key : inheritedIndex.ToString(invariant)), inheritedValue);
 										if (((object)inheritedError) != (object)(null))
 										{
 											argumentsObject = null;
@@ -294,15 +294,15 @@ internal abstract partial class Expression2 : RegisterOperandBase
 		}
 		internal Expression2 ResolveFieldReference(Evaluator2 evaluator, uint index, out Expression2 value, out Expression2.ScriptObject owner)
 		{
-			return this.LookupValue(evaluator, this, this.columnNames[(int)index], out value, out owner);
+			return this.GetValue(evaluator, this, this.columnNames[(int)index], out value, out owner);
 		}
 		internal Evaluator GetFieldReferences(uint index, out Expression2.ScriptObject owner, out Expression2.ScriptObject holder)
 		{
-			return this.FindEvaluator(this, this.columnNames[(int)index], out owner, out holder);
+			return this.FindMember(this, this.columnNames[(int)index], out owner, out holder);
 		}
 		internal Expression2 SetField(Evaluator2 evaluator, uint index, Expression2 value)
 		{
-			return this.PutValue(evaluator, this.columnNames[(int)index], value);
+			return this.SetValue(evaluator, this.columnNames[(int)index], value);
 		}
 	}
 
@@ -802,7 +802,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 		}
 		private Expression2 GetCellTable(Evaluator2 evaluator, ref Expression2.CallArgs args)
 		{
-			return (this.LookupValue(evaluator, this, ManifestStrings.ResolveString(-42043884), out Expression2 value, out Expression2.ScriptObject owner) is Expression2 error) ? (evaluator.NullToUndefined(error)) : ((value is Expression2.ScriptObject target) ? ((target.Source2 is SequenceNode node) ? (evaluator.PushUnsigned(node.GetStyle().GetLength())) : (evaluator.PushNull())) : (evaluator.PushNull()));
+			return (this.GetValue(evaluator, this, ManifestStrings.ResolveString(-42043884), out Expression2 value, out Expression2.ScriptObject owner) is Expression2 error) ? (evaluator.NullToUndefined(error)) : ((value is Expression2.ScriptObject target) ? ((target.Source2 is SequenceNode node) ? (evaluator.PushUnsigned(node.GetStyle().GetLength())) : (evaluator.PushNull())) : (evaluator.PushNull()));
 		}
 		private Expression2 GetCellTableAlias(Evaluator2 evaluator, ref Expression2.CallArgs args)
 		{

@@ -374,7 +374,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                             if((mode <= 16384) || (mode >= 1064960))
                                 return evaluator.PushNull();
                         }
-                        element.GetParent().GetChildSet().Render(evaluator, element.GetParent(), owner);
+                        element.GetParent().GetChildSet().ApplyHit(evaluator, element.GetParent(), owner);
                     }
                 }
                 return evaluator.PushNull();

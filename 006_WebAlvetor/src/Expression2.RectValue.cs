@@ -483,7 +483,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                 return evaluator.PushEmpty();
             }
             bool found;
-            error = this.eiv(evaluator, target, out found);
+            error = this.HasInstance(evaluator, target, out found);
             if (error != null) {
                 return evaluator.NullToEmpty(error);
             }

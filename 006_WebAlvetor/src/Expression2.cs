@@ -597,7 +597,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 			{
 				Expression2.ScriptObject holder;
 				Expression2 value;
-				Expression2 error = args.GetTarget().GetPropertyValue(evaluator, args.GetTarget(), ManifestStrings.ResolveString(-42044596), out value, out holder);
+				Expression2 error = args.GetTarget().GetValue(evaluator, args.GetTarget(), ManifestStrings.ResolveString(-42044596), out value, out holder);
 				// Errors from the property read or the text conversion are returned through
 				// NullToUndefined, so a null error becomes undefined.
 				if (error != null)

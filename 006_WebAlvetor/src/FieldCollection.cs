@@ -313,7 +313,7 @@ internal sealed class FieldCollection : System.Collections.Generic.IList<FormFie
 		// A field may belong to only one collection: its parent's children, or the document's
 		// top-level fields when it has no parent. Adding it twice would leave two references to
 		// one object.
-		if ((g == null ? Owner.Document.Form.Fields : g.Children).Contains(b)) {
+		if ((g == null ? Owner.Document.FormFields.Fields : g.Children).Contains(b)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42374458));
 		}
 

@@ -38,7 +38,7 @@ internal static class FontFamilyCache<T0, T1> where T0 : class where T1 : IFontA
 					T0 family = accessor.NewFontFamily();
 					// The kind may ask to reuse the named family. The first family created for
 					// that slot is shared by both fields.
-					if (!accessor.GetFamily(family).TryApplyKind(kind, out bool useNamed))
+					if (!accessor.GetFamily(family).TrySetFamily(kind, out bool useNamed))
 					{
 						throw new InvalidEnumArgumentException();
 					}

@@ -318,7 +318,7 @@ internal sealed partial class FontObject : IndirectObject, IEquatable<FontObject
 		SetInt(ManifestStrings.ResolveString(-42375013), w);
 	}
 
-	internal int GetStoredIndex() {return Document.GetEntryInt(GetFontDictId(), ManifestStrings.ResolveString(-42180666));}
+	internal int GetStoredIndex() {return Document.GetInfoInt(GetFontDictId(), ManifestStrings.ResolveString(-42180666));}
 
 	internal void SetStoredIndex(int w) {Document.SetEntry(GetFontDictId(), ManifestStrings.ResolveString(-42180666), w.ToString());}
 
@@ -338,7 +338,7 @@ internal sealed partial class FontObject : IndirectObject, IEquatable<FontObject
 	[Category("Settings")]
 	[Description("The Font Descriptor Flags entry.")]
 	public PatternType DescriptorFlags { 
-		get { return (PatternType)Document.GetEntryInt(GetFontDictId(), ManifestStrings.ResolveString(-42242394));}
+		get { return (PatternType)Document.GetInfoInt(GetFontDictId(), ManifestStrings.ResolveString(-42242394));}
 		set { Document.SetEntry(GetFontDictId(), ManifestStrings.ResolveString(-42242394), ((int)value).ToString());}
 	}
 
@@ -390,8 +390,8 @@ internal sealed partial class FontObject : IndirectObject, IEquatable<FontObject
 		if (model.ObjectId==ObjectId) return true;
 		// Fonts whose given entries differ are never merged.
 		if (Document.GetEntry(GetFontDictId(), ManifestStrings.ResolveString(-42180611)) != Document.GetEntry(model.GetFontDictId(), ManifestStrings.ResolveString(-42180611))) return false;
-		descriptor = Document.GetEntryInt(GetFontDictId(), ManifestStrings.ResolveString(-42180666));
-		modelDescriptor = Document.GetEntryInt(model.GetFontDictId(), ManifestStrings.ResolveString(-42180666));
+		descriptor = Document.GetInfoInt(GetFontDictId(), ManifestStrings.ResolveString(-42180666));
+		modelDescriptor = Document.GetInfoInt(model.GetFontDictId(), ManifestStrings.ResolveString(-42180666));
 		// When both fonts have descriptors, this descriptor takes three entries from the model and
 		// is renamed to this font's simple name.
 		if (descriptor != 0 && modelDescriptor != 0) {
@@ -451,7 +451,7 @@ internal sealed partial class FontObject : IndirectObject, IEquatable<FontObject
 
 	internal int ResolveEmbeddedId() {
 		int result = 0;
-		int font_file_offset = Document.GetEntryInt(ObjectId, ManifestStrings.ResolveString(-42180666));
+		int font_file_offset = Document.GetInfoInt(ObjectId, ManifestStrings.ResolveString(-42180666));
 		if (font_file_offset != 0) {
 			string name = PostScriptName;
 			StreamObject file = EmbeddedFontFile;
@@ -459,7 +459,7 @@ internal sealed partial class FontObject : IndirectObject, IEquatable<FontObject
 				if (file != null) result = file.EncodedLength;
 				// The descriptor is cloned so that this font's changes do not alter other fonts
 				// sharing it; the clone is renamed and three entries are cleared.
-				font_file_offset = Document.CloneObject(Document.GetEntry(font_file_offset, ManifestStrings.ResolveString(-42186180)));
+				font_file_offset = Document.AddObject(Document.GetEntry(font_file_offset, ManifestStrings.ResolveString(-42186180)));
 				Document.SetEntry(ObjectId, ManifestStrings.ResolveString(-42180666), font_file_offset);
 				Document.SetEntry(ObjectId, ManifestStrings.ResolveString(-42180854), name);
 				Document.SetEntry(font_file_offset, ManifestStrings.ResolveString(-42374774), name);
@@ -476,7 +476,7 @@ internal sealed partial class FontObject : IndirectObject, IEquatable<FontObject
 		// Identity encoded composites are left as they are.
 		if (descendant != 0 && !IsIdentityEncoded) {
 			FontObject composite = Document.IndirectObjectStore[descendant] as FontObject;
-			if (composite != null && Document.GetEntryInt(descendant, ManifestStrings.ResolveString(-42180666)) != 0) {
+			if (composite != null && Document.GetInfoInt(descendant, ManifestStrings.ResolveString(-42180666)) != 0) {
 				Document.SetEntry(ObjectId, ManifestStrings.ResolveString(-42180854), PostScriptName);
 				return composite.ResolveEmbeddedId();
 			}

@@ -86,11 +86,11 @@ using WebAlvetor.IG.Elements;
         {
             get
             {
-                return Document.GetFlag(0, ManifestStrings.ResolveString(-42385446));
+                return Document.ReadBool(0, ManifestStrings.ResolveString(-42385446));
             }
             set
             {
-                Document.SetFlag(0, ManifestStrings.ResolveString(-42385446), value);
+                Document.SetInfo(0, ManifestStrings.ResolveString(-42385446), value);
             }
         }
 
@@ -120,11 +120,11 @@ using WebAlvetor.IG.Elements;
         {
             get
             {
-                return Document.GetFlag(0, ManifestStrings.ResolveString(-42386391));
+                return Document.ReadBool(0, ManifestStrings.ResolveString(-42386391));
             }
             set
             {
-                Document.SetFlag(0, ManifestStrings.ResolveString(-42386391), value);
+                Document.SetInfo(0, ManifestStrings.ResolveString(-42386391), value);
             }
         }
 
@@ -137,11 +137,11 @@ using WebAlvetor.IG.Elements;
         {
             get
             {
-                return Document.GetFlag(0, ManifestStrings.ResolveString(-42018126));
+                return Document.ReadBool(0, ManifestStrings.ResolveString(-42018126));
             }
             set
             {
-                Document.SetFlag(0, ManifestStrings.ResolveString(-42018126), value);
+                Document.SetInfo(0, ManifestStrings.ResolveString(-42018126), value);
             }
         }
 
@@ -154,11 +154,11 @@ using WebAlvetor.IG.Elements;
         {
             get
             {
-                return Document.GetFlag(0, ManifestStrings.ResolveString(-42386377));
+                return Document.ReadBool(0, ManifestStrings.ResolveString(-42386377));
             }
             set
             {
-                Document.SetFlag(0, ManifestStrings.ResolveString(-42386377), value);
+                Document.SetInfo(0, ManifestStrings.ResolveString(-42386377), value);
             }
         }
 

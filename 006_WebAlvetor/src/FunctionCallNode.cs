@@ -39,9 +39,9 @@ internal sealed class FunctionCallNode : Operation
                   return Expression2.FunctionObject.SkipItems(evaluator) ?? evaluator.PushNull();
             }
             if (scope == null)
-                  return function.eiu(evaluator);
+                  return function.Invoke(evaluator);
             Expression2.ArgumentBinding binding = new Expression2.ArgumentBinding(scope.Parent, scope);
-            result = function.eiu(evaluator, ref binding);
+            result = function.Invoke(evaluator, ref binding);
             // A labeled result is not passed on out of a scoped call; null is pushed instead.
             return result is Expression2.LabeledNode ? evaluator.PushNull() : result;
       }

@@ -54,7 +54,7 @@ internal sealed class GetMemberOperation : Operation {
 
     Expression2 value;
     Expression2.ScriptObject holder;
-    error = obj.GetProperty(evaluator, obj, name, out value, out holder);
+    error = obj.GetValue(evaluator, obj, name, out value, out holder);
     if (error == null) {
       return evaluator.PushOrNull(value);
     }

@@ -30,7 +30,7 @@ internal sealed class ImageBitmap : RasterImageBase
 		// the converted data.
 		if (pixMap.ComponentCount != 3)
 		{
-			pixMap.Convert(new ColorSpaceConverter(pixMap.Document.Objects, ColorSpaceKind.DeviceRGB));
+			pixMap.Convert(new ColorSpaceConverter(pixMap.Document.IndirectObjectStore, ColorSpaceKind.DeviceRGB));
 		}
 		if (pixMap.BitsPerComponent != 8)
 		{
@@ -102,13 +102,13 @@ internal sealed class ImageBitmap : RasterImageBase
 	{
 		// When the current page renders no pixmap, the canvas is cleared, reloaded from a stored
 		// resource and rendered once more. The result can still be null.
-		PixMap pixMap = ((PageRef)(object)this.canvas.Objects[this.canvas.CurrentPageId]).RenderPage(false);
+		PixMap pixMap = ((PageRef)(object)this.canvas.IndirectObjectStore[this.canvas.CurrentPage]).RenderPage(false);
 		if (pixMap == null)
 		{
 			byte[] data = this.canvas.Resources.GetBytes(ManifestStrings.ResolveString(-42287519));
-			this.canvas.Clear();
+			this.canvas.Reset();
 			this.canvas.Read(data);
-			pixMap = ((PageRef)(object)this.canvas.Objects[this.canvas.CurrentPageId]).RenderPage(false);
+			pixMap = ((PageRef)(object)this.canvas.IndirectObjectStore[this.canvas.CurrentPage]).RenderPage(false);
 		}
 		return pixMap;
 	}

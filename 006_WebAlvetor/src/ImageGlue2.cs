@@ -128,7 +128,7 @@ return evaluator.PushNull();
 double x = 0d;
 double y = 0d;
 ScriptObject holder;
-error = point.GetProperty(evaluator, point, ManifestStrings.ResolveString(-42041456), out value, out holder) ?? value.ToNumber(evaluator, out x) ?? point.GetProperty(evaluator, point, ManifestStrings.ResolveString(-42041368), out value, out holder) ?? value.ToNumber(evaluator, out y);
+error = point.GetValue(evaluator, point, ManifestStrings.ResolveString(-42041456), out value, out holder) ?? value.ToNumber(evaluator, out x) ?? point.GetValue(evaluator, point, ManifestStrings.ResolveString(-42041368), out value, out holder) ?? value.ToNumber(evaluator, out y);
 if (error != null) {
 return evaluator.NullToUndefined(error);
 }
@@ -156,7 +156,7 @@ return evaluator.PushNull();
 }
 matrix.Invert();
 matrix.TransformPoint(x, y, out x, out y);
-error = point.SetProperty(evaluator, ManifestStrings.ResolveString(-42041456), new NumberValue(x)) ?? point.SetProperty(evaluator, ManifestStrings.ResolveString(-42041368), new NumberValue(y));
+error = point.SetValue(evaluator, ManifestStrings.ResolveString(-42041456), new NumberValue(x)) ?? point.SetValue(evaluator, ManifestStrings.ResolveString(-42041368), new NumberValue(y));
 if (error != null) {
 return evaluator.NullToUndefined(error);
 }
@@ -182,7 +182,7 @@ return evaluator.PushNull();
 double x = 0d;
 double y = 0d;
 ScriptObject holder;
-error = point.GetProperty(evaluator, point, ManifestStrings.ResolveString(-42041456), out value, out holder) ?? value.ToNumber(evaluator, out x) ?? point.GetProperty(evaluator, point, ManifestStrings.ResolveString(-42041368), out value, out holder) ?? value.ToNumber(evaluator, out y);
+error = point.GetValue(evaluator, point, ManifestStrings.ResolveString(-42041456), out value, out holder) ?? value.ToNumber(evaluator, out x) ?? point.GetValue(evaluator, point, ManifestStrings.ResolveString(-42041368), out value, out holder) ?? value.ToNumber(evaluator, out y);
 if (error != null) {
 return evaluator.NullToUndefined(error);
 }
@@ -196,7 +196,7 @@ owner._strokePaint.GetBounds().TransformPoint(x, y, out x, out y);
 }
 container = container.GetParent();
 } while (container != null);
-error = point.SetProperty(evaluator, ManifestStrings.ResolveString(-42041456), new NumberValue(x)) ?? point.SetProperty(evaluator, ManifestStrings.ResolveString(-42041368), new NumberValue(y));
+error = point.SetValue(evaluator, ManifestStrings.ResolveString(-42041456), new NumberValue(x)) ?? point.SetValue(evaluator, ManifestStrings.ResolveString(-42041368), new NumberValue(y));
 if (error != null) {
 return evaluator.NullToUndefined(error);
 }

@@ -385,7 +385,7 @@ internal static partial class ImageGlueHelpers {
     public static void RenderPage(Document2 document, string xml, string rectText, bool transparent, string baseUrl, double? scale) {
         try {
             XmlSceneLoader loader = new XmlSceneLoader(xml);
-            loader.GetSettings().SetEnabled(document.GetIntValue(0, ManifestStrings.ResolveString(-42432202)) != 0);
+            loader.GetSettings().SetEnabled(document.GetInfoInt(0, ManifestStrings.ResolveString(-42432202)) != 0);
             if (rectText != null) {
                 loader.GetSettings().GetContext().Text = rectText;
             }

@@ -245,7 +245,7 @@ internal sealed class SampleFormat {
     /// the native name.
     /// </summary>
     public SampleFormat(FormatKind2 kind, string name) {
-        nativeValue.SetKind(kind);
+        nativeValue.TrySetFamily(kind);
     }
     public static SampleFormat Gray8 = new SampleFormat(FormatKind2.Gray8, ManifestStrings.ResolveString(-42222858));
     public static SampleFormat Rgb24 = new SampleFormat(FormatKind2.Rgb24, ManifestStrings.ResolveString(-42222910));

@@ -71,9 +71,9 @@ internal sealed class ImageSourcePlugin : StyledElementBase {
         if (Render(a,StyleApplyFlags.Fill,StyleApplyFlags.None)!=StyleApplyFlags.None) {
           a.AppendMatrix(1,0,0,-1,b.Store.Left,b.Store.Height);
           int n=a.GetHost().AddImage(image);
-          string content=k.GetImageContent(n, ManifestStrings.ResolveString(-42029047));
+          string content=k.GetInfo(n, ManifestStrings.ResolveString(-42029047));
           a.AppendContent(content);
-          k.RegisterResource(a.GetHost().CurrentPage, ManifestStrings.ResolveString(-42217736), n);
+          k.SetInfo(a.GetHost().CurrentPage, ManifestStrings.ResolveString(-42217736), n);
         }
         a.ResetMatrix();
         k.DrawRectangle.Text=m;

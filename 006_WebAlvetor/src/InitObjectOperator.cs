@@ -38,7 +38,7 @@ internal sealed class InitObjectOperator : Operation
 			}
 			// The key is converted to text first, and the property is set only if that conversion
 			// succeeds. The first error ends the whole operation.
-			error = key.ToText(evaluator, out string name) ?? result.epl(evaluator, name, value);
+			error = key.ToText(evaluator, out string name) ?? result.SetValue(evaluator, name, value);
 			if (error != null)
 			{
 				return evaluator.NullToUndefined(error);

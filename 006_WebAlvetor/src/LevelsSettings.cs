@@ -629,7 +629,7 @@ internal sealed class PixelBufferLock : IDisposable
             // With copy set, the lock works on a clone added to the document, and that clone is
             // disposed with the lock. The source is not touched.
             PixMap copy = (PixMap)pixMap.CloneObject();
-            pixMap.Document.Objects.AddObject(copy);
+            pixMap.Document.IndirectObjectStore.AddObject(copy);
             pixMap = copy;
         }
 
@@ -638,7 +638,7 @@ internal sealed class PixelBufferLock : IDisposable
         // Anything other than three components is converted to RGB first, because every layout
         // handled here expects RGB order.
         if (pixMap.ComponentCount != 3)
-            pixMap.Convert(new ColorSpaceConverter(pixMap.Document.Objects, ColorSpaceKind.DeviceRGB));
+            pixMap.Convert(new ColorSpaceConverter(pixMap.Document.IndirectObjectStore, ColorSpaceKind.DeviceRGB));
         this.ConfigureColorSpace();
         // Component depth is changed only when it differs: 5 bits for 555 and 8 bits for all other
         // formats.

@@ -172,7 +172,7 @@ internal sealed class OpacityElement : Annotation2 {
   public void SetOpacity(double a) {
             // Non-positive opacity is ignored, and no shape is created. Otherwise a shape is
             // created on first use, then its label and scale are set.
-            if (a>0){if (this.GetBrush().afez()==null){this.GetBrush().affa(new ShapeElement(this.GetBrush(),(CreateMode)0));}this.GetBrush().afez().SetLabel(ManifestStrings.ResolveString(-42070798));this.GetBrush().afez().SetScale(a);}
+            if (a>0){if (this.GetBrush().GetStyle()==null){this.GetBrush().affa(new ShapeElement(this.GetBrush(),(CreateMode)0));}this.GetBrush().GetStyle().SetLabel(ManifestStrings.ResolveString(-42070798));this.GetBrush().GetStyle().SetScale(a);}
   }
 }
 

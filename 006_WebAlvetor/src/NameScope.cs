@@ -105,13 +105,13 @@ internal abstract partial class NameScope {
 		while (true) {
 			if (!(current is WrapperScope)) {
 				if (current.parent == null || current.scopeObject.HasProperty(name)) {
-					return current.scopeObject.epl(evaluator, name, value);
+					return current.scopeObject.SetValue(evaluator, name, value);
 				}
 			} else {
 				if (external != null) {
-					return external.epl(evaluator, name, value);
+					return external.SetValue(evaluator, name, value);
 				}
-				return current.scopeObject.epl(evaluator, name, value);
+				return current.scopeObject.SetValue(evaluator, name, value);
 			}
 			if (external == null && current is CachedScope) {
 				Expression2.FunctionTemplate template = current.scopeObject as Expression2.FunctionTemplate;
@@ -201,10 +201,10 @@ internal abstract partial class NameScope {
 				Expression2.ScriptObject scope;
 				if (external == null || !(current is WrapperScope)) {
 					if (current.parent == null || current is CachedScope) {
-						return current.scopeObject.__nef81cf48777e06daba2d2912(evaluator, name, value);
+						return current.scopeObject.Declare(evaluator, name, value);
 					}
 					if (value != null && current.scopeObject.HasProperty(name)) {
-						Expression2 result = current.scopeObject.epl(evaluator, name, value);
+						Expression2 result = current.scopeObject.SetValue(evaluator, name, value);
 						if (result != null) {
 							return result;
 						}
@@ -212,10 +212,10 @@ internal abstract partial class NameScope {
 					}
 				} else {
 					if (external != null) {
-						return external.__nef81cf48777e06daba2d2912(evaluator, name, value);
+						return external.Declare(evaluator, name, value);
 					}
 					if (current.parent == null) {
-						return current.scopeObject.__nef81cf48777e06daba2d2912(evaluator, name, value);
+						return current.scopeObject.Declare(evaluator, name, value);
 					}
 				}
 				if (external == null && current is CachedScope) {
@@ -237,7 +237,7 @@ internal abstract partial class NameScope {
 		public CachedScope(NameScope next, Expression2.ScriptObject o) : base(next, o) {
 		}
 		public override Expression2 PutValue(Evaluator2 evaluator, string name, Expression2 value) {
-			return scopeObject.__nef81cf48777e06daba2d2912(evaluator, name, value);
+			return scopeObject.Declare(evaluator, name, value);
 		}
 		internal override NameScope.CachedScope GetCachedScope() {
 			return this;

@@ -286,11 +286,11 @@ internal abstract partial class NamedChildContainer : ElementBinding
 
 		// Only a binding with both a field name and a value sets the initial value. Evaluation
 		// runs inside the sequence node's scope when one exists.
-		if (!string.IsNullOrEmpty(model.FieldName) && model.FieldValue != null)
+		if (!string.IsNullOrEmpty(model.VariableName) && model.InitialText != null)
 		{
-			SequenceNode imageDatum = resultingContext.GetNode().GetSequenceNode();
+			SequenceNode imageDatum = resultingContext.GetNode().GetCurrentNode();
 
-			Expression2 definition = editor.RunBlockRange(imageDatum == null ? editor.GetContext() : new TileWrapper(imageDatum), imageDatum == null ? editor.GetScopes() : editor.GetScopes().WithWrapper(imageDatum.GetContext()), null, 0, 0, new Evaluator2.EvaluateHandler(delegate () { return SetVariableAction.ResolveQualified(editor, model.FieldName, new Expression2.StringValue(model.FieldValue)); }));
+			Expression2 definition = editor.RunBlockRange(imageDatum == null ? editor.GetContext() : new TileWrapper(imageDatum), imageDatum == null ? editor.GetScopes() : editor.GetScopes().WithWrapper(imageDatum.GetContext()), null, 0, 0, new Evaluator2.EvaluateHandler(delegate () { return SetVariableAction.ResolveQualified(editor, model.VariableName, new Expression2.StringValue(model.InitialText)); }));
 
 			if (!editor.IsNullValue(definition))
 			{
@@ -431,7 +431,7 @@ internal abstract partial class NamedChildContainer : ElementBinding
 				DiffSet.TargetedNode? child = ScriptDocument.ResolveValue(editor, childEntry);
 				if (!isAliased && child != null)
 				{
-					CollectTargets(childEntry.Region, childAliases);
+					CollectTargets(childEntry.Atom, childAliases);
 				}
 			}
 			else if (!isAliased)

@@ -225,10 +225,10 @@ internal static class NullableHelper
                         {
                             // The resolution scale is worked out once, from the first rendered
                             // page, and then reused for every later page.
-                            if (info.Offset.akfq == 0)
+                            if (info.Offset.Raw == 0)
                             {
                                 ComputeResolutionScale(metrics, cursor, ref info, out scaleX, out scaleY);
-                                info.Offset.akfq = 1;
+                                info.Offset.Raw = 1;
                             }
                             stream = mapper.ScaleStream(stream, scaleX, scaleY, true);
                             FlushSegments(mapper, segments);
@@ -274,7 +274,7 @@ internal static class NullableHelper
                 // If nothing has been written yet, the color resources are added to the content so
                 // the output is not empty.
                 if (mapper.GetByteOffset() <= 0) stream.commands.GetPrimaryBlock().InsertAt(0, mapper.GetColorResources());
-                info.Offset.akfq = format;
+                info.Offset.Raw = format;
                 // The compressed path is chosen only when the output is more than 64 bytes larger
                 // than the total.
                 info.IsVisible = mapper.GetTotalBytes() + 64 < mapper.GetOutputLength();
@@ -544,7 +544,7 @@ internal static class NullableHelper
                     foreach (KeyValuePair<string,object> j in pairs)
                     {
                         if (j.Key == null) throw new ArgumentNullException(ManifestStrings.ResolveString(-42061444));
-                        scriptObject.epl(evaluator, j.Key, ToExpression(j.Value, evaluator, cache));
+                        scriptObject.SetValue(evaluator, j.Key, ToExpression(j.Value, evaluator, cache));
                     }
                     return scriptObject;
                 }

@@ -97,7 +97,7 @@ internal sealed class OcrTextImporter : ContextBase
                                         // avoids dividing by zero.
                                         document.TextStyle.Size = document.DrawRectangle.Height;
                                         document.CurrentFontId = owner.dts.FindFont(text).ObjectId;
-                                        double textWidth = document.__n6fe98f59a2616d5eb37d24dc(text, document.TextStyle.Size, 0d, 0d, false, false, 0d);
+                                        double textWidth = document.LayoutText(text, document.TextStyle.Size, 0d, 0d, false, false, 0d);
                                         document.TextStyle.CharacterSpacing = text.Length > 1 ? (document.DrawRectangle.Width - textWidth) / (text.Length - 1) : 0d;
                                         document.DrawRectangle.Right = LineSpacing;
                                         document.DrawRectangle.Bottom = 0d;
@@ -109,7 +109,7 @@ internal sealed class OcrTextImporter : ContextBase
                                         }
                                         else
                                         {
-                                            document.__n8b4a886d8a6a42738d0a5076(text);
+                                            document.AddText(text);
                                         }
 
                                         WordCount++;

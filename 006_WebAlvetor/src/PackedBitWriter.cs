@@ -422,12 +422,12 @@ internal sealed class PackedBitWriter
 	{
 		int offsetBits = Math.Max(GetSignedBitLength(state.OffsetX), GetSignedBitLength(state.OffsetY));
 		int totalBits = 7 + 2 * Math.Min(31, offsetBits);
-		int secondBits = Math.Max(state.CornerThree.aadq() ? 0 : GetSignedBitLength(state.CornerThree.aadm), state.CornerFour.aadq() ? 0 : GetSignedBitLength(state.CornerFour.aadm));
+		int secondBits = Math.Max(state.CornerThree.IsZero() ? 0 : GetSignedBitLength(state.CornerThree.Raw), state.CornerFour.IsZero() ? 0 : GetSignedBitLength(state.CornerFour.Raw));
 		if (secondBits > 0)
 		{
 			totalBits += 5 + 2 * Math.Min(31, secondBits);
 		}
-		int firstBits = (state.CornerOne.aadr() && state.CornerTwo.aadr()) ? 0 : Math.Max(GetSignedBitLength(state.CornerOne.aadm), GetSignedBitLength(state.CornerTwo.aadm));
+		int firstBits = (state.CornerOne.IsOne() && state.CornerTwo.IsOne()) ? 0 : Math.Max(GetSignedBitLength(state.CornerOne.Raw), GetSignedBitLength(state.CornerTwo.Raw));
 		if (firstBits > 0)
 		{
 			totalBits += 5 + 2 * Math.Min(31, firstBits);
@@ -447,12 +447,12 @@ internal sealed class PackedBitWriter
 	{
 		int offsetBits = Math.Max(GetSignedBitLength(state.OffsetX), GetSignedBitLength(state.OffsetY));
 		int totalBits = 7 + 2 * Math.Min(31, offsetBits);
-		int secondBits = Math.Max(state.CornerThree.aadq() ? 0 : GetSignedBitLength(state.CornerThree.aadm), state.CornerFour.aadq() ? 0 : GetSignedBitLength(state.CornerFour.aadm));
+		int secondBits = Math.Max(state.CornerThree.IsZero() ? 0 : GetSignedBitLength(state.CornerThree.Raw), state.CornerFour.IsZero() ? 0 : GetSignedBitLength(state.CornerFour.Raw));
 		if (secondBits > 0)
 		{
 			totalBits += 5 + 2 * Math.Min(31, secondBits);
 		}
-		int firstBits = (state.CornerOne.aadr() && state.CornerTwo.aadr()) ? 0 : Math.Max(GetSignedBitLength(state.CornerOne.aadm), GetSignedBitLength(state.CornerTwo.aadm));
+		int firstBits = (state.CornerOne.IsOne() && state.CornerTwo.IsOne()) ? 0 : Math.Max(GetSignedBitLength(state.CornerOne.Raw), GetSignedBitLength(state.CornerTwo.Raw));
 		if (firstBits > 0)
 		{
 			totalBits += 5 + 2 * Math.Min(31, firstBits);
@@ -463,14 +463,14 @@ internal sealed class PackedBitWriter
 			if (firstBits <= 31)
 			{
 				WriteBits(32 + firstBits, 6);
-				WriteBits(state.CornerOne.aadm, firstBits);
-				WriteBits(state.CornerTwo.aadm, firstBits);
+				WriteBits(state.CornerOne.Raw, firstBits);
+				WriteBits(state.CornerTwo.Raw, firstBits);
 			}
 			else
 			{
 				WriteBits(63, 6);
-				WriteClamped31(state.CornerOne.aadm);
-				WriteClamped31(state.CornerTwo.aadm);
+				WriteClamped31(state.CornerOne.Raw);
+				WriteClamped31(state.CornerTwo.Raw);
 			}
 		}
 		if (secondBits > 0)
@@ -478,14 +478,14 @@ internal sealed class PackedBitWriter
 			if (secondBits <= 31)
 			{
 				WriteBits(32 + secondBits, (firstBits > 0) ? 6 : 7);
-				WriteBits(state.CornerThree.aadm, secondBits);
-				WriteBits(state.CornerFour.aadm, secondBits);
+				WriteBits(state.CornerThree.Raw, secondBits);
+				WriteBits(state.CornerFour.Raw, secondBits);
 			}
 			else
 			{
 				WriteBits(63, (firstBits > 0) ? 6 : 7);
-				WriteClamped31(state.CornerThree.aadm);
-				WriteClamped31(state.CornerFour.aadm);
+				WriteClamped31(state.CornerThree.Raw);
+				WriteClamped31(state.CornerFour.Raw);
 			}
 		}
 		if (offsetBits <= 31)
@@ -506,7 +506,7 @@ internal sealed class PackedBitWriter
 
 	public static uint ComputeTileSize(ref ColorTransform2 transform)
 	{
-		int multiplierBits = (transform.redMultiplier.spm() && transform.greenMultiplier.spm() && transform.blueMultiplier.spm() && transform.alphaMultiplier.spm()) ? 0 : Math.Max(GetSignedBitLength(transform.redMultiplier.sph), Math.Max(GetSignedBitLength(transform.greenMultiplier.sph), Math.Max(GetSignedBitLength(transform.blueMultiplier.sph), GetSignedBitLength(transform.alphaMultiplier.sph))));
+		int multiplierBits = (transform.redMultiplier.IsOne() && transform.greenMultiplier.IsOne() && transform.blueMultiplier.IsOne() && transform.alphaMultiplier.IsOne()) ? 0 : Math.Max(GetSignedBitLength(transform.redMultiplier.Raw), Math.Max(GetSignedBitLength(transform.greenMultiplier.Raw), Math.Max(GetSignedBitLength(transform.blueMultiplier.Raw), GetSignedBitLength(transform.alphaMultiplier.Raw))));
 		int offsetBits = (transform.redOffset == 0 && transform.greenOffset == 0 && transform.blueOffset == 0 && transform.alphaOffset == 0) ? 0 : Math.Max(GetSignedBitLength(transform.redOffset), Math.Max(GetSignedBitLength(transform.greenOffset), Math.Max(GetSignedBitLength(transform.blueOffset), GetSignedBitLength(transform.alphaOffset))));
 		int bits = Math.Min(15, Math.Max(multiplierBits, offsetBits));
 		int totalBits = 6;
@@ -528,7 +528,7 @@ internal sealed class PackedBitWriter
 	/// </summary>
 	public uint WriteTile(ref ColorTransform2 transform)
 	{
-		int multiplierBits = (transform.redMultiplier.spm() && transform.greenMultiplier.spm() && transform.blueMultiplier.spm() && transform.alphaMultiplier.spm()) ? 0 : Math.Max(GetSignedBitLength(transform.redMultiplier.sph), Math.Max(GetSignedBitLength(transform.greenMultiplier.sph), Math.Max(GetSignedBitLength(transform.blueMultiplier.sph), GetSignedBitLength(transform.alphaMultiplier.sph))));
+		int multiplierBits = (transform.redMultiplier.IsOne() && transform.greenMultiplier.IsOne() && transform.blueMultiplier.IsOne() && transform.alphaMultiplier.IsOne()) ? 0 : Math.Max(GetSignedBitLength(transform.redMultiplier.Raw), Math.Max(GetSignedBitLength(transform.greenMultiplier.Raw), Math.Max(GetSignedBitLength(transform.blueMultiplier.Raw), GetSignedBitLength(transform.alphaMultiplier.Raw))));
 		int offsetBits = (transform.redOffset == 0 && transform.greenOffset == 0 && transform.blueOffset == 0 && transform.alphaOffset == 0) ? 0 : Math.Max(GetSignedBitLength(transform.redOffset), Math.Max(GetSignedBitLength(transform.greenOffset), Math.Max(GetSignedBitLength(transform.blueOffset), GetSignedBitLength(transform.alphaOffset))));
 		int bits = Math.Min(15, Math.Max(multiplierBits, offsetBits));
 		int totalBits = 6;
@@ -555,17 +555,17 @@ internal sealed class PackedBitWriter
 		{
 			if (multiplierBits <= 15)
 			{
-				WriteBits(transform.redMultiplier.sph, bits);
-				WriteBits(transform.greenMultiplier.sph, bits);
-				WriteBits(transform.blueMultiplier.sph, bits);
-				WriteBits(transform.alphaMultiplier.sph, bits);
+				WriteBits(transform.redMultiplier.Raw, bits);
+				WriteBits(transform.greenMultiplier.Raw, bits);
+				WriteBits(transform.blueMultiplier.Raw, bits);
+				WriteBits(transform.alphaMultiplier.Raw, bits);
 			}
 			else
 			{
-				WriteClamped15(transform.redMultiplier.sph);
-				WriteClamped15(transform.greenMultiplier.sph);
-				WriteClamped15(transform.blueMultiplier.sph);
-				WriteClamped15(transform.alphaMultiplier.sph);
+				WriteClamped15(transform.redMultiplier.Raw);
+				WriteClamped15(transform.greenMultiplier.Raw);
+				WriteClamped15(transform.blueMultiplier.Raw);
+				WriteClamped15(transform.alphaMultiplier.Raw);
 			}
 		}
 		if (offsetBits > 0)

@@ -205,7 +205,7 @@ internal sealed class PageRenderer : IDisposable
       }
       // The layout needs a current page to render onto, so an empty main document gets one first.
       if (this.mainPDF.PageCount == 0)
-        this.mainPDF.CurrentPage = this.mainPDF.__n8c38a22bc38ec009c465907f();
+        this.mainPDF.CurrentPage = this.mainPDF.AddPage();
       loadedPdf1.layout = new EvaluationContext(loadedPdf1.document, this.mainPDF);
       loadedPdf1.layout.SetLooping(true);
       loadedPdf1.layout.GetTarget().PageNumber = 1;

@@ -70,7 +70,7 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 		// 96) = 720 points.
 		pgdTag.PageSize.SetEdges(0, 0, imageWidth * (72 / rx), imageHeight * (72 / ry));
 
-		pgdTag.CurrentPage = pgdTag.__n8c38a22bc38ec009c465907f();
+		pgdTag.CurrentPage = pgdTag.AddPage();
 		return Create(pgdTag, new ObjectIndexMap(pgdTag), pgdTag.CurrentPage, rx, ry);
 	}
 
@@ -198,7 +198,7 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 		if (a != 0)
 			throw new ArgumentException(ManifestStrings.ResolveString(-42185812));
 
-		this.document.CurrentPage = this.document.__n8c38a22bc38ec009c465907f(b + 1);
+		this.document.CurrentPage = this.document.AddPage(b + 1);
 	}
 
 	public void SetCapStyle(InterpolationKind a)
@@ -333,7 +333,7 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 		ObjectIndexMap.IndexEntry entry = this.indexMap.FindEntry(image);
 		if (entry == null)
 		{
-			int rpt = this.document.__nbc92637b209bdb7fc1504251(createImage(), true, true, true);
+			int rpt = this.document.AddImageObject(createImage(), true, true, true);
 
 			if (rpt == 0)
 				return null;
@@ -434,9 +434,9 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 
 		// The three objects are built in dependency order, each one referencing the object id
 		// created in the step before it.
-		int parent1Object = this.document.__n1054646f54f012b58019396c($"{ManifestStrings.ResolveString(-42186739)}{Formatter.Format(first)}{ManifestStrings.ResolveString(-42186637)}{Formatter.Format(second)}{ManifestStrings.ResolveString(-42186675)}");
-		int maskShobj = this.document.__n1054646f54f012b58019396c($"{ManifestStrings.ResolveString(-42186661)}{Formatter.Format(first.GetModel())}{ManifestStrings.ResolveString(-42186563)}{Formatter.FormatBounds(area)}{ManifestStrings.ResolveString(-42186622)}{parent1Object}{ManifestStrings.ResolveString(-42186607)}");
-		int stencilRpt = this.document.__n1054646f54f012b58019396c($"{ManifestStrings.ResolveString(-42186525)}{maskShobj}{ManifestStrings.ResolveString(-42186544)}");
+		int parent1Object = this.document.AddObject($"{ManifestStrings.ResolveString(-42186739)}{Formatter.Format(first)}{ManifestStrings.ResolveString(-42186637)}{Formatter.Format(second)}{ManifestStrings.ResolveString(-42186675)}");
+		int maskShobj = this.document.AddObject($"{ManifestStrings.ResolveString(-42186661)}{Formatter.Format(first.GetModel())}{ManifestStrings.ResolveString(-42186563)}{Formatter.FormatBounds(area)}{ManifestStrings.ResolveString(-42186622)}{parent1Object}{ManifestStrings.ResolveString(-42186607)}");
+		int stencilRpt = this.document.AddObject($"{ManifestStrings.ResolveString(-42186525)}{maskShobj}{ManifestStrings.ResolveString(-42186544)}");
 
 		return stencilRpt;
 	}
@@ -475,7 +475,7 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 		{
 			// With no target object, a new object is created and used as both the content and the
 			// stream target.
-			this.contentId = this.document.__n1054646f54f012b58019396c(ManifestStrings.ResolveString(-42186435));
+			this.contentId = this.document.AddObject(ManifestStrings.ResolveString(-42186435));
 			this.streamId = this.contentId;
 			return;
 		}

@@ -140,9 +140,9 @@ internal sealed partial class PathTextLayout
 		if ( GetTextState().GetSizeMode() == ImageRenderOptions.SizeMode.None ) {
 			GetTextState().SetSizeMode( ImageRenderOptions.SizeMode.Auto );
 		}
-		GetCanvas().Doc.Font = GetFontId();
+		GetCanvas().Doc.CurrentFontId = GetFontId();
 		GetCanvas().Doc.TextStyle.Size = GetScaledFontSize();
-		GetCanvas().Doc.Color.CopyFrom( GetTextState().GetTextColor().mColor );
+		GetCanvas().Doc.DrawColor.CopyFrom( GetTextState().GetTextColor().mColor );
 		GetCanvas().SetTextSize( GetTextState().GetTextSize() );
 		GetCanvas().SetFontTextStyle( GetTextState().GetTextStyle() );
 		BoundingBox box = GetTextState().ComputeBoundsFromPoint( GetCanvas().GetSize() );

@@ -31,7 +31,7 @@ internal abstract class RasterImageBase : IDisposable
                   this.canvas.Reset();
             this.canvas.DrawRectangle.__n51dea16628cd549351ff121e(0.0, 0.0, width, height);
             this.canvas.PageSize.__n51dea16628cd549351ff121e(0.0, 0.0, width, height);
-            this.canvas.CurrentPage = this.canvas.__n8c38a22bc38ec009c465907f();
+            this.canvas.CurrentPage = this.canvas.AddPage();
       }
 
       protected void LoadFromStream(Stream stream)
@@ -41,7 +41,7 @@ internal abstract class RasterImageBase : IDisposable
             using (ManagedImage image = ManagedImage.OpenStream(stream, options))
             {
                   this.SetSize(image.FrameWidth, image.FrameHeight);
-                  this.canvas.__n9118a7b642ec7d526bf963f7(image);
+                  this.canvas.AddImage(image);
             }
       }
 

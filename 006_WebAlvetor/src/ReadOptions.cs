@@ -1121,7 +1121,7 @@ internal bool GetSkipFlag()
 		if(OpenDefaultPortfolioDocument) {
 			// A portfolio's default entry is looked up by name. With no name the portfolio itself
 			// stays open.
-			string firstFrameName = imageFactory.ReadName(imageFactory.RootCatalogId, ManifestStrings.ResolveString(-42387998));
+			string firstFrameName = imageFactory.GetInfo(imageFactory.RootCatalogId, ManifestStrings.ResolveString(-42387998));
 			if(string.IsNullOrEmpty(firstFrameName)) {
 				return;
 			}
@@ -1235,7 +1235,7 @@ internal bool GetSkipFlag()
 				{
 					// Form fields are updated and then removed from the current page's annotations
 					// before its pages are copied.
-					element.Frames.FormFields.Update();
+					element.Frames.FormFields.PruneFields();
 					
 					var page = element.Frames.IndirectObjectStore[element.Frames.CurrentPage] as PageRef;
 					if (page != null)
@@ -1248,7 +1248,7 @@ internal bool GetSkipFlag()
 
 				// Only PDF passes its draw rectangle. The other modules pass null.
 				XRect2 profile = module == ImportModuleKind.Pdf ? element.Frames.DrawRectangle : null;
-				numPages = imageSp.AddDocumentPages(element.Frames, element.CurrentFrame,
+				numPages = imageSp.ImportPage(element.Frames, element.CurrentFrame,
 					profile, false, false, new double?(), stopIfNotAllowed);
 				break;
 			}
@@ -1256,7 +1256,7 @@ internal bool GetSkipFlag()
 				if(element.Frames == null) {
 					throw IGException.Create(ManifestStrings.ResolveString(-42399129));
 				}
-				numPages = imageSp.AddDocumentPages(element.Frames, element.CurrentFrame,
+				numPages = imageSp.ImportPage(element.Frames, element.CurrentFrame,
 					element.Frames.DrawRectangle, false, false, new double?(), stopIfNotAllowed);
 				break;
 			}
@@ -1267,7 +1267,7 @@ internal bool GetSkipFlag()
 
 		// The import log is read from the object numbered by the returned count. An empty log is
 		// stored as null.
-		importLog = imageSp.ReadName(numPages, ManifestStrings.ResolveString(-42071796));
+		importLog = imageSp.GetInfo(numPages, ManifestStrings.ResolveString(-42071796));
 		if(importLog == string.Empty) {
 			importLog = null;
 		}
@@ -1525,7 +1525,7 @@ internal bool GetSkipFlag()
 		}
 
 
-		imageFactory.DrawRectangle.Text = imageFactory.ReadName(fontPos, ManifestStrings.ResolveString(-42059854));
+		imageFactory.DrawRectangle.Text = imageFactory.GetInfo(fontPos, ManifestStrings.ResolveString(-42059854));
 		// Keeps the first page's rectangle so it can be restored after the text has been chained
 		// across pages.
 		string oldFillColor = imageFactory.DrawRectangle.Text;
@@ -1542,7 +1542,7 @@ internal bool GetSkipFlag()
 		while(imageFactory.HasResource(fontPos)) {
 			imageFactory.CurrentPage = imageFactory.AddPage();
 			fontPos = imageFactory.ChainText(convStr, fontPos);
-			imageFactory.DrawRectangle.Text = imageFactory.ReadName(fontPos, ManifestStrings.ResolveString(-42059854));
+			imageFactory.DrawRectangle.Text = imageFactory.GetInfo(fontPos, ManifestStrings.ResolveString(-42059854));
 
 			if(element != null)
 				element.FrameLabels.Add(imageFactory.DrawRectangle.Text);
@@ -2354,11 +2354,11 @@ internal bool GetSkipFlag()
 		}
 
 		public string ReadName(int id, string key) {
-			return document.ReadName(id, key);
+			return document.GetInfo(id, key);
 		}
 
 		public int ReadIndex(int id, string key) {
-			return document.ReadIndex(id, key);
+			return document.GetInfoInt(id, key);
 		}
 
 		public double ReadNumber(int id, string key) {
@@ -2366,19 +2366,19 @@ internal bool GetSkipFlag()
 		}
 
 		public void SetValue(int id, string key, string value) {
-			document.SetValue(id, key, value);
+			document.SetInfo(id, key, value);
 		}
 
 		public void SetValue(int id, string key, int value) {
-			document.SetValue(id, key, value);
+			document.SetInfo(id, key, value);
 		}
 
 		public void SetValue(int id, string key, double value) {
-			document.SetValue(id, key, value);
+			document.SetInfo(id, key, value);
 		}
 
 		public void SetValue(int id, string key, DateTime value) {
-			document.SetValue(id, key, value);
+			document.SetInfo(id, key, value);
 		}
 
 		public int FindKey(string name) {

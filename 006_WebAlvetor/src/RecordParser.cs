@@ -37,13 +37,13 @@ internal sealed partial class RecordParser : IDisposable {
 			if (m_reader.ReadRaw(m_buf, 0, 6) != 6) {
 				return ManifestStrings.ResolveString(ErrFile);
 			}
-			actions.Header.SetFromUInt16(BitStreamReader.GetUInt16LittleEndian(m_buf, 2));
+			actions.Header.SetUShort(BitStreamReader.GetUInt16LittleEndian(m_buf, 2));
 			mask = BitStreamReader.GetUInt16LittleEndian(m_buf, 4);
 		} else {
 			if (m_reader.ReadRaw(m_buf, 0, 10) != 10) {
 				return ManifestStrings.ResolveString(ErrFile);
 			}
-			actions.Header.SetFromUInt32(BitStreamReader.GetUInt32LittleEndian(m_buf, 2));
+			actions.Header.SetUInt(BitStreamReader.GetUInt32LittleEndian(m_buf, 2));
 			mask = BitStreamReader.GetUInt32LittleEndian(m_buf, 6);
 		}
 		List<PendingBatch>[] mapList = new List<PendingBatch>[19];
@@ -719,20 +719,20 @@ internal sealed partial class RecordParser : IDisposable {
 		if (hasMult) {
 			end += 3 * bits;
 		} else {
-			transform.red.SetIdentity();
-			transform.green.SetIdentity();
-			transform.blue.SetIdentity();
+			transform.red.SetOne();
+			transform.green.SetOne();
+			transform.blue.SetOne();
 		}
 		if (end > pos) {
 			if (!m_reader.AlignToByte(m_buf, ref loaded, end)) {
 				return false;
 			}
 			if (hasMult) {
-				transform.red.Value = (short)BitStreamReader.GetSignedBits(m_buf, pos, bits);
+				transform.red.Raw = (short)BitStreamReader.GetSignedBits(m_buf, pos, bits);
 				pos += bits;
-				transform.green.Value = (short)BitStreamReader.GetSignedBits(m_buf, pos, bits);
+				transform.green.Raw = (short)BitStreamReader.GetSignedBits(m_buf, pos, bits);
 				pos += bits;
-				transform.blue.Value = (short)BitStreamReader.GetSignedBits(m_buf, pos, bits);
+				transform.blue.Raw = (short)BitStreamReader.GetSignedBits(m_buf, pos, bits);
 				pos += bits;
 			}
 			if (hasAdd) {
@@ -795,23 +795,23 @@ internal sealed partial class RecordParser : IDisposable {
 		if (hasMult) {
 			end += 4 * bits;
 		} else {
-			transform.redMultiplier.SetIdentity();
-			transform.greenMultiplier.SetIdentity();
-			transform.blueMultiplier.SetIdentity();
-			transform.alphaMultiplier.SetIdentity();
+			transform.redMultiplier.SetOne();
+			transform.greenMultiplier.SetOne();
+			transform.blueMultiplier.SetOne();
+			transform.alphaMultiplier.SetOne();
 		}
 		if (end > pos) {
 			if (!m_reader.AlignToByte(m_buf, ref loaded, end)) {
 				return false;
 			}
 			if (hasMult) {
-				transform.redMultiplier.Value = (short)BitStreamReader.GetSignedBits(m_buf, pos, bits);
+				transform.redMultiplier.Raw = (short)BitStreamReader.GetSignedBits(m_buf, pos, bits);
 				pos += bits;
-				transform.greenMultiplier.Value = (short)BitStreamReader.GetSignedBits(m_buf, pos, bits);
+				transform.greenMultiplier.Raw = (short)BitStreamReader.GetSignedBits(m_buf, pos, bits);
 				pos += bits;
-				transform.blueMultiplier.Value = (short)BitStreamReader.GetSignedBits(m_buf, pos, bits);
+				transform.blueMultiplier.Raw = (short)BitStreamReader.GetSignedBits(m_buf, pos, bits);
 				pos += bits;
-				transform.alphaMultiplier.Value = (short)BitStreamReader.GetSignedBits(m_buf, pos, bits);
+				transform.alphaMultiplier.Raw = (short)BitStreamReader.GetSignedBits(m_buf, pos, bits);
 				pos += bits;
 			}
 			if (hasAdd) {
@@ -1105,7 +1105,7 @@ internal sealed partial class RecordParser : IDisposable {
 				shadow.EndExtent.Raw = BitStreamReader.GetInt32LittleEndian(m_buf, 8);
 				shadow.Primary.Raw = BitStreamReader.GetInt32LittleEndian(m_buf, 12);
 				shadow.Secondary.Raw = BitStreamReader.GetInt32LittleEndian(m_buf, 16);
-				shadow.Gap.Value = BitStreamReader.GetInt16LittleEndian(m_buf, 20);
+				shadow.Gap.Raw = BitStreamReader.GetInt16LittleEndian(m_buf, 20);
 				shadow.Flags.SetValue(m_buf[22]);
 				filters[(int)i] = shadow;
 				readBytes += 24;
@@ -1131,7 +1131,7 @@ internal sealed partial class RecordParser : IDisposable {
 				glow.Frame = DecodeRgba(m_buf, 0);
 				glow.StartExtent.Raw = BitStreamReader.GetInt32LittleEndian(m_buf, 4);
 				glow.EndExtent.Raw = BitStreamReader.GetInt32LittleEndian(m_buf, 8);
-				glow.Gap.Value = BitStreamReader.GetInt16LittleEndian(m_buf, 12);
+				glow.Gap.Raw = BitStreamReader.GetInt16LittleEndian(m_buf, 12);
 				glow.Flags.SetValue(m_buf[14]);
 				filters[(int)i] = glow;
 				readBytes += 16;
@@ -1148,7 +1148,7 @@ internal sealed partial class RecordParser : IDisposable {
 				bevel.EndExtent.Raw = BitStreamReader.GetInt32LittleEndian(m_buf, 12);
 				bevel.Primary.Raw = BitStreamReader.GetInt32LittleEndian(m_buf, 16);
 				bevel.Secondary.Raw = BitStreamReader.GetInt32LittleEndian(m_buf, 20);
-				bevel.Gap.Value = BitStreamReader.GetInt16LittleEndian(m_buf, 24);
+				bevel.Gap.Raw = BitStreamReader.GetInt16LittleEndian(m_buf, 24);
 				bevel.Flags.SetValue(m_buf[26]);
 				filters[(int)i] = bevel;
 				readBytes += 28;
@@ -1242,7 +1242,7 @@ internal sealed partial class RecordParser : IDisposable {
 		filter.EndExtent.Raw = BitStreamReader.GetInt32LittleEndian(m_buf, 4 + colorBytes);
 		filter.Primary.Raw = BitStreamReader.GetInt32LittleEndian(m_buf, 8 + colorBytes);
 		filter.Secondary.Raw = BitStreamReader.GetInt32LittleEndian(m_buf, 12 + colorBytes);
-		filter.Gap.Value = BitStreamReader.GetInt16LittleEndian(m_buf, 16 + colorBytes);
+		filter.Gap.Raw = BitStreamReader.GetInt16LittleEndian(m_buf, 16 + colorBytes);
 		filter.Flags.SetValue(m_buf[18 + colorBytes]);
 		readBytes += 1 + size;
 		return true;
@@ -1392,7 +1392,7 @@ internal sealed partial class RecordParser : IDisposable {
 			return ManifestStrings.ResolveString(ErrFile);
 		}
 		font.Index = BitStreamReader.GetUInt16LittleEndian(m_buf, 0);
-		font.Source.SetRaw(m_buf[2]);
+		font.Source.SetByte(m_buf[2]);
 		font.Mode = m_buf[3];
 		if (m_buf[4] > 0 && !ReadStringInStream(ref font.Text, m_buf[4])) {
 			return ManifestStrings.ResolveString(ErrFile);
@@ -1404,8 +1404,8 @@ internal sealed partial class RecordParser : IDisposable {
 		}
 		font.ChildLists = new List<PathBuilder2>[(int)glyphCount];
 		if (glyphCount <= 0) {
-			if (font.Source.HasLayout()) {
-				if (font.Source.HasWideOffsets()) {
+			if (font.Source.HasLayoutFlag()) {
+				if (font.Source.IsWideOffset()) {
 					if (m_reader.ReadRaw(m_buf, 0, 12) != 12) {
 						return ManifestStrings.ResolveString(ErrFile);
 					}
@@ -1416,7 +1416,7 @@ internal sealed partial class RecordParser : IDisposable {
 				}
 			}
 		} else {
-			bool wideOffsets = font.Source.HasWideOffsets();
+			bool wideOffsets = font.Source.IsWideOffset();
 			int tableSize = wideOffsets ? 4 * (glyphCount + 1) : 2 * (glyphCount + 1);
 			byte[] offsets = new byte[tableSize];
 			if (m_reader.ReadRaw(offsets, 0, tableSize) != tableSize) {
@@ -1445,14 +1445,14 @@ internal sealed partial class RecordParser : IDisposable {
 					return ManifestStrings.ResolveString(ErrFile);
 				}
 			}
-			if (!ReadCharArray(ref font.Buffer, (int)glyphCount, font.Source.HasWideCodes())) {
+			if (!ReadCharArray(ref font.Buffer, (int)glyphCount, font.Source.IsWideCode())) {
 				return ManifestStrings.ResolveString(ErrFile);
 			}
-			if (font.Source.HasLayout() && m_reader.ReadRaw(m_buf, 4, 6) != 6) {
+			if (font.Source.HasLayoutFlag() && m_reader.ReadRaw(m_buf, 4, 6) != 6) {
 				return ManifestStrings.ResolveString(ErrFile);
 			}
 		}
-		if (font.Source.HasLayout()) {
+		if (font.Source.HasLayoutFlag()) {
 			var layout = new TableHeader();
 			layout.MajorVersion = BitStreamReader.GetInt16LittleEndian(m_buf, 4);
 			layout.MinorVersion = BitStreamReader.GetInt16LittleEndian(m_buf, 6);
@@ -1477,7 +1477,7 @@ internal sealed partial class RecordParser : IDisposable {
 			}
 			if (kerningCount > 0) {
 				TableHeader.Record[] records = new TableHeader.Record[(int)kerningCount];
-				if (font.Source.HasWideCodes()) {
+				if (font.Source.IsWideCode()) {
 					ushort chunk = Math.Min((ushort)1365, kerningCount);
 					int chunkBytes = 6 * chunk;
 					if (m_buf.Length < chunkBytes) {
@@ -1584,41 +1584,41 @@ internal sealed partial class RecordParser : IDisposable {
 			}
 			do {
 				TextRun run = new TextRun();
-				run.Owner.SetRaw(flags);
+				run.Owner.FromByte(flags);
 				int headerSize = 1;
-				if (run.Owner.HasXOffset()) {
+				if (run.Owner.HasXFlag()) {
 					headerSize += 2;
 				}
-				if (run.Owner.HasYOffset()) {
+				if (run.Owner.HasYFlag()) {
 					headerSize += 2;
 				}
-				if (run.Owner.HasColor()) {
+				if (run.Owner.HasColorFlag()) {
 					headerSize += colorSize;
 				}
-				if (run.Owner.HasFont()) {
+				if (run.Owner.HasFontFlag()) {
 					headerSize += 4;
 				}
 				if (m_reader.ReadRaw(m_buf, 0, headerSize) != headerSize) {
 					return ManifestStrings.ResolveString(ErrFile);
 				}
 				int pos = 0;
-				if (run.Owner.HasFont()) {
+				if (run.Owner.HasFontFlag()) {
 					run.Content = m_getCode(BitStreamReader.GetUInt16LittleEndian(m_buf, 0)) as LayerBase;
 					pos = 2;
 				}
-				if (run.Owner.HasColor()) {
+				if (run.Owner.HasColorFlag()) {
 					run.Layout = colorFormat.ReadCoordinate(m_buf, pos);
 					pos += colorSize;
 				}
-				if (run.Owner.HasXOffset()) {
+				if (run.Owner.HasXFlag()) {
 					run.Metrics.First = BitStreamReader.GetInt16LittleEndian(m_buf, pos);
 					pos += 2;
 				}
-				if (run.Owner.HasYOffset()) {
+				if (run.Owner.HasYFlag()) {
 					run.Metrics.Second = BitStreamReader.GetInt16LittleEndian(m_buf, pos);
 					pos += 2;
 				}
-				if (run.Owner.HasFont()) {
+				if (run.Owner.HasFontFlag()) {
 					run.Count = BitStreamReader.GetUInt16LittleEndian(m_buf, pos);
 					pos += 2;
 				}
@@ -1736,17 +1736,17 @@ internal sealed partial class RecordParser : IDisposable {
 			pos = 4;
 		}
 		if (field.Context.GetHasColor()) {
-			field.TextColor = DecodeRgba(buf, pos);
+			field.Color = DecodeRgba(buf, pos);
 			pos += 4;
 		} else {
-			field.TextColor = Color32.Black();
+			field.Color = Color32.Black();
 		}
 		if (field.Context.GetHasMaxLength()) {
 			field.SourceKind = BitStreamReader.GetUInt16LittleEndian(buf, pos);
 			pos += 2;
 		}
 		if (field.Context.GetHasLayout()) {
-			field.Alignment = (ParagraphAlign)buf[pos];
+			field.Style = (ParagraphAlign)buf[pos];
 			pos += 1;
 			field.LeftMargin = BitStreamReader.GetUInt16LittleEndian(buf, pos);
 			pos += 2;

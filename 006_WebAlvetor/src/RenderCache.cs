@@ -367,7 +367,7 @@ internal partial struct RenderCache<T0, T1> where T0 : struct, IRenderOptions wh
       }
       // Resources used by the drawing are written as a new dictionary when the owner has none.
       // Otherwise they are merged into the existing one.
-      if (resolver.GetEntryCount() > 0)
+      if (resolver.CountEntries() > 0)
       {
          if (context.Resources == null)
          {
@@ -379,7 +379,7 @@ internal partial struct RenderCache<T0, T1> where T0 : struct, IRenderOptions wh
          }
          else
          {
-            resolver.MergeInto(context.Owner, context.Resources);
+            resolver.FillAtom(context.Owner, context.Resources);
          }
       }
       Rectangle2 drawn = state.GetClipRect();
@@ -564,7 +564,7 @@ internal partial struct RenderCache<T0, T1> where T0 : struct, IRenderOptions wh
             }
             else
             {
-               resolver.MergeInto(context.Owner, context.Resources);
+               resolver.FillAtom(context.Owner, context.Resources);
             }
             created.WriteText(symbol.ToString() + ManifestStrings.ResolveString(-42216876));
             GraphicLayer layer = created as GraphicLayer;

@@ -28,12 +28,12 @@ internal sealed partial class RichTextElement : ElementBinding {
 			this._format.SetIsItalic(scanner.Source.IsItalic());
 			this._format.SetFontSize(binding.OperandKind);
 		}
-		this._format.SetColor(binding.TextColor);
-		this._format.SetAlignment(binding.Alignment);
-		this._format.SetMarginLeft(binding.MarginLeft);
-		this._format.SetMarginTop(binding.MarginTop);
-		this._format.SetMarginRight(binding.MarginRight);
-		this._format.SetPadding(binding.Padding);
+		this._format.SetColor(binding.Color);
+		this._format.SetAlignment(binding.Style);
+		this._format.SetMarginLeft(binding.LeftMargin);
+		this._format.SetMarginTop(binding.RightMargin);
+		this._format.SetMarginRight(binding.Indent);
+		this._format.SetPadding(binding.Leading);
 
 		// A SourceKind of zero or below means no fixed width, stored as null rather than as 0.
 		this._fixedWidth = (binding.SourceKind <= 0) ? null : ((double?)binding.SourceKind);

@@ -225,7 +225,7 @@ internal sealed class ScriptDocument {
 
   public static DiffSet.TargetedNode ResolveValue(Evaluator2 evaluator, ExpressionWrapper wrapper)
   {
-    return ResolveValue(evaluator, wrapper.Container, wrapper.Source, null);
+    return ResolveValue(evaluator, wrapper.Container, wrapper.Atom, null);
   }
 
   /// <summary>
@@ -472,7 +472,7 @@ internal sealed class ScriptDocument {
   /// </summary>
   private static void RunClipEvent(Evaluator2 evaluator, ExpressionWrapper wrapper, ClipEvent kind, string handlerName)
   {
-    BaseOperand operand = wrapper.Source as BaseOperand;
+    BaseOperand operand = wrapper.Atom as BaseOperand;
     if (operand == null) {
       return;
     }
@@ -565,7 +565,7 @@ internal sealed class ScriptDocument {
     Expression2.ScriptObject context = node.GetContext();
     Expression2 value;
     Expression2.ScriptObject holder;
-    Expression2 error = context.GetProperty(evaluator, context, name, out value, out holder);
+    Expression2 error = context.GetValue(evaluator, context, name, out value, out holder);
     if (error == null) {
       Expression2.FunctionObject function = value as Expression2.FunctionObject;
       if (function != null) {

@@ -54,7 +54,7 @@
                 {
                     return null;
                 }
-                return scriptObject.SetProperty(evaluator, path.Substring(path.LastIndexOf(separator) + 1), value);
+                return scriptObject.SetValue(evaluator, path.Substring(path.LastIndexOf(separator) + 1), value);
             }
             else
             {
@@ -69,7 +69,7 @@
                 {
                     return null;
                 }
-                return scriptObject.SetProperty(evaluator, path.Substring(colon + 1), value);
+                return scriptObject.SetValue(evaluator, path.Substring(colon + 1), value);
             }
         }
     }

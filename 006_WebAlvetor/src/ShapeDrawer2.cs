@@ -72,7 +72,7 @@ internal sealed class ShapeDrawer2
 		{
 			this.ApplyPaint();
 			// A result of zero or less from the drawing call is treated as a failure.
-			if (this.GetTarget().Doc.FillRoundRect(radius.GetX(), radius.GetY()) <= 0)
+			if (this.GetTarget().Doc.FillRect(radius.GetX(), radius.GetY()) <= 0)
 			{
 				throw IGException.Create(ManifestStrings.ResolveString(-42343369));
 			}
@@ -80,7 +80,7 @@ internal sealed class ShapeDrawer2
 		if (this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.Both || this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.Draw)
 		{
 			this.ApplyPen();
-			if (this.GetTarget().Doc.StrokeRoundRect(radius.GetX(), radius.GetY(), true) <= 0)
+			if (this.GetTarget().Doc.FrameRect(radius.GetX(), radius.GetY(), true) <= 0)
 			{
 				throw IGException.Create(ManifestStrings.ResolveString(-42343369));
 			}
@@ -92,7 +92,7 @@ internal sealed class ShapeDrawer2
 		if (this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.Both || this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.Paint)
 		{
 			this.ApplyPaint();
-			if (this.GetTarget().Doc.DrawOval(true) <= 0)
+			if (this.GetTarget().Doc.AddOval(true) <= 0)
 			{
 				throw IGException.Create(ManifestStrings.ResolveString(-42340766));
 			}
@@ -100,7 +100,7 @@ internal sealed class ShapeDrawer2
 		if (this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.Both || this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.Draw)
 		{
 			this.ApplyPen();
-			if (this.GetTarget().Doc.DrawOval(false) <= 0)
+			if (this.GetTarget().Doc.AddOval(false) <= 0)
 			{
 				throw IGException.Create(ManifestStrings.ResolveString(-42340766));
 			}
@@ -113,7 +113,7 @@ internal sealed class ShapeDrawer2
 		if (this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.Both || this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.Draw)
 		{
 			this.ApplyPen();
-			if (this.GetTarget().Doc.DrawPath(Vector2.FormatAll(this.GetPoints(false)), false) <= 0)
+			if (this.GetTarget().Doc.AddPolygon(Vector2.FormatAll(this.GetPoints(false)), false) <= 0)
 			{
 				throw IGException.Create(ManifestStrings.ResolveString(-42340791));
 			}
@@ -125,7 +125,7 @@ internal sealed class ShapeDrawer2
 		if (this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.Both || this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.Paint)
 		{
 			this.ApplyPaint();
-			if (this.GetTarget().Doc.DrawPath(Vector2.FormatAll(this.GetPoints(true)), true) <= 0)
+			if (this.GetTarget().Doc.AddPolygon(Vector2.FormatAll(this.GetPoints(true)), true) <= 0)
 			{
 				throw IGException.Create(ManifestStrings.ResolveString(-42340780));
 			}
@@ -133,7 +133,7 @@ internal sealed class ShapeDrawer2
 		if (this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.Both || this.GetOptions().ShapeDrawing == DrawOptions.ShapeDrawingType.Draw)
 		{
 			this.ApplyPen();
-			if (this.GetTarget().Doc.DrawPath(Vector2.FormatAll(this.GetPoints(true)), false) <= 0)
+			if (this.GetTarget().Doc.AddPolygon(Vector2.FormatAll(this.GetPoints(true)), false) <= 0)
 			{
 				throw IGException.Create(ManifestStrings.ResolveString(-42340780));
 			}
@@ -150,21 +150,21 @@ internal sealed class ShapeDrawer2
 				// the conversion happens only once.
 				this.GetOptions().Pattern = this.GetOptions().Pattern.ToRaster();
 			}
-			this.GetTarget().Doc.SetFillPattern(this.GetTarget().Doc.AddPattern(this.GetOptions().Pattern.RealImage));
+			this.GetTarget().Doc.SetLayer(this.GetTarget().Doc.ReadObjectAt(this.GetOptions().Pattern.RealImage));
 			return;
 		}
-		this.GetTarget().Doc.CurrentColor.CopyFrom(this.GetOptions().PaintColor.mColor);
+		this.GetTarget().Doc.DrawColor.CopyFrom(this.GetOptions().PaintColor.mColor);
 	}
 
 	internal void ApplyPen()
 	{
 		// The fill pattern is cleared so that a pattern set for the fill does not carry over into
 		// the stroke.
-		if (this.GetTarget().Doc.GetFillPattern() != 0)
+		if (this.GetTarget().Doc.GetLayer() != 0)
 		{
-			this.GetTarget().Doc.SetFillPattern(0);
+			this.GetTarget().Doc.SetLayer(0);
 		}
-		this.GetTarget().Doc.CurrentColor.CopyFrom(this.GetOptions().PenColor.mColor);
+		this.GetTarget().Doc.DrawColor.CopyFrom(this.GetOptions().PenColor.mColor);
 		this.GetTarget().Doc.LineWidth = this.GetOptions().PenSize;
 	}
 

@@ -337,8 +337,8 @@ internal partial struct ShapeReader : IDisposable {
 
                     // The focal gradient has the common gradient fields plus 4 trailing bytes
                     // holding two Int16 values.
-                    tmp.gradient.Focus.Value = BitStreamReader.GetInt16LittleEndian( buffer, 0 );
-                    tmp.gradient.Spread.Value = BitStreamReader.GetInt16LittleEndian( buffer, 2 );
+                    tmp.gradient.Focus.Raw = BitStreamReader.GetInt16LittleEndian( buffer, 0 );
+                    tmp.gradient.Spread.Raw = BitStreamReader.GetInt16LittleEndian( buffer, 2 );
 
                     dst = tmp;
                     break;

@@ -2166,13 +2166,13 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 			LayerBase font = null;
 			double scale = 0d;
 			foreach (TextRun run in shape.segments) {
-				if (run.Owner.HasYOffset()) {
+				if (run.Owner.HasYFlag()) {
 					matrix.OffsetY = run.Metrics.Second;
 				}
-				if (run.Owner.HasXOffset()) {
+				if (run.Owner.HasXFlag()) {
 					matrix.OffsetX = run.Metrics.First;
 				}
-				if (run.Owner.HasFont()) {
+				if (run.Owner.HasFontFlag()) {
 					font = run.Content;
 					if (font != null) {
 						ElementKind2 kind = font.Kind();
@@ -2196,7 +2196,7 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 				else {
 					matrix.M11 = scale;
 					matrix.M22 = scale;
-					if (run.Owner.HasColor()) {
+					if (run.Owner.HasColorFlag()) {
 						if (cachedFill == null) {
 							textColor = run.Layout;
 						}
@@ -3173,8 +3173,8 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 		public override void CurveTo(ColorSpacePair start, EndpointPair2 control, ColorSpacePair end) {
 			double startX = Interpolator.Interpolate(Ratio, (double)start.First.First, (double)start.Second.First);
 			double startY = Interpolator.Interpolate(Ratio, (double)start.First.Second, (double)start.Second.Second);
-			double controlX = Interpolator.Interpolate(Ratio, control.First.X, control.Second.X);
-			double controlY = Interpolator.Interpolate(Ratio, control.First.Y, control.Second.Y);
+			double controlX = Interpolator.Interpolate(Ratio, control.Start.X, control.End.X);
+			double controlY = Interpolator.Interpolate(Ratio, control.Start.Y, control.End.Y);
 			double endX = Interpolator.Interpolate(Ratio, (double)end.First.First, (double)end.Second.First);
 			double endY = Interpolator.Interpolate(Ratio, (double)end.First.Second, (double)end.Second.Second);
 			Transform.CurveTo((startX + controlX * 2d) / 3d, (startY + controlY * 2d) / 3d, (endX + controlX * 2d) / 3d, (endY + controlY * 2d) / 3d, endX, endY);

@@ -75,8 +75,8 @@ internal sealed partial class StructureTree {
 			_parentTree.nky( new ElementArray<Element>( _parentTree, CreateMode.Default ) );
 		}
 
-		if ( _parentTree.nkx().gvf() == null ) {
-			_parentTree.nkx().gvg( new ArrayElement<Element>( _parentTree, CreateMode.Default ) );
+		if ( _parentTree.nkx().GetEntries() == null ) {
+			_parentTree.nkx().SetNumbers( new ArrayElement<Element>( _parentTree, CreateMode.Default ) );
 		}
 
 		// An entry that exists but is not a dictionary is replaced, not reused, so later code can

@@ -250,7 +250,7 @@ internal sealed partial class TemplateSearcher : ImageGlueHelpers.ITextOptions
 		};
 		// This instance is passed as the options, with option -1, and scores is passed along as
 		// given, even when it is null.
-		double width = ImageGlueHelpers.MeasureTextWidth<MatchSource, CodePoint, KeyPair<CodePoint, CodePoint>>(template.MeasureContext, ref source, text, in metrics, this, -1, ManifestStrings.ResolveString(-42384244), out var index, scores);
+		double width = ImageGlueHelpers.MeasureTextWidth<MatchSource, CodePoint, KeyPair<CodePoint, CodePoint>>(template.Handle, ref source, text, in metrics, this, -1, ManifestStrings.ResolveString(-42384244), out var index, scores);
 		// Keeps the font reachable until the measuring call has returned, since that call is given
 		// its measure context and not just the font object.
 		GC.KeepAlive(template);
@@ -279,7 +279,7 @@ internal sealed partial class TemplateSearcher : ImageGlueHelpers.ITextOptions
 		{
 			Source = font
 		};
-		double width = ImageGlueHelpers.MeasureTextWidth<MatchSource, CodePoint, KeyPair<CodePoint, CodePoint>>(font.MeasureContext, ref source, text, in settings, null, option, null, out var _, null);
+		double width = ImageGlueHelpers.MeasureTextWidth<MatchSource, CodePoint, KeyPair<CodePoint, CodePoint>>(font.Handle, ref source, text, in settings, null, option, null, out var _, null);
 		GC.KeepAlive(font);
 		return width;
 	}

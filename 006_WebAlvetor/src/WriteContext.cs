@@ -298,7 +298,7 @@ internal sealed class WriteContext
 		{
 			if (document.CurrentPage == 0)
 			{
-				document.CurrentPage = document.CreatePage();
+				document.CurrentPage = document.AddPage();
 			}
 			CurrentScope = (PageRef)document.IndirectObjectStore[document.CurrentPage];
 			return;
@@ -337,7 +337,7 @@ internal sealed class WriteContext
 
 	private int AllocateNumber()
 	{
-		return document.NextNumber(0, ManifestStrings.ResolveString(-42398710));
+		return document.GetInfoInt(0, ManifestStrings.ResolveString(-42398710));
 	}
 
 	internal struct BindingState

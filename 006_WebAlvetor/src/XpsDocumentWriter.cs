@@ -100,7 +100,7 @@ internal sealed partial class XpsDocumentWriter : ChangeInfo, IDisposable
 	void ChangeInfo.SaveTo(Document2 inputFormat, Stream stmOut)
 	{
 		m_compression = inputFormat.SaveOptionsProperty.Quality;
-		m_useWmpNative = inputFormat.GetIntegerOption(0, ManifestStrings.ResolveString(-42433279)) != 0;
+		m_useWmpNative = inputFormat.GetInfoInt(0, ManifestStrings.ResolveString(-42433279)) != 0;
 		LayoutHelpers.GetResolutionScale(inputFormat, out m_xRes, out m_yRes);
 		m_package = Package.Open(stmOut, FileMode.OpenOrCreate);
 		OpenPackage();

@@ -80,7 +80,7 @@ internal sealed class GetPropertyAction : Operation {
             if (!binding.CanRetreat()) {
                 return evaluator.PushNull();
             }
-            return evaluator.PushInt(binding.GetPreviousIndex());
+            return evaluator.PushInt(binding.GetCount());
         case 6:
             return evaluator.PushNumber(binding.GetBlurPercent());
         case 7:
@@ -111,7 +111,7 @@ internal sealed class GetPropertyAction : Operation {
         case 13:
             return evaluator.PushString(binding.GetLayerName());
         case 14:
-            return evaluator.PushString(binding.GetDropTarget());
+            return evaluator.PushString(binding.GetLabel());
         case 15:
             return evaluator.PushString(binding.GetTypeName());
         case 16:
@@ -122,7 +122,7 @@ internal sealed class GetPropertyAction : Operation {
             }
             return evaluator.PushBool(binding.IsEditable());
         case 18:
-            if (!binding.HasBufferTime()) {
+            if (!binding.IsConvertible()) {
                 return evaluator.PushNull();
             }
             return evaluator.PushInt(binding.GetBufferTime());
@@ -306,13 +306,13 @@ internal sealed class ShapeDrawer {
             ApplyFill();
             // A non-positive result from the document call means the shape was not added, and this
             // is raised as an exception.
-            if (GetCanvas().Doc.FillRectangle((double)cornerSize.Width, (double)cornerSize.Height) <= 0) {
+            if (GetCanvas().Doc.FillRect((double)cornerSize.Width, (double)cornerSize.Height) <= 0) {
                 throw WebAlvetor.ImageGlue6.IGException.Create(ManifestStrings.ResolveString(-42340857));
             }
         }
         if (GetDrawing().GetDrawingType() == ImageRenderOptions.ShapeDrawingType.Both || GetDrawing().GetDrawingType() == ImageRenderOptions.ShapeDrawingType.Draw) {
             ApplyStroke();
-            if (GetCanvas().Doc.FrameRectangle((double)cornerSize.Width, (double)cornerSize.Height, true) <= 0) {
+            if (GetCanvas().Doc.FrameRect((double)cornerSize.Width, (double)cornerSize.Height, true) <= 0) {
                 throw WebAlvetor.ImageGlue6.IGException.Create(ManifestStrings.ResolveString(-42340857));
             }
         }

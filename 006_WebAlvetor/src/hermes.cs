@@ -332,7 +332,7 @@ internal sealed class ExportSettings
                 // placed at the same size, for example 256 by 256 when the canvas was defaulted
                 // above.
                 document.DrawRectangle.Text = CoordinateTransform.LoadTransform(GetCanvas().Doc.DrawRectangle.Text).Text;
-                document.AddImageDoc(GetCanvas().Doc, 1, GetCanvas().Doc.DrawRectangle);
+                document.AddImage(GetCanvas().Doc, 1, GetCanvas().Doc.DrawRectangle);
                 document.Save(workPath);
             }
             else
@@ -370,10 +370,10 @@ internal sealed class ExportSettings
                 {
                     Document2 document = new Document2();
                     document.DrawRectangle.Text = CoordinateTransform.LoadTransform(GetCanvas().Doc.DrawRectangle.Text).Text;
-                    document.AddImageDoc(GetCanvas().Doc, 1, GetCanvas().Doc.DrawRectangle);
+                    document.AddImage(GetCanvas().Doc, 1, GetCanvas().Doc.DrawRectangle);
                     // With no file name, the document is told which format to write through
                     // FileExtension, taken from the prefixed format string.
-                    document.SaveOptionsProperty.FileExtension = Path.GetExtension(format);
+                    document.SaveOptionsProperty.DefaultFileExtension = Path.GetExtension(format);
                     document.Save(stream);
                     return stream.ToArray();
                 }

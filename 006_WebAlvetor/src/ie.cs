@@ -207,7 +207,7 @@ sealed partial class FormField3 : IndirectObject, IEquatable<FormField3>
     ArrayAtom da = DefaultAppearance, toAdd;
     int toAddIndex = 0;
 
-    string fontName = (a == null) ? null : Document.FormFields.aeka (a, ManifestStrings.ResolveString (-42072043), ManifestStrings.ResolveString (-42220274));
+    string fontName = (a == null) ? null : Document.FormFields.AddCatalogEntry (a, ManifestStrings.ResolveString (-42072043), ManifestStrings.ResolveString (-42220274));
     if (da != null) {
       var paramListPositions = OperatorAtom.GetTokens(da, new string[] { ManifestStrings.ResolveString(-42046265) });
       // The operand list starts one past the last font operator; zero means no such operator, so

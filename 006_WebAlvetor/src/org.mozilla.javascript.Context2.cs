@@ -158,7 +158,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                             ScriptObject holder;
                             // The chained ?? stops at the first call that returns an error, so
                             // later reads in the chain do not run once one fails.
-                            error = colors.GetProperty(evaluator, colors, key, out value, out holder) ?? value.ToInt32(evaluator, out color) ?? alphas.GetProperty(evaluator, alphas, key, out value, out holder) ?? value.ToInt32(evaluator, out alpha);
+                            error = colors.GetValue(evaluator, colors, key, out value, out holder) ?? value.ToInt32(evaluator, out color) ?? alphas.GetValue(evaluator, alphas, key, out value, out holder) ?? value.ToInt32(evaluator, out alpha);
                             if (error != null) {
                                 return evaluator.NullToUndefined(error);
                             }
@@ -180,7 +180,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                                 }
                             }
                             stops[(int)index].Color = Color32.FromArgb(color);
-                            error = ratios.GetProperty(evaluator, ratios, key, out value, out holder) ?? value.ToNumber(evaluator, out number);
+                            error = ratios.GetValue(evaluator, ratios, key, out value, out holder) ?? value.ToNumber(evaluator, out number);
                             if (error != null) {
                                 return evaluator.NullToUndefined(error);
                             }
@@ -1031,7 +1031,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
             FunctionObject[] elements;
             Expression2 error, value;
             ScriptObject holder;
-            error = GetProperty(evaluator, this, ManifestStrings.ResolveString(-42047657), out value, out holder);
+            error = GetValue(evaluator, this, ManifestStrings.ResolveString(-42047657), out value, out holder);
             if (error != null) {
                 result = false;
                 return error;

@@ -261,7 +261,7 @@ internal sealed partial class StructureTree {
 			_h.DrawRectangle.Text = bounds.Text;
 			_h.__n5e41c6d086df4d5383df324c();
 			string tag = ( element.GetId() == ManifestStrings.ResolveString( -42073717 ) ) ? ManifestStrings.ResolveString( -42008838 ) : element.GetClass();
-			_h.__n8b4a886d8a6a42738d0a5076( $"{ManifestStrings.ResolveString( -42370047 )}{tag}{ManifestStrings.ResolveString( -42370019 )}{level}{ManifestStrings.ResolveString( -42369940 )}{_stack.Peek().Count}" );
+			_h.AddText( $"{ManifestStrings.ResolveString( -42370047 )}{tag}{ManifestStrings.ResolveString( -42370019 )}{level}{ManifestStrings.ResolveString( -42369940 )}{_stack.Peek().Count}" );
 		}
 
 		public override void OnElementEnd( SvgDocument element, PageRef page ) {

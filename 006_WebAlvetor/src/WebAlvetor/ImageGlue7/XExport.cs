@@ -640,7 +640,7 @@ namespace WebAlvetor.ImageGlue7 {
 			}
 			if (inStream != null)
 			{
-				doc.SaveOptionsProperty.FileName = inFile;
+				doc.SaveOptionsProperty.DefaultFileExtension = inFile;
 				doc.Save(inStream);
 			}
 			else if (inFile != null)

@@ -943,10 +943,10 @@ namespace WebAlvetor.ImageGlue7 {
                   if (inValue != null) {
                      // Metadata is written and read under index 0 in both overloads, so values set
                      // through either path are read back from the same slot.
-                     aDoc.SetMetadata(0, inProperty, inValue);
+                     aDoc.SetInfo(0, inProperty, inValue);
                      SetProperty(inCanvas.Pattern, inProperty, inValue);
                   }
-                  aReturn = aDoc.GetMetadata(0, inProperty);
+                  aReturn = aDoc.GetInfo(0, inProperty);
                }
             }
          }
@@ -968,9 +968,9 @@ namespace WebAlvetor.ImageGlue7 {
                   if (aReturn == null) {
                      // As in the canvas overload, a null value reads without writing.
                      if (inValue != null) {
-                        aDoc.SetMetadata(0, inProperty, inValue);
+                        aDoc.SetInfo(0, inProperty, inValue);
                      }
-                     aReturn = aDoc.GetMetadata(0, inProperty);
+                     aReturn = aDoc.GetInfo(0, inProperty);
                   }
                }
             }

@@ -302,11 +302,11 @@ namespace WebAlvetor.ImageGlue7
     internal BoundingBox Draw()
 		{
 			// Context may have changed since initialization.
-			this.Canvas.Doc.FontId = mFontId;
+			this.Canvas.Doc.CurrentFontId = mFontId;
       // These settings are reapplied on every draw because the shared document state may have been
       // changed by other drawing since construction.
       this.Canvas.Doc.TextStyle.Size = this.PdfTextSize;
-      this.Canvas.Doc.Color.CopyFrom(this.Options.TextColor.mColor);
+      this.Canvas.Doc.DrawColor.CopyFrom(this.Options.TextColor.mColor);
 			this.Canvas.SetTextSize(this.Options.TextSize);
 			this.Canvas.SetFontTextStyle(this.Options.TextStyle);
 
@@ -392,7 +392,7 @@ namespace WebAlvetor.ImageGlue7
 
 			this.Options.TextFont = newFont.FullName;
 			this.AddFont();
-			this.Canvas.Doc.FontId = mFontId;
+			this.Canvas.Doc.CurrentFontId = mFontId;
 			mFontId = fontId;
 			this.Options.TextFont = fontString;
     }

@@ -179,7 +179,7 @@ public sealed class Bitmap : Image
             var h = hres.GetValueOrDefault(96);
             var v = vres.GetValueOrDefault(96);
             doc.PageSize.Position(0, 0, width * (72.0 / h), height * (72.0 / v));
-            doc.CurrentPage = doc.NewCanvas();
+            doc.CurrentPage = doc.AddPage();
             Init(doc, h, v);
             // Ownership has passed to this instance, so the catch block must not dispose the
             // document.
@@ -341,7 +341,7 @@ public sealed class Bitmap : Image
         // The pixel box is converted to points by the factor 72 / DPI on each axis.
         frame.PhysicalBounds.Scale(72.0 / frame.HorizontalResolution, 72.0 / frame.VerticalResolution);
         _doc.PageSize.Frame(frame.PhysicalBounds.ToXRect());
-        _doc.Mark(_doc.CurrentPage, Strings.SetItem, _doc.PageSize.Text);
+        _doc.SetInfo(_doc.CurrentPage, Strings.SetItem, _doc.PageSize.Text);
         var canvas = ToCanvas();
         canvas.TryClose();
         var lockHeight = _doc.PageSize.Height;
@@ -357,9 +357,9 @@ public sealed class Bitmap : Image
                     matrix = new Matrix();
                     matrix._data.Translate(0, lockHeight - oldLockSize);
                 }
-                _doc.Mark(_doc.GetSelected(), Strings.UndoMenu, Strings.SetItem + Formatter.Format(matrix._data) + "}");
+                _doc.SetInfo(_doc.GetSelected(), Strings.UndoMenu, Strings.SetItem + Formatter.Format(matrix._data) + "}");
                 _doc.InsertionPosition = 1;
-                _doc.Mark(_doc.GetSelected(), Strings.UndoMenu, Strings.Interactive);
+                _doc.SetInfo(_doc.GetSelected(), Strings.UndoMenu, Strings.Interactive);
             }
         }
         canvas.ApplyBounds(frame.HorizontalResolution, frame.VerticalResolution);
@@ -402,7 +402,7 @@ public sealed class Bitmap : Image
         var oldBottom = frame.PhysicalBounds.Bottom;
         frame.PhysicalBounds.Scale(hfactor, vfactor);
         _doc.PageSize.Frame(frame.PhysicalBounds.ToXRect());
-        _doc.Mark(_doc.CurrentPage, Strings.SetItem, _doc.PageSize.Text);
+        _doc.SetInfo(_doc.CurrentPage, Strings.SetItem, _doc.PageSize.Text);
         var canvas = GetCanvas();
         if (canvas != null)
         {
@@ -418,9 +418,9 @@ public sealed class Bitmap : Image
             matrix.ScaleAll(hfactor, vfactor);
             matrix.Translate(0, oldBottom * vfactor);
             _doc.InsertionPosition = _doc.LayerCount + 1;
-            _doc.Mark(_doc.GetSelected(), Strings.UndoMenu, Strings.SetItem + Formatter.Format(matrix) + "}");
+            _doc.SetInfo(_doc.GetSelected(), Strings.UndoMenu, Strings.SetItem + Formatter.Format(matrix) + "}");
             _doc.InsertionPosition = 1;
-            _doc.Mark(_doc.GetSelected(), Strings.UndoMenu, Strings.Interactive);
+            _doc.SetInfo(_doc.GetSelected(), Strings.UndoMenu, Strings.Interactive);
         }
 
         if (canvas != null)
@@ -469,7 +469,7 @@ public sealed class Bitmap : Image
         var logicalPageType = doc.DrawRectangle.Text;
         doc.DefaultTransformation.Reset();
         doc.DrawRectangle.Text = doc.PageSize.Text;
-        doc.Data(result);
+        doc.AddXObject(result);
         // Clearing the current page makes the next access see the newly written pixmap data.
         GetFrame().Source = null;
         canvas.isOpen = false;

@@ -29,7 +29,7 @@ namespace WebAlvetor.ImageGlue8 {
 			// If TryCreate fails, the constructor throws, so no FontFamily built from a name
 			// escapes with an unusable family. A null name still produces a message, with empty
 			// quotes, because string concatenation treats null as empty.
-			if (!_family.TryCreate(name)) { throw new ArgumentException("The font family '" + name + "' was not found.", "name"); }
+			if (!_family.TrySetFamily(name)) { throw new ArgumentException("The font family '" + name + "' was not found.", "name"); }
 		}
 		/// <summary>
 		/// Constructs a new generic FontFamily
@@ -40,7 +40,7 @@ namespace WebAlvetor.ImageGlue8 {
 			// The enum value is cast straight through by number, so an undefined
 			// GenericFontFamilies value reaches TryCreate unchanged. A false result is reported as
 			// InvalidEnumArgumentException, not ArgumentException.
-			if (!_family.TryCreate((FormatKind2)family)) { throw new System.ComponentModel.InvalidEnumArgumentException(); }
+			if (!_family.TrySetFamily((FormatKind2)family)) { throw new System.ComponentModel.InvalidEnumArgumentException(); }
 		}
 		#endregion
 		#region Static
@@ -166,7 +166,7 @@ namespace WebAlvetor.ImageGlue8 {
 		/// </summary>
 		/// <param name="style">FontStyle to use</param>
 		/// <returns>Number of Font.Unit between line spacing.</returns>
-		public int GetLineSpacing(FontStyle style) { return _family.GetLineSpacing((TextStyle)style); }
+		public int GetLineSpacing(FontStyle style) { return _family.GetGlyphCount((TextStyle)style); }
 		#endregion
 	}
 }

@@ -650,7 +650,7 @@ namespace WebAlvetor.ImageGlue8 {
 			}
 			int i;
 			if (format.CanSave) {
-				_doc.SaveOptionsProperty.Format = targetExt;
+				_doc.SaveOptionsProperty.DefaultFileExtension = targetExt;
 				_doc.Save (path);
 			} else if (format.CanRender) {
 				bool compatiblePath = false;
@@ -714,7 +714,7 @@ namespace WebAlvetor.ImageGlue8 {
 			}
 			int i;
 			if (format.CanSave) {
-				_doc.SaveOptionsProperty.Format = targetExt;
+				_doc.SaveOptionsProperty.DefaultFileExtension = targetExt;
 				_doc.Save (stream);
 			} else if (format.CanRender) {
 				bool multipage = format == ImageFormat.Tiff && parameters.MultipageTiff;

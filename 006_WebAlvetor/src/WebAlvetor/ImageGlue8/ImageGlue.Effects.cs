@@ -63,8 +63,8 @@ public static class Effects
             {
                 // The alpha bitmap is added to the document as an image object and fetched back by
                 // its index as a PixMap. The using block disposes only the temporary raster.
-                int mdict = bitmap._doc._AddXImageToPdf(rx, false, true, true);
-                mask = bitmap._doc.Objects[mdict] as PixMap;
+                int mdict = bitmap._doc.AddImageObject(rx, false, true, true);
+                mask = bitmap._doc.IndirectObjectStore[mdict] as PixMap;
             }
             // The mask is normalized before it is attached so that it can serve as a soft mask
             // whatever the bit depth or format of the alpha bitmap.

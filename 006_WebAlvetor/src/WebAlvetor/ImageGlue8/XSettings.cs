@@ -174,9 +174,9 @@ namespace WebAlvetor.ImageGlue8 {
                     s = SetProperty(doc, property, value);
                     if (s == null) {
                         if (value != null) {
-                            doc.SetProperty(0, property, value);
+                            doc.SetInfo(0, property, value);
                         }
-                        s = doc.GetProperty(0, property);
+                        s = doc.GetInfo(0, property);
                     }
                 }
             }

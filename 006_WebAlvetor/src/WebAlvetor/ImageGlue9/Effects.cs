@@ -53,8 +53,8 @@ namespace WebAlvetor.ImageGlue9 {
 			PixMap alphaImage=null;
 			var alpha=alphaBitmap.PageToRasterXImage();
 			try {
-				int index=bitmap._doc._AddXImageToPdf(alpha,false,true,true);
-				alphaImage=(bitmap._doc.Objects[index]) as PixMap;
+				int index=bitmap._doc.AddImageObject(alpha,false,true,true);
+				alphaImage=(bitmap._doc.IndirectObjectStore[index]) as PixMap;
 			} finally {
 				if (alpha!=null) ((IDisposable)alpha).Dispose();
 			}

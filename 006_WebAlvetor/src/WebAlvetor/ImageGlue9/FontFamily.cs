@@ -27,7 +27,7 @@ namespace WebAlvetor.ImageGlue9
 			// The constructor reports failure only through the return value of TryLoad; an unknown
 			// name ends construction with an ArgumentException instead of leaving an unloaded
 			// family.
-			if ( !_family.TryLoad( name ) ) {
+			if ( !_family.TrySetFamily( name ) ) {
 				throw new ArgumentException( StringDecoder.Decode(-42336334) + name + StringDecoder.Decode(-42182077), StringDecoder.Decode(-42349716) );
 			}
 		}
@@ -39,7 +39,7 @@ namespace WebAlvetor.ImageGlue9
 			// The generic kind is cast straight to FormatKind2, so the two enums must keep
 			// matching numeric values; a value TryLoad rejects raises
 			// InvalidEnumArgumentException.
-			if ( !_family.TryLoad( (FormatKind2) family ) ) {
+			if ( !_family.TrySetFamily( (FormatKind2) family ) ) {
 				throw new InvalidEnumArgumentException();
 			}
 		}
@@ -159,7 +159,7 @@ namespace WebAlvetor.ImageGlue9
 		}
 
 		public int GetLineSpacing( FontStyle style ) {
-			return _family.GetLineSpacing( (TextStyle) style );
+			return _family.GetGlyphCount( (TextStyle) style );
 		}
 
 	}

@@ -455,7 +455,7 @@ namespace WebAlvetor.ImageGlue9 {
 				FlushCanvasGraphics ();
 			}
 			if (format.CanSave) {
-				_doc!.SaveOptionsProperty.Extension = ext; // Needed to help identify proper target format (aka tiff-lzw)
+				_doc!.SaveOptionsProperty.DefaultFileExtension = ext; // Needed to help identify proper target format (aka tiff-lzw)
 				_doc!.Save (path);
 			} else if (format.CanRender) {
 				bool mapped = false;
@@ -499,7 +499,7 @@ namespace WebAlvetor.ImageGlue9 {
 				FlushCanvasGraphics ();
 			}
 			if (format.CanSave) {
-				_doc!.SaveOptionsProperty.Extension = ext; // Needed to help identify proper target format (aka tiff-lzw)
+				_doc!.SaveOptionsProperty.DefaultFileExtension = ext; // Needed to help identify proper target format (aka tiff-lzw)
 				_doc!.Save (stream);
 			} else if (format.CanRender) {
 				bool isMulti = format == ImageFormat.Tiff && parameters.MultipageTiff;

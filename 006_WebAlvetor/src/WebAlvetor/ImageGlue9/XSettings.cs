@@ -218,8 +218,8 @@ public static partial class XSettings
 				// null. A non-null value is then stored at index 0, and the saved value is read
 				// back in either case, so passing a null value only reads.
 				if ( r == null ) {
-					if ( value != null ) doc.SetNewValue( 0, property, value );
-					r = doc.GetSavedValue( 0, property );
+					if ( value != null ) doc.SetInfo( 0, property, value );
+					r = doc.GetInfo( 0, property );
 				}
 			}
 		}

@@ -172,7 +172,7 @@ namespace WebAlvetor.IG.Elements {
             }
 
             if (typeof(TKey) == typeof(int)) {
-                return ((ElementArray<TVal>)(object)Node).GetNumbers() != null;
+                return ((ElementArray<TVal>)(object)Node).GetEntries() != null;
             }
 
             throw new ArgumentException();
@@ -189,7 +189,7 @@ namespace WebAlvetor.IG.Elements {
             }
 
             if (typeof(TKey) == typeof(int)) {
-                return ((ElementArray<TVal>)(object)LeafNode).GetNumbers().Count;
+                return ((ElementArray<TVal>)(object)LeafNode).GetEntries().Count;
             }
 
             throw new ArgumentException();
@@ -207,7 +207,7 @@ namespace WebAlvetor.IG.Elements {
             }
 
             if (typeof(TKey) == typeof(int)) {
-                return ((ElementArray<TVal>)(object)LeafNode).GetNumbers()[Index];
+                return ((ElementArray<TVal>)(object)LeafNode).GetEntries()[Index];
             }
 
             throw new ArgumentException();
@@ -245,14 +245,14 @@ namespace WebAlvetor.IG.Elements {
                 }
             } else if (typeof(TKey) == typeof(int)) {
                 var leafNode = (ElementArray<TVal>)(object)LeafNode;
-                if (leafNode.GetNumbers() == null) {
+                if (leafNode.GetEntries() == null) {
                     leafNode.SetNumbers(new ArrayElement<Element>(leafNode, default(CreateMode)));
                 }
 
-                if (Index < leafNode.GetNumbers().Count) {
-                    leafNode.GetNumbers().Insert(Index, Element);
+                if (Index < leafNode.GetEntries().Count) {
+                    leafNode.GetEntries().Insert(Index, Element);
                 } else {
-                    leafNode.GetNumbers().Add(Element);
+                    leafNode.GetEntries().Add(Element);
                 }
             } else {
                 throw new ArgumentException();
@@ -268,7 +268,7 @@ namespace WebAlvetor.IG.Elements {
             if (typeof(TKey) == typeof(string)) {
                 ((GroupElement20<TVal>)(object)LeafNode).GetPairs().RemoveAt(Index);
             } else if (typeof(TKey) == typeof(int)) {
-                ((ElementArray<TVal>)(object)LeafNode).GetNumbers().RemoveAt(Index);
+                ((ElementArray<TVal>)(object)LeafNode).GetEntries().RemoveAt(Index);
             } else {
                 throw new ArgumentException();
             }
@@ -333,7 +333,7 @@ namespace WebAlvetor.IG.Elements {
             }
 
             if (typeof(TKey) == typeof(int)) {
-                return ((ElementArray<TVal>)(object)Node).GetKids() != null;
+                return ((ElementArray<TVal>)(object)Node).GetChildNodes() != null;
             }
 
             throw new ArgumentException();
@@ -352,7 +352,7 @@ namespace WebAlvetor.IG.Elements {
             }
 
             if (typeof(TKey) == typeof(int)) {
-                var kids = ((ElementArray<TVal>)(object)IntermediateNode).GetKids();
+                var kids = ((ElementArray<TVal>)(object)IntermediateNode).GetChildNodes();
                 return kids == null ? 0 : kids.Count;
             }
 
@@ -371,7 +371,7 @@ namespace WebAlvetor.IG.Elements {
             }
 
             if (typeof(TKey) == typeof(int)) {
-                return ((ElementArray<TVal>)(object)IntermediateNode).GetKids()[Index];
+                return ((ElementArray<TVal>)(object)IntermediateNode).GetChildNodes()[Index];
             }
 
             throw new ArgumentException();
@@ -407,14 +407,14 @@ namespace WebAlvetor.IG.Elements {
                 }
             } else if (typeof(TKey) == typeof(int)) {
                 var intermediateNode = (ElementArray<TVal>)(object)IntermediateNode;
-                if (intermediateNode.GetKids() == null) {
+                if (intermediateNode.GetChildNodes() == null) {
                     intermediateNode.SetKids(new ArrayElement<ElementArray<TVal>>(intermediateNode, default(CreateMode)));
                 }
 
-                if (Index < intermediateNode.GetKids().Count) {
-                    intermediateNode.GetKids().Insert(Index, (ElementArray<TVal>)(object)Intermediate);
+                if (Index < intermediateNode.GetChildNodes().Count) {
+                    intermediateNode.GetChildNodes().Insert(Index, (ElementArray<TVal>)(object)Intermediate);
                 } else {
-                    intermediateNode.GetKids().Add((ElementArray<TVal>)(object)Intermediate);
+                    intermediateNode.GetChildNodes().Add((ElementArray<TVal>)(object)Intermediate);
                 }
             } else {
                 throw new ArgumentException();
@@ -430,7 +430,7 @@ namespace WebAlvetor.IG.Elements {
             if (typeof(TKey) == typeof(string)) {
                 ((GroupElement20<TVal>)(object)IntermediateNode).GetGroups().RemoveAt(Index);
             } else if (typeof(TKey) == typeof(int)) {
-                ((ElementArray<TVal>)(object)IntermediateNode).GetKids().RemoveAt(Index);
+                ((ElementArray<TVal>)(object)IntermediateNode).GetChildNodes().RemoveAt(Index);
             } else {
                 throw new ArgumentException();
             }
@@ -452,7 +452,7 @@ namespace WebAlvetor.IG.Elements {
                     return new KeyRange(limits[0], limits[1]);
                 }
             } else if (typeof(TKey) == typeof(int)) {
-                var limits = ((ElementArray<TVal>)(object)Node).GetLimits();
+                var limits = ((ElementArray<TVal>)(object)Node).GetRange();
                 if (limits != null && limits.Count >= 2) {
                     return new KeyRange(limits[0], limits[1]);
                 }

@@ -104,10 +104,10 @@ namespace WebAlvetor.ImageGlue7.Config {
 				// Clearing first makes the assignment a full replacement: extensions missing from
 				// the new map are dropped. The dictionary keys are ignored; each entry is stored
 				// under its own Extension.
-				mConfig.GetConfigSection().GetExtensions().Clear();
+				mConfig.GetConfigSection().GetExtensions().ClearElements();
 
 				foreach (XConfigImage image in value.Values) {
-					mConfig.GetConfigSection().GetExtensions().Add(image.Image);
+					mConfig.GetConfigSection().GetExtensions().AddElement(image.Image);
 				}
 			}
 		}
@@ -125,7 +125,7 @@ namespace WebAlvetor.ImageGlue7.Config {
 
 			// The collection keeps the wrapped element itself, so later edits through inImage
 			// change the stored entry.
-			mConfig.GetConfigSection().GetExtensions().Add(inImage.Image);
+			mConfig.GetConfigSection().GetExtensions().AddElement(inImage.Image);
 		}
 
 		/// <summary>Add an image to the Images collection.</summary>
@@ -141,7 +141,7 @@ namespace WebAlvetor.ImageGlue7.Config {
 
 			// The element is added first and then looked up again by extension, so the module list
 			// is filled on the stored entry.
-			mConfig.GetConfigSection().GetExtensions().Add(new ExtensionElement(inExtension));
+			mConfig.GetConfigSection().GetExtensions().AddElement(new ExtensionElement(inExtension));
 			// Clears whatever module list the new element starts with, so only the supplied
 			// modules remain, in their enumeration order. An empty sequence leaves the extension
 			// with no import modules.
@@ -162,7 +162,7 @@ namespace WebAlvetor.ImageGlue7.Config {
 
 			// Removing an extension that is absent does nothing instead of raising an error.
 			if (mConfig.GetConfigSection().GetExtensions()[inExtension] != null) { 
-				mConfig.GetConfigSection().GetExtensions().Remove(inExtension);
+				mConfig.GetConfigSection().GetExtensions().RemoveElement(inExtension);
 			}
 		}
 

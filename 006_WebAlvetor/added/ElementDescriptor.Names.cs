@@ -1,4 +1,0 @@
-internal sealed partial class ElementDescriptor
-{
-	public string Text { get { return Name; } }
-}

@@ -1,4 +1,0 @@
-internal partial struct FixedPoint3
-{
-	public ushort akfq { get { return Raw; } set { Raw = value; } }
-}

@@ -1,4 +1,0 @@
-internal sealed partial class FontObject
-{
-	internal NativeThingHandle MeasureContext { get { return Handle; } }
-}
