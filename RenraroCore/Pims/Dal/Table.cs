@@ -321,7 +321,7 @@ namespace Pims.Dal
                         insert.Parameters.AddWithValue("value", (object)single.String ?? DBNull.Value);
                         insert.Parameters.AddWithValue("binary", (object)single.BinaryID ?? DBNull.Value);
                         insert.Parameters.AddWithValue("item", (object)single.Item ?? DBNull.Value);
-                        insert.Parameters.AddWithValue("text", single.Text == single.String ? DBNull.Value : (object)single.Text);
+                        insert.Parameters.AddWithValue("text", single.Text == single.String ? DBNull.Value : single.Text);
                         insert.ExecuteNonQuery();
                         stats.ValuesWritten++;
                     }

@@ -34,7 +34,7 @@ namespace Renraro.ImporterCommon
             FileExtension = fileExtension;
             DataType = dataType;
             Size = (int)size;
-            CheckSum = checkSum.HasValue ? (int?)unchecked((int)checkSum.Value) : null;
+            CheckSum = checkSum.HasValue ? unchecked((int)checkSum.Value) : null;
             Modified = modified ?? DateTime.UtcNow;
         }
 

@@ -39,7 +39,7 @@ namespace Renraro.Scheduling
             get
             {
                 var next = GetNextDates(TaskHelper.GetUtcNow(), 1);
-                return next.Count > 0 ? next[0] : (DateTime?)null;
+                return next.Count > 0 ? next[0] : null;
             }
         }
 

@@ -46,7 +46,7 @@ namespace Renraro.Scheduling
             lock (locker)
             {
                 values[settingType] = settingType == TaskGlobalSettingType.LogLevel
-                    ? (object)(LogLevel)Convert.ToInt32(value)
+                    ? (LogLevel)Convert.ToInt32(value)
                     : Convert.ToInt32(value);
             }
         }

@@ -27,7 +27,7 @@ namespace Renraro.ImporterStandardItems
         public int GetColumnIndexFromFeatureNameLanguageExt(FeatureNameLanguageExt featureNameLanguage, BehaviorIfNotFound behaviorIfNotFound = BehaviorIfNotFound.ThrowException)
         {
             var comparer = new FeatureNameLanguageEqualityComparer();
-            int index = columns.FindIndex(c => comparer.Equals((FeatureNameLanguage)c.FeatureNameLanguage, featureNameLanguage));
+            int index = columns.FindIndex(c => comparer.Equals(c.FeatureNameLanguage, featureNameLanguage));
             if (index < 0 && behaviorIfNotFound == BehaviorIfNotFound.ThrowException)
                 throw new PImportInternalException($"No column names '{featureNameLanguage}'.");
             return index;
