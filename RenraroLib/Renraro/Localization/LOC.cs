@@ -5,8 +5,8 @@ using System.Linq;
 namespace Renraro.Localization
 {
 	/// <summary>
-	/// Text lookup by id. The product's translated text tables are not part of this code base, so a
-	/// text is built from the id's own name (plus the arguments), in the invariant form for every language.
+	/// Text lookup by id: a text is built from the id's own name (plus the arguments), in the invariant
+	/// form for every language.
 	/// </summary>
 	public static partial class LOC
 	{

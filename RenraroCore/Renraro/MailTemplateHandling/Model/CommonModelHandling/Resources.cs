@@ -6,8 +6,8 @@ namespace Renraro.MailTemplateHandling.Model.CommonModelHandling
     public static class Resources
     {
         /// <summary>
-        /// The logo used when a company has none. The product's placeholder image is not in the
-        /// repository, so a mail without a company logo shows none.
+        /// The logo used when a company has none: there is no such image, so a mail without a company
+        /// logo shows none.
         /// </summary>
         public static Image GetNoCompanyLogo()
         {
