@@ -82,7 +82,7 @@ internal partial class Module1
     }
 
     /// <summary>strstr: the first place subStr occurs in str, or null.</summary>
-    internal static unsafe sbyte* bqv(sbyte* str, sbyte* subStr)
+    internal static unsafe sbyte* FindSubstring(sbyte* str, sbyte* subStr)
     {
         for (sbyte* start = str; ; start++)
         {

@@ -686,12 +686,12 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Thin pass-through to bqv with the same argument order. The name keeps call sites that use
+    /// Thin pass-through to FindSubstring with the same argument order. The name keeps call sites that use
     /// the C spelling working.
     /// </summary>
     internal static unsafe sbyte* strstr(sbyte* str, sbyte* subStr)
     {
-        return bqv(str, subStr);
+        return FindSubstring(str, subStr);
     }
 
     internal static unsafe void FillRasterizeOptions(_RASTERIZEDOCOPTIONS* dest, int value, ulong count)
