@@ -10,7 +10,7 @@ namespace EPiServer.Core
 
         public override object Value
         {
-            get { return Number == 0 ? (object)null : Number; }
+            get { return Number == 0 ? null : Number; }
             set { Number = value == null || value.ToString() == "" ? 0 : Convert.ToInt32(value); }
         }
 
