@@ -103,7 +103,6 @@ namespace EPiServerHost
             return 0;
         }
 
-        /// <summary>Creates the editor tools of a page whose properties are named in hiddenBy ("-" for none).</summary>
         /// <summary>
         /// Puts the file in the image lists of two pages, deletes the second page, and runs the
         /// file-list job (the pages live as long as the run).
@@ -128,6 +127,7 @@ namespace EPiServerHost
             return 0;
         }
 
+        /// <summary>Creates the editor tools of a page whose properties are named in hiddenBy ("-" for none).</summary>
         private static int Editor(string editorId, string hiddenBy, bool admin)
         {
             Thread.CurrentPrincipal = new GenericPrincipal(new GenericIdentity("editor"), admin ? new[] { "Administrators" } : new[] { "WebEditors" });
