@@ -57,8 +57,7 @@ namespace ImportExport.Tests
                 SupplierPortalExposedBaseFeatures = new SupplierPortalExposedBaseFeaturesCache(new[] { new SupplierPortalExposedBaseFeature(1, 1, 7, 2, null, null, null, new List<SupplierPortalExposedBaseFeature_txt>()) }),
                 Organizations = new OrganizationsCache(new[] { new Organization(1, true, "ACME", "Acme", null, 100) })
             };
-            var session = new TestSession(conn, cache, new UserExtended { Id = "anna", Name = "Anna", DataLanguage = "EN" });
-            return session;
+            return new TestSession(conn, cache, new UserExtended { Id = "anna", Name = "Anna", DataLanguage = "EN" });
         }
 
         [Fact]
