@@ -30,7 +30,7 @@ namespace COMAdmin
                 foreach (XElement value in element.Elements("Value"))
                 {
                     object data = (string)value.Attribute("Type") == "Int32"
-                        ? (object)int.Parse(value.Value, CultureInfo.InvariantCulture)
+                        ? int.Parse(value.Value, CultureInfo.InvariantCulture)
                         : value.Value;
                     item.set_Value((string)value.Attribute("Name"), data);
                 }

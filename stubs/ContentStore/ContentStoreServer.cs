@@ -137,7 +137,7 @@ namespace ContentStoreStandIn
             // The stores of a tenant are the stores kept here.
             if (method == "GET" && segments.Length == 3 && segments[0] == "tenants" && last == "stores")
             {
-                return (200, new JsonObject { ["tenantId"] = segments[1], ["stores"] = new JsonArray(Collection("content-stores").Values.Select(s => (JsonNode)s.DeepClone()).ToArray()) });
+                return (200, new JsonObject { ["tenantId"] = segments[1], ["stores"] = new JsonArray(Collection("content-stores").Values.Select(s => s.DeepClone()).ToArray()) });
             }
 
             bool multipart = request.ContentType != null && request.ContentType.StartsWith("multipart/form-data");
@@ -148,7 +148,7 @@ namespace ContentStoreStandIn
                 case "GET":
                     if (isItem) return Collection(parent).TryGetValue(last, out JsonObject item) ? (200, item.DeepClone()) : (404, null);
                     if (_documents.TryGetValue(path, out JsonNode document)) return (200, document.DeepClone());
-                    return (200, new JsonArray(Collection(path).Values.Select(o => (JsonNode)o.DeepClone()).ToArray()));
+                    return (200, new JsonArray(Collection(path).Values.Select(o => o.DeepClone()).ToArray()));
 
                 case "POST":
                     if (body is JsonArray array)
