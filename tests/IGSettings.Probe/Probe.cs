@@ -27,7 +27,7 @@ static class Probe
                 {
                     if (form != null && form.Visible && seen.Add(form))
                     {
-                        form.BeginInvoke((Action)(() => Report(form)));
+                        form.BeginInvoke(() => Report(form));
                     }
                 }
             }

@@ -20,14 +20,14 @@ static class Probe
         if (!runMain)
         {
             form = new FixInvalidImagesForm(new TestSesInfo(new RenraroConnectionStringSettings().ConnectionString));
-            form.Shown += (sender, e) => form.BeginInvoke((Action)(() =>
+            form.Shown += (sender, e) => form.BeginInvoke(() =>
             {
                 foreach (string buttonText in args)
                 {
                     click(form, buttonText);
                 }
                 form.Close();
-            }));
+            });
         }
 
         var seen = new HashSet<Form>();
@@ -42,7 +42,7 @@ static class Probe
                 {
                     if (open != null && open != form && open.Visible && seen.Add(open))
                     {
-                        open.BeginInvoke((Action)(() => answerYes(open)));
+                        open.BeginInvoke(() => answerYes(open));
                     }
                 }
             }
