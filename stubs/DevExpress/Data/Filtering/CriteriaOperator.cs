@@ -1,4 +1,4 @@
-// Stand-in for DevExpress.Data.Filtering (not served): the application server (029 ZendeNia.cs) names
+// Stand-in for DevExpress.Data.Filtering: the application server (029 ZendeNia.cs) names
 // this namespace in a using and calls nothing from it; the filter criteria base class stands for it.
 namespace DevExpress.Data.Filtering
 {
