@@ -61,7 +61,7 @@ namespace Imaging.Tests
         // agree, only GIF and PNG (and TIFF with an alpha pixel format) keep transparency, only JPEG saves IPTC,
         // and IPTC field names are matched without regard to case.
         [Fact]
-        public void Format_rules_need_type_and_extension_to_agree()
+        public void Format_rules_decide_the_image_type_transparency_and_IPTC_support()
         {
             var converter = new ImageConverter();
 

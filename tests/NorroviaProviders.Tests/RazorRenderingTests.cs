@@ -11,7 +11,7 @@ namespace NorroviaProviders.Tests
     {
         private readonly string root = Path.Combine(Path.GetTempPath(), "norrovia-render-" + Guid.NewGuid().ToString("N"));
 
-        private (int ExitCode, string Output) Run(params string[] args)
+        private (int ExitCode, string Output) RunProbe(params string[] args)
         {
             return MonoProbe.Run("NorroviaProviders.Probe", new Dictionary<string, string> { ["NORROVIA_ROOT"] = root }, args);
         }
@@ -47,7 +47,7 @@ namespace NorroviaProviders.Tests
         [Fact]
         public void View_model_template_renders_its_model()
         {
-            var result = Run("renderviewmodel", "Designs/Greeting.cshtml", "Anna");
+            var result = RunProbe("renderviewmodel", "Designs/Greeting.cshtml", "Anna");
 
             Assert.True(result.ExitCode == 0, result.Output);
             Assert.Contains("Hi Anna", result.Output);

@@ -51,7 +51,7 @@ namespace Renraro.Tests
         }
 
         [Fact]
-        public void InstallWithDemoDataAndAServiceAccountPassword()
+        public void InstallWithDemoDataAndAServiceAccountPasswordStoresTheDemoItemsAndTheAccount()
         {
             var (code, output) = RunInstaller("-s", "localhost", "-d", _database, "-u", "postgres", "-p", "postgres", "-m", "Install", "--IncludeDemoData", "--ServiceAccountPassword", "S3rvice!");
             Assert.True(code == 0, output);
