@@ -261,7 +261,7 @@ namespace IGSettings
 			}
 			catch (Exception ex)
 			{
-				DialogResult rc = MessageBox.Show(String.Format("Could not determine what packages were installed {0}.", ex.Message));
+				MessageBox.Show(String.Format("Could not determine what packages were installed {0}.", ex.Message));
 				// The dialog cannot offer a sensible choice without knowing what is installed, so
 				// it closes.
 				this.Close();
@@ -313,14 +313,14 @@ namespace IGSettings
 				// missing package as an error.
 				if (!package.Delete(inName) && showError && packageNotFoundIsError)
 				{
-					DialogResult rc = MessageBox.Show(String.Format("Could not uninstall {0}, not found.", inName));
+					MessageBox.Show(String.Format("Could not uninstall {0}, not found.", inName));
 				}
 			}
 			catch (Exception ex)
 			{
 				if (showError)
 				{
-					DialogResult rc = MessageBox.Show(String.Format("Could not uninstall {0}, {1}.", inName, ex.Message));
+					MessageBox.Show(String.Format("Could not uninstall {0}, {1}.", inName, ex.Message));
 				}
 			}
 			finally
@@ -353,7 +353,7 @@ namespace IGSettings
 				{
 					if (mProperties.Interactive)
 					{
-						DialogResult rc = MessageBox.Show(String.Format("Could not install {0}, already installed.", inName));
+						MessageBox.Show(String.Format("Could not install {0}, already installed.", inName));
 					}
 
 					return true;
@@ -368,7 +368,7 @@ namespace IGSettings
 				DeleteApplication(inName, false, true);
 				if (mProperties.Interactive)
 				{
-					DialogResult rc = MessageBox.Show(String.Format("Could not install {0}, {1}.\nStack trace:\n{2}", inName, ex.Message, (ex.InnerException == null) ? ex.StackTrace : ex.InnerException.StackTrace));
+					MessageBox.Show(String.Format("Could not install {0}, {1}.\nStack trace:\n{2}", inName, ex.Message, (ex.InnerException == null) ? ex.StackTrace : ex.InnerException.StackTrace));
 				}
 			}
 			finally
@@ -462,7 +462,7 @@ namespace IGSettings
 			{
 				if (mProperties.Interactive)
 				{
-					DialogResult rc = MessageBox.Show("Passwords don't match.");
+					MessageBox.Show("Passwords don't match.");
 				}
 
 				tbPassword.Focus();
