@@ -117,10 +117,10 @@ namespace OpenAiStandIn
 		private string uploadFile(HttpListenerRequest request)
 		{
 			string contentType = request.ContentType ?? "";
-			int b = contentType.IndexOf("boundary=", StringComparison.OrdinalIgnoreCase);
-			if (b < 0)
+			int boundaryParameter = contentType.IndexOf("boundary=", StringComparison.OrdinalIgnoreCase);
+			if (boundaryParameter < 0)
 				throw new InvalidOperationException("Expected multipart/form-data");
-			string boundary = contentType.Substring(b + "boundary=".Length).Trim('"');
+			string boundary = contentType.Substring(boundaryParameter + "boundary=".Length).Trim('"');
 			byte[] data;
 			using (MemoryStream ms = new MemoryStream())
 			{
