@@ -1,4 +1,4 @@
-// Stand-in for the OpenAI HTTP API: runs OpenAiStandInServer on 127.0.0.1 until Enter or Ctrl+C.
+// Stand-in for the OpenAI HTTP API: runs OpenAiStandInServer on 127.0.0.1 until Ctrl+C.
 using System;
 using System.Threading;
 
