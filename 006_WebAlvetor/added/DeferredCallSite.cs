@@ -96,7 +96,7 @@ internal sealed partial class DeferredCallSite : ProxyBase
                 {
                     if (timeout.HasValue)
                         created.SetDepth(timeout);
-                    created.__nc7f2f9e2456c529f880eaff1();
+                    created.Start();
                 }
                 catch
                 {

@@ -2,7 +2,7 @@ using System;
 
 internal partial class Document2
 {
-    public int __n728b37ac2fcedfaaeb34b7da(string text)
+    public int AddStyledText(string text)
     {
         int id = nativeDocument.AddStyledText(text, -1);
         GC.KeepAlive(this);

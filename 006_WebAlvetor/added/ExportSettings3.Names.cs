@@ -19,7 +19,7 @@ internal sealed partial class ExportSettings3
 	public bool __nfd0e0eca2791a382152f88c5()
 	{ bool a = writer.GetFlagX(); GC.KeepAlive(document); return a; }
 
-	public bool __n4985ff9c66ad3185f28af51b()
+	public bool GetStrictEnabled()
 	{ bool a = writer.GetFlagY(); GC.KeepAlive(document); return a; }
 
 	public bool Alpha

@@ -1,7 +1,7 @@
 // RemoteProcessProxy as IScriptInvoker.
 internal sealed partial class RemoteProcessProxy
 {
-    void IScriptInvoker.__nc7f2f9e2456c529f880eaff1()
+    void IScriptInvoker.Start()
     {
         HostCall();
     }

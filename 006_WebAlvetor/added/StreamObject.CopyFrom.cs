@@ -1,6 +1,6 @@
 internal partial class StreamObject
 {
-	internal void __nfbb794e5617d381bfac2f28b(StreamObject source)
+	internal void CopyFrom(StreamObject source)
 	{
 		AddData(source);
 	}

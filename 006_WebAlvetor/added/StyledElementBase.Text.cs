@@ -37,13 +37,13 @@ internal abstract partial class StyledElementBase
         doc.TextStyle.LineSpacing = style.FontSize;
 
         string markup = GetStyleString(style, text.GetLabel());
-        int id = doc.__n728b37ac2fcedfaaeb34b7da(markup);
+        int id = doc.AddStyledText(markup);
         // Nothing added (usually a face that cannot be used): one retry with the default font, which the run keeps.
         if (id == 0)
         {
             style.FontFamily = GetContext().GetSettings().GetLabel();
             markup = GetStyleString(style, text.GetLabel());
-            id = doc.__n728b37ac2fcedfaaeb34b7da(markup);
+            id = doc.AddStyledText(markup);
         }
         if (id > 0)
         {

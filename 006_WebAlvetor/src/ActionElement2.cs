@@ -126,8 +126,8 @@ internal sealed partial class ActionElement2 : Element {
 	/// <summary>
 	/// Clears all three cached children so they are rebuilt from the atom on the next access.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements() {
+		base.ResetElements();
 		Owner = null;
 		Items = null;
 		Fallback = null;

@@ -118,9 +118,9 @@ internal sealed partial class AlignedElement : Element
         }
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         FirstChild = null;
         SecondChild = null;
     }

@@ -942,9 +942,9 @@ internal sealed class TextElement4 : Element
 		SetStringValue(ManifestStrings.ResolveString(-42045466), link);
 	}
 
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 	}
 }
 

@@ -1014,9 +1014,9 @@ internal sealed partial class AnnotationColorElement : AnnotationElement
     {
         SetIntValue(ManifestStrings.ResolveString(-42029986), a);
     }
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         // Every cached wrapper is dropped, so the next getter reads the dictionary again. A field
         // added to this class must also be cleared here, or it will keep stale values after the
         // dictionary changes.

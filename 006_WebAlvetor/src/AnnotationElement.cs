@@ -236,8 +236,8 @@ internal partial class AnnotationElement : AnnotatedElement {
 	/// <summary>
 	/// Drops the cached names array so it is loaded again from the atom.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements() {
+		base.ResetElements();
 		Names = null;
 	}
 }

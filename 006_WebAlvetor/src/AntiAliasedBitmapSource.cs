@@ -443,8 +443,8 @@ internal partial class CompositeElement5 : global::WebAlvetor.IG.Elements.Elemen
     /// This clears only the cached child wrappers. The values stored in the underlying dictionary
     /// stay as they are, and the next getter call rebuilds each wrapper.
     /// </summary>
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
         LinkedNode = null;
         ChildItems = null;
         FirstLink = null;
@@ -589,8 +589,8 @@ internal sealed partial class ValueListElement2 : PageElement2 {
     public void SetFormat(string value) {
         base.SetStringValue(ManifestStrings.ResolveString(-42072751), value);
     }
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
         LeadChild = null;
         Operand = null;
         FlagItem = null;
@@ -695,8 +695,8 @@ internal sealed partial class SequenceElement3 : GroupElement15 {
             visitor.EndElement(this);
         }
     }
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
         PairItem = null;
         TypedItem = null;
         CaptionedItem = null;
@@ -793,7 +793,7 @@ internal class LeafElement : global::WebAlvetor.IG.Elements.Element {
     public void SetIndex(int? value) {
         base.SetIntValue(ManifestStrings.ResolveString(-42008816), value);
     }
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
     }
 }

@@ -529,9 +529,9 @@ partial class AppearanceStream : FormField2
     /// Calls the base reset first, then drops every cached child element so that each is looked up
     /// again on next access.
     /// </summary>
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         Alternate = null;
         Matrix = null;
         Sub = null;

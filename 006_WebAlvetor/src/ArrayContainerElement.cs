@@ -130,8 +130,8 @@ internal sealed partial class ArrayContainerElement : Element {
 		}
 	}
 	
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements() {
+		base.ResetElements();
 		// Dropping the cached arrays and child forces them to be read again from the atom.
 		ItemsElement = null;
 		SingleElement = null;

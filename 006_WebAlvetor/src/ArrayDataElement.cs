@@ -134,9 +134,9 @@ internal sealed partial class ArrayDataElement : DoubleArrayElement
         catch (Exception ex) { visitor.ReportError(this, ex); }
         finally { SetVisitor(null); visitor.EndElement(this); }
     }
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         // Dropping the cached child elements makes the next access rebuild them from the current
         // atom.
         Values = null;

@@ -313,9 +313,9 @@ internal sealed partial class ArrayElement3 : Element
 	/// <summary>
 	/// Drops both cached arrays along with the base cache, so they are obtained again on next use.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		IntValues = null;
 		TextValues = null;
 	}

@@ -157,9 +157,9 @@ internal sealed partial class ArrayElement4 : LeafElement
         }
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         _kids = null;
     }
 }

@@ -137,9 +137,9 @@ internal sealed partial class ArrayGroupElement:GroupElement15 {
       SetBoolValue(ManifestStrings.ResolveString(-42030898),a);
     }
     // Free resources.
-    public override void __nabafefce17067d440d36972f(){
+    public override void ResetElements(){
       // The base release runs first, and then the reference to the child array is dropped.
-      base.__nabafefce17067d440d36972f();
+      base.ResetElements();
       Children=null;
     }
     private static class TypeCache{

@@ -122,8 +122,8 @@ internal sealed partial class ArticleElement: Element {
   public void SetFooter(string value) {
     SetNameValue(ManifestStrings.ResolveString(-42021670), value);
   }
-  public override void __nabafefce17067d440d36972f() {
-    base.__nabafefce17067d440d36972f();
+  public override void ResetElements() {
+    base.ResetElements();
     // Drops the cached child so it is rebuilt from the atom on next access.
     ChildElement=null;
   }

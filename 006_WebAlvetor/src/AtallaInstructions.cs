@@ -123,8 +123,8 @@ internal sealed partial class ValueListElement3 : ElementBase3 {
 	/// Drops the cached child elements so they are created again from the atom the next time they
 	/// are used.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f ();
+	public override void ResetElements() {
+		base.ResetElements ();
 		Values = null;
 	}
 
@@ -256,8 +256,8 @@ internal sealed partial class CompositeElement7 : Element {
 		SetStringValue(ManifestStrings.ResolveString (-42071027), value);
 	}
 	
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f ();
+	public override void ResetElements() {
+		base.ResetElements ();
 		Items = null;
 		Children = null;
 	}
@@ -432,8 +432,8 @@ internal sealed partial class SeriesElement : ElementBase3 {
 		SetStringValue(ManifestStrings.ResolveString (-42023202), value);
 	}
 
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f ();
+	public override void ResetElements() {
+		base.ResetElements ();
 		Samples = null;
 		FillStyle = null;
 		Shape = null;
@@ -626,8 +626,8 @@ internal sealed partial class ContainerElement14 : ElementBase3 {
 		set { SetStringValue(ManifestStrings.ResolveString (-42074012), value); }
 	}
 	
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f ();
+	public override void ResetElements() {
+		base.ResetElements ();
 		Parts = null;
 		Footer = null;
 		Notes = null;

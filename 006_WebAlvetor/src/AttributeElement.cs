@@ -152,9 +152,9 @@ internal sealed partial class AttributeElement : Element
 	{
 		SetBoolValue(ManifestStrings.ResolveString(-42023433), a);
 	}
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		ArrayValues = null;
 	}
 }

@@ -135,8 +135,8 @@ internal class AttributedElement2 : WebAlvetor.IG.Elements.Element
     public void SetSummary(string b)
         => SetNameValue(ManifestStrings.ResolveString(-42059125), b);
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
     }
 }

@@ -164,9 +164,9 @@ internal sealed partial class BindingElement : Element
         return Target;
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         Entries = null;
         Target = null;
         Nodes = null;

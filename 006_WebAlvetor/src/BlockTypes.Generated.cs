@@ -107,8 +107,8 @@ internal sealed partial class OptionalFlagElement : WebAlvetor.IG.Elements.Eleme
 	/// The cached child fields are reset along with the base properties, so no old child is kept
 	/// after a clear.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f(){
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements(){
+		base.ResetElements();
 		Inner=null;
 		Extra=null;
 	}
@@ -254,8 +254,8 @@ internal sealed class TextFieldElement : WebAlvetor.IG.Elements.Element{
 	public void SetMask(string value) {base.SetNameValue(ManifestStrings.ResolveString(-42020077), value);}
 	public string GetTooltip() {return base.GetStringValue(ManifestStrings.ResolveString(-42070639));}
 	public void SetTooltip(string value) {base.SetStringValue(ManifestStrings.ResolveString(-42070639), value);}
-	public override void __nabafefce17067d440d36972f(){
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements(){
+		base.ResetElements();
 	}
 }
 
@@ -375,8 +375,8 @@ internal sealed partial class LinkedElement : DataElement3{
 	/// <summary>
 	/// The target and reference caches are reset along with the base properties.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f(){
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements(){
+		base.ResetElements();
 		Target=null;
 		Reference=null;
 	}
@@ -554,8 +554,8 @@ internal sealed partial class CollectionElement2 : WebAlvetor.IG.Elements.Elemen
 	/// Every cached child, including the header, footer, items, tags and keys, is reset so none
 	/// survives a clear.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f(){
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements(){
+		base.ResetElements();
 		Header=null;
 		Footer=null;
 		Items=null;

@@ -237,9 +237,9 @@ SetIntValue (ManifestStrings .ResolveString (-42031638) ,value) ;
  /// <summary>
  /// Clears cached array wrappers so they are rebuilt on next access.
  /// </summary>
- public override void __nabafefce17067d440d36972f () 
+ public override void ResetElements () 
 {
-base .__nabafefce17067d440d36972f () ;
+base .ResetElements () ;
 Coordinates =null ;
 Samples =null ;
 }

@@ -12,7 +12,7 @@ internal sealed class BoundKey : IdentityBase
     /// <summary>
     /// Two keys are equal when they are the same instance or when both wrap equal colors.
     /// </summary>
-    public override bool __n4d611b71f6cefb23801ff9b7(IdentityBase other)
+    public override bool IsEqualTo(IdentityBase other)
     {
         if ((object)other == (object)this)
             return true;

@@ -118,8 +118,8 @@ internal sealed class BoundedIntElement : ElementNode4
 		SetIntValue(ManifestStrings.ResolveString(-42045268), value);
 	}
 
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 	}
 }

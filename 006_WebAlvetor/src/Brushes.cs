@@ -528,9 +528,9 @@ internal sealed partial class ColorSpaceElement : Element
     /// <summary>
     /// Clears the cached sub-elements so they are rebuilt from the atom after a reset.
     /// </summary>
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         Names = null;
         Flags = null;
         Items = null;
@@ -847,9 +847,9 @@ internal sealed partial class RangedValueElement : Element
             SetBoolValue(ManifestStrings.ResolveString(-42017123), value);
         }
     }
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         Start = null;
         Finish = null;
         Bounds = null;

@@ -94,9 +94,9 @@ internal sealed partial class ButtonElement : GroupElement15
     }
   }
 
-  public override void __nabafefce17067d440d36972f()
+  public override void ResetElements()
   {
-    base.__nabafefce17067d440d36972f();
+    base.ResetElements();
     this.actionTarget = (ImageElement4) null;
   }
 }

@@ -498,9 +498,9 @@ internal sealed partial class ListElement2:WebAlvetor.IG.Elements.Element
 }catch(System.Exception ex){(a).ReportError(this,ex);return;}finally{
 SetVisitor(null);(a).EndElement(this);}}
 
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		parentElement=null;			
 		items=null;			
 		content=null;			
@@ -648,9 +648,9 @@ SetVisitor(null);(a).EndElement(this);}}
 	public void SetFilter(System.String a)
 	{SetNameValue(ManifestStrings.ResolveString(-42008641),a);}
 
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		resourceRef=null;			
 		filterRef=null;			
 		containerRef=null;			
@@ -824,9 +824,9 @@ SetVisitor(null);(a).EndElement(this);}}
 	public void SetRows(System.Nullable<System.Int32> a)
 	{SetIntValue(ManifestStrings.ResolveString(-42018532),a);}
 
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 	}
 };
 
@@ -1027,9 +1027,9 @@ SetVisitor(null);(a).EndElement(this);}}
 	/// <summary>
 	/// Only the cached inner element is cleared; the stored values stay in the atom.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		innerElement=null;			
 	}
 };

@@ -82,8 +82,8 @@ internal sealed class CaptionElement : GroupElement15
   {
     SetStringValue(ManifestStrings.ResolveString(-42059125), _A);
   }
-  public override void __nabafefce17067d440d36972f()
+  public override void ResetElements()
   {
-    base.__nabafefce17067d440d36972f();
+    base.ResetElements();
   }
 }

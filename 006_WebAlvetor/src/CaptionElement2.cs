@@ -90,8 +90,8 @@ internal class CaptionElement2 : Element
         SetStringValue(ManifestStrings.ResolveString(-42045466), value);
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
     }
 }

@@ -68,7 +68,7 @@ internal class CaptionElement3 : Element {
 		SetStringValue( ManifestStrings.ResolveString( -42045466 ), a);
 	}
 
-	public override void __nabafefce17067d440d36972f(){
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements(){
+		base.ResetElements();
 	}
 }

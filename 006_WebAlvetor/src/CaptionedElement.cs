@@ -164,9 +164,9 @@ internal sealed partial class CaptionedElement : Element
         this.SetNameValue( ManifestStrings.ResolveString(-42070798), value );
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         innerElement = null;
     }
 }

@@ -225,9 +225,9 @@ internal sealed partial class ChainedElement : Element
     /// <summary>
     /// Resets all three cached links so they are rebuilt from the dictionary on next access.
     /// </summary>
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         firstOperand = null;
         secondOperand = null;
         nextLink = null;

@@ -415,8 +415,8 @@ internal sealed partial class ChartElement : MeasureElement {
 	/// Drops the cached child elements together with the base state so later reads do not return
 	/// stale wrappers.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements() {
+		base.ResetElements();
 		HeaderElement = null;
 		DimensionValues = null;
 		ContentElement = null;

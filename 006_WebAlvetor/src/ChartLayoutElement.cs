@@ -191,8 +191,8 @@ internal sealed partial class ChartLayoutElement : WebAlvetor.IG.Elements.Elemen
     /// <summary>
     /// Drops the cached child wrappers so they are rebuilt from the dictionary on next access.
     /// </summary>
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
         Layout = null;
         Format = null;
         Border = null;

@@ -213,9 +213,9 @@ internal sealed partial class ChildGroupElement : Element
     /// <summary>
     /// Dropping the three cached groups makes the next access rebuild them from the current atom.
     /// </summary>
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         firstChildren = null;
         secondChildren = null;
         thirdChildren = null;

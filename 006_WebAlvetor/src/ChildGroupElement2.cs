@@ -109,8 +109,8 @@ internal sealed partial class ChildGroupElement2 : Element {
 	/// <summary>
 	/// Forgets the cached child wrappers so they are rebuilt from the atom on next access.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements() {
+		base.ResetElements();
 		FirstChild = null;
 		SecondChild = null;
 		ThirdChild = null;

@@ -120,8 +120,8 @@ internal sealed partial class ChildListElement : GroupElement {
         }
     }
 
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
         // Drops the cached children wrapper so it is rebuilt after a reset.
         this.Children = null;
     }

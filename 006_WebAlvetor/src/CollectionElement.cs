@@ -400,9 +400,9 @@ internal sealed partial class CollectionElement : Element
     /// <summary>
     /// Drops the cached array wrappers so that the next access rebuilds them from the dictionary.
     /// </summary>
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         IndexValues = null;
         LabelValues = null;
     }

@@ -209,9 +209,9 @@ internal sealed partial class ColorCalibrationElement : Element
 	/// <summary>
 	/// Dropping the cached arrays forces them to be rebuilt from the atom on next access.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		WhitePoint = null;
 		BlackPoint = null;
 		Coefficients = null;

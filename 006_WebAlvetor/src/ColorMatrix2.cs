@@ -176,9 +176,9 @@ internal sealed partial class ColorMatrix2 : CaptionElement2
     /// <summary>
     /// Calls the base reset first, then drops the cached children.
     /// </summary>
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         Values = null;
         Matrix = null;
         Outline = null;

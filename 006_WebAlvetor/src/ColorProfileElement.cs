@@ -232,8 +232,8 @@ internal sealed partial class ColorProfileElement : Element {
 	/// <summary>
 	/// Drops the cached vector wrappers so the next getter rebuilds them from the current atom.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements() {
+		base.ResetElements();
 		FirstVector = null;
 		SecondVector = null;
 		ThirdVector = null;

@@ -203,9 +203,9 @@ internal sealed partial class ColorSpaceElement3 : Element
   }
 
   /// <summary>Release references held by the element to reduce its memory footprint.</summary>
-  public override void __nabafefce17067d440d36972f()
+  public override void ResetElements()
   {
-    base.__nabafefce17067d440d36972f();
+    base.ResetElements();
     // Cached arrays are dropped to save memory. Later reads can build them again through the
     // accessors.
     this.StringArray = (AtomicArrayElement<string>) null;

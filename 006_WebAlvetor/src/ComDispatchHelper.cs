@@ -357,9 +357,9 @@ internal sealed partial class GroupElement5 : Element
 		SetStringValue(ManifestStrings.ResolveString(-42021494), a);
 	}
 
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		Children = null;
 	}
 

@@ -918,9 +918,9 @@ internal sealed partial class AttributedElement : PageElement2
         SetStringValue(ManifestStrings.ResolveString(-42072751), value);
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
 
         // Cached child elements are dropped so that the next getter call reads them again from the
         // underlying data.

@@ -275,9 +275,9 @@ sealed partial class CompositeElement : CaptionElement3
 	/// <summary>
 	/// Drops all cached child elements so they are read again on next access.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		fillStyle = null;
 		lineStyle = null;
 		childElements = null;

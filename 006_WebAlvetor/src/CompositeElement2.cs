@@ -241,9 +241,9 @@ internal sealed partial class CompositeElement2 : Element
     /// <summary>
     /// Clears every cached child so they are rebuilt on next access after the dictionary changes.
     /// </summary>
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         Header = null;
         Children = null;
         Start = null;

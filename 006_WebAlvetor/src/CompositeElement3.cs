@@ -126,9 +126,9 @@ internal sealed partial class CompositeElement3 : WebAlvetor.IG.Elements.Element
             visitor.EndElement(this);
         }
     }
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         // Drops the cached parts so they are read again.
         LeadPart = (ContentElement4)null;
         SecondPart = (ContentElement4)null;

@@ -122,9 +122,9 @@ internal sealed partial class CompositeElement4 : Element
 	/// <summary>
 	/// The secondary child is kept when the cache is cleared.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		primaryChild = null;
 		tertiaryChild = null;
 	}

@@ -149,9 +149,9 @@ internal sealed partial class ConditionalElement : Element
 	/// <summary>
 	/// Clears the cached child so it is re-read after reset.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		child = null;
 	}
 }

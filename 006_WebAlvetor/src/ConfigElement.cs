@@ -761,10 +761,10 @@ internal sealed partial class ConfigElement:Element {
       SetStringValue(ManifestStrings.ResolveString(-42023662),a);
     }
     // Free resources.
-    public override void __nabafefce17067d440d36972f(){
+    public override void ResetElements(){
       // After the base release, every child reference is dropped so that the released element
       // holds no subtree.
-      base.__nabafefce17067d440d36972f();
+      base.ResetElements();
       Children=null;
       Extras=null;
       Kind=null;

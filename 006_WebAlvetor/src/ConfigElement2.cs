@@ -101,7 +101,7 @@ internal sealed class ConfigElement2 : Element{
 	public void SetOrder(int? in_Value) {
 		SetIntValue(ManifestStrings.ResolveString(-42073106), in_Value);
 		}
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements() {
+		base.ResetElements();
 		}
 	}

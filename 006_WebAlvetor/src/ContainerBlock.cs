@@ -134,9 +134,9 @@ internal sealed partial class ContainerBlock : WebAlvetor.IG.Elements.Element
             SetDoubleValue(ManifestStrings.ResolveString(-42073366), value);
         }
 
-        public override void __nabafefce17067d440d36972f()
+        public override void ResetElements()
         {
-            base.__nabafefce17067d440d36972f();
+            base.ResetElements();
             Children = null;
         }
     }

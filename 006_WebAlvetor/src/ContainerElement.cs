@@ -198,9 +198,9 @@ internal sealed partial class ContainerElement
     /// <summary>
     /// Clears the cached parent and source so they are read again from the atom.
     /// </summary>
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         this.parentElement = null;
         this.sourceRef = null;
     }

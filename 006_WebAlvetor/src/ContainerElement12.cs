@@ -165,9 +165,9 @@ using WebAlvetor.IG.Elements;
 		/// <summary>
 		/// Drops the child and cached references after the base reset, so later access sees null.
 		/// </summary>
-		public override void __nabafefce17067d440d36972f()
+		public override void ResetElements()
 		{
-			base.__nabafefce17067d440d36972f();
+			base.ResetElements();
 			childElements = null;
 			cachedElement = null;
 		}

@@ -249,9 +249,9 @@ internal sealed partial class ContainerElement15 : WebAlvetor.IG.Elements.Elemen
 	/// Drops the cached child lists after the base reset so later getters do not return stale
 	/// lists.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		ChildrenFirst = null;
 		ChildrenSecond = null;
 		ChildrenThird = null;

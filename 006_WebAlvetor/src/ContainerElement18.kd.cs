@@ -104,9 +104,9 @@ internal sealed partial class ContainerElement18 : PageElement2
 		}
 	}
 
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		// Reset clears the cached body so it is rebuilt from the atom.
 		Body2 = null;
 	}

@@ -179,8 +179,8 @@ internal sealed partial class ContainerElement19 : Element {
 		}
 	}
 	
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements() {
+		base.ResetElements();
 		// Cached children are dropped so they are read again from the atom on next access.
 		ChildElementOne = null;
 		ChildElementTwo = null;

@@ -210,9 +210,9 @@ internal sealed partial class ContainerElement2 :
   /// <summary>
   /// Dropping both caches here means later visits must rebuild them before use.
   /// </summary>
-  public override void __nabafefce17067d440d36972f(
+  public override void ResetElements(
     ) {
-    base.__nabafefce17067d440d36972f();
+    base.ResetElements();
     StringCache = null;
     ElementCache = null;
   }

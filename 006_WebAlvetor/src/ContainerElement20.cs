@@ -154,9 +154,9 @@ internal sealed partial class ContainerElement20 : Element
         SetStringValue(ManifestStrings.ResolveString(-42045466), value);
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         // Clears all three cached parts, so they are reloaded from the atom.
         LeftPart = null;
         RightPart = null;

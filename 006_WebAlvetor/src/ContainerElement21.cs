@@ -174,8 +174,8 @@ internal sealed partial class ContainerElement21 : Element {
 		SetIntValue(ManifestStrings.ResolveString(-42019971), value);
 	}
 
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements() {
+		base.ResetElements();
 		// Clears the parent link along with the base state.
 		parent = null;
 	}

@@ -116,9 +116,9 @@ internal sealed partial class ContainerElement22 : Element
 	{
 		SetStringValue (ManifestStrings.ResolveString (-42070989), value);
 	}
-	public override void __nabafefce17067d440d36972f ()
+	public override void ResetElements ()
 	{
-		base.__nabafefce17067d440d36972f ();
+		base.ResetElements ();
 		// Cached children are dropped so they are read again from the atom on the next access.
 		childElements = null;
 		contentStyle = null;

@@ -83,6 +83,6 @@ internal sealed partial class ContainerElement4 : Element {
 	#endregion Properties
 	#region ResetElements
 	//[[Description("[Internal Use Only] Find and reset references to actual child objects.")]]
-	public override void __nabafefce17067d440d36972f() { base.__nabafefce17067d440d36972f(); Items=null; Rows=null; Columns=null; Cells=null; }
+	public override void ResetElements() { base.ResetElements(); Items=null; Rows=null; Columns=null; Cells=null; }
 	#endregion ResetElements
 }

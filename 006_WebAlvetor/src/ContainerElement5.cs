@@ -107,8 +107,8 @@ internal sealed partial class ContainerElement5 : AnnotatedElement {
 		}
 	}
 
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements() {
+		base.ResetElements();
 		children = null;
 	}
 }

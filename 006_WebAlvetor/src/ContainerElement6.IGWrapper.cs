@@ -107,8 +107,8 @@ internal sealed partial class ContainerElement6 : Element {
   public void SetTitle(string _value) {
     SetStringValue(ManifestStrings.ResolveString(-42070989), _value);
   }
-  public override void __nabafefce17067d440d36972f() {
-    base.__nabafefce17067d440d36972f();
+  public override void ResetElements() {
+    base.ResetElements();
     // Cached child wrappers are dropped so they are fetched again after a reset.
     Content = null;
     Children = null;

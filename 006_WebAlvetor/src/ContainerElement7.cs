@@ -177,8 +177,8 @@ internal sealed partial class ContainerElement7 : Element {
 	/// <summary>
 	/// Clears the child wrappers after the base teardown.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements() {
+		base.ResetElements();
 		titleBlock = null;
 		borderBlock = null;
 		markerBlock = null;

@@ -137,9 +137,9 @@ internal sealed partial class ContentElement : AnnotatedElement
         SetStringValue(ManifestStrings.ResolveString(-42070989), value);
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         // The child rectangle is dropped on reset.
         childElement = null;
     }

@@ -773,11 +773,11 @@ internal sealed partial class ContentElement2 : Element
 	{
 		SetNameValue(ManifestStrings.ResolveString(-42012664), value);
 	}
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
 		// Cached sub-elements are dropped after the base reset, so they are rebuilt on next
 		// access.
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		Caption = null;
 		Keywords = null;
 		Sections = null;
@@ -922,9 +922,9 @@ internal sealed partial class PairElement : PageElement2
 			visitor.EndElement(this);
 		}
 	}
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		leading = null;
 		trailing = null;
 	}

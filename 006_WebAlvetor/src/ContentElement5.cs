@@ -109,9 +109,9 @@ internal sealed partial class ContentElement5 : ElementBase3
 		this.SetStringValue(ManifestStrings.ResolveString(-42008641), name);
 	}
 
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		// The target is dropped after the base reset.
 		this.target = null;
 	}

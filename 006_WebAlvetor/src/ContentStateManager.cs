@@ -750,7 +750,7 @@ internal abstract class ContentStateManager
       {
             if (bounds == null)
                   return false;
-            if (this.currentState.GetStartOffset().__n4d611b71f6cefb23801ff9b7(identity))
+            if (this.currentState.GetStartOffset().IsEqualTo(identity))
                   return true;
             BoundKey current = this.currentState.GetStartOffset() as BoundKey;
             BoundKey key = identity as BoundKey;
@@ -851,7 +851,7 @@ internal abstract class ContentStateManager
       {
             if (bounds == null)
                   return false;
-            if (this.currentState.GetEndOffset().__n4d611b71f6cefb23801ff9b7(identity))
+            if (this.currentState.GetEndOffset().IsEqualTo(identity))
                   return true;
             BoundKey current = this.currentState.GetEndOffset() as BoundKey;
             BoundKey key = identity as BoundKey;

@@ -207,9 +207,9 @@ internal sealed partial class ControlElement : Element
         SetBoolValue(ManifestStrings.ResolveString(-42031019), value);
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         // Clears the cached child group, so it is resolved again on the next access.
         ChildGroup = null;
     }

@@ -142,8 +142,8 @@ internal sealed partial class CoordinateElement : DoubleArrayElement {
     /// <summary>
     /// Drops all three cached array wrappers.
     /// </summary>
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
         XValues = null;
         YValues = null;
         Points = null;

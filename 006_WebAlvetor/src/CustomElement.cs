@@ -154,8 +154,8 @@ sealed class CustomElement : Element
         SetDoubleValue(ManifestStrings.ResolveString(-42030328), a);
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
     }
 }

@@ -162,9 +162,9 @@ internal sealed partial class DashArrayElement : SampleElement
 	/// <summary>
 	/// Clears both cached arrays so they reload on the next access.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		this.Dashes = null;
 		this.DashPhases = null;
 	}

@@ -298,9 +298,9 @@ internal sealed partial class DashStyleElement : CaptionElement2
 	}
 
 	/// Force cached children to release resources
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		rectElement = null;
 		resourcesElement = null;
 		matrixElement = null;

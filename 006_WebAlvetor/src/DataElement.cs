@@ -462,9 +462,9 @@ internal sealed partial class DataElement : MetadataElement
     /// Drops the cached array and nested elements so they are built again from the dictionary on
     /// next use.
     /// </summary>
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         ValuesX = null;
         ValuesY = null;
         Offsets = null;

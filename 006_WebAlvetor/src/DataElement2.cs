@@ -845,9 +845,9 @@ SetBoolValue(ManifestStrings.ResolveString(-42009371), a);
 /// Clears the cached array and source elements after the base reset, so later reads do not return
 /// wrappers built from earlier content.
 /// </summary>
-public override void __nabafefce17067d440d36972f() {
+public override void ResetElements() {
 
-base.__nabafefce17067d440d36972f();
+base.ResetElements();
 
 Minimums = null;
 

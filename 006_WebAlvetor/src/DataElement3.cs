@@ -172,9 +172,9 @@ internal partial class DataElement3 : Element
         public static Element.ElementFactory Instance;
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         // Clears the cached metadata, so the next read comes from the atom again.
         Body = null;
     }

@@ -473,8 +473,8 @@ internal sealed partial class DataSeriesElement : MetadataElement {
 	/// Drops the references to the typed child wrappers after the base teardown; the element should
 	/// not be walked again afterwards.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements() {
+		base.ResetElements();
 		values = null!;
 		weights = null!;
 		offsets = null!;

@@ -20,7 +20,7 @@ internal sealed class DeferredInvoker : IScriptInvoker, IDisposable {
         timeout = -1;
     }
 
-    public void __nc7f2f9e2456c529f880eaff1()
+    public void Start()
     {
         instance = factory();
         created = true;

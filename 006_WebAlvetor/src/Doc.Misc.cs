@@ -1294,7 +1294,7 @@ internal partial class Document2 : IDisposable
 	private void PrepareForSave()
 	{
 		bool tiBool1 = saveOptions.__nfd0e0eca2791a382152f88c5();
-		bool tiBool2 = saveOptions.__n4985ff9c66ad3185f28af51b();
+		bool tiBool2 = saveOptions.GetStrictEnabled();
 		try
 		{
 			// Optimise and strict modes are switched off while pending drawing is flushed and

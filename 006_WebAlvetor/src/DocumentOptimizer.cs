@@ -1191,7 +1191,7 @@ internal sealed class DocumentOptimizer
                         // The dictionary is duplicated so that the image no longer shares it with
                         // the clone disposed below.
                         Image.Content = gray.Content.Duplicate();//copy dictionary
-                        Image.__nfbb794e5617d381bfac2f28b(gray);//copy data
+                        Image.CopyFrom(gray);//copy data
                         return true;
                     }
                 }

@@ -279,9 +279,9 @@ internal sealed partial class DocumentSection : LabelElement3
         /// <summary>
         /// Resets the element: the base state first, then every cached name holder is dropped.
         /// </summary>
-        public override void __nabafefce17067d440d36972f()
+        public override void ResetElements()
         {
-            base.__nabafefce17067d440d36972f();
+            base.ResetElements();
             GroupNames = null;
             FilterNames = null;
             SortNames = null;

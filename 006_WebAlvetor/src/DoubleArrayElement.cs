@@ -228,9 +228,9 @@ internal partial class DoubleArrayElement
     /// <summary>
     /// Clears cached child references so they are fetched again from the atom on next use.
     /// </summary>
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         this.contentRef = null;
         this.numericValues = null;
         this.styleRef = null;

@@ -180,11 +180,11 @@ internal sealed partial class ElementContainer : WebAlvetor.IG.Elements.Element
         }
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
         // Cached sub-entry fields are dropped after the base clears, so later getters start from
         // an empty state.
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
 
         BaseElement = null;
         Descriptors = null;

@@ -180,9 +180,9 @@ internal sealed partial class ElementGroup3 : Element
     /// Clears cached children as well as base state so the next load reads them again from the
     /// atom.
     /// </summary>
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         this.firstChild = null;
         this.secondChild = null;
         this.thirdChild = null;

@@ -326,9 +326,9 @@ internal sealed partial class ElementNode3 : ElementBase3
 	/// <summary>
 	/// Drops cached child elements after the base release so they reload on next access.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		Weights = null;
 		Items = null;
 		Group = null;

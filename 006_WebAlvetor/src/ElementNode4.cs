@@ -35,7 +35,7 @@ internal class ElementNode4 : E.Element {
 		return base.Initialize(atom, source) && GetAtom() is DictAtom;
 	}
 
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements() {
+		base.ResetElements();
 	}
 }

@@ -139,9 +139,9 @@ internal sealed partial class ElementWithFlags : GroupElement15
 	/// Clearing the cache drops both cached children so they are re-read from the atom on next
 	/// access.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		CachedElement = null;
 		CachedState = null;
 	}

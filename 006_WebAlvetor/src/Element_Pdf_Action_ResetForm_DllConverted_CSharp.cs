@@ -253,8 +253,8 @@ internal sealed partial class ActionElement : Element {
     /// The cached child wrappers are dropped after the base teardown so they cannot be reached from
     /// a destroyed element.
     /// </summary>
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
         borderColor = null;
         backgroundColor = null;
         normalIcon = null;

@@ -142,9 +142,9 @@ internal sealed partial class FlagElement : PageElement2
         SetBoolValue(ManifestStrings.ResolveString(-42017063), value);
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         Content = null;
     }
 

@@ -148,9 +148,9 @@ internal sealed partial class GroupElement3 : WebAlvetor.IG.Elements.Element
     /// <summary>
     /// Clears the cached child values after the base reset so they are read again from the atom.
     /// </summary>
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         Title = null;
         Body = null;
         Footer = null;

@@ -54,8 +54,8 @@ internal sealed class StringExtractFunction : Operation
             return state.PushUndefined();
         }
 
-        start = startindex.__n0739e73792f7cebec3e07fc2();
-        length = stopindex.__n0739e73792f7cebec3e07fc2();
+        start = startindex.GetInteger();
+        length = stopindex.GetInteger();
 
         // Rejects indices whose numeric value differs from their integer form, such as 2.5.
         if (start != startindex.GetNumber(state.GetEnvironment()) ||

@@ -162,9 +162,9 @@ public void SetZoomValue (double ?value)
 {
 SetDoubleValueAt (GetArray () ,5 ,value) ;
 }
-public override void __nabafefce17067d440d36972f () 
+public override void ResetElements () 
 {
-base .__nabafefce17067d440d36972f () ;
+base .ResetElements () ;
 Destination =null ;
 }
 internal static DestinationFit ParseFit (Atom atom , IndirectObject obj) 

@@ -183,9 +183,9 @@ internal sealed partial class ExponentialFunction : WebAlvetor.IG.Elements.Eleme
 		this.SetDoubleValue(ManifestStrings.ResolveString(-42051099), value);
 	}
 
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		this.c0Array = null;
 		this.c1Array = null;
 	}

@@ -205,7 +205,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
             return 0;
         }
 
-        public override int __n0739e73792f7cebec3e07fc2()
+        public override int GetInteger()
         {
             return 0;
         }

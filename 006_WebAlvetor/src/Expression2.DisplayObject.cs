@@ -148,7 +148,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
             // Only the low 16 bits are kept: 70000 gives 4464, and -1 gives 65535.
             return (ushort)Value;
         }
-        public override int __n0739e73792f7cebec3e07fc2() {
+        public override int GetInteger() {
             return Value;
         }
         public override bool __n2942fd22d19dc86848e9cabc(out int result) {

@@ -608,7 +608,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
 
         public abstract ushort GetShortValue();
 
-        public abstract int __n0739e73792f7cebec3e07fc2();
+        public abstract int GetInteger();
 
         public abstract bool __n2942fd22d19dc86848e9cabc(out int value);
 

@@ -1048,7 +1048,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
         {
             if (args.GetArgumentCount() <= 0u)
             {
-                target = Expression2.Undefined.Instance.__n0739e73792f7cebec3e07fc2();
+                target = Expression2.Undefined.Instance.GetInteger();
                 return context.PushNull();
             }
             int number = 0;

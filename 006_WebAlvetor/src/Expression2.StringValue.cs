@@ -456,7 +456,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
             return (ushort)Evaluator2.ParseInt32(this.Value);
         }
 
-        public override int __n0739e73792f7cebec3e07fc2()
+        public override int GetInteger()
         {
             return Evaluator2.ParseInt32(this.Value);
         }
@@ -591,7 +591,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 return 1;
             }
 
-            public override int __n0739e73792f7cebec3e07fc2()
+            public override int GetInteger()
             {
                 return 1;
             }
@@ -691,7 +691,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 return 0;
             }
 
-            public override int __n0739e73792f7cebec3e07fc2()
+            public override int GetInteger()
             {
                 return 0;
             }

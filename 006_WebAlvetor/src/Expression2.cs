@@ -84,7 +84,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 		{
 			return (ushort)Evaluator2.ToInt32(this.Value);
 		}
-		public override int __n0739e73792f7cebec3e07fc2()
+		public override int GetInteger()
 		{
 			return Evaluator2.ToInt32(this.Value);
 		}
@@ -514,7 +514,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 		{
 			return 0;
 		}
-		public override int __n0739e73792f7cebec3e07fc2()
+		public override int GetInteger()
 		{
 			return 0;
 		}

@@ -745,8 +745,8 @@ internal sealed class ChoiceFieldElement : StyledElement {
 		SetBoolValue(ManifestStrings.ResolveString(-42019626), a);
 	}
 
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements() {
+		base.ResetElements();
 	}
 }
 
@@ -882,8 +882,8 @@ internal sealed partial class GroupElement16 : WebAlvetor.IG.Elements.Element {
 		SetStringValue(ManifestStrings.ResolveString(-42045496), a);
 	}
 
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements() {
+		base.ResetElements();
 		// The cached child array is dropped so the next read rebuilds it from the atom.
 		Items = null;
 	}
@@ -1034,8 +1034,8 @@ internal sealed partial class NumericArrayElement2 : WebAlvetor.IG.Elements.Elem
 		SetBoolValue(ManifestStrings.ResolveString(-42009165), a);
 	}
 
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements() {
+		base.ResetElements();
 		Values = null;
 	}
 }

@@ -178,10 +178,10 @@ sealed partial class FieldElement : GroupElement15
 	#endregion Attributes
 
 	///<exclude/>
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
 		// explicitly null reference members to help the gc
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		this.Script = null;
 	}
 }

@@ -244,9 +244,9 @@ internal sealed partial class FieldSetElement : Element
     /// <summary>
     /// Clears all seven cached children so they are rebuilt from the dictionary on next access.
     /// </summary>
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         Title = null;
         Toolbar = null;
         Icon = null;

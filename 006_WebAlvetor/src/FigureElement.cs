@@ -128,9 +128,9 @@ internal sealed partial class FigureElement : Element
         }
     }
 
-    override public void __nabafefce17067d440d36972f()
+    override public void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
 
         Head = null;
         Foot = null;

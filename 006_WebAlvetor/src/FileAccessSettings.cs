@@ -65,7 +65,7 @@ internal sealed partial class FileAccessSettings
 		// The owner stores the inverse flag, so both the getter and the setter negate it.
 		get
 		{
-			return !this.owner.__naaee437e017ec15ec7862eea();
+			return !this.owner.GetFlagTwo();
 		}
 		set
 		{

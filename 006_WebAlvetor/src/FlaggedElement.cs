@@ -147,8 +147,8 @@ internal sealed class FlaggedElement : GroupElement15 {
 	#endregion
 	#region public methods
 
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements() {
+		base.ResetElements();
 	}
 	#endregion
 }

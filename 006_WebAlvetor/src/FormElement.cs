@@ -251,8 +251,8 @@ internal sealed partial class FormElement : Element {
       SetNameValue(ManifestStrings.ResolveString(-42020063),a);
     }
 
-    public override void __nabafefce17067d440d36972f() {
-      base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+      base.ResetElements();
       children=null;
       rowStyles=null;
       fieldItems=null;

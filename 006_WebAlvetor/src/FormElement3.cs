@@ -146,9 +146,9 @@ internal sealed partial class FormElement3 : Element
     /// The cached child nodes are dropped along with the base state, so they are looked up again
     /// afterwards.
     /// </summary>
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         this.labelNode = null;
         this.leftNode = null;
         this.rightNode = null;

@@ -195,9 +195,9 @@ internal sealed partial class FormElement4 : PageElement2
         SetBoolValue(ManifestStrings.ResolveString(-42009243), value);
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         Header = null;
         Footer = null;
         Style = null;

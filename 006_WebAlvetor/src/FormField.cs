@@ -224,9 +224,9 @@ internal sealed partial class FormField : Element
     /// Clears the cached child elements so the next getter call reads them again from the
     /// underlying dictionary.
     /// </summary>
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         Header = null;
         Footer = null;
         Body = null;

@@ -194,9 +194,9 @@ using WebAlvetor.IG.Elements;
         /// <summary>
         /// Dropping the cached children makes the next access rebuild them from the atoms.
         /// </summary>
-        public override void __nabafefce17067d440d36972f()
+        public override void ResetElements()
         {
-            base.__nabafefce17067d440d36972f();
+            base.ResetElements();
             Children = null;
         }
     }

@@ -114,5 +114,5 @@ using WebAlvetor.IG.Elements;
         public void SetLayoutFlags(int? value) { SetIntValue(ManifestStrings.ResolveString(-42065582), value); }
         public int? GetMaxLength() { return GetIntValue(ManifestStrings.ResolveString(-42072300)); }
         public void SetMaxLength(int? value) { SetIntValue(ManifestStrings.ResolveString(-42072300), value); }
-		public override void __nabafefce17067d440d36972f() { base.__nabafefce17067d440d36972f(); }
+		public override void ResetElements() { base.ResetElements(); }
 	}

@@ -97,5 +97,5 @@ sealed internal partial class FormFieldElement : Element {
   public void SetCode(String value) { SetStringValue(ManifestStrings.ResolveString(-42009552), value); }
   public Boolean? GetFlagThree() => GetBoolValue(ManifestStrings.ResolveString(-42009575));
   public void SetFlagThree(Boolean? value) { SetBoolValue(ManifestStrings.ResolveString(-42009575), value); }
-  public override void __nabafefce17067d440d36972f() { base.__nabafefce17067d440d36972f(); childBlock = null; }
+  public override void ResetElements() { base.ResetElements(); childBlock = null; }
 }

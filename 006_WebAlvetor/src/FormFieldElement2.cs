@@ -282,9 +282,9 @@ internal sealed partial class FormFieldElement2 : Element
     /// <summary>
     /// Clears the cached owner so it is read again from the dictionary.
     /// </summary>
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         ownerElement = null;
     }
 

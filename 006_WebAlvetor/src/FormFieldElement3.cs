@@ -124,9 +124,9 @@ internal sealed class FormFieldElement3 : WebAlvetor.IG.Elements.Element
 		base.SetNameValue(ManifestStrings.ResolveString(-42072274), a);
 	}
 
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 	}
 }
 

@@ -126,7 +126,7 @@ internal sealed class FormattedValueElement : Element {
         this.SetIntValue(ManifestStrings.ResolveString(-42019272), value);
     }
 
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
     }
 }

@@ -166,7 +166,7 @@ internal sealed class FrameElement2 : Element {
         this.SetDoubleValue(ManifestStrings.ResolveString(-42031085), value);
     }
 
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
     }
 }

@@ -300,9 +300,9 @@ SetStringValue (ManifestStrings .ResolveString (-42023075) , value) ;
 /// <summary>
 /// Drops the cached child wrappers so they are rebuilt from the dictionary on next use.
 /// </summary>
-public override void __nabafefce17067d440d36972f () 
+public override void ResetElements () 
 {
-base .__nabafefce17067d440d36972f () ;
+base .ResetElements () ;
 Keys =null ;
 Head =null ;
 Tail =null ;

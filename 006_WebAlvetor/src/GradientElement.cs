@@ -125,8 +125,8 @@ sealed internal partial class GradientElement : ElementBase3 {
 	/// <summary>
 	/// Dropping the cached child wrappers makes the next access rebuild them from the atom.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements() {
+		base.ResetElements();
 		Values = null;
 		Channels = null;
 		Mapping = null;

@@ -497,9 +497,9 @@ internal sealed partial class GraphicElement2 : WebAlvetor.IG.Elements.Element {
 	/// These cached child wrappers are dropped so that the next getter rebuilds them from the
 	/// current atom. Any new cached field must also be cleared here.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f(
+	public override void ResetElements(
 	) {
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		Bounds = null;
 		Header = null;
 		Footer = null;
@@ -774,9 +774,9 @@ internal sealed partial class GradientElement2 : MetadataElement {
 	) {
 		SetNameValue(ManifestStrings.ResolveString(-42009364), value);
 	}
-	public override void __nabafefce17067d440d36972f(
+	public override void ResetElements(
 	) {
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		Samples = null;
 		Vector = null;
 		Range = null;
@@ -886,9 +886,9 @@ internal sealed class NoteElement : WebAlvetor.IG.Elements.Element {
 	) {
 		SetStringValue(ManifestStrings.ResolveString(-42045466), value);
 	}
-	public override void __nabafefce17067d440d36972f(
+	public override void ResetElements(
 	) {
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 	}
 }
 internal sealed class SessionInfo {

@@ -213,9 +213,9 @@ sealed partial class GraphicElement3 : Element
 		base.SetBoolValue(ManifestStrings.ResolveString(-42072283),value);
 	}
 
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 
 		innerElement = null;
 	}

@@ -119,8 +119,8 @@ internal partial class GroupElement : Element {
       SetNameValue(ManifestStrings.ResolveString(-42059125),a);
     }
 
-    public override void __nabafefce17067d440d36972f() {
-      base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+      base.ResetElements();
       parentLink=null;
       childLink=null;
     }

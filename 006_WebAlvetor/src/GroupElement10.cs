@@ -287,9 +287,9 @@ internal sealed partial class GroupElement10 : DoubleArrayElement
     /// <summary>
     /// Cached child wrappers are dropped so the next access rebuilds them from the atom.
     /// </summary>
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         this.ValueSlots = null;
         this.ChildSlots = null;
     }

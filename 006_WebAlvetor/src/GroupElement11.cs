@@ -64,7 +64,7 @@ return;}
 /// <summary>
 /// Clears the cached content so it is rebuilt on next access.
 /// </summary>
-public override void __nabafefce17067d440d36972f(){
-base.__nabafefce17067d440d36972f();
+public override void ResetElements(){
+base.ResetElements();
 this.Content=null;}
 }

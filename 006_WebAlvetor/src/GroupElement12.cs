@@ -194,8 +194,8 @@ internal sealed partial class GroupElement12 : WebAlvetor.IG.Elements.Element {
     /// <summary>
     /// Drops every cached wrapper so the next access rebuilds them from the underlying atoms.
     /// </summary>
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
         Items = null;
         Entries = null;
         Container = null;

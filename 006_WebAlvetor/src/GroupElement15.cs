@@ -165,9 +165,9 @@ internal partial class GroupElement15 : WebAlvetor.IG.Elements.Element
 	/// <summary>
 	/// Frees hook-ups.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f() {
+	public override void ResetElements() {
 		// The base releases first, then the children reference is dropped.
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		children = null;
 		return; }
 }

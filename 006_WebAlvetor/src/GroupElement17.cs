@@ -304,9 +304,9 @@ internal partial class GroupElement17 : Element
 	/// <summary>
 	/// The cached arrays are dropped so the next access rebuilds them from the dictionary.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		itemsArray = null;
 		containersArray = null;
 	}

@@ -130,9 +130,9 @@ internal sealed partial class GroupElement19 : ElementBase3
 		set { SetStringValue(ManifestStrings.ResolveString(-42074012), value); }
 	}
 
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		// Reset drops the cached header so the next access rebuilds it.
 		Header = null;
 	}

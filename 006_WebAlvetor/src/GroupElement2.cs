@@ -126,9 +126,9 @@ internal sealed partial class GroupElement2 : GroupElement15
     /// <summary>
     /// Drops the cached children together with the base state.
     /// </summary>
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         styleNode = null;
         annotation = null;
         container = null;

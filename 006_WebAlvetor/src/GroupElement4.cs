@@ -148,9 +148,9 @@ internal sealed partial class GroupElement4 : Element
     {
         SetStringValue(ManifestStrings.ResolveString(-42070989), value);
     }
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         // Clearing the cached children forces them to be reloaded from the atom on next use.
         Children = null;
         Link = null;

@@ -150,9 +150,9 @@ return base.GetStringValue(ManifestStrings.ResolveString(-42008638));
 base.SetStringValue(ManifestStrings.ResolveString(-42008638), a);
 		}
 
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 		{
-base.__nabafefce17067d440d36972f();
+base.ResetElements();
 childEntries = null;
 labels = null;
 		}

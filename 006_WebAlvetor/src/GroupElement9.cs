@@ -239,8 +239,8 @@ internal sealed partial class GroupElement9 : WebAlvetor.IG.Elements.Element {
     /// <summary>
     /// After this, each getter rebuilds its array from the current atom on next use.
     /// </summary>
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
         headerItems = null;
         footerItems = null;
         tags = null;

@@ -73,8 +73,8 @@ internal sealed partial class HeaderFooterElement : Element {
   public void SetLabel(string _value) {
     SetStringValue(ManifestStrings.ResolveString(-42045466), _value);
   }
-  public override void __nabafefce17067d440d36972f() {
-    base.__nabafefce17067d440d36972f();
+  public override void ResetElements() {
+    base.ResetElements();
     Header = null;
     Footer = null;
   }

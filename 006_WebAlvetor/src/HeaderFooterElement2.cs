@@ -100,8 +100,8 @@ internal sealed partial class HeaderFooterElement2 : GroupElement
 			visitor.EndElement(this);
 		}
 	}
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements() {
+		base.ResetElements();
 		headElement = null;
 		bodyElement = null;
 		footerElement = null;

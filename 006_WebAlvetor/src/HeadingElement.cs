@@ -99,8 +99,8 @@ internal sealed class HeadingElement : LabelElement3
 
   public void SetLabel3(string value) => this.SetStringValue(ManifestStrings.ResolveString(-42073366), value);
 
-  public override void __nabafefce17067d440d36972f()
+  public override void ResetElements()
   {
-    base.__nabafefce17067d440d36972f();
+    base.ResetElements();
   }
 }

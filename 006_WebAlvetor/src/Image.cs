@@ -140,9 +140,9 @@ internal sealed class TextBlockElement : WebAlvetor.IG.Elements.Element
     /// </summary>
     public string GetText() => GetStringValue(ManifestStrings.ResolveString(-42020710));
     public void SetText(string _value) { SetStringValue(ManifestStrings.ResolveString(-42020710), _value); }
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
     }
 }
 
@@ -320,9 +320,9 @@ internal sealed partial class ArrayValueElement : WebAlvetor.IG.Elements.Element
     /// The cached layout node and value array are dropped after the base reset, so a reused element
     /// does not hold references from its previous contents.
     /// </summary>
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         layoutNode = null;
         valueArray = null;
     }
@@ -478,8 +478,8 @@ internal sealed class DocumentInfoElement : WebAlvetor.IG.Elements.Element
     public void SetStringEntry8(string _value) { SetNameValue(ManifestStrings.ResolveString(-42072699), _value); }
     public string GetTextValue() => GetStringValue(ManifestStrings.ResolveString(-42010712));
     public void SetTextValue(string _value) { SetStringValue(ManifestStrings.ResolveString(-42010712), _value); }
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
     }
 }

@@ -172,8 +172,8 @@ internal sealed partial class ImageElement : NamedIndexedElement {
       SetBoolValue(ManifestStrings.ResolveString(-42032119),a);
     }
 
-    public override void __nabafefce17067d440d36972f() {
-      base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+      base.ResetElements();
       frameLink=null;
       captionLink=null;
     }

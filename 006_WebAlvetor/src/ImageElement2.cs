@@ -500,9 +500,9 @@ internal sealed partial class ImageElement2 : FormField2
 	/// <summary>
 	/// Drops every cached child so the next getter reloads it from the underlying atom.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		contentStream = null;
 		sourceElement = null;
 		filterValues = null;

@@ -323,9 +323,9 @@ internal sealed class ImageElement3 : WebAlvetor.IG.Elements.Element
   {
     SetNameValue(ManifestStrings.ResolveString(-42018677), _A);
   }
-  public override void __nabafefce17067d440d36972f()
+  public override void ResetElements()
   {
-    base.__nabafefce17067d440d36972f();
+    base.ResetElements();
   }
 
 }

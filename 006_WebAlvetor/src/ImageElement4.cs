@@ -257,9 +257,9 @@ internal sealed class ImageElement4 : WebAlvetor.IG.Elements.Element
 	/// <summary>
 	/// The cached target is cleared so it is resolved again after the element is reset.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		this.childElement = null;
 	}
 

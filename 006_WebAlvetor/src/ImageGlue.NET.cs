@@ -171,8 +171,8 @@ internal sealed partial class ContentElement4 : GroupElement15 {
             visitor.EndElement(this);
         }
     }
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
         element = null;
     }
     private static class SharedStateHolder {

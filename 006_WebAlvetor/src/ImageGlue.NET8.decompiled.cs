@@ -58,9 +58,9 @@ internal sealed partial class ContainerElement9 : MeasureElement
 		SetIntValue(ManifestStrings.ResolveString(-42026000), value);
 	}
 
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		// Dropping the cached children makes the next getter call read them again.
 		ChildRef = null;
 		ChildElements = null;
@@ -489,9 +489,9 @@ internal sealed partial class ToggleElement : GroupElement15
 		SetBoolValue(ManifestStrings.ResolveString(-42029221), value);
 	}
 
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		ChildContent = null;
 	}
 
@@ -661,9 +661,9 @@ internal sealed partial class ListContainerElement : Element
 		SetNameValue(ManifestStrings.ResolveString(-42011809), value);
 	}
 
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		ChildrenMain = null;
 		ChildrenSecondary = null;
 		ChildrenTertiary = null;

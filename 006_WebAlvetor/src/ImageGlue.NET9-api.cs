@@ -215,9 +215,9 @@ internal sealed partial class GeometryElement : DoubleArrayElement
   /// Clearing the cached sub-elements makes them resolve again on next access, instead of keeping
   /// objects tied to the previous atom.
   /// </summary>
-  public override void __nabafefce17067d440d36972f()
+  public override void ResetElements()
   {
-    base.__nabafefce17067d440d36972f();
+    base.ResetElements();
     this.Samples = (AtomicArrayElement<double>) null;
     this.SamplePair = (AtomicArrayElement<double>) null;
     this.SubElements = (ArrayElement<SampleElement>) null;
@@ -709,9 +709,9 @@ internal sealed partial class StyledTextElement : CaptionElement3
 
   public void SetMaxIndex(int? value) => this.SetIntValue(ManifestStrings.ResolveString(-42031334), value);
 
-  public override void __nabafefce17067d440d36972f()
+  public override void ResetElements()
   {
-    base.__nabafefce17067d440d36972f();
+    base.ResetElements();
     this.Offsets = (AtomicArrayElement<double>) null;
     this.Content = (GraphicElement2) null;
     this.Owner = (Element) null;
@@ -859,9 +859,9 @@ internal sealed partial class LayerElement : Element
 
   public void SetOrder(int? value) => this.SetIntValue(ManifestStrings.ResolveString(-42017021), value);
 
-  public override void __nabafefce17067d440d36972f()
+  public override void ResetElements()
   {
-    base.__nabafefce17067d440d36972f();
+    base.ResetElements();
     this.Shape = (SimpleElement3) null;
     this.Orders = (AtomicArrayElement<int>) null;
     this.Parent = (Element) null;
@@ -977,9 +977,9 @@ internal sealed partial class OffsetElement : Element
 
   public void SetTop(int? value) => this.SetIntValue(ManifestStrings.ResolveString(-42010786), value);
 
-  public override void __nabafefce17067d440d36972f()
+  public override void ResetElements()
   {
-    base.__nabafefce17067d440d36972f();
+    base.ResetElements();
     this.Child = (TypedArrayElement) null;
   }
 }

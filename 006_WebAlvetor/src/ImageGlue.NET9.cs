@@ -175,8 +175,8 @@ internal sealed partial class HideAction : GroupElement15 {
     /// <summary>
     /// Clears the cached target so the next access rebuilds it from the atom.
     /// </summary>
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
         target = null;
     }
     private static class FactoryHolder {
@@ -318,8 +318,8 @@ internal sealed class CcittFaxDecodeParms : ElementNode4 {
     public void SetDamagedRowsBeforeError(System.Nullable<int> value) {
         SetIntValue(ManifestStrings.ResolveString(-42072227), value);
     }
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
     }
 }
 internal sealed partial class PdfAuxObject28 : GroupElement15 {
@@ -403,8 +403,8 @@ internal sealed partial class PdfAuxObject28 : GroupElement15 {
     /// <summary>
     /// Clears the cached child so the next access rebuilds it from the atom.
     /// </summary>
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
         child = null;
     }
 }

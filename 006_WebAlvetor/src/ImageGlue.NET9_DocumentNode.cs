@@ -247,11 +247,11 @@ internal sealed partial class DocumentNode : AttributedElement2
         }
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
         // The base releases first, and then the cached references are dropped so that released
         // nodes hold no part of the tree.
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
 
         parent = null;
         names = null;

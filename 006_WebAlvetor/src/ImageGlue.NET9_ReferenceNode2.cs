@@ -265,9 +265,9 @@ internal sealed partial class ReferenceNode2 : Element
         SetIntValue(ManifestStrings.ResolveString(-42021577), value);
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
 
         content = null;
     }

@@ -290,8 +290,8 @@ using WebAlvetor.IG.Elements;
     /// <summary>
     /// The base is disposed first, then the cached sub-elements are dropped so they are not reused.
     /// </summary>
-    public override void __nabafefce17067d440d36972f() {
-      base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+      base.ResetElements();
       startValues=null;
       endValues=null;
       midValues=null;

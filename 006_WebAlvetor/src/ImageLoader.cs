@@ -592,8 +592,8 @@ internal partial class AnnotatedElement : Element {
     /// This drops the cached content node along with the base cache so it is rebuilt on next
     /// access.
     /// </summary>
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
         contentNode = null;
     }
 }
@@ -819,8 +819,8 @@ internal partial class StyledElement : Element {
     /// <summary>
     /// This drops the cached linked node along with the base cache.
     /// </summary>
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
         linkedNode = null;
     }
 }

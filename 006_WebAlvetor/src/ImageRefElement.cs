@@ -73,8 +73,8 @@ internal sealed class ImageRefElement : Element {
         SetNameValue(ManifestStrings.ResolveString(-42018355), a);
     }
 
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
     }
 
 }

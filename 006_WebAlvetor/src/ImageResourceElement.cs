@@ -121,10 +121,10 @@ internal sealed partial class ImageResourceElement : WebAlvetor.IG.Elements.Elem
      public void SetLength(System.Nullable<int> length) {
           SetIntValue(ManifestStrings.ResolveString(-42018472), length);
      }
-     public override void __nabafefce17067d440d36972f() {
+     public override void ResetElements() {
           // Clearing the three cached children makes later reads rebuild them from the underlying
           // dictionary.
-          base.__nabafefce17067d440d36972f();
+          base.ResetElements();
           ColorSpace = null;
           Mask = null;
           Resource = null;

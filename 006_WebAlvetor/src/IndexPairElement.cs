@@ -141,8 +141,8 @@ internal sealed partial class IndexPairElement : Element {
         this.SetIntValue(ManifestStrings.ResolveString(-42046231), value);
     }
 
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
         // Drops the cached indices wrapper so it is rebuilt after a reset.
         this.Indices = null;
     }

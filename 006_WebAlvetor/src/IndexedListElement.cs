@@ -93,5 +93,5 @@ sealed internal partial class IndexedListElement : Element {
   /// Drops the cached child wrappers so that they are rebuilt from the current dictionary on next
   /// access.
   /// </summary>
-  public override void __nabafefce17067d440d36972f() { base.__nabafefce17067d440d36972f(); primaryInts = null; secondaryInts = null; labels = null; }
+  public override void ResetElements() { base.ResetElements(); primaryInts = null; secondaryInts = null; labels = null; }
 }

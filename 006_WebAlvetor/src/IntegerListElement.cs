@@ -103,8 +103,8 @@ internal sealed partial class IntegerListElement : GroupElement17 {
 		}
 	}
 
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements() {
+		base.ResetElements();
 		intValues = null;
 	}
 }

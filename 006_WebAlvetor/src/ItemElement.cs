@@ -190,8 +190,8 @@ sealed class ItemElement : WebAlvetor.IG.Elements.Element
 	#endregion Attributes
 
 	///<exclude/>
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 	}
 }

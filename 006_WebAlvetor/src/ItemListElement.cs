@@ -97,8 +97,8 @@ internal sealed partial class ItemListElement : Element {
         }
     }
 
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
         // The cached child elements are dropped so they are rebuilt from the atom on next access.
         Content = null;
         Names = null;

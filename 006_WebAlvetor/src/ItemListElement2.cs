@@ -189,9 +189,9 @@ internal sealed partial class ItemListElement2 : CaptionElement3
     {
         SetStringValue(ManifestStrings.ResolveString(-42073311), value);
     }
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         Content = (WebAlvetor.IG.Elements.Element)null;
         Items = (WebAlvetor.IG.Elements.ArrayElement<CompositeElement>)null;
         Extra = (TypedArrayElement)null;

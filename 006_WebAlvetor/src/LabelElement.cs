@@ -70,6 +70,6 @@ internal sealed class LabelElement : PageElement2 {
 	#endregion Properties
 	#region ResetElements
 	//[[Description("[Internal Use Only] Find and reset references to actual child objects.")]]
-	public override void __nabafefce17067d440d36972f() { base.__nabafefce17067d440d36972f(); }
+	public override void ResetElements() { base.ResetElements(); }
 	#endregion ResetElements
 }

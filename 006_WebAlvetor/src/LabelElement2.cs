@@ -106,8 +106,8 @@ internal sealed partial class LabelElement2 : WebAlvetor.IG.Elements.Element {
     /// <summary>
     /// Clears the cached style wrapper so it is re-read next time.
     /// </summary>
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
         Style = null;
     }
 }

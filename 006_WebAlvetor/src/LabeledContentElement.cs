@@ -103,8 +103,8 @@ internal sealed partial class LabeledContentElement : Element {
         this.SetNameValue(ManifestStrings.ResolveString(-42008641), value);
     }
 
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
         // Drops the cached content wrapper so it is rebuilt after a reset.
         this.Content = null;
     }

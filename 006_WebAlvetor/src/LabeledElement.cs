@@ -98,8 +98,8 @@ internal sealed partial class LabeledElement : WebAlvetor.IG.Elements.Element {
     /// <summary>
     /// Clears the cached content and fallback so that they are read again after a reset.
     /// </summary>
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
         content = null;
         fallbackElement = null;
     }

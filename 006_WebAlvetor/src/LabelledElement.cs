@@ -162,8 +162,8 @@ internal sealed class LabelledElement
         this.SetIntValue(ManifestStrings.ResolveString(-42046231), value);
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
     }
 }

@@ -146,9 +146,9 @@ internal sealed partial class LabelledElement2 : FormField2
 	/// <summary>
 	/// Target is cached and rebuilt on next access after this.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		Target = null;
 	}
 }

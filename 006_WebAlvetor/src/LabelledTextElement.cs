@@ -131,8 +131,8 @@ internal sealed class LabelledTextElement : Element
     /// <summary>
     /// Nothing is cached beyond the base, so only the base cache is cleared.
     /// </summary>
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
     }
 }

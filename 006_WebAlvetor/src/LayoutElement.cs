@@ -101,8 +101,8 @@ internal sealed class LayoutElement : NamedTextElement
     {
         SetIntValue(ManifestStrings.ResolveString(-42070790), value);
     }
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
     }
 }

@@ -459,9 +459,9 @@ internal sealed partial class ThresholdElement : Element
         SetIntValue(ManifestStrings.ResolveString(-42046231), value);
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         Levels = null;
         Context = null;
     }
@@ -1073,9 +1073,9 @@ internal sealed partial class ImageRecordElement : Element
         SetBoolValue(ManifestStrings.ResolveString(-42073366), value);
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         Descriptor = null;
         Body = null;
         Trailer = null;

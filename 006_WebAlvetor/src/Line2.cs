@@ -164,9 +164,9 @@ sealed partial class Line2 : Element
 	/// <summary>
 	/// Clears the cached children so they are looked up again next time.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 
 		childGroup = null;
 		childElement = null;

@@ -120,8 +120,8 @@ internal sealed partial class LinkElement : Element {
     /// <summary>
     /// Resets the cached child and caption so that they are reread from the atom.
     /// </summary>
-    public sealed override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public sealed override void ResetElements() {
+        base.ResetElements();
         LinkChild = null;
         LinkCaption = null;
     }

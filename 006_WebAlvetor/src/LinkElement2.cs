@@ -119,8 +119,8 @@ internal sealed class LinkElement2 : WebAlvetor.IG.Elements.Element {
     /// <summary>
     /// Resets the cached target so a changed entry is picked up.
     /// </summary>
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
         Target = null;
     }
     private static class LinkStateCache {

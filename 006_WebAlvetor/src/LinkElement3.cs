@@ -105,7 +105,7 @@ internal sealed class LinkElement3: Element {
   public void SetLabel(string value) {
     SetNameValue(ManifestStrings.ResolveString(-42022944), value);
   }
-  public override void __nabafefce17067d440d36972f() {
-    base.__nabafefce17067d440d36972f();
+  public override void ResetElements() {
+    base.ResetElements();
   }
 }

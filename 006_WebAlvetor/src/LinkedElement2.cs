@@ -236,9 +236,9 @@ internal sealed partial class LinkedElement2 : Element
         public static Element.ElementFactory Instance;
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         // Clears both cached children, so they are resolved again on the next access.
         FirstChild = null;
         SecondChild = null;

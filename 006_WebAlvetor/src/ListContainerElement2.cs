@@ -134,8 +134,8 @@ internal sealed partial class ListContainerElement2 : PageElement2
 	public void SetText(string value) {
 		SetNameValue(ManifestStrings.ResolveString(-42023255), value);
 	}
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements() {
+		base.ResetElements();
 		childElements = null;
 		nameList = null;
 		itemElements = null;

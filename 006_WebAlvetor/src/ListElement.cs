@@ -141,9 +141,9 @@ internal sealed partial class ListElement : Element
         }
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         this.Items = null;
         this.Next = null;
     }

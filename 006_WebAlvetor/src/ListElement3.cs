@@ -99,8 +99,8 @@ internal sealed partial class ListElement3 : GroupElement15 {
     public void SetDepth (int? a) {
         SetIntValue (ManifestStrings.ResolveString (-42024802), a);
     }
-    public override void __nabafefce17067d440d36972f () {
-        base.__nabafefce17067d440d36972f ();
+    public override void ResetElements () {
+        base.ResetElements ();
         // Drops the cached item list along with the base state.
         ItemList = null;
     }

@@ -120,8 +120,8 @@ internal sealed partial class ListElement4 : WebAlvetor.IG.Elements.Element {
     }
 
     /// <remarks/>
-    public override void __nabafefce17067d440d36972f() {
-       base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+       base.ResetElements();
        Prefix = null;
        Target = null;
        Names = null;

@@ -245,8 +245,8 @@ internal sealed class StyledElement2 : Element {
   public void SetWidth(double? a) {
             this.SetDoubleValue(ManifestStrings.ResolveString(-42067436),a);
   }
-  public override void __nabafefce17067d440d36972f() {
-            base.__nabafefce17067d440d36972f();
+  public override void ResetElements() {
+            base.ResetElements();
   }
 }
 
@@ -318,8 +318,8 @@ internal sealed partial class ContainerElement17 : Element {
   public void SetLabel(string a) {
             this.SetStringValue(ManifestStrings.ResolveString(-42045466),a);
   }
-  public override void __nabafefce17067d440d36972f() {
-            base.__nabafefce17067d440d36972f();
+  public override void ResetElements() {
+            base.ResetElements();
             // Drops the cached child views along with the base state, so they are rebuilt on next
             // access.
             this.keyList=null;this.firstElement=null;this.secondElement=null;

@@ -147,8 +147,8 @@ sealed class MarkInfoDictionary : Element
 		base.SetBoolValue(ManifestStrings.ResolveString(-42018487),value);
 	}
 
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 	}
 }

@@ -126,8 +126,8 @@ sealed class MarkupElement : WebAlvetor.IG.Elements.Element
         this.SetStringValue(ManifestStrings.ResolveString(-42070989), value);
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
     }
 }

@@ -131,8 +131,8 @@ internal class MeasureElement : Element
         base.SetDoubleValue(ManifestStrings.ResolveString(-42074043), A_0);
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
     }
 }

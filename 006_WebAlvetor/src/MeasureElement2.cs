@@ -174,9 +174,9 @@ internal sealed partial class MeasureElement2 : WebAlvetor.IG.Elements.Element
 	/// <summary>
 	/// Frees hook-ups.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f() {
+	public override void ResetElements() {
 		// The base releases first, then the child reference is dropped.
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		child = null;
 		return; }
 }

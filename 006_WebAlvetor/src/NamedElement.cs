@@ -88,8 +88,8 @@ sealed partial class NamedElement:Element {
 	/// <summary>
 	/// Also drops the cached inner node, so it is resolved again on the next use.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f () {
-		base.__nabafefce17067d440d36972f ();
+	public override void ResetElements () {
+		base.ResetElements ();
 		innerNode = null;
 	}
 	[DebuggerBrowsable (DebuggerBrowsableState.Never)]

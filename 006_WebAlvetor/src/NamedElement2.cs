@@ -117,9 +117,9 @@ internal sealed partial class NamedElement2 : Element
 
   public void SetClassName(string a) => this.SetNameValue(ManifestStrings.ResolveString(-42073443), a);
 
-  public override void __nabafefce17067d440d36972f()
+  public override void ResetElements()
   {
-    base.__nabafefce17067d440d36972f();
+    base.ResetElements();
     this.contentElement = (SimpleElement3) null;
     this.parentElement = (Element) null;
   }

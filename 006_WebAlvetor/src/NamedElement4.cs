@@ -114,8 +114,8 @@ internal sealed partial class NamedElement4 : GroupElement15 {
     /// <summary>
     /// Drops the page and target wrappers so they are rebuilt from the atoms on next access.
     /// </summary>
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
         PageItem = null;
         TargetItem = null;
     }

@@ -101,5 +101,5 @@ internal class NamedTextElement : Element
 
   public void SetTextValue(string a) => this.SetStringValue(ManifestStrings.ResolveString(-42045496), a);
 
-  public override void __nabafefce17067d440d36972f() => base.__nabafefce17067d440d36972f();
+  public override void ResetElements() => base.ResetElements();
 }

@@ -937,9 +937,9 @@ internal sealed class TextNode : ElementNode4
         SetStringValue(ManifestStrings.ResolveString(-42008641), value);
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
     }
 }
 internal sealed partial class ArrayNode : SampleElement
@@ -1145,9 +1145,9 @@ internal sealed partial class ArrayNode : SampleElement
     /// <summary>
     /// Runs the base cleanup first, then drops the references to the three arrays.
     /// </summary>
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         Children = null;
         FirstValues2 = null;
         SecondValues2 = null;

@@ -242,9 +242,9 @@ internal sealed partial class NestedElement : Element
     /// <summary>
     /// Drops the cached child wrappers so that the next access reloads them.
     /// </summary>
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         PrimaryChild = null;
         SecondaryChild = null;
     }

@@ -183,9 +183,9 @@ internal sealed partial class NodeElement : Element
     /// <summary>
     /// All four cached child wrappers are cleared so they are rebuilt from the atom.
     /// </summary>
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         this.Header = null;
         this.Footer = null;
         this.First = null;

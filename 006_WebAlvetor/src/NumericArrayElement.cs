@@ -238,9 +238,9 @@ sealed partial class NumericArrayElement : DoubleArrayElement
         this.SetIntValue(ManifestStrings.ResolveString(-42031638), value);
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         // Drops the cached child wrappers after the base class has released its own state.
         this.doubleItems = null!;
         this.styleItems = null!;

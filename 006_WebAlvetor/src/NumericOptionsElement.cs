@@ -134,8 +134,8 @@ internal sealed partial class NumericOptionsElement : Element {
 		SetDoubleValue(ManifestStrings.ResolveString(-42070778), value);
 	}
 	
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements() {
+		base.ResetElements();
 		InnerElement = null;
 	}
 }

@@ -130,8 +130,8 @@ internal sealed partial class ObjectGroupElement : PageElement2 {
         SetNameValue(ManifestStrings.ResolveString(-42055035), a);
     }
 
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
         group = null;
         clip = null;
         container = null;

@@ -147,8 +147,8 @@ internal sealed partial class ObjectListElement : GroupElement15 {
 	/// <summary>
 	/// Releases the header and child-array wrappers after the base teardown.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements() {
+		base.ResetElements();
 		header = null;
 		children2 = null!;
 	}

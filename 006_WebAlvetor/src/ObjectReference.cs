@@ -91,9 +91,9 @@ internal sealed partial class ObjectReference : ElementNode4
 		}
 	}
 
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		this.target = null;
 	}
 }

@@ -105,7 +105,7 @@ internal sealed class OcrTextImporter : ContextBase
                                         {
                                             // With no header style the word is HTML-encoded inside
                                             // markup; otherwise it is drawn as plain text.
-                                            document.__n728b37ac2fcedfaaeb34b7da(ManifestStrings.ResolveString(-42384132) + System.Net.WebUtility.HtmlEncode(text) + ManifestStrings.ResolveString(-42384162));
+                                            document.AddStyledText(ManifestStrings.ResolveString(-42384132) + System.Net.WebUtility.HtmlEncode(text) + ManifestStrings.ResolveString(-42384162));
                                         }
                                         else
                                         {

@@ -421,8 +421,8 @@ internal sealed partial class PageContainer : Element {
     /// <summary>
     /// Resets every cached child so that the next access reloads it from the atom.
     /// </summary>
-    public sealed override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public sealed override void ResetElements() {
+        base.ResetElements();
         Entries = null;
         Content = null;
         Header = null;

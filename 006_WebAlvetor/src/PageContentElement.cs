@@ -107,9 +107,9 @@ internal sealed partial class PageContentElement : Element
         }
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         // Dropping the cached children forces them to be fetched again on the next access.
         this.childElement = null;
         this.childContent = null;

@@ -272,10 +272,10 @@ sealed partial class PageElement : ElementBase3
 	#endregion Attributes
 
 	///<exclude/>
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
 		// explicitly null reference members to help the gc
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		// Clearing the references lets the collector reclaim the child elements even if this
 		// element is still held.
 		this.NumberBuffer = null;

@@ -263,8 +263,8 @@ using System; using System.Text; using System.Diagnostics; using System.Diagnost
 		/// Only the cached child elements are cleared; the scalar values are read from the atom on
 		/// each call and need no reset.
 		/// </summary>
-		public override void __nabafefce17067d440d36972f() {
-			base.__nabafefce17067d440d36972f();
+		public override void ResetElements() {
+			base.ResetElements();
 			Frame = null;
 			Body = null;
 			Table = null;

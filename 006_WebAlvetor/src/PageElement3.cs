@@ -691,9 +691,9 @@ internal sealed partial class PageElement3 : WebAlvetor.IG.Elements.Element
 	/// Drops every cached child wrapper after the base clears its state, so the next getter call
 	/// rebuilds it; a new cached field must be added here too.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		this.PageResources = null;
 		this.PageContents = null;
 		this.PageFonts = null;

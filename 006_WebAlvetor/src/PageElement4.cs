@@ -171,8 +171,8 @@ internal sealed partial class PageElement4 : Element {
 	/// <summary>
 	/// Drops the cached child elements so they are read again from the atom on next access.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements() {
+		base.ResetElements();
 		Items = null;
 		Resources = null;
 		Annotations = null;

@@ -160,9 +160,9 @@ internal sealed class PageLayoutSettings : WebAlvetor.IG.Elements.Element
             SetNameValue(ManifestStrings.ResolveString(-42071027), value);
         }
 
-        public override void __nabafefce17067d440d36972f()
+        public override void ResetElements()
         {
-            base.__nabafefce17067d440d36972f();
+            base.ResetElements();
         }
     }
 #nullable restore

@@ -118,9 +118,9 @@ internal sealed partial class PairedElement : Element
     /// <summary>
     /// Drops both cached text elements after the base reset.
     /// </summary>
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
 
         StartElement = null;
         EndElement = null;

@@ -1161,8 +1161,8 @@ internal sealed class PropertyElement2 : Element
 		SetNameValue(ManifestStrings.ResolveString(-42017248), a);
 	}
 
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 	}
 }

@@ -681,9 +681,9 @@ internal sealed partial class FieldLayoutElement : Element
         this.SetIntValue(ManifestStrings.ResolveString(-42071027), value);
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         // The cache is dropped after base release so it is not used once the element is released.
         this.cachedValues = null;
     }

@@ -417,8 +417,8 @@ internal sealed partial class PlaceObjectElement : ElementBase3 {
         SetStringValue(ManifestStrings.ResolveString(-42018666), a);
     }
 
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
         scaleValues = null;
         matrix = null;
         labels = null;

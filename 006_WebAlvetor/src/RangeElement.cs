@@ -89,7 +89,7 @@ internal sealed class RangeElement : Element {
         this.SetDoubleValue(ManifestStrings.ResolveString(-42055214), value);
     }
 
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
     }
 }

@@ -141,9 +141,9 @@ internal sealed partial class ReferenceElement : Element
 	/// <summary>
 	/// Drops the cached child elements so they are rebuilt after a reset.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		innerElement = null;
 		outerElement = null;
 	}

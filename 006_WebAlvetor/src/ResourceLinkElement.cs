@@ -175,9 +175,9 @@ internal sealed partial class ResourceLinkElement : Element
 	/// <summary>
 	/// Names and Child are cached and rebuilt on next access after this.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		Names = null;
 		Child = null;
 	}

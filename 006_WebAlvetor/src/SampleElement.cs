@@ -166,9 +166,9 @@ internal partial class SampleElement : Element
         base.SetIntValue(ManifestStrings.ResolveString(-42020939), A_0);
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         this.FirstValues = null;
         this.SecondValues = null;
     }

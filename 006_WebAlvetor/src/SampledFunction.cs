@@ -426,9 +426,9 @@ internal sealed partial class SampledFunction : CaptionElement3
 	/// <summary>
 	/// The cached child elements are dropped so the next access rebuilds them from the stored atom.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		this.domainArray = null;
 		this.samples = null;
 		this.entries = null;

@@ -231,8 +231,8 @@ internal sealed partial class SampledFunction2 : WebAlvetor.IG.Elements.Element 
     /// <summary>
     /// Drops every cached child wrapper so the next access rebuilds them from the underlying atoms.
     /// </summary>
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
         ParentItem = null;
         Header = null;
         Footer = null;

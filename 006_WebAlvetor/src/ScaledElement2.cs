@@ -80,8 +80,8 @@ internal sealed class ScaledElement2 : CompositeElement5
     {
         SetDoubleValue(ManifestStrings.ResolveString(-42031570), value);
     }
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
     }
 }

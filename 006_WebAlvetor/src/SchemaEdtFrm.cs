@@ -124,9 +124,9 @@ internal class NamedIndexedElement : Element
         SetIntValue(ManifestStrings.ResolveString(-42020882), x);
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
     }
 }
 
@@ -273,9 +273,9 @@ internal sealed partial class TextListElement : LabelElement3
         SetStringValue(ManifestStrings.ResolveString(-42073366), x);
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         // The cached list wrapper is dropped so it is rebuilt after reset.
         listItems = null;
     }

@@ -104,7 +104,7 @@ internal sealed partial class SectionElement : NamedIndexedElement {
 	#endregion Properties
 	#region ResetElements
 	//[[Description("[Internal Use Only] Find and reset references to actual child objects.")]]
-	public override void __nabafefce17067d440d36972f() { base.__nabafefce17067d440d36972f(); Target=null; }
+	public override void ResetElements() { base.ResetElements(); Target=null; }
 	#endregion ResetElements
 	#region Internal classes
 	private static class SharedState {

@@ -115,8 +115,8 @@ internal sealed partial class SectionElement2 : Element
     /// <summary>
     /// Drops the cached child elements so the next access rebuilds them from the atom.
     /// </summary>
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
         Header = null;
         Left = null;
         Right = null;

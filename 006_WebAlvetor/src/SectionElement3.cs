@@ -263,9 +263,9 @@ internal sealed partial class SectionElement3 : SimpleElement2
         SetDoubleValue(ManifestStrings.ResolveString(-42019536), value);
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         // The cached wrappers are dropped after the base cache is cleared.
         BodyItems = null;
         HeaderItems = null;

@@ -191,9 +191,9 @@ internal sealed partial class SequenceElement : Element
 	/// <summary>
 	/// Cached child wrappers are dropped so they are rebuilt from the atom on next access.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		this.Target = null;
 		this.Values = null;
 		this.Source = null;

@@ -121,9 +121,9 @@ internal sealed partial class SequenceElement2 : Element
 	/// <summary>
 	/// Clears the three cached children so they are reloaded after reset.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		firstChild = null;
 		secondChild = null;
 		thirdChild = null;

@@ -188,8 +188,8 @@ internal sealed partial class SettingsElement : ElementBase3
         set { this.SetStringValue( ManifestStrings.ResolveString(-42074012), value ); }
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
     }
 }

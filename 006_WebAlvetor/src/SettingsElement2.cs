@@ -165,8 +165,8 @@ internal sealed partial class SettingsElement2 : NamedIndexedElement {
         SetIntValue (ManifestStrings.ResolveString (-42031156), a);
     }
 
-    public override void __nabafefce17067d440d36972f () {
-        base.__nabafefce17067d440d36972f ();
+    public override void ResetElements () {
+        base.ResetElements ();
         // Drops the cached target reference along with the base state.
         TargetElement = null;
     }

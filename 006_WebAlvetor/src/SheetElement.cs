@@ -295,9 +295,9 @@ internal sealed partial class SheetElement : SampleElement
     /// <summary>
     /// Clears the three cached array children after the base reset.
     /// </summary>
-    override public void __nabafefce17067d440d36972f()
+    override public void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         Sizes = null;
         Weights = null;
         Margins = null;

@@ -35,8 +35,8 @@ internal sealed class SimpleElement : CompositeElement5
         AttachDocument(element.GetDocument());
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
     }
 }

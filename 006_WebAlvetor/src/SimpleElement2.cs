@@ -108,9 +108,9 @@ using WebAlvetor.IG.Elements;
 		/// <summary>
 		/// Only forwards to the base. Kept as an override point.
 		/// </summary>
-		public override void __nabafefce17067d440d36972f()
+		public override void ResetElements()
 		{
-			base.__nabafefce17067d440d36972f();
+			base.ResetElements();
 		}
 		#endregion
 

@@ -31,7 +31,7 @@ internal class SimpleElement3 : WebAlvetor.IG.Elements.Element {
     public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject reference) {
         return base.Initialize(atom, reference) && (GetAtom() is DictAtom || GetAtom() is StringAtom);
     }
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
     }
 }

@@ -98,8 +98,8 @@ internal sealed partial class SingleChildElement : GroupElement15 {
         }
     }
 
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
         // Drops the cached child wrapper so it is rebuilt after a reset.
         this.Child = null;
     }

@@ -29,6 +29,6 @@ case CreateMode.FromClone:
 this.SetOwnsAtom(false);break;
 }
 this.AttachDocument(source.GetDocument());return;}
-public override void __nabafefce17067d440d36972f(){
-base.__nabafefce17067d440d36972f();}
+public override void ResetElements(){
+base.ResetElements();}
 }

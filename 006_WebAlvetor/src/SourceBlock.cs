@@ -179,9 +179,9 @@ internal sealed partial class SourceBlock : NamedIndexedElement
         SetIntValue(ManifestStrings.ResolveString(-42031221), value);
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         ChildElement = null;
     }
 

@@ -233,8 +233,8 @@ internal sealed partial class SourceElement : WebAlvetor.IG.Elements.Element {
 	/// <summary>
 	/// After release the item cache is dropped, so it must not be used again.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements() {
+		base.ResetElements();
 		// Clear references.
 		ItemCache = null;
 	}

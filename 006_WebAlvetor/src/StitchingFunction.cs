@@ -195,9 +195,9 @@ internal sealed partial class StitchingFunction : WebAlvetor.IG.Elements.Element
 		this.SetStringValue(ManifestStrings.ResolveString(-42045496), value);
 	}
 
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		this.boundsArray = null;
 		this.functions = null;
 	}

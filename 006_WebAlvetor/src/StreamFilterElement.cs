@@ -88,8 +88,8 @@ internal sealed partial class StreamFilterElement : StyledElement {
      public void SetCount(System.Nullable<int> count) {
           SetIntValue(ManifestStrings.ResolveString(-42071027), count);
      }
-     public override void __nabafefce17067d440d36972f() {
-          base.__nabafefce17067d440d36972f();
+     public override void ResetElements() {
+          base.ResetElements();
           // Dropping Values makes the next read rebuild it from the underlying atom.
           Values = null;
      }

@@ -157,9 +157,9 @@ internal sealed partial class StringListElement : WebAlvetor.IG.Elements.Element
   this.SetStringValue(ManifestStrings.ResolveString(-42045466), a);
  }
 
- public override void __nabafefce17067d440d36972f()
+ public override void ResetElements()
  {
-  base.__nabafefce17067d440d36972f();
+  base.ResetElements();
   this.nameList = null;
  }
 }

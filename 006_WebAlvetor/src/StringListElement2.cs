@@ -73,8 +73,8 @@ sealed internal partial class StringListElement2 : WebAlvetor.IG.Elements.Elemen
 	public void SetCount(int? a) { SetIntValue(ManifestStrings.ResolveString(-42011642), a); }
 	#endregion
 
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements() {
+		base.ResetElements();
 		Child = null;
 		Items = null;
 	}

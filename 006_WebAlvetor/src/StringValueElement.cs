@@ -165,9 +165,9 @@ internal sealed partial class StringValueElement : Element
     /// <summary>
     /// The cached matrix wrapper is cleared so it is rebuilt after a reset.
     /// </summary>
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         this.ChildElement = null;
     }
 }

@@ -120,9 +120,9 @@ internal sealed partial class StringValueElement2 : Element
 		SetNameValue(ManifestStrings.ResolveString(-42023255), value);
 	}
 
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		Target = null;
 	}
 }

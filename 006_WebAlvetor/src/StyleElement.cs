@@ -125,8 +125,8 @@ return base.GetNameValue(ManifestStrings.ResolveString(-42022944));
 base.SetNameValue(ManifestStrings.ResolveString(-42022944), a);
 		}
 
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 		{
-base.__nabafefce17067d440d36972f();
+base.ResetElements();
 		}
 	}

@@ -743,9 +743,9 @@ internal sealed partial class StyleRule : Element
     /// Calls the base reset first, then drops every cached child so it is fetched again on next
     /// access.
     /// </summary>
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         Owner = null;
         LayoutInfo = null;
         FirstItem = null;

@@ -253,8 +253,8 @@ internal sealed partial class StyledElement3 : Element
 	/// Drops the cached sub-element wrappers so that the next access builds them again from the
 	/// dictionary.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements() {
+		base.ResetElements();
 		leadingNames = null;
 		excludedNames = null;
 		innerElement = null;

@@ -420,9 +420,9 @@ internal sealed partial class SvgDocument : Element
 	/// <summary>
 	/// Drops the cached child wrappers after the base reset, so the next access reads them again.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		Head = null;
 		Style = null;
 		Defs = null;

@@ -316,9 +316,9 @@ internal sealed partial class TableElement : Element
     /// Clears the cached child elements after the base reset, so that they are rebuilt from the
     /// atom the next time they are used.
     /// </summary>
-    override public void __nabafefce17067d440d36972f()
+    override public void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
 
         Caption = null;
         Body = null;

@@ -413,9 +413,9 @@ internal sealed partial class TableElement2 : WebAlvetor.IG.Elements.Element
  /// <summary>
  /// Drops the cached child elements after the base class has released.
  /// </summary>
- public override void __nabafefce17067d440d36972f()
+ public override void ResetElements()
  {
-  base.__nabafefce17067d440d36972f();
+  base.ResetElements();
   this.rangeList = null;
   this.offsetList = null;
   this.itemSpec = null;

@@ -110,10 +110,10 @@ internal sealed partial class TemplateElement2 : WebAlvetor.IG.Elements.Element 
     }
 
     /// <remarks/>
-    public override void __nabafefce17067d440d36972f() {
+    public override void ResetElements() {
        // Base state is cleared first; every cached child is then dropped so the getters rebuild
        // them from the dictionary on next access.
-       base.__nabafefce17067d440d36972f();
+       base.ResetElements();
        Caption = null;
        Scope = null;
        Binding = null;

@@ -202,9 +202,9 @@ internal sealed partial class TextArrayElement : Element
     /// After the base reset, the cached child wrappers are dropped so later reads do not reuse
     /// stale values.
     /// </summary>
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
 
         TextItems = null;
         BoolItems = null;
@@ -475,9 +475,9 @@ internal sealed partial class ContainerElement8 : Element
     /// <summary>
     /// Drops every cached child wrapper after the base reset.
     /// </summary>
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
 
         ShapeChildren = null;
         TextChildren = null;
@@ -642,9 +642,9 @@ internal sealed class ValueElement2 : SampleElement
         return GetBindingElement();
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
     }
 
 }
@@ -871,9 +871,9 @@ internal sealed partial class SlotElement : Element
         }
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
 
         FirstSlot = null;
         SecondSlot = null;

@@ -117,7 +117,7 @@ internal sealed class TextBlockElement2 : Element {
         SetStringValue (ManifestStrings.ResolveString (-42074043), a);
     }
 
-    public override void __nabafefce17067d440d36972f () {
-        base.__nabafefce17067d440d36972f ();
+    public override void ResetElements () {
+        base.ResetElements ();
     }
 }

@@ -125,8 +125,8 @@ internal sealed class TextElement : Element
     {
         SetStringValue(ManifestStrings.ResolveString(-42020565), a);
     }
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
     }
 }

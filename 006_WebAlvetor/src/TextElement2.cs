@@ -110,8 +110,8 @@ internal sealed class TextElement2 : GroupElement17
     {
         SetNameValue(ManifestStrings.ResolveString(-42026598), value);
     }
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
     }
 }

@@ -180,9 +180,9 @@ internal sealed partial class TextElement3 : AppearanceStream
 	/// <summary>
 	/// Clears both cached lists after the base reset.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		Names = null;
 		ChildItems = null;
 	}

@@ -71,8 +71,8 @@ internal sealed partial class TextElement5 : NamedTextElement {
    }
 
    /// <remarks/>
-   public override void __nabafefce17067d440d36972f() {
-      base.__nabafefce17067d440d36972f();
+   public override void ResetElements() {
+      base.ResetElements();
       Content = null;
     }
 }

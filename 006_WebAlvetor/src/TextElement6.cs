@@ -128,8 +128,8 @@ internal sealed partial class TextElement6 : ElementBase3
         }
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
     }
 }

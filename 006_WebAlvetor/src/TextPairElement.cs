@@ -103,7 +103,7 @@ internal sealed class TextPairElement : Element {
 		SetStringValue(ManifestStrings.ResolveString(-42070989), _value_);
 	}
 	
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements() {
+		base.ResetElements();
 	}
 }

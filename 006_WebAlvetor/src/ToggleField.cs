@@ -139,9 +139,9 @@ internal sealed partial class ToggleField : GroupElement15
 	/// <summary>
 	/// Frees hook-ups.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f() {
+	public override void ResetElements() {
 		// The base releases first, then the cached sub-element references are dropped.
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		content = null;
 		sourceElement = null;
 		destination = null;

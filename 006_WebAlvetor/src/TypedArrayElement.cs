@@ -370,9 +370,9 @@ internal partial class TypedArrayElement : Element
 		return null;
 	}
 
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		NameList = null;
 		ChildList = null;
 		ExtraData = null;

@@ -211,9 +211,9 @@ internal sealed partial class UnitIntervalElement : ElementBase3
     /// Drops the cached child elements so the next getter rebuilds them from the underlying
     /// dictionary.
     /// </summary>
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         Metadata = null;
         Values = null;
         Layout = null;

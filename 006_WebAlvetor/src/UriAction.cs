@@ -152,8 +152,8 @@ public void SetMode (string value)
 {
 SetStringValue (ManifestStrings .ResolveString (-42070989) ,value) ;
 }
-public override void __nabafefce17067d440d36972f () 
+public override void ResetElements () 
 {
-base .__nabafefce17067d440d36972f () ;
+base .ResetElements () ;
 }
 }

@@ -182,9 +182,9 @@ internal sealed partial class ValueElement : WebAlvetor.IG.Elements.Element
         public static WebAlvetor.IG.Elements.Element.ElementFactory TertiaryDog;
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         Items = null;
         Sequence = null;
         Children = null;

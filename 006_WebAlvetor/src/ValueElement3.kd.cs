@@ -213,8 +213,8 @@ internal sealed class ValueElement3 : WebAlvetor.IG.Elements.Element
 		SetBoolValue(ManifestStrings.ResolveString(-42055399), value);
 	}
 
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 	}
 }

@@ -166,8 +166,8 @@ internal sealed partial class ValuesElement : DoubleArrayElement {
     public void SetLimit (int? a) {
         SetIntValue (ManifestStrings.ResolveString (-42031677), a);
     }
-    public override void __nabafefce17067d440d36972f () {
-        base.__nabafefce17067d440d36972f ();
+    public override void ResetElements () {
+        base.ResetElements ();
         // Drops both cached arrays along with the base state.
         DoubleArray = null;
         ItemArray = null;

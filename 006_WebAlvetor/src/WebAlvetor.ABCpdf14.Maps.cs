@@ -481,9 +481,9 @@ internal sealed partial class FormControlElement : GroupElement15
 		this.SetBoolValue(ManifestStrings.ResolveString(-42021446), value);
 	}
 
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		this.content = null;
 		this.parentElement = null;
 		this.context = null;
@@ -1252,9 +1252,9 @@ internal sealed partial class ButtonControl : GroupElement15
 		this.SetBoolValue(ManifestStrings.ResolveString(-42021446), value);
 	}
 
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		this.content = null;
 		this.labelElement = null;
 		this.iconElement = null;

@@ -226,8 +226,8 @@ internal sealed class MeasurementElement : WebAlvetor.IG.Elements.Element {
 	public void SetRotation (double? value) {
 		SetDoubleValue (ManifestStrings.ResolveString(-42019010), value);
 	}
-	public override void __nabafefce17067d440d36972f () {
-		base.__nabafefce17067d440d36972f ();
+	public override void ResetElements () {
+		base.ResetElements ();
 	}
 }
 
@@ -346,8 +346,8 @@ internal sealed partial class ContainerElement10 : WebAlvetor.IG.Elements.Elemen
 	/// The cached parts are cleared with the base cache so they are re-read from the atom
 	/// afterwards.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f () {
-		base.__nabafefce17067d440d36972f ();
+	public override void ResetElements () {
+		base.ResetElements ();
 		firstPart = null;
 		secondPart = null;
 	}

@@ -164,9 +164,9 @@ internal sealed partial class ElementGroup2 : Element
 		SetNameValue(ManifestStrings.ResolveString(-42070981), v);
 	}
 
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		this.Children = null;
 	}
 
@@ -380,9 +380,9 @@ internal sealed class FieldElement3 : Element
 		SetDoubleValue(ManifestStrings.ResolveString(-42009384), v);
 	}
 
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 	}
 }
 
@@ -640,9 +640,9 @@ internal sealed partial class GroupElement13 : Element
 	/// Cached child wrappers are dropped after the base releases, so no reference into a released
 	/// atom survives.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		this.nested = null;
 		this.children = null;
 		this.trailer = null;
@@ -803,9 +803,9 @@ internal sealed partial class NamedTextElement2 : ElementBase3
 		set { SetStringValue(ManifestStrings.ResolveString(-42074012), value); }
 	}
 
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		this.bounds = null;
 	}
 }
@@ -1062,9 +1062,9 @@ internal sealed partial class TransformElement : Element
 		}
 	}
 
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		this.firstValues = null;
 		this.secondValues = null;
 		this.thirdValues = null;

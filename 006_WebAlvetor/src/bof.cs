@@ -328,8 +328,8 @@ public override void Accept(ContentVisitor visitor)
          public void SetHint(string value) { SetStringValue(ManifestStrings.ResolveString(-42011699), value); }
 /// <exclude/>
 ///<summary>Release managed states here in derived instances.</summary>
- public override void __nabafefce17067d440d36972f() {
-  base.__nabafefce17067d440d36972f();
+ public override void ResetElements() {
+  base.ResetElements();
   DoubleValues = null;
   StringValues = null;
   Transform = null;

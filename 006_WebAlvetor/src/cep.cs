@@ -481,8 +481,8 @@ internal class MetadataElement : WebAlvetor.IG.Elements.Element {
   public string GetLink() { return GetNameValue(ManifestStrings.ResolveString(-42011989)); }
   public void SetLink(string value) { SetNameValue(ManifestStrings.ResolveString(-42011989), value); }
 
-  public override void __nabafefce17067d440d36972f() {
-    base.__nabafefce17067d440d36972f();
+  public override void ResetElements() {
+    base.ResetElements();
   }
 }
 
@@ -594,8 +594,8 @@ internal sealed partial class ValueRangeElement : ElementBase3 {
     set { SetStringValue(ManifestStrings.ResolveString(-42074012), value); }
   }
 
-  public override void __nabafefce17067d440d36972f() {
-    base.__nabafefce17067d440d36972f();
+  public override void ResetElements() {
+    base.ResetElements();
 
     outline = null;
     valueCache = null;
@@ -611,7 +611,7 @@ internal sealed class DoubleValue : IdentityBase {
   {
     this.value = value;
   }
-  public override bool __n4d611b71f6cefb23801ff9b7(IdentityBase other) {
+  public override bool IsEqualTo(IdentityBase other) {
     if (ReferenceEquals(other, this)) return true;
 
     DoubleValue that = other as DoubleValue;

@@ -191,8 +191,8 @@ internal sealed class DimensionElement:WebAlvetor.IG.Elements.Element {
     public void SetTextValue3(string a) {
         SetNameValue(ManifestStrings.ResolveString(-42011731),a);
     }
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
     }
 }
 [System.ComponentModel.Category("Settings")]

@@ -619,9 +619,9 @@ internal sealed partial class ChoiceFieldNode : CompositeElement5
         }
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         Source = null;
         Annotation = null;
     }
@@ -827,9 +827,9 @@ ManifestStrings.ResolveString(-42071005)
         SetNameValue(ManifestStrings.ResolveString(-42018408), value);
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
         Content = null;
         Properties = null;
         OptionValues = null;
@@ -961,9 +961,9 @@ ManifestStrings.ResolveString(-42046231)
         SetNameValue(ManifestStrings.ResolveString(-42046231), value);
     }
 
-    public override void __nabafefce17067d440d36972f()
+    public override void ResetElements()
     {
-        base.__nabafefce17067d440d36972f();
+        base.ResetElements();
     }
 }
 

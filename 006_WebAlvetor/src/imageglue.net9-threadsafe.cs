@@ -1198,8 +1198,8 @@ internal sealed partial class Extensions : Element {
         SetStringValue( ManifestStrings.ResolveString(-42045466) , value );
     }
 
-    public override void __nabafefce17067d440d36972f ( ) {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements ( ) {
+        base.ResetElements();
         fieldElement = null;
     }
 }

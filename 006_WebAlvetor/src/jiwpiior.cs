@@ -349,8 +349,8 @@ internal sealed partial class SizedFrame:CaptionElement3 {
 	/// <summary>
 	/// Dropping the cached sub-elements makes the next accessor rebuild them from the current atom.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements() {
+		base.ResetElements();
 		this.values = null;
 		this.styleRef = null;
 		this.child = null;
@@ -433,8 +433,8 @@ internal sealed class MeasuredElement:Element {
 	public void SetWeight(System.Nullable<double> value) {
 		this.SetDoubleValue(ManifestStrings.ResolveString(-42073366),value);
 	}
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements() {
+		base.ResetElements();
 	}
 }
 internal sealed partial class GroupElement14:PageElement2 {
@@ -503,8 +503,8 @@ internal sealed partial class GroupElement14:PageElement2 {
 	public void SetTagValue(string value) {
 		this.SetNameValue(ManifestStrings.ResolveString(-42055035),value);
 	}
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements() {
+		base.ResetElements();
 		this.content = null;
 		this.body = null;
 	}
@@ -599,8 +599,8 @@ internal sealed partial class ContainerElement11:Element {
 	public void SetCode(string value) {
 		this.SetStringValue(ManifestStrings.ResolveString(-42045466),value);
 	}
-	public override void __nabafefce17067d440d36972f() {
-		base.__nabafefce17067d440d36972f();
+	public override void ResetElements() {
+		base.ResetElements();
 		this.primary = null;
 		this.items = null;
 		this.children = null;

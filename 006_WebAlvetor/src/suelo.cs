@@ -353,9 +353,9 @@ internal sealed partial class ShapeElement3 : SimpleElement2
 	/// Clearing the cached array views makes them be rebuilt from the atom after the element is
 	/// reattached.
 	/// </summary>
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		this.Coordinates = null;
 		this.Matrix = null;
 		this.Bounds = null;
@@ -736,9 +736,9 @@ internal sealed partial class ContainerElement16 : WebAlvetor.IG.Elements.Elemen
 		base.SetStringValue(ManifestStrings.ResolveString(-42072090), a);
 	}
 
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		this.Names = null;
 		this.Children = null;
 		this.Tags = null;
@@ -909,9 +909,9 @@ internal sealed partial class AnnotationElement2 : WebAlvetor.IG.Elements.Elemen
 		base.SetBoolValue(ManifestStrings.ResolveString(-42023996), a);
 	}
 
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		this.Header = null;
 		this.Entries = null;
 	}
@@ -1058,9 +1058,9 @@ internal sealed partial class IntegerListElement2 : CompositeElement5
 		base.SetIntValue(ManifestStrings.ResolveString(-42067257), a);
 	}
 
-	public override void __nabafefce17067d440d36972f()
+	public override void ResetElements()
 	{
-		base.__nabafefce17067d440d36972f();
+		base.ResetElements();
 		this.Values = null;
 	}
 }

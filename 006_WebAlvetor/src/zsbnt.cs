@@ -183,9 +183,9 @@ internal sealed partial class ImageOverlayElement : Element
   /// <summary>
   /// Releases the cached elements.
   /// </summary>
-  public override void __nabafefce17067d440d36972f()
+  public override void ResetElements()
   {
-    base.__nabafefce17067d440d36972f();
+    base.ResetElements();
     // The cached elements are dropped after the base release, so they are rebuilt from the atom on
     // next use.
     WrappedElement = null;
@@ -667,9 +667,9 @@ internal sealed partial class ColorValue2 : Element
   /// <summary>
   /// Releases the cached elements.
   /// </summary>
-  public override void __nabafefce17067d440d36972f()
+  public override void ResetElements()
   {
-    base.__nabafefce17067d440d36972f();
+    base.ResetElements();
     Components = null;
     OptionalComponents = null;
     Children = null;

@@ -993,8 +993,8 @@ internal sealed partial class TypedElement : Element {
     /// <summary>
     /// Cached child wrappers are dropped so they are built again from the atom.
     /// </summary>
-    public override void __nabafefce17067d440d36972f() {
-        base.__nabafefce17067d440d36972f();
+    public override void ResetElements() {
+        base.ResetElements();
         action = null;
         contents = null;
     }

@@ -769,7 +769,7 @@ contentVisitor.ProcessResource(GetReference());
 contentVisitor.EndElement(this);
 }
 }
-public virtual void __nabafefce17067d440d36972f() {
+public virtual void ResetElements() {
 uriAction = null;
 }
 private static class ElementFactories {
