@@ -30,7 +30,6 @@ internal partial class Document2
 
     public int __na8a6d4a754df978ad9bda845(string name, TextEncoding language) { return AddFont(name, language); }
     public int __na8a6d4a754df978ad9bda845(string name, TextEncoding language, bool vertical) { return AddFont(name, language, vertical); }
-    public int __n3a7fe5f90b1eb6f4a991a02b(string name, TextEncoding language, bool vertical, bool embed) { return AddFont(name, language, vertical, embed); }
     public int AddStandardFont(string name, TextEncoding language) { return AddFont(name, language); }
     public int FindKey(string name) { return AddFont(name); }
     public int FindKey(string name, TextEncoding language) { return AddFont(name, language); }

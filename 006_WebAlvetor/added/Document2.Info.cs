@@ -21,11 +21,8 @@ internal partial class Document2
     // The names the callers use for the accessors above.
     public string GetEntry(int id, string type) { return GetInfo(id, type); }
     public void SetEntry(int id, string type, string value) { SetInfo(id, type, value); }
-    public void __n46f20d0ab28dd9461545c33b(int id, string type, string value) { SetInfo(id, type, value); }
-    // The int overloads of the two writer names (CharsetEncoder and FontObject write ids and counts through them): SetInfo(int).
-    public void __n46f20d0ab28dd9461545c33b(int id, string type, int value) { SetInfo(id, type, value); }
+    // The int overload of the writer name: SetInfo(int).
     public void SetEntry(int id, string type, int value) { SetInfo(id, type, value); }
     public string __n70ffd6865396cb8ff3f043f1(int id, string type) { return GetInfo(id, type); }
     public XRect2 Rect { get { return DrawRectangle; } }
-    public int __n3eee61cc1ece42395bc3e0f5(int id, string type) { return GetInfoInt(id, type); }
 }

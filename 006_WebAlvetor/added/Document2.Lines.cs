@@ -26,10 +26,6 @@ partial class Document2
         return AddLine(x1, y1, x2, y2, startEnding, endEnding, startScale, endScale);
     }
 
-    public int __n5e41c6d086df4d5383df324c() { return FrameRect(); }
-
-    public int __n07a37832f3247125c44148dd() { return FillRect(); }
-
     public virtual int AddContentLayer()
     {
         int id = FrameRect();

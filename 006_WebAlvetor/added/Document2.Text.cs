@@ -16,9 +16,5 @@ internal partial class Document2
         return next;
     }
 
-    public void __n531f74154a55e618d876a07a(int[] pages) { SetUnicodeMap(pages); }
-
-    public int __nc41462153ecefebd93cbcd24(Document2 source, int page, XRect2 rect) { return AddImage(source, page, rect); }
-
     public void __n0c0bf198d8847582535716d9(string path) { Read(path); }
 }

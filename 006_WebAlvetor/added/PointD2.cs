@@ -31,8 +31,6 @@ internal partial class PointD2
         return System.Math.Abs(X - other.X) <= tolerance && System.Math.Abs(Y - other.Y) <= tolerance;
     }
 
-    public bool __n4d611b71f6cefb23801ff9b7(PointD2 other, double tolerance) { return Near(other, tolerance); }
-
     public static void dtp(PointD2[] points, double[] values, int count)
     {
         for (int i = 0; i < count; i++)

@@ -23,14 +23,4 @@ internal partial class StreamObject
 	{
 		AddData(data, clear);
 	}
-
-	internal void __nfbb794e5617d381bfac2f28b(byte[] data)
-	{
-		SetData(data);
-	}
-
-	internal void __nfbb794e5617d381bfac2f28b(byte[] data, int offset, int length)
-	{
-		SetData(data, offset, length);
-	}
 }

@@ -3,7 +3,6 @@ internal sealed partial class XRect2
 	public void SetRect(double x, double y, double width, double height) { this.SetBounds(x, y, width, height); }
 	public void Init(double x, double y, double width, double height) { this.SetBounds(x, y, width, height); }
 	public void Position(double x, double y, double width, double height) { this.SetBounds(x, y, width, height); }
-	internal void __n51dea16628cd549351ff121e(double x, double y, double width, double height) { this.SetBounds(x, y, width, height); }
 
 	public void SetRect(XRect2 rect)
 	{

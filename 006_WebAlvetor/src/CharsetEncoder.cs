@@ -102,20 +102,20 @@ internal sealed class CharsetEncoder
             if (map.__n70ffd6865396cb8ff3f043f1(font.ObjectId, ManifestStrings.ResolveString(-42426723)) == ManifestStrings.ResolveString(-42021363) &&
                 string.IsNullOrEmpty(map.__n70ffd6865396cb8ff3f043f1(font.ObjectId, ManifestStrings.ResolveString(-42242425))))
             {
-                int flags = map.__n3eee61cc1ece42395bc3e0f5(font.ObjectId, ManifestStrings.ResolveString(-42392756));
+                int flags = map.GetInfoInt(font.ObjectId, ManifestStrings.ResolveString(-42392756));
                 // Fonts with zero flags or no embedded file are left untouched and get no saved
                 // encoding.
                 if (flags == 0 || font.EmbeddedFontFile == null)
                     continue;
 
-                int first = map.__n3eee61cc1ece42395bc3e0f5(font.ObjectId, ManifestStrings.ResolveString(-42392751));
+                int first = map.GetInfoInt(font.ObjectId, ManifestStrings.ResolveString(-42392751));
                 // Both ends of the character range must fit in one byte (0 to 255), and last must
                 // not be below first. Otherwise widths would be sized from a negative or oversized
                 // span.
                 if (first > 255)
                     continue;
 
-                int last = map.__n3eee61cc1ece42395bc3e0f5(font.ObjectId, ManifestStrings.ResolveString(-42392645));
+                int last = map.GetInfoInt(font.ObjectId, ManifestStrings.ResolveString(-42392645));
                 if (last < first || last > 255 || map.__n70ffd6865396cb8ff3f043f1(font.ObjectId, ManifestStrings.ResolveString(-42392692)) == string.Empty)
                     continue;
 
@@ -128,28 +128,28 @@ internal sealed class CharsetEncoder
                 StringBuilder s = new StringBuilder(ManifestStrings.ResolveString(-42061193) + first.ToString() + ManifestStrings.ResolveString(-42061193));
                 for (int j = 0; j < widths.Length; j++)
                 {
-                    int width = map.__n3eee61cc1ece42395bc3e0f5(font.ObjectId, ManifestStrings.ResolveString(-42392626) + j.ToString() + ManifestStrings.ResolveString(-42374141));
+                    int width = map.GetInfoInt(font.ObjectId, ManifestStrings.ResolveString(-42392626) + j.ToString() + ManifestStrings.ResolveString(-42374141));
                     s.Append(width.ToString());
                     s.Append(' ');
                 }
                 s.Append(ManifestStrings.ResolveString(-42392615));
-                map.__n46f20d0ab28dd9461545c33b(font.ObjectId, ManifestStrings.ResolveString(-42428433), ManifestStrings.ResolveString(-42392618));
-                map.__n46f20d0ab28dd9461545c33b(font.ObjectId, ManifestStrings.ResolveString(-42227164), ManifestStrings.ResolveString(-42393542));
-                map.__n46f20d0ab28dd9461545c33b(font.ObjectId, ManifestStrings.ResolveString(-42384065), s.ToString());
+                map.SetInfo(font.ObjectId, ManifestStrings.ResolveString(-42428433), ManifestStrings.ResolveString(-42392618));
+                map.SetInfo(font.ObjectId, ManifestStrings.ResolveString(-42227164), ManifestStrings.ResolveString(-42393542));
+                map.SetInfo(font.ObjectId, ManifestStrings.ResolveString(-42384065), s.ToString());
                 if (!string.IsNullOrEmpty(locale))
                 {
-                    map.__n46f20d0ab28dd9461545c33b(font.ObjectId, ManifestStrings.ResolveString(-42393477), locale.ToString());
+                    map.SetInfo(font.ObjectId, ManifestStrings.ResolveString(-42393477), locale.ToString());
                 }
-                map.__n46f20d0ab28dd9461545c33b(font.ObjectId, ManifestStrings.ResolveString(-42393487), string.Empty);
-                map.__n46f20d0ab28dd9461545c33b(font.ObjectId, ManifestStrings.ResolveString(-42393510), string.Empty);
-                map.__n46f20d0ab28dd9461545c33b(font.ObjectId, ManifestStrings.ResolveString(-42393426), string.Empty);
+                map.SetInfo(font.ObjectId, ManifestStrings.ResolveString(-42393487), string.Empty);
+                map.SetInfo(font.ObjectId, ManifestStrings.ResolveString(-42393510), string.Empty);
+                map.SetInfo(font.ObjectId, ManifestStrings.ResolveString(-42393426), string.Empty);
 
                 string encoding   = map.__n70ffd6865396cb8ff3f043f1(font.ObjectId, ManifestStrings.ResolveString(-42186180));
                 int    encodingId = map.AddObject(encoding);
-                map.__n46f20d0ab28dd9461545c33b(font.ObjectId, ManifestStrings.ResolveString(-42186180), ManifestStrings.ResolveString(-42393412));
-                map.__n46f20d0ab28dd9461545c33b(font.ObjectId, ManifestStrings.ResolveString(-42180854), name);
-                map.__n46f20d0ab28dd9461545c33b(font.ObjectId, ManifestStrings.ResolveString(-42392756), flags);
-                map.__n46f20d0ab28dd9461545c33b(font.ObjectId, ManifestStrings.ResolveString(-42180728), encodingId);
+                map.SetInfo(font.ObjectId, ManifestStrings.ResolveString(-42186180), ManifestStrings.ResolveString(-42393412));
+                map.SetInfo(font.ObjectId, ManifestStrings.ResolveString(-42180854), name);
+                map.SetInfo(font.ObjectId, ManifestStrings.ResolveString(-42392756), flags);
+                map.SetInfo(font.ObjectId, ManifestStrings.ResolveString(-42180728), encodingId);
 
                 // The slot is replaced with a copy, so later stages read the font as it is after
                 // the rewrite.
@@ -188,11 +188,11 @@ internal sealed class CharsetEncoder
             if (!font.IsComposite)
                 continue;
 
-            if (operation.GetDocument().GetPageSource().__n3eee61cc1ece42395bc3e0f5(font.ObjectId, ManifestStrings.ResolveString(-42242489)) == 0)
+            if (operation.GetDocument().GetPageSource().GetInfoInt(font.ObjectId, ManifestStrings.ResolveString(-42242489)) == 0)
                 continue;
 
             bool identity = font.IsIdentityEncoded;
-            int  flags    = operation.GetDocument().GetPageSource().__n3eee61cc1ece42395bc3e0f5(font.ObjectId, ManifestStrings.ResolveString(-42392756));
+            int  flags    = operation.GetDocument().GetPageSource().GetInfoInt(font.ObjectId, ManifestStrings.ResolveString(-42392756));
             // An identity-encoded font also needs non-zero flags, and a non-identity font needs an
             // embedded file. Any other font is skipped.
             if (identity && flags == 0)
@@ -518,12 +518,12 @@ internal sealed class CharsetEncoder
             IDictionary<char, int>   widths         = info.Font.CharWidths;
             IDictionary<char, char>  glyphToUnicode = encoding == TextEncoding.Latin ? info.Font.GlyphToUnicode : null;
 
-            int root       = map.__n3eee61cc1ece42395bc3e0f5(fontId, ManifestStrings.ResolveString(-42242489));
+            int root       = map.GetInfoInt(fontId, ManifestStrings.ResolveString(-42242489));
             int descendant = map.AddObject(map.__n70ffd6865396cb8ff3f043f1(root, ManifestStrings.ResolveString(-42186180)));
 
-            map.__n46f20d0ab28dd9461545c33b(fontId, ManifestStrings.ResolveString(-42374980), string.Empty);
-            map.__n46f20d0ab28dd9461545c33b(fontId, ManifestStrings.ResolveString(-42180728), descendant);
-            map.__n46f20d0ab28dd9461545c33b(descendant, ManifestStrings.ResolveString(-42180854), info.BaseFontName);
+            map.SetInfo(fontId, ManifestStrings.ResolveString(-42374980), string.Empty);
+            map.SetInfo(fontId, ManifestStrings.ResolveString(-42180728), descendant);
+            map.SetInfo(descendant, ManifestStrings.ResolveString(-42180854), info.BaseFontName);
 
             FontObject descendantFont = (FontObject)map.IndirectObjectStore[descendant];
 
@@ -534,11 +534,11 @@ internal sealed class CharsetEncoder
                 GetLogMessages().Add(ManifestStrings.ResolveString(-42392004) + fontId + ManifestStrings.ResolveString(-42392046));
             }
 
-            int descriptor = map.__n3eee61cc1ece42395bc3e0f5(descendant, ManifestStrings.ResolveString(-42180666));
+            int descriptor = map.GetInfoInt(descendant, ManifestStrings.ResolveString(-42180666));
 
-            map.__n46f20d0ab28dd9461545c33b(fontId, ManifestStrings.ResolveString(-42391976), string.Empty);
-            map.__n46f20d0ab28dd9461545c33b(fontId, ManifestStrings.ResolveString(-42180854), descendantFont.PostScriptName);
-            map.__n46f20d0ab28dd9461545c33b(descendant, ManifestStrings.ResolveString(-42391891), string.Empty);
+            map.SetInfo(fontId, ManifestStrings.ResolveString(-42391976), string.Empty);
+            map.SetInfo(fontId, ManifestStrings.ResolveString(-42180854), descendantFont.PostScriptName);
+            map.SetInfo(descendant, ManifestStrings.ResolveString(-42391891), string.Empty);
 
             // Each CMap name is built from a base name followed by 'V' or 'H' for the writing
             // direction.
@@ -546,48 +546,48 @@ internal sealed class CharsetEncoder
             switch (encoding)
             {
                 case TextEncoding.Korean:
-                    map.__n46f20d0ab28dd9461545c33b(fontId, ManifestStrings.ResolveString(-42391884), ManifestStrings.ResolveString(-42391932) + vertBit);
-                    map.__n46f20d0ab28dd9461545c33b(descendant, ManifestStrings.ResolveString(-42391829), string.Empty);
-                    map.__n46f20d0ab28dd9461545c33b(descendant, ManifestStrings.ResolveString(-42227164), ManifestStrings.ResolveString(-42391809));
-                    map.__n46f20d0ab28dd9461545c33b(descendant, ManifestStrings.ResolveString(-42391746), string.Empty);
+                    map.SetInfo(fontId, ManifestStrings.ResolveString(-42391884), ManifestStrings.ResolveString(-42391932) + vertBit);
+                    map.SetInfo(descendant, ManifestStrings.ResolveString(-42391829), string.Empty);
+                    map.SetInfo(descendant, ManifestStrings.ResolveString(-42227164), ManifestStrings.ResolveString(-42391809));
+                    map.SetInfo(descendant, ManifestStrings.ResolveString(-42391746), string.Empty);
                     // The CID width arrays use 1000 as the default width, so only codes whose
                     // width differs from 1000 are listed.
-                    map.__n46f20d0ab28dd9461545c33b(descendant, ManifestStrings.ResolveString(-42384065), BuildCidWidths(encoding, vertical, widths, 1000, usedCodes[fontId]));
+                    map.SetInfo(descendant, ManifestStrings.ResolveString(-42384065), BuildCidWidths(encoding, vertical, widths, 1000, usedCodes[fontId]));
                     map.__n70ffd6865396cb8ff3f043f1(fontId, ManifestStrings.ResolveString(-42374670));
                     break;
 
                 case TextEncoding.Japanese:
-                    map.__n46f20d0ab28dd9461545c33b(fontId, ManifestStrings.ResolveString(-42391884), ManifestStrings.ResolveString(-42391800) + vertBit);
-                    map.__n46f20d0ab28dd9461545c33b(descendant, ManifestStrings.ResolveString(-42391829), string.Empty);
-                    map.__n46f20d0ab28dd9461545c33b(descendant, ManifestStrings.ResolveString(-42227164), ManifestStrings.ResolveString(-42391780));
-                    map.__n46f20d0ab28dd9461545c33b(descendant, ManifestStrings.ResolveString(-42391746), string.Empty);
-                    map.__n46f20d0ab28dd9461545c33b(descendant, ManifestStrings.ResolveString(-42384065), BuildCidWidths(encoding, vertical, widths, 1000, usedCodes[fontId]));
+                    map.SetInfo(fontId, ManifestStrings.ResolveString(-42391884), ManifestStrings.ResolveString(-42391800) + vertBit);
+                    map.SetInfo(descendant, ManifestStrings.ResolveString(-42391829), string.Empty);
+                    map.SetInfo(descendant, ManifestStrings.ResolveString(-42227164), ManifestStrings.ResolveString(-42391780));
+                    map.SetInfo(descendant, ManifestStrings.ResolveString(-42391746), string.Empty);
+                    map.SetInfo(descendant, ManifestStrings.ResolveString(-42384065), BuildCidWidths(encoding, vertical, widths, 1000, usedCodes[fontId]));
                     map.__n70ffd6865396cb8ff3f043f1(fontId, ManifestStrings.ResolveString(-42374670));
                     break;
 
                 case TextEncoding.ChineseS:
-                    map.__n46f20d0ab28dd9461545c33b(fontId, ManifestStrings.ResolveString(-42391884), ManifestStrings.ResolveString(-42391713) + vertBit);
-                    map.__n46f20d0ab28dd9461545c33b(descendant, ManifestStrings.ResolveString(-42391829), string.Empty);
-                    map.__n46f20d0ab28dd9461545c33b(descendant, ManifestStrings.ResolveString(-42227164), ManifestStrings.ResolveString(-42391646));
-                    map.__n46f20d0ab28dd9461545c33b(descendant, ManifestStrings.ResolveString(-42391746), string.Empty);
-                    map.__n46f20d0ab28dd9461545c33b(descendant, ManifestStrings.ResolveString(-42384065), BuildCidWidths(encoding, vertical, widths, 1000, usedCodes[fontId]));
+                    map.SetInfo(fontId, ManifestStrings.ResolveString(-42391884), ManifestStrings.ResolveString(-42391713) + vertBit);
+                    map.SetInfo(descendant, ManifestStrings.ResolveString(-42391829), string.Empty);
+                    map.SetInfo(descendant, ManifestStrings.ResolveString(-42227164), ManifestStrings.ResolveString(-42391646));
+                    map.SetInfo(descendant, ManifestStrings.ResolveString(-42391746), string.Empty);
+                    map.SetInfo(descendant, ManifestStrings.ResolveString(-42384065), BuildCidWidths(encoding, vertical, widths, 1000, usedCodes[fontId]));
                     map.__n70ffd6865396cb8ff3f043f1(fontId, ManifestStrings.ResolveString(-42374670));
                     break;
 
                 case TextEncoding.ChineseT:
-                    map.__n46f20d0ab28dd9461545c33b(fontId, ManifestStrings.ResolveString(-42391884), ManifestStrings.ResolveString(-42391570) + vertBit);
-                    map.__n46f20d0ab28dd9461545c33b(descendant, ManifestStrings.ResolveString(-42391829), string.Empty);
-                    map.__n46f20d0ab28dd9461545c33b(descendant, ManifestStrings.ResolveString(-42227164), ManifestStrings.ResolveString(-42391566));
-                    map.__n46f20d0ab28dd9461545c33b(descendant, ManifestStrings.ResolveString(-42391746), string.Empty);
-                    map.__n46f20d0ab28dd9461545c33b(descendant, ManifestStrings.ResolveString(-42384065), BuildCidWidths(encoding, vertical, widths, 1000, usedCodes[fontId]));
+                    map.SetInfo(fontId, ManifestStrings.ResolveString(-42391884), ManifestStrings.ResolveString(-42391570) + vertBit);
+                    map.SetInfo(descendant, ManifestStrings.ResolveString(-42391829), string.Empty);
+                    map.SetInfo(descendant, ManifestStrings.ResolveString(-42227164), ManifestStrings.ResolveString(-42391566));
+                    map.SetInfo(descendant, ManifestStrings.ResolveString(-42391746), string.Empty);
+                    map.SetInfo(descendant, ManifestStrings.ResolveString(-42384065), BuildCidWidths(encoding, vertical, widths, 1000, usedCodes[fontId]));
                     map.__n70ffd6865396cb8ff3f043f1(fontId, ManifestStrings.ResolveString(-42374670));
                     break;
 
                 case TextEncoding.Latin:
-                    map.__n46f20d0ab28dd9461545c33b(fontId, ManifestStrings.ResolveString(-42391884), ManifestStrings.ResolveString(-42392513));
-                    map.__n46f20d0ab28dd9461545c33b(fontId, ManifestStrings.ResolveString(-42428433), ManifestStrings.ResolveString(-42392570));
-                    map.__n46f20d0ab28dd9461545c33b(fontId, ManifestStrings.ResolveString(-42374980), string.Empty);
-                    map.__n46f20d0ab28dd9461545c33b(fontId, ManifestStrings.ResolveString(-42180854), descendantFont.PostScriptName);
+                    map.SetInfo(fontId, ManifestStrings.ResolveString(-42391884), ManifestStrings.ResolveString(-42392513));
+                    map.SetInfo(fontId, ManifestStrings.ResolveString(-42428433), ManifestStrings.ResolveString(-42392570));
+                    map.SetInfo(fontId, ManifestStrings.ResolveString(-42374980), string.Empty);
+                    map.SetInfo(fontId, ManifestStrings.ResolveString(-42180854), descendantFont.PostScriptName);
 
                     int dw;
                     Utilities.TryParseInt(map.__n70ffd6865396cb8ff3f043f1(descriptor, ManifestStrings.ResolveString(-42392554)), out dw);
@@ -600,7 +600,7 @@ internal sealed class CharsetEncoder
                         if (dw2 != dw)
                         {
                             dw = dw2;
-                            map.__n46f20d0ab28dd9461545c33b(descriptor, ManifestStrings.ResolveString(-42392554), dw);
+                            map.SetInfo(descriptor, ManifestStrings.ResolveString(-42392554), dw);
                         }
                     }
 
@@ -608,8 +608,8 @@ internal sealed class CharsetEncoder
                     // now uses a standard Latin encoding.
                     FontObject.PatternType descriptorFlags = (info.Font.DescriptorFlags & ~FontObject.PatternType.Symbolic) | FontObject.PatternType.Nonsymbolic;
 
-                    map.__n46f20d0ab28dd9461545c33b(descriptor, ManifestStrings.ResolveString(-42392504), (int)descriptorFlags);
-                    int          fontFileId = map.__n3eee61cc1ece42395bc3e0f5(descriptor, ManifestStrings.ResolveString(-42392507));
+                    map.SetInfo(descriptor, ManifestStrings.ResolveString(-42392504), (int)descriptorFlags);
+                    int          fontFileId = map.GetInfoInt(descriptor, ManifestStrings.ResolveString(-42392507));
                     StreamObject fontFile   = fontFileId == 0 ? null : map.IndirectObjectStore[fontFileId] as StreamObject;
                     NativeBuffer data       = fontFile?.GetData(false);
                     string       widthArray;
@@ -623,10 +623,10 @@ internal sealed class CharsetEncoder
                                                        data == null ? 0u : data.Length,
                                                        glyphToUnicode, out firstChar, out lastChar);
                     }
-                    map.__n46f20d0ab28dd9461545c33b(fontId, ManifestStrings.ResolveString(-42374809), firstChar);
-                    map.__n46f20d0ab28dd9461545c33b(fontId, ManifestStrings.ResolveString(-42374796), lastChar);
-                    map.__n46f20d0ab28dd9461545c33b(fontId, ManifestStrings.ResolveString(-42374909), widthArray);
-                    map.__n46f20d0ab28dd9461545c33b(fontId, ManifestStrings.ResolveString(-42180666), descriptor);
+                    map.SetInfo(fontId, ManifestStrings.ResolveString(-42374809), firstChar);
+                    map.SetInfo(fontId, ManifestStrings.ResolveString(-42374796), lastChar);
+                    map.SetInfo(fontId, ManifestStrings.ResolveString(-42374909), widthArray);
+                    map.SetInfo(fontId, ManifestStrings.ResolveString(-42180666), descriptor);
                     map.__n70ffd6865396cb8ff3f043f1(fontId, ManifestStrings.ResolveString(-42392405));
 
                     break;
@@ -791,7 +791,7 @@ internal sealed class CharsetEncoder
 
         foreach (KeyValuePair<int, string> kvp in savedEncodings)
         {
-            operation.GetDocument().GetPageSource().__n46f20d0ab28dd9461545c33b(kvp.Key, ManifestStrings.ResolveString(-42186180), kvp.Value);
+            operation.GetDocument().GetPageSource().SetInfo(kvp.Key, ManifestStrings.ResolveString(-42186180), kvp.Value);
         }
     }
 
@@ -866,7 +866,7 @@ internal sealed class CharsetEncoder
 
                 // Only the written part of the buffer is stored. GetBuffer can return more bytes
                 // than were written.
-                stream.__nfbb794e5617d381bfac2f28b(output.GetBuffer(), 0, (int)output.Position);
+                stream.SetData(output.GetBuffer(), 0, (int)output.Position);
             }
 
             stream.IsWellFormed();
@@ -908,9 +908,9 @@ internal sealed class CharsetEncoder
         if (fontIds.TryGetValue(key, out fontId))
             return fontId;
 
-        fontId = map.__n3eee61cc1ece42395bc3e0f5(objectId, ManifestStrings.ResolveString(-42392444) + name + ManifestStrings.ResolveString(-42071614));
+        fontId = map.GetInfoInt(objectId, ManifestStrings.ResolveString(-42392444) + name + ManifestStrings.ResolveString(-42071614));
         if (fontId == 0)
-            fontId = map.__n3eee61cc1ece42395bc3e0f5(resourceId, ManifestStrings.ResolveString(-42392444) + name + ManifestStrings.ResolveString(-42071614));
+            fontId = map.GetInfoInt(resourceId, ManifestStrings.ResolveString(-42392444) + name + ManifestStrings.ResolveString(-42071614));
 
         fontIds[key] = fontId;
         return fontId;

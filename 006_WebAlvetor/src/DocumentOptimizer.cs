@@ -618,7 +618,7 @@ internal sealed class DocumentOptimizer
                 {
                     if (bbbb != c.PostScriptName)
                     {
-                        d.__n46f20d0ab28dd9461545c33b(c.ObjectId, ManifestStrings.ResolveString(-42180854), bbbb);
+                        d.SetInfo(c.ObjectId, ManifestStrings.ResolveString(-42180854), bbbb);
                     }
                     // The font id is resolved again whenever a name was found, even when it did
                     // not change.
@@ -693,7 +693,7 @@ internal sealed class DocumentOptimizer
                         if (tmp.EncodedLength < img.EncodedLength)
                         {
                             img.Content = tmp.Content;
-                            img.__nfbb794e5617d381bfac2f28b(tmp.GetBytes());
+                            img.SetData(tmp.GetBytes());
                         }
                         store.Remove(tmp);
                     }
@@ -1034,7 +1034,7 @@ internal sealed class DocumentOptimizer
                     PixMap original = Originals[i];
                     if (resize.Image != null && original != null)
                     {
-                        resize.Image.__nfbb794e5617d381bfac2f28b(original.GetBytes());
+                        resize.Image.SetData(original.GetBytes());
                         resize.Image.Content = original.Content;
                     }
                 }
@@ -1159,7 +1159,7 @@ internal sealed class DocumentOptimizer
                 // the same encoding again.
                 if (original1 != null && Image.EncodedLength > original1.EncodedLength)
                 {
-                    Image.__nfbb794e5617d381bfac2f28b(original1.GetBytes());
+                    Image.SetData(original1.GetBytes());
                     Image.Content = original1.Content;
                 }
             }

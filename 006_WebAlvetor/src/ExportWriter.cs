@@ -61,7 +61,7 @@ sealed class ExportWriter : ExportBase
 		{
 			docPage.PageSize.Text=docSource.PageSize.Text;
 			docPage.DrawRectangle.Text=docSource.PageSize.Text;
-			docPage.__nc41462153ecefebd93cbcd24(docSource,nPage,(XRect2)null);
+			docPage.AddImage(docSource,nPage,(XRect2)null);
 			docPage.PdfOptionsProperty.AllowPageRotationChangesByPdf=false;
 			docPage.PdfOptionsProperty.OutputResolution=this.dtq.GetPointsPerInch();
 			// Only text operators are passed to the rendering of the single-page copy.

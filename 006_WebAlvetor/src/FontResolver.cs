@@ -92,7 +92,7 @@ internal sealed class FontResolver
             {
                 if (CoversText(item4, text))
                 {
-                    int index = ((encoding == TextEncoding.Unicode) ? document.__n3a7fe5f90b1eb6f4a991a02b(item4.PostScriptName, encoding, false, true) : document.__na8a6d4a754df978ad9bda845(item4.PostScriptName, encoding, false));
+                    int index = ((encoding == TextEncoding.Unicode) ? document.AddFont(item4.PostScriptName, encoding, false, true) : document.__na8a6d4a754df978ad9bda845(item4.PostScriptName, encoding, false));
                     FontObject embedded = (FontObject)document.IndirectObjectStore[index];
                     fonts.Add(embedded);
                     return embedded;

@@ -57,7 +57,7 @@ internal sealed class OcrTextImporter : ContextBase
                             {
                                 ApplyBox(document, VisionClient.MeasureOrientation(block.boundingBox, renderer.GetMarginTop()));
                                 document.DrawColor.ColorString = renderer.GetLeftStyle().ColorString;
-                                document.__n5e41c6d086df4d5383df324c();
+                                document.FrameRect();
                             }
 
                             foreach (VisionClient.Paragraph paragraph in block.paragraphs)
@@ -66,7 +66,7 @@ internal sealed class OcrTextImporter : ContextBase
                                 {
                                     ApplyBox(document, VisionClient.MeasureOrientation(paragraph.boundingBox, renderer.GetMarginTop()));
                                     document.DrawColor.ColorString = renderer.GetFooterStyle().ColorString;
-                                    document.__n5e41c6d086df4d5383df324c();
+                                    document.FrameRect();
                                 }
 
                                 foreach (VisionClient.Word word in paragraph.words)
@@ -85,7 +85,7 @@ internal sealed class OcrTextImporter : ContextBase
                                     if (renderer.GetHeaderStyle() != null)
                                     {
                                         document.DrawColor.ColorString = renderer.GetHeaderStyle().ColorString;
-                                        document.__n5e41c6d086df4d5383df324c();
+                                        document.FrameRect();
                                     }
 
                                     if (renderer.GetIsEnabled())
@@ -126,7 +126,7 @@ internal sealed class OcrTextImporter : ContextBase
                                         {
                                             document.DrawRectangle.Height = document.DrawRectangle.Height * doubt;
                                             document.DrawColor.ColorString = renderer.GetRightStyle().ColorString;
-                                            document.__n07a37832f3247125c44148dd();
+                                            document.FillRect();
                                         }
                                     }
                                 }
@@ -161,7 +161,7 @@ internal sealed class OcrTextImporter : ContextBase
             Point2D origin = ToPagePoint(box.Item1);
             Point2D3 size = ToPageSize(box.Item2);
             int angle = -box.Item3;
-            document.DrawRectangle.__n51dea16628cd549351ff121e(0d, 0d, size.X, size.Y);
+            document.DrawRectangle.SetBounds(0d, 0d, size.X, size.Y);
             document.DefaultTransformation.Reset();
             document.DefaultTransformation.Rotate(angle, 0d, 0d);
             document.DefaultTransformation.Translate(origin.X, origin.Y);

@@ -735,7 +735,7 @@ internal sealed class PageRenderer : IDisposable
         int[] keptPages = new int[doc.PageCount - 1];
         for (int index = 0; index < keptPages.Length; ++index)
           keptPages[index] = index + 1;
-        doc.__n531f74154a55e618d876a07a(keptPages);
+        doc.SetUnicodeMap(keptPages);
       }
     }
     catch (Exception)

@@ -451,7 +451,7 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 		{
 			if (this.document.IndirectObjectStore[this.contentId] is PageRef)
 			{
-				this.document.__n46f20d0ab28dd9461545c33b(this.contentId, ManifestStrings.ResolveString(-42186451), ManifestStrings.ResolveString(-42027907));
+				this.document.SetInfo(this.contentId, ManifestStrings.ResolveString(-42186451), ManifestStrings.ResolveString(-42027907));
 				// Resetting the stream id to zero makes the next OpenCurrentObject append a new
 				// content stream to this page.
 				this.streamId = 0;
@@ -483,8 +483,8 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 		if (this.streamId == 0)
 		{
 			this.document.CurrentPage = this.contentId;
-			this.streamId = this.document.__n5e41c6d086df4d5383df324c();
-			this.document.__n46f20d0ab28dd9461545c33b(this.streamId, ManifestStrings.ResolveString(-42186374), string.Empty);
+			this.streamId = this.document.FrameRect();
+			this.document.SetInfo(this.streamId, ManifestStrings.ResolveString(-42186374), string.Empty);
 		}
 	}
 
@@ -591,7 +591,7 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 
 	public void SetObjectEntry(string a, string b)
 	{
-		this.document.__n46f20d0ab28dd9461545c33b(this.streamId, a, b);
+		this.document.SetInfo(this.streamId, a, b);
 	}
 
 	public void WriteStream(string q, int hpt, IList<ArraySlice<byte>> bLen)

@@ -167,7 +167,7 @@ internal abstract class PageResourceCache
 	/// <param name="c">The value.</param>
 	public void SetResourceValue(int a, string b, string c)
 	{
-		page.__n46f20d0ab28dd9461545c33b(a, b, c);
+		page.SetInfo(a, b, c);
 	}
 
 	/// <summary>
@@ -178,7 +178,7 @@ internal abstract class PageResourceCache
 	/// <param name="c">The value.</param>
 	public void SetResourceValue(int a, string b, int c)
 	{
-		page.__n46f20d0ab28dd9461545c33b(a, b, c);
+		page.SetInfo(a, b, c);
 	}
 
 	/// <summary>
@@ -206,7 +206,7 @@ internal abstract class PageResourceCache
 	{
 		// Same as FindResource but through the page's extended lookup, called with fixed flags
 		// false and true.
-		int index = page.__n3a7fe5f90b1eb6f4a991a02b(a, b, false, true);
+		int index = page.AddFont(a, b, false, true);
 		if (index >= 0) return Objects[index] as FontObject;
 		return null;
 	}

@@ -110,7 +110,7 @@ internal sealed partial class PdfNameCache
     {
       this.bufferReader.buffers = slices;
       IFormatProvider invariantInfo = NumberFormatInfo.InvariantInfo;
-      a.__n46f20d0ab28dd9461545c33b(j, k, l.ToString(invariantInfo) + ManifestStrings.ResolveString(-42047742) + slices.Count.ToString(invariantInfo));
+      a.SetInfo(j, k, l.ToString(invariantInfo) + ManifestStrings.ResolveString(-42047742) + slices.Count.ToString(invariantInfo));
     }
     finally
     {
@@ -124,7 +124,7 @@ internal sealed partial class PdfNameCache
     // Needs the string reader created by an earlier key call. The byte buffer is handed to the
     // caller and cleared, so the next call does not return stale bytes.
     this.stringReader.LeadingByte = p_n;
-    a.__n46f20d0ab28dd9461545c33b(j, k, l);
+    a.SetInfo(j, k, l);
     this.stringReader.KeepCallbacksAlive();
     byte[] numArray = this.stringReader.Bytes;
     this.stringReader.Bytes = (byte[]) null;

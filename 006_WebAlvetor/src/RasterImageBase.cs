@@ -29,8 +29,8 @@ internal abstract class RasterImageBase : IDisposable
                   this.canvas = new Document2();
             else
                   this.canvas.Reset();
-            this.canvas.DrawRectangle.__n51dea16628cd549351ff121e(0.0, 0.0, width, height);
-            this.canvas.PageSize.__n51dea16628cd549351ff121e(0.0, 0.0, width, height);
+            this.canvas.DrawRectangle.SetBounds(0.0, 0.0, width, height);
+            this.canvas.PageSize.SetBounds(0.0, 0.0, width, height);
             this.canvas.CurrentPage = this.canvas.AddPage();
       }
 

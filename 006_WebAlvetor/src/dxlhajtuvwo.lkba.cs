@@ -391,7 +391,7 @@ internal sealed partial class XRect2 : IDisposable, IEquatable<XRect2>, ICompara
 				PointD2 crossing=SegmentIntersection(start,end,edgeStart,edgeEnd,tolerance);
 				// Crossings within tolerance of any segment end or corner are treated as touching,
 				// not crossing, so shared vertices do not count.
-				if (crossing!=null && !crossing.__n4d611b71f6cefb23801ff9b7(start,tolerance) && !crossing.__n4d611b71f6cefb23801ff9b7(end,tolerance) && !crossing.__n4d611b71f6cefb23801ff9b7(edgeStart,tolerance) && !crossing.__n4d611b71f6cefb23801ff9b7(edgeEnd,tolerance)) { return false; }
+				if (crossing!=null && !crossing.Near(start,tolerance) && !crossing.Near(end,tolerance) && !crossing.Near(edgeStart,tolerance) && !crossing.Near(edgeEnd,tolerance)) { return false; }
 			}
 		}
 		return true;

@@ -156,15 +156,15 @@ sealed partial class FormField3 : IndirectObject, IEquatable<FormField3>
   
   [Category("Settings")]
   [Description("The Field Flags (Ff) entry.")]
-  public FieldFlags Flags { get { return (FieldFlags)(Document.__n3eee61cc1ece42395bc3e0f5(ObjectId, ManifestStrings.ResolveString(-42429238))); } set { Document.__n46f20d0ab28dd9461545c33b(ObjectId, ManifestStrings.ResolveString(-42429243), ((int)(value)).ToString()); } }
+  public FieldFlags Flags { get { return (FieldFlags)(Document.GetInfoInt(ObjectId, ManifestStrings.ResolveString(-42429238))); } set { Document.SetInfo(ObjectId, ManifestStrings.ResolveString(-42429243), ((int)(value)).ToString()); } }
   
   [Category("Settings")]
   [Description("The quadding or alignment for the text.")]
-  public Quadding TextAlignment { get { string s = GetInheritedString(Document, ObjectId, ManifestStrings.ResolveString(-42429225)); if (s.Length <= 0) return 0; return (Quadding)(int.Parse(s)); } set { Document.__n46f20d0ab28dd9461545c33b(ObjectId, ManifestStrings.ResolveString(-42429151), ((int)value).ToString()); } }
+  public Quadding TextAlignment { get { string s = GetInheritedString(Document, ObjectId, ManifestStrings.ResolveString(-42429225)); if (s.Length <= 0) return 0; return (Quadding)(int.Parse(s)); } set { Document.SetInfo(ObjectId, ManifestStrings.ResolveString(-42429151), ((int)value).ToString()); } }
   
   [Category("Settings")]
   [Description("The default appearance (DA) used for the text.")]
-  public ArrayAtom DefaultAppearance { get { string a = GetInheritedString(Document, ObjectId, ManifestStrings.ResolveString(-42429134)); if (a == null) return null; return ArrayAtom.FromText(a); } set { if (value == null) Document.__n46f20d0ab28dd9461545c33b(ObjectId, ManifestStrings.ResolveString(-42429184), string.Empty); else { string s = value.ToString(); Document.__n46f20d0ab28dd9461545c33b(ObjectId, ManifestStrings.ResolveString(-42429166), s.Substring(1, s.Length - 2)); } } }
+  public ArrayAtom DefaultAppearance { get { string a = GetInheritedString(Document, ObjectId, ManifestStrings.ResolveString(-42429134)); if (a == null) return null; return ArrayAtom.FromText(a); } set { if (value == null) Document.SetInfo(ObjectId, ManifestStrings.ResolveString(-42429184), string.Empty); else { string s = value.ToString(); Document.SetInfo(ObjectId, ManifestStrings.ResolveString(-42429166), s.Substring(1, s.Length - 2)); } } }
   
   [Category("Settings")]
   [Description("The font used for the text.")]
@@ -185,7 +185,7 @@ sealed partial class FormField3 : IndirectObject, IEquatable<FormField3>
       string key = ((NameAtom)(aw[0])).Text;
       // The resource name is looked up in the document catalog; an id of zero means no font object
       // is registered under that name.
-      int ptr = Document.__n3eee61cc1ece42395bc3e0f5(Document.RootCatalogId, ManifestStrings.ResolveString(-42429025) + key + ManifestStrings.ResolveString(-42071614));
+      int ptr = Document.GetInfoInt(Document.RootCatalogId, ManifestStrings.ResolveString(-42429025) + key + ManifestStrings.ResolveString(-42071614));
       if (ptr == 0) throw new ArgumentException(ManifestStrings.ResolveString(-42428933));
       if (Document.IndirectObjectStore[ptr] is not FontObject font) throw new ArgumentException(ManifestStrings.ResolveString(-42374623));
       double size = ((NumberAtom)(aw[1])).RealValue;
@@ -303,7 +303,7 @@ sealed partial class FormField3 : IndirectObject, IEquatable<FormField3>
     {
       text = a.__n70ffd6865396cb8ff3f043f1(b, e);
       if (text.Length > 0 && !ImageGlueHelpers2.IsNullMarker(text)) return text;
-      b = a.__n3eee61cc1ece42395bc3e0f5(b, ManifestStrings.ResolveString(-42299613));
+      b = a.GetInfoInt(b, ManifestStrings.ResolveString(-42299613));
       if (b == 0) break;
     }
     // If no level in the chain has the key, the document-wide default is used, and a null marker

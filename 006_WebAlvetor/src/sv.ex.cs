@@ -259,7 +259,7 @@ internal sealed partial class StructureTree {
 		private void DrawBox( SvgDocument element, XRect2 bounds, int level ) {
 			SetColor( level );
 			_h.DrawRectangle.Text = bounds.Text;
-			_h.__n5e41c6d086df4d5383df324c();
+			_h.FrameRect();
 			string tag = ( element.GetId() == ManifestStrings.ResolveString( -42073717 ) ) ? ManifestStrings.ResolveString( -42008838 ) : element.GetClass();
 			_h.AddText( $"{ManifestStrings.ResolveString( -42370047 )}{tag}{ManifestStrings.ResolveString( -42370019 )}{level}{ManifestStrings.ResolveString( -42369940 )}{_stack.Peek().Count}" );
 		}
