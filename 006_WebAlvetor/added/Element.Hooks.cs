@@ -1,11 +1,9 @@
-// The elements name Initialize(IndirectObject) and Initialize(Atom, IndirectObject) otherwise in each file
-// (the code's own name for the pair is __nc7bbc7ddab846c397055ac3e): each element overrides it under the
-// name it then calls in its constructors. These forward those names to the one pair.
+// The elements name Initialize(IndirectObject) and Initialize(Atom, IndirectObject) otherwise in each file:
+// each element overrides it under the name it then calls in its constructors. These forward those names to the one pair.
 namespace WebAlvetor.IG.Elements
 {
     internal partial class Element
     {
-        public bool __nc7bbc7ddab846c397055ac3e(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner) { return Initialize(atom, owner); }
         public bool TryLoad(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner) { return Initialize(atom, owner); }
         public bool TryAttach(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner) { return Initialize(atom, owner); }
         public bool Load(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner) { return Initialize(atom, owner); }
@@ -26,7 +24,6 @@ namespace WebAlvetor.IG.Elements
         public bool Read(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner) { return Initialize(atom, owner); }
         public bool SetAll(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner) { return Initialize(atom, owner); }
         public bool TryAssign(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner) { return Initialize(atom, owner); }
-        public bool __nc7bbc7ddab846c397055ac3e(IndirectObject owner) { return Initialize(owner); }
         public bool TryLoad(IndirectObject owner) { return Initialize(owner); }
         public bool TryAttach(IndirectObject owner) { return Initialize(owner); }
         public bool Load(IndirectObject owner) { return Initialize(owner); }

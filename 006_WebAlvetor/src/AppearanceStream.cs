@@ -47,7 +47,7 @@ partial class AppearanceStream : FormField2
     public AppearanceStream(Atom atom, IndirectObject owner)
         : this()
     {
-        if (!__nc7bbc7ddab846c397055ac3e(atom, owner))
+        if (!Initialize(atom, owner))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -56,7 +56,7 @@ partial class AppearanceStream : FormField2
     public AppearanceStream(IndirectObject owner)
         : this()
     {
-        if (!__nc7bbc7ddab846c397055ac3e(owner))
+        if (!Initialize(owner))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

@@ -6,7 +6,7 @@ internal class AttributedElement2 : WebAlvetor.IG.Elements.Element
     public AttributedElement2(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner) : this()
     {
         // Rejects an atom that is not a dictionary, as the override below requires.
-        if (!__nc7bbc7ddab846c397055ac3e(atom, owner))
+        if (!Initialize(atom, owner))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -14,7 +14,7 @@ internal class AttributedElement2 : WebAlvetor.IG.Elements.Element
 
     public AttributedElement2(IndirectObject owner) : this()
     {
-        if (!__nc7bbc7ddab846c397055ac3e(owner))
+        if (!Initialize(owner))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

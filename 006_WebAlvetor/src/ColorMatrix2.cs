@@ -24,7 +24,7 @@ internal sealed partial class ColorMatrix2 : CaptionElement2
 
     public ColorMatrix2(Atom a, IndirectObject b): this()
     {
-        if (!__nc7bbc7ddab846c397055ac3e(a, b))
+        if (!Initialize(a, b))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -32,7 +32,7 @@ internal sealed partial class ColorMatrix2 : CaptionElement2
 
     public ColorMatrix2(IndirectObject a): this()
     {
-        if (!__nc7bbc7ddab846c397055ac3e(a))
+        if (!Initialize(a))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}

@@ -23,14 +23,14 @@ internal sealed partial class ColorSpaceElement3 : Element
   public ColorSpaceElement3(Atom aatom, IndirectObject adocument) : this()
   {
     // Construction fails unless the atom is accepted by the base class and is a dictionary.
-    if (!this.__nc7bbc7ddab846c397055ac3e(aatom, adocument))
+    if (!this.Initialize(aatom, adocument))
       throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
   }
 
   /// <summary>Create a new element belonging to the given document.</summary>
   public ColorSpaceElement3(IndirectObject adocument) : this()
   {
-    if (!this.__nc7bbc7ddab846c397055ac3e(adocument))
+    if (!this.Initialize(adocument))
       throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
   }
 

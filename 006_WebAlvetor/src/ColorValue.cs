@@ -365,13 +365,13 @@ internal sealed partial class TemplateElement : ElementBase3 {
 	}
 
 	public TemplateElement(Atom atom, IndirectObject obj) : this() {
-		if (!this.__nc7bbc7ddab846c397055ac3e(atom, obj)) {
+		if (!this.Initialize(atom, obj)) {
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
 	}
 
 	public TemplateElement(IndirectObject obj) : this() {
-		if (!this.__nc7bbc7ddab846c397055ac3e(obj)) {
+		if (!this.Initialize(obj)) {
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 	}

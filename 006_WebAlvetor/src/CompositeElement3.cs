@@ -16,14 +16,14 @@ internal sealed partial class CompositeElement3 : WebAlvetor.IG.Elements.Element
     public CompositeElement3(WebAlvetor.IG.Atoms.Atom atom, IndirectObject reference) : this()
     {
         // Throws if the atom and reference fail the element's validation.
-        if (!__nc7bbc7ddab846c397055ac3e(atom, reference))
+        if (!Initialize(atom, reference))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
     }
     public CompositeElement3(IndirectObject reference) : this()
     {
-        if (!__nc7bbc7ddab846c397055ac3e(reference))
+        if (!Initialize(reference))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

@@ -14,7 +14,7 @@ internal sealed partial class ContainerBlock : WebAlvetor.IG.Elements.Element
 
         public ContainerBlock(WebAlvetor.IG.Atoms.Atom atom, IndirectObject obj) : this()
         {
-            if (!__nc7bbc7ddab846c397055ac3e(atom, obj))
+            if (!Initialize(atom, obj))
             {
                 throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
             }
@@ -22,7 +22,7 @@ internal sealed partial class ContainerBlock : WebAlvetor.IG.Elements.Element
 
         public ContainerBlock(IndirectObject obj) : this()
         {
-            if (!__nc7bbc7ddab846c397055ac3e(obj))
+            if (!Initialize(obj))
             {
                 throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
             }

@@ -28,7 +28,7 @@ using WebAlvetor.IG.Elements;
 		/// </summary>
 		public ContainerElement12( Atom atom, IndirectObject source ) : this()
 		{
-			if (!__nc7bbc7ddab846c397055ac3e(atom,source))
+			if (!Initialize(atom,source))
 			{
 				throw new ArgumentException( ResolveString(-42071591) );
 			}
@@ -40,7 +40,7 @@ using WebAlvetor.IG.Elements;
 		/// </summary>
 		public ContainerElement12( IndirectObject source ) : this()
 		{
-			if (!__nc7bbc7ddab846c397055ac3e(source))
+			if (!Initialize(source))
 			{
 				throw new ArgumentException( ResolveString(-42070523) );
 			}

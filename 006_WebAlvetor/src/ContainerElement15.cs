@@ -34,7 +34,7 @@ internal sealed partial class ContainerElement15 : WebAlvetor.IG.Elements.Elemen
 	public ContainerElement15(Atom a, IndirectObject b) : this()
 	{
 		// Rejects an atom that fails validation, including any atom that is not a dictionary.
-		if (!__nc7bbc7ddab846c397055ac3e(a, b))
+		if (!Initialize(a, b))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
@@ -45,7 +45,7 @@ internal sealed partial class ContainerElement15 : WebAlvetor.IG.Elements.Elemen
 	/// </summary>
 	public ContainerElement15(IndirectObject a) : this()
 	{
-		if (!__nc7bbc7ddab846c397055ac3e(a))
+		if (!Initialize(a))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}

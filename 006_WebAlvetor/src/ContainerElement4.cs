@@ -20,13 +20,13 @@ internal sealed partial class ContainerElement4 : Element {
 	/// <param name="store"></param>
 	/// <exception cref="ArgumentException">Atom is not valid for this element.</exception>
 	public ContainerElement4(Atom atom,IndirectObject store) : this()	{
-		if(!__nc7bbc7ddab846c397055ac3e(atom,store)) throw new ArgumentException("Atom is not valid for this element.");
+		if(!Initialize(atom,store)) throw new ArgumentException("Atom is not valid for this element.");
 	}
 	/// <summary>[Internal Use Only] Create an object from a serialized image.</summary>
 	/// <param name="store"></param>
 	/// <exception cref="ArgumentException">Atom is not valid for this element.</exception>
 	public ContainerElement4(IndirectObject store) : this()	{
-		if(!__nc7bbc7ddab846c397055ac3e(store)) throw new ArgumentException("Atom is not valid for this element.");
+		if(!Initialize(store)) throw new ArgumentException("Atom is not valid for this element.");
 	}
 	/// <summary>Create a Table based on some other element.</summary>
 	/// <param name="copy">Element to copy from.  Cannot be null.</param>

@@ -25,13 +25,13 @@ internal sealed partial class ContainerElement7 : Element {
 
 	public ContainerElement7() { }
 	public ContainerElement7(Atom atom, IndirectObject obj) : this() {
-		if (!__nc7bbc7ddab846c397055ac3e(atom, obj)) {
+		if (!Initialize(atom, obj)) {
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
 	}
 	
 	public ContainerElement7(IndirectObject obj) : this() {
-		if (!__nc7bbc7ddab846c397055ac3e(obj)) {
+		if (!Initialize(obj)) {
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 	}

@@ -458,14 +458,14 @@ internal sealed partial class ContentElement2 : Element
 	{
 		// Validation requires the base checks to pass and the atom to be a dictionary; otherwise
 		// construction throws.
-		if (!__nc7bbc7ddab846c397055ac3e(atom, document))
+		if (!Initialize(atom, document))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
 	}
 	public ContentElement2(IndirectObject document) : this()
 	{
-		if (!__nc7bbc7ddab846c397055ac3e(document))
+		if (!Initialize(document))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
@@ -819,14 +819,14 @@ internal sealed partial class PairElement : PageElement2
 	}
 	public PairElement(Atom atom, IndirectObject document) : this()
 	{
-		if (!__nc7bbc7ddab846c397055ac3e(atom, document))
+		if (!Initialize(atom, document))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
 	}
 	public PairElement(IndirectObject document) : this()
 	{
-		if (!__nc7bbc7ddab846c397055ac3e(document))
+		if (!Initialize(document))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}

@@ -16,13 +16,13 @@ internal sealed partial class ContentElement5 : ElementBase3
 
 	public ContentElement5(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner) : this()
 	{
-		if (!this.__nc7bbc7ddab846c397055ac3e(atom, owner))
+		if (!this.Initialize(atom, owner))
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 	}
 
 	public ContentElement5(IndirectObject obj) : this()
 	{
-		if (!this.__nc7bbc7ddab846c397055ac3e(obj))
+		if (!this.Initialize(obj))
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 	}
 

@@ -41,13 +41,13 @@ internal sealed partial class DataSeriesElement : MetadataElement {
 
 	public DataSeriesElement() { }
 	public DataSeriesElement(Atom atom, IndirectObject obj) : this() {
-		if (!__nc7bbc7ddab846c397055ac3e(atom, obj)) {
+		if (!Initialize(atom, obj)) {
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
 	}
 	
 	public DataSeriesElement(IndirectObject obj) : this() {
-		if (!__nc7bbc7ddab846c397055ac3e(obj)) {
+		if (!Initialize(obj)) {
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 	}

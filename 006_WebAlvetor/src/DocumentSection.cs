@@ -36,7 +36,7 @@ internal sealed partial class DocumentSection : LabelElement3
         /// </summary>
         public DocumentSection(WebAlvetor.IG.Atoms.Atom atom, IndirectObject obj) : this()
         {
-            if (!__nc7bbc7ddab846c397055ac3e(atom, obj))
+            if (!Initialize(atom, obj))
             {
                 throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
             }
@@ -44,7 +44,7 @@ internal sealed partial class DocumentSection : LabelElement3
 
         public DocumentSection(IndirectObject obj) : this()
         {
-            if (!__nc7bbc7ddab846c397055ac3e(obj))
+            if (!Initialize(obj))
             {
                 throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
             }

@@ -16,7 +16,7 @@ internal sealed partial class FlagElement : PageElement2
 
     public FlagElement(WebAlvetor.IG.Atoms.Atom atom, IndirectObject defaults) : this()
     {
-        if (!__nc7bbc7ddab846c397055ac3e(atom, defaults))
+        if (!Initialize(atom, defaults))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -24,7 +24,7 @@ internal sealed partial class FlagElement : PageElement2
 
     public FlagElement(IndirectObject defaults) : this()
     {
-        if (!__nc7bbc7ddab846c397055ac3e(defaults))
+        if (!Initialize(defaults))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

@@ -22,7 +22,7 @@ internal sealed partial class GroupElement3 : WebAlvetor.IG.Elements.Element
     /// </summary>
     public GroupElement3(WebAlvetor.IG.Atoms.Atom atom, IndirectObject defaults) : this()
     {
-        if (!__nc7bbc7ddab846c397055ac3e(atom, defaults))
+        if (!Initialize(atom, defaults))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -30,7 +30,7 @@ internal sealed partial class GroupElement3 : WebAlvetor.IG.Elements.Element
 
     public GroupElement3(IndirectObject defaults) : this()
     {
-        if (!__nc7bbc7ddab846c397055ac3e(defaults))
+        if (!Initialize(defaults))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

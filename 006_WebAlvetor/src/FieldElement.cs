@@ -36,7 +36,7 @@ sealed partial class FieldElement : GroupElement15
 	public FieldElement(Atom attr, IndirectObject iObject) : this()
 	{
 		// A false result from the base initialiser is turned into an ArgumentException.
-		if(this.__nc7bbc7ddab846c397055ac3e(attr, iObject) == false) throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
+		if(this.Initialize(attr, iObject) == false) throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 	}
 
 	/// <summary>
@@ -45,7 +45,7 @@ sealed partial class FieldElement : GroupElement15
 	/// <param name="iObject">The indirect object.</param>
 	public FieldElement(IndirectObject iObject) : this()
 	{
-		if(this.__nc7bbc7ddab846c397055ac3e(iObject) == false) throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
+		if(this.Initialize(iObject) == false) throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 	}
 
 	/// <summary>

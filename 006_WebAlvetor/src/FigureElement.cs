@@ -31,7 +31,7 @@ internal sealed partial class FigureElement : Element
         :
         this()
     {
-        if (!__nc7bbc7ddab846c397055ac3e(o, doc))
+        if (!Initialize(o, doc))
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
     }
 
@@ -42,7 +42,7 @@ internal sealed partial class FigureElement : Element
         :
         this()
     {
-        if (!__nc7bbc7ddab846c397055ac3e(doc))
+        if (!Initialize(doc))
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
     }
 
@@ -63,7 +63,7 @@ internal sealed partial class FigureElement : Element
     #endregion
 
     #region Overrides
-    /// <include file='all_elements.xml' path='//all/elements[@type="FigureElement"]/__nc7bbc7ddab846c397055ac3e/*'/>
+    /// <include file='all_elements.xml' path='//all/elements[@type="FigureElement"]/Initialize/*'/>
     override public bool Initialize(Atom o, IndirectObject doc)
     {
         return base.Initialize(o, doc) && GetAtom() is DictAtom;

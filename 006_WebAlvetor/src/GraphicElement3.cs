@@ -22,7 +22,7 @@ sealed partial class GraphicElement3 : Element
 	/// </summary>
 	public GraphicElement3(Atom atom, IndirectObject owner) : this()
 	{
-		if (!__nc7bbc7ddab846c397055ac3e(atom, owner))
+		if (!Initialize(atom, owner))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}

@@ -9,11 +9,11 @@ protected CollectionElement2 Content;
 public GroupElement11():base(){
 }
 public GroupElement11(Atom atom,IndirectObject obj):this(){
-if(!this.__nc7bbc7ddab846c397055ac3e(atom,obj)){
+if(!this.Initialize(atom,obj)){
 throw new ArgumentException(ManifestStrings.ResolveString(-42071591));}
 }
 public GroupElement11(IndirectObject obj):this(){
-if(!this.__nc7bbc7ddab846c397055ac3e(obj)){
+if(!this.Initialize(obj)){
 throw new ArgumentException(ManifestStrings.ResolveString(-42070523));}
 }
 public GroupElement11(Element source,CreateMode mode=CreateMode.InnerCopy):this(){

@@ -38,7 +38,7 @@ sealed partial class GroupElement8 : GroupElement15
 	public GroupElement8(Atom attr, IndirectObject iObject) : this()
 	{
 		// A false result from the base initialiser is turned into an ArgumentException.
-		if(this.__nc7bbc7ddab846c397055ac3e(attr, iObject) == false) throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
+		if(this.Initialize(attr, iObject) == false) throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 	}
 
 	/// <summary>
@@ -47,7 +47,7 @@ sealed partial class GroupElement8 : GroupElement15
 	/// <param name="iObject">The indirect object.</param>
 	public GroupElement8(IndirectObject iObject) : this()
 	{
-		if(this.__nc7bbc7ddab846c397055ac3e(iObject) == false) throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
+		if(this.Initialize(iObject) == false) throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 	}
 
 	/// <summary>

@@ -11,14 +11,14 @@ internal sealed class HeadingElement : LabelElement3
   public HeadingElement(Atom atom, IndirectObject entry)
     : this()
   {
-    if (!this.__nc7bbc7ddab846c397055ac3e(atom, entry))
+    if (!this.Initialize(atom, entry))
       throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
   }
 
   public HeadingElement(IndirectObject entry)
     : this()
   {
-    if (!this.__nc7bbc7ddab846c397055ac3e(entry))
+    if (!this.Initialize(entry))
       throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
   }
 

@@ -36,8 +36,8 @@ internal sealed class TextBlockElement : WebAlvetor.IG.Elements.Element
     /// Construction fails with ArgumentException when the atom and document do not pass validation;
     /// the two constructors use different message resources.
     /// </summary>
-    public TextBlockElement(WebAlvetor.IG.Atoms.Atom _init_from, IndirectObject _init_system) : this() { if (!__nc7bbc7ddab846c397055ac3e(_init_from, _init_system)) { throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); } }
-    public TextBlockElement(IndirectObject _init_system) : this() { if (!__nc7bbc7ddab846c397055ac3e(_init_system)) { throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); } }
+    public TextBlockElement(WebAlvetor.IG.Atoms.Atom _init_from, IndirectObject _init_system) : this() { if (!Initialize(_init_from, _init_system)) { throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); } }
+    public TextBlockElement(IndirectObject _init_system) : this() { if (!Initialize(_init_system)) { throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); } }
     /// <summary>
     /// Inherit leaves atom ownership as the default constructor set it. Only On and Off change it,
     /// and they are tested separately, so at most one applies.
@@ -161,8 +161,8 @@ internal sealed partial class ArrayValueElement : WebAlvetor.IG.Elements.Element
     {
         SetOwnsAtom(true);
     }
-    public ArrayValueElement(WebAlvetor.IG.Atoms.Atom _init_from, IndirectObject _init_system) : this() { if (!__nc7bbc7ddab846c397055ac3e(_init_from, _init_system)) { throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); } }
-    public ArrayValueElement(IndirectObject _init_system) : this() { if (!__nc7bbc7ddab846c397055ac3e(_init_system)) { throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); } }
+    public ArrayValueElement(WebAlvetor.IG.Atoms.Atom _init_from, IndirectObject _init_system) : this() { if (!Initialize(_init_from, _init_system)) { throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); } }
+    public ArrayValueElement(IndirectObject _init_system) : this() { if (!Initialize(_init_system)) { throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); } }
     public ArrayValueElement(WebAlvetor.IG.Elements.Element _init_from, CreateMode _init_mode = CreateMode.Inherit) : this()
     {
         if (_init_mode == CreateMode.On)
@@ -180,7 +180,7 @@ internal sealed partial class ArrayValueElement : WebAlvetor.IG.Elements.Element
         // Attaching always wraps the document's object soup in a new StreamObject rather than
         // using the passed object directly. The validity check below depends on the owning
         // document being a StreamObject.
-        __nc7bbc7ddab846c397055ac3e(new StreamObject(_load_system.ObjectSoup));
+        Initialize(new StreamObject(_load_system.ObjectSoup));
     }
     public override bool Initialize(Atom _check_a, IndirectObject _check_system)
     {
@@ -343,8 +343,8 @@ internal sealed class DocumentInfoElement : WebAlvetor.IG.Elements.Element
         SetOwnsAtom(true);
         SetFixed(true);
     }
-    public DocumentInfoElement(WebAlvetor.IG.Atoms.Atom _init_from, IndirectObject _init_system) : this() { if (!__nc7bbc7ddab846c397055ac3e(_init_from, _init_system)) { throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); } }
-    public DocumentInfoElement(IndirectObject _init_system) : this() { if (!__nc7bbc7ddab846c397055ac3e(_init_system)) { throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); } }
+    public DocumentInfoElement(WebAlvetor.IG.Atoms.Atom _init_from, IndirectObject _init_system) : this() { if (!Initialize(_init_from, _init_system)) { throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); } }
+    public DocumentInfoElement(IndirectObject _init_system) : this() { if (!Initialize(_init_system)) { throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); } }
     public DocumentInfoElement(WebAlvetor.IG.Elements.Element _init_from, CreateMode _init_mode = CreateMode.Inherit) : this()
     {
         if (_init_mode == CreateMode.On)

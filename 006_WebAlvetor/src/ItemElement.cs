@@ -26,7 +26,7 @@ sealed class ItemElement : WebAlvetor.IG.Elements.Element
 	public ItemElement(Atom attr, IndirectObject iObject) : this()
 	{
 		// A false result, including a non-dictionary atom, is turned into an ArgumentException.
-		if(this.__nc7bbc7ddab846c397055ac3e(attr, iObject) == false) throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
+		if(this.Initialize(attr, iObject) == false) throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 	}
 
 	/// <summary>
@@ -35,7 +35,7 @@ sealed class ItemElement : WebAlvetor.IG.Elements.Element
 	/// <param name="iObject">The indirect object.</param>
 	public ItemElement(IndirectObject iObject) : this()
 	{
-		if(this.__nc7bbc7ddab846c397055ac3e(iObject) == false) throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
+		if(this.Initialize(iObject) == false) throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 	}
 
 	/// <summary>

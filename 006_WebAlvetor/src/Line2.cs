@@ -25,7 +25,7 @@ sealed partial class Line2 : Element
 	/// </summary>
 	public Line2(Atom atom, IndirectObject owner) : this()
 	{
-		if (!__nc7bbc7ddab846c397055ac3e(atom, owner))
+		if (!Initialize(atom, owner))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}

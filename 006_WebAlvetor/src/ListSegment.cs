@@ -180,10 +180,10 @@ internal sealed class StyledElement2 : Element {
   public StyledElement2() {
   }
   public StyledElement2(zm.Atom a,IndirectObject b) : this() {
-            if (!this.__nc7bbc7ddab846c397055ac3e(a,b)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
+            if (!this.Initialize(a,b)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
   }
   public StyledElement2(IndirectObject a) : this() {
-            if (!this.__nc7bbc7ddab846c397055ac3e(a)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
+            if (!this.Initialize(a)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
   }
   public StyledElement2(Element a,CreateMode b = (CreateMode)0) : this() {
             if ((b==(CreateMode)1)) this.SetOwnsAtom(true);
@@ -258,10 +258,10 @@ internal sealed partial class ContainerElement17 : Element {
   public ContainerElement17() {
   }
   public ContainerElement17(zm.Atom a,IndirectObject b) : this() {
-            if (!this.__nc7bbc7ddab846c397055ac3e(a,b)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
+            if (!this.Initialize(a,b)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
   }
   public ContainerElement17(IndirectObject a) : this() {
-            if (!this.__nc7bbc7ddab846c397055ac3e(a)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
+            if (!this.Initialize(a)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
   }
   public ContainerElement17(Element a,CreateMode b = (CreateMode)0) : this() {
             if ((b==(CreateMode)1)) this.SetOwnsAtom(true);

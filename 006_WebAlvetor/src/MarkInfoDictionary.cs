@@ -14,7 +14,7 @@ sealed class MarkInfoDictionary : Element
 
 	public MarkInfoDictionary(Atom atom, IndirectObject owner) : this()
 	{
-		if (!__nc7bbc7ddab846c397055ac3e(atom, owner))
+		if (!Initialize(atom, owner))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}

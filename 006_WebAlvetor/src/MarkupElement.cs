@@ -15,7 +15,7 @@ sealed class MarkupElement : WebAlvetor.IG.Elements.Element
     {
         // Validation returns false instead of throwing, so the constructor turns a rejected atom
         // or owner into an ArgumentException.
-        if (!__nc7bbc7ddab846c397055ac3e(atom, owner))
+        if (!Initialize(atom, owner))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -23,7 +23,7 @@ sealed class MarkupElement : WebAlvetor.IG.Elements.Element
 
     public MarkupElement(IndirectObject owner) : this()
     {
-        if (!__nc7bbc7ddab846c397055ac3e(owner))
+        if (!Initialize(owner))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

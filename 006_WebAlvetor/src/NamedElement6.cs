@@ -14,7 +14,7 @@ internal sealed class NamedElement6 : Element
     /// </summary>
     public NamedElement6(Atom atom, IndirectObject indirect) : this()
     {
-        if (!this.__nc7bbc7ddab846c397055ac3e(atom, indirect))
+        if (!this.Initialize(atom, indirect))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -22,7 +22,7 @@ internal sealed class NamedElement6 : Element
 
     public NamedElement6(IndirectObject indirect) : this()
     {
-        if (!this.__nc7bbc7ddab846c397055ac3e(indirect))
+        if (!this.Initialize(indirect))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

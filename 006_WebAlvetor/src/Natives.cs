@@ -830,7 +830,7 @@ internal sealed class TextNode : ElementNode4
 
     public TextNode(WebAlvetor.IG.Atoms.Atom atom, IndirectObject source) : this()
     {
-        if (!__nc7bbc7ddab846c397055ac3e(atom, source))
+        if (!Initialize(atom, source))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -838,7 +838,7 @@ internal sealed class TextNode : ElementNode4
 
     public TextNode(IndirectObject source) : this()
     {
-        if (!__nc7bbc7ddab846c397055ac3e(source))
+        if (!Initialize(source))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
@@ -964,7 +964,7 @@ internal sealed partial class ArrayNode : SampleElement
 
     public ArrayNode(WebAlvetor.IG.Atoms.Atom atom, IndirectObject source) : this()
     {
-        if (!__nc7bbc7ddab846c397055ac3e(atom, source))
+        if (!Initialize(atom, source))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -972,7 +972,7 @@ internal sealed partial class ArrayNode : SampleElement
 
     public ArrayNode(IndirectObject source) : this()
     {
-        if (!__nc7bbc7ddab846c397055ac3e(source))
+        if (!Initialize(source))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

@@ -21,7 +21,7 @@ sealed partial class NumericArrayElement : DoubleArrayElement
 
     public NumericArrayElement(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner) : this()
     {
-        if (!__nc7bbc7ddab846c397055ac3e(atom, owner))
+        if (!Initialize(atom, owner))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -29,7 +29,7 @@ sealed partial class NumericArrayElement : DoubleArrayElement
 
     public NumericArrayElement(IndirectObject owner) : this()
     {
-        if (!__nc7bbc7ddab846c397055ac3e(owner))
+        if (!Initialize(owner))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
@@ -52,7 +52,7 @@ sealed partial class NumericArrayElement : DoubleArrayElement
     {
         // Ignores the source's own object and binds to a new stream object in the same object
         // soup.
-        this.__nc7bbc7ddab846c397055ac3e((IndirectObject)new StreamObject(document.ObjectSoup));
+        this.Initialize((IndirectObject)new StreamObject(document.ObjectSoup));
     }
 
     public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner)

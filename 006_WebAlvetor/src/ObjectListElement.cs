@@ -17,13 +17,13 @@ internal sealed partial class ObjectListElement : GroupElement15 {
 
 	public ObjectListElement() { }
 	public ObjectListElement(Atom atom, IndirectObject obj) : this() {
-		if (!__nc7bbc7ddab846c397055ac3e(atom, obj)) {
+		if (!Initialize(atom, obj)) {
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
 	}
 	
 	public ObjectListElement(IndirectObject obj) : this() {
-		if (!__nc7bbc7ddab846c397055ac3e(obj)) {
+		if (!Initialize(obj)) {
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 	}

@@ -47,7 +47,7 @@ sealed partial class PageElement : ElementBase3
 	{
 		// A false result from the base initialiser means the atom was not accepted, which is
 		// reported as an ArgumentException rather than leaving a half-built element.
-		if(this.__nc7bbc7ddab846c397055ac3e(attr, iObject) == false) throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
+		if(this.Initialize(attr, iObject) == false) throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 	}
 
 	/// <summary>
@@ -56,7 +56,7 @@ sealed partial class PageElement : ElementBase3
 	/// <param name="iObject">The indirect object.</param>
 	public PageElement(IndirectObject iObject) : this()
 	{
-		if(this.__nc7bbc7ddab846c397055ac3e(iObject) == false) throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
+		if(this.Initialize(iObject) == false) throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 	}
 
 	/// <summary>

@@ -15,7 +15,7 @@ internal sealed class PageLayoutSettings : WebAlvetor.IG.Elements.Element
 
         public PageLayoutSettings(WebAlvetor.IG.Atoms.Atom atom, IndirectObject obj) : this()
         {
-            if (!__nc7bbc7ddab846c397055ac3e(atom, obj))
+            if (!Initialize(atom, obj))
             {
                 throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
             }
@@ -23,7 +23,7 @@ internal sealed class PageLayoutSettings : WebAlvetor.IG.Elements.Element
 
         public PageLayoutSettings(IndirectObject obj) : this()
         {
-            if (!__nc7bbc7ddab846c397055ac3e(obj))
+            if (!Initialize(obj))
             {
                 throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
             }

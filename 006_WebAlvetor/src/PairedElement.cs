@@ -17,7 +17,7 @@ internal sealed partial class PairedElement : Element
     public PairedElement(Atom a, IndirectObject b)
         : this()
     {
-        if(!__nc7bbc7ddab846c397055ac3e(a, b))
+        if(!Initialize(a, b))
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 
     }
@@ -25,7 +25,7 @@ internal sealed partial class PairedElement : Element
     public PairedElement(IndirectObject a)
         : this()
     {
-        if(!__nc7bbc7ddab846c397055ac3e(a))
+        if(!Initialize(a))
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 
     }

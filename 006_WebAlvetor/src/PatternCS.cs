@@ -18,7 +18,7 @@ sealed partial class PatternCS : ColorSpaceElement2
 	/// </summary>
 	public PatternCS(Atom atom, IndirectObject owner) : this()
 	{
-		if (!__nc7bbc7ddab846c397055ac3e(atom, owner))
+		if (!Initialize(atom, owner))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
@@ -26,7 +26,7 @@ sealed partial class PatternCS : ColorSpaceElement2
 
 	public PatternCS(IndirectObject owner) : this()
 	{
-		if (!base.__nc7bbc7ddab846c397055ac3e(owner))
+		if (!Initialize(owner))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}

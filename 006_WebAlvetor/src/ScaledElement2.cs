@@ -7,14 +7,14 @@ internal sealed class ScaledElement2 : CompositeElement5
     }
     public ScaledElement2(WebAlvetor.IG.Atoms.Atom atom, IndirectObject reference) : this()
     {
-        if (!__nc7bbc7ddab846c397055ac3e(atom, reference))
+        if (!Initialize(atom, reference))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
     }
     public ScaledElement2(IndirectObject reference) : this()
     {
-        if (!__nc7bbc7ddab846c397055ac3e(reference))
+        if (!Initialize(reference))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

@@ -33,7 +33,7 @@ internal sealed partial class SheetElement : SampleElement
         :
         this()
     {
-        if (!__nc7bbc7ddab846c397055ac3e(o, doc))
+        if (!Initialize(o, doc))
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
     }
 
@@ -44,7 +44,7 @@ internal sealed partial class SheetElement : SampleElement
         :
         this()
     {
-        if (!__nc7bbc7ddab846c397055ac3e(doc))
+        if (!Initialize(doc))
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
     }
 
@@ -71,10 +71,10 @@ internal sealed partial class SheetElement : SampleElement
     /// </summary>
     protected override void AttachDocument(IndirectObject doc)
     {
-        __nc7bbc7ddab846c397055ac3e(new StreamObject(doc.ObjectSoup));
+        Initialize(new StreamObject(doc.ObjectSoup));
     }
 
-    /// <include file='all_elements.xml' path='//all/elements[@type="SheetElement"]/__nc7bbc7ddab846c397055ac3e/*' />
+    /// <include file='all_elements.xml' path='//all/elements[@type="SheetElement"]/Initialize/*' />
     override public bool Initialize(Atom o, IndirectObject doc)
     {
         // Valid only when the owning document is a stream object, as created by AttachDocument.

@@ -28,7 +28,7 @@ using WebAlvetor.IG.Elements;
 		{
 			// Rejects an atom and source pair that the element-type check refuses, so a
 			// constructed instance always meets that check.
-			if (!__nc7bbc7ddab846c397055ac3e(atom,source))
+			if (!Initialize(atom,source))
 			{
 				throw new ArgumentException( ResolveString(-42071591) );
 			}
@@ -40,7 +40,7 @@ using WebAlvetor.IG.Elements;
 		/// </summary>
 		public SimpleElement2( IndirectObject source ) : this()
 		{
-			if (!__nc7bbc7ddab846c397055ac3e(source))
+			if (!Initialize(source))
 			{
 				throw new ArgumentException( ResolveString(-42070523) );
 			}

@@ -10,11 +10,11 @@ internal sealed class SoftMaskElement:CompositeElement5{
 public SoftMaskElement():base(){
 this.SetOwnsAtom(true);return;}
 public SoftMaskElement(Atom atom,IndirectObject obj):this(){
-if(!this.__nc7bbc7ddab846c397055ac3e(atom,obj)){
+if(!this.Initialize(atom,obj)){
 throw new ArgumentException(ManifestStrings.ResolveString(-42071591));}
 }
 public SoftMaskElement(IndirectObject obj):this(){
-if(!this.__nc7bbc7ddab846c397055ac3e(obj)){
+if(!this.Initialize(obj)){
 throw new ArgumentException(ManifestStrings.ResolveString(-42070523));}
 }
 /// <summary>

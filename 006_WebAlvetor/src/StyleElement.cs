@@ -15,13 +15,13 @@ internal sealed class StyleElement
 		: this()
 		{
 // A rejected atom throws here, so a constructed instance always holds a validated atom.
-if (!__nc7bbc7ddab846c397055ac3e(a, b)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
+if (!Initialize(a, b)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
 
 	public StyleElement(IndirectObject a)
 		: this()
 		{
-if (!__nc7bbc7ddab846c397055ac3e(a)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
+if (!Initialize(a)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 
 	public StyleElement(Element a, CreateMode b = CreateMode.Default)

@@ -68,7 +68,7 @@ internal sealed partial class StyleRule : Element
     /// </summary>
     public StyleRule(Atom a, IndirectObject b): this()
     {
-        if (!__nc7bbc7ddab846c397055ac3e(a, b))
+        if (!Initialize(a, b))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -76,7 +76,7 @@ internal sealed partial class StyleRule : Element
 
     public StyleRule(IndirectObject a): this()
     {
-        if (!__nc7bbc7ddab846c397055ac3e(a))
+        if (!Initialize(a))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}

@@ -27,7 +27,7 @@ internal sealed partial class TableElement : Element
         this()
     {
         // Rejects an atom that the base check refuses or that is not a dictionary.
-        if (!__nc7bbc7ddab846c397055ac3e(o, doc))
+        if (!Initialize(o, doc))
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
     }
 
@@ -38,7 +38,7 @@ internal sealed partial class TableElement : Element
         :
         this()
     {
-        if (!__nc7bbc7ddab846c397055ac3e(doc))
+        if (!Initialize(doc))
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
     }
 
@@ -62,7 +62,7 @@ internal sealed partial class TableElement : Element
 
     #region Overrides
 
-    /// <include file='all_elements.xml' path='//all/elements[@type="TableElement"]/__nc7bbc7ddab846c397055ac3e/*'/>
+    /// <include file='all_elements.xml' path='//all/elements[@type="TableElement"]/Initialize/*'/>
     override public bool Initialize(Atom o, IndirectObject doc)
     {
         return base.Initialize(o, doc) && GetAtom() is DictAtom;

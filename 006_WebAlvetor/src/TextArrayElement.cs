@@ -22,7 +22,7 @@ internal sealed partial class TextArrayElement : Element
     public TextArrayElement(Atom a, IndirectObject b)
         : this()
     {
-        if(!__nc7bbc7ddab846c397055ac3e(a, b))
+        if(!Initialize(a, b))
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 
     }
@@ -30,7 +30,7 @@ internal sealed partial class TextArrayElement : Element
     public TextArrayElement(IndirectObject a)
         : this()
     {
-        if(!__nc7bbc7ddab846c397055ac3e(a))
+        if(!Initialize(a))
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 
     }
@@ -238,7 +238,7 @@ internal sealed partial class ContainerElement8 : Element
     public ContainerElement8(Atom a, IndirectObject b)
         : this()
     {
-        if(!__nc7bbc7ddab846c397055ac3e(a, b))
+        if(!Initialize(a, b))
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 
     }
@@ -246,7 +246,7 @@ internal sealed partial class ContainerElement8 : Element
     public ContainerElement8(IndirectObject a)
         : this()
     {
-        if(!__nc7bbc7ddab846c397055ac3e(a))
+        if(!Initialize(a))
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 
     }
@@ -512,7 +512,7 @@ internal sealed class ValueElement2 : SampleElement
     public ValueElement2(Atom a, IndirectObject b)
         : this()
     {
-        if(!__nc7bbc7ddab846c397055ac3e(a, b))
+        if(!Initialize(a, b))
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 
     }
@@ -520,7 +520,7 @@ internal sealed class ValueElement2 : SampleElement
     public ValueElement2(IndirectObject a)
         : this()
     {
-        if(!__nc7bbc7ddab846c397055ac3e(a))
+        if(!Initialize(a))
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 
     }
@@ -544,7 +544,7 @@ internal sealed class ValueElement2 : SampleElement
     /// </summary>
     protected override void AttachDocument(IndirectObject a)
     {
-        __nc7bbc7ddab846c397055ac3e(new StreamObject(a.ObjectSoup));
+        Initialize(new StreamObject(a.ObjectSoup));
 
     }
 
@@ -657,7 +657,7 @@ internal sealed class ReferenceElement2 : ColorSpaceElement2
     public ReferenceElement2(Atom a, IndirectObject b)
         : this()
     {
-        if(!__nc7bbc7ddab846c397055ac3e(a, b))
+        if(!Initialize(a, b))
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 
     }
@@ -665,7 +665,7 @@ internal sealed class ReferenceElement2 : ColorSpaceElement2
     public ReferenceElement2(IndirectObject a)
         : this()
     {
-        if(!__nc7bbc7ddab846c397055ac3e(a))
+        if(!Initialize(a))
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 
     }
@@ -714,7 +714,7 @@ internal sealed partial class SlotElement : Element
     public SlotElement(Atom a, IndirectObject b)
         : this()
     {
-        if(!__nc7bbc7ddab846c397055ac3e(a, b))
+        if(!Initialize(a, b))
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 
     }
@@ -722,7 +722,7 @@ internal sealed partial class SlotElement : Element
     public SlotElement(IndirectObject a)
         : this()
     {
-        if(!__nc7bbc7ddab846c397055ac3e(a))
+        if(!Initialize(a))
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 
     }

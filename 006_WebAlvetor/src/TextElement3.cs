@@ -28,7 +28,7 @@ internal sealed partial class TextElement3 : AppearanceStream
 	/// </summary>
 	public TextElement3(Atom a, IndirectObject b) : this()
 	{
-		if (!__nc7bbc7ddab846c397055ac3e(a, b))
+		if (!Initialize(a, b))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
@@ -39,7 +39,7 @@ internal sealed partial class TextElement3 : AppearanceStream
 	/// </summary>
 	public TextElement3(IndirectObject a) : this()
 	{
-		if (!__nc7bbc7ddab846c397055ac3e(a))
+		if (!Initialize(a))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}

@@ -352,7 +352,7 @@ internal sealed partial class FormControlElement : GroupElement15
 
 	public FormControlElement(WebAlvetor.IG.Atoms.Atom atom, IndirectObject indirectObject) : this()
 	{
-		if (!this.__nc7bbc7ddab846c397055ac3e(atom, indirectObject))
+		if (!this.Initialize(atom, indirectObject))
 		{
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
@@ -360,7 +360,7 @@ internal sealed partial class FormControlElement : GroupElement15
 
 	public FormControlElement(IndirectObject indirectObject) : this()
 	{
-		if (!this.__nc7bbc7ddab846c397055ac3e(indirectObject))
+		if (!this.Initialize(indirectObject))
 		{
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
@@ -1116,7 +1116,7 @@ internal sealed partial class ButtonControl : GroupElement15
 
 	public ButtonControl(WebAlvetor.IG.Atoms.Atom atom, IndirectObject indirectObject) : this()
 	{
-		if (!this.__nc7bbc7ddab846c397055ac3e(atom, indirectObject))
+		if (!this.Initialize(atom, indirectObject))
 		{
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
@@ -1124,7 +1124,7 @@ internal sealed partial class ButtonControl : GroupElement15
 
 	public ButtonControl(IndirectObject indirectObject) : this()
 	{
-		if (!this.__nc7bbc7ddab846c397055ac3e(indirectObject))
+		if (!this.Initialize(indirectObject))
 		{
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}

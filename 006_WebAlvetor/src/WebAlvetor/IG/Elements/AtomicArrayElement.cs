@@ -25,7 +25,7 @@ namespace WebAlvetor.IG.Elements
 			SetTypes( AtomicTypes.Names | AtomicTypes.Strings | AtomicTypes.Numbers | AtomicTypes.Booleans );
 		}
 		public AtomicArrayElement( Atom atom, IndirectObject document ) : this() {
-			if(!__nc7bbc7ddab846c397055ac3e( atom, document )) {
+			if(!Initialize( atom, document )) {
 				throw new System.ArgumentException( ManifestStrings.ResolveString( -42071591 ) );
 			}
 		}
@@ -41,7 +41,7 @@ namespace WebAlvetor.IG.Elements
 		}
 
 		protected override void AttachDocument( IndirectObject document ) {
-			__nc7bbc7ddab846c397055ac3e( new ArrayAtom(), document );
+			Initialize( new ArrayAtom(), document );
 		}
 		#endregion
 
