@@ -2,7 +2,6 @@ using WebAlvetor.IG.Atoms;
 
 internal abstract partial class ContentVisitor
 {
-    public void __n5099ddcd37fdc4a8a61fdd05(ReferenceAtom2 reference) { ProcessResource(reference); }
     public void ReportWarning(string key) { __n3fb3067074930ceedc941da0(key); }
     public void UnknownKey(string key) { __n3fb3067074930ceedc941da0(key); }
 }

@@ -28,8 +28,6 @@ internal partial class Document2
         return id;
     }
 
-    public int __na8a6d4a754df978ad9bda845(string name, TextEncoding language) { return AddFont(name, language); }
-    public int __na8a6d4a754df978ad9bda845(string name, TextEncoding language, bool vertical) { return AddFont(name, language, vertical); }
     public int AddStandardFont(string name, TextEncoding language) { return AddFont(name, language); }
     public int FindKey(string name) { return AddFont(name); }
     public int FindKey(string name, TextEncoding language) { return AddFont(name, language); }

@@ -23,6 +23,5 @@ internal partial class Document2
     public void SetEntry(int id, string type, string value) { SetInfo(id, type, value); }
     // The int overload of the writer name: SetInfo(int).
     public void SetEntry(int id, string type, int value) { SetInfo(id, type, value); }
-    public string __n70ffd6865396cb8ff3f043f1(int id, string type) { return GetInfo(id, type); }
     public XRect2 Rect { get { return DrawRectangle; } }
 }

@@ -21,11 +21,6 @@ partial class Document2
         return id;
     }
 
-    public int __na35bc2af2e720fa4b7dceaf9(double x1, double y1, double x2, double y2, LineEndingStyle startEnding, LineEndingStyle endEnding, double startScale, double endScale)
-    {
-        return AddLine(x1, y1, x2, y2, startEnding, endEnding, startScale, endScale);
-    }
-
     public virtual int AddContentLayer()
     {
         int id = FrameRect();

@@ -16,5 +16,4 @@ internal partial class Document2
         return next;
     }
 
-    public void __n0c0bf198d8847582535716d9(string path) { Read(path); }
 }

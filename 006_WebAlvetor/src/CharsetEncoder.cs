@@ -99,8 +99,8 @@ internal sealed class CharsetEncoder
         {
             Document2  map  = operation.GetDocument().GetPageSource();
             FontObject font = fonts[i];
-            if (map.__n70ffd6865396cb8ff3f043f1(font.ObjectId, ManifestStrings.ResolveString(-42426723)) == ManifestStrings.ResolveString(-42021363) &&
-                string.IsNullOrEmpty(map.__n70ffd6865396cb8ff3f043f1(font.ObjectId, ManifestStrings.ResolveString(-42242425))))
+            if (map.GetInfo(font.ObjectId, ManifestStrings.ResolveString(-42426723)) == ManifestStrings.ResolveString(-42021363) &&
+                string.IsNullOrEmpty(map.GetInfo(font.ObjectId, ManifestStrings.ResolveString(-42242425))))
             {
                 int flags = map.GetInfoInt(font.ObjectId, ManifestStrings.ResolveString(-42392756));
                 // Fonts with zero flags or no embedded file are left untouched and get no saved
@@ -116,11 +116,11 @@ internal sealed class CharsetEncoder
                     continue;
 
                 int last = map.GetInfoInt(font.ObjectId, ManifestStrings.ResolveString(-42392645));
-                if (last < first || last > 255 || map.__n70ffd6865396cb8ff3f043f1(font.ObjectId, ManifestStrings.ResolveString(-42392692)) == string.Empty)
+                if (last < first || last > 255 || map.GetInfo(font.ObjectId, ManifestStrings.ResolveString(-42392692)) == string.Empty)
                     continue;
 
-                savedEncodings[font.ObjectId] = map.__n70ffd6865396cb8ff3f043f1(font.ObjectId, ManifestStrings.ResolveString(-42186180));
-                string locale = map.__n70ffd6865396cb8ff3f043f1(font.ObjectId, ManifestStrings.ResolveString(-42392682));
+                savedEncodings[font.ObjectId] = map.GetInfo(font.ObjectId, ManifestStrings.ResolveString(-42186180));
+                string locale = map.GetInfo(font.ObjectId, ManifestStrings.ResolveString(-42392682));
                 string name   = font.PostScriptName;
                 // One slot per code in the range. For example, first = 32 and last = 126 gives 95
                 // widths.
@@ -144,7 +144,7 @@ internal sealed class CharsetEncoder
                 map.SetInfo(font.ObjectId, ManifestStrings.ResolveString(-42393510), string.Empty);
                 map.SetInfo(font.ObjectId, ManifestStrings.ResolveString(-42393426), string.Empty);
 
-                string encoding   = map.__n70ffd6865396cb8ff3f043f1(font.ObjectId, ManifestStrings.ResolveString(-42186180));
+                string encoding   = map.GetInfo(font.ObjectId, ManifestStrings.ResolveString(-42186180));
                 int    encodingId = map.AddObject(encoding);
                 map.SetInfo(font.ObjectId, ManifestStrings.ResolveString(-42186180), ManifestStrings.ResolveString(-42393412));
                 map.SetInfo(font.ObjectId, ManifestStrings.ResolveString(-42180854), name);
@@ -519,7 +519,7 @@ internal sealed class CharsetEncoder
             IDictionary<char, char>  glyphToUnicode = encoding == TextEncoding.Latin ? info.Font.GlyphToUnicode : null;
 
             int root       = map.GetInfoInt(fontId, ManifestStrings.ResolveString(-42242489));
-            int descendant = map.AddObject(map.__n70ffd6865396cb8ff3f043f1(root, ManifestStrings.ResolveString(-42186180)));
+            int descendant = map.AddObject(map.GetInfo(root, ManifestStrings.ResolveString(-42186180)));
 
             map.SetInfo(fontId, ManifestStrings.ResolveString(-42374980), string.Empty);
             map.SetInfo(fontId, ManifestStrings.ResolveString(-42180728), descendant);
@@ -553,7 +553,7 @@ internal sealed class CharsetEncoder
                     // The CID width arrays use 1000 as the default width, so only codes whose
                     // width differs from 1000 are listed.
                     map.SetInfo(descendant, ManifestStrings.ResolveString(-42384065), BuildCidWidths(encoding, vertical, widths, 1000, usedCodes[fontId]));
-                    map.__n70ffd6865396cb8ff3f043f1(fontId, ManifestStrings.ResolveString(-42374670));
+                    map.GetInfo(fontId, ManifestStrings.ResolveString(-42374670));
                     break;
 
                 case TextEncoding.Japanese:
@@ -562,7 +562,7 @@ internal sealed class CharsetEncoder
                     map.SetInfo(descendant, ManifestStrings.ResolveString(-42227164), ManifestStrings.ResolveString(-42391780));
                     map.SetInfo(descendant, ManifestStrings.ResolveString(-42391746), string.Empty);
                     map.SetInfo(descendant, ManifestStrings.ResolveString(-42384065), BuildCidWidths(encoding, vertical, widths, 1000, usedCodes[fontId]));
-                    map.__n70ffd6865396cb8ff3f043f1(fontId, ManifestStrings.ResolveString(-42374670));
+                    map.GetInfo(fontId, ManifestStrings.ResolveString(-42374670));
                     break;
 
                 case TextEncoding.ChineseS:
@@ -571,7 +571,7 @@ internal sealed class CharsetEncoder
                     map.SetInfo(descendant, ManifestStrings.ResolveString(-42227164), ManifestStrings.ResolveString(-42391646));
                     map.SetInfo(descendant, ManifestStrings.ResolveString(-42391746), string.Empty);
                     map.SetInfo(descendant, ManifestStrings.ResolveString(-42384065), BuildCidWidths(encoding, vertical, widths, 1000, usedCodes[fontId]));
-                    map.__n70ffd6865396cb8ff3f043f1(fontId, ManifestStrings.ResolveString(-42374670));
+                    map.GetInfo(fontId, ManifestStrings.ResolveString(-42374670));
                     break;
 
                 case TextEncoding.ChineseT:
@@ -580,7 +580,7 @@ internal sealed class CharsetEncoder
                     map.SetInfo(descendant, ManifestStrings.ResolveString(-42227164), ManifestStrings.ResolveString(-42391566));
                     map.SetInfo(descendant, ManifestStrings.ResolveString(-42391746), string.Empty);
                     map.SetInfo(descendant, ManifestStrings.ResolveString(-42384065), BuildCidWidths(encoding, vertical, widths, 1000, usedCodes[fontId]));
-                    map.__n70ffd6865396cb8ff3f043f1(fontId, ManifestStrings.ResolveString(-42374670));
+                    map.GetInfo(fontId, ManifestStrings.ResolveString(-42374670));
                     break;
 
                 case TextEncoding.Latin:
@@ -590,12 +590,12 @@ internal sealed class CharsetEncoder
                     map.SetInfo(fontId, ManifestStrings.ResolveString(-42180854), descendantFont.PostScriptName);
 
                     int dw;
-                    Utilities.TryParseInt(map.__n70ffd6865396cb8ff3f043f1(descriptor, ManifestStrings.ResolveString(-42392554)), out dw);
+                    Utilities.TryParseInt(map.GetInfo(descriptor, ManifestStrings.ResolveString(-42392554)), out dw);
                     int dw2 = 1000;
                     // If the descendant's own default width differs from the descriptor's, the
                     // descriptor is updated. The simple width table below then treats that value
                     // as the default.
-                    if (Utilities.TryParseInt(map.__n70ffd6865396cb8ff3f043f1(descendant, ManifestStrings.ResolveString(-42392450)), out dw2))
+                    if (Utilities.TryParseInt(map.GetInfo(descendant, ManifestStrings.ResolveString(-42392450)), out dw2))
                     {
                         if (dw2 != dw)
                         {
@@ -627,7 +627,7 @@ internal sealed class CharsetEncoder
                     map.SetInfo(fontId, ManifestStrings.ResolveString(-42374796), lastChar);
                     map.SetInfo(fontId, ManifestStrings.ResolveString(-42374909), widthArray);
                     map.SetInfo(fontId, ManifestStrings.ResolveString(-42180666), descriptor);
-                    map.__n70ffd6865396cb8ff3f043f1(fontId, ManifestStrings.ResolveString(-42392405));
+                    map.GetInfo(fontId, ManifestStrings.ResolveString(-42392405));
 
                     break;
             }

@@ -596,7 +596,7 @@ internal sealed class DocumentOptimizer
         // identity encoding, are skipped before the callback.
         foreach (FontObject c in a)
         {
-            if (d.__n70ffd6865396cb8ff3f043f1(c.ObjectId, ManifestStrings.ResolveString(-42426723)).StartsWith(ManifestStrings.ResolveString(-42380573), StringComparison.Ordinal))
+            if (d.GetInfo(c.ObjectId, ManifestStrings.ResolveString(-42426723)).StartsWith(ManifestStrings.ResolveString(-42380573), StringComparison.Ordinal))
             {
                 continue;
             }

@@ -80,7 +80,7 @@ internal sealed class FontResolver
             // Only text covered by plain Latin gets the standard font, which is added to the cache.
             if (encoding == TextEncoding.Latin && !flag)
             {
-                int num = document.__na8a6d4a754df978ad9bda845(ManifestStrings.ResolveString(-42065746), encoding, false);
+                int num = document.AddFont(ManifestStrings.ResolveString(-42065746), encoding, false);
                 FontObject font = (FontObject)document.IndirectObjectStore[num];
                 fonts.Add(font);
                 return font;
@@ -92,7 +92,7 @@ internal sealed class FontResolver
             {
                 if (CoversText(item4, text))
                 {
-                    int index = ((encoding == TextEncoding.Unicode) ? document.AddFont(item4.PostScriptName, encoding, false, true) : document.__na8a6d4a754df978ad9bda845(item4.PostScriptName, encoding, false));
+                    int index = ((encoding == TextEncoding.Unicode) ? document.AddFont(item4.PostScriptName, encoding, false, true) : document.AddFont(item4.PostScriptName, encoding, false));
                     FontObject embedded = (FontObject)document.IndirectObjectStore[index];
                     fonts.Add(embedded);
                     return embedded;

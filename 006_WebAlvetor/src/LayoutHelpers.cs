@@ -29,7 +29,7 @@ internal static class LayoutHelpers {
 	/// tell the default was used.
 	/// </summary>
 	public static bool TryGetTitle(Document2 doc , out string title){
-		title = doc.__n70ffd6865396cb8ff3f043f1(
+		title = doc.GetInfo(
 			0,
 			ManifestStrings.ResolveString(-42010767));
 		if (title == null || title.Length == 0) {

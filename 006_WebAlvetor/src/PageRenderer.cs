@@ -430,7 +430,7 @@ internal sealed class PageRenderer : IDisposable
       loadedPdf.jumpLinksByPage[pageId] = jumpLinks;
       List<PageRenderer.UriLink> uriLinks = new List<PageRenderer.UriLink>();
       loadedPdf.uriLinksByPage[pageId] = uriLinks;
-      this.mainPDF.__n70ffd6865396cb8ff3f043f1(this.mainPDF.CurrentPage, ManifestStrings.ResolveString(-42175291));
+      this.mainPDF.GetInfo(this.mainPDF.CurrentPage, ManifestStrings.ResolveString(-42175291));
       ArrayAtom annots = pdo.ResolveAtom(Atom.GetChild(pdo.Content, ManifestStrings.ResolveString(-42024203))) as ArrayAtom;
       if (annots != null)
       {
@@ -1014,7 +1014,7 @@ internal sealed class PageRenderer : IDisposable
       {
         try
         {
-          this.document.__n0c0bf198d8847582535716d9(filename);
+          this.document.Read(filename);
           break;
         }
         catch

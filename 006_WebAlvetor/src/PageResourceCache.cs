@@ -156,7 +156,7 @@ internal abstract class PageResourceCache
 	/// <returns>The value.</returns>
 	public string GetResourceName(int a, string b)
 	{
-		return page.__n70ffd6865396cb8ff3f043f1(a, b);
+		return page.GetInfo(a, b);
 	}
 
 	/// <summary>
@@ -189,7 +189,7 @@ internal abstract class PageResourceCache
 	/// <returns>The resource, or null.</returns>
 	public FontObject FindResource(string a, TextEncoding b)
 	{
-		int index = page.__na8a6d4a754df978ad9bda845(a, b);
+		int index = page.AddFont(a, b);
 		// A non-negative result from the page lookup is an index into Objects; an object of
 		// another type there gives null.
 		if (index >= 0) return Objects[index] as FontObject;

@@ -393,7 +393,7 @@ internal sealed partial class StructureTree {
 												if ( !font.HasEmbeddedSubset ) {
 													newFontName = fontName;
 												} else {
-													fontId = _h.__na8a6d4a754df978ad9bda845( font.PostScriptName, TextEncoding.Latin, false );
+													fontId = _h.AddFont( font.PostScriptName, TextEncoding.Latin, false );
 													// A zero id means no font could be added, and the
 													// null replacement then leaves text in that font
 													// unchanged.

@@ -301,14 +301,14 @@ sealed partial class FormField3 : IndirectObject, IEquatable<FormField3>
     // Walks up at most 100 parent links, so a cycle in the parent chain cannot loop forever.
     for (int i = 0; i < 100; i++)
     {
-      text = a.__n70ffd6865396cb8ff3f043f1(b, e);
+      text = a.GetInfo(b, e);
       if (text.Length > 0 && !ImageGlueHelpers2.IsNullMarker(text)) return text;
       b = a.GetInfoInt(b, ManifestStrings.ResolveString(-42299613));
       if (b == 0) break;
     }
     // If no level in the chain has the key, the document-wide default is used, and a null marker
     // comes back as null.
-    text = a.__n70ffd6865396cb8ff3f043f1(a.RootCatalogId, ManifestStrings.ResolveString(-42374548) + e);
+    text = a.GetInfo(a.RootCatalogId, ManifestStrings.ResolveString(-42374548) + e);
     return ImageGlueHelpers2.NullIfMarker(text);
   }
   

@@ -273,11 +273,11 @@ internal sealed partial class StructureTree {
 			// page corner of its own page.
 			if ( pm.page.ObjectId != cm.page.ObjectId ) {
 				_h.CurrentPage = pm.page.ObjectId;
-				_h.__na35bc2af2e720fa4b7dceaf9( pm.bounds.Right, pm.bounds.Bottom,
+				_h.AddLine( pm.bounds.Right, pm.bounds.Bottom,
 											   _h.VisiblePageSize.Right, _h.VisiblePageSize.Bottom,
 											   LineEndingStyle.kjb, LineEndingStyle.kjf, 5, 5 );
 				_h.CurrentPage = cm.page.ObjectId;
-				_h.__na35bc2af2e720fa4b7dceaf9( _h.VisiblePageSize.Left, _h.VisiblePageSize.Top,
+				_h.AddLine( _h.VisiblePageSize.Left, _h.VisiblePageSize.Top,
 											   cm.bounds.Left, cm.bounds.Top,
 											   LineEndingStyle.kjb, LineEndingStyle.kjf, 5, 5 );
 
@@ -287,7 +287,7 @@ internal sealed partial class StructureTree {
 			double l1 = ( pm.bounds.Right < cm.bounds.Left ) ? cm.bounds.Left : cm.bounds.Right;
 			double f2 = ( pm.bounds.Bottom > cm.bounds.Top ) ? pm.bounds.Bottom : pm.bounds.Top;
 			double f1 = ( pm.bounds.Bottom > cm.bounds.Top ) ? cm.bounds.Top : cm.bounds.Bottom;
-			_h.__na35bc2af2e720fa4b7dceaf9( l2, f2, l1, f1, LineEndingStyle.kjb, LineEndingStyle.kjf, 5, 5 );
+			_h.AddLine( l2, f2, l1, f1, LineEndingStyle.kjb, LineEndingStyle.kjf, 5, 5 );
 		}
 
 		/// <summary>

@@ -91,7 +91,7 @@ namespace WebAlvetor.IG.Elements
 		/// reported to the visitor and default is returned, which is null, 0 or false.
 		/// </summary>
 		private T ToValue( Atom atom ) {
-			if(base.GetVisitor() != null) { base.GetVisitor().__n5099ddcd37fdc4a8a61fdd05( atom as ReferenceAtom2 ); }
+			if(base.GetVisitor() != null) { base.GetVisitor().ProcessResource( atom as ReferenceAtom2 ); }
 
 			atom = base.GetDocument().ResolveAtom( atom );
 			string s = null;
