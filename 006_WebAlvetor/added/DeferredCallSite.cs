@@ -111,7 +111,7 @@ internal sealed partial class DeferredCallSite : ProxyBase
 
     public object Execute(IMethodCallLogger logger, object self, object instance, MethodBase method, object[] parameters, object[] rawParameters, out int resultCode)
     {
-        return GetInvoker().__n6bc32919510c2fb9a9c3bedf(logger, self, instance, method, parameters, rawParameters, out resultCode);
+        return GetInvoker().InvokeMethod(logger, self, instance, method, parameters, rawParameters, out resultCode);
     }
 
     public override BindingCache InvokeOnce(BindingCache target, object instance, MethodBase method, bool invokeAttributes)

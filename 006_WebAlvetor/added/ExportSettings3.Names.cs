@@ -16,7 +16,7 @@ internal sealed partial class ExportSettings3
 		set { writer = value; }
 	}
 
-	public bool __nfd0e0eca2791a382152f88c5()
+	public bool GetOptimizeEnabled()
 	{ bool a = writer.GetFlagX(); GC.KeepAlive(document); return a; }
 
 	public bool GetStrictEnabled()

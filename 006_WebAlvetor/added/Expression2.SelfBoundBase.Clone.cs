@@ -11,7 +11,7 @@ partial class Expression2
             if (source == null)
                 return evaluator.CreateQuotedTripleError(true, ManifestStrings.ResolveString(-42042414), typeName, ManifestStrings.ResolveString(-42043354));
             T copy = (T)Activator.CreateInstance(typeof(T), evaluator.GetEnvironment());
-            copy.__nc7bbc7ddab846c397055ac3e(source);
+            copy.CopyFrom(source);
             return evaluator.PushOrNull(copy);
         }
 

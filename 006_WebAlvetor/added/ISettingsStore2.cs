@@ -10,5 +10,5 @@ internal partial interface ISettingsStore2
     void SetSpacing(int? value);
     void SetTimeout(long? value);
     void SetVisible(bool value);
-    void __na5295c0ac8ae951891e8eebe(int? value);
+    void SetPageCount(int? value);
 }

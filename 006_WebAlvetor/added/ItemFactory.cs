@@ -22,7 +22,7 @@ internal sealed class ItemFactory : ValueNode2
     {
         public Color32 color;
 
-        public override bool __n4f33c08b6ca9e0e9ebffffd1() => true;
+        public override bool IsInteger() => true;
 
         Color32 IRenderTarget.GetBrush() => color;
     }

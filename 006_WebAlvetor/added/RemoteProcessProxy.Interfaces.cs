@@ -6,7 +6,7 @@ internal sealed partial class RemoteProcessProxy
         HostCall();
     }
 
-    object IScriptInvoker.__n6bc32919510c2fb9a9c3bedf(IMethodCallLogger logger, object self, object target, System.Reflection.MethodBase method, object[] parameters, object[] rawParameters, out int outParamsCount)
+    object IScriptInvoker.InvokeMethod(IMethodCallLogger logger, object self, object target, System.Reflection.MethodBase method, object[] parameters, object[] rawParameters, out int outParamsCount)
     {
         return __CallEnd(logger, self, target, method, parameters, rawParameters, out outParamsCount);
     }

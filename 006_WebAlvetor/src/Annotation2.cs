@@ -971,7 +971,7 @@ internal sealed class TriangleColorShaderWriter : ShaderCodeWriter
 		o.Append(indenter.ItemText(1, '}'));
 	}
 
-	public override void __n86b856af0fedd97d827a37d7(StringBuilder o, in Indenter indenter)
+	public override void AppendFragmentSource(StringBuilder o, in Indenter indenter)
 	{
 		o.Append(indenter.GetIndent()).Append(ManifestStrings.ResolveString(-42463958)).Append(indenter.Bullet).Append(indenter.Bullet);
 		o.Append(indenter.GetIndent()).Append(ManifestStrings.ResolveString(-42463843)).Append(indenter.Bullet).Append(indenter.Bullet);

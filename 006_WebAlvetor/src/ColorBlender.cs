@@ -28,7 +28,7 @@ internal sealed class ColorBlender : ValueNode2
 
         public IHierarchyNode curve;
 
-        public override bool __n4f33c08b6ca9e0e9ebffffd1() => true;
+        public override bool IsInteger() => true;
 
         StrokeFlags2 IPlaceable.GetPlacement() => source;
 

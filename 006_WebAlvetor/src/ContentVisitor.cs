@@ -13,7 +13,7 @@ internal abstract partial class ContentVisitor
     public abstract void EndElement(WebAlvetor.IG.Elements.Element element);
     public abstract void ProcessResource(ReferenceAtom2 reference);
     public abstract void SetProperty(string name, ElementFlags flags);
-    public abstract void __n3fb3067074930ceedc941da0(string text);
+    public abstract void ReportUnknownKey(string text);
     public abstract void ProcessOperator(string op);
     public abstract void BeginBlock();
     public abstract void EndBlock();

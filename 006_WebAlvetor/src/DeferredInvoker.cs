@@ -59,7 +59,7 @@ internal sealed class DeferredInvoker : IScriptInvoker, IDisposable {
         return new ArgumentDisposer();
     }
 
-    public object __n6bc32919510c2fb9a9c3bedf(IMethodCallLogger logger, object thisArg, object target, MethodBase methodBase, object[] params_, object[] extra, out int status)
+    public object InvokeMethod(IMethodCallLogger logger, object thisArg, object target, MethodBase methodBase, object[] params_, object[] extra, out int status)
     {
         InvokeState state = new InvokeState();
         state.Method = methodBase;

@@ -1293,7 +1293,7 @@ internal partial class Document2 : IDisposable
 
 	private void PrepareForSave()
 	{
-		bool tiBool1 = saveOptions.__nfd0e0eca2791a382152f88c5();
+		bool tiBool1 = saveOptions.GetOptimizeEnabled();
 		bool tiBool2 = saveOptions.GetStrictEnabled();
 		try
 		{

@@ -7,7 +7,7 @@ internal abstract class DualMeasureBase : DimensionedElement, IAngleProvider, IP
 
 	public FixedPoint2 Secondary;
 
-	double IAngleProvider.__n2336061e1c3a99aeebbd393f()
+	double IAngleProvider.GetAngleInRadians()
 	{
 		return Primary.ToDouble();
 	}

@@ -630,7 +630,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
         /// CopyFrom copies all three fields. A field added to this class must be added here too, or
         /// copies will lose it.
         /// </summary>
-        protected override void __nc7bbc7ddab846c397055ac3e(DateObject other)
+        protected override void CopyFrom(DateObject other)
         {
             width = other.width;
             height = other.height;

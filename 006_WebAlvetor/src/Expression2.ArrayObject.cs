@@ -787,7 +787,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
             angle = value;
         }
 
-        double IAngleProvider.__n2336061e1c3a99aeebbd393f() {
+        double IAngleProvider.GetAngleInRadians() {
             // Degrees are converted to radians: the default of 45 gives about 0.785.
             return (angle * System.Math.PI) / 180;
         }
@@ -846,7 +846,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
         /// Every field is copied. A new setting field must be added here as well, or clones will
         /// lose it.
         /// </summary>
-        protected override void __nc7bbc7ddab846c397055ac3e(Expression2.ArrayObject source) {
+        protected override void CopyFrom(Expression2.ArrayObject source) {
             size = source.size;
             spread = source.spread;
             strength = source.strength;

@@ -214,7 +214,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
         /// Succeeds with 0, whereas TryGetIndex below refuses, so undefined is never taken as an
         /// array index.
         /// </summary>
-        public override bool __n2942fd22d19dc86848e9cabc(out int value)
+        public override bool TryGetInt32(out int value)
         {
             value = 0;
             return true;

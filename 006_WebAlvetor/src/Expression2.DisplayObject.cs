@@ -151,7 +151,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
         public override int GetInteger() {
             return Value;
         }
-        public override bool __n2942fd22d19dc86848e9cabc(out int result) {
+        public override bool TryGetInt32(out int result) {
             result = Value;
             return true;
         }

@@ -445,7 +445,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
             angle = value;
         }
 
-        double IAngleProvider.__n2336061e1c3a99aeebbd393f()
+        double IAngleProvider.GetAngleInRadians()
         {
             // Angle is stored in degrees. 45 gives about 0.785 radians.
             return angle * Math.PI / 180.0;
@@ -540,7 +540,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
         /// Copies every field. A new field must be added here too, or clones will quietly keep its
         /// default.
         /// </summary>
-        protected override void __nc7bbc7ddab846c397055ac3e(DropShadow other)
+        protected override void CopyFrom(DropShadow other)
         {
             distance = other.distance;
             blur = other.blur;

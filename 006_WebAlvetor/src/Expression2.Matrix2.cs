@@ -1226,7 +1226,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
         {
             return Evaluator2.ToInt32((double)Value);
         }
-        public override bool __n2942fd22d19dc86848e9cabc(out int result)
+        public override bool TryGetInt32(out int result)
         {
             return Evaluator2.TryConvertToInt32((double)Value, out result);
         }

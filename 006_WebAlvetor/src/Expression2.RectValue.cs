@@ -593,7 +593,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
         protected SelfBoundBase(Realm realm, ScriptObject prototype, FunctionObject function) : base(realm, prototype, function) {
         }
 
-        protected abstract void __nc7bbc7ddab846c397055ac3e(T value);
+        protected abstract void CopyFrom(T value);
     }
 
     internal abstract class PrimitiveValue : Expression2 {
@@ -610,7 +610,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
 
         public abstract int GetInteger();
 
-        public abstract bool __n2942fd22d19dc86848e9cabc(out int value);
+        public abstract bool TryGetInt32(out int value);
 
         public abstract bool TryGetIndex(out int index);
     }

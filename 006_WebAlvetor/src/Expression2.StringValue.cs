@@ -461,7 +461,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
             return Evaluator2.ParseInt32(this.Value);
         }
 
-        public override bool __n2942fd22d19dc86848e9cabc(out int a)
+        public override bool TryGetInt32(out int a)
         {
             return Evaluator2.TryParseInt32(this.Value, out a);
         }
@@ -599,7 +599,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
             /// <summary>
             /// Conversions from a boolean never fail. True maps to 1 and false to 0.
             /// </summary>
-            public override bool __n2942fd22d19dc86848e9cabc(out int a)
+            public override bool TryGetInt32(out int a)
             {
                 a = 1;
                 return true;
@@ -696,7 +696,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 return 0;
             }
 
-            public override bool __n2942fd22d19dc86848e9cabc(out int a)
+            public override bool TryGetInt32(out int a)
             {
                 a = 0;
                 return true;

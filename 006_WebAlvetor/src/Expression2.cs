@@ -89,10 +89,10 @@ internal abstract partial class Expression2 : RegisterOperandBase
 			return Evaluator2.ToInt32(this.Value);
 		}
 		/// <summary>
-		/// TryGetInteger uses the converting helper, while TryGetIndex truncates. The two can
+		/// TryGetInt32 uses the converting helper, while TryGetIndex truncates. The two can
 		/// disagree for fractional values, so choose the variant that matches the caller's intent.
 		/// </summary>
-		public override bool __n2942fd22d19dc86848e9cabc(out int number)
+		public override bool TryGetInt32(out int number)
 		{
 			return Evaluator2.TryConvertToInt32(this.Value, out number);
 		}
@@ -288,7 +288,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 		/// Every field must be copied here. A new field that is missed would keep its default in
 		/// copies.
 		/// </summary>
-		protected override void __nc7bbc7ddab846c397055ac3e(Expression2.MarkerStyle source)
+		protected override void CopyFrom(Expression2.MarkerStyle source)
 		{
 			this.width = source.width;
 			this.height = source.height;
@@ -518,7 +518,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 		{
 			return 0;
 		}
-		public override bool __n2942fd22d19dc86848e9cabc(out int number)
+		public override bool TryGetInt32(out int number)
 		{
 			// Null converts to zero on every numeric path and always reports success, so
 			// index-taking methods treat null as position 0.

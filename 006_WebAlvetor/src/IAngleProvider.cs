@@ -3,6 +3,6 @@
 /// </summary>
 internal interface IAngleProvider : IPageSettings, IDocumentHolder
 {
-	double __n2336061e1c3a99aeebbd393f();
+	double GetAngleInRadians();
 	double __n403c097cdf0d67bcec41e824();
 }

@@ -438,7 +438,7 @@ internal interface ILayoutMetrics
 /// </summary>
 internal interface IOrderedComparer<T0> : System.Collections.Generic.IComparer<T0>
 {
-    int __n305af6874c645aa2fe5caef5(T0 p0, T0 p1);
+    int Difference(T0 p0, T0 p1);
     int CompareValues(T0 p0, T0 p1);
     /// <summary>
     /// Offset takes an int step, so one comparer can move a value forward or back in its own

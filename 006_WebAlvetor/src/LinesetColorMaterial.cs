@@ -32,7 +32,7 @@ internal sealed class LinesetColorMaterial : ShaderCodeWriter
     /// <summary>
     /// Shorter variant emitting only the header and a one-statement braced body.
     /// </summary>
-    public override void __n86b856af0fedd97d827a37d7(System.Text.StringBuilder builder, in Indenter indenter)
+    public override void AppendFragmentSource(System.Text.StringBuilder builder, in Indenter indenter)
     {
         builder.Append(indenter.GetIndent()).Append(ManifestStrings.ResolveString(-42463958)).Append(indenter.Bullet).Append(indenter.Bullet);
         builder.Append(indenter.GetIndent()).Append(ManifestStrings.ResolveString(-42463843)).Append(indenter.Bullet).Append(indenter.Bullet);

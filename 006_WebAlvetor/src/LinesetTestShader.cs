@@ -30,7 +30,7 @@ sealed class LinesetTestShader : ShaderCodeWriter
 	/// Repeats the first line of AppendDeclarations, then writes a single statement inside the same
 	/// brace pair.
 	/// </summary>
-	public override void __n86b856af0fedd97d827a37d7(StringBuilder builder, in Indenter indenter)
+	public override void AppendFragmentSource(StringBuilder builder, in Indenter indenter)
 	{
 		builder.Append(indenter.GetIndent()).Append(ManifestStrings.ResolveString(-42463958)).Append(indenter.Bullet).Append(indenter.Bullet);
 		builder.Append(indenter.GetIndent()).Append(ManifestStrings.ResolveString(-42463745)).Append(indenter.Bullet).Append(indenter.BulletLine(1, '{')).Append(indenter.GetIndent()).Append(ManifestStrings.ResolveString(-42466750)).Append(indenter.Bullet).Append(indenter.ItemText(1, '}'));

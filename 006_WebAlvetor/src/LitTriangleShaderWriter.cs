@@ -83,7 +83,7 @@ sealed class LitTriangleShaderWriter : MeshShaderBase
 	/// Emits uniforms as well as attributes, unlike the declarations pass. AppendMainFunction runs
 	/// after the helper declarations so that main can refer to them.
 	/// </summary>
-	public override void __n86b856af0fedd97d827a37d7(StringBuilder b, in Indenter indent)
+	public override void AppendFragmentSource(StringBuilder b, in Indenter indent)
 	{
 		AppendHeader(b, in indent, true, true);
 		AppendAttributes(b, in indent);

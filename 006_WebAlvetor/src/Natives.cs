@@ -325,7 +325,7 @@ internal abstract class DisposableBase : IDisposable
 
     public abstract int GetLength();
 
-    public abstract int __nce8ca466ecfed9939f4b7e81();
+    public abstract int GetHeight();
 }
 internal static class HashUtil
 {

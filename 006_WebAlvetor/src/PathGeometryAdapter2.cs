@@ -476,6 +476,6 @@ internal partial struct PathGeometryAdapter2 : PdfImageSupport.ICodec<PathGeomet
 		/// GetLength returns the pixel width.
 		/// </summary>
 		public override int GetLength() => this.bitmap.PixelWidth;
-		public override int __nce8ca466ecfed9939f4b7e81() => this.bitmap.PixelHeight;
+		public override int GetHeight() => this.bitmap.PixelHeight;
 	}
 }

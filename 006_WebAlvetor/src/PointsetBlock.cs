@@ -33,7 +33,7 @@ internal sealed class PointsetBlock : ShaderCodeWriter
     /// <summary>
     /// The body repeats the opening line and block of the declarations, holding one statement.
     /// </summary>
-    public override void __n86b856af0fedd97d827a37d7(System.Text.StringBuilder builder, in Indenter indent)
+    public override void AppendFragmentSource(System.Text.StringBuilder builder, in Indenter indent)
     {
         builder.Append(indent.GetIndent()).Append(ManifestStrings.ResolveString(-42463958)).Append(indent.Bullet).Append(indent.Bullet);
         builder.Append(indent.GetIndent()).Append(ManifestStrings.ResolveString(-42463745)).Append(indent.Bullet);

@@ -291,7 +291,7 @@ using System.Diagnostics;
 		/// public setters apply.
 		/// </summary>
 		void ISettingsStore2.SetMinimumSize(int? value){ pageIndex=value; }
-		void ISettingsStore2.__na5295c0ac8ae951891e8eebe(int? value){ pageCount=value; }
+		void ISettingsStore2.SetPageCount(int? value){ pageCount=value; }
 		void ISettingsStore2.SetPadding(int? value){ documentIndex=value; }
 		void ISettingsStore2.SetSpacing(int? value){ documentCount=value; }
 		void ISettingsStore2.SetScale(double? value){ width=value; }

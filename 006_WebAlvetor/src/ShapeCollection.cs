@@ -109,7 +109,7 @@ internal sealed class ShapeCollection
             // Closes the first source string before the second field starts.
             builder.Append(ManifestStrings.ResolveString(-42287854)).Append(indenter.Bullet);
             builder.Append(indenter.GetIndent()).Append(ManifestStrings.ResolveString(-42426168));
-            shader.__n86b856af0fedd97d827a37d7(builder, in innerIndenter);
+            shader.AppendFragmentSource(builder, in innerIndenter);
             builder.Append('"').Append(indenter.Bullet);
             // Only entries before the last get a trailing comma, which keeps the output valid
             // JSON. With no shaders, the outer braces are written with nothing between them.
@@ -539,7 +539,7 @@ internal sealed class ShapeCollection
         stringBuilder.Append('\n');
         Indenter indenter = new Indenter(ManifestStrings.ResolveString(-42287325), 4);
         indenter.Indent(2);
-        shader.__n86b856af0fedd97d827a37d7(stringBuilder, in indenter);
+        shader.AppendFragmentSource(stringBuilder, in indenter);
         writer.WriteRaw(stringBuilder.ToString());
         writer.WriteFullEndElement();
     }

@@ -3038,7 +3038,7 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 				try {
 					double distance = shadow.__n403c097cdf0d67bcec41e824();
 					if (!NumericHelper.IsNearZeroSubnormal(distance)) {
-						double angle = shadow.__n2336061e1c3a99aeebbd393f();
+						double angle = shadow.GetAngleInRadians();
 						// The shadow is offset by 20 × distance along its angle. For example,
 						// distance 4 at angle 0 moves it 80 units in x.
 						filterParent.ApplyTransform(new AffineMatrix3(1d, 0d, 0d, 1d, 20d * distance * Math.Cos(angle), 20d * distance * Math.Sin(angle)));

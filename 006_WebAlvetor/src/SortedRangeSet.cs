@@ -108,12 +108,12 @@ internal sealed class SortedRangeSet<T0> : ICollection<T0> where T0 : struct, IC
 		for (int i = 0; i < slotCount; i++) {
 			ValuePair<T0> range = ranges[i];
 			array[arrayIndex] = range.First;
-			int difference = comparer.__n305af6874c645aa2fe5caef5(range.First, range.Second);
+			int difference = comparer.Difference(range.First, range.Second);
 			if (difference < 0) {
 				while (difference < -1) {
 					range.First = comparer.Offset(range.First, 1);
 					array[++arrayIndex] = range.First;
-					difference = comparer.__n305af6874c645aa2fe5caef5(range.First, range.Second);
+					difference = comparer.Difference(range.First, range.Second);
 				}
 				array[++arrayIndex] = range.Second;
 			}
@@ -165,14 +165,14 @@ internal sealed class SortedRangeSet<T0> : ICollection<T0> where T0 : struct, IC
 		int previousGap = 2;
 		index = ~index;
 		if (index > 0) {
-			previousGap = comparer.__n305af6874c645aa2fe5caef5(item, ranges[index - 1].Second);
+			previousGap = comparer.Difference(item, ranges[index - 1].Second);
 			if (previousGap <= 0) {
 				return false;
 			}
 		}
 		// A result of -1 or more means item is next to or at the start of the following range;
 		// reaching the end counts as -2, never adjacent.
-		if ((index >= slotCount ? -2 : comparer.__n305af6874c645aa2fe5caef5(item, ranges[index].First)) >= -1) {
+		if ((index >= slotCount ? -2 : comparer.Difference(item, ranges[index].First)) >= -1) {
 			if (previousGap > 1) {
 				ranges[index].First = item;
 			} else {
@@ -212,7 +212,7 @@ internal sealed class SortedRangeSet<T0> : ICollection<T0> where T0 : struct, IC
 		int index = Array.BinarySearch(ranges, 0, slotCount, new ValuePair<T0>(item, item), rangeComparer);
 		int difference;
 		if (index >= 0) {
-			difference = comparer.__n305af6874c645aa2fe5caef5(item, ranges[index].Second);
+			difference = comparer.Difference(item, ranges[index].Second);
 			if (difference < 0) {
 				ref ValuePair<T0> range = ref ranges[index];
 				range.First = difference < -1 ? comparer.Offset(item, 1) : ranges[index].Second;
@@ -230,7 +230,7 @@ internal sealed class SortedRangeSet<T0> : ICollection<T0> where T0 : struct, IC
 		}
 		// A positive difference means item lies past the end of the previous range, so it is not
 		// in the set.
-		difference = comparer.__n305af6874c645aa2fe5caef5(item, ranges[index - 1].Second);
+		difference = comparer.Difference(item, ranges[index - 1].Second);
 		if (difference > 0) {
 			return false;
 		}
@@ -276,12 +276,12 @@ internal sealed class SortedRangeSet<T0> : ICollection<T0> where T0 : struct, IC
 		for (int i = 0; i < slotCount; i++) {
 			ValuePair<T0> range = ranges[i];
 			yield return range.First;
-			int difference = comparer.__n305af6874c645aa2fe5caef5(range.First, range.Second);
+			int difference = comparer.Difference(range.First, range.Second);
 			if (difference < 0) {
 				while (difference < -1) {
 					range.First = comparer.Offset(range.First, 1);
 					yield return range.First;
-					difference = comparer.__n305af6874c645aa2fe5caef5(range.First, range.Second);
+					difference = comparer.Difference(range.First, range.Second);
 				}
 				yield return range.Second;
 			}

@@ -63,7 +63,7 @@ internal sealed class TextureLightShader : MeshShaderBase {
 	/// The fragment source repeats the shared declarations, so it must stay in step with
 	/// AppendDeclarations.
 	/// </summary>
-	public override void __n86b856af0fedd97d827a37d7(StringBuilder in_sb , in Indenter in_D) {
+	public override void AppendFragmentSource(StringBuilder in_sb , in Indenter in_D) {
 		AppendHeader(in_sb , in in_D , true , true);
 		AppendAttributes(in_sb , in in_D);
 		AppendUniforms(in_sb , in in_D);

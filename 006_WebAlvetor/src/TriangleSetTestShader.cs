@@ -29,7 +29,7 @@ sealed class TriangleSetTestShader : ShaderCodeWriter
     /// <summary>
     /// The fragment stage uses the same header and a one-statement braced body.
     /// </summary>
-    public override void __n86b856af0fedd97d827a37d7(StringBuilder a, in Indenter b)
+    public override void AppendFragmentSource(StringBuilder a, in Indenter b)
     {
         a.Append(b.GetIndent()).Append(ManifestStrings.ResolveString(-42463958)).Append(b.Bullet).Append(b.Bullet);
         a.Append(b.GetIndent()).Append(ManifestStrings.ResolveString(-42463745)).Append(b.Bullet).Append(b.BulletLine(1, '{'));

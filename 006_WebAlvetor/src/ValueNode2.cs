@@ -8,7 +8,7 @@ internal abstract partial class ValueNode2 : IGlyphLookup {
 	/// </summary>
 	protected abstract partial class MeasuredNode: INumericProperty,IGlyphLookup{
 		public double Width ;
-		public abstract bool __n4f33c08b6ca9e0e9ebffffd1();
+		public abstract bool IsInteger();
 		double INumericProperty.GetNumber(){
 			return Width;
 		}

@@ -914,7 +914,7 @@ internal sealed class PointColorShaderWriter : ShaderCodeWriter {
         builder.Append(indenter.ItemText(1, '}'));
     }
 
-    public override void __n86b856af0fedd97d827a37d7 ( StringBuilder builder , in Indenter indenter )
+    public override void AppendFragmentSource ( StringBuilder builder , in Indenter indenter )
     {
         builder.Append(indenter.GetIndent()).Append(ManifestStrings.ResolveString(-42463958)).Append(indenter.Bullet).Append(indenter.Bullet);
         builder.Append(indenter.GetIndent()).Append(ManifestStrings.ResolveString(-42463843)).Append(indenter.Bullet).Append(indenter.Bullet);

@@ -646,7 +646,7 @@ internal sealed class TriangleTextureShader : ShaderCodeWriter {
         c.Append(s.ItemText(1, '}'));
     }
 
-    public override void __n86b856af0fedd97d827a37d7(StringBuilder c, in Indenter s) {
+    public override void AppendFragmentSource(StringBuilder c, in Indenter s) {
         c.Append(s.GetIndent()).Append(Text(-42463958)).Append(s.Bullet).Append(s.Bullet);
 
         c.Append(s.GetIndent()).Append(Text(-42460523)).Append(Text(-42466449)).Append(';').Append(s.Bullet).Append(s.Bullet);
