@@ -1,5 +1,3 @@
-using WebAlvetor.IG.Atoms;
-
 internal abstract partial class ContentVisitor
 {
     public void ReportWarning(string key) { ReportUnknownKey(key); }

@@ -1,5 +1,6 @@
 // The elements name Initialize(IndirectObject) and Initialize(Atom, IndirectObject) otherwise in each file:
-// each element overrides it under the name it then calls in its constructors. These forward those names to the one pair.
+// each element overrides it under the name it then calls in its constructors. These forward those names to
+// the one pair.
 namespace WebAlvetor.IG.Elements
 {
     internal partial class Element
