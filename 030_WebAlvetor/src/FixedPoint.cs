@@ -47,15 +47,15 @@ internal struct FixedPoint {
    }
    
    public double ToDouble() {
-      return (double)RawValue / (double)65536;
+      return RawValue / (double)65536;
    }
    
    public float ToFloat() {
-      return (float)((double)RawValue / (double)65536);
+      return (float)(RawValue / (double)65536);
    }
    
    public decimal ToDecimal() {
-      return (decimal)RawValue / (decimal)65536;
+      return RawValue / (decimal)65536;
    }
    
    public void SetInt(int integer) {
@@ -123,13 +123,13 @@ internal struct FixedPoint {
    /// Decimal has no NaN, so two range tests are enough.
    /// </summary>
    static int RealToRaw(decimal real) {
-      if (real >= (decimal)32768)
+      if (real >= 32768)
             return int.MaxValue;
 
       if (real <= new decimal(-32768))
             return int.MinValue;
 
-      return (int)global::System.Math.Round(real * (decimal)65536);
+      return (int)global::System.Math.Round(real * 65536);
    }
    
    public override string ToString() {

@@ -26,7 +26,7 @@ internal sealed class LogSettingsElement : ConfigurationElement, ICloneable
     }
     set {
       lock (syncRoot) {
-        base["Logging"] = ((bool)(value));
+        base["Logging"] = value;
       }
     }
   }
@@ -40,7 +40,7 @@ internal sealed class LogSettingsElement : ConfigurationElement, ICloneable
     }
     set {
       lock (syncRoot) {
-        base["MinTime"] = ((int)(value));
+        base["MinTime"] = value;
       }
     }
   }
@@ -60,7 +60,7 @@ internal sealed class LogSettingsElement : ConfigurationElement, ICloneable
     set {
       lock (syncRoot) {
         // A null value throws here because EndsWith is called on it.
-        base["Directory"] = (value.EndsWith (Path.DirectorySeparatorChar.ToString(), StringComparison.Ordinal) || (Path.DirectorySeparatorChar != Path.AltDirectorySeparatorChar && value.EndsWith (Path.AltDirectorySeparatorChar.ToString(), StringComparison.Ordinal))) ? ((string)(value)) : ((string)((value + Path.DirectorySeparatorChar.ToString())));
+        base["Directory"] = (value.EndsWith (Path.DirectorySeparatorChar.ToString(), StringComparison.Ordinal) || (Path.DirectorySeparatorChar != Path.AltDirectorySeparatorChar && value.EndsWith (Path.AltDirectorySeparatorChar.ToString(), StringComparison.Ordinal))) ? value : (value + Path.DirectorySeparatorChar.ToString());
       }
     }
   }
@@ -77,7 +77,7 @@ internal sealed class LogSettingsElement : ConfigurationElement, ICloneable
     }
     set {
       lock (syncRoot) {
-        base["MaxFileSize"] = ((int)(value));
+        base["MaxFileSize"] = value;
       }
     }
   }
@@ -91,7 +91,7 @@ internal sealed class LogSettingsElement : ConfigurationElement, ICloneable
     }
     set {
       lock (syncRoot) {
-        base["SaveAsFile"] = ((string)(value));
+        base["SaveAsFile"] = value;
       }
     }
   }
@@ -105,7 +105,7 @@ internal sealed class LogSettingsElement : ConfigurationElement, ICloneable
     }
     set {
       lock (syncRoot) {
-        base["OperationFile"] = ((string)(value));
+        base["OperationFile"] = value;
       }
     }
   }
@@ -119,7 +119,7 @@ internal sealed class LogSettingsElement : ConfigurationElement, ICloneable
     }
     set {
       lock (syncRoot) {
-        base["CanvasFile"] = ((string)(value));
+        base["CanvasFile"] = value;
       }
     }
   }

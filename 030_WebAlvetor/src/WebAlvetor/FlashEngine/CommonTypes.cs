@@ -71,19 +71,19 @@ namespace WebAlvetor.FlashEngine {
 		// Get the float representation of this value.
 		public float Float
 		{
-			get {return (float)this.RawInt16 / 256f;}
+			get {return RawInt16 / 256f;}
 		}
 		
 		// Get the float representation of this value.
 		public float Single
 		{
-			get {return (float)this.RawInt16 / 256f;}
+			get {return RawInt16 / 256f;}
 		}
 
 		// Get the decimal representation of this value.
 		public decimal Decimal
 		{
-			get {return (decimal)this.RawInt16 / 256m;}
+			get {return RawInt16 / 256m;}
 		}
 
 		// Sets a new value from int.
@@ -302,19 +302,19 @@ namespace WebAlvetor.FlashEngine {
 		{
 			// Unlike Fixed16, Float here is a double, since 32 raw bits need more precision than a
 			// float has.
-			get {return (double)this.RawInt32 / 65536d;}
+			get {return RawInt32 / 65536d;}
 		}
 		
 		// Get the float representation of this value.
 		public float Single
 		{
-			get {return (float)((double)this.RawInt32 / 65536d);}
+			get {return (float)(RawInt32 / 65536d);}
 		}
 
 		// Get the decimal representation of this value.
 		public decimal Decimal
 		{
-			get {return (decimal)this.RawInt32 / 65536m;}
+			get {return RawInt32 / 65536m;}
 		}
 
 		// Sets a new value from int.
@@ -349,7 +349,7 @@ namespace WebAlvetor.FlashEngine {
 				if(v <= -32768)
 					return int.MinValue;
 				else
-					return (int)(v * 65536);
+					return v * 65536;
 			}
 			else
 				return int.MaxValue;

@@ -7,7 +7,7 @@ namespace WebAlvetor.FlashEngine {
 		/// Default equality is reference identity; subclasses override it for value comparison.
 		/// </summary>
 		public virtual bool Equals(PdfColor color) {
-			return (Object)color == (Object)this;
+			return color == this;
 		}
 	}
 }

@@ -10,7 +10,7 @@ namespace WebAlvetor.FlashEngine {
 		}
 
 		public override bool Equals(PdfColor color) {
-			if ((object)color == (object)this) {
+			if (color == this) {
 				return true;
 			}
 			PdfGrayColor grayColor = (color as PdfGrayColor);

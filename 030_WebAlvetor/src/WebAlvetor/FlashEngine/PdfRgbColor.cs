@@ -12,7 +12,7 @@ namespace WebAlvetor.FlashEngine {
 		}
 
 		public override bool Equals(PdfColor color) {
-			if ((object)color == (object)this) {
+			if (color == this) {
 				return true;
 			}
 			PdfRgbColor rgbColor = (color as PdfRgbColor);

@@ -62,7 +62,7 @@ namespace WebAlvetor.FlashEngine
 		{
 			get
 			{
-				return (this._flags & SwfButtonEventFlags.EventFlags.IdleToOverUp) != (SwfButtonEventFlags.EventFlags)0;
+				return (this._flags & SwfButtonEventFlags.EventFlags.IdleToOverUp) != 0;
 			}
 			set
 			{
@@ -73,7 +73,7 @@ namespace WebAlvetor.FlashEngine
 		{
 			get
 			{
-				return (this._flags & SwfButtonEventFlags.EventFlags.OverUpToIdle) != (SwfButtonEventFlags.EventFlags)0;
+				return (this._flags & SwfButtonEventFlags.EventFlags.OverUpToIdle) != 0;
 			}
 			set
 			{
@@ -84,7 +84,7 @@ namespace WebAlvetor.FlashEngine
 		{
 			get
 			{
-				return (this._flags & SwfButtonEventFlags.EventFlags.OverUpToOverDown) != (SwfButtonEventFlags.EventFlags)0;
+				return (this._flags & SwfButtonEventFlags.EventFlags.OverUpToOverDown) != 0;
 			}
 			set
 			{
@@ -95,7 +95,7 @@ namespace WebAlvetor.FlashEngine
 		{
 			get
 			{
-				return (this._flags & SwfButtonEventFlags.EventFlags.OverDownToOverUp) != (SwfButtonEventFlags.EventFlags)0;
+				return (this._flags & SwfButtonEventFlags.EventFlags.OverDownToOverUp) != 0;
 			}
 			set
 			{
@@ -106,7 +106,7 @@ namespace WebAlvetor.FlashEngine
 		{
 			get
 			{
-				return (this._flags & SwfButtonEventFlags.EventFlags.OverDownToOutDown) != (SwfButtonEventFlags.EventFlags)0;
+				return (this._flags & SwfButtonEventFlags.EventFlags.OverDownToOutDown) != 0;
 			}
 			set
 			{
@@ -117,7 +117,7 @@ namespace WebAlvetor.FlashEngine
 		{
 			get
 			{
-				return (this._flags & SwfButtonEventFlags.EventFlags.OutDownToOverDown) != (SwfButtonEventFlags.EventFlags)0;
+				return (this._flags & SwfButtonEventFlags.EventFlags.OutDownToOverDown) != 0;
 			}
 			set
 			{
@@ -128,7 +128,7 @@ namespace WebAlvetor.FlashEngine
 		{
 			get
 			{
-				return (this._flags & SwfButtonEventFlags.EventFlags.OutDownToIdle) != (SwfButtonEventFlags.EventFlags)0;
+				return (this._flags & SwfButtonEventFlags.EventFlags.OutDownToIdle) != 0;
 			}
 			set
 			{
@@ -139,7 +139,7 @@ namespace WebAlvetor.FlashEngine
 		{
 			get
 			{
-				return (this._flags & SwfButtonEventFlags.EventFlags.IdleToOverDown) != (SwfButtonEventFlags.EventFlags)0;
+				return (this._flags & SwfButtonEventFlags.EventFlags.IdleToOverDown) != 0;
 			}
 			set
 			{
@@ -150,7 +150,7 @@ namespace WebAlvetor.FlashEngine
 		{
 			get
 			{
-				return (this._flags & SwfButtonEventFlags.EventFlags.OverDownToIdle) != (SwfButtonEventFlags.EventFlags)0;
+				return (this._flags & SwfButtonEventFlags.EventFlags.OverDownToIdle) != 0;
 			}
 			set
 			{

@@ -51,7 +51,7 @@ namespace WebAlvetor.FlashEngine
 		{
 			get
 			{
-				return (this._flags & SwfButtonRecordFlags.RecordFlags.ForUpState) != (SwfButtonRecordFlags.RecordFlags)0;
+				return (this._flags & SwfButtonRecordFlags.RecordFlags.ForUpState) != 0;
 			}
 			set
 			{
@@ -62,7 +62,7 @@ namespace WebAlvetor.FlashEngine
 		{
 			get
 			{
-				return (this._flags & SwfButtonRecordFlags.RecordFlags.ForOverState) != (SwfButtonRecordFlags.RecordFlags)0;
+				return (this._flags & SwfButtonRecordFlags.RecordFlags.ForOverState) != 0;
 			}
 			set
 			{
@@ -73,7 +73,7 @@ namespace WebAlvetor.FlashEngine
 		{
 			get
 			{
-				return (this._flags & SwfButtonRecordFlags.RecordFlags.ForDownState) != (SwfButtonRecordFlags.RecordFlags)0;
+				return (this._flags & SwfButtonRecordFlags.RecordFlags.ForDownState) != 0;
 			}
 			set
 			{
@@ -84,7 +84,7 @@ namespace WebAlvetor.FlashEngine
 		{
 			get
 			{
-				return (this._flags & SwfButtonRecordFlags.RecordFlags.ForHitTest) != (SwfButtonRecordFlags.RecordFlags)0;
+				return (this._flags & SwfButtonRecordFlags.RecordFlags.ForHitTest) != 0;
 			}
 			set
 			{
@@ -105,7 +105,7 @@ namespace WebAlvetor.FlashEngine
 		{
 			get
 			{
-				return (this._flags & SwfButtonRecordFlags.RecordFlags.HasFilters) != (SwfButtonRecordFlags.RecordFlags)0;
+				return (this._flags & SwfButtonRecordFlags.RecordFlags.HasFilters) != 0;
 			}
 			set
 			{
@@ -116,7 +116,7 @@ namespace WebAlvetor.FlashEngine
 		{
 			get
 			{
-				return (this._flags & SwfButtonRecordFlags.RecordFlags.HasBlendMode) != (SwfButtonRecordFlags.RecordFlags)0;
+				return (this._flags & SwfButtonRecordFlags.RecordFlags.HasBlendMode) != 0;
 			}
 			set
 			{

@@ -42,7 +42,7 @@ namespace WebAlvetor.FlashEngine
 		{
 			get
 			{
-				return (int)this.FilterFlags.PassCount;
+				return FilterFlags.PassCount;
 			}
 		}
 		bool ISwfColoredFilter.Knockout

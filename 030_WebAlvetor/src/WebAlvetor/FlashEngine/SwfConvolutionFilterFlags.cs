@@ -46,7 +46,7 @@ namespace WebAlvetor.FlashEngine
 		{
 			get
 			{
-				return (this._flags & SwfConvolutionFilterFlags.FilterFlags.PreserveAlpha) != (SwfConvolutionFilterFlags.FilterFlags)0;
+				return (this._flags & SwfConvolutionFilterFlags.FilterFlags.PreserveAlpha) != 0;
 			}
 			set
 			{
@@ -57,7 +57,7 @@ namespace WebAlvetor.FlashEngine
 		{
 			get
 			{
-				return (this._flags & SwfConvolutionFilterFlags.FilterFlags.Clamp) != (SwfConvolutionFilterFlags.FilterFlags)0;
+				return (this._flags & SwfConvolutionFilterFlags.FilterFlags.Clamp) != 0;
 			}
 			set
 			{

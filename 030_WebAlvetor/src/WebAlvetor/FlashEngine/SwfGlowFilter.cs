@@ -31,7 +31,7 @@ namespace WebAlvetor.FlashEngine
 		/// </summary>
 		double ISwfGlowFilter.Alpha255
 		{
-			get { return (double)Color.A; }
+			get { return Color.A; }
 		}
 	}
 }

@@ -53,7 +53,7 @@ namespace WebAlvetor.FlashEngine
 
         public float Single { get { return RawUInt16 / 256f; } }
 
-        public decimal Decimal { get { return ((decimal)RawUInt16) / new decimal(0x100); } }
+        public decimal Decimal { get { return RawUInt16 / new decimal(0x100); } }
 
         public void FromUInt(ushort v)
         {

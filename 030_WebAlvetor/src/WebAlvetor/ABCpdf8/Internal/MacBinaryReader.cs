@@ -20,7 +20,7 @@ namespace WebAlvetor.ABCpdf8.Internal {
 		}
 
 		public override UInt16 ReadUInt16() {
-			return (ushort)SwapUInt16(base.ReadUInt16());
+			return SwapUInt16(base.ReadUInt16());
 		}
 
 		public override Int32 ReadInt32() {

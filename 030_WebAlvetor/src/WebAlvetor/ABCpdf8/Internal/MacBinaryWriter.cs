@@ -16,7 +16,7 @@ namespace WebAlvetor.ABCpdf8.Internal {
 		}
 
 		public override void Write(UInt16 v) {
-			base.Write((UInt16)SwapUInt16(v));
+			base.Write(SwapUInt16(v));
 		}
 
 		public override void Write(Int32 v) {

@@ -18,16 +18,16 @@ namespace WebAlvetor.ABCpdf8.Internal.Exporters.Office
 
         public static XmlElement CreateTextBox( OpenXmlFactory factory, XmlDocument doc, XmlElement parent, String styleAttr )
         {
-            XmlElement w_pict = (XmlElement)factory.NewElement(doc, parent, factory.NewParam("w:pict", null, WordNamespace));
+            XmlElement w_pict = factory.NewElement(doc, parent, factory.NewParam("w:pict", null, WordNamespace));
             // With no fill and no stroke the shape is invisible, and only the text inside it
             // shows.
-            XmlElement v_shape = (XmlElement)factory.NewElementWithAttributes(doc, w_pict, factory.NewParam("v:shape", null, VmlNamespace),
+            XmlElement v_shape = factory.NewElementWithAttributes(doc, w_pict, factory.NewParam("v:shape", null, VmlNamespace),
                 new OpenXmlFactory.XmlParam[]{factory.NewParam( "filled", "f" ),
                                               factory.NewParam( "stroked", "f" ),
-                                              factory.NewParam( "style", styleAttr ) } );
-            XmlElement v_textbox = (XmlElement)factory.NewElementWithAttributes(doc, v_shape, factory.NewParam("v:textbox", null, VmlNamespace),
-                new OpenXmlFactory.XmlParam[] { factory.NewParam("inset", "0,0,0,0")});
-            XmlElement w_textboxContent = (XmlElement)factory.NewElement(doc, v_textbox, factory.NewParam("w:txbxContent", null, WordNamespace));
+                                              factory.NewParam( "style", styleAttr ) });
+            XmlElement v_textbox = factory.NewElementWithAttributes(doc, v_shape, factory.NewParam("v:textbox", null, VmlNamespace),
+                new OpenXmlFactory.XmlParam[] { factory.NewParam("inset", "0,0,0,0") });
+            XmlElement w_textboxContent = factory.NewElement(doc, v_textbox, factory.NewParam("w:txbxContent", null, WordNamespace));
 
             return w_textboxContent;
         }
@@ -36,7 +36,7 @@ namespace WebAlvetor.ABCpdf8.Internal.Exporters.Office
         {
             XmlElement textBoxContent = CreateTextBox(factory, doc, parent, styleAttr);
 
-            XmlElement w_p = (XmlElement)factory.NewElement(doc, textBoxContent, factory.NewParam("w:p", null, WordNamespace));
+            XmlElement w_p = factory.NewElement(doc, textBoxContent, factory.NewParam("w:p", null, WordNamespace));
             CreateParagraphTopAlignHack(factory, doc, w_p);
 
             // The paragraph is returned, so callers add their runs after the tiny spacer run.
@@ -45,11 +45,11 @@ namespace WebAlvetor.ABCpdf8.Internal.Exporters.Office
 
         public static XmlElement CreateTextRun(OpenXmlFactory factory, XmlDocument doc, XmlElement parent, bool proof)
         {
-            XmlElement w_r = (XmlElement)factory.NewElement(doc, parent, factory.NewParam("w:r", null, WordNamespace));
+            XmlElement w_r = factory.NewElement(doc, parent, factory.NewParam("w:r", null, WordNamespace));
             // When proof is false, w:noProof turns off spelling and grammar checking for the run.
             if( !proof )
             {
-                XmlElement w_rPr = (XmlElement)factory.NewElement(doc, w_r, factory.NewParam("w:rPr", null, WordNamespace));
+                XmlElement w_rPr = factory.NewElement(doc, w_r, factory.NewParam("w:rPr", null, WordNamespace));
                 factory.NewElement(doc, w_rPr, factory.NewParam("w:noProof", null, WordNamespace));
             }
             return w_r;
@@ -67,7 +67,7 @@ namespace WebAlvetor.ABCpdf8.Internal.Exporters.Office
             // Each object id moves the shape up 1024 z positions from a large negative base. Id 0
             // gives -25160000 and id 3 gives -25156928. The id is cast to int before multiplying,
             // so the arithmetic is plain int arithmetic.
-            return ( int )( -ZOrderingBase + ( ( int )objectId * ZOrderingInterval ) );
+            return -ZOrderingBase + ((int)objectId * ZOrderingInterval);
         }
 
         public static XmlElement CreateParagraphTopAlignHack(OpenXmlFactory factory, XmlDocument doc, XmlElement parent)
@@ -82,15 +82,15 @@ namespace WebAlvetor.ABCpdf8.Internal.Exporters.Office
             //</w:r>
             #endregion
 
-            XmlElement w_r = (XmlElement)factory.NewElement(doc, parent, factory.NewParam("w:r", null, WordNamespace));
-            XmlElement w_rPr = (XmlElement)factory.NewElement(doc, w_r, factory.NewParam("w:rPr", null, WordNamespace));
+            XmlElement w_r = factory.NewElement(doc, parent, factory.NewParam("w:r", null, WordNamespace));
+            XmlElement w_rPr = factory.NewElement(doc, w_r, factory.NewParam("w:rPr", null, WordNamespace));
             // w:sz is measured in half-points, so a value of 2 makes a 1pt run.
-            XmlElement w_sz = (XmlElement)factory.NewElementWithAttributes(doc, w_rPr, factory.NewParam("w:sz", null, WordNamespace), 
-                new OpenXmlFactory.XmlParam[] { factory.NewParam("w:val", "2", WordNamespace) } );
-            XmlElement w_szCs = (XmlElement)factory.NewElementWithAttributes(doc, w_rPr, factory.NewParam("w:szCs", null, WordNamespace), 
-                new OpenXmlFactory.XmlParam[] { factory.NewParam("w:val", "2", WordNamespace) } );
-            XmlElement w_t = (XmlElement)factory.NewElementWithAttributes(doc, w_r, factory.NewParam("w:t", null, WordNamespace), 
-                new OpenXmlFactory.XmlParam[] { factory.NewParam("xml:space", "preserve") } );
+            XmlElement w_sz = factory.NewElementWithAttributes(doc, w_rPr, factory.NewParam("w:sz", null, WordNamespace),
+                new OpenXmlFactory.XmlParam[] { factory.NewParam("w:val", "2", WordNamespace) });
+            XmlElement w_szCs = factory.NewElementWithAttributes(doc, w_rPr, factory.NewParam("w:szCs", null, WordNamespace),
+                new OpenXmlFactory.XmlParam[] { factory.NewParam("w:val", "2", WordNamespace) });
+            XmlElement w_t = factory.NewElementWithAttributes(doc, w_r, factory.NewParam("w:t", null, WordNamespace),
+                new OpenXmlFactory.XmlParam[] { factory.NewParam("xml:space", "preserve") });
             // Without xml:space="preserve" this single space could be dropped as insignificant
             // whitespace, leaving the run empty.
             w_t.InnerText = " ";
