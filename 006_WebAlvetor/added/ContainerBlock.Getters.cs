@@ -2,5 +2,5 @@
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class ContainerBlock {
-	internal ArrayElement<ImageOverlayElement> lqw() { if (Children == null) { Children = GetArrayElement<ImageOverlayElement>(ManifestStrings.ResolveString(-42070798), false, true, false, null); } return Children; }
+	internal ArrayElement<ImageOverlayElement> GetChildren() { if (Children == null) { Children = GetArrayElement<ImageOverlayElement>(ManifestStrings.ResolveString(-42070798), false, true, false, null); } return Children; }
 }

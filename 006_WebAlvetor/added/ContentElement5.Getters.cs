@@ -1,6 +1,6 @@
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class ContentElement5 {
-	internal NamedElement3 ajmp() { if (target == null) { target = GetElement<NamedElement3>(ManifestStrings.ResolveString(-42070382), true, null); } return target; }
+	internal NamedElement3 GetTarget() { if (target == null) { target = GetElement<NamedElement3>(ManifestStrings.ResolveString(-42070382), true, null); } return target; }
 	internal string suq() { return GetStringValue(ManifestStrings.ResolveString(-42070989)); }
 }

@@ -105,7 +105,7 @@ internal sealed partial class ColorMatrix2 : CaptionElement2
 			}
 
 			a.BeginKey(ManifestStrings.ResolveString(-42064112));
-			DoubleArrayElement values = zbo();
+			DoubleArrayElement values = GetValues();
 			if (values == null)
 			{
 				a.BeginBlock();
@@ -116,7 +116,7 @@ internal sealed partial class ColorMatrix2 : CaptionElement2
 			}
 
 			a.BeginKey(ManifestStrings.ResolveString(-42045357));
-			IList<double> matrix = zbq();
+			IList<double> matrix = GetMatrix();
 			if (matrix != null)
 			{
 				int count = matrix.Count;
@@ -144,7 +144,7 @@ internal sealed partial class ColorMatrix2 : CaptionElement2
 			}
 
 			a.BeginKey(ManifestStrings.ResolveString(-42021927));
-			ConfigElement outline = zbs();
+			ConfigElement outline = GetOutline();
 			if (outline != null)
 			{
 				outline.Accept(a);

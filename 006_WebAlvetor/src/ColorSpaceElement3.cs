@@ -98,7 +98,7 @@ internal sealed partial class ColorSpaceElement3 : Element
       avisitor.BeginKey(ManifestStrings.ResolveString(-42021670));
       this.GetTypeName();
       avisitor.BeginKey(ManifestStrings.ResolveString(-42020374));
-      IList<string> strings = this.adbt();
+      IList<string> strings = this.GetStringArray();
       if (strings != null)
       {
         int count = strings.Count;
@@ -122,7 +122,7 @@ internal sealed partial class ColorSpaceElement3 : Element
       avisitor.BeginKey(ManifestStrings.ResolveString(-42020385));
       this.GetDefaultName();
       avisitor.BeginKey(ManifestStrings.ResolveString(-42019283));
-      ArrayElement<SimpleElement3> elements = this.adcb();
+      ArrayElement<SimpleElement3> elements = this.GetElementArray();
       if (elements != null)
       {
         int count = elements.Count;

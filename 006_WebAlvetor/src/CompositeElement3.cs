@@ -80,31 +80,31 @@ internal sealed partial class CompositeElement3 : WebAlvetor.IG.Elements.Element
             // The key is announced before each part is visited, even when that part is absent, so
             // the visitor always sees all five keys in a fixed order.
             visitor.BeginKey(ManifestStrings.ResolveString(-42010851));
-            ContentElement4 lead = xvt();
+            ContentElement4 lead = GetLeadPart();
             if (lead != null)
             {
                 lead.Accept(visitor);
             }
             visitor.BeginKey(ManifestStrings.ResolveString(-42010774));
-            ContentElement4 second = xvv();
+            ContentElement4 second = GetSecondPart();
             if (second != null)
             {
                 second.Accept(visitor);
             }
             visitor.BeginKey(ManifestStrings.ResolveString(-42010781));
-            ContentElement4 third = xvx();
+            ContentElement4 third = GetThirdPart();
             if (third != null)
             {
                 third.Accept(visitor);
             }
             visitor.BeginKey(ManifestStrings.ResolveString(-42010760));
-            ContentElement4 fourth = xvz();
+            ContentElement4 fourth = GetFourthPart();
             if (fourth != null)
             {
                 fourth.Accept(visitor);
             }
             visitor.BeginKey(ManifestStrings.ResolveString(-42060254));
-            ContentElement4 fifth = xwb();
+            ContentElement4 fifth = GetFifthPart();
             if (fifth != null)
             {
                 fifth.Accept(visitor);

@@ -91,7 +91,7 @@ internal sealed partial class ContainerBlock : WebAlvetor.IG.Elements.Element
                 visitor.BeginKey(ManifestStrings.ResolveString(-42070798));
                 // Null items are skipped. The holder's visitor is cleared in finally even if a
                 // child throws.
-                WebAlvetor.IG.Elements.ArrayElement<ImageOverlayElement> items = lqw();
+                WebAlvetor.IG.Elements.ArrayElement<ImageOverlayElement> items = GetChildren();
                 if (items != null)
                 {
                     int count = items.Count;

@@ -57,15 +57,15 @@ internal sealed partial class ContainerElement4 : Element {
 			data.BeginKey("Artifact"); { string temp=GetName11(); if(temp!="Table" && temp!=null) data.ProcessOperator(temp); }
 			// Every non-null entry of the dictionary is visited in enumerator order. Null values
 			// are skipped.
-			data.BeginKey("Table"); { DictElement<ListContainerElement> temp=qaq(); if(temp!=null) using(DictElement<ListContainerElement>.DictionaryEnumerator en=temp.GetDictEnumerator()) { while(en.MoveNext()) { KeyValuePair<string,ListContainerElement> kvt=en.Current; if(kvt.Value!=null) kvt.Value.Accept(data); } } }
-			data.BeginKey("TH"); { ArrayElement<TypedArrayElement> temp=qas(); if(temp!=null) { int p=temp.Count;
+			data.BeginKey("Table"); { DictElement<ListContainerElement> temp=GetItems(); if(temp!=null) using(DictElement<ListContainerElement>.DictionaryEnumerator en=temp.GetDictEnumerator()) { while(en.MoveNext()) { KeyValuePair<string,ListContainerElement> kvt=en.Current; if(kvt.Value!=null) kvt.Value.Accept(data); } } }
+			data.BeginKey("TH"); { ArrayElement<TypedArrayElement> temp=GetRows(); if(temp!=null) { int p=temp.Count;
 			// The visitor is attached to the field for the duration of the loop and always cleared
 			// by finally, even when an item throws. The count is read once, before the loop.
 			try { Rows.SetVisitor(GetVisitor()); for(int n=0;n<p;++n) { TypedArrayElement item=temp[n]; if(item!=null) item.Accept(data); } } finally { Rows.SetVisitor(null); } } }
-			data.BeginKey("TBody"); { ArrayElement<TypedArrayElement> temp=qau(); if(temp!=null) { int p=temp.Count;
+			data.BeginKey("TBody"); { ArrayElement<TypedArrayElement> temp=GetColumns(); if(temp!=null) { int p=temp.Count;
 			// Same pattern as above: the visitor is attached for the loop and cleared in finally.
 			try { Columns.SetVisitor(GetVisitor()); for(int n=0;n<p;++n) { TypedArrayElement item=temp[n]; if(item!=null) item.Accept(data); } } finally { Columns.SetVisitor(null); } } }
-			data.BeginKey("TFoot"); { ArrayElement<TypedArrayElement> temp=qaw(); if(temp!=null) { int p=temp.Count;
+			data.BeginKey("TFoot"); { ArrayElement<TypedArrayElement> temp=GetCells(); if(temp!=null) { int p=temp.Count;
 			// Same pattern as above: the visitor is attached for the loop and cleared in finally.
 			try { Cells.SetVisitor(GetVisitor()); for(int n=0;n<p;++n) { TypedArrayElement item=temp[n]; if(item!=null) item.Accept(data); } } finally { Cells.SetVisitor(null); } } }
 		} catch(Exception ex) { data.ReportError(this,ex); } finally { SetVisitor(null); data.EndElement(this); }

@@ -101,13 +101,13 @@ internal sealed partial class ContainerElement7 : Element {
 			}
 			visitor.BeginKey(ManifestStrings.ResolveString(-42030361));
 			CustomElement? custom;
-			custom = wxs();
+			custom = GetTitleBlock();
 			if (custom != null) {
 				custom.Accept(visitor);
 			}
 			visitor.BeginKey(ManifestStrings.ResolveString(-42072736));
 			GraphicElement? graphic;
-			graphic = wxu();
+			graphic = GetBorderBlock();
 			if (graphic != null) {
 				// An inline graphic or marker, one with no reference, ends the current block
 				// before being visited; a referenced one does not.
@@ -127,13 +127,13 @@ internal sealed partial class ContainerElement7 : Element {
 			}
 			visitor.BeginKey(ManifestStrings.ResolveString(-42030373));
 			ControlElement? control;
-			control = wxy();
+			control = GetFrameBlock();
 			if (control != null) {
 				control.Accept(visitor);
 			}
 			visitor.BeginKey(ManifestStrings.ResolveString(-42030290));
 			ArrayElement<SimpleElement3>? itemList;
-			itemList = wya();
+			itemList = GetItems();
 			if (itemList != null) {
 				var count = itemList.Count;
 				try {

@@ -589,13 +589,13 @@ internal sealed partial class ContentElement2 : Element
 				base.Accept(visitor);
 				SetVisitor(visitor);
 				visitor.BeginKey(ManifestStrings.ResolveString(-42070790));
-				SimpleElement3 caption = llq();
+				SimpleElement3 caption = GetCaptionElement();
 				if (caption != null)
 				{
 					caption.Accept(visitor);
 				}
 				visitor.BeginKey(ManifestStrings.ResolveString(-42008893));
-				IList<string> stringCollection = lls();
+				IList<string> stringCollection = GetKeywords();
 				if (stringCollection != null)
 				{
 					int count = stringCollection.Count;
@@ -621,7 +621,7 @@ internal sealed partial class ContentElement2 : Element
 					}
 				}
 				visitor.BeginKey(ManifestStrings.ResolveString(-42024209));
-				ArrayElement<PageContainer> arrayElement = llu();
+				ArrayElement<PageContainer> arrayElement = GetSections();
 				ElementGroup3 footer;
 				if (arrayElement != null)
 				{
@@ -646,7 +646,7 @@ internal sealed partial class ContentElement2 : Element
 				visitor.BeginKey(ManifestStrings.ResolveString(-42024200));
 				GetCaption();
 				visitor.BeginKey(ManifestStrings.ResolveString(-42074039));
-				ArrayElement<ListElement> arrayElement2 = lly();
+				ArrayElement<ListElement> arrayElement2 = GetRows();
 				if (arrayElement2 != null)
 				{
 					int count3 = arrayElement2.Count;
@@ -674,7 +674,7 @@ internal sealed partial class ContentElement2 : Element
 					visitor.ProcessOperator(text);
 				}
 				visitor.BeginKey(ManifestStrings.ResolveString(-42024203));
-				ArrayElement<PageElement2> arrayElement3 = lmc();
+				ArrayElement<PageElement2> arrayElement3 = GetCells();
 				if (arrayElement3 != null)
 				{
 					int count4 = arrayElement3.Count;
@@ -696,7 +696,7 @@ internal sealed partial class ContentElement2 : Element
 					}
 				}
 				visitor.BeginKey(ManifestStrings.ResolveString(-42021479));
-				TypedArrayElement options = lme();
+				TypedArrayElement options = GetOptions();
 				if (options != null)
 				{
 					// EndBlock is called only for an inline value, meaning one with no reference,
@@ -710,7 +710,7 @@ internal sealed partial class ContentElement2 : Element
 				visitor.BeginKey(ManifestStrings.ResolveString(-42012664));
 				GetNote();
 				visitor.BeginKey(ManifestStrings.ResolveString(-42024250));
-				ArrayElement<SimpleElement3> arrayElement4 = lmi();
+				ArrayElement<SimpleElement3> arrayElement4 = GetChildren();
 				if (arrayElement4 != null)
 				{
 					int count5 = arrayElement4.Count;
@@ -732,7 +732,7 @@ internal sealed partial class ContentElement2 : Element
 					}
 				}
 				visitor.BeginKey(ManifestStrings.ResolveString(-42070255));
-				footer = lmk();
+				footer = GetFooter();
 				if (footer != null)
 				{
 					footer.Accept(visitor);

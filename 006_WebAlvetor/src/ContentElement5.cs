@@ -76,7 +76,7 @@ internal sealed partial class ContentElement5 : ElementBase3
 			if (op != ManifestStrings.ResolveString(-42070382) && op != null)
 				visitor.ProcessOperator(op);
 			visitor.BeginKey(ManifestStrings.ResolveString(-42070382));
-			NamedElement3 named = this.ajmp();
+			NamedElement3 named = this.GetTarget();
 			if (named == null)
 				visitor.BeginBlock();
 			if (named != null)

@@ -166,7 +166,7 @@ internal sealed partial class DataSeriesElement : MetadataElement {
 			}
 			visitor.BeginKey(ManifestStrings.ResolveString(-42070976));
 			IList<double>? valueList;
-			valueList = wuh();
+			valueList = GetValues();
 			if (valueList == null) {
 				visitor.BeginBlock();
 			}
@@ -186,7 +186,7 @@ internal sealed partial class DataSeriesElement : MetadataElement {
 			}
 			visitor.BeginKey(ManifestStrings.ResolveString(-42009505));
 			IList<double>? weightList;
-			weightList = wuj();
+			weightList = GetWeights();
 			if (weightList == null) {
 				visitor.BeginBlock();
 			}
@@ -204,7 +204,7 @@ internal sealed partial class DataSeriesElement : MetadataElement {
 			}
 			visitor.BeginKey(ManifestStrings.ResolveString(-42009427));
 			IList<double>? offsetList;
-			offsetList = wul();
+			offsetList = GetOffsets();
 			if (offsetList == null) {
 				visitor.BeginBlock();
 			}
@@ -228,7 +228,7 @@ internal sealed partial class DataSeriesElement : MetadataElement {
 			// Unlike the other lists, the min and max bound lists open no block when they are
 			// absent.
 			IList<double>? minList;
-			minList = wup();
+			minList = GetMinBounds();
 			if (minList != null) {
 				var count = minList.Count;
 				try {
@@ -243,7 +243,7 @@ internal sealed partial class DataSeriesElement : MetadataElement {
 			}
 			visitor.BeginKey(ManifestStrings.ResolveString(-42011932));
 			IList<double>? maxList;
-			maxList = wur();
+			maxList = GetMaxBounds();
 			if (maxList != null) {
 				var count = maxList.Count;
 				try {
@@ -258,7 +258,7 @@ internal sealed partial class DataSeriesElement : MetadataElement {
 			}
 			visitor.BeginKey(ManifestStrings.ResolveString(-42070712));
 			IList<double>? tickList;
-			tickList = wut();
+			tickList = GetTicks();
 			if (tickList == null) {
 				visitor.BeginBlock();
 			}
@@ -276,7 +276,7 @@ internal sealed partial class DataSeriesElement : MetadataElement {
 			}
 			visitor.BeginKey(ManifestStrings.ResolveString(-42009421));
 			IList<double>? intervalList;
-			intervalList = wuv();
+			intervalList = GetIntervals();
 			if (intervalList == null) {
 				visitor.BeginBlock();
 			}
@@ -294,7 +294,7 @@ internal sealed partial class DataSeriesElement : MetadataElement {
 			}
 			visitor.BeginKey(ManifestStrings.ResolveString(-42009464));
 			IList<double>? sizeList;
-			sizeList = wux();
+			sizeList = GetSizes();
 			if (sizeList == null) {
 				visitor.BeginBlock();
 			}
@@ -320,7 +320,7 @@ internal sealed partial class DataSeriesElement : MetadataElement {
 			_ = angle;
 			visitor.BeginKey(ManifestStrings.ResolveString(-42070798));
 			IList<double>? ratioList;
-			ratioList = wvd();
+			ratioList = GetRatios();
 			// This list is expected to hold exactly three entries. A different count is passed to
 			// SetSize as (expected, actual), for example (3, 2), and the loop still reads every
 			// entry.
@@ -374,7 +374,7 @@ internal sealed partial class DataSeriesElement : MetadataElement {
 			_ = enabled;
 			visitor.BeginKey(ManifestStrings.ResolveString(-42045496));
 			TextElement6? style;
-			style = wvr();
+			style = GetStyleBlock();
 			if (style != null) {
 				// An inline style, one with no reference, closes the current block before it is
 				// visited.

@@ -90,12 +90,12 @@ internal sealed partial class DocumentSection : LabelElement3
             {
                 // The kind depends on the stored filter names: 64 if any of them is one of two
                 // particular names, otherwise 32.
-                kind = ContainsAny(lpg(), -42026483, -42026466) ? (ElementFlags)64 : (ElementFlags)32;
+                kind = ContainsAny(GetFilterNames(), -42026483, -42026466) ? (ElementFlags)64 : (ElementFlags)32;
             }
             else if (key == ManifestStrings.ResolveString(-42022410))
             {
                 // Same rule for the sort names, tested against a different pair of names.
-                kind = ContainsAny(lpi(), -42026388, -42026483) ? (ElementFlags)64 : (ElementFlags)32;
+                kind = ContainsAny(GetSortNames(), -42026388, -42026483) ? (ElementFlags)64 : (ElementFlags)32;
             }
             else if (key == "P" || key == ManifestStrings.ResolveString(-42023050))
             {
@@ -140,7 +140,7 @@ internal sealed partial class DocumentSection : LabelElement3
                 }
 
                 visitor.BeginKey(ManifestStrings.ResolveString(-42031660));
-                VisitNames(visitor, lpa(), GroupNames, -42026377);
+                VisitNames(visitor, GetGroupNames(), GroupNames, -42026377);
                 visitor.BeginKey(ManifestStrings.ResolveString(-42026457));
                 // The return value is discarded, so no operator is emitted for this key; only the
                 // read takes place.
@@ -155,13 +155,13 @@ internal sealed partial class DocumentSection : LabelElement3
                 visitor.BeginKey(ManifestStrings.ResolveString(-42024203));
                 // The trailing ids are default names that are skipped when emitted; for example, a
                 // filter list holding only those eight names emits nothing.
-                VisitNames(visitor, lpg(), FilterNames, -42026404, -42057224, -42026327, -42026310, -42020795, -42026483, -42026313, -42026466);
+                VisitNames(visitor, GetFilterNames(), FilterNames, -42026404, -42057224, -42026327, -42026310, -42020795, -42026483, -42026313, -42026466);
                 visitor.BeginKey(ManifestStrings.ResolveString(-42022410));
-                VisitNames(visitor, lpi(), SortNames, -42048576, -42026366, -42057224, -42026344, -42026310, -42020795, -42026483, -42026347, -42026388, -42026244);
+                VisitNames(visitor, GetSortNames(), SortNames, -42048576, -42026366, -42057224, -42026344, -42026310, -42020795, -42026483, -42026347, -42026388, -42026244);
                 visitor.BeginKey(ManifestStrings.ResolveString(-42026435));
-                VisitNames(visitor, lpk(), ColumnNames, -42026327);
+                VisitNames(visitor, GetColumnNames(), ColumnNames, -42026327);
                 visitor.BeginKey(ManifestStrings.ResolveString(-42023050));
-                VisitNames(visitor, lpm(), KeyNames, -42026304);
+                VisitNames(visitor, GetKeyNames(), KeyNames, -42026304);
                 visitor.BeginKey(ManifestStrings.ResolveString(-42071027));
                 // Read for its side effects only; the flag itself is never emitted.
                 GetVisible();

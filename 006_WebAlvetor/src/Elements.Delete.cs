@@ -99,7 +99,7 @@ internal sealed partial class FlagElement : PageElement2
 
             queries.BeginKey(ManifestStrings.ResolveString(-42010631));
             {
-                PageElement2 p = mon();
+                PageElement2 p = GetContent();
                 if (p != null)
                 {
                     // When the child has no reference, the visitor's current block is ended before

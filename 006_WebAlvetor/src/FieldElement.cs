@@ -110,7 +110,7 @@ sealed partial class FieldElement : GroupElement15
 			else if(sTmpScrap != ManifestStrings.ResolveString(-42070290)) iBuilder.ProcessOperator(sTmpScrap);
 			iBuilder.BeginKey(ManifestStrings.ResolveString(-42017262));
 			GroupElement14 cviTmpScrap;
-			cviTmpScrap = this.phf();
+			cviTmpScrap = this.GetScript();
 			if(cviTmpScrap != null)
 			{
 				// A script group that is not reached through a reference closes the current block

@@ -105,14 +105,14 @@ internal sealed partial class FigureElement : Element
 
             renderer.BeginKey(ManifestStrings.ResolveString(-42070639));
             {
-                GroupElement15 actualText = pzh();
+                GroupElement15 actualText = GetHead();
                 if (actualText != null)
                     actualText.Accept(renderer);
             }
 
             renderer.BeginKey(ManifestStrings.ResolveString(-42070798));
             {
-                GroupElement15 actualText = pzj();
+                GroupElement15 actualText = GetFoot();
                 if (actualText != null)
                     actualText.Accept(renderer);
             }

@@ -158,7 +158,7 @@ internal sealed class OpacityElement : Annotation2 {
   private ElementNode3 brush;
   public OpacityElement(Document2 a,double[] b,PdfColor e,PdfColor g) : base(a,ManifestStrings.ResolveString(-42375835)) {
             // The rectangle is built from the bounds passed through fmu with 0.5.
-            this.SetBrush(new ElementNode3(this.GetAppearance().GetOwningDocument()));this.GetBrush().afes(b);this.GetBrush().SetRect(new RectangleElement(ArrayAtom.FindArray(Annotation2.GetBounds(b,0.5)),this));this.GetBrush().SetColor(e.Components);this.GetBrush().afey(g.Components);
+            this.SetBrush(new ElementNode3(this.GetAppearance().GetOwningDocument()));this.GetBrush().SetWeights(b);this.GetBrush().SetRect(new RectangleElement(ArrayAtom.FindArray(Annotation2.GetBounds(b,0.5)),this));this.GetBrush().SetColor(e.Components);this.GetBrush().SetFractions(g.Components);
   }
   internal OpacityElement(NativeThingHandle a,ObjectCollection b) : base(a,b) {
             this.SetBrush(new ElementNode3(this));
@@ -172,7 +172,7 @@ internal sealed class OpacityElement : Annotation2 {
   public void SetOpacity(double a) {
             // Non-positive opacity is ignored, and no shape is created. Otherwise a shape is
             // created on first use, then its label and scale are set.
-            if (a>0){if (this.GetBrush().GetStyle()==null){this.GetBrush().affa(new ShapeElement(this.GetBrush(),(CreateMode)0));}this.GetBrush().GetStyle().SetLabel(ManifestStrings.ResolveString(-42070798));this.GetBrush().GetStyle().SetScale(a);}
+            if (a>0){if (this.GetBrush().GetStyle()==null){this.GetBrush().SetStyle(new ShapeElement(this.GetBrush(),(CreateMode)0));}this.GetBrush().GetStyle().SetLabel(ManifestStrings.ResolveString(-42070798));this.GetBrush().GetStyle().SetScale(a);}
   }
 }
 
@@ -293,16 +293,16 @@ internal sealed partial class ContainerElement17 : Element {
                 var b=this.GetLabel();
                 if ((b!=ManifestStrings.ResolveString(-42022764))&&(b!=null)){a.ProcessOperator(b);}
                 a.BeginKey(ManifestStrings.ResolveString(-42017223));
-                var f=this.akui();
+                var f=this.GetKeyList();
                 // A missing first child still opens an empty block, so the output keeps its
                 // structure.
                 if (f==null){a.BeginBlock();}
                 if (f!=null){f.Accept(a);}
                 a.BeginKey(ManifestStrings.ResolveString(-42018322));
-                var h=this.akuk();
+                var h=this.GetFirstElement();
                 if (h!=null){h.Accept(a);}
                 a.BeginKey(ManifestStrings.ResolveString(-42072899));
-                var j=this.akum();
+                var j=this.GetSecondElement();
                 if (j!=null){j.Accept(a);}
                 return;
             } catch (Exception m) {

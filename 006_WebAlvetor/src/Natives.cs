@@ -1054,7 +1054,7 @@ internal sealed partial class ArrayNode : SampleElement
                 visitor.ProcessOperator(count.ToString());
             }
             visitor.BeginKey(ManifestStrings.ResolveString(-42031694));
-            WebAlvetor.IG.Elements.ArrayElement<SampleElement> children = iig();
+            WebAlvetor.IG.Elements.ArrayElement<SampleElement> children = GetChildren();
             // A missing child array opens a block in its place. Null entries inside the array are
             // skipped.
             if (children == null)
@@ -1086,7 +1086,7 @@ internal sealed partial class ArrayNode : SampleElement
                 }
             }
             visitor.BeginKey(ManifestStrings.ResolveString(-42022955));
-            var firstValues = iii();
+            var firstValues = GetFirstValues();
             if (firstValues == null)
             {
                 visitor.BeginBlock();
@@ -1109,7 +1109,7 @@ internal sealed partial class ArrayNode : SampleElement
                 }
             }
             visitor.BeginKey(ManifestStrings.ResolveString(-42031188));
-            var secondValues = iik();
+            var secondValues = GetSecondValues();
             if (secondValues == null)
             {
                 visitor.BeginBlock();

@@ -327,7 +327,7 @@ internal sealed partial class ContainerElement8 : Element
 
             a.BeginKey(ManifestStrings.ResolveString(-42021927)); 
 
-            DictElement<ConfigElement> dictElement = ytw();
+            DictElement<ConfigElement> dictElement = GetShapeChildren();
 
             if(dictElement != null)
                 using(DictElement<ConfigElement>.DictionaryEnumerator enumerator = dictElement.GetDictEnumerator())
@@ -343,7 +343,7 @@ internal sealed partial class ContainerElement8 : Element
 
             a.BeginKey(ManifestStrings.ResolveString(-42065587)); 
 
-            DictElement<ColorSpaceElement2> dictElement2 = yty();
+            DictElement<ColorSpaceElement2> dictElement2 = GetTextChildren();
 
             if(dictElement2 != null)
                 using(DictElement<ColorSpaceElement2>.DictionaryEnumerator enumerator = dictElement2.GetDictEnumerator())
@@ -359,7 +359,7 @@ internal sealed partial class ContainerElement8 : Element
 
             a.BeginKey(ManifestStrings.ResolveString(-42067327)); 
 
-            DictElement<CaptionElement2> dictElement3 = yua();
+            DictElement<CaptionElement2> dictElement3 = GetImageChildren();
 
             if(dictElement3 != null)
                 using(DictElement<CaptionElement2>.DictionaryEnumerator enumerator = dictElement3.GetDictEnumerator())
@@ -375,7 +375,7 @@ internal sealed partial class ContainerElement8 : Element
 
             a.BeginKey(ManifestStrings.ResolveString(-42064112)); 
 
-            DictElement<DoubleArrayElement> dictElement4 = yuc();
+            DictElement<DoubleArrayElement> dictElement4 = GetFilterChildren();
 
             if(dictElement4 != null)
                 using(DictElement<DoubleArrayElement>.DictionaryEnumerator enumerator = dictElement4.GetDictEnumerator())
@@ -423,7 +423,7 @@ internal sealed partial class ContainerElement8 : Element
 
             a.BeginKey(ManifestStrings.ResolveString(-42064256)); 
 
-            IList<string> list = yui();
+            IList<string> list = GetNameItems();
 
             if(list != null)
             {
@@ -446,7 +446,7 @@ internal sealed partial class ContainerElement8 : Element
 
             a.BeginKey(ManifestStrings.ResolveString(-42030458)); 
 
-            DictElement<Element> dictElement7 = yuk();
+            DictElement<Element> dictElement7 = GetElementChildren();
 
             if(dictElement7 != null)
                 using(DictElement<Element>.DictionaryEnumerator enumerator = dictElement7.GetDictEnumerator())

@@ -440,13 +440,13 @@ internal sealed partial class FormControlElement : GroupElement15
 				visitor.ProcessOperator(kind);
 			}
 			visitor.BeginKey(ManifestStrings.ResolveString(-42070790));
-			SimpleElement3 contentElement = this.mkr();
+			SimpleElement3 contentElement = this.GetContent();
 			if (contentElement != null)
 			{
 				contentElement.Accept(visitor);
 			}
 			visitor.BeginKey(ManifestStrings.ResolveString(-42071005));
-			WebAlvetor.IG.Elements.Element parent = this.mkt();
+			WebAlvetor.IG.Elements.Element parent = this.GetParentElement();
 			if (parent != null)
 			{
 				parent.Accept(visitor);
@@ -454,7 +454,7 @@ internal sealed partial class FormControlElement : GroupElement15
 			visitor.BeginKey(ManifestStrings.ResolveString(-42021446));
 			this.IsRequired();
 			visitor.BeginKey(ManifestStrings.ResolveString(-42055035));
-			ChainedElement chained = this.mkx();
+			ChainedElement chained = this.GetContext();
 			if (chained != null)
 			{
 				chained.Accept(visitor);
@@ -1203,19 +1203,19 @@ internal sealed partial class ButtonControl : GroupElement15
 				visitor.ProcessOperator(kind);
 			}
 			visitor.BeginKey(ManifestStrings.ResolveString(-42070790));
-			SimpleElement3 contentElement = this.mmq();
+			SimpleElement3 contentElement = this.GetContent();
 			if (contentElement != null)
 			{
 				contentElement.Accept(visitor);
 			}
 			visitor.BeginKey(ManifestStrings.ResolveString(-42018103));
-			WebAlvetor.IG.Elements.Element label = this.mms();
+			WebAlvetor.IG.Elements.Element label = this.GetLabelElement();
 			if (label != null)
 			{
 				label.Accept(visitor);
 			}
 			visitor.BeginKey(ManifestStrings.ResolveString(-42021684));
-			WebAlvetor.IG.Elements.Element icon = this.mmu();
+			WebAlvetor.IG.Elements.Element icon = this.GetIconElement();
 			// The icon and extra entries are passed as resource references rather than visited as
 			// elements.
 			if (icon != null && this.GetVisitor() != null)
@@ -1223,7 +1223,7 @@ internal sealed partial class ButtonControl : GroupElement15
 				this.GetVisitor().ProcessResource(icon.GetReference());
 			}
 			visitor.BeginKey(ManifestStrings.ResolveString(-42021576));
-			WebAlvetor.IG.Elements.Element extra = this.mmw();
+			WebAlvetor.IG.Elements.Element extra = this.GetExtraElement();
 			if (extra != null && this.GetVisitor() != null)
 			{
 				this.GetVisitor().ProcessResource(extra.GetReference());
