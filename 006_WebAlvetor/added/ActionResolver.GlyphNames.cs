@@ -14,15 +14,15 @@ partial class ActionResolver
 
 	private bool IsKnownValue(string glyphName)
 	{
-		return tbv(glyphName);
+		return IsLatinSymbolGlyphName(glyphName);
 	}
 
 	private bool IsAcceptedKey(string glyphName)
 	{
-		return tbv(glyphName);
+		return IsLatinSymbolGlyphName(glyphName);
 	}
 
-	internal static bool tbv(string glyphName)
+	internal static bool IsLatinSymbolGlyphName(string glyphName)
 	{
 		return LatinSymbolGlyphNames.Contains(glyphName);
 	}

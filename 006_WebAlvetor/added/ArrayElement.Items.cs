@@ -4,7 +4,7 @@ namespace WebAlvetor.IG.Elements
 {
     internal sealed partial class ArrayElement<T>
     {
-        private T alde(Atom item, int index)
+        private T WrapAtom(Atom item, int index)
         {
             if (item == null)
             {

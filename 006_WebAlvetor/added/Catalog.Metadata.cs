@@ -28,7 +28,7 @@ partial class Catalog
         }
     }
 
-    internal FontObject[] ikm()
+    internal FontObject[] GetFontObjects()
     {
         List<FontObject> fonts = new List<FontObject>();
         if (Soup == null)

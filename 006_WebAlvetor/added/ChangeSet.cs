@@ -7,19 +7,19 @@ internal partial class ChangeSet
 	private readonly SubscriberList _subscribers = new SubscriberList();
 
 	// The entries.
-	public IReadOnlyList<object> aoub()
+	public IReadOnlyList<object> GetEntries()
 	{
 		return _entries;
 	}
 
 	// The changes.
-	public IReadOnlyList<object> aoua()
+	public IReadOnlyList<object> GetChanges()
 	{
 		return _changes;
 	}
 
 	// The change set's own subscribers.
-	public SubscriberList aour()
+	public SubscriberList GetSubscribers()
 	{
 		return _subscribers;
 	}

@@ -1,4 +1,4 @@
 internal partial struct Color32
 {
-    public byte zjs { get { return (byte)(255 - R); } }
+    public byte Transparency { get { return (byte)(255 - R); } }
 }

@@ -3,10 +3,10 @@ using WebAlvetor.IG.Internal;
 
 internal partial struct ColorHandle
 {
-	internal static ColorHandle tmg() {
+	internal static ColorHandle CreateNew() {
 		return new ColorHandle(Product.Uses32Bit ? NativeMethods.NColor_New(NativeHandleHolder.GetHandle(), IntPtr.Zero) : NativeMethods.NColor_New64(NativeHandleHolder.GetHandle(), IntPtr.Zero));
 	}
-	internal ColorHandle tmh() {
+	internal ColorHandle Copy() {
 		return new ColorHandle(Product.Uses32Bit ? NativeMethods.NColor_New(NativeHandleHolder.GetHandle(), this.handle) : NativeMethods.NColor_New64(NativeHandleHolder.GetHandle(), this.handle));
 	}
 	public string GetString() {

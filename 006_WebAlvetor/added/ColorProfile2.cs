@@ -1,28 +1,28 @@
 internal struct ColorProfile2
 {
-    public WebAlvetor.IG.Atoms.Atom aidu;
-    public string aidv;
-    public int aidw;
+    public WebAlvetor.IG.Atoms.Atom Container;
+    public string Key;
+    public int Index;
 
     public ColorProfile2(ArrayAtom array, int index)
     {
-        aidu = array;
-        aidv = null;
-        aidw = index;
+        Container = array;
+        Key = null;
+        Index = index;
     }
 
     public ColorProfile2(DictAtom dictionary, string key)
     {
-        aidu = dictionary;
-        aidv = key;
-        aidw = 0;
+        Container = dictionary;
+        Key = key;
+        Index = 0;
     }
 
     // The flag is read nowhere; the two-argument form passes true.
     public ColorProfile2(DictAtom dictionary, string key, bool check)
     {
-        aidu = dictionary;
-        aidv = key;
-        aidw = 0;
+        Container = dictionary;
+        Key = key;
+        Index = 0;
     }
 }

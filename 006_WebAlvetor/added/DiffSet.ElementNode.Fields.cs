@@ -2,11 +2,11 @@ partial class DiffSet
 {
 	partial class ElementNode
 	{
-		internal SequenceNode uvw;
+		internal SequenceNode binding;
 
 		public SequenceNode Binding
 		{
-			get { return uvw; }
+			get { return binding; }
 		}
 	}
 }

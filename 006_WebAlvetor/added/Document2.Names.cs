@@ -6,12 +6,12 @@ internal partial class Document2
 }
 
 // FontCache = the native document (TextOnPathLayout takes a NativeHandle5 as its source; Document2's one NativeHandle5);
-// gut(n) = the page object of page number n (NullableHelper walks 1..PageCount and reports a missing page when null),
+// GetPageByNumber(n) = the page object of page number n (NullableHelper walks 1..PageCount and reports a missing page when null),
 // through GetPageId(n) = NDoc_GetPageByNumber as ImageGlueHelpers walks pages.
 internal partial class Document2
 {
     internal NativeHandle5 FontCache { get { return nativeDocument; } }
-    internal PageRef gut(int pageNumber)
+    internal PageRef GetPageByNumber(int pageNumber)
     {
         int id = nativeDocument.GetPageId(pageNumber);
         GC.KeepAlive(this);

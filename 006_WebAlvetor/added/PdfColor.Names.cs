@@ -21,7 +21,7 @@ internal sealed partial class PdfColor
 
 	internal double aczz(int acolorspace, int aindex)
 	{
-		using (PdfColor copy = new PdfColor(this.NativeColor.tmh()))
+		using (PdfColor copy = new PdfColor(this.NativeColor.Copy()))
 		{
 			GC.KeepAlive((object) this);
 			copy.ColorSpace = (PdfColor.Space) acolorspace;

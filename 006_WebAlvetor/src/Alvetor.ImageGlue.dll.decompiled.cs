@@ -614,17 +614,17 @@ internal sealed class ImageState
 	{
 		// colorProfile is a value copy; its members stay at their defaults until SetColorProfile
 		// is called.
-		return colorProfile.aidu;
+		return colorProfile.Container;
 	}
 
 	public string GetColorName()
 	{
-		return colorProfile.aidv;
+		return colorProfile.Key;
 	}
 
 	public int GetColorIndex()
 	{
-		return colorProfile.aidw;
+		return colorProfile.Index;
 	}
 
 	public void SetResource(IndirectObject value, string name, WebAlvetor.IG.Atoms.Atom atom)

@@ -78,7 +78,7 @@ internal sealed class ChildBinding : NodeBase
 	/// <param name="silent">if set to <c>true</c>, subscribers are not updated with the entries.</param>
 	protected override void Refresh(ChangeSet changeSet, bool silent)
 	{
-		var entries = changeSet.aoub();
+		var entries = changeSet.GetEntries();
 		var entryCount = entries.Count;
 
 		// Silent refreshes skip the entry updates, but a mode switch still runs and is still
@@ -94,7 +94,7 @@ internal sealed class ChildBinding : NodeBase
 		int changeCount;
 
 		{
-			var changes = changeSet.aoua();
+			var changes = changeSet.GetChanges();
 
 			// The change count is taken before subscribers are told of any mode switch.
 			changeCount = changes.Count;
@@ -112,7 +112,7 @@ internal sealed class ChildBinding : NodeBase
 				{
 					_currentMode = newMode;
 
-					_subscriptions.aegw(changeSet, this, modeSubscribers ?? changeSet.aour());
+					_subscriptions.aegw(changeSet, this, modeSubscribers ?? changeSet.GetSubscribers());
 				}
 			}
 		}

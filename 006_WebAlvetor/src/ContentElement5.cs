@@ -69,7 +69,7 @@ internal sealed partial class ContentElement5 : ElementBase3
 			base.Accept(visitor);
 			this.SetVisitor(visitor);
 			visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
-			string op = this.suq();
+			string op = this.GetOperator();
 			// A missing operator still opens a block.
 			if (op == null)
 				visitor.BeginBlock();

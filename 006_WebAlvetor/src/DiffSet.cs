@@ -157,7 +157,7 @@ internal sealed partial class DiffSet : IEnumerable<KeyValuePair<int, IClipRegio
 		public ElementNode(ushort index, SequenceNode node)
 		{
 			Index = index;
-			uvw = node;
+			binding = node;
 		}
 
 		public override ElementKind2 Holder()
@@ -167,12 +167,12 @@ internal sealed partial class DiffSet : IEnumerable<KeyValuePair<int, IClipRegio
 
 		public override ElementBinding GetNode()
 		{
-			return uvw;
+			return binding;
 		}
 
 		public override NamedChildContainer GetOwner()
 		{
-			return uvw;
+			return binding;
 		}
 	}
 
@@ -997,10 +997,10 @@ internal sealed partial class DiffSet : IEnumerable<KeyValuePair<int, IClipRegio
 					return;
 				}
 			}
-			blocks.Add(new ChainedScope(node.uvw, state));
+			blocks.Add(new ChainedScope(node.binding, state));
 			if (name != null)
 			{
-				_container.RemoveChild(name, node.uvw);
+				_container.RemoveChild(name, node.binding);
 			}
 		}
 

@@ -352,7 +352,7 @@ internal partial class Document2 : IDisposable
 			// native document, by taking a copy, before the new one is bound.
 			if ((object)value != (object)drawColor)
 			{
-				if (drawColor!=null) drawColor.NativeColor = drawColor.NativeColor.tmh();
+				if (drawColor!=null) drawColor.NativeColor = drawColor.NativeColor.Copy();
 				if (value!=null) nativeDocument.SetBounds(value.NativeColor);
 				drawColor = value;
 			}

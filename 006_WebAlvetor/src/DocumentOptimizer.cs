@@ -86,7 +86,7 @@ internal sealed class DocumentOptimizer
         if (context.GetOptimizeImages() || context.GetOption2())
         {
             // Both font steps work on the same font array, taken once.
-            f = this.context.GetDocument().afpw().IndirectObjectStore.Catalog.ikm();
+            f = this.context.GetDocument().afpw().IndirectObjectStore.Catalog.GetFontObjects();
 
             if (context.GetOptimizeImages())
             {

@@ -220,8 +220,8 @@ internal sealed class LineLayoutWriter<T0, T1> : LayoutContainer, IDisposable wh
                 {
                     TextLine.LineRun run = line.Runs()[runIndex];
                     // Hidden runs are skipped. So is a run whose alignment flags both say the same
-                    // thing, and a run whose chosen style item has a non-zero zjs.
-                    if (run.IsHidden() || (run.IsStartAligned() ? run.IsEndAligned() || run.Style().GetPrimaryItem().zjs != 0 : !run.IsEndAligned() || run.Style().GetSecondaryItem().zjs != 0))
+                    // thing, and a run whose chosen style item has a non-zero Transparency.
+                    if (run.IsHidden() || (run.IsStartAligned() ? run.IsEndAligned() || run.Style().GetPrimaryItem().Transparency != 0 : !run.IsEndAligned() || run.Style().GetSecondaryItem().Transparency != 0))
                     {
                         continue;
                     }

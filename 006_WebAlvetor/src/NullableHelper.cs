@@ -184,7 +184,7 @@ internal static class NullableHelper
                 {
                     for (int index = 1; index <= snapshots.Length; index++)
                     {
-                        page = document.gut(index);
+                        page = document.GetPageByNumber(index);
                         if (page == null) { error = string.Format(ManifestStrings.ResolveString(-42216729), index); return; }
                         error = mapper.ResolveContents(page, out snapshots[index-1].contents, out snapshots[index-1].disposable);
                         if (error != null) return;

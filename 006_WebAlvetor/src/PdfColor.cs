@@ -32,7 +32,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
   [Description("XColor constructor.")]
   public PdfColor()
   {
-    NativeColor = ColorHandle.tmg();
+    NativeColor = ColorHandle.CreateNew();
     if (NativeColor.IsNull())
       throw IGException.Create(ManifestStrings.ResolveString(-42386478));
     componentView = new ComponentView(this);

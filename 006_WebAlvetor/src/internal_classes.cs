@@ -588,14 +588,14 @@ internal sealed partial class ActionResolver : PdfLexerBase
 		internal void CheckName(nint record, nint result)
 		{
 			// A name that cannot be read flags the record but leaves isValid unchanged. Only a
-			// name rejected by tbv clears it.
+			// name rejected by IsLatinSymbolGlyphName clears it.
 			string name = NativeInterop.ReadAnsiString(NativeInterop.ReadIntPtrAt(record, offsetStart), NativeInterop.ReadInt32At(record, offsetStart + offsetLength));
 			if (name == null)
 			{
 				NativeInterop.WriteInt32At(result, 1);
 				return;
 			}
-			if (!ActionResolver.tbv(name))
+			if (!ActionResolver.IsLatinSymbolGlyphName(name))
 			{
 				isValid = false;
 				NativeInterop.WriteInt32At(result, 1);

@@ -109,10 +109,10 @@ namespace WebAlvetor.IG.Elements
 		}
 
 		/// <summary>
-		/// Turns the stored atom into a T through alde, passing the index as well.
+		/// Turns the stored atom into a T through WrapAtom, passing the index as well.
 		/// </summary>
 		private T GetItem( int index ) {
-			return alde( GetArray()[ index ], index );
+			return WrapAtom( GetArray()[ index ], index );
 		}
 		/// <summary>
 		/// A null item is rejected unless nulls are allowed. In that case a null atom is stored in
