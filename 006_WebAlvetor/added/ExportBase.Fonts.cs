@@ -9,7 +9,7 @@ internal partial class ExportBase
 		{
 			if (fontResolver == null)
 			{
-				fontResolver = new FontResolver(dtq.Source);
+				fontResolver = new FontResolver(pageRenderer.Source);
 			}
 			return fontResolver;
 		}

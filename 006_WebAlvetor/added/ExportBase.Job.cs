@@ -4,7 +4,7 @@ internal partial class ExportBase
 {
 	internal int ColumnCount { get; private set; }
 
-	internal void dtv(int columns) { ColumnCount = columns; }
+	internal void SetColumnCount(int columns) { ColumnCount = columns; }
 
 	internal int dtu() { throw new NotSupportedException("ExportBase.dtu (job value one) is not part of this build"); }
 

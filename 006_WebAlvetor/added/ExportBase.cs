@@ -2,14 +2,14 @@ using System.Collections.Generic;
 
 internal partial class ExportBase
 {
-	internal PageRenderer3 dtq;
-	internal List<ContextBase> dtr = new List<ContextBase>();
+	internal PageRenderer3 pageRenderer;
+	internal List<ContextBase> pendingTasks = new List<ContextBase>();
 
 	protected ExportBase(PageRenderer3 renderer)
 	{
-		dtq = renderer;
+		pageRenderer = renderer;
 	}
 
-	protected PageRenderer3 AppConfig { get { return dtq; } }
-	protected List<ContextBase> PendingTasks { get { return dtr; } }
+	protected PageRenderer3 AppConfig { get { return pageRenderer; } }
+	protected List<ContextBase> PendingTasks { get { return pendingTasks; } }
 }

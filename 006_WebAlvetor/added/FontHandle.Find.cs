@@ -28,11 +28,11 @@ partial struct FontHandle
 		return FontHandle.FirstFound(FontHandle.FindName(default(NativeFontStore), name));
 	}
 
-	internal static FontHandle amgt(string family) {
+	internal static FontHandle FindByFamily(string family) {
 		return FontHandle.FirstFound(FontHandle.FindFamily(default(NativeFontStore), family));
 	}
 
-	internal static FontHandle amgt(string[] families) {
+	internal static FontHandle FindByFamily(string[] families) {
 		FontHandle.FontRecordCollector collector = new FontHandle.FontRecordCollector();
 		FontHandle.FontCallback callback = new FontHandle.FontCallback(collector.CollectRecord);
 		nint function = System.Runtime.InteropServices.Marshal.GetFunctionPointerForDelegate(callback);

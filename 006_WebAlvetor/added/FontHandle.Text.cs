@@ -1,11 +1,11 @@
 partial struct FontHandle
 {
-	internal FontHandle.FontRecord amgv(NativeFontStore store, int weight, bool italic) {
+	internal FontHandle.FontRecord GetFontWithStyle(NativeFontStore store, int weight, bool italic) {
 		ErrorThrower.Default();
 		return WebAlvetor.IG.Internal.Product.Uses32Bit ? FontHandle.NativeFontMethods.GetFontWithStyle2(NativeHandleHolder.GetHandle(), store.GetHandle(), this.ptr, weight, italic) : FontHandle.NativeFontMethods.GetFontWithStyle(NativeHandleHolder.GetHandle(), store.GetHandle(), this.ptr, weight, italic);
 	}
 
-	internal int amgw(string text) {
+	internal int GetTextWidth(string text) {
 		ErrorThrower.Default();
 		return WebAlvetor.IG.Internal.Product.Uses32Bit ? FontHandle.NativeFontMethods.TextWidth2(NativeHandleHolder.GetHandle(), this.ptr, text) : FontHandle.NativeFontMethods.TextWidth(NativeHandleHolder.GetHandle(), this.ptr, text);
 	}

@@ -16,7 +16,7 @@ using System.Windows.Xps.Packaging;
 internal sealed class DocumentExporter2
 {
 	// Fields
-	private FlowDocumentPageViewer fdpv;
+	private FlowDocumentPageViewer pageViewer;
 	private RichTextBox rt;
 	private List<IDisposable> toDispose;
 
@@ -24,7 +24,7 @@ internal sealed class DocumentExporter2
 	public DocumentExporter2()
 	{
 		this.rt = new RichTextBox();
-		this.fdpv = new FlowDocumentPageViewer();
+		this.pageViewer = new FlowDocumentPageViewer();
 		this.toDispose = new List<IDisposable>();
 	}
 
@@ -96,11 +96,11 @@ internal sealed class DocumentExporter2
 		this.rt.Width = this.rt.Document.PageWidth;
 		this.rt.Height = this.rt.Document.PageHeight;
 
-		this.fdpv.Width = this.rt.Document.PageWidth;
-		this.fdpv.Height = this.rt.Document.PageHeight;
+		this.pageViewer.Width = this.rt.Document.PageWidth;
+		this.pageViewer.Height = this.rt.Document.PageHeight;
 		
 
-		this.fdpv.Document = this.rt.Document;
+		this.pageViewer.Document = this.rt.Document;
 	}
 
 	public void SaveXps(string path)
@@ -130,7 +130,7 @@ internal sealed class DocumentExporter2
 				this.toDispose.Add(doc);
 
 				System.Windows.Xps.XpsDocumentWriter writer = XpsDocument.CreateXpsDocumentWriter(doc);
-				writer.Write(this.fdpv.Document.DocumentPaginator);
+				writer.Write(this.pageViewer.Document.DocumentPaginator);
 
 				// The document and package are closed before disposal so the XPS parts are written
 				// out to the stream.
@@ -178,6 +178,6 @@ internal sealed class DocumentExporter2
 
 	public void SaveXaml(Stream stream)
 	{
-		XamlWriter.Save(this.fdpv.Document, stream);
+		XamlWriter.Save(this.pageViewer.Document, stream);
 	}
 }

@@ -41,7 +41,7 @@ sealed class ExportWriter : ExportBase
 	/// <param name="nPage">The page number.</param>
 	public void AppendPage(int nPage)
 	{
-		Document2 docSource=this.dtq.Source;
+		Document2 docSource=this.pageRenderer.Source;
 		docSource.PageNumber=nPage;
 		// The draw rectangle is set to the whole page before its size is used below.
 		docSource.DrawRectangle.Text=docSource.PageSize.Text;
@@ -49,7 +49,7 @@ sealed class ExportWriter : ExportBase
 		importer.PageIndex=nPage;
 		// Converts points to output units; at 144 points per inch the scale is 2, so a 612 point
 		// wide page gives 1224.
-		importer.Scale=this.dtq.GetPointsPerInch()/72.0;
+		importer.Scale=this.pageRenderer.GetPointsPerInch()/72.0;
 		importer.LineSpacing=docSource.DrawRectangle.Width*importer.Scale;
 		importer.PageHeight=docSource.DrawRectangle.Height*importer.Scale;
 		// The page origin is kept so recognised positions can be shifted back into page
@@ -63,22 +63,22 @@ sealed class ExportWriter : ExportBase
 			docPage.DrawRectangle.Text=docSource.PageSize.Text;
 			docPage.AddImage(docSource,nPage,(XRect2)null);
 			docPage.PdfOptionsProperty.AllowPageRotationChangesByPdf=false;
-			docPage.PdfOptionsProperty.OutputResolution=this.dtq.GetPointsPerInch();
+			docPage.PdfOptionsProperty.OutputResolution=this.pageRenderer.GetPointsPerInch();
 			// Only text operators are passed to the rendering of the single-page copy.
 			docPage.PdfOptionsProperty.SetPageNumbers(textOperators);
 			
 			byte[] byContents=docPage.PdfOptionsProperty.SaveToBytes(ManifestStrings.ResolveString(-42384299));
 			// The rendered bytes are sent as Base64 text.
 			string sContents=System.Convert.ToBase64String(byContents,0,byContents.Length);
-			importer.context=new VisionClient(sContents,this.dtq.GetTitle());
+			importer.context=new VisionClient(sContents,this.pageRenderer.GetTitle());
 			importer.context.Feature=VisionClient.FeatureKind.Text;
 			// A custom text resolver replaces the client's poster only when one is set.
-			if(this.dtq.GetTextResolver() != null) importer.context.Poster=this.dtq.GetTextResolver();
+			if(this.pageRenderer.GetTextResolver() != null) importer.context.Poster=this.pageRenderer.GetTextResolver();
 			importer.context.Send();
 		}
 		finally {((IDisposable)docPage).Dispose();}
 		// The importer is queued only when sending did not throw.
-		this.dtr.Add(importer);
+		this.pendingTasks.Add(importer);
 	}
 	
 	#endregion Private

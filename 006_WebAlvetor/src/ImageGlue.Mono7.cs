@@ -525,13 +525,13 @@ sealed class FormXObject : StreamObject, IEquatable<FormXObject> {
 [CategoryAttribute("Component")]
 sealed class DocumentEncryption : IDisposable {
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-	private EncryptionHandle txa;
+	private EncryptionHandle encryptionHandle;
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-	private object txb;
+	private object fileObject;
 
 	internal DocumentEncryption(EncryptionHandle encrypt, object file) {
-		txa = encrypt;
-		txb = file;
+		encryptionHandle = encrypt;
+		fileObject = file;
 	}
 
 	[CategoryAttribute("Settings")]
@@ -553,22 +553,22 @@ sealed class DocumentEncryption : IDisposable {
 	/// </summary>
 	[CategoryAttribute("Settings")]
 	protected void Dispose(bool releaseall) {
-		if (!(txa.IsSatisfied())) {
-			if (txb == null) {
-				txa.Commit();
+		if (!(encryptionHandle.IsSatisfied())) {
+			if (fileObject == null) {
+				encryptionHandle.Commit();
 			}
-			txa = default(EncryptionHandle);
+			encryptionHandle = default(EncryptionHandle);
 		}
-		txb = null;
+		fileObject = null;
 		GC.KeepAlive(this);
 	}
 
 	[CategoryAttribute("Settings")]
 	[DescriptionAttribute("The level of encryption to use.")]
 	public int EncryptionLevel {
-		get { int value = txa.GetEncryptionType(); GC.KeepAlive(this); return value; }
+		get { int value = encryptionHandle.GetEncryptionType(); GC.KeepAlive(this); return value; }
 		set {
-			txa.SetEncryptionType(value);
+			encryptionHandle.SetEncryptionType(value);
 			GC.KeepAlive(this);
 		}
 	}
@@ -577,7 +577,7 @@ sealed class DocumentEncryption : IDisposable {
 	[DescriptionAttribute("The crypt method for strings.")]
 	public EncryptionMethod StringCryptMethod {
 		get {
-			int type = txa.GetCryptMethod(0);
+			int type = encryptionHandle.GetCryptMethod(0);
 			GC.KeepAlive(this);
 			// A negative native value maps to None, because None is not a real method.
 			return (type < 0) ? EncryptionMethod.None : (EncryptionMethod)type;
@@ -588,7 +588,7 @@ sealed class DocumentEncryption : IDisposable {
 	[DescriptionAttribute("The crypt method for streams.")]
 	public EncryptionMethod StreamCryptMethod {
 		get {
-			int type = txa.GetCryptMethod(1);
+			int type = encryptionHandle.GetCryptMethod(1);
 			GC.KeepAlive(this);
 			return (type < 0) ? EncryptionMethod.None : (EncryptionMethod)type;
 		}
@@ -599,7 +599,7 @@ sealed class DocumentEncryption : IDisposable {
 		if (type == EncryptionMethod.None) {
 			throw WebAlvetor.ImageGlue.Internal.IGException.Create(ManifestStrings.ResolveString(-42385683));
 		}
-		txa.SetCryptMethods(new[] { (int)type });
+		encryptionHandle.SetCryptMethods(new[] { (int)type });
 		GC.KeepAlive(this);
 	}
 
@@ -613,16 +613,16 @@ sealed class DocumentEncryption : IDisposable {
 		if ((strType != streamType) && (strType != EncryptionMethod.Identity) && (streamType != EncryptionMethod.Identity)) {
 			throw WebAlvetor.ImageGlue.Internal.IGException.Create(ManifestStrings.ResolveString(-42385723));
 		}
-		txa.SetCryptMethods(new[] { (int)strType, (int)streamType });
+		encryptionHandle.SetCryptMethods(new[] { (int)strType, (int)streamType });
 		GC.KeepAlive(this);
 	}
 
 	[CategoryAttribute("Settings")]
 	[DescriptionAttribute("The user password.")]
 	public string UserPassword {
-		get { string value = txa.GetPassword(); GC.KeepAlive(this); return value; }
+		get { string value = encryptionHandle.GetPassword(); GC.KeepAlive(this); return value; }
 		set {
-			txa.SetPassword(value);
+			encryptionHandle.SetPassword(value);
 			GC.KeepAlive(this);
 		}
 	}
@@ -630,9 +630,9 @@ sealed class DocumentEncryption : IDisposable {
 	[CategoryAttribute("Settings")]
 	[DescriptionAttribute("The owner password.")]
 	public string OwnerPassword {
-		get { string value = txa.GetOwnerPassword(); GC.KeepAlive(this); return value; }
+		get { string value = encryptionHandle.GetOwnerPassword(); GC.KeepAlive(this); return value; }
 		set {
-			txa.SetOwnerPassword(value);
+			encryptionHandle.SetOwnerPassword(value);
 			GC.KeepAlive(this);
 		}
 	}
@@ -640,9 +640,9 @@ sealed class DocumentEncryption : IDisposable {
 	[CategoryAttribute("Settings")]
 	[DescriptionAttribute("Whether to encrypt the document metadata.")]
 	public bool EncryptMetadata {
-		get { bool value = txa.GetEncryptMetadata(); GC.KeepAlive(this); return value; }
+		get { bool value = encryptionHandle.GetEncryptMetadata(); GC.KeepAlive(this); return value; }
 		set {
-			txa.SetEncryptMetadata(value);
+			encryptionHandle.SetEncryptMetadata(value);
 			GC.KeepAlive(this);
 		}
 	}
@@ -650,9 +650,9 @@ sealed class DocumentEncryption : IDisposable {
 	[CategoryAttribute("Settings")]
 	[DescriptionAttribute("Whether a user can print the document.")]
 	public bool AllowPrinting {
-		get { bool value = txa.CanPrint(); GC.KeepAlive(this); return value; }
+		get { bool value = encryptionHandle.CanPrint(); GC.KeepAlive(this); return value; }
 		set {
-			txa.SetCanPrint(value);
+			encryptionHandle.SetCanPrint(value);
 			GC.KeepAlive(this);
 		}
 	}
@@ -660,9 +660,9 @@ sealed class DocumentEncryption : IDisposable {
 	[CategoryAttribute("Settings")]
 	[DescriptionAttribute("Whether a user can modify the document.")]
 	public bool AllowModifying {
-		get { bool value = txa.CanChange(); GC.KeepAlive(this); return value; }
+		get { bool value = encryptionHandle.CanChange(); GC.KeepAlive(this); return value; }
 		set {
-			txa.SetCanChange(value);
+			encryptionHandle.SetCanChange(value);
 			GC.KeepAlive(this);
 		}
 	}
@@ -670,9 +670,9 @@ sealed class DocumentEncryption : IDisposable {
 	[CategoryAttribute("Settings")]
 	[DescriptionAttribute("Whether a user can copy from the document.")]
 	public bool AllowCopying {
-		get { bool value = txa.CanCopy(); GC.KeepAlive(this); return value; }
+		get { bool value = encryptionHandle.CanCopy(); GC.KeepAlive(this); return value; }
 		set {
-			txa.SetCanCopy(value);
+			encryptionHandle.SetCanCopy(value);
 			GC.KeepAlive(this);
 		}
 	}
@@ -680,9 +680,9 @@ sealed class DocumentEncryption : IDisposable {
 	[CategoryAttribute("Settings")]
 	[DescriptionAttribute("Whether a user can edit the document.")]
 	public bool AllowEditing {
-		get { bool value = txa.CanEdit(); GC.KeepAlive(this); return value; }
+		get { bool value = encryptionHandle.CanEdit(); GC.KeepAlive(this); return value; }
 		set {
-			txa.SetCanEdit(value);
+			encryptionHandle.SetCanEdit(value);
 			GC.KeepAlive(this);
 		}
 	}
@@ -690,9 +690,9 @@ sealed class DocumentEncryption : IDisposable {
 	[CategoryAttribute("Settings")]
 	[DescriptionAttribute("Whether a user can fill forms in the document.")]
 	public bool AllowFormFilling {
-		get { bool value = txa.CanFillForms(); GC.KeepAlive(this); return value; }
+		get { bool value = encryptionHandle.CanFillForms(); GC.KeepAlive(this); return value; }
 		set {
-			txa.SetCanFillForms(value);
+			encryptionHandle.SetCanFillForms(value);
 			GC.KeepAlive(this);
 		}
 	}
@@ -700,9 +700,9 @@ sealed class DocumentEncryption : IDisposable {
 	[CategoryAttribute("Settings")]
 	[DescriptionAttribute("Whether a user can extract detail from the document.")]
 	public bool AllowExtraction {
-		get { bool value = txa.CanExtract(); GC.KeepAlive(this); return value; }
+		get { bool value = encryptionHandle.CanExtract(); GC.KeepAlive(this); return value; }
 		set {
-			txa.SetCanExtract(value);
+			encryptionHandle.SetCanExtract(value);
 			GC.KeepAlive(this);
 		}
 	}
@@ -710,9 +710,9 @@ sealed class DocumentEncryption : IDisposable {
 	[CategoryAttribute("Settings")]
 	[DescriptionAttribute("Whether a user can assemble the document.")]
 	public bool AllowAssembly {
-		get { bool value = txa.CanAssemble(); GC.KeepAlive(this); return value; }
+		get { bool value = encryptionHandle.CanAssemble(); GC.KeepAlive(this); return value; }
 		set {
-			txa.SetCanAssemble(value);
+			encryptionHandle.SetCanAssemble(value);
 			GC.KeepAlive(this);
 		}
 	}
@@ -720,9 +720,9 @@ sealed class DocumentEncryption : IDisposable {
 	[CategoryAttribute("Settings")]
 	[DescriptionAttribute("Whether a user can print a high resolution copy of the document.")]
 	public bool AllowHighResPrinting {
-		get { bool value = txa.CanPrintHi(); GC.KeepAlive(this); return value; }
+		get { bool value = encryptionHandle.CanPrintHi(); GC.KeepAlive(this); return value; }
 		set {
-			txa.SetCanPrintHi(value);
+			encryptionHandle.SetCanPrintHi(value);
 			GC.KeepAlive(this);
 		}
 	}

@@ -377,7 +377,7 @@ internal partial struct FontFace : IStringAccessor<FontFace> {
             this.SetFace(a,false);
   }
   public bool TrySetFamily(string a) {
-            var b=FontHandle.amgt(a);
+            var b=FontHandle.FindByFamily(a);
             // An unsatisfied lookup leaves the face untouched and returns false.
             if (b.IsSatisfied()){return false;}
             this.SetFace(b,true);return true;
@@ -391,18 +391,18 @@ internal partial struct FontFace : IStringAccessor<FontFace> {
             // handle when none is satisfied. In that case b reports that the fallback was used.
             // Unknown kinds return false and leave the face unchanged.
             switch(a){case (FormatKind2)0:
-                  c=FontHandle.amgt(ManifestStrings.ResolveString(-42188053));if (c.IsSatisfied()){b=true;c=FontDescriptor2.GetRegularHandle();}
+                  c=FontHandle.FindByFamily(ManifestStrings.ResolveString(-42188053));if (c.IsSatisfied()){b=true;c=FontDescriptor2.GetRegularHandle();}
                   break;
             case (FormatKind2)1:
                   // Lazy one-time setup of the candidate family list. The barrier publishes the
                   // array only after it is filled, so a racing thread never sees a partly built
                   // array. A second initialisation is harmless.
                   if (familyNamesB==null){var g=new[]{ManifestStrings.ResolveString(-42188035),ManifestStrings.ResolveString(-42188069),ManifestStrings.ResolveString(-42188073)};Thread.MemoryBarrier();familyNamesB=g;}
-                  c=FontHandle.amgt(familyNamesB);if (c.IsSatisfied()){b=true;c=FontDescriptor2.GetRegularHandleB();}
+                  c=FontHandle.FindByFamily(familyNamesB);if (c.IsSatisfied()){b=true;c=FontDescriptor2.GetRegularHandleB();}
                   break;
             case (FormatKind2)2:
                   if (familyNamesC==null){var i=new[]{ManifestStrings.ResolveString(-42188000),ManifestStrings.ResolveString(-42187978)};Thread.MemoryBarrier();familyNamesC=i;}
-                  c=FontHandle.amgt(familyNamesC);if (c.IsSatisfied()){b=true;c=FontDescriptor2.GetRegularHandleC();}
+                  c=FontHandle.FindByFamily(familyNamesC);if (c.IsSatisfied()){b=true;c=FontDescriptor2.GetRegularHandleC();}
                   break;
             default:return false;
             }
@@ -421,7 +421,7 @@ internal partial struct FontFace : IStringAccessor<FontFace> {
             // or more counts as bold) and italic flag already match the requested style. Otherwise
             // it asks for a variant at weight 700 or 400, and falls back to the input face when
             // the result is unsatisfied and the bold or italic condition holds.
-            if ((e==false)&&((a.Stretch()>=700==((b&TextStyle.Bold)!=0))&&(a.IsItalic()==((b&TextStyle.Italic)!=0)))){return a;}var f=a.amgv(default(NativeFontStore),(b&TextStyle.Bold)!=0?700:400,(b&TextStyle.Italic)!=0);var g=new FontHandle(f.Handle);if ((g.IsSatisfied())&&((((b&TextStyle.Bold)!=0||a.Stretch()<700)&&(b&TextStyle.Italic)!=0)||!(a.IsItalic()))){return a;}
+            if ((e==false)&&((a.Stretch()>=700==((b&TextStyle.Bold)!=0))&&(a.IsItalic()==((b&TextStyle.Italic)!=0)))){return a;}var f=a.GetFontWithStyle(default(NativeFontStore),(b&TextStyle.Bold)!=0?700:400,(b&TextStyle.Italic)!=0);var g=new FontHandle(f.Handle);if ((g.IsSatisfied())&&((((b&TextStyle.Bold)!=0||a.Stretch()<700)&&(b&TextStyle.Italic)!=0)||!(a.IsItalic()))){return a;}
             return g;
   }
   [System.Runtime.CompilerServices.SpecialName]public string GetName() {

@@ -26,8 +26,8 @@ internal sealed class OcrTextImporter : ContextBase
         public override void Finish()
         {
             Document2 document;
-            PageRenderer3 renderer = owner.dtq;
-            document = owner.dtq.Source;
+            PageRenderer3 renderer = owner.pageRenderer;
+            document = owner.pageRenderer.Source;
             VisionClient.AnnotateImageResponse response = context.ReadResponse();
             // A null response, or one with no text annotations, leaves the document untouched.
             if (response == null || response.textAnnotations == null || response.textAnnotations.Count == 0)

@@ -560,7 +560,7 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 		{
 			int textWidth = 0;
 			HandleHolder fc = _font.Core;
-			textWidth = fc.Handle.amgw(q);
+			textWidth = fc.Handle.GetTextWidth(q);
 
 			TextStyle fs = _font.GetStyleMask();
 

@@ -293,11 +293,11 @@ sealed class PageRenderer3
         {
             return;
         }
-        this.currentJob.dtv(this.GetColumnCount());
+        this.currentJob.SetColumnCount(this.GetColumnCount());
         ExportBase job = this.currentJob;
-        for (int n = 0; n < job.dtr.Count; n++)
+        for (int n = 0; n < job.pendingTasks.Count; n++)
         {
-            ContextBase context = job.dtr[n];
+            ContextBase context = job.pendingTasks[n];
             context.Finish();
             // FindNext runs once for each OCR context that has words, and only while auto-fit is
             // on.

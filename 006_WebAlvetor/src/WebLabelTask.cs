@@ -7,8 +7,8 @@ internal sealed class WebLabelTask(ThumbnailJob a, PixMap b) : ContextBase(a)
 
     public override void Finish()
     {
-        _ = owner.dtq;
-        Document2 page = owner.dtq.Source;
+        _ = owner.pageRenderer;
+        Document2 page = owner.pageRenderer.Source;
         VisionClient.AnnotateImageResponse response = context.ReadResponse();
         // Returns silently when no response or no label exists.
         if (response == null || response.webDetection == null || response.webDetection.bestGuessLabels == null || response.webDetection.bestGuessLabels.Count == 0)
