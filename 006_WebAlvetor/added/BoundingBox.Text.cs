@@ -17,9 +17,6 @@ sealed partial class BoundingBox {
 	public string ToRectangleString () {
 		return GetString ();
 	}
-	internal string lvf () {
-		return GetString ();
-	}
 	public string GetBounds () {
 		return GetString ();
 	}

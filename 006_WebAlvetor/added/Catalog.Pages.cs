@@ -16,7 +16,6 @@ internal partial class Catalog
         }
     }
 
-    internal PageNode ampu { get { return Pages; } }
 
     internal string[] GetFieldNames()
     {

@@ -12,9 +12,6 @@ internal partial struct ColorHandle
 	public string GetString() {
 		return Product.Uses32Bit ? NativeMethods.NColor_get_String(this.handle) : NativeMethods.NColor_get_String64(this.handle);
 	}
-	internal string tml() {
-		return GetString();
-	}
 	public int GetRed() {
 		return Product.Uses32Bit ? NativeMethods.NColor_get_Red(this.handle) : NativeMethods.NColor_get_Red64(this.handle);
 	}

@@ -14,6 +14,4 @@ internal sealed partial class ColorModels
 		get { return Resolution; }
 		set { Resolution = value; }
 	}
-
-	internal void zzy() { ApplySettings(); }
 }

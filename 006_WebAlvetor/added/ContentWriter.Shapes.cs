@@ -7,8 +7,4 @@ partial class ContentWriter
         LineTo(x, y + height);
         ClosePath();
     }
-
-    public void wrm(double x1, double y1, double x2, double y2, double x3, double y3) {
-        CurveTo(x1, y1, x2, y2, x3, y3);
-    }
 }

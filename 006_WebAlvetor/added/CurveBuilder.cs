@@ -29,12 +29,6 @@ internal sealed partial class CurveBuilder : PathSegment
 		y = point.Y;
 	}
 
-	public PointD hmo() { return GetEndPoint(); }
-
-	public Rectangle2 hms(PointD start) { return GetBounds(start); }
-
-	public int hmt(PackedBitWriter writer, ref AffineMap scale, ref IntPair cursor) { return Write(writer, ref scale, ref cursor); }
-
 	public override PointD GetEndPoint()
 	{
 		return new PointD(x, y);

@@ -14,7 +14,5 @@ partial class Document2
 		return s;
 	}
 
-	internal ObjectCollection amoi { get { return IndirectObjectStore; } }
-
 	public void Insert(int id, string key, bool value) { SetInfo(id, key, value); }
 }

@@ -10,10 +10,6 @@ partial struct FontHandle
 		return WebAlvetor.IG.Internal.Product.Uses32Bit ? FontHandle.NativeFontMethods.TextWidth2(NativeHandleHolder.GetHandle(), this.ptr, text) : FontHandle.NativeFontMethods.TextWidth(NativeHandleHolder.GetHandle(), this.ptr, text);
 	}
 
-	internal string amgy(int option, int index) {
-		return this.GetStringOption(option, index);
-	}
-
 	internal string GetString(int option, int index) {
 		return this.GetStringOption(option, index);
 	}

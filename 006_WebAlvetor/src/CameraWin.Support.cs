@@ -50,7 +50,7 @@ internal sealed class LayerStack {
     {
         if (states.Count > 0) {
             // Returns the end point of the last stage that a frame has already claimed.
-            return paths[states[states.Count - 1].StageEnd - 1].hmo();
+            return paths[states[states.Count - 1].StageEnd - 1].GetEndPoint();
         }
 
         return default(PointD);
@@ -59,7 +59,7 @@ internal sealed class LayerStack {
     public PointD GetLastStageValue()
     {
         if (paths.Count > 0) {
-            return paths[paths.Count - 1].hmo();
+            return paths[paths.Count - 1].GetEndPoint();
         }
 
         return default(PointD);
@@ -150,14 +150,14 @@ internal sealed class LayerStack {
 
         path = paths[prev];
 
-        bounds = path.hms(xform);
+        bounds = path.GetBounds(xform);
 
         // Each stage is measured from the end point of the stage before it, so the order of stages
         // matters.
         while ((prev = (prev + 1)) < count) {
-            PointD PathNew = path.hmo();
+            PointD PathNew = path.GetEndPoint();
             path = paths[prev];
-            bounds.ExpandToInclude(path.hms(PathNew));
+            bounds.ExpandToInclude(path.GetBounds(PathNew));
         }
 
         zero = false;
@@ -225,7 +225,7 @@ internal sealed class LayerStack {
             }
 
             while ((index = index + 1) < state.StageEnd) {
-                PointD xform = path.hmo();
+                PointD xform = path.GetEndPoint();
                 path = paths[index];
                 num = path.hmr(xform, offsetX, offsetY);
                 if (num > result) {
@@ -480,7 +480,7 @@ internal sealed class LayerStack {
             // ncatch.StageEnd walks through the stages one by one, so every stage is written
             // exactly once, after the frame that claims it.
             while (ncatch.StageEnd < nstate.StageEnd) {
-                t += paths[ncatch.StageEnd].hmt(pipe_, ref BasicUtil, ref curr);
+                t += paths[ncatch.StageEnd].Write(pipe_, ref BasicUtil, ref curr);
                 ncatch.StageEnd++;
             }
         }

@@ -36,15 +36,15 @@ if(length<=0){
 if(length<0){{
 return null;}
 }
-if(!StreamBase.jno(this.jnn,0,ref this.BufferOffset,ref this.BufferLength)){{
+if(!StreamBase.jno(this.Data,0,ref this.BufferOffset,ref this.BufferLength)){{
 this.BufferLength=-1;
 return null;}
 }
 }
 if(buffer.size>0){{
-return new StreamBase.DecodingStream(buffer.vec,buffer.offset,buffer.size,this.jnn,this.BufferOffset,this.BufferLength);}
+return new StreamBase.DecodingStream(buffer.vec,buffer.offset,buffer.size,this.Data,this.BufferOffset,this.BufferLength);}
 }
 // The end position is treated as exclusive, so the stream length is BufferLength minus
 // BufferOffset.
-return new MemoryStream(this.jnn,this.BufferOffset,this.BufferLength-this.BufferOffset,false,true);}
+return new MemoryStream(this.Data,this.BufferOffset,this.BufferLength-this.BufferOffset,false,true);}
 }

@@ -85,7 +85,7 @@ internal static class DescriptionBuilder
         {
             if (source.GetRotation() != 0 && source.GetSmoothing() && source.Frames != null)
             {
-                XRect2 original = new(bounds.lvf());
+                XRect2 original = new(bounds.GetString());
                 XRect2 rotated = new();
                 AffineTransform transform = new();
                 transform.Rotate(source.GetRotation(), original.Left, original.Bottom);

@@ -220,7 +220,7 @@ internal sealed class FlattenTransOperation : OperationBase
 	[System.ComponentModel.Category("Operation")]
 	public void Flatten(Document2 canvas)
 	{
-		Flatten(canvas.IndirectObjectStore.Catalog.ampu);
+		Flatten(canvas.IndirectObjectStore.Catalog.Pages);
 	}
 
 	/// <summary>

@@ -300,7 +300,7 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 		{
 			TextEncoding aae = TextEncoding.Latin;
 
-			string enc = fontObj.amgy(LookupKeys2.LookupKey027, 0);
+			string enc = fontObj.GetString(LookupKeys2.LookupKey027, 0);
 			if (enc != null)
 			{
 				// Any non-zero language found in the font's entry switches the encoding to

@@ -193,7 +193,7 @@ internal sealed class PaletteSettings
 				count++;
 				// Spaces in colour text become underscores so that each colour stays one quoted
 				// token.
-				colorBuilder.AppendFormat(" \"{0}\"", item.NativeColor.tml().Replace(' ', '_'));
+				colorBuilder.AppendFormat(" \"{0}\"", item.NativeColor.GetString().Replace(' ', '_'));
 			}
 			if (count > 0)
 			{

@@ -342,7 +342,7 @@ sealed class PathDataParser : StyledElementBase
 		// the next smooth curve starts its first control at (12,-2).
 		controlOffsetX = currentX - x2;
 		controlOffsetY = currentY - y2;
-		writer.wrm(x1, y1, x2, y2, currentX, currentY);
+		writer.CurveTo(x1, y1, x2, y2, currentX, currentY);
 		// The control points are included as well, so the bounds cover the whole curve and may be
 		// larger than it.
 		bounds!.IncludePoint(currentX, currentY);
@@ -360,7 +360,7 @@ sealed class PathDataParser : StyledElementBase
 		currentY = ReadNumber();
 		controlOffsetX = currentX - x2;
 		controlOffsetY = currentY - y2;
-		writer.wrm(x1, y1, x2, y2, currentX, currentY);
+		writer.CurveTo(x1, y1, x2, y2, currentX, currentY);
 		bounds!.IncludePoint(currentX, currentY);
 		bounds.IncludePoint(x1, y1);
 		bounds.IncludePoint(x2, y2);
@@ -387,7 +387,7 @@ sealed class PathDataParser : StyledElementBase
 		currentY += ReadNumber();
 		controlOffsetX = currentX - x2;
 		controlOffsetY = currentY - y2;
-		writer.wrm(x1, y1, x2, y2, currentX, currentY);
+		writer.CurveTo(x1, y1, x2, y2, currentX, currentY);
 		bounds!.IncludePoint(currentX, currentY);
 		bounds.IncludePoint(x1, y1);
 		bounds.IncludePoint(x2, y2);
@@ -413,7 +413,7 @@ sealed class PathDataParser : StyledElementBase
 		currentY = ReadNumber();
 		controlOffsetX = currentX - x2;
 		controlOffsetY = currentY - y2;
-		writer.wrm(x1, y1, x2, y2, currentX, currentY);
+		writer.CurveTo(x1, y1, x2, y2, currentX, currentY);
 		bounds!.IncludePoint(currentX, currentY);
 		bounds.IncludePoint(x1, y1);
 		bounds.IncludePoint(x2, y2);
@@ -438,7 +438,7 @@ sealed class PathDataParser : StyledElementBase
 		double y1 = startY - (startY - controlY) * 2 / 3;
 		double x2 = currentX - (currentX - controlX) * 2 / 3;
 		double y2 = currentY - (currentY - controlY) * 2 / 3;
-		writer.wrm(x1, y1, x2, y2, currentX, currentY);
+		writer.CurveTo(x1, y1, x2, y2, currentX, currentY);
 		bounds!.IncludePoint(currentX, currentY);
 		bounds.IncludePoint(x1, y1);
 		bounds.IncludePoint(x2, y2);
@@ -458,7 +458,7 @@ sealed class PathDataParser : StyledElementBase
 		double y1 = startY - (startY - controlY) * 2 / 3;
 		double x2 = currentX - (currentX - controlX) * 2 / 3;
 		double y2 = currentY - (currentY - controlY) * 2 / 3;
-		writer.wrm(x1, y1, x2, y2, currentX, currentY);
+		writer.CurveTo(x1, y1, x2, y2, currentX, currentY);
 		bounds!.IncludePoint(currentX, currentY);
 		bounds.IncludePoint(x1, y1);
 		bounds.IncludePoint(x2, y2);
@@ -490,7 +490,7 @@ sealed class PathDataParser : StyledElementBase
 		double y1 = startY - (startY - controlY) * 2 / 3;
 		double x2 = currentX - (currentX - controlX) * 2 / 3;
 		double y2 = currentY - (currentY - controlY) * 2 / 3;
-		writer.wrm(x1, y1, x2, y2, currentX, currentY);
+		writer.CurveTo(x1, y1, x2, y2, currentX, currentY);
 		bounds!.IncludePoint(currentX, currentY);
 		bounds.IncludePoint(x1, y1);
 		bounds.IncludePoint(x2, y2);
@@ -520,7 +520,7 @@ sealed class PathDataParser : StyledElementBase
 		double y1 = startY - (startY - controlY) * 2 / 3;
 		double x2 = currentX - (currentX - controlX) * 2 / 3;
 		double y2 = currentY - (currentY - controlY) * 2 / 3;
-		writer.wrm(x1, y1, x2, y2, currentX, currentY);
+		writer.CurveTo(x1, y1, x2, y2, currentX, currentY);
 		bounds!.IncludePoint(currentX, currentY);
 		bounds.IncludePoint(x1, y1);
 		bounds.IncludePoint(x2, y2);
@@ -652,7 +652,7 @@ sealed class PathDataParser : StyledElementBase
 		double outY2 = m10 * x2 + m11 * y2;
 		double outX3 = m00 * x3 + m01 * y3;
 		double outY3 = m10 * x3 + m11 * y3;
-		writer.wrm(outX1, outY1, outX2, outY2, outX3, outY3);
+		writer.CurveTo(outX1, outY1, outX2, outY2, outX3, outY3);
 		bounds!.IncludePoint(outX1, outY1);
 		bounds!.IncludePoint(outX2, outY2);
 		bounds!.IncludePoint(outX3, outY3);

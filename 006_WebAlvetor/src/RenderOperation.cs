@@ -19,7 +19,7 @@ internal sealed class RenderOperation : OperationBase {
 		taskGroup = document.imageCache.CreateChild();
 		page = document.indirectObjects[document.CurrentPage] as PageRef;
 		options = default(RenderOptionsHandle);
-		document.PdfOptionsProperty.zzy();
+		document.PdfOptionsProperty.ApplySettings();
 		// The options handle comes from the current page and is committed and reset when the
 		// operation is disposed.
 		options = page.Handle.amlf();

@@ -256,7 +256,7 @@ internal sealed partial class StructureTree {
 					}
 				}
 			}
-			bytes = content.GetContent().alcc();
+			bytes = content.GetContent().GetBytes();
 			// The first and last bytes of the serialized array are dropped before being written
 			// back to the page.
 			AtomUtilities.ApplyBytes( page, bytes, 1, bytes.Length - 2 );
@@ -425,7 +425,7 @@ internal sealed partial class StructureTree {
 					}
 				}
 			}
-			bytes = content.GetContent().alcc();
+			bytes = content.GetContent().GetBytes();
 			AtomUtilities.ApplyBytes( page, bytes, 1, bytes.Length - 2 );
 		}
 	}

@@ -1020,10 +1020,10 @@ internal sealed class EllipseElement : StyledElementBase
 			writer.MoveTo(centerXPoints + radiusXPoints, centerYPoints);
 			// Draws four cubic quarter-arcs counterclockwise from the rightmost point. The 0.552
 			// factor places the control points so that each quarter approximates a circular arc.
-			writer.wrm(centerXPoints + radiusXPoints, centerYPoints + radiusYPoints * 0.552, centerXPoints + radiusXPoints * 0.552, centerYPoints + radiusYPoints, centerXPoints, centerYPoints + radiusYPoints);
-			writer.wrm(centerXPoints - radiusXPoints * 0.552, centerYPoints + radiusYPoints, centerXPoints - radiusXPoints, centerYPoints + radiusYPoints * 0.552, centerXPoints - radiusXPoints, centerYPoints);
-			writer.wrm(centerXPoints - radiusXPoints, centerYPoints - radiusYPoints * 0.552, centerXPoints - radiusXPoints * 0.552, centerYPoints - radiusYPoints, centerXPoints, centerYPoints - radiusYPoints);
-			writer.wrm(centerXPoints + radiusXPoints * 0.552, centerYPoints - radiusYPoints, centerXPoints + radiusXPoints, centerYPoints - radiusYPoints * 0.552, centerXPoints + radiusXPoints, centerYPoints);
+			writer.CurveTo(centerXPoints + radiusXPoints, centerYPoints + radiusYPoints * 0.552, centerXPoints + radiusXPoints * 0.552, centerYPoints + radiusYPoints, centerXPoints, centerYPoints + radiusYPoints);
+			writer.CurveTo(centerXPoints - radiusXPoints * 0.552, centerYPoints + radiusYPoints, centerXPoints - radiusXPoints, centerYPoints + radiusYPoints * 0.552, centerXPoints - radiusXPoints, centerYPoints);
+			writer.CurveTo(centerXPoints - radiusXPoints, centerYPoints - radiusYPoints * 0.552, centerXPoints - radiusXPoints * 0.552, centerYPoints - radiusYPoints, centerXPoints, centerYPoints - radiusYPoints);
+			writer.CurveTo(centerXPoints + radiusXPoints * 0.552, centerYPoints - radiusYPoints, centerXPoints + radiusXPoints, centerYPoints - radiusYPoints * 0.552, centerXPoints + radiusXPoints, centerYPoints);
 		}
 		this.RenderPaint(writer, flags);
 		if (pending != null)

@@ -1,4 +1,0 @@
-internal sealed partial class ArrayAtom
-{
-	public byte[] alcc() => GetBytes();
-}
