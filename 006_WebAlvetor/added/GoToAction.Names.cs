@@ -1,4 +1,4 @@
-// GoToAction's SlotElement entry setter: stores with Element.SetElement under GetHead's key and flags.
+// GoToAction's SlotElement entry setter: stores with Element.SetElement under GetSlot's key and flags.
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class GoToAction {

@@ -2,7 +2,7 @@
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class GraphicElement {
-	internal void SetColor(NumericArrayElement2 value) { Background = SetElement<NumericArrayElement2>(ManifestStrings.ResolveString(-42070764), false, null, value); }
+	internal void SetBackground(NumericArrayElement2 value) { Background = SetElement<NumericArrayElement2>(ManifestStrings.ResolveString(-42070764), false, null, value); }
 	internal void SetNames(ContainerElement12 value) { Stroke = SetElement<ContainerElement12>(ManifestStrings.ResolveString(-42012017), false, null, value); }
 	internal void SetLink(NamedElement6 value) { Shadow = SetElement<NamedElement6>(ManifestStrings.ResolveString(-42011671), false, null, value); }
 	internal void SetField(FormFieldElement2 value) { Transform = SetElement<FormFieldElement2>(ManifestStrings.ResolveString(-42071027), false, null, value); }

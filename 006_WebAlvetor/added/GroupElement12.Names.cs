@@ -1,5 +1,5 @@
 // GroupElement12's entry setters: each stores with Element.SetElement under its getter's key and flags
-// (SetDefaultResources: GetContainer's; SetFieldArray: GetItems').
+// (SetFieldArray: GetItems').
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class GroupElement12 {

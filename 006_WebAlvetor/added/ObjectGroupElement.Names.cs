@@ -1,6 +1,6 @@
-// ObjectGroupElement's ContainerElement19 entry setter: stores with Element.SetElement under GetContainer's key and flags.
+// ObjectGroupElement's additional-actions entry setter: stores with Element.SetElement under GetAdditionalActions' key and flags.
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class ObjectGroupElement {
-	internal void SetChildren(ContainerElement19 value) { container = SetElement<ContainerElement19>(ManifestStrings.ResolveString(-42073682), false, null, value); }
+	internal void SetAdditionalActions(ContainerElement19 value) { container = SetElement<ContainerElement19>(ManifestStrings.ResolveString(-42073682), false, null, value); }
 }

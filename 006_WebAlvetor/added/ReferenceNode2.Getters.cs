@@ -1,5 +1,5 @@
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class ReferenceNode2 {
-	internal ArticleElement GetContent() { if (content == null) { content = GetElement<ArticleElement>(ManifestStrings.ResolveString(-42012638), false, null); } return content; }
+	internal ArticleElement GetArticle() { if (content == null) { content = GetElement<ArticleElement>(ManifestStrings.ResolveString(-42012638), false, null); } return content; }
 }

@@ -1,5 +1,5 @@
 // ReferenceNode2's ArticleElement entry (its one element field) as Annotation's file attachment builder
-// writes it: SetArticle stores with Element.SetElement under GetContent's key.
+// writes it: SetArticle stores with Element.SetElement under GetArticle's key.
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class ReferenceNode2 {

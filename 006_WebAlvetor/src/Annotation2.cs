@@ -397,9 +397,9 @@ internal partial class Annotation2 : IndirectObject, IEquatable<Annotation2>
 		node.SetArticle(new ArticleElement(node, CreateMode.adopt_contents));
 		// The length is cast to int, so a file of more than int.MaxValue bytes gives a wrapped
 		// size.
-		node.GetContent().SetLevel((int)file.Length);
-		node.GetContent().SetDescription(StringAtom.FormatDate(file.LastWriteTimeUtc));
-		node.GetContent().SetTitle(StringAtom.FormatDate(file.CreationTimeUtc));
+		node.GetArticle().SetLevel((int)file.Length);
+		node.GetArticle().SetDescription(StringAtom.FormatDate(file.LastWriteTimeUtc));
+		node.GetArticle().SetTitle(StringAtom.FormatDate(file.CreationTimeUtc));
 		return node;
 	}
 
@@ -414,9 +414,9 @@ internal partial class Annotation2 : IndirectObject, IEquatable<Annotation2>
 		node.SetName(ManifestStrings.ResolveString(-42022099));
 		node.SetLabel(GetMimeType(name));
 		node.SetArticle(new ArticleElement(node, CreateMode.adopt_contents));
-		node.GetContent().SetLevel(data.Length);
-		node.GetContent().SetDescription(StringAtom.FormatDate(modified));
-		node.GetContent().SetTitle(StringAtom.FormatDate(created));
+		node.GetArticle().SetLevel(data.Length);
+		node.GetArticle().SetDescription(StringAtom.FormatDate(modified));
+		node.GetArticle().SetTitle(StringAtom.FormatDate(created));
 		return node;
 	}
 

@@ -36,7 +36,7 @@ sealed class AxisGizmo : Annotation2
         first.SetCaption(ManifestStrings.ResolveString(-42428727));
         first.SetDescription(ManifestStrings.ResolveString(-42428627));
 
-        first.SetColor(new NumericArrayElement2(first, CreateMode.Default));
+        first.SetBackground(new NumericArrayElement2(first, CreateMode.Default));
         first.GetBackground().SetId(ManifestStrings.ResolveString(-42009208));
         first.GetBackground().SetLabel(ManifestStrings.ResolveString(-42060123));
         first.GetBackground().SetUnit(ManifestStrings.ResolveString(-42065539));
@@ -45,17 +45,17 @@ sealed class AxisGizmo : Annotation2
         first.GetBackground().SetValues(new List<double> { 1, 1, 1 });
 
         first.SetNames(new ContainerElement12(first, CreateMode.Default));
-        first.GetStroke().SetPrimaryName(ManifestStrings.ResolveString(-42022023));
-        first.GetStroke().SetSecondaryName(ManifestStrings.ResolveString(-42019461));
+        first.GetNames().SetPrimaryName(ManifestStrings.ResolveString(-42022023));
+        first.GetNames().SetSecondaryName(ManifestStrings.ResolveString(-42019461));
 
         first.SetLink(new NamedElement6(first, CreateMode.Default));
-        first.GetShadow().SetHref(ManifestStrings.ResolveString(-42009100));
-        first.GetShadow().SetMode(ManifestStrings.ResolveString(-42012044));
+        first.GetLink().SetHref(ManifestStrings.ResolveString(-42009100));
+        first.GetLink().SetMode(ManifestStrings.ResolveString(-42012044));
 
         first.SetField(new FormFieldElement2(first, CreateMode.Default));
-        first.GetTransform().SetFieldName(ManifestStrings.ResolveString(-42071027));
-        first.GetTransform().SetPadding(45);
-        first.GetTransform().SetSource(new Element(Atom.FromString(ManifestStrings.ResolveString(-42428611)), first.GetDocument()));
+        first.GetField().SetFieldName(ManifestStrings.ResolveString(-42071027));
+        first.GetField().SetPadding(45);
+        first.GetField().SetSource(new Element(Atom.FromString(ManifestStrings.ResolveString(-42428611)), first.GetDocument()));
 
         first.SetOffset(4);
 
@@ -69,24 +69,24 @@ sealed class AxisGizmo : Annotation2
         second.SetCaption(ManifestStrings.ResolveString(-42428664));
         second.SetDescription(ManifestStrings.ResolveString(-42428656));
 
-        second.SetColor(new NumericArrayElement2(second, CreateMode.Default));
+        second.SetBackground(new NumericArrayElement2(second, CreateMode.Default));
         second.GetBackground().SetId(ManifestStrings.ResolveString(-42009208));
         second.GetBackground().SetLabel(ManifestStrings.ResolveString(-42060123));
         second.GetBackground().SetUnit(ManifestStrings.ResolveString(-42065539));
         second.GetBackground().SetValues(new List<double> { .1, .1, .1 });
 
         second.SetNames(new ContainerElement12(second, CreateMode.Default));
-        second.GetStroke().SetPrimaryName(ManifestStrings.ResolveString(-42022023));
-        second.GetStroke().SetSecondaryName(ManifestStrings.ResolveString(-42019465));
+        second.GetNames().SetPrimaryName(ManifestStrings.ResolveString(-42022023));
+        second.GetNames().SetSecondaryName(ManifestStrings.ResolveString(-42019465));
 
         second.SetLink(new NamedElement6(second, CreateMode.Default));
-        second.GetShadow().SetHref(ManifestStrings.ResolveString(-42009100));
-        second.GetShadow().SetMode(ManifestStrings.ResolveString(-42012140));
+        second.GetLink().SetHref(ManifestStrings.ResolveString(-42009100));
+        second.GetLink().SetMode(ManifestStrings.ResolveString(-42012140));
 
         second.SetField(new FormFieldElement2(second, CreateMode.Default));
-        second.GetTransform().SetFieldName(ManifestStrings.ResolveString(-42071027));
-        second.GetTransform().SetPadding(45);
-        second.GetTransform().SetSource(new Element(Atom.FromString(ManifestStrings.ResolveString(-42428611)), second.GetDocument()));
+        second.GetField().SetFieldName(ManifestStrings.ResolveString(-42071027));
+        second.GetField().SetPadding(45);
+        second.GetField().SetSource(new Element(Atom.FromString(ManifestStrings.ResolveString(-42428611)), second.GetDocument()));
 
         second.SetOffset(10);
 

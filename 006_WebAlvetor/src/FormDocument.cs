@@ -412,15 +412,15 @@ using WebAlvetor.IG.Elements;
             {
                 catalog.GetPageActions().SetFieldArray(new ArrayElement<CompositeElement5>(catalog, CreateMode.Default));
             }
-            if (catalog.GetPageActions().GetContainer() == null)
+            if (catalog.GetPageActions().GetDefaultResources() == null)
             {
                 catalog.GetPageActions().SetDefaultResources(new ContainerElement8(catalog, CreateMode.Default));
             }
-            if (catalog.GetPageActions().GetContainer().GetFonts() == null)
+            if (catalog.GetPageActions().GetDefaultResources().GetFonts() == null)
             {
-                catalog.GetPageActions().GetContainer().SetFonts(new DictElement<CaptionElement3>(catalog, CreateMode.Default));
+                catalog.GetPageActions().GetDefaultResources().SetFonts(new DictElement<CaptionElement3>(catalog, CreateMode.Default));
             }
-            DictAtom key = catalog.GetPageActions().GetContainer().GetFonts().GetDictionary();
+            DictAtom key = catalog.GetPageActions().GetDefaultResources().GetFonts().GetDictionary();
             if (!key.HasKey(ManifestStrings.ResolveString(-42181137)))
             {
                 AddCatalogEntry(Document.IndirectObjectStore[Document.AddFont(ManifestStrings.ResolveString(-42065746), TextEncoding.Latin)], ManifestStrings.ResolveString(-42072043), ManifestStrings.ResolveString(-42181137));

@@ -161,7 +161,7 @@ Keys .SetVisitor (null) ;
 visitor .BeginKey (ManifestStrings .ResolveString (-42073366)) ;
 GetIsEnabled () ;
 visitor .BeginKey (ManifestStrings .ResolveString (-42023050)) ;
-SlotElement head = GetHead () ;
+SlotElement head = GetSlot () ;
 if (head != null)
 head .Accept (visitor) ;
 visitor .BeginKey (ManifestStrings .ResolveString (-42023100)) ;

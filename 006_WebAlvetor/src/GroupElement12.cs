@@ -133,7 +133,7 @@ internal sealed partial class GroupElement12 : WebAlvetor.IG.Elements.Element {
                 }
             }
             visitor.BeginKey(ManifestStrings.ResolveString(-42009371));
-            ContainerElement8 container = GetContainer();
+            ContainerElement8 container = GetDefaultResources();
             if (container != null) {
                 container.Accept(visitor);
             }

@@ -177,7 +177,7 @@ internal sealed partial class ReferenceNode2 : Element
             {
                 ArticleElement
                     article;
-                article = GetContent();
+                article = GetArticle();
                 if (article != null)
                 {
                     article.Accept(writer);

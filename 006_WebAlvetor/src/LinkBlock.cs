@@ -49,11 +49,11 @@ internal sealed class LinkBlock : Annotation2 {
             action.SetTitle(file.Name);
             action.SetDescription(file.Name);
             action.SetSlot(new SlotElement((WebAlvetor.IG.Elements.Element)Root(), CreateMode.Direct));
-            action.GetHead().SetContent(CreateEmbeddedFile(file));
+            action.GetSlot().SetContent(CreateEmbeddedFile(file));
         }
         field = new SignatureFieldNode((WebAlvetor.IG.Elements.Element)Root(), CreateMode.Indirect);
         field.SetDescription(ManifestStrings.ResolveString(-42021068));
-        field.SetProperty(new PropertyElement2((WebAlvetor.IG.Elements.Element)Root(), CreateMode.Direct));
+        field.SetProperties(new PropertyElement2((WebAlvetor.IG.Elements.Element)Root(), CreateMode.Direct));
         field.GetProperties().SetDescription(ManifestStrings.ResolveString(-42370458));
         field.SetFieldName(name);
         field.SetAction(action);
@@ -68,8 +68,8 @@ internal sealed class LinkBlock : Annotation2 {
         group.SetContent(holder);
         // The group is added as the only child of a new container, so any children the root had
         // before are replaced.
-        Root().SetChildren(new ContainerElement19((WebAlvetor.IG.Elements.Element)Root(), CreateMode.Direct));
-        Root().GetContainer().Add(group);
+        Root().SetAdditionalActions(new ContainerElement19((WebAlvetor.IG.Elements.Element)Root(), CreateMode.Direct));
+        Root().GetAdditionalActions().Add(group);
     }
     /// <summary>
     /// Wraps an existing native object. It creates a root view but builds none of the child

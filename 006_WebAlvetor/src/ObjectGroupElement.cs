@@ -107,7 +107,7 @@ internal sealed partial class ObjectGroupElement : PageElement2 {
             }
             a.BeginKey(ManifestStrings.ResolveString(-42073682));
             {
-                ContainerElement19 containerElement = GetContainer();
+                ContainerElement19 containerElement = GetAdditionalActions();
                 if (containerElement != null) {
                     containerElement.Accept(a);
                 }

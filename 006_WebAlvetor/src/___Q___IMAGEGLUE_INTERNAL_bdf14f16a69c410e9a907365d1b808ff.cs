@@ -367,7 +367,7 @@ internal sealed class EmbeddedFileElement : Annotation2 {
 		action.SetTitle (file.Name);
 		action.SetDescription (file.Name);
 		action.SetSlot (new SlotElement (GetContentRoot(), CreateMode.Default));
-		action.GetHead ().SetContent (CreateEmbeddedFile (file));
+		action.GetSlot ().SetContent (CreateEmbeddedFile (file));
 		GetContentRoot().AddChild (action);
 	}
 	public EmbeddedFileElement (Document2 document, XRect2 rect, byte[] data, string name, DateTime created, DateTime modified)  : base (document, ManifestStrings.ResolveString(-42374397)) {
@@ -378,7 +378,7 @@ internal sealed class EmbeddedFileElement : Annotation2 {
 		action.SetTitle (name);
 		action.SetDescription (name);
 		action.SetSlot (new SlotElement (GetContentRoot(), CreateMode.Default));
-		action.GetHead ().SetContent (CreateEmbeddedFile (data, name, created, modified));
+		action.GetSlot ().SetContent (CreateEmbeddedFile (data, name, created, modified));
 		GetContentRoot().AddChild (action);
 	}
 	/// <summary>

@@ -715,7 +715,7 @@ internal sealed class ImageHyperlinkElement : Annotation2
         {
             System.IO.FileInfo fileInfo = new System.IO.FileInfo(href);
             action.SetSlot(new SlotElement(GetContent(), CreateMode.Direct));
-            action.GetHead().SetFileSpec(CreateEmbeddedFile(fileInfo));
+            action.GetSlot().SetFileSpec(CreateEmbeddedFile(fileInfo));
             text = TrimFileName(fileInfo.Name);
         }
 
@@ -754,7 +754,7 @@ internal sealed class ImageHyperlinkElement : Annotation2
 
         HeaderFooterElement header = new HeaderFooterElement(GetContent(), CreateMode.Indirect);
         header.SetLabel("alt");
-        header.SetTextBlock(new ContainerElement7(GetContent(), CreateMode.Direct));
+        header.SetHeader(new ContainerElement7(GetContent(), CreateMode.Direct));
         header.GetHeader().SetText(ManifestStrings.ResolveString(-42021901));
         header.GetHeader().SetSection(entry);
 
@@ -888,7 +888,7 @@ internal sealed class ImageHyperlinkElement : Annotation2
     {
         if (GetContent().GetHeader().GetFooter() == null)
         {
-            GetContent().GetHeader().SetNote(new LabelledTextElement(GetAppearance(), CreateMode.Direct));
+            GetContent().GetHeader().SetFooter(new LabelledTextElement(GetAppearance(), CreateMode.Direct));
         }
 
         GetContent().GetHeader().GetFooter().SetSecondText(body);

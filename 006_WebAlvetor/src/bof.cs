@@ -174,7 +174,7 @@ public override void Accept(ContentVisitor visitor)
         if(offset < 0 && offset!=null) visitor.ProcessOperator(offset.ToString());
         visitor.BeginKey(ManifestStrings.ResolveString(-42071027));
         FormFieldElement2 transform;
-        transform = GetTransform();
+        transform = GetField();
         if(transform!=null) transform.Accept(visitor);
         visitor.BeginKey(ManifestStrings.ResolveString(-42070639));
         AppearanceStream border;
@@ -192,11 +192,11 @@ public override void Accept(ContentVisitor visitor)
         if(background!=null) background.Accept(visitor);
         visitor.BeginKey(ManifestStrings.ResolveString(-42012017));
         ContainerElement12 stroke;
-        stroke = GetStroke();
+        stroke = GetNames();
         if(stroke!=null) stroke.Accept(visitor);
         visitor.BeginKey(ManifestStrings.ResolveString(-42011671));
         NamedElement6 shadow;
-        shadow = GetShadow();
+        shadow = GetLink();
         if(shadow!=null) shadow.Accept(visitor);
         visitor.BeginKey(ManifestStrings.ResolveString(-42011674));
         ArrayElement<ColorValue2> segments;
