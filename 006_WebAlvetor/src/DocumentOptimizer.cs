@@ -1187,7 +1187,7 @@ internal sealed class DocumentOptimizer
                     if (gray.isb(GrayTolerance))
                     {
                         gray.Convert(new ColorSpaceConverter(gray.ObjectSoup, ColorSpaceKind.DeviceGray), null, false);
-                        gray.SetRenderQuality(1);
+                        gray.ConvertBitsPerComponent(1);
                         // The dictionary is duplicated so that the image no longer shares it with
                         // the clone disposed below.
                         Image.Content = gray.Content.Duplicate();//copy dictionary
@@ -1270,7 +1270,7 @@ internal sealed class DocumentOptimizer
                         Image.Decompress();
                         if (Predictor > 0)
                         {
-                            Image.SetRenderQuality(Predictor);
+                            Image.ConvertBitsPerComponent(Predictor);
                         }
                         Image.CanEncode();
                     }
@@ -1281,7 +1281,7 @@ internal sealed class DocumentOptimizer
                         Image.Decompress();
                         if (Predictor > 0)
                         {
-                            Image.SetRenderQuality(Predictor);
+                            Image.ConvertBitsPerComponent(Predictor);
                         }
                         Image.CanDecode();
                     }
@@ -1292,7 +1292,7 @@ internal sealed class DocumentOptimizer
                         Image.Decompress();
                         if (Predictor > 0)
                         {
-                            Image.SetRenderQuality(Predictor);
+                            Image.ConvertBitsPerComponent(Predictor);
                         }
                         Image.IsWellFormed();
                     }
@@ -1303,7 +1303,7 @@ internal sealed class DocumentOptimizer
                         Image.Decompress();
                         if (Predictor > 0)
                         {
-                            Image.SetRenderQuality(Predictor);
+                            Image.ConvertBitsPerComponent(Predictor);
                         }
                         Image.Invert();
                     }
@@ -1317,7 +1317,7 @@ internal sealed class DocumentOptimizer
                         Image.Decompress();
                         if (Predictor > 0)
                         {
-                            Image.SetRenderQuality(Predictor);
+                            Image.ConvertBitsPerComponent(Predictor);
                         }
                         Image.Threshold(Quality);
                     }
@@ -1328,7 +1328,7 @@ internal sealed class DocumentOptimizer
                         Image.Decompress();
                         if (Predictor > 0)
                         {
-                            Image.SetRenderQuality(Predictor);
+                            Image.ConvertBitsPerComponent(Predictor);
                         }
                         Image.Posterize(Quality);
                     }
@@ -1339,7 +1339,7 @@ internal sealed class DocumentOptimizer
                         Image.Decompress();
                         if (Predictor > 0)
                         {
-                            Image.SetRenderQuality(Predictor);
+                            Image.ConvertBitsPerComponent(Predictor);
                         }
                         Image.IsDecodable();
                     }
@@ -1350,7 +1350,7 @@ internal sealed class DocumentOptimizer
                         Image.Decompress();
                         if (Predictor > 0)
                         {
-                            Image.SetRenderQuality(Predictor);
+                            Image.ConvertBitsPerComponent(Predictor);
                         }
                         Image.Grayscale();
                     }

@@ -34,7 +34,7 @@ internal sealed class ImageBitmap : RasterImageBase
 		}
 		if (pixMap.BitsPerComponent != 8)
 		{
-			pixMap.SetRenderQuality(8);
+			pixMap.ConvertBitsPerComponent(8);
 		}
 		this.SetFormat(ColorFlags.Format24bppRgb);
 	}

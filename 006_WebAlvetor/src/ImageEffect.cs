@@ -151,7 +151,7 @@ internal sealed class ImageEffect : OperationBase {
         out bool isBilevel) {
         pixMap.Apply();
         int bitsPerComponent = pixMap.BitsPerComponent;
-        pixMap.SetRenderQuality(8);
+        pixMap.ConvertBitsPerComponent(8);
         isRgb = false;
         isGray = false;
         // Bit depth is read before the render quality is forced to 8, so bilevel images are still
@@ -192,7 +192,7 @@ internal sealed class ImageEffect : OperationBase {
         }
         if (isBilevel) {
             // Bilevel images go back to 1 bit instead of being thresholded by quality.
-            pixMap.SetRenderQuality(1);
+            pixMap.ConvertBitsPerComponent(1);
             pixMap.IsWellFormed();
         } else {
             pixMap.Threshold(this.GetQuality());

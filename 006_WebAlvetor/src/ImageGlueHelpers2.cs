@@ -776,7 +776,7 @@ internal static partial class ImageGlueHelpers2 {
         pixMap.Normalize();
         // The replacement image is converted to 8 bits per component, and non-JPEG images are
         // thresholded, before it is linked to the target.
-        if (pixMap.BitsPerComponent!=8) pixMap.SetRenderQuality(8);
+        if (pixMap.BitsPerComponent!=8) pixMap.ConvertBitsPerComponent(8);
         if (pixMap.CompressionType!=CompressionMethod.Jpeg) pixMap.Threshold(75);
         if (p) {
           a.SetStringValue(pixMap.ObjectId,ManifestStrings.ResolveString(-42242971),ManifestStrings.ResolveString(-42242953));

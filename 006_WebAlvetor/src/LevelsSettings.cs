@@ -642,7 +642,7 @@ internal sealed class PixelBufferLock : IDisposable
         this.ConfigureColorSpace();
         // Component depth is changed only when it differs: 5 bits for 555 and 8 bits for all other
         // formats.
-        if (GetComponentBits(this.ColorSpace()) != pixMap.BitsPerComponent) pixMap.SetRenderQuality(GetComponentBits(this.ColorSpace()));
+        if (GetComponentBits(this.ColorSpace()) != pixMap.BitsPerComponent) pixMap.ConvertBitsPerComponent(GetComponentBits(this.ColorSpace()));
 
         // Bytes per row, rounded up. Example: width 10 at 24 bits gives (240 + 7) / 8 = 30.
         this.SetStride((this.Width() * this.BitsPerComponent() + 7) / 8);
@@ -668,7 +668,7 @@ internal sealed class PixelBufferLock : IDisposable
         }
         if (this.ColorSpace() == ColorFlags.Format16bppRgb555)
         {
-            pixMap.SetRenderQuality(8);
+            pixMap.ConvertBitsPerComponent(8);
             this.SetColorSpace(ColorFlags.Format24bppRgb);
         }
         this.ConfigureColorSpace();

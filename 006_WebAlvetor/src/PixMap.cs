@@ -194,9 +194,9 @@ internal sealed partial class PixMap : StreamObject, IEquatable<PixMap>
     }
 
     [Category("Settings")]
-    public void SetResolution(double value)
+    public void SetConstantAlpha(double alpha)
     {
-        this.CreateImageHandle().SetScale(value);
+        this.CreateImageHandle().SetScale(alpha);
         GC.KeepAlive((object)this);
     }
 
@@ -240,9 +240,9 @@ internal sealed partial class PixMap : StreamObject, IEquatable<PixMap>
         GC.KeepAlive((object)this);
     }
 
-    internal void DrawText(string text, int n, bool flag)
+    internal void ReduceColors(string palette, int maxSize, bool dither)
     {
-        this.CreateImageHandle().ExecuteWithFlag(this.Soup.GetRootHandle().nativeDocument, text, n, flag);
+        this.CreateImageHandle().ExecuteWithFlag(this.Soup.GetRootHandle().nativeDocument, palette, maxSize, dither);
         GC.KeepAlive((object)this);
     }
 
@@ -336,11 +336,11 @@ internal sealed partial class PixMap : StreamObject, IEquatable<PixMap>
     }
 
     [Category("Settings")]
-    public void SetRenderQuality(int quality)
+    public void ConvertBitsPerComponent(int bitsPerComponent)
     {
         if (this.Soup == null)
             throw IGException.Create(ManifestStrings.ResolveString(-42375182));
-        this.CreateImageHandle().ExecuteIndexed(this.Document.nativeDocument, quality);
+        this.CreateImageHandle().ExecuteIndexed(this.Document.nativeDocument, bitsPerComponent);
         GC.KeepAlive((object)this);
     }
 

@@ -609,7 +609,7 @@ public sealed class Bitmap : Image
 
         if (format.BitsPerComponent != pixmap.BitsPerComponent)
         {
-            pixmap.SetRenderQuality(format.BitsPerComponent);
+            pixmap.ConvertBitsPerComponent(format.BitsPerComponent);
         }
 
         frame.PixelFormat = format;
@@ -644,7 +644,7 @@ public sealed class Bitmap : Image
 
         if (format.BitsPerComponent != pixmap.BitsPerComponent)
         {
-            pixmap.SetRenderQuality(format.BitsPerComponent);
+            pixmap.ConvertBitsPerComponent(format.BitsPerComponent);
         }
 
         var oldOrder = Array.ConvertAll(new PixelFormat(ColorSpaceResolver.ResolveColorSpace(pixmap), pixmap.BitsPerComponent).Channels, c => (int)c);
@@ -694,7 +694,7 @@ public sealed class Bitmap : Image
 
                 if (data.PixelFormat.BitsPerComponent != PixelFormat.BitsPerComponent)
                 {
-                    pixmapA.SetRenderQuality(PixelFormat.BitsPerComponent);
+                    pixmapA.ConvertBitsPerComponent(PixelFormat.BitsPerComponent);
                 }
 
                 if (pixmapA != pixmapB)

@@ -101,7 +101,7 @@ public static class Effects
             {
                 // Clamps the value to 0 to 255. For example, 300 becomes 255 and -5 becomes 0.
                 double d = Math.Max(Math.Min(alphaValue.Value, 255), 0);
-                rd.SetResolution(d);
+                rd.SetConstantAlpha(d);
             }
             else
             {
@@ -138,12 +138,12 @@ public static class Effects
             // The palette reduction needs 8 bits per component and RGB, so both conversions must
             // happen before the palette is applied. This order is required.
             if (rd.BitsPerComponent != 8)
-                rd.SetRenderQuality(8);
+                rd.ConvertBitsPerComponent(8);
             if (ColorSpace.RGB != ColorSpaceResolver.ResolveColorSpace(rd))
             {
                 rd.Convert(new ColorSpaceConverter(rd.ObjectSoup, ColorSpaceKind.DeviceRGB));
             }
-            rd.DrawText(palette.Encode(), palette.MaxSize, dither);
+            rd.ReduceColors(palette.Encode(), palette.MaxSize, dither);
             bitmap.ToCanvas().NeedsFlush = true;
             bitmap.Generation++;
         }

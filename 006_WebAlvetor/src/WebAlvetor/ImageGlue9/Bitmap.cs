@@ -510,7 +510,7 @@ public sealed class Bitmap : Image
             }
             if (format.BitsPerComponent != pixmap.BitsPerComponent)
             {
-                pixmap.SetRenderQuality(format.BitsPerComponent);
+                pixmap.ConvertBitsPerComponent(format.BitsPerComponent);
             }
             frame.PixelFormat = format;
         }
@@ -544,7 +544,7 @@ public sealed class Bitmap : Image
         }
         if (format.BitsPerComponent != pixmap.BitsPerComponent)
         {
-            pixmap.SetRenderQuality(format.BitsPerComponent);
+            pixmap.ConvertBitsPerComponent(format.BitsPerComponent);
         }
 
         int[] currentOrder = Array.ConvertAll(new PixelFormat(ColorSpaceMapper.GetColorSpace(pixmap), pixmap.BitsPerComponent).Channels, c => (int)c);
@@ -591,7 +591,7 @@ public sealed class Bitmap : Image
                 }
                 if (data.PixelFormat.BitsPerComponent != this.PixelFormat.BitsPerComponent)
                 {
-                    orgSP.SetRenderQuality(this.PixelFormat.BitsPerComponent);
+                    orgSP.ConvertBitsPerComponent(this.PixelFormat.BitsPerComponent);
                 }
 
                 if (orgSP != destSP)

@@ -59,7 +59,7 @@ namespace WebAlvetor.ImageGlue9 {
 				if (alpha!=null) ((IDisposable)alpha).Dispose();
 			}
 
-			alphaImage.Separate();
+			alphaImage.Normalize();
 			// An image mask and a soft mask are not kept together, so the old image mask is
 			// cleared before the new soft mask is set; the frame background is cleared as well.
 			_this.ImageMask=null;
@@ -115,16 +115,16 @@ namespace WebAlvetor.ImageGlue9 {
 				// The palette is applied to 8 bits per component in RGB, so depth and colour space
 				// are converted first when they differ.
 				if (_this.BitsPerComponent!=8) {
-					_this.SetBpc(8);
+					_this.ConvertBitsPerComponent(8);
 				}
 
 				if (ColorSpace.RGB!=ColorSpaceMapper.GetColorSpace(_this)) {
 					var colorSpace=new ColorSpaceConverter(_this.ObjectSoup,ColorSpaceKind.DeviceRGB);
-				_this.SetColorSpace(colorSpace);
+				_this.Convert(colorSpace);
 				}
 
 
-				_this.SetPalette(palette.Encode(),palette.MaxSize,dither);
+				_this.ReduceColors(palette.Encode(),palette.MaxSize,dither);
 				bitmap.ToCanvas().NeedsRender=true;
 				bitmap.Generation++;
 			} finally {
