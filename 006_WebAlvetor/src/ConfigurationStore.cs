@@ -144,7 +144,7 @@ internal sealed partial class ConfigurationStore
 		IGConfigSection newSection = new IGConfigSection();
 		// Lets the section be defined anywhere from machine level down to the local user file.
 		newSection.SectionInformation.AllowExeDefinition = ConfigurationAllowExeDefinition.MachineToLocalUser;
-		AddDefaultModules(newSection.GetGeneralSettings(), false);
+		AddDefaultModules(newSection.GetExtensions(), false);
 		return newSection;
 	}
 

@@ -265,7 +265,7 @@ sealed partial class ImageLoader2 : System.IDisposable
       }
       if (!flag)
       {
-        ElementCollection extensions = AppEnvironment.GetConfiguration().GetConfigSection().GetGeneralSettings();
+        ElementCollection extensions = AppEnvironment.GetConfiguration().GetConfigSection().GetExtensions();
         // An extension with no configuration entry uses the configuration's default entry.
         ExtensionElement entry = extensions[lower] ?? extensions[ManifestStrings.ResolveString(-42208626)];
         ConfigElementCollection importModules = entry != null ? entry.ImportModules : (ConfigElementCollection) null;
@@ -285,7 +285,7 @@ sealed partial class ImageLoader2 : System.IDisposable
       // An explicit module list is filtered by the modules configured for this extension. With no
       // configuration for the extension, the list is used unfiltered. Duplicates are dropped and
       // order is kept.
-      ImportModuleKind[] allowed = AppEnvironment.GetConfiguration().GetConfigSection().GetGeneralSettings()[lower]?.ImportModules?.ToArray();
+      ImportModuleKind[] allowed = AppEnvironment.GetConfiguration().GetConfigSection().GetExtensions()[lower]?.ImportModules?.ToArray();
       foreach (ImageLoader2.ModuleType module in this.GetModuleTypes())
       {
         if (allowed == null || System.Array.IndexOf<ImportModuleKind>(allowed, this.ConvertModule(module)) >= 0)
@@ -343,7 +343,7 @@ sealed partial class ImageLoader2 : System.IDisposable
     // detection.
     if (candidates.Count > 0)
     {
-      ImportModuleKind[] disabled = AppEnvironment.GetConfiguration().GetConfigSection().GetSecuritySettings()?.ToArray();
+      ImportModuleKind[] disabled = AppEnvironment.GetConfiguration().GetConfigSection().GetDisabledImportModules()?.ToArray();
       if (disabled != null && disabled.Length != 0)
         candidates.RemoveAll(module => System.Array.IndexOf<ImportModuleKind>(disabled, this.ConvertModule(module)) >= 0);
     }
@@ -352,7 +352,7 @@ sealed partial class ImageLoader2 : System.IDisposable
 
   private bool IsModuleDisabled(ImageLoader2.ModuleType module)
   {
-    foreach (ModuleConfigEntry configEntry in AppEnvironment.GetConfiguration().GetConfigSection().GetSecuritySettings())
+    foreach (ModuleConfigEntry configEntry in AppEnvironment.GetConfiguration().GetConfigSection().GetDisabledImportModules())
     {
       if (this.ConvertModule(configEntry.ModuleType) == module)
         return true;
@@ -500,9 +500,9 @@ sealed partial class ImageLoader2 : System.IDisposable
     else if (data != null)
       text = System.Text.Encoding.Default.GetString(data);
     // The limit comes from configuration, and text of exactly that length is accepted.
-    if (text == null || text.Length <= AppEnvironment.GetConfiguration().GetConfigSection().GetRetryDelay())
+    if (text == null || text.Length <= AppEnvironment.GetConfiguration().GetConfigSection().GetMaxTextFileSize())
       return;
-    throw WebAlvetor.ImageGlue6.IGException.Create(string.Format(ManifestStrings.ResolveString(-42341853), (object) text.Length, (object) AppEnvironment.GetConfiguration().GetConfigSection().GetRetryDelay()));
+    throw WebAlvetor.ImageGlue6.IGException.Create(string.Format(ManifestStrings.ResolveString(-42341853), (object) text.Length, (object) AppEnvironment.GetConfiguration().GetConfigSection().GetMaxTextFileSize()));
   }
 
   /// <summary>

@@ -43,14 +43,14 @@ internal sealed partial class LogWriter
 		{
 			lock (syncRoot)
 			{
-				if (logKind != LogKind.SaveAsLog && !AppEnvironment.GetConfiguration().GetConfigSection().GetRenderSettings().Logging)
+				if (logKind != LogKind.SaveAsLog && !AppEnvironment.GetConfiguration().GetConfigSection().GetOperationLog().Logging)
 				{
 					return;
 				}
 				string path = GetLogPath();
 				// When a positive size limit is configured and the file has reached it, the file
 				// is deleted and started afresh.
-				if (System.IO.File.Exists(path) && AppEnvironment.GetConfiguration().GetConfigSection().GetRenderSettings().MaxFileSize > 0 && new System.IO.FileInfo(path).Length >= AppEnvironment.GetConfiguration().GetConfigSection().GetRenderSettings().MaxFileSize)
+				if (System.IO.File.Exists(path) && AppEnvironment.GetConfiguration().GetConfigSection().GetOperationLog().MaxFileSize > 0 && new System.IO.FileInfo(path).Length >= AppEnvironment.GetConfiguration().GetConfigSection().GetOperationLog().MaxFileSize)
 				{
 					System.IO.File.Delete(path);
 				}
@@ -117,18 +117,18 @@ internal sealed partial class LogWriter
 		switch (GetLogKind())
 		{
 		case LogKind.CanvasLog:
-			fileName = AppEnvironment.GetConfiguration().GetConfigSection().GetRenderSettings().CanvasFile;
+			fileName = AppEnvironment.GetConfiguration().GetConfigSection().GetOperationLog().CanvasFile;
 			break;
 		case LogKind.OperationLog:
-			fileName = AppEnvironment.GetConfiguration().GetConfigSection().GetRenderSettings().OperationFile;
+			fileName = AppEnvironment.GetConfiguration().GetConfigSection().GetOperationLog().OperationFile;
 			break;
 		case LogKind.SaveAsLog:
-			fileName = AppEnvironment.GetConfiguration().GetConfigSection().GetRenderSettings().SaveAsFile;
+			fileName = AppEnvironment.GetConfiguration().GetConfigSection().GetOperationLog().SaveAsFile;
 			break;
 		default:
 			throw WebAlvetor.ImageGlue.Internal.IGException.Create($"Unrecognized {GetLogKind()}");
 		}
-		string directory = ImageGlueSettings.achs(AppEnvironment.GetConfiguration().GetConfigSection().GetRenderSettings().Directory);
+		string directory = ImageGlueSettings.achs(AppEnvironment.GetConfiguration().GetConfigSection().GetOperationLog().Directory);
 		// Adds a separator only when the directory does not already end in the primary or
 		// alternate separator character.
 		if (!directory.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString(), System.StringComparison.Ordinal) && (System.IO.Path.DirectorySeparatorChar == System.IO.Path.AltDirectorySeparatorChar || !directory.EndsWith(System.IO.Path.AltDirectorySeparatorChar.ToString(), System.StringComparison.Ordinal)))

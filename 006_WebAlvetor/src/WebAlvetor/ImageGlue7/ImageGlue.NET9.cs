@@ -605,7 +605,7 @@ namespace WebAlvetor.ImageGlue7
                 // LoadImage passes false here and checks the licence module by module, so the user
                 // gets a per-module message instead of an empty list.
                 bool lNoPro = inCheckLicense && ! AppEnvironment.IsLicensed();
-                ImportModuleKind[] lDisabled = AppEnvironment.GetConfiguration().GetConfigSection().GetDisabledModules()?.ToArray();
+                ImportModuleKind[] lDisabled = AppEnvironment.GetConfiguration().GetConfigSection().GetDisabledImportModules()?.ToArray();
                 if (lNoPro || lDisabled != null && lDisabled.Length != 0)
                 {
                     // A module is dropped when it needs a licence the process lacks, or when its
@@ -622,7 +622,7 @@ namespace WebAlvetor.ImageGlue7
         /// </summary>
         private static bool ModuleIsDisabled(XImageLoadOptions.ModuleType inModule)
         {
-            ConfigElementCollection lDisabled = AppEnvironment.GetConfiguration().GetConfigSection().GetDisabledModules();
+            ConfigElementCollection lDisabled = AppEnvironment.GetConfiguration().GetConfigSection().GetDisabledImportModules();
             foreach (ModuleConfigEntry lDisableModule in lDisabled)
             {
                 if (ConvertModule(lDisableModule.ModuleType) == inModule)

@@ -47,12 +47,12 @@ namespace WebAlvetor.ImageGlue8 {
         }
 
         public int MaxSize {
-            get { return mConfig.GetConfigSection().GetMaxResourceCache(); }
-            set { mConfig.GetConfigSection().SetMaxResourceCache(value); }
+            get { return mConfig.GetConfigSection().GetMaxSize(); }
+            set { mConfig.GetConfigSection().SetMaxSize(value); }
         }
         public int MaxTxtFile {
-            get { return mConfig.GetConfigSection().GetResourceCacheMinDim(); }
-            set { mConfig.GetConfigSection().SetResourceCacheMinDim(value); }
+            get { return mConfig.GetConfigSection().GetMaxTextFileSize(); }
+            set { mConfig.GetConfigSection().SetMaxTextFileSize(value); }
         }
         /// <summary>
         /// A new XConfigLog on each access, bound to this same store, so its changes go to the

@@ -10,18 +10,18 @@ namespace WebAlvetor.ImageGlue8 {
         }
         public bool Logging {
             get {
-                return mConfig.GetConfigSection().GetLogOperations().Logging;
+                return mConfig.GetConfigSection().GetOperationLog().Logging;
             }
             set {
-                mConfig.GetConfigSection().GetLogOperations().Logging = value;
+                mConfig.GetConfigSection().GetOperationLog().Logging = value;
             }
         }
         public int MinTime {
             get {
-                return mConfig.GetConfigSection().GetLogOperations().MinTime;
+                return mConfig.GetConfigSection().GetOperationLog().MinTime;
             }
             set {
-                mConfig.GetConfigSection().GetLogOperations().MinTime = value;
+                mConfig.GetConfigSection().GetOperationLog().MinTime = value;
             }
         }
         /// <summary>
@@ -29,10 +29,10 @@ namespace WebAlvetor.ImageGlue8 {
         /// </summary>
         public string Directory {
             get {
-                return mConfig.GetConfigSection().GetLogOperations().Directory;
+                return mConfig.GetConfigSection().GetOperationLog().Directory;
             }
             set {
-                mConfig.GetConfigSection().GetLogOperations().Directory = value;
+                mConfig.GetConfigSection().GetOperationLog().Directory = value;
             }
         }
         /// <summary>
@@ -40,34 +40,34 @@ namespace WebAlvetor.ImageGlue8 {
         /// </summary>
         public int MaxFileSize {
             get {
-                return mConfig.GetConfigSection().GetLogOperations().MaxFileSize;
+                return mConfig.GetConfigSection().GetOperationLog().MaxFileSize;
             }
             set {
-                mConfig.GetConfigSection().GetLogOperations().MaxFileSize = value;
+                mConfig.GetConfigSection().GetOperationLog().MaxFileSize = value;
             }
         }
         public string SaveAsFile {
             get {
-                return mConfig.GetConfigSection().GetLogOperations().SaveAsFile;
+                return mConfig.GetConfigSection().GetOperationLog().SaveAsFile;
             }
             set {
-                mConfig.GetConfigSection().GetLogOperations().SaveAsFile = value;
+                mConfig.GetConfigSection().GetOperationLog().SaveAsFile = value;
             }
         }
         public string OperationFile {
             get {
-                return mConfig.GetConfigSection().GetLogOperations().OperationFile;
+                return mConfig.GetConfigSection().GetOperationLog().OperationFile;
             }
             set {
-                mConfig.GetConfigSection().GetLogOperations().OperationFile = value;
+                mConfig.GetConfigSection().GetOperationLog().OperationFile = value;
             }
         }
         public string BitmapFile {
             get {
-                return mConfig.GetConfigSection().GetLogOperations().CanvasFile;
+                return mConfig.GetConfigSection().GetOperationLog().CanvasFile;
             }
             set {
-                mConfig.GetConfigSection().GetLogOperations().CanvasFile = value;
+                mConfig.GetConfigSection().GetOperationLog().CanvasFile = value;
             }
         }
     }

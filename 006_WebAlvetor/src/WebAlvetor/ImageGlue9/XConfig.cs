@@ -129,10 +129,10 @@ public sealed class XConfig
 	/// </summary>
 	public int MaxTxtFile {
         get {
-            return mConfig.GetConfigSection().GetMaxTxtFile();
+            return mConfig.GetConfigSection().GetMaxTextFileSize();
         }
         set {
-            mConfig.GetConfigSection().SetMaxTxtFile( value );
+            mConfig.GetConfigSection().SetMaxTextFileSize( value );
         }
     }
 	/// <summary>

@@ -264,54 +264,54 @@ namespace WebAlvetor.ImageGlue.Internal.Config {
 			}
 			IGConfigSection._threadProperties = properties;
 		}
-		public ElementCollection GetGeneralSettings() {
+		public ElementCollection GetExtensions() {
 			// The same lock guards every accessor, so a getter never sees a setter's write half
 			// done.
 			lock (_sync) {
 				return (ElementCollection) base[ManifestStrings.ResolveString(-42400784)];
 			}
 		}
-		public void SetGeneralSettings(ElementCollection value) {
+		public void SetExtensions(ElementCollection value) {
 			lock (_sync) {
 				base[ManifestStrings.ResolveString(-42400784)] = value;
 			}
 		}
-		public ConfigElementCollection GetSecuritySettings() {
+		public ConfigElementCollection GetDisabledImportModules() {
 			lock (_sync) {
 				return (ConfigElementCollection) base[ManifestStrings.ResolveString(-42400819)];
 			}
 		}
-		public void SetSecuritySettings(ConfigElementCollection value) {
+		public void SetDisabledImportModules(ConfigElementCollection value) {
 			lock (_sync) {
 				base[ManifestStrings.ResolveString(-42400819)] = value;
 			}
 		}
-		public int GetRequestTimeout() {
+		public int GetMaxSize() {
 			lock (_sync) {
 				return (int) base[ManifestStrings.ResolveString(-42401751)];
 			}
 		}
-		public void SetRequestTimeout(int value) {
+		public void SetMaxSize(int value) {
 			lock (_sync) {
 				base[ManifestStrings.ResolveString(-42401751)] = value;
 			}
 		}
-		public int GetRetryDelay() {
+		public int GetMaxTextFileSize() {
 			lock (_sync) {
 				return (int) base[ManifestStrings.ResolveString(-42401733)];
 			}
 		}
-		public void SetRetryDelay(int value) {
+		public void SetMaxTextFileSize(int value) {
 			lock (_sync) {
 				base[ManifestStrings.ResolveString(-42401733)] = value;
 			}
 		}
-		public LogSettings GetRenderSettings() {
+		public LogSettings GetOperationLog() {
 			lock (_sync) {
 				return (LogSettings) base[ManifestStrings.ResolveString(-42401784)];
 			}
 		}
-		public void SetRenderSettings(LogSettings value) {
+		public void SetOperationLog(LogSettings value) {
 			lock (_sync) {
 				base[ManifestStrings.ResolveString(-42401784)] = value;
 			}
@@ -320,11 +320,11 @@ namespace WebAlvetor.ImageGlue.Internal.Config {
 			IGConfigSection copy = new();
 			// The collection and log settings are cloned, so changing them on the copy leaves this
 			// instance unchanged.
-			copy.SetGeneralSettings((ElementCollection) this.GetGeneralSettings().Clone());
-			copy.SetSecuritySettings((ConfigElementCollection) this.GetSecuritySettings().Clone());
-			copy.SetRequestTimeout(this.GetRequestTimeout());
-			copy.SetRetryDelay(this.GetRetryDelay());
-			copy.SetRenderSettings((LogSettings) this.GetRenderSettings().Clone());
+			copy.SetExtensions((ElementCollection) this.GetExtensions().Clone());
+			copy.SetDisabledImportModules((ConfigElementCollection) this.GetDisabledImportModules().Clone());
+			copy.SetMaxSize(this.GetMaxSize());
+			copy.SetMaxTextFileSize(this.GetMaxTextFileSize());
+			copy.SetOperationLog((LogSettings) this.GetOperationLog().Clone());
 			return copy;
 		}
 	}
