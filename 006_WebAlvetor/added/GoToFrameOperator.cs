@@ -13,7 +13,7 @@ internal sealed class GoToFrameOperator : Operation
 	public override Expression2 Accept(Evaluator2 evaluator)
 	{
 		if (FrameIndex >= 0)
-			evaluator.GetCurrentObject().ltl(FrameIndex);
+			evaluator.GetCurrentObject().SetTargetIndex(FrameIndex);
 		return null;
 	}
 }

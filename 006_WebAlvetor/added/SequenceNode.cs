@@ -28,20 +28,9 @@ internal sealed partial class SequenceNode : NamedChildContainer
 		return tracker;
 	}
 
-	public DiffSet GetDiffSet()
-	{
-		return tracker;
-	}
-
 	public TileSource GetSettings()
 	{
 		return model;
-	}
-
-	// The register preload of _root stores the root clip's script value: its script object.
-	public Expression2.ScriptObject GetScriptValue()
-	{
-		return GetContext();
 	}
 
 	public override SequenceNode GetRoot()
@@ -70,19 +59,9 @@ internal sealed partial class SequenceNode : NamedChildContainer
 		targetIndex = index;
 	}
 
-	public void ltl(int index)
-	{
-		SetTargetIndex(index);
-	}
-
 	public void SetAutoAdvance(bool value)
 	{
 		autoAdvance = value;
-	}
-
-	public void ltn(bool value)
-	{
-		SetAutoAdvance(value);
 	}
 
 	public void QueueNode(Evaluator2 evaluator, List<Operation> operations)

@@ -1223,7 +1223,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 {
                     return evaluator.CreateQuotedPairError(true, ManifestStrings.ResolveString(-42044358), ManifestStrings.ResolveString(-42043764));
                 }
-                int key = node.GetDiffSet().NextKey();
+                int key = node.GetChildSet().NextKey();
                 if (key <= 16384)
                 {
                     return evaluator.PushZero();

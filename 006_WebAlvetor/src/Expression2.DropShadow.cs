@@ -878,7 +878,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
             {
                 // A missing root or parent stores undefined rather than null, so a register never
                 // holds null.
-                registers[register] = (Expression2)evaluator.GetRootObject()?.GetScriptValue() ?? Undefined.Instance;
+                registers[register] = (Expression2)evaluator.GetRootObject()?.GetContext() ?? Undefined.Instance;
                 if (++register >= registers.Length)
                     return null;
             }

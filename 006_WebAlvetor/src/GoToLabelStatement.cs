@@ -28,7 +28,7 @@ using System.Runtime.CompilerServices;
 			// A negative index means no target, so the step does nothing. The step always returns
 			// null.
 			if (LabelIndex >= 0)
-				evaluator.GetCurrentObject().ltl(LabelIndex);
+				evaluator.GetCurrentObject().SetTargetIndex(LabelIndex);
 			return null;
 		}
 	}

@@ -267,12 +267,12 @@ internal sealed class GraphicsCanvas : IGraphicsContext<HandleHolder>, IDisposab
 
     private ITextMetricsSource GetScreenMetrics()
     {
-        return surface.GetGlyphEncoder().Providers.GetScreenSource();
+        return surface.GetGlyphEncoder().Metrics.GetScreenSource();
     }
 
     private ITextMetricsSource GetPrintMetrics()
     {
-        return surface.GetGlyphEncoder().Providers.GetPrintSource();
+        return surface.GetGlyphEncoder().Metrics.GetPrintSource();
     }
 
     void IGraphicsContext<HandleHolder>.Flush(FlushKind kind)
@@ -1519,7 +1519,7 @@ internal sealed class GraphicsCanvas : IGraphicsContext<HandleHolder>, IDisposab
                 startCap = CapKind.Butt;
             }
 
-            double[] dashes = pen.DashStyle == DashStyleKind.Solid ? null : pen.GetDashPattern(ref surface.GetGlyphEncoder().DashBuffer);
+            double[] dashes = pen.DashStyle == DashStyleKind.Solid ? null : pen.GetDashPattern(ref surface.GetGlyphEncoder().PatternFilter);
             if (dashes != null && dashes.Length == 0)
                 dashes = null;
 

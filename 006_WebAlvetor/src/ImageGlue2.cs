@@ -338,7 +338,7 @@ return evaluator.CreateQuotedPairError(true, ManifestStrings.ResolveString(-4204
 }
 // Clearing the groups drops every drawn path; the pending fill and line styles are reset as well
 // so later drawing starts without them.
-node.GetDiffSet().SetGroups(null);
+node.GetChildSet().SetGroups(null);
 builder.cursorState = null;
 builder.source = null;
 return evaluator.PushNull();
@@ -645,7 +645,7 @@ builder.cursorState = fill;
 }
 // When the last path already has segments, a stop is appended so the new fill takes effect from
 // this point rather than repainting earlier segments.
-List<List<PathBuilder2>> groups = node.GetDiffSet().GetGroups();
+List<List<PathBuilder2>> groups = node.GetChildSet().GetGroups();
 if (groups != null && groups.Count > 0) {
 List<PathBuilder2> last = groups[groups.Count - 1];
 PathBuilder2 path = last[last.Count - 1];

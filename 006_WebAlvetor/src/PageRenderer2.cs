@@ -172,7 +172,7 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 	public void Dispose()
 	{
 		if (this.nameCache != null)
-			this.nameCache.adbd.Release();
+			this.nameCache.Scratch.Release();
 	}
 
 	public int GetColorIndex(PageSelector a)
@@ -501,7 +501,7 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 		FontEncodingInfo o = provider.GetInfo();
 		HandleHolder fc = _font.Core;
 
-		TextStyleHandle style = this.GetGlyphEncoder().adbd.GetOrCreateState();
+		TextStyleHandle style = this.GetGlyphEncoder().Scratch.GetOrCreateState();
 		style.SetDouble1(scaledWidthOfSpace);
 
 		TextStyle fs = _font.GetStyleMask();

@@ -23,7 +23,7 @@ internal sealed class PlayCommand : Operation
     /// </summary>
     public override Expression2 Accept(Evaluator2 evaluator)
     {
-        evaluator.GetCurrentObject().ltn(true);
+        evaluator.GetCurrentObject().SetAutoAdvance(true);
         return null;
     }
 }

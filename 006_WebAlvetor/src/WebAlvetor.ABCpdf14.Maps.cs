@@ -517,7 +517,7 @@ internal sealed class StopToken : Operation
 
 	public override Expression2 Accept(Evaluator2 evaluator)
 	{
-		evaluator.GetCurrentObject().ltn(false);
+		evaluator.GetCurrentObject().SetAutoAdvance(false);
 		return null;
 	}
 }

@@ -494,7 +494,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                 }
                 // Starting or clearing a fill first closes the last path of the last group, if it
                 // has segments, so that the previous fill region ends at its starting point.
-                groups = node.GetDiffSet().GetGroups();
+                groups = node.GetChildSet().GetGroups();
                 if (groups != null && groups.Count > 0) {
                     group = groups[groups.Count - 1];
                     last = group[group.Count - 1];
@@ -516,7 +516,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                 }
                 // Resetting closes any open filled path before the fill is cleared, so the closing
                 // line is added under the old styles.
-                groups = node.GetDiffSet().GetGroups();
+                groups = node.GetChildSet().GetGroups();
                 if (groups != null && groups.Count > 0) {
                     group = groups[groups.Count - 1];
                     last = group[group.Count - 1];
@@ -593,7 +593,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                     y = 0d;
                 }
                 path = null;
-                diffs = node.GetDiffSet();
+                diffs = node.GetChildSet();
                 groups = diffs.GetGroups();
                 // An empty but non-null group list is kept as is. A null list is replaced by a new
                 // one stored back into the diff set before the first group is added.
@@ -667,7 +667,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                 if (!(y >= -2.147483648e+09) || !(y <= 2.147483647e+09)) {
                     y = 0d;
                 }
-                diffs = node.GetDiffSet();
+                diffs = node.GetChildSet();
                 groups = diffs.GetGroups();
                 if (groups == null || groups.Count <= 0) {
                     if (groups == null) {
@@ -764,7 +764,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                 if (!(anchorY >= -2.147483648e+09) || !(anchorY <= 2.147483647e+09)) {
                     anchorY = 0d;
                 }
-                DiffSet diffs = node.GetDiffSet();
+                DiffSet diffs = node.GetChildSet();
                 groups = diffs.GetGroups();
                 if (groups == null || groups.Count <= 0) {
                     if (groups == null) {
@@ -819,7 +819,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                     Rectangle2 bounds = group.Element.GetRawBounds();
                     bounds.Width = 20d * OffsetX;
                     bounds.Height = 20d * OffsetY;
-                    TargetNode.GetDiffSet().ApplyGroup(TargetLayer, TargetNode, TargetOwner);
+                    TargetNode.GetChildSet().ApplyGroup(TargetLayer, TargetNode, TargetOwner);
                 }
             }
             internal sealed partial class NotifyCallback {
@@ -828,7 +828,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                 public NotifyCallback() {
                 }
                 internal void ApplyNotify(DiffSet.TargetedNode target) {
-                    NotifyNode.GetDiffSet().ApplyGroup(NotifyTarget, NotifyNode, NotifyOwner);
+                    NotifyNode.GetChildSet().ApplyGroup(NotifyTarget, NotifyNode, NotifyOwner);
                 }
             }
             internal sealed partial class FieldCallback {
@@ -845,7 +845,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                         // stored value is kept.
                         SourceValue = SourceField.ResolveIdentifier(FieldTarget, target.GetNode().GetContext());
                     }
-                    FieldNode.GetDiffSet().ApplyGroup(FieldTarget, FieldNode, FieldOwner);
+                    FieldNode.GetChildSet().ApplyGroup(FieldTarget, FieldNode, FieldOwner);
                 }
             }
         }
