@@ -8,21 +8,6 @@ sealed partial class BoundingBox {
 		get { return GetString (); }
 		set { Parse (value); }
 	}
-	public string GetText () {
-		return GetString ();
-	}
-	public string ToText () {
-		return GetString ();
-	}
-	public string ToRectangleString () {
-		return GetString ();
-	}
-	public string GetBounds () {
-		return GetString ();
-	}
-	public string GetRect () {
-		return GetString ();
-	}
 	public BoundingBox ToRect () {
 		return new BoundingBox (this);
 	}

@@ -4,7 +4,7 @@ internal partial class Catalog
 {
 	internal void Refresh()
 	{
-		Handle.amki(LookupKeys3.LookupKey016, 0);
+		Handle.GetPropInt32(LookupKeys3.LookupKey016, 0);
 		GC.KeepAlive(this);
 	}
 }

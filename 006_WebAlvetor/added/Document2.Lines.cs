@@ -27,12 +27,4 @@ partial class Document2
         SetInfo(id, ManifestStrings.ResolveString(-42186374), string.Empty);
         return id;
     }
-
-    public int AddLayer() { return AddContentLayer(); }
-
-    public int GetSelected() { return AddContentLayer(); }
-
-    public int GetCurrentContainer() { return AddContentLayer(); }
-
-    public int AddContentObject() { return AddContentLayer(); }
 }

@@ -10,14 +10,7 @@ internal partial struct NativeHandle5
     }
 }
 
-// ReadString(id, key, callback): Document2.Catalog's read (ActionResolver) = GetStringAttribute (NDoc_GetInfo with a
-// dispatch callback), as amad/GetString/DoCallBack (NativeHandle5.Names.cs).
-internal partial struct NativeHandle5
-{
-    public string ReadString(int id, string key, NativeCallDispatcher.DispatchCallback callback) { return GetStringAttribute(id, key, callback); }
-}
-
-// Inflate = NDoc_DecompressFlate; alzt = NDoc_AddImageUrl (its flags passed as 1/0); alxt = GetBoolFlag.
+// Inflate = NDoc_DecompressFlate; alzt = NDoc_AddImageUrl (its flags passed as 1/0).
 internal partial struct NativeHandle5
 {
     public static int Inflate(byte[] data, int expectedSize, int offset, int count, out MemoryHandle result, out int resultLength)
@@ -36,8 +29,6 @@ internal partial struct NativeHandle5
             ? NativeMethods.AddImageUrl(handle, url, settings, paged ? 1 : 0, width, disableCache ? 1 : 0, dispatch, responseCallback, arrayOp, out error)
             : NativeMethods.AddImageUrl64(handle, url, settings, paged ? 1 : 0, width, disableCache ? 1 : 0, dispatch, responseCallback, arrayOp, out error);
     }
-
-    public bool alxt() { return GetBoolFlag(); }
 }
 
 // MeasureTextNative = NDoc_MeasureText: the widest line returned, the line count as fitCount, line widths through the reader.

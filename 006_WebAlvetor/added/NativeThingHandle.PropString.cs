@@ -3,7 +3,6 @@ using WebAlvetor.IG.Internal;
 partial struct NativeThingHandle
 {
   public string GetPropString(int key, int index) { return GetPropString(key, index, 0, 0).ToString(); }
-  public string amkm(int key, int index) { return GetPropString(key, index); }
 }
 
 // Apply / RunOperation(key, index, flags, text) = InvokeMethod on the page's handle.

@@ -8,7 +8,6 @@ partial struct NativeThingHandle
   }
   public string Evaluate(int key, int index, int flags, string parameters) { return InvokeMethod(key, index, flags, parameters); }
   public string QueryPropString(int key, int index, int flags, string parameters) { return InvokeMethod(key, index, flags, parameters); }
-  public string amkr(int key, int index, int flags, string parameters) { return InvokeMethod(key, index, flags, parameters); }
 
   public string Render(NativeCallback callback, nint context, RenderHandle render, int flags) {
     ErrorThrower.Default();

@@ -4,8 +4,6 @@ internal partial struct NativeThingHandle
 {
     public bool IsLoaded() { return IsAlive() != 0; }
 
-    public int amki(int key, int index) { return GetPropInt32(key, index); }
-
     public bool TrySetFlag(bool value, int key) { return HasProp(key, value ? 1 : 0); }
 
     public NativeThingHandle ValidateInterface() { return new NativeThingHandle(GetUnwrappedObject()); }

@@ -11,19 +11,11 @@ internal partial class PageContents
 		if (count > 0) LoadRange(1, count);
 	}
 
-	public void afqu() { LoadPages(); }
-
-	public void Flatten() { LoadPages(); }
-
 	public void LoadPages(int page)
 	{
 		if (page < 1 || page > document.PageCount) throw new ArgumentOutOfRangeException(nameof(page));
 		LoadRange(page, page);
 	}
-
-	public void afqu(int page) { LoadPages(page); }
-
-	public void SetPage(int page) { LoadPages(page); }
 
 	public void AttachLayers(PageRef page, LayerInfo2[] layers)
 	{

@@ -71,9 +71,5 @@ internal partial class PageNode
         }
     }
 
-    internal List<PageRef> afri() { return CollectPages(); }
-
-    internal List<PageRef> GetPageRefs() { return CollectPages(); }
-
     internal PageRef GetPage(int pageNumber) { return CollectPages()[pageNumber - 1]; }
 }

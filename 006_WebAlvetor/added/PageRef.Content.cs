@@ -5,10 +5,6 @@ partial class PageRef
         return GetContentBytes(null);
     }
 
-    internal byte[] GetContentData() { return GetContentBytes(); }
-
-    internal byte[] qqf() { return GetContentBytes(); }
-
     internal byte[] GetContentBytes(StreamObject[] streams)
     {
         if (streams == null)

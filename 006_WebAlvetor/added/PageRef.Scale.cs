@@ -9,13 +9,9 @@ partial class PageRef
         return qqx(stream);
     }
 
-    internal double GetScale() { return GetUserUnit(); }
-
-    internal double GCD() { return GetUserUnit(); }
-
     internal FormXObject Duplicate()
     {
-        byte[] data = GetContentData();
+        byte[] data = GetContentBytes();
         FormXObject form = new FormXObject(Soup);
         form.SetData(data);
         form.BoundingBox = MediaBox;

@@ -11,6 +11,4 @@ internal partial struct PathCursor
 	public string GetText() { return GetTitle(); }
 
 	public string Format() { return GetTitle(); }
-
-	public string wfq() { return GetTitle(); }
 }

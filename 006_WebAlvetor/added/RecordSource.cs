@@ -10,9 +10,4 @@ internal partial struct RecordSource
 	{
 		return Interpolator.Interpolate(position, ref First, ref Second);
 	}
-
-	public AffineMatrix3 jny(ushort position)
-	{
-		return GetTransform(position);
-	}
 }

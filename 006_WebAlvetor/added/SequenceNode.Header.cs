@@ -9,9 +9,4 @@ internal sealed partial class SequenceNode
 	{
 		return tracker;
 	}
-
-	public Expression2.ScriptObject zgs()
-	{
-		return GetContext();
-	}
 }

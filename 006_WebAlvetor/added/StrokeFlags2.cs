@@ -17,7 +17,6 @@ internal partial struct StrokeFlags2
 
 	public bool IsFilled() { return (bits & HasFill) != 0; }
 	public void SetFilled(bool value) { SetFlag(HasFill, value); }
-	public bool ajco() { return IsFilled(); }
 	public bool HasCurve() { return IsFilled(); }
 
 	public void SetNoHorzScale(bool value) { SetFlag(NoHScale, value); }
@@ -33,11 +32,9 @@ internal partial struct StrokeFlags2
 	public bool ajda(AlignmentKind cap) { return GetEndCap() == cap; }
 
 	public BlendMode GetJoin() { return ToJoin((bits >> JoinShift) & 3); }
-	public BlendMode ajcq() { return GetJoin(); }
 	public BlendMode GetMode() { return GetJoin(); }
 	public void SetJoin(BlendMode join) { bits = (ushort)((bits & ~(3 << JoinShift)) | (FromJoin(join) << JoinShift)); }
 	public bool HasJoin(BlendMode join) { return GetJoin() == join; }
-	public bool ajcy(BlendMode join) { return HasJoin(join); }
 
 	private void SetFlag(ushort flag, bool value)
 	{

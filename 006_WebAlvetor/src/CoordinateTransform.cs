@@ -72,7 +72,7 @@ internal static partial class CoordinateTransform {
 		// A null box skips conversion and returns null.
 		if (box == null)
 			return null;
-		return new BoundingBox(box.GetBounds());
+		return new BoundingBox(box.GetString());
 	}
 
 	/// <summary>

@@ -718,7 +718,7 @@ internal sealed partial class ContentWriter {
         AddNamedResources(nameResources.Values);
         AddNamedResources(otherResources);
         AddPendingEntries(pendingEntries);
-        int contentId = document.AddContentObject();
+        int contentId = document.AddContentLayer();
         document.SetInfo(contentId, ManifestStrings.ResolveString(-42186374), content.ToString());
     }
 

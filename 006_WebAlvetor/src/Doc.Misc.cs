@@ -1306,7 +1306,7 @@ internal partial class Document2 : IDisposable
 			// Pages are finalised only for strict, non-incremental saves.
 			if (tiBool2 && !saveOptions.UseIncrementalUpdate)
 			{
-				foreach (PageRef xc in IndirectObjectStore.Catalog.Pages.afri()) xc.qqp(false);
+				foreach (PageRef xc in IndirectObjectStore.Catalog.Pages.CollectPages()) xc.qqp(false);
 			}
 		}
 		finally
@@ -1378,7 +1378,7 @@ internal partial class Document2 : IDisposable
 	{
 		Catalog xc = IndirectObjectStore.Catalog;
 		HashSet<int> hs = new HashSet<int>();
-		foreach (PageRef c in xc.Pages.afri())
+		foreach (PageRef c in xc.Pages.CollectPages())
 		{
 			foreach (WebAlvetor.IG.Atoms.Atom os in c.CollectAtoms(ManifestStrings.ResolveString(-42072043),true,true,true,true,hs))
 			{
@@ -1434,7 +1434,7 @@ internal partial class Document2 : IDisposable
 		if (b && (!fva.EndsWith(ManifestStrings.ResolveString(-42071928),StringComparison.OrdinalIgnoreCase)) && (!fva.EndsWith(ManifestStrings.ResolveString(-42071929),StringComparison.OrdinalIgnoreCase)))
 			return false;
 		Reset();
-		ImageGlueHelpers.RenderPage(this,fva,(wh==null) ? null : wh.ToBuilder().wfq(),f,i,l);
+		ImageGlueHelpers.RenderPage(this,fva,(wh==null) ? null : wh.ToBuilder().GetTitle(),f,i,l);
 		return true;
 	}
 	

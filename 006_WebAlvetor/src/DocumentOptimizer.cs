@@ -633,7 +633,7 @@ internal sealed class DocumentOptimizer
 
     private void SubsetFonts(FontObject[] a, IDictionary<int, bool> b)
     {
-        this.context.GetDocument().afqu();
+        this.context.GetDocument().LoadPages();
 
         CharsetEncoder c = new CharsetEncoder(this.context, a, b);
 

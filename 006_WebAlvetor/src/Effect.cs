@@ -194,7 +194,7 @@ internal sealed class PageScaler
 		// current size.
 		if (GetImage().Width > 0 && GetImage().Height > 0 ) {
 			double gcd;
-			gcd = page.GCD();
+			gcd = page.GetUserUnit();
 			GetImage().Magnify(gcd, gcd);
 		}
 		SetTransform(new AffineMatrix3(GetScale() * resolution, 0, 0, 

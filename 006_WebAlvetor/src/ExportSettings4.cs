@@ -596,7 +596,7 @@ internal sealed partial class ExportSettings4 {
 		}
 		if (this.GetEmbedMetadata()) {
 			HashSet<FontObject> fonts = new HashSet<FontObject>();
-			foreach (PageRef pageRef in document.IndirectObjectStore.Catalog.Pages.GetPageRefs()) {
+			foreach (PageRef pageRef in document.IndirectObjectStore.Catalog.Pages.CollectPages()) {
 				foreach (WebAlvetor.IG.Atoms.Atom atom in pageRef.CollectAtoms(ManifestStrings.ResolveString(-42072043), true, true, true, true, null)) {
 					FontObject resolved = pageRef.ResolveObject(atom) as FontObject;
 					if (resolved != null) {

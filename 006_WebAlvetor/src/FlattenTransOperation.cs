@@ -236,7 +236,7 @@ internal sealed class FlattenTransOperation : OperationBase
 			throw WebAlvetor.ImageGlue.Internal.IGException.Create("You cannot Flatten a non-PDF page or box.");
 		}
 		string message = BuildOptions();
-		string str = canvasBoxes.Handle.amkr(LookupKeys2.LookupKey007, 0, 0, message);
+		string str = canvasBoxes.Handle.InvokeMethod(LookupKeys2.LookupKey007, 0, 0, message);
 		Similarities[canvasBoxes] = ParseResult(str);
 		// Keeps the page reachable until the native flatten call has returned.
 		System.GC.KeepAlive(canvasBoxes);
@@ -264,7 +264,7 @@ internal sealed class FlattenTransOperation : OperationBase
 		foreach (PageRef page in pages)
 		{
 			_ = page.Soup;
-			string str = page.Handle.amkr(LookupKeys2.LookupKey007, 0, 0, message);
+			string str = page.Handle.InvokeMethod(LookupKeys2.LookupKey007, 0, 0, message);
 			Similarities[page] = ParseResult(str);
 			System.GC.KeepAlive(page);
 		}

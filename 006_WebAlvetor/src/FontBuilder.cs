@@ -304,7 +304,7 @@ sealed class FontBuilder
             UnicodeValue = unicodeValue;
             // Keeps a copy so later changes to the shared settings rectangle do not alter this
             // glyph's bounds.
-            Bounds = bounds.Copy();
+            Bounds = bounds.Clone();
             Glyph = glyph;
         }
 

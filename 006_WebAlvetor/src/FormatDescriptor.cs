@@ -93,7 +93,7 @@ internal struct FormatDescriptor
 			{
 				if (entry.GetAtom().GetAtomValue() == AtomFlags.Text)
 				{
-					text = entry.amkr(LookupKeys3.LookupKey080, codeStart, 0, null);
+					text = entry.InvokeMethod(LookupKeys3.LookupKey080, codeStart, 0, null);
 				}
 				else
 				{

@@ -2330,7 +2330,7 @@ internal sealed class GraphicsCanvas : IGraphicsContext<HandleHolder>, IDisposab
 
             TextOperation operation = new TextOperation(page.document);
             operation.SetKeepNested(false);
-            operation.GetDocument().Flatten();
+            operation.GetDocument().LoadPages();
             string rendered = operation.GetText();
 
             // Map each source character to its position in the rendered text.

@@ -415,7 +415,7 @@ sealed class AtomUtilities {
 	public static byte[] GetBytes(IndirectObject file) {
 		PageRef af = file as PageRef;
 		if (af != null) {
-			return af.ReadData();
+			return af.GetContentBytes();
 		}
 		FormXObject sf = file as FormXObject;
 		if (sf != null) {

@@ -1351,7 +1351,7 @@ internal sealed class ResourceGraphWriter
         {
             return;
         }
-        byte[] stream = pageNode != null ? pageNode.qqf() : null;
+        byte[] stream = pageNode != null ? pageNode.GetContentBytes() : null;
         if (form != null)
         {
             // The first Read with a null buffer is used to get the length, and the second fills

@@ -117,7 +117,7 @@ sealed internal class ImageInfoScanner : ContentInterpreter2
     public void ProcessPage(PageRef value)
     {
         // The whole page content is parsed into one atom array before interpreting.
-        ArrayAtom rgo = ArrayAtom.FromBytes(value.qqf());
+        ArrayAtom rgo = ArrayAtom.FromBytes(value.GetContentBytes());
         SetContext(value);
         ProcessContent( value, rgo );
         // Profiles are gathered only after the content is scanned, since the colour-space set

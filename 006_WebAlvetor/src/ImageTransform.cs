@@ -206,8 +206,8 @@ internal sealed class ImageTransform : IDisposable, ICloneable
 
 	internal void TransformBounds(BoundingBox source, BoundingBox destination)
 	{
-		XRect2 from = new XRect2(source.GetText());
-		XRect2 to = new XRect2(destination.GetText());
+		XRect2 from = new XRect2(source.GetString());
+		XRect2 to = new XRect2(destination.GetString());
 		// The source rectangle is passed as left, bottom, right, top.
 		primary.TransformRectTo(from.Left, from.Bottom, from.Right, from.Top, to);
 		destination.Parse(to.Text);

@@ -174,7 +174,7 @@ internal sealed class LinkIndex
         System.Collections.Generic.Dictionary<int, StructureTree.ContentTag> result;
         System.Collections.Generic.HashSet<int> hash = new();
         result = new System.Collections.Generic.Dictionary<int, StructureTree.ContentTag>();
-        foreach (PageRef page in structureTree.GetCatalog().Pages.afri())
+        foreach (PageRef page in structureTree.GetCatalog().Pages.CollectPages())
         {
             AddEntry(page, result, hash);
             foreach (Annotation2 fsrc in page.GetFormFields())

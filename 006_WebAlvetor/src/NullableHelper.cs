@@ -479,7 +479,7 @@ internal static class NullableHelper
             if (j.Key == null) throw new ArgumentNullException(ManifestStrings.ResolveString(-42061444));
             c.Entries.Append(j.Key, ToExpression(j.Value, c.Context, d));
         }
-        c.Context.RunBlockRange(new TileWrapper(resolvers.GetTarget()), c.Context.GetScopes().WithWrapper(resolvers.GetTarget().zgs()), null, 0, 0, c.BuildRoot);
+        c.Context.RunBlockRange(new TileWrapper(resolvers.GetTarget()), c.Context.GetScopes().WithWrapper(resolvers.GetTarget().GetContext()), null, 0, 0, c.BuildRoot);
     }
 
     private static Expression2 ToExpression(object value, Evaluator2 evaluator, ParallelKeyValueList<object, Expression2.ScriptObject> cache)

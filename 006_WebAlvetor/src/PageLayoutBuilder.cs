@@ -90,7 +90,7 @@ using System.Xml;
 		{
 			if (box != null && box.Width > 0.0 && box.Height > 0.0)
 			{
-				double scale = page.GetScale();
+				double scale = page.GetUserUnit();
 				double width = box.Width * scale;
 				double height = box.Height * scale;
 				// Each side is capped at 1584 points, 22 inches; for example a 2000 by 1000 box at

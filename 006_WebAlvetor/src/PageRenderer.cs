@@ -534,7 +534,7 @@ internal sealed class PageRenderer : IDisposable
     if (tree.GetStructTree() == null)
       return;
     HashSet<int> annotationIds = new HashSet<int>();
-    foreach (PageRef page in doc.IndirectObjectStore.Catalog.Pages.afri())
+    foreach (PageRef page in doc.IndirectObjectStore.Catalog.Pages.CollectPages())
     {
       foreach (Annotation2 annotation in page.GetFormFields())
         annotationIds.Add(annotation.ObjectId);
@@ -591,7 +591,7 @@ internal sealed class PageRenderer : IDisposable
       List<IndirectObject> resources = new List<IndirectObject>();
       List<FontObject> fonts = new List<FontObject>();
       HashSet<int> visited = new HashSet<int>();
-      foreach (PageRef page in doc.IndirectObjectStore.Catalog.Pages.afri())
+      foreach (PageRef page in doc.IndirectObjectStore.Catalog.Pages.CollectPages())
       {
         foreach (Atom atom in page.CollectAtoms(ManifestStrings.ResolveString(-42072043), true, true, true, true, visited))
         {
@@ -719,7 +719,7 @@ internal sealed class PageRenderer : IDisposable
       while (doc.PageCount > 1)
       {
         doc.PageNumber = doc.PageCount;
-        byte[] content = ((PageRef) doc.IndirectObjectStore[doc.CurrentPage]).qqf();
+        byte[] content = ((PageRef) doc.IndirectObjectStore[doc.CurrentPage]).GetContentBytes();
         // Any page whose content is over 1000 bytes is treated as having content, and the loop
         // stops at once.
         if (content.Length > 1000)
@@ -727,7 +727,7 @@ internal sealed class PageRenderer : IDisposable
         if (OperatorAtom.GetTokens(ArrayAtom.FromBytes(content), new string[] { ManifestStrings.ResolveString(-42045496), ManifestStrings.ResolveString(-42046378), ManifestStrings.ResolveString(-42046399), ManifestStrings.ResolveString(-42070790), ManifestStrings.ResolveString(-42046375), ManifestStrings.ResolveString(-42055011), ManifestStrings.ResolveString(-42061320), ManifestStrings.ResolveString(-42041719), ManifestStrings.ResolveString(-42061341), ManifestStrings.ResolveString(-42046454) }).Count > 0)
           return;
         TextOperation text = new TextOperation(doc);
-        text.GetDocument().afqu(doc.PageNumber);
+        text.GetDocument().LoadPages(doc.PageNumber);
         if (!string.IsNullOrWhiteSpace(text.GetText()))
           return;
         // Keeps pages 1 to PageCount-1, which drops only the last page. For example, 4 pages give
@@ -836,7 +836,7 @@ internal sealed class PageRenderer : IDisposable
               XRect2 otherRect = other.element.Rect;
               if (mergeAll || XRect2.AlmostEquals(firstRect, otherRect, RuntimeSettings.GetScale()))
               {
-                XRect2 merged = otherRect.agbi();
+                XRect2 merged = otherRect.Clone();
                 merged.Enclose(firstRect);
                 first.element.Rect = merged;
                 removed.Add(other.index);

@@ -300,7 +300,7 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 		{
 			TextEncoding aae = TextEncoding.Latin;
 
-			string enc = fontObj.GetString(LookupKeys2.LookupKey027, 0);
+			string enc = fontObj.GetStringOption(LookupKeys2.LookupKey027, 0);
 			if (enc != null)
 			{
 				// Any non-zero language found in the font's entry switches the encoding to
@@ -624,7 +624,7 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 		page.CountObjects(true);
 		page.Flatten();
 
-		ArrayAtom contentAtoms = ArrayAtom.FromBytes(page.qqf());
+		ArrayAtom contentAtoms = ArrayAtom.FromBytes(page.GetContentBytes());
 		DrawPath(ref gc, ref path, this.GetPageMatrix(), contentAtoms);
 	}
 

@@ -461,7 +461,7 @@ internal sealed partial class PixMap : StreamObject, IEquatable<PixMap>
         try
         {
             document.CurrentPage = tempPage;
-            document.DrawRectangle.SetRect(0.0, 0.0, (double)this.Width, (double)this.Height);
+            document.DrawRectangle.SetBounds(0.0, 0.0, (double)this.Width, (double)this.Height);
             document.AddXObject(this);
             // At 72 dpi one pixel maps to one unit of the drawing rectangle, so the output keeps
             // the image's pixel size.

@@ -222,9 +222,9 @@ internal struct RecordReader : IDisposable
 			LayerInfo layer = new LayerInfo();
 			layer.Weight = BitStreamReader.GetUInt16LittleEndian(array, 0);
 			layer.transform.ajch(BitStreamReader.GetUInt16LittleEndian(array, 2));
-			// When the value from ajcq is non-zero, the scale is set to 3 and no bytes are read
+			// When the value from GetJoin is non-zero, the scale is set to 3 and no bytes are read
 			// for it. Otherwise the scale is read from the stream and counts toward the position.
-			if ((int)layer.transform.ajcq() != 0)
+			if ((int)layer.transform.GetJoin() != 0)
 			{
 				layer.scale.SetInteger(3);
 			}
@@ -236,9 +236,9 @@ internal struct RecordReader : IDisposable
 				}
 				position += 2u;
 			}
-			// The ajco flag decides between a full fill record, with its own kind byte, and a bare
+			// The IsFilled flag decides between a full fill record, with its own kind byte, and a bare
 			// colour wrapped as a solid fill.
-			if (layer.transform.ajco())
+			if (layer.transform.IsFilled())
 			{
 				string text = RecordReader.ReadFill(parser, ref layer.clip, ref position, reader);
 				if (text != null)

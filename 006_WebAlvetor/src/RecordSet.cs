@@ -32,7 +32,7 @@ internal abstract class RecordSet : ItemAccessBase
             this.Number = number;
             // Row info comes from Host at construction time, so Host must be non-null before the
             // first row is created.
-            this.RowInfo = owner.Host.jny(number);
+            this.RowInfo = owner.Host.GetTransform(number);
             this.RowStyle = owner.Palette;
             // The cell list keeps the owner's Slots array itself, so later changes to that array's
             // elements show through in this row.

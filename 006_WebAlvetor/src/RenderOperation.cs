@@ -60,7 +60,7 @@ internal sealed class RenderOperation : OperationBase {
 			}
 			OperationBase.OperationDispatcher dispatcher = new OperationBase.OperationDispatcher(this, soup);
 			ImageCodec codec = new ImageCodec(new ArrayOpKind(dispatcher.Process));
-			codec.ExecuteCommand(page.Handle, options, path, page.Document.nativeDocument.alxt());
+			codec.ExecuteCommand(page.Handle, options, path, page.Document.nativeDocument.GetBoolFlag());
 			// Keeps the dispatcher's references and the page reachable until the codec call has
 			// returned.
 			dispatcher.KeepReferencesAlive();
@@ -80,7 +80,7 @@ internal sealed class RenderOperation : OperationBase {
 			}
 			OperationBase.OperationDispatcher dispatcher = new OperationBase.OperationDispatcher(this, soup);
 			ImageCodec codec = new ImageCodec(new ArrayOpKind(dispatcher.Process));
-			codec.TransferToStream(page.Handle, options, path, stream, page.Document.nativeDocument.alxt());
+			codec.TransferToStream(page.Handle, options, path, stream, page.Document.nativeDocument.GetBoolFlag());
 			dispatcher.KeepReferencesAlive();
 			GC.KeepAlive(page);
 		} finally {

@@ -81,7 +81,7 @@ internal sealed class ResourceCounter:
 	/// inside forms and patterns are included.
 	/// </summary>
 	public void ProcessPage(PageRef page) {
-		ArrayAtom content = ArrayAtom.FromBytes(page.GetContentData());
+		ArrayAtom content = ArrayAtom.FromBytes(page.GetContentBytes());
 		SetSource(page);
 		ProcessContent(page, content);
 		CollectColorProfiles(page);

@@ -631,7 +631,7 @@ internal sealed class ExportSettings
     }
     private void PrepareDocument(string path, bool extensionOnly)
     {
-        GetCanvas().Doc.DrawRectangle.Text = CoordinateTransform.ApplyTransform(new BoundingBox(GetCanvas().Width, GetCanvas().Height)).GetText();
+        GetCanvas().Doc.DrawRectangle.Text = CoordinateTransform.ApplyTransform(new BoundingBox(GetCanvas().Width, GetCanvas().Height)).GetString();
         // Quality is rounded to the nearest whole number by adding 0.5 and truncating. For example
         // 72.5 gives 73 and 72.4 gives 72. SetQuality keeps it within 0 to 100, so the cast cannot
         // go negative.

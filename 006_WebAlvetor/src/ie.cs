@@ -350,7 +350,7 @@ sealed partial class FormField3 : IndirectObject, IEquatable<FormField3>
   
   internal static FormFieldType ReadFieldType(NativeThingHandle a)
   {
-    string b = a.amkm(LookupKeys3.LookupKey019, 0);
+    string b = a.GetPropString(LookupKeys3.LookupKey019, 0);
     FormFieldType result = FormFieldType.Unknown;
     if (b != null)
     {
@@ -420,7 +420,7 @@ sealed partial class FormField3 : IndirectObject, IEquatable<FormField3>
   {
     // A widget counts as a form field even when it has no field type of its own.
     bool isWidget = Soup[ObjectId] is Annotation2;
-    if (isWidget) NativeBridge.amki(LookupKeys3.LookupKey023, 0);
+    if (isWidget) NativeBridge.GetPropInt32(LookupKeys3.LookupKey023, 0);
     bool result = isWidget || FieldType != FormFieldType.Unknown;
     GC.KeepAlive(this);
     return result;
@@ -428,7 +428,7 @@ sealed partial class FormField3 : IndirectObject, IEquatable<FormField3>
   
   internal string[] ReadOptions()
   {
-    string s = NativeBridge.amkm(LookupKeys3.LookupKey022, 0);
+    string s = NativeBridge.GetPropString(LookupKeys3.LookupKey022, 0);
     GC.KeepAlive(this);
     if (s == null) return null;
     // The stored options are a single delimited string, split and unescaped into the array here.

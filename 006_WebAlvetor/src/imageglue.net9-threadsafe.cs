@@ -47,7 +47,7 @@ internal sealed class FormPage {
 		// Assumes the page id still refers to a page object in the store; a missing or different
 		// object gives a null reference here.
 		PageRef page = document.IndirectObjectStore[GetPageId()] as PageRef;
-		byte [ ] data = page.GetContentData();
+		byte [ ] data = page.GetContentBytes();
 		FormXObject form = new FormXObject( document.IndirectObjectStore );
 		form.SetData( data );
 		form.BoundingBox = page.MediaBox;

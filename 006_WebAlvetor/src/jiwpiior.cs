@@ -131,7 +131,7 @@ internal sealed class SortedCellLayout {
 				// area matches it exactly.
 				double d2 = this.GetBounds().Height * this.GetBounds().Width;
 				for (int i = 0; i < regions.Count; i++) {
-					XRect2 r = this.GetBounds().Duplicate();
+					XRect2 r = this.GetBounds().Clone();
 					// The area is measured on a copy of the bounds after CopyFrom with the region,
 					// so the item's own bounds stay unchanged.
 					r.CopyFrom(regions[i]);

@@ -166,7 +166,7 @@ internal sealed partial class StructureTree {
 
 		private void MapOwners( ObjectCollection doc ) {
 			_idToOwner = new Dictionary<IndirectObject, IndirectObject>();
-			foreach ( PageRef page in doc.Catalog.Pages.afri() ) {
+			foreach ( PageRef page in doc.Catalog.Pages.CollectPages() ) {
 				foreach ( Annotation2 field in page.GetFormFields() ) {
 					MapOwners( field, Atom.GetChild( field.Content, ManifestStrings.ResolveString( -42070976 ) ), 3 );
 				}
@@ -244,7 +244,7 @@ internal sealed partial class StructureTree {
 				if ( associatedContent != null ) {
 					foreach ( KeyValuePair<PageRef, XRect2> kvp in associatedContent ) {
 						_h.CurrentPage = kvp.Key.ObjectId;
-						area = kvp.Value.agbi();
+						area = kvp.Value.Clone();
 						// Shifts the collected area's corner by the level so nested boxes sharing
 						// the same area stay visible apart.
 						area.SetBottomRight( svLevel - 10, svLevel - 10 );

@@ -37,7 +37,7 @@ namespace WebAlvetor.ImageGlue6
 			{
 				mDepth = inImage.GetPageCount();
 				mResolution = inImage.GetDpiX();
-				mRectangle = inImage.GetViewport().ToRectangleString();
+				mRectangle = inImage.GetViewport().GetString();
 				mRotation = inImage.GetFrameCount();
 				mTime = inImage.GetDuration();
 				mWidth = inImage.GetPixelWidth();

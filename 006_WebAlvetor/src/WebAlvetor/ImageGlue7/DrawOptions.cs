@@ -677,7 +677,7 @@ namespace WebAlvetor.ImageGlue7
 			// The matrix is reset from this transform before any pin or limit adjustment, so each
 			// call starts from the same base.
 			inCanvas.Doc.Matrix.StringForm = mTransform.PdfTransformString;
-			inCanvas.Doc.Rect.Text = CoordinateTransform.LoadTransform(inRect.GetRect()).Text;
+			inCanvas.Doc.Rect.Text = CoordinateTransform.LoadTransform(inRect.GetString()).Text;
 
 			// get pin shift
 			if (Pin != null) {

@@ -624,7 +624,7 @@ namespace WebAlvetor.ImageGlue7 {
 						// layer leaves later insertions where they were.
 						int savedPosition = doc.InsertionPosition;
 						doc.InsertionPosition = doc.LayerCount + 1;
-						layerId = doc.AddLayer();
+						layerId = doc.AddContentLayer();
 						doc.InsertionPosition = savedPosition;
 						doc.SetInfo(layerId, "Matrix", text);
 					}
@@ -669,7 +669,7 @@ namespace WebAlvetor.ImageGlue7 {
 
 		private void PrepareForRendering(Canvas inCanvas, string inFileOrType, bool isType)
 		{
-			inCanvas.Doc.DrawRectangle.Text = CoordinateTransform.ApplyTransform(new BoundingBox(inCanvas.Width, inCanvas.Height)).ToText();
+			inCanvas.Doc.DrawRectangle.Text = CoordinateTransform.ApplyTransform(new BoundingBox(inCanvas.Width, inCanvas.Height)).GetString();
 			// Quality is rounded to the nearest integer, for example 49.5 gives 50.
 			inCanvas.Doc.PdfOptionsProperty.Quality = (int)(Quality + 0.5);
 			// A transparent color needs an alpha channel, so it turns on UseAlpha, and that change

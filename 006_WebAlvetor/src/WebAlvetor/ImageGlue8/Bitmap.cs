@@ -178,7 +178,7 @@ public sealed class Bitmap : Image
         {
             var h = hres.GetValueOrDefault(96);
             var v = vres.GetValueOrDefault(96);
-            doc.PageSize.Position(0, 0, width * (72.0 / h), height * (72.0 / v));
+            doc.PageSize.SetBounds(0, 0, width * (72.0 / h), height * (72.0 / v));
             doc.CurrentPage = doc.AddPage();
             Init(doc, h, v);
             // Ownership has passed to this instance, so the catch block must not dispose the
@@ -340,7 +340,7 @@ public sealed class Bitmap : Image
         frame.PhysicalBounds = frame.Bounds;
         // The pixel box is converted to points by the factor 72 / DPI on each axis.
         frame.PhysicalBounds.Scale(72.0 / frame.HorizontalResolution, 72.0 / frame.VerticalResolution);
-        _doc.PageSize.Frame(frame.PhysicalBounds.ToXRect());
+        _doc.PageSize.SetRect(frame.PhysicalBounds.ToXRect());
         _doc.SetInfo(_doc.CurrentPage, Strings.SetItem, _doc.PageSize.Text);
         var canvas = ToCanvas();
         canvas.TryClose();
@@ -357,9 +357,9 @@ public sealed class Bitmap : Image
                     matrix = new Matrix();
                     matrix._data.Translate(0, lockHeight - oldLockSize);
                 }
-                _doc.SetInfo(_doc.GetSelected(), Strings.UndoMenu, Strings.SetItem + Formatter.Format(matrix._data) + "}");
+                _doc.SetInfo(_doc.AddContentLayer(), Strings.UndoMenu, Strings.SetItem + Formatter.Format(matrix._data) + "}");
                 _doc.InsertionPosition = 1;
-                _doc.SetInfo(_doc.GetSelected(), Strings.UndoMenu, Strings.Interactive);
+                _doc.SetInfo(_doc.AddContentLayer(), Strings.UndoMenu, Strings.Interactive);
             }
         }
         canvas.ApplyBounds(frame.HorizontalResolution, frame.VerticalResolution);
@@ -401,7 +401,7 @@ public sealed class Bitmap : Image
         frame.VerticalResolution = vres;
         var oldBottom = frame.PhysicalBounds.Bottom;
         frame.PhysicalBounds.Scale(hfactor, vfactor);
-        _doc.PageSize.Frame(frame.PhysicalBounds.ToXRect());
+        _doc.PageSize.SetRect(frame.PhysicalBounds.ToXRect());
         _doc.SetInfo(_doc.CurrentPage, Strings.SetItem, _doc.PageSize.Text);
         var canvas = GetCanvas();
         if (canvas != null)
@@ -418,9 +418,9 @@ public sealed class Bitmap : Image
             matrix.ScaleAll(hfactor, vfactor);
             matrix.Translate(0, oldBottom * vfactor);
             _doc.InsertionPosition = _doc.LayerCount + 1;
-            _doc.SetInfo(_doc.GetSelected(), Strings.UndoMenu, Strings.SetItem + Formatter.Format(matrix) + "}");
+            _doc.SetInfo(_doc.AddContentLayer(), Strings.UndoMenu, Strings.SetItem + Formatter.Format(matrix) + "}");
             _doc.InsertionPosition = 1;
-            _doc.SetInfo(_doc.GetSelected(), Strings.UndoMenu, Strings.Interactive);
+            _doc.SetInfo(_doc.AddContentLayer(), Strings.UndoMenu, Strings.Interactive);
         }
 
         if (canvas != null)

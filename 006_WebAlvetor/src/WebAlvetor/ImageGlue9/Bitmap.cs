@@ -122,7 +122,7 @@ public sealed class Bitmap : Image
         {
             // Page size is kept in points, 72 per inch; a 960 pixel width at 96 dpi becomes 960 *
             // 72 / 96 = 720 points.
-            doc.PageSize.Init(0, 0, width * (72 / horizontalResolution), height * (72 / verticalResolution));
+            doc.PageSize.SetBounds(0, 0, width * (72 / horizontalResolution), height * (72 / verticalResolution));
             doc.CurrentPage = doc.AddPage();
             Init(doc, horizontalResolution, verticalResolution);
             // Ownership has passed to this Bitmap, so doc must not be disposed afterwards.
@@ -276,7 +276,7 @@ public sealed class Bitmap : Image
         // Pixel bounds are turned into points; 200 pixels at 96 dpi become 150 points.
         frame.PhysicalBounds.Scale(72.0 / frame.HorizontalResolution, 72.0 / frame.VerticalResolution);
 
-        _doc.PageSize.Init(frame.PhysicalBounds.ToXRect());
+        _doc.PageSize.SetRect(frame.PhysicalBounds.ToXRect());
         _doc.SetInfo(_doc.CurrentPage, ManifestStrings.ResolveString(-42375306), _doc.PageSize.Text);
 
         PageRenderer2 doEvents = ToCanvas();
@@ -298,9 +298,9 @@ public sealed class Bitmap : Image
                     // keeping it anchored to the top edge.
                     matrix._affine.Translate(0.0, now - prior);
                 }
-                _doc.SetInfo(_doc.GetCurrentContainer(), ManifestStrings.ResolveString(-42186374), "cm " + Formatter.Format(matrix._affine) + "\n");
+                _doc.SetInfo(_doc.AddContentLayer(), ManifestStrings.ResolveString(-42186374), "cm " + Formatter.Format(matrix._affine) + "\n");
                 _doc.InsertionPosition = 1;
-                _doc.SetInfo(_doc.GetCurrentContainer(), ManifestStrings.ResolveString(-42186374), "Q q 0 0 m 0 0 l S Q\n");
+                _doc.SetInfo(_doc.AddContentLayer(), ManifestStrings.ResolveString(-42186374), "Q q 0 0 m 0 0 l S Q\n");
             }
         }
         doEvents.ApplyBounds(frame.HorizontalResolution, frame.VerticalResolution);
@@ -332,7 +332,7 @@ public sealed class Bitmap : Image
 
         frame.PhysicalBounds.Scale(scaleX, scaleY);
 
-        _doc.PageSize.Init(frame.PhysicalBounds.ToXRect());
+        _doc.PageSize.SetRect(frame.PhysicalBounds.ToXRect());
         _doc.SetInfo(_doc.CurrentPage, ManifestStrings.ResolveString(-42375306), _doc.PageSize.Text);
 
         PageRenderer2? doEvents = GetCanvas();
@@ -348,9 +348,9 @@ public sealed class Bitmap : Image
             matrix.ScaleAll(scaleX, scaleY);
             matrix.Translate(0, prior * scaleY);
             _doc.InsertionPosition = _doc.LayerCount + 1;
-            _doc.SetInfo(_doc.GetCurrentContainer(), ManifestStrings.ResolveString(-42186374), "cm " + Formatter.Format(matrix) + "\n");
+            _doc.SetInfo(_doc.AddContentLayer(), ManifestStrings.ResolveString(-42186374), "cm " + Formatter.Format(matrix) + "\n");
             _doc.InsertionPosition = 1;
-            _doc.SetInfo(_doc.GetCurrentContainer(), ManifestStrings.ResolveString(-42186374), "Q q 0 0 m 0 0 l S Q\n");
+            _doc.SetInfo(_doc.AddContentLayer(), ManifestStrings.ResolveString(-42186374), "Q q 0 0 m 0 0 l S Q\n");
         }
         if (doEvents != null)
         {
