@@ -2,6 +2,6 @@
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class GroupElement7 {
-	internal ArrayElement<ResourceLinkElement> pcp() { if (childEntries == null) { childEntries = GetArrayElement<ResourceLinkElement>(ManifestStrings.ResolveString(-42019902), false, true, false, null); } return childEntries; }
-	internal AtomicArrayElement<string> pcr() { if (labels == null) { labels = GetAtomicArrayElement<string>(ManifestStrings.ResolveString(-42020107), true, AtomicTypes.Names); } return labels; }
+	internal ArrayElement<ResourceLinkElement> GetChildEntries() { if (childEntries == null) { childEntries = GetArrayElement<ResourceLinkElement>(ManifestStrings.ResolveString(-42019902), false, true, false, null); } return childEntries; }
+	internal AtomicArrayElement<string> GetLabels() { if (labels == null) { labels = GetAtomicArrayElement<string>(ManifestStrings.ResolveString(-42020107), true, AtomicTypes.Names); } return labels; }
 }

@@ -2,6 +2,6 @@
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class ObjectListElement {
-	internal SimpleElement3 wwz() { if (header == null) { header = GetElement<SimpleElement3>(ManifestStrings.ResolveString(-42070790), false, global::ElementFactory.CreateListElement); } return header; }
-	internal ArrayElement<CompositeElement5> wxb() { if (children2 == null) { children2 = GetArrayElement<CompositeElement5>(ManifestStrings.ResolveString(-42024209), false, true, false, global::ElementFactory.CreateElementOrDefault); } return children2; }
+	internal SimpleElement3 GetHeader() { if (header == null) { header = GetElement<SimpleElement3>(ManifestStrings.ResolveString(-42070790), false, global::ElementFactory.CreateListElement); } return header; }
+	internal ArrayElement<CompositeElement5> GetChildItems() { if (children2 == null) { children2 = GetArrayElement<CompositeElement5>(ManifestStrings.ResolveString(-42024209), false, true, false, global::ElementFactory.CreateElementOrDefault); } return children2; }
 }

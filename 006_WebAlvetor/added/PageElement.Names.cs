@@ -6,6 +6,6 @@ internal sealed partial class PageElement {
 	// SetSource: the subtype (its Accept accepts exactly the name ImageJob sets, -42021265, and reports any other);
 	// SetPixelSize: the one number array (-42019827, the required vertices: ImageJob builds the rectangle from the
 	// same numbers); SetBackgroundColor: IC (-42072924).
-	internal void SetPixelSize(System.Collections.Generic.IList<double> value) { NumberBuffer = SetAtomicArrayElement<double>(ManifestStrings.ResolveString(-42019827), AtomicTypes.Numbers, pgd(), value); }
-	internal void SetBackgroundColor(System.Collections.Generic.IList<double> value) { Ratios = SetAtomicArrayElement<double>(ManifestStrings.ResolveString(-42072924), AtomicTypes.Numbers, pgj(), value); }
+	internal void SetPixelSize(System.Collections.Generic.IList<double> value) { NumberBuffer = SetAtomicArrayElement<double>(ManifestStrings.ResolveString(-42019827), AtomicTypes.Numbers, GetNumberBuffer(), value); }
+	internal void SetBackgroundColor(System.Collections.Generic.IList<double> value) { Ratios = SetAtomicArrayElement<double>(ManifestStrings.ResolveString(-42072924), AtomicTypes.Numbers, GetRatios(), value); }
 }

@@ -2,6 +2,6 @@
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class PairedElement {
-	internal NamedTextElement yvj() { if (StartElement == null) { StartElement = GetElement<NamedTextElement>(ManifestStrings.ResolveString(-42055011), false, global::ElementFactory.CreateElement); } return StartElement; }
-	internal NamedTextElement yvl() { if (EndElement == null) { EndElement = GetElement<NamedTextElement>(ManifestStrings.ResolveString(-42055399), false, global::ElementFactory.CreateElement); } return EndElement; }
+	internal NamedTextElement GetStartElement() { if (StartElement == null) { StartElement = GetElement<NamedTextElement>(ManifestStrings.ResolveString(-42055011), false, global::ElementFactory.CreateElement); } return StartElement; }
+	internal NamedTextElement GetEndElement() { if (EndElement == null) { EndElement = GetElement<NamedTextElement>(ManifestStrings.ResolveString(-42055399), false, global::ElementFactory.CreateElement); } return EndElement; }
 }

@@ -2,5 +2,5 @@
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class SectionElement {
-	internal Element qah() { if (Target == null) { Target = GetElement<Element>("Cell:Scope", false, global::ElementFactory.CreateElement); } return Target; }
+	internal Element GetTarget() { if (Target == null) { Target = GetElement<Element>("Cell:Scope", false, global::ElementFactory.CreateElement); } return Target; }
 }

@@ -1,5 +1,5 @@
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class SettingsElement {
-	internal void duo(FlagElement value) { SetElement<FlagElement>(ManifestStrings.ResolveString(-42070821), false, null, value); }
+	internal void SetHolder(FlagElement value) { SetElement<FlagElement>(ManifestStrings.ResolveString(-42070821), false, null, value); }
 }

@@ -2,5 +2,5 @@
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class SourceBlock {
-	internal Element lqf() { if (ChildElement == null) { ChildElement = GetElement<Element>(ManifestStrings.ResolveString(-42031128), false, global::ElementFactory.CreateElement); } return ChildElement; }
+	internal Element GetChildElement() { if (ChildElement == null) { ChildElement = GetElement<Element>(ManifestStrings.ResolveString(-42031128), false, global::ElementFactory.CreateElement); } return ChildElement; }
 }

@@ -2,5 +2,5 @@
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class TemplateElement {
-	internal string suq() { return GetStringValue(ManifestStrings.ResolveString(-42070989)); }
+	internal string GetTypeName() { return GetStringValue(ManifestStrings.ResolveString(-42070989)); }
 }

@@ -428,7 +428,7 @@ internal sealed partial class TemplateElement : ElementBase3 {
 			base.Accept(visitor);
 			this.SetVisitor(visitor);
 			visitor.BeginKey(ManifestStrings.ResolveString(-42070989));
-			string op = this.suq();
+			string op = this.GetTypeName();
 			if (op == null) {
 				visitor.BeginBlock();
 			}

@@ -900,7 +900,7 @@ internal sealed partial class PairElement : PageElement2
 					headerFooter.Accept(visitor);
 				}
 				visitor.BeginKey(ManifestStrings.ResolveString(-42022883));
-				ContainerElement11 container = lms();
+				ContainerElement11 container = GetTrailing();
 				// A missing container opens a block in the same way as a missing source value.
 				if (container == null)
 				{

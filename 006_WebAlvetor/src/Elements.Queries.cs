@@ -112,25 +112,25 @@ internal sealed partial class GroupElement3 : WebAlvetor.IG.Elements.Element
 
             queries.BeginKey(ManifestStrings.ResolveString(-42073351));
             {
-                StitchingFunction e = moe();
+                StitchingFunction e = GetTitle();
                 if (e != null) e.Accept(queries);
             }
 
             queries.BeginKey(ManifestStrings.ResolveString(-42073397));
             {
-                StitchingFunction g = mog();
+                StitchingFunction g = GetBody();
                 if (g != null) g.Accept(queries);
             }
 
             queries.BeginKey(ManifestStrings.ResolveString(-42073382));
             {
-                StitchingFunction i = moi();
+                StitchingFunction i = GetFooter();
                 if (i != null) i.Accept(queries);
             }
 
             queries.BeginKey(ManifestStrings.ResolveString(-42073388));
             {
-                StitchingFunction k = mok();
+                StitchingFunction k = GetAppendix();
                 if (k != null) k.Accept(queries);
             }
         }

@@ -144,7 +144,7 @@ sealed partial class GraphicElement3 : Element
 
 			visitor.BeginKey(ManifestStrings.ResolveString(-42045578));
 
-			var element = aixk();
+			var element = GetInnerElement();
 
 			if (element != null)
 			{

@@ -52,7 +52,7 @@ return;}
 base.Accept(visitor);
 this.SetVisitor(visitor);
 visitor.BeginKey(ManifestStrings.ResolveString(-42070798));
-CollectionElement2 content=this.wms();
+CollectionElement2 content=this.GetContent();
 if(content!=null){
 content.Accept(visitor);}
 }catch(Exception exception){

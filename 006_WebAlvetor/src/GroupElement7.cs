@@ -90,13 +90,13 @@ if (e25 != ManifestStrings.ResolveString(-42072736)
  && e25 != null) a.ProcessOperator(e25);
 a.BeginKey(ManifestStrings.ResolveString(-42019902));
 // Child entries are visited in index order, and null slots are skipped rather than reported.
-ArrayElement<ResourceLinkElement> e85 = pcp();
+ArrayElement<ResourceLinkElement> e85 = GetChildEntries();
 if (e85 != null)
 	{
 int h = e85.Count;
 try
 	{
-	// The visitor is set on childEntries, not on the list returned by pcp, so pcp is presumed to
+	// The visitor is set on childEntries, not on the list returned by GetChildEntries, so GetChildEntries is presumed to
 	// fill childEntries first.
 	childEntries.SetVisitor(GetVisitor());
 	for (int n = 0; n < h; ++n)
@@ -112,7 +112,7 @@ finally
 	}
 	}
 a.BeginKey(ManifestStrings.ResolveString(-42020107));
-IList<string> e86 = pcr();
+IList<string> e86 = GetLabels();
 if (e86 == null) a.BeginBlock();
 if (e86 != null)
 	{

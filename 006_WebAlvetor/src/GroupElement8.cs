@@ -115,11 +115,11 @@ sealed partial class GroupElement8 : GroupElement15
 			else if(sTmpScrap != ManifestStrings.ResolveString(-42070305)) iBuilder.ProcessOperator(sTmpScrap);
 			iBuilder.BeginKey(ManifestStrings.ResolveString(-42070790));
 			SimpleElement3 kxTmpScrap;
-			kxTmpScrap = this.pgw();
+			kxTmpScrap = this.GetTitle();
 			if(kxTmpScrap != null) kxTmpScrap.Accept(iBuilder);
 			iBuilder.BeginKey(ManifestStrings.ResolveString(-42071005));
 			Element eTmpScrap;
-			eTmpScrap = this.pgy();
+			eTmpScrap = this.GetImage();
 			// The atom's value is read and discarded, so an atom whose value cannot be read throws
 			// here and is reported through ReportError.
 			if(eTmpScrap != null && eTmpScrap.GetAtom() is NumberAtom nTmpScrap) {_ = nTmpScrap.IntValue;}
@@ -128,7 +128,7 @@ sealed partial class GroupElement8 : GroupElement15
 			if(eTmpScrap != null && eTmpScrap != null) eTmpScrap.Accept(iBuilder);
 			iBuilder.BeginKey(ManifestStrings.ResolveString(-42055011));
 			Element eTmpScrap2;
-			eTmpScrap2 = this.pha();
+			eTmpScrap2 = this.GetLink();
 			// Only a numeric atom has its value read before the element is visited.
 			if(eTmpScrap2 != null && eTmpScrap2.GetAtom() is NumberAtom nTmpScrap2) {_ = nTmpScrap2.IntValue;}
 			if(eTmpScrap2 != null && eTmpScrap2 != null) eTmpScrap2.Accept(iBuilder);

@@ -219,7 +219,7 @@ internal sealed partial class ImageElement2 : FormField2
 				visitor.BeginBlock();
 			}
 			visitor.BeginKey(ManifestStrings.ResolveString(-42065587));
-			ColorSpaceElement2 colorSpaceElement = sdg();
+			ColorSpaceElement2 colorSpaceElement = GetContentStream();
 			colorSpaceElement?.Accept(visitor);
 			visitor.BeginKey(ManifestStrings.ResolveString(-42018258));
 			string format = GetFormat();
@@ -230,7 +230,7 @@ internal sealed partial class ImageElement2 : FormField2
 			visitor.BeginKey(ManifestStrings.ResolveString(-42018299));
 			bool? imageMask = GetImageMask();
 			visitor.BeginKey(ManifestStrings.ResolveString(-42045443));
-			Element element = sdo();
+			Element element = GetSourceElement();
 			// Only atomic double arrays are read element by element here; any other element is
 			// passed on to the visitor whole.
 			if (element != null && element.GetType().IsGenericType && element.GetType().GetGenericTypeDefinition() == typeof(AtomicArrayElement<>))
@@ -247,7 +247,7 @@ internal sealed partial class ImageElement2 : FormField2
 			}
 			element?.Accept(visitor);
 			visitor.BeginKey(ManifestStrings.ResolveString(-42018245));
-			IList<double> list2 = sdq();
+			IList<double> list2 = GetFilterValues();
 			if (list2 != null)
 			{
 				int count2 = list2.Count;
@@ -269,7 +269,7 @@ internal sealed partial class ImageElement2 : FormField2
 			visitor.BeginKey(ManifestStrings.ResolveString(-42018283));
 			GetInterpolate();
 			visitor.BeginKey(ManifestStrings.ResolveString(-42018252));
-			ArrayElement<OptionalFlagElement> arrayElement = sdu();
+			ArrayElement<OptionalFlagElement> arrayElement = GetItemArray();
 			if (arrayElement != null)
 			{
 				int count3 = arrayElement.Count;
@@ -288,7 +288,7 @@ internal sealed partial class ImageElement2 : FormField2
 				}
 			}
 			visitor.BeginKey(ManifestStrings.ResolveString(-42045480));
-			ImageElement2 image = sdw();
+			ImageElement2 image = GetParentElement();
 			if (image != null)
 			{
 				// An inline image with no reference closes the current block before it is visited;
@@ -308,7 +308,7 @@ internal sealed partial class ImageElement2 : FormField2
 			visitor.BeginKey(ManifestStrings.ResolveString(-42008893));
 			GetDecodeKey();
 			visitor.BeginKey(ManifestStrings.ResolveString(-42023221));
-			PageContentElement pageContent = seg();
+			PageContentElement pageContent = GetFontResource();
 			pageContent?.Accept(visitor);
 			visitor.BeginKey(ManifestStrings.ResolveString(-42073780));
 			UriAction action = GetUriAction();
@@ -321,16 +321,16 @@ internal sealed partial class ImageElement2 : FormField2
 				action.Accept(visitor);
 			}
 			visitor.BeginKey(ManifestStrings.ResolveString(-42070047));
-			Element element2 = sei();
+			Element element2 = GetColorElement();
 			element2?.Accept(visitor);
 			visitor.BeginKey(ManifestStrings.ResolveString(-42023296));
-			SimpleElement2 simpleElement = sek();
+			SimpleElement2 simpleElement = GetColorSpace();
 			simpleElement?.Accept(visitor);
 			visitor.BeginKey(ManifestStrings.ResolveString(-42022370));
-			ContainerElement2 container = sem();
+			ContainerElement2 container = GetPattern();
 			container?.Accept(visitor);
 			visitor.BeginKey(ManifestStrings.ResolveString(-42023470));
-			IList<double> list3 = seo();
+			IList<double> list3 = GetDecodeValues();
 			if (list3 != null)
 			{
 				int count4 = list3.Count;

@@ -106,7 +106,7 @@ internal sealed partial class ItemListElement2 : CaptionElement3
                 visitor.BeginBlock();
             }
             visitor.BeginKey(ManifestStrings.ResolveString(-42022160));
-            WebAlvetor.IG.Elements.Element content = xwm();
+            WebAlvetor.IG.Elements.Element content = GetContent();
             // The name text is read and discarded. The content is visited whether or not it is a
             // name.
             if (content != null && (!((content.GetAtom() is NameAtom) == false)))
@@ -118,7 +118,7 @@ internal sealed partial class ItemListElement2 : CaptionElement3
                 content.Accept(visitor);
             }
             visitor.BeginKey(ManifestStrings.ResolveString(-42031242));
-            WebAlvetor.IG.Elements.ArrayElement<CompositeElement> items = xwo();
+            WebAlvetor.IG.Elements.ArrayElement<CompositeElement> items = GetItems();
             // A missing item list opens a block instead of being walked.
             if (items == null)
             {
@@ -131,7 +131,7 @@ internal sealed partial class ItemListElement2 : CaptionElement3
                 try
                 {
                     // The visitor is set on the cached Items field, while the loop walks the list
-                    // returned by xwo(). The finally block clears the visitor even if an item
+                    // returned by GetItems(). The finally block clears the visitor even if an item
                     // throws.
                     Items.SetVisitor(GetVisitor());
                     for (int index = 0; index < count; index++)
@@ -149,7 +149,7 @@ internal sealed partial class ItemListElement2 : CaptionElement3
                 }
             }
             visitor.BeginKey(ManifestStrings.ResolveString(-42031258));
-            TypedArrayElement extra = xwq();
+            TypedArrayElement extra = GetExtra();
             if (extra != null)
             {
                 // A direct (non-referenced) extra array ends the current block before it is

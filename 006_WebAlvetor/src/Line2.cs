@@ -114,7 +114,7 @@ sealed partial class Line2 : Element
 
 			visitor.BeginKey(ManifestStrings.ResolveString(-42011999));
 
-			var group = aixa();
+			var group = GetChildGroup();
 
 			// With no group, the visitor gets an empty block so the key is still reported.
 			if (group == null)
@@ -134,7 +134,7 @@ sealed partial class Line2 : Element
 
 			visitor.BeginKey(ManifestStrings.ResolveString(-42011984));
 
-			var query = aixc();
+			var query = GetChildElement();
 
 			if (query != null && (query.GetAtom()) is StringAtom text)
 			{

@@ -86,7 +86,7 @@ internal sealed partial class ObjectListElement : GroupElement15 {
 			}
 			visitor.BeginKey(ManifestStrings.ResolveString(-42070790));
 			SimpleElement3? headerElement;
-			headerElement = wwz();
+			headerElement = GetHeader();
 			if (headerElement == null) {
 				visitor.BeginBlock();
 			}
@@ -95,7 +95,7 @@ internal sealed partial class ObjectListElement : GroupElement15 {
 			}
 			visitor.BeginKey(ManifestStrings.ResolveString(-42024209));
 			ArrayElement<CompositeElement5>? childList;
-			childList = wxb();
+			childList = GetChildItems();
 			if (childList != null) {
 				var count = childList.Count;
 				try {

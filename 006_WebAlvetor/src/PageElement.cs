@@ -105,8 +105,8 @@ sealed partial class PageElement : ElementBase3
 		{
 			if(sAttributeName == ManifestStrings.ResolveString(-42070989)) {return ElementFlags.Required;}
 			if(sAttributeName == ManifestStrings.ResolveString(-42019827)) {return ElementFlags.Required;}
-			// This key's flags combine Required with whatever flags pgf yields.
-			if(sAttributeName == ManifestStrings.ResolveString(-42023202)) {return PageElement2.CombineFlags(this.pgf(), ElementFlags.Required);}
+			// This key's flags combine Required with whatever flags GetStringBuffer yields.
+			if(sAttributeName == ManifestStrings.ResolveString(-42023202)) {return PageElement2.CombineFlags(this.GetStringBuffer(), ElementFlags.Required);}
 			if(sAttributeName == ManifestStrings.ResolveString(-42072913)) {return ElementFlags.Required;}
 			if(sAttributeName == ManifestStrings.ResolveString(-42072924)) {return ElementFlags.ByElement;}
 			if(sAttributeName == ManifestStrings.ResolveString(-42072899)) {return ElementFlags.Required;}
@@ -141,7 +141,7 @@ sealed partial class PageElement : ElementBase3
 			else if(sTmpScrap != ManifestStrings.ResolveString(-42021265)) iBuilder.ProcessOperator(sTmpScrap);
 			iBuilder.BeginKey(ManifestStrings.ResolveString(-42019827));
 			IList<double> drTmpScrap1;
-			drTmpScrap1 = this.pgd();
+			drTmpScrap1 = this.GetNumberBuffer();
 			if(drTmpScrap1 == null) iBuilder.BeginBlock();
 			if(drTmpScrap1 != null)
 			{
@@ -160,7 +160,7 @@ sealed partial class PageElement : ElementBase3
 			}
 			iBuilder.BeginKey(ManifestStrings.ResolveString(-42023202));
 			IList<string> sTmpScrap1;
-			sTmpScrap1 = this.pgf();
+			sTmpScrap1 = this.GetStringBuffer();
 			if(sTmpScrap1 != null)
 			{
 				int n=sTmpScrap1.Count;
@@ -192,11 +192,11 @@ sealed partial class PageElement : ElementBase3
 			}
 			iBuilder.BeginKey(ManifestStrings.ResolveString(-42072913));
 			GroupElement16 drTmpScrap;
-			drTmpScrap = this.pgh();
+			drTmpScrap = this.GetHeader();
 			if(drTmpScrap != null) drTmpScrap.Accept(iBuilder);
 			iBuilder.BeginKey(ManifestStrings.ResolveString(-42072924));
 			IList<double> drTmpScrap2;
-			drTmpScrap2 = this.pgj();
+			drTmpScrap2 = this.GetRatios();
 			if(drTmpScrap2 != null)
 			{
 				int n=drTmpScrap2.Count;
@@ -216,7 +216,7 @@ sealed partial class PageElement : ElementBase3
 			}
 			iBuilder.BeginKey(ManifestStrings.ResolveString(-42072899));
 			Element eTmpScrap2;
-			eTmpScrap2 = this.pgl();
+			eTmpScrap2 = this.GetBodyElement();
 			if(eTmpScrap2 != null) eTmpScrap2.Accept(iBuilder);
 			iBuilder.BeginKey(ManifestStrings.ResolveString(-42074012));
 			string sPattern;
@@ -226,11 +226,11 @@ sealed partial class PageElement : ElementBase3
 			if(sPattern != ManifestStrings.ResolveString(-42019812) && sPattern != ManifestStrings.ResolveString(-42019741) && sPattern != ManifestStrings.ResolveString(-42019765) && sPattern != null) iBuilder.ProcessOperator(sPattern);
 			iBuilder.BeginKey(ManifestStrings.ResolveString(-42023296));
 			SimpleElement2 cxpTmpScrap;
-			cxpTmpScrap = this.pgn();
+			cxpTmpScrap = this.GetFooterElement();
 			if(cxpTmpScrap != null) cxpTmpScrap.Accept(iBuilder);
 			iBuilder.BeginKey(ManifestStrings.ResolveString(-42018137));
 			WebAlvetor.IG.Elements.ArrayElement<WebAlvetor.IG.Elements.Element> eaTmpScrap;
-			eaTmpScrap = this.pgp();
+			eaTmpScrap = this.GetChildElements();
 			if(eaTmpScrap != null)
 			{
 				int n=eaTmpScrap.Count;

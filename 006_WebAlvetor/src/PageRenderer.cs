@@ -796,7 +796,7 @@ internal sealed class PageRenderer : IDisposable
               pageElement.SetTitle(null);
               pageElement.SetSource(null);
               pageElement.SetRect(null);
-              pageElement.svj(null);
+              pageElement.SetChildren(null);
               title = copy.ToString();
             }
             finally

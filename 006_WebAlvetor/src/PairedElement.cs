@@ -89,7 +89,7 @@ internal sealed partial class PairedElement : Element
 
             a.BeginKey(ManifestStrings.ResolveString(-42055011)); 
 
-            NamedTextElement element = yvj();
+            NamedTextElement element = GetStartElement();
 
             if(element != null)
                 element.Accept(a);
@@ -97,7 +97,7 @@ internal sealed partial class PairedElement : Element
 
             a.BeginKey(ManifestStrings.ResolveString(-42055399)); 
 
-            NamedTextElement element2 = yvl();
+            NamedTextElement element2 = GetEndElement();
 
             if(element2 != null)
                 element2.Accept(a);

@@ -84,7 +84,7 @@ sealed partial class PatternCS : ColorSpaceElement2
 			visitor.BeginKey(ManifestStrings.ResolveString(-42018981));
 
 			// Visits the single child, if present, under its one key.
-			var query = aixr();
+			var query = GetBaseColorSpace();
 
 			if (query != null)
 			{

@@ -72,7 +72,7 @@ internal sealed partial class SectionElement : NamedIndexedElement {
 			data.BeginKey("Cell:Contents"); { var temp=GetHeight(); if(temp==null) data.BeginBlock(); }
 			// The scope is emitted only when it is a name other than "Column". A present child is
 			// still visited whatever atom it holds.
-			data.BeginKey("Cell:Scope"); { Element temp=qah(); if(temp!=null && temp.GetAtom() is NameAtom) { string stemp=(temp.GetAtom() as NameAtom).Text; if(stemp!="Column" && stemp!=null) data.ProcessOperator(stemp); }; if(temp!=null) temp.Accept(data); }
+			data.BeginKey("Cell:Scope"); { Element temp=GetTarget(); if(temp!=null && temp.GetAtom() is NameAtom) { string stemp=(temp.GetAtom() as NameAtom).Text; if(stemp!="Column" && stemp!=null) data.ProcessOperator(stemp); }; if(temp!=null) temp.Accept(data); }
 		} catch(Exception ex) { data.ReportError(this,ex); } finally { SetVisitor(null); data.EndElement(this); }
 	}
 	#endregion Overrides

@@ -171,7 +171,7 @@ internal sealed partial class SheetElement : SampleElement
 
             renderer.BeginKey(ManifestStrings.ResolveString(-42072690));
             {
-                IList<int> widths = pzq();
+                IList<int> widths = GetSizes();
                 if (widths == null)
                     renderer.BeginBlock();
                 if (widths != null)
@@ -216,7 +216,7 @@ internal sealed partial class SheetElement : SampleElement
 
             renderer.BeginKey(ManifestStrings.ResolveString(-42031188));
             {
-                IList<double> columnWidths = pzw();
+                IList<double> columnWidths = GetWeights();
                 if (columnWidths != null)
                 {
                     int num = columnWidths.Count;
@@ -237,7 +237,7 @@ internal sealed partial class SheetElement : SampleElement
 
             renderer.BeginKey(ManifestStrings.ResolveString(-42018245));
             {
-                IList<double> rowHeights = pzy();
+                IList<double> rowHeights = GetMargins();
                 if (rowHeights != null)
                 {
                     int num = rowHeights.Count;

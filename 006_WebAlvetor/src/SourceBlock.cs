@@ -123,7 +123,7 @@ internal sealed partial class SourceBlock : NamedIndexedElement
             visitor.BeginKey(ManifestStrings.ResolveString(-42031128));
             // When the child's atom is a name, that name is emitted unless it is the default. Any
             // non-null child is then visited in turn, whatever its atom type.
-            WebAlvetor.IG.Elements.Element child = lqf();
+            WebAlvetor.IG.Elements.Element child = GetChildElement();
             if (child != null && child.GetAtom() is NameAtom nameAtom)
             {
                 string text = nameAtom.Text;

@@ -44,12 +44,12 @@ internal sealed partial class StructureTree {
 		PageElement3 document = new PageElement3( _doc );
 
 		if ( document.GetPageBounds() == null ) {
-			document.ull( new CollectionElement( document, CreateMode.Default ) );
+			document.SetPageBounds( new CollectionElement( document, CreateMode.Default ) );
 		}
 		document.GetPageBounds().SetSixthFlag( true );
 
 		if ( document.GetPageRotation() == null ) {
-			document.umf( new MarkInfoDictionary( document, CreateMode.Default ) );
+			document.SetPageRotation( new MarkInfoDictionary( document, CreateMode.Default ) );
 		}
 		document.GetPageRotation().SetEnabled( true );
 
@@ -60,36 +60,36 @@ internal sealed partial class StructureTree {
 			newStructureTreeRoot.SetName( ManifestStrings.ResolveString( -42073717 ) );
 			newStructureTreeRoot.SetIndex( 0 );
 
-			document.umd( newStructureTreeRoot );
+			document.SetPageTransitions( newStructureTreeRoot );
 
 			_structureTreeRoot = new SvgDocument( newStructureTreeRoot.GetOwningDocument() );
 			_parentTree = new ValueElement( newStructureTreeRoot.GetOwningDocument() );
 			_weakCache = new LinkIndex( this );
 		}
 
-		if ( _parentTree.nkt() == null ) {
-			_parentTree.nku( new ArrayElement<SvgDocument>( _parentTree, CreateMode.Default ) );
+		if ( _parentTree.GetItems() == null ) {
+			_parentTree.SetItems( new ArrayElement<SvgDocument>( _parentTree, CreateMode.Default ) );
 		}
 
-		if ( _parentTree.nkx() == null ) {
-			_parentTree.nky( new ElementArray<Element>( _parentTree, CreateMode.Default ) );
+		if ( _parentTree.GetChildren() == null ) {
+			_parentTree.SetChildren( new ElementArray<Element>( _parentTree, CreateMode.Default ) );
 		}
 
-		if ( _parentTree.nkx().GetEntries() == null ) {
-			_parentTree.nkx().SetNumbers( new ArrayElement<Element>( _parentTree, CreateMode.Default ) );
+		if ( _parentTree.GetChildren().GetEntries() == null ) {
+			_parentTree.GetChildren().SetNumbers( new ArrayElement<Element>( _parentTree, CreateMode.Default ) );
 		}
 
 		// An entry that exists but is not a dictionary is replaced, not reused, so later code can
 		// rely on a dictionary atom here.
 		if ( _parentTree.GetRoleElement() == null || !( _parentTree.GetRoleElement().GetAtom() is DictAtom ) ) {
-			_parentTree.nlc( new Element( new DictAtom(), _parentTree.GetDocument() ) );
+			_parentTree.SetRoleElement( new Element( new DictAtom(), _parentTree.GetDocument() ) );
 		}
 
 		if ( _parentTree.GetClassMap() == null || !( _parentTree.GetClassMap().GetAtom() is DictAtom ) ) {
 			_parentTree.SetClassMap( new DictElement<ArrayElement<AnnotatedElement>>( _parentTree, CreateMode.Default ) );
 		}
 
-		ElementNumberTree<Element> parentTree = new ElementNumberTree<Element>( _parentTree.nkx() );
+		ElementNumberTree<Element> parentTree = new ElementNumberTree<Element>( _parentTree.GetChildren() );
 
 		// The stored next key is only a hint; the loop below raises it past the keys actually
 		// present, so a stale or missing value never hands out a key already in use.

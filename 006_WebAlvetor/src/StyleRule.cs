@@ -231,7 +231,7 @@ internal sealed partial class StyleRule : Element
 			}
 
 			a.BeginKey(ManifestStrings.ResolveString(-42010631));
-			GroupElement13 owner = yyx();
+			GroupElement13 owner = GetOwner();
 			if (owner == null)
 			{
 				a.BeginBlock();
@@ -253,7 +253,7 @@ internal sealed partial class StyleRule : Element
 			a.BeginKey(ManifestStrings.ResolveString(-42045604));
 			// This key is announced twice in a row, as is the one further down.
 			a.BeginKey(ManifestStrings.ResolveString(-42045604));
-			ContainerElement8 layout = yzb();
+			ContainerElement8 layout = GetLayoutInfo();
 			// When the layout is not set here, the owner chain is searched for an inherited value.
 			// The loop stops when it has already seen a document object id, so a cyclic owner
 			// chain ends instead of looping. For example, ids 5, 9, 5 stop at the second 5.
@@ -291,7 +291,7 @@ internal sealed partial class StyleRule : Element
 
 			a.BeginKey(ManifestStrings.ResolveString(-42019279));
 			a.BeginKey(ManifestStrings.ResolveString(-42019279));
-			RectangleElement first = yzd();
+			RectangleElement first = GetFirstItem();
 			// Same inherited lookup as the layout, with the same cycle guard and the same result
 			// that a found value is not visited.
 			if (first == null)
@@ -325,42 +325,42 @@ internal sealed partial class StyleRule : Element
 			}
 
 			a.BeginKey(ManifestStrings.ResolveString(-42073351));
-			RectangleElement second = yzf();
+			RectangleElement second = GetSecondItem();
 			if (second != null)
 			{
 				second.Accept(a);
 			}
 
 			a.BeginKey(ManifestStrings.ResolveString(-42073397));
-			RectangleElement third = yzh();
+			RectangleElement third = GetThirdItem();
 			if (third != null)
 			{
 				third.Accept(a);
 			}
 
 			a.BeginKey(ManifestStrings.ResolveString(-42073382));
-			RectangleElement fourth = yzj();
+			RectangleElement fourth = GetFourthItem();
 			if (fourth != null)
 			{
 				fourth.Accept(a);
 			}
 
 			a.BeginKey(ManifestStrings.ResolveString(-42073388));
-			RectangleElement fifth = yzl();
+			RectangleElement fifth = GetFifthItem();
 			if (fifth != null)
 			{
 				fifth.Accept(a);
 			}
 
 			a.BeginKey(ManifestStrings.ResolveString(-42019206));
-			GroupElement3 text = yzn();
+			GroupElement3 text = GetTextContent();
 			if (text != null)
 			{
 				text.Accept(a);
 			}
 
 			a.BeginKey(ManifestStrings.ResolveString(-42058550));
-			ArrayElement<TypedArrayElement> segments = yzp();
+			ArrayElement<TypedArrayElement> segments = GetSegments();
 			if (segments != null)
 			{
 				// The count is read once before the loop, and null entries are skipped. The
@@ -391,14 +391,14 @@ internal sealed partial class StyleRule : Element
 			GetIndex();
 
 			a.BeginKey(ManifestStrings.ResolveString(-42045574));
-			GraphicElement3 graphic = yzt();
+			GraphicElement3 graphic = GetGraphic();
 			if (graphic != null)
 			{
 				graphic.Accept(a);
 			}
 
 			a.BeginKey(ManifestStrings.ResolveString(-42024781));
-			ImageElement2 box = yzv();
+			ImageElement2 box = GetBox();
 			if (box != null)
 			{
 				if (box.GetReference() == null && GetVisitor() != null)
@@ -409,7 +409,7 @@ internal sealed partial class StyleRule : Element
 			}
 
 			a.BeginKey(ManifestStrings.ResolveString(-42055011));
-			ArrayElement<SectionElement2> rows = yzx();
+			ArrayElement<SectionElement2> rows = GetRows();
 			if (rows != null)
 			{
 				int count = rows.Count;
@@ -435,14 +435,14 @@ internal sealed partial class StyleRule : Element
 			GetWeight();
 
 			a.BeginKey(ManifestStrings.ResolveString(-42070282));
-			ImageElement4 font = zab();
+			ImageElement4 font = GetFont();
 			if (font != null)
 			{
 				font.Accept(a);
 			}
 
 			a.BeginKey(ManifestStrings.ResolveString(-42024203));
-			ArrayElement<PageElement2> borders = zad();
+			ArrayElement<PageElement2> borders = GetBorders();
 			if (borders != null)
 			{
 				int count = borders.Count;
@@ -465,7 +465,7 @@ internal sealed partial class StyleRule : Element
 			}
 
 			a.BeginKey(ManifestStrings.ResolveString(-42073682));
-			FigureElement shadow = zaf();
+			FigureElement shadow = GetShadow();
 			if (shadow != null)
 			{
 				shadow.Accept(a);
@@ -483,7 +483,7 @@ internal sealed partial class StyleRule : Element
 			}
 
 			a.BeginKey(ManifestStrings.ResolveString(-42073611));
-			DictElement<StringValueElement2> attributes = zah();
+			DictElement<StringValueElement2> attributes = GetAttributes();
 			if (attributes != null)
 			{
 				using (DictElement<StringValueElement2>.DictionaryEnumerator entries = attributes.GetDictEnumerator())
@@ -509,7 +509,7 @@ internal sealed partial class StyleRule : Element
 			GetScale();
 
 			a.BeginKey(ManifestStrings.ResolveString(-42019138));
-			BindingElement cell = zap();
+			BindingElement cell = GetCell();
 			if (cell != null)
 			{
 				cell.Accept(a);
@@ -532,7 +532,7 @@ internal sealed partial class StyleRule : Element
 			GetNote();
 
 			a.BeginKey(ManifestStrings.ResolveString(-42019255));
-			NodeElement image = zav();
+			NodeElement image = GetImage();
 			if (image != null)
 			{
 				image.Accept(a);
@@ -547,7 +547,7 @@ internal sealed partial class StyleRule : Element
 			}
 
 			a.BeginKey(ManifestStrings.ResolveString(-42019167));
-			ArrayElement<ResourceElement2> links = zaz();
+			ArrayElement<ResourceElement2> links = GetLinks();
 			if (links != null)
 			{
 				int count = links.Count;
@@ -570,7 +570,7 @@ internal sealed partial class StyleRule : Element
 			}
 
 			a.BeginKey(ManifestStrings.ResolveString(-42070951));
-			ArrayElement<SimpleElement3> shapes = zbb();
+			ArrayElement<SimpleElement3> shapes = GetShapes();
 			if (shapes != null)
 			{
 				int count = shapes.Count;
@@ -593,7 +593,7 @@ internal sealed partial class StyleRule : Element
 			}
 
 			a.BeginKey(ManifestStrings.ResolveString(-42073631));
-			ArrayElement<FormField> marks = zbd();
+			ArrayElement<FormField> marks = GetMarks();
 			if (marks != null)
 			{
 				int count = marks.Count;
@@ -616,7 +616,7 @@ internal sealed partial class StyleRule : Element
 			}
 
 			a.BeginKey(ManifestStrings.ResolveString(-42011607));
-			CompositeElement2 extra = zbf();
+			CompositeElement2 extra = GetExtra();
 			if (extra != null)
 			{
 				if (extra.GetReference() == null && GetVisitor() != null)

@@ -147,7 +147,7 @@ internal sealed partial class TableElement : Element
 
             renderer.BeginKey(ManifestStrings.ResolveString(-42010631));
             {
-                TableElement a = pyn();
+                TableElement a = GetCaption();
                 if (a != null)
                 {
                     // A child without a reference is direct, so the current block is closed before
@@ -160,7 +160,7 @@ internal sealed partial class TableElement : Element
 
             renderer.BeginKey(ManifestStrings.ResolveString(-42024877));
             {
-                TableElement a = pyp();
+                TableElement a = GetBody();
                 if (a != null)
                 {
                     if (a.GetReference() == null && GetVisitor() != null)
@@ -171,7 +171,7 @@ internal sealed partial class TableElement : Element
 
             renderer.BeginKey(ManifestStrings.ResolveString(-42070440));
             {
-                TableElement a = pyr();
+                TableElement a = GetSummary();
                 if (a != null)
                 {
                     if (a.GetReference() == null && GetVisitor() != null)
@@ -182,7 +182,7 @@ internal sealed partial class TableElement : Element
 
             renderer.BeginKey(ManifestStrings.ResolveString(-42024774));
             {
-                NoteElement a = pyt();
+                NoteElement a = GetCells();
                 if (a != null)
                     a.Accept(renderer);
             }
@@ -204,7 +204,7 @@ internal sealed partial class TableElement : Element
 
             renderer.BeginKey(ManifestStrings.ResolveString(-42024781));
             {
-                ImageElement2 a = pzb();
+                ImageElement2 a = GetSpan();
                 if (a != null)
                 {
                     if (a.GetReference() == null && GetVisitor() != null)
@@ -215,7 +215,7 @@ internal sealed partial class TableElement : Element
 
             renderer.BeginKey(ManifestStrings.ResolveString(-42024785));
             {
-                IList<double> averageLineTops = pzd();
+                IList<double> averageLineTops = GetWidths();
                 if (averageLineTops != null)
                 {
                     int num = averageLineTops.Count;

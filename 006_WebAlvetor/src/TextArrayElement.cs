@@ -127,7 +127,7 @@ internal sealed partial class TextArrayElement : Element
 
             a.BeginKey(ManifestStrings.ResolveString(-42045496)); 
 
-            IList<string> list = ytk();
+            IList<string> list = GetTextItems();
 
             // An absent text list opens an empty block instead of visiting items.
             if(list == null)
@@ -156,7 +156,7 @@ internal sealed partial class TextArrayElement : Element
 
             a.BeginKey(ManifestStrings.ResolveString(-42067397)); 
 
-            IList<bool> list2 = ytm();
+            IList<bool> list2 = GetBoolItems();
 
             if(list2 != null)
             {
@@ -794,7 +794,7 @@ internal sealed partial class SlotElement : Element
 
             a.BeginKey(ManifestStrings.ResolveString(-42070790)); 
 
-            ReferenceNode2 node = yuv();
+            ReferenceNode2 node = GetFirstSlot();
 
             if(node != null)
             {
@@ -809,7 +809,7 @@ internal sealed partial class SlotElement : Element
 
             a.BeginKey(ManifestStrings.ResolveString(-42021675)); 
 
-            ReferenceNode2 node2 = yux();
+            ReferenceNode2 node2 = GetSecondSlot();
 
             if(node2 != null)
             {
@@ -822,7 +822,7 @@ internal sealed partial class SlotElement : Element
 
             a.BeginKey(ManifestStrings.ResolveString(-42021598)); 
 
-            ReferenceNode2 node3 = yuz();
+            ReferenceNode2 node3 = GetThirdSlot();
 
             if(node3 != null)
             {
@@ -835,7 +835,7 @@ internal sealed partial class SlotElement : Element
 
             a.BeginKey(ManifestStrings.ResolveString(-42021684)); 
 
-            ReferenceNode2 node4 = yvb();
+            ReferenceNode2 node4 = GetFourthSlot();
 
             if(node4 != null)
             {
@@ -848,7 +848,7 @@ internal sealed partial class SlotElement : Element
 
             a.BeginKey(ManifestStrings.ResolveString(-42021576)); 
 
-            ReferenceNode2 node5 = yvd();
+            ReferenceNode2 node5 = GetFifthSlot();
 
             if(node5 != null)
             {

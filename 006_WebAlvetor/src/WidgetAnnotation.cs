@@ -17,7 +17,7 @@ internal sealed class WidgetAnnotation : Annotation2
 		if (holderRect != null)
 		{
 			PropertyHolderElement holder = new PropertyHolderElement(document, holderRect, this.GetAppearance().GetOwningDocument().ObjectId);
-			this.GetDictionary().duo(holder.GetHolder());
+			this.GetDictionary().SetHolder(holder.GetHolder());
 		}
 	}
 

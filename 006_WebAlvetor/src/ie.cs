@@ -439,7 +439,7 @@ sealed partial class FormField3 : IndirectObject, IEquatable<FormField3>
   {
     var csv = new IntegerListElement2 ((IndirectObject)this);
     if (da != null) csv.SetElementItems (new ArrayElement<Element> (ArrayAtom.FromNames (da), this));
-    if (aw != null) csv.ajzb(aw);
+    if (aw != null) csv.SetValues(aw);
   }
 
   [Category("Settings")]
