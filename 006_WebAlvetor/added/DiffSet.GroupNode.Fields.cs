@@ -2,21 +2,21 @@ partial class DiffSet
 {
 	partial class GroupNode
 	{
-		private RichTextElement uvx;
+		private RichTextElement element;
 
 		public RichTextElement GroupBinding
 		{
-			get { return uvx; }
+			get { return element; }
 		}
 
 		public RichTextElement Text
 		{
-			get { return uvx; }
+			get { return element; }
 		}
 
 		public RichTextElement Element
 		{
-			get { return uvx; }
+			get { return element; }
 		}
 	}
 }

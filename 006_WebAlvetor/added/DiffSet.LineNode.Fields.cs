@@ -2,16 +2,16 @@ partial class DiffSet
 {
 	partial class LineNode
 	{
-		private StatefulNode uvy;
+		private StatefulNode node;
 
 		public StatefulNode Binding
 		{
-			get { return uvy; }
+			get { return node; }
 		}
 
 		public StatefulNode LineBinding
 		{
-			get { return uvy; }
+			get { return node; }
 		}
 	}
 }

@@ -4,7 +4,7 @@ internal partial class Document2
 {
     public virtual int AddFont(string name)
     {
-        int id = nativeDocument.alzh(default(FontHandle), name, string.Empty, false);
+        int id = nativeDocument.AddFont(default(FontHandle), name, string.Empty, false);
         GC.KeepAlive(this);
         return id;
     }
@@ -16,14 +16,14 @@ internal partial class Document2
 
     public virtual int AddFont(string name, TextEncoding language, bool vertical)
     {
-        int id = nativeDocument.alzh(default(FontHandle), name, language.ToString(), vertical);
+        int id = nativeDocument.AddFont(default(FontHandle), name, language.ToString(), vertical);
         GC.KeepAlive(this);
         return id;
     }
 
     public virtual int AddFont(string name, TextEncoding language, bool vertical, bool embed)
     {
-        int id = nativeDocument.amav(default(FontHandle), name, language.ToString(), vertical, embed, false);
+        int id = nativeDocument.EmbedFont(default(FontHandle), name, language.ToString(), vertical, embed, false);
         GC.KeepAlive(this);
         return id;
     }

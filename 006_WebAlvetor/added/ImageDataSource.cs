@@ -39,7 +39,7 @@ internal abstract partial class ImageDataSource : StreamBase
         }
         int offset = 0;
         int end = data.Length;
-        if (isJpeg && !StreamBase.jno(data, 0, ref offset, ref end)) {
+        if (isJpeg && !StreamBase.FindJpegStart(data, 0, ref offset, ref end)) {
             return null;
         }
         dataOffset = offset;

@@ -83,13 +83,13 @@ internal static partial class ImageGlueSettings
         else return NativeMethods.NSettings_FileSignatureOK(NativeHandleHolder.GetHandle(), path, out reason);
     }
 
-    public static int achp(int mode, out string error)
+    public static int ConfigureMSHtml(int mode, out string error)
     {
         if (Product.Uses32Bit) return NativeMethods.NSettings_ConfigureMSHtml(NativeHandleHolder.GetHandle(), mode, out error);
         else return NativeMethods.NSettings_ConfigureMSHtml2(NativeHandleHolder.GetHandle(), mode, out error);
     }
 
-    public static string achs(string value)
+    public static string ExpandEnvironmentString(string value)
     {
         if (Product.Uses32Bit) return NativeMethods.NSettings_ExpandEnvironmentString(NativeHandleHolder.GetHandle(), value);
         else return NativeMethods.NSettings_ExpandEnvironmentString2(NativeHandleHolder.GetHandle(), value);

@@ -1,7 +1,7 @@
 // The page box UpdatePdfPageSize stores as the target size.
 sealed partial class ImageLoader2
 {
-  internal BoundingBox kps(ImageRenderOptions.PdfBoxType box)
+  internal BoundingBox GetPageBox(ImageRenderOptions.PdfBoxType box)
   {
     if (this.options.Module == ImportModuleKind.Pdf && this.image.Frames != null)
     {

@@ -1,6 +1,6 @@
 internal sealed partial class ItemWeightSet
 {
-    internal ItemWeightSet ftu()
+    internal ItemWeightSet Copy()
     {
         ItemWeightSet copy = new ItemWeightSet(0);
         copy.items = (ColorValue[])items.Clone();

@@ -5,6 +5,6 @@ internal partial class ManagedImage
 
 	internal string GetFormatName() { return ImageType; }
 
-	// oge: whether the image has more than one frame.
-	internal bool oge() { return FrameCount > 1; }
+	// HasMultipleFrames: whether the image has more than one frame.
+	internal bool HasMultipleFrames() { return FrameCount > 1; }
 }

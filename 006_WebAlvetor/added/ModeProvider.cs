@@ -1,6 +1,6 @@
 internal abstract partial class ModeProvider
 {
-	public abstract Snapshot qgl();
+	public abstract Snapshot BuildSnapshot();
 
-	public abstract SubscriberList whj(DisplayMode previousMode, out DisplayMode newMode);
+	public abstract SubscriberList GetModeSubscribers(DisplayMode previousMode, out DisplayMode newMode);
 }

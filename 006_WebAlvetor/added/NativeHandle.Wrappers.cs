@@ -1,6 +1,6 @@
 internal partial struct NativeHandle
 {
-	public NativeHandle lfs()
+	public NativeHandle Copy()
 	{
 		return new NativeHandle(WebAlvetor.IG.Internal.Product.Uses32Bit ? NativeMethods.NTransform_New(NativeHandleHolder.GetHandle(), handle) : NativeMethods.NTransform_New64(NativeHandleHolder.GetHandle(), handle));
 	}

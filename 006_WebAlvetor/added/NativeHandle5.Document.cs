@@ -2,24 +2,24 @@ using WebAlvetor.IG.Internal;
 
 internal partial struct NativeHandle5
 {
-    public static NativeHandle5 alxq()
+    public static NativeHandle5 Create()
     {
         ErrorThrower.Default();
         return new NativeHandle5(Product.Uses32Bit ? NativeMethods.New(NativeHandleHolder.GetHandle()) : NativeMethods.New64(NativeHandleHolder.GetHandle()));
     }
 
-    public NativeRect alyu()
+    public NativeRect GetCropBox()
     {
         return new NativeRect(false, Product.Uses32Bit ? NativeMethods.get_CropBox(handle) : NativeMethods.get_CropBox64(handle));
     }
 
-    public int ambl(int value)
+    public int SetPageNumber(int value)
     {
         ErrorThrower.Default();
         return Product.Uses32Bit ? NativeMethods.put_PageNumber(handle, value) : NativeMethods.put_PageNumber64(handle, value);
     }
 
-    public string ambu()
+    public string GetUnits()
     {
         return Product.Uses32Bit ? NativeMethods.get_Units(handle) : NativeMethods.get_Units64(handle);
     }
@@ -29,19 +29,19 @@ internal partial struct NativeHandle5
         return Product.Uses32Bit ? NativeMethods.get_Options(handle) : NativeMethods.get_Options64(handle);
     }
 
-    public int alzh(FontHandle font, string name, string language, bool vertical)
+    public int AddFont(FontHandle font, string name, string language, bool vertical)
     {
         ErrorThrower.Default();
         return Product.Uses32Bit ? NativeMethods.AddFont(handle, font.ToIntPtr(), name, language, vertical) : NativeMethods.AddFont64(handle, font.ToIntPtr(), name, language, vertical);
     }
 
-    public int amav(FontHandle font, string name, string language, bool vertical, bool subset, bool unicode)
+    public int EmbedFont(FontHandle font, string name, string language, bool vertical, bool subset, bool unicode)
     {
         ErrorThrower.Default();
         return Product.Uses32Bit ? NativeMethods.EmbedFont(handle, font.ToIntPtr(), name, language, vertical, subset, unicode) : NativeMethods.EmbedFont64(handle, font.ToIntPtr(), name, language, vertical, subset, unicode);
     }
 
-    public int alzn(string text, FontHandle font, string language, bool html, bool subset, bool vertical, bool unicode, TextStyleHandle style, double fontSize, int options, double x1, double y1, double x2, double y2, NativeThingHandle.dje_zPDCBHR9W8J8PXPA_ejd measureCallback, nint measureContext, EventCallback eventCallback, nint eventContext)
+    public int FormatString(string text, FontHandle font, string language, bool html, bool subset, bool vertical, bool unicode, TextStyleHandle style, double fontSize, int options, double x1, double y1, double x2, double y2, NativeThingHandle.dje_zPDCBHR9W8J8PXPA_ejd measureCallback, nint measureContext, EventCallback eventCallback, nint eventContext)
     {
         ErrorThrower.Default();
         int length = (text == null) ? 0 : text.Length;
@@ -50,7 +50,7 @@ internal partial struct NativeHandle5
             : NativeMethods.FormatString64(handle, text, length, font.ToIntPtr(), language, html, subset, vertical, unicode, style.GetHandle(), fontSize, options, x1, y1, x2, y2, measureCallback, measureContext, eventCallback, eventContext);
     }
 
-    public int amcr(ImageHandle2 image, out string error)
+    public int AddPattern(ImageHandle2 image, out string error)
     {
         ErrorThrower.Default();
         return Product.Uses32Bit ? NativeMethods.AddPattern(handle, image.GetHandle(), out error) : NativeMethods.AddPattern64(handle, image.GetHandle(), out error);
@@ -62,7 +62,7 @@ internal partial struct NativeHandle5
         return Product.Uses32Bit ? NativeMethods.AddImageObj(handle, image.GetHandle(), copy, transparency, keepProperties, out error) : NativeMethods.AddImageObj64(handle, image.GetHandle(), copy, transparency, keepProperties, out error);
     }
 
-    public int alzx(int id)
+    public int AddImageToChain(int id)
     {
         ErrorThrower.Default();
         return Product.Uses32Bit ? NativeMethods.AddImageToChain(handle, id) : NativeMethods.AddImageToChain64(handle, id);
@@ -92,7 +92,7 @@ internal partial struct NativeHandle5
         return Product.Uses32Bit ? NativeMethods.get_License(handle) : NativeMethods.get_License64(handle);
     }
 
-    public int alzu(double width, double height, byte[] image, int flags, NativeCallback callback, nint context, out string error)
+    public int AddImageUrlGecko(double width, double height, byte[] image, int flags, NativeCallback callback, nint context, out string error)
     {
         ErrorThrower.Default();
         int length = (image == null) ? 0 : image.Length;
@@ -104,19 +104,19 @@ internal partial struct NativeHandle5
         return Product.Uses32Bit ? NativeMethods.AddImageDocStateGetMap(handle, state, ref map) : NativeMethods.AddImageDocStateGetMap64(handle, state, ref map);
     }
 
-    public int alzp(byte[] data, int length, int frame, out string error)
+    public int AddImageData(byte[] data, int length, int frame, out string error)
     {
         ErrorThrower.Default();
         return Product.Uses32Bit ? NativeMethods.AddImageData(handle, data, length, frame, false, out error) : NativeMethods.AddImageData64(handle, data, length, frame, false, out error);
     }
 
-    public int alzq(string path, int frame, out string error)
+    public int AddImagePath(string path, int frame, out string error)
     {
         ErrorThrower.Default();
         return Product.Uses32Bit ? NativeMethods.AddImagePath(handle, path, frame, false, out error) : NativeMethods.AddImagePath64(handle, path, frame, false, out error);
     }
 
-    public int alzr(string path, int frame, out string error)
+    public int AddImageFile(string path, int frame, out string error)
     {
         ErrorThrower.Default();
         return Product.Uses32Bit ? NativeMethods.AddImageFile(handle, path, frame, false, out error) : NativeMethods.AddImageFile64(handle, path, frame, false, out error);

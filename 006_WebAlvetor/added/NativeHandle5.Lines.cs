@@ -10,7 +10,7 @@ internal partial struct NativeHandle5
     }
 }
 
-// Inflate = NDoc_DecompressFlate; alzt = NDoc_AddImageUrl (its flags passed as 1/0).
+// Inflate = NDoc_DecompressFlate; AddImageUrl = NDoc_AddImageUrl (its flags passed as 1/0).
 internal partial struct NativeHandle5
 {
     public static int Inflate(byte[] data, int expectedSize, int offset, int count, out MemoryHandle result, out int resultLength)
@@ -23,7 +23,7 @@ internal partial struct NativeHandle5
         return status;
     }
 
-    public int alzt(string url, string settings, bool paged, int width, bool disableCache, NativeCallDispatcher.DispatchCallback dispatch, ImageUrlLoader.ResponseCallback responseCallback, ArrayOpKind arrayOp, out string error)
+    public int AddImageUrl(string url, string settings, bool paged, int width, bool disableCache, NativeCallDispatcher.DispatchCallback dispatch, ImageUrlLoader.ResponseCallback responseCallback, ArrayOpKind arrayOp, out string error)
     {
         return Product.Uses32Bit
             ? NativeMethods.AddImageUrl(handle, url, settings, paged ? 1 : 0, width, disableCache ? 1 : 0, dispatch, responseCallback, arrayOp, out error)

@@ -8,7 +8,7 @@ internal partial struct NativePoint
         return new NativePoint(Product.Uses32Bit ? NativeMethods.New32(NativeHandleHolder.GetHandle(), IntPtr.Zero) : NativeMethods.New64(NativeHandleHolder.GetHandle(), IntPtr.Zero));
     }
 
-    public NativePoint ahuq()
+    public NativePoint Copy()
     {
         return new NativePoint(Product.Uses32Bit ? NativeMethods.New32(NativeHandleHolder.GetHandle(), handle) : NativeMethods.New64(NativeHandleHolder.GetHandle(), handle));
     }

@@ -15,9 +15,9 @@ internal partial struct NativeRect
 	public double GetHeight()
 		{ return Product.Uses32Bit ? RectInterop.NRectGetHeight(m_rect) : RectInterop.NRectGetHeight64(m_rect); }
 
-	public static NativeRect aahx()
+	public static NativeRect Create()
 		{ return new NativeRect(Product.Uses32Bit ? RectInterop.NRectNew(NativeHandleHolder.GetHandle(), System.IntPtr.Zero) : RectInterop.NRectNew64(NativeHandleHolder.GetHandle(), System.IntPtr.Zero)); }
 
-	public NativeRect aahy()
+	public NativeRect Copy()
 		{ return new NativeRect(Product.Uses32Bit ? RectInterop.NRectNew(NativeHandleHolder.GetHandle(), m_rect) : RectInterop.NRectNew64(NativeHandleHolder.GetHandle(), m_rect)); }
 }

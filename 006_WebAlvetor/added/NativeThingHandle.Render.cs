@@ -14,27 +14,27 @@ partial struct NativeThingHandle
     return Product.Uses32Bit ? NativeMethods.EnumeratePageContent(handle, callback, context, render.GetHandle(), flags) : NativeMethods.EnumeratePageContent64(handle, callback, context, render.GetHandle(), flags);
   }
 
-  public string amlg(string parameters, RenderOptionsHandle options) {
+  public string RenderSave(string parameters, RenderOptionsHandle options) {
     ErrorThrower.Default();
     return Product.Uses32Bit ? NativeMethods.RenderSave(handle, parameters, options.GetHandle()) : NativeMethods.RenderSave64(handle, parameters, options.GetHandle());
   }
-  public string amlh(string parameters, RenderOptionsHandle options, out int length, out nint data, out RenderRef reference) {
+  public string RenderData(string parameters, RenderOptionsHandle options, out int length, out nint data, out RenderRef reference) {
     ErrorThrower.Default();
     nint release;
     string error = Product.Uses32Bit ? NativeMethods.RenderData(handle, parameters, options.GetHandle(), out length, out data, out release) : NativeMethods.RenderData64(handle, parameters, options.GetHandle(), out length, out data, out release);
     reference = new RenderRef(release);
     return error;
   }
-  public string amli(RenderOptionsHandle options, out int format, out int width, out int height) {
+  public string GetRenderBitmapInfo(RenderOptionsHandle options, out int format, out int width, out int height) {
     ErrorThrower.Default();
     return Product.Uses32Bit ? NativeMethods.GetRenderBitmapInfo(handle, options.GetHandle(), out format, out width, out height) : NativeMethods.GetRenderBitmapInfo64(handle, options.GetHandle(), out format, out width, out height);
   }
-  public string amlj(string parameters, RenderOptionsHandle options, int format, int width, int height, int stride, nint bits) {
+  public string RenderBitmap(string parameters, RenderOptionsHandle options, int format, int width, int height, int stride, nint bits) {
     ErrorThrower.Default();
     return Product.Uses32Bit ? NativeMethods.RenderBitmap(handle, parameters, options.GetHandle(), format, width, height, stride, bits) : NativeMethods.RenderBitmap64(handle, parameters, options.GetHandle(), format, width, height, stride, bits);
   }
 
-  public RenderOptionsHandle amlf() {
+  public RenderOptionsHandle RenderInit() {
     ErrorThrower.Default();
     return new RenderOptionsHandle(Product.Uses32Bit ? NativeMethods.RenderInit(handle) : NativeMethods.RenderInit64(handle));
   }

@@ -7,7 +7,7 @@ internal abstract partial class NodeBase
 	protected readonly Descriptor NodeDescriptor;
 
 	// Whether the last refresh was silent (subscribers not updated with the entries).
-	protected bool uzn;
+	protected bool LastRefreshSilent;
 
 	// The counts the last refresh reported.
 	protected int LastChangeCount;
@@ -29,15 +29,15 @@ internal abstract partial class NodeBase
 	public abstract bool Accepts(ChangeSet changeSet, RequestContext context);
 
 	// Updates one subscriber with the change set's entries.
-	protected void rpk(Subscriber subscriber, IReadOnlyList<object> entries)
+	protected void UpdateSubscriber(Subscriber subscriber, IReadOnlyList<object> entries)
 	{
 		subscriber.Update(this, entries);
 	}
 
 	// Ends a refresh: keeps the counts the refresh took.
-	protected void rpj(ChangeSet changeSet, bool silent, int changeCount, int entryCount)
+	protected void EndRefresh(ChangeSet changeSet, bool silent, int changeCount, int entryCount)
 	{
-		uzn = silent;
+		LastRefreshSilent = silent;
 		LastChangeCount = changeCount;
 		LastEntryCount = entryCount;
 	}

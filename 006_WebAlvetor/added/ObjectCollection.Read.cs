@@ -2,7 +2,7 @@ using System;
 
 internal sealed partial class ObjectCollection
 {
-	internal IndirectObject obp(int index, bool flag, NativeCallDispatcher.DispatchCallback callback)
+	internal IndirectObject ReadObject(int index, bool flag, NativeCallDispatcher.DispatchCallback callback)
 	{
 		if (index < 0) throw new ArgumentOutOfRangeException(nameof(index));
 		NativeThingHandle thing = nativeDocument.GetItem(index, callback);

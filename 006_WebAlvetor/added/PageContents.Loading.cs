@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 internal partial class PageContents
 {
-	internal HashSet<int> afpt = new HashSet<int>();
+	internal HashSet<int> prohibitedObjects = new HashSet<int>();
 
 	public void LoadPages()
 	{
@@ -22,7 +22,7 @@ internal partial class PageContents
 		throw new NotSupportedException("PageContents.AttachLayers: the page's SvgPlus2 content text (015 PageContents.CreateStream) is missing in this generation");
 	}
 
-	public void afqw(int page)
+	public void ClearPageText(int page)
 	{
 		CacheEntry entry;
 		if (!loadedEntries.TryGetValue(page, out entry) || entry == null || entry.Text == null) return;

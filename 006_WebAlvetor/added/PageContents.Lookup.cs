@@ -49,7 +49,7 @@ partial class PageContents
 	private Dictionary<string, Tuple<IndirectObject, Atom>> BuildNamedAtoms(int pageId, int objectNumber, string category)
 	{
 		PageRef page = (PageRef)document.IndirectObjectStore[pageId];
-		IDictionary<string, Atom> named = page.qqt(objectNumber, category);
+		IDictionary<string, Atom> named = page.GetNamedEntries(objectNumber, category);
 		Dictionary<string, Tuple<IndirectObject, Atom>> entries = new Dictionary<string, Tuple<IndirectObject, Atom>>(named.Count);
 		foreach (KeyValuePair<string, Atom> entry in named)
 		{

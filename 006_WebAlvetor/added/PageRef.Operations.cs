@@ -9,7 +9,7 @@ partial class PageRef
         return FindOrCreateKey(this, target, ManifestStrings.ResolveString(-42185838), category, baseName);
     }
 
-    internal IDictionary<string, Atom> qqt(int objectNumber, string category)
+    internal IDictionary<string, Atom> GetNamedEntries(int objectNumber, string category)
     {
         ISet<int> visited = new SortedSet<int>();
         IDictionary<string, Atom> entries = new Dictionary<string, Atom>();
@@ -22,7 +22,7 @@ partial class PageRef
         return ImageGlueHelpers.ResolveSurface(this, MediaBox, allowFlip);
     }
 
-    internal int qqx(StreamObject stream)
+    internal int AddContentStream(StreamObject stream)
     {
         Atom contents = Atom.GetChild(Content, ManifestStrings.ResolveString(-42058550));
         ArrayAtom list = ResolveAtom(contents) as ArrayAtom;
@@ -40,15 +40,15 @@ partial class PageRef
 
     internal void SetContentStream(StreamObject stream)
     {
-        qqx(stream);
+        AddContentStream(stream);
     }
 
-    internal bool qqp(bool apply)
+    internal bool MergeContentStreams(bool apply)
     {
-        return qqp(apply, true);
+        return MergeContentStreams(apply, true);
     }
 
-    internal bool qqp(bool apply, bool compress)
+    internal bool MergeContentStreams(bool apply, bool compress)
     {
         if (apply)
         {

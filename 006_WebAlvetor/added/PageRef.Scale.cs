@@ -6,7 +6,7 @@ partial class PageRef
     {
         StreamObject stream = new StreamObject(Soup);
         stream.WriteText(text);
-        return qqx(stream);
+        return AddContentStream(stream);
     }
 
     internal FormXObject Duplicate()

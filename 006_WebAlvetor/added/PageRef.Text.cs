@@ -9,16 +9,16 @@ partial class PageRef
         return Utilities.TryParseEnum<TextFormat>(text, null, ref format);
     }
 
-    internal string qqm(TextFormat format, bool charInfo)
+    internal string ExtractText(TextFormat format, bool charInfo)
     {
         throw new NotSupportedException("PageRef text extraction (TextExtractor.GetText) is not part of this build");
     }
 
-    internal string qqm(string format)
+    internal string ExtractText(string format)
     {
         TextFormat type = TextFormat.Text;
         TryParseTextFormat(format, ref type);
-        return qqm(type, true);
+        return ExtractText(type, true);
     }
 
     internal void Flatten()

@@ -19,7 +19,7 @@ internal sealed partial class PdfColor
 		return value;
 	}
 
-	internal double aczz(int acolorspace, int aindex)
+	internal double GetConvertedComponent(int acolorspace, int aindex)
 	{
 		using (PdfColor copy = new PdfColor(this.NativeColor.Copy()))
 		{

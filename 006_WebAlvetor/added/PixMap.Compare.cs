@@ -1,14 +1,14 @@
 // Three PixMap queries DocumentOptimizer uses.
 internal sealed partial class PixMap
 {
-    internal int abow(int limit)
+    internal int GetHash(int limit)
     {
         int hash = this.NativeHandle.GetHash();
         GC.KeepAlive(this);
         return hash;
     }
 
-    internal bool isb(double tolerance)
+    internal bool IsBelow(double tolerance)
     {
         bool result = this.CreateImageHandle().IsBelow(tolerance);
         GC.KeepAlive(this);

@@ -2,7 +2,7 @@ using System;
 
 internal sealed partial class PixMap
 {
-    internal bool abot(PixMap other, h flags)
+    internal bool Matches(PixMap other, h flags)
     {
         bool result = this.NativeHandle.Compare(other.NativeHandle, (int)flags) != 0;
         GC.KeepAlive(this);
@@ -10,8 +10,8 @@ internal sealed partial class PixMap
         return result;
     }
 
-    internal int abow(h flags)
+    internal int GetHash(h flags)
     {
-        return abow((int)flags);
+        return GetHash((int)flags);
     }
 }

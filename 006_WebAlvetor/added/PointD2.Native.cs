@@ -2,16 +2,16 @@ using System;
 
 partial class PointD2
 {
-    internal NativePoint dtk;
+    internal NativePoint nativePoint;
 
     internal PointD2(NativePoint point, PointD2 parent, object owner)
     {
-        dtk = point;
+        nativePoint = point;
     }
 
-    internal void dto(UnitType unit, bool fromTop, XRect2 reference, bool flag)
+    internal void SetContext(UnitType unit, bool fromTop, XRect2 reference, bool flag)
     {
-        dtk.SetContext(unit.ToString(), fromTop, (reference != null) ? reference.nativeRect.GetHandle() : IntPtr.Zero, flag);
+        nativePoint.SetContext(unit.ToString(), fromTop, (reference != null) ? reference.nativeRect.GetHandle() : IntPtr.Zero, flag);
         GC.KeepAlive(reference);
         GC.KeepAlive(this);
     }
@@ -20,9 +20,9 @@ partial class PointD2
     {
         get
         {
-            if (!dtk.IsSatisfied())
+            if (!nativePoint.IsSatisfied())
             {
-                return dtk.GetString();
+                return nativePoint.GetString();
             }
             NativePoint point = NativePoint.Create();
             try
@@ -38,9 +38,9 @@ partial class PointD2
         }
         set
         {
-            if (!dtk.IsSatisfied())
+            if (!nativePoint.IsSatisfied())
             {
-                dtk.SetText(value);
+                nativePoint.SetText(value);
                 return;
             }
             NativePoint point = NativePoint.Create();

@@ -6,14 +6,14 @@ internal partial class PointD2
     // A point bound to a native point (PointD2.Native.cs) reads and writes its coordinates there.
     public double X
     {
-        get { return dtk.IsSatisfied() ? _x : dtk.GetX(); }
-        set { if (dtk.IsSatisfied()) _x = value; else dtk.SetX(value); }
+        get { return nativePoint.IsSatisfied() ? _x : nativePoint.GetX(); }
+        set { if (nativePoint.IsSatisfied()) _x = value; else nativePoint.SetX(value); }
     }
 
     public double Y
     {
-        get { return dtk.IsSatisfied() ? _y : dtk.GetY(); }
-        set { if (dtk.IsSatisfied()) _y = value; else dtk.SetY(value); }
+        get { return nativePoint.IsSatisfied() ? _y : nativePoint.GetY(); }
+        set { if (nativePoint.IsSatisfied()) _y = value; else nativePoint.SetY(value); }
     }
 
     public PointD2()
@@ -31,7 +31,7 @@ internal partial class PointD2
         return System.Math.Abs(X - other.X) <= tolerance && System.Math.Abs(Y - other.Y) <= tolerance;
     }
 
-    public static void dtp(PointD2[] points, double[] values, int count)
+    public static void CopyCoordinates(PointD2[] points, double[] values, int count)
     {
         for (int i = 0; i < count; i++)
         {

@@ -9,9 +9,9 @@ internal sealed class PrecisionRounding
 
     public readonly int Digits = 15;
 
-    public readonly double afss = double.Epsilon;
+    public readonly double Epsilon = double.Epsilon;
 
-    public readonly double afst = 0D;
+    public readonly double OffsetX = 0D;
 
     public readonly double LowerBound = 0D;
 
@@ -33,6 +33,6 @@ internal sealed class PrecisionRounding
 
     public bool IsZero(double d)
     {
-        return System.Math.Abs(d) < afss;
+        return System.Math.Abs(d) < Epsilon;
     }
 }

@@ -6,7 +6,7 @@ internal partial class ResourceMap
 
 	public readonly Dictionary<string, Slot> Cache = new Dictionary<string, Slot>();
 
-	public bool agap;
+	public bool HasUnresolvedName;
 
 	public ResourceMap(ref AtomWriter<FontResource> writer)
 	{
@@ -15,7 +15,7 @@ internal partial class ResourceMap
 
 	public bool IsNamed
 	{
-		get { return agap; }
+		get { return HasUnresolvedName; }
 	}
 
 	internal struct Slot

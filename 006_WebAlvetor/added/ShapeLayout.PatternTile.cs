@@ -1,6 +1,6 @@
 internal sealed partial class ShapeLayout<T0, T1>
 {
-	private IDrawingContext yrz(PathSegment2 pattern, in ImageOutput.ExportOptions options, ElementRegistry.ElementFactory factory)
+	private IDrawingContext GetPatternTileContext(PathSegment2 pattern, in ImageOutput.ExportOptions options, ElementRegistry.ElementFactory factory)
 	{
 		string key = ComputeDigest(pattern.GetResources().ReadPixels());
 		IDrawingContext context = registry.Find(key);

@@ -3,7 +3,7 @@ using System.IO;
 // The JPEG helpers ContentStreamSource.OpenStream calls on this base.
 internal abstract partial class StreamBase
 {
-    internal static bool jno(byte[] data, int start, ref int offset, ref int end)
+    internal static bool FindJpegStart(byte[] data, int start, ref int offset, ref int end)
     {
         if (data == null) {
             return false;

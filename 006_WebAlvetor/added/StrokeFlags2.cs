@@ -13,7 +13,7 @@ internal partial struct StrokeFlags2
 
 	public ushort GetBits() { return bits; }
 	public void SetFlags(ushort value) { bits = value; }
-	public void ajch(ushort value) { bits = value; }
+	public void SetBits(ushort value) { bits = value; }
 
 	public bool IsFilled() { return (bits & HasFill) != 0; }
 	public void SetFilled(bool value) { SetFlag(HasFill, value); }

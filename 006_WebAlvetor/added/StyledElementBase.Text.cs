@@ -19,7 +19,7 @@ internal abstract partial class StyledElementBase
         }
     }
 
-    protected void aids(ContentWriter writer, LabeledRef text)
+    protected void AddText(ContentWriter writer, LabeledRef text)
     {
         Document2 doc = writer.GetHost();
         StyleData data = (StyleData)Pending;
@@ -47,13 +47,13 @@ internal abstract partial class StyledElementBase
         }
         if (id > 0)
         {
-            aidr(doc.GetInfo(id, ManifestStrings.ResolveString(-42059854)));
+            UnionBounds(doc.GetInfo(id, ManifestStrings.ResolveString(-42059854)));
             writer.AppendContent(doc.GetInfo(id, ManifestStrings.ResolveString(-42029047)));
             doc.SetInfo(doc.CurrentPage, ManifestStrings.ResolveString(-42217736), id);
         }
     }
 
-    protected void aidr(string rectText)
+    protected void UnionBounds(string rectText)
     {
         if (rectText == null)
             return;
@@ -98,7 +98,7 @@ internal abstract partial class StyledElementBase
         sb.Append(Markup("FontFace")).Append(EncodeMarkup(style.FontFamily)).Append(Markup("FontFaceEnd"));
         if (HasWideCharacter(style.FontFamily) || HasWideCharacter(text))
             sb.Append(Markup("EmbedUnicode"));
-        if (aidn >= 0)
+        if (level >= 0)
             sb.Append(Markup("Ascender"));
         sb.Append(Markup("FontSize")).Append(((int)Math.Round(style.FontSize)).ToString());
         if (style.Variant != null && style.Variant != Markup("NormalStyle"))

@@ -10,22 +10,22 @@ internal partial class SubscriberList
 	}
 
 	// The subscribers.
-	public IEnumerable<Subscriber> aegp()
+	public IEnumerable<Subscriber> GetSubscribers()
 	{
 		return _items.ToArray();
 	}
 
 	// Tells the given subscribers that the node switched its mode.
-	public void aegw(ChangeSet changeSet, NodeBase node, SubscriberList subscribers)
+	public void NotifyModeChanged(ChangeSet changeSet, NodeBase node, SubscriberList subscribers)
 	{
-		foreach (Subscriber subscriber in subscribers.aegp())
+		foreach (Subscriber subscriber in subscribers.GetSubscribers())
 		{
 			subscriber.ModeChanged(changeSet, node);
 		}
 	}
 
 	// Whether every subscription accepts the change set.
-	public bool aeha(ChangeSet changeSet, NodeBase node, RequestContext context)
+	public bool AcceptsAll(ChangeSet changeSet, NodeBase node, RequestContext context)
 	{
 		foreach (Subscriber subscriber in _items)
 		{

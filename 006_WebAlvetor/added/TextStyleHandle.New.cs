@@ -1,6 +1,6 @@
 internal partial struct TextStyleHandle
 {
-    public static TextStyleHandle qkw()
+    public static TextStyleHandle Create()
     {
         ErrorThrower.Default();
         return new TextStyleHandle(WebAlvetor.IG.Internal.Product.Uses32Bit

@@ -1,6 +1,6 @@
 internal sealed partial class TransferCoefficients
 {
-    internal TransferCoefficients nhn()
+    internal TransferCoefficients Copy()
     {
         TransferCoefficients copy = new TransferCoefficients(0);
         copy.Numerator = (double[])Numerator.Clone();

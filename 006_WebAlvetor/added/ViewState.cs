@@ -2,7 +2,7 @@ internal partial class ViewState
 {
 	public struct TextLayers
 	{
-		public int ajsv;
+		public int Index;
 	}
 
 	public TextLayers Layers;

@@ -22,7 +22,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 
 			if (!blocksByIndex.TryGetValue(a, out i))
 			{
-				IndirectObject r = DocumentSource.IndirectObjectStore.obp(a, false, Context.graphicsState);
+				IndirectObject r = DocumentSource.IndirectObjectStore.ReadObject(a, false, Context.graphicsState);
 				if (r == null) return null;
 				i = new OperationQueue(r);
 				blocksByIndex.Add(a, i);

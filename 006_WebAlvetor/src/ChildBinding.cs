@@ -34,7 +34,7 @@ internal sealed class ChildBinding : NodeBase
 	/// <returns></returns>
 	public override Snapshot BuildSnapshot()
 	{
-		return _provider.qgl();
+		return _provider.BuildSnapshot();
 	}
 
 	/// <summary>
@@ -85,9 +85,9 @@ internal sealed class ChildBinding : NodeBase
 		// announced.
 		if (!silent)
 		{
-			foreach (Subscriber subscriber in _subscriptions.aegp())
+			foreach (Subscriber subscriber in _subscriptions.GetSubscribers())
 			{
-				rpk(subscriber, entries);
+				UpdateSubscriber(subscriber, entries);
 			}
 		}
 
@@ -103,7 +103,7 @@ internal sealed class ChildBinding : NodeBase
 			if (_previousMode != _currentMode)
 			{
 				DisplayMode newMode;
-				var modeSubscribers = _provider.whj(_previousMode, out newMode);
+				var modeSubscribers = _provider.GetModeSubscribers(_previousMode, out newMode);
 
 				// Subscribers hear of a switch only when the provider's mode differs from the
 				// current one; a null subscriber list from the provider falls back to the change
@@ -112,14 +112,14 @@ internal sealed class ChildBinding : NodeBase
 				{
 					_currentMode = newMode;
 
-					_subscriptions.aegw(changeSet, this, modeSubscribers ?? changeSet.GetSubscribers());
+					_subscriptions.NotifyModeChanged(changeSet, this, modeSubscribers ?? changeSet.GetSubscribers());
 				}
 			}
 		}
 
-		uzn = silent;
+		LastRefreshSilent = silent;
 
-		rpj(changeSet, silent, changeCount, entryCount);
+		EndRefresh(changeSet, silent, changeCount, entryCount);
 	}
 
 	/// <summary>
@@ -129,6 +129,6 @@ internal sealed class ChildBinding : NodeBase
 	/// <param name="context">The request context.</param>
 	public override bool Accepts(ChangeSet changeSet, RequestContext context)
 	{
-		return _subscriptions.aeha(changeSet, this, context);
+		return _subscriptions.AcceptsAll(changeSet, this, context);
 	}
 }

@@ -285,7 +285,7 @@ internal struct ImageCodec
 		string source = BuildCommand(path, callback);
 		// The native call returns an error text. Null or empty means success, and anything else
 		// becomes an IGException.
-		string text = native.amlg(source, options);
+		string text = native.RenderSave(source, options);
 		// Keeps the callback delegate and the codec handle reachable until the native call has
 		// returned. Otherwise the collector could reclaim them while native code still holds
 		// pointers to them.
@@ -350,7 +350,7 @@ internal struct ImageCodec
 		string dst_extension = BuildCommand(extension);
 		try
 		{
-			string source = native.amlh(dst_extension, options, out capacity, out zero, out reference);
+			string source = native.RenderData(dst_extension, options, out capacity, out zero, out reference);
 			KeepHandleAlive();
 			if (!string.IsNullOrEmpty(source))
 			{
@@ -393,7 +393,7 @@ internal struct ImageCodec
 		int num = 0;
 		// First native pass only reports the pixel format and size. The bitmap is then allocated
 		// with exactly those values before the engine fills it.
-		string text = native.amli(options, out num, out width, out height);
+		string text = native.GetRenderBitmapInfo(options, out num, out width, out height);
 		if (!string.IsNullOrEmpty(text))
 		{
 			throw IGException.Create(text);
@@ -410,7 +410,7 @@ internal struct ImageCodec
 				// The bitmap is locked with the same format the engine reported, so the stride and
 				// Scan0 passed on match the layout the engine writes.
 				bitmapData = bitmap.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.WriteOnly, (PixelFormat)num);
-				text = native.amlj(src_extension, options, (int)bitmapData.PixelFormat, bitmapData.Width, bitmapData.Height, bitmapData.Stride, bitmapData.Scan0);
+				text = native.RenderBitmap(src_extension, options, (int)bitmapData.PixelFormat, bitmapData.Width, bitmapData.Height, bitmapData.Stride, bitmapData.Scan0);
 			}
 			finally
 			{

@@ -26,7 +26,7 @@ if(buffer.size<=0){
 if(buffer.size<0){{
 return null;}
 }
-if(buffer.vec.Length!=0&&!StreamBase.jno(buffer.vec,0,ref buffer.offset,ref buffer.size)){{
+if(buffer.vec.Length!=0&&!StreamBase.FindJpegStart(buffer.vec,0,ref buffer.offset,ref buffer.size)){{
 buffer.size=-1;
 return null;}
 }
@@ -36,7 +36,7 @@ if(length<=0){
 if(length<0){{
 return null;}
 }
-if(!StreamBase.jno(this.Data,0,ref this.BufferOffset,ref this.BufferLength)){{
+if(!StreamBase.FindJpegStart(this.Data,0,ref this.BufferOffset,ref this.BufferLength)){{
 this.BufferLength=-1;
 return null;}
 }

@@ -181,7 +181,7 @@ internal sealed partial class DiffSet : IEnumerable<KeyValuePair<int, IClipRegio
 		public GroupNode(ushort index, RichTextElement element)
 		{
 			Index = index;
-			uvx = element;
+			this.element = element;
 		}
 
 		public override ElementKind2 Holder()
@@ -191,7 +191,7 @@ internal sealed partial class DiffSet : IEnumerable<KeyValuePair<int, IClipRegio
 
 		public override ElementBinding GetNode()
 		{
-			return uvx;
+			return element;
 		}
 	}
 
@@ -200,7 +200,7 @@ internal sealed partial class DiffSet : IEnumerable<KeyValuePair<int, IClipRegio
 		public LineNode(ushort index, StatefulNode node)
 		{
 			Index = index;
-			uvy = node;
+			this.node = node;
 		}
 
 		public override ElementKind2 Holder()
@@ -210,12 +210,12 @@ internal sealed partial class DiffSet : IEnumerable<KeyValuePair<int, IClipRegio
 
 		public override ElementBinding GetNode()
 		{
-			return uvy;
+			return node;
 		}
 
 		public override NamedChildContainer GetOwner()
 		{
-			return uvy;
+			return node;
 		}
 	}
 

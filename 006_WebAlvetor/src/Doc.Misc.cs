@@ -82,7 +82,7 @@ internal partial class Document2 : IDisposable
 	{
 		// The native document is created here; the internal constructor instead wraps an existing
 		// handle and skips Initialize.
-		nativeDocument = NativeHandle5.alxq();
+		nativeDocument = NativeHandle5.Create();
 		Initialize(null);
 	}
 	
@@ -99,7 +99,7 @@ internal partial class Document2 : IDisposable
 		fontCallbackHandle = null;
 		drawColor = new PdfColor(nativeDocument.GetBounds());
 		pageSize = new XRect2(nativeDocument.GetBorder(),null,null);
-		visibleSize = new XRect2(nativeDocument.alyu(),null,this);
+		visibleSize = new XRect2(nativeDocument.GetCropBox(),null,this);
 		drawRectangle = new XRect2(nativeDocument.GetPadding(),null,null);
 		drawPosition = new PointD2(nativeDocument.GetMargin(),null,null);
 		textStyle = new TextStyle3(nativeDocument.GetFormat(),this);
@@ -377,10 +377,10 @@ internal partial class Document2 : IDisposable
 			{
 				// The old position is detached so later edits to it do not move the document's
 				// drawing position. A null value clears it in native code.
-				if (drawPosition!=null) drawPosition.dtk = drawPosition.dtk.ahuq();
-				nativeDocument.SetMargin((value==null) ? default(NativePoint) : value.dtk, (DrawRectangle==null) ? default(NativeRect) : DrawRectangle.nativeRect);
+				if (drawPosition!=null) drawPosition.nativePoint = drawPosition.nativePoint.Copy();
+				nativeDocument.SetMargin((value==null) ? default(NativePoint) : value.nativePoint, (DrawRectangle==null) ? default(NativeRect) : DrawRectangle.nativeRect);
 				drawPosition = value;
-				if (drawPosition!=null) drawPosition.dto(MeasurementUnits,MeasureFromTop,PageSize,false);
+				if (drawPosition!=null) drawPosition.SetContext(MeasurementUnits,MeasureFromTop,PageSize,false);
 			}
 			GC.KeepAlive(drawPosition);
 			GC.KeepAlive(value);
@@ -402,7 +402,7 @@ internal partial class Document2 : IDisposable
 			{
 				// The old rectangle gets its own native copy, so later edits to it no longer
 				// affect the document.
-				if (drawRectangle!=null) drawRectangle.nativeRect = drawRectangle.nativeRect.aahy();
+				if (drawRectangle!=null) drawRectangle.nativeRect = drawRectangle.nativeRect.Copy();
 				if (value!=null) nativeDocument.SetPadding(value.nativeRect);
 				drawRectangle = value;
 				if (drawRectangle!=null) drawRectangle.Apply(MeasurementUnits,MeasureFromTop,PageSize,false,this);
@@ -425,7 +425,7 @@ internal partial class Document2 : IDisposable
 		{
 			if ((object)value != (object)pageSize)
 			{
-				if (pageSize!=null) pageSize.nativeRect = pageSize.nativeRect.aahy();
+				if (pageSize!=null) pageSize.nativeRect = pageSize.nativeRect.Copy();
 				if (value!=null) nativeDocument.SetBorder(value.nativeRect);
 				pageSize = value;
 				if (pageSize!=null) pageSize.Apply(MeasurementUnits,MeasureFromTop,PageSize,false,this);
@@ -446,7 +446,7 @@ internal partial class Document2 : IDisposable
 		get
 		{
 			// The native query updates the visible box before the shared wrapper is returned.
-			nativeDocument.alyu();
+			nativeDocument.GetCropBox();
 			GC.KeepAlive(this);
 			return visibleSize;
 		}
@@ -474,7 +474,7 @@ internal partial class Document2 : IDisposable
 		{
 			if ((object)value != (object)defaultTransformation)
 			{
-				if (defaultTransformation!=null) defaultTransformation.NativeMatrix = defaultTransformation.NativeMatrix.lfs();
+				if (defaultTransformation!=null) defaultTransformation.NativeMatrix = defaultTransformation.NativeMatrix.Copy();
 				if (value!=null) nativeDocument.SetFont(value.NativeMatrix);
 				defaultTransformation = value;
 			}
@@ -620,7 +620,7 @@ internal partial class Document2 : IDisposable
 		finally { if (zc!=null) zc.Dispose(); }
 		yc = new StreamObject(IndirectObjectStore);
 		yc.WriteText(s4);
-		xc.qqx(yc);
+		xc.AddContentStream(yc);
 		return yc.ObjectId;
 	}
 
@@ -702,7 +702,7 @@ internal partial class Document2 : IDisposable
 		if (DrawRectangle==null) throw new ArgumentNullException(ManifestStrings.ResolveString(-42059854));
 		if (DefaultTransformation==null) throw new ArgumentNullException(ManifestStrings.ResolveString(-42059897));
 		string r;
-		int v = nativeDocument.alzp(a,(a==null) ? 0 : a.Length,b,out r);
+		int v = nativeDocument.AddImageData(a,(a==null) ? 0 : a.Length,b,out r);
 		GC.KeepAlive(this);
 		if (r!=null) throw WebAlvetor.ImageGlue.Internal.IGException.Create(r);
 		if (v==0) throw WebAlvetor.ImageGlue.Internal.IGException.Create(ManifestStrings.ResolveString(-42071296));
@@ -732,7 +732,7 @@ internal partial class Document2 : IDisposable
 		int r;
 		if (FileIO.IsValidPath(s1,true))
 		{
-			string s5; r = nativeDocument.alzq(s1,s2,out s5);
+			string s5; r = nativeDocument.AddImagePath(s1,s2,out s5);
 			GC.KeepAlive(this);
 			if (s5!=null) throw WebAlvetor.ImageGlue.Internal.IGException.Create(s5);
 			if (r==0) throw WebAlvetor.ImageGlue.Internal.IGException.Create(ManifestStrings.ResolveString(-42071296));
@@ -888,7 +888,7 @@ internal partial class Document2 : IDisposable
 	{
 		if (DrawRectangle==null) throw new ArgumentNullException(ManifestStrings.ResolveString(-42059854));
 		if (DefaultTransformation==null) throw new ArgumentNullException(ManifestStrings.ResolveString(-42059897));
-		string s3; int r = nativeDocument.alzr(s1,s2,out s3);
+		string s3; int r = nativeDocument.AddImageFile(s1,s2,out s3);
 		GC.KeepAlive(this);
 		if (s3!=null) throw WebAlvetor.ImageGlue.Internal.IGException.Create(s3);
 		if (r==0) throw WebAlvetor.ImageGlue.Internal.IGException.Create(ManifestStrings.ResolveString(-42071296));
@@ -942,7 +942,7 @@ internal partial class Document2 : IDisposable
 		// Objects made by the web renderer are advanced by that renderer, not by the native
 		// document.
 		if ((webRenderer!=null) && (webRenderer.HasEntry(oi))) return webRenderer.AdvancePage(oi);
-		int r = nativeDocument.alzx(oi);
+		int r = nativeDocument.AddImageToChain(oi);
 		if (r!=0) ImageGlueHelpers.NormalizeEntry(nativeDocument,CurrentPage);
 		GC.KeepAlive(this);
 		return r;
@@ -1306,7 +1306,7 @@ internal partial class Document2 : IDisposable
 			// Pages are finalised only for strict, non-incremental saves.
 			if (tiBool2 && !saveOptions.UseIncrementalUpdate)
 			{
-				foreach (PageRef xc in IndirectObjectStore.Catalog.Pages.CollectPages()) xc.qqp(false);
+				foreach (PageRef xc in IndirectObjectStore.Catalog.Pages.CollectPages()) xc.MergeContentStreams(false);
 			}
 		}
 		finally
@@ -1733,7 +1733,7 @@ internal partial class Document2 : IDisposable
 		get { return nativeDocument.GetPageNumber(); }
 		set
 		{
-			nativeDocument.ambl(value);
+			nativeDocument.SetPageNumber(value);
 			GC.KeepAlive(this);
 			if (GetRedrawer().IsEnabled()) GetRedrawer().SyncScope();
 		}
@@ -1774,13 +1774,13 @@ internal partial class Document2 : IDisposable
 	[Description("The current measurement units.")]
 	public virtual UnitType MeasurementUnits
 	{
-		get { return (UnitType)Enum.Parse(typeof(UnitType), nativeDocument.ambu()); }
+		get { return (UnitType)Enum.Parse(typeof(UnitType), nativeDocument.GetUnits()); }
 		set
 		{
 			string s = value.ToString();
 			// Setting the current units again is a no-op; any change re-applies the units to all
 			// geometry objects.
-			if (nativeDocument.ambu()==s) return;
+			if (nativeDocument.GetUnits()==s) return;
 			nativeDocument.RunScript(s);
 			UpdateUnits();
 			GC.KeepAlive(this);
@@ -1808,7 +1808,7 @@ internal partial class Document2 : IDisposable
 	private void UpdateUnits()
 	{
 		// Page size goes last, although the others are given PageSize as their reference.
-		if (drawPosition!=null) drawPosition.dto(MeasurementUnits,MeasureFromTop,PageSize,true);
+		if (drawPosition!=null) drawPosition.SetContext(MeasurementUnits,MeasureFromTop,PageSize,true);
 		if (drawRectangle!=null) drawRectangle.Apply(MeasurementUnits,MeasureFromTop,PageSize,true,this);
 		if (visibleSize!=null) visibleSize.Apply(MeasurementUnits,MeasureFromTop,null,true,this);
 		if (pageSize!=null) pageSize.Apply(MeasurementUnits,MeasureFromTop,PageSize,true,this);
@@ -1903,7 +1903,7 @@ internal partial class Document2 : IDisposable
 		double[] nha = new double[10];
 		// The 4 corners fill 8 values; the first point is repeated at slots 8 and 9 to close the
 		// polygon.
-		PointD2.dtp(DrawRectangle.GetCorners(),nha,4);
+		PointD2.CopyCoordinates(DrawRectangle.GetCorners(),nha,4);
 		nha[8] = nha[0];
 		nha[9] = nha[1];
 		return AddPolygonMask(nha,isTransparent);
@@ -1921,7 +1921,7 @@ internal partial class Document2 : IDisposable
 	{
 		PageRef b = IndirectObjectStore[CurrentPage] as PageRef;
 		if (b==null) return string.Empty;
-		return b.qqm(a);
+		return b.ExtractText(a);
 	}
 
 	[Category("Operation")]
@@ -1929,7 +1929,7 @@ internal partial class Document2 : IDisposable
 	{
 		PageRef c = IndirectObjectStore[CurrentPage] as PageRef;
 		if (c==null) return string.Empty;
-		return c.qqm(a,b);
+		return c.ExtractText(a,b);
 	}
 	
 	/// <summary>
@@ -2027,7 +2027,7 @@ internal partial class Document2 : IDisposable
 
 	internal int ReadObjectAt(ManagedImage a)
 	{
-		string s; int n = nativeDocument.amcr(a.Engine,out s);
+		string s; int n = nativeDocument.AddPattern(a.Engine,out s);
 		GC.KeepAlive(this);
 		GC.KeepAlive(a);
 		if (s!=null) throw WebAlvetor.ImageGlue.Internal.IGException.Create(s);

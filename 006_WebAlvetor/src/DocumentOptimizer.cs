@@ -198,7 +198,7 @@ internal sealed class DocumentOptimizer
                         {
                             // Hashes only group candidates; the full comparison decides, so a hash
                             // collision never merges different masks.
-                            if (b2.abot(m, h.PixelFormat))
+                            if (b2.Matches(m, h.PixelFormat))
                             {
                                 if (isAlpha) imctx.GetPage().ImageMask = b2;
                                 else imctx.GetPage().SoftMask = b2;
@@ -246,7 +246,7 @@ internal sealed class DocumentOptimizer
             {
                 foreach (TileSet check in shashel)
                 {
-                    if (check.GetPage().abot(imctx.GetPage(), h.PixelFormat))
+                    if (check.GetPage().Matches(imctx.GetPage(), h.PixelFormat))
                     {
                         foreach (RenderTile img in imctx.GetTiles())
                         {
@@ -312,7 +312,7 @@ internal sealed class DocumentOptimizer
         {
             a.SetValue(ManifestStrings.ResolveString(-42377914), a.GetValue(ManifestStrings.ResolveString(-42377904)));
         }
-        return a.abow(h.PixelFormat);
+        return a.GetHash(h.PixelFormat);
     }
 
     private IDictionary<int, ImagePlan> PlanImages(LinkCollector a, ICollection<TileSet> b, IDictionary<int, CancelArgs> e)
@@ -659,7 +659,7 @@ internal sealed class DocumentOptimizer
             if (stream != null) list1.Add(stream);
         }
 
-        HashSet<int> prohibit = context.GetDocument().afpt;
+        HashSet<int> prohibit = context.GetDocument().prohibitedObjects;
 
         foreach (StreamObject img in list1)
         {
@@ -720,7 +720,7 @@ internal sealed class DocumentOptimizer
     {
         foreach (var kvp in a)
         {
-            context.GetDocument().afqw(kvp.Key);
+            context.GetDocument().ClearPageText(kvp.Key);
         }
     }
 
@@ -1184,7 +1184,7 @@ internal sealed class DocumentOptimizer
                     // objects; the finally block always takes it out and disposes it, whether or
                     // not it was used.
                     Image.ObjectSoup.AddObject(gray);
-                    if (gray.isb(GrayTolerance))
+                    if (gray.IsBelow(GrayTolerance))
                     {
                         gray.Convert(new ColorSpaceConverter(gray.ObjectSoup, ColorSpaceKind.DeviceGray), null, false);
                         gray.ConvertBitsPerComponent(1);

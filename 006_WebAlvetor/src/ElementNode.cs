@@ -18,7 +18,7 @@ internal sealed class ElementNode : StyledElementBase
         TagName = ManifestStrings.ResolveString(-42220002);
         Load();
         // Level is assigned only after Load, so nested children created during Load never see it.
-        aidn = level;
+        base.level = level;
     }
 
     private AttributeReader2 scopeAttributes;
@@ -145,7 +145,7 @@ internal sealed class ElementNode : StyledElementBase
                 // Each child is bracketed by Concatenate and ResetMatrix so its transform does not
                 // leak into the next child.
                 writer.Concatenate();
-                aids(writer, text);
+                AddText(writer, text);
                 writer.ResetMatrix();
 
                 text.SetReference(saved);
@@ -163,7 +163,7 @@ internal sealed class ElementNode : StyledElementBase
 
                 if (child.GetResources() != null)
                 {
-                    aidr(child.GetResources().Text);
+                    UnionBounds(child.GetResources().Text);
                 }
             }
         }

@@ -14,7 +14,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
             /// that is not a Vector2, does not raise an error; the undefined value's number is used
             /// for both coordinates.
             /// </summary>
-            private Expression2 efm(Evaluator2 evaluator, ref CallArgs args)
+            private Expression2 ContainsVector(Evaluator2 evaluator, ref CallArgs args)
             {
                 RectValue rect = args.GetTarget() as RectValue;
                 // A call on a receiver that is not a RectValue produces an error result rather

@@ -728,7 +728,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                 this.AddMember(ManifestStrings.ResolveString(-42047778), new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(this.Describe), 0), (ScriptObject.PropertyFlags)7);
                 this.AddMember(ManifestStrings.ResolveString(-42043354), new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(this.Clone), 0), (ScriptObject.PropertyFlags)7);
                 this.AddMember(ManifestStrings.ResolveString(-42042237), new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(this.ContainsPoint), 2), (ScriptObject.PropertyFlags)7);
-                this.AddMember(ManifestStrings.ResolveString(-42042222), new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(this.efm), 1), (ScriptObject.PropertyFlags)7);
+                this.AddMember(ManifestStrings.ResolveString(-42042222), new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(this.ContainsVector), 1), (ScriptObject.PropertyFlags)7);
                 this.AddMember(ManifestStrings.ResolveString(-42042138), new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(this.ContainsRect), 1), (ScriptObject.PropertyFlags)7);
                 this.AddMember(ManifestStrings.ResolveString(-42041346), new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(this.EqualsRect), 1), (ScriptObject.PropertyFlags)7);
                 this.AddMember(ManifestStrings.ResolveString(-42042162), new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(this.InflateBy), 2), (ScriptObject.PropertyFlags)7);

@@ -249,7 +249,7 @@ internal sealed class ComObjectWrapper : IDisposable
 /// </summary>
 internal sealed partial class ObjectIndexMap
 {
-  public readonly Document2 abbd;
+  public readonly Document2 Document;
 
   public SortedDictionary<PageRenderer2.FontSizeKey, int> PrimarySizes;
   public SortedDictionary<PageRenderer2.FontSizeKey, int> SecondarySizes;
@@ -262,7 +262,7 @@ internal sealed partial class ObjectIndexMap
 
   public ObjectIndexMap(Document2 model)
   {
-    abbd = model;
+    Document = model;
   }
 
   public IndexEntry GetOrAddEntry(LookupKey atom, int num_times_str_used)

@@ -140,7 +140,7 @@ sealed class GeckoRenderer
 
 			// First native pass only fills data through ReadCallbackData to learn the pixel buffer
 			// and page size.
-			native.alzu(width, 0d, data.pixelData, -201504, new NativeCallback(data.ReadCallbackData), IntPtr.Zero, out error);
+			native.AddImageUrlGecko(width, 0d, data.pixelData, -201504, new NativeCallback(data.ReadCallbackData), IntPtr.Zero, out error);
 
 			int handle = 0;
 
@@ -187,7 +187,7 @@ sealed class GeckoRenderer
 
 						try
 						{
-							handle = native.alzu(data.widthPoints, data.heightPoints, data.pixelData, (int)(statusCode), new NativeCallback(stream.FillBuffers), IntPtr.Zero, out error);
+							handle = native.AddImageUrlGecko(data.widthPoints, data.heightPoints, data.pixelData, (int)(statusCode), new NativeCallback(stream.FillBuffers), IntPtr.Zero, out error);
 						}
 						catch (Exception ex)
 						{

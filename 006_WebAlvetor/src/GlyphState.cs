@@ -94,8 +94,8 @@ internal sealed class GlyphState :ObjectCloner {
 	public void Duplicate(GlyphState copy){
 		copy.Font = Font;
 		copy.Brush = Brush;
-		copy.Transform = (Transform != null)?Transform.ftu():null;
-		copy.Outline = (Outline != null)? Outline.nhn(): null;
+		copy.Transform = (Transform != null)?Transform.Copy():null;
+		copy.Outline = (Outline != null)? Outline.Copy(): null;
 		copy.Bounds = Bounds;
 		copy.Glyphs = (Glyphs != null)? (ColorValue[])Glyphs.Clone() : null ;
 		copy.Anchor = Anchor;

@@ -607,8 +607,8 @@ internal sealed class TextPathElement : ShapeElement4
     /// </summary>
     public override void Load()
     {
-        // aidn is reset before reading, so a value left from an earlier load is not reused.
-        aidn = -1;
+        // level is reset before reading, so a value left from an earlier load is not reused.
+        level = -1;
         string s0 = Reader.GetAttribute(ManifestStrings.ResolveString(-42219956));
         // ..read attributes..
         if (s0 != null)

@@ -156,7 +156,7 @@ internal static partial class ImageGlueHelpers {
                 flags |= RenderFlags.Transparent;
             }
             DocumentHandle documentHandle = handle.GetInfo();
-            cropBox = NativeRect.aahx();
+            cropBox = NativeRect.Create();
             // Pages are numbered from 1. Entries that are missing or not pages, or that have no
             // bounds, are skipped without raising an error.
             for (int page = 1, count = handle.GetPageCount(); page <= count; page++) {

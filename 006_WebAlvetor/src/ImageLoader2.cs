@@ -201,7 +201,7 @@ sealed partial class ImageLoader2 : System.IDisposable
     this.ApplyPageRotation();
   }
 
-  internal bool IsMultiPage() => this.image.oge();
+  internal bool IsMultiPage() => this.image.HasMultipleFrames();
 
   private bool IsImageMagickExtension(string extension)
   {
@@ -713,7 +713,7 @@ sealed partial class ImageLoader2 : System.IDisposable
     // This applies only to the PDF module with frames loaded, and it needs settings.
     if (this.GetSettings() == null || this.options.Module != ImportModuleKind.Pdf || this.image.Frames == null)
       return;
-    this.GetSettings().SetTargetSize(this.kps(this.GetSettings().GetPdfBox()));
+    this.GetSettings().SetTargetSize(this.GetPageBox(this.GetSettings().GetPdfBox()));
     this.image.Gamma = this.GetSettings().GetTargetSize().GetWidth();
     this.image.Threshold = this.GetSettings().GetTargetSize().GetHeight();
   }

@@ -62,7 +62,7 @@ internal sealed partial class ImageUrlLoader {
         }
         // errorMessage is overwritten on every load, so GetErrorMessage reflects only the most
         // recent call.
-        return nativeHandle.alzt(sourceUrl, sourcePath, useFlag, mode, extraFlag, outputCallback, new ImageUrlLoader.ResponseCallback(OnRequest), arrayOp, out errorMessage);
+        return nativeHandle.AddImageUrl(sourceUrl, sourcePath, useFlag, mode, extraFlag, outputCallback, new ImageUrlLoader.ResponseCallback(OnRequest), arrayOp, out errorMessage);
     }
     public int LoadUrl(string sourceUrl) {
         return Load(sourceUrl, null, null, true);
@@ -202,7 +202,7 @@ internal sealed partial class ImageUrlLoader {
     }
     public static void InitializeNative() {
         string value = null;
-        ImageGlueSettings.achp(64, out value);
+        ImageGlueSettings.ConfigureMSHtml(64, out value);
     }
     private sealed class CachedFile {
         public System.IntPtr target;

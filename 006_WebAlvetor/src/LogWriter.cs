@@ -128,7 +128,7 @@ internal sealed partial class LogWriter
 		default:
 			throw WebAlvetor.ImageGlue.Internal.IGException.Create($"Unrecognized {GetLogKind()}");
 		}
-		string directory = ImageGlueSettings.achs(AppEnvironment.GetConfiguration().GetConfigSection().GetOperationLog().Directory);
+		string directory = ImageGlueSettings.ExpandEnvironmentString(AppEnvironment.GetConfiguration().GetConfigSection().GetOperationLog().Directory);
 		// Adds a separator only when the directory does not already end in the primary or
 		// alternate separator character.
 		if (!directory.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString(), System.StringComparison.Ordinal) && (System.IO.Path.DirectorySeparatorChar == System.IO.Path.AltDirectorySeparatorChar || !directory.EndsWith(System.IO.Path.AltDirectorySeparatorChar.ToString(), System.StringComparison.Ordinal)))

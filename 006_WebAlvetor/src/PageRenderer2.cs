@@ -535,7 +535,7 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 
 		_ = o.Encoding;
 
-		int result = this.document.nativeDocument.alzn(q, fc.Handle, o.Encoding.ToString(),
+		int result = this.document.nativeDocument.FormatString(q, fc.Handle, o.Encoding.ToString(),
 			(o.Flags & RenderFlags.Native) == RenderFlags.Native,
 			(o.Flags & RenderFlags.Embed) == RenderFlags.Embed,
 			false,
@@ -924,7 +924,7 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 			// A new state is created when the current one is satisfied, and that same state is
 			// returned on later calls until then.
 			if (this.state.IsSatisfied())
-				this.state = TextStyleHandle.qkw();
+				this.state = TextStyleHandle.Create();
 			return this.state;
 		}
 
@@ -962,12 +962,12 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 
 			if ((Flags & RenderFlags.Native) != 0)
 			{
-				ResourceId = nativeDocument.amav(font, null, actualFontId,
+				ResourceId = nativeDocument.EmbedFont(font, null, actualFontId,
 					(Flags & RenderFlags.Outline) != 0, (Flags & RenderFlags.Embed) != 0, false);
 			}
 			else
 			{
-				ResourceId = nativeDocument.alzh(font, null, actualFontId, (Flags & RenderFlags.Outline) != 0);
+				ResourceId = nativeDocument.AddFont(font, null, actualFontId, (Flags & RenderFlags.Outline) != 0);
 			}
 		}
 	}
@@ -1078,10 +1078,10 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 
 					// The index operand is written only when it differs from the one last written
 					// to the drawing.
-					if (this.Drawing.Layers.ajsv != this.CurrentIndex)
+					if (this.Drawing.Layers.Index != this.CurrentIndex)
 					{
 						this.Writer.WriteIntOperand(this.CurrentIndex);
-						this.Drawing.Layers.ajsv = this.CurrentIndex;
+						this.Drawing.Layers.Index = this.CurrentIndex;
 					}
 
 					this.Writer.WriteShadingReference(new GlyphKey(this.FontRef, this.CachedInfo));

@@ -618,35 +618,35 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
     GC.KeepAlive((object) this);
   }
 
-  internal double GetRgbComponent0() => this.aczz(3, 0);
+  internal double GetRgbComponent0() => this.GetConvertedComponent(3, 0);
 
   internal void SetRgbComponent0(double avalue) => this.SetColorSpaceComponent(3, 0, avalue);
 
-  internal double GetRgbComponent1() => this.aczz(3, 1);
+  internal double GetRgbComponent1() => this.GetConvertedComponent(3, 1);
 
   internal void SetRgbComponent1(double avalue) => this.SetColorSpaceComponent(3, 1, avalue);
 
-  internal double GetRgbComponent2() => this.aczz(3, 2);
+  internal double GetRgbComponent2() => this.GetConvertedComponent(3, 2);
 
   internal void SetRgbComponent2(double avalue) => this.SetColorSpaceComponent(3, 2, avalue);
 
-  internal double GetGrayComponent() => this.aczz(1, 0);
+  internal double GetGrayComponent() => this.GetConvertedComponent(1, 0);
 
   internal void SetGrayComponent(double avalue) => this.SetColorSpaceComponent(1, 0, avalue);
 
-  internal double GetCmykComponent0() => this.aczz(4, 0);
+  internal double GetCmykComponent0() => this.GetConvertedComponent(4, 0);
 
   internal void SetCmykComponent0(double avalue) => this.SetColorSpaceComponent(4, 0, avalue);
 
-  internal double GetCmykComponent1() => this.aczz(4, 1);
+  internal double GetCmykComponent1() => this.GetConvertedComponent(4, 1);
 
   internal void SetCmykComponent1(double avalue) => this.SetColorSpaceComponent(4, 1, avalue);
 
-  internal double GetCmykComponent2() => this.aczz(4, 2);
+  internal double GetCmykComponent2() => this.GetConvertedComponent(4, 2);
 
   internal void SetCmykComponent2(double avalue) => this.SetColorSpaceComponent(4, 2, avalue);
 
-  internal double GetCmykComponent3() => this.aczz(4, 3);
+  internal double GetCmykComponent3() => this.GetConvertedComponent(4, 3);
 
   internal void SetCmykComponent3(double avalue) => this.SetColorSpaceComponent(4, 3, avalue);
 

@@ -221,7 +221,7 @@ internal struct RecordReader : IDisposable
 			position += 4u;
 			LayerInfo layer = new LayerInfo();
 			layer.Weight = BitStreamReader.GetUInt16LittleEndian(array, 0);
-			layer.transform.ajch(BitStreamReader.GetUInt16LittleEndian(array, 2));
+			layer.transform.SetBits(BitStreamReader.GetUInt16LittleEndian(array, 2));
 			// When the value from GetJoin is non-zero, the scale is set to 3 and no bytes are read
 			// for it. Otherwise the scale is read from the stream and counts toward the position.
 			if ((int)layer.transform.GetJoin() != 0)

@@ -22,7 +22,7 @@ internal sealed class RenderOperation : OperationBase {
 		document.PdfOptionsProperty.ApplySettings();
 		// The options handle comes from the current page and is committed and reset when the
 		// operation is disposed.
-		options = page.Handle.amlf();
+		options = page.Handle.RenderInit();
 		GC.KeepAlive(page);
 	}
 

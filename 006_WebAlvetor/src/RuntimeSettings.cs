@@ -18,10 +18,10 @@ internal static class RuntimeSettings {
     if (e != null) throw e;
   }
   public static double GetScale() {
-    return PrecisionRounding.Default.afss;
+    return PrecisionRounding.Default.Epsilon;
   }
   internal static double GetOffsetX() {
-    return PrecisionRounding.Default.afst;
+    return PrecisionRounding.Default.OffsetX;
   }
   internal static double GetOffsetY() {
     return PrecisionRounding.Default.LowerBound;

@@ -175,7 +175,7 @@ internal class ShapeElement4 : StyledElementBase
 
                 layer.Concatenate();
 
-                aids(layer, text);
+                AddText(layer, text);
 
                 layer.ResetMatrix();
 
@@ -196,7 +196,7 @@ internal class ShapeElement4 : StyledElementBase
                 // Presun na dalsi pozici
                 if (element.GetResources() != null)
                 {
-                    aidr(element.GetResources().Text);
+                    UnionBounds(element.GetResources().Text);
                 }
             }
         }

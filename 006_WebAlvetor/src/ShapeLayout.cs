@@ -122,7 +122,7 @@ internal sealed partial class ShapeLayout<T0, T1> : HashedNameBase where T0 : Pd
 		}
 		if (run.StartAnchor() != null) {
 			if (run.StartAnchor().GetMode() == RectOptions.RectMode.Context) {
-				leadingMarkData = yrz(run.StartAnchor().GetContext(), in options, factory);
+				leadingMarkData = GetPatternTileContext(run.StartAnchor().GetContext(), in options, factory);
 			} else {
 				leadingMark = owner.GetPrimaryItem();
 			}
@@ -130,7 +130,7 @@ internal sealed partial class ShapeLayout<T0, T1> : HashedNameBase where T0 : Pd
 		}
 		if (run.EndAnchor() != null) {
 			if (run.EndAnchor().GetMode() == RectOptions.RectMode.Context) {
-				trailingMarkData = yrz(run.EndAnchor().GetContext(), in options, factory);
+				trailingMarkData = GetPatternTileContext(run.EndAnchor().GetContext(), in options, factory);
 			} else {
 				trailingMark = owner.GetSecondaryItem();
 			}

@@ -346,7 +346,7 @@ internal sealed partial class StructureTree {
 			// Caches the chosen replacement per font name for this page; a null entry means the
 			// font could not be resolved or replaced, and text using it is left untouched.
 			fontNames = new Dictionary<string, string>();
-			fonts = page.qqt( page.ObjectId, ManifestStrings.ResolveString( -42072043 ) );
+			fonts = page.GetNamedEntries( page.ObjectId, ManifestStrings.ResolveString( -42072043 ) );
 			foreach ( int mcid in entry.Value ) {
 				if ( content.GetRanges().TryGetValue( mcid, out range ) ) {
 					for ( i = range.GetStart(); i <= range.GetEnd(); i++ ) {

@@ -24,7 +24,7 @@ internal sealed partial class TextStyle3 : IDisposable
 	{
 		// A satisfied handle right after creation means the native style could not be made, so
 		// construction fails rather than leaving an unusable object.
-		nativeStyle = TextStyleHandle.qkw ();
+		nativeStyle = TextStyleHandle.Create ();
 		if (nativeStyle.IsSatisfied ())
 			throw IGException.Create (ManifestStrings.ResolveString (-42398696));
 		owner = null;

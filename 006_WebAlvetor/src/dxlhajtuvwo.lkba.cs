@@ -27,15 +27,15 @@ internal sealed partial class XRect2 : IDisposable, IEquatable<XRect2>, ICompara
 	/// <summary>
 	/// A rect built from a locator passes every later change through that locator via ApplyLayout.
 	/// </summary>
-	internal XRect2(ElementLocator locator) { this.nativeRect=NativeRect.aahx();if (this.nativeRect.IsSatisfied()) {throw IGException.Create("");}this.owner=null;this.parent=null;this.locator=locator;}
+	internal XRect2(ElementLocator locator) { this.nativeRect=NativeRect.Create();if (this.nativeRect.IsSatisfied()) {throw IGException.Create("");}this.owner=null;this.parent=null;this.locator=locator;}
 	/// <summary> Constructor.</summary>
 	[Description("XRect constructor.")]
 	[Category("Settings")]
-	public XRect2() { this.nativeRect=NativeRect.aahx();if (this.nativeRect.IsSatisfied()) {throw IGException.Create("");}this.owner=null;this.parent=null;this.locator=null;}
+	public XRect2() { this.nativeRect=NativeRect.Create();if (this.nativeRect.IsSatisfied()) {throw IGException.Create("");}this.owner=null;this.parent=null;this.locator=null;}
 	/// <summary> Constructor.</summary>
 	[Description("XRect constructor.")]
 	[Category("Settings")]
-	public XRect2(string text) { this.nativeRect=NativeRect.aahx();if (this.nativeRect.IsSatisfied()) {throw IGException.Create("");}this.owner=null;this.parent=null;this.nativeRect.SetText(text);this.locator=null;GC.KeepAlive(this);}
+	public XRect2(string text) { this.nativeRect=NativeRect.Create();if (this.nativeRect.IsSatisfied()) {throw IGException.Create("");}this.owner=null;this.parent=null;this.nativeRect.SetText(text);this.locator=null;GC.KeepAlive(this);}
 	// Statics.
 
 	private static void CheckFinite(double value,string name) { if (double.IsInfinity(value) || double.IsNaN(value)) {throw IGException.Create(value.ToString()+""+name+"",new NotFiniteNumberException(value));}}
@@ -125,7 +125,7 @@ internal sealed partial class XRect2 : IDisposable, IEquatable<XRect2>, ICompara
 	/// The reference rect is kept alive until the native call returns, because only its handle is
 	/// passed.
 	/// </summary>
-	internal void Apply(UnitType unit, bool firstFlag, XRect2 reference, bool secondFlag, Document2 document) { this.nativeRect.SetContext(unit.ToString(),firstFlag,(reference!=null)?reference.nativeRect.GetHandle():IntPtr.Zero,secondFlag,(document.DrawPosition!=null)?document.DrawPosition.dtk.ahuo():IntPtr.Zero);GC.KeepAlive(reference);GC.KeepAlive(this); }
+	internal void Apply(UnitType unit, bool firstFlag, XRect2 reference, bool secondFlag, Document2 document) { this.nativeRect.SetContext(unit.ToString(),firstFlag,(reference!=null)?reference.nativeRect.GetHandle():IntPtr.Zero,secondFlag,(document.DrawPosition!=null)?document.DrawPosition.nativePoint.ahuo():IntPtr.Zero);GC.KeepAlive(reference);GC.KeepAlive(this); }
 
 	/// <summary> A string representation of the rectangle.</summary>
 	[Description("A string representation of the rectangle.")]

@@ -456,12 +456,12 @@ internal sealed partial class ActionResolver : PdfLexerBase
 			}
 			bool resolved = false;
 			WebAlvetor.IG.Atoms.Atom finalAtom;
-			// A name that cannot be resolved sets agap on the report state and flags the record
+			// A name that cannot be resolved sets HasUnresolvedName on the report state and flags the record
 			// through result.
 			queue = lookupTable == null ? null : owner.ResolveChain(lookupTable[name], defaultSource ?? fallbackSource, out finalAtom, ref resolved);
 			if (queue == null)
 			{
-				reportState.agap = true;
+				reportState.HasUnresolvedName = true;
 				NativeInterop.WriteInt32At(result, 1);
 				return;
 			}

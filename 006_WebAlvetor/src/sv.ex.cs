@@ -93,7 +93,7 @@ internal sealed partial class StructureTree {
 						// resolved against a single stream; if merging still leaves other than
 						// one, the reference gets a warning.
 						if ( streams.Length > 1 ) {
-							currentPage.qqp( true );
+							currentPage.MergeContentStreams( true );
 							streams = currentPage.GetContentStreams();
 						}
 						stream = streams.Length == 1 ? streams[0] : null;
@@ -499,7 +499,7 @@ internal sealed partial class StructureTree {
 			// Page content is normalized into a single stream before its bytes are read.
 			if ( p is PageRef ) {
 				( (PageRef)p ).qqj( false );
-				( (PageRef)p ).qqp( true, false );
+				( (PageRef)p ).MergeContentStreams( true, false );
 			}
 			byte[] r = AtomUtilities.GetBytes( p );
 			IList<int> mcids = null;
