@@ -828,51 +828,51 @@ namespace WebAlvetor.ImageGlue.Internal
         }
 
         /// <summary>
-        /// Return true if the extension of zsfn matches the extension of any entry in the array, ignoring case.
+        /// Return true if the extension of fileName matches the extension of any entry in the array, ignoring case.
         /// </summary>
-        public static bool ExtensionMatchesAny(string zsfn, string[] zsz)
+        public static bool ExtensionMatchesAny(string fileName, string[] fileNames)
         {
-            var noext = GetExtension(zsfn);
-            for (int i = 0; i < zsz.Length; ++i)
+            var noext = GetExtension(fileName);
+            for (int i = 0; i < fileNames.Length; ++i)
             {
-                if (GetExtension(zsz[i]).Equals(noext, StringComparison.OrdinalIgnoreCase)) return true;
+                if (GetExtension(fileNames[i]).Equals(noext, StringComparison.OrdinalIgnoreCase)) return true;
             }
             return false;
         }
 
         /// <summary>
-        /// Return the extension of zsfn without the dot, string.Empty if there is none, or null for null.
+        /// Return the extension of fileName without the dot, string.Empty if there is none, or null for null.
         /// </summary>
-        public static string? GetExtension(string? zsfn)
+        public static string? GetExtension(string? fileName)
         {
-            if (zsfn == null) return null;
+            if (fileName == null) return null;
             // A separator or colon that comes after the last dot means the name has no extension.
             // For example, "a.b/c" gives an empty string.
-            var cext = zsfn.LastIndexOfAny(new char[] { '.', '\\', '/', ':' });
-            if ((cext >= 0) && (zsfn[cext] == '.')) return zsfn.Substring(cext + 1);
+            var index = fileName.LastIndexOfAny(new char[] { '.', '\\', '/', ':' });
+            if ((index >= 0) && (fileName[index] == '.')) return fileName.Substring(index + 1);
             return string.Empty;
         }
 
         /// <summary>
-        /// Return the part of zsfn after the last path separator or colon, or null for null.
+        /// Return the part of fileName after the last path separator or colon, or null for null.
         /// </summary>
-        public static string? GetFileName(string? zsfn)
+        public static string? GetFileName(string? fileName)
         {
-            if (zsfn == null) return null;
-            var slash = zsfn.LastIndexOfAny(new char[] { '\\', '/', ':' });
-            if (slash >= 0) return zsfn.Substring(slash + 1);
-            return zsfn;
+            if (fileName == null) return null;
+            var slash = fileName.LastIndexOfAny(new char[] { '\\', '/', ':' });
+            if (slash >= 0) return fileName.Substring(slash + 1);
+            return fileName;
         }
 
         /// <summary>
-        /// Return the part of zsfn after the last path separator or colon, or null for null.
+        /// Return the part of fileName after the last path separator or colon, or null for null.
         /// </summary>
-        public static string? GetFileNameFromPath(string? zsfn)
+        public static string? GetFileNameFromPath(string? fileName)
         {
-            if (zsfn == null) return null;
-            var slash = zsfn.LastIndexOfAny(new char[] { '\\', '/', ':' });
-            if (slash >= 0) return zsfn.Substring(slash + 1);
-            return zsfn;
+            if (fileName == null) return null;
+            var slash = fileName.LastIndexOfAny(new char[] { '\\', '/', ':' });
+            if (slash >= 0) return fileName.Substring(slash + 1);
+            return fileName;
         }
 
         /// <summary>
@@ -880,45 +880,45 @@ namespace WebAlvetor.ImageGlue.Internal
         /// </summary>
         public static string DescribeBytes(byte[] buf)
         {
-            using (var ust = new MemoryStream(buf))
+            using (var stream = new MemoryStream(buf))
             {
-                return DescribeStream(ust);
+                return DescribeStream(stream);
             }
         }
 
         /// <summary>
-        /// Return a description of ust including its first 16 bytes.
+        /// Return a description of stream including its first 16 bytes.
         /// </summary>
-        public static string DescribeStream(Stream ust)
+        public static string DescribeStream(Stream stream)
         {
-            return DescribeStreamPrefix(ust, 16);
+            return DescribeStreamPrefix(stream, 16);
         }
 
         /// <summary>
         /// Return a string of stream details and binary data.
         /// </summary>
-        public static string DescribeStreamPrefix(Stream ust, int lim)
+        public static string DescribeStreamPrefix(Stream stream, int lim)
         {
-            var pos = ust.Position;
+            var pos = stream.Position;
             int b = 0;
 
             string zsRet = String.Empty;
             string zsArrVal = String.Empty;
-            zsRet = "Stream Position: " + pos.ToString() + " Length displayed: " + ust.Length.ToString() + ".";
-            ust.Position = 0;
+            zsRet = "Stream Position: " + pos.ToString() + " Length displayed: " + stream.Length.ToString() + ".";
+            stream.Position = 0;
             // lim shrinks to the stream length, so a short stream is read fully and the
             // end-of-data message applies.
-            if (ust.Length < lim) lim = (int)ust.Length;
+            if (stream.Length < lim) lim = (int)stream.Length;
             for (int i = 1; i <= lim; ++i)
             {
-                b = ust.ReadByte();
+                b = stream.ReadByte();
                 zsArrVal = zsArrVal + b.ToString();
                 if (i != lim) zsArrVal = zsArrVal + ",";
             }
             // The original position is restored, so describing a stream does not disturb readers.
-            ust.Position = pos;
+            stream.Position = pos;
 
-            if (lim == ust.Length) return zsRet + " Buffer: {" + zsArrVal + "}. Stream ends with this data.";
+            if (lim == stream.Length) return zsRet + " Buffer: {" + zsArrVal + "}. Stream ends with this data.";
             return zsRet + " Buffer: {" + zsArrVal + "}. Stream has more data.";
         }
 
@@ -1001,13 +1001,13 @@ namespace WebAlvetor.ImageGlue.Internal
         /// <summary>
         /// Encode a UTF-8 string, optionally with preamble.
         /// </summary>
-        public static byte[] GetUtf8Bytes(string zsu, bool forcepreamble)
+        public static byte[] GetUtf8Bytes(string text, bool forcepreamble)
         {
-            byte[] zsb;
+            byte[] bytes;
             if (forcepreamble)
             {
                 bool ascii = true;
-                foreach (var ch in zsu)
+                foreach (var ch in text)
                 {
                     if (ch > 127)
                     {
@@ -1023,27 +1023,27 @@ namespace WebAlvetor.ImageGlue.Internal
             }
             if (!forcepreamble)
             {
-                zsb = Encoding.UTF8.GetBytes(zsu);
+                bytes = Encoding.UTF8.GetBytes(text);
             }
             else
             {
                 var pre = Encoding.UTF8.GetPreamble();
-                zsb = new byte[pre.Length + Encoding.UTF8.GetByteCount(zsu)];
-                Array.Copy(pre, zsb, pre.Length);
-                Encoding.UTF8.GetBytes(zsu, 0, zsu.Length, zsb, pre.Length);
+                bytes = new byte[pre.Length + Encoding.UTF8.GetByteCount(text)];
+                Array.Copy(pre, bytes, pre.Length);
+                Encoding.UTF8.GetBytes(text, 0, text.Length, bytes, pre.Length);
             }
-            return zsb;
+            return bytes;
         }
 
         /// <summary>
         /// Encode a UTF-8 string, optionally with preamble, and write it to a stream.
         /// </summary>
-        public static void WriteUtf8(string zsu, bool forcepreamble, Stream output)
+        public static void WriteUtf8(string text, bool forcepreamble, Stream output)
         {
             if (forcepreamble)
             {
                 var ascii = true;
-                foreach (var ch in zsu)
+                foreach (var ch in text)
                 {
                     if (ch > 127)
                     {
@@ -1061,8 +1061,8 @@ namespace WebAlvetor.ImageGlue.Internal
                 var pre = Encoding.UTF8.GetPreamble();
                 output.Write(pre, 0, pre.Length);
             }
-            var zsb = Encoding.UTF8.GetBytes(zsu);
-            output.Write(zsb, 0, zsb.Length);
+            var bytes = Encoding.UTF8.GetBytes(text);
+            output.Write(bytes, 0, bytes.Length);
         }
 
         /// <summary>
@@ -1094,10 +1094,10 @@ namespace WebAlvetor.ImageGlue.Internal
         /// <summary>
         /// Convert a hex string from zs[str,+len] into ptr.
         /// </summary>
-        public static bool TryParseHexPointer(string? zss, int str, int len, out IntPtr ptr)
+        public static bool TryParseHexPointer(string? text, int str, int len, out IntPtr ptr)
         {
             var end = str + len;
-            if (zss == null || str < 0 || len <= 0 || end > zss.Length)
+            if (text == null || str < 0 || len <= 0 || end > text.Length)
             {
                 ptr = IntPtr.Zero;
                 return false;
@@ -1105,7 +1105,7 @@ namespace WebAlvetor.ImageGlue.Internal
             ulong val = 0;
             while (str < end)
             {
-                var ch = zss[str];
+                var ch = text[str];
                 // Digits accumulate with 16 * val in unsigned arithmetic. More than 16 hex digits
                 // wrap around rather than fail.
                 if ((ch >= '0') && (ch <= '9')) val = ((ulong)(ch - '0')) + (16 * val);
@@ -1125,82 +1125,82 @@ namespace WebAlvetor.ImageGlue.Internal
         /// <summary>
         /// Escape the delimiter in a string.
         /// </summary>
-        public static string? Escape(string zsu, char delimiter, ref char[]? zsn)
+        public static string? Escape(string text, char delimiter, ref char[]? escapeChars)
         {
-            return EscapeRange(zsu, 0, zsu.Length, delimiter, ref zsn);
+            return EscapeRange(text, 0, text.Length, delimiter, ref escapeChars);
         }
 
         /// <summary>
         /// Escape the delimiter in a range of a string.
         /// </summary>
-        public static string? EscapeRange(string zsu, int idxc, int lenc, char delimiter, ref char[]? zsn)
+        public static string? EscapeRange(string text, int start, int length, char delimiter, ref char[]? escapeChars)
         {
-            var sb = EscapeCore(null, zsu, idxc, lenc, delimiter, ref zsn);
-            return sb == null ? zsu.Substring(idxc, lenc) : sb.ToString();
+            var sb = EscapeCore(null, text, start, length, delimiter, ref escapeChars);
+            return sb == null ? text.Substring(start, length) : sb.ToString();
         }
 
         /// <summary>
         /// Escape the delimiter in a string and append the result to sb.
         /// </summary>
-        public static void EscapeAppend(StringBuilder sb, string zsu, char delimiter, ref char[]? zsn)
+        public static void EscapeAppend(StringBuilder sb, string text, char delimiter, ref char[]? escapeChars)
         {
-            EscapeAppendRange(sb, zsu, 0, zsu.Length, delimiter, ref zsn);
+            EscapeAppendRange(sb, text, 0, text.Length, delimiter, ref escapeChars);
         }
 
         /// <summary>
         /// Escape the delimiter in a range of a string and append the result to sb.
         /// </summary>
-        public static void EscapeAppendRange(StringBuilder sb, string zsu, int idxc, int lenc, char delimiter, ref char[]? zsn)
+        public static void EscapeAppendRange(StringBuilder sb, string text, int start, int length, char delimiter, ref char[]? escapeChars)
         {
-            if (EscapeCore(sb, zsu, idxc, lenc, delimiter, ref zsn) == null) sb.Append(zsu, idxc, lenc);
+            if (EscapeCore(sb, text, start, length, delimiter, ref escapeChars) == null) sb.Append(text, start, length);
         }
 
         /// <summary>
         /// Meat of the escape methods.
         /// Return null if no replace was necessary.
         /// </summary>
-        private static StringBuilder? EscapeCore(StringBuilder? sbIn, string zsu, int idxc, int lenc, char delimiter, ref char[]? zsn)
+        private static StringBuilder? EscapeCore(StringBuilder? sbIn, string text, int start, int length, char delimiter, ref char[]? escapeChars)
         {
-            var end = idxc + lenc;
+            var end = start + length;
             // When the range runs past the end of the string, null is returned with nothing escaped.
-            if (zsu.Length < end) return null;
-            if (zsn == null) zsn = new char[] { delimiter, (char)26 };
-            var at = zsu.IndexOfAny(zsn, idxc, lenc);
+            if (text.Length < end) return null;
+            if (escapeChars == null) escapeChars = new char[] { delimiter, (char)26 };
+            var at = text.IndexOfAny(escapeChars, start, length);
             // A match at index 0 is treated like a match on the delimiter itself. Otherwise, when
             // the first hit is the escape character, this still looks for a real delimiter later
             // in the range. When there is none, null means no escaping is needed. An input that
             // holds only escape characters is therefore left as it is.
-            if (((at > 0) && (zsu[at] != delimiter) ? zsu.IndexOf(delimiter, at + 1, end - (at + 1)) : at) < 0) return null;
+            if (((at > 0) && (text[at] != delimiter) ? text.IndexOf(delimiter, at + 1, end - (at + 1)) : at) < 0) return null;
             StringBuilder? sb = sbIn ?? new StringBuilder();
             // A leading character 26 marks the text as escaped, and Unescape looks for it. A
             // delimiter becomes two 26s, and a literal 26 becomes c between two 26s.
             sb.Append((char)26);
             do
             {
-                sb.Append(zsu, idxc, at - idxc);
-                sb.Append(zsu[at] == delimiter ? "\x1a\x1a" : "\u001Ac\u001A");
-                idxc = at + 1;
-                at = zsu.IndexOfAny(zsn, idxc, end - idxc);
+                sb.Append(text, start, at - start);
+                sb.Append(text[at] == delimiter ? "\x1a\x1a" : "\u001Ac\u001A");
+                start = at + 1;
+                at = text.IndexOfAny(escapeChars, start, end - start);
             } while (at >= 0);
-            sb.Append(zsu, idxc, end - idxc);
+            sb.Append(text, start, end - start);
             return sb;
         }
 
         /// <summary>
         /// Undo the escaping of one split part.
         /// </summary>
-        private static string Unescape(string str, string dlm, ref char[]? dlme)
+        private static string Unescape(string str, string delimiter, ref char[]? markerChars)
         {
             if (str.Length <= 0 || str[0] != (char)26) return str;
-            if (dlme == null) dlme = new char[] { (char)26 };
-            var spl = str.Split(dlme);
+            if (markerChars == null) markerChars = new char[] { (char)26 };
+            var spl = str.Split(markerChars);
             // Splitting on character 26 gives an empty first part before the marker. After that,
             // even indexes from 2 on hold the code that follows each 26. An empty code restores
             // the delimiter; any other code restores a literal 26.
             for (var i = 2; i < spl.Length; i += 2)
             {
                 str = spl[i];
-                if (str.Length <= 0) spl[i] = dlm;
+                if (str.Length <= 0) spl[i] = delimiter;
                 else spl[i] = "\x1a";
             }
             return string.Concat(spl);
@@ -1209,16 +1209,16 @@ namespace WebAlvetor.ImageGlue.Internal
         /// <summary>
         /// Lazily split a string on one character and unescape each part.
         /// </summary>	
-        public static IEnumerable<string> SplitLazy(string str, string delim, char[][] wsp, int wspi)
+        public static IEnumerable<string> SplitLazy(string str, string delim, char[][] markerCache, int markerCacheIndex)
         {
             if (str.Length <= 0) yield break;
             int i, j;
             for (i = 0; ; i = j + 1)
             {
                 j = str.IndexOf(delim[0], i);
-                // wsp[wspi] caches the split-character array across calls, so it is written back
+                // markerCache[markerCacheIndex] caches the split-character array across calls, so it is written back
                 // through ref.
-                yield return Unescape(j < 0 ? str.Substring(i) : str.Substring(i, j - i), delim, ref wsp[wspi]);
+                yield return Unescape(j < 0 ? str.Substring(i) : str.Substring(i, j - i), delim, ref markerCache[markerCacheIndex]);
                 if (j < 0) yield break;
             }
         }
@@ -1229,11 +1229,11 @@ namespace WebAlvetor.ImageGlue.Internal
         public static string[] SplitUnescape(string str, string delim)
         {
             if (str.Length <= 0) return new string[0];
-            char[]? dlme = null;
+            char[]? markerChars = null;
             var spl = str.Split(delim[0], StringSplitOptions.None);
             for (var i = 0; i < spl.Length; ++i)
             {
-                spl[i] = Unescape(spl[i], delim, ref dlme);
+                spl[i] = Unescape(spl[i], delim, ref markerChars);
             }
             return spl;
         }
@@ -1256,12 +1256,12 @@ namespace WebAlvetor.ImageGlue.Internal
             text = new string[max];
             if (max > 0)
             {
-                char[]? dlme = null;
+                char[]? markerChars = null;
                 for (var i = 0; i < max; ++i)
                 {
                     try { number[i] = Convert.ToInt32(spl![i * 2], CultureInfo.InvariantCulture); }
                     catch (FormatException) { number[i] = 0; }
-                    text[i] = Unescape(spl![i * 2 + 1], delim, ref dlme);
+                    text[i] = Unescape(spl![i * 2 + 1], delim, ref markerChars);
                 }
             }
         }
@@ -1273,14 +1273,14 @@ namespace WebAlvetor.ImageGlue.Internal
         {
             if (str.Length <= 0) return new int[0];
             var spl = str.Split(',', StringSplitOptions.None);
-            int reta = spl.Length;
-            var retz = new int[reta];
-            for (int i = 0; i < reta; ++i)
+            int count = spl.Length;
+            var result = new int[count];
+            for (int i = 0; i < count; ++i)
             {
-                try { retz[i] = Convert.ToInt32(spl[i], CultureInfo.InvariantCulture); }
-                catch (FormatException) { retz[i] = 0; }
+                try { result[i] = Convert.ToInt32(spl[i], CultureInfo.InvariantCulture); }
+                catch (FormatException) { result[i] = 0; }
             }
-            return retz;
+            return result;
         }
 
         /// <summary>
