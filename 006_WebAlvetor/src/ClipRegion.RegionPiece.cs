@@ -50,19 +50,19 @@ internal partial struct ClipRegion
 			subList._paths = new List<RegionPath>(a._paths.Count);
 			for (int i = 0; i < a._paths.Count; i++)
 			{
-				RegionPath itd = a._paths[i];
-				itd = e.Copy(ref itd, ref b);
+				RegionPath path = a._paths[i];
+				path = e.Copy(ref path, ref b);
 				// The first path sets the bounds, and each later path narrows them to the overlap.
 				if (i <= 0)
 				{
-					subList._bounds = itd.GetRect();
+					subList._bounds = path.GetRect();
 				}
 				else
 				{
-					RectangleD copy = itd.GetRect();
+					RectangleD copy = path.GetRect();
 					subList._bounds.ClipTo(in copy);
 				}
-				subList._paths.Add(itd);
+				subList._paths.Add(path);
 			}
 			return subList;
 		}
@@ -216,11 +216,11 @@ internal partial struct ClipRegion
 				while (k > 0)
 				{
 					k--;
-					RegionPath ity = i._paths[k];
-					RectangleD copy = ity.GetRect();
+					RegionPath path = i._paths[k];
+					RectangleD copy = path.GetRect();
 					if (copy.IntersectWith(in a))
 					{
-						if (ity.IsStraight())
+						if (path.IsStraight())
 						{
 							e.DetachAt(ref g, ref i);
 							if (copy.IsEmpty())
@@ -259,9 +259,9 @@ internal partial struct ClipRegion
 			while (i > 0)
 			{
 				i--;
-				RegionPath itd = _paths[i];
-				RectangleD copy = itd.GetRect();
-				if (itd.IsStraight() && copy.ContainsOrIsEmpty(in a))
+				RegionPath path = _paths[i];
+				RectangleD copy = path.GetRect();
+				if (path.IsStraight() && copy.ContainsOrIsEmpty(in a))
 				{
 					return b;
 				}
@@ -280,7 +280,7 @@ internal partial struct ClipRegion
 						b--;
 					}
 				}
-				else if (num == 1 && itd.IsStraight())
+				else if (num == 1 && path.IsStraight())
 				{
 					// Jumps back to limit, re-checking paths after a straight path that cut a
 					// down.
@@ -290,7 +290,7 @@ internal partial struct ClipRegion
 				{
 					limit = i + 1;
 				}
-				if (!itd.IsStraight())
+				if (!path.IsStraight())
 				{
 					tn = t;
 				}
@@ -306,10 +306,10 @@ internal partial struct ClipRegion
 			while (i > 0)
 			{
 				i--;
-				RegionPath itd = _paths[i];
-				if (itd.IsStraight())
+				RegionPath path = _paths[i];
+				if (path.IsStraight())
 				{
-					if (itd.GetRect().ContainsOrIsEmpty(in a))
+					if (path.GetRect().ContainsOrIsEmpty(in a))
 					{
 						return true;
 					}

@@ -143,9 +143,9 @@ internal sealed class TiledImageEncoder<T, T2> : IDisposable
 		// An empty path returns false without writing anything; a null path throws.
 		if (pathOut.Length == 0) { return false; }
 		using (GeometryOperation io = CreateOutput(format))
-		using (ImageOutput ugo = io.CreateProxy(options.Resource, width, height)) {
+		using (ImageOutput proxy = io.CreateProxy(options.Resource, width, height)) {
 			// FileMode.Create truncates an existing file.
-			using (FileStream fs = new FileStream(pathOut, FileMode.Create, FileAccess.Write)) { ugo.WriteTo(fs, in options); }
+			using (FileStream fs = new FileStream(pathOut, FileMode.Create, FileAccess.Write)) { proxy.WriteTo(fs, in options); }
 		}
 		return true;
 	}
@@ -154,12 +154,12 @@ internal sealed class TiledImageEncoder<T, T2> : IDisposable
 		string resultHead;
 		MemoryStream ms;
 		using (GeometryOperation io = CreateOutput(imageFormat))
-		using (ImageOutput ugo = io.CreateProxy(options.Resource, width, height)) {
+		using (ImageOutput proxy = io.CreateProxy(options.Resource, width, height)) {
 			ms = new MemoryStream();
-			ugo.WriteTo(ms, in options);
+			proxy.WriteTo(ms, in options);
 			// When format is false, only the raw base64 is returned, with no data URI prefix.
 			if (format) {
-				resultHead = "data:image/" + ugo.GetMimeType(in options) + ";base64,";
+				resultHead = "data:image/" + proxy.GetMimeType(in options) + ";base64,";
 			} else {
 				resultHead = String.Empty;
 			}

@@ -197,13 +197,13 @@ internal sealed class ImageOptions2 {
                     // Offsets, followed by one number, which becomes Spacing. An empty inner array
                     // gives a zero-length Offsets.
                     if (keys == null || keys.Contains(ManifestStrings.ResolveString(-42041727))) {
-                        ArrayAtom bdd = (ArrayAtom)document.ResolveAtom(arg.Value);
-                        ArrayAtom bab = (ArrayAtom)document.ResolveAtom(bdd[0]);
-                        NumberAtom bw = (NumberAtom)document.ResolveAtom(bdd[1]);
-                        Offsets = new double[bab.Count];
+                        ArrayAtom entry = (ArrayAtom)document.ResolveAtom(arg.Value);
+                        ArrayAtom offsetArray = (ArrayAtom)document.ResolveAtom(entry[0]);
+                        NumberAtom bw = (NumberAtom)document.ResolveAtom(entry[1]);
+                        Offsets = new double[offsetArray.Count];
                         Spacing = bw.RealValue;
                         for (int index = 0; index < Offsets.Length; index++) {
-                            Offsets[index] = ((NumberAtom)document.ResolveAtom(bab[index])).RealValue;
+                            Offsets[index] = ((NumberAtom)document.ResolveAtom(offsetArray[index])).RealValue;
                         }
                     }
                 }

@@ -177,10 +177,10 @@ internal sealed class LinkIndex
         foreach (PageRef page in structureTree.GetCatalog().Pages.CollectPages())
         {
             AddEntry(page, result, hash);
-            foreach (Annotation2 fsrc in page.GetFormFields())
+            foreach (Annotation2 field in page.GetFormFields())
             {
-                AddEntry(fsrc, result, hash);
-                foreach (FormXObject layer in fsrc.GetActions())
+                AddEntry(field, result, hash);
+                foreach (FormXObject layer in field.GetActions())
                 {
                     AddEntry(layer, result, hash);
                 }

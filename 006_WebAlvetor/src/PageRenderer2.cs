@@ -298,7 +298,7 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 	{
 		if (!this.indexMap.FontEncodings.TryGetValue(fontObj, out FontEncodingInfo o))
 		{
-			TextEncoding aae = TextEncoding.Latin;
+			TextEncoding encoding = TextEncoding.Latin;
 
 			string enc = fontObj.GetStringOption(LookupKeys2.LookupKey027, 0);
 			if (enc != null)
@@ -309,13 +309,13 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 				{
 					if (item != 0)
 					{
-						aae = TextEncoding.Unicode;
+						encoding = TextEncoding.Unicode;
 						break;
 					}
 				}
 			}
 
-			o = new FontEncodingInfo(aae);
+			o = new FontEncodingInfo(encoding);
 
 			// Fonts with kerning are marked native and embedded, and that pair of flags is what
 			// NeedsUnicodeMap tests for.
@@ -333,17 +333,17 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 		ObjectIndexMap.IndexEntry entry = this.indexMap.FindEntry(image);
 		if (entry == null)
 		{
-			int rpt = this.document.AddImageObject(createImage(), true, true, true);
+			int objectId = this.document.AddImageObject(createImage(), true, true, true);
 
-			if (rpt == 0)
+			if (objectId == 0)
 				return null;
 
 			// Give the new image a 1x1 initial area in user space
-			FormXObject form = this.document.IndirectObjectStore[rpt] as FormXObject;
+			FormXObject form = this.document.IndirectObjectStore[objectId] as FormXObject;
 			if (form != null)
 				form.Matrix = new AffineTransform(form.BoundingBox, XRect2.FromEdges(0, 0, 1, 1));
 
-			entry = this.indexMap.GetOrAddEntry(image, rpt);
+			entry = this.indexMap.GetOrAddEntry(image, objectId);
 		}
 
 		string pulldownName = null;
@@ -365,11 +365,11 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 		ObjectIndexMap.IndexEntry entry = this.indexMap.FindEntry(image);
 		if (entry == null)
 		{
-			int rpt = this.document.ReadObjectAt(createImageMask());
-			if (rpt == 0)
+			int objectId = this.document.ReadObjectAt(createImageMask());
+			if (objectId == 0)
 				return null;
 
-			entry = this.indexMap.GetOrAddEntry(image, rpt);
+			entry = this.indexMap.GetOrAddEntry(image, objectId);
 		}
 
 		string xobjectName = null;
@@ -394,11 +394,11 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 		ObjectIndexMap.IndexEntry entry = this.indexMap.FindEntry(image);
 		if (entry == null)
 		{
-			int rpt = this.BuildGradientKey(image);
-			if (rpt == 0)
+			int objectId = this.BuildGradientKey(image);
+			if (objectId == 0)
 				return null;
 
-			entry = this.indexMap.GetOrAddEntry(image, rpt);
+			entry = this.indexMap.GetOrAddEntry(image, objectId);
 		}
 
 		string xobjectName = null;

@@ -567,9 +567,9 @@ internal static partial class PdfImageSupport {
         // is reported through Converted.
         if (qd.Resource == null)
         {
-          ColorSpaceKind hwc = qd.Space;
+          ColorSpaceKind space = qd.Space;
           qd.Space = b.GetKind();
-          if (qd.Space != hwc)
+          if (qd.Space != space)
             qd.Converted = true;
         }
         

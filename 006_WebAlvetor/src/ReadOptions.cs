@@ -1469,9 +1469,9 @@ internal bool GetSkipFlag()
 	{
 		// The whole remaining stream is read into one array sized from Length. Length must fit in
 		// an int.
-		var bte = new byte[(int)stream.Length];
-		stream.ReadAtLeast(bte, bte.Length, false);
-		return ReadTextFile(bte);
+		var bytes = new byte[(int)stream.Length];
+		stream.ReadAtLeast(bytes, bytes.Length, false);
+		return ReadTextFile(bytes);
 	}
 
 	private ManagedImage ReadTextFile(byte[] bytes)

@@ -307,36 +307,36 @@ internal sealed partial class TableElement2 : WebAlvetor.IG.Elements.Element
      }
     }
     a.BeginKey(ManifestStrings.ResolveString(-42008838));
-    PageElement3 bfz = this.GetItemSpec();
-    if (bfz == null)
+    PageElement3 itemSpec = this.GetItemSpec();
+    if (itemSpec == null)
     {
      a.BeginBlock();
     }
-    if (bfz != null)
+    if (itemSpec != null)
     {
      // A spec held inline, without a reference, ends the current visitor block before it is
      // visited.
-     if (bfz.GetReference() == null && this.GetVisitor() != null)
+     if (itemSpec.GetReference() == null && this.GetVisitor() != null)
      {
       this.GetVisitor().EndBlock();
      }
-     bfz.Accept(a);
+     itemSpec.Accept(a);
     }
     a.BeginKey(ManifestStrings.ResolveString(-42008847));
-    StyledElement cia = this.GetValueSpec();
-    if (cia != null)
+    StyledElement valueSpec = this.GetValueSpec();
+    if (valueSpec != null)
     {
-     cia.Accept(a);
+     valueSpec.Accept(a);
     }
     a.BeginKey(ManifestStrings.ResolveString(-42008872));
-    DocumentInfoElement bky = this.GetFlags();
-    if (bky != null)
+    DocumentInfoElement flags = this.GetFlags();
+    if (flags != null)
     {
-     if (bky.GetReference() == null && this.GetVisitor() != null)
+     if (flags.GetReference() == null && this.GetVisitor() != null)
      {
       this.GetVisitor().EndBlock();
      }
-     bky.Accept(a);
+     flags.Accept(a);
     }
     a.BeginKey(ManifestStrings.ResolveString(-42008893));
     IList<string> list3 = this.GetPairs();

@@ -450,8 +450,8 @@ sealed class TextLine
 			double dl = Math.Abs((chunk.Transform.Left - blob.Left));
 			double dr = Math.Abs((chunk.Transform.Right - blob.Right));
 			double cx = chunk.Transform.Left + chunk.Transform.Width / 2.0;
-			double bcx = blob.Left + blob.Width / 2.0;
-			double dc = Math.Abs((cx - bcx));
+			double centerX = blob.Left + blob.Width / 2.0;
+			double dc = Math.Abs((cx - centerX));
 
 			leftAligned = leftAligned && (dl < tolerance);
 			rightAligned = rightAligned && (dr < tolerance);

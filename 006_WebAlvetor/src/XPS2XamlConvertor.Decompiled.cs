@@ -786,14 +786,14 @@ internal sealed class XmlExporter<T0, T1> : ChangeInfo, IDisposable where T0 : P
 
 	private void WriteScene()
 	{
-		ImageOutput.ExportOptions opi = CreateOutputOptions(ImageFormat2.Default);
-		modelExporter.WriteScene(writer, options.InlineOutput, in opi, ImageFormat2.Default);
+		ImageOutput.ExportOptions exportOptions = CreateOutputOptions(ImageFormat2.Default);
+		modelExporter.WriteScene(writer, options.InlineOutput, in exportOptions, ImageFormat2.Default);
 	}
 
 	private void WriteSceneElements()
 	{
-		ImageOutput.ExportOptions opi = CreateOutputOptions(ImageFormat2.Default);
-		modelExporter.WriteSceneElements(writer, in opi, ImageFormat2.Default);
+		ImageOutput.ExportOptions exportOptions = CreateOutputOptions(ImageFormat2.Default);
+		modelExporter.WriteSceneElements(writer, in exportOptions, ImageFormat2.Default);
 	}
 
 	/// <summary>

@@ -459,7 +459,7 @@ namespace WebAlvetor.ImageGlue9 {
 				_doc!.Save (path);
 			} else if (format.CanRender) {
 				bool mapped = false;
-				int frp = _frame;
+				int currentFrame = _frame;
 				string pathExt = Path.GetExtension (path);
 				foreach (string alt in format.Extensions /* where first is primary */) {
 					if (pathExt.Equals (alt, StringComparison.InvariantCultureIgnoreCase)) {
@@ -468,17 +468,17 @@ namespace WebAlvetor.ImageGlue9 {
 					}
 				}
 				bool isMulti = format == ImageFormat.Tiff && parameters.MultipageTiff;
-				int frs = isMulti ? 1 : frp;
-				int fre = isMulti ? this._frames.Count : this._frame;
-				for (int fr = frs; fr <= fre; fr ++) {
-					this._doc!.PdfOptionsProperty.AppendFile = fr != frs;
+				int firstFrame = isMulti ? 1 : currentFrame;
+				int lastFrame = isMulti ? this._frames.Count : this._frame;
+				for (int fr = firstFrame; fr <= lastFrame; fr ++) {
+					this._doc!.PdfOptionsProperty.AppendFile = fr != firstFrame;
 					this.SelectActiveFrame (FrameDimension.Page, fr - 1);
 					_ = RealizeFrame ();
 					FlushCanvasGraphics ();
 					this.SetEncoderParameters (parameters, format);
 					if (mapped)
 						_doc.PdfOptionsProperty.SaveToFile (path);
-					else using (var fs = new FileStream (path, fr == frs ? FileMode.Create : FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.Read))
+					else using (var fs = new FileStream (path, fr == firstFrame ? FileMode.Create : FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.Read))
 						this._doc.PdfOptionsProperty.SaveToFile (format.Extensions[0], fs);
 				}
 			} else throw new InvalidOperationException (StringDecoder.ResolveString (-42336855));
@@ -503,10 +503,10 @@ namespace WebAlvetor.ImageGlue9 {
 				_doc!.Save (stream);
 			} else if (format.CanRender) {
 				bool isMulti = format == ImageFormat.Tiff && parameters.MultipageTiff;
-				int frs = isMulti ? 1 : this._frame;
-				int fre = isMulti ? this._frames.Count : this._frame;
-				for (int fr = frs; fr <= fre; fr ++) {
-					this._doc!.PdfOptionsProperty.AppendFile = fr != frs;
+				int firstFrame = isMulti ? 1 : this._frame;
+				int lastFrame = isMulti ? this._frames.Count : this._frame;
+				for (int fr = firstFrame; fr <= lastFrame; fr ++) {
+					this._doc!.PdfOptionsProperty.AppendFile = fr != firstFrame;
 					this.SelectActiveFrame (FrameDimension.Page, fr - 1);
 					_ = RealizeFrame ();
 					FlushCanvasGraphics ();

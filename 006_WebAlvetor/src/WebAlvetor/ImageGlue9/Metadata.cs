@@ -1120,7 +1120,7 @@ namespace WebAlvetor.ImageGlue9
 
 					short id = hData.ReadInt16();
 
-					string nym = hData.ReadPascalString();
+					string name = hData.ReadPascalString();
 
 					uint count = hData.ReadUInt32();
 
@@ -1130,7 +1130,7 @@ namespace WebAlvetor.ImageGlue9
 					// before it reaches ReadPaddedBytes.
 					byte[] newData = hData.ReadPaddedBytes((int)count);
 
-					mIRBs.Add(new Metadata.PhotoshopItem(id, nym, newData));
+					mIRBs.Add(new Metadata.PhotoshopItem(id, name, newData));
 				}
 			}
 
