@@ -221,27 +221,27 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 		// Ids are cached in a sorted map keyed by exact double value. Sizes that differ only
 		// slightly each get their own resource id.
 		if (this.indexMap.PrimarySizes == null
-			|| !this.indexMap.PrimarySizes.TryGetValue(a, out int hpt))
+			|| !this.indexMap.PrimarySizes.TryGetValue(a, out int fontId))
 		{
-			hpt = DrawingRecorder.ResolveFontId(this, a);
+			fontId = DrawingRecorder.ResolveFontId(this, a);
 			this.indexMap.PrimarySizes ??= new SortedDictionary<FontSizeKey, int>();
-			this.indexMap.PrimarySizes.Add(a, hpt);
+			this.indexMap.PrimarySizes.Add(a, fontId);
 		}
 
-		return hpt;
+		return fontId;
 	}
 
 	public int GetGlyphHeight(FontSizeKey a)
 	{
 		if (this.indexMap.SecondarySizes == null
-			|| !this.indexMap.SecondarySizes.TryGetValue(a, out int hpt))
+			|| !this.indexMap.SecondarySizes.TryGetValue(a, out int stateId))
 		{
-			hpt = DrawingRecorder.ResolveGraphicStateId(this, a);
+			stateId = DrawingRecorder.ResolveGraphicStateId(this, a);
 			this.indexMap.SecondarySizes ??= new SortedDictionary<FontSizeKey, int>();
-			this.indexMap.SecondarySizes.Add(a, hpt);
+			this.indexMap.SecondarySizes.Add(a, stateId);
 		}
 
-		return hpt;
+		return stateId;
 	}
 
 	public int FlushGlyphs(GlyphKey a)
@@ -564,15 +564,15 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 
 			TextStyle fs = _font.GetStyleMask();
 
-			double scb = 0.0;
-			double scl = 0.0;
+			double boldExtra = 0.0;
+			double slantExtra = 0.0;
 
 			// Bold widens the text by 3% of the height. Synthetic slant adds 15% scaled by lineGap
 			// / descender, and a descender of zero makes that term divide by zero.
 			if ((fs & TextStyle.Bold) != 0)
-				scb = 0.03;
+				boldExtra = 0.03;
 			if (_font.IsVisible())
-				scl = 0.15;
+				slantExtra = 0.15;
 
 			int lineGap = fc.Handle.LineGap();
 			int unitsPerEm = fc.Handle.UnitsPerEm();
@@ -582,7 +582,7 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 
 			// Width is in thousandths of an em. For textWidth 500 at height 12 with no
 			// adjustments, the result is 12 * 0.5 = 6.
-			f = new Point2D3(scaledHeight * ((((double)textWidth) / 1000) + scb + (scl * lineGap / descender)),
+			f = new Point2D3(scaledHeight * ((((double)textWidth) / 1000) + boldExtra + (slantExtra * lineGap / descender)),
 				scaledWidthOfSpace * (lineGap - unitsPerEm) / descender);
 		}
 
