@@ -16,7 +16,7 @@ internal partial class PageElement2 {
 	internal void SetColor(System.Collections.Generic.IList<double> value) { Values = SetAtomicArrayElement<double>(ManifestStrings.ResolveString(-42070798), AtomicTypes.Numbers, GetValues(), value); }
 	internal void SetOpacity(double value) { SetOffset(value); }
 	internal void SetAppearanceEntry(SequenceElement2 value) { Table = SetElement<SequenceElement2>(ManifestStrings.ResolveString(-42070976), false, null, value); }
-	// GetChildItems/SetChildren (PageRenderer: an array whose first three items are numbers, cleared with SetChildren(null)) = the one
+	// GetChildren/SetChildren (PageRenderer: an array whose first three items are numbers, cleared with SetChildren(null)) = the one
 	// ArrayElement<Element> entry, Border (-42070954: horizontal radius, vertical radius, width).
 	internal void SetChildren(ArrayElement<Element> value) { Children = SetArrayElement<Element>(ManifestStrings.ResolveString(-42070954), false, true, false, global::ElementFactory.CreateElement, value); }
 }

@@ -5,7 +5,7 @@ using WebAlvetor.IG.Atoms;
 using WebAlvetor.IG.Elements;
 internal sealed partial class ChildListElement : GroupElement {
     /// <summary>
-    /// Hidden from the debugger; holds the wrapper that GetChildItems is expected to fill.
+    /// Hidden from the debugger; holds the wrapper that GetChildren is expected to fill.
     /// </summary>
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
     protected ArrayElement<GroupElement> Children;
