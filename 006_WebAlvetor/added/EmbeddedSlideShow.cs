@@ -11,7 +11,7 @@ internal sealed partial class EmbeddedSlideShow : Element
 	}
 	// Constructs a new element from an atom.
 	public EmbeddedSlideShow(Atom a, IndirectObject b) : this() {
-		if (!IsValid(a, b))
+		if (!Initialize(a, b))
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 	}
 }

@@ -14,11 +14,11 @@ internal sealed partial class ActionElement2 : Element {
 	}
 
 	public ActionElement2(Atom atom, IndirectObject document) : this() {
-		if(!TryLoad(atom, document)) { throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); }
+		if(!Initialize(atom, document)) { throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); }
 	}
 
 	public ActionElement2(IndirectObject document) : this() {
-		if(!TryLoad(document)) { throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); }
+		if(!Initialize(document)) { throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); }
 	}
 
 	public ActionElement2(Element source, CreateMode mode = default) : this() {

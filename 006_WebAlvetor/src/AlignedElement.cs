@@ -20,7 +20,7 @@ internal sealed partial class AlignedElement : Element
     /// </summary>
     public AlignedElement(Atom atom, IndirectObject obj) : this()
     {
-        if (!IsValid(atom, obj))
+        if (!Initialize(atom, obj))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -28,7 +28,7 @@ internal sealed partial class AlignedElement : Element
 
     public AlignedElement(IndirectObject obj) : this()
     {
-        if (!IsValid(obj))
+        if (!Initialize(obj))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

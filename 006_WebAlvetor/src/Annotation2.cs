@@ -848,7 +848,7 @@ internal sealed class TextElement4 : Element
 
 	public TextElement4(Atom atom, IndirectObject owner) : this()
 	{
-		if (!Load(atom, owner))
+		if (!Initialize(atom, owner))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
@@ -856,7 +856,7 @@ internal sealed class TextElement4 : Element
 
 	public TextElement4(IndirectObject owner) : this()
 	{
-		if (!Load(owner))
+		if (!Initialize(owner))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}

@@ -45,7 +45,7 @@ internal sealed partial class AnnotationColorElement : AnnotationElement
     {
         // Construction fails with an exception instead of leaving a half-initialised element when
         // the atom cannot be taken as this kind of entry.
-        if (!TryInitialize(a, b))
+        if (!Initialize(a, b))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -53,7 +53,7 @@ internal sealed partial class AnnotationColorElement : AnnotationElement
     public AnnotationColorElement(IndirectObject a)
         : this()
     {
-        if (!TryInitialize(a))
+        if (!Initialize(a))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

@@ -13,11 +13,11 @@ internal partial class AnnotationElement : AnnotatedElement {
 	}
 
 	public AnnotationElement(Atom atom, IndirectObject document) : this() {
-		if(!TryLoad(atom, document)) { throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); }
+		if(!Initialize(atom, document)) { throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); }
 	}
 
 	public AnnotationElement(IndirectObject document) : this() {
-		if(!TryLoad(document)) { throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); }
+		if(!Initialize(document)) { throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); }
 	}
 
 	/// <summary>

@@ -155,11 +155,11 @@ internal partial class CompositeElement5 : global::WebAlvetor.IG.Elements.Elemen
         base.SetOwnsAtom(true);
     }
     public CompositeElement5(global::WebAlvetor.IG.Atoms.Atom atom, IndirectObject indirect) : this() {
-        if (!TryLoad(atom, indirect))
+        if (!Initialize(atom, indirect))
             throw new global::System.ArgumentException(ManifestStrings.ResolveString(-42071591));
     }
     public CompositeElement5(IndirectObject indirect) : this() {
-        if (!TryLoad(indirect)) throw new global::System.ArgumentException(ManifestStrings.ResolveString(-42070523));
+        if (!Initialize(indirect)) throw new global::System.ArgumentException(ManifestStrings.ResolveString(-42070523));
     }
     /// <summary>
     /// An explicit mode overrides the ownership set by the default constructor. CreateMode.Default
@@ -474,11 +474,11 @@ internal sealed partial class ValueListElement2 : PageElement2 {
         base.SetOwnsAtom(true);
     }
     public ValueListElement2(global::WebAlvetor.IG.Atoms.Atom atom, IndirectObject indirect) : this() {
-        if (!TryLoad(atom, indirect))
+        if (!Initialize(atom, indirect))
             throw new global::System.ArgumentException(ManifestStrings.ResolveString(-42071591));
     }
     public ValueListElement2(IndirectObject indirect) : this() {
-        if (!TryLoad(indirect)) throw new global::System.ArgumentException(ManifestStrings.ResolveString(-42070523));
+        if (!Initialize(indirect)) throw new global::System.ArgumentException(ManifestStrings.ResolveString(-42070523));
     }
     public ValueListElement2(global::WebAlvetor.IG.Elements.Element source, CreateMode mode = CreateMode.Default) : this() {
         if (mode == CreateMode.Owned) base.SetOwnsAtom(true);
@@ -612,11 +612,11 @@ internal sealed partial class SequenceElement3 : GroupElement15 {
     public SequenceElement3() {
     }
     public SequenceElement3(global::WebAlvetor.IG.Atoms.Atom atom, IndirectObject indirect) : this() {
-        if (!TryLoad(atom, indirect))
+        if (!Initialize(atom, indirect))
             throw new global::System.ArgumentException(ManifestStrings.ResolveString(-42071591));
     }
     public SequenceElement3(IndirectObject indirect) : this() {
-        if (!TryLoad(indirect)) throw new global::System.ArgumentException(ManifestStrings.ResolveString(-42070523));
+        if (!Initialize(indirect)) throw new global::System.ArgumentException(ManifestStrings.ResolveString(-42070523));
     }
     public SequenceElement3(global::WebAlvetor.IG.Elements.Element source, CreateMode mode = CreateMode.Default) : this() {
         if (mode == CreateMode.Owned) base.SetOwnsAtom(true);
@@ -706,11 +706,11 @@ internal class LeafElement : global::WebAlvetor.IG.Elements.Element {
     public LeafElement() {
     }
     public LeafElement(global::WebAlvetor.IG.Atoms.Atom atom, IndirectObject indirect) : this() {
-        if (!TryLoad(atom, indirect))
+        if (!Initialize(atom, indirect))
             throw new global::System.ArgumentException(ManifestStrings.ResolveString(-42071591));
     }
     public LeafElement(IndirectObject indirect) : this() {
-        if (!TryLoad(indirect)) throw new global::System.ArgumentException(ManifestStrings.ResolveString(-42070523));
+        if (!Initialize(indirect)) throw new global::System.ArgumentException(ManifestStrings.ResolveString(-42070523));
     }
     public LeafElement(global::WebAlvetor.IG.Elements.Element source, CreateMode mode = CreateMode.Default) : this() {
         if (mode == CreateMode.Owned) base.SetOwnsAtom(true);

@@ -14,13 +14,13 @@ internal sealed partial class ArrayContainerElement : Element {
 	}
 	
 	public ArrayContainerElement(Atom atom, IndirectObject options) : this() {
-		if (!TryLoad(atom, options)) {
+		if (!Initialize(atom, options)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
 	}
 	
 	public ArrayContainerElement(IndirectObject options) : this() {
-		if (!TryLoad(options)) {
+		if (!Initialize(options)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 	}

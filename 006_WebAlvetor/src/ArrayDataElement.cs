@@ -11,8 +11,8 @@ internal sealed partial class ArrayDataElement : DoubleArrayElement
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]protected ArrayElement<SampleElement> Elements;
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]protected AtomicArrayElement<bool> Flags;
     public ArrayDataElement() { /* nop */ }
-    public ArrayDataElement(Atom atom, IndirectObject obj) : this() { if (!TryAttach(atom, obj)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); }
-    public ArrayDataElement(IndirectObject obj) : this() { if (!TryAttach(obj)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); }
+    public ArrayDataElement(Atom atom, IndirectObject obj) : this() { if (!Initialize(atom, obj)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); }
+    public ArrayDataElement(IndirectObject obj) : this() { if (!Initialize(obj)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); }
     /// <summary>
     /// Copy makes this element own its atom and Reference makes it borrow one; Default leaves the
     /// ownership set by the parameterless constructor.

@@ -23,7 +23,7 @@ internal sealed partial class ArrayElement3 : Element
 	public ArrayElement3(Atom a, IndirectObject b)
 		: this()
 	{
-		if (!TryAttach(a, b))
+		if (!Initialize(a, b))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
@@ -32,7 +32,7 @@ internal sealed partial class ArrayElement3 : Element
 	public ArrayElement3(IndirectObject a)
 		: this()
 	{
-		if (!TryAttach(a))
+		if (!Initialize(a))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}

@@ -18,7 +18,7 @@ internal sealed partial class ArrayElement4 : LeafElement
     /// </summary>
     public ArrayElement4(Atom source, IndirectObject resolutions) : this()
     {
-        if (!TryInitialize(source, resolutions))
+        if (!Initialize(source, resolutions))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -26,7 +26,7 @@ internal sealed partial class ArrayElement4 : LeafElement
 
     public ArrayElement4(IndirectObject resolutions) : this()
     {
-        if (!TryInitialize(resolutions))
+        if (!Initialize(resolutions))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

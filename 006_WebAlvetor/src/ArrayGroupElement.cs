@@ -16,13 +16,13 @@ internal sealed partial class ArrayGroupElement:GroupElement15 {
     {
       // The atom and object are checked by IsValid, and the constructor throws rather than leaving
       // a half-built element.
-      if(!IsValid(a,b))
+      if(!Initialize(a,b))
         throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
     }
     // Constructs a new element from an indirect object.
     public ArrayGroupElement(IndirectObject a):this()
     {
-      if(!IsValid(a))
+      if(!Initialize(a))
         throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
     }
     /// <summary>

@@ -11,13 +11,13 @@ internal sealed partial class ArticleElement: Element {
   : this() {
     // Loading fails unless the base accepts the atom and it is a dictionary; the element then
     // stays unusable, so construction throws.
-    if (!(TryLoad(atom, document))) {
+    if (!(Initialize(atom, document))) {
       throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
     }
   }
   public ArticleElement(IndirectObject document)
   : this() {
-    if (!(TryLoad(document))) {
+    if (!(Initialize(document))) {
       throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
     }
   }

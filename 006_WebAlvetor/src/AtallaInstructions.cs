@@ -18,12 +18,12 @@ internal sealed partial class ValueListElement3 : ElementBase3 {
 		Atom atom, IndirectObject eparent) : this() {
 		// Throws when the atom is rejected for this parent, so a constructed instance always holds
 		// a valid atom.
-		if (!Validate (atom, eparent)) throw new ArgumentException (ManifestStrings.ResolveString (-42071591));
+		if (!Initialize (atom, eparent)) throw new ArgumentException (ManifestStrings.ResolveString (-42071591));
 	}
 
 	public ValueListElement3 (
 		IndirectObject eparent) : this() {
-		if (!Validate (eparent)) throw new ArgumentException (ManifestStrings.ResolveString (-42070523));
+		if (!Initialize (eparent)) throw new ArgumentException (ManifestStrings.ResolveString (-42070523));
 	}
 
 	public ValueListElement3 (
@@ -141,12 +141,12 @@ internal sealed partial class CompositeElement7 : Element {
 	
 	public CompositeElement7 (
 		Atom atom, IndirectObject eparent) : this() {
-		if (!Validate (atom, eparent)) throw new ArgumentException (ManifestStrings.ResolveString (-42071591));
+		if (!Initialize (atom, eparent)) throw new ArgumentException (ManifestStrings.ResolveString (-42071591));
 	}
 
 	public CompositeElement7 (
 		IndirectObject eparent) : this() {
-		if (!Validate (eparent)) throw new ArgumentException (ManifestStrings.ResolveString (-42070523));
+		if (!Initialize (eparent)) throw new ArgumentException (ManifestStrings.ResolveString (-42070523));
 	}
 
 	public CompositeElement7 (
@@ -284,12 +284,12 @@ internal sealed partial class SeriesElement : ElementBase3 {
 	
 	public SeriesElement (
 		Atom atom, IndirectObject eparent) : this() {
-		if (!Validate (atom, eparent)) throw new ArgumentException (ManifestStrings.ResolveString (-42071591));
+		if (!Initialize (atom, eparent)) throw new ArgumentException (ManifestStrings.ResolveString (-42071591));
 	}
 
 	public SeriesElement (
 		IndirectObject eparent) : this() {
-		if (!Validate (eparent)) throw new ArgumentException (ManifestStrings.ResolveString (-42070523));
+		if (!Initialize (eparent)) throw new ArgumentException (ManifestStrings.ResolveString (-42070523));
 	}
 
 	public SeriesElement (
@@ -454,12 +454,12 @@ internal sealed partial class WrapperElement2 : Element {
 	
 	public WrapperElement2 (
 		Atom atom, IndirectObject eparent) : this() {
-		if (!Validate (atom, eparent)) throw new ArgumentException (ManifestStrings.ResolveString (-42071591));
+		if (!Initialize (atom, eparent)) throw new ArgumentException (ManifestStrings.ResolveString (-42071591));
 	}
 
 	public WrapperElement2 (
 		IndirectObject eparent) : this() {
-		if (!Validate (eparent)) throw new ArgumentException (ManifestStrings.ResolveString (-42070523));
+		if (!Initialize (eparent)) throw new ArgumentException (ManifestStrings.ResolveString (-42070523));
 	}
 
 	public WrapperElement2 (
@@ -526,12 +526,12 @@ internal sealed partial class ContainerElement14 : ElementBase3 {
 	
 	public ContainerElement14 (
 		Atom atom, IndirectObject eparent) : this() {
-		if (!Validate (atom, eparent)) throw new ArgumentException (ManifestStrings.ResolveString (-42071591));
+		if (!Initialize (atom, eparent)) throw new ArgumentException (ManifestStrings.ResolveString (-42071591));
 	}
 
 	public ContainerElement14 (
 		IndirectObject eparent) : this() {
-		if (!Validate (eparent)) throw new ArgumentException (ManifestStrings.ResolveString (-42070523));
+		if (!Initialize (eparent)) throw new ArgumentException (ManifestStrings.ResolveString (-42070523));
 	}
 
 	public ContainerElement14 (

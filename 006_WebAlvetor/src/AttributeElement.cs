@@ -12,7 +12,7 @@ internal sealed partial class AttributeElement : Element
 
 	public AttributeElement(Atom a, IndirectObject b) : this()
 	{
-		if (!TryAttach(a, b))
+		if (!Initialize(a, b))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
@@ -20,7 +20,7 @@ internal sealed partial class AttributeElement : Element
 
 	public AttributeElement(IndirectObject a) : this()
 	{
-		if (!TryAttach(a))
+		if (!Initialize(a))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}

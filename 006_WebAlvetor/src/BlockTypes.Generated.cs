@@ -12,13 +12,13 @@ internal sealed partial class OptionalFlagElement : WebAlvetor.IG.Elements.Eleme
 	public OptionalFlagElement(WebAlvetor.IG.Atoms.Atom atom, IndirectObject source) : this() {
 		// The atom must pass the base check and also be a dictionary. Otherwise no element is
 		// built.
-		if (!IsCompatible(atom, source)) {
+		if (!Initialize(atom, source)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
 	}
 	public OptionalFlagElement(IndirectObject source) : this() {
 		// Only the base check applies to an indirect source, with no dictionary requirement.
-		if (!base.Initialize(source)) {
+		if (!Initialize(source)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 	}
@@ -117,12 +117,12 @@ internal sealed partial class OptionalFlagElement : WebAlvetor.IG.Elements.Eleme
 internal sealed class TextFieldElement : WebAlvetor.IG.Elements.Element{
 	public TextFieldElement() : base(){ }
 	public TextFieldElement(WebAlvetor.IG.Atoms.Atom atom, IndirectObject source) : this() {
-		if (!IsCompatible(atom, source)) {
+		if (!Initialize(atom, source)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
 	}
 	public TextFieldElement(IndirectObject source) : this() {
-		if (!base.Initialize(source)) {
+		if (!Initialize(source)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 	}
@@ -278,12 +278,12 @@ internal sealed partial class LinkedElement : DataElement3{
 	protected GraphicElement Reference;
 	public LinkedElement() : base(){ }
 	public LinkedElement(WebAlvetor.IG.Atoms.Atom atom, IndirectObject source) : this() {
-		if (!IsCompatible(atom, source)) {
+		if (!Initialize(atom, source)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
 	}
 	public LinkedElement(IndirectObject source) : this() {
-		if (!base.IsCompatible(source)) {
+		if (!Initialize(source)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 	}
@@ -398,12 +398,12 @@ internal sealed partial class CollectionElement2 : WebAlvetor.IG.Elements.Elemen
 	protected WebAlvetor.IG.Elements.AtomicArrayElement<string> Keys;
 	public CollectionElement2() : base(){ }
 	public CollectionElement2(WebAlvetor.IG.Atoms.Atom atom, IndirectObject source) : this() {
-		if (!IsCompatible(atom, source)) {
+		if (!Initialize(atom, source)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
 	}
 	public CollectionElement2(IndirectObject source) : this() {
-		if (!base.Initialize(source)) {
+		if (!Initialize(source)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 	}

@@ -21,12 +21,12 @@ internal sealed partial class BorderedAnnotation : DoubleArrayElement
 
  public BorderedAnnotation (Atom atom , IndirectObject obj) : this ()
  {
- if (!Use (atom , obj))
+ if (!Initialize (atom , obj))
  throw new ArgumentException (ManifestStrings .ResolveString (-42071591)) ;
 }
 public BorderedAnnotation (IndirectObject obj) : this ()
  {
- if (!Use (obj))
+ if (!Initialize (obj))
  throw new ArgumentException (ManifestStrings .ResolveString (-42070523)) ;
 }
 public BorderedAnnotation (Element element , CreateMode mode = CreateMode .Default) : this ()
@@ -48,7 +48,7 @@ AttachDocument (element .GetDocument ()) ;
 /// </summary>
 protected override void AttachDocument (IndirectObject document) 
 {
- Use (new StreamObject (document .ObjectSoup)) ;
+ Initialize (new StreamObject (document .ObjectSoup)) ;
 }
 /// <summary>
 /// Binding succeeds only when the owning object is a stream, so a non-stream object makes the

@@ -26,7 +26,7 @@ internal sealed class BoundedIntElement : ElementNode4
 
 	public BoundedIntElement(Atom atom, IndirectObject indirectObject) : this()
 	{
-		if (!TryLoad(atom, indirectObject)) {
+		if (!Initialize(atom, indirectObject)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
 	}
@@ -39,7 +39,7 @@ internal sealed class BoundedIntElement : ElementNode4
 
 	public BoundedIntElement(IndirectObject indirectObject) : this()
 	{
-		if (!TryLoad(indirectObject)) {
+		if (!Initialize(indirectObject)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 	}

@@ -104,7 +104,7 @@ internal sealed partial class ColorSpaceElement : Element
     public ColorSpaceElement(Atom a, IndirectObject b)
         : this()
     {
-        if (!Load(a, b))
+        if (!Initialize(a, b))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -112,7 +112,7 @@ internal sealed partial class ColorSpaceElement : Element
     public ColorSpaceElement(IndirectObject a)
         : this()
     {
-        if (!Load(a))
+        if (!Initialize(a))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
@@ -555,7 +555,7 @@ internal sealed partial class RangedValueElement : Element
     public RangedValueElement(Atom a, IndirectObject b)
         : this()
     {
-        if (!Load(a, b))
+        if (!Initialize(a, b))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -563,7 +563,7 @@ internal sealed partial class RangedValueElement : Element
     public RangedValueElement(IndirectObject a)
         : this()
     {
-        if (!Load(a))
+        if (!Initialize(a))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

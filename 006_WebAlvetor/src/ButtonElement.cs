@@ -16,14 +16,14 @@ internal sealed partial class ButtonElement : GroupElement15
   public ButtonElement(Atom a, IndirectObject b)
     : this()
   {
-    if (!this.TryLoad(a, b))
+    if (!this.Initialize(a, b))
       throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
   }
 
   public ButtonElement(IndirectObject a)
     : this()
   {
-    if (!this.TryLoad(a))
+    if (!this.Initialize(a))
       throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
   }
 

@@ -401,7 +401,7 @@ internal sealed partial class ListElement2:WebAlvetor.IG.Elements.Element
 		WebAlvetor.IG.Atoms.Atom a,
 		IndirectObject b):this()
 	{
-		if(!TryBind(a,b))
+		if(!Initialize(a,b))
 			throw	new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 	}
 
@@ -409,7 +409,7 @@ internal sealed partial class ListElement2:WebAlvetor.IG.Elements.Element
 		ListElement2(
 		IndirectObject a):this()
 	{
-		if(!TryBind(a))
+		if(!Initialize(a))
 			throw	new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 	}
 
@@ -533,7 +533,7 @@ internal sealed partial class ResourceElement2:WebAlvetor.IG.Elements.Element
 		WebAlvetor.IG.Atoms.Atom a,
 		IndirectObject b):this()
 	{
-		if(!TryBind(a,b))
+		if(!Initialize(a,b))
 			throw	new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 	}
 
@@ -541,7 +541,7 @@ internal sealed partial class ResourceElement2:WebAlvetor.IG.Elements.Element
 		ResourceElement2(
 		IndirectObject a):this()
 	{
-		if(!TryBind(a))
+		if(!Initialize(a))
 			throw	new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 	}
 
@@ -671,7 +671,7 @@ internal sealed class PredictorParametersElement:ElementNode4
 		WebAlvetor.IG.Atoms.Atom a,
 		IndirectObject b):this()
 	{
-		if(!TryBind(a,b))
+		if(!Initialize(a,b))
 			throw	new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 	}
 
@@ -679,7 +679,7 @@ internal sealed class PredictorParametersElement:ElementNode4
 		PredictorParametersElement(
 		IndirectObject a):this()
 	{
-		if(!TryBind(a))
+		if(!Initialize(a))
 			throw	new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 	}
 
@@ -851,7 +851,7 @@ internal sealed partial class NamedElement3:WebAlvetor.IG.Elements.Element
 		WebAlvetor.IG.Atoms.Atom a,
 		IndirectObject b):this()
 	{
-		if(!TryBind(a,b))
+		if(!Initialize(a,b))
 			throw	new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 	}
 
@@ -859,7 +859,7 @@ internal sealed partial class NamedElement3:WebAlvetor.IG.Elements.Element
 		NamedElement3(
 		IndirectObject a):this()
 	{
-		if(!TryBind(a))
+		if(!Initialize(a))
 			throw	new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 	}
 
@@ -880,7 +880,7 @@ internal sealed partial class NamedElement3:WebAlvetor.IG.Elements.Element
 	{
 		// Attaching to a document binds to a new stream object in that document's object store
 		// rather than to the given object.
-		TryBind(new StreamObject(a.ObjectSoup));
+		Initialize(new StreamObject(a.ObjectSoup));
 	}
 
 	/// <summary>

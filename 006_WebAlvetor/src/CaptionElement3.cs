@@ -8,10 +8,10 @@ internal class CaptionElement3 : Element {
 	public CaptionElement3( Atom a, IndirectObject b ) : this(){
 		// Both constructors that take an atom or indirect object refuse input that CanAccept
 		// rejects, so a built instance always wraps an acceptable atom.
-		if( !CanAccept( a, b )) throw new ArgumentException( ManifestStrings.ResolveString( -42071591 ));
+		if( !Initialize( a, b )) throw new ArgumentException( ManifestStrings.ResolveString( -42071591 ));
 	}
 	public CaptionElement3( IndirectObject a ) : this(){
-		if( !CanAccept( a )) throw new ArgumentException( ManifestStrings.ResolveString( -42070523 ));
+		if( !Initialize( a )) throw new ArgumentException( ManifestStrings.ResolveString( -42070523 ));
 	}
 	/// <summary>
 	/// The create mode may override the ownership set by the chained parameterless constructor; any

@@ -24,7 +24,7 @@ internal sealed partial class CaptionedElement : Element
     public CaptionedElement(Atom atom, IndirectObject source)
         : this()
     {
-        if (!OnLoading( atom, source ))
+        if (!Initialize( atom, source ))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -33,7 +33,7 @@ internal sealed partial class CaptionedElement : Element
     public CaptionedElement(IndirectObject source)
         : this()
     {
-        if (!OnLoading( source ))
+        if (!Initialize( source ))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

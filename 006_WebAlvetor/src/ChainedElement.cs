@@ -21,7 +21,7 @@ internal sealed partial class ChainedElement : Element
     public ChainedElement(Atom atom, IndirectObject source)
         : this()
     {
-        if (!OnLoading( atom, source ))
+        if (!Initialize( atom, source ))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -30,7 +30,7 @@ internal sealed partial class ChainedElement : Element
     public ChainedElement(IndirectObject source)
         : this()
     {
-        if (!OnLoading( source ))
+        if (!Initialize( source ))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

@@ -12,14 +12,14 @@ internal sealed partial class ChartLayoutElement : WebAlvetor.IG.Elements.Elemen
     public ChartLayoutElement(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document) :
     this()
     {
-        if (!IsValid(atom, document)) {
+        if (!Initialize(atom, document)) {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
     }
     public ChartLayoutElement(IndirectObject document) :
     this()
     {
-        if (!IsValid(document)) {
+        if (!Initialize(document)) {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
     }

@@ -11,13 +11,13 @@ internal sealed partial class ChildElement : ColorSpaceElement2 {
     }
 
     public ChildElement (Atom a, IndirectObject b) : this () {
-        if (!Init (a, b)) {
+        if (!Initialize (a, b)) {
             throw new ArgumentException (ManifestStrings.ResolveString (-42071591));
         }
     }
 
     public ChildElement (IndirectObject a) : this () {
-        if (!Init (a)) {
+        if (!Initialize (a)) {
             throw new ArgumentException (ManifestStrings.ResolveString (-42070523));
         }
     }

@@ -25,7 +25,7 @@ internal sealed partial class ChildGroupElement : Element
     public ChildGroupElement(Atom atom, IndirectObject obj)
         : this()
     {
-        if (!TryAttach(atom, obj))
+        if (!Initialize(atom, obj))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -34,7 +34,7 @@ internal sealed partial class ChildGroupElement : Element
     public ChildGroupElement(IndirectObject obj)
         : this()
     {
-        if (!TryAttach(obj))
+        if (!Initialize(obj))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

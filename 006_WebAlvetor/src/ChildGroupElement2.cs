@@ -23,13 +23,13 @@ internal sealed partial class ChildGroupElement2 : Element {
 	/// Binding succeeds only for a dictionary atom; otherwise the constructor throws.
 	/// </summary>
 	public ChildGroupElement2(Atom a, IndirectObject b) : this() {
-		if (!TryBind(a, b)) {
+		if (!Initialize(a, b)) {
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
 	}
 
 	public ChildGroupElement2(IndirectObject a) : this() {
-		if (!TryBind(a)) {
+		if (!Initialize(a)) {
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 	}

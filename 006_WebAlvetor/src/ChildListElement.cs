@@ -12,13 +12,13 @@ internal sealed partial class ChildListElement : GroupElement {
     public ChildListElement() {}
 
     public ChildListElement(Atom atom, IndirectObject indirectObject) : this() {
-        if (!this.TryInitialize(atom, indirectObject)) {
+        if (!this.Initialize(atom, indirectObject)) {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
     }
 
     public ChildListElement(IndirectObject indirectObject) : this() {
-        if (!this.TryInitialize(indirectObject)) {
+        if (!this.Initialize(indirectObject)) {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
     }

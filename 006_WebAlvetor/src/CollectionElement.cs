@@ -28,7 +28,7 @@ internal sealed partial class CollectionElement : Element
     public CollectionElement(Atom a, IndirectObject b)
         : this()
     {
-        if (!TryLoad(a, b))
+        if (!Initialize(a, b))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -40,7 +40,7 @@ internal sealed partial class CollectionElement : Element
     public CollectionElement(IndirectObject a)
         : this()
     {
-        if (!TryLoad(a))
+        if (!Initialize(a))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

@@ -44,7 +44,7 @@ internal sealed partial class ColorCalibrationElement : Element
 	/// </summary>
 	public ColorCalibrationElement(Atom atom, IndirectObject indirectObject) : this()
 	{
-		if (!TryLoad(atom, indirectObject)) {
+		if (!Initialize(atom, indirectObject)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
 	}
@@ -57,7 +57,7 @@ internal sealed partial class ColorCalibrationElement : Element
 
 	public ColorCalibrationElement(IndirectObject indirectObject) : this()
 	{
-		if (!TryLoad(indirectObject)) {
+		if (!Initialize(indirectObject)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 	}

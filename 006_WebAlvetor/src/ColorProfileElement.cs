@@ -28,13 +28,13 @@ internal sealed partial class ColorProfileElement : Element {
 	/// leave a half-bound element.
 	/// </summary>
 	public ColorProfileElement(Atom a, IndirectObject b) : this() {
-		if (!TryBind(a, b)) {
+		if (!Initialize(a, b)) {
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
 	}
 
 	public ColorProfileElement(IndirectObject a) : this() {
-		if (!TryBind(a)) {
+		if (!Initialize(a)) {
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 	}

@@ -9,12 +9,12 @@ internal class ColorSpaceElement2 : WebAlvetor.IG.Elements.Element {
      /// Throws when the atom cannot be taken on or is neither an array nor a name.
      /// </summary>
      public ColorSpaceElement2(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document) : this() {
-          if (!TryInitialize(atom, document)) {
+          if (!Initialize(atom, document)) {
                throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
           }
      }
      public ColorSpaceElement2(IndirectObject document) : this() {
-          if (!TryInitialize(document)) {
+          if (!Initialize(document)) {
                throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
           }
      }
@@ -30,7 +30,7 @@ internal class ColorSpaceElement2 : WebAlvetor.IG.Elements.Element {
           AttachDocument(element.GetDocument());
      }
      protected override void AttachDocument(IndirectObject document) {
-          TryInitialize(new ArrayAtom(), document);
+          Initialize(new ArrayAtom(), document);
      }
      public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document) {
           // Base initialisation must succeed first, and the atom is then kept only if it is an

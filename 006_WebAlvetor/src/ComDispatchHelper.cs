@@ -205,7 +205,7 @@ internal sealed partial class GroupElement5 : Element
 		: this()
 	{
 		// The arguments must pass IsValid, which here also requires the atom to be a dictionary.
-		if (!IsValid(a, b))
+		if (!Initialize(a, b))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
@@ -214,7 +214,7 @@ internal sealed partial class GroupElement5 : Element
 	public GroupElement5(IndirectObject a)
 		: this()
 	{
-		if (!IsValid(a))
+		if (!Initialize(a))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}

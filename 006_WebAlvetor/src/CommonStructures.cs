@@ -602,7 +602,7 @@ internal sealed partial class WrappedElement : ColorSpaceElement2
 
     public WrappedElement(Atom name, IndirectObject element) : this()
     {
-        if (!TryInitialize(name, element))
+        if (!Initialize(name, element))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -610,7 +610,7 @@ internal sealed partial class WrappedElement : ColorSpaceElement2
 
     public WrappedElement(IndirectObject element) : this()
     {
-        if (!TryInitialize(element))
+        if (!Initialize(element))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
@@ -709,7 +709,7 @@ internal sealed partial class AttributedElement : PageElement2
 
     public AttributedElement(Atom name, IndirectObject element) : this()
     {
-        if (!TryInitialize(name, element))
+        if (!Initialize(name, element))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -717,7 +717,7 @@ internal sealed partial class AttributedElement : PageElement2
 
     public AttributedElement(IndirectObject element) : this()
     {
-        if (!TryInitialize(element))
+        if (!Initialize(element))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

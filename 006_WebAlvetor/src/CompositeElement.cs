@@ -26,13 +26,13 @@ sealed partial class CompositeElement : CaptionElement3
 
 	public CompositeElement(Atom atom, IndirectObject owner) : this()
 	{
-		if (!TryInitialize(atom, owner))
+		if (!Initialize(atom, owner))
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 	}
 
 	public CompositeElement(IndirectObject owner) : this()
 	{
-		if (!TryInitialize(owner))
+		if (!Initialize(owner))
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 	}
 

@@ -26,7 +26,7 @@ internal sealed partial class CompositeElement2 : Element
 
     public CompositeElement2(Atom atom, IndirectObject document) : this()
     {
-        if (!TryLoad(atom, document))
+        if (!Initialize(atom, document))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -34,7 +34,7 @@ internal sealed partial class CompositeElement2 : Element
 
     public CompositeElement2(IndirectObject document) : this()
     {
-        if (!TryLoad(document))
+        if (!Initialize(document))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

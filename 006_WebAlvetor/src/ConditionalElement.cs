@@ -15,14 +15,14 @@ internal sealed partial class ConditionalElement : Element
 	public ConditionalElement(Atom a, IndirectObject b)
 		: this()
 	{
-		if (!ImportElement(a, b))
+		if (!Initialize(a, b))
 			throw new ArgumentException("Invalid element");
 	}
 
 	public ConditionalElement(IndirectObject a)
 		: this()
 	{
-		if (!ImportElement(a))
+		if (!Initialize(a))
 			throw new ArgumentException("Invalid element");
 	}
 

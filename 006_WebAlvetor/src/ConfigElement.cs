@@ -36,13 +36,13 @@ internal sealed partial class ConfigElement:Element {
     // Constructs a new element from an atom.
     public ConfigElement(Atom a,IndirectObject b):this()
     {
-      if(!IsValid(a,b))
+      if(!Initialize(a,b))
         throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
     }
     // Constructs a new element from an indirect object.
     public ConfigElement(IndirectObject a):this()
     {
-      if(!IsValid(a))
+      if(!Initialize(a))
         throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
     }
     /// <summary>

@@ -17,7 +17,7 @@ internal sealed class ConfigElement2 : Element{
 	/// Throws ArgumentException when loading fails, including when the atom is not a dictionary.
 	/// </summary>
 	public ConfigElement2(Atom in_Atom,IndirectObject in_Parent):this(){
-		if(!TryLoad(in_Atom,in_Parent)){
+		if(!Initialize(in_Atom,in_Parent)){
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 			}
 		}
@@ -25,7 +25,7 @@ internal sealed class ConfigElement2 : Element{
 	/// Same rule as above, loading only from the parent object.
 	/// </summary>
 	public ConfigElement2(IndirectObject in_Parent):this(){
-		if(!TryLoad(in_Parent)){
+		if(!Initialize(in_Parent)){
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 			}
 		}

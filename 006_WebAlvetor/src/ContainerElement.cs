@@ -18,7 +18,7 @@ internal sealed partial class ContainerElement
     public ContainerElement(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner)
         : this()
     {
-        if (!this.TryBind(atom, owner))
+        if (!this.Initialize(atom, owner))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -27,7 +27,7 @@ internal sealed partial class ContainerElement
     public ContainerElement(IndirectObject owner)
         : this()
     {
-        if (!this.TryBind(owner))
+        if (!this.Initialize(owner))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

@@ -32,13 +32,13 @@ internal sealed partial class ContainerElement19 : Element {
 	/// Throws rather than returning a partly loaded element when the atom is not a dictionary.
 	/// </summary>
 	public ContainerElement19(Atom atom, IndirectObject options) : this() {
-		if (!TryLoad(atom, options)) {
+		if (!Initialize(atom, options)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
 	}
 	
 	public ContainerElement19(IndirectObject options) : this() {
-		if (!TryLoad(options)) {
+		if (!Initialize(options)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 	}

@@ -23,7 +23,7 @@ internal sealed partial class ContainerElement2 :
     IndirectObject b) :
     this()
   {
-    if (!IsValid(a, b)) {
+    if (!Initialize(a, b)) {
       throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
     }
   }
@@ -31,7 +31,7 @@ internal sealed partial class ContainerElement2 :
     IndirectObject a) :
     this()
   {
-    if (!IsValid(a)) {
+    if (!Initialize(a)) {
       throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
     }
   }

@@ -21,7 +21,7 @@ internal sealed partial class ContainerElement20 : Element
     /// </summary>
     public ContainerElement20(Atom atom, IndirectObject document) : this()
     {
-        if (!Load(atom, document))
+        if (!Initialize(atom, document))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -29,7 +29,7 @@ internal sealed partial class ContainerElement20 : Element
 
     public ContainerElement20(IndirectObject document) : this()
     {
-        if (!Load(document))
+        if (!Initialize(document))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

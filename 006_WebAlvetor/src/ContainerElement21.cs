@@ -17,14 +17,14 @@ internal sealed partial class ContainerElement21 : Element {
 	/// </summary>
 	public ContainerElement21(Atom atom, IndirectObject obj)
 		: this() {
-		if (!Load(atom, obj)) {
+		if (!Initialize(atom, obj)) {
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
 	}
 
 	public ContainerElement21(IndirectObject obj)
 		: this() {
-		if (!Load(obj)) {
+		if (!Initialize(obj)) {
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 	}
@@ -43,7 +43,7 @@ internal sealed partial class ContainerElement21 : Element {
 	}
 
 	protected override void AttachDocument(IndirectObject input) {
-		Load(new StreamObject(input.ObjectSoup));
+		Initialize(new StreamObject(input.ObjectSoup));
 	}
 
 	public override bool Initialize(Atom atom, IndirectObject obj) {

@@ -18,12 +18,12 @@ internal sealed partial class ContainerElement22 : Element
 	public ContainerElement22 (Atom atom, IndirectObject owner) : this ()
 	{
 		// Binding succeeds only when the atom is a dictionary; anything else is rejected here.
-		if (!Bind (atom, owner))
+		if (!Initialize (atom, owner))
 			throw new ArgumentException (ManifestStrings.ResolveString (-42071591));
 	}
 	public ContainerElement22 (IndirectObject owner) : this ()
 	{
-		if (!Bind (owner))
+		if (!Initialize (owner))
 			throw new ArgumentException (ManifestStrings.ResolveString (-42070523));
 	}
 	public ContainerElement22 (Element source, CreateMode mode = CreateMode.Default) : this ()

@@ -7,12 +7,12 @@ sealed partial class ContainerElement3:ColorSpaceElement2 {
 		
 	}
 	public ContainerElement3 (Atom anchor_, IndirectObject document_) : this () {
-		if (!TryAttach (anchor_, document_)) {
+		if (!Initialize (anchor_, document_)) {
 			throw new ArgumentException (ManifestStrings.ResolveString (-42071591));
 		}
 	}
 	public ContainerElement3 (IndirectObject document_) : this () {
-		if (!TryAttach (document_)) {
+		if (!Initialize (document_)) {
 			throw new ArgumentException (ManifestStrings.ResolveString (-42070523));
 		}
 	}

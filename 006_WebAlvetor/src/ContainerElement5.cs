@@ -13,14 +13,14 @@ internal sealed partial class ContainerElement5 : AnnotatedElement {
 
 	public ContainerElement5(Atom atom, IndirectObject source)
 		: this() {
-		if (!TryLoad(atom, source)) {
+		if (!Initialize(atom, source)) {
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
 	}
 
 	public ContainerElement5(IndirectObject source)
 		: this() {
-		if (!TryLoad(source)) {
+		if (!Initialize(source)) {
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 	}

@@ -13,12 +13,12 @@ internal sealed partial class ContainerElement6 : Element {
     SetOwnsAtom(true);
   }
   public ContainerElement6(Atom _attribname, IndirectObject _namespace) : this() {
-    if (!TryInitialize(_attribname, _namespace)) {
+    if (!Initialize(_attribname, _namespace)) {
       throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
     }
   }
   public ContainerElement6(IndirectObject _namespace) : this() {
-    if (!TryInitialize(_namespace)) {
+    if (!Initialize(_namespace)) {
       throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
     }
   }

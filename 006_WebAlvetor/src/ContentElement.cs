@@ -15,12 +15,12 @@ internal sealed partial class ContentElement : AnnotatedElement
 
     public ContentElement(Atom atom, IndirectObject indirectObject) : this()
     {
-        if (!TryLoad(atom, indirectObject)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
+        if (!Initialize(atom, indirectObject)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
     }
 
     public ContentElement(IndirectObject indirectObject) : this()
     {
-        if (!TryLoad(indirectObject)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
+        if (!Initialize(indirectObject)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
     }
 
     public ContentElement(Element element, CreateMode mode = CreateMode.Default) : this()

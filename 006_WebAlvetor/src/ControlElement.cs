@@ -17,7 +17,7 @@ internal sealed partial class ControlElement : Element
     /// </summary>
     public ControlElement(Atom atom, IndirectObject document) : this()
     {
-        if (!Load(atom, document))
+        if (!Initialize(atom, document))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -25,7 +25,7 @@ internal sealed partial class ControlElement : Element
 
     public ControlElement(IndirectObject document) : this()
     {
-        if (!Load(document))
+        if (!Initialize(document))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

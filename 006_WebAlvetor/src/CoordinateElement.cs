@@ -10,14 +10,14 @@ internal sealed partial class CoordinateElement : DoubleArrayElement {
     public CoordinateElement(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document) :
     this()
     {
-        if (!IsValid(atom, document)) {
+        if (!Initialize(atom, document)) {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
     }
     public CoordinateElement(IndirectObject document) :
     this()
     {
-        if (!IsValid(document)) {
+        if (!Initialize(document)) {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
     }

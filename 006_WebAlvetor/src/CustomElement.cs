@@ -10,7 +10,7 @@ sealed class CustomElement : Element
 
     public CustomElement(Atom a, IndirectObject b) : this()
     {
-        if (!TryAttach(a, b))
+        if (!Initialize(a, b))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -18,7 +18,7 @@ sealed class CustomElement : Element
 
     public CustomElement(IndirectObject a) : this()
     {
-        if (!TryAttach(a))
+        if (!Initialize(a))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

@@ -15,7 +15,7 @@ internal sealed partial class DashArrayElement : SampleElement
 
 	public DashArrayElement(WebAlvetor.IG.Atoms.Atom atom, IndirectObject indirectObject) : this()
 	{
-		if (!this.TryLoad(atom, indirectObject))
+		if (!this.Initialize(atom, indirectObject))
 		{
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
@@ -23,7 +23,7 @@ internal sealed partial class DashArrayElement : SampleElement
 
 	public DashArrayElement(IndirectObject indirectObject) : this()
 	{
-		if (!this.TryLoad(indirectObject))
+		if (!this.Initialize(indirectObject))
 		{
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}

@@ -26,7 +26,7 @@ internal sealed partial class DashStyleElement : CaptionElement2
 	{
 		// Fails when the atom does not load or its owning document is not a stream object, so a
 		// half-loaded element is never returned.
-		if (!Load(a, b))
+		if (!Initialize(a, b))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
@@ -35,7 +35,7 @@ internal sealed partial class DashStyleElement : CaptionElement2
 	/// Constructor for an element set read from an indirect object
 	public DashStyleElement(IndirectObject a) : this()
 	{
-		if (!Load(a))
+		if (!Initialize(a))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
@@ -59,7 +59,7 @@ internal sealed partial class DashStyleElement : CaptionElement2
 
 	protected override void AttachDocument(IndirectObject a)
 	{
-		Load(new StreamObject(a.ObjectSoup));
+		Initialize(new StreamObject(a.ObjectSoup));
 	}
 
 	public override bool Initialize(Atom a, IndirectObject b)

@@ -38,7 +38,7 @@ internal sealed partial class DataElement : MetadataElement
     public DataElement(Atom a, IndirectObject b)
         : this()
     {
-        if (!TryLoad(a, b))
+        if (!Initialize(a, b))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -47,7 +47,7 @@ internal sealed partial class DataElement : MetadataElement
     public DataElement(IndirectObject a)
         : this()
     {
-        if (!TryLoad(a))
+        if (!Initialize(a))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

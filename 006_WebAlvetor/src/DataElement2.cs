@@ -62,7 +62,7 @@ public DataElement2() {
 /// </summary>
 public DataElement2(Atom a, IndirectObject b) : this() {
 
-if (!TryInitialize(a, b)) {
+if (!Initialize(a, b)) {
 
 throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 
@@ -72,7 +72,7 @@ throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 
 public DataElement2(IndirectObject a) : this() {
 
-if (!TryInitialize(a)) {
+if (!Initialize(a)) {
 
 throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 

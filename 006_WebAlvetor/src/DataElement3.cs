@@ -18,7 +18,7 @@ internal partial class DataElement3 : Element
     /// </summary>
     public DataElement3(Atom atom, IndirectObject document) : this()
     {
-        if (!Load(atom, document))
+        if (!Initialize(atom, document))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -26,7 +26,7 @@ internal partial class DataElement3 : Element
 
     public DataElement3(IndirectObject document) : this()
     {
-        if (!Load(document))
+        if (!Initialize(document))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

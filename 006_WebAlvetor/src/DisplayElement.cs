@@ -11,12 +11,12 @@ internal class DisplayElement : Element {
     }
 
     public DisplayElement(Atom a,IndirectObject b):this() {
-      if (!Bind(a,b))
+      if (!Initialize(a,b))
         throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
     }
 
     public DisplayElement(IndirectObject a):this() {
-      if (!Bind(a))
+      if (!Initialize(a))
         throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
     }
 

@@ -26,7 +26,7 @@ internal partial class DoubleArrayElement
     public DoubleArrayElement(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner)
         : this()
     {
-        if (!this.TryBind(atom, owner))
+        if (!this.Initialize(atom, owner))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -35,7 +35,7 @@ internal partial class DoubleArrayElement
     public DoubleArrayElement(IndirectObject owner)
         : this()
     {
-        if (!this.TryBind(owner))
+        if (!this.Initialize(owner))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

@@ -27,7 +27,7 @@ internal sealed partial class ElementArray<T> : DisplayElement
     {
         // Load failure is turned into an exception so a half-loaded node never escapes the
         // constructor.
-        if (!this.Load(atom, document))
+        if (!this.Initialize(atom, document))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -36,7 +36,7 @@ internal sealed partial class ElementArray<T> : DisplayElement
     public ElementArray(IndirectObject document)
         : this()
     {
-        if (!this.Load(document))
+        if (!this.Initialize(document))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
@@ -214,7 +214,7 @@ internal sealed partial class ElementArray<T> : DisplayElement
     {
         document.ResolveAtom(atom);
         ElementArray<T> node = new ElementArray<T>();
-        if (node.Load(atom, document))
+        if (node.Initialize(atom, document))
         {
             node.SetSettings(this.GetSettings());
             return node;
@@ -254,7 +254,7 @@ internal sealed partial class ElementArray<T> : DisplayElement
         }
         // Any other T is loaded directly and dropped as null when loading fails.
         T item = new T();
-        if (!item.Load(atom, document))
+        if (!item.Initialize(atom, document))
         {
             return null;
         }

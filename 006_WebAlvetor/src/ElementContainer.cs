@@ -36,13 +36,13 @@ internal sealed partial class ElementContainer : WebAlvetor.IG.Elements.Element
     {
         // SetAll fails when the atom is not a dictionary, so a container is never built over any
         // other atom type.
-        if (!SetAll(atom, obj))
+        if (!Initialize(atom, obj))
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
     }
 
     public ElementContainer(IndirectObject obj) : this()
     {
-        if (!SetAll(obj))
+        if (!Initialize(obj))
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
     }
 

@@ -21,7 +21,7 @@ internal sealed partial class ElementGroup3 : Element
     public ElementGroup3(Atom atom, IndirectObject document)
         : this()
     {
-        if (!this.Load(atom, document))
+        if (!this.Initialize(atom, document))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -30,7 +30,7 @@ internal sealed partial class ElementGroup3 : Element
     public ElementGroup3(IndirectObject document)
         : this()
     {
-        if (!this.Load(document))
+        if (!this.Initialize(document))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

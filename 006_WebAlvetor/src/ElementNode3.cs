@@ -38,7 +38,7 @@ internal sealed partial class ElementNode3 : ElementBase3
 	public ElementNode3(Atom atom, IndirectObject encoding)
 		: this()
 	{
-		if (!TryLoad(atom, encoding))
+		if (!Initialize(atom, encoding))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
@@ -47,7 +47,7 @@ internal sealed partial class ElementNode3 : ElementBase3
 	public ElementNode3(IndirectObject encoding)
 		: this()
 	{
-		if (!TryLoad(encoding))
+		if (!Initialize(encoding))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}

@@ -21,7 +21,7 @@ internal sealed partial class ElementWithFlags : GroupElement15
 	/// </summary>
 	public ElementWithFlags(Atom atom, IndirectObject owner) : this()
 	{
-		if (!Bind(atom, owner))
+		if (!Initialize(atom, owner))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
@@ -29,7 +29,7 @@ internal sealed partial class ElementWithFlags : GroupElement15
 
 	public ElementWithFlags(IndirectObject owner) : this()
 	{
-		if (!Bind(owner))
+		if (!Initialize(owner))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}

@@ -20,12 +20,12 @@ internal sealed partial class ActionElement : Element {
     public ActionElement() {
     }
     public ActionElement(Atom atom, IndirectObject document) : this() {
-        if (!Load(atom, document)) {
+        if (!Initialize(atom, document)) {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
     }
     public ActionElement(IndirectObject document) : this() {
-        if (!Load(document)) {
+        if (!Initialize(document)) {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
     }

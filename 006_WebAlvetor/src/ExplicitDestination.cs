@@ -16,12 +16,12 @@ internal sealed partial class ExplicitDestination : Element
 
  public ExplicitDestination (Atom atom , IndirectObject obj) : this ()
  {
- if (!Use (atom , obj))
+ if (!Initialize (atom , obj))
  throw new ArgumentException (ManifestStrings .ResolveString (-42071591)) ;
 }
 public ExplicitDestination (IndirectObject obj) : this ()
  {
- if (!Use (obj))
+ if (!Initialize (obj))
  throw new ArgumentException (ManifestStrings .ResolveString (-42070523)) ;
 }
 public ExplicitDestination (Element element , CreateMode mode = CreateMode .Default) : this ()
@@ -42,7 +42,7 @@ AttachDocument (element .GetDocument ()) ;
 /// </summary>
 protected override void AttachDocument (IndirectObject document) 
 {
- Use (new ArrayAtom () , document) ;
+ Initialize (new ArrayAtom () , document) ;
 }
 /// <summary>
 /// Only array atoms are accepted, since the accessors below address entries by position.

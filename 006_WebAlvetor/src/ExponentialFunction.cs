@@ -17,7 +17,7 @@ internal sealed partial class ExponentialFunction : WebAlvetor.IG.Elements.Eleme
 
 	public ExponentialFunction(WebAlvetor.IG.Atoms.Atom atom, IndirectObject indirectObject) : this()
 	{
-		if (!this.TryLoad(atom, indirectObject))
+		if (!this.Initialize(atom, indirectObject))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
@@ -25,7 +25,7 @@ internal sealed partial class ExponentialFunction : WebAlvetor.IG.Elements.Eleme
 
 	public ExponentialFunction(IndirectObject indirectObject) : this()
 	{
-		if (!this.TryLoad(indirectObject))
+		if (!this.Initialize(indirectObject))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}

@@ -518,14 +518,14 @@ internal sealed class ChoiceFieldElement : StyledElement {
 
 	public ChoiceFieldElement(WebAlvetor.IG.Atoms.Atom a, IndirectObject b)
 		: this() {
-		if (!TryLoad(a, b)) {
+		if (!Initialize(a, b)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
 	}
 
 	public ChoiceFieldElement(IndirectObject a)
 		: this() {
-		if (!TryLoad(a)) {
+		if (!Initialize(a)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 	}
@@ -758,14 +758,14 @@ internal sealed partial class GroupElement16 : WebAlvetor.IG.Elements.Element {
 
 	public GroupElement16(WebAlvetor.IG.Atoms.Atom a, IndirectObject b)
 		: this() {
-		if (!TryLoad(a, b)) {
+		if (!Initialize(a, b)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
 	}
 
 	public GroupElement16(IndirectObject a)
 		: this() {
-		if (!TryLoad(a)) {
+		if (!Initialize(a)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 	}
@@ -901,14 +901,14 @@ internal sealed partial class NumericArrayElement2 : WebAlvetor.IG.Elements.Elem
 
 	public NumericArrayElement2(WebAlvetor.IG.Atoms.Atom a, IndirectObject b)
 		: this() {
-		if (!TryLoad(a, b)) {
+		if (!Initialize(a, b)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
 	}
 
 	public NumericArrayElement2(IndirectObject a)
 		: this() {
-		if (!TryLoad(a)) {
+		if (!Initialize(a)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 	}

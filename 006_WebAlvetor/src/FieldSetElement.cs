@@ -27,7 +27,7 @@ internal sealed partial class FieldSetElement : Element
 
     public FieldSetElement(Atom atom, IndirectObject document) : this()
     {
-        if (!TryLoad(atom, document))
+        if (!Initialize(atom, document))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -35,7 +35,7 @@ internal sealed partial class FieldSetElement : Element
 
     public FieldSetElement(IndirectObject document) : this()
     {
-        if (!TryLoad(document))
+        if (!Initialize(document))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

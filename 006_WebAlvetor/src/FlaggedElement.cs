@@ -15,14 +15,14 @@ internal sealed class FlaggedElement : GroupElement15 {
 
 	public FlaggedElement(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document)
 		: this() {
-		if (!this.TryLoad(atom, document))
+		if (!this.Initialize(atom, document))
 			// The specified atom does not represent a valid instance of this element.
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 	}
 
 	public FlaggedElement(IndirectObject document)
 		: this() {
-		if (!this.TryLoad(document))
+		if (!this.Initialize(document))
 			// The specified object does not contain a valid instance of this element.
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 	}

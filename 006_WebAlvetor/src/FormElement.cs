@@ -25,12 +25,12 @@ internal sealed partial class FormElement : Element {
     }
 
     public FormElement(Atom a,IndirectObject b):this() {
-      if (!Bind(a,b))
+      if (!Initialize(a,b))
         throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
     }
 
     public FormElement(IndirectObject a):this() {
-      if (!Bind(a))
+      if (!Initialize(a))
         throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
     }
 

@@ -12,11 +12,11 @@ internal sealed partial class FormElement2 : ColorSpaceElement2 {
 	}
 
 	public FormElement2(Atom atom, IndirectObject document) : this() {
-		if(!TryLoad(atom, document)) { throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); }
+		if(!Initialize(atom, document)) { throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); }
 	}
 
 	public FormElement2(IndirectObject document) : this() {
-		if(!TryLoad(document)) { throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); }
+		if(!Initialize(document)) { throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); }
 	}
 
 	public FormElement2(Element source, CreateMode mode = default) : this() {

@@ -15,7 +15,7 @@ internal sealed partial class FormElement3 : Element
     public FormElement3(Atom at, IndirectObject indirect)
         : this()
     {
-        if (!this.TryInitialize(at, indirect))
+        if (!this.Initialize(at, indirect))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -24,7 +24,7 @@ internal sealed partial class FormElement3 : Element
     public FormElement3(IndirectObject pand)
         : this()
     {
-        if (!this.TryInitialize(pand))
+        if (!this.Initialize(pand))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

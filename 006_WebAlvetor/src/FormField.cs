@@ -16,14 +16,14 @@ internal sealed partial class FormField : Element
     public FormField() { }
     public FormField(Atom atom, IndirectObject document) : this()
     {
-        if (!TryAssign(atom, document))
+        if (!Initialize(atom, document))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
     }
     public FormField(IndirectObject document) : this()
     {
-        if (!TryAssign(document))
+        if (!Initialize(document))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

@@ -33,7 +33,7 @@ using WebAlvetor.IG.Elements;
         /// </summary>
         public FormField2(Atom a, IndirectObject b) : this()
         {
-            if (!TryBind(a, b))
+            if (!Initialize(a, b))
             {
                 throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
             }
@@ -43,7 +43,7 @@ using WebAlvetor.IG.Elements;
         /// </summary>
         public FormField2(IndirectObject a) : this()
         {
-            if (!TryBind(a))
+            if (!Initialize(a))
             {
                 throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
             }
@@ -70,7 +70,7 @@ using WebAlvetor.IG.Elements;
         /// </summary>
         protected override void AttachDocument(IndirectObject a)
         {
-            TryBind(new StreamObject(a.ObjectSoup));
+            Initialize(new StreamObject(a.ObjectSoup));
         }
         /// <summary>
         /// A bind counts as successful only when the owning document is a StreamObject, so other

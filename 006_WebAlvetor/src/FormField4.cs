@@ -7,14 +7,14 @@ using WebAlvetor.IG.Elements;
         public FormField4() { }
         public FormField4(Atom atom, IndirectObject obj) : this()
         {
-            if (!TryLoad(atom, obj))
+            if (!Initialize(atom, obj))
             {
                 throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
             }
         }
         public FormField4(IndirectObject obj) : this()
         {
-            if (!TryLoad(obj))
+            if (!Initialize(obj))
             {
                 throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
             }

@@ -7,8 +7,8 @@ sealed internal partial class FormFieldElement : Element {
   [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
   protected ContainerElement20 childBlock;
   public FormFieldElement() {}
-  public FormFieldElement(Atom atom, IndirectObject document): this() { if (!TryBind(atom, document)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); }
-  public FormFieldElement(IndirectObject document): this() { if (!TryBind(document)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); }
+  public FormFieldElement(Atom atom, IndirectObject document): this() { if (!Initialize(atom, document)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); }
+  public FormFieldElement(IndirectObject document): this() { if (!Initialize(document)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); }
   public FormFieldElement(Element parent, CreateMode mode = CreateMode.Default): this() { if (mode == CreateMode.Owned) SetOwnsAtom(true); if (mode == CreateMode.Unowned) SetOwnsAtom(false); AttachDocument(parent.GetDocument()); }
   public override Boolean Initialize(Atom atom, IndirectObject document) => base.Initialize(atom, document) && GetAtom() is DictAtom;
   /// <summary>

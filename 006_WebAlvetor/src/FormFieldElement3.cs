@@ -20,7 +20,7 @@ internal sealed class FormFieldElement3 : WebAlvetor.IG.Elements.Element
 	{
 		// Attaching fails unless the base attach succeeds and the attached atom is a dictionary,
 		// so a non-dictionary atom throws here.
-		if (!this.TryAttach(atom, owner))
+		if (!this.Initialize(atom, owner))
 		{
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
@@ -28,7 +28,7 @@ internal sealed class FormFieldElement3 : WebAlvetor.IG.Elements.Element
 
 	public FormFieldElement3(IndirectObject owner) : this()
 	{
-		if (!this.TryAttach(owner))
+		if (!this.Initialize(owner))
 		{
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}

@@ -8,13 +8,13 @@ internal sealed class FormattedValueElement : Element {
     public FormattedValueElement() {}
 
     public FormattedValueElement(Atom atom, IndirectObject indirectObject) : this() {
-        if (!this.TryInitialize(atom, indirectObject)) {
+        if (!this.Initialize(atom, indirectObject)) {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
     }
 
     public FormattedValueElement(IndirectObject indirectObject) : this() {
-        if (!this.TryInitialize(indirectObject)) {
+        if (!this.Initialize(indirectObject)) {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
     }

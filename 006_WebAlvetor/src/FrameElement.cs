@@ -11,7 +11,7 @@ internal sealed partial class FrameElement
     public FrameElement(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner)
         : this()
     {
-        if (!this.TryBind(atom, owner))
+        if (!this.Initialize(atom, owner))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -20,7 +20,7 @@ internal sealed partial class FrameElement
     public FrameElement(IndirectObject owner)
         : this()
     {
-        if (!this.TryBind(owner))
+        if (!this.Initialize(owner))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
@@ -48,7 +48,7 @@ internal sealed partial class FrameElement
     /// </summary>
     protected override void AttachDocument(IndirectObject document)
     {
-        this.TryBind(new StreamObject(document.ObjectSoup));
+        this.Initialize(new StreamObject(document.ObjectSoup));
     }
 
     public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner)

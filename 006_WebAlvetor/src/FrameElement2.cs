@@ -13,13 +13,13 @@ internal sealed class FrameElement2 : Element {
     /// Throws when the atom cannot be wrapped, including when it is not a dictionary.
     /// </summary>
     public FrameElement2(Atom atom, IndirectObject indirectObject) : this() {
-        if (!this.TryInitialize(atom, indirectObject)) {
+        if (!this.Initialize(atom, indirectObject)) {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
     }
 
     public FrameElement2(IndirectObject indirectObject) : this() {
-        if (!this.TryInitialize(indirectObject)) {
+        if (!this.Initialize(indirectObject)) {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
     }

@@ -29,12 +29,12 @@ internal sealed partial class GoToAction : SimpleElement3
  /// </summary>
  public GoToAction (Atom atom , IndirectObject obj) : this ()
  {
- if (!Use (atom , obj))
+ if (!Initialize (atom , obj))
  throw new ArgumentException (ManifestStrings .ResolveString (-42071591)) ;
 }
 public GoToAction (IndirectObject obj) : this ()
  {
- if (!Use (obj))
+ if (!Initialize (obj))
  throw new ArgumentException (ManifestStrings .ResolveString (-42070523)) ;
 }
 /// <summary>

@@ -12,8 +12,8 @@ sealed internal partial class GradientElement : ElementBase3 {
 	/// Throws when the atom cannot be loaded, so a constructed instance always holds loaded
 	/// content.
 	/// </summary>
-	public GradientElement(WebAlvetor.IG.Atoms.Atom a, IndirectObject c) : this() { if(!Load(a, c)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); }
-	public GradientElement(IndirectObject a) : this() { if(!Load(a)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); }
+	public GradientElement(WebAlvetor.IG.Atoms.Atom a, IndirectObject c) : this() { if(!Initialize(a, c)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); }
+	public GradientElement(IndirectObject a) : this() { if(!Initialize(a)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); }
 	/// <summary>
 	/// ReferenceCopy keeps ownership of the atom, MissingCopy drops it; any other mode keeps the
 	/// ownership set by the default constructor.

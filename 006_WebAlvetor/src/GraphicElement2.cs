@@ -25,7 +25,7 @@ internal sealed partial class GraphicElement2 : WebAlvetor.IG.Elements.Element {
 	) : 
 	this(
 	) {
-		if (!TryBind(atom, obj)) {
+		if (!Initialize(atom, obj)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
 	}
@@ -34,7 +34,7 @@ internal sealed partial class GraphicElement2 : WebAlvetor.IG.Elements.Element {
 	) : 
 	this(
 	) {
-		if (!TryBind(obj)) {
+		if (!Initialize(obj)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 	}
@@ -530,7 +530,7 @@ internal sealed partial class GradientElement2 : MetadataElement {
 	) : 
 	this(
 	) {
-		if (!TryBind(atom, obj)) {
+		if (!Initialize(atom, obj)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
 	}
@@ -539,7 +539,7 @@ internal sealed partial class GradientElement2 : MetadataElement {
 	) : 
 	this(
 	) {
-		if (!TryBind(obj)) {
+		if (!Initialize(obj)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 	}
@@ -801,7 +801,7 @@ internal sealed class NoteElement : WebAlvetor.IG.Elements.Element {
 	) : 
 	this(
 	) {
-		if (!TryBind(atom, obj)) {
+		if (!Initialize(atom, obj)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
 	}
@@ -810,7 +810,7 @@ internal sealed class NoteElement : WebAlvetor.IG.Elements.Element {
 	) : 
 	this(
 	) {
-		if (!TryBind(obj)) {
+		if (!Initialize(obj)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 	}

@@ -15,12 +15,12 @@ internal partial class GroupElement : Element {
     public GroupElement() {}
 
     public GroupElement(Atom a,IndirectObject b):this() {
-      if (!Bind(a,b))
+      if (!Initialize(a,b))
         throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
     }
 
     public GroupElement(IndirectObject a):this() {
-      if (!Bind(a))
+      if (!Initialize(a))
         throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
     }
 

@@ -25,7 +25,7 @@ internal sealed partial class GroupElement10 : DoubleArrayElement
     {
         // A failed bind throws instead of leaving a half-bound wrapper, so callers never get an
         // instance over the wrong kind of object.
-        if (!this.Bind(A_0, A_1))
+        if (!this.Initialize(A_0, A_1))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -33,7 +33,7 @@ internal sealed partial class GroupElement10 : DoubleArrayElement
 
     public GroupElement10(IndirectObject A_0) : this()
     {
-        if (!this.Bind(A_0))
+        if (!this.Initialize(A_0))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
@@ -62,7 +62,7 @@ internal sealed partial class GroupElement10 : DoubleArrayElement
     /// </summary>
     protected override void AttachDocument(IndirectObject A_0)
     {
-        this.Bind(new StreamObject(A_0.ObjectSoup));
+        this.Initialize(new StreamObject(A_0.ObjectSoup));
     }
 
     public override bool Initialize(Atom A_0, IndirectObject A_1)

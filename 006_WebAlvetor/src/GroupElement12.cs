@@ -17,12 +17,12 @@ internal sealed partial class GroupElement12 : WebAlvetor.IG.Elements.Element {
     public GroupElement12() {
     }
     public GroupElement12(WebAlvetor.IG.Atoms.Atom atom, IndirectObject reference) : this() {
-        if (!TryLoad(atom, reference)) {
+        if (!Initialize(atom, reference)) {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
     }
     public GroupElement12(IndirectObject reference) : this() {
-        if (!TryLoad(reference)) {
+        if (!Initialize(reference)) {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
     }

@@ -19,12 +19,12 @@ internal sealed partial class GroupElement2 : GroupElement15
     }
     public GroupElement2(Atom a, IndirectObject doc) : this()
     {
-        if (!Load(a, doc))
+        if (!Initialize(a, doc))
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
     }
     public GroupElement2(IndirectObject doc) : this()
     {
-        if (!Load(doc))
+        if (!Initialize(doc))
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
     }
     public GroupElement2(Element element, CreateMode constraint = CreateMode.Default) : this()

@@ -16,14 +16,14 @@ internal sealed partial class GroupElement4 : Element
     /// A new group owns its atom unless a constructor below changes that.
     /// </summary>
     public GroupElement4() { SetOwnsAtom(true); }
-    public GroupElement4(Atom atom, IndirectObject obj) : this() { if (!TryAttach(atom, obj)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); }
-    public GroupElement4(IndirectObject obj) : this() { if (!TryAttach(obj)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); }
+    public GroupElement4(Atom atom, IndirectObject obj) : this() { if (!Initialize(atom, obj)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); }
+    public GroupElement4(IndirectObject obj) : this() { if (!Initialize(obj)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); }
     public GroupElement4(Element source, CreateMode mode = CreateMode.Default) : this() { if (mode == CreateMode.Copy) SetOwnsAtom(true); if (mode == CreateMode.Reference) SetOwnsAtom(false); AttachDocument(source.GetDocument()); }
     protected override void AttachDocument(IndirectObject document)
     {
         // Attaching creates a fresh stream object in the same object soup as the given document.
         // TryAttach then accepts only a stream owner.
-        TryAttach(new StreamObject(document.ObjectSoup));
+        Initialize(new StreamObject(document.ObjectSoup));
     }
     public override bool Initialize(Atom atom, IndirectObject obj)
     {

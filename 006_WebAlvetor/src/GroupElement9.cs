@@ -16,12 +16,12 @@ internal sealed partial class GroupElement9 : WebAlvetor.IG.Elements.Element {
     public GroupElement9() {
     }
     public GroupElement9(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document) : this() {
-        if (!TryAttach(atom, document)) {
+        if (!Initialize(atom, document)) {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
     }
     public GroupElement9(IndirectObject document) : this() {
-        if (!TryAttach(document)) {
+        if (!Initialize(document)) {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
     }

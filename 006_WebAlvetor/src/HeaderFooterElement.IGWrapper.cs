@@ -12,12 +12,12 @@ internal sealed partial class HeaderFooterElement : Element {
   public HeaderFooterElement() {
   }
   public HeaderFooterElement(Atom _attribname, IndirectObject _namespace) : this() {
-    if (!TryInitialize(_attribname, _namespace)) {
+    if (!Initialize(_attribname, _namespace)) {
       throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
     }
   }
   public HeaderFooterElement(IndirectObject _namespace) : this() {
-    if (!TryInitialize(_namespace)) {
+    if (!Initialize(_namespace)) {
       throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
     }
   }

@@ -15,12 +15,12 @@ internal sealed partial class HeaderFooterElement2 : GroupElement
 	public HeaderFooterElement2() {
 	}
 	public HeaderFooterElement2(Atom atom, IndirectObject obj) : this() {
-		if (!Bind(atom, obj)) {
+		if (!Initialize(atom, obj)) {
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
 	}
 	public HeaderFooterElement2(IndirectObject obj) : this() {
-		if (!Bind(obj)) {
+		if (!Initialize(obj)) {
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 	}

@@ -15,12 +15,12 @@ internal sealed partial class ImageElement : NamedIndexedElement {
     public ImageElement() {}
 
     public ImageElement(Atom a,IndirectObject b):this() {
-      if (!Bind(a,b))
+      if (!Initialize(a,b))
         throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
     }
 
     public ImageElement(IndirectObject a):this() {
-      if (!Bind(a))
+      if (!Initialize(a))
         throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
     }
 

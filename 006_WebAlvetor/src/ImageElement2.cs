@@ -56,7 +56,7 @@ internal sealed partial class ImageElement2 : FormField2
 		: this()
 	{
 		// Loading failure is turned into an exception so a half-loaded element is never returned.
-		if (!TryLoad(atom, indirectObject))
+		if (!Initialize(atom, indirectObject))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
@@ -65,7 +65,7 @@ internal sealed partial class ImageElement2 : FormField2
 	public ImageElement2(IndirectObject indirectObject)
 		: this()
 	{
-		if (!TryLoad(indirectObject))
+		if (!Initialize(indirectObject))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}

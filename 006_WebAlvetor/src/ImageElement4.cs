@@ -11,9 +11,9 @@ internal sealed class ImageElement4 : WebAlvetor.IG.Elements.Element
 	protected WebAlvetor.IG.Elements.Element childElement;
 	public ImageElement4() { }
 
-	public ImageElement4(Atom a, IndirectObject b) : this() { if (!this.Bind(a, b)) { throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591)); } }
+	public ImageElement4(Atom a, IndirectObject b) : this() { if (!this.Initialize(a, b)) { throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591)); } }
 
-	public ImageElement4(IndirectObject a) : this() { if (!this.Bind(a)) { throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523)); } }
+	public ImageElement4(IndirectObject a) : this() { if (!this.Initialize(a)) { throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523)); } }
 
 	public ImageElement4(WebAlvetor.IG.Elements.Element a, CreateMode b = CreateMode.Default) : this()
 	{

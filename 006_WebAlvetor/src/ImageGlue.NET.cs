@@ -103,12 +103,12 @@ internal sealed partial class ContentElement4 : GroupElement15 {
     public ContentElement4() {
     }
     public ContentElement4(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner) : this() {
-        if (!TryLoad(atom, owner)) {
+        if (!Initialize(atom, owner)) {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
     }
     public ContentElement4(IndirectObject source) : this() {
-        if (!TryLoad(source)) {
+        if (!Initialize(source)) {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
     }

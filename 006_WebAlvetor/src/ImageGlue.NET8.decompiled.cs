@@ -77,7 +77,7 @@ internal sealed partial class ContainerElement9 : MeasureElement
 	public ContainerElement9(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document)
 		: this()
 	{
-		if (!TryAttach(atom, document))
+		if (!Initialize(atom, document))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
@@ -86,7 +86,7 @@ internal sealed partial class ContainerElement9 : MeasureElement
 	public ContainerElement9(IndirectObject document)
 		: this()
 	{
-		if (!TryAttach(document))
+		if (!Initialize(document))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
@@ -502,7 +502,7 @@ internal sealed partial class ToggleElement : GroupElement15
 	public ToggleElement(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document)
 		: this()
 	{
-		if (!TryAttach(atom, document))
+		if (!Initialize(atom, document))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
@@ -511,7 +511,7 @@ internal sealed partial class ToggleElement : GroupElement15
 	public ToggleElement(IndirectObject document)
 		: this()
 	{
-		if (!TryAttach(document))
+		if (!Initialize(document))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
@@ -677,7 +677,7 @@ internal sealed partial class ListContainerElement : Element
 	public ListContainerElement(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document)
 		: this()
 	{
-		if (!TryAttach(atom, document))
+		if (!Initialize(atom, document))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
@@ -686,7 +686,7 @@ internal sealed partial class ListContainerElement : Element
 	public ListContainerElement(IndirectObject document)
 		: this()
 	{
-		if (!TryAttach(document))
+		if (!Initialize(document))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}

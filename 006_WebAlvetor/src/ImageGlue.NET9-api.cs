@@ -25,14 +25,14 @@ internal sealed partial class GeometryElement : DoubleArrayElement
     : this()
   {
     // A failed load throws, so a constructed instance is always loaded.
-    if (!this.TryLoad(atom, document))
+    if (!this.Initialize(atom, document))
       throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
   }
 
   public GeometryElement(IndirectObject document)
     : this()
   {
-    if (!this.TryLoad(document))
+    if (!this.Initialize(document))
       throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
   }
 
@@ -375,14 +375,14 @@ internal sealed partial class StyledTextElement : CaptionElement3
   public StyledTextElement(Atom atom, IndirectObject document)
     : this()
   {
-    if (!this.TryLoad(atom, document))
+    if (!this.Initialize(atom, document))
       throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
   }
 
   public StyledTextElement(IndirectObject document)
     : this()
   {
-    if (!this.TryLoad(document))
+    if (!this.Initialize(document))
       throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
   }
 
@@ -740,14 +740,14 @@ internal sealed partial class LayerElement : Element
   public LayerElement(Atom atom, IndirectObject document)
     : this()
   {
-    if (!this.TryLoad(atom, document))
+    if (!this.Initialize(atom, document))
       throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
   }
 
   public LayerElement(IndirectObject document)
     : this()
   {
-    if (!this.TryLoad(document))
+    if (!this.Initialize(document))
       throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
   }
 
@@ -886,14 +886,14 @@ internal sealed partial class OffsetElement : Element
   public OffsetElement(Atom atom, IndirectObject document)
     : this()
   {
-    if (!this.TryLoad(atom, document))
+    if (!this.Initialize(atom, document))
       throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
   }
 
   public OffsetElement(IndirectObject document)
     : this()
   {
-    if (!this.TryLoad(document))
+    if (!this.Initialize(document))
       throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
   }
 

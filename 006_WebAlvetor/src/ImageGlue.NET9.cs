@@ -74,12 +74,12 @@ internal sealed partial class HideAction : GroupElement15 {
     public HideAction() {
     }
     public HideAction(WebAlvetor.IG.Atoms.Atom atom, IndirectObject indirect) : this() {
-        if (!TryLoad(atom, indirect)) {
+        if (!Initialize(atom, indirect)) {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
     }
     public HideAction(IndirectObject indirect) : this() {
-        if (!TryLoad(indirect)) {
+        if (!Initialize(indirect)) {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
     }
@@ -187,12 +187,12 @@ internal sealed class CcittFaxDecodeParms : ElementNode4 {
     public CcittFaxDecodeParms() {
     }
     public CcittFaxDecodeParms(WebAlvetor.IG.Atoms.Atom atom, IndirectObject indirect) : this() {
-        if (!TryLoad(atom, indirect)) {
+        if (!Initialize(atom, indirect)) {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
     }
     public CcittFaxDecodeParms(IndirectObject indirect) : this() {
-        if (!TryLoad(indirect)) {
+        if (!Initialize(indirect)) {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
     }
@@ -328,12 +328,12 @@ internal sealed partial class PdfAuxObject28 : GroupElement15 {
     public PdfAuxObject28() {
     }
     public PdfAuxObject28(WebAlvetor.IG.Atoms.Atom atom, IndirectObject indirect) : this() {
-        if (!TryLoad(atom, indirect)) {
+        if (!Initialize(atom, indirect)) {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
     }
     public PdfAuxObject28(IndirectObject indirect) : this() {
-        if (!TryLoad(indirect)) {
+        if (!Initialize(indirect)) {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
     }

@@ -36,7 +36,7 @@ internal sealed partial class DocumentNode : AttributedElement2
         : this()
     {
         // A failed bind is an error here, so a node that exists is always bound.
-        if (Bind(atom, document) == false)
+        if (Initialize(atom, document) == false)
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -46,7 +46,7 @@ internal sealed partial class DocumentNode : AttributedElement2
         DocumentNode(IndirectObject document)
         : this()
     {
-        if (Bind(document) == false)
+        if (Initialize(document) == false)
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

@@ -22,7 +22,7 @@ internal sealed partial class ReferenceNode2 : Element
         ReferenceNode2(Atom atom, IndirectObject document)
         : this()
     {
-        if (Bind(atom, document) == false)
+        if (Initialize(atom, document) == false)
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -32,7 +32,7 @@ internal sealed partial class ReferenceNode2 : Element
         ReferenceNode2(IndirectObject document)
         : this()
     {
-        if (Bind(document) == false)
+        if (Initialize(document) == false)
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
@@ -69,7 +69,7 @@ internal sealed partial class ReferenceNode2 : Element
     {
         // The given document is not bound directly; a new StreamObject over its object soup is
         // bound instead.
-        Bind(new StreamObject(document.ObjectSoup));
+        Initialize(new StreamObject(document.ObjectSoup));
     }
 
     /// <summary>

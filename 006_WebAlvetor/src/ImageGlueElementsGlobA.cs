@@ -9,10 +9,10 @@ using WebAlvetor.IG.Elements;
     public ElementWithTwoTexts(Atom atom,IndirectObject obj) : this() {
       // If Setup fails, construction throws ArgumentException instead of leaving a half-built
       // element.
-      if (!Setup(atom,obj)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
+      if (!Initialize(atom,obj)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
     }
     public ElementWithTwoTexts(IndirectObject obj) : this() {
-      if (!Setup(obj)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
+      if (!Initialize(obj)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
     }
     /// <summary>
     /// Only Required and Optional set ownership. Any other mode leaves it as it was, and the source
@@ -79,10 +79,10 @@ using WebAlvetor.IG.Elements;
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)] protected TextElement6 childElement;
     public ArrayElement2() {}
     public ArrayElement2(Atom atom,IndirectObject obj) : this() {
-      if (!Setup(atom,obj)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
+      if (!Initialize(atom,obj)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
     }
     public ArrayElement2(IndirectObject obj) : this() {
-      if (!Setup(obj)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
+      if (!Initialize(obj)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
     }
     /// <summary>
     /// Only Required and Optional set ownership. Any other mode leaves it as it was.

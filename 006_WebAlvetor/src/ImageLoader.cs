@@ -473,13 +473,13 @@ internal partial class AnnotatedElement : Element {
     }
 
     public AnnotatedElement(Atom atom, IndirectObject reference) : this() {
-        if (!TryAttach(atom, reference)) {
+        if (!Initialize(atom, reference)) {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
     }
 
     public AnnotatedElement(IndirectObject reference) : this() {
-        if (!TryAttach(reference)) {
+        if (!Initialize(reference)) {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
     }
@@ -606,13 +606,13 @@ internal partial class StyledElement : Element {
     }
 
     public StyledElement(Atom atom, IndirectObject reference) : this() {
-        if (!TryAttach(atom, reference)) {
+        if (!Initialize(atom, reference)) {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
     }
 
     public StyledElement(IndirectObject reference) : this() {
-        if (!TryAttach(reference)) {
+        if (!Initialize(reference)) {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
     }

@@ -8,13 +8,13 @@ internal sealed class ImageRefElement : Element {
     }
 
     public ImageRefElement(Atom a, IndirectObject b) : this() {
-        if (!TryLoad(a, b)) {
+        if (!Initialize(a, b)) {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
     }
 
     public ImageRefElement(IndirectObject a) : this() {
-        if (!TryLoad(a)) {
+        if (!Initialize(a)) {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
     }

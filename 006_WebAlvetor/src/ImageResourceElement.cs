@@ -8,12 +8,12 @@ internal sealed partial class ImageResourceElement : WebAlvetor.IG.Elements.Elem
      public ImageResourceElement() {
      }
      public ImageResourceElement(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document) : this() {
-          if (!TryInitialize(atom, document)) {
+          if (!Initialize(atom, document)) {
                throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
           }
      }
      public ImageResourceElement(IndirectObject document) : this() {
-          if (!TryInitialize(document)) {
+          if (!Initialize(document)) {
                throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
           }
      }

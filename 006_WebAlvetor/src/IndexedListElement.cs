@@ -12,8 +12,8 @@ sealed internal partial class IndexedListElement : Element {
   [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
   protected AtomicArrayElement<String> labels;
   public IndexedListElement() {}
-  public IndexedListElement(Atom atom, IndirectObject document): this() { if (!TryBind(atom, document)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); }
-  public IndexedListElement(IndirectObject document): this() { if (!TryBind(document)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); }
+  public IndexedListElement(Atom atom, IndirectObject document): this() { if (!Initialize(atom, document)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); }
+  public IndexedListElement(IndirectObject document): this() { if (!Initialize(document)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); }
   public IndexedListElement(Element parent, CreateMode mode = CreateMode.Default): this() { if (mode == CreateMode.Owned) SetOwnsAtom(true); if (mode == CreateMode.Unowned) SetOwnsAtom(false); AttachDocument(parent.GetDocument()); }
   public override Boolean Initialize(Atom atom, IndirectObject document) => base.Initialize(atom, document) && GetAtom() is DictAtom;
   /// <summary>

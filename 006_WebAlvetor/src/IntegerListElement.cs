@@ -12,13 +12,13 @@ internal sealed partial class IntegerListElement : GroupElement17 {
 	}
 
 	public IntegerListElement(Atom a, IndirectObject b) : this() {
-		if (!TryBind(a, b)) {
+		if (!Initialize(a, b)) {
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
 	}
 
 	public IntegerListElement(IndirectObject a) : this() {
-		if (!TryBind(a)) {
+		if (!Initialize(a)) {
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 	}

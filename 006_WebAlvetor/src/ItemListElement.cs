@@ -21,11 +21,11 @@ internal sealed partial class ItemListElement : Element {
     /// Throws when the base check fails or the atom is not a dictionary.
     /// </summary>
     public ItemListElement( Atom atom, IndirectObject type ) : this() {
-        if ( !IsValid( atom, type ) ) { throw new ArgumentException( ManifestStrings.ResolveString(-42071591) ); }
+        if ( !Initialize( atom, type ) ) { throw new ArgumentException( ManifestStrings.ResolveString(-42071591) ); }
     }
 
     public ItemListElement( IndirectObject type ) : this() {
-        if ( !IsValid( type ) ) { throw new ArgumentException( ManifestStrings.ResolveString(-42070523) ); }
+        if ( !Initialize( type ) ) { throw new ArgumentException( ManifestStrings.ResolveString(-42070523) ); }
     }
 
     /// <summary>

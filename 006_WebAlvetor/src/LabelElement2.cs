@@ -6,14 +6,14 @@ internal sealed partial class LabelElement2 : WebAlvetor.IG.Elements.Element {
     public LabelElement2(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document) :
     this()
     {
-        if (!IsValid(atom, document)) {
+        if (!Initialize(atom, document)) {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
     }
     public LabelElement2(IndirectObject document) :
     this()
     {
-        if (!IsValid(document)) {
+        if (!Initialize(document)) {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
     }

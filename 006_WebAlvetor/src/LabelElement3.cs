@@ -17,13 +17,13 @@ internal class LabelElement3 : Element {
     /// Throws when the atom cannot be bound, so a constructed instance always wraps a dictionary.
     /// </summary>
     public LabelElement3 (Atom a, IndirectObject b) : this () {
-        if (!Init (a, b)) {
+        if (!Initialize (a, b)) {
             throw new ArgumentException (ManifestStrings.ResolveString (-42071591));
         }
     }
 
     public LabelElement3 (IndirectObject a) : this () {
-        if (!Init (a)) {
+        if (!Initialize (a)) {
             throw new ArgumentException (ManifestStrings.ResolveString (-42070523));
         }
     }

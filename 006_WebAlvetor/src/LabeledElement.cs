@@ -6,12 +6,12 @@ internal sealed partial class LabeledElement : WebAlvetor.IG.Elements.Element {
     public LabeledElement() {
     }
     public LabeledElement(WebAlvetor.IG.Atoms.Atom atom, IndirectObject reference) : this() {
-        if (!TryLoad(atom, reference)) {
+        if (!Initialize(atom, reference)) {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
     }
     public LabeledElement(IndirectObject reference) : this() {
-        if (!TryLoad(reference)) {
+        if (!Initialize(reference)) {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
     }

@@ -8,7 +8,7 @@ internal sealed class LabelledElement
     public LabelledElement(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner)
         : this()
     {
-        if (!this.TryBind(atom, owner))
+        if (!this.Initialize(atom, owner))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -17,7 +17,7 @@ internal sealed class LabelledElement
     public LabelledElement(IndirectObject owner)
         : this()
     {
-        if (!this.TryBind(owner))
+        if (!this.Initialize(owner))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

@@ -32,7 +32,7 @@ internal sealed partial class LabelledElement2 : FormField2
 
 	public LabelledElement2(Atom atom, IndirectObject indirectObject) : this()
 	{
-		if (!TryLoad(atom, indirectObject)) {
+		if (!Initialize(atom, indirectObject)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
 	}
@@ -45,7 +45,7 @@ internal sealed partial class LabelledElement2 : FormField2
 
 	public LabelledElement2(IndirectObject indirectObject) : this()
 	{
-		if (!TryLoad(indirectObject)) {
+		if (!Initialize(indirectObject)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 	}

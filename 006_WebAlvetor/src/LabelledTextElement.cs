@@ -10,7 +10,7 @@ internal sealed class LabelledTextElement : Element
 
     public LabelledTextElement(Atom atom, IndirectObject document) : this()
     {
-        if (!TryLoad(atom, document))
+        if (!Initialize(atom, document))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -18,7 +18,7 @@ internal sealed class LabelledTextElement : Element
 
     public LabelledTextElement(IndirectObject document) : this()
     {
-        if (!TryLoad(document))
+        if (!Initialize(document))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

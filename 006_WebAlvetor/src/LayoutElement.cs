@@ -14,12 +14,12 @@ internal sealed class LayoutElement : NamedTextElement
     }
     public LayoutElement(Atom a, IndirectObject doc) : this()
     {
-        if (!Load(a, doc))
+        if (!Initialize(a, doc))
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
     }
     public LayoutElement(IndirectObject doc) : this()
     {
-        if (!Load(doc))
+        if (!Initialize(doc))
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
     }
     /// <summary>

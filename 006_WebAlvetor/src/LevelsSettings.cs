@@ -315,13 +315,13 @@ internal sealed partial class ThresholdElement : Element
 
     public ThresholdElement(Atom atom, IndirectObject owner) : this()
     {
-        if (!TryAttach(atom, owner))
+        if (!Initialize(atom, owner))
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
     }
 
     public ThresholdElement(IndirectObject owner) : this()
     {
-        if (!TryAttach(owner))
+        if (!Initialize(owner))
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
     }
 
@@ -917,13 +917,13 @@ internal sealed partial class ImageRecordElement : Element
 
     public ImageRecordElement(Atom atom, IndirectObject owner) : this()
     {
-        if (!TryAttach(atom, owner))
+        if (!Initialize(atom, owner))
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
     }
 
     public ImageRecordElement(IndirectObject owner) : this()
     {
-        if (!TryAttach(owner))
+        if (!Initialize(owner))
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
     }
 

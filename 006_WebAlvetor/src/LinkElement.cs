@@ -15,13 +15,13 @@ internal sealed partial class LinkElement : Element {
     /// Throws ArgumentException when the atom fails to load or is not a dictionary.
     /// </summary>
     public LinkElement(Atom atom, IndirectObject source) : this() {
-        if (!Load(atom, source)) {
+        if (!Initialize(atom, source)) {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
     }
 
     public LinkElement(IndirectObject source) : this() {
-        if (!Load(source)) {
+        if (!Initialize(source)) {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
     }

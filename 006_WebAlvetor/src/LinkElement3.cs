@@ -8,13 +8,13 @@ internal sealed class LinkElement3: Element {
   public LinkElement3(Atom atom, IndirectObject document)
   : this() {
     // Throws when the atom is rejected or is not a dictionary.
-    if (!(TryLoad(atom, document))) {
+    if (!(Initialize(atom, document))) {
       throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
     }
   }
   public LinkElement3(IndirectObject document)
   : this() {
-    if (!(TryLoad(document))) {
+    if (!(Initialize(document))) {
       throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
     }
   }

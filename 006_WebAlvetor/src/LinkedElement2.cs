@@ -23,7 +23,7 @@ internal sealed partial class LinkedElement2 : Element
     /// </summary>
     public LinkedElement2(Atom atom, IndirectObject document) : this()
     {
-        if (!Load(atom, document))
+        if (!Initialize(atom, document))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -31,7 +31,7 @@ internal sealed partial class LinkedElement2 : Element
 
     public LinkedElement2(IndirectObject document) : this()
     {
-        if (!Load(document))
+        if (!Initialize(document))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
@@ -57,7 +57,7 @@ internal sealed partial class LinkedElement2 : Element
     /// </summary>
     protected override void AttachDocument(IndirectObject document)
     {
-        Load(new StreamObject(document.ObjectSoup));
+        Initialize(new StreamObject(document.ObjectSoup));
     }
 
     public override bool Initialize(Atom atom, IndirectObject document)

@@ -16,12 +16,12 @@ internal sealed partial class ListContainerElement2 : PageElement2
 		SetOwnsAtom(true);
 	}
 	public ListContainerElement2(Atom atom, IndirectObject obj) : this() {
-		if (!Bind(atom, obj)) {
+		if (!Initialize(atom, obj)) {
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
 	}
 	public ListContainerElement2(IndirectObject obj) : this() {
-		if (!Bind(obj)) {
+		if (!Initialize(obj)) {
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 	}

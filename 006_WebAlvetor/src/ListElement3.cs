@@ -10,12 +10,12 @@ internal sealed partial class ListElement3 : GroupElement15 {
     public ListElement3 () {
     }
     public ListElement3 (Atom a, IndirectObject b) : this () {
-        if (!Init (a, b)) {
+        if (!Initialize (a, b)) {
             throw new ArgumentException (ManifestStrings.ResolveString (-42071591));
         }
     }
     public ListElement3 (IndirectObject a) : this () {
-        if (!Init (a)) {
+        if (!Initialize (a)) {
             throw new ArgumentException (ManifestStrings.ResolveString (-42070523));
         }
     }

@@ -25,10 +25,10 @@ internal sealed partial class ListElement4 : WebAlvetor.IG.Elements.Element {
     public ListElement4() : base() {}
     
     /// <remarks/>
-    public ListElement4(Atom a, IndirectObject b) : this() { if (!TryInitialize(a, b)) { throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); } }
+    public ListElement4(Atom a, IndirectObject b) : this() { if (!Initialize(a, b)) { throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); } }
     
     /// <remarks/>
-    public ListElement4(IndirectObject a) : this() { if (!TryInitialize(a)) { throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); } }
+    public ListElement4(IndirectObject a) : this() { if (!Initialize(a)) { throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); } }
     
     /// <remarks/>
     public ListElement4(Element a, CreateMode b = CreateMode.Clone) : this() { if (b==CreateMode.CloneLocalized) { SetOwnsAtom(true); } if (b==CreateMode.CloneUnlocalized) { SetOwnsAtom(false); } AttachDocument(a.GetDocument()); }

@@ -8,12 +8,12 @@ internal sealed class MatrixElement : WebAlvetor.IG.Elements.Element {
     public MatrixElement() {
     }
     public MatrixElement(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document) : this() {
-        if (!TryAttach(atom, document)) {
+        if (!Initialize(atom, document)) {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
     }
     public MatrixElement(IndirectObject document) : this() {
-        if (!TryAttach(document)) {
+        if (!Initialize(document)) {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
     }
@@ -33,7 +33,7 @@ internal sealed class MatrixElement : WebAlvetor.IG.Elements.Element {
     /// Attaching to a document always starts from a new, empty array atom.
     /// </summary>
     protected override void AttachDocument(IndirectObject document) {
-        TryAttach(new ArrayAtom(), document);
+        Initialize(new ArrayAtom(), document);
     }
     public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document) {
         // Attaching fails unless the atom is an array atom, so a dictionary or scalar atom is

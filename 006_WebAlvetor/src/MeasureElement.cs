@@ -15,7 +15,7 @@ internal class MeasureElement : Element
 
     public MeasureElement(Atom A_0, IndirectObject A_1) : this()
     {
-        if (!this.Bind(A_0, A_1))
+        if (!this.Initialize(A_0, A_1))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -23,7 +23,7 @@ internal class MeasureElement : Element
 
     public MeasureElement(IndirectObject A_0) : this()
     {
-        if (!this.Bind(A_0))
+        if (!this.Initialize(A_0))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

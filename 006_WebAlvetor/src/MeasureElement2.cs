@@ -27,7 +27,7 @@ internal sealed partial class MeasureElement2 : WebAlvetor.IG.Elements.Element
 	/// <param name="args2">Build behavior to employ.</param>
 	public MeasureElement2(WebAlvetor.IG.Atoms.Atom args1, IndirectObject args2)
 		: this() {
-		if (!Build(args1, args2)) { throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591)); }
+		if (!Initialize(args1, args2)) { throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591)); }
 		return; }
 	/// <summary>
 	/// Constructs a new element and located it in an Elements tree.
@@ -36,7 +36,7 @@ internal sealed partial class MeasureElement2 : WebAlvetor.IG.Elements.Element
 	/// new element's Build().</param>
 	public MeasureElement2(IndirectObject args1)
 		: this() {
-		if (!Build(args1)) { throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523)); }
+		if (!Initialize(args1)) { throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523)); }
 		return; }
 	/// <summary>
 	/// Constructs a new element from an existing element.

@@ -12,12 +12,12 @@ sealed partial class NamedElement:Element {
 	/// Attaching succeeds only when the atom is a dictionary; otherwise construction throws.
 	/// </summary>
 	public NamedElement (Atom anchor_, IndirectObject document_) : this () {
-		if (!TryAttach (anchor_, document_)) {
+		if (!Initialize (anchor_, document_)) {
 			throw new ArgumentException (ManifestStrings.ResolveString (-42071591));
 		}
 	}
 	public NamedElement (IndirectObject document_) : this () {
-		if (!TryAttach (document_)) {
+		if (!Initialize (document_)) {
 			throw new ArgumentException (ManifestStrings.ResolveString (-42070523));
 		}
 	}

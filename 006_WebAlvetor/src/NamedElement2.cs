@@ -19,14 +19,14 @@ internal sealed partial class NamedElement2 : Element
   public NamedElement2(Atom a, IndirectObject b)
     : this()
   {
-    if (!this.TryLoad(a, b))
+    if (!this.Initialize(a, b))
       throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
   }
 
   public NamedElement2(IndirectObject a)
     : this()
   {
-    if (!this.TryLoad(a))
+    if (!this.Initialize(a))
       throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
   }
 

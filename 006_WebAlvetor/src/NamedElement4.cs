@@ -9,12 +9,12 @@ internal sealed partial class NamedElement4 : GroupElement15 {
     public NamedElement4() {
     }
     public NamedElement4(WebAlvetor.IG.Atoms.Atom atom, IndirectObject reference) : this() {
-        if (!TryLoad(atom, reference)) {
+        if (!Initialize(atom, reference)) {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
     }
     public NamedElement4(IndirectObject reference) : this() {
-        if (!TryLoad(reference)) {
+        if (!Initialize(reference)) {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
     }

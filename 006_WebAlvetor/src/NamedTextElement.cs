@@ -17,14 +17,14 @@ internal class NamedTextElement : Element
   public NamedTextElement(Atom a, IndirectObject b)
     : this()
   {
-    if (!this.TryLoad(a, b))
+    if (!this.Initialize(a, b))
       throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
   }
 
   public NamedTextElement(IndirectObject a)
     : this()
   {
-    if (!this.TryLoad(a))
+    if (!this.Initialize(a))
       throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
   }
 

@@ -25,7 +25,7 @@ internal sealed partial class NestedElement : Element
     public NestedElement(Atom a, IndirectObject b)
         : this()
     {
-        if (!TryLoad(a, b))
+        if (!Initialize(a, b))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -33,7 +33,7 @@ internal sealed partial class NestedElement : Element
     public NestedElement(IndirectObject a)
         : this()
     {
-        if (!TryLoad(a))
+        if (!Initialize(a))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

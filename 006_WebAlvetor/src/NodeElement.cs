@@ -26,7 +26,7 @@ internal sealed partial class NodeElement : Element
 
     public NodeElement(Atom A_0, IndirectObject A_1) : this()
     {
-        if (!this.Bind(A_0, A_1))
+        if (!this.Initialize(A_0, A_1))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -34,7 +34,7 @@ internal sealed partial class NodeElement : Element
 
     public NodeElement(IndirectObject A_0) : this()
     {
-        if (!this.Bind(A_0))
+        if (!this.Initialize(A_0))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

@@ -10,13 +10,13 @@ internal sealed partial class NumericOptionsElement : Element {
 	}
 	
 	public NumericOptionsElement(Atom atom, IndirectObject options) : this() {
-		if (!TryLoad(atom, options)) {
+		if (!Initialize(atom, options)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
 	}
 	
 	public NumericOptionsElement(IndirectObject options) : this() {
-		if (!TryLoad(options)) {
+		if (!Initialize(options)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 	}

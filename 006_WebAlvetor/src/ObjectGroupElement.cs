@@ -23,13 +23,13 @@ internal sealed partial class ObjectGroupElement : PageElement2 {
     }
 
     public ObjectGroupElement(Atom a, IndirectObject b) : this() {
-        if (!TryLoad(a, b)) {
+        if (!Initialize(a, b)) {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
     }
 
     public ObjectGroupElement(IndirectObject a) : this() {
-        if (!TryLoad(a)) {
+        if (!Initialize(a)) {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
     }

@@ -13,7 +13,7 @@ internal sealed partial class ObjectReference : ElementNode4
 
 	public ObjectReference(WebAlvetor.IG.Atoms.Atom atom, IndirectObject indirectObject) : this()
 	{
-		if (!this.TryLoad(atom, indirectObject))
+		if (!this.Initialize(atom, indirectObject))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
@@ -21,7 +21,7 @@ internal sealed partial class ObjectReference : ElementNode4
 
 	public ObjectReference(IndirectObject indirectObject) : this()
 	{
-		if (!this.TryLoad(indirectObject))
+		if (!this.Initialize(indirectObject))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}

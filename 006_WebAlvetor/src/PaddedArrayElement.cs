@@ -11,7 +11,7 @@ internal sealed class PaddedArrayElement : TypedArrayElement
 
 	public PaddedArrayElement(Atom atom, IndirectObject owner) : this()
 	{
-		if (!Bind(atom, owner))
+		if (!Initialize(atom, owner))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
@@ -19,7 +19,7 @@ internal sealed class PaddedArrayElement : TypedArrayElement
 
 	public PaddedArrayElement(IndirectObject owner) : this()
 	{
-		if (!Bind(owner))
+		if (!Initialize(owner))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}

@@ -35,13 +35,13 @@ internal sealed partial class PageContainer : Element {
     /// Throws ArgumentException when Load fails, which includes an atom that is not a dictionary.
     /// </summary>
     public PageContainer(Atom atom, IndirectObject source) : this() {
-        if (!Load(atom, source)) {
+        if (!Initialize(atom, source)) {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
     }
 
     public PageContainer(IndirectObject source) : this() {
-        if (!Load(source)) {
+        if (!Initialize(source)) {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
     }

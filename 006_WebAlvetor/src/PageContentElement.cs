@@ -24,14 +24,14 @@ internal sealed partial class PageContentElement : Element
     public PageContentElement(Atom a, IndirectObject b)
         : this()
     {
-        if (!this.Bind(a, b))
+        if (!this.Initialize(a, b))
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
     }
 
     public PageContentElement(IndirectObject a)
         : this()
     {
-        if (!this.Bind(a))
+        if (!this.Initialize(a))
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
     }
 

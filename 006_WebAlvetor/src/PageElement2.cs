@@ -30,9 +30,9 @@ using System; using System.Text; using System.Diagnostics; using System.Diagnost
 		/// </summary>
 		public PageElement2() { SetOwnsAtom(true); }
 
-		public PageElement2( Atom atom, IndirectObject type ) : this() { if ( !IsValid( atom, type ) ) { throw new ArgumentException( ManifestStrings.ResolveString(-42071591) ); } }
+		public PageElement2( Atom atom, IndirectObject type ) : this() { if ( !Initialize( atom, type ) ) { throw new ArgumentException( ManifestStrings.ResolveString(-42071591) ); } }
 
-		public PageElement2( IndirectObject type ) : this() { if ( !IsValid( type ) ) { throw new ArgumentException( ManifestStrings.ResolveString(-42070523) ); } }
+		public PageElement2( IndirectObject type ) : this() { if ( !Initialize( type ) ) { throw new ArgumentException( ManifestStrings.ResolveString(-42070523) ); } }
 
 		public PageElement2( Element e, CreateMode s = CreateMode.Reference ) : this() { if ( s == CreateMode.Dereference ) { SetOwnsAtom( true ); } if ( s == CreateMode.Normalized ) { SetOwnsAtom( false ); } AttachDocument( e.GetDocument() ); }
 		

@@ -93,7 +93,7 @@ internal sealed partial class PageElement3 : WebAlvetor.IG.Elements.Element
 	/// </summary>
 	public PageElement3(WebAlvetor.IG.Atoms.Atom atom, IndirectObject indirectObject) : this()
 	{
-		if (!this.TryLoad(atom, indirectObject))
+		if (!this.Initialize(atom, indirectObject))
 		{
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
@@ -101,7 +101,7 @@ internal sealed partial class PageElement3 : WebAlvetor.IG.Elements.Element
 
 	public PageElement3(IndirectObject indirectObject) : this()
 	{
-		if (!this.TryLoad(indirectObject))
+		if (!this.Initialize(indirectObject))
 		{
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}

@@ -27,12 +27,12 @@ internal sealed partial class PageElement4 : Element {
 	/// Throws when the atom cannot be loaded or does not resolve to a dictionary.
 	/// </summary>
 	public PageElement4(Atom atom, IndirectObject owner): this() {
-		if (!TryLoad(atom, owner))
+		if (!Initialize(atom, owner))
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 	}
 
 	public PageElement4(IndirectObject owner): this() {
-		if (!TryLoad(owner))
+		if (!Initialize(owner))
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 	}
 

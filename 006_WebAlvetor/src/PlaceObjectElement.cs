@@ -29,13 +29,13 @@ internal sealed partial class PlaceObjectElement : ElementBase3 {
     }
 
     public PlaceObjectElement(Atom a, IndirectObject b) : this() {
-        if (!TryLoad(a, b)) {
+        if (!Initialize(a, b)) {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
     }
 
     public PlaceObjectElement(IndirectObject a) : this() {
-        if (!TryLoad(a)) {
+        if (!Initialize(a)) {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
     }

@@ -8,13 +8,13 @@ internal sealed class RangeElement : Element {
     public RangeElement() {}
 
     public RangeElement(Atom atom, IndirectObject indirectObject) : this() {
-        if (!this.TryInitialize(atom, indirectObject)) {
+        if (!this.Initialize(atom, indirectObject)) {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
     }
 
     public RangeElement(IndirectObject indirectObject) : this() {
-        if (!this.TryInitialize(indirectObject)) {
+        if (!this.Initialize(indirectObject)) {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
     }

@@ -12,7 +12,7 @@ internal sealed class RectangleElement : Element
 
 	public RectangleElement(Atom atom, IndirectObject document) : this()
 	{
-		if (!this.Init(atom, document))
+		if (!this.Initialize(atom, document))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
@@ -20,7 +20,7 @@ internal sealed class RectangleElement : Element
 
 	public RectangleElement(IndirectObject document) : this()
 	{
-		if (!this.Init(document))
+		if (!this.Initialize(document))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
@@ -44,7 +44,7 @@ internal sealed class RectangleElement : Element
 	/// </summary>
 	protected override void AttachDocument(IndirectObject document)
 	{
-		this.Init(new ArrayAtom(), document);
+		this.Initialize(new ArrayAtom(), document);
 	}
 
 	public override bool Initialize(Atom atom, IndirectObject document)

@@ -22,14 +22,14 @@ internal sealed partial class ReferenceElement : Element
 	public ReferenceElement(Atom a, IndirectObject b)
 		: this()
 	{
-		if (!ImportElement(a, b))
+		if (!Initialize(a, b))
 			throw new ArgumentException("Invalid element");
 	}
 
 	public ReferenceElement(IndirectObject a)
 		: this()
 	{
-		if (!ImportElement(a))
+		if (!Initialize(a))
 			throw new ArgumentException("Invalid element");
 	}
 

@@ -33,7 +33,7 @@ internal sealed partial class ResourceLinkElement : Element
 
 	public ResourceLinkElement(Atom atom, IndirectObject indirectObject) : this()
 	{
-		if (!TryLoad(atom, indirectObject)) {
+		if (!Initialize(atom, indirectObject)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
 	}
@@ -46,7 +46,7 @@ internal sealed partial class ResourceLinkElement : Element
 
 	public ResourceLinkElement(IndirectObject indirectObject) : this()
 	{
-		if (!TryLoad(indirectObject)) {
+		if (!Initialize(indirectObject)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 	}

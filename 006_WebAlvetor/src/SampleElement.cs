@@ -21,7 +21,7 @@ internal partial class SampleElement : Element
 
     public SampleElement(Atom A_0, IndirectObject A_1) : this()
     {
-        if (!this.Bind(A_0, A_1))
+        if (!this.Initialize(A_0, A_1))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -29,7 +29,7 @@ internal partial class SampleElement : Element
 
     public SampleElement(IndirectObject A_0) : this()
     {
-        if (!this.Bind(A_0))
+        if (!this.Initialize(A_0))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

@@ -41,7 +41,7 @@ internal sealed partial class SampledFunction : CaptionElement3
 
 	public SampledFunction(WebAlvetor.IG.Atoms.Atom atom, IndirectObject indirectObject) : this()
 	{
-		if (!this.TryLoad(atom, indirectObject))
+		if (!this.Initialize(atom, indirectObject))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
@@ -49,7 +49,7 @@ internal sealed partial class SampledFunction : CaptionElement3
 
 	public SampledFunction(IndirectObject indirectObject) : this()
 	{
-		if (!this.TryLoad(indirectObject))
+		if (!this.Initialize(indirectObject))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}

@@ -26,12 +26,12 @@ internal sealed partial class SampledFunction2 : WebAlvetor.IG.Elements.Element 
     public SampledFunction2(WebAlvetor.IG.Atoms.Atom atom, IndirectObject reference) : this() {
         // A failed load throws rather than leaving a half-built element; TryLoad in this class
         // also rejects any atom that is not a dictionary.
-        if (!TryLoad(atom, reference)) {
+        if (!Initialize(atom, reference)) {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
     }
     public SampledFunction2(IndirectObject reference) : this() {
-        if (!TryLoad(reference)) {
+        if (!Initialize(reference)) {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
     }

@@ -24,9 +24,9 @@ internal sealed partial class SectionElement2 : Element
     /// </summary>
     public SectionElement2() { SetOwnsAtom(true); }
 
-    public SectionElement2(Atom atom, IndirectObject type) : this() { if (!IsValid(atom, type)) { throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); } }
+    public SectionElement2(Atom atom, IndirectObject type) : this() { if (!Initialize(atom, type)) { throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); } }
 
-    public SectionElement2(IndirectObject type) : this() { if (!IsValid(type)) { throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); } }
+    public SectionElement2(IndirectObject type) : this() { if (!Initialize(type)) { throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); } }
 
     public SectionElement2(Element e, CreateMode s = CreateMode.Reference) : this() { if (s == CreateMode.Dereference) { SetOwnsAtom(true); } if (s == CreateMode.Normalized) { SetOwnsAtom(false); } AttachDocument(e.GetDocument()); }
 

@@ -12,7 +12,7 @@ internal sealed partial class SequenceElement : Element
 
 	public SequenceElement(Atom atom, IndirectObject document) : this()
 	{
-		if (!this.Init(atom, document))
+		if (!this.Initialize(atom, document))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
@@ -20,7 +20,7 @@ internal sealed partial class SequenceElement : Element
 
 	public SequenceElement(IndirectObject document) : this()
 	{
-		if (!this.Init(document))
+		if (!this.Initialize(document))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}

@@ -21,14 +21,14 @@ internal sealed partial class SequenceElement2 : Element
 	public SequenceElement2(Atom a, IndirectObject b)
 		: this()
 	{
-		if (!ImportElement(a, b))
+		if (!Initialize(a, b))
 			throw new ArgumentException("Invalid element");
 	}
 
 	public SequenceElement2(IndirectObject a)
 		: this()
 	{
-		if (!ImportElement(a))
+		if (!Initialize(a))
 			throw new ArgumentException("Invalid element");
 	}
 

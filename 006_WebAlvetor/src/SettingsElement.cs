@@ -20,7 +20,7 @@ internal sealed partial class SettingsElement : ElementBase3
     public SettingsElement(Atom atom, IndirectObject source)
         : this()
     {
-        if (!OnLoading( atom, source ))
+        if (!Initialize( atom, source ))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -29,7 +29,7 @@ internal sealed partial class SettingsElement : ElementBase3
     public SettingsElement(IndirectObject source)
         : this()
     {
-        if (!OnLoading( source ))
+        if (!Initialize( source ))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

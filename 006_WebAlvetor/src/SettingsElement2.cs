@@ -16,13 +16,13 @@ internal sealed partial class SettingsElement2 : NamedIndexedElement {
     }
 
     public SettingsElement2 (Atom a, IndirectObject b) : this () {
-        if (!Init (a, b)) {
+        if (!Initialize (a, b)) {
             throw new ArgumentException (ManifestStrings.ResolveString (-42071591));
         }
     }
 
     public SettingsElement2 (IndirectObject a) : this () {
-        if (!Init (a)) {
+        if (!Initialize (a)) {
             throw new ArgumentException (ManifestStrings.ResolveString (-42070523));
         }
     }

@@ -6,12 +6,12 @@ internal class SimpleElement3 : WebAlvetor.IG.Elements.Element {
         SetOwnsAtom(true);
     }
     public SimpleElement3(WebAlvetor.IG.Atoms.Atom atom, IndirectObject reference) : this() {
-        if (!TryLoad(atom, reference)) {
+        if (!Initialize(atom, reference)) {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
     }
     public SimpleElement3(IndirectObject reference) : this() {
-        if (!TryLoad(reference)) {
+        if (!Initialize(reference)) {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
     }

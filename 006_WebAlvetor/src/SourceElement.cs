@@ -20,14 +20,14 @@ internal sealed partial class SourceElement : WebAlvetor.IG.Elements.Element {
 		: this() {
 		// The atom constructor throws instead of returning a half-loaded element, so callers never
 		// see an invalid instance.
-		if (!this.TryLoad(atom, document))
+		if (!this.Initialize(atom, document))
 			// The specified atom does not represent a valid instance of this element.
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 	}
 
 	public SourceElement(IndirectObject document)
 		: this() {
-		if (!this.TryLoad(document))
+		if (!this.Initialize(document))
 			// The specified object does not contain a valid instance of this element.
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 	}

@@ -22,7 +22,7 @@ internal sealed partial class StitchingFunction : WebAlvetor.IG.Elements.Element
 
 	public StitchingFunction(WebAlvetor.IG.Atoms.Atom atom, IndirectObject indirectObject) : this()
 	{
-		if (!this.TryLoad(atom, indirectObject))
+		if (!this.Initialize(atom, indirectObject))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
@@ -30,7 +30,7 @@ internal sealed partial class StitchingFunction : WebAlvetor.IG.Elements.Element
 
 	public StitchingFunction(IndirectObject indirectObject) : this()
 	{
-		if (!this.TryLoad(indirectObject))
+		if (!this.Initialize(indirectObject))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}

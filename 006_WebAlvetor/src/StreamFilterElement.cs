@@ -6,12 +6,12 @@ internal sealed partial class StreamFilterElement : StyledElement {
      public StreamFilterElement() {
      }
      public StreamFilterElement(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document) : this() {
-          if (!TryInitialize(atom, document)) {
+          if (!Initialize(atom, document)) {
                throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
           }
      }
      public StreamFilterElement(IndirectObject document) : this() {
-          if (!TryInitialize(document)) {
+          if (!Initialize(document)) {
                throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
           }
      }

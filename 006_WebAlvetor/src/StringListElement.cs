@@ -19,7 +19,7 @@ internal sealed partial class StringListElement : WebAlvetor.IG.Elements.Element
  /// </summary>
  public StringListElement(Atom a, IndirectObject b) : this()
  {
-  if (!this.TryLoad(a, b))
+  if (!this.Initialize(a, b))
   {
    throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
   }
@@ -27,7 +27,7 @@ internal sealed partial class StringListElement : WebAlvetor.IG.Elements.Element
 
  public StringListElement(IndirectObject a) : this()
  {
-  if (!this.TryLoad(a))
+  if (!this.Initialize(a))
   {
    throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
   }

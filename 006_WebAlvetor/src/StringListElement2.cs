@@ -7,8 +7,8 @@ sealed internal partial class StringListElement2 : WebAlvetor.IG.Elements.Elemen
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)] protected WebAlvetor.IG.Elements.AtomicArrayElement<string> Items = null;
 
 	public StringListElement2() { SetOwnsAtom(true); }
-	public StringListElement2(WebAlvetor.IG.Atoms.Atom a, IndirectObject c) : this() { if(!Load(a, c)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); }
-	public StringListElement2(IndirectObject a) : this() { if(!Load(a)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); }
+	public StringListElement2(WebAlvetor.IG.Atoms.Atom a, IndirectObject c) : this() { if(!Initialize(a, c)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); }
+	public StringListElement2(IndirectObject a) : this() { if(!Initialize(a)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); }
 	public StringListElement2(WebAlvetor.IG.Elements.Element a, CreateMode b = CreateMode.Full) : this() { if(b == CreateMode.ReferenceCopy) SetOwnsAtom(true); if(b == CreateMode.MissingCopy) SetOwnsAtom(false); AttachDocument(a.GetDocument());}
 
 	/// <summary>

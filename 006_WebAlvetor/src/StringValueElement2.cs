@@ -15,7 +15,7 @@ internal sealed partial class StringValueElement2 : Element
 
 	public StringValueElement2(Atom atom, IndirectObject owner) : this()
 	{
-		if (!Bind(atom, owner))
+		if (!Initialize(atom, owner))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
@@ -23,7 +23,7 @@ internal sealed partial class StringValueElement2 : Element
 
 	public StringValueElement2(IndirectObject owner) : this()
 	{
-		if (!Bind(owner))
+		if (!Initialize(owner))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}

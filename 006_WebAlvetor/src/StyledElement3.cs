@@ -24,12 +24,12 @@ internal sealed partial class StyledElement3 : Element
 		SetOwnsAtom(true);
 	}
 	public StyledElement3(Atom atom, IndirectObject obj) : this() {
-		if (!Bind(atom, obj)) {
+		if (!Initialize(atom, obj)) {
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
 	}
 	public StyledElement3(IndirectObject obj) : this() {
-		if (!Bind(obj)) {
+		if (!Initialize(obj)) {
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 	}

@@ -35,7 +35,7 @@ internal sealed partial class TableElement2 : WebAlvetor.IG.Elements.Element
 
  public TableElement2(Atom a, IndirectObject b) : this()
  {
-  if (!this.TryLoad(a, b))
+  if (!this.Initialize(a, b))
   {
    throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
   }
@@ -43,7 +43,7 @@ internal sealed partial class TableElement2 : WebAlvetor.IG.Elements.Element
 
  public TableElement2(IndirectObject a) : this()
  {
-  if (!this.TryLoad(a))
+  if (!this.Initialize(a))
   {
    throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
   }
@@ -68,7 +68,7 @@ internal sealed partial class TableElement2 : WebAlvetor.IG.Elements.Element
  /// </summary>
  protected override void AttachDocument(IndirectObject a)
  {
-  this.TryLoad(new StreamObject(a.ObjectSoup));
+  this.Initialize(new StreamObject(a.ObjectSoup));
  }
 
  public override bool Initialize(Atom a, IndirectObject b)

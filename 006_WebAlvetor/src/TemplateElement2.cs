@@ -37,10 +37,10 @@ internal sealed partial class TemplateElement2 : WebAlvetor.IG.Elements.Element 
     public TemplateElement2() : base() {}
     
     /// <remarks/>
-    public TemplateElement2(Atom a, IndirectObject b) : this() { if (!TryInitialize(a, b)) { throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); } }
+    public TemplateElement2(Atom a, IndirectObject b) : this() { if (!Initialize(a, b)) { throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); } }
     
     /// <remarks/>
-    public TemplateElement2(IndirectObject a) : this() { if (!TryInitialize(a)) { throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); } }
+    public TemplateElement2(IndirectObject a) : this() { if (!Initialize(a)) { throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); } }
     
     /// <remarks/>
     public TemplateElement2(Element a, CreateMode b = CreateMode.Clone) : this() { if (b==CreateMode.CloneLocalized) { SetOwnsAtom(true); } if (b==CreateMode.CloneUnlocalized) { SetOwnsAtom(false); } AttachDocument(a.GetDocument()); }

@@ -18,7 +18,7 @@ internal sealed class TextElement : Element
     public TextElement(Atom a, IndirectObject b)
         : this()
     {
-        if (!TryLoad(a, b))
+        if (!Initialize(a, b))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -26,7 +26,7 @@ internal sealed class TextElement : Element
     public TextElement(IndirectObject a)
         : this()
     {
-        if (!TryLoad(a))
+        if (!Initialize(a))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

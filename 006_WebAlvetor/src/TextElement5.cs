@@ -17,10 +17,10 @@ internal sealed partial class TextElement5 : NamedTextElement {
    public TextElement5() : base() {}
    
    /// <remarks/>
-   public TextElement5(Atom a, IndirectObject b) : this() { if (!TryInitialize(a, b)) { throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); } }
+   public TextElement5(Atom a, IndirectObject b) : this() { if (!Initialize(a, b)) { throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); } }
    
    /// <remarks/>
-   public TextElement5(IndirectObject a) : this() { if (!TryInitialize(a)) { throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); } }
+   public TextElement5(IndirectObject a) : this() { if (!Initialize(a)) { throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); } }
    
    /// <remarks/>
    public TextElement5(Element a, CreateMode b = CreateMode.Clone) : this() { if (b==CreateMode.CloneLocalized) { SetOwnsAtom(true); } if (b==CreateMode.CloneUnlocalized) { SetOwnsAtom(false); } AttachDocument(a.GetDocument()); }

@@ -16,7 +16,7 @@ internal sealed partial class TextElement6 : ElementBase3
     
     public TextElement6(Atom atom, IndirectObject document) : this()
     {
-        if (!Load(atom, document))
+        if (!Initialize(atom, document))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -24,7 +24,7 @@ internal sealed partial class TextElement6 : ElementBase3
 
     public TextElement6(IndirectObject document) : this()
     {
-        if (!Load(document))
+        if (!Initialize(document))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

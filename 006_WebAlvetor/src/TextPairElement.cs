@@ -11,13 +11,13 @@ internal sealed class TextPairElement : Element {
 	}
 	
 	public TextPairElement(Atom atom, IndirectObject options) : this() {
-		if (!TryLoad(atom, options)) {
+		if (!Initialize(atom, options)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
 	}
 	
 	public TextPairElement(IndirectObject options) : this() {
-		if (!TryLoad(options)) {
+		if (!Initialize(options)) {
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 	}

@@ -10,7 +10,7 @@ internal sealed class TextValueElement : Element
 
     public TextValueElement(Atom atom, IndirectObject document) : this()
     {
-        if (!TryLoad(atom, document))
+        if (!Initialize(atom, document))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -18,7 +18,7 @@ internal sealed class TextValueElement : Element
 
     public TextValueElement(IndirectObject document) : this()
     {
-        if (!TryLoad(document))
+        if (!Initialize(document))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

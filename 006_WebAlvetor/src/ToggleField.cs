@@ -30,7 +30,7 @@ internal sealed partial class ToggleField : GroupElement15
 	public ToggleField(WebAlvetor.IG.Atoms.Atom args1, IndirectObject args2)
 		: this() {
 		// Build failure throws, so a constructed instance always holds a successfully built atom.
-		if (!Build(args1, args2)) { throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591)); }
+		if (!Initialize(args1, args2)) { throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591)); }
 		return; }
 	/// <summary>
 	/// Constructs a new element and located it in an Elements tree.
@@ -39,7 +39,7 @@ internal sealed partial class ToggleField : GroupElement15
 	/// new element's Build().</param>
 	public ToggleField(IndirectObject args1)
 		: this() {
-		if (!Build(args1)) { throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523)); }
+		if (!Initialize(args1)) { throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523)); }
 		return; }
 	/// <summary>
 	/// Constructs a new element from an existing element.

@@ -24,7 +24,7 @@ internal partial class TypedArrayElement : Element
 
 	public TypedArrayElement(Atom atom, IndirectObject owner) : this()
 	{
-		if (!Bind(atom, owner))
+		if (!Initialize(atom, owner))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
@@ -32,7 +32,7 @@ internal partial class TypedArrayElement : Element
 
 	public TypedArrayElement(IndirectObject owner) : this()
 	{
-		if (!Bind(owner))
+		if (!Initialize(owner))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
@@ -57,7 +57,7 @@ internal partial class TypedArrayElement : Element
 	/// </summary>
 	protected override void AttachDocument(IndirectObject document)
 	{
-		Bind(new StreamObject(document.ObjectSoup));
+		Initialize(new StreamObject(document.ObjectSoup));
 	}
 
 	/// <summary>

@@ -29,7 +29,7 @@ internal sealed partial class UnitIntervalElement : ElementBase3
     /// </summary>
     public UnitIntervalElement(Atom atom, IndirectObject document) : this()
     {
-        if (!TryLoad(atom, document))
+        if (!Initialize(atom, document))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -37,7 +37,7 @@ internal sealed partial class UnitIntervalElement : ElementBase3
 
     public UnitIntervalElement(IndirectObject document) : this()
     {
-        if (!TryLoad(document))
+        if (!Initialize(document))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

@@ -12,12 +12,12 @@ internal sealed class UriAction : Element
 
  public UriAction (Atom atom , IndirectObject obj) : this ()
  {
- if (!Use (atom , obj))
+ if (!Initialize (atom , obj))
  throw new ArgumentException (ManifestStrings .ResolveString (-42071591)) ;
 }
 public UriAction (IndirectObject obj) : this ()
  {
- if (!Use (obj))
+ if (!Initialize (obj))
  throw new ArgumentException (ManifestStrings .ResolveString (-42070523)) ;
 }
 public UriAction (Element element , CreateMode mode = CreateMode .Default) : this ()
@@ -39,7 +39,7 @@ AttachDocument (element .GetDocument ()) ;
 /// </summary>
 protected override void AttachDocument (IndirectObject document) 
 {
- Use (new StreamObject (document .ObjectSoup)) ;
+ Initialize (new StreamObject (document .ObjectSoup)) ;
 }
 /// <summary>
 /// Rejects any object whose owner is not a stream, which makes the constructors throw.

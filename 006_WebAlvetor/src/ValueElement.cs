@@ -30,7 +30,7 @@ internal sealed partial class ValueElement : WebAlvetor.IG.Elements.Element
     {
         // Initialisation fails both when the base rejects the atom and when the atom is not a
         // dictionary, so a non-dictionary atom always throws here.
-        if (!TryInitialize(a, b))
+        if (!Initialize(a, b))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -38,7 +38,7 @@ internal sealed partial class ValueElement : WebAlvetor.IG.Elements.Element
 
     public ValueElement(IndirectObject a) : this()
     {
-        if (!TryInitialize(a))
+        if (!Initialize(a))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

@@ -15,13 +15,13 @@ internal sealed class ValueListElement : Element {
 	}
 
 	public ValueListElement(Atom a, IndirectObject b) : this() {
-		if (!TryBind(a, b)) {
+		if (!Initialize(a, b)) {
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
 	}
 
 	public ValueListElement(IndirectObject a) : this() {
-		if (!TryBind(a)) {
+		if (!Initialize(a)) {
 			throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
 	}
@@ -40,7 +40,7 @@ internal sealed class ValueListElement : Element {
 	/// A new element starts from an empty array atom attached to the given document.
 	/// </summary>
 	protected override void AttachDocument(IndirectObject a) {
-		TryBind(new ArrayAtom(), a);
+		Initialize(new ArrayAtom(), a);
 	}
 
 	public override bool Initialize(Atom a, IndirectObject b) {

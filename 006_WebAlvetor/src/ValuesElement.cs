@@ -16,12 +16,12 @@ internal sealed partial class ValuesElement : DoubleArrayElement {
         SetOwnsAtom (true);
     }
     public ValuesElement (Atom a, IndirectObject b) : this () {
-        if (!Init (a, b)) {
+        if (!Initialize (a, b)) {
             throw new ArgumentException (ManifestStrings.ResolveString (-42071591));
         }
     }
     public ValuesElement (IndirectObject a) : this () {
-        if (!Init (a)) {
+        if (!Initialize (a)) {
             throw new ArgumentException (ManifestStrings.ResolveString (-42070523));
         }
     }
@@ -37,7 +37,7 @@ internal sealed partial class ValuesElement : DoubleArrayElement {
     protected override void AttachDocument (IndirectObject a) {
         // Replaces document attachment with a fresh stream object in the same object soup, so this
         // element always backs onto a stream.
-        Init (new StreamObject (a.ObjectSoup));
+        Initialize (new StreamObject (a.ObjectSoup));
     }
     public override bool Initialize (Atom a, IndirectObject b) {
         // Init succeeds only when the owning document is a stream object.

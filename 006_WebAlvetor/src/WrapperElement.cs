@@ -5,8 +5,8 @@ using WebAlvetor.IG.Elements;
 
 sealed internal partial class WrapperElement : ColorSpaceElement2 {
   public WrapperElement() {}
-  public WrapperElement(Atom atom, IndirectObject document): this() { if (!TryBind(atom, document)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); }
-  public WrapperElement(IndirectObject document): this() { if (!TryBind(document)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); }
+  public WrapperElement(Atom atom, IndirectObject document): this() { if (!Initialize(atom, document)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); }
+  public WrapperElement(IndirectObject document): this() { if (!Initialize(document)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); }
   public WrapperElement(Element parent, CreateMode mode = CreateMode.Default): this() { if (mode == CreateMode.Owned) SetOwnsAtom(true); if (mode == CreateMode.Unowned) SetOwnsAtom(false); AttachDocument(parent.GetDocument()); }
   /// <summary>
   /// Any key not classified by the base type is accepted as known, so this wrapper never marks a

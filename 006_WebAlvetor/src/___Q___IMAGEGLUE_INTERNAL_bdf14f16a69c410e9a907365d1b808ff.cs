@@ -24,12 +24,12 @@ internal sealed class MeasurementElement : WebAlvetor.IG.Elements.Element {
 	public MeasurementElement () {
 	}
 	public MeasurementElement (WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner)  : this () {
-		if (!TryInitialize (atom, owner)) {
+		if (!Initialize (atom, owner)) {
 			throw new ArgumentException (ManifestStrings.ResolveString(-42071591));
 		}
 	}
 	public MeasurementElement (IndirectObject owner)  : this () {
-		if (!TryInitialize (owner)) {
+		if (!Initialize (owner)) {
 			throw new ArgumentException (ManifestStrings.ResolveString(-42070523));
 		}
 	}
@@ -244,12 +244,12 @@ internal sealed partial class ContainerElement10 : WebAlvetor.IG.Elements.Elemen
 		SetOwnsAtom (true);
 	}
 	public ContainerElement10 (WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner)  : this () {
-		if (!TryInitialize (atom, owner)) {
+		if (!Initialize (atom, owner)) {
 			throw new ArgumentException (ManifestStrings.ResolveString(-42071591));
 		}
 	}
 	public ContainerElement10 (IndirectObject owner)  : this () {
-		if (!TryInitialize (owner)) {
+		if (!Initialize (owner)) {
 			throw new ArgumentException (ManifestStrings.ResolveString(-42070523));
 		}
 	}

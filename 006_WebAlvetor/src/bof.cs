@@ -23,8 +23,8 @@ public GraphicElement() { SetOwnsAtom(true); }
 /// Throws rather than leave a half-loaded element when the atom fails to load or is not a
 /// dictionary.
 /// </summary>
-public GraphicElement(Atom atom, IndirectObject reference) : this() { if (!TryLoad(atom, reference)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); }
-public GraphicElement(IndirectObject reference) : this() { if (!TryLoad(reference)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); }
+public GraphicElement(Atom atom, IndirectObject reference) : this() { if (!Initialize(atom, reference)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); }
+public GraphicElement(IndirectObject reference) : this() { if (!Initialize(reference)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); }
 /// <summary>
 /// CreateMode.Default keeps the ownership set by the chained constructor, so only OwnAtom and
 /// ShareAtom change it. The parent must not be null, since its document is attached at once.

@@ -395,10 +395,10 @@ internal sealed class GlyphLayoutCache : ContentInterpreter {
 internal sealed class NamedAtomElement : SimpleElement3 {
   public NamedAtomElement() { }
   public NamedAtomElement(WebAlvetor.IG.Atoms.Atom atom, IndirectObject definition) : this() {
-    if (!InternalCreate(atom, definition)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
+    if (!Initialize(atom, definition)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
   }
   public NamedAtomElement(IndirectObject definition) : this() {
-    if (!InternalCreate(definition)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
+    if (!Initialize(definition)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
   }
   public NamedAtomElement(WebAlvetor.IG.Elements.Element element, CreateMode copyMode = 0) : this() {
     if (copyMode == CreateMode.Copy) { SetOwnsAtom(true); }
@@ -406,7 +406,7 @@ internal sealed class NamedAtomElement : SimpleElement3 {
     AttachDocument(element.GetDocument());
   }
   protected override void AttachDocument(IndirectObject other) {
-    InternalCreate(new StringAtom(), other);
+    Initialize(new StringAtom(), other);
   }
   public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject definition) {
     // Creation succeeds only when the base accepts the atom and the atom is a string.
@@ -422,10 +422,10 @@ internal sealed class NamedAtomElement : SimpleElement3 {
 internal class MetadataElement : WebAlvetor.IG.Elements.Element {
   public MetadataElement() { }
   public MetadataElement(WebAlvetor.IG.Atoms.Atom atom, IndirectObject definition) : this() {
-    if (!InternalCreate(atom, definition)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
+    if (!Initialize(atom, definition)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
   }
   public MetadataElement(IndirectObject definition) : this() {
-    if (!InternalCreate(definition)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
+    if (!Initialize(definition)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
   }
 
   public MetadataElement(WebAlvetor.IG.Elements.Element element, CreateMode copyMode = 0) : this() {
@@ -497,10 +497,10 @@ internal sealed partial class ValueRangeElement : ElementBase3 {
   protected RectangleElement tag;
   public ValueRangeElement() { SetOwnsAtom(true); }
 	public ValueRangeElement(WebAlvetor.IG.Atoms.Atom atom, IndirectObject definition) : this() {
-		if (!InternalCreate(atom, definition)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
+		if (!Initialize(atom, definition)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
 	}
 	public ValueRangeElement(IndirectObject definition) : this() {
-		if (!InternalCreate(definition)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
+		if (!Initialize(definition)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
 	}
 	public ValueRangeElement(WebAlvetor.IG.Elements.Element element, CreateMode copyMode = 0) : this() {
 		if (copyMode == CreateMode.Copy) { SetOwnsAtom(true); }

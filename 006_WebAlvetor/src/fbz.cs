@@ -77,10 +77,10 @@ internal sealed class DimensionElement:WebAlvetor.IG.Elements.Element {
     public DimensionElement() {
     }
     public DimensionElement(WebAlvetor.IG.Atoms.Atom a,IndirectObject b):this() {
-        if(!Load(a,b))throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
+        if(!Initialize(a,b))throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
     }
     public DimensionElement(IndirectObject a):this() {
-        if(!Load(a))throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
+        if(!Initialize(a))throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
     }
     public DimensionElement(WebAlvetor.IG.Elements.Element a,CreateMode b=default):this() {
         // The default CreateMode matches neither branch, so atom ownership is left as the base

@@ -520,7 +520,7 @@ internal sealed partial class ChoiceFieldNode : CompositeElement5
 
     public ChoiceFieldNode(WebAlvetor.IG.Atoms.Atom atom, IndirectObject reference) : this()
     {
-        if (!TryLoad(atom, reference))
+        if (!Initialize(atom, reference))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -528,7 +528,7 @@ internal sealed partial class ChoiceFieldNode : CompositeElement5
 
     public ChoiceFieldNode(IndirectObject reference) : this()
     {
-        if (!TryLoad(reference))
+        if (!Initialize(reference))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
@@ -657,7 +657,7 @@ internal sealed partial class SignatureFieldNode : AttributedElement2
 
     public SignatureFieldNode(WebAlvetor.IG.Atoms.Atom atom, IndirectObject reference) : this()
     {
-        if (!TryLoad(atom, reference))
+        if (!Initialize(atom, reference))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -665,7 +665,7 @@ internal sealed partial class SignatureFieldNode : AttributedElement2
 
     public SignatureFieldNode(IndirectObject reference) : this()
     {
-        if (!TryLoad(reference))
+        if (!Initialize(reference))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
@@ -854,7 +854,7 @@ internal sealed class ReferenceNode : NamedTextElement
 
     public ReferenceNode(WebAlvetor.IG.Atoms.Atom atom, IndirectObject reference) : this()
     {
-        if (!TryLoad(atom, reference))
+        if (!Initialize(atom, reference))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
@@ -862,7 +862,7 @@ internal sealed class ReferenceNode : NamedTextElement
 
     public ReferenceNode(IndirectObject reference) : this()
     {
-        if (!TryLoad(reference))
+        if (!Initialize(reference))
         {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }

@@ -1108,14 +1108,14 @@ internal sealed partial class Extensions : Element {
 
     public Extensions ( Atom atom , IndirectObject obj ) : this( )
     {
-        if (!TryLoad( atom , obj )) {
+        if (!Initialize( atom , obj )) {
             throw new ArgumentException( ManifestStrings.ResolveString(-42071591) );
         }
     }
 
     public Extensions ( IndirectObject obj ) : this( )
     {
-        if (!TryLoad( obj )) {
+        if (!Initialize( obj )) {
             throw new ArgumentException( ManifestStrings.ResolveString(-42070523) );
         }
     }

@@ -41,7 +41,7 @@ internal sealed partial class ShapeElement3 : SimpleElement2
 
 	public ShapeElement3(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner) : this()
 	{
-		if (!this.TryAttach(atom, owner))
+		if (!this.Initialize(atom, owner))
 		{
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
@@ -49,7 +49,7 @@ internal sealed partial class ShapeElement3 : SimpleElement2
 
 	public ShapeElement3(IndirectObject owner) : this()
 	{
-		if (!this.TryAttach(owner))
+		if (!this.Initialize(owner))
 		{
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
@@ -392,7 +392,7 @@ internal sealed partial class ContainerElement16 : WebAlvetor.IG.Elements.Elemen
 
 	public ContainerElement16(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner) : this()
 	{
-		if (!this.TryAttach(atom, owner))
+		if (!this.Initialize(atom, owner))
 		{
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
@@ -400,7 +400,7 @@ internal sealed partial class ContainerElement16 : WebAlvetor.IG.Elements.Elemen
 
 	public ContainerElement16(IndirectObject owner) : this()
 	{
-		if (!this.TryAttach(owner))
+		if (!this.Initialize(owner))
 		{
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
@@ -767,7 +767,7 @@ internal sealed partial class AnnotationElement2 : WebAlvetor.IG.Elements.Elemen
 
 	public AnnotationElement2(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner) : this()
 	{
-		if (!this.TryAttach(atom, owner))
+		if (!this.Initialize(atom, owner))
 		{
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
@@ -775,7 +775,7 @@ internal sealed partial class AnnotationElement2 : WebAlvetor.IG.Elements.Elemen
 
 	public AnnotationElement2(IndirectObject owner) : this()
 	{
-		if (!this.TryAttach(owner))
+		if (!this.Initialize(owner))
 		{
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}
@@ -938,7 +938,7 @@ internal sealed partial class IntegerListElement2 : CompositeElement5
 
 	public IntegerListElement2(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner) : this()
 	{
-		if (!this.TryAttach(atom, owner))
+		if (!this.Initialize(atom, owner))
 		{
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));
 		}
@@ -946,7 +946,7 @@ internal sealed partial class IntegerListElement2 : CompositeElement5
 
 	public IntegerListElement2(IndirectObject owner) : this()
 	{
-		if (!this.TryAttach(owner))
+		if (!this.Initialize(owner))
 		{
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
 		}

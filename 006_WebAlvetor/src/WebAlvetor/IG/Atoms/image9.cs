@@ -865,13 +865,13 @@ internal sealed partial class TypedElement : Element {
     }
 
     public TypedElement(Atom atom, IndirectObject indirect) : this() {
-        if (!Load(atom, indirect)) {
+        if (!Initialize(atom, indirect)) {
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
         }
     }
 
     public TypedElement(IndirectObject indirect) : this() {
-        if (!Load(indirect)) {
+        if (!Initialize(indirect)) {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
     }

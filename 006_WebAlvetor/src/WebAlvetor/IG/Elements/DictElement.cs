@@ -42,7 +42,7 @@ namespace WebAlvetor.IG.Elements {
 		/// <param name="type">The type.</param>
 		/// <exception cref="System.ArgumentException">Argument must specify a Dictionary Element</exception>
 		public DictElement(Atom key, IndirectObject type) : this() {
-			if(!Read(key, type)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); //"Argument must specify a Dictionary Element"
+			if(!Initialize(key, type)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591)); //"Argument must specify a Dictionary Element"
 		}
 
 		/// <summary>
@@ -50,7 +50,7 @@ namespace WebAlvetor.IG.Elements {
 		/// </summary>
 		/// <param name="type">The type.</param>
 		public DictElement(IndirectObject type) : this() {
-			if(!Read(type)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); //"Argument must specify a Dictionary Element"
+			if(!Initialize(type)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523)); //"Argument must specify a Dictionary Element"
 		}
 
 		/// <summary>
