@@ -28,7 +28,7 @@ internal sealed partial class ActionElement2 : Element {
 	}
 
 	/// <summary>
-	/// Load fails unless the underlying atom is a dictionary.
+	/// Initialize fails unless the underlying atom is a dictionary.
 	/// </summary>
 	public override bool Initialize(Atom atom, IndirectObject document) { return base.Initialize(atom, document) && (GetAtom() is DictAtom); }
 

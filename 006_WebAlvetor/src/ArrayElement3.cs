@@ -18,7 +18,7 @@ internal sealed partial class ArrayElement3 : Element
 	}
 
 	/// <summary>
-	/// Throws when attaching fails, including when the atom is not a dictionary (see TryAttach).
+	/// Throws when attaching fails, including when the atom is not a dictionary (see Initialize).
 	/// </summary>
 	public ArrayElement3(Atom a, IndirectObject b)
 		: this()

@@ -14,7 +14,7 @@ internal sealed partial class ArrayGroupElement:GroupElement15 {
     // Constructs a new element from an atom.
     public ArrayGroupElement(Atom a,IndirectObject b):this()
     {
-      // The atom and object are checked by IsValid, and the constructor throws rather than leaving
+      // The atom and object are checked by Initialize, and the constructor throws rather than leaving
       // a half-built element.
       if(!Initialize(a,b))
         throw new ArgumentException(ManifestStrings.ResolveString(-42071591));

@@ -6,7 +6,7 @@ using WebAlvetor.IG.Elements;
 internal class CaptionElement3 : Element {
 	public CaptionElement3(){ SetOwnsAtom( true ); }
 	public CaptionElement3( Atom a, IndirectObject b ) : this(){
-		// Both constructors that take an atom or indirect object refuse input that CanAccept
+		// Both constructors that take an atom or indirect object refuse input that Initialize
 		// rejects, so a built instance always wraps an acceptable atom.
 		if( !Initialize( a, b )) throw new ArgumentException( ManifestStrings.ResolveString( -42071591 ));
 	}

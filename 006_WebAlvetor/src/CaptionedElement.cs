@@ -18,7 +18,7 @@ internal sealed partial class CaptionedElement : Element
     }
 
     /// <summary>
-    /// Wraps an existing atom. Throws ArgumentException when OnLoading rejects it, so a constructed
+    /// Wraps an existing atom. Throws ArgumentException when Initialize rejects it, so a constructed
     /// instance is never left half-loaded.
     /// </summary>
     public CaptionedElement(Atom atom, IndirectObject source)

@@ -204,7 +204,7 @@ internal sealed partial class GroupElement5 : Element
 	public GroupElement5(Atom a, IndirectObject b)
 		: this()
 	{
-		// The arguments must pass IsValid, which here also requires the atom to be a dictionary.
+		// The arguments must pass Initialize, which here also requires the atom to be a dictionary.
 		if (!Initialize(a, b))
 		{
 			throw new ArgumentException(ManifestStrings.ResolveString(-42071591));

@@ -52,7 +52,7 @@ internal partial class DataElement3 : Element
 
     public override bool Initialize(Atom atom, IndirectObject document)
     {
-        // Load succeeds only if the base load succeeds and the atom is a dictionary.
+        // Initialize succeeds only if the base load succeeds and the atom is a dictionary.
         if (!(base.Initialize(atom, document) && GetAtom() is DictAtom))
         {
             return false;

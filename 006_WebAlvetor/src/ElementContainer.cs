@@ -34,7 +34,7 @@ internal sealed partial class ElementContainer : WebAlvetor.IG.Elements.Element
 
     public ElementContainer(Atom atom, IndirectObject obj) : this()
     {
-        // SetAll fails when the atom is not a dictionary, so a container is never built over any
+        // Initialize fails when the atom is not a dictionary, so a container is never built over any
         // other atom type.
         if (!Initialize(atom, obj))
             throw new ArgumentException(ManifestStrings.ResolveString(-42071591));

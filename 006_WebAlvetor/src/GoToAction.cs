@@ -24,7 +24,7 @@ internal sealed partial class GoToAction : SimpleElement3
  }
 
  /// <summary>
- /// Fails with ArgumentException when Use rejects the atom, so a constructed instance is always
+ /// Fails with ArgumentException when Initialize rejects the atom, so a constructed instance is always
  /// bound to a value.
  /// </summary>
  public GoToAction (Atom atom , IndirectObject obj) : this ()

@@ -22,7 +22,7 @@ internal sealed partial class GroupElement4 : Element
     protected override void AttachDocument(IndirectObject document)
     {
         // Attaching creates a fresh stream object in the same object soup as the given document.
-        // TryAttach then accepts only a stream owner.
+        // Initialize then accepts only a stream owner.
         Initialize(new StreamObject(document.ObjectSoup));
     }
     public override bool Initialize(Atom atom, IndirectObject obj)

@@ -7,7 +7,7 @@ using WebAlvetor.IG.Elements;
   internal sealed class ElementWithTwoTexts : AnnotatedElement {
     public ElementWithTwoTexts() {}
     public ElementWithTwoTexts(Atom atom,IndirectObject obj) : this() {
-      // If Setup fails, construction throws ArgumentException instead of leaving a half-built
+      // If Initialize fails, construction throws ArgumentException instead of leaving a half-built
       // element.
       if (!Initialize(atom,obj)) throw new ArgumentException(ManifestStrings.ResolveString(-42071591));
     }

@@ -3,7 +3,7 @@ using WebAlvetor.IG.Atoms;
 using WebAlvetor.IG.Elements;
 
 /// <summary>
-/// Element whose dictionary holds a single text label; only a dictionary atom is accepted by Init.
+/// Element whose dictionary holds a single text label; only a dictionary atom is accepted by Initialize.
 /// </summary>
 internal class LabelElement3 : Element {
 
@@ -43,7 +43,7 @@ internal class LabelElement3 : Element {
     }
 
     public override bool Initialize (Atom a, IndirectObject b) {
-        // Base success alone is not enough: a non-dictionary atom makes Init fail and the
+        // Base success alone is not enough: a non-dictionary atom makes Initialize fail and the
         // constructor throw.
         return base.Initialize (a, b) && (GetAtom () is DictAtom);
     }

@@ -23,7 +23,7 @@ internal sealed partial class MeasureElement2 : WebAlvetor.IG.Elements.Element
 	/// Constructs a new element and puts it into an Atom.
 	/// </summary>
 	/// <param name="args1">Atom in which to build.  That atom will be rebuilt using the
-	/// new element's Build().</param>
+	/// new element's Initialize().</param>
 	/// <param name="args2">Build behavior to employ.</param>
 	public MeasureElement2(WebAlvetor.IG.Atoms.Atom args1, IndirectObject args2)
 		: this() {
@@ -33,7 +33,7 @@ internal sealed partial class MeasureElement2 : WebAlvetor.IG.Elements.Element
 	/// Constructs a new element and located it in an Elements tree.
 	/// </summary>
 	/// <param name="args1">The 'parent' of the element. This element will be rebuilt using the
-	/// new element's Build().</param>
+	/// new element's Initialize().</param>
 	public MeasureElement2(IndirectObject args1)
 		: this() {
 		if (!Initialize(args1)) { throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523)); }
@@ -52,13 +52,13 @@ internal sealed partial class MeasureElement2 : WebAlvetor.IG.Elements.Element
 		AttachDocument(args1.GetDocument());
 		return; }
 	/// <summary>
-	/// Virtual override for Build.
+	/// Virtual override for Initialize.
 	/// </summary>
-	/// <param name="args1">Atom passed to Build.</param>
-	/// <param name="args2">Build details passed to Build.</param>
-	/// <returns>True if Build is successful.</returns>
+	/// <param name="args1">Atom passed to Initialize.</param>
+	/// <param name="args2">Build details passed to Initialize.</param>
+	/// <returns>True if Initialize is successful.</returns>
 	public override bool Initialize(WebAlvetor.IG.Atoms.Atom args1, IndirectObject args2) {
-		// Build fails unless the base build succeeds and leaves a dictionary atom, so the
+		// Initialize fails unless the base build succeeds and leaves a dictionary atom, so the
 		// constructors throw for any other atom.
 		return base.Initialize(args1, args2) && GetAtom() is DictAtom; }
 	internal override void CollectKeys(List<string> args1) {

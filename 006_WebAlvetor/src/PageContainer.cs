@@ -32,7 +32,7 @@ internal sealed partial class PageContainer : Element {
     }
 
     /// <summary>
-    /// Throws ArgumentException when Load fails, which includes an atom that is not a dictionary.
+    /// Throws ArgumentException when Initialize fails, which includes an atom that is not a dictionary.
     /// </summary>
     public PageContainer(Atom atom, IndirectObject source) : this() {
         if (!Initialize(atom, source)) {

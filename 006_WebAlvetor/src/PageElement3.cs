@@ -88,7 +88,7 @@ internal sealed partial class PageElement3 : WebAlvetor.IG.Elements.Element
 	}
 
 	/// <summary>
-	/// Throws ArgumentException when TryLoad rejects the atom, so a constructed instance always
+	/// Throws ArgumentException when Initialize rejects the atom, so a constructed instance always
 	/// wraps an accepted atom.
 	/// </summary>
 	public PageElement3(WebAlvetor.IG.Atoms.Atom atom, IndirectObject indirectObject) : this()

@@ -24,7 +24,7 @@ internal sealed partial class SampledFunction2 : WebAlvetor.IG.Elements.Element 
         SetOwnsAtom(true);
     }
     public SampledFunction2(WebAlvetor.IG.Atoms.Atom atom, IndirectObject reference) : this() {
-        // A failed load throws rather than leaving a half-built element; TryLoad in this class
+        // A failed load throws rather than leaving a half-built element; Initialize in this class
         // also rejects any atom that is not a dictionary.
         if (!Initialize(atom, reference)) {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42071591));

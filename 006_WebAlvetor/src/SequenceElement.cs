@@ -41,7 +41,7 @@ internal sealed partial class SequenceElement : Element
 
 	public override bool Initialize(Atom atom, IndirectObject document)
 	{
-		// Only a dictionary atom is accepted; any other atom makes Init fail and the atom
+		// Only a dictionary atom is accepted; any other atom makes Initialize fail and the atom
 		// constructor throw.
 		return base.Initialize(atom, document) && this.GetAtom() is DictAtom;
 	}

@@ -63,7 +63,7 @@ internal sealed partial class TableElement2 : WebAlvetor.IG.Elements.Element
  }
 
  /// <summary>
- /// Loads a fresh stream object built from the document's object soup; the result of TryLoad is
+ /// Loads a fresh stream object built from the document's object soup; the result of Initialize is
  /// ignored.
  /// </summary>
  protected override void AttachDocument(IndirectObject a)

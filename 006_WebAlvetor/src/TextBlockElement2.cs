@@ -37,7 +37,7 @@ internal sealed class TextBlockElement2 : Element {
     }
 
     public override bool Initialize (Atom a, IndirectObject b) {
-        // Init fails unless the bound atom is a dictionary, which makes the constructors throw.
+        // Initialize fails unless the bound atom is a dictionary, which makes the constructors throw.
         return base.Initialize (a, b) && (GetAtom () is DictAtom);
     }
 

@@ -25,7 +25,7 @@ internal sealed partial class ToggleField : GroupElement15
 	/// Constructs a new element and puts it into an Atom.
 	/// </summary>
 	/// <param name="args1">Atom in which to build.  That atom will be rebuilt using the
-	/// new element's Build().</param>
+	/// new element's Initialize().</param>
 	/// <param name="args2">Build behavior to employ.</param>
 	public ToggleField(WebAlvetor.IG.Atoms.Atom args1, IndirectObject args2)
 		: this() {
@@ -36,7 +36,7 @@ internal sealed partial class ToggleField : GroupElement15
 	/// Constructs a new element and located it in an Elements tree.
 	/// </summary>
 	/// <param name="args1">The 'parent' of the element. This element will be rebuilt using the
-	/// new element's Build().</param>
+	/// new element's Initialize().</param>
 	public ToggleField(IndirectObject args1)
 		: this() {
 		if (!Initialize(args1)) { throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523)); }

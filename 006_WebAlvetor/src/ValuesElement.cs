@@ -40,7 +40,7 @@ internal sealed partial class ValuesElement : DoubleArrayElement {
         Initialize (new StreamObject (a.ObjectSoup));
     }
     public override bool Initialize (Atom a, IndirectObject b) {
-        // Init succeeds only when the owning document is a stream object.
+        // Initialize succeeds only when the owning document is a stream object.
         return base.Initialize (a, b) && (GetOwningDocument () is StreamObject);
     }
     internal override void CollectKeys (List<string> a) {
