@@ -259,7 +259,7 @@ internal sealed class SampleFormat {
     public int GetByteCount(IImageData data) {
         // data must be a TextStyle at runtime, or the cast throws InvalidCastException. The same
         // applies to the two methods below.
-        return nativeValue.GetSize((TextStyle)data);
+        return nativeValue.GetEmHeight((TextStyle)data);
     }
     public int GetRowStride(IImageData data) {
         return nativeValue.GetWeight((TextStyle)data);

@@ -473,7 +473,7 @@ internal partial struct FontFace : IStringAccessor<FontFace> {
   public bool IsSupported(TextStyle a) {
             return !(this.GetStyledFace(a).IsSatisfied());
   }
-  public int GetPriority(TextStyle a) {
+  public int GetEmHeight(TextStyle a) {
             var b=this.GetStyledFace(a);
             // Metric getters throw when the requested style cannot be resolved, so call
             // IsSupported first.

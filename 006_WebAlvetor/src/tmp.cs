@@ -437,7 +437,7 @@ internal interface IStringAccessor<T>
 	bool Validate([In] ref T value);
 	string GetNameAt(int index);
 	bool IsSupported(TextStyle style);
-	int GetPriority(TextStyle style);
+	int GetEmHeight(TextStyle style);
 	int GetWeight(TextStyle style);
 	int GetOrder(TextStyle style);
 	int GetRank(TextStyle style);

@@ -159,7 +159,7 @@ namespace WebAlvetor.ImageGlue8 {
 		/// </summary>
 		/// <param name="style">FontStyle to use</param>
 		/// <returns>Number of Font.Unit within em height.</returns>
-		public int GetEmHeight(FontStyle style) { return _family.GetPriority((TextStyle)style); }
+		public int GetEmHeight(FontStyle style) { return _family.GetEmHeight((TextStyle)style); }
 
 		/// <summary>
 		/// Gets the recommended distance between lines of text using the specified font style

@@ -155,7 +155,7 @@ namespace WebAlvetor.ImageGlue9
 		}
 
 		public int GetEmHeight( FontStyle style ) {
-			return _family.GetPriority( (TextStyle) style );
+			return _family.GetEmHeight( (TextStyle) style );
 		}
 
 		public int GetLineSpacing( FontStyle style ) {
