@@ -55,11 +55,4 @@ internal partial struct AtomHandle
 		ErrorThrower.Default();
 		return Product.Uses32Bit ? NativeMethods.NAtom_GetString(handle, document.ToIntPtr(), kind) : NativeMethods.NAtom_GetString_64(handle, document.ToIntPtr(), kind);
 	}
-
-	public int[] ReadInt32Array(DocumentHandle document, int kind, int defaultValue) { return GetIndexedInt32s(document, kind, defaultValue); }
-	public double[] ReadDoubleArray(DocumentHandle document, int kind, double defaultValue) { return GetIndexedDoubles(document, kind, defaultValue); }
-	public string[] ReadStringArray(DocumentHandle document, int kind) { return EnumIndexedStrings(document, kind); }
-	public System.Collections.Generic.Dictionary<string, int> ReadInt32Map(DocumentHandle document, int kind, int defaultValue) { return EnumMappedInt32s(document, kind, defaultValue); }
-	public System.Collections.Generic.Dictionary<string, double> ReadDoubleMap(DocumentHandle document, int kind, double defaultValue) { return EnumMappedDoubles(document, kind, defaultValue); }
-	public System.Collections.Generic.Dictionary<string, string> ReadStringMap(DocumentHandle document, int kind) { return EnumMappedStrings(document, kind); }
 }

@@ -27,10 +27,4 @@ internal partial class Document2
         GC.KeepAlive(this);
         return id;
     }
-
-    public int AddStandardFont(string name, TextEncoding language) { return AddFont(name, language); }
-    public int FindKey(string name) { return AddFont(name); }
-    public int FindKey(string name, TextEncoding language) { return AddFont(name, language); }
-    public int OpenStream(string name, TextEncoding language, bool vertical, bool embed) { return AddFont(name, language, vertical, embed); }
-    public int LoadFont(string path) { return AddFont(path); }
 }

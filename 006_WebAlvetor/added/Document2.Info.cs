@@ -17,11 +17,4 @@ internal partial class Document2
     {
         return nativeDocument.AddObject(content);
     }
-
-    // The names the callers use for the accessors above.
-    public string GetEntry(int id, string type) { return GetInfo(id, type); }
-    public void SetEntry(int id, string type, string value) { SetInfo(id, type, value); }
-    // The int overload of the writer name: SetInfo(int).
-    public void SetEntry(int id, string type, int value) { SetInfo(id, type, value); }
-    public XRect2 Rect { get { return DrawRectangle; } }
 }

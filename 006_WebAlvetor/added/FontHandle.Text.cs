@@ -10,10 +10,6 @@ partial struct FontHandle
 		return WebAlvetor.IG.Internal.Product.Uses32Bit ? FontHandle.NativeFontMethods.TextWidth2(NativeHandleHolder.GetHandle(), this.ptr, text) : FontHandle.NativeFontMethods.TextWidth(NativeHandleHolder.GetHandle(), this.ptr, text);
 	}
 
-	internal string GetString(int option, int index) {
-		return this.GetStringOption(option, index);
-	}
-
 	internal static int GetToUnicodeMap(string encodingName, bool option, ref nint table) {
 		ErrorThrower.Default();
 		return WebAlvetor.IG.Internal.Product.Uses32Bit ? FontHandle.NativeFontMethods.GetToUnicodeEncoding(NativeHandleHolder.GetHandle(), encodingName, option, ref table) : FontHandle.NativeFontMethods.GetToUnicodeEncoding2(NativeHandleHolder.GetHandle(), encodingName, option, ref table);

@@ -58,7 +58,7 @@ sealed partial class ImageLoader2
         // Only unmasked pixel maps are resampled to the drawn size.
         if (pixMap != null && pixMap.ImageMask == null)
         {
-          XRect2 rect = this.GetCanvas().Doc.Rect;
+          XRect2 rect = this.GetCanvas().Doc.DrawRectangle;
           double[] matrix = this.GetCanvas().Doc.Transform.Values;
           int pixelWidth = GeneralUtilities.RoundToInt(rect.Width * Math.Sqrt(matrix[0] * matrix[0] + matrix[1] * matrix[1]));
           int pixelHeight = GeneralUtilities.RoundToInt(rect.Height * Math.Sqrt(matrix[2] * matrix[2] + matrix[3] * matrix[3]));
@@ -79,7 +79,7 @@ sealed partial class ImageLoader2
     if (this.moduleType == ImageLoader2.ModuleType.Pdf && this.image.Frames != null)
     {
       double pageHeight = this.image.Frames.PageSize.Height;
-      this.image.Frames.Rect.SetEdges(selection.GetLeft(), pageHeight - selection.GetTop(), selection.GetRight(), pageHeight - selection.GetBottom());
+      this.image.Frames.DrawRectangle.SetEdges(selection.GetLeft(), pageHeight - selection.GetTop(), selection.GetRight(), pageHeight - selection.GetBottom());
     }
     BoundingBox viewport = this.GetViewport();
     if (viewport.GetLeft() != 0.0 || viewport.GetTop() != 0.0)

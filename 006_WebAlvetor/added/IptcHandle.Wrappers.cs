@@ -13,19 +13,9 @@ internal partial struct IptcHandle
 		return new IptcItemHandle(Product.Uses32Bit ? NativeMethods.Add32(handle, field, replace) : NativeMethods.Add64(handle, field, replace));
 	}
 
-	public IptcItemHandle AddItem(string field, bool replace)
-	{
-		return Add(field, replace);
-	}
-
 	public int IndexOf(string name)
 	{
 		return Product.Uses32Bit ? NativeMethods.GetItem32(handle, name) : NativeMethods.GetItem64(handle, name);
-	}
-
-	public int GetIndex(string name)
-	{
-		return IndexOf(name);
 	}
 
 	public string GetValue(string field)
@@ -33,18 +23,8 @@ internal partial struct IptcHandle
 		return Product.Uses32Bit ? NativeMethods.Value32(handle, field) : NativeMethods.Value64(handle, field);
 	}
 
-	public string GetField(string field)
-	{
-		return GetValue(field);
-	}
-
 	public string GetValues(string field, string delimiter)
 	{
 		return Product.Uses32Bit ? NativeMethods.Values32(handle, field, delimiter) : NativeMethods.Values64(handle, field, delimiter);
-	}
-
-	public string GetFields(string field, string delimiter)
-	{
-		return GetValues(field, delimiter);
 	}
 }

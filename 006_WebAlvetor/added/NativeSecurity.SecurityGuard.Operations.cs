@@ -12,12 +12,6 @@ internal partial class NativeSecurity
 			networkAccess = value;
 		}
 
-		public void SetRemoteAccess(bool value) { AllowNetworkAccess(value); }
-
-		public void SetUncAccess(bool value) { AllowNetworkAccess(value); }
-
-		public void ImpersonateGuest(bool value) { AllowNetworkAccess(value); }
-
 		public void Enter()
 		{
 			if (ended)
@@ -32,12 +26,6 @@ internal partial class NativeSecurity
 			entered = false;
 			ended = true;
 		}
-
-		public void Exit() { Abandon(); }
-
-		public void Terminate() { Abandon(); }
-
-		public void EndImpersonation() { Abandon(); }
 
 		public void Dispose()
 		{

@@ -1268,7 +1268,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
         // The scale factor is the byte size of an int, which is 4.
         adjuster.scaleFactor = Marshal.SizeOf(typeof(int));
         int expected = lastChar - adjuster.charOffset + 1;
-        adjuster.allowedString = DocumentSource.Catalog.GetStringAttribute(reference.GetIndex(), ManifestStrings.ResolveString(-42269665), Context.graphicsState);
+        adjuster.allowedString = DocumentSource.nativeDocument.GetStringAttribute(reference.GetIndex(), ManifestStrings.ResolveString(-42269665), Context.graphicsState);
         // Keeps DocumentSource reachable until the catalog read returns, so it is not collected
         // while that call is still in progress.
         GC.KeepAlive(DocumentSource);

@@ -11,7 +11,7 @@ internal sealed class AtomAccessor : IAtomAccessor
     /// </summary>
     public int Count() { return document.RootCatalogId; }
     public IntList GetKind() { return kind; }
-    public int LookupId(string name) { return document.GetObjectId(name); }
+    public int LookupId(string name) { return document.AddObject(name); }
     public string ReadText(int id, string key) { return document.GetInfo(id, key); }
     public int ReadInt(int id, string key) { return document.GetInfoInt(id, key); }
     public long ReadLong(int id, string key) { return document.ReadLong(id, key); }

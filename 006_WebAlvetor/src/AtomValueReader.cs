@@ -30,10 +30,10 @@ internal sealed partial class AtomValueReader
     /// For the array and map readers, a null atom gives a null result. The default value is handed
     /// to the native side to use for entries it cannot read.
     /// </summary>
-    public int[] GetIntArray(Atom atom, int defaultValue) { var values = atom != null ? atom.Native.ReadInt32Array(Source().nativeDocument, 2, defaultValue) : null; GC.KeepAlive(Source()); GC.KeepAlive(atom); return values; }
-    public double[] GetDoubleArray(Atom atom, double defaultValue) { var values = atom != null ? atom.Native.ReadDoubleArray(Source().nativeDocument, 2, defaultValue) : null; GC.KeepAlive(Source()); GC.KeepAlive(atom); return values; }
-    public string[] GetStringArray(Atom atom) { var values = atom != null ? atom.Native.ReadStringArray(Source().nativeDocument, 4) : null; GC.KeepAlive(Source()); GC.KeepAlive(atom); return values; }
-    public string[] GetNameArray(Atom atom) { var values = atom != null ? atom.Native.ReadStringArray(Source().nativeDocument, 8) : null; GC.KeepAlive(Source()); GC.KeepAlive(atom); return values; }
+    public int[] GetIntArray(Atom atom, int defaultValue) { var values = atom != null ? atom.Native.GetIndexedInt32s(Source().nativeDocument, 2, defaultValue) : null; GC.KeepAlive(Source()); GC.KeepAlive(atom); return values; }
+    public double[] GetDoubleArray(Atom atom, double defaultValue) { var values = atom != null ? atom.Native.GetIndexedDoubles(Source().nativeDocument, 2, defaultValue) : null; GC.KeepAlive(Source()); GC.KeepAlive(atom); return values; }
+    public string[] GetStringArray(Atom atom) { var values = atom != null ? atom.Native.EnumIndexedStrings(Source().nativeDocument, 4) : null; GC.KeepAlive(Source()); GC.KeepAlive(atom); return values; }
+    public string[] GetNameArray(Atom atom) { var values = atom != null ? atom.Native.EnumIndexedStrings(Source().nativeDocument, 8) : null; GC.KeepAlive(Source()); GC.KeepAlive(atom); return values; }
     /// <summary>
     /// The keyed readers mirror the indexed ones above but pass small flag values instead of the
     /// negative selectors; the same null-on-missing rule applies.
@@ -44,10 +44,10 @@ internal sealed partial class AtomValueReader
     public string GetString(Atom atom, string key) { var value = atom != null ? atom.Native.ReadString(Source().nativeDocument, 4, key) : null; GC.KeepAlive(Source()); GC.KeepAlive(atom); return value; }
     public string GetText(Atom atom, string key) { var value = atom != null ? atom.Native.ReadString(Source().nativeDocument, 8, key) : null; GC.KeepAlive(Source()); GC.KeepAlive(atom); return value; }
     public IndirectObject GetElement(Atom atom, string key) { var id = 0; var found = atom != null && atom.Native.ReadInt32(Source().nativeDocument, 256, key, ref id); GC.KeepAlive(Source()); GC.KeepAlive(atom); if (!found) return null; return Source()[id]; }
-    public Dictionary<string, int> GetIntMap(Atom atom, int defaultValue) { var values = atom != null ? atom.Native.ReadInt32Map(Source().nativeDocument, 2, defaultValue) : null; GC.KeepAlive(Source()); GC.KeepAlive(atom); return values; }
-    public Dictionary<string, double> GetDoubleMap(Atom atom, double defaultValue) { var values = atom != null ? atom.Native.ReadDoubleMap(Source().nativeDocument, 2, defaultValue) : null; GC.KeepAlive(Source()); GC.KeepAlive(atom); return values; }
-    public Dictionary<string, string> GetStringMap(Atom atom) { var values = atom != null ? atom.Native.ReadStringMap(Source().nativeDocument, 4) : null; GC.KeepAlive(Source()); GC.KeepAlive(atom); return values; }
-    public Dictionary<string, string> GetNameMap(Atom atom) { var values = atom != null ? atom.Native.ReadStringMap(Source().nativeDocument, 8) : null; GC.KeepAlive(Source()); GC.KeepAlive(atom); return values; }
+    public Dictionary<string, int> GetIntMap(Atom atom, int defaultValue) { var values = atom != null ? atom.Native.EnumMappedInt32s(Source().nativeDocument, 2, defaultValue) : null; GC.KeepAlive(Source()); GC.KeepAlive(atom); return values; }
+    public Dictionary<string, double> GetDoubleMap(Atom atom, double defaultValue) { var values = atom != null ? atom.Native.EnumMappedDoubles(Source().nativeDocument, 2, defaultValue) : null; GC.KeepAlive(Source()); GC.KeepAlive(atom); return values; }
+    public Dictionary<string, string> GetStringMap(Atom atom) { var values = atom != null ? atom.Native.EnumMappedStrings(Source().nativeDocument, 4) : null; GC.KeepAlive(Source()); GC.KeepAlive(atom); return values; }
+    public Dictionary<string, string> GetNameMap(Atom atom) { var values = atom != null ? atom.Native.EnumMappedStrings(Source().nativeDocument, 8) : null; GC.KeepAlive(Source()); GC.KeepAlive(atom); return values; }
     /// <summary>
     /// A reference atom is read through the native document when a source is set. Any other atom is
     /// read directly when it has the matching managed type, and otherwise gives null.

@@ -1913,7 +1913,7 @@ internal partial class Document2 : IDisposable
 	public virtual bool HasResource(int oi)
 	{
 		if ((webRenderer!=null) && (webRenderer.HasMorePages(oi))) return true;
-		return HasInfo(oi,ManifestStrings.ResolveString(-42071143));
+		return ReadBool(oi,ManifestStrings.ResolveString(-42071143));
 	}
 
 	[Category("Operation")]

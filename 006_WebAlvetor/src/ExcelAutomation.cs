@@ -115,7 +115,7 @@ internal sealed partial class ExcelAutomation : OptionsHandle, ISettingsStore
 			// entered. For UNC paths, remote access is enabled before the guard is entered.
 			if (new Uri(path).IsUnc)
 			{
-				guard.SetRemoteAccess(true);
+				guard.AllowNetworkAccess(true);
 			}
 			try
 			{
@@ -155,7 +155,7 @@ internal sealed partial class ExcelAutomation : OptionsHandle, ISettingsStore
 			{
 				if (flag)
 				{
-					guard.Exit();
+					guard.Abandon();
 				}
 				else
 				{

@@ -312,7 +312,7 @@ internal sealed partial class ExportSettings4 {
 		foreach (KeyValuePair<int, int> sectionCount in sectionCounts) {
 			// Each section gets the next entry index, in ascending key order, because
 			// sectionCounts is sorted.
-			document.SetEntry(sectionCount.Key, ManifestStrings.ResolveString(-42369605), entryList.Count);
+			document.SetInfo(sectionCount.Key, ManifestStrings.ResolveString(-42369605), entryList.Count);
 			entryIndex[sectionCount.Key] = entryList.Count;
 			entryList.Add(new ExportSettings4.ExportEntry(true));
 		}
@@ -322,8 +322,8 @@ internal sealed partial class ExportSettings4 {
 		Dictionary<string, int> serializedIds = new Dictionary<string, int>();
 		int rootId = document.AddObject(ManifestStrings.ResolveString(-42369664));
 		int documentId = document.AddObject(ManifestStrings.ResolveString(-42369562));
-		document.SetEntry(rootId, ManifestStrings.ResolveString(-42369571), documentId);
-		document.SetEntry(documentId, ManifestStrings.ResolveString(-42028843), rootId);
+		document.SetInfo(rootId, ManifestStrings.ResolveString(-42369571), documentId);
+		document.SetInfo(documentId, ManifestStrings.ResolveString(-42028843), rootId);
 		Stack<int> parents = new Stack<int>();
 		parents.Push(documentId);
 		foreach (ExportSettings4.ExportNode current in nodes) {
@@ -338,12 +338,12 @@ internal sealed partial class ExportSettings4 {
 				StringBuilder content = new StringBuilder();
 				if ((element == null) && (record == null)) {
 					structId = document.AddObject(ManifestStrings.ResolveString(-42372564));
-					document.SetEntry(structId, ManifestStrings.ResolveString(-42372507), current.document.GetBounds().Text);
+					document.SetInfo(structId, ManifestStrings.ResolveString(-42372507), current.document.GetBounds().Text);
 					if (this.emitEmptyValues) {
-						document.SetEntry(structId, ManifestStrings.ResolveString(-42372536), current.document.GetText());
+						document.SetInfo(structId, ManifestStrings.ResolveString(-42372536), current.document.GetText());
 					}
 					if (current.level > 0) {
-						document.SetEntry(structId, ManifestStrings.ResolveString(-42372525), ManifestStrings.ResolveString(-42372440) + current.level.ToString());
+						document.SetInfo(structId, ManifestStrings.ResolveString(-42372525), ManifestStrings.ResolveString(-42372440) + current.level.ToString());
 					}
 					string serialized = current.document.Serialize() + current.document.GetIndentText();
 					int serializedId = 0;
@@ -355,7 +355,7 @@ internal sealed partial class ExportSettings4 {
 						serializedId = document.IndirectObjectStore.AddObject(serializedObject);
 						serializedIds[serialized] = serializedId;
 					}
-					document.SetEntry(structId, ManifestStrings.ResolveString(-42372447), serializedId);
+					document.SetInfo(structId, ManifestStrings.ResolveString(-42372447), serializedId);
 					content.Append('[');
 					foreach (CodeResolver item in current.items) {
 						// Items with a negative priority add nothing to the content and are not
@@ -398,13 +398,13 @@ internal sealed partial class ExportSettings4 {
 					} else {
 						structId = document.AddObject(ManifestStrings.ResolveString(-42372284));
 					}
-					document.SetEntry(structId, ManifestStrings.ResolveString(-42372507), record.Bounds.Text);
+					document.SetInfo(structId, ManifestStrings.ResolveString(-42372507), record.Bounds.Text);
 					content.AppendLine(ManifestStrings.ResolveString(-42372202));
 					content.AppendLine(record.Owner.ObjectId.ToString());
 					content.Append(ManifestStrings.ResolveString(-42372109));
 					content.Append(record.GetDefaultCode().ToString());
 					content.AppendLine(ManifestStrings.ResolveString(-42372157));
-					document.SetEntry(record.Owner.ObjectId, ManifestStrings.ResolveString(-42372141), entryList.Count);
+					document.SetInfo(record.Owner.ObjectId, ManifestStrings.ResolveString(-42372141), entryList.Count);
 					// Each record gets its own non-group entry holding exactly one structure id.
 					entryIndex[record.Owner.ObjectId] = entryList.Count;
 					ExportSettings4.ExportEntry recordEntry = new ExportSettings4.ExportEntry(false);
@@ -413,8 +413,8 @@ internal sealed partial class ExportSettings4 {
 				} else if (element != null) {
 					code = element.GetDefaultCode();
 					structId = document.AddObject(ManifestStrings.ResolveString(-42373061));
-					document.SetEntry(structId, ManifestStrings.ResolveString(-42373046), element.Name);
-					document.SetEntry(structId, ManifestStrings.ResolveString(-42372507), element.Bounds.Text);
+					document.SetInfo(structId, ManifestStrings.ResolveString(-42373046), element.Name);
+					document.SetInfo(structId, ManifestStrings.ResolveString(-42372507), element.Bounds.Text);
 					int elementCode = element.GetDefaultCode();
 					// For bullets the entry is looked up by the alternate code, which StartSection
 					// stored as a section when the block was read.
@@ -434,7 +434,7 @@ internal sealed partial class ExportSettings4 {
 				// Structures left with a zero code get no content and are never linked to a
 				// parent.
 				if ((structId != 0) && (code != 0)) {
-					document.SetEntry(structId, ManifestStrings.ResolveString(-42373033), content.ToString());
+					document.SetInfo(structId, ManifestStrings.ResolveString(-42373033), content.ToString());
 					if (linkToParent) {
 						if (current.level > 0) {
 							// Pops until the stack depth equals the level. The new element then
@@ -469,8 +469,8 @@ internal sealed partial class ExportSettings4 {
 						groupKey = -1;
 					}
 					int groupId = document.AddObject(ManifestStrings.ResolveString(-42372948));
-					document.SetEntry(groupId, ManifestStrings.ResolveString(-42372918), cluster.Box.Format(null));
-					document.SetEntry(groupId, ManifestStrings.ResolveString(-42372900), cluster.GetItemKind().ToString());
+					document.SetInfo(groupId, ManifestStrings.ResolveString(-42372918), cluster.Box.Format(null));
+					document.SetInfo(groupId, ManifestStrings.ResolveString(-42372900), cluster.GetItemKind().ToString());
 					int groupParent;
 					// Groups whose first line was not recorded above are attached to the document
 					// element.
@@ -482,7 +482,7 @@ internal sealed partial class ExportSettings4 {
 						Cluster child = cluster.Children[childIndex];
 						int childId = 0;
 						childId = document.AddObject(ManifestStrings.ResolveString(-42372801));
-						document.SetEntry(childId, ManifestStrings.ResolveString(-42372507), child.Box.Format(null));
+						document.SetInfo(childId, ManifestStrings.ResolveString(-42372507), child.Box.Format(null));
 						ExportSettings4.AddChild(document, groupId, childId, groupCode);
 						int childElementId = 0;
 						// Children with no recorded element id get an empty structure, because
@@ -519,7 +519,7 @@ internal sealed partial class ExportSettings4 {
 							tableKey = -1;
 						}
 						int tableId = document.AddObject(ManifestStrings.ResolveString(-42372747));
-						document.SetEntry(tableId, ManifestStrings.ResolveString(-42372507), table.Box.Format(null));
+						document.SetInfo(tableId, ManifestStrings.ResolveString(-42372507), table.Box.Format(null));
 						int tableParent;
 						if ((firstPage == null) || !parentIds.TryGetValue(firstPage, out tableParent)) {
 							tableParent = documentId;
@@ -531,16 +531,16 @@ internal sealed partial class ExportSettings4 {
 						int bodyId = tableId;
 						if (table.HeaderRowCount > 0) {
 							headId = document.AddObject(ManifestStrings.ResolveString(-42372730));
-							document.SetEntry(headId, ManifestStrings.ResolveString(-42372507), headBounds.Format(null));
+							document.SetInfo(headId, ManifestStrings.ResolveString(-42372507), headBounds.Format(null));
 							ExportSettings4.AddChild(document, tableId, headId, tableCode);
 							bodyId = document.AddObject(ManifestStrings.ResolveString(-42372653));
-							document.SetEntry(bodyId, ManifestStrings.ResolveString(-42372507), bodyBounds.Format(null));
+							document.SetInfo(bodyId, ManifestStrings.ResolveString(-42372507), bodyBounds.Format(null));
 							ExportSettings4.AddChild(document, tableId, bodyId, tableCode);
 						}
 						for (int rowIndex = 0; rowIndex < table.Children.Count; rowIndex++) {
 							Cluster tableRow = table.Children[rowIndex];
 							int rowId = document.AddObject(ManifestStrings.ResolveString(-42371476));
-							document.SetEntry(rowId, ManifestStrings.ResolveString(-42372507), tableRow.Box.Format(null));
+							document.SetInfo(rowId, ManifestStrings.ResolveString(-42372507), tableRow.Box.Format(null));
 							ExportSettings4.AddChild(document, (rowIndex < table.HeaderRowCount) ? headId : bodyId, rowId, tableCode);
 							for (int cellIndex = 0; cellIndex < tableRow.Children.Count; cellIndex++) {
 								// With AutoFitEnabled cleared, cells are visited right to left.
@@ -552,7 +552,7 @@ internal sealed partial class ExportSettings4 {
 								} else {
 									cellId = document.AddObject(ManifestStrings.ResolveString(-42371344));
 								}
-								document.SetEntry(cellId, ManifestStrings.ResolveString(-42372507), cell.Box.Format(null));
+								document.SetInfo(cellId, ManifestStrings.ResolveString(-42372507), cell.Box.Format(null));
 								ExportSettings4.AddChild(document, rowId, cellId, tableCode);
 								for (int contentIndex = 0; contentIndex < cell.Children.Count; contentIndex++) {
 									Cluster cellContent = cell.Children[contentIndex];
@@ -565,7 +565,7 @@ internal sealed partial class ExportSettings4 {
 								// Empty cells get an empty text entry only when emitEmptyValues is
 								// on.
 								if ((cell.Children.Count == 0) && this.emitEmptyValues) {
-									document.SetEntry(cellId, ManifestStrings.ResolveString(-42372536), string.Empty);
+									document.SetInfo(cellId, ManifestStrings.ResolveString(-42372536), string.Empty);
 								}
 							}
 						}
@@ -574,8 +574,8 @@ internal sealed partial class ExportSettings4 {
 			}
 		}
 		int parentTreeId = document.AddObject(ManifestStrings.ResolveString(-42371314));
-		document.SetEntry(rootId, ManifestStrings.ResolveString(-42371302), parentTreeId);
-		document.SetEntry(rootId, ManifestStrings.ResolveString(-42371220), entryList.Count);
+		document.SetInfo(rootId, ManifestStrings.ResolveString(-42371302), parentTreeId);
+		document.SetInfo(rootId, ManifestStrings.ResolveString(-42371220), entryList.Count);
 		// A group entry is written as an array object of all its ids. A single entry uses
 		// indices[0] and needs at least one id.
 		for (int entryId = 0; entryId < entryList.Count; entryId++) {
@@ -587,11 +587,11 @@ internal sealed partial class ExportSettings4 {
 				}
 				array.Append(']');
 				int arrayId = document.AddObject(array.ToString());
-				document.SetEntry(parentTreeId, ManifestStrings.ResolveString(-42371240), entryId);
-				document.SetEntry(parentTreeId, ManifestStrings.ResolveString(-42371154), arrayId);
+				document.SetInfo(parentTreeId, ManifestStrings.ResolveString(-42371240), entryId);
+				document.SetInfo(parentTreeId, ManifestStrings.ResolveString(-42371154), arrayId);
 			} else {
-				document.SetEntry(parentTreeId, ManifestStrings.ResolveString(-42371240), entryId);
-				document.SetEntry(parentTreeId, ManifestStrings.ResolveString(-42371154), entry.indices[0]);
+				document.SetInfo(parentTreeId, ManifestStrings.ResolveString(-42371240), entryId);
+				document.SetInfo(parentTreeId, ManifestStrings.ResolveString(-42371154), entry.indices[0]);
 			}
 		}
 		if (this.GetEmbedMetadata()) {
@@ -608,7 +608,7 @@ internal sealed partial class ExportSettings4 {
 				if (fontObject.IsComposite) {
 					int descriptorId = fontObject.GetDescriptorId();
 					if ((document.GetInfo(descriptorId, ManifestStrings.ResolveString(-42180611)) == ManifestStrings.ResolveString(-42073170)) && (document.GetInfo(descriptorId, ManifestStrings.ResolveString(-42371140)) == string.Empty)) {
-						document.SetEntry(descriptorId, ManifestStrings.ResolveString(-42371200), ManifestStrings.ResolveString(-42371177));
+						document.SetInfo(descriptorId, ManifestStrings.ResolveString(-42371200), ManifestStrings.ResolveString(-42371177));
 					}
 					StreamObject map = document.IndirectObjectStore.Catalog.ResolveObject(WebAlvetor.IG.Atoms.Atom.GetChild(fontObject.Content, ManifestStrings.ResolveString(-42031258))) as StreamObject;
 					// Composite fonts with no such stream get a new one written from fixed text
@@ -641,11 +641,11 @@ internal sealed partial class ExportSettings4 {
 		// The entry is set on the catalog only when neither the root nor the catalog already has
 		// one.
 		if ((document.GetInfo(rootId, ManifestStrings.ResolveString(-42371751)) == string.Empty) && (document.GetInfo(document.RootCatalogId, ManifestStrings.ResolveString(-42371751)) == string.Empty)) {
-			document.SetEntry(document.RootCatalogId, ManifestStrings.ResolveString(-42371751), ManifestStrings.ResolveString(-42371755));
+			document.SetInfo(document.RootCatalogId, ManifestStrings.ResolveString(-42371751), ManifestStrings.ResolveString(-42371755));
 		}
-		document.SetEntry(document.RootCatalogId, ManifestStrings.ResolveString(-42371680), ManifestStrings.ResolveString(-42371664));
-		document.SetEntry(document.RootCatalogId, ManifestStrings.ResolveString(-42371613), ManifestStrings.ResolveString(-42045803));
-		document.SetEntry(document.RootCatalogId, ManifestStrings.ResolveString(-42371623), rootId);
+		document.SetInfo(document.RootCatalogId, ManifestStrings.ResolveString(-42371680), ManifestStrings.ResolveString(-42371664));
+		document.SetInfo(document.RootCatalogId, ManifestStrings.ResolveString(-42371613), ManifestStrings.ResolveString(-42045803));
+		document.SetInfo(document.RootCatalogId, ManifestStrings.ResolveString(-42371623), rootId);
 	}
 	
 	
@@ -658,14 +658,14 @@ internal sealed partial class ExportSettings4 {
 		// A non-negative index stores the child in a numbered slot built from the index. Otherwise
 		// the fixed child key is used.
 		if (index >= 0) {
-			document.SetEntry(parentId, ManifestStrings.ResolveString(-42382809) + index.ToString() + ManifestStrings.ResolveString(-42299883), childId);
+			document.SetInfo(parentId, ManifestStrings.ResolveString(-42382809) + index.ToString() + ManifestStrings.ResolveString(-42299883), childId);
 		} else {
-			document.SetEntry(parentId, ManifestStrings.ResolveString(-42369571), childId);
+			document.SetInfo(parentId, ManifestStrings.ResolveString(-42369571), childId);
 		}
-		document.SetEntry(childId, ManifestStrings.ResolveString(-42028843), parentId);
+		document.SetInfo(childId, ManifestStrings.ResolveString(-42028843), parentId);
 		// Codes of 0 or below are not written.
 		if (code > 0) {
-			document.SetEntry(childId, ManifestStrings.ResolveString(-42382787), code);
+			document.SetInfo(childId, ManifestStrings.ResolveString(-42382787), code);
 		}
 	}
 	

@@ -60,7 +60,7 @@ internal sealed partial class FontObject : IndirectObject, IEquatable<FontObject
 		// compare against.
 		StreamObject unicode = ResolveObject(WebAlvetor.IG.Atoms.Atom.GetChild(Content, ManifestStrings.ResolveString(-42031258))) as StreamObject;
 		if (unicode==null) return false;
-		if (UnicodeToChar==null) UnicodeToChar = Document.GetEntry(ObjectId, ManifestStrings.ResolveString(-42375111));
+		if (UnicodeToChar==null) UnicodeToChar = Document.GetInfo(ObjectId, ManifestStrings.ResolveString(-42375111));
 		// The last argument asks for a single byte map unless the font is composite.
 		StringBuilder NewTable = CharMapBuilder.BuildCMap(UnicodeToChar, GlyphToUnicode, GlyphToUnicodeStrings, !IsComposite);
 		StreamObject newunicode = new StreamObject(ObjectSoup);
@@ -239,7 +239,7 @@ internal sealed partial class FontObject : IndirectObject, IEquatable<FontObject
 	[Category("Settings")]
 	[Description("The bounding box for the glyphs in this font.")]
 	public XRect2 FontBoundingBox {
-		get { return new XRect2(Document.GetEntry(ObjectId, ManifestStrings.ResolveString(-42024726))); }
+		get { return new XRect2(Document.GetInfo(ObjectId, ManifestStrings.ResolveString(-42024726))); }
 	}
 
 	[Category("Settings")]
@@ -247,13 +247,13 @@ internal sealed partial class FontObject : IndirectObject, IEquatable<FontObject
 	public int LineSpacing {
 		// A missing or non numeric entry reads as zero rather than throwing; the same holds for
 		// the metrics below.
-		get { int v = 0; int.TryParse(Document.GetEntry(ObjectId, ManifestStrings.ResolveString(-42375145)), out v); return v; }
+		get { int v = 0; int.TryParse(Document.GetInfo(ObjectId, ManifestStrings.ResolveString(-42375145)), out v); return v; }
 	}
 
 	[Category("Settings")]
 	[Description("The line gap for the glyphs in this font.")]
 	public int LineGap {
-		get { int v = 0; int.TryParse(Document.GetEntry(ObjectId, ManifestStrings.ResolveString(-42375067)), out v); return v; }
+		get { int v = 0; int.TryParse(Document.GetInfo(ObjectId, ManifestStrings.ResolveString(-42375067)), out v); return v; }
 	}
 
 	/// <summary>
@@ -262,7 +262,7 @@ internal sealed partial class FontObject : IndirectObject, IEquatable<FontObject
 	[Category("Settings")]
 	[Description("The ascent for the glyphs in this font.")]
 	public int Ascent {
-		get { int v = 0; int.TryParse(Document.GetEntry(ObjectId, ManifestStrings.ResolveString(-42065447)), out v); return v; }
+		get { int v = 0; int.TryParse(Document.GetInfo(ObjectId, ManifestStrings.ResolveString(-42065447)), out v); return v; }
 	}
 
 	/// <summary>
@@ -271,7 +271,7 @@ internal sealed partial class FontObject : IndirectObject, IEquatable<FontObject
 	[Category("Settings")]
 	[Description("The descent for the glyphs in this font.")]
 	public int Descent {
-		get { int v = 0; int.TryParse(Document.GetEntry(ObjectId, ManifestStrings.ResolveString(-42024757)), out v); return v; }
+		get { int v = 0; int.TryParse(Document.GetInfo(ObjectId, ManifestStrings.ResolveString(-42024757)), out v); return v; }
 	}
 
 	/// <summary>
@@ -280,7 +280,7 @@ internal sealed partial class FontObject : IndirectObject, IEquatable<FontObject
 	[Category("Settings")]
 	[Description("The ascender for the glyphs in this font.")]
 	public int Ascender {
-		get { int v = 0; int.TryParse(Document.GetEntry(ObjectId, ManifestStrings.ResolveString(-42375049)), out v); return v; }
+		get { int v = 0; int.TryParse(Document.GetInfo(ObjectId, ManifestStrings.ResolveString(-42375049)), out v); return v; }
 	}
 
 	/// <summary>
@@ -289,11 +289,11 @@ internal sealed partial class FontObject : IndirectObject, IEquatable<FontObject
 	[Category("Settings")]
 	[Description("The descender for the glyphs in this font.")]
 	public int Descender {
-		get { int v = 0; int.TryParse(Document.GetEntry(ObjectId, ManifestStrings.ResolveString(-42375098)), out v); return v; }
+		get { int v = 0; int.TryParse(Document.GetInfo(ObjectId, ManifestStrings.ResolveString(-42375098)), out v); return v; }
 	}
 
 	internal int ReadIntProperty() {
-		int v = 0; int.TryParse(Document.GetEntry(ObjectId, ManifestStrings.ResolveString(-42375082)), out v); return v;
+		int v = 0; int.TryParse(Document.GetInfo(ObjectId, ManifestStrings.ResolveString(-42375082)), out v); return v;
 	}
 
 	/// <summary>
@@ -320,7 +320,7 @@ internal sealed partial class FontObject : IndirectObject, IEquatable<FontObject
 
 	internal int GetStoredIndex() {return Document.GetInfoInt(GetFontDictId(), ManifestStrings.ResolveString(-42180666));}
 
-	internal void SetStoredIndex(int w) {Document.SetEntry(GetFontDictId(), ManifestStrings.ResolveString(-42180666), w.ToString());}
+	internal void SetStoredIndex(int w) {Document.SetInfo(GetFontDictId(), ManifestStrings.ResolveString(-42180666), w.ToString());}
 
 	/// <summary>
 	/// Whether the font is a complex composite glyph encoded identity font.
@@ -339,7 +339,7 @@ internal sealed partial class FontObject : IndirectObject, IEquatable<FontObject
 	[Description("The Font Descriptor Flags entry.")]
 	public PatternType DescriptorFlags { 
 		get { return (PatternType)Document.GetInfoInt(GetFontDictId(), ManifestStrings.ResolveString(-42242394));}
-		set { Document.SetEntry(GetFontDictId(), ManifestStrings.ResolveString(-42242394), ((int)value).ToString());}
+		set { Document.SetInfo(GetFontDictId(), ManifestStrings.ResolveString(-42242394), ((int)value).ToString());}
 	}
 
 	/// <summary>
@@ -358,25 +358,25 @@ internal sealed partial class FontObject : IndirectObject, IEquatable<FontObject
 		// Only the first matching style suffix is stripped before looking for a font with the base
 		// name.
 		foreach (string sub in subtypes) if (name.EndsWith(sub, StringComparison.Ordinal)) { name = name.Substring(0, name.Length-sub.Length); break; }
-		found = Document.FindFont(name, IsComposite ? TextEncoding.Unicode : TextEncoding.Latin);
+		found = Document.AddFont(name, IsComposite ? TextEncoding.Unicode : TextEncoding.Latin);
 		// With no match by name, a font using the listed encoding or carrying a substitution entry
 		// may still borrow entries from an aliased font found under its standard alias.
 		if (found==0) {
 			string good = NameMap.MapToAlias(NameMap.MapFromAlias(simple));
 			if (!String.IsNullOrEmpty(good)) {
-				bool is_restore = (Document.GetEntry(ObjectId, ManifestStrings.ResolveString(-42242425)) == ManifestStrings.ResolveString(-42021410));
-				bool is_substitution = (Document.GetEntry(ObjectId, ManifestStrings.ResolveString(-42374909)) != string.Empty);
+				bool is_restore = (Document.GetInfo(ObjectId, ManifestStrings.ResolveString(-42242425)) == ManifestStrings.ResolveString(-42021410));
+				bool is_substitution = (Document.GetInfo(ObjectId, ManifestStrings.ResolveString(-42374909)) != string.Empty);
 				if (is_restore || is_substitution) {
-					found = good!=null ? Document.FindFont(good, TextEncoding.Latin) : 0;
+					found = good!=null ? Document.AddFont(good, TextEncoding.Latin) : 0;
 					if (found!=0) {
-						Document.SetEntry(ObjectId, ManifestStrings.ResolveString(-42180854), Document.GetEntry(found, ManifestStrings.ResolveString(-42374883)));
-						Document.SetEntry(ObjectId, ManifestStrings.ResolveString(-42180899), Document.GetEntry(found, ManifestStrings.ResolveString(-42426723)));
+						Document.SetInfo(ObjectId, ManifestStrings.ResolveString(-42180854), Document.GetInfo(found, ManifestStrings.ResolveString(-42374883)));
+						Document.SetInfo(ObjectId, ManifestStrings.ResolveString(-42180899), Document.GetInfo(found, ManifestStrings.ResolveString(-42426723)));
 						// A substituted font keeps its own entries; only a restored one takes the
 						// three extra entries from the match.
 						if (!is_substitution) {
-							Document.SetEntry(ObjectId, ManifestStrings.ResolveString(-42374809), Document.GetEntry(found, ManifestStrings.ResolveString(-42374809)));
-							Document.SetEntry(ObjectId, ManifestStrings.ResolveString(-42374796), Document.GetEntry(found, ManifestStrings.ResolveString(-42374796)));
-							Document.SetEntry(ObjectId, ManifestStrings.ResolveString(-42374909), Document.GetEntry(found, ManifestStrings.ResolveString(-42374909)));
+							Document.SetInfo(ObjectId, ManifestStrings.ResolveString(-42374809), Document.GetInfo(found, ManifestStrings.ResolveString(-42374809)));
+							Document.SetInfo(ObjectId, ManifestStrings.ResolveString(-42374796), Document.GetInfo(found, ManifestStrings.ResolveString(-42374796)));
+							Document.SetInfo(ObjectId, ManifestStrings.ResolveString(-42374909), Document.GetInfo(found, ManifestStrings.ResolveString(-42374909)));
 						}
 					}
 				}
@@ -389,23 +389,23 @@ internal sealed partial class FontObject : IndirectObject, IEquatable<FontObject
 		// Finding this same font counts as already merged.
 		if (model.ObjectId==ObjectId) return true;
 		// Fonts whose given entries differ are never merged.
-		if (Document.GetEntry(GetFontDictId(), ManifestStrings.ResolveString(-42180611)) != Document.GetEntry(model.GetFontDictId(), ManifestStrings.ResolveString(-42180611))) return false;
+		if (Document.GetInfo(GetFontDictId(), ManifestStrings.ResolveString(-42180611)) != Document.GetInfo(model.GetFontDictId(), ManifestStrings.ResolveString(-42180611))) return false;
 		descriptor = Document.GetInfoInt(GetFontDictId(), ManifestStrings.ResolveString(-42180666));
 		modelDescriptor = Document.GetInfoInt(model.GetFontDictId(), ManifestStrings.ResolveString(-42180666));
 		// When both fonts have descriptors, this descriptor takes three entries from the model and
 		// is renamed to this font's simple name.
 		if (descriptor != 0 && modelDescriptor != 0) {
-			Document.SetEntry(descriptor, ManifestStrings.ResolveString(-42374844), Document.GetEntry(modelDescriptor, ManifestStrings.ResolveString(-42374844)));
-			Document.SetEntry(descriptor, ManifestStrings.ResolveString(-42374828), Document.GetEntry(modelDescriptor, ManifestStrings.ResolveString(-42374828)));
-			Document.SetEntry(descriptor, ManifestStrings.ResolveString(-42374747), Document.GetEntry(modelDescriptor, ManifestStrings.ResolveString(-42374747)));
-			Document.SetEntry(descriptor, ManifestStrings.ResolveString(-42374774), simple);
-			Document.SetEntry(descriptor, ManifestStrings.ResolveString(-42180854), simple);
+			Document.SetInfo(descriptor, ManifestStrings.ResolveString(-42374844), Document.GetInfo(modelDescriptor, ManifestStrings.ResolveString(-42374844)));
+			Document.SetInfo(descriptor, ManifestStrings.ResolveString(-42374828), Document.GetInfo(modelDescriptor, ManifestStrings.ResolveString(-42374828)));
+			Document.SetInfo(descriptor, ManifestStrings.ResolveString(-42374747), Document.GetInfo(modelDescriptor, ManifestStrings.ResolveString(-42374747)));
+			Document.SetInfo(descriptor, ManifestStrings.ResolveString(-42374774), simple);
+			Document.SetInfo(descriptor, ManifestStrings.ResolveString(-42180854), simple);
 			return true;
 		}
 		// A font without a descriptor points at the model's descriptor instead; any other
 		// combination is not merged.
 		if (descriptor == 0 && modelDescriptor != 0) {
-			Document.SetEntry(GetFontDictId(), ManifestStrings.ResolveString(-42180666), modelDescriptor);
+			Document.SetInfo(GetFontDictId(), ManifestStrings.ResolveString(-42180666), modelDescriptor);
 			return true;
 		}
 		return false;
@@ -439,8 +439,8 @@ internal sealed partial class FontObject : IndirectObject, IEquatable<FontObject
 		// Symbolic fonts are never resolved here, nor are fonts whose name ends in either of the
 		// two listed suffixes.
 		if ((DescriptorFlags & PatternType.Symbolic)==0) {
-			string encoding = Document.GetEntry(ObjectId, ManifestStrings.ResolveString(-42374753));
-			if (encoding == string.Empty) encoding = Document.GetEntry(ObjectId, ManifestStrings.ResolveString(-42242425));
+			string encoding = Document.GetInfo(ObjectId, ManifestStrings.ResolveString(-42374753));
+			if (encoding == string.Empty) encoding = Document.GetInfo(ObjectId, ManifestStrings.ResolveString(-42242425));
 			if (encoding == ManifestStrings.ResolveString(-42021410) || encoding == ManifestStrings.ResolveString(-42021393) || encoding == ManifestStrings.ResolveString(-42021386)) {
 				string name = PostScriptName;
 				if (!name.EndsWith(ManifestStrings.ResolveString(-42374940), StringComparison.Ordinal) && !name.EndsWith(ManifestStrings.ResolveString(-42374974), StringComparison.Ordinal)) result = ResolveEmbeddedId();
@@ -455,17 +455,17 @@ internal sealed partial class FontObject : IndirectObject, IEquatable<FontObject
 		if (font_file_offset != 0) {
 			string name = PostScriptName;
 			StreamObject file = EmbeddedFontFile;
-			if (Document.GetEntry(ObjectId, ManifestStrings.ResolveString(-42374670)) == ManifestStrings.ResolveString(-42061333) || file != null) {
+			if (Document.GetInfo(ObjectId, ManifestStrings.ResolveString(-42374670)) == ManifestStrings.ResolveString(-42061333) || file != null) {
 				if (file != null) result = file.EncodedLength;
 				// The descriptor is cloned so that this font's changes do not alter other fonts
 				// sharing it; the clone is renamed and three entries are cleared.
-				font_file_offset = Document.AddObject(Document.GetEntry(font_file_offset, ManifestStrings.ResolveString(-42186180)));
-				Document.SetEntry(ObjectId, ManifestStrings.ResolveString(-42180666), font_file_offset);
-				Document.SetEntry(ObjectId, ManifestStrings.ResolveString(-42180854), name);
-				Document.SetEntry(font_file_offset, ManifestStrings.ResolveString(-42374774), name);
-				Document.SetEntry(font_file_offset, ManifestStrings.ResolveString(-42374708), string.Empty);
-				Document.SetEntry(font_file_offset, ManifestStrings.ResolveString(-42374704), string.Empty);
-				Document.SetEntry(font_file_offset, ManifestStrings.ResolveString(-42373595), string.Empty);
+				font_file_offset = Document.AddObject(Document.GetInfo(font_file_offset, ManifestStrings.ResolveString(-42186180)));
+				Document.SetInfo(ObjectId, ManifestStrings.ResolveString(-42180666), font_file_offset);
+				Document.SetInfo(ObjectId, ManifestStrings.ResolveString(-42180854), name);
+				Document.SetInfo(font_file_offset, ManifestStrings.ResolveString(-42374774), name);
+				Document.SetInfo(font_file_offset, ManifestStrings.ResolveString(-42374708), string.Empty);
+				Document.SetInfo(font_file_offset, ManifestStrings.ResolveString(-42374704), string.Empty);
+				Document.SetInfo(font_file_offset, ManifestStrings.ResolveString(-42373595), string.Empty);
 			}
 		}
 		return result;
@@ -477,7 +477,7 @@ internal sealed partial class FontObject : IndirectObject, IEquatable<FontObject
 		if (descendant != 0 && !IsIdentityEncoded) {
 			FontObject composite = Document.IndirectObjectStore[descendant] as FontObject;
 			if (composite != null && Document.GetInfoInt(descendant, ManifestStrings.ResolveString(-42180666)) != 0) {
-				Document.SetEntry(ObjectId, ManifestStrings.ResolveString(-42180854), PostScriptName);
+				Document.SetInfo(ObjectId, ManifestStrings.ResolveString(-42180854), PostScriptName);
 				return composite.ResolveEmbeddedId();
 			}
 		}

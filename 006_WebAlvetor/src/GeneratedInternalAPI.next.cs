@@ -95,7 +95,7 @@ internal sealed partial class OfficeSession : OptionsHandle, ISettingsStore
     guard = this.owner.CreateGuard();
     // A UNC path needs extra access granted on the guard before the open.
     if ((new System.Uri(path)).IsUnc)
-     guard.SetUncAccess(true);
+     guard.AllowNetworkAccess(true);
     object name;
     try {
      guard.Enter();
@@ -115,7 +115,7 @@ internal sealed partial class OfficeSession : OptionsHandle, ISettingsStore
      throw;
     } finally {
      if (pending)
-      guard.Terminate();
+      guard.Abandon();
      else
       guard.Dispose();
      if (documents != null)

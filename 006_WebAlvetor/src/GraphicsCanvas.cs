@@ -2377,7 +2377,7 @@ internal sealed class GraphicsCanvas : IGraphicsContext<HandleHolder>, IDisposab
                 for (int index = 0; index < segments.Count; index++)
                 {
                     XRect2 segmentBounds = segments[index].GetBounds();
-                    page.document.Rect.Text = segmentBounds.ToString();
+                    page.document.DrawRectangle.Text = segmentBounds.ToString();
                     page.document.FrameRect();
                     RectangleD box = new RectangleD(segmentBounds.Left, segmentBounds.Bottom, segmentBounds.Width, segmentBounds.Height);
                     box = pageMatrix.Multiply(box);

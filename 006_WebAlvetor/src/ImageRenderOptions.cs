@@ -1096,13 +1096,13 @@ internal sealed partial class ImageRenderOptions
     internal void ApplyToCanvas(Canvas canvas, BoundingBox bounds)
     {
         canvas.Doc.Transform.StringForm = GetMargins().GetSecondaryLabel();
-        canvas.Doc.Rect.Text = CoordinateTransform.ApplyTransform(bounds.ToRect()).Text;
+        canvas.Doc.DrawRectangle.Text = CoordinateTransform.ApplyTransform(bounds.ToRect()).Text;
         if (GetOrigin() != null)
         {
             PointD2 origin = CoordinateTransform.ToPoint(GetOrigin().GetX(), GetOrigin().GetY());
             XRect2 originBounds;
             originBounds = new XRect2();
-            canvas.Doc.Transform.TransformRectTo(canvas.Doc.Rect.Left, canvas.Doc.Rect.Bottom, canvas.Doc.Rect.Right, canvas.Doc.Rect.Top, originBounds);
+            canvas.Doc.Transform.TransformRectTo(canvas.Doc.DrawRectangle.Left, canvas.Doc.DrawRectangle.Bottom, canvas.Doc.DrawRectangle.Right, canvas.Doc.DrawRectangle.Top, originBounds);
             // Translation is by the gap between the origin and the transformed rect's top-left, so
             // the origin ends up on the rect's top-left after any earlier transform steps.
             canvas.Doc.Transform.Translate(origin.X - originBounds.Left, origin.Y - originBounds.Top);
@@ -1115,7 +1115,7 @@ internal sealed partial class ImageRenderOptions
             PointD2 pivot = GetOrigin() == null ? CoordinateTransform.ToPoint(0.0, 0.0) : CoordinateTransform.ToPoint(GetOrigin().GetX(), GetOrigin().GetY());
             XRect2 currentBounds;
             currentBounds = new XRect2();
-            canvas.Doc.Transform.TransformRectTo(canvas.Doc.Rect.Left, canvas.Doc.Rect.Bottom, canvas.Doc.Rect.Right, canvas.Doc.Rect.Top, currentBounds);
+            canvas.Doc.Transform.TransformRectTo(canvas.Doc.DrawRectangle.Left, canvas.Doc.DrawRectangle.Bottom, canvas.Doc.DrawRectangle.Right, canvas.Doc.DrawRectangle.Top, currentBounds);
             if (GetMaxSize().Value.Width > 0)
             {
                 if (currentBounds.Width > GetMaxSize().Value.Width)
@@ -1125,7 +1125,7 @@ internal sealed partial class ImageRenderOptions
                     canvas.Doc.Transform.Magnify(widthScale, widthScale, pivot.X, pivot.Y);
                     // The rect is transformed again after the width scale so the height check
                     // below sees the already-reduced height.
-                    canvas.Doc.Transform.TransformRectTo(canvas.Doc.Rect.Left, canvas.Doc.Rect.Bottom, canvas.Doc.Rect.Right, canvas.Doc.Rect.Top, currentBounds);
+                    canvas.Doc.Transform.TransformRectTo(canvas.Doc.DrawRectangle.Left, canvas.Doc.DrawRectangle.Bottom, canvas.Doc.DrawRectangle.Right, canvas.Doc.DrawRectangle.Top, currentBounds);
                 }
             }
 

@@ -633,7 +633,7 @@ internal sealed class PixelBufferLock : IDisposable
             pixMap = copy;
         }
 
-        if (!pixMap.IsValid()) throw new Exception(ManifestStrings.ResolveString(-42228226));
+        if (!pixMap.Decompress()) throw new Exception(ManifestStrings.ResolveString(-42228226));
 
         // Anything other than three components is converted to RGB first, because every layout
         // handled here expects RGB order.

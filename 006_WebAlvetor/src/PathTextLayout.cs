@@ -355,19 +355,19 @@ internal sealed partial class PathTextLayout
 			origin.SetY( to.GetY() );
 		}
 		BoundingBox box = new BoundingBox( origin.GetX(), origin.GetY(), GetGlyphWidths()[ index ] + 4.0, GetTextWidth() );
-		GetCanvas().Doc.Rect.Text = CoordinateTransform.ApplyTransform( box ).GetString();
+		GetCanvas().Doc.DrawRectangle.Text = CoordinateTransform.ApplyTransform( box ).GetString();
 		double offset = CoordinateTransform.Identity( GetBaselineOffset() );
 		// The translate and rotate are undone in reverse order after the text is added. This
 		// leaves the shared transform, including its Degrees unit, as it was for the next glyph.
 		GetCanvas().Doc.Transform.Translate( 0.0, offset );
 		GetCanvas().Doc.Transform.Units = AffineTransform.AngleUnit.Radians;
-		GetCanvas().Doc.Transform.Rotate( angle, GetCanvas().Doc.Rect.Left, GetCanvas().Doc.Rect.Bottom );
+		GetCanvas().Doc.Transform.Rotate( angle, GetCanvas().Doc.DrawRectangle.Left, GetCanvas().Doc.DrawRectangle.Bottom );
 		int id = GetCanvas().Doc.AddText( GetText().Substring( index, 1 ) );
 		if ( id > 0 ) {
 			glyphCount++;
 			glyphIds.Add( id );
 		}
-		GetCanvas().Doc.Transform.Rotate( -angle, GetCanvas().Doc.Rect.Left, GetCanvas().Doc.Rect.Bottom );
+		GetCanvas().Doc.Transform.Rotate( -angle, GetCanvas().Doc.DrawRectangle.Left, GetCanvas().Doc.DrawRectangle.Bottom );
 		GetCanvas().Doc.Transform.Units = AffineTransform.AngleUnit.Degrees;
 		GetCanvas().Doc.Transform.Translate( 0.0, -offset );
 		return true;

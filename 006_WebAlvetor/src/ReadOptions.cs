@@ -1506,11 +1506,11 @@ internal bool GetSkipFlag()
 
 		fontName = defaultFont ?? ManifestStrings.ResolveString(-42399149);
 		var fontPosTemp = bIsUnicode ?
-			imageFactory.OpenStream(
+			imageFactory.AddFont(
 				fontName,
 				TextEncoding.Unicode,
 				false, true) :
-			imageFactory.FindKey(fontName,
+			imageFactory.AddFont(fontName,
 				TextEncoding.Latin);
 
 		// A font lookup that returns 0 or less leaves the document's current font unchanged.
@@ -2382,16 +2382,16 @@ internal bool GetSkipFlag()
 		}
 
 		public int FindKey(string name) {
-			return document.FindKey(name);
+			return document.AddFont(name);
 		}
 
 		public int OpenStream(string name, TextEncoding encoding,
 			bool vertical, bool embed) {
-			return document.OpenStream(name, encoding, vertical, embed);
+			return document.AddFont(name, encoding, vertical, embed);
 		}
 
 		public int GetKeyIndex(string name) {
-			return document.GetKeyIndex(name);
+			return document.AddObject(name);
 		}
 
 		/// <summary>

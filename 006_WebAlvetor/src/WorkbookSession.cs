@@ -93,7 +93,7 @@ sealed partial class WorkbookSession : OptionsHandle, ISettingsStore {
 
             // UNC paths are opened under guest impersonation.
             if (new Uri(filename).IsUnc) {
-                impersonation.ImpersonateGuest(true);
+                impersonation.AllowNetworkAccess(true);
             }
 
             try {
@@ -107,7 +107,7 @@ sealed partial class WorkbookSession : OptionsHandle, ISettingsStore {
                 throw;
             } finally {
                 if (unc) {
-                    impersonation.EndImpersonation();
+                    impersonation.Abandon();
                 } else {
                     impersonation.Dispose();
                 }

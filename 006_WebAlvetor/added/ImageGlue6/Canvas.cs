@@ -571,7 +571,7 @@ namespace WebAlvetor.ImageGlue6
 
         private int AddFont(string fontName, TextEncoding languageType)
         {
-            if (languageType == TextEncoding.Latin) return Doc.AddStandardFont(fontName, languageType);
+            if (languageType == TextEncoding.Latin) return Doc.AddFont(fontName, languageType);
             return Doc.AddFont(fontName, languageType, false, true);
         }
 

@@ -54,7 +54,7 @@ namespace WebAlvetor.ImageGlue7
                         // Only unmasked pixel maps are resampled to the drawn size.
                         if (lPixMap != null && lPixMap.ImageMask == null)
                         {
-                            XRect2 lRect = inCanvas.Doc.Rect;
+                            XRect2 lRect = inCanvas.Doc.DrawRectangle;
                             double[] lMatrix = inCanvas.Doc.Matrix.Values;
                             // The drawn pixel size is the rect scaled by the length of each
                             // transform axis.
@@ -92,7 +92,7 @@ namespace WebAlvetor.ImageGlue7
             if (mFormat == XImageLoadOptions.ModuleType.Pdf && mImage.Frames != null)
             {
                 // The rect's edges are set from these four values, in this order.
-                mImage.Frames.Rect.SetEdges(selection.GetLeft(), OriginalPdfSize.Y - selection.GetTop(), selection.GetRight(), OriginalPdfSize.Y - selection.GetBottom());
+                mImage.Frames.DrawRectangle.SetEdges(selection.GetLeft(), OriginalPdfSize.Y - selection.GetTop(), selection.GetRight(), OriginalPdfSize.Y - selection.GetBottom());
             }
             if (BoundingBox.Left != 0 || BoundingBox.Top != 0)
             {

@@ -983,7 +983,7 @@ namespace WebAlvetor.ImageGlue7 {
 		/// Latin goes through the standard font path; every other encoding uses AddFont.
 		/// </summary>
 		private int AddFont(string fontName, TextEncoding languageType) {
-			if (languageType == TextEncoding.Latin) return Doc.AddStandardFont(fontName, languageType);
+			if (languageType == TextEncoding.Latin) return Doc.AddFont(fontName, languageType);
 			return Doc.AddFont(fontName, languageType, false, true);
 		}
 		/// <summary>

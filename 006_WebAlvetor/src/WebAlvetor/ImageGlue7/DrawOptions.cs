@@ -677,7 +677,7 @@ namespace WebAlvetor.ImageGlue7
 			// The matrix is reset from this transform before any pin or limit adjustment, so each
 			// call starts from the same base.
 			inCanvas.Doc.Matrix.StringForm = mTransform.PdfTransformString;
-			inCanvas.Doc.Rect.Text = CoordinateTransform.LoadTransform(inRect.GetString()).Text;
+			inCanvas.Doc.DrawRectangle.Text = CoordinateTransform.LoadTransform(inRect.GetString()).Text;
 
 			// get pin shift
 			if (Pin != null) {
@@ -686,7 +686,7 @@ namespace WebAlvetor.ImageGlue7
 				XRect2 bRect = new XRect2();
 				// Map the document rect through the current matrix to find where its top-left
 				// corner lands, then translate so that corner lands on the pin in PDF coordinates.
-				inCanvas.Doc.Matrix.TransformRectTo(inCanvas.Doc.Rect.Left, inCanvas.Doc.Rect.Bottom, inCanvas.Doc.Rect.Right, inCanvas.Doc.Rect.Top, bRect);
+				inCanvas.Doc.Matrix.TransformRectTo(inCanvas.Doc.DrawRectangle.Left, inCanvas.Doc.DrawRectangle.Bottom, inCanvas.Doc.DrawRectangle.Right, inCanvas.Doc.DrawRectangle.Top, bRect);
 				inCanvas.Doc.Matrix.Translate(pinSize.X - bRect.Left, pinSize.Y - bRect.Top);
 			}
 			// limit size
@@ -695,14 +695,14 @@ namespace WebAlvetor.ImageGlue7
                 // anchored corner does not move while the size shrinks.
                 PointD2 pinSize = (Pin == null) ? CoordinateTransform.ToPoint(0d, 0d) : CoordinateTransform.ToPoint(Pin.GetX(), Pin.GetY());
                 XRect2 bRect = new XRect2();
-				inCanvas.Doc.Matrix.TransformRectTo(inCanvas.Doc.Rect.Left, inCanvas.Doc.Rect.Bottom, inCanvas.Doc.Rect.Right, inCanvas.Doc.Rect.Top, bRect);
+				inCanvas.Doc.Matrix.TransformRectTo(inCanvas.Doc.DrawRectangle.Left, inCanvas.Doc.DrawRectangle.Bottom, inCanvas.Doc.DrawRectangle.Right, inCanvas.Doc.DrawRectangle.Top, bRect);
 				if (Limit.Value.Width > 0) {
 					if (bRect.Width > Limit.Value.Width) {
 						double newFactor = Limit.Value.Width / bRect.Width;
 						inCanvas.Doc.Matrix.Magnify(newFactor, newFactor, pinSize.X, pinSize.Y);
 						// Re-map after the width scaling so the height test below measures the
 						// already-reduced box.
-						inCanvas.Doc.Matrix.TransformRectTo(inCanvas.Doc.Rect.Left, inCanvas.Doc.Rect.Bottom, inCanvas.Doc.Rect.Right, inCanvas.Doc.Rect.Top, bRect);
+						inCanvas.Doc.Matrix.TransformRectTo(inCanvas.Doc.DrawRectangle.Left, inCanvas.Doc.DrawRectangle.Bottom, inCanvas.Doc.DrawRectangle.Right, inCanvas.Doc.DrawRectangle.Top, bRect);
 					}
 				}
 				if (Limit.Value.Height > 0) {

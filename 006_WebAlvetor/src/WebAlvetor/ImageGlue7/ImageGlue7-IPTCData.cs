@@ -208,7 +208,7 @@ namespace WebAlvetor.ImageGlue7 {
 			IPTCRecord aCur = null;
 			if (inReplace) {
 				// With replace, an existing record object is kept and given the new handle, so
-				// callers holding it see the new item. If AddItem fails, its handle stays cleared
+				// callers holding it see the new item. If Add fails, its handle stays cleared
 				// and it throws on use.
 				aCur = this[inField];
 				if (aCur!=null) {
@@ -216,7 +216,7 @@ namespace WebAlvetor.ImageGlue7 {
 				}
 			}
 
-			IptcItemHandle aRec = mIPTC.AddItem(inField,inReplace);
+			IptcItemHandle aRec = mIPTC.Add(inField,inReplace);
 			if(aRec.IsSatisfied()) {
 				throw IGException.Create(ManifestStrings.ResolveString(-42397642));
 			}
@@ -312,7 +312,7 @@ namespace WebAlvetor.ImageGlue7 {
 		[Description("Gets the value of a matching field.")]
 		public string Value(string inField) {
 			// Reads straight from the native handle. The record cache is neither used nor built.
-			string aRet=mIPTC.GetField(inField);
+			string aRet=mIPTC.GetValue(inField);
 			GC.KeepAlive(this);
 			return aRet;
 		}
@@ -322,7 +322,7 @@ namespace WebAlvetor.ImageGlue7 {
 		[Category("Operation")]
 		[Description("Gets the values of all matching fields.")]
 		public string Values(string inField,string inDelimiter) {
-			string aRet=mIPTC.GetFields(inField,inDelimiter);
+			string aRet=mIPTC.GetValues(inField,inDelimiter);
 			GC.KeepAlive(this);
 			return aRet;
 		}

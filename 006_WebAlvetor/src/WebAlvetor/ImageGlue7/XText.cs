@@ -421,7 +421,7 @@ namespace WebAlvetor.ImageGlue7
       }
       else
       {
-        BoundingBox rct = new BoundingBox(this.Canvas.Doc.Rect.Text);
+        BoundingBox rct = new BoundingBox(this.Canvas.Doc.DrawRectangle.Text);
         mDrawnArea = CoordinateTransform.ApplyTransform(rct);
         mDrawnArea.SetWidth(0);
         mDrawnArea.SetHeight(this.Canvas.Doc.TextStyle.Size);
@@ -694,14 +694,14 @@ namespace WebAlvetor.ImageGlue7
       // The box width is made very large so the single character never wraps inside the box.
       BoundingBox box = new BoundingBox(p.GetX(), p.GetY(), (this.Widths[index] + LeadingW) * 100.0 /*unlimited*/, this.LineHeight);
 
-      this.Canvas.Doc.Rect.Text = CoordinateTransform.ApplyTransform(box).GetString();
+      this.Canvas.Doc.DrawRectangle.Text = CoordinateTransform.ApplyTransform(box).GetString();
 
 			double vOffset = CoordinateTransform.Identity(this.VertOffset);
       this.Canvas.Doc.Transform.Translate(0, vOffset);
       this.Canvas.Doc.Transform.Units = AffineTransform.AngleUnit.Radians;
       // The transform is changed only around this one AddText call and is undone below in reverse
       // order, leaving the shared document transform as it was.
-      this.Canvas.Doc.Transform.Rotate(angle, this.Canvas.Doc.Rect.Left, this.Canvas.Doc.Rect.Top);
+      this.Canvas.Doc.Transform.Rotate(angle, this.Canvas.Doc.DrawRectangle.Left, this.Canvas.Doc.DrawRectangle.Top);
 
       int textId = this.Canvas.Doc.AddText(this.Text.Substring(index, 1));
 
@@ -712,7 +712,7 @@ namespace WebAlvetor.ImageGlue7
         mTextIds.Add(textId);
       }
 
-      this.Canvas.Doc.Transform.Rotate(-angle, this.Canvas.Doc.Rect.Left, this.Canvas.Doc.Rect.Top);
+      this.Canvas.Doc.Transform.Rotate(-angle, this.Canvas.Doc.DrawRectangle.Left, this.Canvas.Doc.DrawRectangle.Top);
       this.Canvas.Doc.Transform.Units = AffineTransform.AngleUnit.Degrees;
 			this.Canvas.Doc.Transform.Translate(0, -vOffset);
     }

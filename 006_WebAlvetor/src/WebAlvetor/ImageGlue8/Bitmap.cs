@@ -634,7 +634,7 @@ public sealed class Bitmap : Image
         var reformat = !format.IsEquivalentTo(PixelFormat);
         var isSource = flags != ImageLockMode.ReadOnly;
         var pixmap = reformat ? PageToPixMap() : Rasterize();
-        if (!pixmap.TryLoad()) throw new Exception(Strings.ErrOutOfMemory);
+        if (!pixmap.Decompress()) throw new Exception(Strings.ErrOutOfMemory);
         pixmap.Apply();
 
         if (format.ColorSpace != ColorSpaceResolver.ResolveColorSpace(pixmap))
@@ -678,7 +678,7 @@ public sealed class Bitmap : Image
             {
                 var pixmapA = data.PixMap;
                 var pixmapB = data.IsCopy ? Rasterize() : pixmapA;
-                if (pixmapA != pixmapB && !pixmapB.TryLoad())
+                if (pixmapA != pixmapB && !pixmapB.Decompress())
                 {
                     throw new Exception(Strings.ErrOutOfMemory);
                 }

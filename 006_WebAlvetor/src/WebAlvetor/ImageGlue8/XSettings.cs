@@ -204,7 +204,7 @@ namespace WebAlvetor.ImageGlue8 {
             // loaded object is not a FontObject.
             var d = new Document2();
             try {
-                var n = d.LoadFont(path);
+                var n = d.AddFont(path);
                 var r = d.IndirectObjectStore[n] as FontObject;
                 return r != null ? r.PostScriptName : null;
             } finally {

@@ -534,7 +534,7 @@ public sealed class Bitmap : Image
 
         PixMap pixmap = diffFormat ? PageToPixMap() : Rasterize();
 
-        if (!pixmap.CanLock()) throw new Exception(ManifestStrings.ResolveString(-42228226));
+        if (!pixmap.Decompress()) throw new Exception(ManifestStrings.ResolveString(-42228226));
         _ = pixmap.ColorSpaceType;
         pixmap.Apply();
 
@@ -576,7 +576,7 @@ public sealed class Bitmap : Image
             {
                 PixMap orgSP = data.PixMap;
                 PixMap destSP = (data.IsCopy) ? Rasterize() : orgSP;
-                if (orgSP != destSP && !destSP.CanLock()) throw new Exception(ManifestStrings.ResolveString(-42228226));
+                if (orgSP != destSP && !destSP.Decompress()) throw new Exception(ManifestStrings.ResolveString(-42228226));
 
                 PixelFormat newFormat = new(ColorSpaceMapper.GetColorSpace(data.PixMap), data.PixMap.BitsPerComponent);
                 int[] currentOrder = Array.ConvertAll(data.PixelFormat.Channels, c => (int)c);

@@ -714,7 +714,7 @@ namespace WebAlvetor.ImageGlue9
 					// A null name is passed straight to the native lookup, unlike the EXIF name
 					// indexer, which throws ArgumentNullException.
 					CreateRecords();
-					int index = mIPTC.GetIndex(name);
+					int index = mIPTC.IndexOf(name);
 					GC.KeepAlive(this);
 
 					// The native index is checked against the cached list. A negative index,
@@ -761,7 +761,7 @@ namespace WebAlvetor.ImageGlue9
 
 				if (replace) 
 				{
-					// With replace set, the existing item's handle is cleared before AddItem runs.
+					// With replace set, the existing item's handle is cleared before Add runs.
 					// The same managed object is then re-pointed at the new handle, so references
 					// callers already hold stay valid.
 					existing = this[field];
@@ -771,7 +771,7 @@ namespace WebAlvetor.ImageGlue9
 					}
 				}
 
-				var item = mIPTC.AddItem(field, replace);
+				var item = mIPTC.Add(field, replace);
 				if (item.IsSatisfied())
 					throw new Exception("File is corrupt");
 			
@@ -787,7 +787,7 @@ namespace WebAlvetor.ImageGlue9
 					// A new item is inserted at the index the native side reports for the field,
 					// which keeps mRecords in the same order as the native list. This relies on
 					// GetIndex finding the item that was just added.
-					int index = mIPTC.GetIndex(field);
+					int index = mIPTC.IndexOf(field);
 					mRecords.Insert(index, new Metadata.IptcItem(item, this));
 					result = mRecords[index];
 				}
