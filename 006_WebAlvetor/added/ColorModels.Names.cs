@@ -53,17 +53,17 @@ internal sealed partial class ColorModels
 
 	internal void SetProgressive(bool progressive) { JpegProgressive = progressive; }
 
-	internal bool anfo
+	internal bool TextAntiAliasing
 	{
 		get { bool v = handle.GetAntialias(); GC.KeepAlive(parent); return v; }
 		set { AntiAliasText = value; }
 	}
-	internal bool anfp
+	internal bool PolygonAntiAliasing
 	{
 		get { bool v = handle.GetSharpen(); GC.KeepAlive(parent); return v; }
 		set { AntiAliasPolygons = value; }
 	}
-	internal bool anfq
+	internal bool ImageAntiAliasing
 	{
 		get { bool v = handle.GetDenoise(); GC.KeepAlive(parent); return v; }
 		set { AntiAliasImages = value; }

@@ -22,7 +22,7 @@ internal sealed partial class CurveBuilder
 		SplitCubic(start, control0, control1, end, out outControl0, out outControl1, out outControl2, out outControl3);
 	}
 
-	public double hmr(PointD point, double translateX, double translateY)
+	public double GetEpsilon(PointD point, double translateX, double translateY)
 	{
 		double min = point.X + translateX;
 		double max = Math.Abs(min);

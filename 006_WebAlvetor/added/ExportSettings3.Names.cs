@@ -5,7 +5,7 @@ internal sealed partial class ExportSettings3
 		get { int a = writer.GetLevel(); GC.KeepAlive(document); return a; }
 	}
 
-	public string anii
+	public string AdditionalFilesPath
 	{
 		get { string a = writer.GetDescription(); GC.KeepAlive(document); return a; }
 	}

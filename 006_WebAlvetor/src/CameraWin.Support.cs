@@ -218,7 +218,7 @@ internal sealed class LayerStack {
 
             CurveBuilder path = paths[index];
             
-            double num = path.hmr(state.Origin, offsetX, offsetY);
+            double num = path.GetEpsilon(state.Origin, offsetX, offsetY);
 
             if (num > result) {
                 result = num;
@@ -227,7 +227,7 @@ internal sealed class LayerStack {
             while ((index = index + 1) < state.StageEnd) {
                 PointD xform = path.GetEndPoint();
                 path = paths[index];
-                num = path.hmr(xform, offsetX, offsetY);
+                num = path.GetEpsilon(xform, offsetX, offsetY);
                 if (num > result) {
                     result = num;
                 }

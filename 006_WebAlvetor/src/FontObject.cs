@@ -582,8 +582,8 @@ internal sealed partial class FontObject : IndirectObject, IEquatable<FontObject
 	}
 
 	internal struct GlyphOffset {
-		public System.Windows.Vector pfq;
-		public System.Windows.Vector pfr;
+		public System.Windows.Vector Origin;
+		public System.Windows.Vector Displacement;
 	}
 
 	private static class DelegateCache {

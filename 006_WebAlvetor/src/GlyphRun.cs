@@ -82,7 +82,7 @@ sealed class GlyphRun
     for (int i = 0; i < a.Count; i++)
     {
       FontObject.GlyphOffset c = Font.GetGlyphOffset(a[i]);
-      intBuffer.Add((int)Math.Round(c.pfr.Y));
+      intBuffer.Add((int)Math.Round(c.Displacement.Y));
     }
     return intBuffer;
   }

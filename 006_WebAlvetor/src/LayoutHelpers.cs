@@ -52,7 +52,7 @@ internal static class LayoutHelpers {
 			if (fileName.Length <= 0 || !File.Exists(fileName))
 				fileName = null;
 		}
-		string folder = (doc.SaveOptionsProperty.anii != null && doc.SaveOptionsProperty.anii.Length >0)?doc.SaveOptionsProperty.anii:null;
+		string folder = (doc.SaveOptionsProperty.AdditionalFilesPath != null && doc.SaveOptionsProperty.AdditionalFilesPath.Length >0)?doc.SaveOptionsProperty.AdditionalFilesPath:null;
 		if (folder != null && Path.IsPathRooted(folder)) {
 			outputFolder = folder.TrimEnd('/','\\');
 		}else{

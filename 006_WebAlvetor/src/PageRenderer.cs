@@ -654,10 +654,10 @@ internal sealed class PageRenderer : IDisposable
         foreach (FontObject font in fonts)
         {
           FontObject descriptor = font;
-          // For composite fonts the flags go on the descendant font found through pez. If that
+          // For composite fonts the flags go on the descendant font found through GetDescendantFontId. If that
           // lookup fails, the font is skipped.
           if (descriptor.IsComposite)
-            descriptor = doc.IndirectObjectStore[descriptor.pez()] as FontObject;
+            descriptor = doc.IndirectObjectStore[descriptor.GetDescendantFontId()] as FontObject;
           if (descriptor != null && descriptor.GetStoredIndex() != 0)
           {
             if (font.IsComposite)

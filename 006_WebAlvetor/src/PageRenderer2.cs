@@ -48,11 +48,11 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 		drawingContext.ApplyBounds(_intrinsicResX, _intrinsicResY);
 
 		// Set default settings
-		if (!drawingContext.document.PdfOptionsProperty.anfq)
+		if (!drawingContext.document.PdfOptionsProperty.ImageAntiAliasing)
 			drawingContext.capStyle = InterpolationKind.Raw;
-		if (!drawingContext.document.PdfOptionsProperty.anfp)
+		if (!drawingContext.document.PdfOptionsProperty.PolygonAntiAliasing)
 			drawingContext.joinStyle = LineJoinStyle.HonorAndPreserve;
-		if (!drawingContext.document.PdfOptionsProperty.anfo)
+		if (!drawingContext.document.PdfOptionsProperty.TextAntiAliasing)
 			drawingContext.dashStyle = DashStyle.DefaultColorSpace;
 
 		return drawingContext;
@@ -203,17 +203,17 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 
 	public void SetCapStyle(InterpolationKind a)
 	{
-		this.document.PdfOptionsProperty.anfq = a != InterpolationKind.Raw;
+		this.document.PdfOptionsProperty.ImageAntiAliasing = a != InterpolationKind.Raw;
 	}
 
 	public void SetJoinStyle(LineJoinStyle a)
 	{
-		this.document.PdfOptionsProperty.anfp = a != LineJoinStyle.HonorAndPreserve && a != LineJoinStyle.Honor;
+		this.document.PdfOptionsProperty.PolygonAntiAliasing = a != LineJoinStyle.HonorAndPreserve && a != LineJoinStyle.Honor;
 	}
 
 	public void SetDashStyle(DashStyle a)
 	{
-		this.document.PdfOptionsProperty.anfo = a != DashStyle.DefaultColorSpace && a != DashStyle.DefaultSourceSpace;
+		this.document.PdfOptionsProperty.TextAntiAliasing = a != DashStyle.DefaultColorSpace && a != DashStyle.DefaultSourceSpace;
 	}
 
 	public int GetGlyphWidth(FontSizeKey a)

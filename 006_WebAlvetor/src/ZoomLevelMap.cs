@@ -16,7 +16,7 @@ sealed class ZoomLevelMap
     {
         this.font = source;
         // Without this font object the ranges stay null and every lookup uses the defaults.
-        FontObject page = source.Document.IndirectObjectStore[source.pez()] as FontObject;
+        FontObject page = source.Document.IndirectObjectStore[source.GetDescendantFontId()] as FontObject;
         if (page == null)
         {
             return;
@@ -28,14 +28,14 @@ sealed class ZoomLevelMap
             int c = arr.Count;
             // Missing array items become 0, so an array holding one element sets only the first
             // value.
-            this.defaultOffset.pfq.Y = (0 < c) ? WebAlvetor.IG.Atoms.Atom.GetIntValue(page.ResolveAtom(arr[0])) : 0;
-            this.defaultOffset.pfr.Y = (1 < c) ? WebAlvetor.IG.Atoms.Atom.GetIntValue(page.ResolveAtom(arr[1])) : 0;
+            this.defaultOffset.Origin.Y = (0 < c) ? WebAlvetor.IG.Atoms.Atom.GetIntValue(page.ResolveAtom(arr[0])) : 0;
+            this.defaultOffset.Displacement.Y = (1 < c) ? WebAlvetor.IG.Atoms.Atom.GetIntValue(page.ResolveAtom(arr[1])) : 0;
         }
         else
         {
             // These fallbacks apply only when the array is absent.
-            this.defaultOffset.pfq.Y = 880;
-            this.defaultOffset.pfr.Y = -1000;
+            this.defaultOffset.Origin.Y = 880;
+            this.defaultOffset.Displacement.Y = -1000;
         }
         ArrayAtom entries;
         int num = ((entries = (page.ResolveAtom(WebAlvetor.IG.Atoms.Atom.GetChild(annotations, ManifestStrings.ResolveString(-42073242))) as ArrayAtom)) == null) ? 0 : entries.Count;
@@ -78,12 +78,12 @@ sealed class ZoomLevelMap
                         originY = ((2 >= count2) ? 0 : WebAlvetor.IG.Atoms.Atom.GetIntValue(page.ResolveAtom(values[2])));
                     }
                 }
-                // The height goes into pfr.Y and the origin into pfq, and pfr.X is always 0.
+                // The height goes into Displacement.Y and the origin into Origin, and Displacement.X is always 0.
                 FontObject.GlyphOffset item = default(FontObject.GlyphOffset);
-                item.pfr.X = 0;
-                item.pfr.Y = height;
-                item.pfq.X = originX;
-                item.pfq.Y = originY;
+                item.Displacement.X = 0;
+                item.Displacement.Y = height;
+                item.Origin.X = originX;
+                item.Origin.Y = originY;
                 this.ranges.Add(new ZoomLevelMap.ZoomRange(rangeStart, rangeEnd, item));
             }
             next = index;
@@ -124,7 +124,7 @@ sealed class ZoomLevelMap
         var v = this.defaultOffset;
         // The default X origin is half the glyph width, so a width of 1000 gives 500. Integer
         // division rounds down.
-        v.pfq.X = width / 2;
+        v.Origin.X = width / 2;
         return v;
     }
 
@@ -152,7 +152,7 @@ sealed class ZoomLevelMap
 
         public override string ToString()
         {
-            return $"{this.startPage}{ManifestStrings.ResolveString(-42370811)}{this.endPage}{ManifestStrings.ResolveString(-42370800)}{this.zoomValues.pfq.X}{ManifestStrings.ResolveString(-42056028)}{this.zoomValues.pfq.Y}{ManifestStrings.ResolveString(-42370705)}{this.zoomValues.pfr.X}{ManifestStrings.ResolveString(-42056028)}{this.zoomValues.pfr.Y}{ManifestStrings.ResolveString(-42061233)}";
+            return $"{this.startPage}{ManifestStrings.ResolveString(-42370811)}{this.endPage}{ManifestStrings.ResolveString(-42370800)}{this.zoomValues.Origin.X}{ManifestStrings.ResolveString(-42056028)}{this.zoomValues.Origin.Y}{ManifestStrings.ResolveString(-42370705)}{this.zoomValues.Displacement.X}{ManifestStrings.ResolveString(-42056028)}{this.zoomValues.Displacement.Y}{ManifestStrings.ResolveString(-42061233)}";
         }
     }
 }
