@@ -83,24 +83,24 @@ internal class AttributedElement2 : WebAlvetor.IG.Elements.Element
             base.Accept(context);
             SetVisitor(context);
             context.BeginKey(ManifestStrings.ResolveString(-42045466));
-            string sta = GetTitle();
-            if (ManifestStrings.ResolveString(-42018307) != sta
-                && sta != null)
+            string title = GetTitle();
+            if (ManifestStrings.ResolveString(-42018307) != title
+                && title != null)
             {
-                context.ProcessOperator(sta);
+                context.ProcessOperator(title);
             }
             context.BeginKey(ManifestStrings.ResolveString(-42045496));
-            string stb = GetDescription();
+            string description = GetDescription();
             // A missing description begins a block before the check below skips processing it.
-            if (stb == null)
+            if (description == null)
             {
                 context.BeginBlock();
             }
-            if (ManifestStrings.ResolveString(-42021068) != stb
-                 && ManifestStrings.ResolveString(-42021118) != stb
-                 && stb != null)
+            if (ManifestStrings.ResolveString(-42021068) != description
+                 && ManifestStrings.ResolveString(-42021118) != description
+                 && description != null)
             {
-                context.ProcessOperator(stb);
+                context.ProcessOperator(description);
             }
 
             context.BeginKey(ManifestStrings.ResolveString(-42059125));

@@ -14,13 +14,13 @@ internal sealed class BitAndOperator : Operation
 	/// Pops two integers and pushes their bitwise AND. A pop error is returned in place of a
 	/// result.
 	/// </summary>
-	public override Expression2 Accept(Evaluator2 tsk)
+	public override Expression2 Accept(Evaluator2 evaluator)
 	{
-		Expression2 error = tsk.PopTwoInts(out var left, out var right);
+		Expression2 error = evaluator.PopTwoInts(out var left, out var right);
 		if (error != null)
 		{
-			return tsk.NullToUndefined(error);
+			return evaluator.NullToUndefined(error);
 		}
-		return tsk.PushInt(left & right);
+		return evaluator.PushInt(left & right);
 	}
 }

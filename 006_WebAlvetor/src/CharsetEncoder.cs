@@ -685,12 +685,12 @@ internal sealed class CharsetEncoder
                     // those always come before the loop ends.
                     for (byte bitData = NativeInterop.ReadByteAt(data, ii); bitData != 0; bitData <<= 1)
                     {
-                        if ((bitData & 128) != 0 && glyphToUnicode.TryGetValue((char)ofs, out char ch) && map.TryGetValue(ch, out char wch))
+                        if ((bitData & 128) != 0 && glyphToUnicode.TryGetValue((char)ofs, out char ch) && map.TryGetValue(ch, out char mappedChar))
                         {
-                            if (wch < firstChar)
-                                firstChar = wch;
-                            if (wch > lastChar)
-                                lastChar = Math.Min(byte.MaxValue, wch);
+                            if (mappedChar < firstChar)
+                                firstChar = mappedChar;
+                            if (mappedChar > lastChar)
+                                lastChar = Math.Min(byte.MaxValue, mappedChar);
                         }
                         ofs++;
                     }

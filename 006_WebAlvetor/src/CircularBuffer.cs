@@ -78,12 +78,12 @@ internal sealed class CircularBuffer<T>
     /// </summary>
     internal T[] ToArray()
     {
-        T[] rgs = new T[GetCount()];
-        for( int n0 = 0; n0 < rgs.Length; n0++ )
+        T[] items = new T[GetCount()];
+        for( int n0 = 0; n0 < items.Length; n0++ )
         {
-            rgs[n0] = this[n0];
+            items[n0] = this[n0];
         }
-        return rgs;
+        return items;
     }
 
 }

@@ -777,9 +777,9 @@ internal partial struct ClipRegion
 		}
 		else
 		{
-			// glb keeps the local rectangle so it can become the first piece once the region
+			// localBounds keeps the local rectangle so it can become the first piece once the region
 			// switches to piece form.
-			RectangleD glb = _bounds;
+			RectangleD localBounds = _bounds;
 			if (CollectionHelpers.IsNullOrEmpty(_pieces))
 			{
 				_bounds = _matrix.Multiply(_bounds);
@@ -816,7 +816,7 @@ internal partial struct ClipRegion
 						cache = null;
 					}
 				}
-				_pieces.Add(new RegionPiece(in glb));
+				_pieces.Add(new RegionPiece(in localBounds));
 			}
 			state.CurrentMatrix = _matrix;
 		}

@@ -435,11 +435,11 @@ internal sealed class CodecSessionPool {
 				for (int i = me.list.Count; 0 < i;) {
 					i--;
 					HtmlToPdfConverter ice = me.list[i];
-					int mll = ice.threadCount;
+					int threadCount = ice.threadCount;
 					ice.Cleanup(mode == ExecutionKind.Whole);
 					if (ice.isDisposed) {
 						me.list.RemoveAt(i);
-						r += mll;
+						r += threadCount;
 					}
 				}
 			}
@@ -497,7 +497,7 @@ internal sealed class CodecSessionPool {
 		}
 	}
 
-	public LeaseHandle AcquireSession(PropertyBag arguments, ConnectionOptions ics) {
+	public LeaseHandle AcquireSession(PropertyBag arguments, ConnectionOptions options) {
 		DateTime i = DateTime.Now;
 		LeaseHandle r;
 
@@ -520,7 +520,7 @@ internal sealed class CodecSessionPool {
 
 						// A session is reused only while it has spare thread slots and matches the
 						// requested arguments and connection options.
-						if (ice.pendingCount < ice.threadCount && ice.CheckArguments(arguments, ics)) {
+						if (ice.pendingCount < ice.threadCount && ice.CheckArguments(arguments, options)) {
 							ice.pendingCount++;
 							r = new LeaseHandle(this, ice);
 							break;
@@ -548,12 +548,12 @@ internal sealed class CodecSessionPool {
 					if (maxCacheLoc <= 0) { throw IGException.Create("No memory to support acquiring image."); }
 					// ActivateShared creates the list and immediately drops its user count, so the
 					// pool stays alive only while sessions exist.
-					if (list == null) { ActivateShared(ics); }
+					if (list == null) { ActivateShared(options); }
 					// A first session is always allowed, even if the capacity was lowered below
 					// the current count.
 					if (list.Count <= 0 || list.Count + 1 <= maxCacheLoc) {
-						HtmlToPdfConverter ice = new HtmlToPdfConverter(arguments, ics);
-						ice.sandboxMode = (LogLevel)ics.BufferSize;
+						HtmlToPdfConverter ice = new HtmlToPdfConverter(arguments, options);
+						ice.sandboxMode = (LogLevel)options.BufferSize;
 						list.Add(ice);
 
 						if (cacheTimer == null && cacheCheckInterval >= 0) {

@@ -400,11 +400,11 @@ internal sealed partial class ConfigElement:Element {
         // emitted. The switch on length and then on one character keeps the comparisons few.
         IList<string>av=GetTags();
         if(av!=null){
-          int awc=av.Count;
+          int tagCount=av.Count;
           try{
             // Child of us.
             Tags.SetVisitor(GetVisitor());
-            for(int tj=0;tj<awc;tj++){
+            for(int tj=0;tj<tagCount;tj++){
               string tl=av[tj];
               if(tl!=null){
                 switch(tl.Length){
@@ -535,13 +535,13 @@ internal sealed partial class ConfigElement:Element {
         a.BeginKey(ManifestStrings.ResolveString(-42023676));
         IList<double>ay=GetWeights();
         if(ay!=null){
-          int azc=ay.Count;
+          int weightCount=ay.Count;
           // Correct count.
-          if(azc!=(2))
-            a.SetSize((2),azc);
+          if(weightCount!=(2))
+            a.SetSize((2),weightCount);
           try{
             Weights.SetVisitor(GetVisitor());
-            for(int wk=0;wk<azc;wk++){
+            for(int wk=0;wk<weightCount;wk++){
               // Each entry is read without being emitted.
               _=ay[wk];
             }

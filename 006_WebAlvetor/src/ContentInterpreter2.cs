@@ -1114,9 +1114,9 @@ internal partial class ContentInterpreter2
             return _textMatrix;
         }
 
-        public void SetTextMatrix(AffineTransform ptm)
+        public void SetTextMatrix(AffineTransform textMatrix)
         {
-            _textMatrix = ptm;
+            _textMatrix = textMatrix;
         }
 
         public AffineTransform GetLineMatrix()
@@ -1124,9 +1124,9 @@ internal partial class ContentInterpreter2
             return _lineMatrix;
         }
 
-        public void SetLineMatrix(AffineTransform plm)
+        public void SetLineMatrix(AffineTransform lineMatrix)
         {
-            _lineMatrix = plm;
+            _lineMatrix = lineMatrix;
         }
 
         /// <summary>

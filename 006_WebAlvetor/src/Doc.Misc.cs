@@ -88,7 +88,7 @@ internal partial class Document2 : IDisposable
 	
 	internal Document2(NativeHandle5 a) { nativeDocument = a; }
 		
-	internal void Initialize(ConnectionOptions whst)
+	internal void Initialize(ConnectionOptions connectionOptions)
 	{
 		TempFile.CleanupOldFiles();
 		WebAlvetor.ImageGlue.Internal.IGException.ExceptionFactory.TrimLog();
@@ -106,7 +106,7 @@ internal partial class Document2 : IDisposable
 		defaultTransformation = new AffineTransform(nativeDocument.GetFont(),null);
 		encryption = new DocumentEncryption(nativeDocument.GetSnapshot(),this);
 		indirectObjects = new ObjectCollection(nativeDocument.GetInfo(),this);
-		htmlOptions = new HtmlConverterSettings(this,whst);
+		htmlOptions = new HtmlConverterSettings(this,connectionOptions);
 		saveOptions = new ExportSettings3(this);
 		pdfOptions = new ColorModels(this);
 		formSettings = new FormDocument(this);
@@ -584,9 +584,9 @@ internal partial class Document2 : IDisposable
 		return PlaceXObject(s1,ManifestStrings.ResolveString(-42059834),s2);
 	}
 
-	private int PlaceXObject(StreamObject whst,string s2,XRect2 s3)
+	private int PlaceXObject(StreamObject xObject,string s2,XRect2 s3)
 	{
-		if (whst==null) throw new ArgumentNullException(s2);
+		if (xObject==null) throw new ArgumentNullException(s2);
 		// An empty document with no current page gets a first page automatically.
 		if ((CurrentPage==0) && (PageCount==0)) CurrentPage = AddPage();
 		PageRef xc = IndirectObjectStore[CurrentPage] as PageRef;
@@ -594,10 +594,10 @@ internal partial class Document2 : IDisposable
 		StreamObject yc;
 		// An object already owned by this document's native store keeps its ID; one owned by
 		// another store is added, and the lookup below then refers to the added copy.
-		int r = ((whst.ObjectSoup!=null) && (whst.ObjectSoup.nativeDocument==IndirectObjectStore.nativeDocument)) ? whst.ObjectId : IndirectObjectStore.AddObject(whst);
-		if ((whst==null) || (whst.ObjectId!=r)) whst = (StreamObject)IndirectObjectStore[r];
+		int r = ((xObject.ObjectSoup!=null) && (xObject.ObjectSoup.nativeDocument==IndirectObjectStore.nativeDocument)) ? xObject.ObjectId : IndirectObjectStore.AddObject(xObject);
+		if ((xObject==null) || (xObject.ObjectId!=r)) xObject = (StreamObject)IndirectObjectStore[r];
 		double r2,r3;
-		string s = xc.GetNamedValue(whst,ManifestStrings.ResolveString(-42064151),ManifestStrings.ResolveString(-42064238)+r.ToString());
+		string s = xc.GetNamedValue(xObject,ManifestStrings.ResolveString(-42064151),ManifestStrings.ResolveString(-42064238)+r.ToString());
 		AffineTransform zc = DefaultTransformation.Clone();
 		string s4;
 		try
@@ -1082,8 +1082,8 @@ internal partial class Document2 : IDisposable
 					tempFileCache.RegisterPath(t.resourceFolderPath);
 					if (File.Exists(r))
 					{
-						string fva = new Uri(r).AbsoluteUri;
-						m = RenderWebContent(fva,false,b,e,g);
+						string url = new Uri(r).AbsoluteUri;
+						m = RenderWebContent(url,false,b,e,g);
 					}
 				}
 				catch (WebAlvetor.ImageGlue.Internal.IGException) { throw; }
@@ -1427,14 +1427,14 @@ internal partial class Document2 : IDisposable
 		return true;
 	}
 
-	internal bool AddImageFile(string fva,bool b,XRect2 wh,bool f,string i,double? l)
+	internal bool AddImageFile(string path,bool b,XRect2 wh,bool f,string i,double? l)
 	{
 		// When b is set, files without a matching extension are left to other loaders, and the
 		// document is not reset.
-		if (b && (!fva.EndsWith(ManifestStrings.ResolveString(-42071928),StringComparison.OrdinalIgnoreCase)) && (!fva.EndsWith(ManifestStrings.ResolveString(-42071929),StringComparison.OrdinalIgnoreCase)))
+		if (b && (!path.EndsWith(ManifestStrings.ResolveString(-42071928),StringComparison.OrdinalIgnoreCase)) && (!path.EndsWith(ManifestStrings.ResolveString(-42071929),StringComparison.OrdinalIgnoreCase)))
 			return false;
 		Reset();
-		ImageGlueHelpers.RenderPage(this,fva,(wh==null) ? null : wh.ToBuilder().GetTitle(),f,i,l);
+		ImageGlueHelpers.RenderPage(this,path,(wh==null) ? null : wh.ToBuilder().GetTitle(),f,i,l);
 		return true;
 	}
 	
@@ -1900,13 +1900,13 @@ internal partial class Document2 : IDisposable
 		if (DrawRectangle==null) throw new ArgumentNullException(ManifestStrings.ResolveString(-42059854));
 		if (DrawColor==null) throw new ArgumentNullException(ManifestStrings.ResolveString(-42048983));
 		if (DefaultTransformation==null) throw new ArgumentNullException(ManifestStrings.ResolveString(-42059897));
-		double[] nha = new double[10];
+		double[] coords = new double[10];
 		// The 4 corners fill 8 values; the first point is repeated at slots 8 and 9 to close the
 		// polygon.
-		PointD2.CopyCoordinates(DrawRectangle.GetCorners(),nha,4);
-		nha[8] = nha[0];
-		nha[9] = nha[1];
-		return AddPolygonMask(nha,isTransparent);
+		PointD2.CopyCoordinates(DrawRectangle.GetCorners(),coords,4);
+		coords[8] = coords[0];
+		coords[9] = coords[1];
+		return AddPolygonMask(coords,isTransparent);
 	}
 
 	[Category("Operation")]

@@ -154,11 +154,11 @@ internal sealed class DocumentOptimizer
         SortedDictionary<int, CancelArgs> c = new SortedDictionary<int, CancelArgs>();
         foreach (TileSet img in b)
         {
-            CancelArgs argsi = new CancelArgs((IndirectObject)img.GetPage(), new ProcessingInfo(OperationSource.Image));
+            CancelArgs cancelArgs = new CancelArgs((IndirectObject)img.GetPage(), new ProcessingInfo(OperationSource.Image));
 
-            context.OnProcessing(argsi);
+            context.OnProcessing(cancelArgs);
 
-            if (argsi.Cancel)
+            if (cancelArgs.Cancel)
             {
                 c[img.GetPage().ObjectId] = null;    //exclude
                 if (img.GetPage().ImageMask != null) c[img.GetPage().ImageMask.ObjectId] = null;
@@ -166,7 +166,7 @@ internal sealed class DocumentOptimizer
             }
             else
             {
-                c[img.GetPage().ObjectId] = argsi;
+                c[img.GetPage().ObjectId] = cancelArgs;
             }
         }
         return c;
@@ -183,11 +183,11 @@ internal sealed class DocumentOptimizer
         {
             SortedDictionary<int, List<PixMap>> hash = new SortedDictionary<int, List<PixMap>>();
 
-            foreach (TileSet imctx in b)
+            foreach (TileSet tileSet in b)
             {
                 bool created = false;
 
-                PixMap m = isAlpha ? imctx.GetPage().ImageMask : imctx.GetPage().SoftMask;
+                PixMap m = isAlpha ? tileSet.GetPage().ImageMask : tileSet.GetPage().SoftMask;
                 if (m != null)
                 {
                     int key = ComputeImageHash(m);
@@ -200,8 +200,8 @@ internal sealed class DocumentOptimizer
                             // collision never merges different masks.
                             if (b2.Matches(m, h.PixelFormat))
                             {
-                                if (isAlpha) imctx.GetPage().ImageMask = b2;
-                                else imctx.GetPage().SoftMask = b2;
+                                if (isAlpha) tileSet.GetPage().ImageMask = b2;
+                                else tileSet.GetPage().SoftMask = b2;
                                 break;
                             }
                         }
@@ -231,24 +231,24 @@ internal sealed class DocumentOptimizer
 
         SortedDictionary<int, ISet<Atom>> refs = new SortedDictionary<int, ISet<Atom>>();
 
-        bool oka = false;
-        PageRef argsi = null;
+        bool foundDuplicate = false;
+        PageRef pageRef = null;
         ObjectCollection store = context.GetDocument().afpw().IndirectObjectStore;
 
-        foreach (TileSet imctx in b)
+        foreach (TileSet tileSet in b)
         {
-            oka = false;
+            foundDuplicate = false;
 
-            int nme = ComputeImageHash(imctx.GetPage());
+            int hash = ComputeImageHash(tileSet.GetPage());
 
             List<TileSet> shashel = null;
-            if (shash.TryGetValue(nme, out shashel))
+            if (shash.TryGetValue(hash, out shashel))
             {
                 foreach (TileSet check in shashel)
                 {
-                    if (check.GetPage().Matches(imctx.GetPage(), h.PixelFormat))
+                    if (check.GetPage().Matches(tileSet.GetPage(), h.PixelFormat))
                     {
-                        foreach (RenderTile img in imctx.GetTiles())
+                        foreach (RenderTile img in tileSet.GetTiles())
                         {
                             ISet<Atom> list = null;
 
@@ -256,10 +256,10 @@ internal sealed class DocumentOptimizer
                             // id.
                             if (!refs.TryGetValue(img.Column(), out list))
                             {
-                                argsi = store[img.Column()] as PageRef;
-                                if (argsi != null)
+                                pageRef = store[img.Column()] as PageRef;
+                                if (pageRef != null)
                                 {
-                                    list = argsi.CollectAtoms(ManifestStrings.ResolveString(-42064151), true, true, true, true, null);
+                                    list = pageRef.CollectAtoms(ManifestStrings.ResolveString(-42064151), true, true, true, true, null);
                                 }
                                 else
                                 {
@@ -274,7 +274,7 @@ internal sealed class DocumentOptimizer
                                 ReferenceAtom2 reference = a2 as ReferenceAtom2;
 
                                 if (reference != null
-                                    && reference.ObjectNumber == imctx.GetPage().ObjectId
+                                    && reference.ObjectNumber == tileSet.GetPage().ObjectId
                                 )
                                 {
                                     reference.ObjectNumber = check.GetPage().ObjectId;
@@ -283,19 +283,19 @@ internal sealed class DocumentOptimizer
                             check.GetTiles().Add(img);
                         }
 
-                        oka = true;
+                        foundDuplicate = true;
                         break;
                     }
                 }
             }
             else
             {
-                shash[nme] = new List<TileSet>();
+                shash[hash] = new List<TileSet>();
             }
-            if (!oka)
+            if (!foundDuplicate)
             {
-                dlist.Add(imctx);
-                shash[nme].Add(imctx);
+                dlist.Add(tileSet);
+                shash[hash].Add(tileSet);
             }
         }
         return dlist;
@@ -441,11 +441,11 @@ internal sealed class DocumentOptimizer
                 if (mask.Matte != null)
                 {
                     hasMatte = false;
-                    foreach (Atom auk in mask.Matte)
+                    foreach (Atom component in mask.Matte)
                     {
                         // A matte with any component above about 1/65535 counts as non-black; an
                         // all-zero matte is dropped.
-                        hasMatte = Math.Abs(Atom.GetRealValue(mask.ResolveAtom(auk))) > 1.0 / 65535;
+                        hasMatte = Math.Abs(Atom.GetRealValue(mask.ResolveAtom(component))) > 1.0 / 65535;
                         if (hasMatte) break;
                     }
                     if (!hasMatte)
@@ -531,20 +531,20 @@ internal sealed class DocumentOptimizer
 
     private void ApplyPlans(IDictionary<int, ImagePlan> a, IDictionary<int, CancelArgs> b)
     {
-        foreach (var akt in a)
+        foreach (var entry in a)
         {
             if (log != null) log.AppendLine(ManifestStrings.ResolveString(-42377731));
             CancelArgs argsi4 = null;
             // A stored null marks an image the callback cancelled, or that shares a group with
             // one; such plans are skipped with no Processed event.
-            if (b.TryGetValue(akt.Key, out argsi4) && argsi4 == null)
+            if (b.TryGetValue(entry.Key, out argsi4) && argsi4 == null)
             {
                 if (log != null) log.AppendLine(ManifestStrings.ResolveString(-42377776));
                 continue;
             }
 
             bool flag = true;
-            ImagePlan resize = akt.Value;
+            ImagePlan resize = entry.Value;
             SharedImageGroup group = resize.Group;
             try
             {
@@ -579,7 +579,7 @@ internal sealed class DocumentOptimizer
             // members added during planning raise none.
             if (argsi4 != null)
             {
-                ProcessedObjectEventArgs argsi5 = new ProcessedObjectEventArgs(akt.Value.Image, flag);
+                ProcessedObjectEventArgs argsi5 = new ProcessedObjectEventArgs(entry.Value.Image, flag);
                 argsi5.UserData = argsi4.Tag;
                 context.OnProcessed(argsi5);
             }
@@ -589,8 +589,8 @@ internal sealed class DocumentOptimizer
 
     private void MakeFontsEmbeddable(FontObject[] a)
     {
-        CancelArgs argsi;
-        string bbbb;
+        CancelArgs cancelArgs;
+        string fontName;
         Document2 d = this.context.GetDocument().afpw();
         // Fonts whose looked-up value starts with the tested prefix, and composite fonts with
         // identity encoding, are skipped before the callback.
@@ -604,21 +604,21 @@ internal sealed class DocumentOptimizer
             {
                 continue;
             }
-            argsi = new CancelArgs((IndirectObject)c, new ProcessingInfo(OperationSource.Font));
-            context.OnProcessing(argsi);
-            if (argsi.Cancel)
+            cancelArgs = new CancelArgs((IndirectObject)c, new ProcessingInfo(OperationSource.Font));
+            context.OnProcessing(cancelArgs);
+            if (cancelArgs.Cancel)
             {
                 continue;//exclude
             }
             // Symbolic simple fonts are reported as processed without renaming.
             if (c.IsComposite || (c.DescriptorFlags & FontObject.PatternType.Symbolic) != FontObject.PatternType.Symbolic)
             {
-                bbbb = ResolveFontName(c.PostScriptName, context.GetOption3(), null);
-                if (bbbb != null)
+                fontName = ResolveFontName(c.PostScriptName, context.GetOption3(), null);
+                if (fontName != null)
                 {
-                    if (bbbb != c.PostScriptName)
+                    if (fontName != c.PostScriptName)
                     {
-                        d.SetInfo(c.ObjectId, ManifestStrings.ResolveString(-42180854), bbbb);
+                        d.SetInfo(c.ObjectId, ManifestStrings.ResolveString(-42180854), fontName);
                     }
                     // The font id is resolved again whenever a name was found, even when it did
                     // not change.
@@ -626,7 +626,7 @@ internal sealed class DocumentOptimizer
                 }
             }
             ProcessedObjectEventArgs argsi2 = new ProcessedObjectEventArgs(c, true);
-            argsi2.UserData = argsi.Tag;
+            argsi2.UserData = cancelArgs.Tag;
             context.OnProcessed(argsi2);
         }
     }

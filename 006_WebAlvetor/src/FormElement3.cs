@@ -21,10 +21,10 @@ internal sealed partial class FormElement3 : Element
         }
     }
 
-    public FormElement3(IndirectObject pand)
+    public FormElement3(IndirectObject indirectObject)
         : this()
     {
-        if (!this.Initialize(pand))
+        if (!this.Initialize(indirectObject))
         {
             throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
