@@ -8,15 +8,5 @@ partial class DiffSet
 		{
 			get { return element; }
 		}
-
-		public RichTextElement Text
-		{
-			get { return element; }
-		}
-
-		public RichTextElement Element
-		{
-			get { return element; }
-		}
 	}
 }

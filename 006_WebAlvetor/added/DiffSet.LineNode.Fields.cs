@@ -4,11 +4,6 @@ partial class DiffSet
 	{
 		private StatefulNode node;
 
-		public StatefulNode Binding
-		{
-			get { return node; }
-		}
-
 		public StatefulNode LineBinding
 		{
 			get { return node; }

@@ -11,7 +11,7 @@ internal sealed class AtomNull : WebAlvetor.IG.Atoms.Atom, System.IEquatable<Ato
     /// </summary>
     [global::System.ComponentModel.Category("Settings")]
     [global::System.ComponentModel.Description("Create a null atom.")]
-    public AtomNull() { albm = AtomHandle.Create(AtomFlags.Null); }
+    public AtomNull() { Handle = AtomHandle.Create(AtomFlags.Null); }
 
     /// <summary>
     /// Check whether the two NullAtoms are the same.

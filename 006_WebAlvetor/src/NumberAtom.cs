@@ -17,7 +17,7 @@ sealed class NumberAtom : WebAlvetor.IG.Atoms.Atom, IEquatable<NumberAtom>, ICom
 	public NumberAtom()
 	{
 		// Each constructor makes a new native number atom before setting any value.
-		albm = AtomHandle.Create(AtomFlags.Number);
+		Handle = AtomHandle.Create(AtomFlags.Number);
 	}
 
 	[System.ComponentModel.Category("Settings")]
@@ -25,10 +25,10 @@ sealed class NumberAtom : WebAlvetor.IG.Atoms.Atom, IEquatable<NumberAtom>, ICom
 	public NumberAtom(
 			int value)
 	{
-		albm = AtomHandle.Create(AtomFlags.Number);
+		Handle = AtomHandle.Create(AtomFlags.Number);
 		// Integer and long values use LookupKey10 and real values use LookupKey11, so the last
 		// setter called chooses the stored format.
-		albm.SetInt32Prop(LookupKeys.LookupKey10, 0,
+		Handle.SetInt32Prop(LookupKeys.LookupKey10, 0,
 			value);
 		// Holds this object alive until the native setter returns, so finalization cannot free the
 		// handle during the call.
@@ -40,8 +40,8 @@ sealed class NumberAtom : WebAlvetor.IG.Atoms.Atom, IEquatable<NumberAtom>, ICom
 	public NumberAtom(
 			long value)
 	{
-		albm = AtomHandle.Create(AtomFlags.Number);
-		albm.SetInt64Prop(LookupKeys.LookupKey10, 0,
+		Handle = AtomHandle.Create(AtomFlags.Number);
+		Handle.SetInt64Prop(LookupKeys.LookupKey10, 0,
 			value);
 		GC.KeepAlive(this);
 	}
@@ -51,8 +51,8 @@ sealed class NumberAtom : WebAlvetor.IG.Atoms.Atom, IEquatable<NumberAtom>, ICom
 	public NumberAtom(
 			double value)
 	{
-		albm = AtomHandle.Create(AtomFlags.Number);
-		albm.SetDoubleProp(LookupKeys.LookupKey11, 0,
+		Handle = AtomHandle.Create(AtomFlags.Number);
+		Handle.SetDoubleProp(LookupKeys.LookupKey11, 0,
 			value);
 		GC.KeepAlive(this);
 	}
@@ -65,9 +65,9 @@ sealed class NumberAtom : WebAlvetor.IG.Atoms.Atom, IEquatable<NumberAtom>, ICom
 	[System.ComponentModel.Description("The integer value of the number.")]
 	public int IntValue
 	{
-		get { return albm.GetInt32Prop(LookupKeys.LookupKey10, 0); } set
+		get { return Handle.GetInt32Prop(LookupKeys.LookupKey10, 0); } set
 		{
-			albm.SetInt32Prop(LookupKeys.LookupKey10, 0, value);
+			Handle.SetInt32Prop(LookupKeys.LookupKey10, 0, value);
 			GC.KeepAlive(this);
 		}
 	}
@@ -78,7 +78,7 @@ sealed class NumberAtom : WebAlvetor.IG.Atoms.Atom, IEquatable<NumberAtom>, ICom
 	{
 		set
 		{
-			albm.SetInt64Prop(LookupKeys.LookupKey10, 0, value);
+			Handle.SetInt64Prop(LookupKeys.LookupKey10, 0, value);
 			GC.KeepAlive(this);
 		}
 	}
@@ -87,9 +87,9 @@ sealed class NumberAtom : WebAlvetor.IG.Atoms.Atom, IEquatable<NumberAtom>, ICom
 	[System.ComponentModel.Description("The floating point value of the number.")]
 	public double RealValue
 	{
-		get { return albm.GetDoubleProp(LookupKeys.LookupKey11, 0); } set
+		get { return Handle.GetDoubleProp(LookupKeys.LookupKey11, 0); } set
 		{
-			albm.SetDoubleProp(LookupKeys.LookupKey11, 0, value);
+			Handle.SetDoubleProp(LookupKeys.LookupKey11, 0, value);
 			GC.KeepAlive(this);
 		}
 	}

@@ -57,18 +57,18 @@ internal sealed class OperatorAtom : Atom, IEquatable<OperatorAtom>, IComparable
 	[Description("Create an operator atom.")]
 	public OperatorAtom()
 	{
-		albm = AtomHandle.Create(AtomFlags.Operator);
+		Handle = AtomHandle.Create(AtomFlags.Operator);
 	}
 
 	[Category("Settings")]
 	[Description("Create an operator atom for a string.")]
 	public OperatorAtom(string text)
 	{
-		albm = AtomHandle.Create(AtomFlags.Operator);
+		Handle = AtomHandle.Create(AtomFlags.Operator);
 		// A null text leaves the property unset.
 		if (text != null)
 		{
-			albm.SetStringProp(LookupKeys.LookupKey15, 0, text);
+			Handle.SetStringProp(LookupKeys.LookupKey15, 0, text);
 		}
 		// Keeps the managed wrapper alive until the native call above has finished.
 		GC.KeepAlive(this);
@@ -80,11 +80,11 @@ internal sealed class OperatorAtom : Atom, IEquatable<OperatorAtom>, IComparable
 	{
 		get
 		{
-			return (string)albm.GetStringProp(LookupKeys.LookupKey15, 0);
+			return (string)Handle.GetStringProp(LookupKeys.LookupKey15, 0);
 		}
 		set
 		{
-			albm.SetStringProp(LookupKeys.LookupKey15, 0, value);
+			Handle.SetStringProp(LookupKeys.LookupKey15, 0, value);
 			GC.KeepAlive(this);
 		}
 	}
@@ -92,7 +92,7 @@ internal sealed class OperatorAtom : Atom, IEquatable<OperatorAtom>, IComparable
 	[Category("Settings")]
 	public static IList<Tuple<string, int>> GetTokens(ArrayAtom pdf)
 	{
-		IList<Tuple<string, int>> result = ImageGlueHelpers2.ParseTupleList(pdf.albm, null);
+		IList<Tuple<string, int>> result = ImageGlueHelpers2.ParseTupleList(pdf.Handle, null);
 		GC.KeepAlive(pdf);
 		return result;
 	}
@@ -100,7 +100,7 @@ internal sealed class OperatorAtom : Atom, IEquatable<OperatorAtom>, IComparable
 	[Category("Settings")]
 	public static IList<Tuple<string, int>> GetTokens(ArrayAtom pdf, string[] match)
 	{
-		IList<Tuple<string, int>> result = ImageGlueHelpers2.ParseTupleList(pdf.albm, match);
+		IList<Tuple<string, int>> result = ImageGlueHelpers2.ParseTupleList(pdf.Handle, match);
 		GC.KeepAlive(pdf);
 		return result;
 	}

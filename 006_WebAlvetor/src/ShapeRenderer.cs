@@ -1636,7 +1636,7 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 
 	private void RenderButton(AtomBase segment) {
 		DiffSet.LineNode node = segment._painter as DiffSet.LineNode;
-		if (node == null || !node.Binding.IsVisible()) {
+		if (node == null || !node.LineBinding.IsVisible()) {
 			return;
 		}
 		RenderChild(segment, node);
@@ -1724,7 +1724,7 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 		if (node == null) {
 			return;
 		}
-		RichTextElement text = node.Text;
+		RichTextElement text = node.GroupBinding;
 		if (!text.IsVisible()) {
 			return;
 		}

@@ -191,7 +191,7 @@ internal partial class CompositeMatcher : ExpressionBuilder3
 			}
 			if (atomFlags == (AtomFlags)8)
 			{
-				atomFlags = atom.albm.GetAtomValue();
+				atomFlags = atom.Handle.GetAtomValue();
 				System.GC.KeepAlive(atom);
 			}
 			switch (kind)

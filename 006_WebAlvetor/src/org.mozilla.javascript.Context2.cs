@@ -816,7 +816,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                     }
                     // The width and height are set from the offsets times 20 before the group is
                     // applied. For example, an offset of 2 gives 40.
-                    Rectangle2 bounds = group.Element.GetRawBounds();
+                    Rectangle2 bounds = group.GroupBinding.GetRawBounds();
                     bounds.Width = 20d * OffsetX;
                     bounds.Height = 20d * OffsetY;
                     TargetNode.GetChildSet().ApplyGroup(TargetLayer, TargetNode, TargetOwner);

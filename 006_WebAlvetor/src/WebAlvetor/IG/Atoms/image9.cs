@@ -1008,7 +1008,6 @@ namespace WebAlvetor.IG.Atoms {
         internal AtomHandle handle;
         // The names the atom classes use for the handle above.
         internal ref AtomHandle Handle => ref handle;
-        internal ref AtomHandle albm => ref handle;
         internal ref AtomHandle Native => ref handle;
         internal ref AtomHandle NativeHandle => ref handle;
 
