@@ -920,7 +920,7 @@ internal partial struct ClipRegion
 			localGlb = matrix.Multiply(b._bounds);
 			if (CollectionHelpers.IsNullOrEmpty(_pieces))
 			{
-				RectangleD glb = _bounds;
+				RectangleD localBounds = _bounds;
 				_bounds = _matrix.Multiply(_bounds);
 				_bounds.IntersectWith(in localGlb);
 				if (_bounds.IsEmpty())
@@ -937,7 +937,7 @@ internal partial struct ClipRegion
 						cache = null;
 					}
 				}
-				_pieces.Add(new RegionPiece(in glb));
+				_pieces.Add(new RegionPiece(in localBounds));
 				state.CurrentMatrix = _matrix;
 			}
 			else

@@ -665,22 +665,22 @@ internal sealed class DocumentOptimizer
         {
             if (this.context.GetOption8() && !prohibit.Contains(img.ObjectId) && img.IsEncoded)
             {
-                bool bbb = true;
-                foreach (var bbb2 in img.CompressionSequence)
+                bool recompressible = true;
+                foreach (var method in img.CompressionSequence)
                 {
                     // Streams with any image-specific or unknown filter are left as they are,
                     // since recompressing them would decode the image data.
-                    if (bbb2 == CompressionMethod.Unknown
-                        || bbb2 == CompressionMethod.Ccitt
-                        || bbb2 == CompressionMethod.Jpeg
-                        || bbb2 == CompressionMethod.Jpx
-                        || bbb2 == CompressionMethod.Jbig2)
+                    if (method == CompressionMethod.Unknown
+                        || method == CompressionMethod.Ccitt
+                        || method == CompressionMethod.Jpeg
+                        || method == CompressionMethod.Jpx
+                        || method == CompressionMethod.Jbig2)
                     {
-                        bbb = false;
+                        recompressible = false;
                     }
-                    if (!bbb) break;
+                    if (!recompressible) break;
                 }
-                if (bbb)
+                if (recompressible)
                 {
                     // The clone is re-encoded apart from the original and its result copied back
                     // only when it is shorter, so the stream never grows.

@@ -1015,9 +1015,9 @@ private static TimedCache<string, Type> TypeCache = new TimedCache<string, Type>
 				{
 				// The full classification is kept only when it yields GroupElement15. Any other
 				// result is replaced by WrapperElement2.
-				Element ass = ElementFactory.CreateElement(a, b, e) as GroupElement15;
-				if (ass != null)
-					return ass;
+				Element group = ElementFactory.CreateElement(a, b, e) as GroupElement15;
+				if (group != null)
+					return group;
 
 				return new WrapperElement2(a, b);
 

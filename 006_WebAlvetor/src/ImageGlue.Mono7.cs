@@ -342,9 +342,9 @@ sealed class ConvertingList<T0, T1> : IList<T0> where T0 : class where T1 : clas
 sealed class AtomUtilities {
 	public AtomUtilities() {
 	}
-	public static void SetEntry(PageRef anot, string key, string value) {
-		WebAlvetor.IG.Atoms.Atom page = anot.ResolveAtom(WebAlvetor.IG.Atoms.Atom.GetChild(anot.Content, ManifestStrings.ResolveString(-42045604)));
-		WebAlvetor.IG.Atoms.Atom.RemoveChild(anot.ResolveAtom(WebAlvetor.IG.Atoms.Atom.GetChild(page, key)), value);
+	public static void SetEntry(PageRef pageRef, string key, string value) {
+		WebAlvetor.IG.Atoms.Atom page = pageRef.ResolveAtom(WebAlvetor.IG.Atoms.Atom.GetChild(pageRef.Content, ManifestStrings.ResolveString(-42045604)));
+		WebAlvetor.IG.Atoms.Atom.RemoveChild(pageRef.ResolveAtom(WebAlvetor.IG.Atoms.Atom.GetChild(page, key)), value);
 	}
 	public static Dictionary<int, WebAlvetor.IG.Atoms.Atom> CollectAtoms(IndirectObject file, DictAtom info) {
 		Dictionary<int, WebAlvetor.IG.Atoms.Atom> ans = new Dictionary<int, WebAlvetor.IG.Atoms.Atom>();
@@ -445,16 +445,16 @@ sealed class AtomUtilities {
 
 [CategoryAttribute("Component")]
 sealed class FormXObject : StreamObject, IEquatable<FormXObject> {
-	internal FormXObject(NativeThingHandle a, ObjectCollection anod) : base(a, anod) {
+	internal FormXObject(NativeThingHandle a, ObjectCollection collection) : base(a, collection) {
 	}
 
 	[CategoryAttribute("Settings")]
 	[DescriptionAttribute("StreamObject constructor.")]
-	public FormXObject(ObjectCollection anod)
+	public FormXObject(ObjectCollection collection)
 		: base(ManifestStrings.ResolveString(-42373474)) {
 		// A null collection leaves the object unattached.
-		if (anod != null) {
-			anod.AddObject(this);
+		if (collection != null) {
+			collection.AddObject(this);
 		}
 	}
 

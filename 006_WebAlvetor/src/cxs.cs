@@ -59,17 +59,17 @@ internal sealed class ColorTransform3 : ElementPairFactory
 	/// </summary>
 	public ColorTransform3(ref ColorTransform4 a, ref ColorTransform4 b)
 	{
-		double visd = a.red.ToFloat();
-		RedScale = visd * b.red.ToFloat();
-		RedOffset = (visd * b.redOffset + a.redOffset) / 255.0;
+		double redFactor = a.red.ToFloat();
+		RedScale = redFactor * b.red.ToFloat();
+		RedOffset = (redFactor * b.redOffset + a.redOffset) / 255.0;
 
-		double visd2 = a.green.ToFloat();
-		GreenScale = visd2 * b.green.ToFloat();
-		GreenOffset = (visd2 * b.greenOffset + a.greenOffset) / 255.0;
+		double greenFactor = a.green.ToFloat();
+		GreenScale = greenFactor * b.green.ToFloat();
+		GreenOffset = (greenFactor * b.greenOffset + a.greenOffset) / 255.0;
 
-		double visd3 = a.blue.ToFloat();
-		BlueScale = visd3 * b.blue.ToFloat();
-		BlueOffset = (visd3 * b.blueOffset + a.blueOffset) / 255.0;
+		double blueFactor = a.blue.ToFloat();
+		BlueScale = blueFactor * b.blue.ToFloat();
+		BlueOffset = (blueFactor * b.blueOffset + a.blueOffset) / 255.0;
 	}
 
 	public ColorTransform3(ColorTransform3 a, ColorTransform4 b)
@@ -104,17 +104,17 @@ internal sealed class ColorTransform3 : ElementPairFactory
 	/// </summary>
 	public ColorTransform3(ref ColorTransform4 a, ColorTransform3 b)
 	{
-		float visd = a.red.ToFloat();
-		RedScale = visd * b.RedScale;
-		RedOffset = (visd * b.RedOffset) + (a.redOffset / 255.0);
+		float redFactor = a.red.ToFloat();
+		RedScale = redFactor * b.RedScale;
+		RedOffset = (redFactor * b.RedOffset) + (a.redOffset / 255.0);
 
-		float visd2 = a.green.ToFloat();
-		GreenScale = visd2 * b.GreenScale;
-		GreenOffset = (visd2 * b.GreenOffset) + (a.greenOffset / 255.0);
+		float greenFactor = a.green.ToFloat();
+		GreenScale = greenFactor * b.GreenScale;
+		GreenOffset = (greenFactor * b.GreenOffset) + (a.greenOffset / 255.0);
 
-		float visd3 = a.blue.ToFloat();
-		BlueScale = visd3 * b.BlueScale;
-		BlueOffset = (visd3 * b.BlueOffset) + (a.blueOffset / 255.0);
+		float blueFactor = a.blue.ToFloat();
+		BlueScale = blueFactor * b.BlueScale;
+		BlueOffset = (blueFactor * b.BlueOffset) + (a.blueOffset / 255.0);
 	}
 
 	/// <summary>

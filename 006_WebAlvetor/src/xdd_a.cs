@@ -20,11 +20,11 @@ internal sealed class ColorValue3 : XmlElement2 {
 
     private ColorValue3.ColorSpaceKind form;
     private string name;
-    private double[] valrr;
+    private double[] values;
 
     private ColorValue3(ColorValue3.ColorSpaceKind form, double[] val, string name) {
         this.form = form;
-        this.valrr = val;
+        this.values = val;
         this.name = name;
     }
 
@@ -76,16 +76,16 @@ internal sealed class ColorValue3 : XmlElement2 {
     public string ToCacheKey() {
         System.Text.StringBuilder res = new StringBuilder();
         res.Append(GetColorSpace().ToString());
-        NumberFormatInfo fnd = InvariantConverter.InvariantFormat();
+        NumberFormatInfo format = InvariantConverter.InvariantFormat();
         // The shared invariant format is cloned before its decimal separator is changed, so the
         // shared instance is never modified. sRGB keys keep the plain format because their
         // components are written as bytes.
         if (this.GetColorSpace() != ColorSpaceKind.sRGB) {
             res.Append('_');
-            fnd = (NumberFormatInfo)fnd.Clone();
-            fnd.NumberDecimalSeparator = ManifestStrings.ResolveString(-42041727);
+            format = (NumberFormatInfo)format.Clone();
+            format.NumberDecimalSeparator = ManifestStrings.ResolveString(-42041727);
         }
-        this.AppendComponents(res, '_', fnd);
+        this.AppendComponents(res, '_', format);
         if (this.GetColorantName() != null) {
             res.Append('_');
             res.Append(this.GetColorantName());
@@ -100,25 +100,25 @@ internal sealed class ColorValue3 : XmlElement2 {
     /// </summary>
     private void AppendComponents(StringBuilder sb, char delim, NumberFormatInfo nfi) {
         if (this.GetColorSpace() == ColorSpaceKind.sRGB) {
-            for (int i = 0; i < this.valrr.Length; i++) {
+            for (int i = 0; i < this.values.Length; i++) {
                 // With exactly four components, the first one is dropped when it is 255 or more,
                 // i.e. fully opaque. Example: {255,10,20,30} writes only three values. The cast to
                 // byte truncates the fraction and wraps values outside 0 to 255.
-                if (i > 0 || this.valrr.Length != 4 || this.valrr[i] < 255) {
-                    sb.Append(((byte)this.valrr[i]).ToString(ManifestStrings.ResolveString(-42046938), nfi));
+                if (i > 0 || this.values.Length != 4 || this.values[i] < 255) {
+                    sb.Append(((byte)this.values[i]).ToString(ManifestStrings.ResolveString(-42046938), nfi));
                 }
             }
             return;
         }
         int num = sb.Length;
-        for (int i = 0; i < this.valrr.Length; i++) {
+        for (int i = 0; i < this.values.Length; i++) {
             // The same opaque-alpha rule for scRGB, on a 0 to 1 scale. Example: {1,0.5,0.25,0}
             // writes "0.5,0.25,0".
-            if (i > 0 || this.GetColorSpace() != ColorSpaceKind.scRGB || this.valrr.Length != 4 || this.valrr[i] < 1) {
+            if (i > 0 || this.GetColorSpace() != ColorSpaceKind.scRGB || this.values.Length != 4 || this.values[i] < 1) {
                 if (sb.Length > num) {
                     sb.Append(delim);
                 }
-                sb.Append(InvariantConverter.DoubleToStringWith(this.valrr[i], nfi));
+                sb.Append(InvariantConverter.DoubleToStringWith(this.values[i], nfi));
             }
         }
     }
@@ -183,7 +183,7 @@ internal sealed class ColorValue3 : XmlElement2 {
         double[] orgbarr = new double[4];
         orgbarr[0] = this.GetAlpha();
         double[] rgbarr = this.ToRgb(prof);
-        double ilum = ColorValue3.Chroma(rgbarr);
+        double chroma = ColorValue3.Chroma(rgbarr);
         const double low = 0;
         const double high = 1;
         double minval, maxval;
@@ -194,12 +194,12 @@ internal sealed class ColorValue3 : XmlElement2 {
         }
         if (minval < low) {
             for (int i = 1; i < orgbarr.Length; i++) {
-                orgbarr[i] = ilum + (rgbarr[i - 1] - ilum) * ilum / (ilum - minval);
+                orgbarr[i] = chroma + (rgbarr[i - 1] - chroma) * chroma / (chroma - minval);
             }
         }
         if (maxval > high) {
             for (int i = 1; i < orgbarr.Length; i++) {
-                orgbarr[i] = ilum + (rgbarr[i - 1] - ilum) * (high - ilum) / (maxval - ilum);
+                orgbarr[i] = chroma + (rgbarr[i - 1] - chroma) * (high - chroma) / (maxval - chroma);
             }
         }
         return ColorValue3.Create(orgbarr, null, ColorValue3.ColorSpaceKind.scRGB);
@@ -229,8 +229,8 @@ internal sealed class ColorValue3 : XmlElement2 {
         // Clearing the bits of the min and max indexes from 7 leaves only the bit of the remaining
         // channel, and the shift turns bit values 1, 2 or 4 into index 0, 1 or 2. Example: min=0
         // and max=2 leave 2, which becomes index 1.
-        int noth = 7 & ~(1 << min) & ~(1 << max);
-        noth >>= 1;
+        int middle = 7 & ~(1 << min) & ~(1 << max);
+        middle >>= 1;
         double[] orgbarr = new double[4];
         orgbarr[0] = this.GetAlpha();
         // Equal channels make min and max coincide, so the middle index is meaningless there. Grey
@@ -238,7 +238,7 @@ internal sealed class ColorValue3 : XmlElement2 {
         if (rgbarr[max] > rgbarr[min]) {
             // The middle channel keeps its relative position between min and max while max becomes
             // boost. Example: (0.2,0.5,0.8) with boost 0.6 gives middle (0.3/0.6)*0.6 = 0.3.
-            orgbarr[noth + 1] = (rgbarr[noth] - rgbarr[min]) * boost / (rgbarr[max] - rgbarr[min]);
+            orgbarr[middle + 1] = (rgbarr[middle] - rgbarr[min]) * boost / (rgbarr[max] - rgbarr[min]);
             orgbarr[max + 1] = boost;
             orgbarr[min + 1] = 0;
         } else {
@@ -303,11 +303,11 @@ internal sealed class ColorValue3 : XmlElement2 {
     }
 
     public double[] GetComponents() {
-        return this.valrr;
+        return this.values;
     }
 
     public void SetComponents(double[] val) {
-        this.valrr = val;
+        this.values = val;
     }
 
     public string ToComponentString() {

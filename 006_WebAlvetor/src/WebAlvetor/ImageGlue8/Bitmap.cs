@@ -725,9 +725,9 @@ public sealed class Bitmap : Image
             // For a copy, the ID children are reset to 0 and the pixmap is decoded.
             if (data.IsCopy)
             {
-                var opier = data.PixMap.Content;
-                Atom.SetChild(opier, Strings.IDBitmap, new NumberAtom(0));
-                Atom.SetChild(opier, Strings.IDImage, new NumberAtom(0));
+                var content = data.PixMap.Content;
+                Atom.SetChild(content, Strings.IDBitmap, new NumberAtom(0));
+                Atom.SetChild(content, Strings.IDImage, new NumberAtom(0));
                 data.PixMap.Decode();
             }
         }

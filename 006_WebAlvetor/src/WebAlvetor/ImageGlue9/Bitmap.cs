@@ -420,9 +420,9 @@ public sealed class Bitmap : Image
 
     internal PixMap PageToPixMap()
     {
-        ManagedImage xim = PageToRasterXImage();
+        ManagedImage image = PageToRasterXImage();
         PageRenderer2 ee = ToCanvas();
-        int ndx = ee.document.ImportInternal(xim, true, true, true);
+        int ndx = ee.document.ImportInternal(image, true, true, true);
         return ee.document.IndirectObjectStore[ndx] as PixMap;
     }
 
