@@ -3,7 +3,7 @@ internal partial class ExportBase
 {
 	private FontResolver fontResolver;
 
-	internal FontResolver dts
+	internal FontResolver FontSource
 	{
 		get
 		{

@@ -131,13 +131,13 @@ internal sealed partial class ActionResolver : PdfLexerBase
 	public void CopyErrorsTo(List<string> target)
 	{
 		// Grows the capacity once up front instead of repeatedly during the Add calls.
-		if (target.Capacity < target.Count + this.tan.Count)
+		if (target.Capacity < target.Count + this.errorSegments.Count)
 		{
-			target.Capacity = target.Count + this.tan.Count;
+			target.Capacity = target.Count + this.errorSegments.Count;
 		}
-		for (int i = 0; i < this.tan.Count; i++)
+		for (int i = 0; i < this.errorSegments.Count; i++)
 		{
-			target.Add(this.tan[i].Text);
+			target.Add(this.errorSegments[i].Text);
 		}
 	}
 
@@ -222,7 +222,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 		{
 			FormulaBuilder.PrependParts(ref item, message, token.Text, ManifestStrings.ResolveString(-42303190));
 		}
-		this.tan.Add(item);
+		this.errorSegments.Add(item);
 	}
 
 	internal void ReportError(OperatorToken token, string format, object[] args)

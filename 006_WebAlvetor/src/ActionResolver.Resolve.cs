@@ -59,7 +59,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 	{
 		EnsureSupported();
 		this.ReleaseHandles();
-		FormulaBuilder.RemoveDuplicates(this.tan);
+		FormulaBuilder.RemoveDuplicates(this.errorSegments);
 		FormulaBuilder.RemoveDuplicates(this.resultSegments);
 	}
 

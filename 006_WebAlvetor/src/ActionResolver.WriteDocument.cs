@@ -743,7 +743,7 @@ internal sealed partial class ActionResolver : PdfLexerBase {
 							if (messagePrefix != null) {
 								nested.messagePrefix = messagePrefix + ManifestStrings.ResolveString(-42303190) + nested.messagePrefix;
 							}
-							nested.tan = tan;
+							nested.errorSegments = errorSegments;
 							nested.resultSegments = resultSegments;
 
 							document.nativeDocument.ReadFromData(buffer.Address, buffer.Length, null, 0, offset, nested.Context.Callback, out error);

@@ -17,7 +17,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 
 	private	string						messagePrefix;
 
-	private	List<FormulaBuilder.ParsedLine>					tan;
+	private	List<FormulaBuilder.ParsedLine>					errorSegments;
 
 	private	List<FormulaBuilder.ParsedLine>					resultSegments;
 
@@ -127,11 +127,11 @@ internal sealed partial class ActionResolver : PdfLexerBase
 		// receives this instance during construction.
 		FormulaBuilder.Initialize();
 		this.Context = new DecoderContext(this);
-		// When e is true the two segment lists stay null, so code using tan or
+		// When e is true the two segment lists stay null, so code using errorSegments or
 		// resultSegments must allow for null; the public constructor always passes false.
 		if (!e)
 		{
-			this.tan = new List<FormulaBuilder.ParsedLine>();
+			this.errorSegments = new List<FormulaBuilder.ParsedLine>();
 			this.resultSegments = new List<FormulaBuilder.ParsedLine>();
 		}
 		// A version of -1, -1, -1 means no graphics state version has been read yet.

@@ -1571,7 +1571,7 @@ internal partial struct ClipRegion
 					return TryCopyFrom(ref state, ref b, cache);
 				}
 				rect = matrix.Multiply(b._bounds);
-				RectangleD glb = _bounds;
+				RectangleD localBounds = _bounds;
 				_bounds = _matrix.Multiply(_bounds);
 				if (_pieces == null || cache != null)
 				{
@@ -1582,7 +1582,7 @@ internal partial struct ClipRegion
 						cache = null;
 					}
 				}
-				_pieces.Add(new RegionPiece(in glb));
+				_pieces.Add(new RegionPiece(in localBounds));
 				state.CurrentMatrix = _matrix;
 			}
 			else

@@ -96,7 +96,7 @@ internal sealed class OcrTextImporter : ContextBase
                                         // gives (100-70)/3 = 10. A single character gets 0, which
                                         // avoids dividing by zero.
                                         document.TextStyle.Size = document.DrawRectangle.Height;
-                                        document.CurrentFontId = owner.dts.FindFont(text).ObjectId;
+                                        document.CurrentFontId = owner.FontSource.FindFont(text).ObjectId;
                                         double textWidth = document.LayoutText(text, document.TextStyle.Size, 0d, 0d, false, false, 0d);
                                         document.TextStyle.CharacterSpacing = text.Length > 1 ? (document.DrawRectangle.Width - textWidth) / (text.Length - 1) : 0d;
                                         document.DrawRectangle.Right = LineSpacing;

@@ -434,9 +434,9 @@ public sealed class Bitmap : Image
         // The page round-trips through TIFF with alpha so that transparency survives into the
         // raster image.
         Save(stream, ImageFormat.Tiff, parameters);
-        ManagedImage xim = ManagedImage.OpenStream(stream, null);
+        ManagedImage image = ManagedImage.OpenStream(stream, null);
         LogWriter.Write(LogWriter.LogKind.CanvasLog, _log.Identifier, "PageToRasterXImage", start, _log.Revision++);
-        return xim;
+        return image;
     }
     public Color GetPixel(int x, int y)
     {
