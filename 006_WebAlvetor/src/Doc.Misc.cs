@@ -1353,7 +1353,7 @@ internal partial class Document2 : IDisposable
 		else { using (b = new ReadOptions()) b.Read(this,a); }
 	}
 
-	internal string SetSecurity(string whstr,string fpath,bool v3,ReadOptions si)
+	internal string SetSecurity(string path,string password,bool v3,ReadOptions si)
 	{
 		string s = null;
 		bool b1 = (si!=null) && (si.RepairCorrupt);
@@ -1363,12 +1363,12 @@ internal partial class Document2 : IDisposable
 			// When the file being read is the document's own temporary file, the name is cleared
 			// for the duration of Reset, so SetTempFile inside Reset does not delete the file
 			// before it is read; the name is restored in the finally block.
-			if (v3 && (whstr==tempFileName)) tempFileName = null;
+			if (v3 && (path==tempFileName)) tempFileName = null;
 			Reset();
-			nativeDocument.ReadFromPath(whstr,fpath,((b1) ? 1 : 0),ImageGlueHelpers.OffsetByOne(n),null,out s);
+			nativeDocument.ReadFromPath(path,password,((b1) ? 1 : 0),ImageGlueHelpers.OffsetByOne(n),null,out s);
 			GC.KeepAlive(this);
 		}
-		finally { if (v3) tempFileName = whstr; }
+		finally { if (v3) tempFileName = path; }
 		// Broken references are cleared only after a repair read that returned no error message.
 		if (((string.IsNullOrEmpty(s)) & b1)) ClearBrokenReferences();
 		return s;
@@ -2059,13 +2059,13 @@ internal partial class Document2 : IDisposable
 		GC.KeepAlive(this);
 	}
 	
-	internal void OnMessage(string fva,object a)
+	internal void OnMessage(string message,object a)
 	{
 		if (messageHandler!=null)
 		{
 			// A throwing user handler must not unwind into the native caller, so its exceptions
 			// are swallowed.
-			try { messageHandler(fva,a); } catch { }
+			try { messageHandler(message,a); } catch { }
 		}
 		// The COM argument is released even when no handler is set or the handler throws, so each
 		// notification releases its object once.
