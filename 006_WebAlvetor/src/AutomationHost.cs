@@ -122,7 +122,7 @@ internal sealed class AutomationHost : OptionsHandle, ISettingsStore
   public DocumentOpener(AutomationHost a, string b, int e)
   {
    this.host = a;
-   ComObjectWrapper cdy = null;
+   ComObjectWrapper documentCollection = null;
    bool flag = false;
    NativeSecurity.SecurityGuard nv = this.host.CreateGuard();
    if (new Uri(b).IsUnc)
@@ -135,12 +135,12 @@ internal sealed class AutomationHost : OptionsHandle, ISettingsStore
     // throws, the guard is abandoned instead of disposed.
     nv.Enter();
     flag = true;
-    cdy = a.application.GetChild(ManifestStrings.ResolveString(-42207217));
-    if (cdy == null)
+    documentCollection = a.application.GetChild(ManifestStrings.ResolveString(-42207217));
+    if (documentCollection == null)
     {
      throw IGException.Create(ManifestStrings.ResolveString(-42207213));
     }
-    this.workbook = cdy.InvokeMethodWrapped(ManifestStrings.ResolveString(-42017063), new object[]
+    this.workbook = documentCollection.InvokeMethodWrapped(ManifestStrings.ResolveString(-42017063), new object[]
     {
      b,
      Office.MsoTriState.msoTrue,
@@ -159,9 +159,9 @@ internal sealed class AutomationHost : OptionsHandle, ISettingsStore
     {
      nv.Dispose();
     }
-    if (cdy != null)
+    if (documentCollection != null)
     {
-     cdy.Dispose();
+     documentCollection.Dispose();
     }
    }
   }
