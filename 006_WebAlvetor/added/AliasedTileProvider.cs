@@ -9,7 +9,7 @@ internal sealed class AliasedTileProvider : LayerSourceBase
   [SpecialName]
   public override PaintKind GetPaintKind() => PaintKind.AliasedBitmapTile;
 
-  public override IHierarchyNode GetChild(ushort index) => (IHierarchyNode) new AliasedTileProvider.AliasedTile(this, index);
+  public override IHierarchyNode GetChild(ushort index) => new AliasedTileProvider.AliasedTile(this, index);
 
   private sealed class AliasedTile : LayerSourceBase.LayerSourceEntry
   {
@@ -25,6 +25,6 @@ internal sealed class AliasedTileProvider : LayerSourceBase
     public override PaintKind GetPaintKind() => PaintKind.AliasedBitmapTile;
 
     [SpecialName]
-    public override IPaintable GetParent() => (IPaintable) this.provider;
+    public override IPaintable GetParent() => provider;
   }
 }

@@ -33,10 +33,10 @@ internal sealed partial class ChannelFactors : NumericOperation
 	public ChannelFactors(ref ColorTransform2 a) : this((ISystemSnapshot)a, null) { }
 	public ChannelFactors(ref ColorTransform4 a) : this((ISystemSnapshot)a, null) { }
 
-	public ChannelFactors(ColorTransform4 a, ColorTransform2 b) : this((ISystemSnapshot)a, (ISystemSnapshot)b) { }
+	public ChannelFactors(ColorTransform4 a, ColorTransform2 b) : this(a, (ISystemSnapshot)b) { }
 	public ChannelFactors(ColorTransform4 a, ChannelFactors b) : this((ISystemSnapshot)a, b) { }
-	public ChannelFactors(ColorTransform2 a, ColorTransform4 b) : this((ISystemSnapshot)a, (ISystemSnapshot)b) { }
-	public ChannelFactors(ColorTransform2 a, ColorTransform2 b) : this((ISystemSnapshot)a, (ISystemSnapshot)b) { }
+	public ChannelFactors(ColorTransform2 a, ColorTransform4 b) : this(a, (ISystemSnapshot)b) { }
+	public ChannelFactors(ColorTransform2 a, ColorTransform2 b) : this(a, (ISystemSnapshot)b) { }
 	public ChannelFactors(ColorTransform2 a, ColorTransform3 b) : this((ISystemSnapshot)a, b) { }
 	public ChannelFactors(ColorTransform2 a, ChannelFactors b) : this((ISystemSnapshot)a, b) { }
 	public ChannelFactors(ColorTransform3 a, ColorTransform2 b) : this(a, (ISystemSnapshot)b) { }

@@ -36,7 +36,7 @@ internal sealed partial class ChartHost
             {
                 return false;
             }
-            _session.SetTimestamp(_host.scriptTimeout.HasValue ? DateTime.Now + _host.scriptTimeout.Value : (DateTime?)null);
+            _session.SetTimestamp(_host.scriptTimeout.HasValue ? DateTime.Now + _host.scriptTimeout.Value : null);
             while (_session.GetFrameCount() < frame)
             {
                 _session.Step();

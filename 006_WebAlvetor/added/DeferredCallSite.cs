@@ -91,7 +91,7 @@ internal sealed partial class DeferredCallSite : ProxyBase
         {
             if (invoker == null)
             {
-                IScriptInvoker created = RunsInProcess(this) ? new DeferredInvoker(Factory) : (IScriptInvoker)new RemoteProcessProxy(this);
+                IScriptInvoker created = RunsInProcess(this) ? new DeferredInvoker(Factory) : new RemoteProcessProxy(this);
                 try
                 {
                     if (timeout.HasValue)

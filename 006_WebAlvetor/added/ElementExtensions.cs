@@ -156,7 +156,7 @@ internal static class ElementExtensions
 	internal static void VisitElements(this SvgDocument _this, Func<Element, bool> visitor, List<SvgDocument> path)
 	{
 		// Returning true from the visitor for this element skips all of its descendants.
-		if (visitor((Element)_this))
+		if (visitor(_this))
 			return;
 
 		if (_this.GetDefs() == null)

@@ -54,14 +54,14 @@ internal static partial class ImageGlueSettings
 
     public static string GetPrefString(string name)
     {
-        if (Product.Uses32Bit) return NativeMethods.NSettings_GetPrefString(NativeHandleHolder.GetHandle(), name, (nint)0);
-        else return NativeMethods.NSettings_GetPrefString2(NativeHandleHolder.GetHandle(), name, (nint)0);
+        if (Product.Uses32Bit) return NativeMethods.NSettings_GetPrefString(NativeHandleHolder.GetHandle(), name, 0);
+        else return NativeMethods.NSettings_GetPrefString2(NativeHandleHolder.GetHandle(), name, 0);
     }
 
     public static int GetPrefInt(string name)
     {
-        if (Product.Uses32Bit) return NativeMethods.NSettings_GetPrefInt(NativeHandleHolder.GetHandle(), name, (nint)0);
-        else return NativeMethods.NSettings_GetPrefInt2(NativeHandleHolder.GetHandle(), name, (nint)0);
+        if (Product.Uses32Bit) return NativeMethods.NSettings_GetPrefInt(NativeHandleHolder.GetHandle(), name, 0);
+        else return NativeMethods.NSettings_GetPrefInt2(NativeHandleHolder.GetHandle(), name, 0);
     }
 
     public static string RemoveValue(string name)

@@ -34,7 +34,7 @@ sealed partial class ImageLoader2
     bool resized;
     Vector2 size = this.MeasurePage(imageRect.GetRight(), imageRect.GetBottom(), out resized);
     int max = AppEnvironment.GetConfiguration().GetConfigSection().GetMaxSize();
-    if (size.GetX() > (double) max || size.GetY() > (double) max)
+    if (size.GetX() > max || size.GetY() > max)
       throw WebAlvetor.ImageGlue6.IGException.Create($"{ManifestStrings.ResolveString(-42336866)}{size.GetX()}{ManifestStrings.ResolveString(-42041456)}{size.GetY()}{ManifestStrings.ResolveString(-42336824)}{max}{ManifestStrings.ResolveString(-42041456)}{max}");
     BoundingBox docRect = this.GetSettings().ComputeFittedBounds(scaled, new BoundingBox(size.GetX(), size.GetY()), this.GetSettings().GetFitType());
     // A resized canvas is integral, so the placement is rounded outward to match it.

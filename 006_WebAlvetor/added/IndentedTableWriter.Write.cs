@@ -80,7 +80,7 @@ internal sealed partial class IndentedTableWriter<TCodec, TSample>
 		else
 		{
 			Color32 color = shape.GetLeadingMark().Value;
-			WriteIndented(writer, Text("fillStyleColor") + string.Join(",", new string[] { InvariantNumbers.FormatNumber((int)color.R), InvariantNumbers.FormatNumber((int)color.G), InvariantNumbers.FormatNumber((int)color.B), Number(shape.GetSpacing()) }));
+			WriteIndented(writer, Text("fillStyleColor") + string.Join(",", new string[] { InvariantNumbers.FormatNumber(color.R), InvariantNumbers.FormatNumber(color.G), InvariantNumbers.FormatNumber(color.B), Number(shape.GetSpacing()) }));
 			codec.WriteTo(this, writer, shape, true, false);
 		}
 	}
@@ -109,7 +109,7 @@ internal sealed partial class IndentedTableWriter<TCodec, TSample>
 		else
 		{
 			Color32 color = shape.GetTrailingMark().Value;
-			WriteIndented(writer, Text("strokeStyleColor") + string.Join(",", new string[] { InvariantNumbers.FormatNumber((int)color.R), InvariantNumbers.FormatNumber((int)color.G), InvariantNumbers.FormatNumber((int)color.B), Number(shape.GetSpacing()) }));
+			WriteIndented(writer, Text("strokeStyleColor") + string.Join(",", new string[] { InvariantNumbers.FormatNumber(color.R), InvariantNumbers.FormatNumber(color.G), InvariantNumbers.FormatNumber(color.B), Number(shape.GetSpacing()) }));
 			codec.WriteTo(this, writer, shape, false, true);
 		}
 	}

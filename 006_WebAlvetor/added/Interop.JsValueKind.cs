@@ -3,8 +3,8 @@ internal static partial class Interop
 {
 	internal enum JsValueKind
 	{
-		Boolean = (int)JsValue.JsType.Boolean,
-		Null = (int)JsValue.JsType.Null,
-		Undefined = (int)JsValue.JsType.Undefined,
+		Boolean = JsValue.JsType.Boolean,
+		Null = JsValue.JsType.Null,
+		Undefined = JsValue.JsType.Undefined,
 	}
 }

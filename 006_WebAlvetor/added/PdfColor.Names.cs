@@ -5,7 +5,7 @@ internal sealed partial class PdfColor
 	internal int GetComponentCount()
 	{
 		int count = this.NativeColor.GetComponentCount();
-		GC.KeepAlive((object) this);
+		GC.KeepAlive(this);
 		return count;
 	}
 
@@ -15,7 +15,7 @@ internal sealed partial class PdfColor
 		if (aindex < 0 || aindex >= this.GetComponentCount())
 			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42385770));
 		double value = this.NativeColor.GetComponent(aindex);
-		GC.KeepAlive((object) this);
+		GC.KeepAlive(this);
 		return value;
 	}
 
@@ -23,7 +23,7 @@ internal sealed partial class PdfColor
 	{
 		using (PdfColor copy = new PdfColor(this.NativeColor.Copy()))
 		{
-			GC.KeepAlive((object) this);
+			GC.KeepAlive(this);
 			copy.ColorSpace = (PdfColor.Space) acolorspace;
 			double value = copy.NativeColor.GetComponent(aindex);
 			if (value < 0.0)
@@ -37,7 +37,7 @@ internal sealed partial class PdfColor
 	internal double GetAlphaValue()
 	{
 		double value = this.NativeColor.GetAlphaExact();
-		GC.KeepAlive((object) this);
+		GC.KeepAlive(this);
 		return value;
 	}
 

@@ -14,7 +14,7 @@ internal sealed class StrictEqualsOperator : Operation
 		{
 			return evaluator.NullToUndefined(error);
 		}
-		if ((object)atom1 == (object)atom2)
+		if (atom1 == atom2)
 		{
 			return evaluator.PushBool(true);
 		}

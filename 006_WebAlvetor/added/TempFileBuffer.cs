@@ -9,7 +9,7 @@ internal sealed class TempFileBuffer : ITextSession, System.IDisposable
     private bool disposed;
 
     public TempFileBuffer()
-        : this(Path.GetTempFileName(), (JobFileMode)0, (JobFileShare)0, JobFileOptions.LoadFrom)
+        : this(Path.GetTempFileName(), 0, 0, JobFileOptions.LoadFrom)
     {
     }
 

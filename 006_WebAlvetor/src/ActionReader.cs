@@ -268,11 +268,11 @@ internal sealed class ActionReader
             // Codes below 128 carry no length field and take exactly one byte.
             if ((byte)kind < 128)
             {
-                action = table[(int)(byte)kind];
+                action = table[(byte)kind];
                 offset++;
                 // The end code stops the loop before Add, so it never appears in the returned
                 // list.
-                if ((byte)kind == 0)
+                if (kind == 0)
                 {
                     break;
                 }
@@ -418,7 +418,7 @@ internal sealed class ActionReader
                 }
                 length += 1;
                 constant8 = new Expression2.StringValue();
-                constant8.Value = constantPool[(int)index8];
+                constant8.Value = constantPool[index8];
                 value = constant8;
                 break;
             case ValueKind2.ConstantIndex16:
@@ -437,7 +437,7 @@ internal sealed class ActionReader
                 }
                 length += 2;
                 constant16 = new Expression2.StringValue();
-                constant16.Value = constantPool[(int)index16];
+                constant16.Value = constantPool[index16];
                 value = constant16;
                 break;
             default:
@@ -510,7 +510,7 @@ internal sealed class ActionReader
         {
             return ManifestStrings.ResolveString(-42048684);
         }
-        var data = new byte[(int)length];
+        var data = new byte[length];
         if (recordParser.GetReader().ReadRaw(data, 0, length) != length)
         {
             return ManifestStrings.ResolveString(-42048684);
@@ -612,7 +612,7 @@ internal sealed class ActionReader
         // bad count fails early.
         int consumed = 2;
         ushort count = BitStreamReader.GetUInt16LittleEndian(buffer, 2);
-        string[] strings = new string[(int)count];
+        string[] strings = new string[count];
         for (index = 0; index < count; index++)
         {
             if (!recordParser.ReadStringInStream(ref strings[index], ref consumed))
@@ -761,8 +761,8 @@ internal sealed class ActionReader
         parameterCount = BitStreamReader.GetUInt16LittleEndian(buffer, 0);
         context.target.Arity = buffer[2];
         context.target.Kind2.SetRawValue(BitStreamReader.GetUInt16LittleEndian(buffer, 3));
-        registers = new byte[(int)parameterCount];
-        names = new string[(int)parameterCount];
+        registers = new byte[parameterCount];
+        names = new string[parameterCount];
         for (index = 0; index < parameterCount; index++)
         {
             if (!recordParser.ReadByte(ref registers[index]))
@@ -1153,7 +1153,7 @@ internal sealed class ActionReader
         {
             return ManifestStrings.ResolveString(-42048684);
         }
-        string[] names = new string[(int)parameterCount];
+        string[] names = new string[parameterCount];
         for (index = 0; index < parameterCount; index++)
         {
             if (!recordParser.ReadStringInStream(ref names[index], ref consumed))

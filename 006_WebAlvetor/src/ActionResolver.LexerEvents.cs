@@ -292,7 +292,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 		}
 		else if (minor > 7 && this.IsFlagFive())
 		{
-			this.AddError(OperatorToken.StrictHeaderSyntax(), string.Format(PdfLexerBase.GetInvariantNumberFormat(), ManifestStrings.ResolveString(-42262821), (object)major, (object)minor));
+			this.AddError(OperatorToken.StrictHeaderSyntax(), string.Format(PdfLexerBase.GetInvariantNumberFormat(), ManifestStrings.ResolveString(-42262821), major, minor));
 		}
 		else if (!hasBinaryComment && this.IsFlagFive())
 		{

@@ -676,7 +676,7 @@ internal sealed partial class ActionResolver : PdfLexerBase {
 					}
 					else {
 						string error = null;
-						document.nativeDocument.ReadFromData(buffer.Address, buffer.Length, null, 0, offset, (NativeCallDispatcher.DispatchCallback)null, out error);
+						document.nativeDocument.ReadFromData(buffer.Address, buffer.Length, null, 0, offset, null, out error);
 						if (error != null) {
 							if (entry.IsTagged || IsFlagFour()) {
 								ReportError(IsFlagFour() ? OperatorToken.Sandbox() : OperatorToken.Error(), className, new object[] { entry.Value.Source.ObjectId.ToString(PdfLexerBase.GetInvariantNumberFormat()) + ManifestStrings.ResolveString(-42303190), null, error });

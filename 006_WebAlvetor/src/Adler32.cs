@@ -16,7 +16,7 @@ internal static class Adler32 {
 		do {
 			uint i = 0U;
 			while (i < block) {
-				adler += (uint)buffer[offset];
+				adler += buffer[offset];
 				high += adler;
 				i++;
 				offset++;

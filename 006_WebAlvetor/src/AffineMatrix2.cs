@@ -53,10 +53,10 @@ internal partial struct AffineMatrix2 : IGeometry
 	/// </summary>
 	public void InitFromFrame(Margins a, IntPoint2 b, IntPoint2 e, IntPoint2 g)
 	{
-		ScaleX = ((double)e.X - (double)b.X) / a.Right;
-		ShearY = ((double)e.Y - (double)b.Y) / a.Right;
-		ShearX = ((double)g.X - (double)b.X) / a.Bottom;
-		ScaleY = ((double)g.Y - (double)b.Y) / a.Bottom;
+		ScaleX = (e.X - (double)b.X) / a.Right;
+		ShearY = (e.Y - (double)b.Y) / a.Right;
+		ShearX = (g.X - (double)b.X) / a.Bottom;
+		ScaleY = (g.Y - (double)b.Y) / a.Bottom;
 		OffsetX = b.X;
 		OffsetY = b.Y;
 		// A nonzero origin in the frame is shifted back, so the frame's Left/Top corner maps to b
@@ -274,8 +274,8 @@ internal partial struct AffineMatrix2 : IGeometry
 
 	public void TransformPointInt(int a, int b, out double e, out double g)
 	{
-		e = (double)a * ScaleX + (double)b * ShearX + OffsetX;
-		g = (double)a * ShearY + (double)b * ScaleY + OffsetY;
+		e = a * ScaleX + b * ShearX + OffsetX;
+		g = a * ShearY + b * ScaleY + OffsetY;
 	}
 
 	public void TransformPointDouble(double a, double b, out double e, out double g)
@@ -292,8 +292,8 @@ internal partial struct AffineMatrix2 : IGeometry
 
 	public void TransformVectorInt(int a, int b, out double e, out double g)
 	{
-		e = (double)a * ScaleX + (double)b * ShearX;
-		g = (double)a * ShearY + (double)b * ScaleY;
+		e = a * ScaleX + b * ShearX;
+		g = a * ShearY + b * ScaleY;
 	}
 
 	public void TransformVectorDouble(double a, double b, out double e, out double g)

@@ -139,7 +139,7 @@ internal partial class ManagedImage : IDisposable
 			}
 			finally
 			{
-				((IDisposable)unit).Dispose();
+                unit.Dispose();
 			}
 			// The file must be kept only when the loaded image still points at the caller's path
 			// and not at a copy.
@@ -165,7 +165,7 @@ internal partial class ManagedImage : IDisposable
 			}
 			finally
 			{
-				((IDisposable)unit).Dispose();
+                unit.Dispose();
 			}
 		}
 		var image = new ManagedImage();
@@ -186,7 +186,7 @@ internal partial class ManagedImage : IDisposable
 			}
 			finally
 			{
-				((IDisposable)unit).Dispose();
+                unit.Dispose();
 			}
 			// The caller's stream must stay open only when the image kept that exact stream as its
 			// source.

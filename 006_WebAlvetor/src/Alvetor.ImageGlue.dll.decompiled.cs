@@ -21,7 +21,7 @@ internal sealed class TemporaryDirectory : IDisposable
 	private SafeFileHandle lockHandle;
 
 	public TemporaryDirectory()
-		: this((string)null)
+		: this(null)
 	{
 	}
 

@@ -621,7 +621,7 @@ internal partial class Annotation2 : IndirectObject, IEquatable<Annotation2>
 		// When null or a different colour object replaces the cached one, the old object is detached from
 		// its handler and the cache is cleared. Later edits to the old object then no longer write
 		// into this annotation.
-		if (color != null && (object)color_ != (object)color)
+		if (color != null && color_ != color)
 		{
 			color.SetChangeHandler(null, null);
 			color = null;

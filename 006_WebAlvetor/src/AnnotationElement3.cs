@@ -10,13 +10,13 @@ internal sealed class AnnotationElement3 : Annotation2
 		// A new annotation is built in the appearance's document; a loaded one binds to this
 		// object directly.
 		SetAnnotation (new ValueRangeElement (GetAppearance ().GetOwningDocument ()));
-		Annotation ().SetRect (new RectangleElement ((WebAlvetor.IG.Atoms.Atom)ArrayAtom.FindArray (rect), (IndirectObject)this));
+		Annotation ().SetRect (new RectangleElement (ArrayAtom.FindArray(rect), this));
 		Annotation ().SetInteriorColor (interiorColor.Components);
 		Annotation ().SetColor (color.Components);
 	}
 	internal AnnotationElement3 (NativeThingHandle handle, ObjectCollection objects) : base (handle, objects)
 	{
-		SetAnnotation (new ValueRangeElement ((IndirectObject)this));
+		SetAnnotation (new ValueRangeElement (this));
 	}
 	public ValueRangeElement Annotation ()
 	{

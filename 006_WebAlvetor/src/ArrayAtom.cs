@@ -377,7 +377,7 @@ internal sealed partial class ArrayAtom : Atom, IList<Atom>, IList, IEquatable<A
         return GetEnumerator();
     }
     [Category("Settings"), Description("Test whether the two ArrayAtoms are the same.")]
-    public bool Equals(ArrayAtom other) { return base.Equals((Atom)other); }
+    public bool Equals(ArrayAtom other) { return base.Equals(other); }
     public int CompareTo(ArrayAtom other) { return base.CompareTo(other); }
     public void InsertArray(int index, ArrayAtom array) {
         if (array==null) throw new ArgumentNullException("ArrayAtom.InsertRange");

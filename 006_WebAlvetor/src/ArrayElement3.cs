@@ -64,7 +64,7 @@ internal sealed partial class ArrayElement3 : Element
 	{
 		if (base.Initialize(a, b))
 		{
-			return (object)GetAtom() is DictAtom;
+			return GetAtom() is DictAtom;
 		}
 		return false;
 	}

@@ -14,7 +14,7 @@ internal struct AtomLink
     /// The target is the document source only when the key is the root atom, by reference or by
     /// value; any other key, or a null document, gives a null target.
     /// </summary>
-    public static AtomLink ForAtom(WebAlvetor.IG.Atoms.Atom lhdKey, OperationQueue lhdDoc) { return new AtomLink(lhdDoc == null || (object)lhdKey != (object)lhdDoc.RootAtom && !WebAlvetor.IG.Atoms.Atom.AreEqual(lhdKey, lhdDoc.RootAtom) ? null : lhdDoc.Source, lhdKey); }
+    public static AtomLink ForAtom(WebAlvetor.IG.Atoms.Atom lhdKey, OperationQueue lhdDoc) { return new AtomLink(lhdDoc == null || lhdKey != lhdDoc.RootAtom && !WebAlvetor.IG.Atoms.Atom.AreEqual(lhdKey, lhdDoc.RootAtom) ? null : lhdDoc.Source, lhdKey); }
     public IndirectObject target;
     public WebAlvetor.IG.Atoms.Atom key;
 };

@@ -202,6 +202,6 @@ internal sealed partial class AtomType : ColorSpaceBase2
     /// <summary>
     /// A tick made this way has no parts and is available from the minimum version.
     /// </summary>
-    public static System.Collections.Generic.KeyValuePair<double, NumericPair> MakeTick(double value) { return new System.Collections.Generic.KeyValuePair<double, NumericPair>(value, new NumericPair(CreateMinValue(), (NumberedNode[])null)); }
+    public static System.Collections.Generic.KeyValuePair<double, NumericPair> MakeTick(double value) { return new System.Collections.Generic.KeyValuePair<double, NumericPair>(value, new NumericPair(CreateMinValue(), null)); }
     public static System.Collections.Generic.KeyValuePair<double, NumericPair> MakeTick(SpecVersion version, double value) { return new System.Collections.Generic.KeyValuePair<double, NumericPair>(value, new NumericPair(version, null)); }
 }

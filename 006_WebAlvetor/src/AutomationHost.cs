@@ -26,7 +26,7 @@ internal sealed class AutomationHost : OptionsHandle, ISettingsStore
   // A unique GUID is set as a property value so the new application window can be found by
   // FindWindow. The owning process id is then read from that window.
   string text = Guid.NewGuid().ToString();
-  this.application.SetProperty(ManifestStrings.ResolveString(-42019059), (object) text);
+  this.application.SetProperty(ManifestStrings.ResolveString(-42019059), text);
   this.windowHandle = NativeSecurity.FindWindow(text);
   // No window means the process cannot be tracked, so construction fails.
   if (this.windowHandle == IntPtr.Zero)

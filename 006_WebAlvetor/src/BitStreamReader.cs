@@ -39,7 +39,7 @@ internal struct BitStreamReader
 	{
 		// Each byte is cast to uint before shifting, so a top byte at or above 0x80 does not
 		// sign-extend.
-		return (uint)(buffer[offset] | ((uint)buffer[offset + 1] << 8) | ((uint)buffer[offset + 2] << 16) | ((uint)buffer[offset + 3] << 24));
+		return buffer[offset] | ((uint)buffer[offset + 1] << 8) | ((uint)buffer[offset + 2] << 16) | ((uint)buffer[offset + 3] << 24);
 	}
 
 	public static float GetSingle(byte[] buffer, int offset)

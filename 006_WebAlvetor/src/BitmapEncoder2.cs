@@ -84,12 +84,12 @@ internal sealed class BitmapEncoder2
 		}
 		if (codec == null)
 		{
-			((Image)bitmap).Save(output, ImageFormat.Jpeg);
+            bitmap.Save(output, ImageFormat.Jpeg);
 			return;
 		}
 		EncoderParameters parameters = new EncoderParameters();
-		parameters.Param[0] = new EncoderParameter(Encoder.Quality, (long)_quality);
-		((Image)bitmap).Save(output, codec, parameters);
+		parameters.Param[0] = new EncoderParameter(Encoder.Quality, _quality);
+        bitmap.Save(output, codec, parameters);
 	}
 
 	public CompactId Encode(PackedBitWriter writer, ushort id, byte[] jpegData, bool preferJpeg, bool hasAlpha, IntPtr pixels, int stride, IntPtr palette, int paletteMax)
@@ -292,10 +292,10 @@ internal sealed class BitmapEncoder2
 		{
 			// The source is converted into a 24-bit GDI+ bitmap and saved as JPEG; any failure
 			// here falls back to lossless output.
-			Bitmap bitmap = new Bitmap((int)_width, (int)_height, PixelFormat.Format24bppRgb);
+			Bitmap bitmap = new Bitmap(_width, _height, PixelFormat.Format24bppRgb);
 			try
 			{
-				BitmapData bitmapData = bitmap.LockBits(new Rectangle(0, 0, (int)_width, (int)_height), ImageLockMode.WriteOnly, PixelFormat.Format24bppRgb);
+				BitmapData bitmapData = bitmap.LockBits(new Rectangle(0, 0, _width, _height), ImageLockMode.WriteOnly, PixelFormat.Format24bppRgb);
 				try
 				{
 					IntPtr target = bitmapData.Scan0;
@@ -388,7 +388,7 @@ internal sealed class BitmapEncoder2
 			}
 			finally
 			{
-				((Image)bitmap).Dispose();
+                bitmap.Dispose();
 			}
 			if (jpegData == null)
 			{
@@ -433,7 +433,7 @@ internal sealed class BitmapEncoder2
 			{
 				// The alpha plane is one byte per pixel, so chunking is sized by _width.
 				int rowsPerChunk = GetRowsPerChunk(_width);
-				int chunkBytes = (int)_width * rowsPerChunk;
+				int chunkBytes = _width * rowsPerChunk;
 				byte[] alphaBuffer = new byte[chunkBytes];
 				IntPtr row = pixels;
 				int rowsDone = 0;
@@ -471,7 +471,7 @@ internal sealed class BitmapEncoder2
 					if (_height - rowsDone < rowsPerChunk)
 					{
 						rowsPerChunk = _height - rowsDone;
-						chunkBytes = (int)_width * rowsPerChunk;
+						chunkBytes = _width * rowsPerChunk;
 					}
 				}
 				while (rowsPerChunk > 0);
@@ -565,7 +565,7 @@ internal sealed class BitmapEncoder2
 							uint entry = 4u * NativeMemory2.ReadByte(row, x);
 							// Coverage is pixel alpha times mask level on a 0..65025 scale; the
 							// mask is 32-bit, read at 4 * x, unless a mask palette is given.
-							uint coverage = (uint)colors[entry] * (uint)((maskLevels == null) ? NativeMemory2.ReadByte(maskRow, 4 * x) : maskLevels[(int)NativeMemory2.ReadByte(maskRow, x)]);
+							uint coverage = colors[entry] * (uint)((maskLevels == null) ? NativeMemory2.ReadByte(maskRow, 4 * x) : maskLevels[NativeMemory2.ReadByte(maskRow, x)]);
 							// 64898 and 127 are the points where (coverage + 127) / 255 rounds to
 							// 255 and to 0, so those cases skip the division.
 							if (coverage >= 64898)
@@ -600,7 +600,7 @@ internal sealed class BitmapEncoder2
 						while (x < _width)
 						{
 							uint entry = 3u * NativeMemory2.ReadByte(row, x);
-							byte alpha = (byte)((maskLevels == null) ? NativeMemory2.ReadByte(maskRow, 4 * x) : maskLevels[(int)NativeMemory2.ReadByte(maskRow, x)]);
+							byte alpha = (maskLevels == null) ? NativeMemory2.ReadByte(maskRow, 4 * x) : maskLevels[NativeMemory2.ReadByte(maskRow, x)];
 							buffer[target] = alpha;
 							if (alpha >= byte.MaxValue)
 							{
@@ -631,7 +631,7 @@ internal sealed class BitmapEncoder2
 						int source = 0;
 						while (x < _width)
 						{
-							uint coverage = (uint)NativeMemory2.ReadByte(row, source) * (uint)((maskLevels == null) ? NativeMemory2.ReadByte(maskRow, 4 * x) : maskLevels[(int)NativeMemory2.ReadByte(maskRow, x)]);
+							uint coverage = NativeMemory2.ReadByte(row, source) * (uint)((maskLevels == null) ? NativeMemory2.ReadByte(maskRow, 4 * x) : maskLevels[NativeMemory2.ReadByte(maskRow, x)]);
 							if (coverage >= 64898)
 							{
 								buffer[target] = byte.MaxValue;
@@ -665,7 +665,7 @@ internal sealed class BitmapEncoder2
 						int source = 0;
 						while (x < _width)
 						{
-							byte alpha = (byte)((maskLevels == null) ? NativeMemory2.ReadByte(maskRow, 4 * x) : maskLevels[(int)NativeMemory2.ReadByte(maskRow, x)]);
+							byte alpha = (maskLevels == null) ? NativeMemory2.ReadByte(maskRow, 4 * x) : maskLevels[NativeMemory2.ReadByte(maskRow, x)];
 							buffer[target] = alpha;
 							if (alpha >= byte.MaxValue)
 							{
@@ -729,10 +729,10 @@ internal sealed class BitmapEncoder2
 		}
 		if (jpegData == null)
 		{
-			Bitmap bitmap = new Bitmap((int)_width, (int)_height, PixelFormat.Format24bppRgb);
+			Bitmap bitmap = new Bitmap(_width, _height, PixelFormat.Format24bppRgb);
 			try
 			{
-				BitmapData bitmapData = bitmap.LockBits(new Rectangle(0, 0, (int)_width, (int)_height), ImageLockMode.WriteOnly, PixelFormat.Format24bppRgb);
+				BitmapData bitmapData = bitmap.LockBits(new Rectangle(0, 0, _width, _height), ImageLockMode.WriteOnly, PixelFormat.Format24bppRgb);
 				try
 				{
 					IntPtr target = bitmapData.Scan0;
@@ -795,7 +795,7 @@ internal sealed class BitmapEncoder2
 			}
 			finally
 			{
-				((Image)bitmap).Dispose();
+                bitmap.Dispose();
 			}
 			if (jpegData == null)
 			{
@@ -823,7 +823,7 @@ internal sealed class BitmapEncoder2
 		try
 		{
 			int rowsPerChunk = GetRowsPerChunk(_width);
-			int chunkBytes = (int)_width * rowsPerChunk;
+			int chunkBytes = _width * rowsPerChunk;
 			byte[] alphaBuffer = new byte[chunkBytes];
 			byte[] maskLevels = null;
 			if (maskPalette != IntPtr.Zero)
@@ -852,7 +852,7 @@ internal sealed class BitmapEncoder2
 						int source = 0;
 						while (x < _width)
 						{
-							uint coverage = (uint)NativeMemory2.ReadByte(row, source) * (uint)((maskLevels == null) ? NativeMemory2.ReadByte(maskRow, 4 * x) : maskLevels[(int)NativeMemory2.ReadByte(maskRow, x)]);
+							uint coverage = NativeMemory2.ReadByte(row, source) * (uint)((maskLevels == null) ? NativeMemory2.ReadByte(maskRow, 4 * x) : maskLevels[NativeMemory2.ReadByte(maskRow, x)]);
 							if (coverage >= 64898)
 							{
 								alphaBuffer[offset + x] = byte.MaxValue;
@@ -874,7 +874,7 @@ internal sealed class BitmapEncoder2
 						int x = 0;
 						while (x < _width)
 						{
-							alphaBuffer[offset + x] = ((maskLevels == null) ? NativeMemory2.ReadByte(maskRow, 4 * x) : maskLevels[(int)NativeMemory2.ReadByte(maskRow, x)]);
+							alphaBuffer[offset + x] = ((maskLevels == null) ? NativeMemory2.ReadByte(maskRow, 4 * x) : maskLevels[NativeMemory2.ReadByte(maskRow, x)]);
 							x++;
 						}
 					}
@@ -888,7 +888,7 @@ internal sealed class BitmapEncoder2
 				if (_height - rowsDone < rowsPerChunk)
 				{
 					rowsPerChunk = _height - rowsDone;
-					chunkBytes = (int)_width * rowsPerChunk;
+					chunkBytes = _width * rowsPerChunk;
 				}
 			}
 			while (rowsPerChunk > 0);

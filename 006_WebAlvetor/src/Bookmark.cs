@@ -14,7 +14,7 @@ internal sealed class CharKeyedDictionaryView<TDictionary, TKey, TValue> : IDict
     [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
     private CharKeyCollection keys;
     public CharKeyedDictionaryView(TDictionary dictionary, ICharacterRangeMap<TKey> map) {
-        this.source = (IDictionary<TKey, TValue>)dictionary;
+        this.source = dictionary;
         this.unmappedCount = -1;
         this.charMap = map;
     }
@@ -51,7 +51,7 @@ internal sealed class CharKeyedDictionaryView<TDictionary, TKey, TValue> : IDict
             // A non-surrogate char is passed to MapIndex without first checking that the map knows
             // it. A missing source key therefore surfaces through the source indexer, not through
             // this view.
-            return source[charMap.MapIndex((int)key)];
+            return source[charMap.MapIndex(key)];
         }
         set {
             throw new System.NotSupportedException(ManifestStrings.ResolveString(-42303162));
@@ -75,17 +75,17 @@ internal sealed class CharKeyedDictionaryView<TDictionary, TKey, TValue> : IDict
         throw new System.NotSupportedException(ManifestStrings.ResolveString(-42303162));
     }
     public bool Contains(KeyValuePair<char, TValue> item) {
-        return !char.IsSurrogate(item.Key) && source.Contains(new KeyValuePair<TKey, TValue>(charMap.MapIndex((int)item.Key), item.Value));
+        return !char.IsSurrogate(item.Key) && source.Contains(new KeyValuePair<TKey, TValue>(charMap.MapIndex(item.Key), item.Value));
     }
     public bool ContainsKey(char key) {
-        return !char.IsSurrogate(key) && source.ContainsKey(charMap.MapIndex((int)key));
+        return !char.IsSurrogate(key) && source.ContainsKey(charMap.MapIndex(key));
     }
     public bool ContainsValue(TValue value) {
         // Null is matched by reference so that no comparer is invoked for reference types. Value
         // types are never null, so they skip this branch.
-        if ((object)value == null) {
+        if (value == null) {
             foreach (KeyValuePair<TKey, TValue> pair in source) {
-                if ((object)pair.Value == null) {
+                if (pair.Value == null) {
                     return true;
                 }
             }
@@ -110,7 +110,7 @@ internal sealed class CharKeyedDictionaryView<TDictionary, TKey, TValue> : IDict
             value = default(TValue);
             return false;
         }
-        return source.TryGetValue(charMap.MapIndex((int)key), out value);
+        return source.TryGetValue(charMap.MapIndex(key), out value);
     }
     public void Add(char key, TValue value) {
         throw new System.NotSupportedException(ManifestStrings.ResolveString(-42303162));
@@ -131,7 +131,7 @@ internal sealed class CharKeyedDictionaryView<TDictionary, TKey, TValue> : IDict
         // The space check uses Count, which leaves out unmapped entries. This matches the number
         // of items written, because the loop below skips keys that TryGetChar rejects.
         if (index < 0 || array.Length - index < Count) {
-            throw new System.ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42301870), (object)index, ManifestStrings.ResolveString(-42046519));
+            throw new System.ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42301870), index, ManifestStrings.ResolveString(-42046519));
         }
         int position = index;
         foreach (KeyValuePair<TKey, TValue> pair in source) {
@@ -190,7 +190,7 @@ internal sealed class CharKeyedDictionaryView<TDictionary, TKey, TValue> : IDict
             if (key is char) {
                 char c = (char)key;
                 TValue value;
-                if (!char.IsSurrogate(c) && source.TryGetValue(charMap.MapIndex((int)c), out value)) {
+                if (!char.IsSurrogate(c) && source.TryGetValue(charMap.MapIndex(c), out value)) {
                     return value;
                 }
             } else if (key == null) {
@@ -229,7 +229,7 @@ internal sealed class CharKeyedDictionaryView<TDictionary, TKey, TValue> : IDict
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42302987));
         }
         if (index < 0 || array.Length - index < Count) {
-            throw new System.ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42301810), (object)index, ManifestStrings.ResolveString(-42046519));
+            throw new System.ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42301810), index, ManifestStrings.ResolveString(-42046519));
         }
         int position = index;
         // A DictionaryEntry[] target is filled directly. Any other array receives KeyValuePair
@@ -239,7 +239,7 @@ internal sealed class CharKeyedDictionaryView<TDictionary, TKey, TValue> : IDict
             foreach (KeyValuePair<TKey, TValue> pair in source) {
                 char key;
                 if (charMap.TryGetChar(pair.Key, out key)) {
-                    entries[position++] = new DictionaryEntry((object)key, (object)pair.Value);
+                    entries[position++] = new DictionaryEntry(key, pair.Value);
                 }
             }
         } else {
@@ -247,7 +247,7 @@ internal sealed class CharKeyedDictionaryView<TDictionary, TKey, TValue> : IDict
                 foreach (KeyValuePair<TKey, TValue> pair in source) {
                     char key;
                     if (charMap.TryGetChar(pair.Key, out key)) {
-                        array.SetValue((object)new KeyValuePair<char, TValue>(key, pair.Value), position++);
+                        array.SetValue(new KeyValuePair<char, TValue>(key, pair.Value), position++);
                     }
                 }
             } catch (ArrayTypeMismatchException) {
@@ -286,7 +286,7 @@ internal sealed class CharKeyedDictionaryView<TDictionary, TKey, TValue> : IDict
         public DictionaryEntry Entry {
             get {
                 KeyValuePair<char, TValue> pair = inner.Current;
-                return new DictionaryEntry((object)pair.Key, (object)pair.Value);
+                return new DictionaryEntry(pair.Key, pair.Value);
             }
         }
         public bool MoveNext() {
@@ -332,7 +332,7 @@ internal sealed class CharKeyedDictionaryView<TDictionary, TKey, TValue> : IDict
                 throw new System.ArgumentNullException(ManifestStrings.ResolveString(-42303067));
             }
             if (index < 0 || array.Length - index < Count) {
-                throw new System.ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42303056), (object)index, ManifestStrings.ResolveString(-42046519));
+                throw new System.ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42303056), index, ManifestStrings.ResolveString(-42046519));
             }
             int position = index;
             foreach (KeyValuePair<TKey, TValue> pair in owner.source) {
@@ -380,14 +380,14 @@ internal sealed class CharKeyedDictionaryView<TDictionary, TKey, TValue> : IDict
                 throw new System.ArgumentException(ManifestStrings.ResolveString(-42302987));
             }
             if (index < 0 || array.Length - index < Count) {
-                throw new System.ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42301906), (object)index, ManifestStrings.ResolveString(-42046519));
+                throw new System.ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42301906), index, ManifestStrings.ResolveString(-42046519));
             }
             int position = index;
             try {
                 foreach (KeyValuePair<TKey, TValue> pair in owner.source) {
                     char key;
                     if (owner.charMap.TryGetChar(pair.Key, out key)) {
-                        array.SetValue((object)key, position++);
+                        array.SetValue(key, position++);
                     }
                 }
             } catch (ArrayTypeMismatchException) {
@@ -414,7 +414,7 @@ internal partial class Bookmark : IndirectObject, System.Collections.Generic.ILi
     [Category("Settings")]
     [Description("Test whether the two Bookmarks are the same.")]
     public bool Equals(Bookmark other) {
-        return base.Equals((IndirectObject)other);
+        return base.Equals(other);
     }
     [Category("Settings")]
     [Description("Whether the bookmark appears open or closed.")]

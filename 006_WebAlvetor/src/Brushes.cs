@@ -49,7 +49,7 @@ internal sealed class GradientBrush : Brush
     /// </summary>
     public Shading GetPattern()
     {
-        return (Shading)this.GetRoot().Font;
+        return GetRoot().Font;
     }
     public void SetPattern(Shading a)
     {

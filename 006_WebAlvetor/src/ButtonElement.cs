@@ -40,7 +40,7 @@ internal sealed partial class ButtonElement : GroupElement15
   internal override void CollectKeys(List<string> a)
   {
     base.CollectKeys(a);
-    a.AddRange((IEnumerable<string>) new string[2]
+    a.AddRange(new string[2]
     {
       ManifestStrings.ResolveString(-42045496),
       ManifestStrings.ResolveString(-42070282)
@@ -64,7 +64,7 @@ internal sealed partial class ButtonElement : GroupElement15
     {
       // The early return on a missing target still runs the finally block, so EndElement is always
       // called.
-      if (!a.BeginElement((Element) this))
+      if (!a.BeginElement(this))
         return;
       base.Accept(a);
       this.SetVisitor(a);
@@ -85,18 +85,18 @@ internal sealed partial class ButtonElement : GroupElement15
     }
     catch (Exception ex)
     {
-      a.ReportError((Element) this, ex);
+      a.ReportError(this, ex);
     }
     finally
     {
-      this.SetVisitor((ContentVisitor) null);
-      a.EndElement((Element) this);
+      this.SetVisitor(null);
+      a.EndElement(this);
     }
   }
 
   public override void ResetElements()
   {
     base.ResetElements();
-    this.actionTarget = (ImageElement4) null;
+    this.actionTarget = null;
   }
 }

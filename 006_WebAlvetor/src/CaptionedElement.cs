@@ -62,7 +62,7 @@ internal sealed partial class CaptionedElement : Element
     {
         // Loading succeeds only if the base accepts the atom and the atom is a dictionary. Any
         // other atom kind makes the loading constructors throw.
-        return base.Initialize( atom, source ) && (object)GetAtom() is DictAtom;
+        return base.Initialize( atom, source ) && GetAtom() is DictAtom;
     }
 
     internal override void CollectKeys(List<string> what)

@@ -106,7 +106,7 @@ internal sealed class CffFontReader
 				return;
 			}
 			uint offsetSize = ReadBigEndian(stream, 1u);
-			if ((ulong)(count * offsetSize) > (ulong)stream.Length)
+			if (count * offsetSize > (ulong)stream.Length)
 			{
 				throw new Exception(ManifestStrings.ResolveString(-42172731));
 			}
@@ -503,7 +503,7 @@ internal sealed class CffFontReader
 				}
 				if (b0 >= 251 && b0 <= 254)
 				{
-					return operand.AsInt((int)(0 - (long)(uint)(b0 - 251) * 256L - b1 - 108));
+					return operand.AsInt((int)(0 - (uint)(b0 - 251) * 256L - b1 - 108));
 				}
 				int b2 = stream.ReadByte();
 				if (b0 == 28)

@@ -54,7 +54,7 @@ internal sealed partial class ChainedElement : Element
     {
         // Loading accepts only dictionary atoms. Any other atom kind makes the loading
         // constructors throw.
-        return base.Initialize( atom, source ) && (object)GetAtom() is DictAtom;
+        return base.Initialize( atom, source ) && GetAtom() is DictAtom;
     }
 
     internal override void CollectKeys(List<string> what)
@@ -117,21 +117,21 @@ internal sealed partial class ChainedElement : Element
             Element componentr = GetFirstOperand();
             // Each operand is read as an int when it holds a number or as text when it holds a
             // string. The result is discarded.
-            if (componentr != null && (object)componentr.GetAtom() is NumberAtom)
+            if (componentr != null && componentr.GetAtom() is NumberAtom)
             {
                 _ = ((NumberAtom)(object)componentr.GetAtom()).IntValue;
             }
-            if (componentr != null && (object)componentr.GetAtom() is StringAtom)
+            if (componentr != null && componentr.GetAtom() is StringAtom)
             {
                 _ = ((StringAtom)(object)componentr.GetAtom()).Text;
             }
             out_doc.BeginKey( ManifestStrings.ResolveString(-42067397) );
             Element componentg = GetSecondOperand();
-            if (componentg != null && (object)componentg.GetAtom() is NumberAtom)
+            if (componentg != null && componentg.GetAtom() is NumberAtom)
             {
                 _ = ((NumberAtom)(object)componentg.GetAtom()).IntValue;
             }
-            if (componentg != null && (object)componentg.GetAtom() is StringAtom)
+            if (componentg != null && componentg.GetAtom() is StringAtom)
             {
                 _ = ((StringAtom)(object)componentg.GetAtom()).Text;
             }

@@ -107,7 +107,7 @@ using System.Diagnostics;
 		{
 			// Surrogate chars are never contained; other chars are mapped back to a stored value
 			// and matched against the source pair.
-			return !char.IsSurrogate(pair.Value) && dictionary.Contains(new KeyValuePair<T1, T2>(pair.Key, characterMap.MapIndex((int)pair.Value)));
+			return !char.IsSurrogate(pair.Value) && dictionary.Contains(new KeyValuePair<T1, T2>(pair.Key, characterMap.MapIndex(pair.Value)));
 		}
 
 		public bool ContainsKey(T1 key)
@@ -155,7 +155,7 @@ using System.Diagnostics;
 				return false;
 			}
 			// Maps the char back to a stored value and searches by value; surrogates never match.
-			T2 mapped = characterMap.MapIndex((int)value);
+			T2 mapped = characterMap.MapIndex(value);
 			if (mapped == null)
 			{
 				foreach (KeyValuePair<T1, T2> entry in dictionary)
@@ -231,7 +231,7 @@ using System.Diagnostics;
 			// written.
 			if (index < 0 || array.Length - index < Count)
 			{
-				throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42301748), (object)index, ManifestStrings.ResolveString(-42046519));
+				throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42301748), index, ManifestStrings.ResolveString(-42046519));
 			}
 			int position = index;
 			foreach (KeyValuePair<T1, T2> item in dictionary)
@@ -364,7 +364,7 @@ using System.Diagnostics;
 			}
 			if (index < 0 || array.Length - index < Count)
 			{
-				throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42301640), (object)index, ManifestStrings.ResolveString(-42046519));
+				throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42301640), index, ManifestStrings.ResolveString(-42046519));
 			}
 			int num = index;
 			// DictionaryEntry arrays get the mapped char boxed as the value; other arrays receive
@@ -443,7 +443,7 @@ using System.Diagnostics;
 				get
 				{
 					KeyValuePair<T1, char> keyValuePair = inner.Current;
-					return new DictionaryEntry((object)keyValuePair.Key, (object)keyValuePair.Value);
+					return new DictionaryEntry(keyValuePair.Key, keyValuePair.Value);
 				}
 			}
 
@@ -514,7 +514,7 @@ using System.Diagnostics;
 				}
 				if (index < 0 || array.Length - index < Count)
 				{
-					throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42301808), (object)index, ManifestStrings.ResolveString(-42046519));
+					throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42301808), index, ManifestStrings.ResolveString(-42046519));
 				}
 				int position = index;
 				foreach (KeyValuePair<T1, T2> item in owner.dictionary)
@@ -580,7 +580,7 @@ using System.Diagnostics;
 				}
 				if (index < 0 || array.Length - index < Count)
 				{
-					throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42301702), (object)index, ManifestStrings.ResolveString(-42046519));
+					throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42301702), index, ManifestStrings.ResolveString(-42046519));
 				}
 				int num = index;
 				try

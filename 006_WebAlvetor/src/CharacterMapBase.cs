@@ -121,7 +121,7 @@ internal abstract class CharacterMapBase<T0, T1> : CharMapBuilder2<T0>, ICharact
         SortedList<char, char> reverseList = CharacterMapBase<T0, T1>.ReadPairList(document, id);
         int? defaultGlyph = null;
         SortedList<char, int> charMap = null;
-        SortedList<T0, int> glyphMap = CharMapBuilder2<T0>.BuildCharMap((ICharacterMap<T0>)this, document, id, ref defaultGlyph, out charMap, false);
+        SortedList<T0, int> glyphMap = CharMapBuilder2<T0>.BuildCharMap(this, document, id, ref defaultGlyph, out charMap, false);
         int fallback = (((flags & (ResourceBase.LoadFlags.IS_DEFAULT | ResourceBase.LoadFlags.IS_SUBST)) != 0) ? (defaultGlyph ?? document.GetIntAttribute(id, ManifestStrings.ResolveString(-42180833), null)) : 0);
         SortedList<int, int> alternateList = (((flags & ResourceBase.LoadFlags.IS_SUBST) == 0) ? null : CharacterMapBase<T0, T1>.ReadAlternates(document, id, fallback));
         if (this.ignoreCase && ImageGlueHelpers.HasAlphaChannel(owner, ImageGlueHelpers2.ResolveNestedInt(document, entry)))
@@ -378,7 +378,7 @@ internal abstract class CharacterMapBase<T0, T1> : CharMapBuilder2<T0>, ICharact
                     reverseList.Remove(item);
                     if (!char.IsSurrogate(item))
                     {
-                        glyphMap.Remove(map.MapIndex((int)item));
+                        glyphMap.Remove(map.MapIndex(item));
                     }
                     charMap?.Remove(item);
                 }

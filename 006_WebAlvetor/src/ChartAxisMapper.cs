@@ -1323,7 +1323,7 @@ internal sealed partial class ChartAxisMapper : ContentInterpreter
 
             try
             {
-                string s = a.Describe(document, sessionLock, usingSecondaryCache, GetGraphicsState().GetRenderingIntent(), g ? fillColor : (Color32?)null, out int t, out int v, out bool isStencil, out bool hasAlpha, out data, out mask, out int stride, out ownsData, out ownsMask);
+                string s = a.Describe(document, sessionLock, usingSecondaryCache, GetGraphicsState().GetRenderingIntent(), g ? fillColor : null, out int t, out int v, out bool isStencil, out bool hasAlpha, out data, out mask, out int stride, out ownsData, out ownsMask);
                 if (s != null)
                 {
                     if (m > 0)
@@ -1387,7 +1387,7 @@ internal sealed partial class ChartAxisMapper : ContentInterpreter
                                 // is not reused.
                                 if ((n3 == t && n4 == v) || !imageEntriesSecondary.TryGetValue(n1, out s3) || (s3.imageData != null && (s3.isShared || (s3.GetWidth() == t && s3.GetHeight() == v))))
                                 {
-                                    string l5 = softMask.Describe(document, sessionLock, true, GetGraphicsState().GetRenderingIntent(), g ? fillColor : (Color32?)null,
+                                    string l5 = softMask.Describe(document, sessionLock, true, GetGraphicsState().GetRenderingIntent(), g ? fillColor : null,
                                         out int width,
                                         out int height,
                                         out _,

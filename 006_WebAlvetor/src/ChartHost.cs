@@ -377,7 +377,7 @@ internal sealed partial class ChartHost
         ProcessingInfo info = new ProcessingInfo(OperationSource.MultiFrameImage);
         info.SetFrameIndex(new System.Nullable<long>(1L));
         ScriptDocument document = state.GetModel();
-        info.SetFrameCount(new System.Nullable<long>((long)document.GetLayerCount()));
+        info.SetFrameCount(new System.Nullable<long>(document.GetLayerCount()));
         info.SetFramesPerSecond(new System.Nullable<double>((double)document.GetStringPool().ToFloat()));
         Rectangle2 bounds = state.GetLayout().GetBounds();
         info.SetLocationX(new System.Nullable<double>(bounds.X));

@@ -27,7 +27,7 @@ internal sealed partial class ChartLayoutElement : WebAlvetor.IG.Elements.Elemen
     /// Mode 1 makes this element own its atom, mode 2 makes it not own it, and mode 0 leaves
     /// ownership at the default. Only the source's document is taken over.
     /// </summary>
-    public ChartLayoutElement(WebAlvetor.IG.Elements.Element source, CreateMode mode = (CreateMode)0) :
+    public ChartLayoutElement(WebAlvetor.IG.Elements.Element source, CreateMode mode = 0) :
     this()
     {
         if (mode == (CreateMode)1) {
@@ -41,7 +41,7 @@ internal sealed partial class ChartLayoutElement : WebAlvetor.IG.Elements.Elemen
     public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document) {
         // Only dictionary atoms are accepted, so every keyed accessor below can assume dictionary
         // lookup.
-        return base.Initialize(atom, document) && (object)GetAtom() is DictAtom;
+        return base.Initialize(atom, document) && GetAtom() is DictAtom;
     }
     /// <summary>
     /// Adds this type's five keys after the base keys, so the list grows and never replaces what
@@ -49,7 +49,7 @@ internal sealed partial class ChartLayoutElement : WebAlvetor.IG.Elements.Elemen
     /// </summary>
     internal override void CollectKeys(System.Collections.Generic.List<string> keys) {
         base.CollectKeys(keys);
-        keys.AddRange((System.Collections.Generic.IEnumerable<string>)new string[]{
+        keys.AddRange(new string[]{
                         ManifestStrings.ResolveString(-42072690), ManifestStrings.ResolveString(-42008849), ManifestStrings.ResolveString(-42008838), ManifestStrings.ResolveString(-42008847),
                         ManifestStrings.ResolveString(-42008893),
                     });
@@ -57,7 +57,7 @@ internal sealed partial class ChartLayoutElement : WebAlvetor.IG.Elements.Elemen
     public override ElementFlags GetKeyKind(string key) {
         // A non-zero kind from the base class wins, so base keys cannot be reclassified here.
         ElementFlags kind = base.GetKeyKind(key);
-        if ((int)kind != 0) {
+        if (kind != 0) {
             return kind;
         }
         if (key == ManifestStrings.ResolveString(-42072690)
@@ -83,7 +83,7 @@ internal sealed partial class ChartLayoutElement : WebAlvetor.IG.Elements.Elemen
     /// </summary>
     public override void Accept(ContentVisitor visitor) {
         try {
-            if (!visitor.BeginElement((WebAlvetor.IG.Elements.Element)this)) {
+            if (!visitor.BeginElement(this)) {
                 return;
             }
             base.Accept(visitor);
@@ -166,7 +166,7 @@ internal sealed partial class ChartLayoutElement : WebAlvetor.IG.Elements.Elemen
         } catch (System.Exception ex) {
             visitor.ReportError(this, ex);
         } finally {
-            SetVisitor((ContentVisitor)null);
+            SetVisitor(null);
             visitor.EndElement(this);
         }
     }

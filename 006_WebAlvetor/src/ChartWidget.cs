@@ -6,8 +6,8 @@ internal sealed class ChartWidget : ResourceContainer {
 	/// context.
 	/// </summary>
 	public ChartWidget(Document2 doc, XRect2 rect, string text) : base(doc) {
-		GetResourceContext().SetRect(new RectangleElement((Atom)ArrayAtom.FindArray(rect), (IndirectObject)this));
-		GetResourceContext().SetAction(new ActionElement((IndirectObject)this));
+		GetResourceContext().SetRect(new RectangleElement(ArrayAtom.FindArray(rect), this));
+		GetResourceContext().SetAction(new ActionElement(this));
 		GetResourceContext().GetBorder().SetBackgroundColor(new double[] {0.75293});
 		GetResourceContext().GetBorder().SetNormalCaption(text);
 	}

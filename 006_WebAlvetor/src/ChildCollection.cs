@@ -6,7 +6,7 @@ internal sealed partial class ChildCollection : NodeBase2 {
     public ChildCollection() {
     }
     public bool IsOwnedBy(ParentLink link) {
-        return (object)link.GetOwner() == (object)this;
+        return link.GetOwner() == this;
     }
     /// <summary>
     /// The link is attached before it is stored, so IsOwnedBy is already true for every stored

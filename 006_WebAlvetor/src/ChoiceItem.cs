@@ -13,7 +13,7 @@ internal sealed partial class ChoiceItem : ColorSpaceBase2 {
     /// <summary>
     /// Copy constructor used when rebuilding with new nodes. The label is carried across unchanged.
     /// </summary>
-    private ChoiceItem(ChoiceItem other, NumberedNode[] nodes) : base((ColorSpaceBase2)other, nodes) {
+    private ChoiceItem(ChoiceItem other, NumberedNode[] nodes) : base(other, nodes) {
         Label = other.Label;
     }
     /// <summary>
@@ -32,9 +32,9 @@ internal sealed partial class ChoiceItem : ColorSpaceBase2 {
     /// in, and the flag is applied by the wrapper.
     /// </summary>
     public static ExpressionBuilder3 CreateItem(SpecVersion version, AtomFlag flag, string label) {
-        return new ColorSpaceBase2.ColorSpaceWrapper((ColorSpaceBase2)new ChoiceItem(version, ManifestStrings.ResolveString(-42054761), label), flag);
+        return new ColorSpaceBase2.ColorSpaceWrapper(new ChoiceItem(version, ManifestStrings.ResolveString(-42054761), label), flag);
     }
     public static ExpressionBuilder3 CreateSimpleItem(AtomFlag flag) {
-        return new ColorSpaceBase2.ColorSpaceWrapper((ColorSpaceBase2)new ChoiceItem(ColorSpaceBase2.CreateMinValue(), ManifestStrings.ResolveString(-42054761), (string)null), flag);
+        return new ColorSpaceBase2.ColorSpaceWrapper(new ChoiceItem(ColorSpaceBase2.CreateMinValue(), ManifestStrings.ResolveString(-42054761), null), flag);
     }
 }

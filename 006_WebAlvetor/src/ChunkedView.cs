@@ -80,7 +80,7 @@ internal sealed class ChunkedView<T> :
         if (this.lastSplit == 0 && this.lastIndex == 0)
         {
           PositionedValue2<T[]> first = this.splits[0];
-          if (first.Offset > 0 || (int) first.Length > 0)
+          if (first.Offset > 0 || first.Length > 0)
             this.lastSplit = -1;
         }
         splitIndex = this.lastSplit;
@@ -92,7 +92,7 @@ internal sealed class ChunkedView<T> :
             if (~splitIndex < this.splits.Count)
             {
               PositionedValue2<T[]> next = this.splits[~splitIndex];
-              if (this.lastChunk + 1 >= next.Offset && (this.lastChunk >= next.Offset || (int) next.Length <= 0))
+              if (this.lastChunk + 1 >= next.Offset && (this.lastChunk >= next.Offset || next.Length <= 0))
                 splitIndex = ~splitIndex;
             }
             chunkIndex = this.lastChunk + 1;
@@ -103,7 +103,7 @@ internal sealed class ChunkedView<T> :
             if (splitIndex + 1 < this.splits.Count)
             {
               PositionedValue2<T[]> next = this.splits[splitIndex + 1];
-              if (current.Offset >= next.Offset && (int) current.Length >= (int) next.Length)
+              if (current.Offset >= next.Offset && current.Length >= next.Length)
                 ++splitIndex;
               else
                 splitIndex = ~(splitIndex + 1);
@@ -139,9 +139,9 @@ internal sealed class ChunkedView<T> :
               row = split.Offset;
               column = 0;
             }
-            if ((int) split.Length > column)
+            if (split.Length > column)
             {
-              column = (int) split.Length;
+              column = split.Length;
               ++position;
             }
             this.splitPositions[i] = position;
@@ -172,24 +172,24 @@ internal sealed class ChunkedView<T> :
         slice = new ArraySlice<T>(this.tail, 0, this.tailLength);
       }
       // A chunk already cut by the previous split starts at its cut point.
-      if (chunkIndex <= previous.Offset && (int) previous.Length > 0)
+      if (chunkIndex <= previous.Offset && previous.Length > 0)
       {
-        slice.Offset = (int) previous.Length;
-        slice.Count -= (int) previous.Length;
+        slice.Offset = previous.Length;
+        slice.Count -= previous.Length;
       }
       if (splitIndex < this.splits.Count)
       {
         PositionedValue2<T[]> split = this.splits[splitIndex];
         // A chunk cut by the next split ends at that split's length.
         if (chunkIndex >= split.Offset)
-          slice.Count = (int) split.Length - slice.Offset;
+          slice.Count = split.Length - slice.Offset;
       }
       return slice;
     }
     set => throw new NotSupportedException();
   }
 
-  IEnumerator IEnumerable.GetEnumerator() => (IEnumerator) this.GetEnumerator();
+  IEnumerator IEnumerable.GetEnumerator() => this.GetEnumerator();
 
   public IEnumerator<ArraySlice<T>> GetEnumerator()
   {
@@ -209,29 +209,29 @@ internal sealed class ChunkedView<T> :
         {
           // One extra pass at the end uses a sentinel split past the last chunk and tail, so the
           // remaining chunks are emitted.
-          PositionedValue2<T[]> split = index < view.splits.Count ? view.splits[index] : new PositionedValue2<T[]>((T[]) null, (view.chunks == null ? 0 : view.chunks.Count) + (view.tail != null ? 1 : 0), 0);
-          if (row <= split.Offset && (row < split.Offset || column < (int) split.Length))
+          PositionedValue2<T[]> split = index < view.splits.Count ? view.splits[index] : new PositionedValue2<T[]>(null, (view.chunks == null ? 0 : view.chunks.Count) + (view.tail != null ? 1 : 0), 0);
+          if (row <= split.Offset && (row < split.Offset || column < split.Length))
           {
             if (view.chunks != null)
             {
-              while (row < view.chunks.Count && (row < split.Offset || column < (int) split.Length))
+              while (row < view.chunks.Count && (row < split.Offset || column < split.Length))
               {
                 T[] chunk = view.chunks[row];
-                yield return new ArraySlice<T>(chunk, column, (row >= split.Offset ? (int) split.Length : chunk.Length) - column);
+                yield return new ArraySlice<T>(chunk, column, (row >= split.Offset ? split.Length : chunk.Length) - column);
                 if (row >= split.Offset)
                   break;
                 column = 0;
                 ++row;
               }
             }
-            if (view.tail != null && row == (view.chunks == null ? 0 : view.chunks.Count) && (row < split.Offset || column < (int) split.Length))
+            if (view.tail != null && row == (view.chunks == null ? 0 : view.chunks.Count) && (row < split.Offset || column < split.Length))
             {
-              yield return new ArraySlice<T>(view.tail, column, (row >= split.Offset ? (int) split.Length : view.tailLength) - column);
+              yield return new ArraySlice<T>(view.tail, column, (row >= split.Offset ? split.Length : view.tailLength) - column);
               // The row moves past the tail only when the whole tail was yielded.
               if (row < split.Offset)
                 ++row;
             }
-            column = (int) split.Length;
+            column = split.Length;
           }
           if (index < view.splits.Count)
             yield return new ArraySlice<T>(split.Value);

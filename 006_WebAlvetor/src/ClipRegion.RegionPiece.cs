@@ -97,7 +97,7 @@ internal partial struct ClipRegion
 
 		public bool SameShape(RegionPiece a)
 		{
-			if ((object)this == (object)a)
+			if (this == a)
 			{
 				return true;
 			}

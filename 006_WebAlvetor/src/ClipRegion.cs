@@ -149,7 +149,7 @@ internal partial struct ClipRegion
 		state.CurrentMatrix = _matrix;
 		// Same list object means nothing new to share. It returns false without notifying, even
 		// though matrix and bounds were copied.
-		if ((object)_pieces == (object)from._pieces)
+		if (_pieces == from._pieces)
 		{
 			return false;
 		}
@@ -388,7 +388,7 @@ internal partial struct ClipRegion
 
 		// If both regions share the same list object, every piece matches and subList stays null,
 		// giving result 1.
-		if ((object)_pieces != (object)other._pieces)
+		if (_pieces != other._pieces)
 		{
 			// This region must hold at least as many pieces as other to contain all of other's
 			// pieces in order.
@@ -1023,7 +1023,7 @@ internal partial struct ClipRegion
 			}
 
 			// Narrowing a region by itself changes nothing.
-			if ((object)_pieces == (object)b._pieces && _matrix.HasSameTransform(ref b._matrix))
+			if (_pieces == b._pieces && _matrix.HasSameTransform(ref b._matrix))
 			{
 				return false;
 			}
@@ -1648,7 +1648,7 @@ internal partial struct ClipRegion
 		}
 		else
 		{
-			if ((object)_pieces == (object)b._pieces && _matrix.HasSameTransform(ref b._matrix))
+			if (_pieces == b._pieces && _matrix.HasSameTransform(ref b._matrix))
 			{
 				return false;
 			}

@@ -10,7 +10,7 @@ internal sealed class CloneableEntry : AtomBase {
      /// <summary>
      /// The cast picks the base copy constructor, which avoids this constructor calling itself.
      /// </summary>
-     public CloneableEntry(CloneableEntry source) : base((AtomBase)source) {
+     public CloneableEntry(CloneableEntry source) : base(source) {
      }
      public override ElementKind2 Holder() {
           return ElementKind2.Entry;

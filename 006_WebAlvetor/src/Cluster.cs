@@ -119,7 +119,7 @@ internal sealed partial class Cluster
 			// spacing.
 			return double.MaxValue;
 		}
-		return GetExtent() / (double)children.Count;
+		return GetExtent() / children.Count;
 	}
 	public bool UpdateHorizontalAlignment(Cluster other)
 	{

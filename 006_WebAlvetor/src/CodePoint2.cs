@@ -100,15 +100,15 @@ internal struct CodePoint2 : System.IComparable<CodePoint2>, System.IEquatable<C
     /// uints and fail.
     /// </summary>
     public static bool IsValidCodePoint(int a)
-        => (uint)a <= (uint)0xD7FF || ((0xDFFFU < (uint)a) && ((uint)a <= 0x10FFFF));
+        => (uint)a <= 0xD7FF || ((0xDFFFU < (uint)a) && ((uint)a <= 0x10FFFF));
 
     public static bool IsBmp(int a)
     {
-        return (uint)a <= (uint)0xFFFF;
+        return (uint)a <= 0xFFFF;
     }
 
     public static bool IsBmp(CodePoint2 a)
-        => (uint)a.rune.Value <= (uint)0xFFFF;
+        => (uint)a.rune.Value <= 0xFFFF;
 
     /// <summary>
     /// Always writes b: the low 16 bits for BMP values, '\0' otherwise, so callers must check the
@@ -117,16 +117,16 @@ internal struct CodePoint2 : System.IComparable<CodePoint2>, System.IEquatable<C
     public static bool TryGetBmpChar(int a, out char b)
     {
         int c;
-        if ((uint)a > (uint)System.Char.MaxValue)
+        if ((uint)a > char.MaxValue)
         {
             c = 0;
         }
         else
         {
-            c = (int)(ushort)a;
+            c = (ushort)a;
         }
         b = (char)c;
-        return (uint)a <= (uint)0xFFFF;
+        return (uint)a <= 0xFFFF;
     }
 
     public static bool TryGetBmpChar(CodePoint2 a, out char b)

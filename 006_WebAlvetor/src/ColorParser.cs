@@ -135,9 +135,9 @@ internal sealed class ColorParser {
 			if (resolved.Length == 3) {
 				try {
 					this.SetComponents(new double[] {
-							(double)ParseHex(resolved, 0, 1) / (double)0xf,
-							(double)ParseHex(resolved, 1, 1) / (double)0xf,
-							(double)ParseHex(resolved, 2, 1) / (double)0xf
+                            ParseHex(resolved, 0, 1) / (double)0xf,
+                            ParseHex(resolved, 1, 1) / (double)0xf,
+                            ParseHex(resolved, 2, 1) / (double)0xf
 							});
 				} catch {
 					throw IGException.Create("Invalid color specifier.");
@@ -145,9 +145,9 @@ internal sealed class ColorParser {
 			} else if (resolved.Length == 6) {
 				try {
 					this.SetComponents(new double[] {
-							(double)ParseHex(resolved, 0, 2) / (double)0xff,
-							(double)ParseHex(resolved, 2, 2) / (double)0xff,
-							(double)ParseHex(resolved, 4, 2) / (double)0xff
+                            ParseHex(resolved, 0, 2) / (double)0xff,
+                            ParseHex(resolved, 2, 2) / (double)0xff,
+                            ParseHex(resolved, 4, 2) / (double)0xff
 							});
 				} catch {
 					return;
@@ -255,6 +255,6 @@ internal sealed class ColorParser {
 		return Int32.Parse(text.Substring(start, length), NumberStyles.HexNumber, NumberFormatInfo.InvariantInfo);
 	}
 	void SetColorFromBytes(int red, int green, int blue) {
-		SetComponents(new double[] { (double)red / 255.0, (double)green / 255.0, (double)blue / 255.0 });
+		SetComponents(new double[] { red / 255.0, green / 255.0, blue / 255.0 });
 	}
 }

@@ -71,7 +71,7 @@ return Color32.Black();}
 public static Color32 ColorFromGray(byte level){{
 // The gray level goes into the top byte only, so the result carries the level as alpha with zero
 // colour channels; for example, level 128 gives 0x80000000.
-return Color32.FromArgb(((int)level)<<24);}
+return Color32.FromArgb(level << 24);}
 }
 public override ColorOptions Clone(){{
 return new ColorResolver(this);}

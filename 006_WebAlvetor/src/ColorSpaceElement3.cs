@@ -53,7 +53,7 @@ internal sealed partial class ColorSpaceElement3 : Element
   internal override void CollectKeys(List<string> asupported)
   {
     base.CollectKeys(asupported);
-    asupported.AddRange((IEnumerable<string>) new string[6]
+    asupported.AddRange(new string[6]
     {
       ManifestStrings.ResolveString(-42021670),
       ManifestStrings.ResolveString(-42020374),
@@ -89,7 +89,7 @@ internal sealed partial class ColorSpaceElement3 : Element
     // the visitor and ends the element, even when visiting stops early.
     try
     {
-      if (!avisitor.BeginElement((Element) this))
+      if (!avisitor.BeginElement(this))
         return;
       base.Accept(avisitor);
       // Each key is announced and its getter is called, so the visitor observes the value read
@@ -112,7 +112,7 @@ internal sealed partial class ColorSpaceElement3 : Element
         }
         finally
         {
-          this.StringArray.SetVisitor((ContentVisitor) null);
+          this.StringArray.SetVisitor(null);
         }
       }
       avisitor.BeginKey(ManifestStrings.ResolveString(-42020354));
@@ -139,7 +139,7 @@ internal sealed partial class ColorSpaceElement3 : Element
         }
         finally
         {
-          this.ElementArray.SetVisitor((ContentVisitor) null);
+          this.ElementArray.SetVisitor(null);
         }
       }
     }
@@ -149,7 +149,7 @@ internal sealed partial class ColorSpaceElement3 : Element
     }
     finally
     {
-      this.SetVisitor((ContentVisitor) null);
+      this.SetVisitor(null);
       avisitor.EndElement(this);
     }
   }
@@ -208,8 +208,8 @@ internal sealed partial class ColorSpaceElement3 : Element
     base.ResetElements();
     // Cached arrays are dropped to save memory. Later reads can build them again through the
     // accessors.
-    this.StringArray = (AtomicArrayElement<string>) null;
-    this.ElementArray = (ArrayElement<SimpleElement3>) null;
+    this.StringArray = null;
+    this.ElementArray = null;
   }
 
   private static class SharedCache

@@ -28,7 +28,7 @@ internal sealed class ColorStyle
     {
         // When there is no Fill, the description falls back to Index. A negative index makes
         // BuildDescription throw.
-        Fill = (ColorRgba)null;
+        Fill = null;
         Index = index;
         Limit = limit;
         Opacity = ClampOpacity(anchor.X);

@@ -63,26 +63,26 @@ internal struct ColorTransform : ISystemSnapshot
     out double dx,
     out double dy)
   {
-    a = (double) this.Channel1FromInput0;
-    b = (double) this.Channel2FromInput0;
-    e = (double) this.Channel3FromInput0;
-    g = (double) this.Channel0FromInput0;
-    i = (double) this.Channel1FromInput1;
-    m = (double) this.Channel2FromInput1;
-    p = (double) this.Channel3FromInput1;
-    r = (double) this.Channel0FromInput1;
-    s = (double) this.Channel1FromInput2;
-    t = (double) this.Channel2FromInput2;
-    v = (double) this.Channel3FromInput2;
-    x = (double) this.Channel0FromInput2;
-    y = (double) this.Channel1FromInput3;
-    @as = (double) this.Channel2FromInput3;
-    by = (double) this.Channel3FromInput3;
-    cs = (double) this.Channel0FromInput3;
-    @do = (double) this.Channel1Offset / (double) byte.MaxValue;
-    dw = (double) this.Channel2Offset / (double) byte.MaxValue;
-    dx = (double) this.Channel3Offset / (double) byte.MaxValue;
-    dy = (double) this.Channel0Offset / (double) byte.MaxValue;
+    a = Channel1FromInput0;
+    b = Channel2FromInput0;
+    e = Channel3FromInput0;
+    g = Channel0FromInput0;
+    i = Channel1FromInput1;
+    m = Channel2FromInput1;
+    p = Channel3FromInput1;
+    r = Channel0FromInput1;
+    s = Channel1FromInput2;
+    t = Channel2FromInput2;
+    v = Channel3FromInput2;
+    x = Channel0FromInput2;
+    y = Channel1FromInput3;
+    @as = Channel2FromInput3;
+    by = Channel3FromInput3;
+    cs = Channel0FromInput3;
+    @do = Channel1Offset / (double) byte.MaxValue;
+    dw = Channel2Offset / (double) byte.MaxValue;
+    dx = Channel3Offset / (double) byte.MaxValue;
+    dy = Channel0Offset / (double) byte.MaxValue;
   }
 
   /// <summary>
@@ -107,16 +107,16 @@ internal struct ColorTransform : ISystemSnapshot
   /// </summary>
   public bool IsReady()
   {
-    double num = (double) this.Channel0FromInput3 + (double) this.Channel0Offset / (double) byte.MaxValue;
+    double num = Channel0FromInput3 + Channel0Offset / (double) byte.MaxValue;
     // The early return skips the additions, which can only lower the sum.
     if (num < 0.9999999999999998)
       return false;
-    if ((double) this.Channel0FromInput0 < 0.0)
-      num += (double) this.Channel0FromInput0;
-    if ((double) this.Channel0FromInput1 < 0.0)
-      num += (double) this.Channel0FromInput1;
-    if ((double) this.Channel0FromInput2 < 0.0)
-      num += (double) this.Channel0FromInput2;
+    if (Channel0FromInput0 < 0.0)
+      num += Channel0FromInput0;
+    if (Channel0FromInput1 < 0.0)
+      num += Channel0FromInput1;
+    if (Channel0FromInput2 < 0.0)
+      num += Channel0FromInput2;
     return num >= 0.9999999999999998;
   }
 
@@ -125,7 +125,7 @@ internal struct ColorTransform : ISystemSnapshot
   /// </summary>
   public bool IsConnected()
   {
-    return NumericHelper.IsNearZeroSubnormal((double) this.Channel1FromInput3) && NumericHelper.IsNearZeroSubnormal((double) this.Channel2FromInput3) && NumericHelper.IsNearZeroSubnormal((double) this.Channel3FromInput3);
+    return NumericHelper.IsNearZeroSubnormal(Channel1FromInput3) && NumericHelper.IsNearZeroSubnormal(Channel2FromInput3) && NumericHelper.IsNearZeroSubnormal(Channel3FromInput3);
   }
 
   /// <summary>
@@ -133,7 +133,7 @@ internal struct ColorTransform : ISystemSnapshot
   /// </summary>
   public bool IsActive()
   {
-    return NumericHelper.IsNearZeroSubnormal((double) this.Channel0FromInput0) && NumericHelper.IsNearZeroSubnormal((double) this.Channel0FromInput1) && NumericHelper.IsNearZeroSubnormal((double) this.Channel0FromInput2);
+    return NumericHelper.IsNearZeroSubnormal(Channel0FromInput0) && NumericHelper.IsNearZeroSubnormal(Channel0FromInput1) && NumericHelper.IsNearZeroSubnormal(Channel0FromInput2);
   }
 
   /// <summary>
@@ -142,12 +142,12 @@ internal struct ColorTransform : ISystemSnapshot
   /// </summary>
   public double GetRatio()
   {
-    double val2 = (double) this.Channel0FromInput3 + (double) this.Channel0Offset / (double) byte.MaxValue;
-    if ((double) this.Channel0FromInput0 < 0.0)
+    double val2 = Channel0FromInput3 + Channel0Offset / (double) byte.MaxValue;
+    if (Channel0FromInput0 < 0.0)
       val2 += this.Channel0FromInput0 / 3f;
-    if ((double) this.Channel0FromInput1 < 0.0)
+    if (Channel0FromInput1 < 0.0)
       val2 += this.Channel0FromInput1 / 3f;
-    if ((double) this.Channel0FromInput2 < 0.0)
+    if (Channel0FromInput2 < 0.0)
       val2 += this.Channel0FromInput2 / 3f;
     if (val2 >= 1.0)
       return 1.0;

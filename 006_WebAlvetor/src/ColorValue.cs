@@ -75,7 +75,7 @@ internal struct ColorValue {
 	/// 0.502.
 	/// </summary>
 	public static ColorValue FromBytes(int opacity, int primary, int secondary, int tertiary) {
-		return new ColorValue((double)opacity / 255d, (double)primary / 255d, (double)secondary / 255d, (double)tertiary / 255d);
+		return new ColorValue(opacity / 255d, primary / 255d, secondary / 255d, tertiary / 255d);
 	}
 
 	public ValueKind3 GetModel() {
@@ -139,7 +139,7 @@ internal struct ColorValue {
 	/// Byte accessors use a 0 to 255 scale, so 51 sets the channel to 0.2.
 	/// </summary>
 	public void SetOpacityByte(byte value) {
-		this.Opacity = (double)value / 255d;
+		this.Opacity = value / 255d;
 	}
 
 	public byte GetPrimaryByte() {
@@ -147,7 +147,7 @@ internal struct ColorValue {
 	}
 
 	public void SetPrimaryByte(byte value) {
-		this.Primary = (double)value / 255d;
+		this.Primary = value / 255d;
 	}
 
 	public byte GetSecondaryByte() {
@@ -155,7 +155,7 @@ internal struct ColorValue {
 	}
 
 	public void SetSecondaryByte(byte value) {
-		this.Secondary = (double)value / 255d;
+		this.Secondary = value / 255d;
 	}
 
 	public byte GetTertiaryByte() {
@@ -163,7 +163,7 @@ internal struct ColorValue {
 	}
 
 	public void SetTertiaryByte(byte value) {
-		this.Tertiary = (double)value / 255d;
+		this.Tertiary = value / 255d;
 	}
 
 	/// <summary>
@@ -175,7 +175,7 @@ internal struct ColorValue {
 	}
 
 	public void SetQuaternaryPercent(byte value) {
-		this.Quaternary = (double)value / 100d;
+		this.Quaternary = value / 100d;
 	}
 
 	public byte GetPrimaryPercent() {
@@ -183,7 +183,7 @@ internal struct ColorValue {
 	}
 
 	public void SetPrimaryPercent(byte value) {
-		this.Primary = (double)value / 100d;
+		this.Primary = value / 100d;
 	}
 
 	public byte GetSecondaryPercent() {
@@ -191,7 +191,7 @@ internal struct ColorValue {
 	}
 
 	public void SetSecondaryPercent(byte value) {
-		this.Secondary = (double)value / 100d;
+		this.Secondary = value / 100d;
 	}
 
 	public byte GetTertiaryPercent() {
@@ -199,7 +199,7 @@ internal struct ColorValue {
 	}
 
 	public void SetTertiaryPercent(byte value) {
-		this.Tertiary = (double)value / 100d;
+		this.Tertiary = value / 100d;
 	}
 
 	public override bool Equals(object obj) {
@@ -422,7 +422,7 @@ internal sealed partial class TemplateElement : ElementBase3 {
 		try {
 			// A false answer skips the whole body, but the finally block still clears the visitor
 			// and calls EndElement, so every element is closed exactly once.
-			if (!visitor.BeginElement((Element)this)) {
+			if (!visitor.BeginElement(this)) {
 				return;
 			}
 			base.Accept(visitor);

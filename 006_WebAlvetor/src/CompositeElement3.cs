@@ -28,7 +28,7 @@ internal sealed partial class CompositeElement3 : WebAlvetor.IG.Elements.Element
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
     }
-    public CompositeElement3(WebAlvetor.IG.Elements.Element source, CreateMode mode = (CreateMode)0) : this()
+    public CompositeElement3(WebAlvetor.IG.Elements.Element source, CreateMode mode = 0) : this()
     {
         // Mode 0 leaves atom ownership as it is. Modes 1 and 2 set it explicitly.
         if (mode == (CreateMode)1)
@@ -51,7 +51,7 @@ internal sealed partial class CompositeElement3 : WebAlvetor.IG.Elements.Element
         // A kind from the base class wins. The five part keys are only classified when the base
         // returns 0.
         ElementFlags kind = base.GetKeyKind(key);
-        if ((int)kind != 0)
+        if (kind != 0)
         {
             return kind;
         }
@@ -71,7 +71,7 @@ internal sealed partial class CompositeElement3 : WebAlvetor.IG.Elements.Element
         {
             // If the visitor declines the element, the early return still runs the finally block,
             // so EndElement is always called.
-            if (!visitor.BeginElement((WebAlvetor.IG.Elements.Element)this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
@@ -122,7 +122,7 @@ internal sealed partial class CompositeElement3 : WebAlvetor.IG.Elements.Element
         {
             // Clearing the visitor and calling EndElement also happen when the visit fails or is
             // declined.
-            SetVisitor((ContentVisitor)null);
+            SetVisitor(null);
             visitor.EndElement(this);
         }
     }
@@ -130,10 +130,10 @@ internal sealed partial class CompositeElement3 : WebAlvetor.IG.Elements.Element
     {
         base.ResetElements();
         // Drops the cached parts so they are read again.
-        LeadPart = (ContentElement4)null;
-        SecondPart = (ContentElement4)null;
-        ThirdPart = (ContentElement4)null;
-        FourthPart = (ContentElement4)null;
-        FifthPart = (ContentElement4)null;
+        LeadPart = null;
+        SecondPart = null;
+        ThirdPart = null;
+        FourthPart = null;
+        FifthPart = null;
     }
 }

@@ -28,7 +28,7 @@ internal sealed partial class ContainerBlock : WebAlvetor.IG.Elements.Element
             }
         }
 
-        public ContainerBlock(WebAlvetor.IG.Elements.Element element, CreateMode mode = (CreateMode)0) : this()
+        public ContainerBlock(WebAlvetor.IG.Elements.Element element, CreateMode mode = 0) : this()
         {
             if (mode == (CreateMode)1)
             {
@@ -57,7 +57,7 @@ internal sealed partial class ContainerBlock : WebAlvetor.IG.Elements.Element
         public override ElementFlags GetKeyKind(string key)
         {
             ElementFlags kind = base.GetKeyKind(key);
-            if (kind != (ElementFlags)0)
+            if (kind != 0)
             {
                 return kind;
             }

@@ -56,7 +56,7 @@ internal sealed partial class ContainerElement2 :
     WebAlvetor.IG.Atoms.Atom a,
     IndirectObject b)
   {
-    return (base.Initialize(a, b) && ((object) GetAtom() is DictAtom));
+    return (base.Initialize(a, b) && (GetAtom() is DictAtom));
   }
   /// <summary>
   /// The four keys added here must stay in step with GetKeyKind and with the order Accept visits

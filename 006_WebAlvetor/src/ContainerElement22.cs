@@ -37,7 +37,7 @@ internal sealed partial class ContainerElement22 : Element
 	}
 	public override bool Initialize (Atom atom, IndirectObject owner)
 	{
-		return base.Initialize (atom, owner) && (object)GetAtom () is DictAtom;
+		return base.Initialize (atom, owner) && GetAtom() is DictAtom;
 	}
 	internal override void CollectKeys (List<string> keys)
 	{

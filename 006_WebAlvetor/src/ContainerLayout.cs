@@ -46,7 +46,7 @@ if (scopeReader != null) affine.Reset();
 	public override void SetPending(ElementNode2.PendingState param)
 		{
 // Reference equality skips reapplying the same state to the whole subtree.
-if ((object)param == (object)this.Pending)
+if (param == Pending)
 	{
 	return;
 	}

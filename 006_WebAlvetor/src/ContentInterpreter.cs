@@ -925,7 +925,7 @@ abstract partial class ContentInterpreter : IDisposable {
 			return RunFormContent(form, formState, context, bounds, matrix, data);
 		} finally {
 			if (data != null) {
-				((IDisposable)data).Dispose();
+                data.Dispose();
 			}
 		}
 	}

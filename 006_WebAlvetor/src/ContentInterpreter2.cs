@@ -618,7 +618,7 @@ internal partial class ContentInterpreter2
                     GetGraphicsStates().Peek().GetPathBuffer().AppendTransform(matrix);
                 }
             }
-            ProcessContent((IndirectObject)stream, content, OperatorAtom.GetTokens(content, GetSkipNames() != null ? GetSkipNames().ToArray() : null));
+            ProcessContent(stream, content, OperatorAtom.GetTokens(content, GetSkipNames() != null ? GetSkipNames().ToArray() : null));
         }
         finally
         {

@@ -1045,7 +1045,7 @@ internal abstract class ContentStateManager
             DictAtom entry = new DictAtom();
             entry[ManifestStrings.ResolveString(-42045466)] = new NameAtom(ManifestStrings.ResolveString(-42045443));
             entry[ManifestStrings.ResolveString(-42045496)] = subtype.Duplicate();
-            entry[ManifestStrings.ResolveString(-42045504)] = new ReferenceAtom2((IndirectObject) stream);
+            entry[ManifestStrings.ResolveString(-42045504)] = new ReferenceAtom2(stream);
             dictionary[ManifestStrings.ResolveString(-42045480)] = entry;
             // Raises the minimum version to 4 and never lowers it.
             if (form.MinPdfVersion < 4)

@@ -498,7 +498,7 @@ internal sealed class ContentsProcessor
                             AddWarning(string.Format(ManifestStrings.ResolveString(-42381893), a.ObjectId, cn));
                             continue;
                         }
-                        var dy = p as IndirectObject;
+                        var dy = p;
                         if (dy is StreamObject)
                         {
                             // A colour space stream without this entry is reported and not

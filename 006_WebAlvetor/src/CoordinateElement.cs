@@ -24,7 +24,7 @@ internal sealed partial class CoordinateElement : DoubleArrayElement {
     /// <summary>
     /// Mode 1 sets atom ownership, mode 2 clears it, and mode 0 leaves it unchanged.
     /// </summary>
-    public CoordinateElement(WebAlvetor.IG.Elements.Element source, CreateMode mode = (CreateMode)0) :
+    public CoordinateElement(WebAlvetor.IG.Elements.Element source, CreateMode mode = 0) :
     this()
     {
         if (mode == (CreateMode)1) {
@@ -37,7 +37,7 @@ internal sealed partial class CoordinateElement : DoubleArrayElement {
     }
     internal override void CollectKeys(System.Collections.Generic.List<string> keys) {
         base.CollectKeys(keys);
-        keys.AddRange((System.Collections.Generic.IEnumerable<string>)new string[]{
+        keys.AddRange(new string[]{
                         ManifestStrings.ResolveString(-42064030), ManifestStrings.ResolveString(-42041916),
                     });
     }
@@ -47,7 +47,7 @@ internal sealed partial class CoordinateElement : DoubleArrayElement {
     /// </summary>
     public override ElementFlags GetKeyKind(string key) {
         ElementFlags kind = base.GetKeyKind(key);
-        if ((int)kind != 0) {
+        if (kind != 0) {
             return kind;
         }
         if (key == ManifestStrings.ResolveString(-42064030)
@@ -63,7 +63,7 @@ internal sealed partial class CoordinateElement : DoubleArrayElement {
     /// </summary>
     public override void Accept(ContentVisitor visitor) {
         try {
-            if (!visitor.BeginElement((WebAlvetor.IG.Elements.Element)this)) {
+            if (!visitor.BeginElement(this)) {
                 return;
             }
             base.Accept(visitor);
@@ -135,7 +135,7 @@ internal sealed partial class CoordinateElement : DoubleArrayElement {
         } catch (System.Exception ex) {
             visitor.ReportError(this, ex);
         } finally {
-            SetVisitor((ContentVisitor)null);
+            SetVisitor(null);
             visitor.EndElement(this);
         }
     }

@@ -44,7 +44,7 @@ internal sealed class ObjectSubset {
     }
     [System.ComponentModel.Category("Settings")]
     public int AddObject(IndirectObject obj) {
-        return AddObject(obj, (System.Func<IndirectObject, DictAtom, string, bool>)null);
+        return AddObject(obj, null);
     }
     /// <summary>
     /// Returns how many objects this call added, counted as the change in subset size. Already
@@ -57,7 +57,7 @@ internal sealed class ObjectSubset {
     }
     [System.ComponentModel.Category("Settings")]
     public int AddAtom(DictAtom atom) {
-        return AddAtom(atom, (System.Func<IndirectObject, DictAtom, string, bool>)null);
+        return AddAtom(atom, null);
     }
     /// <summary>
     /// Starts from an atom rather than an object; references in it are resolved against the source
@@ -75,7 +75,7 @@ internal sealed class ObjectSubset {
     /// or single keys.
     /// </summary>
     private void AddRecursive(IndirectObject obj, int depth, System.Func<IndirectObject, DictAtom, string, bool> skip) {
-        if (skip != null && skip(obj, (DictAtom)null, (string)null)) {
+        if (skip != null && skip(obj, null, null)) {
             return;
         }
         // TryAddObject returns false for an object already in the subset, which is what stops

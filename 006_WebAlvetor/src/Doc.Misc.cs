@@ -199,7 +199,7 @@ internal partial class Document2 : IDisposable
 				for (int i=0; i<previousFontSessions.Count; i++)
 				{
 					InstalledFont.FontSession f = previousFontSessions[i];
-					if (((object)f != (object)fontSession)) f.ReleaseRef(false,false);
+					if ((f != fontSession)) f.ReleaseRef(false,false);
 				}
 			}
 			if (fontSession!=null)
@@ -350,7 +350,7 @@ internal partial class Document2 : IDisposable
 		{
 			// Assigning the same instance does nothing. A replaced colour is detached from the
 			// native document, by taking a copy, before the new one is bound.
-			if ((object)value != (object)drawColor)
+			if (value != drawColor)
 			{
 				if (drawColor!=null) drawColor.NativeColor = drawColor.NativeColor.Copy();
 				if (value!=null) nativeDocument.SetBounds(value.NativeColor);
@@ -373,7 +373,7 @@ internal partial class Document2 : IDisposable
 		get { return drawPosition; }
 		set
 		{
-			if ((object)value!=(object)drawPosition)
+			if (value != (object)drawPosition)
 			{
 				// The old position is detached so later edits to it do not move the document's
 				// drawing position. A null value clears it in native code.
@@ -398,7 +398,7 @@ internal partial class Document2 : IDisposable
 		get { return drawRectangle; }
 		set
 		{
-			if ((object)value != (object)drawRectangle)
+			if (value != drawRectangle)
 			{
 				// The old rectangle gets its own native copy, so later edits to it no longer
 				// affect the document.
@@ -423,7 +423,7 @@ internal partial class Document2 : IDisposable
 		get { return pageSize; }
 		set
 		{
-			if ((object)value != (object)pageSize)
+			if (value != pageSize)
 			{
 				if (pageSize!=null) pageSize.nativeRect = pageSize.nativeRect.Copy();
 				if (value!=null) nativeDocument.SetBorder(value.nativeRect);
@@ -472,7 +472,7 @@ internal partial class Document2 : IDisposable
 		get { return defaultTransformation; }
 		set
 		{
-			if ((object)value != (object)defaultTransformation)
+			if (value != defaultTransformation)
 			{
 				if (defaultTransformation!=null) defaultTransformation.NativeMatrix = defaultTransformation.NativeMatrix.Copy();
 				if (value!=null) nativeDocument.SetFont(value.NativeMatrix);
@@ -1527,8 +1527,8 @@ internal partial class Document2 : IDisposable
 				ReadOptions t; m.DetachSource(out t,out System.IO.Stream s2);
 				// The options and stream taken from the image are disposed only when they are not
 				// the ones the caller passed in, and so are not owned by the caller.
-				if ((t!=null) && ((object)t!=(object)g)) t.Dispose();
-				if ((s2!=null) && ((object)s2!=(object)c)) s2.Dispose();
+				if ((t!=null) && (t != g)) t.Dispose();
+				if ((s2!=null) && (s2 != c)) s2.Dispose();
 			}
 		}
 		return n>0;
@@ -1692,7 +1692,7 @@ internal partial class Document2 : IDisposable
 			for (int i=0; i<previousFontSessions.Count; i++)
 			{
 				InstalledFont.FontSession f = previousFontSessions[i];
-				if ((object)f != (object)fontSession) f.ReleaseRef(false,false);
+				if (f != fontSession) f.ReleaseRef(false,false);
 			}
 			previousFontSessions.Clear();
 		}
@@ -1840,7 +1840,7 @@ internal partial class Document2 : IDisposable
 		get { return fontSession; }
 		set
 		{
-			if ((object)value != (object)fontSession)
+			if (value != fontSession)
 			{
 				// Setting a store on a document whose native handle is gone is refused.
 				if (nativeDocument.IsSatisfied()) throw new ObjectDisposedException(ManifestStrings.ResolveString(-42071737));

@@ -154,7 +154,7 @@ internal sealed class DocumentOptimizer
         SortedDictionary<int, CancelArgs> c = new SortedDictionary<int, CancelArgs>();
         foreach (TileSet img in b)
         {
-            CancelArgs cancelArgs = new CancelArgs((IndirectObject)img.GetPage(), new ProcessingInfo(OperationSource.Image));
+            CancelArgs cancelArgs = new CancelArgs(img.GetPage(), new ProcessingInfo(OperationSource.Image));
 
             context.OnProcessing(cancelArgs);
 
@@ -604,7 +604,7 @@ internal sealed class DocumentOptimizer
             {
                 continue;
             }
-            cancelArgs = new CancelArgs((IndirectObject)c, new ProcessingInfo(OperationSource.Font));
+            cancelArgs = new CancelArgs(c, new ProcessingInfo(OperationSource.Font));
             context.OnProcessing(cancelArgs);
             if (cancelArgs.Cancel)
             {

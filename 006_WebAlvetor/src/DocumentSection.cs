@@ -54,7 +54,7 @@ internal sealed partial class DocumentSection : LabelElement3
         /// Mode 1 makes this element own its atom, mode 2 makes it not own it, and any other mode
         /// leaves ownership as it is. The document is always taken from the given element.
         /// </summary>
-        public DocumentSection(WebAlvetor.IG.Elements.Element element, CreateMode mode = (CreateMode)0) : this()
+        public DocumentSection(WebAlvetor.IG.Elements.Element element, CreateMode mode = 0) : this()
         {
             if (mode == (CreateMode)1)
             {
@@ -76,7 +76,7 @@ internal sealed partial class DocumentSection : LabelElement3
         public override ElementFlags GetKeyKind(string key)
         {
             ElementFlags kind = base.GetKeyKind(key);
-            if (kind != (ElementFlags)0)
+            if (kind != 0)
             {
                 return kind;
             }

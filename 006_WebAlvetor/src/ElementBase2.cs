@@ -70,7 +70,7 @@ internal abstract partial class ElementBase2 : HashedNameBase, IDisposable  {
 		}
 	}
 	protected void Attach(AffineTransform a) {
-		transform=new AffineMatrix3(a.NativeMatrix,(IDisposable)a);
+		transform=new AffineMatrix3(a.NativeMatrix, a);
 		if (!baseTransform.IsClipped()) {
 			transform.Append(baseTransform);}}
 
@@ -93,5 +93,5 @@ internal abstract partial class ElementBase2 : HashedNameBase, IDisposable  {
 	/// </summary>
 	public static string BuildSourceKey(DeferredTag a, PdfImageSupport.ImageFlags b, out PdfImageSupport.ImageEncoderFactory.ColorSettings e) {
 		e=PdfImageSupport.ImageEncoderFactory.ResolveColorSpace(b, a.Descriptor, a);
-		return ComposeKey(a.GetSpaceName(), new AffineMatrix3(a.GetFilter().NativeMatrix, (IDisposable)a.GetFilter()));
+		return ComposeKey(a.GetSpaceName(), new AffineMatrix3(a.GetFilter().NativeMatrix, a.GetFilter()));
 }}

@@ -44,6 +44,6 @@ internal struct ElementBounds
 	public static implicit operator DoubleRect (ElementBounds value)
 	{
 		// The rectangle is given the width and height as they are, not the right and bottom edges.
-		return new DoubleRect ((double)value.bounds.Left, (double)value.bounds.Top, (double)value.bounds.Right, (double)value.bounds.Bottom);
+		return new DoubleRect (value.bounds.Left, value.bounds.Top, value.bounds.Right, value.bounds.Bottom);
 	}
 }

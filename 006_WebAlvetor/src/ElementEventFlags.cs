@@ -36,79 +36,79 @@ internal partial struct ElementEventFlags
   /// </summary>
   public void SetUInt(uint a) => this.flags = (ElementEventFlags.ElementEventFlag) a;
 
-  public bool HasLoad2() => (this.flags & ElementEventFlags.ElementEventFlag.HasLoad) != (ElementEventFlags.ElementEventFlag) 0;
+  public bool HasLoad2() => (this.flags & ElementEventFlags.ElementEventFlag.HasLoad) != 0;
 
   public void SetHasLoad(bool a) => this.SetFlag(ElementEventFlags.ElementEventFlag.HasLoad, a);
 
-  public bool HasEnterFrame2() => (this.flags & ElementEventFlags.ElementEventFlag.HasEnterFrame) != (ElementEventFlags.ElementEventFlag) 0;
+  public bool HasEnterFrame2() => (this.flags & ElementEventFlags.ElementEventFlag.HasEnterFrame) != 0;
 
   public void SetHasEnterFrame(bool a) => this.SetFlag(ElementEventFlags.ElementEventFlag.HasEnterFrame, a);
 
-  public bool HasUnload2() => (this.flags & ElementEventFlags.ElementEventFlag.HasUnload) != (ElementEventFlags.ElementEventFlag) 0;
+  public bool HasUnload2() => (this.flags & ElementEventFlags.ElementEventFlag.HasUnload) != 0;
 
   public void SetHasUnload(bool a) => this.SetFlag(ElementEventFlags.ElementEventFlag.HasUnload, a);
 
-  public bool HasMouseMove2() => (this.flags & ElementEventFlags.ElementEventFlag.HasMouseMove) != (ElementEventFlags.ElementEventFlag) 0;
+  public bool HasMouseMove2() => (this.flags & ElementEventFlags.ElementEventFlag.HasMouseMove) != 0;
 
   public void SetHasMouseMove(bool a) => this.SetFlag(ElementEventFlags.ElementEventFlag.HasMouseMove, a);
 
-  public bool HasMouseDown2() => (this.flags & ElementEventFlags.ElementEventFlag.HasMouseDown) != (ElementEventFlags.ElementEventFlag) 0;
+  public bool HasMouseDown2() => (this.flags & ElementEventFlags.ElementEventFlag.HasMouseDown) != 0;
 
   public void SetHasMouseDown(bool a) => this.SetFlag(ElementEventFlags.ElementEventFlag.HasMouseDown, a);
 
-  public bool HasMouseUp2() => (this.flags & ElementEventFlags.ElementEventFlag.HasMouseUp) != (ElementEventFlags.ElementEventFlag) 0;
+  public bool HasMouseUp2() => (this.flags & ElementEventFlags.ElementEventFlag.HasMouseUp) != 0;
 
   public void SetHasMouseUp(bool a) => this.SetFlag(ElementEventFlags.ElementEventFlag.HasMouseUp, a);
 
-  public bool HasKeyDown2() => (this.flags & ElementEventFlags.ElementEventFlag.HasKeyDown) != (ElementEventFlags.ElementEventFlag) 0;
+  public bool HasKeyDown2() => (this.flags & ElementEventFlags.ElementEventFlag.HasKeyDown) != 0;
 
   public void SetHasKeyDown(bool a) => this.SetFlag(ElementEventFlags.ElementEventFlag.HasKeyDown, a);
 
-  public bool HasKeyUp2() => (this.flags & ElementEventFlags.ElementEventFlag.HasKeyUp) != (ElementEventFlags.ElementEventFlag) 0;
+  public bool HasKeyUp2() => (this.flags & ElementEventFlags.ElementEventFlag.HasKeyUp) != 0;
 
   public void SetHasKeyUp(bool a) => this.SetFlag(ElementEventFlags.ElementEventFlag.HasKeyUp, a);
 
-  public bool HasData2() => (this.flags & ElementEventFlags.ElementEventFlag.HasData) != (ElementEventFlags.ElementEventFlag) 0;
+  public bool HasData2() => (this.flags & ElementEventFlags.ElementEventFlag.HasData) != 0;
 
   public void SetHasData(bool a) => this.SetFlag(ElementEventFlags.ElementEventFlag.HasData, a);
 
-  public bool HasInitialize2() => (this.flags & ElementEventFlags.ElementEventFlag.HasInitialize) != (ElementEventFlags.ElementEventFlag) 0;
+  public bool HasInitialize2() => (this.flags & ElementEventFlags.ElementEventFlag.HasInitialize) != 0;
 
   public void SetHasInitialize(bool a) => this.SetFlag(ElementEventFlags.ElementEventFlag.HasInitialize, a);
 
-  public bool HasPress2() => (this.flags & ElementEventFlags.ElementEventFlag.HasPress) != (ElementEventFlags.ElementEventFlag) 0;
+  public bool HasPress2() => (this.flags & ElementEventFlags.ElementEventFlag.HasPress) != 0;
 
   public void SetHasPress(bool a) => this.SetFlag(ElementEventFlags.ElementEventFlag.HasPress, a);
 
-  public bool HasRelease2() => (this.flags & ElementEventFlags.ElementEventFlag.HasRelease) != (ElementEventFlags.ElementEventFlag) 0;
+  public bool HasRelease2() => (this.flags & ElementEventFlags.ElementEventFlag.HasRelease) != 0;
 
   public void SetHasRelease(bool a) => this.SetFlag(ElementEventFlags.ElementEventFlag.HasRelease, a);
 
-  public bool HasReleaseOutside2() => (this.flags & ElementEventFlags.ElementEventFlag.HasReleaseOutside) != (ElementEventFlags.ElementEventFlag) 0;
+  public bool HasReleaseOutside2() => (this.flags & ElementEventFlags.ElementEventFlag.HasReleaseOutside) != 0;
 
   public void SetHasReleaseOutside(bool a) => this.SetFlag(ElementEventFlags.ElementEventFlag.HasReleaseOutside, a);
 
-  public bool HasRollOver2() => (this.flags & ElementEventFlags.ElementEventFlag.HasRollOver) != (ElementEventFlags.ElementEventFlag) 0;
+  public bool HasRollOver2() => (this.flags & ElementEventFlags.ElementEventFlag.HasRollOver) != 0;
 
   public void SetHasRollOver(bool a) => this.SetFlag(ElementEventFlags.ElementEventFlag.HasRollOver, a);
 
-  public bool HasRollOut2() => (this.flags & ElementEventFlags.ElementEventFlag.HasRollOut) != (ElementEventFlags.ElementEventFlag) 0;
+  public bool HasRollOut2() => (this.flags & ElementEventFlags.ElementEventFlag.HasRollOut) != 0;
 
   public void SetHasRollOut(bool a) => this.SetFlag(ElementEventFlags.ElementEventFlag.HasRollOut, a);
 
-  public bool HasDragOver2() => (this.flags & ElementEventFlags.ElementEventFlag.HasDragOver) != (ElementEventFlags.ElementEventFlag) 0;
+  public bool HasDragOver2() => (this.flags & ElementEventFlags.ElementEventFlag.HasDragOver) != 0;
 
   public void SetHasDragOver(bool a) => this.SetFlag(ElementEventFlags.ElementEventFlag.HasDragOver, a);
 
-  public bool HasDragOut2() => (this.flags & ElementEventFlags.ElementEventFlag.HasDragOut) != (ElementEventFlags.ElementEventFlag) 0;
+  public bool HasDragOut2() => (this.flags & ElementEventFlags.ElementEventFlag.HasDragOut) != 0;
 
   public void SetHasDragOut(bool a) => this.SetFlag(ElementEventFlags.ElementEventFlag.HasDragOut, a);
 
-  public bool HasKeyPress2() => (this.flags & ElementEventFlags.ElementEventFlag.HasKeyPress) != (ElementEventFlags.ElementEventFlag) 0;
+  public bool HasKeyPress2() => (this.flags & ElementEventFlags.ElementEventFlag.HasKeyPress) != 0;
 
   public void SetHasKeyPress(bool a) => this.SetFlag(ElementEventFlags.ElementEventFlag.HasKeyPress, a);
 
-  public bool HasConstruct2() => (this.flags & ElementEventFlags.ElementEventFlag.HasConstruct) != (ElementEventFlags.ElementEventFlag) 0;
+  public bool HasConstruct2() => (this.flags & ElementEventFlags.ElementEventFlag.HasConstruct) != 0;
 
   public void SetHasConstruct(bool a) => this.SetFlag(ElementEventFlags.ElementEventFlag.HasConstruct, a);
 

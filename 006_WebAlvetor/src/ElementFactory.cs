@@ -964,7 +964,7 @@ private static TimedCache<string, Type> TypeCache = new TimedCache<string, Type>
 
 			StreamObject item_stream = b.ResolveObject(a) as StreamObject;
 			if (item_stream != null)
-				return new TypedArrayElement((IndirectObject) item_stream);
+				return new TypedArrayElement(item_stream);
 			
 			return null;
 

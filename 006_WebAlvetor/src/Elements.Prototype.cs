@@ -41,7 +41,7 @@ internal abstract class BaseOperand : AtomBase
     /// </summary>
     public override ushort GetPaintIndex()
     {
-        return (ushort)Width;
+        return Width;
     }
 
     protected override AtomBase CreateCopy()

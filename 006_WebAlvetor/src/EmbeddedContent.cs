@@ -34,7 +34,7 @@ internal sealed class EmbeddedContent
         if (parseHeaders)
         {
           Properties = new SortedList<string, string>((IComparer<string>) StringComparer.OrdinalIgnoreCase);
-          HeaderParser.ReadHeaders((TextReader) reader, Properties);
+          HeaderParser.ReadHeaders(reader, Properties);
         }
         else
           Properties = extractor.headers;
@@ -44,11 +44,11 @@ internal sealed class EmbeddedContent
         if (this.GetMimeType().IndexOf(ManifestStrings.ResolveString(-42296959), StringComparison.OrdinalIgnoreCase) != -1)
         {
           // A multipart body is handed back to the extractor and Data stays an empty array.
-          extractor.ParseMultipart((TextReader) reader, this.GetFallbackValue());
+          extractor.ParseMultipart(reader, this.GetFallbackValue());
         }
         else
         {
-          this.ReadData((TextReader) reader);
+          this.ReadData(reader);
         }
       }
       finally
@@ -166,7 +166,7 @@ internal sealed class EmbeddedContent
   /// </summary>
   private bool IsJpeg()
   {
-    return this.Data.Length > 1 && (int) this.Data[0] == (int) byte.MaxValue && (int) this.Data[1] == 216 && (int) this.Data[this.Data.Length - 2] == (int) byte.MaxValue && (int) this.Data[this.Data.Length - 1] == 217;
+    return this.Data.Length > 1 && this.Data[0] == byte.MaxValue && this.Data[1] == 216 && this.Data[this.Data.Length - 2] == byte.MaxValue && this.Data[this.Data.Length - 1] == 217;
   }
 
   /// <summary>
@@ -174,17 +174,17 @@ internal sealed class EmbeddedContent
   /// </summary>
   private bool IsTiff()
   {
-    return this.Data.Length > 1 && ((int) this.Data[0] == 73 && (int) this.Data[1] == 73 || (int) this.Data[0] == 77 && (int) this.Data[1] == 77);
+    return this.Data.Length > 1 && (this.Data[0] == 73 && this.Data[1] == 73 || this.Data[0] == 77 && this.Data[1] == 77);
   }
 
   private bool IsPng()
   {
-    return this.Data.Length > 7 && (int) this.Data[0] == 137 && (int) this.Data[1] == 80 && (int) this.Data[2] == 78 && (int) this.Data[3] == 71 && (int) this.Data[4] == 13 && (int) this.Data[5] == 10 && (int) this.Data[6] == 26 && (int) this.Data[7] == 10;
+    return this.Data.Length > 7 && this.Data[0] == 137 && this.Data[1] == 80 && this.Data[2] == 78 && this.Data[3] == 71 && this.Data[4] == 13 && this.Data[5] == 10 && this.Data[6] == 26 && this.Data[7] == 10;
   }
 
   private bool IsBmp()
   {
-    return this.Data.Length > 1 && (int) this.Data[0] == 66 && (int) this.Data[1] == 77;
+    return this.Data.Length > 1 && this.Data[0] == 66 && this.Data[1] == 77;
   }
 
   /// <summary>
@@ -199,7 +199,7 @@ internal sealed class EmbeddedContent
 
   public bool HasUtf8Bom()
   {
-    return this.Data.Length >= 3 && (int) this.Data[0] == 239 && (int) this.Data[1] == 187 && (int) this.Data[2] == 191;
+    return this.Data.Length >= 3 && this.Data[0] == 239 && this.Data[1] == 187 && this.Data[2] == 191;
   }
 
   private void ReadData(TextReader reader)

@@ -14,7 +14,7 @@ internal static class EnumSerializer<T>
     return type.Name;
   }
 
-  public static string FormatEnumValue(T value) => EnumSerializer<T>.GetEnumTypeName() + ManifestStrings.ResolveString(-42046708) + Enum.GetName(typeof (T), (object) value);
+  public static string FormatEnumValue(T value) => EnumSerializer<T>.GetEnumTypeName() + ManifestStrings.ResolveString(-42046708) + Enum.GetName(typeof (T), value);
 
   /// <summary>
   /// Writes an enum definition with one line per member in the form name and integer value;
@@ -24,7 +24,7 @@ internal static class EnumSerializer<T>
   {
     builder.Append(indenter.GetIndent()).Append(ManifestStrings.ResolveString(-42186896)).Append(EnumSerializer<T>.GetEnumTypeName()).Append(ManifestStrings.ResolveString(-42186929)).Append(indenter.BulletLine(1, '{'));
     foreach (T item in Enum.GetValues(typeof (T)))
-      builder.Append(indenter.GetIndent()).Append((object) item).Append(ManifestStrings.ResolveString(-42186918)).Append(Convert.ToInt32((object) item)).Append(ManifestStrings.ResolveString(-42186928));
+      builder.Append(indenter.GetIndent()).Append(item).Append(ManifestStrings.ResolveString(-42186918)).Append(Convert.ToInt32(item)).Append(ManifestStrings.ResolveString(-42186928));
     builder.Append(indenter.ItemText(2, '}'));
   }
 }

@@ -22,7 +22,7 @@ internal sealed class EqualityOperator : Operation
         }
 
         // Identical references are equal without any conversion.
-        if ((object)atom1 == (object)atom2)
+        if (atom1 == atom2)
         {
             return evaluator.PushBool(true);
         }
@@ -100,13 +100,13 @@ internal sealed class EqualityOperator : Operation
             }
         }
         // Undefined and null equal each other but nothing else reached here.
-        if ((object)atom1 == (object)Expression2.Undefined.Instance)
+        if (atom1 == Expression2.Undefined.Instance)
         {
-            return evaluator.PushBool((object)atom2 == (object)Expression2.NullValue.Empty);
+            return evaluator.PushBool(atom2 == Expression2.NullValue.Empty);
         }
-        if ((object)atom1 == (object)Expression2.NullValue.Empty)
+        if (atom1 == Expression2.NullValue.Empty)
         {
-            return evaluator.PushBool((object)atom2 == (object)Expression2.Undefined.Instance);
+            return evaluator.PushBool(atom2 == Expression2.Undefined.Instance);
         }
         return evaluator.PushBool(false);
     }

@@ -63,8 +63,8 @@ internal sealed partial class Evaluator2 {
 		// Floor of the logarithm gives the position of the leading digit: 1000 in radix 10 gives
 		// 3, 0.05 in radix 10 gives -2. Floating error in Log can leave this one too small at exact
 		// powers, which the check below corrects.
-		int exponent = (int)(System.Math.Floor(System.Math.Log(magnitude, (double)radix)));
-		if (System.Math.Pow((double)radix, (double)(exponent + 1)) <= magnitude) {
+		int exponent = (int)(System.Math.Floor(System.Math.Log(magnitude, radix)));
+		if (System.Math.Pow(radix, exponent + 1) <= magnitude) {
 			++exponent;
 		}
 		// Past these exponent limits the value is written as a single leading digit, a fraction
@@ -75,9 +75,9 @@ internal sealed partial class Evaluator2 {
 			// underflow to zero and the division would give infinity, so the scale is split into
 			// two half powers.
 			if (magnitude >= 2.2250738585072014E-308) {
-				magnitude /= System.Math.Pow((double)radix, (double)exponent);
+				magnitude /= System.Math.Pow(radix, exponent);
 			} else {
-				double half = System.Math.Pow((double)radix, (double)((double)exponent / 2.0));
+				double half = System.Math.Pow(radix, (double)(exponent / 2.0));
 				magnitude = magnitude / half / half;
 			}
 			int digit = (int)(System.Math.Truncate(magnitude));
@@ -85,12 +85,12 @@ internal sealed partial class Evaluator2 {
 			// The fraction loop ends only when the remainder reaches exactly zero. A finite double
 			// in any radix ends that way after a bounded number of steps, because each multiply
 			// shifts off bits of the mantissa.
-			if ((magnitude -= (double)digit) != 0.0) {
+			if ((magnitude -= digit) != 0.0) {
 				builder.Append('.');
 				do {
-					magnitude *= (double)radix;
+					magnitude *= radix;
 					builder.Append((ManifestStrings.ResolveString(-42046751))[digit = (int)(System.Math.Truncate(magnitude))]);
-				} while ((magnitude -= (double)digit) != 0.0);
+				} while ((magnitude -= digit) != 0.0);
 			}
 			builder.Append((exponent > 0) ? ManifestStrings.ResolveString(-42046763) : ManifestStrings.ResolveString(-42046756)).Append((exponent).ToString(System.Globalization.NumberFormatInfo.InvariantInfo)).Append(')');
 			return builder.ToString();
@@ -100,17 +100,17 @@ internal sealed partial class Evaluator2 {
 		if (exponent < 0) {
 			builder.Append(ManifestStrings.ResolveString(-42046685));
 		} else {
-			int power = (int)(exponent);
+			int power = exponent;
 			do {
-				double place = System.Math.Pow((double)radix, (double)power);
+				double place = System.Math.Pow(radix, power);
 				int placeDigit = (int)(System.Math.Truncate(magnitude / place));
 				// Truncating magnitude / place can round up by one when the quotient lands just
 				// below a whole number. Stepping the digit back keeps the remainder non-negative,
 				// so the next digit never falls outside the digit table.
-				if (magnitude < (double)placeDigit * place) {
+				if (magnitude < placeDigit * place) {
 					--placeDigit;
 				}
-				magnitude -= (double)placeDigit * place;
+				magnitude -= placeDigit * place;
 				builder.Append((ManifestStrings.ResolveString(-42046751))[placeDigit]);
 			} while ((--power) >= 0);
 			// When all integer digits have used up the magnitude, nothing is left for a fraction,
@@ -122,10 +122,10 @@ internal sealed partial class Evaluator2 {
 		}
 		int fractionDigit;
 		do {
-			magnitude *= (double)radix;
+			magnitude *= radix;
 			fractionDigit = (int)(System.Math.Truncate(magnitude));
 			builder.Append((ManifestStrings.ResolveString(-42046751))[fractionDigit]);
-		} while ((magnitude -= (double)fractionDigit) != 0.0);
+		} while ((magnitude -= fractionDigit) != 0.0);
 		return builder.ToString();
 	}
 
@@ -842,7 +842,7 @@ internal sealed partial class Evaluator2 {
 				catchScope.SetMember(node.Label, result, Expression2.ScriptObject.PropertyFlags.Locked);
 				this.scopes = this.scopes.WithFallback(catchScope);
 			} else if (node.Kind3 < localSlots.Length) {
-				this.localSlots[(int)(node.Kind3)] = result;
+				this.localSlots[node.Kind3] = result;
 			}
 			cursor = rangeEnd;
 			rangeStart = rangeEnd;
@@ -988,7 +988,7 @@ internal sealed partial class Evaluator2 {
 		if (value <= int.MaxValue) {
 			return PushInt((int)(value));
 		}
-		return PushNumber((double)(value));
+		return PushNumber(value);
 	}
 
 	/// <summary>
@@ -1037,7 +1037,7 @@ internal sealed partial class Evaluator2 {
 	}
 
 	public Expression2 NullToDefault(Expression2 value) {
-		return (value is Expression2.ErrorValue) ? (PopValueOr((Expression2)(Expression2.Undefined.Instance)) ?? value) : value;
+		return (value is Expression2.ErrorValue) ? (PopValueOr(Expression2.Undefined.Instance) ?? value) : value;
 	}
 
 	public Expression2 PopDouble(out double value) {

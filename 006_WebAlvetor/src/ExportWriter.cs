@@ -61,7 +61,7 @@ sealed class ExportWriter : ExportBase
 		{
 			docPage.PageSize.Text=docSource.PageSize.Text;
 			docPage.DrawRectangle.Text=docSource.PageSize.Text;
-			docPage.AddImage(docSource,nPage,(XRect2)null);
+			docPage.AddImage(docSource,nPage, null);
 			docPage.PdfOptionsProperty.AllowPageRotationChangesByPdf=false;
 			docPage.PdfOptionsProperty.OutputResolution=this.pageRenderer.GetPointsPerInch();
 			// Only text operators are passed to the rendering of the single-page copy.

@@ -517,7 +517,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
         }
 
         public Slot(ConversionContext context) :
-            base(context.CreateContext(), (ScriptObject)context.compatOps, context.randFunction)
+            base(context.CreateContext(), context.compatOps, context.randFunction)
         {
         }
 
@@ -773,7 +773,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
         }
 
         public ActionBuilder(ConversionContext context) :
-            base(context.CreateContext(), (ScriptObject)context.mathOps, context.vlookupFunction)
+            base(context.CreateContext(), context.mathOps, context.vlookupFunction)
         {
         }
 

@@ -342,7 +342,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
         /// writers.
         /// </summary>
         internal sealed class ColorPropertyAccessors : Expression2.ColorPropertyNode {
-            public ColorPropertyAccessors(Expression2.Realm realm, Expression2.FunctionObject function, Expression2.ScriptObject prototype) : base(realm, prototype, (Expression2.FunctionObject)null) {
+            public ColorPropertyAccessors(Expression2.Realm realm, Expression2.FunctionObject function, Expression2.ScriptObject prototype) : base(realm, prototype, null) {
                 AddMember(
                         ManifestStrings.ResolveString(-42055519),
                         new Expression2.FunctionObject.CallDef(
@@ -865,7 +865,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
         /// non-deletable getter/setter pair, plus one read-only method.
         /// </summary>
         internal sealed class DropShadowProperties : Expression2.ArrayObject {
-            public DropShadowProperties(Expression2.Realm realm, Expression2.FunctionObject function, Expression2.ScriptObject prototype) : base(realm, prototype, (Expression2.FunctionObject)null) {
+            public DropShadowProperties(Expression2.Realm realm, Expression2.FunctionObject function, Expression2.ScriptObject prototype) : base(realm, prototype, null) {
                 AddMember(
                         ManifestStrings.ResolveString(-42043026),
                         new Evaluator.PairEvaluator(
@@ -1330,7 +1330,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
             /// This prototype installs x and y as read/write pairs, length as a read-only getter
             /// with no setter, and the methods with their declared arities.
             /// </summary>
-            public OffsetProperties(Expression2.Realm realm, Expression2.FunctionObject function, Expression2.ScriptObject prototype) : base(realm, prototype, (Expression2.FunctionObject)null) {
+            public OffsetProperties(Expression2.Realm realm, Expression2.FunctionObject function, Expression2.ScriptObject prototype) : base(realm, prototype, null) {
                 AddMember(
                         ManifestStrings.ResolveString(-42041456),
                         new Evaluator.PairEvaluator(

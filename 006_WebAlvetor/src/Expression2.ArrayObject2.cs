@@ -281,7 +281,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 
         /// <summary>Constructor.</summary>
         public ArrayObject2(ConversionContext context)
-            : base(context.CreateContext(), (ScriptObject)context.comparisonOps, context.averageFunction) { }
+            : base(context.CreateContext(), context.comparisonOps, context.averageFunction) { }
 
         /// <summary>Creates the object that holds the array functions.</summary>
         public static ArrayObject2 CreatePrototype(Realm realm, FunctionObject function, ScriptObject prototype)
@@ -562,7 +562,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 }
                 // Calls Join with the same target and no arguments, so the default separator is
                 // used.
-                CallArgs joinArgs = new CallArgs(ref args.Pair, (ArgumentList)null);
+                CallArgs joinArgs = new CallArgs(ref args.Pair, null);
                 return Join(program, ref joinArgs);
             }
 
@@ -852,7 +852,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 // never cast to a negative int.
                 if (length > int.MaxValue)
                 {
-                    newLength = new NumberValue((double)length);
+                    newLength = new NumberValue(length);
                 }
                 else
                 {

@@ -995,7 +995,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 		{
 			this.parameterMap = template;
 			base.AddMember(ManifestStrings.ResolveString(-42049315), callee, Expression2.ScriptObject.PropertyFlags.DontEnum);
-			base.AddMember(ManifestStrings.ResolveString(-42049234), (caller == null) ? (Evaluator)Expression2.NullValue.Empty : caller, Expression2.ScriptObject.PropertyFlags.DontEnum);
+			base.AddMember(ManifestStrings.ResolveString(-42049234), (caller == null) ? Expression2.NullValue.Empty : caller, Expression2.ScriptObject.PropertyFlags.DontEnum);
 			Expression2.ArrayObject2 comparisonOps = context.comparisonOps;
 			string[] names = new string[]
 			{
@@ -1037,7 +1037,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 				base.SetMember(ManifestStrings.ResolveString(-42049091), new Expression2.IntegerValue((int)count), Expression2.ScriptObject.PropertyFlags.DontEnum);
 				return;
 			}
-			base.SetMember(ManifestStrings.ResolveString(-42049091), new Expression2.NumberValue((double)count), Expression2.ScriptObject.PropertyFlags.DontEnum);
+			base.SetMember(ManifestStrings.ResolveString(-42049091), new Expression2.NumberValue(count), Expression2.ScriptObject.PropertyFlags.DontEnum);
 		}
 
 		/// <summary>

@@ -137,7 +137,7 @@ partial class Expression2 {
         /// </summary>
         private DateTime timestamp; // UTC here
         protected DateValue(Realm a, ScriptObject b, FunctionObject e): base(a, b, e) { }
-        public DateValue(ConversionContext a,DateTime b):base(a.CreateContext(),(ScriptObject)a.textOps,a.roundFunction) {
+        public DateValue(ConversionContext a,DateTime b):base(a.CreateContext(), a.textOps, a.roundFunction) {
             timestamp=b;
         }
         public static DateValue Create(Realm a, FunctionObject b, ScriptObject e) {

@@ -8,7 +8,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
             /// Stores the bound scope, function, items and flags. It then gives this function a
             /// fresh prototype object whose back-reference to the function is not enumerable.
             /// </summary>
-            protected BoundFunction(TileWrapper scope, Expression2.ConversionContext context, int length, NameScope function, List<Operation> items, uint flags) : base(context.CreateContext(), (Expression2.ScriptObject)context.nodeFactory, context.countFunction, length) {
+            protected BoundFunction(TileWrapper scope, Expression2.ConversionContext context, int length, NameScope function, List<Operation> items, uint flags) : base(context.CreateContext(), context.nodeFactory, context.countFunction, length) {
                 Scope = scope;
                 Function = function;
                 Items = items;
@@ -16,7 +16,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                 Expression2.ScriptObject prototype = new Expression2.ScriptObject(context);
                 // The member added here points back to this function. DontEnum hides it from
                 // enumeration of the prototype.
-                prototype.AddMember(ManifestStrings.ResolveString(-42047577), (Evaluator)this, Expression2.ScriptObject.PropertyFlags.DontEnum);
+                prototype.AddMember(ManifestStrings.ResolveString(-42047577), this, Expression2.ScriptObject.PropertyFlags.DontEnum);
                 // Defined after the prototype is filled in, so lookups through this property see
                 // the back-reference.
                 DefineValue(ManifestStrings.ResolveString(-42047657), prototype);
@@ -42,7 +42,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                 // A non-null result from the lookup of the prototype property is returned at once,
                 // before a target object exists. The looked-up value itself comes back through
                 // prototypeValue.
-                result = GetValue(evaluator, (Expression2.ScriptObject)this, ManifestStrings.ResolveString(-42047657), out prototypeValue, out owner);
+                result = GetValue(evaluator, this, ManifestStrings.ResolveString(-42047657), out prototypeValue, out owner);
                 if (!evaluator.IsNullValue(result)) {
                     return result;
                 }
@@ -81,7 +81,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                 Expression2.ScriptObject owner;
                 // A non-null lookup result ends the call before a target is created or the handler
                 // runs.
-                result = GetValue(evaluator, (Expression2.ScriptObject)this, ManifestStrings.ResolveString(-42047657), out prototypeValue, out owner);
+                result = GetValue(evaluator, this, ManifestStrings.ResolveString(-42047657), out prototypeValue, out owner);
                 if (!evaluator.IsNullValue(result)) {
                     return result;
                 }
@@ -187,7 +187,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
         }
         public override Expression2 ToReference(Expression2.ConversionContext context, out Expression2.ScriptObject reference) {
             // Converts to an object by wrapping the value in a new Number each time.
-            reference = new Expression2.Number(context, (double)Value);
+            reference = new Expression2.Number(context, Value);
             return null;
         }
     }
@@ -206,7 +206,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
         public double AlphaOffset;
         protected ColorTransform(Expression2.Realm realm, Expression2.ScriptObject prototype, Expression2.FunctionObject constructor) : base(realm, prototype, constructor) {
         }
-        public ColorTransform(Expression2.ConversionContext context) : base(context.CreateContext(), (Expression2.ScriptObject)context.webOps, context.averageIfFunction) {
+        public ColorTransform(Expression2.ConversionContext context) : base(context.CreateContext(), context.webOps, context.averageIfFunction) {
         }
         /// <summary>
         /// Builds the scriptable variant, which carries the accessor members. Its constructor
@@ -220,20 +220,20 @@ internal abstract partial class Expression2 : RegisterOperandBase {
             /// Every channel is exposed as a getter/setter pair that cannot be enumerated or
             /// deleted. The two methods are also read-only.
             /// </summary>
-            public ColorTransformObject(Expression2.Realm realm, Expression2.FunctionObject function, Expression2.ScriptObject prototype) : base(realm, prototype, (Expression2.FunctionObject)null) {
-                AddMember(ManifestStrings.ResolveString(-42042995), (Evaluator)new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetRedMultiplier), new Expression2.FunctionObject.AccessorFunction(SetRedMultiplier)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
-                AddMember(ManifestStrings.ResolveString(-42042991), (Evaluator)new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetGreenMultiplier), new Expression2.FunctionObject.AccessorFunction(SetGreenMultiplier)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
-                AddMember(ManifestStrings.ResolveString(-42042885), (Evaluator)new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetBlueMultiplier), new Expression2.FunctionObject.AccessorFunction(SetBlueMultiplier)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
-                AddMember(ManifestStrings.ResolveString(-42042932), (Evaluator)new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetAlphaMultiplier), new Expression2.FunctionObject.AccessorFunction(SetAlphaMultiplier)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
-                AddMember(ManifestStrings.ResolveString(-42042922), (Evaluator)new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetRedOffset), new Expression2.FunctionObject.AccessorFunction(SetRedOffset)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
-                AddMember(ManifestStrings.ResolveString(-42041818), (Evaluator)new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetGreenOffset), new Expression2.FunctionObject.AccessorFunction(SetGreenOffset)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
-                AddMember(ManifestStrings.ResolveString(-42041804), (Evaluator)new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetBlueOffset), new Expression2.FunctionObject.AccessorFunction(SetBlueOffset)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
-                AddMember(ManifestStrings.ResolveString(-42041851), (Evaluator)new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetAlphaOffset), new Expression2.FunctionObject.AccessorFunction(SetAlphaOffset)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
-                AddMember(ManifestStrings.ResolveString(-42041749), (Evaluator)new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetRgb), new Expression2.FunctionObject.AccessorFunction(SetRgb)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
+            public ColorTransformObject(Expression2.Realm realm, Expression2.FunctionObject function, Expression2.ScriptObject prototype) : base(realm, prototype, null) {
+                AddMember(ManifestStrings.ResolveString(-42042995), new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetRedMultiplier), new Expression2.FunctionObject.AccessorFunction(SetRedMultiplier)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
+                AddMember(ManifestStrings.ResolveString(-42042991), new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetGreenMultiplier), new Expression2.FunctionObject.AccessorFunction(SetGreenMultiplier)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
+                AddMember(ManifestStrings.ResolveString(-42042885), new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetBlueMultiplier), new Expression2.FunctionObject.AccessorFunction(SetBlueMultiplier)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
+                AddMember(ManifestStrings.ResolveString(-42042932), new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetAlphaMultiplier), new Expression2.FunctionObject.AccessorFunction(SetAlphaMultiplier)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
+                AddMember(ManifestStrings.ResolveString(-42042922), new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetRedOffset), new Expression2.FunctionObject.AccessorFunction(SetRedOffset)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
+                AddMember(ManifestStrings.ResolveString(-42041818), new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetGreenOffset), new Expression2.FunctionObject.AccessorFunction(SetGreenOffset)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
+                AddMember(ManifestStrings.ResolveString(-42041804), new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetBlueOffset), new Expression2.FunctionObject.AccessorFunction(SetBlueOffset)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
+                AddMember(ManifestStrings.ResolveString(-42041851), new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetAlphaOffset), new Expression2.FunctionObject.AccessorFunction(SetAlphaOffset)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
+                AddMember(ManifestStrings.ResolveString(-42041749), new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetRgb), new Expression2.FunctionObject.AccessorFunction(SetRgb)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
                 // The trailing number is the declared argument count: 0 here and 1 for the
                 // concatenation method below.
-                AddMember(ManifestStrings.ResolveString(-42047778), (Evaluator)new Expression2.FunctionObject.CallDef(realm, function, new Expression2.FunctionObject.AccessorFunction(ToDisplayString), 0), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete | Expression2.ScriptObject.PropertyFlags.ReadOnlyFlag);
-                AddMember(ManifestStrings.ResolveString(-42049221), (Evaluator)new Expression2.FunctionObject.CallDef(realm, function, new Expression2.FunctionObject.AccessorFunction(Concatenate), 1), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete | Expression2.ScriptObject.PropertyFlags.ReadOnlyFlag);
+                AddMember(ManifestStrings.ResolveString(-42047778), new Expression2.FunctionObject.CallDef(realm, function, new Expression2.FunctionObject.AccessorFunction(ToDisplayString), 0), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete | Expression2.ScriptObject.PropertyFlags.ReadOnlyFlag);
+                AddMember(ManifestStrings.ResolveString(-42049221), new Expression2.FunctionObject.CallDef(realm, function, new Expression2.FunctionObject.AccessorFunction(Concatenate), 1), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete | Expression2.ScriptObject.PropertyFlags.ReadOnlyFlag);
             }
             /// <summary>
             /// Each accessor first checks that the receiver is a ColorTransform. The error names
@@ -445,7 +445,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
     internal partial class DisplayObject : Expression2.ScriptObject {
         protected DisplayObject(Expression2.Realm realm, Expression2.ScriptObject prototype, Expression2.FunctionObject constructor) : base(realm, prototype, constructor) {
         }
-        public DisplayObject(Expression2.ConversionContext context) : base(context.CreateContext(), (Expression2.ScriptObject)context.engineeringOps, context.textFunction) {
+        public DisplayObject(Expression2.ConversionContext context) : base(context.CreateContext(), context.engineeringOps, context.textFunction) {
         }
         public static Expression2.DisplayObject Create(Expression2.Realm realm, Expression2.FunctionObject function, Expression2.ScriptObject prototype) {
             return new Expression2.DisplayObject.Accessors(realm, function, prototype);
@@ -455,33 +455,33 @@ internal abstract partial class Expression2 : RegisterOperandBase {
             /// Adds the base display properties first, then the text-field members below. Entries
             /// with a null setter are read only.
             /// </summary>
-            public Accessors(Expression2.Realm realm, Expression2.FunctionObject function, Expression2.ScriptObject prototype) : base(realm, prototype, (Expression2.FunctionObject)null) {
+            public Accessors(Expression2.Realm realm, Expression2.FunctionObject function, Expression2.ScriptObject prototype) : base(realm, prototype, null) {
                 Expression2.BuiltinPropertyTables.DefineBaseProperties(realm, function, this);
-                AddMember(ManifestStrings.ResolveString(-42054322), (Evaluator)new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetAlignment), new Expression2.FunctionObject.AccessorFunction(SetAlignment)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
-                AddMember(ManifestStrings.ResolveString(-42054311), (Evaluator)new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetMultiline), new Expression2.FunctionObject.AccessorFunction(SetMultiline)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
-                AddMember(ManifestStrings.ResolveString(-42054226), (Evaluator)new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetBackgroundColor), new Expression2.FunctionObject.AccessorFunction(SetBackgroundColor)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
-                AddMember(ManifestStrings.ResolveString(-42054224), (Evaluator)new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetBorder), new Expression2.FunctionObject.AccessorFunction(SetBorder)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
-                AddMember(ManifestStrings.ResolveString(-42054259), (Evaluator)new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetTextColor), new Expression2.FunctionObject.AccessorFunction(SetTextColor)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
-                AddMember(ManifestStrings.ResolveString(-42054253), (Evaluator)new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetBold), new Expression2.FunctionObject.AccessorFunction(SetBold)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
-                AddMember(ManifestStrings.ResolveString(-42054176), (Evaluator)new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetItalic), new Expression2.FunctionObject.AccessorFunction(SetItalic)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
-                AddMember(ManifestStrings.ResolveString(-42054145), (Evaluator)new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetText), new Expression2.FunctionObject.AccessorFunction(SetText)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
+                AddMember(ManifestStrings.ResolveString(-42054322), new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetAlignment), new Expression2.FunctionObject.AccessorFunction(SetAlignment)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
+                AddMember(ManifestStrings.ResolveString(-42054311), new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetMultiline), new Expression2.FunctionObject.AccessorFunction(SetMultiline)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
+                AddMember(ManifestStrings.ResolveString(-42054226), new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetBackgroundColor), new Expression2.FunctionObject.AccessorFunction(SetBackgroundColor)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
+                AddMember(ManifestStrings.ResolveString(-42054224), new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetBorder), new Expression2.FunctionObject.AccessorFunction(SetBorder)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
+                AddMember(ManifestStrings.ResolveString(-42054259), new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetTextColor), new Expression2.FunctionObject.AccessorFunction(SetTextColor)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
+                AddMember(ManifestStrings.ResolveString(-42054253), new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetBold), new Expression2.FunctionObject.AccessorFunction(SetBold)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
+                AddMember(ManifestStrings.ResolveString(-42054176), new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetItalic), new Expression2.FunctionObject.AccessorFunction(SetItalic)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
+                AddMember(ManifestStrings.ResolveString(-42054145), new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetText), new Expression2.FunctionObject.AccessorFunction(SetText)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
                 // Read-only: there is no setter, and the flag also marks it ReadOnly.
-                AddMember(ManifestStrings.ResolveString(-42049091), (Evaluator)new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetFontSize), (Expression2.FunctionObject.AccessorFunction)null), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete | Expression2.ScriptObject.PropertyFlags.ReadOnlyFlag);
-                AddMember(ManifestStrings.ResolveString(-42054194), (Evaluator)new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetLetterSpacing), new Expression2.FunctionObject.AccessorFunction(SetLetterSpacing)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
-                AddMember(ManifestStrings.ResolveString(-42054183), (Evaluator)new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetUnderline), new Expression2.FunctionObject.AccessorFunction(SetUnderline)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
-                AddMember(ManifestStrings.ResolveString(-42057175), (Evaluator)new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetRotation), new Expression2.FunctionObject.AccessorFunction(SetRotation)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
-                AddMember(ManifestStrings.ResolveString(-42057160), (Evaluator)new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetEditable), new Expression2.FunctionObject.AccessorFunction(SetEditable)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
-                AddMember(ManifestStrings.ResolveString(-42057207), (Evaluator)new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(ResolveGet), new Expression2.FunctionObject.AccessorFunction(CallMethod)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
-                AddMember(ManifestStrings.ResolveString(-42057212), (Evaluator)new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetText2), new Expression2.FunctionObject.AccessorFunction(SetText2)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
-                AddMember(ManifestStrings.ResolveString(-42057193), (Evaluator)new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetName), new Expression2.FunctionObject.AccessorFunction(SetFlag)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
-                AddMember(ManifestStrings.ResolveString(-42057114), (Evaluator)new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetObject), new Expression2.FunctionObject.AccessorFunction(SetObject)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
+                AddMember(ManifestStrings.ResolveString(-42049091), new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetFontSize), null), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete | Expression2.ScriptObject.PropertyFlags.ReadOnlyFlag);
+                AddMember(ManifestStrings.ResolveString(-42054194), new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetLetterSpacing), new Expression2.FunctionObject.AccessorFunction(SetLetterSpacing)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
+                AddMember(ManifestStrings.ResolveString(-42054183), new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetUnderline), new Expression2.FunctionObject.AccessorFunction(SetUnderline)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
+                AddMember(ManifestStrings.ResolveString(-42057175), new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetRotation), new Expression2.FunctionObject.AccessorFunction(SetRotation)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
+                AddMember(ManifestStrings.ResolveString(-42057160), new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetEditable), new Expression2.FunctionObject.AccessorFunction(SetEditable)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
+                AddMember(ManifestStrings.ResolveString(-42057207), new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(ResolveGet), new Expression2.FunctionObject.AccessorFunction(CallMethod)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
+                AddMember(ManifestStrings.ResolveString(-42057212), new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetText2), new Expression2.FunctionObject.AccessorFunction(SetText2)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
+                AddMember(ManifestStrings.ResolveString(-42057193), new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetName), new Expression2.FunctionObject.AccessorFunction(SetFlag)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
+                AddMember(ManifestStrings.ResolveString(-42057114), new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetObject), new Expression2.FunctionObject.AccessorFunction(SetObject)), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
                 // The two offset properties have no setter, but unlike the one above they lack
                 // ReadOnlyFlag.
-                AddMember(ManifestStrings.ResolveString(-42057097), (Evaluator)new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetOffsetX), (Expression2.FunctionObject.AccessorFunction)null), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
-                AddMember(ManifestStrings.ResolveString(-42057145), (Evaluator)new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetOffsetY), (Expression2.FunctionObject.AccessorFunction)null), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
-                AddMember(ManifestStrings.ResolveString(-42057132), (Evaluator)new Expression2.FunctionObject.CallDef(realm, function, new Expression2.FunctionObject.AccessorFunction(AppendItem), 1), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete | Expression2.ScriptObject.PropertyFlags.ReadOnlyFlag);
-                AddMember(ManifestStrings.ResolveString(-42057025), (Evaluator)new Expression2.FunctionObject.CallDef(realm, function, new Expression2.FunctionObject.AccessorFunction(AppendItems), 1), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete | Expression2.ScriptObject.PropertyFlags.ReadOnlyFlag);
-                AddMember(ManifestStrings.ResolveString(-42057085), (Evaluator)new Expression2.FunctionObject.CallDef(realm, function, new Expression2.FunctionObject.AccessorFunction(RenderImage), 0), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete | Expression2.ScriptObject.PropertyFlags.ReadOnlyFlag);
+                AddMember(ManifestStrings.ResolveString(-42057097), new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetOffsetX), null), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
+                AddMember(ManifestStrings.ResolveString(-42057145), new Evaluator.PairEvaluator(realm, function, new Expression2.FunctionObject.AccessorFunction(GetOffsetY), null), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete);
+                AddMember(ManifestStrings.ResolveString(-42057132), new Expression2.FunctionObject.CallDef(realm, function, new Expression2.FunctionObject.AccessorFunction(AppendItem), 1), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete | Expression2.ScriptObject.PropertyFlags.ReadOnlyFlag);
+                AddMember(ManifestStrings.ResolveString(-42057025), new Expression2.FunctionObject.CallDef(realm, function, new Expression2.FunctionObject.AccessorFunction(AppendItems), 1), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete | Expression2.ScriptObject.PropertyFlags.ReadOnlyFlag);
+                AddMember(ManifestStrings.ResolveString(-42057085), new Expression2.FunctionObject.CallDef(realm, function, new Expression2.FunctionObject.AccessorFunction(RenderImage), 0), Expression2.ScriptObject.PropertyFlags.DontEnum | Expression2.ScriptObject.PropertyFlags.DontDelete | Expression2.ScriptObject.PropertyFlags.ReadOnlyFlag);
             }
             /// <summary>
             /// Returns null when the holder is null or its Source2 is not a RichTextElement. Every

@@ -70,7 +70,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
 						// An index whose binding is the Undefined instance still counts toward the
 						// final length. Its value is left out of the sort, so the undefined slots
 						// end up after all defined values.
-						if ((object)entry.Value.Binding != Undefined.Instance) {
+						if (entry.Value.Binding != Undefined.Instance) {
 							values.Add(value);
 						}
 					}
@@ -98,7 +98,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
 								return evaluator.NullToUndefined(error);
 							}
 							indices.Add(index);
-							if ((object)entry.Value.Binding != Undefined.Instance) {
+							if (entry.Value.Binding != Undefined.Instance) {
 								values.Add(value);
 							}
 						}
@@ -646,7 +646,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
 
 		protected DocumentValue(Realm realm, ScriptObject parent, FunctionObject function) : base(realm, parent, function) {
 		}
-		public DocumentValue(ConversionContext context, XmlDocument document) : base(context.CreateContext(), (ScriptObject)context.matrixOps, context.sourceFunction) {
+		public DocumentValue(ConversionContext context, XmlDocument document) : base(context.CreateContext(), context.matrixOps, context.sourceFunction) {
 			// The wrapped document keeps whitespace by default. Load flips this only while
 			// parsing.
 			document.PreserveWhitespace = true;

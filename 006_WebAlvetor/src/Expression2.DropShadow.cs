@@ -370,9 +370,9 @@ internal abstract partial class Expression2 : RegisterOperandBase
             highlightColor = (uint)(pair.startPoint.ToInt32() & 0xFFFFFF);
             // The R channel divided by 255 gives the opacity. 255 maps to 1.0 and 128 to about
             // 0.502.
-            highlightOpacity = (double)pair.startPoint.R / 255.0;
+            highlightOpacity = pair.startPoint.R / 255.0;
             shadowColor = (uint)(pair.endPoint.ToInt32() & 0xFFFFFF);
-            shadowOpacity = (double)pair.endPoint.R / 255.0;
+            shadowOpacity = pair.endPoint.R / 255.0;
         }
 
         public static DropShadow Create(Realm realm, FunctionObject function, ScriptObject prototype)

@@ -229,7 +229,7 @@ abstract partial class Expression2 : RegisterOperandBase {
 		private string culture;
 
 		protected FontObject(Realm realm, ScriptObject parent, FunctionObject function) : base(realm, parent, function) { }
-		public FontObject(ConversionContext context) : base(context.CreateContext(), (ScriptObject)context.databaseOps, context.powerFunction) { }
+		public FontObject(ConversionContext context) : base(context.CreateContext(), context.databaseOps, context.powerFunction) { }
 		public FontObject(bool flag) : base(flag) { }
 
 		public static FontObject CreateStyle(Realm realm, FunctionObject function, ScriptObject parent) {

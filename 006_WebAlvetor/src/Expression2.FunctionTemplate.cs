@@ -33,17 +33,17 @@ internal abstract partial class Expression2 : RegisterOperandBase
 			uint argumentCount;
 			// With no argument list, or a zero count, the result is an empty arguments object and
 			// every named parameter is reset to Undefined.
-			if ((((object)arguments) == (object)(null)) || ((argumentCount = arguments.Count()) <= 0u))
+			if ((arguments == null) || ((argumentCount = arguments.Count()) <= 0u))
 			{
 				for (nameIndex = 0; nameIndex < this.columnNames.Length; nameIndex++)
 				{
-					if ((((object)registerMap) == (object)(null)) || (registerMap[nameIndex] <= (byte)0) || (registerMap[nameIndex] >= registers.Length))
+					if ((registerMap == null) || (registerMap[nameIndex] <= 0) || (registerMap[nameIndex] >= registers.Length))
 					{
 						this.SetMember(this.columnNames[nameIndex], Expression2.Undefined.Instance, ArgumentFlags);
 					}
 					else
 					{
-						registers[(int)(registerMap[nameIndex])] = Expression2.Undefined.Instance;
+						registers[registerMap[nameIndex]] = Expression2.Undefined.Instance;
 					}
 				}
 				result.SetArgumentValues(0u, 0u, new Expression2[(int)0u]);
@@ -68,20 +68,20 @@ internal abstract partial class Expression2 : RegisterOperandBase
 			Expression2 inheritedValue;
 			// An offset at or past the element array's end means no dense values exist, so every
 			// named parameter is reset to Undefined.
-			if ((((object)elements) == (object)(null)) || (offset >= (uint)(elements.Length)))
+			if ((elements == null) || (offset >= (uint)(elements.Length)))
 			{
 				available = 0u;
 				for (nameIndex = 0; nameIndex < this.columnNames.Length; nameIndex++)
 				{
 					// A register entry of 0, or one that is out of range, means the parameter has
 					// no register, so it is stored as a member instead.
-					if ((((object)registerMap) == (object)(null)) || (registerMap[nameIndex] <= (byte)0) || (registerMap[nameIndex] >= registers.Length))
+					if ((registerMap == null) || (registerMap[nameIndex] <= 0) || (registerMap[nameIndex] >= registers.Length))
 					{
 						this.SetMember(this.columnNames[nameIndex], Expression2.Undefined.Instance, ArgumentFlags);
 					}
 					else
 					{
-						registers[(int)(registerMap[nameIndex])] = Expression2.Undefined.Instance;
+						registers[registerMap[nameIndex]] = Expression2.Undefined.Instance;
 					}
 				}
 				slotCount = namedCount;
@@ -99,27 +99,27 @@ internal abstract partial class Expression2 : RegisterOperandBase
 				uint copyCount = Math.Min(namedCount, available);
 				for (index = 0u; index < copyCount; index++)
 				{
-					if ((((object)registerMap) == (object)(null)) || (registerMap[(int)index] <= (byte)0) || (registerMap[(int)index] >= registers.Length))
+					if ((registerMap == null) || (registerMap[(int)index] <= 0) || (registerMap[(int)index] >= registers.Length))
 					{
 						// Null elements, meaning holes, are stored as Undefined.
 						this.SetMember(this.columnNames[(int)index], ((elements[(int)(offset + index)]) ?? (Expression2.Undefined.Instance)), ArgumentFlags);
 					}
 					else
 					{
-						registers[(int)(registerMap[(int)index])] = ((elements[(int)(offset + index)]) ?? (Expression2.Undefined.Instance));
+						registers[registerMap[(int)index]] = ((elements[(int)(offset + index)]) ?? (Expression2.Undefined.Instance));
 					}
 				}
 				// Named parameters with no supplied value are reset to Undefined, so stale values
 				// from an earlier call do not remain.
 				for (remaining = copyCount; remaining < (uint)(this.columnNames.Length); remaining++)
 				{
-					if ((((object)registerMap) == (object)(null)) || (registerMap[(int)remaining] <= (byte)0) || (registerMap[(int)remaining] >= registers.Length))
+					if ((registerMap == null) || (registerMap[(int)remaining] <= 0) || (registerMap[(int)remaining] >= registers.Length))
 					{
 						this.SetMember(this.columnNames[(int)remaining], Expression2.Undefined.Instance, ArgumentFlags);
 					}
 					else
 					{
-						registers[(int)(registerMap[(int)remaining])] = Expression2.Undefined.Instance;
+						registers[registerMap[(int)remaining]] = Expression2.Undefined.Instance;
 					}
 				}
 				// Slots cover every named parameter plus any extra positional value the element
@@ -153,7 +153,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 			if (argumentCount > available)
 			{
 				range = arguments.GetRange();
-				if ((((object)range) != (object)(null)))
+				if ((range != null))
 				{
 					invariant = NumberFormatInfo.InvariantInfo;
 					assigned = new List<uint>();
@@ -170,7 +170,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 							{
 								Expression2.ArgumentBinding ownBinding = new Expression2.ArgumentBinding(entry.Value.Context.Parent, range);
 								ownError = entry.Value.Binding.Evaluate(evaluator, ref ownBinding, out ownValue);
-								if (((object)ownError) != (object)(null))
+								if (ownError != null)
 								{
 									argumentsObject = null;
 									return ownError;
@@ -183,14 +183,14 @@ internal abstract partial class Expression2 : RegisterOperandBase
 								// directly on the arguments object.
 								if (ownIndex < namedCount)
 								{
-									if ((((object)registerMap) != (object)(null)) && (registerMap[(int)ownIndex] > (byte)0) && (registerMap[(int)ownIndex] < registers.Length))
+									if ((registerMap != null) && (registerMap[(int)ownIndex] > 0) && (registerMap[(int)ownIndex] < registers.Length))
 									{
-										registers[(int)(registerMap[(int)ownIndex])] = ownValue;
+										registers[registerMap[(int)ownIndex]] = ownValue;
 									}
 									else
 									{
 										ownError = this.SetValue(evaluator, this.columnNames[(int)ownIndex], ownValue);
-										if (((object)ownError) != (object)(null))
+										if (ownError != null)
 										{
 											argumentsObject = null;
 											return ownError;
@@ -207,7 +207,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 									// property name; otherwise the name is rebuilt from the
 									// rebased index.
 									ownError = result.SetValue(evaluator, ownIndex, ((offset == 0u) ? entry.Key : ownIndex.ToString(invariant)), ownValue);
-									if (((object)ownError) != (object)(null))
+									if (ownError != null)
 									{
 										argumentsObject = null;
 										return ownError;
@@ -220,7 +220,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 					Comparer<uint> comparer = Comparer<uint>.Default;
 					// Parent scopes are walked nearest first, so an index that is already assigned
 					// shadows the same index further up.
-					for (scope = range.Parent; ((object)scope) != (object)(null); scope = scope.Parent)
+					for (scope = range.Parent; scope != null; scope = scope.Parent)
 					{
 						// The binary search needs a sorted prefix, so the list is re-sorted only
 						// after it has grown. Indices added inside the current scope are not in
@@ -241,7 +241,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 								{
 									Expression2.ArgumentBinding inheritedBinding = new Expression2.ArgumentBinding(inheritedEntry.Value.Context.Parent, range);
 									inheritedError = inheritedEntry.Value.Binding.Evaluate(evaluator, ref inheritedBinding, out inheritedValue);
-									if (((object)inheritedError) != (object)(null))
+									if (inheritedError != null)
 									{
 										argumentsObject = null;
 										return inheritedError;
@@ -249,14 +249,14 @@ internal abstract partial class Expression2 : RegisterOperandBase
 									assigned.Add(inheritedIndex);
 									if (inheritedIndex < namedCount)
 									{
-										if ((((object)registerMap) != (object)(null)) && (registerMap[(int)inheritedIndex] > (byte)0) && (registerMap[(int)inheritedIndex] < registers.Length))
+										if ((registerMap != null) && (registerMap[(int)inheritedIndex] > 0) && (registerMap[(int)inheritedIndex] < registers.Length))
 										{
-											registers[(int)(registerMap[(int)inheritedIndex])] = inheritedValue;
+											registers[registerMap[(int)inheritedIndex]] = inheritedValue;
 										}
 										else
 										{
 											inheritedError = this.SetValue(evaluator, this.columnNames[(int)inheritedIndex], inheritedValue);
-											if (((object)inheritedError) != (object)(null))
+											if (inheritedError != null)
 											{
 												argumentsObject = null;
 												return inheritedError;
@@ -270,7 +270,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 									else
 									{
 										inheritedError = result.SetValue(evaluator, inheritedIndex, ((offset == 0u) ? inheritedEntry.Key : inheritedIndex.ToString(invariant)), inheritedValue);
-										if (((object)inheritedError) != (object)(null))
+										if (inheritedError != null)
 										{
 											argumentsObject = null;
 											return inheritedError;
@@ -479,7 +479,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 			this.AddMember(ManifestStrings.ResolveString(-42045152), Expression2.NullValue.Empty, BuiltinFlags);
 			this.AddMember(ManifestStrings.ResolveString(-42045121), new Expression2.StringValue(ManifestStrings.ResolveString(-42045175)), BuiltinFlags);
 			// A getter-only accessor; the null setter leaves the property with no setter.
-			this.AddMember(ManifestStrings.ResolveString(-42045183), new Evaluator.PairEvaluator(realm, this.nodeFactory, new Expression2.FunctionObject.AccessorFunction(this.ResolveSelfReference), (Expression2.FunctionObject.AccessorFunction)null), BuiltinFlags);
+			this.AddMember(ManifestStrings.ResolveString(-42045183), new Evaluator.PairEvaluator(realm, this.nodeFactory, new Expression2.FunctionObject.AccessorFunction(this.ResolveSelfReference), null), BuiltinFlags);
 			this.AddMember(ManifestStrings.ResolveString(-42045155), new Expression2.FunctionObject.CallDef(realm, this.nodeFactory, new Expression2.FunctionObject.AccessorFunction(this.NullValueFunction), 0), BuiltinFlags);
 			this.AddMember(ManifestStrings.ResolveString(-42045086), new Expression2.FunctionObject.CallDef(realm, this.nodeFactory, new Expression2.FunctionObject.AccessorFunction(this.ConfigureFilters), 4), BuiltinFlags);
 			this.AddMember(ManifestStrings.ResolveString(-42045065), new Expression2.FunctionObject.CallDef(realm, this.nodeFactory, new Expression2.FunctionObject.AccessorFunction(this.NoOperation), 0), BuiltinFlags);
@@ -566,8 +566,8 @@ internal abstract partial class Expression2 : RegisterOperandBase
 		private Expression2 ResolveSelfReference(Evaluator2 evaluator, ref Expression2.CallArgs args)
 		{
 			SequenceNode root = evaluator.GetRootObject();
-			Expression2.ScriptObject context = (((object)root) == (object)(null)) ? null : root.GetContext();
-			return ((((object)context) != (object)(null)) ? (evaluator.PushOrNull(context)) : (evaluator.PushNull()));
+			Expression2.ScriptObject context = (root == null) ? null : root.GetContext();
+			return ((context != null) ? (evaluator.PushOrNull(context)) : (evaluator.PushNull()));
 		}
 		private Expression2 NullValueFunction(Evaluator2 evaluator, ref Expression2.CallArgs args)
 		{
@@ -592,7 +592,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 				return evaluator.PushNull();
 			}
 			Expression2 error = args.GetArgument(evaluator, 0u, out value);
-			if (((object)error) != (object)(null))
+			if (error != null)
 			{
 				return evaluator.NullToUndefined(error);
 			}
@@ -607,7 +607,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 				return evaluator.NullToUndefined(error);
 			}
 			string[] names = null;
-			if (((object)value) != (object)Expression2.NullValue.Empty)
+			if (value != NullValue.Empty)
 			{
 				string list;
 				error = value.ToText(evaluator, out list);
@@ -727,7 +727,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 			}
 			string methodName = null;
 			// With only two arguments, or a numeric second argument, the function form is used.
-			if ((count <= 2u) || ((object)value is Expression2.Literal) || ((object)value is Expression2.Number))
+			if ((count <= 2u) || (value is Expression2.Literal) || (value is Expression2.Number))
 			{
 				error = value.ToNumber(evaluator, out number);
 				if (error != null)
@@ -740,7 +740,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 				}
 				delay = (uint)number;
 			}
-			else if (((object)value is Expression2.StringValue) || ((object)value is Expression2.TextValue))
+			else if ((value is Expression2.StringValue) || (value is Expression2.TextValue))
 			{
 				error = value.ToText(evaluator, out methodName);
 				if (error != null)

@@ -208,7 +208,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                             DelegateNode node;
 
                             node = value as DelegateNode;
-                            if(null != (object)node)
+                            if(null != node)
                                 element.SetBreakInfo(node);
                         }
                     }
@@ -280,7 +280,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                             FontObject font;
 
                             font = value as FontObject;
-                            if(null != (object)font)
+                            if(null != font)
                                 element.GetFormat().CopyFrom(font);
                         }
                     }
@@ -338,7 +338,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                                 FontObject font;
 
                                 font = value as FontObject;
-                                if(null != (object)font)
+                                if(null != font)
                                     element.GetFormat().CopyFrom(font);
                             }
                         }
@@ -402,7 +402,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
         public Matrix2(ConversionContext context, double scaleX, double skewY,
         double skewX, double scaleY,
         double translateX, double translateY):
-            base(context.CreateContext(), (ScriptObject)context.cubeOps, context.countIfFunction)
+            base(context.CreateContext(), context.cubeOps, context.countIfFunction)
         {
             this.ScaleX = scaleX;
             this.SkewY = skewY;
@@ -812,7 +812,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 Matrix2 matrix;
 
                 matrix = args.GetTarget() as Matrix2;
-                if(null == (object)matrix)
+                if(null == matrix)
                     return evaluator.CreateQuotedTripleError(true, ManifestStrings.ResolveString(-42041759),  ManifestStrings.ResolveString(-42041525),  ManifestStrings.ResolveString(-42041617));
                 {
                     double scaleX;
@@ -864,7 +864,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 Matrix2 matrix;
 
                 matrix = args.GetTarget() as Matrix2;
-                if(null == (object)matrix)
+                if(null == matrix)
                     return evaluator.CreateQuotedTripleError(true, ManifestStrings.ResolveString(-42041759),  ManifestStrings.ResolveString(-42041525),  ManifestStrings.ResolveString(-42041601));
                 {
                     double scaleX;
@@ -913,7 +913,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 Matrix2 matrix;
 
                 matrix = args.GetTarget() as Matrix2;
-                if(null == (object)matrix)
+                if(null == matrix)
                     return evaluator.CreateQuotedTripleError(true, ManifestStrings.ResolveString(-42041759),  ManifestStrings.ResolveString(-42041525),  ManifestStrings.ResolveString(-42041657));
                 {
                     Vector2 point;
@@ -950,7 +950,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 Matrix2 matrix;
 
                 matrix = args.GetTarget() as Matrix2;
-                if(null == (object)matrix)
+                if(null == matrix)
                     return evaluator.CreateQuotedTripleError(true, ManifestStrings.ResolveString(-42041759),  ManifestStrings.ResolveString(-42041525),  ManifestStrings.ResolveString(-42041555));
                     {
                         matrix.ScaleX = 1d;
@@ -967,7 +967,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 Matrix2 matrix;
 
                 matrix = args.GetTarget() as Matrix2;
-                if(null == (object)matrix)
+                if(null == matrix)
                     return evaluator.CreateQuotedTripleError(true, ManifestStrings.ResolveString(-42041759),  ManifestStrings.ResolveString(-42041525),  ManifestStrings.ResolveString(-42041540));
                     {
                         matrix.Invert();
@@ -983,7 +983,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 Matrix2 matrix;
 
                 matrix = args.GetTarget() as Matrix2;
-                if(null == (object)matrix)
+                if(null == matrix)
                     return evaluator.CreateQuotedTripleError(true, ManifestStrings.ResolveString(-42041759),  ManifestStrings.ResolveString(-42041525),  ManifestStrings.ResolveString(-42041591));
                     {
                         double angle;
@@ -1026,7 +1026,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 Matrix2 matrix;
 
                 matrix = args.GetTarget() as Matrix2;
-                if(null == (object)matrix)
+                if(null == matrix)
                     return evaluator.CreateQuotedTripleError(true, ManifestStrings.ResolveString(-42041759),  ManifestStrings.ResolveString(-42041525),  ManifestStrings.ResolveString(-42041574));
                     {
                         double x;
@@ -1090,7 +1090,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 Matrix2 matrix;
 
                 matrix = args.GetTarget() as Matrix2;
-                if(null == (object)matrix)
+                if(null == matrix)
                     return evaluator.CreateQuotedTripleError(true, ManifestStrings.ResolveString(-42041759),  ManifestStrings.ResolveString(-42041525),  ManifestStrings.ResolveString(-42041578));
                 {
                     Vector2 point;
@@ -1130,7 +1130,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 Matrix2 matrix;
 
                 matrix = args.GetTarget() as Matrix2;
-                if(null == (object)matrix)
+                if(null == matrix)
                     return evaluator.CreateQuotedTripleError(true, ManifestStrings.ResolveString(-42041759),  ManifestStrings.ResolveString(-42041525),  ManifestStrings.ResolveString(-42041477));
                     {
                         double offsetX;
@@ -1204,49 +1204,49 @@ internal abstract partial class Expression2 : RegisterOperandBase
         /// </summary>
         public override bool ToBool()
         {
-            return (Value != (float)0) && ( ! float.IsNaN(Value));
+            return (Value != 0) && ( ! float.IsNaN(Value));
         }   
         public override string GetText(ConversionContext context)
         {
-            return Evaluator2.FormatNumber((double)Value);
+            return Evaluator2.FormatNumber(Value);
         }
         public override double GetNumber(ConversionContext context)
         {
-            return (double)Value;
+            return Value;
         }
         public override uint GetUnsignedValue()
         {
-            return (uint)Evaluator2.ToInt32((double)Value);
+            return (uint)Evaluator2.ToInt32(Value);
         }
         public override ushort GetShortValue()
         {
-            return (ushort)Evaluator2.ToInt32((double)Value);
+            return (ushort)Evaluator2.ToInt32(Value);
         }
         public override int GetInteger()
         {
-            return Evaluator2.ToInt32((double)Value);
+            return Evaluator2.ToInt32(Value);
         }
         public override bool TryGetInt32(out int result)
         {
-            return Evaluator2.TryConvertToInt32((double)Value, out result);
+            return Evaluator2.TryConvertToInt32(Value, out result);
         }
         public override bool TryGetIndex(out int result)
         {
-            return Evaluator2.TryTruncateToInt32((double)Value, out result);
+            return Evaluator2.TryTruncateToInt32(Value, out result);
         }
         public override Expression2 ToText(Evaluator2 evaluator, out string text)
         {
-            text = Evaluator2.FormatNumber((double)Value);
+            text = Evaluator2.FormatNumber(Value);
             return null;
         }
         public override Expression2 ToNumber(Evaluator2 evaluator, out double number)
         {
-            number = (double)Value;
+            number = Value;
             return null;
         }
         public override Expression2 ToInteger(Evaluator2 evaluator, out int number)
         {
-            number = Evaluator2.ToInt32((double)Value);
+            number = Evaluator2.ToInt32(Value);
             return null;
         }
         public override Expression2 ToFlagAndInteger(Evaluator2 evaluator, out bool flag,
@@ -1268,7 +1268,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
         public override Expression2 ToReference(ConversionContext context, out ScriptObject reference)
         {
             {
-                reference = new Number(context, (double)Value);
+                reference = new Number(context, Value);
                 return null;
             }
         }

@@ -138,21 +138,21 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                                 if (ticks > 0L) {
                                     ticks += 9999L;
                                 }
-                                date.timestamp = date.timestamp.AddMilliseconds((double)(ticks / 10000L));
+                                date.timestamp = date.timestamp.AddMilliseconds(ticks / 10000L);
                             } catch {
                                 DateTime adjusted = date.timestamp;
                                 try {
                                     if (hour != current.Hour) {
-                                        adjusted = adjusted.AddHours((double)(hour - current.Hour));
+                                        adjusted = adjusted.AddHours(hour - current.Hour);
                                     }
                                     if (minute != current.Minute) {
-                                        adjusted = adjusted.AddMinutes((double)(minute - current.Minute));
+                                        adjusted = adjusted.AddMinutes(minute - current.Minute);
                                     }
                                     if (second != current.Second) {
-                                        adjusted = adjusted.AddSeconds((double)(second - current.Second));
+                                        adjusted = adjusted.AddSeconds(second - current.Second);
                                     }
                                     if (millisecond != current.Millisecond) {
-                                        adjusted = adjusted.AddMilliseconds((double)(millisecond - current.Millisecond));
+                                        adjusted = adjusted.AddMilliseconds(millisecond - current.Millisecond);
                                     }
                                     date.timestamp = adjusted;
                                 }
@@ -203,12 +203,12 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                                 // When the constructor rejects the value, such as 1500, the raw
                                 // difference is applied instead, so the overflow carries into the
                                 // seconds.
-                                delta = (long)(millisecond - current.Millisecond);
+                                delta = millisecond - current.Millisecond;
                             }
                             // AddMilliseconds can still throw near the ends of the DateTime range.
                             // In that case the timestamp is left as it was.
                             try {
-                                date.timestamp = date.timestamp.AddMilliseconds((double)delta);
+                                date.timestamp = date.timestamp.AddMilliseconds(delta);
                             }
                             catch {
                             }
@@ -260,18 +260,18 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                                 if (ticks > 0L) {
                                     ticks += 9999L;
                                 }
-                                date.timestamp = date.timestamp.AddMilliseconds((double)(ticks / 10000L));
+                                date.timestamp = date.timestamp.AddMilliseconds(ticks / 10000L);
                             } catch {
                                 DateTime adjusted = date.timestamp;
                                 try {
                                     if (minute != current.Minute) {
-                                        adjusted = adjusted.AddMinutes((double)(minute - current.Minute));
+                                        adjusted = adjusted.AddMinutes(minute - current.Minute);
                                     }
                                     if (second != current.Second) {
-                                        adjusted = adjusted.AddSeconds((double)(second - current.Second));
+                                        adjusted = adjusted.AddSeconds(second - current.Second);
                                     }
                                     if (millisecond != current.Millisecond) {
-                                        adjusted = adjusted.AddMilliseconds((double)(millisecond - current.Millisecond));
+                                        adjusted = adjusted.AddMilliseconds(millisecond - current.Millisecond);
                                     }
                                     date.timestamp = adjusted;
                                 }
@@ -327,7 +327,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                                     // gap rounds up in days. One day is 864000000000 ticks.
                                     ticks += 863999999999L;
                                 }
-                                date.timestamp = date.timestamp.AddDays((double)(ticks / 864000000000L));
+                                date.timestamp = date.timestamp.AddDays(ticks / 864000000000L);
                             } catch {
                                 DateTime adjusted = date.timestamp;
                                 try {
@@ -335,7 +335,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                                         adjusted = adjusted.AddMonths(month - current.Month);
                                     }
                                     if (day != current.Day) {
-                                        adjusted = adjusted.AddDays((double)(day - current.Day));
+                                        adjusted = adjusted.AddDays(day - current.Day);
                                     }
                                     date.timestamp = adjusted;
                                 }
@@ -384,15 +384,15 @@ internal abstract partial class Expression2 : RegisterOperandBase {
                                 if (ticks > 0L) {
                                     ticks += 9999L;
                                 }
-                                date.timestamp = date.timestamp.AddMilliseconds((double)(ticks / 10000L));
+                                date.timestamp = date.timestamp.AddMilliseconds(ticks / 10000L);
                             } catch {
                                 DateTime adjusted = date.timestamp;
                                 try {
                                     if (second != local.Second) {
-                                        adjusted = adjusted.AddSeconds((double)(second - local.Second));
+                                        adjusted = adjusted.AddSeconds(second - local.Second);
                                     }
                                     if (millisecond != local.Millisecond) {
-                                        adjusted = adjusted.AddMilliseconds((double)(millisecond - local.Millisecond));
+                                        adjusted = adjusted.AddMilliseconds(millisecond - local.Millisecond);
                                     }
                                     date.timestamp = adjusted;
                                 }

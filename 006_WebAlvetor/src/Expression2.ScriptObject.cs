@@ -461,7 +461,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 }
                 return null;
             }
-            memberValues[name] = (Evaluator)(value ?? Expression2.Undefined.Instance);
+            memberValues[name] = value ?? Expression2.Undefined.Instance;
             attributes[name] = Expression2.ScriptObject.PropertyFlags.DontDelete;
             return null;
         }
@@ -493,7 +493,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 current = current.Parent;
             }
             while (current != null && Parent != stopAt);
-            memberValues[name] = (Evaluator)value;
+            memberValues[name] = value;
             return null;
         }
         public Expression2 SetValue(Evaluator2 context, string name, uint number)
@@ -504,7 +504,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
             {
                 return SetValue(context, name, null, new Expression2.IntegerValue((int)number));
             }
-            return SetValue(context, name, null, new Expression2.NumberValue((double)number));
+            return SetValue(context, name, null, new Expression2.NumberValue(number));
         }
         public Expression2 SetValue(Evaluator2 context, string name, Expression2 value)
         {
@@ -524,7 +524,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
             // object, even if the search went through parents.
             if (evaluator == null)
             {
-                memberValues[name] = (Evaluator)value;
+                memberValues[name] = value;
                 return null;
             }
             binding = new Expression2.ArgumentBinding(holder.Parent, this);
@@ -673,7 +673,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
             }
             // The call passes no arguments. The function's result is taken from the evaluator's
             // value stack after the call.
-            Expression2.CallArgs callArgs = new Expression2.CallArgs(new Expression2.ArgumentBinding(holder.Parent, thisObject), (Expression2.ArgumentList)null);
+            Expression2.CallArgs callArgs = new Expression2.CallArgs(new Expression2.ArgumentBinding(holder.Parent, thisObject), null);
             error = function.Invoke(context, ref callArgs);
             if (error != null)
             {
@@ -1020,7 +1020,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
         protected ObjectWrapper(Expression2.Realm realm, Expression2.ScriptObject parent, Expression2.FunctionObject owner) : base(realm, parent, owner)
         {
         }
-        public ObjectWrapper(Expression2.ConversionContext context) : base(context.CreateContext(), (Expression2.ScriptObject)context.referenceOps, context.absFunction)
+        public ObjectWrapper(Expression2.ConversionContext context) : base(context.CreateContext(), context.referenceOps, context.absFunction)
         {
         }
         /// <summary>

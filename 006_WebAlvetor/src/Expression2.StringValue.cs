@@ -152,7 +152,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 }
                 do
                 {
-                    value = (double)(c - '0') + (double)radix * value;
+                    value = c - '0' + radix * value;
                     // Running out of input after at least one digit ends the number normally.
                     if (++index >= text.Length)
                     {
@@ -182,15 +182,15 @@ internal abstract partial class Expression2 : RegisterOperandBase
                 {
                     if (c >= '0' && c <= '9')
                     {
-                        value = (double)(c - '0') + (double)radix * value;
+                        value = c - '0' + radix * value;
                     }
                     else if (c >= 'A' && c < upperLimit)
                     {
-                        value = (double)(c - 'A' + 10) + (double)radix * value;
+                        value = c - 'A' + 10 + radix * value;
                     }
                     else if (c >= 'a' && c < lowerLimit)
                     {
-                        value = (double)(c - 'a' + 10) + (double)radix * value;
+                        value = c - 'a' + 10 + radix * value;
                     }
                     else
                     {

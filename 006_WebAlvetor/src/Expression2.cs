@@ -767,7 +767,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 				}
 				// Returns the UTF-16 code unit, so a character outside the basic plane yields one
 				// half of its surrogate pair.
-				return evaluator.PushInt((int)text[index]);
+				return evaluator.PushInt(text[index]);
 			}
 			private Expression2 EvalRepeat(Evaluator2 evaluator, ref Expression2.CallArgs args)
 			{
@@ -816,7 +816,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 				{
 					return 0;
 				}
-				if (position < (double)text.Length)
+				if (position < text.Length)
 				{
 					return (int)Math.Truncate(position);
 				}
@@ -838,13 +838,13 @@ internal abstract partial class Expression2 : RegisterOperandBase
 				if (position < 0d)
 				{
 					// The negated form also sends an infinite negative position to 0.
-					if (!(-position >= (double)length))
+					if (!(-position >= length))
 					{
 						return length + (int)position;
 					}
 					return 0;
 				}
-				if (!(position >= (double)length))
+				if (!(position >= length))
 				{
 					return (int)position;
 				}
@@ -952,7 +952,7 @@ internal abstract partial class Expression2 : RegisterOperandBase
 						// and NaN search from Length, a value that LastIndexOf accepts. Zero or
 						// negative positions search from 0, so a match is only found if it begins
 						// at index 0.
-						if (position >= (double)text.Length || double.IsNaN(position))
+						if (position >= text.Length || double.IsNaN(position))
 						{
 							start = text.Length;
 						}

@@ -42,7 +42,7 @@ internal sealed class FieldCollection : System.Collections.Generic.IList<FormFie
 			return (object)Owner.ResolveAtom(WebAlvetor.IG.Atoms.Atom.GetChild(b, ManifestStrings.ResolveString(-42024209))) as ArrayAtom;
 		}
 		else {
-			return (object)Owner.ResolveAtom(WebAlvetor.IG.Atoms.Atom.GetChild((WebAlvetor.IG.Atoms.Atom)a, ManifestStrings.ResolveString(-42021727))) as ArrayAtom;
+			return (object)Owner.ResolveAtom(WebAlvetor.IG.Atoms.Atom.GetChild(a, ManifestStrings.ResolveString(-42021727))) as ArrayAtom;
 		}
 	}
 
@@ -57,22 +57,22 @@ internal sealed class FieldCollection : System.Collections.Generic.IList<FormFie
 		// The owner's type name decides the layout. For one name, entries live in a sub-dictionary
 		// created on demand under the owner. Otherwise they sit directly in the owner under a
 		// different key. GetEntries reads the same two layouts without creating anything.
-		bool i = WebAlvetor.IG.Atoms.Atom.GetNameText(Owner.ResolveAtom(WebAlvetor.IG.Atoms.Atom.GetChild((WebAlvetor.IG.Atoms.Atom)a, ManifestStrings.ResolveString(-42045466)))) == ManifestStrings.ResolveString(-42072561);
+		bool i = WebAlvetor.IG.Atoms.Atom.GetNameText(Owner.ResolveAtom(WebAlvetor.IG.Atoms.Atom.GetChild(a, ManifestStrings.ResolveString(-42045466)))) == ManifestStrings.ResolveString(-42072561);
 		if (i) {
-			DictAtom g = (object)Owner.ResolveAtom(WebAlvetor.IG.Atoms.Atom.GetChild((WebAlvetor.IG.Atoms.Atom)a, ManifestStrings.ResolveString(-42073731))) as DictAtom;
+			DictAtom g = (object)Owner.ResolveAtom(WebAlvetor.IG.Atoms.Atom.GetChild(a, ManifestStrings.ResolveString(-42073731))) as DictAtom;
 			if (g == null) {
 				g = new DictAtom();
-				a[ManifestStrings.ResolveString(-42073731)] = (WebAlvetor.IG.Atoms.Atom)g;
+				a[ManifestStrings.ResolveString(-42073731)] = g;
 			}
 
 			a = g;
 		}
 
 		string b = i ? ManifestStrings.ResolveString(-42024209) : ManifestStrings.ResolveString(-42021727);
-		ArrayAtom e = (object)Owner.ResolveAtom(WebAlvetor.IG.Atoms.Atom.GetChild((WebAlvetor.IG.Atoms.Atom)a, b)) as ArrayAtom;
+		ArrayAtom e = (object)Owner.ResolveAtom(WebAlvetor.IG.Atoms.Atom.GetChild(a, b)) as ArrayAtom;
 		if (e == null) {
 			e = new ArrayAtom();
-			a[b] = (WebAlvetor.IG.Atoms.Atom)e;
+			a[b] = e;
 		}
 
 		return e;
@@ -117,7 +117,7 @@ internal sealed class FieldCollection : System.Collections.Generic.IList<FormFie
 		for (int g = e.Count, i = 0; i < g; i++) {
 			// The destination array is not checked for room. Copying starts at the given offset
 			// and runs for Count items.
-			a.SetValue((object)GetField(i, e), b);
+			a.SetValue(GetField(i, e), b);
 			b++;
 		}
 	}
@@ -317,11 +317,11 @@ internal sealed class FieldCollection : System.Collections.Generic.IList<FormFie
 			throw new System.ArgumentException(ManifestStrings.ResolveString(-42374458));
 		}
 
-		e.Insert(a, new ReferenceAtom2((IndirectObject)b));
+		e.Insert(a, new ReferenceAtom2(b));
 		// Outside the root the field gets a back reference to the owner. At the root that key is
 		// removed, so a top-level field never keeps a parent link.
 		if (!IsRoot) {
-			WebAlvetor.IG.Atoms.Atom.SetChild(b.Content, ManifestStrings.ResolveString(-42010631), (WebAlvetor.IG.Atoms.Atom)new ReferenceAtom2((IndirectObject)Owner));
+			WebAlvetor.IG.Atoms.Atom.SetChild(b.Content, ManifestStrings.ResolveString(-42010631), new ReferenceAtom2(Owner));
 		}
 		else {
 			WebAlvetor.IG.Atoms.Atom.RemoveChild(b.Content, ManifestStrings.ResolveString(-42010631));
@@ -412,7 +412,7 @@ internal sealed class FieldCollection : System.Collections.Generic.IList<FormFie
 
 	object System.Collections.IList.this[int a] {
 		get {
-			return (object)this[a];
+			return this[a];
 		}
 
 		set {
@@ -461,13 +461,13 @@ internal sealed class FieldCollection : System.Collections.Generic.IList<FormFie
 
 	object System.Collections.ICollection.SyncRoot {
 		get {
-			return (object)this;
+			return this;
 		}
 	}
 
 	void System.Collections.ICollection.CopyTo(System.Array a, int b) {
 		for (int e = Count, g = 0; g < e; g++) {
-			a.SetValue((object)this[g], b);
+			a.SetValue(this[g], b);
 			b++;
 		}
 	}
@@ -545,16 +545,16 @@ internal sealed class ChoiceFieldElement : StyledElement {
 
 	internal override void CollectKeys(System.Collections.Generic.List<string> a) {
 		base.CollectKeys(a);
-		a.AddRange((System.Collections.Generic.IEnumerable<string>)(new string[] {
-			ManifestStrings.ResolveString(-42058400),
-			ManifestStrings.ResolveString(-42055027),
-			ManifestStrings.ResolveString(-42070639),
-			ManifestStrings.ResolveString(-42070981),
-			ManifestStrings.ResolveString(-42029172),
-			ManifestStrings.ResolveString(-42029179),
-			ManifestStrings.ResolveString(-42071027),
-			ManifestStrings.ResolveString(-42073893),
-		}));
+		a.AddRange(new string[] {
+            ManifestStrings.ResolveString(-42058400),
+            ManifestStrings.ResolveString(-42055027),
+            ManifestStrings.ResolveString(-42070639),
+            ManifestStrings.ResolveString(-42070981),
+            ManifestStrings.ResolveString(-42029172),
+            ManifestStrings.ResolveString(-42029179),
+            ManifestStrings.ResolveString(-42071027),
+            ManifestStrings.ResolveString(-42073893),
+        });
 	}
 
 	public override ElementFlags GetKeyKind(string a) {
@@ -613,7 +613,7 @@ internal sealed class ChoiceFieldElement : StyledElement {
 
 	public override void Accept(ContentVisitor a) {
 		try {
-			if (!a.BeginElement((WebAlvetor.IG.Elements.Element)this)) {
+			if (!a.BeginElement(this)) {
 				return;
 			}
 
@@ -786,7 +786,7 @@ internal sealed partial class GroupElement16 : WebAlvetor.IG.Elements.Element {
 	public override bool Initialize(WebAlvetor.IG.Atoms.Atom a, IndirectObject b) {
 		// Loading succeeds only when the underlying atom is a dictionary. Elements built from any
 		// other atom are rejected by the throwing constructors.
-		return base.Initialize(a, b) && ((object)GetAtom() is DictAtom);
+		return base.Initialize(a, b) && (GetAtom() is DictAtom);
 	}
 
 	public override ElementFlags GetKeyKind(string a) {
@@ -807,7 +807,7 @@ internal sealed partial class GroupElement16 : WebAlvetor.IG.Elements.Element {
 
 	public override void Accept(ContentVisitor a) {
 		try {
-			if (!a.BeginElement((WebAlvetor.IG.Elements.Element)this)) {
+			if (!a.BeginElement(this)) {
 				return;
 			}
 
@@ -927,7 +927,7 @@ internal sealed partial class NumericArrayElement2 : WebAlvetor.IG.Elements.Elem
 	}
 
 	public override bool Initialize(WebAlvetor.IG.Atoms.Atom a, IndirectObject b) {
-		return base.Initialize(a, b) && ((object)GetAtom() is DictAtom);
+		return base.Initialize(a, b) && (GetAtom() is DictAtom);
 	}
 
 	public override ElementFlags GetKeyKind(string a) {
@@ -949,7 +949,7 @@ internal sealed partial class NumericArrayElement2 : WebAlvetor.IG.Elements.Elem
 
 	public override void Accept(ContentVisitor a) {
 		try {
-			if (!a.BeginElement((WebAlvetor.IG.Elements.Element)this)) {
+			if (!a.BeginElement(this)) {
 				return;
 			}
 

@@ -141,11 +141,11 @@ static class FileIO
             {
                 // The check is made before total grows, so it cannot overflow, and copying more
                 // than maxLength throws after the earlier chunks have been written.
-                if ((long)read > maxLength - total)
+                if (read > maxLength - total)
                 {
                     throw IGException.Create(ManifestStrings.ResolveString(-42181742));
                 }
-                total += (long)read;
+                total += read;
                 destination.Write(array, 0, read);
             }
             return;
@@ -163,7 +163,7 @@ static class FileIO
                     break;
                 }
                 destination.Write(buffer, 0, read);
-                length -= (long)read;
+                length -= read;
             }
             while (length > 0L);
             return;
@@ -248,7 +248,7 @@ static class FileIO
         {
             // Reads at most maxLength bytes from the current position. The position is restored
             // even if the read throws.
-            byte[] array = new byte[(stream.Length < (long)maxLength) ? ((int)stream.Length) : maxLength];
+            byte[] array = new byte[(stream.Length < maxLength) ? ((int)stream.Length) : maxLength];
             stream.Read(array, 0, array.Length);
             result = array;
         }

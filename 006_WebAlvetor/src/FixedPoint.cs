@@ -15,13 +15,13 @@ internal partial struct FixedPoint {
     public static FixedPoint FromFloat(Single value) { return new FixedPoint(FixedPoint.ScaleReal(value)); }
     public static FixedPoint FromDouble(double value) { return new FixedPoint(FixedPoint.ScaleReal(value)); }
     public static FixedPoint FromDecimal(decimal value) { return new FixedPoint(FixedPoint.ScaleReal(value)); }
-    public bool IsZero() { return Raw==(Int16)0; }
-    public bool IsOne() { return Raw==(Int16)256; }
-    public void SetZero() { Raw = (Int16)0; }
-    public void SetOne() { Raw = (Int16)256; }
+    public bool IsZero() { return Raw== 0; }
+    public bool IsOne() { return Raw== 256; }
+    public void SetZero() { Raw = 0; }
+    public void SetOne() { Raw = 256; }
     public float ToSingle() { return Raw/(float)(Int16)256; }
     public Single ToFloat() { return (Single)(this.Raw/(float)(Int16)256); }
-    public decimal ToDecimal() { return (decimal)Raw/(Int16)256; }
+    public decimal ToDecimal() { return (decimal)Raw/ 256; }
     public void SetShort(Int16 value) { Raw = FixedPoint.ScaleShort(value); }
     public void SetFloat(Single value) { Raw = FixedPoint.ScaleReal(value); }
     public void SetDouble(double value) { Raw = FixedPoint.ScaleReal(value); }
@@ -29,9 +29,9 @@ internal partial struct FixedPoint {
     static private Int16 ScaleShort(Int16 value) {
         // For example, 3 becomes 768. Values of 128 or more saturate to Int16.MaxValue, about
         // 127.996, and values of -128 or less to Int16.MinValue, which is -128.
-        if (value<(Int16)128) {
-            if (value<=(Int16)(-128)) return Int16.MinValue;
-            return (Int16)(value*(Int16)256);
+        if (value< 128) {
+            if (value<= -128) return Int16.MinValue;
+            return (Int16)(value* 256);
         }
         return Int16.MaxValue;
     }
@@ -40,22 +40,22 @@ internal partial struct FixedPoint {
         // rather than to a saturated value.
         if (!(value>=128f)) {
             if (!(value>-128f)) {
-                if (!(value<=-128f)) return (Int16)0;
+                if (!(value<=-128f)) return 0;
                 return Int16.MinValue;
             }
             // Rounds to the nearest 1/256. For example, 0.3 times 256 is 76.8, which is stored as
             // 77.
-            return (Int16)Math.Round(value*(Int16)256);
+            return (Int16)Math.Round(value* 256);
         }
         return Int16.MaxValue;
     }
     static private Int16 ScaleReal(double value) {
         if (!(value>=128.0)) {
             if (!(value>-128.0)) {
-                if (!(value<=-128.0)) return (Int16)0;
+                if (!(value<=-128.0)) return 0;
                 return Int16.MinValue;
             }
-            return (Int16)Math.Round(value*(Int16)256);
+            return (Int16)Math.Round(value* 256);
         }
         return Int16.MaxValue;
     }
@@ -63,7 +63,7 @@ internal partial struct FixedPoint {
         if (!(value>=new decimal(128))) {
             // Decimal has no NaN, so anything not above -128 is saturated.
             if (!(value>new decimal(-128))) return Int16.MinValue;
-            decimal scaled = Math.Round(value*(Int16)256);
+            decimal scaled = Math.Round(value* 256);
             return scaled>Int16.MaxValue ? Int16.MaxValue : (Int16)scaled;
         }
         return Int16.MaxValue;

@@ -46,7 +46,7 @@ internal partial struct FixedPoint2 {
 
   public float ToSingle() => (float)(Raw / 65536d);
 
-  public decimal ToDecimal() => (decimal)Raw / new decimal(65536);
+  public decimal ToDecimal() => Raw / new decimal(65536);
 
   public void SetInt(int value)
   {

@@ -45,15 +45,15 @@ internal partial struct FixedPoint3 {
 	}
 
 	public float ToSingle() {
-		return (float)Raw / 256f;
+		return Raw / 256f;
 	}
 
 	public float ToFloat() {
-		return (float)Raw / 256f;
+		return Raw / 256f;
 	}
 
 	public decimal ToDecimal() {
-		return (decimal)Raw / new decimal(256);
+		return Raw / new decimal(256);
 	}
 
 	public void SetInteger(ushort value) {

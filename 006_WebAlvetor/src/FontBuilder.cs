@@ -160,7 +160,7 @@ sealed class FontBuilder
             if (!latinMap.TryGetValue(entry.Code, out char latin))
                 throw new Exception($"{ManifestStrings.ResolveString(-42384439)}{(int)entry.Code}{ManifestStrings.ResolveString(-42384426)}");
 
-            differences.Append(new NumberAtom((int)latin));
+            differences.Append(new NumberAtom(latin));
             differences.Append(new NameAtom(entry.GetResourceName()));
         }
 

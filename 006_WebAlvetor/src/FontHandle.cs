@@ -210,7 +210,7 @@ internal partial struct FontHandle : IValidatable, System.IEquatable<FontHandle>
                 // position. This covers the usual case where the order has not changed. Once the
                 // map exists, this block is skipped for the rest of the enumeration.
                 if (this.SourceByHandle == null && index < this.SourceFonts.Length) {
-                    if ((object)this.SourceFonts[index] != null && handle == this.SourceFonts[index].NPtr ) 
+                    if (this.SourceFonts[index] != null && handle == this.SourceFonts[index].NPtr ) 
  {
                         this.Results[index] = this.SourceFonts[index];
                         return next;
@@ -218,7 +218,7 @@ internal partial struct FontHandle : IValidatable, System.IEquatable<FontHandle>
                     // The map is filled only from the current index onward. Dictionary.Add throws
                     // if two existing wrappers share a handle.
                     for (int m = index; m < this.SourceFonts.Length; m++) {
-                        if ((object)this.SourceFonts[m] != null) {
+                        if (this.SourceFonts[m] != null) {
                             if (this.SourceByHandle == null) {
                                 this.SourceByHandle = new System.Collections.Generic.Dictionary<FontHandle, T0>();
                             }

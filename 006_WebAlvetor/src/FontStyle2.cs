@@ -19,38 +19,38 @@ internal partial struct FontStyle2{
 		flags = ((FontStyleFlags)value);
 	}
 	public bool IsBold(){
-		return (flags & FontStyleFlags.Bold) != (byte)0;
+		return (flags & FontStyleFlags.Bold) != 0;
 	}
 	public void SetBold(bool value) {
 		SetFlag(FontStyleFlags.Bold, value);
 	}
 	public bool IsItalic() {
-		return (flags & FontStyleFlags.Italic) != (byte)0;
+		return (flags & FontStyleFlags.Italic) != 0;
 	}
 	public void SetItalic(bool value) {
 		SetFlag(FontStyleFlags.Italic, value);
 	}
 	public bool IsWideCode() {
-		return (flags & FontStyleFlags.WideCode) != (byte)0;
+		return (flags & FontStyleFlags.WideCode) != 0;
 	}
 	public void SetWideCode(bool value) {
 		SetFlag(FontStyleFlags.WideCode, value);
 	}
 	public bool IsWideOffset() {
-		return (flags & FontStyleFlags.WideOffset) != (byte)0;
+		return (flags & FontStyleFlags.WideOffset) != 0;
 	}
 	public void SetWideOffset(bool value) {
 		SetFlag(FontStyleFlags.WideOffset, value);
 	}
 	public bool IsSmallText(){
-		return (flags & FontStyleFlags.SmallText) != (byte)0;
+		return (flags & FontStyleFlags.SmallText) != 0;
 	}
 	public void SetSmallText(bool value) {
 		SetFlag(FontStyleFlags.SmallText, value);
 	}
 
 	public bool IsAnsi() {
-		return (flags & FontStyleFlags.Ansi) != (byte)0;
+		return (flags & FontStyleFlags.Ansi) != 0;
 	}
 	public void SetAnsi(bool value) {
 		SetFlag(FontStyleFlags.Ansi, value);
@@ -59,19 +59,19 @@ internal partial struct FontStyle2{
 	/// This and SetSmallTextStyle test and set the same bit as IsSmallText and SetSmallText.
 	/// </summary>
 	public bool IsSmallTextStyle(){
-		return (flags & FontStyleFlags.SmallText) != (byte)0;
+		return (flags & FontStyleFlags.SmallText) != 0;
 	}
 	public void SetSmallTextStyle(bool value) {
 		SetFlag(FontStyleFlags.SmallText, value);
 	}
 	public bool IsShiftJis() {
-		return (flags & FontStyleFlags.ShiftJis) != (byte)0;
+		return (flags & FontStyleFlags.ShiftJis) != 0;
 	}
 	public void SetShiftJis(bool value) {
 		SetFlag(FontStyleFlags.ShiftJis, value);
 	}
 	public bool HasLayoutFlag() {
-		return (flags & FontStyleFlags.HasLayout) != (byte)0;
+		return (flags & FontStyleFlags.HasLayout) != 0;
 	}
 	public void SetHasLayout(bool value) {
 		SetFlag(FontStyleFlags.HasLayout, value);

@@ -282,7 +282,7 @@ using WebAlvetor.IG.Elements;
         [Category("Settings")]
         public void Submit()
         {
-            Submit((string)null);
+            Submit(null);
         }
 
         [Category("Settings")]

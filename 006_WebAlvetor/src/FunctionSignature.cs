@@ -41,8 +41,8 @@ internal sealed class FunctionSignature : Operation {
         cache = evaluator.GetBindingSnapshot();
         if (cache != null) {
             cached = (object)cache.GetEntry(this) as Expression2.FunctionObject.TableFunction;
-            if ((cached != null && (object)cached.GetScope() == (object)evaluator.GetContext() && (object)cached.GetFunction() == (object)evaluator.GetScopes())) {
-                return evaluator.PushOrNull((Expression2)cached);
+            if ((cached != null && cached.GetScope() == evaluator.GetContext() && cached.GetFunction() == evaluator.GetScopes())) {
+                return evaluator.PushOrNull(cached);
             }
         }
         // The current cursor is stored as the function's start position, and the new function
@@ -60,6 +60,6 @@ internal sealed class FunctionSignature : Operation {
                 return evaluator.NullToUndefined(result);
             }
         }
-        return evaluator.PushOrNull((Expression2)function);
+        return evaluator.PushOrNull(function);
     }
 }

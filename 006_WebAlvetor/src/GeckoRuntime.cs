@@ -395,7 +395,7 @@ internal sealed class GeckoRuntime {
 		{
 			GeckoWorker.LinkFlags xulFlags = (GeckoWorker.LinkFlags) ImageGlueSettings.GetInt32(ManifestStrings.ResolveString(-42183623));
 			xulFlags = (GeckoWorker.LinkFlags) ((xulFlags == (GeckoWorker.LinkFlags) 1) ? 0 : (xulFlags & (GeckoWorker.LinkFlags) ushort.MaxValue) != xulFlags ? 35326 : ~(int) xulFlags & 35326);
-			if((int) xulFlags == 0)
+			if(xulFlags == 0)
 				return null;
 
 			var options = new GeckoWorker.BaseOptions {

@@ -103,7 +103,7 @@ internal sealed partial class OfficeSession : OptionsHandle, ISettingsStore
      documents = this.owner.application.GetChild(ManifestStrings.ResolveString(-42422202));
      if (documents == null)
       throw WebAlvetor.ImageGlue.Internal.IGException.Create(ManifestStrings.ResolveString(-42422186));
-     this.document = documents.InvokeMethodWrapped(ManifestStrings.ResolveString(-42017063), new System.Object[] { path, Office.FalseValue, readOnlyFlag, Office.FalseValue, ((password != null) ? ((object)password) : ((object)ManifestStrings.ResolveString(-42186863))), Office.MissingValue(), Office.TrueValue, Office.MissingValue(), Office.MissingValue(), Office.MissingValue(), Office.MissingValue(), Office.MissingValue(),
+     this.document = documents.InvokeMethodWrapped(ManifestStrings.ResolveString(-42017063), new System.Object[] { path, Office.FalseValue, readOnlyFlag, Office.FalseValue, ((password != null) ? password : ManifestStrings.ResolveString(-42186863)), Office.MissingValue(), Office.TrueValue, Office.MissingValue(), Office.MissingValue(), Office.MissingValue(), Office.MissingValue(), Office.MissingValue(),
       Office.FalseValue, Office.MissingValue(), Office.TrueValue, Office.MissingValue() });
      name = ((this.document == null) ? (null) : (this.document.GetProperty(ManifestStrings.ResolveString(-42422130))));
      pending = false;

@@ -19,7 +19,7 @@ internal abstract class GeometryBase : IndexedObjectBase
 			return null;
 		}
 		Rectangle2 result = new Rectangle2();
-		transform.GetBounds((double)bounds.X, (double)bounds.Y, (double)bounds.Width, (double)bounds.Height, out result.X, out result.Y, out result.Width, out result.Height);
+		transform.GetBounds(bounds.X, bounds.Y, bounds.Width, bounds.Height, out result.X, out result.Y, out result.Width, out result.Height);
 		return result;
 	}
 

@@ -29,7 +29,7 @@ internal sealed class GlyphRunLayout<T0, T1> : IDisposable where T0 : PdfImageSu
     this.entry = this.imageMap.FindElement(this.shading.GetColorSpaceName());
     if (this.entry == null)
       throw new InvalidOperationException(ManifestStrings.ResolveString(-42293254));
-    this.matrix = new AffineMatrix3(this.snapshot.GetSnapshot().GetPixelBuffer().NativeMatrix, (IDisposable) this.snapshot.GetSnapshot().GetPixelBuffer());
+    this.matrix = new AffineMatrix3(this.snapshot.GetSnapshot().GetPixelBuffer().NativeMatrix, this.snapshot.GetSnapshot().GetPixelBuffer());
     // The caller's matrix is appended after the buffer's own transform.
     this.matrix.Append(e);
     this.Initialize();
@@ -51,7 +51,7 @@ internal sealed class GlyphRunLayout<T0, T1> : IDisposable where T0 : PdfImageSu
     {
       if (weightsB != null && index < weightsB.Length)
         this.advance -= weightsB[index];
-      this.advance += (double) this.snapshot.GetSnapshot().GetWeightsA()[index];
+      this.advance += this.snapshot.GetSnapshot().GetWeightsA()[index];
     }
     this.advance /= 100.0;
   }
@@ -59,7 +59,7 @@ internal sealed class GlyphRunLayout<T0, T1> : IDisposable where T0 : PdfImageSu
   private void Initialize()
   {
     this.ComputeAdvance();
-    this.baseline = (double) this.matrix.OffsetY;
+    this.baseline = matrix.OffsetY;
     // ComputeAdvance must run first, because the box width is the advance.
     this.matrix.GetBounds(0.0, this.GetLayout().GetXMax(), this.advance, this.GetLayout().GetYMin() - this.GetLayout().GetXMax(), out this.bounds.X, out this.bounds.Y, out this.bounds.Width, out this.bounds.Height);
   }
@@ -76,7 +76,7 @@ internal sealed class GlyphRunLayout<T0, T1> : IDisposable where T0 : PdfImageSu
   {
     double num1 = 0.0;
     if (a >= 0 && a < this.GetGlyphCount())
-      num1 += (double) this.snapshot.GetSnapshot().GetWeightsA()[a];
+      num1 += this.snapshot.GetSnapshot().GetWeightsA()[a];
     else if (a != -1)
       throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42293290));
     double[] weightsB = this.snapshot.GetSnapshot().GetWeightsB();
@@ -84,7 +84,7 @@ internal sealed class GlyphRunLayout<T0, T1> : IDisposable where T0 : PdfImageSu
       num1 -= weightsB[a + 1];
     double num2 = num1 / 100.0;
     if (a >= 0)
-      num2 -= (double) this.shading.GetCoefficients()[a];
+      num2 -= this.shading.GetCoefficients()[a];
     return num2 * this.GetScale();
   }
 
@@ -100,11 +100,11 @@ internal sealed class GlyphRunLayout<T0, T1> : IDisposable where T0 : PdfImageSu
     double[] weightsB = this.snapshot.GetSnapshot().GetWeightsB();
     for (int index = 0; index < a; ++index)
     {
-      num1 += (double) this.snapshot.GetSnapshot().GetWeightsA()[index];
+      num1 += this.snapshot.GetSnapshot().GetWeightsA()[index];
       if (weightsB != null && index + 1 < weightsB.Length)
         num1 -= weightsB[index + 1];
     }
-    return (num1 / 100.0 + (double) this.shading.GetCoefficients()[a]) * this.GetScale();
+    return (num1 / 100.0 + this.shading.GetCoefficients()[a]) * this.GetScale();
   }
 
   /// <summary>

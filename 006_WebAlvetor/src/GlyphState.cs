@@ -20,7 +20,7 @@ internal sealed class GlyphState :ObjectCloner {
 	public override bool Equals(Object obj)
 	{
 		GlyphState op = obj as GlyphState;
-		if (op == (Object)null) return false;
+		if (op == null) return false;
 		if (!Font.Equals(op.Font)) return false;
 		if (!Brush.Equals(op.Brush)) return false;
 		if (Transform == null && op.Transform != null)return false;

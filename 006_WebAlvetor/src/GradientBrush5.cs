@@ -12,7 +12,7 @@ internal sealed class GradientBrush5 : Brush
 
 	public GradientBrush5(Shading shading, Color start) : this()
 	{
-		GetRootNode().Font = (Shading)shading;
+		GetRootNode().Font = shading;
 		GetRootNode().Fill = start._color;
 		// With only a start colour given, the end colour is an opaque default.
 		GetRootNode().Stroke = ColorValue.CreateOpaque();
@@ -20,7 +20,7 @@ internal sealed class GradientBrush5 : Brush
 
 	public GradientBrush5(Shading shading, Color start, Color end) : this()
 	{
-		GetRootNode().Font = (Shading)shading;
+		GetRootNode().Font = shading;
 		GetRootNode().Fill = start._color;
 		GetRootNode().Stroke = end._color;
 	}
@@ -32,12 +32,12 @@ internal sealed class GradientBrush5 : Brush
 
 	public Shading GetShading()
 	{
-		return (Shading)GetRootNode().Font;
+		return GetRootNode().Font;
 	}
 
 	public void SetShading(Shading value)
 	{
-		GetRootNode().Font = (Shading)value;
+		GetRootNode().Font = value;
 	}
 
 	public Color GetStartColor()

@@ -74,7 +74,7 @@ sealed partial class GraphicElement3 : Element
 	{
 		var query = base.GetKeyKind(key);
 
-		if (query != (ElementFlags)(0))
+		if (query != 0)
 		{
 			return query;
 		}

@@ -2390,7 +2390,7 @@ internal sealed class GraphicsCanvas : IGraphicsContext<HandleHolder>, IDisposab
         finally
         {
             if (page != null)
-                ((IDisposable)page).Dispose();
+                page.Dispose();
         }
     }
 

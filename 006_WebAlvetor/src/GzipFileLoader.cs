@@ -30,7 +30,7 @@ internal static class GzipFileLoader
 				if (hasExtra)
 				{
 					ushort extraLength = reader.ReadUInt16();
-					reader.ReadBytes((int)extraLength);
+					reader.ReadBytes(extraLength);
 				}
 				if (hasName)
 				{

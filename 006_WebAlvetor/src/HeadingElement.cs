@@ -52,7 +52,7 @@ internal sealed class HeadingElement : LabelElement3
     {
       // A false return from the visitor skips the element body; finally still runs, so EndElement
       // is always called.
-      if (!visitor.BeginElement((Element) this))
+      if (!visitor.BeginElement(this))
         return;
       base.Accept(visitor);
       this.SetVisitor(visitor);
@@ -80,14 +80,14 @@ internal sealed class HeadingElement : LabelElement3
     }
     catch (Exception ex)
     {
-      visitor.ReportError((Element) this, ex);
+      visitor.ReportError(this, ex);
     }
     finally
     {
       // The visitor is cleared before EndElement, and errors go to the visitor instead of being
       // thrown.
-      this.SetVisitor((ContentVisitor) null);
-      visitor.EndElement((Element) this);
+      this.SetVisitor(null);
+      visitor.EndElement(this);
     }
   }
 

@@ -959,7 +959,7 @@ internal partial class HtmlConverterSettings {
   public virtual int ResolveStatus(ExecutionKind a) {
     // A zero request returns 0 immediately, without looking at the engine, so no engine-specific
     // release or exception happens.
-    if((int) a == 0) {
+    if(a == 0) {
       return 0;
     }
     switch(this.Engine) {

@@ -5,5 +5,5 @@ using WebAlvetor.IG.Elements;
 internal abstract class IdentityBase {
 	protected IdentityBase() { }
 	//[[Description("Compares to another style argument used by some functions.")]]
-	public virtual bool IsEqualTo(IdentityBase style) { return (object)style==(object)this; }
+	public virtual bool IsEqualTo(IdentityBase style) { return style == this; }
 }

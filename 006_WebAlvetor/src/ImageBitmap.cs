@@ -130,13 +130,13 @@ internal sealed class ImageBitmap : RasterImageBase
 
 	public void Save(Stream stream, GuidIdentifier id)
 	{
-		this.Save(stream, (ClassIdEntry)null, (ItemHolder)null);
+		this.Save(stream, null, null);
 	}
 
 	public void Save(Stream stream, ClassIdEntry classId, ItemHolder holder)
 	{
 		// Only the first holder item's id is written, and a null holder writes no id.
-		int? itemId = holder == null ? (int?)null : holder.Items[0].Quality;
+		int? itemId = holder == null ? null : holder.Items[0].Quality;
 		this.WriteToStream(stream, itemId);
 	}
 }

@@ -37,7 +37,7 @@ internal sealed class ImageEffect : OperationBase {
         // Only names listed by the native effect list are accepted; anything else throws before a
         // native effect is created.
         if (Array.IndexOf<string>(ImageEffect.GetEffectNames(), name) < 0) {
-            throw IGException.Create(string.Format(ManifestStrings.ResolveString(-42384970), (object)name));
+            throw IGException.Create(string.Format(ManifestStrings.ResolveString(-42384970), name));
         }
         this.effect = EffectHandle.Create(name);
         this.name = name;
@@ -47,9 +47,9 @@ internal sealed class ImageEffect : OperationBase {
         this.quality = 75;
         this.parameters = GlyphMetrics.ParseTable(this.effect.GetParameterTable());
         this.readOnlyParameters = new ReadOnlyDictionary<string, GlyphMetrics>(
-            (IDictionary<string, GlyphMetrics>)this.parameters);
+            parameters);
         // Keeps the native effect alive until its label and parameter table have been read.
-        GC.KeepAlive((object)this.effect);
+        GC.KeepAlive(effect);
     }
 
     public static string[] GetEffectNames() {
@@ -100,7 +100,7 @@ internal sealed class ImageEffect : OperationBase {
     }
 
     public IDictionary<string, GlyphMetrics> GetParameters() {
-        return (IDictionary<string, GlyphMetrics>)this.readOnlyParameters;
+        return readOnlyParameters;
     }
 
     /// <summary>
@@ -141,10 +141,10 @@ internal sealed class ImageEffect : OperationBase {
         if (str != table) {
             this.parameters = GlyphMetrics.ParseTable(table);
             this.readOnlyParameters = new ReadOnlyDictionary<string, GlyphMetrics>(
-                (IDictionary<string, GlyphMetrics>)this.parameters);
+                parameters);
         }
         this.ApplyColorSpace(pixMap, isRgb, isGray, isBilevel);
-        GC.KeepAlive((object)this.effect);
+        GC.KeepAlive(effect);
     }
 
     internal void DetectColorSpace(PixMap pixMap, out bool isRgb, out bool isGray,

@@ -1,7 +1,7 @@
 #pragma warning disable IDE1006, CS1591, CS8981, CA1000
 internal sealed class StatefulNode : NamedChildContainer
 { private LayerSet store; private DiffSet tracker; private PlaneIndex state; private PlaneIndex previousState;
-  public StatefulNode(AtomBase a, NamedChildContainer b, Expression2.ScriptObject e, LayerSet g) : base(a, b, e) { store = g; tracker = new DiffSet(); state = (PlaneIndex)4; previousState = (PlaneIndex)0; }
+  public StatefulNode(AtomBase a, NamedChildContainer b, Expression2.ScriptObject e, LayerSet g) : base(a, b, e) { store = g; tracker = new DiffSet(); state = (PlaneIndex)4; previousState = 0; }
   public override ScriptDocument GetStyle() => store.GetOwner(); public LayerSet GetStore() => store;
   public override DiffSet GetChildSet() => tracker; public PlaneIndex GetState() => state; public PlaneIndex GetPreviousState() => previousState;
   /// <summary>

@@ -9,7 +9,7 @@ sealed class PluginHost : System.IDisposable
     // can already use them.
     System.Type type = RuntimeLoader.GetImageType(ManifestStrings.ResolveString(-42071737));
     System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
-    this.proxy = (System.IDisposable) System.Activator.CreateInstance(type, (object) argument);
+    this.proxy = (System.IDisposable) System.Activator.CreateInstance(type, argument);
     // Start is looked up with a single object parameter, and Invoke passes its state through that
     // parameter.
     this.startMethod = type.GetMethod(ManifestStrings.ResolveString(-42420482), new System.Type[1]
@@ -20,7 +20,7 @@ sealed class PluginHost : System.IDisposable
 
   public System.IDisposable Invoke(object state)
   {
-    return (System.IDisposable) this.startMethod.Invoke((object) this.proxy, new object[1]
+    return (System.IDisposable) this.startMethod.Invoke(proxy, new object[1]
     {
       state
     });

@@ -937,7 +937,7 @@ internal sealed class ZipEntryReader
 			long position = parser.GetReader().GetStream().Position;
 			// Running out exactly at the declared length (header.Color) is accepted as a complete
 			// file. Stopping anywhere else is reported with both positions.
-			if (position != (long)header.Color)
+			if (position != header.Color)
 			{
 				text = string.Format(ManifestStrings.ResolveString(-42058950), text, header.Color, position);
 			}

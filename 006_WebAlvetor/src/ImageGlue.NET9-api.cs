@@ -60,7 +60,7 @@ internal sealed partial class GeometryElement : DoubleArrayElement
     base.CollectKeys(keys);
     // Order matters only as reported; this appends after the base keys, so the base keys come
     // first.
-    keys.AddRange((IEnumerable<string>) new string[3]
+    keys.AddRange(new string[3]
     {
       ManifestStrings.ResolveString(-42064030),
       ManifestStrings.ResolveString(-42064016),
@@ -89,7 +89,7 @@ internal sealed partial class GeometryElement : DoubleArrayElement
     // paired with Enter, even when the element is skipped or throws.
     try
     {
-      if (!visitor.BeginElement((Element) this))
+      if (!visitor.BeginElement(this))
         return;
       base.Accept(visitor);
       this.SetVisitor(visitor);
@@ -127,7 +127,7 @@ internal sealed partial class GeometryElement : DoubleArrayElement
         }
         finally
         {
-          this.Samples.SetVisitor((ContentVisitor) null);
+          this.Samples.SetVisitor(null);
         }
       }
       visitor.BeginKey(ManifestStrings.ResolveString(-42064051));
@@ -149,7 +149,7 @@ internal sealed partial class GeometryElement : DoubleArrayElement
         }
         finally
         {
-          this.SamplePair.SetVisitor((ContentVisitor) null);
+          this.SamplePair.SetVisitor(null);
         }
       }
       visitor.BeginKey(ManifestStrings.ResolveString(-42041916));
@@ -172,7 +172,7 @@ internal sealed partial class GeometryElement : DoubleArrayElement
         }
         finally
         {
-          this.SubElements.SetVisitor((ContentVisitor) null);
+          this.SubElements.SetVisitor(null);
         }
       }
       visitor.BeginKey(ManifestStrings.ResolveString(-42063989));
@@ -193,7 +193,7 @@ internal sealed partial class GeometryElement : DoubleArrayElement
         }
         finally
         {
-          this.Toggles.SetVisitor((ContentVisitor) null);
+          this.Toggles.SetVisitor(null);
         }
       }
     }
@@ -201,13 +201,13 @@ internal sealed partial class GeometryElement : DoubleArrayElement
     {
       // An exception while walking the values is reported against this element instead of
       // propagating. The finally block still clears the visitor and closes the element.
-      visitor.ReportError((Element) this, ex);
+      visitor.ReportError(this, ex);
     }
     finally
     {
       // Detaching happens before EndElement, so the element holds no visitor once it is closed.
-      this.SetVisitor((ContentVisitor) null);
-      visitor.EndElement((Element) this);
+      this.SetVisitor(null);
+      visitor.EndElement(this);
     }
   }
 
@@ -218,10 +218,10 @@ internal sealed partial class GeometryElement : DoubleArrayElement
   public override void ResetElements()
   {
     base.ResetElements();
-    this.Samples = (AtomicArrayElement<double>) null;
-    this.SamplePair = (AtomicArrayElement<double>) null;
-    this.SubElements = (ArrayElement<SampleElement>) null;
-    this.Toggles = (AtomicArrayElement<bool>) null;
+    this.Samples = null;
+    this.SamplePair = null;
+    this.SubElements = null;
+    this.Toggles = null;
   }
 
   private static class ElementDefaults
@@ -260,7 +260,7 @@ internal sealed class AntiAliasedTileFactory : LayerSourceBase
   /// Each call creates a new entry object for the index. Entries are not cached, so two calls give
   /// distinct instances.
   /// </summary>
-  public override IHierarchyNode GetChild(ushort index) => (IHierarchyNode) new AntiAliasedTileFactory.AntiAliasedTile(this, index);
+  public override IHierarchyNode GetChild(ushort index) => new AntiAliasedTileFactory.AntiAliasedTile(this, index);
 
   private sealed class AntiAliasedTile : LayerSourceBase.LayerSourceEntry
   {
@@ -279,7 +279,7 @@ internal sealed class AntiAliasedTileFactory : LayerSourceBase
     /// Every tile reports the factory that created it as its parent.
     /// </summary>
     [SpecialName]
-    public override IPaintable GetParent() => (IPaintable) this.factory;
+    public override IPaintable GetParent() => factory;
   }
 }
 
@@ -295,7 +295,7 @@ internal sealed class NativeCallSite
   {
     this.target = target;
     this.procPointer = procPointer;
-    this.proc = (NativeCallSite.NativeProc) null;
+    this.proc = null;
     this.resultPointer = resultPointer;
     this.statusPointer = statusPointer;
   }
@@ -304,7 +304,7 @@ internal sealed class NativeCallSite
   {
     // The delegate is built from the function pointer on first use only and then reused for every
     // later call.
-    if (this.proc == (NativeCallSite.NativeProc) null)
+    if (this.proc == null)
       this.proc = (NativeCallSite.NativeProc) NativeInterop.GetDelegateFromFunctionPointer(this.procPointer, typeof (NativeCallSite.NativeProc));
     // This runs before every native invocation, ahead of the call itself.
     ErrorThrower.Default();
@@ -324,7 +324,7 @@ internal sealed class NativeCallSite
   /// </summary>
   public IntPtr ResolvePointer() => NativeInterop.ReadIntPtrAt(NativeInterop.ReadIntPtrAt(this.resultPointer));
 
-  public object AsObject() => (object) this;
+  public object AsObject() => this;
 
   [UnmanagedFunctionPointer(CallingConvention.Winapi)]
   private delegate void NativeProc(IntPtr handle, IntPtr target, int value);
@@ -404,7 +404,7 @@ internal sealed partial class StyledTextElement : CaptionElement3
   internal override void CollectKeys(List<string> keys)
   {
     base.CollectKeys(keys);
-    keys.AddRange((IEnumerable<string>) new string[8]
+    keys.AddRange(new string[8]
     {
       ManifestStrings.ResolveString(-42045466),
       ManifestStrings.ResolveString(-42070989),
@@ -495,7 +495,7 @@ internal sealed partial class StyledTextElement : CaptionElement3
   {
     try
     {
-      if (!visitor.BeginElement((Element) this))
+      if (!visitor.BeginElement(this))
         return;
       base.Accept(visitor);
       this.SetVisitor(visitor);
@@ -642,7 +642,7 @@ internal sealed partial class StyledTextElement : CaptionElement3
         }
         finally
         {
-          this.Offsets.SetVisitor((ContentVisitor) null);
+          this.Offsets.SetVisitor(null);
         }
       }
       visitor.BeginKey(ManifestStrings.ResolveString(-42073340));
@@ -680,12 +680,12 @@ internal sealed partial class StyledTextElement : CaptionElement3
     }
     catch (Exception ex)
     {
-      visitor.ReportError((Element) this, ex);
+      visitor.ReportError(this, ex);
     }
     finally
     {
-      this.SetVisitor((ContentVisitor) null);
-      visitor.EndElement((Element) this);
+      this.SetVisitor(null);
+      visitor.EndElement(this);
     }
   }
 
@@ -712,10 +712,10 @@ internal sealed partial class StyledTextElement : CaptionElement3
   public override void ResetElements()
   {
     base.ResetElements();
-    this.Offsets = (AtomicArrayElement<double>) null;
-    this.Content = (GraphicElement2) null;
-    this.Owner = (Element) null;
-    this.Extra = (TypedArrayElement) null;
+    this.Offsets = null;
+    this.Content = null;
+    this.Owner = null;
+    this.Extra = null;
   }
 
   private static class TextDefaults
@@ -776,7 +776,7 @@ internal sealed partial class LayerElement : Element
   internal override void CollectKeys(List<string> keys)
   {
     base.CollectKeys(keys);
-    keys.AddRange((IEnumerable<string>) new string[1]
+    keys.AddRange(new string[1]
     {
       ManifestStrings.ResolveString(-42070790)
     });
@@ -800,7 +800,7 @@ internal sealed partial class LayerElement : Element
   {
     try
     {
-      if (!visitor.BeginElement((Element) this))
+      if (!visitor.BeginElement(this))
         return;
       base.Accept(visitor);
       this.SetVisitor(visitor);
@@ -833,7 +833,7 @@ internal sealed partial class LayerElement : Element
         }
         finally
         {
-          this.Orders.SetVisitor((ContentVisitor) null);
+          this.Orders.SetVisitor(null);
         }
       }
       visitor.BeginKey(ManifestStrings.ResolveString(-42017021));
@@ -846,12 +846,12 @@ internal sealed partial class LayerElement : Element
     }
     catch (Exception ex)
     {
-      visitor.ReportError((Element) this, ex);
+      visitor.ReportError(this, ex);
     }
     finally
     {
-      this.SetVisitor((ContentVisitor) null);
-      visitor.EndElement((Element) this);
+      this.SetVisitor(null);
+      visitor.EndElement(this);
     }
   }
 
@@ -862,9 +862,9 @@ internal sealed partial class LayerElement : Element
   public override void ResetElements()
   {
     base.ResetElements();
-    this.Shape = (SimpleElement3) null;
-    this.Orders = (AtomicArrayElement<int>) null;
-    this.Parent = (Element) null;
+    this.Shape = null;
+    this.Orders = null;
+    this.Parent = null;
   }
 
   private static class LayerDefaults
@@ -937,7 +937,7 @@ internal sealed partial class OffsetElement : Element
   {
     try
     {
-      if (!visitor.BeginElement((Element) this))
+      if (!visitor.BeginElement(this))
         return;
       base.Accept(visitor);
       this.SetVisitor(visitor);
@@ -960,12 +960,12 @@ internal sealed partial class OffsetElement : Element
     }
     catch (Exception ex)
     {
-      visitor.ReportError((Element) this, ex);
+      visitor.ReportError(this, ex);
     }
     finally
     {
-      this.SetVisitor((ContentVisitor) null);
-      visitor.EndElement((Element) this);
+      this.SetVisitor(null);
+      visitor.EndElement(this);
     }
   }
 
@@ -980,6 +980,6 @@ internal sealed partial class OffsetElement : Element
   public override void ResetElements()
   {
     base.ResetElements();
-    this.Child = (TypedArrayElement) null;
+    this.Child = null;
   }
 }

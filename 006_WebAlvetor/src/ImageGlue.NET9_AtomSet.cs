@@ -83,7 +83,7 @@ internal sealed class
                 {
                     if (e != null)
                     {
-                        ((IDisposable)e).Dispose();
+                        e.Dispose();
                     }
                 }
             }
@@ -200,13 +200,13 @@ internal sealed class
         {
             if (e != null)
             {
-                ((IDisposable)e).Dispose();
+                e.Dispose();
             }
         }
         return
-            (Boolean)
-            (false
-         );
+
+            false
+         ;
     }
 
     /// <summary>
@@ -267,9 +267,9 @@ internal sealed class
             }
         }
         return
-            (Boolean)
-            (removed
-         );
+
+            removed
+         ;
     }
 
     public

@@ -209,9 +209,9 @@ internal sealed partial class ReferenceNode2 : Element
         GetContainer()
     {
         return
-            (TypedArrayElement)
-            (GetBindingElement()
-         );
+
+            GetBindingElement()
+         ;
     }
 
     public
@@ -219,9 +219,9 @@ internal sealed partial class ReferenceNode2 : Element
         GetName33()
     {
         return
-            (string)
-            (GetStringValue(ManifestStrings.ResolveString(-42045466))
-         );
+
+            GetStringValue(ManifestStrings.ResolveString(-42045466))
+         ;
     }
 
     public
@@ -236,9 +236,9 @@ internal sealed partial class ReferenceNode2 : Element
         GetLabel()
     {
         return
-            (string)
-            (GetStringValue(ManifestStrings.ResolveString(-42070989))
-         );
+
+            GetStringValue(ManifestStrings.ResolveString(-42070989))
+         ;
     }
 
     public
@@ -253,9 +253,9 @@ internal sealed partial class ReferenceNode2 : Element
         GetCount()
     {
         return
-            (Int32?)
-            (GetIntValue(ManifestStrings.ResolveString(-42021577))
-         );
+
+            GetIntValue(ManifestStrings.ResolveString(-42021577))
+         ;
     }
 
     public

@@ -116,32 +116,32 @@ internal sealed class
     public string FormatKey(uint pageIndex)
     {
         return
-            (string)
-            (String.Format(ManifestStrings.ResolveString(-42293561), pageIndex)
-         );
+
+            String.Format(ManifestStrings.ResolveString(-42293561), pageIndex)
+         ;
     }
 
     public string GetTitle()
     {
         return
-            (string)
-            (title
-         );
+
+            title
+         ;
     }
 
     public IDictionary<uint, List<string>> GetEntries()
     {
         return
-            (IDictionary<uint, List<string>>)
-            (entries
-         );
+
+            entries
+         ;
     }
 
     public TextWriter GetWriter()
     {
         return
-            (TextWriter)
-            (writer
-         );
+
+            writer
+         ;
     }
 }

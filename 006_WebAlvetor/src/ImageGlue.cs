@@ -1001,7 +1001,7 @@ internal sealed class ReferencedNode
         }
         for (int b = 0; b < entries.Length; b++)
         {
-            if ((object)entries[b] == (object)a)
+            if (entries[b] == a)
             {
                 return b;
             }

@@ -106,7 +106,7 @@ DiffSet.GroupNode node = ScriptDocument.ResolveValue(evaluator, callback.Source,
 if (node == null) {
 return evaluator.PushNull();
 }
-return evaluator.PushOrNull((Expression2)node.GetNode().GetContext());
+return evaluator.PushOrNull(node.GetNode().GetContext());
 }
 private Expression2 TransformPoint(Evaluator2 evaluator, ref CallArgs args) {
 SequenceNode node = AsSource(args.GetTarget());

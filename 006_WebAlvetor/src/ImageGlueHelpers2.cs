@@ -206,7 +206,7 @@ internal static partial class ImageGlueHelpers2 {
       // is escaped like control characters.
       default : if ((a>=32 && a<=126) || (a>=161 && a!=173)) c.Append(a); 
         else {  
-          string octal = Convert.ToString((int)a,8); 
+          string octal = Convert.ToString(a, 8); 
           // Codes above octal 777 (511) cannot be written as a three-digit octal escape, so the
           // fallback character b is written instead.
           if (octal.Length>3) 
@@ -238,7 +238,7 @@ internal static partial class ImageGlueHelpers2 {
       // A surrogate pair is looked up as one code point, so the int map can hold codes above
       // 0xFFFF.
       bool pair = i+1<a.Length && char.IsSurrogatePair(a, i);
-      int code = pair ? char.ConvertToUtf32(a, i) : ((int)a[i]);  
+      int code = pair ? char.ConvertToUtf32(a, i) : a[i];  
       char ch;
       // With no map, code points above 0xFFFF cannot fit in one char and become '?'.
       if (b==null) ch = (char)(code<0 || code>65535 ? '?' : ((ushort)code));
@@ -279,7 +279,7 @@ internal static partial class ImageGlueHelpers2 {
   }
   public static void WriteBufferSegment(NativeThingHandle a, int b, int c, byte[] d, int e, int f) {
     if (e < 0) {
-      throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42243663), (object)e, ManifestStrings.ResolveString(-42046519));
+      throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42243663), e, ManifestStrings.ResolveString(-42046519));
     }
     // The whole segment e..e+f must lie inside d; a null array counts as length 0, so only an
     // empty request passes.
@@ -317,7 +317,7 @@ internal static partial class ImageGlueHelpers2 {
       // data.
       if (f != null && f<=0) return d;
       if (e < 0) {
-        throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42243700), (object)e, ManifestStrings.ResolveString(-42046519));
+        throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42243700), e, ManifestStrings.ResolveString(-42046519));
       }
       if (f != null && e + f.Value > d.Length) {
         throw new ArgumentException(ManifestStrings.ResolveString(-42047077), ManifestStrings.ResolveString(-42046991));
@@ -377,7 +377,7 @@ internal static partial class ImageGlueHelpers2 {
     }
   }
   public static NativeBuffer2 CreateAtomArray<AtomT,ArrayAtomT>(IListConverter<AtomT,ArrayAtomT> a,AtomHandle b,out int c,int d,bool e,bool f) where AtomT:IHandleProvider<AtomHandle> where ArrayAtomT:IHandleProvider<AtomHandle>,IList<AtomT> {
-    return CreateAtomArray<AtomT,ArrayAtomT>((IList<AtomT>)a.ConvertList(),b,out c,d,e,f);
+    return CreateAtomArray<AtomT,ArrayAtomT>(a.ConvertList(), b,out c,d,e,f);
   }
   private sealed class AtomListMarshaler<T0,T1> where T0:IHandleProvider<AtomHandle> where T1:IHandleProvider<AtomHandle>,IList<T0> {
     public int PtrSize;
@@ -418,7 +418,7 @@ internal static partial class ImageGlueHelpers2 {
     IListConverter<AtomT,ArrayAtomT> converter = (object)marshaler.Atoms as IListConverter<AtomT,ArrayAtomT>;
     // Native-backed lists hand over their own array handle; other lists are filled on demand
     // through the FillAtomArray callback.
-    if (converter!=null || (object)marshaler.Atoms is ArrayAtomT) {
+    if (converter!=null || marshaler.Atoms is ArrayAtomT) {
       ArrayAtomT array = converter!=null ? converter.ConvertList() : (ArrayAtomT)(object)marshaler.Atoms;
       array.NPtr.GetArrayData(flags,0,marshaler.Atoms.Count,d,ref handle,ref size,ref c);
       // KeepAlive keeps the managed list, and the native handles it owns, alive until the native
@@ -471,7 +471,7 @@ internal static partial class ImageGlueHelpers2 {
     return result;
   }
   public static IList<Pair<String,int>> ParseCountList<AtomT,ArrayAtomT>(IListConverter<AtomT,ArrayAtomT> a,IEnumerable<string> b) where AtomT:IHandleProvider<AtomHandle> where ArrayAtomT:IHandleProvider<AtomHandle>,IList<AtomT> {
-    return ParseCountList<AtomT,ArrayAtomT>((IList<AtomT>)a.ConvertList(),b);
+    return ParseCountList<AtomT,ArrayAtomT>(a.ConvertList(), b);
   }
   public static IList<Pair<string, int>> ParseCountList<AtomT, ArrayAtomT>(IList<AtomT> a, IEnumerable<string> b) where AtomT : IHandleProvider<AtomHandle> where ArrayAtomT : IHandleProvider<AtomHandle>, IList<AtomT> {
     NamedCountMarshaler<AtomT,ArrayAtomT> marshaler = new NamedCountMarshaler<AtomT,ArrayAtomT>();
@@ -481,7 +481,7 @@ internal static partial class ImageGlueHelpers2 {
     marshaler.PtrSize=Marshal.SizeOf(typeof(IntPtr));
     marshaler.IntSize=Marshal.SizeOf(typeof(int));
     IListConverter<AtomT,ArrayAtomT> converter = (object)marshaler.Atoms as IListConverter<AtomT,ArrayAtomT>;
-    marshaler.UsesNativeAtoms = converter!=null || (object)marshaler.Atoms is ArrayAtomT;
+    marshaler.UsesNativeAtoms = converter!=null || marshaler.Atoms is ArrayAtomT;
     ArrayOpKind op = new ArrayOpKind(marshaler.FillNativeResults);
     if (marshaler.UsesNativeAtoms) {
       ArrayAtomT array = converter!=null ? converter.ConvertList() : (ArrayAtomT)(object)marshaler.Atoms;
@@ -538,7 +538,7 @@ internal static partial class ImageGlueHelpers2 {
   public static void WriteStreamMetadata(ImageHandle a,DocumentHandle b,NativeHandle5 d,NativeThingHandle c,int e,bool f) {
     NativeThingHandle g = default(NativeThingHandle);
     try {
-      g = ImageGlueHelpers.FetchEntry(b,a.GetSizeY(),false,(NativeCallDispatcher.DispatchCallback)null);
+      g = ImageGlueHelpers.FetchEntry(b,a.GetSizeY(),false, null);
       // If the entry already matches c, nothing is written and the method returns.
       if (NativeThingHandle.AreEqual(c,g)) return;
       if (a.IsLocked()) throw IGException.Create(ManifestStrings.ResolveString(-42243631));
@@ -605,7 +605,7 @@ internal static partial class ImageGlueHelpers2 {
         try {
           c.SetStringValue(d.GetId(), ManifestStrings.ResolveString(-42242295),string.Empty);
           c.SetStringValue(d.GetId(), ManifestStrings.ResolveString(-42242286),ManifestStrings.ResolveString(-42061333));
-          g = ImageGlueHelpers.FetchEntry(b,d.GetSizeY(),false,(NativeCallDispatcher.DispatchCallback)null);
+          g = ImageGlueHelpers.FetchEntry(b,d.GetSizeY(),false, null);
           filter = NativeThingHandle.Create(ManifestStrings.ResolveString(-42242182));
           if (!NativeThingHandle.AreEqual(filter,g)) {
             b.FindItem(filter);
@@ -788,7 +788,7 @@ internal static partial class ImageGlueHelpers2 {
         if (target==null) throw new Exception(ManifestStrings.ResolveString(-42243005));
         source.SetInfo(target.ObjectId, ManifestStrings.ResolveString(-42242929),pixMap.ObjectId);
         return pixMap.ObjectId;
-      } finally { if (source!=null) ((IDisposable)source).Dispose(); }
+      } finally { if (source!=null) source.Dispose(); }
     } catch (Exception ex) {
       // Any failure is reported through z and gives 0 instead of an exception.
       z=ex.Message;
@@ -815,8 +815,8 @@ internal static partial class ImageGlueHelpers2 {
   public static double[] ComputeRotatedCorners(ref double a,ref double b,ref double c,ref double d,int e,RotationMode y,RotationFlags t) {
     // The rotation corrections apply only when flag 0x100 is set; without flag 0x10000 the angle
     // is treated as 0.
-    if ((t&(RotationFlags)0x100)!=(RotationFlags)0) {
-      if ((t&(RotationFlags)0x010000)==(RotationFlags)0) e=0;
+    if ((t&(RotationFlags)0x100)!= 0) {
+      if ((t&(RotationFlags)0x010000)== 0) e=0;
       double f,g;
       switch (e%360) {
         case 90: case -270:
@@ -824,7 +824,7 @@ internal static partial class ImageGlueHelpers2 {
           c=a+f;
           d=b;
           b=b-g;
-          if ((t&(RotationFlags)1)==(RotationFlags)0) break;
+          if ((t&(RotationFlags)1)== 0) break;
           switch (y) {
             // The offsets are fixed fractions of the box width per mode; for example, width 100 in
             // Vertical mode gives shifts of 23.57 and 29.82.
@@ -840,7 +840,7 @@ internal static partial class ImageGlueHelpers2 {
           c=c+f;
           d=b;
           b=b-g;
-          if ((t&(RotationFlags)1)==(RotationFlags)0) break;
+          if ((t&(RotationFlags)1)== 0) break;
           switch (y) {
             case RotationMode.Vertical: f=g*5339d/10000d;g/=16d;break;
             case RotationMode.None: case RotationMode.Horizontal: f=g*5964d/10000d;g/=8d;break;
@@ -853,7 +853,7 @@ internal static partial class ImageGlueHelpers2 {
           a=c;
           c=c+f;
           b=d-g;
-          if ((t&(RotationFlags)1)==(RotationFlags)0) break;
+          if ((t&(RotationFlags)1)== 0) break;
           switch (y) {
             case RotationMode.Vertical: f=g*2982d/10000d;g=g*2357d/10000d;break;
             case RotationMode.None: case RotationMode.Horizontal: f=g*3607d/10000d;g=g*2357d/10000d;break;
@@ -862,7 +862,7 @@ internal static partial class ImageGlueHelpers2 {
           }
           return new double[]{a+f,d+g, c+f,d+g, a+f,b+g, c+f,b+g};
       }
-      if ((t&(RotationFlags)1)!=(RotationFlags)0 && y==RotationMode.Fleuron) {
+      if ((t&(RotationFlags)1)!= 0 && y==RotationMode.Fleuron) {
         f=(d-b)/80.0d;
         return new double[]{a-f,d, c-f,d, a-f,b, c-f,b};
       }

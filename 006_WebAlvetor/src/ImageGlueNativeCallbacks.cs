@@ -16,7 +16,7 @@ internal sealed class ImageJob : Annotation2 {
         GetSession().SetPixelSize(pixelSize);
         // The rectangle comes from an array built from pixelSize and 0.5 and is tied to this
         // object.
-        GetSession().SetRect(new RectangleElement((WebAlvetor.IG.Atoms.Atom)ArrayAtom.FindArray(Annotation2.GetBounds(pixelSize, 0.5)), (IndirectObject)this));
+        GetSession().SetRect(new RectangleElement(ArrayAtom.FindArray(Annotation2.GetBounds(pixelSize, 0.5)), this));
         GetSession().SetBackgroundColor(c.Components);
     }
     /// <summary>
@@ -24,7 +24,7 @@ internal sealed class ImageJob : Annotation2 {
     /// rectangle or colour set.
     /// </summary>
     internal ImageJob(NativeThingHandle handle, ObjectCollection parent) : base(handle, parent) {
-        SetSession(new PageElement((IndirectObject)this));
+        SetSession(new PageElement(this));
     }
     public PageElement GetSession() { return _Session; }
     private void SetSession(PageElement value) { _Session = value; }

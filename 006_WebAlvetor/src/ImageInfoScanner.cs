@@ -167,7 +167,7 @@ sealed internal class ImageInfoScanner : ContentInterpreter2
                         break;
                     }
                     // The operand just before the operator names the graphics-state resource.
-                    AtomContextPair rf = GetResolver().Lookup( emitter, LookupKind.ExtGState, ops.GetEnum(index - 1, (Enum)null) );
+                    AtomContextPair rf = GetResolver().Lookup( emitter, LookupKind.ExtGState, ops.GetEnum(index - 1, null) );
                     DictAtom rgo2 = emitter.ResolveAtom( rf != null ? rf.GetAtom() : null ) as DictAtom;
                     GetImageInfo().HasVectorAlpha = rgo2 != null && ( rgo2.HasKey(ManifestStrings.ResolveString(-42046207)) || rgo2.HasKey( ManifestStrings.ResolveString(-42046200)) );
                     if (GetImageInfo().HasVectorAlpha && GetCancelCheck() != null && GetCancelCheck()())

@@ -43,7 +43,7 @@ sealed partial class ImageLoader2 : System.IDisposable
     }
     if (source != null && source.Length > 0)
     {
-      this.LoadFrom(source, (byte[])null);
+      this.LoadFrom(source, null);
       return;
     }
     throw WebAlvetor.ImageGlue6.IGException.Create(ManifestStrings.ResolveString(-42396623));
@@ -75,7 +75,7 @@ sealed partial class ImageLoader2 : System.IDisposable
     return module == ImageLoader2.ModuleType.Xps || module == ImageLoader2.ModuleType.XpsAny || module == ImageLoader2.ModuleType.OpenOffice || module == ImageLoader2.ModuleType.Pdf || module == ImageLoader2.ModuleType.Eps || module == ImageLoader2.ModuleType.SwfVector || module == ImageLoader2.ModuleType.Svg || module == ImageLoader2.ModuleType.Jbig2;
   }
 
-  public void Load(string path) => this.LoadFrom(path, (byte[])null);
+  public void Load(string path) => this.LoadFrom(path, null);
 
   public void Load(byte[] data, string hint)
   {
@@ -98,7 +98,7 @@ sealed partial class ImageLoader2 : System.IDisposable
     if (this.image == null)
       return;
     this.image.Dispose();
-    this.image = (ManagedImage) null;
+    this.image = null;
   }
 
   internal string GetPageLabel() => this.options.FileExtension;
@@ -169,7 +169,7 @@ sealed partial class ImageLoader2 : System.IDisposable
       return 0.0;
     if (this.moduleType == ImageLoader2.ModuleType.QuickTimeMovie)
       return this.image.GetMovieTime();
-    return this.image.FrameRate == 0.0 || this.image.CurrentFrame < 1 ? 0.0 : (double) (this.image.CurrentFrame - 1) / this.image.FrameRate;
+    return this.image.FrameRate == 0.0 || this.image.CurrentFrame < 1 ? 0.0 : (this.image.CurrentFrame - 1) / this.image.FrameRate;
   }
 
   /// <summary>
@@ -228,7 +228,7 @@ sealed partial class ImageLoader2 : System.IDisposable
       else if (data == null)
       {
         if (!source.StartsWith(ManifestStrings.ResolveString(-42375681)) && source.StartsWith(ManifestStrings.ResolveString(-42396468)) && !source.StartsWith(ManifestStrings.ResolveString(-42396450)))
-          throw WebAlvetor.ImageGlue6.IGException.Create(string.Format(ManifestStrings.ResolveString(-42396373), (object) source));
+          throw WebAlvetor.ImageGlue6.IGException.Create(string.Format(ManifestStrings.ResolveString(-42396373), source));
         if (!source.Contains(ManifestStrings.ResolveString(-42046708)))
           source = ManifestStrings.ResolveString(-42046708) + source;
       }
@@ -268,7 +268,7 @@ sealed partial class ImageLoader2 : System.IDisposable
         ElementCollection extensions = AppEnvironment.GetConfiguration().GetConfigSection().GetExtensions();
         // An extension with no configuration entry uses the configuration's default entry.
         ExtensionElement entry = extensions[lower] ?? extensions[ManifestStrings.ResolveString(-42208626)];
-        ConfigElementCollection importModules = entry != null ? entry.ImportModules : (ConfigElementCollection) null;
+        ConfigElementCollection importModules = entry != null ? entry.ImportModules : null;
         if (importModules != null)
         {
           foreach (ModuleConfigEntry configEntry in importModules)
@@ -306,7 +306,7 @@ sealed partial class ImageLoader2 : System.IDisposable
       {
         bool isFile = source != null && System.IO.File.Exists(source);
         using (RenderContext2 context = new RenderContext2(96.0, 96.0))
-          ModuleType = this.ConvertModule(detector.DetectFormat(source, data, (System.IO.Stream) null, isFile, data == null, context));
+          ModuleType = this.ConvertModule(detector.DetectFormat(source, data, null, isFile, data == null, context));
       }
       candidates.RemoveAt(index);
       if (ModuleType == ImageLoader2.ModuleType.Default || ModuleType == ImageLoader2.ModuleType.BasicImage)
@@ -386,7 +386,7 @@ sealed partial class ImageLoader2 : System.IDisposable
           allowed = flag;
         if (!allowed)
         {
-          this.AddError(string.Format(ManifestStrings.ResolveString(-42396367), (object) ModuleType, (object) ManifestStrings.ResolveString(-42396343)));
+          this.AddError(string.Format(ManifestStrings.ResolveString(-42396367), ModuleType, ManifestStrings.ResolveString(-42396343)));
           // Skipping a refused module keeps the loop going, so later non-advanced candidates are
           // still tried.
           if (this.image != null)
@@ -403,14 +403,14 @@ sealed partial class ImageLoader2 : System.IDisposable
     if (this.image != null)
     {
       if (this.loadError != null)
-        this.loadError = (string) null;
+        this.loadError = null;
       // The text length limit is enforced only after a successful load by the Text module.
       if (this.options.Module == ImportModuleKind.Text)
         this.CheckTextLength(source, data);
       this.AfterLoad();
     }
     else
-      throw WebAlvetor.ImageGlue6.IGException.Create(string.Format(ManifestStrings.ResolveString(-42396262), source != null && source.Length > 0 ? (object) source : (object) ManifestStrings.ResolveString(-42027663), this.loadError != null ? (object) this.loadError : (object) ManifestStrings.ResolveString(-42396197)));
+      throw WebAlvetor.ImageGlue6.IGException.Create(string.Format(ManifestStrings.ResolveString(-42396262), source != null && source.Length > 0 ? source : ManifestStrings.ResolveString(-42027663), this.loadError != null ? loadError : ManifestStrings.ResolveString(-42396197)));
   }
 
   /// <summary>
@@ -494,7 +494,7 @@ sealed partial class ImageLoader2 : System.IDisposable
   /// </summary>
   private void CheckTextLength(string path, byte[] data)
   {
-    string text = (string) null;
+    string text = null;
     if (path != null && System.IO.File.Exists(path))
       text = System.IO.File.ReadAllText(path);
     else if (data != null)
@@ -502,7 +502,7 @@ sealed partial class ImageLoader2 : System.IDisposable
     // The limit comes from configuration, and text of exactly that length is accepted.
     if (text == null || text.Length <= AppEnvironment.GetConfiguration().GetConfigSection().GetMaxTextFileSize())
       return;
-    throw WebAlvetor.ImageGlue6.IGException.Create(string.Format(ManifestStrings.ResolveString(-42341853), (object) text.Length, (object) AppEnvironment.GetConfiguration().GetConfigSection().GetMaxTextFileSize()));
+    throw WebAlvetor.ImageGlue6.IGException.Create(string.Format(ManifestStrings.ResolveString(-42341853), text.Length, AppEnvironment.GetConfiguration().GetConfigSection().GetMaxTextFileSize()));
   }
 
   /// <summary>
@@ -552,7 +552,7 @@ sealed partial class ImageLoader2 : System.IDisposable
       return ImageLoader2.ModuleType.Wic;
     if (upper == ManifestStrings.ResolveString(-42064301))
       return ImageLoader2.ModuleType.Pdf;
-    throw WebAlvetor.ImageGlue6.IGException.Create(string.Format(ManifestStrings.ResolveString(-42341639), (object) name));
+    throw WebAlvetor.ImageGlue6.IGException.Create(string.Format(ManifestStrings.ResolveString(-42341639), name));
   }
 
   private ColorSpace2 ConvertColorSpace(ColorSpaceKind kind)
@@ -743,7 +743,7 @@ sealed partial class ImageLoader2 : System.IDisposable
             this.GetModuleTypes().Add(this.ParseModuleType(name));
         }
         else
-          builder.AppendFormat(ManifestStrings.ResolveString(-42387526), (object) m.Value);
+          builder.AppendFormat(ManifestStrings.ResolveString(-42387526), m.Value);
       }
     }
     return builder.ToString();
@@ -815,7 +815,7 @@ sealed partial class ImageLoader2 : System.IDisposable
       // Without physical bounds, the pixel frame is used. For document formats it is rescaled by
       // the override DPI divided by the image DPI. For example, 800 px at 96 DPI with a 144
       // override gives 1200.
-      this.viewport = new BoundingBox(0.0, 0.0, (double) this.image.FrameWidth, (double) this.image.FrameHeight);
+      this.viewport = new BoundingBox(0.0, 0.0, image.FrameWidth, image.FrameHeight);
       if (this.GetSettings() == null || !this.IsDocumentFormat())
         return;
       if (this.GetSettings().GetLowLimit().HasValue)

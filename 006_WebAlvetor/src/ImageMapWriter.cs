@@ -151,7 +151,7 @@ internal sealed class ImageMapWriter<T0,T1>:IMarkupHost,ChangeInfo,IDisposable
 	bool ChangeInfo.IsSupported(ImageOptions a) {
 		SnapshotReference b = new SnapshotReference(a,nextElementId++);
 		elements.Add(b.GetDigest(),b);
-		AffineMatrix3 p=new AffineMatrix3(a.GetPixelBuffer().NativeMatrix,(IDisposable)a.GetPixelBuffer());
+		AffineMatrix3 p=new AffineMatrix3(a.GetPixelBuffer().NativeMatrix, a.GetPixelBuffer());
 		p.Append(pageMatrix);
 		double r=p.GetScaleY();
 		a.Validate(FormatReference(b.GetDigest(),r));
@@ -214,7 +214,7 @@ internal sealed class ImageMapWriter<T0,T1>:IMarkupHost,ChangeInfo,IDisposable
 	}
 
 	void ChangeInfo.AddLink(RuleSet a) {
-		stateStack.ApplyFrame(new PdfImageSupport.ValueWrapper<T0,T1>(a,(AffineMatrix3)null));
+		stateStack.ApplyFrame(new PdfImageSupport.ValueWrapper<T0,T1>(a, null));
 	}
 
 	void ChangeInfo.SaveState() {
@@ -494,7 +494,7 @@ internal sealed class ImageMapWriter<T0,T1>:IMarkupHost,ChangeInfo,IDisposable
 			pageMatrix.ScaleWithOffset(pageBounds.Width/m,pageBounds.Height/p);
 		}
 		flippedMatrix = pageMatrix.Clone();
-		g = new AffineMatrix3(a.GetMatrix().NativeMatrix,(IDisposable)a.GetMatrix());
+		g = new AffineMatrix3(a.GetMatrix().NativeMatrix, a.GetMatrix());
 		double x, y, w;
 		g.TransformVector(pageBounds.Width,pageBounds.Height,out y,out w);
 		PointD i=a.GetMatrix().GetMatrixNorm();

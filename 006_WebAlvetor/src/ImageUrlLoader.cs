@@ -146,7 +146,7 @@ internal sealed partial class ImageUrlLoader {
                 // ContentLength counts UTF-8 bytes, not characters, so it matches what
                 // StreamWriter writes in its default UTF-8 encoding, e.g. "a=é" is 3 chars but 4
                 // bytes.
-                request.ContentLength = (long)System.Text.Encoding.UTF8.GetByteCount(body);
+                request.ContentLength = System.Text.Encoding.UTF8.GetByteCount(body);
                 System.IO.StreamWriter writer = new System.IO.StreamWriter(request.GetRequestStream());
                 writer.Write(body);
                 writer.Close();
@@ -174,7 +174,7 @@ internal sealed partial class ImageUrlLoader {
                 // stream callback must stay reachable until it returns; KeepAlive below pins the
                 // delegate across the native call.
                 bool result = !(NativeHandle5.alxj(context, response, contentType, responseUri) == System.IntPtr.Zero);
-                System.GC.KeepAlive((object)callback);
+                System.GC.KeepAlive(callback);
                 return result;
             } finally {
                 if (webResponse != null) {
@@ -237,7 +237,7 @@ internal sealed partial class ImageUrlLoader {
                 // sizeof(int) as in the response block.
                 NativeInterop.WriteIntPtrAt(target, System.Runtime.InteropServices.Marshal.SizeOf(typeof(System.IntPtr)), NativeInterop.GetFunctionPointerForDelegate(callback));
                 NativeHandle5.alxi(handle, target);
-                System.GC.KeepAlive((object)callback);
+                System.GC.KeepAlive(callback);
             }
             return true;
         }
@@ -252,14 +252,14 @@ internal sealed partial class ImageUrlLoader {
             // this object is gone.
             tempDirectory.SetRetained(true);
             DocumentOptions documentOptions = new DocumentOptions();
-            documentOptions.SetDocument((JobPriority)0);
+            documentOptions.SetDocument(0);
             documentOptions.SetEncryption(ImageGlueSettings.GetWindowsSupportLevel());
             documentOptions.SetFilePath(tempDirectory.GetDirectoryPath());
             documentOptions.SetDeleteMethod(WebAlvetor.TaskGarden.TerminationDeleteMethod.CommandLineDelay);
             if (options != null) {
                 options.ApplyTo(documentOptions);
             }
-            TempFileBuffer buffer = new TempFileBuffer(System.IO.Path.Combine(tempDirectory.GetDirectoryPath(), ManifestStrings.ResolveString(-42289285)), (JobFileMode)0, (JobFileShare)0, (JobFileOptions)1);
+            TempFileBuffer buffer = new TempFileBuffer(System.IO.Path.Combine(tempDirectory.GetDirectoryPath(), ManifestStrings.ResolveString(-42289285)), 0, 0, (JobFileOptions)1);
             // The serialization cache is static and shared by every host; EnsureInitialized fills
             // it only on first use.
             if (cache == null) {
@@ -289,7 +289,7 @@ internal sealed partial class ImageUrlLoader {
                     loader.Load(url, path, output, false);
                     // The document owns the native handle the loader uses, so it must stay alive
                     // until Load has returned.
-                    System.GC.KeepAlive((object)document);
+                    System.GC.KeepAlive(document);
                     if (loader.GetErrorMessage() != null) {
                         // Errors are rethrown so they cross the process boundary back to the
                         // caller instead of staying only in the message.

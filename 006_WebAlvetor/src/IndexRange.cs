@@ -26,7 +26,7 @@ internal partial struct IndexRange {
 	/// <returns>Interpolated value.</returns>
 	public double Interpolate(ushort position) {
 		// Interpolator receives the range as doubles, with position as the interpolation position.
-		return Interpolator.Interpolate(position, (double)Min, (double)Max);
+		return Interpolator.Interpolate(position, Min, Max);
 	}
 	#endregion
 }

@@ -3,7 +3,7 @@
 /// </summary>
 internal sealed class IndexedNode : FlaggedBase
 {
-    public IndexedNode(int index) : base((ActionGroup)0, index)
+    public IndexedNode(int index) : base(0, index)
     {
     }
     [System.Runtime.CompilerServices.SpecialNameAttribute]

@@ -48,7 +48,7 @@ internal struct IntPoint6
 	}
 	public static implicit operator Point2D2 (IntPoint6 value)
 	{
-		return new Point2D2 ((double)value.X (), (double)value.Y ());
+		return new Point2D2 (value.X(), value.Y());
 	}
 	public static implicit operator Point2D (IntPoint6 value)
 	{

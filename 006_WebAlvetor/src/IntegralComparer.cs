@@ -68,7 +68,7 @@ internal sealed class IntegralComparer<T0> : PrimitiveComparer<T0> where T0 : st
 
     public override T0 Offset(T0 value, int delta)
     {
-        long result = value.ToInt64(CultureInfo.InvariantCulture) + (long)delta;
+        long result = value.ToInt64(CultureInfo.InvariantCulture) + delta;
         return (T0)(object)result;
     }
 }

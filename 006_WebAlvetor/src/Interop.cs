@@ -271,17 +271,17 @@ internal static partial class Interop {
 			switch (Type.GetTypeCode(value.GetType())) {
 			case TypeCode.Boolean: if (!(bool)value) return GetFalseValue(); return GetTrueValue();
 			case TypeCode.Char: return CreateString(value.ToString());
-			case TypeCode.SByte: return CreateNumber((int)(sbyte)value);
-			case TypeCode.Byte: return CreateNumber((int)(byte)value);
-			case TypeCode.Int16: return CreateNumber((int)(short)value);
-			case TypeCode.UInt16: return CreateNumber((int)(ushort)value);
+			case TypeCode.SByte: return CreateNumber((sbyte)value);
+			case TypeCode.Byte: return CreateNumber((byte)value);
+			case TypeCode.Int16: return CreateNumber((short)value);
+			case TypeCode.UInt16: return CreateNumber((ushort)value);
 			case TypeCode.Int32: return CreateNumber((int)value);
 			// Values above Int32.MaxValue go through the long overload, which turns them into a
 			// double; for example 3000000000 becomes 3e9.
-			case TypeCode.UInt32: uint unsignedInt = (uint)value; if (unsignedInt > Int32.MaxValue) return CreateNumber((long)unsignedInt); return CreateNumber((int)unsignedInt);
+			case TypeCode.UInt32: uint unsignedInt = (uint)value; if (unsignedInt > Int32.MaxValue) return CreateNumber(unsignedInt); return CreateNumber((int)unsignedInt);
 			case TypeCode.Int64: return CreateNumber((long)value);
 			// A ulong above Int32.MaxValue becomes a double and can lose precision beyond 2^53.
-			case TypeCode.UInt64: ulong unsignedLong = (ulong)value; if (unsignedLong > Int32.MaxValue) return CreateNumber((double)unsignedLong); return CreateNumber((int)unsignedLong);
+			case TypeCode.UInt64: ulong unsignedLong = (ulong)value; if (unsignedLong > Int32.MaxValue) return CreateNumber(unsignedLong); return CreateNumber((int)unsignedLong);
 			case TypeCode.Single: return CreateNumber((double)(float)value);
 			case TypeCode.Double: return CreateNumber((double)value);
 			// Only whole decimals within Int32 range stay integers; 2.5m and 1e10m both become

@@ -12,19 +12,19 @@ internal static class Interpolator
 	/// </summary>
 	public static byte Interpolate(ushort scale, byte a, byte b)
 	{
-		return Convert.ToByte(Interpolate(scale, (double)a, (double)b));
+		return Convert.ToByte(Interpolate(scale, a, (double)b));
 	}
 
 	public static double Interpolate(ushort scale, double a, double b)
 	{
 		// The weights always sum to 65535. For example, with a=0, b=100 and a scale of 16384, the
 		// result is about 25.
-		return (a * (65535 - (int)scale) + b * (int)scale) / 65535.0;
+		return (a * (65535 - scale) + b * scale) / 65535.0;
 	}
 
 	public static PointD Interpolate(ushort scale, IntPair pt1, IntPair pt2)
 	{
-		return new PointD(Interpolate(scale, (double)pt1.First, (double)pt2.First), Interpolate(scale, (double)pt1.Second, (double)pt2.Second));
+		return new PointD(Interpolate(scale, pt1.First, pt2.First), Interpolate(scale, pt1.Second, pt2.Second));
 	}
 
 	public static PointD Interpolate(ushort scale, PointD pt1, PointD pt2)
@@ -34,7 +34,7 @@ internal static class Interpolator
 
 	public static DoublePoint Interpolate(ushort scale, IntPoint4 pt1, IntPoint4 pt2)
 	{
-		return new DoublePoint(Interpolate(scale, (double)pt1.X, (double)pt2.X), Interpolate(scale, (double)pt1.Y, (double)pt2.Y));
+		return new DoublePoint(Interpolate(scale, pt1.X, pt2.X), Interpolate(scale, pt1.Y, pt2.Y));
 	}
 
 	public static DoublePoint Interpolate(ushort scale, DoublePoint pt1, DoublePoint pt2)
@@ -44,7 +44,7 @@ internal static class Interpolator
 
 	public static Bounds3 Interpolate(ushort scale, Bounds2 r1, Bounds2 r2)
 	{
-		return new Bounds3(Interpolate(scale, (double)r1.X, (double)r2.X), Interpolate(scale, (double)r1.Y, (double)r2.Y), Interpolate(scale, (double)r1.Width, (double)r2.Width), Interpolate(scale, (double)r1.Height, (double)r2.Height));
+		return new Bounds3(Interpolate(scale, r1.X, r2.X), Interpolate(scale, r1.Y, r2.Y), Interpolate(scale, r1.Width, r2.Width), Interpolate(scale, r1.Height, r2.Height));
 	}
 
 	public static Color32 Interpolate(ushort scale, Color32 c1, Color32 c2)
@@ -58,6 +58,6 @@ internal static class Interpolator
 	/// </summary>
 	public static AffineMatrix3 Interpolate(ushort scale, ref TransformState m1, ref TransformState m2)
 	{
-		return new AffineMatrix3(Interpolate(scale, m1.CornerOne.ToDouble(), m2.CornerOne.ToDouble()), Interpolate(scale, m1.CornerThree.ToDouble(), m2.CornerThree.ToDouble()), Interpolate(scale, m1.CornerFour.ToDouble(), m2.CornerFour.ToDouble()), Interpolate(scale, m1.CornerTwo.ToDouble(), m2.CornerTwo.ToDouble()), Interpolate(scale, (double)m1.OffsetX, (double)m2.OffsetX), Interpolate(scale, (double)m1.OffsetY, (double)m2.OffsetY));
+		return new AffineMatrix3(Interpolate(scale, m1.CornerOne.ToDouble(), m2.CornerOne.ToDouble()), Interpolate(scale, m1.CornerThree.ToDouble(), m2.CornerThree.ToDouble()), Interpolate(scale, m1.CornerFour.ToDouble(), m2.CornerFour.ToDouble()), Interpolate(scale, m1.CornerTwo.ToDouble(), m2.CornerTwo.ToDouble()), Interpolate(scale, m1.OffsetX, m2.OffsetX), Interpolate(scale, m1.OffsetY, m2.OffsetY));
 	}
 }

@@ -25,7 +25,7 @@ internal sealed partial class ItemListElement2 : CaptionElement3
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
     }
-    public ItemListElement2(WebAlvetor.IG.Elements.Element source, CreateMode mode = (CreateMode)0) : this()
+    public ItemListElement2(WebAlvetor.IG.Elements.Element source, CreateMode mode = 0) : this()
     {
         if (mode == (CreateMode)1)
         {
@@ -42,12 +42,12 @@ internal sealed partial class ItemListElement2 : CaptionElement3
         base.CollectKeys(keys);
         // The last key checked in GetKeyKind is not in this list, so it is classified but not
         // collected.
-        keys.AddRange((System.Collections.Generic.IEnumerable<string>)new string[]{ManifestStrings.ResolveString(-42045466), ManifestStrings.ResolveString(-42070989), ManifestStrings.ResolveString(-42073311), ManifestStrings.ResolveString(-42022160), ManifestStrings.ResolveString(-42031242)});
+        keys.AddRange(new string[] { ManifestStrings.ResolveString(-42045466), ManifestStrings.ResolveString(-42070989), ManifestStrings.ResolveString(-42073311), ManifestStrings.ResolveString(-42022160), ManifestStrings.ResolveString(-42031242) });
     }
     public override ElementFlags GetKeyKind(string key)
     {
         ElementFlags kind = base.GetKeyKind(key);
-        if ((int)kind != 0)
+        if (kind != 0)
         {
             return kind;
         }
@@ -67,7 +67,7 @@ internal sealed partial class ItemListElement2 : CaptionElement3
     {
         try
         {
-            if (!visitor.BeginElement((WebAlvetor.IG.Elements.Element)this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
@@ -145,7 +145,7 @@ internal sealed partial class ItemListElement2 : CaptionElement3
                 }
                 finally
                 {
-                    Items.SetVisitor((ContentVisitor)null);
+                    Items.SetVisitor(null);
                 }
             }
             visitor.BeginKey(ManifestStrings.ResolveString(-42031258));
@@ -169,7 +169,7 @@ internal sealed partial class ItemListElement2 : CaptionElement3
         }
         finally
         {
-            SetVisitor((ContentVisitor)null);
+            SetVisitor(null);
             visitor.EndElement(this);
         }
     }
@@ -192,9 +192,9 @@ internal sealed partial class ItemListElement2 : CaptionElement3
     public override void ResetElements()
     {
         base.ResetElements();
-        Content = (WebAlvetor.IG.Elements.Element)null;
-        Items = (WebAlvetor.IG.Elements.ArrayElement<CompositeElement>)null;
-        Extra = (TypedArrayElement)null;
+        Content = null;
+        Items = null;
+        Extra = null;
     }
     private static class TemplateHolder
     {

@@ -18,7 +18,7 @@ internal sealed partial class JsValue : Interop.INativeObject {
     /// </summary>
     internal static JsValue Wrap(JavaScriptContext context, IntPtr handle) {
         if (handle == IntPtr.Zero) {
-            return (JsValue)null;
+            return null;
         }
         switch (context.Engine.GetValueType(handle)) {
             case Interop.JsValueKind.Undefined:
@@ -217,7 +217,7 @@ internal sealed partial class JsValue : Interop.INativeObject {
         }
         // The cache is created lazily by the engine and shared across all properties in one call.
         ParallelKeyValueList<object, IntPtr> cache =
-            (ParallelKeyValueList<object, IntPtr>)null;
+            null;
         // Properties written before a null key or value stay set; the exception stops only the
         // rest.
         foreach (KeyValuePair<string, object> property in properties) {

@@ -130,7 +130,7 @@ internal struct KeyStateFlags
     public KeyCode GetKeyCode()
     {
         // 65024 is 0xFE00; shifting right by 9 gives 0..127, e.g. raw 0x0401 gives key code 2.
-        return (KeyCode)(byte)(((uint)((ushort)bits) & 65024u) >>> 9);
+        return (KeyCode)(byte)(((ushort)bits & 65024u) >>> 9);
     }
 
     public void SetKeyCode(KeyCode value)

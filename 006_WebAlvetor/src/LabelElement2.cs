@@ -21,7 +21,7 @@ internal sealed partial class LabelElement2 : WebAlvetor.IG.Elements.Element {
     /// Same ownership rule as the other wrappers: mode 1 owns the atom, mode 2 does not, and mode 0
     /// keeps the default.
     /// </summary>
-    public LabelElement2(WebAlvetor.IG.Elements.Element source, CreateMode mode = (CreateMode)0) :
+    public LabelElement2(WebAlvetor.IG.Elements.Element source, CreateMode mode = 0) :
     this()
     {
         if (mode == (CreateMode)1) {
@@ -34,16 +34,16 @@ internal sealed partial class LabelElement2 : WebAlvetor.IG.Elements.Element {
     }
     public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document) {
         // Only dictionary atoms are valid for this wrapper.
-        return base.Initialize(atom, document) && (object)GetAtom() is DictAtom;
+        return base.Initialize(atom, document) && GetAtom() is DictAtom;
     }
     internal override void CollectKeys(System.Collections.Generic.List<string> keys) {
         base.CollectKeys(keys);
-        keys.AddRange((System.Collections.Generic.IEnumerable<string>)new string[]{ManifestStrings.ResolveString(-42045496), ManifestStrings.ResolveString(-42055035),});
+        keys.AddRange(new string[] { ManifestStrings.ResolveString(-42045496), ManifestStrings.ResolveString(-42055035), });
     }
     public override ElementFlags GetKeyKind(string key) {
         // Base classification takes precedence. Only the three keys below become kind 1.
         ElementFlags kind = base.GetKeyKind(key);
-        if ((int)kind != 0) {
+        if (kind != 0) {
             return kind;
         }
         if (key == ManifestStrings.ResolveString(-42045466)
@@ -59,7 +59,7 @@ internal sealed partial class LabelElement2 : WebAlvetor.IG.Elements.Element {
     /// </summary>
     public override void Accept(ContentVisitor visitor) {
         try {
-            if (!visitor.BeginElement((WebAlvetor.IG.Elements.Element)this)) {
+            if (!visitor.BeginElement(this)) {
                 return;
             }
             base.Accept(visitor);
@@ -87,7 +87,7 @@ internal sealed partial class LabelElement2 : WebAlvetor.IG.Elements.Element {
         } catch (System.Exception ex) {
             visitor.ReportError(this, ex);
         } finally {
-            SetVisitor((ContentVisitor)null);
+            SetVisitor(null);
             visitor.EndElement(this);
         }
     }

@@ -19,7 +19,7 @@ internal sealed partial class LabeledElement : WebAlvetor.IG.Elements.Element {
     /// Mode 1 makes the element own its atom and mode 2 makes it not own it; any other mode leaves
     /// the default. Only the source's document is taken over, not its content.
     /// </summary>
-    public LabeledElement(WebAlvetor.IG.Elements.Element source, CreateMode mode = (CreateMode)0) : this() {
+    public LabeledElement(WebAlvetor.IG.Elements.Element source, CreateMode mode = 0) : this() {
         if (mode == (CreateMode)1) {
             SetOwnsAtom(true);
         }
@@ -37,7 +37,7 @@ internal sealed partial class LabeledElement : WebAlvetor.IG.Elements.Element {
     }
     public override ElementFlags GetKeyKind(string key) {
         ElementFlags kind = base.GetKeyKind(key);
-        if ((int)kind != 0) {
+        if (kind != 0) {
             return kind;
         }
         if (key == ManifestStrings.ResolveString(-42045466) || key == ManifestStrings.ResolveString(-42018473) || key == ManifestStrings.ResolveString(-42019993)) {

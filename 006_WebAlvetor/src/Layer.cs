@@ -83,7 +83,7 @@ abstract partial class Layer : ElementNode2
     {
         // Re-applying the current pending object is skipped, so children are not reset again by
         // the same state.
-        if ((object)parameters == (object)Pending)
+        if (parameters == Pending)
             return;
         base.SetPending( parameters );
         if (copyConvert) {

@@ -19,7 +19,7 @@ internal sealed class LeaseHandle : System.IDisposable {
     }
     public void Dispose() {
         Release(true);
-        System.GC.SuppressFinalize((object)this);
+        System.GC.SuppressFinalize(this);
     }
     /// <summary>
     /// The pending count is changed under the pool lock. When this is the last pending use, the

@@ -78,7 +78,7 @@ sealed partial class Line2 : Element
 	{
 		var query = base.GetKeyKind(key);
 
-		if (query != (ElementFlags)(0))
+		if (query != 0)
 		{
 			return query;
 		}

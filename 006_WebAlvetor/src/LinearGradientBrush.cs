@@ -15,7 +15,7 @@ internal sealed class LinearGradientBrush : Brush
     private Color[] _colors;
 
     internal LinearGradientBrush()
-        : base((ObjectCloner)new ConnectorState())
+        : base(new ConnectorState())
     {
     }
 

@@ -7,7 +7,7 @@ internal sealed class LinkBlock : Annotation2 {
     /// <summary>
     /// With a null name, the field name is derived from the target.
     /// </summary>
-    public LinkBlock(Document2 document, XRect2 rect, string target) : this(document, rect, target, (string)null) {
+    public LinkBlock(Document2 document, XRect2 rect, string target) : this(document, rect, target, null) {
     }
     public LinkBlock(Document2 document, XRect2 rect, string target, string name) : base(document, ManifestStrings.ResolveString(-42370528)) {
         GoToAction action;
@@ -35,9 +35,9 @@ internal sealed class LinkBlock : Annotation2 {
             }
         }
         // The root must exist first, because every element created below is parented to Root().
-        SetRoot(new ObjectGroupElement((IndirectObject)this));
-        Root().SetRect(new RectangleElement((WebAlvetor.IG.Atoms.Atom)ArrayAtom.FindArray(rect), (IndirectObject)this));
-        action = new GoToAction((WebAlvetor.IG.Elements.Element)Root(), CreateMode.Direct);
+        SetRoot(new ObjectGroupElement(this));
+        Root().SetRect(new RectangleElement(ArrayAtom.FindArray(rect), this));
+        action = new GoToAction(Root(), CreateMode.Direct);
         action.SetTypeName(ManifestStrings.ResolveString(-42022250));
         if (isUrl) {
             action.SetTarget(ManifestStrings.ResolveString(-42073020));
@@ -48,19 +48,19 @@ internal sealed class LinkBlock : Annotation2 {
             file = new System.IO.FileInfo(target);
             action.SetTitle(file.Name);
             action.SetDescription(file.Name);
-            action.SetSlot(new SlotElement((WebAlvetor.IG.Elements.Element)Root(), CreateMode.Direct));
+            action.SetSlot(new SlotElement(Root(), CreateMode.Direct));
             action.GetSlot().SetContent(CreateEmbeddedFile(file));
         }
-        field = new SignatureFieldNode((WebAlvetor.IG.Elements.Element)Root(), CreateMode.Indirect);
+        field = new SignatureFieldNode(Root(), CreateMode.Indirect);
         field.SetDescription(ManifestStrings.ResolveString(-42021068));
-        field.SetProperties(new PropertyElement2((WebAlvetor.IG.Elements.Element)Root(), CreateMode.Direct));
+        field.SetProperties(new PropertyElement2(Root(), CreateMode.Direct));
         field.GetProperties().SetDescription(ManifestStrings.ResolveString(-42370458));
         field.SetFieldName(name);
         field.SetAction(action);
-        holder = new HeaderFooterElement2((WebAlvetor.IG.Elements.Element)Root(), CreateMode.Indirect);
+        holder = new HeaderFooterElement2(Root(), CreateMode.Indirect);
         holder.SetTitle(ManifestStrings.ResolveString(-42021036));
         holder.SetField(field);
-        group = new GroupElement2((WebAlvetor.IG.Elements.Element)Root(), CreateMode.Indirect);
+        group = new GroupElement2(Root(), CreateMode.Indirect);
         group.SetKind(ManifestStrings.ResolveString(-42070201));
         // The priority value 4 is fixed for every link built here.
         group.SetPriority(new System.Nullable<int>(4));
@@ -68,7 +68,7 @@ internal sealed class LinkBlock : Annotation2 {
         group.SetContent(holder);
         // The group is added as the only child of a new container, so any children the root had
         // before are replaced.
-        Root().SetAdditionalActions(new ContainerElement19((WebAlvetor.IG.Elements.Element)Root(), CreateMode.Direct));
+        Root().SetAdditionalActions(new ContainerElement19(Root(), CreateMode.Direct));
         Root().GetAdditionalActions().Add(group);
     }
     /// <summary>
@@ -76,7 +76,7 @@ internal sealed class LinkBlock : Annotation2 {
     /// structure above.
     /// </summary>
     internal LinkBlock(NativeThingHandle handle, ObjectCollection objects) : base(handle, objects) {
-        SetRoot(new ObjectGroupElement((IndirectObject)this));
+        SetRoot(new ObjectGroupElement(this));
     }
     public ObjectGroupElement Root() {
         return root;

@@ -17,7 +17,7 @@ internal sealed class LinkElement2 : WebAlvetor.IG.Elements.Element {
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
     }
-    public LinkElement2(WebAlvetor.IG.Elements.Element source, CreateMode mode = (CreateMode)0) :
+    public LinkElement2(WebAlvetor.IG.Elements.Element source, CreateMode mode = 0) :
     this()
     {
         if (mode == (CreateMode)1) {
@@ -29,7 +29,7 @@ internal sealed class LinkElement2 : WebAlvetor.IG.Elements.Element {
         AttachDocument(source.GetDocument());
     }
     public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject document) {
-        return base.Initialize(atom, document) && (object)GetAtom() is DictAtom;
+        return base.Initialize(atom, document) && GetAtom() is DictAtom;
     }
     /// <summary>
     /// Keys already classified by the base class are returned unchanged. Three keys here become
@@ -37,7 +37,7 @@ internal sealed class LinkElement2 : WebAlvetor.IG.Elements.Element {
     /// </summary>
     public override ElementFlags GetKeyKind(string key) {
         ElementFlags kind = base.GetKeyKind(key);
-        if ((int)kind != 0) {
+        if (kind != 0) {
             return kind;
         }
         if (key == ManifestStrings.ResolveString(-42045466)
@@ -53,7 +53,7 @@ internal sealed class LinkElement2 : WebAlvetor.IG.Elements.Element {
     /// </summary>
     public override void Accept(ContentVisitor visitor) {
         try {
-            if (!visitor.BeginElement((WebAlvetor.IG.Elements.Element)this)) {
+            if (!visitor.BeginElement(this)) {
                 return;
             }
             base.Accept(visitor);
@@ -67,11 +67,11 @@ internal sealed class LinkElement2 : WebAlvetor.IG.Elements.Element {
             visitor.BeginKey(ManifestStrings.ResolveString(-42071005));
             WebAlvetor.IG.Elements.Element target = GetTarget();
             // The target's value is read only when it is a number or a string atom.
-            if ((target != null && (object)target.GetAtom() is NumberAtom)) {
+            if ((target != null && target.GetAtom() is NumberAtom)) {
                 NumberAtom number = (NumberAtom)(object)target.GetAtom();
                 _ = number.RealValue;
             }
-            if ((target != null && (object)target.GetAtom() is StringAtom)) {
+            if ((target != null && target.GetAtom() is StringAtom)) {
                 StringAtom text = (StringAtom)(object)target.GetAtom();
                 string value = text.Text;
             }
@@ -80,7 +80,7 @@ internal sealed class LinkElement2 : WebAlvetor.IG.Elements.Element {
         } catch (System.Exception ex) {
             visitor.ReportError(this, ex);
         } finally {
-            SetVisitor((ContentVisitor)null);
+            SetVisitor(null);
             visitor.EndElement(this);
         }
     }
@@ -99,11 +99,11 @@ internal sealed class LinkElement2 : WebAlvetor.IG.Elements.Element {
             WebAlvetor.IG.Atoms.Atom atom = GetDictionary()[ManifestStrings.ResolveString(-42071005)];
             WebAlvetor.IG.Atoms.Atom resolved = GetDocument().ResolveAtom(atom);
             if (resolved != null) {
-                if ((object)resolved is NumberAtom) {
+                if (resolved is NumberAtom) {
                     // The wrapper keeps the unresolved atom, which may be a reference, not the
                     // resolved value.
                     Target = new WebAlvetor.IG.Elements.Element(atom, GetDocument());
-                } else if ((object)resolved is StringAtom) {
+                } else if (resolved is StringAtom) {
                     Target = new WebAlvetor.IG.Elements.Element(atom, GetDocument());
                 }
             }

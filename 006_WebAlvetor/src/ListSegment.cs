@@ -172,7 +172,7 @@ internal sealed class OpacityElement : Annotation2 {
   public void SetOpacity(double a) {
             // Non-positive opacity is ignored, and no shape is created. Otherwise a shape is
             // created on first use, then its label and scale are set.
-            if (a>0){if (this.GetBrush().GetStyle()==null){this.GetBrush().SetStyle(new ShapeElement(this.GetBrush(),(CreateMode)0));}this.GetBrush().GetStyle().SetLabel(ManifestStrings.ResolveString(-42070798));this.GetBrush().GetStyle().SetScale(a);}
+            if (a>0){if (this.GetBrush().GetStyle()==null){this.GetBrush().SetStyle(new ShapeElement(this.GetBrush(), 0));}this.GetBrush().GetStyle().SetLabel(ManifestStrings.ResolveString(-42070798));this.GetBrush().GetStyle().SetScale(a);}
   }
 }
 
@@ -185,7 +185,7 @@ internal sealed class StyledElement2 : Element {
   public StyledElement2(IndirectObject a) : this() {
             if (!this.Initialize(a)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
   }
-  public StyledElement2(Element a,CreateMode b = (CreateMode)0) : this() {
+  public StyledElement2(Element a,CreateMode b = 0) : this() {
             if ((b==(CreateMode)1)) this.SetOwnsAtom(true);
             if ((b==(CreateMode)2)) this.SetOwnsAtom(false);
             this.AttachDocument(a.GetDocument());
@@ -263,7 +263,7 @@ internal sealed partial class ContainerElement17 : Element {
   public ContainerElement17(IndirectObject a) : this() {
             if (!this.Initialize(a)) throw new ArgumentException(ManifestStrings.ResolveString(-42070523));
   }
-  public ContainerElement17(Element a,CreateMode b = (CreateMode)0) : this() {
+  public ContainerElement17(Element a,CreateMode b = 0) : this() {
             if ((b==(CreateMode)1)) this.SetOwnsAtom(true);
             if ((b==(CreateMode)2)) this.SetOwnsAtom(false);
             this.AttachDocument(a.GetDocument());
@@ -331,7 +331,7 @@ internal struct ColorTransform4 : ISystemSnapshot {
   public FixedPoint red,green,blue;
   public short redOffset,greenOffset,blueOffset;
   [System.Runtime.CompilerServices.SpecialName]public ColorKind GetPrimaryInfo() {
-            return (ColorKind)0;
+            return 0;
   }
   public NumericOperation GetSecondaryInfo() {
             return new ChannelFactors(ref this);
@@ -390,7 +390,7 @@ internal partial struct FontFace : IStringAccessor<FontFace> {
             // Each known kind tries its candidate families and falls back to a built-in regular
             // handle when none is satisfied. In that case b reports that the fallback was used.
             // Unknown kinds return false and leave the face unchanged.
-            switch(a){case (FormatKind2)0:
+            switch(a){case 0:
                   c=FontHandle.FindByFamily(ManifestStrings.ResolveString(-42188053));if (c.IsSatisfied()){b=true;c=FontDescriptor2.GetRegularHandle();}
                   break;
             case (FormatKind2)1:
@@ -534,7 +534,7 @@ internal sealed partial class ReferenceSlot {
   }
   private static void SetIfMissing<T0>(ref T0 a,T0 b) where T0:class {if (b!=null&&a==null){a=b;}}
   public bool HasField(ReferenceField a) {
-            switch(a){case (ReferenceField)0:
+            switch(a){case 0:
 
                   return this.GetValue()!=null;
             case (ReferenceField)1:

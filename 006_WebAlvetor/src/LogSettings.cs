@@ -52,7 +52,7 @@ internal sealed partial class LogSettings : ConfigurationElement, ICloneable {
 					(Path.DirectorySeparatorChar != Path.AltDirectorySeparatorChar &&
 					value.EndsWith(Path.AltDirectorySeparatorChar.ToString(), StringComparison.Ordinal))
 						? value
-						: (value + (char)Path.DirectorySeparatorChar);
+						: (value + Path.DirectorySeparatorChar);
 			}
 		}
 	}

@@ -55,7 +55,7 @@ sealed class MarkInfoDictionary : Element
 	{
 		var query = base.GetKeyKind(key);
 
-		if (query != (ElementFlags)(0))
+		if (query != 0)
 		{
 			return query;
 		}

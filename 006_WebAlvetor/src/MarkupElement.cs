@@ -43,7 +43,7 @@ sealed class MarkupElement : WebAlvetor.IG.Elements.Element
         {
             this.SetOwnsAtom(false);
         }
-        this.AttachDocument(((WebAlvetor.IG.Elements.Element)source).GetDocument());
+        this.AttachDocument(source.GetDocument());
     }
 
     public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner)

@@ -268,7 +268,7 @@ internal static class MathUtil {
 
 	public static int TruncateToShort(int value) 
 	{
-		return (int)((short)value);
+		return (short)value;
 	}
 
 	public static int HighWord(int value) 
@@ -314,14 +314,14 @@ internal static class MathUtil {
 	public static int MinExtent(int a, int b, int c, int d, int offset)
 	{
 		return (int )Math.Min(
-			(long)a+(long)b,
-			(long)c+(long)d) - offset;
+            a + (long)b,
+            c + (long)d) - offset;
 	}
 
 	public static int MaxExtent(int a, int b, int c, int d, int offset)
 	{
-		return (int )Math.Max((long)a+(long)b,
-			(long)c+(long)d) - offset;
+		return (int )Math.Max(a + (long)b,
+            c + (long)d) - offset;
 	}
 
 	/// <summary>

@@ -88,8 +88,8 @@ internal sealed class ModelExporter<TextureDataContainerT, TeccSiConstantContain
         double height = tag.GetBitsPerComponent();
         // The encoder pads the texture, so only part of it holds image data. For example, a 300
         // wide image padded to 512 gives maxU = 300 / 512 ≈ 0.586.
-        float maxU = (float)encoder.GetWidth() / (float)encoder.GetPaddedWidth();
-        float maxV = (float)encoder.GetHeight() / (float)encoder.GetPaddedHeight();
+        float maxU = encoder.GetWidth() / (float)encoder.GetPaddedWidth();
+        float maxV = encoder.GetHeight() / (float)encoder.GetPaddedHeight();
 
         Vector3D[] corners;
         Vector22[] texCoords;

@@ -23,7 +23,7 @@ internal sealed class NameResolver :
     if ((a == null)) {
       localLevel = null;
     } else {
-      if (((localLevel == null) || ((object) localLevel.GetSource() != (object) a))) {
+      if (((localLevel == null) || (localLevel.GetSource() != a))) {
         localLevel = new CacheLevel<IndirectObject>(a);
       }
     }

@@ -439,7 +439,7 @@ internal abstract partial class NamedChildContainer : ElementBinding
 				ChainedScope? childReference;
 				if ((childReference = childContexts[i] as ChainedScope) != null)
 				{
-					int childReferenceIndex = childAliases.IndexOfKey((ElementBinding)childReference.Binding, validEndChild);
+					int childReferenceIndex = childAliases.IndexOfKey(childReference.Binding, validEndChild);
 					if (childReferenceIndex >= validEndChild)
 					{
 						childAliases.RemoveAt(childReferenceIndex);

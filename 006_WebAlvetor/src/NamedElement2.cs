@@ -49,7 +49,7 @@ internal sealed partial class NamedElement2 : Element
   internal override void CollectKeys(List<string> a)
   {
     base.CollectKeys(a);
-    a.AddRange((IEnumerable<string>) new string[1]
+    a.AddRange(new string[1]
     {
       ManifestStrings.ResolveString(-42073443)
     });
@@ -77,7 +77,7 @@ internal sealed partial class NamedElement2 : Element
   {
     try
     {
-      if (!a.BeginElement((Element) this))
+      if (!a.BeginElement(this))
         return;
       base.Accept(a);
       this.SetVisitor(a);
@@ -100,12 +100,12 @@ internal sealed partial class NamedElement2 : Element
     }
     catch (Exception ex)
     {
-      a.ReportError((Element) this, ex);
+      a.ReportError(this, ex);
     }
     finally
     {
-      this.SetVisitor((ContentVisitor) null);
-      a.EndElement((Element) this);
+      this.SetVisitor(null);
+      a.EndElement(this);
     }
   }
 
@@ -120,8 +120,8 @@ internal sealed partial class NamedElement2 : Element
   public override void ResetElements()
   {
     base.ResetElements();
-    this.contentElement = (SimpleElement3) null;
-    this.parentElement = (Element) null;
+    this.contentElement = null;
+    this.parentElement = null;
   }
 
   private static class NameRegistry

@@ -44,7 +44,7 @@ internal class NamedTextElement : Element
   internal override void CollectKeys(List<string> a)
   {
     base.CollectKeys(a);
-    a.AddRange((IEnumerable<string>) new string[1]
+    a.AddRange(new string[1]
     {
       ManifestStrings.ResolveString(-42045496)
     });
@@ -65,7 +65,7 @@ internal class NamedTextElement : Element
   {
     try
     {
-      if (!a.BeginElement((Element) this))
+      if (!a.BeginElement(this))
         return;
       base.Accept(a);
       this.SetVisitor(a);
@@ -84,12 +84,12 @@ internal class NamedTextElement : Element
     }
     catch (Exception ex)
     {
-      a.ReportError((Element) this, ex);
+      a.ReportError(this, ex);
     }
     finally
     {
-      this.SetVisitor((ContentVisitor) null);
-      a.EndElement((Element) this);
+      this.SetVisitor(null);
+      a.EndElement(this);
     }
   }
 

@@ -124,9 +124,9 @@ internal partial struct NativeFontStore : IStateCommittable, IValidatable
             for (int i = 0; i < values.Length; i++)
             {
                 XFontT font = values[i];
-                if ((object)font != null)
+                if (font != null)
                 {
-                    if ((object)current == (object)font)
+                    if (current == font)
                     {
                         current = null;
                     }
@@ -135,7 +135,7 @@ internal partial struct NativeFontStore : IStateCommittable, IValidatable
                 }
             }
         }
-        if ((object)current != null)
+        if (current != null)
         {
             ReleaseFont(current.NPtr);
             result++;

@@ -332,7 +332,7 @@ internal partial struct NativeHandle5 : IStateCommittable, IValidatable
             }
             if (objectPtr != IntPtr.Zero)
             {
-                indirect = ObjectFactory.CreateObject(new NativeThingHandle(objectPtr), document.IndirectObjectStore) as IndirectObject;
+                indirect = ObjectFactory.CreateObject(new NativeThingHandle(objectPtr), document.IndirectObjectStore);
             }
             if (rectPtr != IntPtr.Zero)
             {

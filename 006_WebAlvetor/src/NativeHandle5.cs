@@ -1842,9 +1842,9 @@ nativeHandle
                 (
                 0
                 ),
-            (
-            NativeCallDispatcher.DispatchCallback
-            )
+
+
+
             null,
             out
                 error
@@ -1877,9 +1877,9 @@ nativeHandle
                 (
                 0
                 ),
-            (
-            NativeCallDispatcher.DispatchCallback
-            )
+
+
+
             null,
             out
                 error
@@ -1994,9 +1994,9 @@ nativeHandle
                 (
                 handle,
                 data,
-                (
-                 long
-                 )
+
+
+
                 length,
                 options,
                 mode,
@@ -2010,9 +2010,9 @@ nativeHandle
                 (
                 handle,
                 data,
-                (
-                 long
-                 )
+
+
+
                 length,
                 options,
                 mode,

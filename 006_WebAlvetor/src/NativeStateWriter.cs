@@ -37,15 +37,15 @@ internal sealed class NativeStateWriter : IDisposable {
         if (disposing) {
             if (this.GetStartRect() != null) {
                 this.GetStartRect().Dispose();
-                this.SetStartRect((XRect2)null);
+                this.SetStartRect(null);
             }
             if (this.GetEndRect() != null) {
                 this.GetEndRect().Dispose();
-                this.SetEndRect((XRect2)null);
+                this.SetEndRect(null);
             }
             if (this.GetMatrix() != null) {
                 this.GetMatrix().Dispose();
-                this.SetMatrix((AffineTransform)null);
+                this.SetMatrix(null);
             }
             if (this.source != null) {
                 // The handle is cleared before Dispose so disposing the source does not release
@@ -55,7 +55,7 @@ internal sealed class NativeStateWriter : IDisposable {
             }
         }
         // Keeps this instance reachable until the disposal steps have finished.
-        GC.KeepAlive((object)this);
+        GC.KeepAlive(this);
     }
 
     /// <summary>
@@ -169,7 +169,7 @@ internal sealed class NativeStateWriter : IDisposable {
     public PageRef TakeSource() {
         PageRef result = this.source;
         DocumentHandle.EnsureAttached(result);
-        this.source = (PageRef)null;
+        this.source = null;
         return result;
     }
 }

@@ -15,20 +15,20 @@ sealed class NativeStringReader
   {
     // Results of the previous call are cleared, so a callback that never fires leaves both results
     // null.
-    this.Text = (string) null;
-    this.Bytes = (byte[]) null;
+    this.Text = null;
+    this.Bytes = null;
     if (this.unicodeCallback == null)
       this.unicodeCallback = new NativeStringReader.NativeStringCallback(this.OnUnicodeString);
-    return NativeInterop.GetFunctionPointerForDelegate((System.Delegate) this.unicodeCallback);
+    return NativeInterop.GetFunctionPointerForDelegate(unicodeCallback);
   }
 
   public System.IntPtr GetUtf8CallbackPointer()
   {
-    this.Text = (string) null;
-    this.Bytes = (byte[]) null;
+    this.Text = null;
+    this.Bytes = null;
     if (this.utf8Callback == null)
       this.utf8Callback = new NativeStringReader.NativeStringCallback(this.OnUtf8String);
-    return NativeInterop.GetFunctionPointerForDelegate((System.Delegate) this.utf8Callback);
+    return NativeInterop.GetFunctionPointerForDelegate(utf8Callback);
   }
 
   /// <summary>
@@ -37,25 +37,25 @@ sealed class NativeStringReader
   /// </summary>
   public void KeepCallbacksAlive()
   {
-    System.GC.KeepAlive((object) this.unicodeCallback);
-    System.GC.KeepAlive((object) this.utf8Callback);
+    System.GC.KeepAlive(unicodeCallback);
+    System.GC.KeepAlive(utf8Callback);
   }
 
   private void OnUnicodeString(System.IntPtr context, int status, System.IntPtr text, int length)
   {
-    this.Bytes = (byte[]) null;
+    this.Bytes = null;
     this.Status = status;
     // A negative length means the string is null-terminated.
-    this.Text = text == System.IntPtr.Zero ? (string) null : (length >= 0 ? NativeInterop.ReadUnicodeString(text, length) : NativeInterop.ReadUnicodeString(text));
+    this.Text = text == System.IntPtr.Zero ? null : (length >= 0 ? NativeInterop.ReadUnicodeString(text, length) : NativeInterop.ReadUnicodeString(text));
   }
 
   private void OnUtf8String(System.IntPtr context, int status, System.IntPtr text, int length)
   {
-    this.Text = (string) null;
+    this.Text = null;
     this.Status = status;
     if (text == System.IntPtr.Zero)
     {
-      this.Bytes = (byte[]) null;
+      this.Bytes = null;
     }
     else
     {
@@ -64,14 +64,14 @@ sealed class NativeStringReader
       if (length < 0)
       {
         length = 0;
-        while (NativeInterop.ReadByteAt(text, length) != (byte) 0)
+        while (NativeInterop.ReadByteAt(text, length) != 0)
           ++length;
       }
       // A non-zero LeadingByte is placed before the copied bytes. The array is then one byte
       // longer, and copying starts at index 1.
-      this.Bytes = new byte[(int) this.LeadingByte != 0 ? length + 1 : length];
+      this.Bytes = new byte[LeadingByte != 0 ? length + 1 : length];
       int nIndex = 0;
-      if ((int) this.LeadingByte != 0)
+      if (LeadingByte != 0)
       {
         this.Bytes[0] = this.LeadingByte;
         nIndex = 1;

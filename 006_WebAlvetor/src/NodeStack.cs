@@ -85,7 +85,7 @@ internal sealed class NodeStack {
             // Each node is attached as a child of the current top before it is pushed. The cast
             // requires every non-root node to be an XmlElement2.
             if (this.stack.Count > 0)
-                this.stack.Peek().GetChildren().Add((XmlElement2)item);
+                this.stack.Peek().GetChildren().Add(item);
 
             this.stack.Push(item);
 

@@ -342,7 +342,7 @@ internal static class NullableHelper
                     }
                     // The data stream may be the source stream itself, so it is disposed only when
                     // it is separate; the finally block repeats this check.
-                    if (data != (System.IO.Stream)source) data.Dispose();
+                    if (data != source) data.Dispose();
                     source.Dispose();
                     if (hasDescriptor)
                     {
@@ -373,7 +373,7 @@ internal static class NullableHelper
         finally
         {
             if (mapper != null) mapper.Dispose();
-            if (data != null && data != (System.IO.Stream)source) data.Dispose();
+            if (data != null && data != source) data.Dispose();
             if (source != null) source.Dispose();
         }
     }
@@ -435,7 +435,7 @@ internal static class NullableHelper
         // Twenty units per point, so a 100-wide rect gives a stage width of 2000.
         if (rect != null) host.SwfParameters = new StageSettings { StageWidth = 20*rect.Width, StageHeight = 20*rect.Height };
         host.Import(script, index, (ObjectKind2)options[8], stream, target, rect, transform, flags);
-        } finally { ((IDisposable)host).Dispose(); }
+        } finally { host.Dispose(); }
         if (context.FrameInfo != null)
         {
             return context.FrameInfo.ObjectId.ToString(NumberFormatInfo.InvariantInfo);
@@ -489,26 +489,26 @@ internal static class NullableHelper
         {
         case TypeCode.Boolean: return Expression2.BooleanValue2.FromBool((bool)value);
         case TypeCode.Char: return new Expression2.StringValue(value.ToString());
-        case TypeCode.SByte: return new Expression2.IntegerValue((int)(sbyte)value);
-        case TypeCode.Int16: return new Expression2.IntegerValue((int)(Int16)value);
-        case TypeCode.Int32: return new Expression2.IntegerValue((int)(Int32)value);
+        case TypeCode.SByte: return new Expression2.IntegerValue((sbyte)value);
+        case TypeCode.Int16: return new Expression2.IntegerValue((Int16)value);
+        case TypeCode.Int32: return new Expression2.IntegerValue((Int32)value);
         case TypeCode.Int64:
-            long f = (long)(Int64)value;
+            long f = (Int64)value;
             if (f >= Int32.MinValue && f <= Int32.MaxValue)
             {
                 return new Expression2.IntegerValue((int)f);
             }
-            return new Expression2.NumberValue((double)f);
-        case TypeCode.Byte: return new Expression2.IntegerValue((int)(byte)value);
+            return new Expression2.NumberValue(f);
+        case TypeCode.Byte: return new Expression2.IntegerValue((byte)value);
         case TypeCode.UInt16: return new Expression2.IntegerValue((ushort)value);
         case TypeCode.UInt32:
             uint c = (UInt32)value;
             if (c <= int.MaxValue) return new Expression2.IntegerValue((int)c);
-            return new Expression2.NumberValue((double)c);
+            return new Expression2.NumberValue(c);
         case TypeCode.UInt64:
             ulong q = (UInt64)value;
             if (q <= int.MaxValue) return new Expression2.IntegerValue((int)q);
-            return new Expression2.NumberValue((double)q);
+            return new Expression2.NumberValue(q);
         case TypeCode.Single: return new Expression2.FloatValue((float)value);
         case TypeCode.Double: return new Expression2.NumberValue((double)value);
         case TypeCode.Decimal:

@@ -45,14 +45,14 @@ sealed partial class NumericArrayElement : DoubleArrayElement
         {
             this.SetOwnsAtom(false);
         }
-        this.AttachDocument(((WebAlvetor.IG.Elements.Element)source).GetDocument());
+        this.AttachDocument(source.GetDocument());
     }
 
     protected override void AttachDocument(IndirectObject document)
     {
         // Ignores the source's own object and binds to a new stream object in the same object
         // soup.
-        this.Initialize((IndirectObject)new StreamObject(document.ObjectSoup));
+        this.Initialize(new StreamObject(document.ObjectSoup));
     }
 
     public override bool Initialize(WebAlvetor.IG.Atoms.Atom atom, IndirectObject owner)

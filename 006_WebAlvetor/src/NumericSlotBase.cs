@@ -5,7 +5,7 @@ internal abstract partial class NumericSlotBase : INumericProperty, IGlyphLookup
 {
     double INumericProperty.GetNumber()
     {
-        return (double)this.Weight;
+        return Weight;
     }
 
     /// <summary>

@@ -28,7 +28,7 @@ internal sealed class ObjectRecord : BaseOperand
 	/// Copies Items by reference, so the copy and the original share one array.
 	/// </summary>
 	public ObjectRecord(ObjectRecord other)
-		: base((BaseOperand)other)
+		: base(other)
 	{
 		Name = other.Name;
 		Items = other.Items;

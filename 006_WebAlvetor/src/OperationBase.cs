@@ -36,7 +36,7 @@ abstract class OperationBase : IDisposable
 
 				// Reference comparison, because delegate equality would treat two different
 				// invocation lists with the same targets as equal.
-				if ((object)current == (object)query)
+				if (current == (object)query)
 				{
 					break;
 				}
@@ -55,7 +55,7 @@ abstract class OperationBase : IDisposable
 				// list unchanged.
 				current = Interlocked.CompareExchange(ref processingHandler, (EventHandler)Delegate.Remove(query, value), query);
 
-				if ((object)current == (object)query)
+				if (current == (object)query)
 				{
 					break;
 				}
@@ -77,7 +77,7 @@ abstract class OperationBase : IDisposable
 
 				current = Interlocked.CompareExchange(ref processedHandler, (IndirectObjectOperationHandler)Delegate.Combine(query, value), query);
 
-				if ((object)current == (object)query)
+				if (current == (object)query)
 				{
 					break;
 				}
@@ -94,7 +94,7 @@ abstract class OperationBase : IDisposable
 
 				current = Interlocked.CompareExchange(ref processedHandler, (IndirectObjectOperationHandler)Delegate.Remove(query, value), query);
 
-				if ((object)current == (object)query)
+				if (current == (object)query)
 				{
 					break;
 				}
@@ -279,7 +279,7 @@ abstract class OperationBase : IDisposable
 					// object it refers to.
 					record = (OptionalFieldRecord)(NativeInterop.PtrToStructure(data, typeof(OptionalFieldRecord)));
 
-					var current = record.Header == 0 || lookup == null ? (IndirectObject)(null) : lookup[record.Header];
+					var current = record.Header == 0 || lookup == null ? null : lookup[record.Header];
 
 					if ((current != null) != (target != null))
 					{
@@ -294,7 +294,7 @@ abstract class OperationBase : IDisposable
 						{
 							target = current;
 						}
-						else if ((object)current != (object)target)
+						else if (current != target)
 						{
 							current.Dispose();
 						}

@@ -35,7 +35,7 @@ internal sealed class OperatorAtom : Atom, IEquatable<OperatorAtom>, IComparable
 	[Description("Test whether the two OpAtoms are the same.")]
 	public bool Equals(OperatorAtom other)
 	{
-		return base.Equals((Atom)other);
+		return base.Equals(other);
 	}
 
 	internal OperatorAtom(AtomHandle handle)
@@ -80,7 +80,7 @@ internal sealed class OperatorAtom : Atom, IEquatable<OperatorAtom>, IComparable
 	{
 		get
 		{
-			return (string)Handle.GetStringProp(LookupKeys.LookupKey15, 0);
+			return Handle.GetStringProp(LookupKeys.LookupKey15, 0);
 		}
 		set
 		{

@@ -76,7 +76,7 @@ internal abstract class OptionsHandle
   public Int32 GetOption(String key, Int32 none)
   {
     // Missing, empty and whitespace-only values all fall back to the default below.
-    String value = GetOption(key, (String)null);
+    String value = GetOption(key, null);
     if (String.IsNullOrWhiteSpace(value)) return none;
     // The default is overwritten only when parsing succeeds; any non-integer text throws instead.
     if (!Int32.TryParse(value, out none))
@@ -86,7 +86,7 @@ internal abstract class OptionsHandle
 
   public Boolean GetOption(String key, Boolean none)
   {
-    String value = GetOption(key, (String)null);
+    String value = GetOption(key, null);
     if (String.IsNullOrWhiteSpace(value)) return none;
     // Only Y/N and true/false are accepted, in any case; anything else throws.
     if (value.Equals("Y", StringComparison.InvariantCultureIgnoreCase)) return true;
@@ -98,7 +98,7 @@ internal abstract class OptionsHandle
 
   public T GetOption<T>(String key, T none) where T: Enum
   {
-    String value = GetOption(key, (String)null);
+    String value = GetOption(key, null);
     if (String.IsNullOrWhiteSpace(value)) return none;
     // Enum.Parse here is case-sensitive and also accepts numeric text and comma-separated names.
     try { none = (T)Enum.Parse(typeof(T), value); }

@@ -303,7 +303,7 @@ internal sealed class PackageExporter<T0, T1> : AbstractNodeBase, ChangeInfo, Sy
         tag.Validate(BuildReference(writer.GetDigest(), fragment));
     }
     void ChangeInfo.AddLink(RuleSet rules) {
-        stateStack.ApplyFrame(new PdfImageSupport.ValueWrapper<T0, T1>(rules, (AffineMatrix3)null));
+        stateStack.ApplyFrame(new PdfImageSupport.ValueWrapper<T0, T1>(rules, null));
     }
     void ChangeInfo.SaveState() {
         stateStack.Push();
@@ -351,7 +351,7 @@ internal sealed class PackageExporter<T0, T1> : AbstractNodeBase, ChangeInfo, Sy
     private void ApplySettings() {
         imageQuality = settings.LossyImageQuality;
         graphicPathMode = settings.GraphicPaths;
-        if ((int)graphicPathMode == 0) {
+        if (graphicPathMode == 0) {
             graphicPathMode = ExportSettings3.GraphicPathMode.Vml;
         } else if (graphicPathMode != ExportSettings3.GraphicPathMode.Image && graphicPathMode != ExportSettings3.GraphicPathMode.Vml && graphicPathMode != ExportSettings3.GraphicPathMode.None) {
             System.Exception error = WebAlvetor.ImageGlue.Internal.IGException.Create(string.Format(ManifestStrings.ResolveString(-42238277), graphicPathMode.ToString()));
@@ -359,7 +359,7 @@ internal sealed class PackageExporter<T0, T1> : AbstractNodeBase, ChangeInfo, Sy
             throw error;
         }
         outputFormat = settings.FontSubstitution;
-        if ((int)outputFormat == 0) {
+        if (outputFormat == 0) {
             outputFormat = (ExportSettings3.OutputFormatKind)2;
         }
     }
@@ -408,7 +408,7 @@ internal sealed class PackageExporter<T0, T1> : AbstractNodeBase, ChangeInfo, Sy
         return new PairStoreResultBase<T0, T1>(stateStack.Current());
     }
     private ImageOutput.ExportOptions CreateExportOptions() {
-        return new ImageOutput.ExportOptions(resource, imageQuality, (RenderFlag2)0);
+        return new ImageOutput.ExportOptions(resource, imageQuality, 0);
     }
     private string BuildReference(string digest, string fragment) {
         return HashUtil.BuildMessage(digest, GetOrAddRegion(), fragment);

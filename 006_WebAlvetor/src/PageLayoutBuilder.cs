@@ -117,7 +117,7 @@ using System.Xml;
 			// omits that matrix.
 			inverseTransform = transform.Clone();
 			// The source is passed as IDisposable together with its matrix.
-			transform.Append(source.NativeMatrix, (IDisposable)source);
+			transform.Append(source.NativeMatrix, source);
 		}
 
 		public void LoadPageData(LayoutState state)
@@ -201,8 +201,8 @@ using System.Xml;
 			XmlElement section = builder.CreateElement(document, GetPageElement(), builder.CreateSpec(ManifestStrings.ResolveString(-42238036)));
 			XmlElement size = builder.CreateElementWithAttributes(document, section, builder.CreateSpec(ManifestStrings.ResolveString(-42238017)), new XmlBuilder.XmlNodeSpec[3]
 			{
-				builder.CreateSpec(ManifestStrings.ResolveString(-42238072), InvariantNumbers.FormatNumber((double)UnitConverter.ToUnsignedTwips(GetPageWidth()))),
-				builder.CreateSpec(ManifestStrings.ResolveString(-42238074), InvariantNumbers.FormatNumber((double)UnitConverter.ToUnsignedTwips(GetPageHeight()))),
+				builder.CreateSpec(ManifestStrings.ResolveString(-42238072), InvariantNumbers.FormatNumber(UnitConverter.ToUnsignedTwips(GetPageWidth()))),
+				builder.CreateSpec(ManifestStrings.ResolveString(-42238074), InvariantNumbers.FormatNumber(UnitConverter.ToUnsignedTwips(GetPageHeight()))),
 				builder.CreateSpec(ManifestStrings.ResolveString(-42238052), InvariantNumbers.FormatNumber(sizeCode))
 			});
 			// Rotated pages get an extra attribute on the size element; the width and height were
@@ -213,10 +213,10 @@ using System.Xml;
 			}
 			builder.CreateElementWithAttributes(document, section, builder.CreateSpec(ManifestStrings.ResolveString(-42238008)), new XmlBuilder.XmlNodeSpec[7]
 			{
-				builder.CreateSpec(ManifestStrings.ResolveString(-42237990), InvariantNumbers.FormatNumber((double)UnitConverter.ToTwips(GetPaddingTop()))),
-				builder.CreateSpec(ManifestStrings.ResolveString(-42237994), InvariantNumbers.FormatNumber((double)UnitConverter.ToTwips(GetPaddingRight()))),
-				builder.CreateSpec(ManifestStrings.ResolveString(-42238944), InvariantNumbers.FormatNumber((double)UnitConverter.ToTwips(GetPaddingBottom()))),
-				builder.CreateSpec(ManifestStrings.ResolveString(-42238925), InvariantNumbers.FormatNumber((double)UnitConverter.ToTwips(GetPaddingLeft()))),
+				builder.CreateSpec(ManifestStrings.ResolveString(-42237990), InvariantNumbers.FormatNumber(UnitConverter.ToTwips(GetPaddingTop()))),
+				builder.CreateSpec(ManifestStrings.ResolveString(-42237994), InvariantNumbers.FormatNumber(UnitConverter.ToTwips(GetPaddingRight()))),
+				builder.CreateSpec(ManifestStrings.ResolveString(-42238944), InvariantNumbers.FormatNumber(UnitConverter.ToTwips(GetPaddingBottom()))),
+				builder.CreateSpec(ManifestStrings.ResolveString(-42238925), InvariantNumbers.FormatNumber(UnitConverter.ToTwips(GetPaddingLeft()))),
 				builder.CreateSpec(ManifestStrings.ResolveString(-42238964), ManifestStrings.ResolveString(-42046743)),
 				builder.CreateSpec(ManifestStrings.ResolveString(-42238945), ManifestStrings.ResolveString(-42046743)),
 				builder.CreateSpec(ManifestStrings.ResolveString(-42238866), ManifestStrings.ResolveString(-42046743))
@@ -241,13 +241,13 @@ using System.Xml;
 			{
 				XmlElement column = builder.CreateElementWithAttributes(document, cols, builder.CreateSpec(ManifestStrings.ResolveString(-42238891)), new XmlBuilder.XmlNodeSpec[1]
 				{
-					builder.CreateSpec(ManifestStrings.ResolveString(-42238072), InvariantNumbers.FormatNumber((double)UnitConverter.ToTwips(columns[i].Width)))
+					builder.CreateSpec(ManifestStrings.ResolveString(-42238072), InvariantNumbers.FormatNumber(UnitConverter.ToTwips(columns[i].Width)))
 				});
 				// Every column but the last also gets its gap to the next, the next column's Left
 				// minus this one's Right.
 				if (i != columns.Length - 1)
 				{
-					column.SetAttributeNode(builder.CreateAttribute(document, ManifestStrings.ResolveString(-42238815), InvariantNumbers.FormatNumber((double)UnitConverter.ToTwips(columns[i + 1].Left - columns[i].Right))));
+					column.SetAttributeNode(builder.CreateAttribute(document, ManifestStrings.ResolveString(-42238815), InvariantNumbers.FormatNumber(UnitConverter.ToTwips(columns[i + 1].Left - columns[i].Right))));
 				}
 			}
 		}

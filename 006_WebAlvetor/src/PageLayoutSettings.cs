@@ -29,7 +29,7 @@ internal sealed class PageLayoutSettings : WebAlvetor.IG.Elements.Element
             }
         }
 
-        public PageLayoutSettings(WebAlvetor.IG.Elements.Element element, CreateMode mode = (CreateMode)0) : this()
+        public PageLayoutSettings(WebAlvetor.IG.Elements.Element element, CreateMode mode = 0) : this()
         {
             if (mode == (CreateMode)1)
             {
@@ -62,7 +62,7 @@ internal sealed class PageLayoutSettings : WebAlvetor.IG.Elements.Element
         public override ElementFlags GetKeyKind(string key)
         {
             ElementFlags kind = base.GetKeyKind(key);
-            if (kind != (ElementFlags)0)
+            if (kind != 0)
             {
                 return kind;
             }

@@ -378,7 +378,7 @@ internal sealed class PageRenderer : IDisposable
       if (binding != null)
       {
         ArrayAtom bacVar = new ArrayAtom();
-        bacVar.Append(new ReferenceAtom2((IndirectObject) binding.page));
+        bacVar.Append(new ReferenceAtom2(binding.page));
         bacVar.Append(new NameAtom(ManifestStrings.ResolveString(-42012667)));
         // The destination's three position values are copied only when asked for, when its second
         // element has the expected name, and when it has at least five items. Otherwise they are
@@ -770,7 +770,7 @@ internal sealed class PageRenderer : IDisposable
           GroupElement15 group = element.GetBinding().GetLeadChild();
           if (group == null || group.GetKind() != ManifestStrings.ResolveString(-42070235))
             continue;
-          FlaggedElement flagged = new FlaggedElement(group.GetAtom(), (IndirectObject) element);
+          FlaggedElement flagged = new FlaggedElement(group.GetAtom(), element);
           string title = flagged.GetTitle();
           if (string.IsNullOrEmpty(title))
             continue;
@@ -779,7 +779,7 @@ internal sealed class PageRenderer : IDisposable
             Atom copy = element.Content.Duplicate();
             try
             {
-              PageElement2 pageElement = new PageElement2(copy, (IndirectObject) element);
+              PageElement2 pageElement = new PageElement2(copy, element);
               bool skip = false;
               // Elements whose first entry is not the integer 0 are skipped and never grouped,
               // when there are more than two entries.

@@ -219,7 +219,7 @@ internal abstract class PageResourceCache
 	/// <returns>The stream object, or null.</returns>
 	public StreamObject AddStreamObject(string a)
 	{
-		IndirectObject result = ObjectFactory.CreateObject(NativeThingHandle.Create(a), (ObjectCollection)null);
+		IndirectObject result = ObjectFactory.CreateObject(NativeThingHandle.Create(a), null);
 		// The object is added to the collection even when it is not a stream and null is returned.
 		Objects.AddObject(result);
 		return result as StreamObject;
@@ -231,7 +231,7 @@ internal abstract class PageResourceCache
 	/// <returns>The new object.</returns>
 	public PixMap AddArrayObject()
 	{
-		IndirectObject result = ObjectFactory.CreateObject(NativeThingHandle.Create("ITER_c"), (ObjectCollection)null);
+		IndirectObject result = ObjectFactory.CreateObject(NativeThingHandle.Create("ITER_c"), null);
 		Objects.AddObject(result);
 		// A direct cast, so this throws if the created object is not a PixMap, after it has
 		// already been added.
@@ -245,7 +245,7 @@ internal abstract class PageResourceCache
 	/// <returns>The object.</returns>
 	public IndirectObject CreateObject(string a)
 	{
-		IndirectObject result = ObjectFactory.CreateObject(NativeThingHandle.Create(a), (ObjectCollection)null);
+		IndirectObject result = ObjectFactory.CreateObject(NativeThingHandle.Create(a), null);
 		// Every call adds a new object; callers that want reuse go through the cached state
 		// getters.
 		Objects.AddObject(result);

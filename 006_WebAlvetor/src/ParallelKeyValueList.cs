@@ -30,7 +30,7 @@ internal sealed partial class ParallelKeyValueList<TKey, TValue>: IList<KeyValue
 	/// <exception cref="ArgumentOutOfRangeException"></exception>
 	public ParallelKeyValueList(int capacity) {
 		if (capacity < 0) {
-			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047264), (object)capacity, ManifestStrings.ResolveString(-42047233));
+			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047264), capacity, ManifestStrings.ResolveString(-42047233));
 		}
 		
 		if (capacity > 0) {
@@ -57,7 +57,7 @@ internal sealed partial class ParallelKeyValueList<TKey, TValue>: IList<KeyValue
 			return;
 		}
 		if (capacity < this.size) {
-			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047277), (object)capacity, ManifestStrings.ResolveString(-42047233));
+			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047277), capacity, ManifestStrings.ResolveString(-42047233));
 		}
 		if (this.size <= 0) {
 			if (capacity <= 0) {
@@ -120,13 +120,13 @@ internal sealed partial class ParallelKeyValueList<TKey, TValue>: IList<KeyValue
 	{
 		get {
 			if (index >= this.size) {
-				throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047184), (object)index, ManifestStrings.ResolveString(-42046519));
+				throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047184), index, ManifestStrings.ResolveString(-42046519));
 			}
 			return new KeyValuePair<TKey, TValue>(this.keys[index], this.values[index]);
 		}
 		set {
 			if (index >= this.size) {
-				throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047217), (object)index, ManifestStrings.ResolveString(-42046519));
+				throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047217), index, ManifestStrings.ResolveString(-42046519));
 			}
 			this.keys[index] = value.Key;
 			this.values[index] = value.Value;
@@ -151,14 +151,14 @@ internal sealed partial class ParallelKeyValueList<TKey, TValue>: IList<KeyValue
 	
 	public ref TKey KeyRef(int index) {
 		if (index >= this.size) {
-			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047206), (object)index, ManifestStrings.ResolveString(-42046519));
+			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047206), index, ManifestStrings.ResolveString(-42046519));
 		}
 		return ref this.keys[index];
 	}
 	
 	public ref TValue ValueRef(int index) {
 		if (index >= this.size) {
-			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047215), (object)index, ManifestStrings.ResolveString(-42046519));
+			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047215), index, ManifestStrings.ResolveString(-42046519));
 		}
 		return ref this.values[index];
 	}
@@ -189,7 +189,7 @@ internal sealed partial class ParallelKeyValueList<TKey, TValue>: IList<KeyValue
 			throw new ArgumentNullException(ManifestStrings.ResolveString(-42047124));
 		}
 		if (arrayIndex < 0 || array.Length - arrayIndex < this.size) {
-			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047109), (object)arrayIndex, ManifestStrings.ResolveString(-42046519));
+			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047109), arrayIndex, ManifestStrings.ResolveString(-42046519));
 		}
 		for (int i = 0; i < this.size; i++) {
 			array[arrayIndex + i] = new KeyValuePair<TKey, TValue>(this.keys[i], this.values[i]);
@@ -265,7 +265,7 @@ internal sealed partial class ParallelKeyValueList<TKey, TValue>: IList<KeyValue
 	
 	public void InsertPair(int index, TKey key, TValue value) {
 		if (index < 0 || index > this.size) {
-			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047155), (object)index, ManifestStrings.ResolveString(-42046519));
+			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047155), index, ManifestStrings.ResolveString(-42046519));
 		}
 		if (this.keys == null) {
 			this.keys = new TKey[4];
@@ -329,7 +329,7 @@ internal sealed partial class ParallelKeyValueList<TKey, TValue>: IList<KeyValue
 	/// <exception cref="ArgumentOutOfRangeException"/>
 	public void RemoveAt(int index) {
 		if (index < 0 || index >= this.size) {
-			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047144), (object)index, ManifestStrings.ResolveString(-42046519));
+			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047144), index, ManifestStrings.ResolveString(-42046519));
 		}
 		this.RemoveAtCore(index);
 	}
@@ -349,13 +349,13 @@ internal sealed partial class ParallelKeyValueList<TKey, TValue>: IList<KeyValue
 	
 	public void RemoveRange(int index, int count) {
 		if (index < 0) {
-			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047145), (object)index, ManifestStrings.ResolveString(-42046519));
+			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047145), index, ManifestStrings.ResolveString(-42046519));
 		}
 		if (count == 0) {
 			return;
 		}
 		if (count < 0) {
-			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047070), (object)count, ManifestStrings.ResolveString(-42047047));
+			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047070), count, ManifestStrings.ResolveString(-42047047));
 		}
 		int end = index + count;
 		if (end > this.size) {
@@ -405,14 +405,14 @@ internal sealed partial class ParallelKeyValueList<TKey, TValue>: IList<KeyValue
 	/// <exception cref="ArgumentOutOfRangeException"/>
 	public int FindPair(KeyValuePair<TKey, TValue> item, int index) {
 		if (index < 0 || index > this.size) {
-			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047013), (object)index, ManifestStrings.ResolveString(-42046519));
+			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047013), index, ManifestStrings.ResolveString(-42046519));
 		}
 		return this.FindPair(item.Key, item.Value, index, this.size - index);
 	}
 	
 	public int FindPair(TKey key, TValue value, int index) {
 		if (index < 0 || index > this.size) {
-			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047018), (object)index, ManifestStrings.ResolveString(-42046519));
+			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047018), index, ManifestStrings.ResolveString(-42046519));
 		}
 		return this.FindPair(ref key, ref value, index, this.size - index);
 	}
@@ -428,10 +428,10 @@ internal sealed partial class ParallelKeyValueList<TKey, TValue>: IList<KeyValue
 	/// <exception cref="ArgumentOutOfRangeException"/>
 	public int FindPair(KeyValuePair<TKey, TValue> item, int index, int count) {
 		if (index < 0) {
-			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42045907), (object)index, ManifestStrings.ResolveString(-42046519));
+			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42045907), index, ManifestStrings.ResolveString(-42046519));
 		}
 		if (count < 0) {
-			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42045896), (object)count, ManifestStrings.ResolveString(-42047047));
+			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42045896), count, ManifestStrings.ResolveString(-42047047));
 		}
 		if (index + count > this.size) {
 			throw new ArgumentException(ManifestStrings.ResolveString(-42047077), ManifestStrings.ResolveString(-42046991));
@@ -441,10 +441,10 @@ internal sealed partial class ParallelKeyValueList<TKey, TValue>: IList<KeyValue
 	
 	public int FindPair(TKey key, TValue value, int index, int count) {
 		if (index < 0) {
-			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42045897), (object)index, ManifestStrings.ResolveString(-42046519));
+			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42045897), index, ManifestStrings.ResolveString(-42046519));
 		}
 		if (count < 0) {
-			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42045950), (object)count, ManifestStrings.ResolveString(-42047047));
+			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42045950), count, ManifestStrings.ResolveString(-42047047));
 		}
 		if (index + count > this.size) {
 			throw new ArgumentException(ManifestStrings.ResolveString(-42047077), ManifestStrings.ResolveString(-42046991));
@@ -506,14 +506,14 @@ internal sealed partial class ParallelKeyValueList<TKey, TValue>: IList<KeyValue
 	
 	public int IndexOfKey(TKey key, int index) {
 		if (index < 0 || index > this.size) {
-			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42045927), (object)index, ManifestStrings.ResolveString(-42046519));
+			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42045927), index, ManifestStrings.ResolveString(-42046519));
 		}
 		return this.IndexOfKey(ref key, index, this.size - index);
 	}
 	
 	public int IndexOfValue(TValue value, int index) {
 		if (index < 0 || index > this.size) {
-			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42045932), (object)index, ManifestStrings.ResolveString(-42046519));
+			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42045932), index, ManifestStrings.ResolveString(-42046519));
 		}
 		return this.IndexOfValue(ref value, index, this.size - index);
 	}
@@ -527,10 +527,10 @@ internal sealed partial class ParallelKeyValueList<TKey, TValue>: IList<KeyValue
 	/// <param name="count">count</param>
 	public int IndexOfKey(TKey key, int index, int count) {
 		if (index < 0) {
-			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42045853), (object)index, ManifestStrings.ResolveString(-42046519));
+			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42045853), index, ManifestStrings.ResolveString(-42046519));
 		}
 		if (count < 0) {
-			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42045826), (object)count, ManifestStrings.ResolveString(-42047047));
+			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42045826), count, ManifestStrings.ResolveString(-42047047));
 		}
 		if (index + count > this.size) {
 			throw new ArgumentException(ManifestStrings.ResolveString(-42047077), ManifestStrings.ResolveString(-42046991));
@@ -540,10 +540,10 @@ internal sealed partial class ParallelKeyValueList<TKey, TValue>: IList<KeyValue
 	
 	public int IndexOfValue(TValue value, int index, int count) {
 		if (index < 0) {
-			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42045835), (object)index, ManifestStrings.ResolveString(-42046519));
+			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42045835), index, ManifestStrings.ResolveString(-42046519));
 		}
 		if (count < 0) {
-			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42045888), (object)count, ManifestStrings.ResolveString(-42047047));
+			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42045888), count, ManifestStrings.ResolveString(-42047047));
 		}
 		if (index + count > this.size) {
 			throw new ArgumentException(ManifestStrings.ResolveString(-42047077), ManifestStrings.ResolveString(-42046991));
@@ -676,10 +676,10 @@ internal sealed partial class ParallelKeyValueList<TKey, TValue>: IList<KeyValue
 	
 	public int BinarySearchKey(int index, int count, TKey key) {
 		if (index < 0) {
-			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42045857), (object)index, ManifestStrings.ResolveString(-42046519));
+			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42045857), index, ManifestStrings.ResolveString(-42046519));
 		}
 		if (count < 0) {
-			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42045782), (object)count, ManifestStrings.ResolveString(-42047047));
+			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42045782), count, ManifestStrings.ResolveString(-42047047));
 		}
 		if (index + count > this.size) {
 			throw new ArgumentException(ManifestStrings.ResolveString(-42047077), ManifestStrings.ResolveString(-42046991));
@@ -727,10 +727,10 @@ internal sealed partial class ParallelKeyValueList<TKey, TValue>: IList<KeyValue
 	/// <param name="value">TValue</param>
 	public int BinarySearchValue(int index, int count, TValue value) {
 		if (index < 0) {
-			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42045791), (object)index, ManifestStrings.ResolveString(-42046519));
+			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42045791), index, ManifestStrings.ResolveString(-42046519));
 		}
 		if (count < 0) {
-			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42045764), (object)count, ManifestStrings.ResolveString(-42047047));
+			throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42045764), count, ManifestStrings.ResolveString(-42047047));
 		}
 		if (index + count > this.size) {
 			throw new ArgumentException(ManifestStrings.ResolveString(-42047077), ManifestStrings.ResolveString(-42046991));
@@ -967,13 +967,13 @@ internal sealed partial class ParallelKeyValueList<TKey, TValue>: IList<KeyValue
 		{
 			get {
 				if (index >= base.Owner.size) {
-					throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42046478), (object)index, ManifestStrings.ResolveString(-42046519));
+					throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42046478), index, ManifestStrings.ResolveString(-42046519));
 				}
 				return base.Owner.keys[index];
 			}
 			set {
 				if (index >= base.Owner.size) {
-					throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047445), (object)index, ManifestStrings.ResolveString(-42046519));
+					throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047445), index, ManifestStrings.ResolveString(-42046519));
 				}
 				base.Owner.keys[index] = value;
 			}
@@ -996,7 +996,7 @@ internal sealed partial class ParallelKeyValueList<TKey, TValue>: IList<KeyValue
 				throw new ArgumentNullException(ManifestStrings.ResolveString(-42047450));
 			}
 			if (arrayIndex < 0 || arrayIndex > array.Length) {
-				throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047427), (object)arrayIndex, ManifestStrings.ResolveString(-42046519));
+				throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047427), arrayIndex, ManifestStrings.ResolveString(-42046519));
 			}
 		}
 		
@@ -1070,13 +1070,13 @@ internal sealed partial class ParallelKeyValueList<TKey, TValue>: IList<KeyValue
 		{
 			get {
 				if (index >= base.Owner.size) {
-					throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047308), (object)index, ManifestStrings.ResolveString(-42046519));
+					throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047308), index, ManifestStrings.ResolveString(-42046519));
 				}
 				return base.Owner.values[index];
 			}
 			set {
 				if (index >= base.Owner.size) {
-					throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047357), (object)index, ManifestStrings.ResolveString(-42046519));
+					throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047357), index, ManifestStrings.ResolveString(-42046519));
 				}
 				base.Owner.values[index] = value;
 			}
@@ -1099,7 +1099,7 @@ internal sealed partial class ParallelKeyValueList<TKey, TValue>: IList<KeyValue
 				throw new ArgumentNullException(ManifestStrings.ResolveString(-42047330));
 			}
 			if (arrayIndex < 0 || arrayIndex > array.Length) {
-				throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047339), (object)arrayIndex, ManifestStrings.ResolveString(-42046519));
+				throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42047339), arrayIndex, ManifestStrings.ResolveString(-42046519));
 			}
 		}
 		

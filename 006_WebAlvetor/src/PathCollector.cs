@@ -25,7 +25,7 @@ internal sealed class PathCollector : StructureTree.TreeWalker {
 				XRect2 unit = XRect2.FromEdges(0d, 0d, 1d, 1d);
 				foreach(PageRef page in collector.hits.Keys) {
 					doc.CurrentPage = page.ObjectId;
-					StructureTree.ContentTag tag = new StructureTree.ContentTag((IndirectObject)page, (IndirectObject)page);
+					StructureTree.ContentTag tag = new StructureTree.ContentTag(page, page);
 					tag.ParseRanges();
 					LinkCollector links = new LinkCollector(doc);
 					links.GetDocument().LoadPages(doc.PageNumber);

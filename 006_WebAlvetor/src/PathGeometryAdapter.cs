@@ -135,7 +135,7 @@ IStoreConverter<PointD, System.Windows.Point>
  /// Passing a null transform combines the two geometries as they are, with no transform applied.
  /// The result is a new path geometry, and neither input is modified.
  /// </summary>
- public System.Windows.Media.PathGeometry Intersect(System.Windows.Media.PathGeometry a, System.Windows.Media.PathGeometry b) { return System.Windows.Media.Geometry.Combine(a, b, System.Windows.Media.GeometryCombineMode.Intersect, (System.Windows.Media.Transform)null); }
+ public System.Windows.Media.PathGeometry Intersect(System.Windows.Media.PathGeometry a, System.Windows.Media.PathGeometry b) { return System.Windows.Media.Geometry.Combine(a, b, System.Windows.Media.GeometryCombineMode.Intersect, null); }
 
  // ---------------------------------------------------------
  // PathFigure

@@ -360,14 +360,14 @@ internal sealed class PathRasterizer : IDisposable
 				num2 = num7;
 				num3 = num9;
 			}
-			double num10 = num1 * (1.0 - scale) * (double)byte.MaxValue;
-			double num11 = num2 * (1.0 - scale) * (double)byte.MaxValue;
-			double num12 = num3 * (1.0 - scale) * (double)byte.MaxValue;
+			double num10 = num1 * (1.0 - scale) * byte.MaxValue;
+			double num11 = num2 * (1.0 - scale) * byte.MaxValue;
+			double num12 = num3 * (1.0 - scale) * byte.MaxValue;
 			for (int index = 0; index < buffer.Length; index += 4)
 			{
-				double num13 = (double)buffer[index + 2] * scale + num10;
-				double num14 = (double)buffer[index + 1] * scale + num11;
-				double num15 = (double)buffer[index] * scale + num12;
+				double num13 = buffer[index + 2] * scale + num10;
+				double num14 = buffer[index + 1] * scale + num11;
+				double num15 = buffer[index] * scale + num12;
 				buffer[index] = (byte)(num15 + 0.5);
 				buffer[index + 1] = (byte)(num14 + 0.5);
 				buffer[index + 2] = (byte)(num13 + 0.5);

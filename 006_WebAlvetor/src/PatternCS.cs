@@ -60,7 +60,7 @@ sealed partial class PatternCS : ColorSpaceElement2
 	{
 		var query = base.GetKeyKind(key);
 
-		if (query != (ElementFlags)(0))
+		if (query != 0)
 		{
 			return query;
 		}

@@ -60,7 +60,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
   {
     int operatorindex = FindOperatorIndex(operatorlist);
     if (operatorindex < 0)
-      return (PdfColor) null;
+      return null;
     OperatorAtom colorOperator = (object) operatorlist[operatorindex] as OperatorAtom;
     if (colorOperator == null)
       throw IGException.Create(ManifestStrings.ResolveString(-42387401));
@@ -330,7 +330,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
   public void Dispose()
   {
     this.Dispose(true);
-    GC.SuppressFinalize((object) this);
+    GC.SuppressFinalize(this);
   }
 
   /// <summary>Dispose of the color.</summary>
@@ -339,7 +339,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
   {
     // The change handler is dropped first, so no callback sees a color whose native handle is
     // being released.
-    this.SetChangeHandler((ColorChangedHandler) null, (object) null);
+    this.SetChangeHandler(null, null);
     if (!this.NativeColor.IsNull())
     {
       this.NativeColor.Release();
@@ -349,7 +349,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
     }
     // Keeps the object reachable until the native release has finished, so the finalizer cannot
     // run part way through.
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
   }
 
   /// <summary>A string representation of the color.</summary>
@@ -363,7 +363,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
   {
     ArrayAtom atoms = new ArrayAtom();
     for (int count = this.Components.Count, index = 0; index < count; ++index)
-      atoms.Append((Atom) new NumberAtom(this.Components[index]));
+      atoms.Append(new NumberAtom(this.Components[index]));
     return atoms;
   }
 
@@ -401,12 +401,12 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
         throw new ArgumentException(ManifestStrings.ResolveString(-42385759));
     }
     for (int index1 = 0; index1 < this.Components.Count; ++index1)
-      atoms.Insert(index++, (Atom) new NumberAtom(this.Components[index1]));
+      atoms.Insert(index++, new NumberAtom(this.Components[index1]));
     // A pattern name is written after the numeric components, which mirrors how FromOperands
     // takes it off the end of the operand list.
     if (colorSpace == PdfColor.Space.Pattern && this.PatternName != null)
-      atoms.Insert(index++, (Atom) new NameAtom(this.PatternName));
-    atoms.Insert(index, (Atom) new OperatorAtom(str));
+      atoms.Insert(index++, new NameAtom(this.PatternName));
+    atoms.Insert(index, new OperatorAtom(str));
   }
 
   /// <summary>A string representation of the color.</summary>
@@ -420,7 +420,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
       this.NativeColor.SetText(value);
       // Each native setter is followed by KeepAlive, so the finalizer cannot release the handle
       // while the native call is still using it.
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       // Passing true also refreshes the component view, because changing a value through the
       // handle can change the component array.
       this.RaiseChanged(true);
@@ -436,7 +436,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
     set
     {
       this.NativeColor.SetRed(CheckRgbValue(value));
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       this.RaiseChanged(true);
     }
   }
@@ -450,7 +450,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
     set
     {
       this.NativeColor.SetGreen(CheckRgbValue(value));
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       this.RaiseChanged(true);
     }
   }
@@ -464,7 +464,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
     set
     {
       this.NativeColor.SetBlue(CheckRgbValue(value));
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       this.RaiseChanged(true);
     }
   }
@@ -478,7 +478,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
     set
     {
       this.NativeColor.SetGray(CheckRgbValue(value));
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       this.RaiseChanged(true);
     }
   }
@@ -492,7 +492,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
     set
     {
       this.NativeColor.SetCyan(CheckCmykValue(value));
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       this.RaiseChanged(true);
     }
   }
@@ -506,7 +506,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
     set
     {
       this.NativeColor.SetMagenta(CheckCmykValue(value));
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       this.RaiseChanged(true);
     }
   }
@@ -520,7 +520,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
     set
     {
       this.NativeColor.SetYellow(CheckCmykValue(value));
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       this.RaiseChanged(true);
     }
   }
@@ -534,7 +534,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
     set
     {
       this.NativeColor.SetBlack(CheckCmykValue(value));
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       this.RaiseChanged(true);
     }
   }
@@ -548,7 +548,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
     set
     {
       this.NativeColor.SetAlpha(CheckRgbValue(value));
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       this.RaiseChanged(true);
     }
   }
@@ -556,7 +556,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
   /// <summary>The components of the color in native PDF format.</summary>
   [Category("Settings")]
   [Description("The components of the color in native PDF format.")]
-  public IList<double> Components => (IList<double>) this.componentView;
+  public IList<double> Components => componentView;
 
   /// <summary>
   /// Pass-throughs: values are not clamped or checked here.
@@ -568,7 +568,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
   internal void SetComponentCount(int p)
   {
     this.NativeColor.SetComponentCount(p);
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
     this.RaiseChanged(true);
   }
 
@@ -579,7 +579,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
     if (aindex < 0 || aindex >= this.GetComponentCount())
       throw new ArgumentOutOfRangeException(ManifestStrings.ResolveString(-42385770));
     this.NativeColor.SetComponent(aindex, avalue);
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
   }
 
   /// <summary>
@@ -595,7 +595,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
     ColorChangedHandler handler = this.changeHandler;
     try
     {
-      this.changeHandler = (ColorChangedHandler) null;
+      this.changeHandler = null;
       handler(this, this.changeState);
     }
     finally
@@ -615,7 +615,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
     if (avalue > 1.0)
       avalue = 1.0;
     this.NativeColor.SetComponent(aindex, avalue);
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
   }
 
   internal double GetRgbComponent0() => this.GetConvertedComponent(3, 0);
@@ -653,7 +653,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
   internal void SetAlphaValue(double p)
   {
     this.NativeColor.SetAlphaExact(p);
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
   }
 
   /// <summary>The native color space for the set color operator.</summary>
@@ -665,7 +665,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
     set
     {
       this.NativeColor.SetColorSpace((int) value);
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       this.RaiseChanged(true);
     }
   }
@@ -679,7 +679,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
     set
     {
       this.NativeColor.SetName(value);
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       this.RaiseChanged(true);
     }
   }
@@ -692,12 +692,12 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
     get => Color.FromArgb(this.Alpha, this.Red, this.Green, this.Blue);
     set
     {
-      this.Red = (int) value.R;
-      this.Green = (int) value.G;
-      this.Blue = (int) value.B;
+      this.Red = value.R;
+      this.Green = value.G;
+      this.Blue = value.B;
       // Alpha is written last. Each property setter already raises a change, so one assignment
       // here sends five notifications.
-      this.Alpha = (int) value.A;
+      this.Alpha = value.A;
       this.RaiseChanged(true);
     }
   }
@@ -708,7 +708,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
     PdfColor color = new PdfColor();
     // Uses the integer overload, so the channels keep their 0 to 255 byte values and alpha comes
     // from the source color.
-    color.SetRgb((int) a.R, (int) a.G, (int) a.B, (int) a.A);
+    color.SetRgb(a.R, a.G, a.B, a.A);
     return color;
   }
 
@@ -717,14 +717,14 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
   public void CopyFrom(PdfColor ain)
   {
     ColorHandle.CopyFrom(this.NativeColor, ain.NativeColor);
-    GC.KeepAlive((object) this);
-    GC.KeepAlive((object) ain);
+    GC.KeepAlive(this);
+    GC.KeepAlive(ain);
     this.RaiseChanged(true);
   }
 
   /// <summary>Sets to a grayscale color using a byte from zero (black) to 255 (white).</summary>
   [Category("Settings")]
-  public void SetGray(int agray) => this.SetGray(agray, (int) byte.MaxValue);
+  public void SetGray(int agray) => this.SetGray(agray, byte.MaxValue);
 
   /// <summary>Sets to a grayscale color using a byte from zero (black) to 255 (white) and alpha as a constant.</summary>
   [Category("Settings")]
@@ -735,7 +735,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
     this.NativeColor.SetColorSpace(1);
     this.NativeColor.SetGray(agray);
     this.NativeColor.SetAlpha(alpha);
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
     this.RaiseChanged(true);
   }
 
@@ -751,15 +751,15 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
     this.NativeColor.SetComponentCount(1);
     // A 0 to 255 input is scaled to the 0 to 1 range, for example 127.5 becomes 0.5. Alpha is
     // scaled the same way.
-    this.NativeColor.SetComponent(0, agray / (double) byte.MaxValue);
-    this.NativeColor.SetAlphaExact(alpha / (double) byte.MaxValue);
-    GC.KeepAlive((object) this);
+    this.NativeColor.SetComponent(0, agray / byte.MaxValue);
+    this.NativeColor.SetAlphaExact(alpha / byte.MaxValue);
+    GC.KeepAlive(this);
     this.RaiseChanged(true);
   }
 
   /// <summary>Sets an RGB color using a byte for each element ranging from zero to 255.</summary>
   [Category("Settings")]
-  public void SetRgb(int ared, int agreen, int ablue) => this.SetRgb(ared, agreen, ablue, (int) byte.MaxValue);
+  public void SetRgb(int ared, int agreen, int ablue) => this.SetRgb(ared, agreen, ablue, byte.MaxValue);
 
   /// <summary>Sets an RGB color using a byte for each element ranging from zero to 255 and alpha as a constant.</summary>
   [Category("Settings")]
@@ -770,7 +770,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
     this.NativeColor.SetGreen(agreen);
     this.NativeColor.SetBlue(ablue);
     this.NativeColor.SetAlpha(alpha);
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
     this.RaiseChanged(true);
   }
 
@@ -784,11 +784,11 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
   {
     this.NativeColor.SetColorSpace(3);
     this.NativeColor.SetComponentCount(3);
-    this.NativeColor.SetComponent(0, ared / (double) byte.MaxValue);
-    this.NativeColor.SetComponent(1, agreen / (double) byte.MaxValue);
-    this.NativeColor.SetComponent(2, ablue / (double) byte.MaxValue);
-    this.NativeColor.SetAlphaExact(alpha / (double) byte.MaxValue);
-    GC.KeepAlive((object) this);
+    this.NativeColor.SetComponent(0, ared / byte.MaxValue);
+    this.NativeColor.SetComponent(1, agreen / byte.MaxValue);
+    this.NativeColor.SetComponent(2, ablue / byte.MaxValue);
+    this.NativeColor.SetAlphaExact(alpha / byte.MaxValue);
+    GC.KeepAlive(this);
     this.RaiseChanged(true);
   }
 
@@ -800,7 +800,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
     int ayellow,
     int ablack)
   {
-    this.SetCmyk(acyan, amagenta, ayellow, ablack, (int) byte.MaxValue);
+    this.SetCmyk(acyan, amagenta, ayellow, ablack, byte.MaxValue);
   }
 
   /// <summary>Sets a CMYK color using an integer for each element ranging from zero to 100 and alpha as a constant.</summary>
@@ -818,7 +818,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
     this.NativeColor.SetYellow(ayellow);
     this.NativeColor.SetBlack(ablack);
     this.NativeColor.SetAlpha(alpha);
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
     this.RaiseChanged(true);
   }
 
@@ -849,8 +849,8 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
     this.NativeColor.SetComponent(1, amagenta / 100.0);
     this.NativeColor.SetComponent(2, ayellow / 100.0);
     this.NativeColor.SetComponent(3, ablack / 100.0);
-    this.NativeColor.SetAlphaExact(alpha / (double) byte.MaxValue);
-    GC.KeepAlive((object) this);
+    this.NativeColor.SetAlphaExact(alpha / byte.MaxValue);
+    GC.KeepAlive(this);
     this.RaiseChanged(true);
   }
 
@@ -863,7 +863,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
     this.NativeColor.SetColorSpace(4096);
     this.NativeColor.SetComponentCount(1);
     this.NativeColor.SetComponent(0, p);
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
     this.RaiseChanged(true);
   }
 
@@ -875,7 +875,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
     this.NativeColor.SetComponentCount(2);
     this.NativeColor.SetComponent(0, p1);
     this.NativeColor.SetComponent(1, p2);
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
     this.RaiseChanged(true);
   }
 
@@ -888,7 +888,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
     this.NativeColor.SetComponent(0, p1);
     this.NativeColor.SetComponent(1, p2);
     this.NativeColor.SetComponent(2, p3);
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
     this.RaiseChanged(true);
   }
 
@@ -902,7 +902,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
     this.NativeColor.SetComponent(1, p2);
     this.NativeColor.SetComponent(2, p3);
     this.NativeColor.SetComponent(3, p4);
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
     this.RaiseChanged(true);
   }
 
@@ -912,7 +912,7 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
   {
     // Alpha is reset to opaque first. The ranges match the integer setters: 0 to 255 for gray and
     // RGB, 0 to 100 for CMYK.
-    this.NativeColor.SetAlpha((int) byte.MaxValue);
+    this.NativeColor.SetAlpha(byte.MaxValue);
     switch (this.ColorSpace)
     {
       case PdfColor.Space.Gray:
@@ -933,10 +933,10 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
         // Any other space randomizes each existing component in the range 0 to 1 and keeps the
         // current count.
         for (int index = 0; index < this.Components.Count; ++index)
-          this.NativeColor.SetComponent(index, (double) PdfColor.random.Next(256) / (double) byte.MaxValue);
+          this.NativeColor.SetComponent(index, PdfColor.random.Next(256) / (double) byte.MaxValue);
         break;
     }
-    GC.KeepAlive((object) this);
+    GC.KeepAlive(this);
     this.RaiseChanged(true);
   }
 
@@ -948,8 +948,8 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
     // Equality and ordering are decided by the native handle, not by the managed fields. A null
     // argument is unequal, and it sorts before this color.
     bool same = a != null && this.NativeColor.IsEqualTo(a.NativeColor);
-    GC.KeepAlive((object) this);
-    GC.KeepAlive((object) a);
+    GC.KeepAlive(this);
+    GC.KeepAlive(a);
     return same;
   }
 
@@ -962,8 +962,8 @@ internal sealed partial class PdfColor : IDisposable, IEquatable<PdfColor>, ICom
   public int CompareTo(PdfColor a)
   {
     int num = a == null ? 1 : this.NativeColor.CompareTo(a.NativeColor);
-    GC.KeepAlive((object) this);
-    GC.KeepAlive((object) a);
+    GC.KeepAlive(this);
+    GC.KeepAlive(a);
     return num;
   }
 

@@ -88,7 +88,7 @@ internal sealed class PdfDocumentReader : System.IDisposable
         int num = info.Weight;
         // The body length is Color minus start; a negative start or one at or past Color yields 0
         // rather than an unsigned wrap. Example: Color 100, start 8 gives 92.
-        string text = this.ReadElements(ref table, ref num, (start < 0 || (long)info.Color <= (long)start) ? 0U : ((uint)info.Color - (uint)start));
+        string text = this.ReadElements(ref table, ref num, (start < 0 || info.Color <= start) ? 0U : (info.Color - (uint)start));
         // Reference equality is intended: only the exact shared end-of-data string counts as a
         // normal finish.
         if (text != null && object.ReferenceEquals(text, ManifestStrings.ResolveString(-42048684)))
@@ -96,7 +96,7 @@ internal sealed class PdfDocumentReader : System.IDisposable
             long position = this.parser.GetReader().GetStream().Position;
             // Reaching the end marker before the declared end position is reported as an error
             // with both positions.
-            if (position != (long)info.Color)
+            if (position != info.Color)
             {
                 text = string.Format(ManifestStrings.ResolveString(-42058950), text, info.Color, position);
             }
@@ -194,7 +194,7 @@ internal sealed class PdfDocumentReader : System.IDisposable
                 {
                     // A group separator closes the current group; reading stops once the capacity
                     // is filled.
-                    if ((object)element == (object)DefaultKindProvider.Instance)
+                    if (element == DefaultKindProvider.Instance)
                     {
                         array[num] = list.Count;
                         if (++num < count)
@@ -203,7 +203,7 @@ internal sealed class PdfDocumentReader : System.IDisposable
                         }
                         break;
                     }
-                    else if ((object)element == (object)NoneState.Instance)
+                    else if (element == NoneState.Instance)
                     {
                         // At end of data a trailing group is recorded only if it has items, so an
                         // empty tail adds no group.

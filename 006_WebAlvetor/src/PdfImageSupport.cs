@@ -173,7 +173,7 @@ internal static partial class PdfImageSupport {
                   // b must never be modified in place, because it is shared by every other item
                   // being transformed. It is cloned here unless the rotation step above has
                   // already cloned it.
-                  if (object.ReferenceEquals((object)w1, (object)b)) {
+                  if (object.ReferenceEquals(w1, b)) {
                     w1 = w1.Clone();
                   }
                   
@@ -761,7 +761,7 @@ internal partial struct CodeStreamCursor {
   public bool MoveNext() {
     // The low bits of the verb give the number of slots the vertex occupies, and a type of zero
     // still advances by one slot. With no End set, the last valid index is CountPoints() - 1.
-    int num = (int) (byte) this.GetOperatorType();
+    int num = (byte)this.GetOperatorType();
     int position = this.Position;
     int num1 = num > 0 ? num : 1;
     this.Position = position + num1;
@@ -775,7 +775,7 @@ internal partial struct CodeStreamCursor {
   public bool MovePrevious() {
     // The step back is read from the verb just before Position, masked with 7, so the previous
     // vertex's size decides how far to move back.
-    int num = (int) (byte) this.Stream.Verbs[this.Position - 1] & 7;
+    int num = (byte)this.Stream.Verbs[this.Position - 1] & 7;
     int position = this.Position;
     int num1 = num > 0 ? num : 1;
     this.Position = position - num1;
@@ -830,7 +830,7 @@ internal partial struct CodeStreamCursor {
   public void Fill(Point2D a) {
     // Every slot of the current vertex is zeroed and set to a, so afterwards each slot reads as a
     // loose single point.
-    int num = (int) (byte) this.GetOperatorType() == 0 ? 1 : (int) (byte) this.GetOperatorType();
+    int num = this.GetOperatorType() == 0 ? 1 : (byte)this.GetOperatorType();
     for (int index = 0; index < num; ++index)
     {
       this.Stream.Verbs[this.Position + index] = 0;

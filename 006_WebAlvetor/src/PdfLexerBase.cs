@@ -32,13 +32,13 @@ internal abstract partial class PdfLexerBase : IDisposable {
     /// Converts a null atom to a C# null so callers have one check for absence.
     /// </summary>
     public static Atom ExcludeNullAtom(Atom atom) {
-        return atom is AtomNull ? (Atom)null : atom;
+        return atom is AtomNull ? null : atom;
     }
 
     public static Atom ExcludeNullOrReferenceAtom(Atom atom) {
         return !(atom is AtomNull) && !(atom is ReferenceAtom2)
             ? atom
-            : (Atom)null;
+            : null;
     }
 
     public static bool IsNullOrNullAtom(Atom atom) {
@@ -68,28 +68,28 @@ internal abstract partial class PdfLexerBase : IDisposable {
     /// Whitespace bytes: space, tab, LF, CR, form feed and NUL.
     /// </summary>
     protected static bool IsWhitespace(byte value) {
-        return value == (byte)32 ||
-               value == (byte)9 ||
-               value == (byte)10 ||
-               value == (byte)13 ||
-               value == (byte)12 ||
-               value == (byte)0;
+        return value == 32 ||
+               value == 9 ||
+               value == 10 ||
+               value == 13 ||
+               value == 12 ||
+               value == 0;
     }
 
     /// <summary>
     /// Delimiters: / ( ) &lt; &gt; [ ] { } and %.
     /// </summary>
     protected static bool IsDelimiter(byte value) {
-        return value == (byte)47 ||
-               value == (byte)40 ||
-               value == (byte)41 ||
-               value == (byte)60 ||
-               value == (byte)62 ||
-               value == (byte)91 ||
-               value == (byte)93 ||
-               value == (byte)123 ||
-               value == (byte)125 ||
-               value == (byte)37;
+        return value == 47 ||
+               value == 40 ||
+               value == 41 ||
+               value == 60 ||
+               value == 62 ||
+               value == 91 ||
+               value == 93 ||
+               value == 123 ||
+               value == 125 ||
+               value == 37;
     }
 
     protected static bool IsRegular(byte value) {
@@ -107,8 +107,8 @@ internal abstract partial class PdfLexerBase : IDisposable {
     protected static byte ReadByteAt(IntPtr pointer, long offset) {
         // Offsets outside the int range go through pointer arithmetic since the indexed read takes
         // an int.
-        return offset > (long)int.MaxValue ||
-               offset < (long)int.MinValue
+        return offset > int.MaxValue ||
+               offset < int.MinValue
             ? NativeInterop.ReadByteAt(NumericHelper.OffsetPointer(pointer, offset))
             : NativeInterop.ReadByteAt(pointer, (int)offset);
     }
@@ -118,7 +118,7 @@ internal abstract partial class PdfLexerBase : IDisposable {
         // Starts at a space so that, at or past the limit, the returned byte is whitespace and
         // callers see no token.
         byte b;
-        for (b = (byte)32;
+        for (b = 32;
             position < limit && PdfLexerBase.IsWhitespace(b = PdfLexerBase.ReadByteAt(pointer, position));
             ++position) {
         }
@@ -132,7 +132,7 @@ internal abstract partial class PdfLexerBase : IDisposable {
     protected static byte SkipToken(IntPtr pointer, long limit,
         ref long position) {
         // Returned unchanged only when position is already at or past the limit.
-        byte b = (byte)48;
+        byte b = 48;
         if (position >= limit ||
             PdfLexerBase.IsWhitespace(b = PdfLexerBase.ReadByteAt(pointer, position)))
             return b;
@@ -153,7 +153,7 @@ internal abstract partial class PdfLexerBase : IDisposable {
     }
 
     public virtual void Dispose() {
-        GC.KeepAlive((object)this);
+        GC.KeepAlive(this);
     }
 
     public Document2 GetContext() {

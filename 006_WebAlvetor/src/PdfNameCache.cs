@@ -127,7 +127,7 @@ internal sealed partial class PdfNameCache
     a.SetInfo(j, k, l);
     this.stringReader.KeepCallbacksAlive();
     byte[] numArray = this.stringReader.Bytes;
-    this.stringReader.Bytes = (byte[]) null;
+    this.stringReader.Bytes = null;
     return numArray;
   }
 }

@@ -97,12 +97,12 @@ internal sealed partial class PixMap : StreamObject, IEquatable<PixMap>
     [Category("Settings")]
     public ColorSpaceConverter ColorSpace
     {
-        get { if (this.Soup == null) return null; int id = this.CreateImageHandle().GetSizeY(); GC.KeepAlive((object)this); return this.Soup[id] as ColorSpaceConverter; }
+        get { if (this.Soup == null) return null; int id = this.CreateImageHandle().GetSizeY(); GC.KeepAlive(this); return this.Soup[id] as ColorSpaceConverter; }
         set
         {
             // Assigning the same color space again does nothing, which avoids a needless add to
             // the collection.
-            if (object.Equals((object)value, (object)this.ColorSpace))
+            if (object.Equals(value, ColorSpace))
                 return;
             if (this.Soup == null)
                 throw IGException.Create(ManifestStrings.ResolveString(-42375182));
@@ -124,7 +124,7 @@ internal sealed partial class PixMap : StreamObject, IEquatable<PixMap>
             this.CreateImageHandle().SetSizeY(num);
             // Keeps this object alive until the native call returns, so its handle is not
             // finalized during the call.
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
         }
     }
 
@@ -135,7 +135,7 @@ internal sealed partial class PixMap : StreamObject, IEquatable<PixMap>
         set
         {
             this.CreateImageHandle().SetEnabled(value);
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
         }
     }
 
@@ -197,21 +197,21 @@ internal sealed partial class PixMap : StreamObject, IEquatable<PixMap>
     public void SetConstantAlpha(double alpha)
     {
         this.CreateImageHandle().SetScale(alpha);
-        GC.KeepAlive((object)this);
+        GC.KeepAlive(this);
     }
 
     [Category("Settings")]
     public void SetDecodeName(string name)
     {
         this.CreateImageHandle().SetLabel(name);
-        GC.KeepAlive((object)this);
+        GC.KeepAlive(this);
     }
 
     [Category("Settings")]
     public void Normalize()
     {
         this.CreateImageHandle().Reset();
-        GC.KeepAlive((object)this);
+        GC.KeepAlive(this);
     }
 
     [Category("Settings")]
@@ -220,7 +220,7 @@ internal sealed partial class PixMap : StreamObject, IEquatable<PixMap>
         if (this.Soup == null)
             throw IGException.Create(ManifestStrings.ResolveString(-42375182));
         this.CreateImageHandle().Run(this.Document.nativeDocument);
-        GC.KeepAlive((object)this);
+        GC.KeepAlive(this);
     }
 
     [Category("Settings")]
@@ -237,13 +237,13 @@ internal sealed partial class PixMap : StreamObject, IEquatable<PixMap>
         if (this.Soup == null)
             throw IGException.Create(ManifestStrings.ResolveString(-42375182));
         ImageGlueHelpers2.WriteStreamMetadata(this.CreateImageHandle(), this.Soup.nativeDocument, this.Soup.GetRootHandle().nativeDocument, colorSpace.NativeHandle, renderingIntent.HasValue ? (int)renderingIntent.Value : -1, flag);
-        GC.KeepAlive((object)this);
+        GC.KeepAlive(this);
     }
 
     internal void ReduceColors(string palette, int maxSize, bool dither)
     {
         this.CreateImageHandle().ExecuteWithFlag(this.Soup.GetRootHandle().nativeDocument, palette, maxSize, dither);
-        GC.KeepAlive((object)this);
+        GC.KeepAlive(this);
     }
 
     internal void SetDecodeArray(int[] current, int[] target)
@@ -263,7 +263,7 @@ internal sealed partial class PixMap : StreamObject, IEquatable<PixMap>
                 return;
         }
         this.CreateImageHandle().ExecuteArrays(this.Soup.GetRootHandle().nativeDocument, current, target);
-        GC.KeepAlive((object)this);
+        GC.KeepAlive(this);
     }
 
     [Category("Settings")]
@@ -272,7 +272,7 @@ internal sealed partial class PixMap : StreamObject, IEquatable<PixMap>
         if (this.Soup == null)
             throw IGException.Create(ManifestStrings.ResolveString(-42375182));
         Bitmap bitmap = ImageGlueHelpers2.DecodeImageToBitmap(this.CreateImageHandle(), this.Soup.nativeDocument, this.Soup.GetRootHandle().nativeDocument);
-        GC.KeepAlive((object)this);
+        GC.KeepAlive(this);
         return bitmap;
     }
 
@@ -322,8 +322,8 @@ internal sealed partial class PixMap : StreamObject, IEquatable<PixMap>
     {
         // High quality is passed to the native call as the value 1024, and normal quality as 0.
         string str = ImageGlueHelpers2.DescribeImage(page.NativeHandle, colorMap, this.NativeHandle, highQuality ? 1024 : 0, (int)renderingIntent, background, out num1, out num2, out flag1, out flag2, out ptr1, out ptr2, out num3, out flag3, out flag4);
-        GC.KeepAlive((object)this);
-        GC.KeepAlive((object)page);
+        GC.KeepAlive(this);
+        GC.KeepAlive(page);
         return str;
     }
 
@@ -332,7 +332,7 @@ internal sealed partial class PixMap : StreamObject, IEquatable<PixMap>
         if (this.Soup == null)
             throw IGException.Create(ManifestStrings.ResolveString(-42375182));
         this.CreateImageHandle().ExecuteConditional(this.Document.nativeDocument, flag);
-        GC.KeepAlive((object)this);
+        GC.KeepAlive(this);
     }
 
     [Category("Settings")]
@@ -341,7 +341,7 @@ internal sealed partial class PixMap : StreamObject, IEquatable<PixMap>
         if (this.Soup == null)
             throw IGException.Create(ManifestStrings.ResolveString(-42375182));
         this.CreateImageHandle().ExecuteIndexed(this.Document.nativeDocument, bitsPerComponent);
-        GC.KeepAlive((object)this);
+        GC.KeepAlive(this);
     }
 
     [Category("Settings")]
@@ -359,35 +359,35 @@ internal sealed partial class PixMap : StreamObject, IEquatable<PixMap>
         if (this.Soup == null)
             throw IGException.Create(ManifestStrings.ResolveString(-42375182));
         this.CreateImageHandle().ExecuteRegion(this.Document.nativeDocument, width, height, (int)mode, flag);
-        GC.KeepAlive((object)this);
+        GC.KeepAlive(this);
     }
 
     [Category("Settings")]
     public void Threshold(int value)
     {
         this.CreateImageHandle().ThrowIfErrorAt(value);
-        GC.KeepAlive((object)this);
+        GC.KeepAlive(this);
     }
 
     [Category("Settings")]
     public void Invert()
     {
         this.CreateImageHandle().ThrowIfErrorDefault();
-        GC.KeepAlive((object)this);
+        GC.KeepAlive(this);
     }
 
     [Category("Settings")]
     public void Posterize(int value)
     {
         this.CreateImageHandle().ThrowIfErrorIndexed(value);
-        GC.KeepAlive((object)this);
+        GC.KeepAlive(this);
     }
 
     [Category("Settings")]
     public void Grayscale()
     {
         this.CreateImageHandle().ThrowIfErrorNow();
-        GC.KeepAlive((object)this);
+        GC.KeepAlive(this);
     }
 
     public void Rotate(int degrees)
@@ -420,7 +420,7 @@ internal sealed partial class PixMap : StreamObject, IEquatable<PixMap>
             this.SoftMask.Rotate(degrees);
         if (this.ImageMask != null)
             this.ImageMask.Rotate(degrees);
-        GC.KeepAlive((object)this);
+        GC.KeepAlive(this);
     }
 
     public void Flip(bool horizontal, bool vertical)
@@ -434,10 +434,10 @@ internal sealed partial class PixMap : StreamObject, IEquatable<PixMap>
             this.SoftMask.Flip(horizontal, vertical);
         if (this.ImageMask != null)
             this.ImageMask.Flip(horizontal, vertical);
-        GC.KeepAlive((object)this);
+        GC.KeepAlive(this);
     }
 
-    public void Save2(string path) => this.WriteImage((Stream)null, path);
+    public void Save2(string path) => this.WriteImage(null, path);
 
     public void Save3(Stream stream, string path)
     {
@@ -461,7 +461,7 @@ internal sealed partial class PixMap : StreamObject, IEquatable<PixMap>
         try
         {
             document.CurrentPage = tempPage;
-            document.DrawRectangle.SetBounds(0.0, 0.0, (double)this.Width, (double)this.Height);
+            document.DrawRectangle.SetBounds(0.0, 0.0, Width, Height);
             document.AddXObject(this);
             // At 72 dpi one pixel maps to one unit of the drawing rectangle, so the output keeps
             // the image's pixel size.

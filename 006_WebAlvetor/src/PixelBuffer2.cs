@@ -38,12 +38,12 @@ internal sealed partial class PixelBuffer2
 		for (int i = 0; i < GetCount (); i++) {
 			int offset = i * bytesPerPixel;
 			if (bytesPerPixel == 2) {
-				PdfColor gray = PdfColor.FromGray ((int)data[offset++]);
+				PdfColor gray = PdfColor.FromGray (data[offset++]);
 				gray.Alpha = data[offset];
 				colors[i] = gray;
 			}
 			else if (bytesPerPixel == 4) {
-				PdfColor rgb = PdfColor.FromRgb ((int)data[offset++], (int)data[offset++], (int)data[offset++]);
+				PdfColor rgb = PdfColor.FromRgb (data[offset++], data[offset++], data[offset++]);
 				rgb.Alpha = data[offset];
 				colors[i] = rgb;
 			}

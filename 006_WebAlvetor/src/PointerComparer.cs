@@ -13,7 +13,7 @@ internal abstract class PointerComparer : IComparer<IntPtr> {
   /// The comparer is picked once from the pointer size, because ToInt32 throws on 64-bit addresses
   /// that do not fit in 32 bits.
   /// </summary>
-  public static PointerComparer Create() { return IntPtr.Size > 4 ? new PointerComparer64() : (PointerComparer)new PointerComparer32(); }
+  public static PointerComparer Create() { return IntPtr.Size > 4 ? new PointerComparer64() : new PointerComparer32(); }
 
   private sealed class PointerComparer64 : PointerComparer {
     public PointerComparer64() { }

@@ -20,6 +20,6 @@ internal sealed class PreviousFrameOperator : Operation
     node.SetAutoAdvance(false);
     int frame = node.GetTargetIndex() - 1;
     node.SetTargetIndex(frame);
-    return (Expression2) null;
+    return null;
   }
 }

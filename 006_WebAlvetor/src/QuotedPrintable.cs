@@ -57,7 +57,7 @@ internal static class QuotedPrintable
         int n = start + offset;
         // Returns -1 when the peek falls outside the array.
         if (n < 0 || n > pData.Length - 1 || pData.Length == 0) { return -1; }
-        return (int)pData[n];
+        return pData[n];
     }
     private static string ToHex(byte lhdByte) {
         string lhdHex = System.Convert.ToString(lhdByte, 16).ToUpperInvariant();

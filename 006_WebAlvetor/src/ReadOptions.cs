@@ -346,7 +346,7 @@ internal bool GetSkipFlag()
 		try {
 			Read(imageFactory, fileName, size);
 		} finally {
-			((IDisposable)size).Dispose();
+            size.Dispose();
 		}
 	}
 	internal void Read(Document2 imageFactory, byte[] bytes)
@@ -355,7 +355,7 @@ internal bool GetSkipFlag()
 		try {
 			Read(imageFactory, bytes, size);
 		} finally {
-			((IDisposable)size).Dispose();
+            size.Dispose();
 		}
 	}
 	internal void Read(Document2 imageFactory, Stream stream)
@@ -364,7 +364,7 @@ internal bool GetSkipFlag()
 		try {
 			Read(imageFactory, stream, size);
 		} finally {
-			((IDisposable)size).Dispose();
+            size.Dispose();
 		}
 	}
 	internal void Read(Document2 imageFactory, string fileName, RenderContext2 defaultPaperSize)
@@ -601,7 +601,7 @@ internal bool GetSkipFlag()
 				// Bytes are wrapped in a read-only stream and routed through the stream overload.
 				var source = new MemoryStream(bytes, false);
 				try {
-					Read(imageFactory, (Stream)source);
+					Read(imageFactory, source);
 				} finally {
 					source.Dispose();
 				}
@@ -1606,7 +1606,7 @@ internal bool GetSkipFlag()
 					// Every frame index is redirected to the requested frame, so only that frame
 					// is imported. The event is tagged so that ObjectProcessed can recognise it.
 					e.Info.FrameIndex = lFrame;
-					e.Tag = (object)OperationSource.MultiFrameImage;
+					e.Tag = OperationSource.MultiFrameImage;
 					if(verifyInputs) {
 
 						ChartHost re = (sender as ChartHost);
@@ -1691,7 +1691,7 @@ internal bool GetSkipFlag()
 					info.PageIndex = pageIndex;
 				}
 			}
-			e.Tag = (object)e.Info.EventType;
+			e.Tag = e.Info.EventType;
 			return;
 		});
 		swfRenderer.ObjectProcessed += new IndirectObjectOperationHandler((object sender, ProcessedObjectEventArgs e) =>

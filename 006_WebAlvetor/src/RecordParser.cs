@@ -309,7 +309,7 @@ internal sealed partial class RecordParser : IDisposable {
 						groups[i].Add(batch);
 					}
 				}
-				if ((byte)batch.Header != 0) {
+				if (batch.Header != 0) {
 					if (groups[9] == null) {
 						groups[9] = new List<PendingBatch>(1);
 					}
@@ -344,7 +344,7 @@ internal sealed partial class RecordParser : IDisposable {
 	}
 
 	public static Color32 DecodeRgb(byte[] buf, int offset) {
-		return Color32.FromBytes((byte)255, buf[offset], buf[offset + 1], buf[offset + 2]);
+		return Color32.FromBytes(255, buf[offset], buf[offset + 1], buf[offset + 2]);
 	}
 
 	public static Color32 DecodeRgba(byte[] buf, int offset) {
@@ -1089,7 +1089,7 @@ internal sealed partial class RecordParser : IDisposable {
 			return ManifestStrings.ResolveString(ErrFile);
 		}
 		readBytes++;
-		filters = new IDocumentHolder[(int)count];
+		filters = new IDocumentHolder[count];
 		for (i = 0u; i < count; i++) {
 			if (m_reader.ReadRaw(m_buf, 0, 1) != 1) {
 				return ManifestStrings.ResolveString(ErrFile);
@@ -1180,7 +1180,7 @@ internal sealed partial class RecordParser : IDisposable {
 				if (m_reader.ReadRaw(m_buf, 0, n) != n) {
 					return ManifestStrings.ResolveString(ErrFile);
 				}
-				float[,] values = new float[(int)cols, (int)rows];
+				float[,] values = new float[cols, rows];
 				for (int x = 0; x < cols; x++) {
 					for (int y = 0; y < rows; y++) {
 						values[x, y] = BitStreamReader.GetSingle(m_buf, 4 * (x + cols * y));
@@ -1232,7 +1232,7 @@ internal sealed partial class RecordParser : IDisposable {
 		if (m_reader.ReadRaw(m_buf, 0, size) != size) {
 			return false;
 		}
-		PositionedValue[] stops = new PositionedValue[(int)count];
+		PositionedValue[] stops = new PositionedValue[count];
 		for (int i = 0; i < count; i++) {
 			stops[i].Color = DecodeRgba(m_buf, 4 * i);
 			stops[i].Position = m_buf[4 * count + i];
@@ -1287,7 +1287,7 @@ internal sealed partial class RecordParser : IDisposable {
 		glyphCount = firstOffset / 2;
 		font.ChildLists = new List<PathBuilder2>[glyphCount];
 		if (glyphCount > 0) {
-			offsets = new byte[(int)firstOffset];
+			offsets = new byte[firstOffset];
 			offsets[0] = buf[2];
 			offsets[1] = buf[3];
 			if (rd.ReadRaw(offsets, 2, firstOffset - 2) != firstOffset - 2) {
@@ -1402,7 +1402,7 @@ internal sealed partial class RecordParser : IDisposable {
 		if (!ReadUInt16(ref glyphCount)) {
 			return ManifestStrings.ResolveString(ErrFile);
 		}
-		font.ChildLists = new List<PathBuilder2>[(int)glyphCount];
+		font.ChildLists = new List<PathBuilder2>[glyphCount];
 		if (glyphCount <= 0) {
 			if (font.Source.HasLayoutFlag()) {
 				if (font.Source.IsWideOffset()) {
@@ -1445,7 +1445,7 @@ internal sealed partial class RecordParser : IDisposable {
 					return ManifestStrings.ResolveString(ErrFile);
 				}
 			}
-			if (!ReadCharArray(ref font.Buffer, (int)glyphCount, font.Source.IsWideCode())) {
+			if (!ReadCharArray(ref font.Buffer, glyphCount, font.Source.IsWideCode())) {
 				return ManifestStrings.ResolveString(ErrFile);
 			}
 			if (font.Source.HasLayoutFlag() && m_reader.ReadRaw(m_buf, 4, 6) != 6) {
@@ -1461,10 +1461,10 @@ internal sealed partial class RecordParser : IDisposable {
 			if (glyphCount <= 0) {
 				kerningCount = BitStreamReader.GetUInt16LittleEndian(m_buf, 10);
 			} else {
-				if (!ReadInt16Array(ref layout.Offsets, (int)glyphCount)) {
+				if (!ReadInt16Array(ref layout.Offsets, glyphCount)) {
 					return ManifestStrings.ResolveString(ErrFile);
 				}
-				Bounds2[] bounds = new Bounds2[(int)glyphCount];
+				Bounds2[] bounds = new Bounds2[glyphCount];
 				for (int i = 0; i < glyphCount; i++) {
 					if (!ReadRect(ref bounds[i])) {
 						return ManifestStrings.ResolveString(ErrFile);
@@ -1476,7 +1476,7 @@ internal sealed partial class RecordParser : IDisposable {
 				}
 			}
 			if (kerningCount > 0) {
-				TableHeader.Record[] records = new TableHeader.Record[(int)kerningCount];
+				TableHeader.Record[] records = new TableHeader.Record[kerningCount];
 				if (font.Source.IsWideCode()) {
 					ushort chunk = Math.Min((ushort)1365, kerningCount);
 					int chunkBytes = 6 * chunk;
@@ -1623,7 +1623,7 @@ internal sealed partial class RecordParser : IDisposable {
 					pos += 2;
 				}
 				ushort glyphCount = m_buf[pos];
-				TextRun.GlyphEntry[] glyphs = new TextRun.GlyphEntry[(int)glyphCount];
+				TextRun.GlyphEntry[] glyphs = new TextRun.GlyphEntry[glyphCount];
 				if (glyphCount > 0) {
 					ushort chunk = Math.Min(maxPerChunk, glyphCount);
 					int chunkBits = entryBits * chunk;
@@ -2262,7 +2262,7 @@ internal sealed partial class RecordParser : IDisposable {
 		var bits = new FixedKindSource();
 		bits.Index = BitStreamReader.GetUInt16LittleEndian(buf, 0);
 		int size = (int)BitStreamReader.GetUInt32LittleEndian(buf, 2);
-		if (size <= 0 || (long)size > (long)len - 6L) {
+		if (size <= 0 || size > len - 6L) {
 			return ManifestStrings.ResolveString(ErrCorrupted);
 		}
 		byte[] bytes = new byte[size];
@@ -2296,7 +2296,7 @@ internal sealed partial class RecordParser : IDisposable {
 		var bits = new ObjectKind();
 		bits.Index = BitStreamReader.GetUInt16LittleEndian(buf, 0);
 		int size = (int)BitStreamReader.GetUInt32LittleEndian(buf, 2);
-		if (size <= 0 || (long)size > (long)len - 8L) {
+		if (size <= 0 || size > len - 8L) {
 			return ManifestStrings.ResolveString(ErrCorrupted);
 		}
 		bits.Payload.Raw = BitStreamReader.GetUInt16LittleEndian(buf, 6);
@@ -2413,13 +2413,13 @@ internal sealed partial class RecordParser : IDisposable {
 		if (!ctx.ReadUInt16(ref count)) {
 			return ManifestStrings.ResolveString(ErrFile);
 		}
-		NamedTag[] tags = new NamedTag[(int)count];
+		NamedTag[] tags = new NamedTag[count];
 		ShapeList list;
 		for (ushort i = 0; i < count; i++) {
-			if (!ctx.ReadUInt16(ref tags[(int)i].Code)) {
+			if (!ctx.ReadUInt16(ref tags[i].Code)) {
 				return ManifestStrings.ResolveString(ErrFile);
 			}
-			if (!ctx.ReadStringInStream(ref tags[(int)i].Label)) {
+			if (!ctx.ReadStringInStream(ref tags[i].Label)) {
 				return ManifestStrings.ResolveString(ErrFile);
 			}
 		}

@@ -699,7 +699,7 @@ internal struct RecordReader : IDisposable
 				{
 					// A style change only splits the path when at least one of the three style
 					// parts is a different object. Reference equality is used, not value equality.
-					if (!this.styleChanged || ((object)style.First == (object)this.currentStyle.First && (object)style.Second == (object)this.currentStyle.Second && (object)style.Third == (object)this.currentStyle.Third))
+					if (!this.styleChanged || (style.First == currentStyle.First && style.Second == currentStyle.Second && style.Third == currentStyle.Third))
 					{
 						return;
 					}

@@ -61,7 +61,7 @@ internal sealed partial class ReferenceAtom2 : Atom, IEquatable<ReferenceAtom2>,
 	public IndirectObject ResolveIndirectObject(ObjectCollection objects)
 	{
 		if (objects != null) {
-			return objects.FindObject((Atom)this);
+			return objects.FindObject(this);
 		}
 		return null;
 	}
@@ -70,7 +70,7 @@ internal sealed partial class ReferenceAtom2 : Atom, IEquatable<ReferenceAtom2>,
 	[Description("Test whether the two RefAtoms are the same.")]
 	public bool Equals(ReferenceAtom2 other)
 	{
-		return base.Equals((Atom)other);
+		return base.Equals(other);
 	}
 
 	public int CompareTo(ReferenceAtom2 other)

@@ -5,7 +5,7 @@
 internal sealed class ReferenceEqualityComparer<T0> : System.Collections.Generic.IEqualityComparer<T0> where T0 : class
 {
     public bool Equals(T0 u, T0 v)
-        => (object)u == (object)v;
+        => u == v;
 
-    public int GetHashCode(T0 obj) => ((object)obj).GetHashCode();
+    public int GetHashCode(T0 obj) => obj.GetHashCode();
 }

@@ -17,7 +17,7 @@ internal abstract class ReferenceHolder : ColorSpaceBase, IGraphicsNode, IHierar
 
 	ILayoutMetrics IGraphicsNode.GetStyle() {
 		// The cast throws if Secondary is not an ILayoutMetrics.
-		return (ILayoutMetrics)Secondary;
+		return Secondary;
 	}
 	#endregion
 }

@@ -63,7 +63,7 @@ internal partial struct RenderCache<T0, T1> where T0 : struct, IRenderOptions wh
       {
          return false;
       }
-      _session.SetTimestamp(!_codec.IsEmpty() ? (DateTime?)null : DateTime.Now + _codec.GetDuration());
+      _session.SetTimestamp(!_codec.IsEmpty() ? null : DateTime.Now + _codec.GetDuration());
       while (_session.GetFrameCount() < frame)
       {
          _session.Step();
@@ -276,7 +276,7 @@ internal partial struct RenderCache<T0, T1> where T0 : struct, IRenderOptions wh
       {
          // A kind of 0 means a plain content stream.
          NativeThingHandle handle = NativeThingHandle.FromKind(kind == 0 ? ObjectKind2.ContentStream : kind);
-         created = handle.IsSatisfied() ? null : ObjectFactory.CreateObject(handle, (ObjectCollection)null) as StreamObject;
+         created = handle.IsSatisfied() ? null : ObjectFactory.CreateObject(handle, null) as StreamObject;
          if (created == null)
          {
             return null;
@@ -347,7 +347,7 @@ internal partial struct RenderCache<T0, T1> where T0 : struct, IRenderOptions wh
          resolver.SetValueResolver(valueResolver);
          renderer.SetPaintHandler(new ShapeRenderer.PaintHandler(context.HandleGetItem));
          renderer.SetChangeHandler(new ShapeRenderer.ChangeHandler(context.HandleSetItem));
-         renderer.Draw((NamedChildContainer)_session.GetTarget());
+         renderer.Draw(_session.GetTarget());
       }
       finally
       {
@@ -388,7 +388,7 @@ internal partial struct RenderCache<T0, T1> where T0 : struct, IRenderOptions wh
          if (created == null)
          {
             NativeThingHandle handle = NativeThingHandle.FromKind(ObjectKind2.ContentStream);
-            created = handle.IsSatisfied() ? null : ObjectFactory.CreateObject(handle, (ObjectCollection)null) as StreamObject;
+            created = handle.IsSatisfied() ? null : ObjectFactory.CreateObject(handle, null) as StreamObject;
             if (created == null)
             {
                return null;
@@ -534,7 +534,7 @@ internal partial struct RenderCache<T0, T1> where T0 : struct, IRenderOptions wh
          else
          {
             NativeThingHandle handle = NativeThingHandle.FromKind(ObjectKind2.ContentStream);
-            created = handle.IsSatisfied() ? null : ObjectFactory.CreateObject(handle, (ObjectCollection)null) as StreamObject;
+            created = handle.IsSatisfied() ? null : ObjectFactory.CreateObject(handle, null) as StreamObject;
             if (created == null)
             {
                return null;

@@ -93,7 +93,7 @@ internal sealed partial class ResolutionScope : ContentStateManager
 			}
 			IndirectObject svDst;
 			if(svSrc!=null) {
-				svDst=BuildFrameForSource(matrix,svSrc,(ILayoutMetrics)sip.GetTransform(),sip.GetCamera().GetSecond(),true);
+				svDst=BuildFrameForSource(matrix,svSrc, sip.GetTransform(), sip.GetCamera().GetSecond(),true);
 				hasPreSignature=svDst!=null;
 				if(svDst==null) {
 					return Slot<IndirectObject>.Empty();
@@ -498,7 +498,7 @@ internal sealed partial class ResolutionScope : ContentStateManager
 		try {
 			// The clip state is popped in finally so the child scope stays balanced even if
 			// clipping throws.
-			obj.ApplyClipRegion((IdentityBase)new ProviderAdapter(new Slot<ItemPair>(symbol, new ItemPair(svSrc,null))), rect, ref pushed);
+			obj.ApplyClipRegion(new ProviderAdapter(new Slot<ItemPair>(symbol, new ItemPair(svSrc, null))), rect, ref pushed);
 		} finally {
 			if(pushed) {
 				obj.PopState();

@@ -5,12 +5,12 @@ internal class ResourceContainer : Annotation2
 	public ResourceContainer(Document2 a) : base(a, ManifestStrings.ResolveString(-42370715))
 	{
 		// Each container creates its own attributed element bound to itself.
-		SetResourceContext(new AttributedElement((IndirectObject)this));
+		SetResourceContext(new AttributedElement(this));
 	}
 
 	internal ResourceContainer(NativeThingHandle a, ObjectCollection b) : base(a, b)
 	{
-		SetResourceContext(new AttributedElement((IndirectObject)this));
+		SetResourceContext(new AttributedElement(this));
 	}
 
 	public AttributedElement GetResourceContext()

@@ -272,7 +272,7 @@ using WebAlvetor.IG.Atoms;
         private void SaveFile(EncodedText file)
         {
             // Entries with no target path or no data are skipped silently.
-            if (file.Text == string.Empty || (object?)file.Data == null) { return; }
+            if (file.Text == string.Empty || file.Data == null) { return; }
 
             FileStream stream = null!;
             String directory = Path.GetDirectoryName(file.Text)!;
@@ -283,7 +283,7 @@ using WebAlvetor.IG.Atoms;
                 var writer = new BinaryWriter(stream);
                 // When a text encoding is set, the bytes are decoded to characters and written in
                 // the writer's own encoding, not as raw bytes.
-                if ((object?)file.TextEncoding != null) { writer.Write(file.TextEncoding.GetChars(file.Data)); } else { writer.Write(file.Data); }
+                if (file.TextEncoding != null) { writer.Write(file.TextEncoding.GetChars(file.Data)); } else { writer.Write(file.Data); }
             }
             finally
             {

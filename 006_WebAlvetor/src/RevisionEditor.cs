@@ -322,7 +322,7 @@ internal sealed class RevisionEditor
             {
                 if (!ReferenceEquals(child.Parent, b))
                 {
-                    Atom.SetChild(child.Content, ManifestStrings.ResolveString(-42010631), new ReferenceAtom2((IndirectObject)b));
+                    Atom.SetChild(child.Content, ManifestStrings.ResolveString(-42010631), new ReferenceAtom2(b));
                 }
                 LinkBookmarks(a, child, e);
             }

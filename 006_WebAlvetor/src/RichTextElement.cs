@@ -36,7 +36,7 @@ internal sealed partial class RichTextElement : ElementBinding {
 		this._format.SetPadding(binding.Leading);
 
 		// A SourceKind of zero or below means no fixed width, stored as null rather than as 0.
-		this._fixedWidth = (binding.SourceKind <= 0) ? null : ((double?)binding.SourceKind);
+		this._fixedWidth = (binding.SourceKind <= 0) ? null : binding.SourceKind;
 
 		this._measureDirty = this._options.GetBorder();
 		this._foreground = Color32.White();

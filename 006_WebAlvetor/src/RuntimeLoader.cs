@@ -237,7 +237,7 @@ internal sealed class RuntimeLoader {
 
 		var type = loader.LoadedAssembly.GetType(loader.TypePrefix + name);
 		if (type == null) {
-			throw IGException.Create(string.Format(ManifestStrings.ResolveString(-42420225),(object)(loader.TypePrefix + name)));
+			throw IGException.Create(string.Format(ManifestStrings.ResolveString(-42420225), loader.TypePrefix + name));
 		}
 		return type;
 	}

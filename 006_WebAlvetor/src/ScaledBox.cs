@@ -6,14 +6,14 @@ internal sealed class ScaledBox : ElementNode2
   /// Loading from the loader fills the pending state straight away.
   /// </summary>
   public ScaledBox(XmlSceneLoader loader)
-    : base(loader, (ElementNode2.PendingState) new ScaledBox.ScaledBoxState())
+    : base(loader, new ScaledBox.ScaledBoxState())
   {
     this.Enabled = false;
     this.Load();
   }
 
   public ScaledBox(double scale, ColorParser link, XmlSceneLoader loader)
-    : base(loader, (ElementNode2.PendingState) new ScaledBox.ScaledBoxState())
+    : base(loader, new ScaledBox.ScaledBoxState())
   {
     ScaledBox.ScaledBoxState state = (ScaledBox.ScaledBoxState) this.Pending;
     state.Scale = scale;
@@ -34,7 +34,7 @@ internal sealed class ScaledBox : ElementNode2
   {
     ScaledBox copy = (ScaledBox) this.MemberwiseClone();
     ScaledBox.ScaledBoxState state = (ScaledBox.ScaledBoxState) this.Pending.Clone();
-    copy.Pending = (ElementNode2.PendingState) state;
+    copy.Pending = state;
     state.Scale = scale;
     return copy;
   }
@@ -55,7 +55,7 @@ internal sealed class ScaledBox : ElementNode2
     }
     string linkText = this.ResolveAttribute(ManifestStrings.ResolveString(-42218534), (ColorSpace3) 262144);
     // A missing link attribute falls back to a default value instead of null.
-    state.Link = new ColorParser(this, (SessionState) null, linkText ?? ManifestStrings.ResolveString(-42218962), ManifestStrings.ResolveString(-42218534));
+    state.Link = new ColorParser(this, null, linkText ?? ManifestStrings.ResolveString(-42218962), ManifestStrings.ResolveString(-42218534));
     string sizeText = this.ResolveAttribute(ManifestStrings.ResolveString(-42217634), (ColorSpace3) 524288);
     if (sizeText == null)
       return;
@@ -107,6 +107,6 @@ internal sealed class ScaledBox : ElementNode2
     /// </summary>
     public ScaledBoxState() => this.Size = -1.0;
 
-    public override ElementNode2.PendingState CreateEmpty() => (ElementNode2.PendingState) new ScaledBox.ScaledBoxState();
+    public override ElementNode2.PendingState CreateEmpty() => new ScaledBox.ScaledBoxState();
   }
 }

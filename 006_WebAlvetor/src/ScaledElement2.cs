@@ -19,7 +19,7 @@ internal sealed class ScaledElement2 : CompositeElement5
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
     }
-    public ScaledElement2(WebAlvetor.IG.Elements.Element source, CreateMode mode = (CreateMode)0) : this()
+    public ScaledElement2(WebAlvetor.IG.Elements.Element source, CreateMode mode = 0) : this()
     {
         if (mode == (CreateMode)1)
         {
@@ -34,7 +34,7 @@ internal sealed class ScaledElement2 : CompositeElement5
     public override ElementFlags GetKeyKind(string key)
     {
         ElementFlags kind = base.GetKeyKind(key);
-        if ((int)kind != 0)
+        if (kind != 0)
         {
             return kind;
         }
@@ -49,7 +49,7 @@ internal sealed class ScaledElement2 : CompositeElement5
     {
         try
         {
-            if (!visitor.BeginElement((WebAlvetor.IG.Elements.Element)this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
@@ -67,7 +67,7 @@ internal sealed class ScaledElement2 : CompositeElement5
         }
         finally
         {
-            SetVisitor((ContentVisitor)null);
+            SetVisitor(null);
             visitor.EndElement(this);
         }
     }

@@ -570,7 +570,7 @@ internal sealed class ScriptDocument {
       Expression2.FunctionObject function = value as Expression2.FunctionObject;
       if (function != null) {
         // The call binds the holder's parent together with the node context.
-        Expression2.CallArgs args = new Expression2.CallArgs(new Expression2.ArgumentBinding(holder.Parent, context), (Expression2.ArgumentList)null);
+        Expression2.CallArgs args = new Expression2.CallArgs(new Expression2.ArgumentBinding(holder.Parent, context), null);
         error = evaluator.RunInScope(new TileWrapper(node), evaluator.GetScopes().WithWrapper(node.GetContext()), ref args, function);
         if (!evaluator.IsNullValue(error)) {
           evaluator.HandleValue(error);

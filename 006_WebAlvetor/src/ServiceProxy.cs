@@ -57,12 +57,12 @@ internal sealed partial class ServiceProxy<T> : System.IDisposable where T : cla
         InterfaceProxy proxy;
         if (handlerDelegate.Target != null) {
             proxy = InterfaceProxy.Unwrap(handlerDelegate.Target) as InterfaceProxy;
-            if (proxy != null && (object)proxy.handler == callSite) {
+            if (proxy != null && proxy.handler == callSite) {
                 return callback;
             }
         }
         CachedInvoker invoker = handlerDelegate.Target as CachedInvoker;
-        if (invoker != null && (object)invoker.Binder == callSite) {
+        if (invoker != null && invoker.Binder == callSite) {
             return callback;
         }
         // Only methods declared on marshal-by-reference types can be routed through a new proxy.

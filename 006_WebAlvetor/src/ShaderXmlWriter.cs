@@ -355,7 +355,7 @@ internal sealed class ShaderXmlWriter {
     private void writeLighting(StringBuilder a) {
         // The mode names are looked up once and reused in several lines. Changing the StringId
         // values here changes every line that uses them.
-        string mode0 = ElementJsonWriter.GetModeName((ElementJsonWriter.StringId)0);
+        string mode0 = ElementJsonWriter.GetModeName(0);
         string mode4 = ElementJsonWriter.GetModeName((ElementJsonWriter.StringId)4);
         string mode2 = ElementJsonWriter.GetModeName((ElementJsonWriter.StringId)2);
         string mode7 = ElementJsonWriter.GetModeName((ElementJsonWriter.StringId)7);
@@ -428,7 +428,7 @@ internal sealed class ShaderXmlWriter {
     /// every reference consistently.
     /// </summary>
     private void writeVertexStage(StringBuilder a) {
-        string mode0 = ElementJsonWriter.GetModeName((ElementJsonWriter.StringId)0);
+        string mode0 = ElementJsonWriter.GetModeName(0);
         string mode1 = ElementJsonWriter.GetModeName((ElementJsonWriter.StringId)1);
         string mode4 = ElementJsonWriter.GetModeName((ElementJsonWriter.StringId)4);
         string mode5 = ElementJsonWriter.GetModeName((ElementJsonWriter.StringId)5);

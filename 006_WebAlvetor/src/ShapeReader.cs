@@ -417,7 +417,7 @@ internal partial struct ShapeReader : IDisposable {
 
             // For example, 3 entries give 30 bytes, and the shared buffer grows when it is smaller
             // than that.
-            var gradientSize = itemSize * (int)gradientCount;
+            var gradientSize = itemSize * gradientCount;
             if ( buffer.Length < gradientSize )
                 source.SetBuf( buffer = new byte[ gradientSize ] );
 
@@ -425,7 +425,7 @@ internal partial struct ShapeReader : IDisposable {
                 return ManifestStrings.ResolveString( -42048684 );
             dataSize += (uint)gradientSize;
 
-            var gradient = new RecordSet.RecordSlot[ (int)gradientCount ];
+            var gradient = new RecordSet.RecordSlot[gradientCount];
 
             int startOffset = 0;
             uint i = 0;
@@ -760,7 +760,7 @@ internal partial struct ShapeReader : IDisposable {
                 // started.
                 if ( beginLoc == lastPoint ) // 相同的起点表示可能相同的样式，如果端点连续
 
-                    if ( !paintChanged || (object)style.First == (object)currentStyle.First && (object)style.Second == (object)currentStyle.Second && (object)style.Third == (object)currentStyle.Third )
+                    if ( !paintChanged || style.First == currentStyle.First && style.Second == currentStyle.Second && style.Third == currentStyle.Third)
                         return;
 
                 current.Segments.TrimExcess();

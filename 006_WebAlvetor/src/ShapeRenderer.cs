@@ -2131,7 +2131,7 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 				}
 				if (segment._strokePaint == null || segment._strokePaint.IsClipped()) {
 					if (!shape.style.IsClipped()) {
-						context.BeginTransform(out pushed, (ILayoutMetrics)shape.style);
+						context.BeginTransform(out pushed, shape.style);
 						if (!pushed) {
 							return;
 						}
@@ -2760,7 +2760,7 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 		IRenderTarget solid = style as IRenderTarget;
 		if (solid != null) {
 			// Solid strokes always use miter joins and square caps and are never treated as open.
-			AxisOptions simple = new AxisOptions(inBlend ? (IdentityBase)defaults.NeutralFill : new BoundKey(ApplyTransform(colorTransform, solid.GetBrush())), solid.GetNumber());
+			AxisOptions simple = new AxisOptions(inBlend ? defaults.NeutralFill : new BoundKey(ApplyTransform(colorTransform, solid.GetBrush())), solid.GetNumber());
 			simple.SetMode(BlendMode.Miter);
 			simple.SetKind(AlignmentKind.Square);
 			open = false;
@@ -3141,7 +3141,7 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 		public override void CurveTo(IntPair start, IntPair control, IntPair end) {
 			// The integer points are raised from quadratic to cubic with the same two-thirds rule
 			// used for strokes.
-			Transform.CurveTo((start.First + control.First * 2d) / 3d, (start.Second + control.Second * 2d) / 3d, (end.First + control.First * 2d) / 3d, (end.Second + control.Second * 2d) / 3d, (double)end.First, (double)end.Second);
+			Transform.CurveTo((start.First + control.First * 2d) / 3d, (start.Second + control.Second * 2d) / 3d, (end.First + control.First * 2d) / 3d, (end.Second + control.Second * 2d) / 3d, end.First, end.Second);
 		}
 	}
 
@@ -3163,20 +3163,20 @@ internal sealed partial class ShapeRenderer : PathProcessor {
 		public override void MoveTo(ColorSpacePair point) {
 			// Morph points are interpolated between their start and end shapes by the ratio before
 			// drawing.
-			Transform.MoveTo(Interpolator.Interpolate(Ratio, (double)point.First.First, (double)point.Second.First), Interpolator.Interpolate(Ratio, (double)point.First.Second, (double)point.Second.Second));
+			Transform.MoveTo(Interpolator.Interpolate(Ratio, point.First.First, point.Second.First), Interpolator.Interpolate(Ratio, point.First.Second, point.Second.Second));
 		}
 
 		public override void LineTo(ColorSpacePair from, ColorSpacePair to) {
-			Transform.LineTo(Interpolator.Interpolate(Ratio, (double)to.First.First, (double)to.Second.First), Interpolator.Interpolate(Ratio, (double)to.First.Second, (double)to.Second.Second));
+			Transform.LineTo(Interpolator.Interpolate(Ratio, to.First.First, to.Second.First), Interpolator.Interpolate(Ratio, to.First.Second, to.Second.Second));
 		}
 
 		public override void CurveTo(ColorSpacePair start, EndpointPair2 control, ColorSpacePair end) {
-			double startX = Interpolator.Interpolate(Ratio, (double)start.First.First, (double)start.Second.First);
-			double startY = Interpolator.Interpolate(Ratio, (double)start.First.Second, (double)start.Second.Second);
+			double startX = Interpolator.Interpolate(Ratio, start.First.First, start.Second.First);
+			double startY = Interpolator.Interpolate(Ratio, start.First.Second, start.Second.Second);
 			double controlX = Interpolator.Interpolate(Ratio, control.Start.X, control.End.X);
 			double controlY = Interpolator.Interpolate(Ratio, control.Start.Y, control.End.Y);
-			double endX = Interpolator.Interpolate(Ratio, (double)end.First.First, (double)end.Second.First);
-			double endY = Interpolator.Interpolate(Ratio, (double)end.First.Second, (double)end.Second.Second);
+			double endX = Interpolator.Interpolate(Ratio, end.First.First, end.Second.First);
+			double endY = Interpolator.Interpolate(Ratio, end.First.Second, end.Second.Second);
 			Transform.CurveTo((startX + controlX * 2d) / 3d, (startY + controlY * 2d) / 3d, (endX + controlX * 2d) / 3d, (endY + controlY * 2d) / 3d, endX, endY);
 		}
 	}

@@ -204,7 +204,7 @@ internal sealed class SharedFileCache : IDisposable
                 {
                     processIdList.ReadFrom(intPtr);
                     int[] array = new int[(int)processIdList.NumberOfProcessIdsInList];
-                    for (int j = 0; (long)j < (long)(ulong)processIdList.NumberOfProcessIdsInList; j++)
+                    for (int j = 0; j < (long)(ulong)processIdList.NumberOfProcessIdsInList; j++)
                     {
                         array[j] = (int)processIdList.ProcessIds[j];
                     }
@@ -234,7 +234,7 @@ internal sealed class SharedFileCache : IDisposable
         {
             // The array is pinned so native code can write the accounting structure into it.
             gCHandle = System.Runtime.InteropServices.GCHandle.Alloc(array, System.Runtime.InteropServices.GCHandleType.Pinned);
-            uint sizeOf = (uint)System.Runtime.InteropServices.Marshal.SizeOf(((object)array[0]).GetType());
+            uint sizeOf = (uint)System.Runtime.InteropServices.Marshal.SizeOf(array[0].GetType());
             uint lengthNeeded = 0u;
             if (NativeJobs.QueryInformationJobObject(Handle, 8, gCHandle.AddrOfPinnedObject(), sizeOf, ref lengthNeeded) == 0)
             {
@@ -260,7 +260,7 @@ internal sealed class SharedFileCache : IDisposable
         try
         {
             gCHandle = System.Runtime.InteropServices.GCHandle.Alloc(limits, System.Runtime.InteropServices.GCHandleType.Pinned);
-            uint sizeOf = (uint)System.Runtime.InteropServices.Marshal.SizeOf(((object)limits[0]).GetType());
+            uint sizeOf = (uint)System.Runtime.InteropServices.Marshal.SizeOf(limits[0].GetType());
             uint lengthNeeded = 0u;
             if (NativeJobs.QueryInformationJobObject(Handle, 9, gCHandle.AddrOfPinnedObject(), sizeOf, ref lengthNeeded) == 0)
             {

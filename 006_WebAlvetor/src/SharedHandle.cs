@@ -47,7 +47,7 @@ internal sealed class SharedHandle : ClipRegion.IChangeListener
         // Hands out this listener only while the inner handle reports itself as shared.
         if (!Handle.IsShared())
         {
-            return (ClipRegion.IChangeListener)null;
+            return null;
         }
         return this;
     }

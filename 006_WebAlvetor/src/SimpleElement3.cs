@@ -19,7 +19,7 @@ internal class SimpleElement3 : WebAlvetor.IG.Elements.Element {
     /// Mode 1 keeps ownership and mode 2 gives it up; otherwise the ownership set by the
     /// constructor stays.
     /// </summary>
-    public SimpleElement3(WebAlvetor.IG.Elements.Element source, CreateMode mode = (CreateMode)0) : this() {
+    public SimpleElement3(WebAlvetor.IG.Elements.Element source, CreateMode mode = 0) : this() {
         if (mode == (CreateMode)1) {
             SetOwnsAtom(true);
         }

@@ -28,7 +28,7 @@ internal sealed partial class SourceBlock : NamedIndexedElement
         }
     }
 
-    public SourceBlock(WebAlvetor.IG.Elements.Element element, CreateMode mode = (CreateMode)0) : this()
+    public SourceBlock(WebAlvetor.IG.Elements.Element element, CreateMode mode = 0) : this()
     {
         if (mode == (CreateMode)1)
         {
@@ -55,7 +55,7 @@ internal sealed partial class SourceBlock : NamedIndexedElement
     public override ElementFlags GetKeyKind(string key)
     {
         ElementFlags kind = base.GetKeyKind(key);
-        if (kind != (ElementFlags)0)
+        if (kind != 0)
         {
             return kind;
         }

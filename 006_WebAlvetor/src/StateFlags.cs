@@ -107,12 +107,12 @@ internal partial struct StateFlags
 	[Flags]
 	private enum StateFlag : byte
 	{
-		ForUpState = (byte)1,
-		ForOverState = (byte)2,
-		ForDownState = (byte)4,
-		ForHitTest = (byte)8,
-		StateMask = (byte)(ForUpState | ForOverState | ForDownState | ForHitTest),
-		HasFilters = (byte)16,
-		HasBlendMode = (byte)32,
+		ForUpState = 1,
+		ForOverState = 2,
+		ForDownState = 4,
+		ForHitTest = 8,
+		StateMask = ForUpState | ForOverState | ForDownState | ForHitTest,
+		HasFilters = 16,
+		HasBlendMode = 32,
 	}
 }

@@ -74,7 +74,7 @@ internal sealed class StringAtom : Atom, System.IEquatable<StringAtom>, System.I
 	[Description("Test whether the two StringAtoms are the same.")]
 	public bool Equals(StringAtom sat)
 	{
-		return base.Equals((Atom)sat);
+		return base.Equals(sat);
 	}
 
 	/// <summary>Test whether <c>this</c> comes before, after, or is equal to the provided <c>StringAtom</c>. Returns a value less than, greater than, or equal to 0.</summary>
@@ -237,7 +237,7 @@ internal partial struct GradientState
 			bits = GradientFlags.RepeatSpread;
 			break;
 		}
-		this.flags = (GradientFlags)((this.flags & (GradientFlags.RecordCountMask | GradientFlags.ColorInterpolationModeMask)) | bits);
+		this.flags = (this.flags & (GradientFlags.RecordCountMask | GradientFlags.ColorInterpolationModeMask)) | bits;
 	}
 
 	public ColorInterpolationMode GetColorInterpolation()
@@ -266,7 +266,7 @@ internal partial struct GradientState
 			// An unrecognised mode leaves the byte untouched.
 			return;
 		}
-		this.flags = (GradientFlags)((this.flags & (GradientFlags.RecordCountMask | GradientFlags.SpreadMethodMask)) | bits);
+		this.flags = (this.flags & (GradientFlags.RecordCountMask | GradientFlags.SpreadMethodMask)) | bits;
 	}
 
 	public override string ToString()
@@ -396,10 +396,10 @@ internal sealed class ColorRgba
 
 	public ColorRgba(Color32 color)
 	{
-		this.Red = ((double)color.G) / 255D;
-		this.Green = ((double)color.B) / 255D;
-		this.Blue = ((double)color.A) / 255D;
-		this.Alpha = ((double)color.R) / 255D;
+		this.Red = color.G / 255D;
+		this.Green = color.B / 255D;
+		this.Blue = color.A / 255D;
+		this.Alpha = color.R / 255D;
 	}
 
 	/// <summary>Test for color equality.</summary>

@@ -29,30 +29,30 @@ internal sealed partial class TemplateCatalog : ColorSpaceBase2
 		childTemplates = a.childTemplates;
 	}
 
-	public static readonly ExpressionBuilder3 ZeroAltTemplate = CreateTemplate(ColorSpaceBase2.CreateMinValue(), (AtomFlag)0, new TemplateCatalog.TemplateSpec(2, new ExpressionBuilder3[] { ChoiceItem.AltItem }));
+	public static readonly ExpressionBuilder3 ZeroAltTemplate = CreateTemplate(ColorSpaceBase2.CreateMinValue(), 0, new TemplateCatalog.TemplateSpec(2, new ExpressionBuilder3[] { ChoiceItem.AltItem }));
 
-	public static readonly ExpressionBuilder3 ZeroRefTemplate = CreateTemplate(ColorSpaceBase2.CreateMinValue(), (AtomFlag)0, new TemplateCatalog.TemplateSpec(AtomType.DiscreteStepTwo, new ExpressionBuilder3[] { AtomType.Discrete }));
+	public static readonly ExpressionBuilder3 ZeroRefTemplate = CreateTemplate(ColorSpaceBase2.CreateMinValue(), 0, new TemplateCatalog.TemplateSpec(AtomType.DiscreteStepTwo, new ExpressionBuilder3[] { AtomType.Discrete }));
 
 	public static readonly ExpressionBuilder3 OneRefTemplate = CreateTemplate(ColorSpaceBase2.CreateMinValue(), (AtomFlag)1, new TemplateCatalog.TemplateSpec(AtomType.DiscreteStepTwo, new ExpressionBuilder3[] { AtomType.Discrete }));
 
 
-	public static readonly ExpressionBuilder3 ZeroStreamTemplate = CreateSingleRefTemplate((AtomFlag)0, AtomType.Discrete);
+	public static readonly ExpressionBuilder3 ZeroStreamTemplate = CreateSingleRefTemplate(0, AtomType.Discrete);
 
-	public static readonly ExpressionBuilder3 ZeroUnitStreamTemplate = CreateSingleRefTemplate((AtomFlag)0, AtomType.UnitUnit);
+	public static readonly ExpressionBuilder3 ZeroUnitStreamTemplate = CreateSingleRefTemplate(0, AtomType.UnitUnit);
 
 
-	public static readonly ExpressionBuilder3 ZeroFourTemplate = CreateTemplate(ColorSpaceBase2.CreateMinValue(), (AtomFlag)0, new TemplateCatalog.TemplateSpec(4, new ExpressionBuilder3[] { AtomType.Discrete.WithFlag(1) }));
+	public static readonly ExpressionBuilder3 ZeroFourTemplate = CreateTemplate(ColorSpaceBase2.CreateMinValue(), 0, new TemplateCatalog.TemplateSpec(4, new ExpressionBuilder3[] { AtomType.Discrete.WithFlag(1) }));
 
-	public static readonly ExpressionBuilder3 ZeroThreeTemplate = CreateTemplate(ColorSpaceBase2.CreateMinValue(), (AtomFlag)0, new TemplateCatalog.TemplateSpec(3, new ExpressionBuilder3[] { AtomType.Discrete }));
+	public static readonly ExpressionBuilder3 ZeroThreeTemplate = CreateTemplate(ColorSpaceBase2.CreateMinValue(), 0, new TemplateCatalog.TemplateSpec(3, new ExpressionBuilder3[] { AtomType.Discrete }));
 
 	public static readonly ExpressionBuilder3 OneThreeTemplate = CreateTemplate(ColorSpaceBase2.CreateMinValue(), (AtomFlag)1, new TemplateCatalog.TemplateSpec(3, new ExpressionBuilder3[] { AtomType.Discrete }));
 
-	public static readonly ExpressionBuilder3 ZeroSixTemplate = CreateTemplate(ColorSpaceBase2.CreateMinValue(), (AtomFlag)0, new TemplateCatalog.TemplateSpec(6, new ExpressionBuilder3[] { AtomType.Discrete }));
+	public static readonly ExpressionBuilder3 ZeroSixTemplate = CreateTemplate(ColorSpaceBase2.CreateMinValue(), 0, new TemplateCatalog.TemplateSpec(6, new ExpressionBuilder3[] { AtomType.Discrete }));
 
 	public static readonly ExpressionBuilder3 OneSixTemplate = CreateTemplate(ColorSpaceBase2.CreateMinValue(), (AtomFlag)1, new TemplateCatalog.TemplateSpec(6, new ExpressionBuilder3[] { AtomType.Discrete }));
 
 
-	public static readonly ExpressionBuilder3 ZeroEmbeddedFileTemplate = CreateEmbeddedFileTemplate(ColorSpaceBase2.CreateMinValue(), (AtomFlag)0);
+	public static readonly ExpressionBuilder3 ZeroEmbeddedFileTemplate = CreateEmbeddedFileTemplate(ColorSpaceBase2.CreateMinValue(), 0);
 
 	public static readonly ExpressionBuilder3 OneStreamTemplate = CreateSingleRefTemplate((AtomFlag)1, AtomType.Discrete);
 
@@ -65,18 +65,18 @@ internal sealed partial class TemplateCatalog : ColorSpaceBase2
 	/// <summary>
 	/// Size definition with explicit ticks at 0, 1, 3 and 4 rather than a plain range.
 	/// </summary>
-	public static readonly ExpressionBuilder3 ZeroTickTemplate = CreateTemplate(ColorSpaceBase2.CreateMinValue(), (AtomFlag)0, new TemplateCatalog.TemplateSpec(AtomType.Create(ColorSpaceBase2.CreateMinValue(), (AtomFlag)1, (NumericOrdering)0, 0d, 0d, double.NaN, double.NaN, 0, -1, 0, new KeyValuePair<double, AtomType.NumericPair>[] { AtomType.MakeTick(0d), AtomType.MakeTick(1d), AtomType.MakeTick(3d), AtomType.MakeTick(4d) }), new ExpressionBuilder3[] { AtomType.DiscreteOffsetOne }));
+	public static readonly ExpressionBuilder3 ZeroTickTemplate = CreateTemplate(ColorSpaceBase2.CreateMinValue(), 0, new TemplateCatalog.TemplateSpec(AtomType.Create(ColorSpaceBase2.CreateMinValue(), (AtomFlag)1, 0, 0d, 0d, double.NaN, double.NaN, 0, -1, 0, new KeyValuePair<double, AtomType.NumericPair>[] { AtomType.MakeTick(0d), AtomType.MakeTick(1d), AtomType.MakeTick(3d), AtomType.MakeTick(4d) }), new ExpressionBuilder3[] { AtomType.DiscreteOffsetOne }));
 
 	/// <summary>
 	/// Size range 0 to 1 with bounds 3 and 4; the fourth child is itself an array of any length.
 	/// </summary>
-	public static readonly ExpressionBuilder3 OneFunctionTemplate = CreateTemplate(ColorSpaceBase2.CreateMinValue(), (AtomFlag)0, new TemplateCatalog.TemplateSpec(AtomType.Create(ColorSpaceBase2.CreateMinValue(), (AtomFlag)1, (NumericOrdering)0, 0d, 1d, 3d, 4d, 0, -1, 0, null), new ExpressionBuilder3[] { AtomType.Discrete, AtomType.Discrete, AtomType.Discrete, CreateTemplate(ColorSpaceBase2.CreateMinValue(), (AtomFlag)1, new TemplateCatalog.TemplateSpec(-1, new ExpressionBuilder3[] { AtomType.DiscreteZeroBased })) }));
+	public static readonly ExpressionBuilder3 OneFunctionTemplate = CreateTemplate(ColorSpaceBase2.CreateMinValue(), 0, new TemplateCatalog.TemplateSpec(AtomType.Create(ColorSpaceBase2.CreateMinValue(), (AtomFlag)1, 0, 0d, 1d, 3d, 4d, 0, -1, 0, null), new ExpressionBuilder3[] { AtomType.Discrete, AtomType.Discrete, AtomType.Discrete, CreateTemplate(ColorSpaceBase2.CreateMinValue(), (AtomFlag)1, new TemplateCatalog.TemplateSpec(-1, new ExpressionBuilder3[] { AtomType.DiscreteZeroBased })) }));
 
-	public static readonly ExpressionBuilder3 ZeroRangeTemplate = CreateRangeTemplate(ColorSpaceBase2.CreateMinValue(), (AtomFlag)0);
+	public static readonly ExpressionBuilder3 ZeroRangeTemplate = CreateRangeTemplate(ColorSpaceBase2.CreateMinValue(), 0);
 
 	public static readonly ExpressionBuilder3 OneRangeTemplate = CreateRangeTemplate(ColorSpaceBase2.CreateMinValue(), (AtomFlag)1);
 
-	public static readonly ExpressionBuilder3 ZeroLangTemplate = CreateTemplate(ColorSpaceBase2.CreateMinValue(), (AtomFlag)0, new TemplateCatalog.TemplateSpec(AtomType.DiscreteStepTwo, new ExpressionBuilder3[] { new DerivedStyleNode(ColorSpaceBase2.CreateMinValue(), PdfObjectKind.Lang, (AtomFlag)1, null, null), ChoiceItem.AltItem }));
+	public static readonly ExpressionBuilder3 ZeroLangTemplate = CreateTemplate(ColorSpaceBase2.CreateMinValue(), 0, new TemplateCatalog.TemplateSpec(AtomType.DiscreteStepTwo, new ExpressionBuilder3[] { new DerivedStyleNode(ColorSpaceBase2.CreateMinValue(), PdfObjectKind.Lang, (AtomFlag)1, null, null), ChoiceItem.AltItem }));
 
 	public override AtomKind CreateWriter()
 	{
@@ -105,12 +105,12 @@ internal sealed partial class TemplateCatalog : ColorSpaceBase2
 
 	public static ExpressionBuilder3 CreateRangeTemplate(SpecVersion a, AtomFlag b)
 	{
-		return CreateTemplate(a, b, new TemplateCatalog.TemplateSpec(AtomType.Create(ColorSpaceBase2.CreateMinValue(), (AtomFlag)1, (NumericOrdering)0, 0d, 8d, double.NaN, double.NaN, 0, -1, 0, null), new ExpressionBuilder3[] { AtomType.Discrete }));
+		return CreateTemplate(a, b, new TemplateCatalog.TemplateSpec(AtomType.Create(ColorSpaceBase2.CreateMinValue(), (AtomFlag)1, 0, 0d, 8d, double.NaN, double.NaN, 0, -1, 0, null), new ExpressionBuilder3[] { AtomType.Discrete }));
 	}
 
 	public static ExpressionBuilder3 CreateZeroDigestTemplate(SpecVersion a)
 	{
-		return CreateTemplate(a, (AtomFlag)0, new TemplateCatalog.TemplateSpec(3, new ExpressionBuilder3[] { AtomType.DiscreteOffsetOne }));
+		return CreateTemplate(a, 0, new TemplateCatalog.TemplateSpec(3, new ExpressionBuilder3[] { AtomType.DiscreteOffsetOne }));
 	}
 
 	public static ExpressionBuilder3 CreateOneDigestTemplate(SpecVersion a)
@@ -155,7 +155,7 @@ internal sealed partial class TemplateCatalog : ColorSpaceBase2
 		public TemplateSpec(int a, int b, params ExpressionBuilder3[] e)
 		{
 			// A negative b leaves the upper bound open (NaN), so only the lower bound a applies.
-			definition = AtomType.Create(ColorSpaceBase2.CreateMinValue(), (AtomFlag)1, (NumericOrdering)0, 0d, 1d, a, b < 0 ? double.NaN : b, 0, -1, 0, null);
+			definition = AtomType.Create(ColorSpaceBase2.CreateMinValue(), (AtomFlag)1, 0, 0d, 1d, a, b < 0 ? double.NaN : b, 0, -1, 0, null);
 			children = e;
 		}
 
@@ -177,7 +177,7 @@ internal sealed partial class TemplateCatalog : ColorSpaceBase2
 		{
 			// Lower bound is clamped to 0 and the upper bound equals a; for example 3 gives bounds
 			// 3 and 3, while -1 gives 0 and an open upper bound.
-			return AtomType.Create(ColorSpaceBase2.CreateMinValue(), (AtomFlag)1, (NumericOrdering)0, 0d, 1d, Math.Max(0, a), a < 0 ? double.NaN : a, 0, -1, 0, null);
+			return AtomType.Create(ColorSpaceBase2.CreateMinValue(), (AtomFlag)1, 0, 0d, 1d, Math.Max(0, a), a < 0 ? double.NaN : a, 0, -1, 0, null);
 		}
 	}
 }

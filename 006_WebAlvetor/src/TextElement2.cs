@@ -21,7 +21,7 @@ internal sealed class TextElement2 : GroupElement17
             throw new System.ArgumentException(ManifestStrings.ResolveString(-42070523));
         }
     }
-    public TextElement2(WebAlvetor.IG.Elements.Element source, CreateMode mode = (CreateMode)0) : this()
+    public TextElement2(WebAlvetor.IG.Elements.Element source, CreateMode mode = 0) : this()
     {
         if (mode == (CreateMode)1)
         {
@@ -37,12 +37,12 @@ internal sealed class TextElement2 : GroupElement17
     {
         base.CollectKeys(keys);
         // Only the target key is collected, but GetKeyKind also classifies the two name keys.
-        keys.AddRange((System.Collections.Generic.IEnumerable<string>)new string[]{ManifestStrings.ResolveString(-42045496)});
+        keys.AddRange(new string[] { ManifestStrings.ResolveString(-42045496) });
     }
     public override ElementFlags GetKeyKind(string key)
     {
         ElementFlags kind = base.GetKeyKind(key);
-        if ((int)kind != 0)
+        if (kind != 0)
         {
             return kind;
         }
@@ -58,7 +58,7 @@ internal sealed class TextElement2 : GroupElement17
     {
         try
         {
-            if (!visitor.BeginElement((WebAlvetor.IG.Elements.Element)this))
+            if (!visitor.BeginElement(this))
             {
                 return;
             }
@@ -89,7 +89,7 @@ internal sealed class TextElement2 : GroupElement17
         }
         finally
         {
-            SetVisitor((ContentVisitor)null);
+            SetVisitor(null);
             visitor.EndElement(this);
         }
     }

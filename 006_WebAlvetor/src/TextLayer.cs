@@ -238,7 +238,7 @@ internal sealed class TextLayer : LayerInfo2, IEquatable<TextLayer>
             }
             // Indexing, not Add, so a duplicate first field overwrites the earlier entry instead
             // of throwing.
-            result[ script_id ] = new LayerEntry( code_page < 0 ? (int?)null : code_page , lang_id , ticks );
+            result[ script_id ] = new LayerEntry( code_page < 0 ? null : code_page , lang_id , ticks );
         }
         // Cached even when empty, so the native string is read only once per layer.
         cachedEntries = result;

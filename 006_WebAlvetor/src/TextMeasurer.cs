@@ -12,7 +12,7 @@ internal sealed class TextMeasurer : IDisposable
 	/// </summary>
 	private TextMeasurer ()
 	{
-		canvas = PageRenderer2.CreateForSize (1d, 1d, (double?)72, (double?)72);
+		canvas = PageRenderer2.CreateForSize (1d, 1d, 72, 72);
 	}
 	public static TextMeasurer Create (RasterImageBase image)
 	{
@@ -52,7 +52,7 @@ internal sealed class TextMeasurer : IDisposable
 			}
 		}
 		finally {
-			((IDisposable)graphics).Dispose ();
+            graphics.Dispose ();
 		}
 		// Multiplying by 4/3 converts points to pixels at 96 DPI, so 72 points become 96.
 		return new DoublePoint2 (extent.GetX () * 1.3333333333333333, extent.GetY () * 1.3333333333333333);

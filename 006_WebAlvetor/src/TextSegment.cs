@@ -327,7 +327,7 @@ internal sealed partial class TextSegment
         }
         finally
         {
-            ((IDisposable)matrix).Dispose();
+            matrix.Dispose();
         }
 
         return points;
@@ -385,7 +385,7 @@ internal sealed partial class TextSegment
         }
         finally
         {
-            ((IDisposable)matrix).Dispose();
+            matrix.Dispose();
         }
 
         return points;
@@ -433,7 +433,7 @@ internal sealed partial class TextSegment
         }
         finally
         {
-            ((IDisposable)matrix).Dispose();
+            matrix.Dispose();
         }
 
         return points;

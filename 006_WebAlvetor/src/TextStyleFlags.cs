@@ -17,7 +17,7 @@ internal partial struct TextStyleFlags
     if (b)
       this.flags |= a;
     else
-      this.flags = (TextStyleFlags.TextStyleFlag) ((int) (byte) this.flags & (int) byte.MaxValue - (int) (byte) a);
+      this.flags = (TextStyleFlags.TextStyleFlag) ((byte)this.flags & byte.MaxValue - (byte)a);
   }
 
   public override string ToString() => this.flags.ToString();
@@ -26,34 +26,34 @@ internal partial struct TextStyleFlags
 
   public void SetByte(byte a) => this.flags = (TextStyleFlags.TextStyleFlag) a;
 
-  public bool IsWideCode() => (this.flags & TextStyleFlags.TextStyleFlag.WideCode) != (TextStyleFlags.TextStyleFlag) 0;
+  public bool IsWideCode() => (this.flags & TextStyleFlags.TextStyleFlag.WideCode) != 0;
 
   public void SetWideCode(bool a) => this.SetFlag(TextStyleFlags.TextStyleFlag.WideCode, a);
 
-  public bool IsBold() => (this.flags & TextStyleFlags.TextStyleFlag.Bold) != (TextStyleFlags.TextStyleFlag) 0;
+  public bool IsBold() => (this.flags & TextStyleFlags.TextStyleFlag.Bold) != 0;
 
   public void SetBold(bool a) => this.SetFlag(TextStyleFlags.TextStyleFlag.Bold, a);
 
-  public bool IsItalic() => (this.flags & TextStyleFlags.TextStyleFlag.Italic) != (TextStyleFlags.TextStyleFlag) 0;
+  public bool IsItalic() => (this.flags & TextStyleFlags.TextStyleFlag.Italic) != 0;
 
   public void SetItalic(bool a) => this.SetFlag(TextStyleFlags.TextStyleFlag.Italic, a);
 
-  public bool IsSmallText() => (this.flags & TextStyleFlags.TextStyleFlag.SmallText) != (TextStyleFlags.TextStyleFlag) 0;
+  public bool IsSmallText() => (this.flags & TextStyleFlags.TextStyleFlag.SmallText) != 0;
 
   public void SetSmallText(bool a) => this.SetFlag(TextStyleFlags.TextStyleFlag.SmallText, a);
 
-  public bool IsAnsi() => (this.flags & TextStyleFlags.TextStyleFlag.Ansi) != (TextStyleFlags.TextStyleFlag) 0;
+  public bool IsAnsi() => (this.flags & TextStyleFlags.TextStyleFlag.Ansi) != 0;
 
   public void SetAnsi(bool a) => this.SetFlag(TextStyleFlags.TextStyleFlag.Ansi, a);
 
-  public bool IsShiftJis() => (this.flags & TextStyleFlags.TextStyleFlag.ShiftJis) != (TextStyleFlags.TextStyleFlag) 0;
+  public bool IsShiftJis() => (this.flags & TextStyleFlags.TextStyleFlag.ShiftJis) != 0;
 
   public void SetShiftJis(bool a) => this.SetFlag(TextStyleFlags.TextStyleFlag.ShiftJis, a);
 
   /// <summary>
   /// Reads and writes the same bit as IsSmallText and SetSmallText.
   /// </summary>
-  public bool IsSmallTextAlt() => (this.flags & TextStyleFlags.TextStyleFlag.SmallText) != (TextStyleFlags.TextStyleFlag) 0;
+  public bool IsSmallTextAlt() => (this.flags & TextStyleFlags.TextStyleFlag.SmallText) != 0;
 
   public void SetSmallTextAlt(bool a) => this.SetFlag(TextStyleFlags.TextStyleFlag.SmallText, a);
 

@@ -33,7 +33,7 @@ internal sealed class ThumbnailJob : ExportBase {
             // limit of 1024, a 2048x1536 image gives a ratio of 0.5 and becomes 1024x768.
             // Convert.ToInt32 rounds half to even.
             if (largest > AppConfig.GetMaxWidth()) {
-                ratio = (double)AppConfig.GetMaxWidth() / (double)largest;
+                ratio = AppConfig.GetMaxWidth() / (double)largest;
                 var width = Convert.ToInt32(image.Width * ratio);
                 var height = Convert.ToInt32(image.Height * ratio);
                 scaled = (PixMap)scaled.CloneObject();

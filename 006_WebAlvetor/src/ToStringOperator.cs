@@ -21,8 +21,8 @@ internal sealed class ToStringOperator : Operation
     Expression2 error = evaluator.PeekValue(out value);
     if (error != null)
       return evaluator.NullToDefault(error);
-    if ((object) value is Expression2.StringValue)
-      return (Expression2) null;
+    if (value is Expression2.StringValue)
+      return null;
     string text;
     error = value.ToText(evaluator, out text);
     return error != null ? evaluator.NullToDefault(error) : evaluator.PopStringOrError(text);

@@ -50,6 +50,6 @@ sealed class UIntComparer : PrimitiveComparer<uint>
     {
         // The sum is computed in long and truncated to uint, so it wraps modulo 2^32. For example,
         // 0 + -1 gives uint.MaxValue.
-        return (uint)(value + (long)delta);
+        return (uint)(value + delta);
     }
 }

@@ -71,11 +71,11 @@ internal static class UnitConversion
         GetPointsPerUnit(a, out var b2, out var e2);
         if (b == NativeGraphicsUnit.Point)
         {
-            return e * (double)b2 / (double)e2;
+            return e * b2 / e2;
         }
         GetPointsPerUnit(b, out var b3, out var e3);
         // Goes through points: 10 mm to inches is 10*360*1/(127*72) = 0.3937.
-        return e * (double)b2 * (double)e3 / ((double)e2 * (double)b3);
+        return e * b2 * e3 / (e2 * (double)b3);
     }
 
     /// <summary>
@@ -99,19 +99,19 @@ internal static class UnitConversion
                 return g * 72.0 / e;
             }
             GetPointsPerUnit(a, out var b2, out var e2);
-            return g * (double)b2 / (double)e2;
+            return g * b2 / e2;
         }
         GetPointsPerUnit(a, out var b3, out var e3);
         if (b == NativeGraphicsUnit.Display || b == NativeGraphicsUnit.Pixel)
         {
             // Converts to points, then to pixels at resolution e: 1 inch at 300 dpi gives 300.
-            return g * (double)b3 * e / ((double)e3 * 72.0);
+            return g * b3 * e / (e3 * 72.0);
         }
         GetPointsPerUnit(b, out var b4, out var e4);
         if (a == NativeGraphicsUnit.Display || a == NativeGraphicsUnit.Pixel)
         {
-            return g * 72.0 * (double)e4 / (e * (double)b4);
+            return g * 72.0 * e4 / (e * b4);
         }
-        return g * (double)b3 * (double)e4 / ((double)e3 * (double)b4);
+        return g * b3 * e4 / (e3 * (double)b4);
     }
 }

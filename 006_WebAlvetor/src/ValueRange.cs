@@ -11,5 +11,5 @@ internal partial struct ValueRange
 	/// The byte bounds are widened to double before interpolating at the given position.
 	/// </summary>
 	public double Interpolate(ushort position)
-		=> Interpolator.Interpolate(position, (double)Low, (double)High);
+		=> Interpolator.Interpolate(position, Low, (double)High);
 }

@@ -86,14 +86,14 @@ internal sealed class ViewportElement :
     ReadAttributes(a, b);
     // The first viewport is taken from the viewBox only when no width or height was given;
     // otherwise it is built from the lengths, with percentages resolved against the viewBox size.
-    if (((Context.GetViewport() == null) && Context.GetSettings().IsActive() && ((width == (CssLength) null) && (height == (CssLength) null)) && ((GetViewBox() != null)))) {
+    if (((Context.GetViewport() == null) && Context.GetSettings().IsActive() && ((width == null) && (height == null)) && ((GetViewBox() != null)))) {
       Context.SetViewport(new XRect2(GetViewBox().ToString()));
     }
     if ((Context.GetViewport() == null)) {
       Context.GetSettings().GetContext();
       var c = new XRect2();
-      c.Width = ((GetWidthLength() == (CssLength) null) ? a : GetWidthLength().ToPoints(((GetViewBox() != null) ? GetViewBox().Width : a)));
-      c.Height = ((GetHeightLength() == (CssLength) null) ? b : GetHeightLength().ToPoints(((GetViewBox() != null) ? GetViewBox().Height : b)));
+      c.Width = ((GetWidthLength() == null) ? a : GetWidthLength().ToPoints(((GetViewBox() != null) ? GetViewBox().Width : a)));
+      c.Height = ((GetHeightLength() == null) ? b : GetHeightLength().ToPoints(((GetViewBox() != null) ? GetViewBox().Height : b)));
       Context.SetViewport(c);
     }
     // Children are read while this element's scope is on the load stack, so the pop must come
@@ -128,10 +128,10 @@ internal sealed class ViewportElement :
     var f = ((e == null) ? null : AdvanceState(e));
     // Missing width or height defaults to the parent's size, and the default is stored on the
     // element for later writes.
-    if ((width == (CssLength) null)) {
+    if ((width == null)) {
       width = new CssLength(b.Store.Width);
     }
-    if ((height == (CssLength) null)) {
+    if ((height == null)) {
       height = new CssLength(b.Store.Height);
     }
     var g = new ContextHolder();

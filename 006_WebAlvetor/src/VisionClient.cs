@@ -182,7 +182,7 @@ internal sealed class VisionClient
         {
             // Snaps the angle to the nearest multiple of step, e.g. 47 with step 10 gives 50. A
             // step of zero gives a NaN quotient that Convert rejects.
-            angle = Convert.ToInt32((double)angle / (double)step.Value) * step.Value;
+            angle = Convert.ToInt32(angle / (double)step.Value) * step.Value;
         }
         return new Tuple<Point2D, Point2D3, int>(origin, size, angle);
     }

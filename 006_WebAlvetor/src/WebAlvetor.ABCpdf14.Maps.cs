@@ -51,7 +51,7 @@ internal partial class CompositeMatcher : ExpressionBuilder3
 
 	static CompositeMatcher()
 	{
-		CompositeMatcher.Empty = CreateEmpty((AtomFlag)0);
+		CompositeMatcher.Empty = CreateEmpty(0);
 		CompositeMatcher.EmptyFlagged = CreateEmpty((AtomFlag)1);
 		CompositeMatcher.DgbPair = new CompositeMatcher((AtomFlag)1, new ExpressionBuilder3[]
 		{
@@ -63,20 +63,20 @@ internal partial class CompositeMatcher : ExpressionBuilder3
 			LookupTableNode.Secondary,
 			RootFilter.FlaggedInstance
 		});
-		CompositeMatcher.QnlStream = new CompositeMatcher((AtomFlag)0, new ExpressionBuilder3[]
+		CompositeMatcher.QnlStream = new CompositeMatcher(0, new ExpressionBuilder3[]
 		{
-			ChoiceItem.CreateItem(ExpressionBuilder3.CreateDefaultStyle(), (AtomFlag)0, null),
-			new DerivedStyleNode(ExpressionBuilder3.CreateDefaultStyle(), PdfObjectKind.Stream, (AtomFlag)0, null, null)
+			ChoiceItem.CreateItem(ExpressionBuilder3.CreateDefaultStyle(), 0, null),
+			new DerivedStyleNode(ExpressionBuilder3.CreateDefaultStyle(), PdfObjectKind.Stream, 0, null, null)
 		});
 		CompositeMatcher.QnlStreamFlagged = new CompositeMatcher((AtomFlag)1, new ExpressionBuilder3[]
 		{
 			ChoiceItem.CreateItem(ExpressionBuilder3.CreateDefaultStyle(), (AtomFlag)1, null),
 			new DerivedStyleNode(ExpressionBuilder3.CreateDefaultStyle(), PdfObjectKind.Stream, (AtomFlag)1, null, null)
 		});
-		CompositeMatcher.ActionPair = new CompositeMatcher((AtomFlag)0, new ExpressionBuilder3[]
+		CompositeMatcher.ActionPair = new CompositeMatcher(0, new ExpressionBuilder3[]
 		{
-			new DerivedStyleNode(ExpressionBuilder3.CreateDefaultStyle(), PdfObjectKind.Action, (AtomFlag)0, null, null),
-			TemplateCatalog.CreateTemplate(ExpressionBuilder3.CreateDefaultStyle(), (AtomFlag)0, new TemplateCatalog.TemplateSpec(-1, new ExpressionBuilder3[]
+			new DerivedStyleNode(ExpressionBuilder3.CreateDefaultStyle(), PdfObjectKind.Action, 0, null, null),
+			TemplateCatalog.CreateTemplate(ExpressionBuilder3.CreateDefaultStyle(), 0, new TemplateCatalog.TemplateSpec(-1, new ExpressionBuilder3[]
 			{
 				new DerivedStyleNode(ExpressionBuilder3.CreateDefaultStyle(), PdfObjectKind.Action, (AtomFlag)1, null, null)
 			}))
@@ -104,7 +104,7 @@ internal partial class CompositeMatcher : ExpressionBuilder3
 
 	public override AtomKind CreateFormat()
 	{
-		return (AtomKind)0;
+		return 0;
 	}
 
 	/// <summary>
@@ -203,7 +203,7 @@ internal partial class CompositeMatcher : ExpressionBuilder3
 				}
 				case (AtomKind)2:
 				{
-					flag = atomFlags == (AtomFlags)0;
+					flag = atomFlags == 0;
 					break;
 				}
 				case (AtomKind)3:
@@ -274,7 +274,7 @@ internal partial class CompositeMatcher : ExpressionBuilder3
 
 	public static CompositeMatcher CreateEmpty(AtomFlag flags)
 	{
-		return new CompositeMatcher(flags, (FlaggedBase[])null, (FlagBase[])null, (ExpressionBuilder3[])null);
+		return new CompositeMatcher(flags, null, null, (ExpressionBuilder3[])null);
 	}
 
 	public static CompositeMatcher CreateStream(SpecVersion version, AtomFlag flags)
@@ -366,7 +366,7 @@ internal sealed partial class FormControlElement : GroupElement15
 		}
 	}
 
-	public FormControlElement(WebAlvetor.IG.Elements.Element element, CreateMode mode = (CreateMode)0) : this()
+	public FormControlElement(WebAlvetor.IG.Elements.Element element, CreateMode mode = 0) : this()
 	{
 		if (mode == (CreateMode)1)
 		{
@@ -866,9 +866,9 @@ internal sealed partial class PathSequence : CompositeMatcher
 	{
 	}
 
-	public static readonly PathSequence Plain = new PathSequence((AtomFlag)0, new ExpressionBuilder3[]
+	public static readonly PathSequence Plain = new PathSequence(0, new ExpressionBuilder3[]
 	{
-		new DerivedStyleNode(ExpressionBuilder3.CreateDefaultStyle(), PdfObjectKind.FormXObject, (AtomFlag)0, null, null),
+		new DerivedStyleNode(ExpressionBuilder3.CreateDefaultStyle(), PdfObjectKind.FormXObject, 0, null, null),
 		FontResource.FormNormal
 	});
 
@@ -1130,7 +1130,7 @@ internal sealed partial class ButtonControl : GroupElement15
 		}
 	}
 
-	public ButtonControl(WebAlvetor.IG.Elements.Element element, CreateMode mode = (CreateMode)0) : this()
+	public ButtonControl(WebAlvetor.IG.Elements.Element element, CreateMode mode = 0) : this()
 	{
 		if (mode == (CreateMode)1)
 		{

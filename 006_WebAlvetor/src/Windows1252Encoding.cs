@@ -334,7 +334,7 @@ internal sealed class Windows1252Encoding : System.Text.Encoding {
         for (int n = 0; n < byteCount; n++) {
             byte value = bytes[byteIndex + n];
             // Every byte 0 to 255 has a table entry, so decoding never needs a fallback.
-            chars[charIndex + n] = charMap[(int)value];
+            chars[charIndex + n] = charMap[value];
         }
         return byteCount;
     }

@@ -103,10 +103,12 @@ internal sealed class WorkerPool : IDisposable
 					if (t.State is IDisposable) { ((IDisposable)t.State).Dispose(); } } } }
 		catch {
 		}
-		if (semaphore != null) { ((IDisposable)semaphore).Dispose();
+		if (semaphore != null) {
+            semaphore.Dispose();
 			// Nulling these fields makes CheckDisposed throw on later calls to Enqueue2 and Wait.
 			semaphore = null; }
-		if (idleEvent != null) { ((IDisposable)idleEvent).Dispose();
+		if (idleEvent != null) {
+            idleEvent.Dispose();
 			idleEvent = null; }
 		return; }
 	/// <summary>

@@ -172,7 +172,7 @@ internal sealed class WriteContext
 	{
 		SyncScope();
 		Entry2 last = Entries[Entries.Count - 1];
-		if ((object)last != entry)
+		if (last != entry)
 		{
 			throw new Exception(ManifestStrings.ResolveString(-42398012));
 		}

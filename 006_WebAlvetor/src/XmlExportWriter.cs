@@ -72,8 +72,8 @@ internal sealed class XmlExportWriter<TCodec, TData> : ElementWriter<TCodec, TDa
 			// The same right and bottom margin values, converted to EMU, are written again in the
 			// footer frame, so both places must change together.
 			builder.CreateElementWithAttributes(Document, group, builder.CreateSpec(ManifestStrings.ResolveString(-42246007), null, ManifestStrings.ResolveString(-42246132)), new XmlBuilder.XmlNodeSpec[] {
-				builder.CreateSpec(ManifestStrings.ResolveString(-42245991), InvariantNumbers.FormatNumber((double)UnitConverter.ToEmu(GetMarginRight()))),
-				builder.CreateSpec(ManifestStrings.ResolveString(-42245994), InvariantNumbers.FormatNumber((double)UnitConverter.ToEmu(GetMarginBottom())))
+				builder.CreateSpec(ManifestStrings.ResolveString(-42245991), InvariantNumbers.FormatNumber(UnitConverter.ToEmu(GetMarginRight()))),
+				builder.CreateSpec(ManifestStrings.ResolveString(-42245994), InvariantNumbers.FormatNumber(UnitConverter.ToEmu(GetMarginBottom())))
 			});
 			builder.CreateElementWithAttributes(Document, group, builder.CreateSpec(ManifestStrings.ResolveString(-42245905), null, ManifestStrings.ResolveString(-42246132)), new XmlBuilder.XmlNodeSpec[] {
 				builder.CreateSpec(ManifestStrings.ResolveString(-42046357), ManifestStrings.ResolveString(-42046743)),
@@ -121,12 +121,12 @@ internal sealed class XmlExportWriter<TCodec, TData> : ElementWriter<TCodec, TDa
 			XmlElement frame = builder.CreateElementWithAttributes(Document, footer, builder.CreateSpec(ManifestStrings.ResolveString(-42244373), null, ManifestStrings.ResolveString(-42245887)), Array.Empty<XmlBuilder.XmlNodeSpec>());
 			// The frame origin is always written as zero; only its extent follows the margins.
 			builder.CreateElementWithAttributes(Document, frame, builder.CreateSpec(ManifestStrings.ResolveString(-42244380), null, ManifestStrings.ResolveString(-42245887)), new XmlBuilder.XmlNodeSpec[] {
-				builder.CreateSpec(ManifestStrings.ResolveString(-42041456), InvariantNumbers.FormatNumber((double)UnitConverter.ToEmu(0d))),
-				builder.CreateSpec(ManifestStrings.ResolveString(-42041368), InvariantNumbers.FormatNumber((double)UnitConverter.ToEmu(0d)))
+				builder.CreateSpec(ManifestStrings.ResolveString(-42041456), InvariantNumbers.FormatNumber(UnitConverter.ToEmu(0d))),
+				builder.CreateSpec(ManifestStrings.ResolveString(-42041368), InvariantNumbers.FormatNumber(UnitConverter.ToEmu(0d)))
 			});
 			builder.CreateElementWithAttributes(Document, frame, builder.CreateSpec(ManifestStrings.ResolveString(-42244368), null, ManifestStrings.ResolveString(-42245887)), new XmlBuilder.XmlNodeSpec[] {
-				builder.CreateSpec(ManifestStrings.ResolveString(-42245991), InvariantNumbers.FormatNumber((double)UnitConverter.ToEmu(GetMarginRight()))),
-				builder.CreateSpec(ManifestStrings.ResolveString(-42245994), InvariantNumbers.FormatNumber((double)UnitConverter.ToEmu(GetMarginBottom())))
+				builder.CreateSpec(ManifestStrings.ResolveString(-42245991), InvariantNumbers.FormatNumber(UnitConverter.ToEmu(GetMarginRight()))),
+				builder.CreateSpec(ManifestStrings.ResolveString(-42245994), InvariantNumbers.FormatNumber(UnitConverter.ToEmu(GetMarginBottom())))
 			});
 			XmlElement properties = builder.CreateElementWithAttributes(Document, footer, builder.CreateSpec(ManifestStrings.ResolveString(-42244404), null, ManifestStrings.ResolveString(-42245887)), new XmlBuilder.XmlNodeSpec[] {
 				builder.CreateSpec(ManifestStrings.ResolveString(-42244387), ManifestStrings.ResolveString(-42298132))

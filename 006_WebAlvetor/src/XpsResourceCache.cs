@@ -71,8 +71,8 @@ internal sealed class XpsResourceCache
         if (!TryWriteResource(w, strlocation))
         {
             XpsImage pImage = w.AddImage(pImageType);
-            encoder.Save(((XpsResource)pImage).GetStream());
-            ((XpsResource)pImage).Commit();
+            encoder.Save(pImage.GetStream());
+            pImage.Commit();
 
             // The key is added only after the data is written and committed, so a throw from Save
             // leaves no cache entry.
@@ -196,8 +196,8 @@ internal sealed class XpsResourceCache
         if (!TryWriteResource(fp, strlocation))
         {
             XpsColorContext pIcc = fp.AddColorContext();
-            FileIO.CopyStream(stmIccIn, ((XpsResource)pIcc).GetStream());
-            ((XpsResource)pIcc).Commit();
+            FileIO.CopyStream(stmIccIn, pIcc.GetStream());
+            pIcc.Commit();
 
             m_resourcedic.Add(strlocation, pIcc);
             m_addedResources.Add(pIcc.Uri.ToString());
@@ -291,7 +291,7 @@ internal sealed class XpsResourceCache
         rawguid = new byte[16];
         for (index = 0; index < rawguid.Length; index++)
         {
-            rawguid[index] = System.Convert.ToByte(fontGuid.Substring(index * (int)2, (int)2), 16);
+            rawguid[index] = System.Convert.ToByte(fontGuid.Substring(index * 2, 2), 16);
         }
 
         //read the first 32 bytes for header and xor with guid

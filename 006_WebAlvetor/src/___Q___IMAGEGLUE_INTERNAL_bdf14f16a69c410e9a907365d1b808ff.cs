@@ -360,7 +360,7 @@ internal sealed class EmbeddedFileElement : Annotation2 {
 	/// </summary>
 	public EmbeddedFileElement (Document2 document, XRect2 rect, string path)  : base (document, ManifestStrings.ResolveString(-42374397)) {
 		SetContentRoot (new GroupElement19 (GetAppearance().GetOwningDocument ()));
-		GetContentRoot().SetRect (new RectangleElement (ArrayAtom.FindArray (rect), (IndirectObject)this));
+		GetContentRoot().SetRect (new RectangleElement (ArrayAtom.FindArray (rect), this));
 		GoToAction action = new GoToAction (GetContentRoot(), CreateMode.Default);
 		action.SetTypeName (ManifestStrings.ResolveString(-42022250));
 		FileInfo file = new FileInfo (path);
@@ -372,7 +372,7 @@ internal sealed class EmbeddedFileElement : Annotation2 {
 	}
 	public EmbeddedFileElement (Document2 document, XRect2 rect, byte[] data, string name, DateTime created, DateTime modified)  : base (document, ManifestStrings.ResolveString(-42374397)) {
 		SetContentRoot (new GroupElement19 (GetAppearance().GetOwningDocument ()));
-		GetContentRoot().SetRect (new RectangleElement (ArrayAtom.FindArray (rect), (IndirectObject)this));
+		GetContentRoot().SetRect (new RectangleElement (ArrayAtom.FindArray (rect), this));
 		GoToAction action = new GoToAction (GetContentRoot(), CreateMode.Default);
 		action.SetTypeName (ManifestStrings.ResolveString(-42022250));
 		action.SetTitle (name);
@@ -386,7 +386,7 @@ internal sealed class EmbeddedFileElement : Annotation2 {
 	/// instead of a newly built action.
 	/// </summary>
 	internal EmbeddedFileElement (NativeThingHandle handle, ObjectCollection objects)  : base (handle, objects) {
-		SetContentRoot (new GroupElement19 ((IndirectObject)this));
+		SetContentRoot (new GroupElement19 (this));
 	}
 	public GroupElement19 GetContentRoot () {
 		return contentRoot;

@@ -118,7 +118,7 @@ using System.Text;
 				if (released!=null && released.Count>0) { NameMap.LockNode<InstalledFont> locked=LockToRoot(false);
 					// LockToRoot may return a different node than this one. In that case the root
 					// is cached so later lookups start from the node that was actually locked.
-					try { locked.Detach(id,released); } finally { UnlockUntil(false,locked,true); } if ((object)locked!=(object)this) { root=(NameMap.LockRoot<InstalledFont>)locked; } }
+					try { locked.Detach(id,released); } finally { UnlockUntil(false,locked,true); } if (locked != this) { root=(NameMap.LockRoot<InstalledFont>)locked; } }
 				// KeepAlive stops the finalizer from running while native calls above still use
 				// this object's fields.
 				System.GC.KeepAlive(this); } public bool IsReleased() { return System.Threading.Interlocked.CompareExchange(ref refCount,0,0)<=0; } public bool IsPinnedState() { return pinned; } public void ApplyOption(bool enabled) { if (enabled || !nativeSet.IsSatisfied()) { GetNativeSet().SetIntProperty(NativeFontStore.NativeFontOption.Persistent,0,enabled?1:0); }
@@ -198,7 +198,7 @@ using System.Text;
 								if (wantAll) {
 									if (matches==null) { all=new InstalledFont[] { primary }; }
 									else { all=new InstalledFont[matches.Length]; System.Array.Copy(matches,all,matches.Length); } } } } } }
-				finally { UnlockUntil(false,node,true); } if ((object)node!=(object)this) { root=(NameMap.LockRoot<InstalledFont>)node; } if (register && first!=null) { if (bucket==null || !bucket.flagged) { RegisterFiles(path,first); if (bucket != null) { bucket.flagged=true; } } }
+				finally { UnlockUntil(false,node,true); } if (node != this) { root=(NameMap.LockRoot<InstalledFont>)node; } if (register && first!=null) { if (bucket==null || !bucket.flagged) { RegisterFiles(path,first); if (bucket != null) { bucket.flagged=true; } } }
 				System.GC.KeepAlive(this); return primary; } public int Remove(InstalledFont font) { if (font==null) { throw new System.ArgumentNullException(ManifestStrings.ResolveString(-42385594)); } if (font.IsDisposed) { throw new System.ObjectDisposedException(ManifestStrings.ResolveString(-42056917)); }
 				// The font's token must be a subscription, which IsInStore guarantees. Both this
 				// session and the owning session are locked as a pair before anything is changed.
@@ -208,7 +208,7 @@ using System.Text;
 				try { if (font.IsDisposed) { throw new System.ObjectDisposedException(ManifestStrings.ResolveString(-42056917)); }
 					// The font is released only when the group accepts the insert for this Id.
 					// Otherwise the method returns zero and nothing is freed.
-					Merge(other,false); subscription=(NameMap.LockNode<InstalledFont>.Subscription)font.token; if (subscription.group.TryInsert(id,subscription).GetValueOrDefault(false)) { count=store.ReleaseFonts(subscription); } else { count=0; } } finally { UnlockUntil(true,self,true); owner.UnlockUntil(true,other,true); } return count; } public int Transfer(InstalledFont.FontHandle other) { if (other==null) { throw new System.ArgumentNullException(ManifestStrings.ResolveString(-42385521)); } if (other.IsReleased()) { throw new System.ObjectDisposedException(ManifestStrings.ResolveString(-42385658)); } if ((object)this==(object)other) { return 0; } int count;
+					Merge(other,false); subscription=(NameMap.LockNode<InstalledFont>.Subscription)font.token; if (subscription.group.TryInsert(id,subscription).GetValueOrDefault(false)) { count=store.ReleaseFonts(subscription); } else { count=0; } } finally { UnlockUntil(true,self,true); owner.UnlockUntil(true,other,true); } return count; } public int Transfer(InstalledFont.FontHandle other) { if (other==null) { throw new System.ArgumentNullException(ManifestStrings.ResolveString(-42385521)); } if (other.IsReleased()) { throw new System.ObjectDisposedException(ManifestStrings.ResolveString(-42385658)); } if (this == other) { return 0; } int count;
 				// Transferring from a session with no native store moves no fonts, so the count is
 				// zero. Merging still happens in either case. Passing the same session twice is a
 				// no-op that returns zero.

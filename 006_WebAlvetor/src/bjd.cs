@@ -111,14 +111,14 @@ internal sealed partial class FontSubset
                 {
                     if (hashSet3.Contains(current.Value))
                     {
-                        hashSet2.Add((uint)current.Key);
+                        hashSet2.Add(current.Key);
                     }
                 }
                 // Glyphs mapped to multi-character strings are always kept, whether or not the
                 // text uses them.
                 foreach (KeyValuePair<char, string> current2 in this.Primary.GlyphToUnicodeStrings)
                 {
-                    hashSet2.Add((uint)current2.Key);
+                    hashSet2.Add(current2.Key);
                 }
             }
             else
@@ -129,7 +129,7 @@ internal sealed partial class FontSubset
                 for (int i = 0; i < text.Length; i++)
                 {
                     char c = text[i];
-                    hashSet2.Add((uint)c);
+                    hashSet2.Add(c);
                 }
             }
         }
@@ -163,16 +163,16 @@ internal sealed partial class FontSubset
                     for (int j = 0; j < text2.Length; j++)
                     {
                         char c2 = text2[j];
-                        string text3 = (array2 != null && (int)c2 < array2.Length) ? array2[(int)c2] : null;
+                        string text3 = (array2 != null && c2 < array2.Length) ? array2[c2] : null;
                         if (!string.IsNullOrEmpty(text3))
                         {
                             hashSet.Add(text3);
                         }
                         else
                         {
-                            if ((int)c2 < array.Length)
+                            if (c2 < array.Length)
                             {
-                                hashSet.Add(array[(int)c2]);
+                                hashSet.Add(array[c2]);
                             }
                         }
                     }

@@ -257,7 +257,7 @@ internal sealed class ShapeDrawer {
             if (GeneralUtilities.EqualsIgnoreCase(name, ManifestStrings.ResolveString(-42341942))) {
                 return ShapeDrawer.ShapeType.RoundRectangle;
             }
-            throw WebAlvetor.ImageGlue6.IGException.Create(string.Format(ManifestStrings.ResolveString(-42341926), (object)name));
+            throw WebAlvetor.ImageGlue6.IGException.Create(string.Format(ManifestStrings.ResolveString(-42341926), name));
         }
     }
     /// <summary>
@@ -306,13 +306,13 @@ internal sealed class ShapeDrawer {
             ApplyFill();
             // A non-positive result from the document call means the shape was not added, and this
             // is raised as an exception.
-            if (GetCanvas().Doc.FillRect((double)cornerSize.Width, (double)cornerSize.Height) <= 0) {
+            if (GetCanvas().Doc.FillRect(cornerSize.Width, cornerSize.Height) <= 0) {
                 throw WebAlvetor.ImageGlue6.IGException.Create(ManifestStrings.ResolveString(-42340857));
             }
         }
         if (GetDrawing().GetDrawingType() == ImageRenderOptions.ShapeDrawingType.Both || GetDrawing().GetDrawingType() == ImageRenderOptions.ShapeDrawingType.Draw) {
             ApplyStroke();
-            if (GetCanvas().Doc.FrameRect((double)cornerSize.Width, (double)cornerSize.Height, true) <= 0) {
+            if (GetCanvas().Doc.FrameRect(cornerSize.Width, cornerSize.Height, true) <= 0) {
                 throw WebAlvetor.ImageGlue6.IGException.Create(ManifestStrings.ResolveString(-42340857));
             }
         }
@@ -441,7 +441,7 @@ internal sealed class EvaluationContext : System.IDisposable {
         SetRoot(root);
         // The handle map is tied to the root document, and its native document is fetched lazily
         // through GetNativeDocument.
-        handleMap = new NativeHandleMap((object)GetRoot(), new System.Func<NativeHandle5>(GetNativeDocument));
+        handleMap = new NativeHandleMap(GetRoot(), new System.Func<NativeHandle5>(GetNativeDocument));
         SetLooping(false);
         SetPaused(false);
         SetCompleted(false);
@@ -700,13 +700,13 @@ internal sealed class ActionListWriter : ValueResolver {
         actions.AddRange(other.actions);
     }
     public void AddRegisterRef(ref ChartAxisMapper.RenderResources resources) {
-        actions.Add((Operation)resources.CallOperation);
+        actions.Add(resources.CallOperation);
     }
     public void Push(string value) {
-        Push((RegisterOperandBase)new Expression2.StringValue(value));
+        Push(new Expression2.StringValue(value));
     }
     public void Push(int value) {
-        Push((RegisterOperandBase)new Expression2.IntegerValue(value));
+        Push(new Expression2.IntegerValue(value));
     }
     /// <summary>
     /// Whole numbers are emitted as integers. For example, 3.0 becomes IntegerValue 3, while 2.5
@@ -718,12 +718,12 @@ internal sealed class ActionListWriter : ValueResolver {
             Push(whole);
             return;
         }
-        Push((RegisterOperandBase)new Expression2.NumberValue(value));
+        Push(new Expression2.NumberValue(value));
     }
     public void PushByte(byte value) {
         RegisterOperandBase.RegisterOperand operand = new RegisterOperandBase.RegisterOperand();
         operand.RegisterIndex = value;
-        Push((RegisterOperandBase)operand);
+        Push(operand);
     }
     /// <summary>
     /// Consecutive pushes are merged into one push action. A lone push is upgraded to a multi-value
@@ -735,7 +735,7 @@ internal sealed class ActionListWriter : ValueResolver {
         if (actions.Count <= 0) {
             single = new PushAction.PushValueAction();
             single.Value = value;
-            actions.Add((Operation)single);
+            actions.Add(single);
             return;
         }
         PushAction.PushValuesAction multiple;
@@ -748,14 +748,14 @@ internal sealed class ActionListWriter : ValueResolver {
             multiple.Values.Add(value);
             // Replaces the single push in place so the list keeps one push action for the run of
             // values.
-            actions[actions.Count - 1] = (Operation)multiple;
+            actions[actions.Count - 1] = multiple;
             return;
         }
         multiple = (object)last as PushAction.PushValuesAction;
         if (multiple == null) {
             single = new PushAction.PushValueAction();
             single.Value = value;
-            actions.Add((Operation)single);
+            actions.Add(single);
             return;
         }
         multiple.Values.Add(value);
@@ -787,12 +787,12 @@ internal sealed class ActionListWriter : ValueResolver {
     public void PushNamedDouble(ref ChartAxisMapper.RenderResources resources, string name, double value) {
         Push(name);
         Push(value);
-        actions.Add((Operation)resources.GetMemberSetBinding());
+        actions.Add(resources.GetMemberSetBinding());
     }
     public void PushNamedByte(ref ChartAxisMapper.RenderResources resources, string name, byte value) {
         Push(name);
         PushByte(value);
-        actions.Add((Operation)resources.GetMemberSetBinding());
+        actions.Add(resources.GetMemberSetBinding());
     }
     public void PushTargetRef(ref ChartAxisMapper.RenderResources resources, string name) {
         PushWithOperation(name, resources.TargetOperation);
@@ -803,7 +803,7 @@ internal sealed class ActionListWriter : ValueResolver {
     public void PushRegister(byte register) {
         StoreRegisterOperand operand = new StoreRegisterOperand();
         operand.Register = register;
-        actions.Add((Operation)operand);
+        actions.Add(operand);
     }
     private void PushWithOperation(string name, Operation operation) {
         Push(name);

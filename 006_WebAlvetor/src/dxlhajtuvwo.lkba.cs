@@ -327,7 +327,7 @@ internal sealed partial class XRect2 : IDisposable, IEquatable<XRect2>, ICompara
 	public bool Contains(PointF point) { return this.Contains(point.X,point.Y); }
 	/// <summary> Test if the rect contains the given point.</summary>
 	[Category("Settings")]
-	public bool Contains(Point point) { return this.Contains((double) point.X,(double) point.Y); }
+	public bool Contains(Point point) { return this.Contains(point.X, (double) point.Y); }
 	/// <summary> Test if the rect contains the given point.</summary>
 	[Category("Settings")]
 	public bool Contains(float x, float y) { return this.Contains((double) x,(double) y); }

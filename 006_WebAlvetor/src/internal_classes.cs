@@ -136,8 +136,8 @@ internal sealed partial class ActionResolver : PdfLexerBase
 		bool resolved = false;
 		TargetState state;
 		WebAlvetor.IG.Atoms.Atom finalAtom;
-		queue = ResolveChain(dict[ManifestStrings.ResolveString(-42073780)], (OperationQueue)null, out finalAtom, ref resolved);
-		if (queue == null || !((object)queue.Source is StreamObject))
+		queue = ResolveChain(dict[ManifestStrings.ResolveString(-42073780)], null, out finalAtom, ref resolved);
+		if (queue == null || !(queue.Source is StreamObject))
 		{
 			return;
 		}
@@ -772,7 +772,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 
 			public bool Matches(ActionResolver.PendingItem item)
 			{
-				return (object)item.source == (object)target;
+				return item.source == target;
 			}
 		}
 	}
@@ -918,7 +918,7 @@ internal sealed partial class ActionResolver : PdfLexerBase
 					// If Add threw before storing the buffer, nothing else holds it, so it is
 					// disposed here. If it was stored, items owns it and it must not be disposed
 					// twice.
-					if (items.Count <= 0 || (object)items[items.Count - 1].resource != (object)buffer)
+					if (items.Count <= 0 || items[items.Count - 1].resource != buffer)
 					{
 						buffer.Dispose();
 					}

@@ -48,7 +48,7 @@ internal sealed partial class RemoteProcessProxy : IScriptInvoker, IDisposable {
     }
 
     public int? GetDepth() {
-        return this.timeout >= 0 ? this.timeout : (int?)null;
+        return this.timeout >= 0 ? this.timeout : null;
     }
 
     /// <summary>
@@ -79,7 +79,7 @@ internal sealed partial class RemoteProcessProxy : IScriptInvoker, IDisposable {
             System.IO.BinaryWriter writer = this.serializer.GetWriter(stream);
             // Handshake order is fixed: runtime version, entry assembly code base, factory
             // delegate, usage info. The worker reads them in this sequence.
-            writer.Write((int)this.ticket.GetRuntimeVersion());
+            writer.Write(this.ticket.GetRuntimeVersion());
 
             var mainAssembly = Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly();
             // An empty string is sent when no assembly is available, so the worker always finds a

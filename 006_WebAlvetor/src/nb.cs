@@ -765,7 +765,7 @@ internal struct ScopeFlags
 
     public bool IsPreloadThis()
     {
-        return (this.flags & ScopeFlags.ScopeFlagBits.PreloadThis) != (ScopeFlags.ScopeFlagBits)0;
+        return (this.flags & ScopeFlags.ScopeFlagBits.PreloadThis) != 0;
     }
 
     public void SetPreloadThis(bool value)
@@ -775,7 +775,7 @@ internal struct ScopeFlags
 
     public bool IsSuppressThis()
     {
-        return (this.flags & ScopeFlags.ScopeFlagBits.SuppressThis) != (ScopeFlags.ScopeFlagBits)0;
+        return (this.flags & ScopeFlags.ScopeFlagBits.SuppressThis) != 0;
     }
 
     public void SetSuppressThis(bool value)
@@ -785,7 +785,7 @@ internal struct ScopeFlags
 
     public bool IsPreloadArguments()
     {
-        return (this.flags & ScopeFlags.ScopeFlagBits.PreloadArguments) != (ScopeFlags.ScopeFlagBits)0;
+        return (this.flags & ScopeFlags.ScopeFlagBits.PreloadArguments) != 0;
     }
 
     public void SetPreloadArguments(bool value)
@@ -795,7 +795,7 @@ internal struct ScopeFlags
 
     public bool IsSuppressArguments()
     {
-        return (this.flags & ScopeFlags.ScopeFlagBits.SuppressArguments) != (ScopeFlags.ScopeFlagBits)0;
+        return (this.flags & ScopeFlags.ScopeFlagBits.SuppressArguments) != 0;
     }
 
     public void SetSuppressArguments(bool value)
@@ -805,7 +805,7 @@ internal struct ScopeFlags
 
     public bool IsPreloadSuper()
     {
-        return (this.flags & ScopeFlags.ScopeFlagBits.PreloadSuper) != (ScopeFlags.ScopeFlagBits)0;
+        return (this.flags & ScopeFlags.ScopeFlagBits.PreloadSuper) != 0;
     }
 
     public void SetPreloadSuper(bool value)
@@ -815,7 +815,7 @@ internal struct ScopeFlags
 
     public bool IsSuppressSuper()
     {
-        return (this.flags & ScopeFlags.ScopeFlagBits.SuppressSuper) != (ScopeFlags.ScopeFlagBits)0;
+        return (this.flags & ScopeFlags.ScopeFlagBits.SuppressSuper) != 0;
     }
 
     public void SetSuppressSuper(bool value)
@@ -825,7 +825,7 @@ internal struct ScopeFlags
 
     public bool IsPreloadRoot()
     {
-        return (this.flags & ScopeFlags.ScopeFlagBits.PreloadRoot) != (ScopeFlags.ScopeFlagBits)0;
+        return (this.flags & ScopeFlags.ScopeFlagBits.PreloadRoot) != 0;
     }
 
     public void SetPreloadRoot(bool value)
@@ -835,7 +835,7 @@ internal struct ScopeFlags
 
     public bool IsPreloadParent()
     {
-        return (this.flags & ScopeFlags.ScopeFlagBits.PreloadParent) != (ScopeFlags.ScopeFlagBits)0;
+        return (this.flags & ScopeFlags.ScopeFlagBits.PreloadParent) != 0;
     }
 
     public void SetPreloadParent(bool value)
@@ -845,7 +845,7 @@ internal struct ScopeFlags
 
     public bool IsPreloadGlobal()
     {
-        return (this.flags & ScopeFlags.ScopeFlagBits.PreloadGlobal) != (ScopeFlags.ScopeFlagBits)0;
+        return (this.flags & ScopeFlags.ScopeFlagBits.PreloadGlobal) != 0;
     }
 
     public void SetPreloadGlobal(bool value)

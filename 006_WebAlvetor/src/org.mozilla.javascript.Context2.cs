@@ -865,7 +865,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
     internal class DelegateNode : ScriptObject {
         protected DelegateNode(Realm realm, ScriptObject parent, FunctionObject function) : base(realm, parent, function) {
         }
-        public DelegateNode(ConversionContext context) : base(context.CreateContext(), (ScriptObject)context.financeOps, context.indexFunction) {
+        public DelegateNode(ConversionContext context) : base(context.CreateContext(), context.financeOps, context.indexFunction) {
         }
         public static DelegateNode Create(Realm realm, FunctionObject function, ScriptObject parent) {
             return new DelegateNode.FallbackNode(realm, function, parent);
@@ -876,7 +876,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
             /// a declared argument count of 2. Calling it always pushes null.
             /// </summary>
             public FallbackNode(Realm realm, FunctionObject function, ScriptObject parent) : base(realm, parent, null) {
-                AddMember(ManifestStrings.ResolveString(-42057000), (Evaluator)new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(Fallback), 2), ScriptObject.PropertyFlags.DontEnum | ScriptObject.PropertyFlags.DontDelete | ScriptObject.PropertyFlags.ReadOnlyFlag);
+                AddMember(ManifestStrings.ResolveString(-42057000), new FunctionObject.CallDef(realm, function, new FunctionObject.AccessorFunction(Fallback), 2), ScriptObject.PropertyFlags.DontEnum | ScriptObject.PropertyFlags.DontDelete | ScriptObject.PropertyFlags.ReadOnlyFlag);
             }
             private Expression2 Fallback(Evaluator2 evaluator, ref CallArgs args) {
                 return evaluator.PushNull();
@@ -892,17 +892,17 @@ internal abstract partial class Expression2 : RegisterOperandBase {
         protected FunctionObject(Realm realm, ScriptObject parent, FunctionObject function, int argumentCount) : base(realm, parent, function) {
             // Argument counts 0 to 3 reuse cached integer values. Other counts, including negative
             // ones, get a new IntegerValue each time.
-            AddMember(ManifestStrings.ResolveString(-42049091), (Evaluator)(argumentCount >= 0 && argumentCount < CachedKeys.Length ? CachedKeys[argumentCount] : new IntegerValue(argumentCount)), ScriptObject.PropertyFlags.DontEnum | ScriptObject.PropertyFlags.DontDelete | ScriptObject.PropertyFlags.ReadOnlyFlag);
-            AddMember(ManifestStrings.ResolveString(-42047657), (Evaluator)Undefined.Instance, ScriptObject.PropertyFlags.DontEnum | ScriptObject.PropertyFlags.DontDelete);
+            AddMember(ManifestStrings.ResolveString(-42049091), argumentCount >= 0 && argumentCount < CachedKeys.Length ? CachedKeys[argumentCount] : new IntegerValue(argumentCount), ScriptObject.PropertyFlags.DontEnum | ScriptObject.PropertyFlags.DontDelete | ScriptObject.PropertyFlags.ReadOnlyFlag);
+            AddMember(ManifestStrings.ResolveString(-42047657), Undefined.Instance, ScriptObject.PropertyFlags.DontEnum | ScriptObject.PropertyFlags.DontDelete);
         }
         protected FunctionObject(ConversionContext context, int argumentCount) : base(context) {
-            AddMember(ManifestStrings.ResolveString(-42049091), (Evaluator)(argumentCount >= 0 && argumentCount < CachedKeys.Length ? CachedKeys[argumentCount] : new IntegerValue(argumentCount)), ScriptObject.PropertyFlags.DontEnum | ScriptObject.PropertyFlags.DontDelete | ScriptObject.PropertyFlags.ReadOnlyFlag);
+            AddMember(ManifestStrings.ResolveString(-42049091), argumentCount >= 0 && argumentCount < CachedKeys.Length ? CachedKeys[argumentCount] : new IntegerValue(argumentCount), ScriptObject.PropertyFlags.DontEnum | ScriptObject.PropertyFlags.DontDelete | ScriptObject.PropertyFlags.ReadOnlyFlag);
             // Each function built from a context gets its own new prototype object, with a
             // non-enumerable back-reference to the function. That back-reference can be changed or
             // deleted, but the prototype property itself cannot be deleted.
             ScriptObject prototype = new ScriptObject(context);
-            prototype.AddMember(ManifestStrings.ResolveString(-42047577), (Evaluator)this, ScriptObject.PropertyFlags.DontEnum);
-            AddMember(ManifestStrings.ResolveString(-42047657), (Evaluator)prototype, ScriptObject.PropertyFlags.DontDelete);
+            prototype.AddMember(ManifestStrings.ResolveString(-42047577), this, ScriptObject.PropertyFlags.DontEnum);
+            AddMember(ManifestStrings.ResolveString(-42047657), prototype, ScriptObject.PropertyFlags.DontDelete);
         }
         /// <summary>
         /// This array's length sets the range of counts that are shared, not allocated.

@@ -288,7 +288,7 @@ internal sealed class LayerSet : ResourceReference
     ISystemSnapshot mySnapshot;
     if (theTag.EventHandler != null)
     {
-      mySnapshot = (ISystemSnapshot)theTag.EventHandler.handler;
+      mySnapshot = theTag.EventHandler.handler;
     }
     else
     {
@@ -303,7 +303,7 @@ internal sealed class LayerSet : ResourceReference
       CloneableEntry myEntry = new CloneableEntry();
       myEntry._renderMode = myRecord.Flags;
       myEntry._painter = myRecord.Parent;
-      myEntry._strokePaint = (ILayoutMetrics)myRecord.Content;
+      myEntry._strokePaint = myRecord.Content;
       // Every entry built from this tag shares the same snapshot, taken once from the event
       // handler; it is null when the tag has no event handler.
       myEntry._fillPaint = mySnapshot;
@@ -350,8 +350,8 @@ internal sealed class LayerSet : ResourceReference
       myRecord.Target.SetHasBlendMode(mySource.Info.GetHasBlendMode());
       myRecord._renderMode = mySource.Flags;
       myRecord._painter = mySource.Parent;
-      myRecord._strokePaint = (ILayoutMetrics)mySource.Content;
-      myRecord._fillPaint = (ISystemSnapshot)mySource.Snapshot;
+      myRecord._strokePaint = mySource.Content;
+      myRecord._fillPaint = mySource.Snapshot;
       myRecord.Items = mySource.Children;
       myRecord.Parent = mySource.Owner;
 

@@ -177,7 +177,7 @@ namespace WebAlvetor.ImageGlue6
         }
 
         bool ICanvas.Dither { get { return Dither; } set { Dither = value; } }
-        long ICanvas.Pattern { get { return (long)Pattern; } set { Pattern = (IntPtr)value; } }
+        long ICanvas.Pattern { get { return Pattern; } set { Pattern = (IntPtr)value; } }
 
         long ICanvas.Image
         {

@@ -190,7 +190,7 @@ namespace WebAlvetor.ImageGlue6
 			System.Collections.IEnumerator IEnumerable.GetEnumerator()
 			{
 				CreateRecords();
-				return (System.Collections.IEnumerator)mRecords.GetEnumerator();
+				return mRecords.GetEnumerator();
 			}
 
 			/// <exclude/>

@@ -174,7 +174,7 @@ namespace WebAlvetor.ImageGlue7
 		{
 			get 
 			{
-				return ValueParser2.ParseDoubles(this.Canvas.Doc.GetInfo(mFontId, string.Format((IFormatProvider)System.Globalization.NumberFormatInfo.InvariantInfo, ManifestStrings.ResolveString(-42188466), (object)this.Text)));
+				return ValueParser2.ParseDoubles(this.Canvas.Doc.GetInfo(mFontId, string.Format(System.Globalization.NumberFormatInfo.InvariantInfo, ManifestStrings.ResolveString(-42188466), Text)));
 			}
 		}
 
@@ -410,7 +410,7 @@ namespace WebAlvetor.ImageGlue7
       // error.
       if (textId <= 0 && this.Text.Length > 0)
       {
-        throw IGException.Create(string.Format(ManifestStrings.ResolveString(-42340614), (object)this.Text));
+        throw IGException.Create(string.Format(ManifestStrings.ResolveString(-42340614), Text));
       }
 
       double adjustLeft, adjustTop;

@@ -726,7 +726,7 @@ namespace WebAlvetor.ImageGlue8
 			// A null format is replaced with a default one; a null brush is passed on as null.
 			if (format==null) format=new StringFormat();
 			var x = rect.ToRectV();
-			Renderer.DrawString(text, ref font._font, brush!=null?brush._root:null, pen!=null?pen._pen:(StrokeStyle?) null, in x, ref format._format);
+			Renderer.DrawString(text, ref font._font, brush!=null?brush._root:null, pen!=null?pen._pen: null, in x, ref format._format);
 		}
 
 		public void DrawString(string text, Font font, Brush brush, Pen pen, PointF pt, StringFormat format)
@@ -743,7 +743,7 @@ namespace WebAlvetor.ImageGlue8
 		{
 			if (pen!=null && pen.PenType!=PenType.SolidColor) throw NewPenException(pen,nameof(pen));
 			if (format==null) format=new StringFormat();
-			Renderer.DrawString(text, ref font._font, brush!=null?brush._root:null, pen!=null?pen._pen:(StrokeStyle?) null, path._path, ref format._format);
+			Renderer.DrawString(text, ref font._font, brush!=null?brush._root:null, pen!=null?pen._pen: null, path._path, ref format._format);
 		}
 
 		/// <exception cref="System.ArgumentNullException"><i>format</i> is null.</exception>

@@ -217,7 +217,7 @@ public static class Effects
             bd = bitmap.LockBits(ImageLockMode.ReadWrite, bitmap.Bounds, bitmap.PixelFormat);
             PixelFormat pf = bd.PixelFormat;
             int nc = pf.Channels.Length;
-            bits = (int)pf.BitsPerComponent;
+            bits = pf.BitsPerComponent;
             // This is the largest sample value for the bit depth. For 8 bits it is 255, so a
             // stored value of 128 becomes 128/255, about 0.502.
             double mask = (1 << bits) - 1;
@@ -236,7 +236,7 @@ public static class Effects
                     int xx = x;
                     for (i = 0; i < nc; i++)
                     {
-                        uint iPix = BitmapData.ReadBits(bd.Scan0, (int)bits, ref s, ref x);
+                        uint iPix = BitmapData.ReadBits(bd.Scan0, bits, ref s, ref x);
                         rgb.SetChannel(pf.Channels[i], iPix / mask);
                     }
                     if (action1 != null)

@@ -19,7 +19,7 @@ namespace WebAlvetor.ImageGlue8{
 				// This spreads the entries evenly from 0 to 1. For bitDepth 2, rs is 4 and x takes
 				// the values 0, 1/3, 2/3 and 1. The constructor only accepts depths of at least 1,
 				// so rs is always 2 or more and the division by rs-1 never hits zero.
-				double x=(rs!=1) ? ((double)zp/(double)(rs-1)) : 0.0;
+				double x=(rs!=1) ? (zp / (double)(rs-1)) : 0.0;
 				// Only RGB, CMYK and Gray fill the entries. For any other space the array keeps
 				// its default Color values.
 				switch(space){
@@ -87,7 +87,7 @@ namespace WebAlvetor.ImageGlue8{
 				// partial result is returned.
 				if (sw.ColorSpace!=ColorSpace.RGB) throw new System.ArgumentException(ManifestStrings.ResolveString(-42337287));
 				// The casts to int truncate any fractional component values.
-				rs[zp]=PdfColor.FromRgb((int)sw.R,(int)sw.G,(int)sw.B);}
+				rs[zp]=PdfColor.FromRgb(sw.R, sw.G, sw.B);}
 			return rs;}
 		/// <summary>
 		/// This combines the name, size, fixed colours and Data into one description. Data may be

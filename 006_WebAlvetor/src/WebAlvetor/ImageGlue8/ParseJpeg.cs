@@ -200,7 +200,7 @@ namespace WebAlvetor.ImageGlue8
 				if (Marker != 0)
 				{
 					// write the marker token
-					stream.WriteByte((byte)0xff);
+					stream.WriteByte(0xff);
 					stream.WriteByte(Marker);
 				}
 
@@ -523,7 +523,7 @@ namespace WebAlvetor.ImageGlue8
 					throw new NullReferenceException("Packet data was null.");
 
 				// write the marker token
-				stream.WriteByte((byte)0xff);
+				stream.WriteByte(0xff);
 				stream.WriteByte(Marker);
 
 				// write the length

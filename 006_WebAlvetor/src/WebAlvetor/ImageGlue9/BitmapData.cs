@@ -38,7 +38,7 @@ public class BitmapData : IDisposable
         // + 7) / 8 = 4 bytes.
         Stride = (pm.Width * Step + 7) / 8;
         // The buffer must hold exactly Height rows with no extra padding, or the lock fails.
-        if (Stride * pm.Height != (long)_stm.Length) // sanity check:  shouldn't happen
+        if (Stride * pm.Height != _stm.Length) // sanity check:  shouldn't happen
         {
             throw new Exception("Internal inconsistency:  unexpected buffer size");
         }

@@ -245,7 +245,7 @@ namespace WebAlvetor.ImageGlue9 {
 				// With no clip given, 0.5 percent is clipped at each end of the histogram.
 				effect.GetParameters()["Channel"].SetFirstKerning(clip??0.5);
 				effect.Apply(_this);
-			} finally {if (effect!=null) ((IDisposable)effect).Dispose();}
+			} finally {if (effect!=null) effect.Dispose();}
 			} finally {
 			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"AutoLevels",_start,_log.Sequence++);
 			}
@@ -271,7 +271,7 @@ namespace WebAlvetor.ImageGlue9 {
 
 					effect.GetParameters()["Channel"].SetFirstKerning(amount);
 					effect.Apply(_this);
-				} finally {if (effect!=null) ((IDisposable)effect).Dispose();}
+				} finally {if (effect!=null) effect.Dispose();}
 			} finally {
 			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"Brightness",_start,_log.Sequence++);
 			}
@@ -295,7 +295,7 @@ namespace WebAlvetor.ImageGlue9 {
 
 					effect.GetParameters()["Channel"].SetFirstKerning(amount);
 					effect.Apply(_this);
-				} finally {if (effect!=null) ((IDisposable)effect).Dispose();}
+				} finally {if (effect!=null) effect.Dispose();}
 			} finally {
 			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"Contrast",_start,_log.Sequence++);
 			}
@@ -339,7 +339,7 @@ namespace WebAlvetor.ImageGlue9 {
 			effect.GetParameters()["KernelCount"].SetFirstKerning(kernels.Length);
 			effect.GetParameters()["Values"].SetKerningValues(values.ToArray());
 				effect.Apply(image);
-			} finally {if (effect!=null) ((IDisposable)effect).Dispose();}
+			} finally {if (effect!=null) effect.Dispose();}
 			} finally {
 			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"Convolution",_start,_log.Sequence++);
 			}
@@ -362,7 +362,7 @@ namespace WebAlvetor.ImageGlue9 {
 
 				effect.GetParameters()["Threshold"].SetFirstKerning(threshold??20);
 				effect.Apply(_this);
-			} finally {if (effect!=null) ((IDisposable)effect).Dispose();}
+			} finally {if (effect!=null) effect.Dispose();}
 			} finally {
 			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"Despeckle",_start,_log.Sequence++);
 			}
@@ -383,7 +383,7 @@ namespace WebAlvetor.ImageGlue9 {
 
 
 				effect.Apply(_this);
-			} finally {if (effect!=null) ((IDisposable)effect).Dispose();}
+			} finally {if (effect!=null) effect.Dispose();}
 			} finally {
 			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"Equalize",_start,_log.Sequence++);
 			}
@@ -409,7 +409,7 @@ namespace WebAlvetor.ImageGlue9 {
 
 					effect.GetParameters()["Radius"].SetFirstKerning(radius);
 					effect.Apply(_this);
-				} finally {if (effect!=null) ((IDisposable)effect).Dispose();}
+				} finally {if (effect!=null) effect.Dispose();}
 			} finally {
 			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"GaussianBlur",_start,_log.Sequence++);
 			}
@@ -435,7 +435,7 @@ namespace WebAlvetor.ImageGlue9 {
 				// The histogram is read back from the effect's parameters before the effect is
 				// disposed in finally.
 				return new System.Collections.Generic.Dictionary<ColorChannel,double[]>{[ColorChannel.Red]=parameters["Red"].GetKerningValues(),[ColorChannel.Green]=parameters["Green"].GetKerningValues(),[ColorChannel.Blue]=parameters["Blue"].GetKerningValues()};
-			} finally {if (effect!=null) ((IDisposable)effect).Dispose();}
+			} finally {if (effect!=null) effect.Dispose();}
 			} finally {
 			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"Histogram",_start,_log.Sequence++);
 			}
@@ -459,7 +459,7 @@ namespace WebAlvetor.ImageGlue9 {
 
 					effect.GetParameters()["Radius"].SetFirstKerning(radius);
 					effect.Apply(_this);
-				} finally {if (effect!=null) ((IDisposable)effect).Dispose();}
+				} finally {if (effect!=null) effect.Dispose();}
 			} finally {
 			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"Laplacian",_start,_log.Sequence++);
 			}
@@ -488,7 +488,7 @@ namespace WebAlvetor.ImageGlue9 {
 			effect.GetParameters()["BlackOutput"].SetFirstKerning(blackOutput);
 			effect.GetParameters()["WhiteOutput"].SetFirstKerning(whiteOutput);
 				effect.Apply(_this);
-			} finally {if (effect!=null) ((IDisposable)effect).Dispose();}
+			} finally {if (effect!=null) effect.Dispose();}
 			} finally {
 			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"Levels",_start,_log.Sequence++);
 			}
@@ -520,7 +520,7 @@ namespace WebAlvetor.ImageGlue9 {
 				effect.GetParameters()["AnchorX"].SetFirstKerning(anchor.X);
 				effect.GetParameters()["AnchorY"].SetFirstKerning(anchor.Y);
 					effect.Apply(_this);
-				} finally {if (effect!=null) ((IDisposable)effect).Dispose();}
+				} finally {if (effect!=null) effect.Dispose();}
 			} finally {
 			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"Median",_start,_log.Sequence++);
 			}
@@ -549,7 +549,7 @@ namespace WebAlvetor.ImageGlue9 {
 			// and Twirl to 8.
 			effect.GetParameters()["Option"].SetFirstKerning(speed??3);
 				effect.Apply(_this);
-			} finally {if (effect!=null) ((IDisposable)effect).Dispose();}
+			} finally {if (effect!=null) effect.Dispose();}
 			} finally {
 			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"Pinch",_start,_log.Sequence++);
 			}
@@ -578,7 +578,7 @@ namespace WebAlvetor.ImageGlue9 {
 			effect.GetParameters()["Phase"].SetFirstKerning(phase);
 			effect.GetParameters()["Option"].SetFirstKerning(speed??6);
 				effect.Apply(_this);
-			} finally {if (effect!=null) ((IDisposable)effect).Dispose();}
+			} finally {if (effect!=null) effect.Dispose();}
 			} finally {
 			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"Ripple",_start,_log.Sequence++);
 			}
@@ -599,7 +599,7 @@ namespace WebAlvetor.ImageGlue9 {
 
 
 				effect.Apply(_this);
-			} finally {if (effect!=null) ((IDisposable)effect).Dispose();}
+			} finally {if (effect!=null) effect.Dispose();}
 			} finally {
 			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"Sharpen",_start,_log.Sequence++);
 			}
@@ -626,7 +626,7 @@ namespace WebAlvetor.ImageGlue9 {
 			effect.GetParameters()["Area"].SetFirstKerning(extent);
 			effect.GetParameters()["Option"].SetFirstKerning(speed??8);
 				effect.Apply(_this);
-			} finally {if (effect!=null) ((IDisposable)effect).Dispose();}
+			} finally {if (effect!=null) effect.Dispose();}
 			} finally {
 			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"Twirl",_start,_log.Sequence++);
 			}
@@ -654,7 +654,7 @@ namespace WebAlvetor.ImageGlue9 {
 			effect.GetParameters()["Amount"].SetFirstKerning(amount??60);
 			effect.GetParameters()["Threshold"].SetFirstKerning(threshold??0);
 				effect.Apply(_this);
-			} finally {if (effect!=null) ((IDisposable)effect).Dispose();}
+			} finally {if (effect!=null) effect.Dispose();}
 			} finally {
 			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"UnsharpMask",_start,_log.Sequence++);
 			}
@@ -687,7 +687,7 @@ namespace WebAlvetor.ImageGlue9 {
 			effect.GetParameters()["Biggest"].SetFirstKerning(heightMax);
 			effect.GetParameters()["Option"].SetFirstKerning(speed??6);
 				effect.Apply(_this);
-			} finally {if (effect!=null) ((IDisposable)effect).Dispose();}
+			} finally {if (effect!=null) effect.Dispose();}
 			} finally {
 			LogWriter.Write(LogWriter.LogKind.OperationLog,_log.Id,$"Wave",_start,_log.Sequence++);
 			}

@@ -285,7 +285,7 @@ namespace WebAlvetor.ImageGlue9 {
       if (pts == null) { throw new ArgumentNullException(); }
       // A polygon needs at least two points, so empty and single-point arrays throw.
       if (pts.Length <= 1) { throw new ArgumentException(); }
-      _canvas.FillPolygon<PointF>(brush._root, GeometryAccessors.WrapCharRanges((IList<PointF>)pts), (FillRule2)mode);
+      _canvas.FillPolygon<PointF>(brush._root, GeometryAccessors.WrapCharRanges(pts), (FillRule2)mode);
     }
 
     public void FillPolygon(Brush brush, Point[] pts) {
@@ -325,7 +325,7 @@ namespace WebAlvetor.ImageGlue9 {
       if (points == null) { throw new ArgumentNullException(); }
       // A closed curve needs at least three points.
       if (points.Length <= 2) { throw new ArgumentException(); }
-      _canvas.FillPolygonScaled<PointF>(brush._root, GeometryAccessors.WrapCharRanges((IList<PointF>)points), (FillRule2)mode, tension);
+      _canvas.FillPolygonScaled<PointF>(brush._root, GeometryAccessors.WrapCharRanges(points), (FillRule2)mode, tension);
     }
 
     public void FillClosedCurve(Brush brush, Point[] points) {
@@ -432,13 +432,13 @@ namespace WebAlvetor.ImageGlue9 {
       if (points.Length <= 1) { throw new ArgumentException(); }
       // Only the first points.Length - 1 points are passed as the count, so a 2-point array gives
       // a count of 1; the check above guarantees the count is at least 1.
-      _canvas.DrawCurve<PointF>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<PointF>)points), 0, points.Length - 1 /* last one must be removed from count */, 0.5);
+      _canvas.DrawCurve<PointF>(ref pen._pen, GeometryAccessors.WrapCharRanges(points), 0, points.Length - 1 /* last one must be removed from count */, 0.5);
     }
 
     public void DrawCurve(Pen pen, PointF[] points, double tension) {
       if (pen == null || points == null) { throw new ArgumentNullException(); }
       if (points.Length <= 1) { throw new ArgumentException(); }
-      _canvas.DrawCurve<PointF>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<PointF>)points), 0, points.Length - 1 /* last one must be removed from count */, tension);
+      _canvas.DrawCurve<PointF>(ref pen._pen, GeometryAccessors.WrapCharRanges(points), 0, points.Length - 1 /* last one must be removed from count */, tension);
     }
 
     public void DrawCurve(Pen pen, PointF[] points, int offset, int count) {
@@ -447,43 +447,43 @@ namespace WebAlvetor.ImageGlue9 {
       // points, offset 1 and count 3 pass, but offset 2 and count 3 throw. A negative offset is
       // not rejected here.
       if (count <= 0 || points.Length <= (offset + count)) { throw new ArgumentException(); }
-      _canvas.DrawCurve<PointF>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<PointF>)points), offset, count, 0.5);
+      _canvas.DrawCurve<PointF>(ref pen._pen, GeometryAccessors.WrapCharRanges(points), offset, count, 0.5);
     }
 
     public void DrawCurve(Pen pen, PointF[] points, int offset, int count, double tension) {
       if (pen == null || points == null) { throw new ArgumentNullException(); }
       if (count <= 0 || points.Length <= (offset + count)) { throw new ArgumentException(); }
-      _canvas.DrawCurve<PointF>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<PointF>)points), offset, count, tension);
+      _canvas.DrawCurve<PointF>(ref pen._pen, GeometryAccessors.WrapCharRanges(points), offset, count, tension);
     }
 
     public void DrawCurve(Pen pen, Point[] points) {
       if (pen == null || points == null) { throw new ArgumentNullException(); }
       if (points.Length <= 1) { throw new ArgumentException(); }
-      _canvas.DrawCurve<Point>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<Point>)points), 0, points.Length - 1 /* last one must be removed from count */, 0.5);
+      _canvas.DrawCurve<Point>(ref pen._pen, GeometryAccessors.WrapCharRanges(points), 0, points.Length - 1 /* last one must be removed from count */, 0.5);
     }
 
     public void DrawCurve(Pen pen, Point[] points, double tension) {
       if (pen == null || points == null) { throw new ArgumentNullException(); }
       if (points.Length <= 1) { throw new ArgumentException(); }
-      _canvas.DrawCurve<Point>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<Point>)points), 0, points.Length - 1 /* last one must be removed from count */, tension);
+      _canvas.DrawCurve<Point>(ref pen._pen, GeometryAccessors.WrapCharRanges(points), 0, points.Length - 1 /* last one must be removed from count */, tension);
     }
 
     public void DrawCurve(Pen pen, Point[] points, int offset, int count) {
       if (pen == null || points == null) { throw new ArgumentNullException(); }
       if (count <= 0 || points.Length <= (offset + count)) { throw new ArgumentException(); }
-      _canvas.DrawCurve<Point>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<Point>)points), offset, count, 0.5);
+      _canvas.DrawCurve<Point>(ref pen._pen, GeometryAccessors.WrapCharRanges(points), offset, count, 0.5);
     }
 
     public void DrawCurve(Pen pen, Point[] points, int offset, int count, double tension) {
       if (pen == null || points == null) { throw new ArgumentNullException(); }
       if (count <= 0 || points.Length <= (offset + count)) { throw new ArgumentException(); }
-      _canvas.DrawCurve<Point>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<Point>)points), offset, count, tension);
+      _canvas.DrawCurve<Point>(ref pen._pen, GeometryAccessors.WrapCharRanges(points), offset, count, tension);
     }
 
     public void DrawClosedCurve(Pen pen, PointF[] points) {
       if (pen == null || points == null) { throw new ArgumentNullException(); }
       if (points.Length <= 2) { throw new ArgumentException(); }
-      _canvas.DrawSpline<PointF>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<PointF>)points), 0.5);
+      _canvas.DrawSpline<PointF>(ref pen._pen, GeometryAccessors.WrapCharRanges(points), 0.5);
     }
 
     public void DrawClosedCurve(Pen pen, PointF[] points, double tension, FillMode fillMode) {
@@ -491,43 +491,43 @@ namespace WebAlvetor.ImageGlue9 {
       if (points.Length <= 2) { throw new ArgumentException(); }
       // fillMode is accepted for signature compatibility but is not passed to the engine, so only
       // the tension affects the outline.
-      _canvas.DrawSpline<PointF>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<PointF>)points), tension);
+      _canvas.DrawSpline<PointF>(ref pen._pen, GeometryAccessors.WrapCharRanges(points), tension);
     }
 
     public void DrawClosedCurve(Pen pen, Point[] points) {
       if (pen == null || points == null) { throw new ArgumentNullException(); }
       if (points.Length <= 2) { throw new ArgumentException(); }
-      _canvas.DrawSpline<Point>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<Point>)points), 0.5);
+      _canvas.DrawSpline<Point>(ref pen._pen, GeometryAccessors.WrapCharRanges(points), 0.5);
     }
 
     public void DrawClosedCurve(Pen pen, Point[] points, double tension, FillMode fillMode) {
       if (pen == null || points == null) { throw new ArgumentNullException(); }
       if (points.Length <= 2) { throw new ArgumentException(); }
-      _canvas.DrawSpline<Point>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<Point>)points), tension);
+      _canvas.DrawSpline<Point>(ref pen._pen, GeometryAccessors.WrapCharRanges(points), tension);
     }
 
     public void DrawLines(Pen pen, PointF[] points) {
       if (pen == null || points == null) { throw new ArgumentNullException(); }
       if (points.Length <= 1) { throw new ArgumentException(); }
-      _canvas.DrawPolyline<PointF>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<PointF>)points));
+      _canvas.DrawPolyline<PointF>(ref pen._pen, GeometryAccessors.WrapCharRanges(points));
     }
 
     public void DrawLines(Pen pen, Point[] points) {
       if (pen == null || points == null) { throw new ArgumentNullException(); }
       if (points.Length <= 1) { throw new ArgumentException(); }
-      _canvas.DrawPolyline<Point>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<Point>)points));
+      _canvas.DrawPolyline<Point>(ref pen._pen, GeometryAccessors.WrapCharRanges(points));
     }
 
     public void DrawPolygon(Pen pen, PointF[] points) {
       if (pen == null || points == null) { throw new ArgumentNullException(); }
       if (points.Length <= 1) { throw new ArgumentException(); }
-      _canvas.DrawPolygon<PointF>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<PointF>)points));
+      _canvas.DrawPolygon<PointF>(ref pen._pen, GeometryAccessors.WrapCharRanges(points));
     }
 
     public void DrawPolygon(Pen pen, Point[] points) {
       if (pen == null || points == null) { throw new ArgumentNullException(); }
       if (points.Length <= 1) { throw new ArgumentException(); }
-      _canvas.DrawPolygon<Point>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<Point>)points));
+      _canvas.DrawPolygon<Point>(ref pen._pen, GeometryAccessors.WrapCharRanges(points));
     }
 
     public void DrawBeziers(Pen pen, PointF[] points) {
@@ -536,26 +536,26 @@ namespace WebAlvetor.ImageGlue9 {
       // 10 and so on. A length of 5 fails the modulo test, and 1 passes that test but is rejected
       // by the length check.
       if (points.Length <= 3 || (points.Length % 3) != 1) { throw new ArgumentException(); }
-      _canvas.DrawClosedCurve<PointF>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<PointF>)points));
+      _canvas.DrawClosedCurve<PointF>(ref pen._pen, GeometryAccessors.WrapCharRanges(points));
     }
 
     public void DrawBeziers(Pen pen, Point[] points) {
       if (pen == null || points == null) { throw new ArgumentNullException(); }
       if (points.Length <= 3 || (points.Length % 3) != 1) { throw new ArgumentException(); }
-      _canvas.DrawClosedCurve<Point>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<Point>)points));
+      _canvas.DrawClosedCurve<Point>(ref pen._pen, GeometryAccessors.WrapCharRanges(points));
     }
 
     public void DrawRectangles(Pen pen, RectangleF[] rects) {
       if (pen == null || rects == null) { throw new ArgumentNullException(); }
       // An empty array is rejected rather than drawing nothing.
       if (rects.Length == 0) { throw new ArgumentException(); }
-      _canvas.DrawRectangles<RectangleF>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<RectangleF>)rects));
+      _canvas.DrawRectangles<RectangleF>(ref pen._pen, GeometryAccessors.WrapCharRanges(rects));
     }
 
     public void DrawRectangles(Pen pen, Rectangle[] rects) {
       if (pen == null || rects == null) { throw new ArgumentNullException(); }
       if (rects.Length == 0) { throw new ArgumentException(); }
-      _canvas.DrawRectangles<Rectangle>(ref pen._pen, GeometryAccessors.WrapCharRanges((IList<Rectangle>)rects));
+      _canvas.DrawRectangles<Rectangle>(ref pen._pen, GeometryAccessors.WrapCharRanges(rects));
     }
 
     public void DrawPath(Pen pen, GraphicsPath path) {
@@ -564,7 +564,7 @@ namespace WebAlvetor.ImageGlue9 {
     }
 
     public void DrawString(string text, Font font, Brush brush, RectangleF rect, StringFormat format) {
-      _canvas.DrawString(text, ref font._font, brush._root, (StrokeStyle?)null, rect.ToRectV(), ref format._format);
+      _canvas.DrawString(text, ref font._font, brush._root, null, rect.ToRectV(), ref format._format);
     }
 
     public void DrawString(string text, Font font, Brush brush, PointF pt, StringFormat format) {
@@ -589,7 +589,7 @@ namespace WebAlvetor.ImageGlue9 {
       // passed by reference.
       if (format == null) { format = new StringFormat(); }
       // Brush and pen may each be null, so text can be filled only, outlined only, or both.
-      _canvas.DrawString(text, ref font._font, brush == null ? null : brush._root, pen == null ? (StrokeStyle?)null : pen._pen, rect.ToRectV(), ref format._format);
+      _canvas.DrawString(text, ref font._font, brush == null ? null : brush._root, pen == null ? null : pen._pen, rect.ToRectV(), ref format._format);
     }
 
     public void DrawString(string text, Font font, Brush brush, Pen pen, PointF pt, StringFormat format) {
@@ -603,7 +603,7 @@ namespace WebAlvetor.ImageGlue9 {
     public void DrawString(string text, Font font, Brush brush, Pen pen, GraphicsPath path, StringFormat format) {
       if (pen != null && pen.PenType != PenType.SolidColor) { throw NewPenException(pen, "pen"); }
       if (format == null) { format = new StringFormat(); }
-      _canvas.DrawString(text, ref font._font, brush == null ? null : brush._root, pen == null ? (StrokeStyle?)null : pen._pen, path._path, ref format._format);
+      _canvas.DrawString(text, ref font._font, brush == null ? null : brush._root, pen == null ? null : pen._pen, path._path, ref format._format);
     }
 
     public Region[] MeasureCharacterRanges(string text, Font font, RectangleF rect, StringFormat format) {
@@ -615,7 +615,7 @@ namespace WebAlvetor.ImageGlue9 {
       foreach (var range in ranges) {
         // Each measured character range becomes one Region built from its rectangles, in the same
         // order as the ranges returned.
-        list.Add(new Region((IEnumerable<RectangleF>)RectangleConverter2.ToRectangles(range)));
+        list.Add(new Region(RectangleConverter2.ToRectangles(range)));
       }
       return list.ToArray();
     }

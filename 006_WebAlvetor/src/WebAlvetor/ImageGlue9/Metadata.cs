@@ -1104,7 +1104,7 @@ namespace WebAlvetor.ImageGlue9
 				// The exported data may start with a null-terminated header whose first character
 				// is 'P'. That header is skipped so the first read lands on a block signature. Any
 				// other first byte is taken as the start of a block.
-				if (hData.PeekChar() == (int)'P') 
+				if (hData.PeekChar() == 'P') 
 				{
 					hData.ReadNullTerminatedString(); // skip the header
 				}

@@ -112,7 +112,7 @@ public struct Point
 
     public static explicit operator Size(Point point) => new Size(point._x, point._y);
 
-    public static implicit operator PointF(Point point) => new PointF((double)point._x, (double)point._y);
+    public static implicit operator PointF(Point point) => new PointF(point._x, point._y);
 
 
     /// <summary>
@@ -148,8 +148,8 @@ public struct Point
     public void Scale(double sx, double sy)
     {
         // Math.Round sends halves to the even neighbour: 2.5 becomes 2 and 3.5 becomes 4.
-        X = (int)Math.Round((double)X * sx);
-        Y = (int)Math.Round((double)Y * sy);
+        X = (int)Math.Round(X * sx);
+        Y = (int)Math.Round(Y * sy);
     }
 
     /// <summary>
@@ -162,11 +162,11 @@ public struct Point
 
     public static Point operator -(Point a) => new Point(-a.X, -a.Y);
 
-    public static Point operator *(Point a, double b) => new Point((int)Math.Round((double)a.X * b), (int)Math.Round((double)a.Y * b));
+    public static Point operator *(Point a, double b) => new Point((int)Math.Round(a.X * b), (int)Math.Round(a.Y * b));
 
-    public static Point operator *(double b, Point a) => new Point((int)Math.Round((double)a.X * b), (int)Math.Round((double)a.Y * b));
+    public static Point operator *(double b, Point a) => new Point((int)Math.Round(a.X * b), (int)Math.Round(a.Y * b));
 
-    public static Point operator /(Point a, double b) => new Point((int)Math.Round((double)a.X / b), (int)Math.Round((double)a.Y / b));
+    public static Point operator /(Point a, double b) => new Point((int)Math.Round(a.X / b), (int)Math.Round(a.Y / b));
 
     public static Point operator -(Point a, Point b) => a + -b;
 

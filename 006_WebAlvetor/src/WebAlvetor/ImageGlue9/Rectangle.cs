@@ -294,19 +294,19 @@ public struct Rectangle
     /// </summary>
     public static Rectangle operator *(Rectangle r, double scale)
     {
-        r.X = (int)Math.Round((double)r.X * scale);
-        r.Y = (int)Math.Round((double)r.Y * scale);
-        r.Width = (int)Math.Round((double)r.Width * scale);
-        r.Height = (int)Math.Round((double)r.Height * scale);
+        r.X = (int)Math.Round(r.X * scale);
+        r.Y = (int)Math.Round(r.Y * scale);
+        r.Width = (int)Math.Round(r.Width * scale);
+        r.Height = (int)Math.Round(r.Height * scale);
         return r;
     }
 
     public static Rectangle operator /(Rectangle r, double scale)
     {
-        r.X = (int)Math.Round((double)r.X / scale);
-        r.Y = (int)Math.Round((double)r.Y / scale);
-        r.Width = (int)Math.Round((double)r.Width / scale);
-        r.Height = (int)Math.Round((double)r.Height / scale);
+        r.X = (int)Math.Round(r.X / scale);
+        r.Y = (int)Math.Round(r.Y / scale);
+        r.Width = (int)Math.Round(r.Width / scale);
+        r.Height = (int)Math.Round(r.Height / scale);
         return r;
     }
 

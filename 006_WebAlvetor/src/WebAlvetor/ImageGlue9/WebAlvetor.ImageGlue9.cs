@@ -509,11 +509,11 @@ namespace WebAlvetor.ImageGlue9 {
 				reader.GetStream().Position = Position + 2;
 				if (Length >= 14) {
 					IsJFIF = true;
-					IsJFIF = IsJFIF && reader.ReadByteOrThrow() == (byte)0x4A;
-					IsJFIF = IsJFIF && reader.ReadByteOrThrow() == (byte)0x46;
-					IsJFIF = IsJFIF && reader.ReadByteOrThrow() == (byte)0x49;
-					IsJFIF = IsJFIF && reader.ReadByteOrThrow() == (byte)0x46;
-					IsJFIF = IsJFIF && reader.ReadByteOrThrow() == (byte)0x00;
+					IsJFIF = IsJFIF && reader.ReadByteOrThrow() == 0x4A;
+					IsJFIF = IsJFIF && reader.ReadByteOrThrow() == 0x46;
+					IsJFIF = IsJFIF && reader.ReadByteOrThrow() == 0x49;
+					IsJFIF = IsJFIF && reader.ReadByteOrThrow() == 0x46;
+					IsJFIF = IsJFIF && reader.ReadByteOrThrow() == 0x00;
 					if (IsJFIF) {
 						MajorVersion = reader.ReadByteOrThrow();
 						MinorVersion = reader.ReadByteOrThrow();

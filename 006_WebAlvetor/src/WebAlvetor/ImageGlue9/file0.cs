@@ -43,7 +43,7 @@ namespace WebAlvetor.ImageGlue9 {
 				// This spreads the entries evenly from 0 to 1 inclusive. For example, with 4
 				// entries frac is 0, 1/3, 2/3 and 1. The count==1 test guards the division,
 				// although the depth check above always gives at least 2 entries.
-				double frac=count==1?0:((double)n/(double)(count-1));
+				double frac=count==1?0:(n / (double)(count-1));
 				switch(space) {
 					case ColorSpace.RGB:
 						// In RGB the ramp runs from all components at 0 at index 0 to all
@@ -169,7 +169,7 @@ namespace WebAlvetor.ImageGlue9 {
 				if(color.ColorSpace!=ColorSpace.RGB) throw new ArgumentException("Colours included in palette must be specified as RGB.");
 				// Each component is cast to int, which truncates any fractional part rather than
 				// rounding it.
-				list[n]=PdfColor.FromRgb((int)color.R,(int)color.G,(int)color.B);
+				list[n]=PdfColor.FromRgb(color.R, color.G, color.B);
 			}
 			return list;
 		}
@@ -644,8 +644,8 @@ namespace WebAlvetor.ImageGlue9 {
 		public LineJoin? StrokeJoin {
 			// LineJoin and JoinStyle are converted by their underlying numeric value, so the two
 			// enums must keep matching values. A null on either side stays null.
-			get { return _cap.Placement.HasValue?((LineJoin)_cap.Placement.Value):(LineJoin?)null; }
-			set { _cap.Placement=value.HasValue?((JoinStyle)value.Value):(JoinStyle?)null; }
+			get { return _cap.Placement.HasValue?((LineJoin)_cap.Placement.Value): null; }
+			set { _cap.Placement=value.HasValue?((JoinStyle)value.Value): null; }
 		}
 		///	<summary>Gets or sets the miter limit of the custom line cap.</summary>
 		public double? MiterLimit {

@@ -253,7 +253,7 @@ internal sealed class PathEncoder {
                 bounds.ExpandToIncludeRect(left, top, width, height);
             }
         }
-        segment.Index = (uint)info.Index();
+        segment.Index = info.Index();
         segment.Advance = unitScale * info.Depth() + charSpacing;
         if (info.IsLast()) {
             segment.Advance += wordSpacing;
@@ -300,7 +300,7 @@ internal sealed class PathEncoder {
                     bounds.ExpandToIncludeRect(left, top, width, height);
                 }
             }
-            segment.Index = (uint)info.Index();
+            segment.Index = info.Index();
             segment.Advance = unitScale * info.Depth() + charSpacing;
             if (info.IsLast()) {
                 segment.Advance += wordSpacing;
@@ -476,7 +476,7 @@ internal sealed class PathEncoder {
                 }
             }
             if (flags.HasXFlag()) {
-                writer.WriteInt16(NumericHelper.ClampToShort((float)lastX));
+                writer.WriteInt16(NumericHelper.ClampToShort(lastX));
                 size += 2;
             }
             if (flags.HasYFlag()) {

@@ -118,7 +118,7 @@ namespace WebAlvetor.IG.Elements {
 			try {
 				// When BeginElement returns false the finally block still runs, so EndElement is
 				// called even for a visit that never started and the visitor context is reset.
-				if(iterator.BeginElement((Element)this) ==false) return;
+				if(iterator.BeginElement(this) ==false) return;
 
 				// The base visit runs before the visitor is set as context, so only the child
 				// values see this dictionary as the active visitor.
@@ -278,7 +278,7 @@ namespace WebAlvetor.IG.Elements {
 			T value=null;
 			// Pairs match by reference, not by Equals, because TryGetValue builds the element
 			// through GetElement and may return a different wrapper than the one stored.
-			return TryGetValue(pair.Key,out value) && (object)value==(object)pair.Value;
+			return TryGetValue(pair.Key,out value) && value == pair.Value;
 		}
     
 		void ICollection<KeyValuePair<string,T>>.Add(KeyValuePair<string,T> pair) {
@@ -297,7 +297,7 @@ namespace WebAlvetor.IG.Elements {
 			T value=null;
 			// The same reference test as Contains applies here, so a pair holding an equal but
 			// distinct element is not removed.
-			if(TryGetValue(pair.Key,out value)) found = ((object)value==(object)pair.Value);
+			if(TryGetValue(pair.Key,out value)) found = (value == pair.Value);
 			if(found) Remove(pair.Key); 
 			return found;
 		}

@@ -1076,7 +1076,7 @@ namespace WebAlvetor.IG.Elements {
                 // The indexer setter passes IsKeyNew false, so an existing key has its value
                 // replaced instead of throwing. The path collected during insertion then drives
                 // splitting of any oversized nodes.
-                if ((object)Key == null) {
+                if (Key == null) {
                     throw new ArgumentNullException(ManifestStrings.ResolveString(-42017376));
                 }
 
@@ -1086,7 +1086,7 @@ namespace WebAlvetor.IG.Elements {
             }
         }
         public bool ContainsKey(TKey Key) {
-            if ((object)Key == null) {
+            if (Key == null) {
                 throw new ArgumentNullException(ManifestStrings.ResolveString(-42017345));
             }
             return FindValue(Key, GetRoot(), null, new HashSet<int>()) != null;
@@ -1095,7 +1095,7 @@ namespace WebAlvetor.IG.Elements {
             // The out value is assigned before the null check, as the compiler requires on every
             // path.
             Value = null;
-            if ((object)Key == null) {
+            if (Key == null) {
                 throw new ArgumentNullException(ManifestStrings.ResolveString(-42017398));
             }
 
@@ -1132,7 +1132,7 @@ namespace WebAlvetor.IG.Elements {
             TVal value = null;
             // Values are compared by reference, not by Equals, so an equal but distinct element
             // does not count as contained.
-            return TryGetValue(item.Key, out value) && (object)value == (object)item.Value;
+            return TryGetValue(item.Key, out value) && value == item.Value;
         }
         void ICollection<KeyValuePair<TKey, TVal>>.Add(KeyValuePair<TKey, TVal> item) {
             Add(item.Key, item.Value);
@@ -1161,7 +1161,7 @@ namespace WebAlvetor.IG.Elements {
             if (TryGetValue(item.Key, out value)) {
                 // As with Contains, the pair is removed only when the stored value is the same
                 // object instance as item.Value.
-                removed = (object)value == (object)item.Value;
+                removed = value == item.Value;
             }
 
             if (removed) {

@@ -89,7 +89,7 @@ return default(T);
 return element;
 }
 Element created = factory.Invoke(source, owner, state);
-if (!((object)created is T)) {
+if (!(created is T)) {
 return default(T);
 }
 return (T)(object)created;
@@ -104,7 +104,7 @@ owner.ObjectSoup.AddObject(created);
 Initialize(created);
 return;
 }
-Initialize((WebAlvetor.IG.Atoms.Atom)new DictAtom(), owner);
+Initialize(new DictAtom(), owner);
 }
 public virtual bool Initialize(IndirectObject owner) {
 // An owner with a positive ObjectId is held through a new reference to it, so the element keeps
@@ -197,10 +197,10 @@ return ManifestStrings.ResolveString(-42070700) + typeName + ManifestStrings.Res
 /// </summary>
 protected static T CloneElement<T>(T source, bool indirect) where T : Element, new() {
 WebAlvetor.IG.Atoms.Atom copy = null;
-if ((object)source != null && source.GetReference() != null) {
+if (source != null && source.GetReference() != null) {
 copy = source.GetReference().Duplicate();
 }
-else if ((object)source != null && source.GetAtom() != null) {
+else if (source != null && source.GetAtom() != null) {
 if (indirect) {
 IndirectObject created = new IndirectObject();
 created.Content = source.GetAtom().Duplicate();
@@ -275,7 +275,7 @@ GetVisitor().ProcessResource((object)stored as ReferenceAtom2);
 if (resolved == null) {
 return null;
 }
-if ((object)resolved is NameAtom) {
+if (resolved is NameAtom) {
 return ((NameAtom)(object)resolved).Text;
 }
 if (GetVisitor() != null) {
@@ -294,7 +294,7 @@ WebAlvetor.IG.Atoms.Atom resolved = document.ResolveAtom(array[index]);
 if (resolved == null) {
 return null;
 }
-if ((object)resolved is NameAtom) {
+if (resolved is NameAtom) {
 return ((NameAtom)(object)resolved).Text;
 }
 if (GetVisitor() != null) {
@@ -309,7 +309,7 @@ if (value == null) {
 GetDictionary().RemoveKey(key);
 return;
 }
-GetDictionary()[key] = (WebAlvetor.IG.Atoms.Atom)new NameAtom(value);
+GetDictionary()[key] = new NameAtom(value);
 }
 internal void SetStringValueAt(ArrayAtom array, int index, string value) {
 if (value == null) {
@@ -333,7 +333,7 @@ GetVisitor().ProcessResource((object)stored as ReferenceAtom2);
 if (resolved == null) {
 return default(System.Nullable<int>);
 }
-if ((object)resolved is NumberAtom) {
+if (resolved is NumberAtom) {
 return new System.Nullable<int>(((NumberAtom)(object)resolved).IntValue);
 }
 if (GetVisitor() != null) {
@@ -350,7 +350,7 @@ WebAlvetor.IG.Atoms.Atom resolved = document.ResolveAtom(array[index]);
 if (resolved == null) {
 return default(System.Nullable<int>);
 }
-if ((object)resolved is NumberAtom) {
+if (resolved is NumberAtom) {
 return new System.Nullable<int>(((NumberAtom)(object)resolved).IntValue);
 }
 if (GetVisitor() != null) {
@@ -363,7 +363,7 @@ if (!value.HasValue) {
 GetDictionary().RemoveKey(key);
 return;
 }
-GetDictionary()[key] = (WebAlvetor.IG.Atoms.Atom)new NumberAtom(value.Value);
+GetDictionary()[key] = new NumberAtom(value.Value);
 }
 internal void SetIntValueAt(ArrayAtom array, int index, System.Nullable<int> value) {
 if (!value.HasValue) {
@@ -387,7 +387,7 @@ GetVisitor().ProcessResource((object)stored as ReferenceAtom2);
 if (resolved == null) {
 return default(System.Nullable<double>);
 }
-if ((object)resolved is NumberAtom) {
+if (resolved is NumberAtom) {
 return new System.Nullable<double>(((NumberAtom)(object)resolved).RealValue);
 }
 if (GetVisitor() != null) {
@@ -404,7 +404,7 @@ WebAlvetor.IG.Atoms.Atom resolved = document.ResolveAtom(array[index]);
 if (resolved == null) {
 return default(System.Nullable<double>);
 }
-if ((object)resolved is NumberAtom) {
+if (resolved is NumberAtom) {
 return new System.Nullable<double>(((NumberAtom)(object)resolved).RealValue);
 }
 if (GetVisitor() != null) {
@@ -417,7 +417,7 @@ if (!value.HasValue) {
 GetDictionary().RemoveKey(key);
 return;
 }
-GetDictionary()[key] = (WebAlvetor.IG.Atoms.Atom)new NumberAtom(value.Value);
+GetDictionary()[key] = new NumberAtom(value.Value);
 }
 internal void SetDoubleValueAt(ArrayAtom array, int index, System.Nullable<double> value) {
 if (!value.HasValue) {
@@ -441,7 +441,7 @@ GetVisitor().ProcessResource((object)stored as ReferenceAtom2);
 if (resolved == null) {
 return null;
 }
-if ((object)resolved is StringAtom) {
+if (resolved is StringAtom) {
 return ((StringAtom)(object)resolved).Text;
 }
 if (GetVisitor() != null) {
@@ -454,7 +454,7 @@ if (value == null) {
 GetDictionary().RemoveKey(key);
 return;
 }
-GetDictionary()[key] = (WebAlvetor.IG.Atoms.Atom)new StringAtom(value);
+GetDictionary()[key] = new StringAtom(value);
 }
 internal System.Nullable<bool> GetBoolValue(string key) {
 if (GetDictionary() == null) {
@@ -471,7 +471,7 @@ GetVisitor().ProcessResource((object)stored as ReferenceAtom2);
 if (resolved == null) {
 return default(System.Nullable<bool>);
 }
-if ((object)resolved is BooleanAtom) {
+if (resolved is BooleanAtom) {
 return new System.Nullable<bool>(((BooleanAtom)(object)resolved).Value);
 }
 if (GetVisitor() != null) {
@@ -484,7 +484,7 @@ if (!value.HasValue) {
 GetDictionary().RemoveKey(key);
 return;
 }
-GetDictionary()[key] = (WebAlvetor.IG.Atoms.Atom)new BooleanAtom(value.Value);
+GetDictionary()[key] = new BooleanAtom(value.Value);
 }
 internal T SetElement<T>(string key, bool requireReference, Element.ElementFactory factory, T value) where T : Element, new() {
 if (GetDictionary() == null) {
@@ -492,10 +492,10 @@ return default(T);
 }
 // When a reference is required, a value held only directly is rejected before the dictionary is
 // touched. A null value is allowed and removes the key.
-if (requireReference && (object)value != null && value.GetReference() == null) {
+if (requireReference && value != null && value.GetReference() == null) {
 throw new System.ArgumentException(ManifestStrings.ResolveString(-42011310));
 }
-if ((object)value != null) {
+if (value != null) {
 GetDictionary()[key] = value.GetAtomOrReference();
 }
 else {
@@ -507,10 +507,10 @@ internal T SetElementAt<T>(int index, bool requireReference, Element.ElementFact
 if (GetArray() == null) {
 return default(T);
 }
-if (requireReference && (object)value != null && value.GetReference() == null) {
+if (requireReference && value != null && value.GetReference() == null) {
 throw new System.ArgumentException(ManifestStrings.ResolveString(-42011310));
 }
-if ((object)value != null) {
+if (value != null) {
 GetArray()[index] = value.GetAtomOrReference();
 }
 else {
@@ -549,9 +549,9 @@ return null;
 }
 array = new ArrayAtom();
 array.Append(stored);
-pending = new DeferredAssignment(GetDictionary(), key, (WebAlvetor.IG.Atoms.Atom)array);
+pending = new DeferredAssignment(GetDictionary(), key, array);
 }
-ArrayElement<T> element = new ArrayElement<T>((WebAlvetor.IG.Atoms.Atom)array, GetDocument());
+ArrayElement<T> element = new ArrayElement<T>(array, GetDocument());
 if (element == null && GetVisitor() != null) {
 GetVisitor().ReportTypeMismatch(typeof(T).Name, null, stored);
 }
@@ -610,9 +610,9 @@ return null;
 array = new ArrayAtom();
 // Unlike GetArrayElement, the resolved value is wrapped here rather than the stored reference.
 array.Append(resolved);
-pending = new DeferredAssignment(GetDictionary(), key, (WebAlvetor.IG.Atoms.Atom)array);
+pending = new DeferredAssignment(GetDictionary(), key, array);
 }
-AtomicArrayElement<T> element = new AtomicArrayElement<T>((WebAlvetor.IG.Atoms.Atom)array, GetDocument());
+AtomicArrayElement<T> element = new AtomicArrayElement<T>(array, GetDocument());
 if (element == null && GetVisitor() != null) {
 GetVisitor().ReportTypeMismatch(typeof(T).Name, null, stored);
 }
@@ -641,8 +641,8 @@ return null;
 // dictionary already holds it while items are added.
 if (element == null) {
 ArrayAtom array = new ArrayAtom();
-GetDictionary()[key] = (WebAlvetor.IG.Atoms.Atom)array;
-element = new AtomicArrayElement<T>((WebAlvetor.IG.Atoms.Atom)array, GetDocument());
+GetDictionary()[key] = array;
+element = new AtomicArrayElement<T>(array, GetDocument());
 element.SetTypes(types);
 }
 foreach (T value in values) {
@@ -656,7 +656,7 @@ return null;
 }
 TypedArrayElement binding = new TypedArrayElement();
 // Failing initialization is tolerated for TableElement2, which still gets a binding element back.
-if (!binding.Initialize(GetAtomOrReference(), GetDocument()) && !((object)this is TableElement2)) {
+if (!binding.Initialize(GetAtomOrReference(), GetDocument()) && !(this is TableElement2)) {
 return null;
 }
 binding.SetParent(this);
@@ -689,17 +689,17 @@ internal bool ContainsReference(WebAlvetor.IG.Atoms.Atom value, int depth) {
 if (depth < 0) {
 throw new System.Exception(ManifestStrings.ResolveString(-42011257));
 }
-if ((object)value is ReferenceAtom2) {
+if (value is ReferenceAtom2) {
 return true;
 }
-if ((object)value is ArrayAtom) {
+if (value is ArrayAtom) {
 foreach (WebAlvetor.IG.Atoms.Atom item in (ArrayAtom)(object)value) {
 if (ContainsReference(item, depth - 1)) {
 return true;
 }
 }
 }
-else if ((object)value is DictAtom) {
+else if (value is DictAtom) {
 using (DictAtom.PairEnumerator pairs = ((DictAtom)(object)value).GetPairEnumerator()) {
 while (pairs.MoveNext()) {
 System.Collections.Generic.KeyValuePair<string, WebAlvetor.IG.Atoms.Atom> pair = pairs.Current;
