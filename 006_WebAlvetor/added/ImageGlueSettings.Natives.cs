@@ -113,7 +113,6 @@ internal static partial class ImageGlueSettings
         else return NativeMethods.NSettings_Register(NativeHandleHolder.GetHandle());
     }
 
-    public static string achg(string name) { return GetPrefString(name); }
     public static string GetString(string name) { return GetPrefString(name); }
     public static string GetValue(string name) { return GetPrefString(name); }
     public static string GetStringSetting(string name) { return GetPrefString(name); }

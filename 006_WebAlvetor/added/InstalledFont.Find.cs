@@ -17,7 +17,6 @@ internal sealed partial class InstalledFont
 	public static InstalledFont[] FindByFamily(string family) { return FindFamily(family); }
 	public static InstalledFont[] Find(string name) { return FindByName(name); }
 	public static InstalledFont[] Parse(string name) { return FindByName(name); }
-	public static InstalledFont[] msw(string name) { return FindByName(name); }
 
 	private static InstalledFont[] FromRecords(global::FontHandle.FontRecord[] records)
 	{

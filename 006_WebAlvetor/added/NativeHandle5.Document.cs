@@ -73,7 +73,6 @@ internal partial struct NativeHandle5
         return Product.Uses32Bit ? NativeMethods.GenericCallback(callback, context) : NativeMethods.GenericCallback64(callback, context);
     }
 
-    public static nint alxi(NativeHandle4 callback, nint context) { return Call(callback, context); }
 
     public static nint ReleaseList(NativeHandle4 callback, nint context) { return Call(callback, context); }
 

@@ -13,10 +13,6 @@ internal partial struct NativePoint
         return new NativePoint(Product.Uses32Bit ? NativeMethods.New32(NativeHandleHolder.GetHandle(), handle) : NativeMethods.New64(NativeHandleHolder.GetHandle(), handle));
     }
 
-    public IntPtr ahuo()
-    {
-        return handle;
-    }
 
     public double GetX()
     {

@@ -20,11 +20,9 @@ internal partial class PageContents
 	}
 
 	public Document2 GetPageSource() { return document; }
-	public Document2 afpw() { return document; }
 	public Document2 GetDocument() { return document; }
 
 	public Dictionary<int, CacheEntry> GetLoadedEntries() { return loadedEntries; }
-	public Dictionary<int, CacheEntry> afpx() { return loadedEntries; }
 
 	public void SetAllowNesting(bool value) { allowNesting = value; }
 	public bool GetOptionOne() { return optionOne; }

@@ -11,10 +11,6 @@ internal sealed partial class RecolorOperation
         return text.ToString();
     }
 
-    internal static string sbh(string grayProfile, string rgbProfile, string cmykProfile, string outputProfile, int intent, int blackFlags)
-    {
-        return BuildProfileKey(grayProfile, rgbProfile, cmykProfile, outputProfile, intent, blackFlags);
-    }
 
     internal static string BuildPipeName(string grayProfile, string rgbProfile, string cmykProfile, string outputProfile, int intent, int blackFlags)
     {

@@ -85,7 +85,7 @@ internal sealed partial class ChainTracker : CodeResolver
 		}
 		// Returns the alternate code only when the head's format marks it as a bullet; otherwise
 		// 0.
-		if (!ListMarkers.IsBulletAt(runInfo.Format.afpw(), GetAltCode()))
+		if (!ListMarkers.IsBulletAt(runInfo.Format.GetDocument(), GetAltCode()))
 		{
 			return 0;
 		}

@@ -130,7 +130,7 @@ return false;}
 // A changed profile, grayscale flag or intent invalidates the cached pattern and drops the cached
 // components, forcing a fresh conversion below.
 if(cache.CachedPattern.IsSatisfied()||profile!=cache.CachedAtom||request.IsGrayscale!=cache.CachedAlpha||this.GetRenderingIntent()!=cache.CachedKey){
-string intentName=RecolorOperation.sbh(null,null,null,null,(int)this.GetRenderingIntent(),0);
+string intentName=RecolorOperation.BuildProfileKey(null,null,null,null,(int)this.GetRenderingIntent(),0);
 NativeHandle8 pattern=request.Repository.ResolveObject(request.Scope,intentName,profile,request.IsGrayscale?ColorResolver.SRgbName:ColorResolver.GrayName);
 // Lookup failure leaves the old cache untouched.
 if(pattern.IsSatisfied()){

@@ -41,14 +41,14 @@ internal sealed class DocumentOptimizer
             markup.WriteMainProperties = context.GetOption9();
             markup.WriteExtraProperties = context.GetOption10();
 
-            var keys = context.GetDocument().afpx().Keys;
+            var keys = context.GetDocument().GetLoadedEntries().Keys;
 
             foreach (int id in keys)
             {
                 // Changing PageNumber moves CurrentPage, which picks the page object to collect.
-                context.GetDocument().afpw().PageNumber = id;
+                context.GetDocument().GetDocument().PageNumber = id;
 
-                PageRef page = (PageRef)context.GetDocument().afpw().IndirectObjectStore[context.GetDocument().afpw().CurrentPage];
+                PageRef page = (PageRef)context.GetDocument().GetDocument().IndirectObjectStore[context.GetDocument().GetDocument().CurrentPage];
 
                 markup.Collect(page);
             }
@@ -86,7 +86,7 @@ internal sealed class DocumentOptimizer
         if (context.GetOptimizeImages() || context.GetOption2())
         {
             // Both font steps work on the same font array, taken once.
-            f = this.context.GetDocument().afpw().IndirectObjectStore.Catalog.GetFontObjects();
+            f = this.context.GetDocument().GetDocument().IndirectObjectStore.Catalog.GetFontObjects();
 
             if (context.GetOptimizeImages())
             {
@@ -115,7 +115,7 @@ internal sealed class DocumentOptimizer
 
     private void ProcessImages()
     {
-        LinkCollector d = new LinkCollector(context.GetDocument().afpw());
+        LinkCollector d = new LinkCollector(context.GetDocument().GetDocument());
 
         d.SetDocument(context.GetDocument());
 
@@ -233,7 +233,7 @@ internal sealed class DocumentOptimizer
 
         bool foundDuplicate = false;
         PageRef pageRef = null;
-        ObjectCollection store = context.GetDocument().afpw().IndirectObjectStore;
+        ObjectCollection store = context.GetDocument().GetDocument().IndirectObjectStore;
 
         foreach (TileSet tileSet in b)
         {
@@ -591,7 +591,7 @@ internal sealed class DocumentOptimizer
     {
         CancelArgs cancelArgs;
         string fontName;
-        Document2 d = this.context.GetDocument().afpw();
+        Document2 d = this.context.GetDocument().GetDocument();
         // Fonts whose looked-up value starts with the tested prefix, and composite fonts with
         // identity encoding, are skipped before the callback.
         foreach (FontObject c in a)
@@ -649,7 +649,7 @@ internal sealed class DocumentOptimizer
     private void ReencodeStreams()
     {
         StreamObject stream;
-        ObjectCollection store = context.GetDocument().afpw().IndirectObjectStore;
+        ObjectCollection store = context.GetDocument().GetDocument().IndirectObjectStore;
         int j;
         int k;
         List<StreamObject> list1 = new List<StreamObject>();
@@ -860,7 +860,7 @@ internal sealed class DocumentOptimizer
         }
         else
         {
-            InstalledFont[] f = InstalledFont.msw(fontname);
+            InstalledFont[] f = InstalledFont.FindByName(fontname);
             if (f.Length == 0) return null;
             foreach (var f2 in f) if (f2.IsSymbolic) return null;//exclude
 

@@ -2259,7 +2259,7 @@ internal sealed class GraphicsCanvas : IGraphicsContext<HandleHolder>, IDisposab
         // The glyphs are flattened with a tolerance of 0.25, and each glyph is then placed under
         // its own save and matrix.
         int row = surface.FlushGlyphs(new PageRenderer2.GlyphKey(textSession.FontRef, textSession.GetInfo()));
-        TextOnPathLayout layout = new TextOnPathLayout(surface.document.FontCache, row, font.Width(this), text, flattened.Points);
+        TextOnPathLayout layout = new TextOnPathLayout(surface.document.nativeDocument, row, font.Width(this), text, flattened.Points);
         layout.SetRowIndex(row);
         layout.SetCharSpacing(format.Dpi);
         layout.SetRelativePosition(format.Width);

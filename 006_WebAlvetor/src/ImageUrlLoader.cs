@@ -236,7 +236,7 @@ internal sealed partial class ImageUrlLoader {
                 // Here the callback pointer sits at offset sizeof(IntPtr) in the target block, not
                 // sizeof(int) as in the response block.
                 NativeInterop.WriteIntPtrAt(target, System.Runtime.InteropServices.Marshal.SizeOf(typeof(System.IntPtr)), NativeInterop.GetFunctionPointerForDelegate(callback));
-                NativeHandle5.alxi(handle, target);
+                NativeHandle5.Call(handle, target);
                 System.GC.KeepAlive(callback);
             }
             return true;

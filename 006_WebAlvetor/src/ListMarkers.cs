@@ -275,7 +275,7 @@ internal static class ListMarkers
         InstalledFont[] fonts = null;
         if (!cache.TryGetValue(name, out fonts))
         {
-            fonts = InstalledFont.msw(name);
+            fonts = InstalledFont.FindByName(name);
             cache[name] = fonts;
         }
         if (fonts.Length != 0)

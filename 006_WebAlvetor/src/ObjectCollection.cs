@@ -269,7 +269,7 @@ internal sealed partial class ObjectCollection :
 
 		IndirectObject obj = null;
 		NativeThingHandle found = default(NativeThingHandle);
-		AtomHandle last = name.NativeHandle;
+		AtomHandle last = name.Handle;
 		AtomHandle resolved = default(AtomHandle);
 		try
 		{
@@ -282,8 +282,8 @@ internal sealed partial class ObjectCollection :
 			// This runs in finally so that atom and name are always set, even if the chain read
 			// throws. When the chain resolves back to the original handle, the same wrapper is
 			// reused.
-			atom = resolved.IsSatisfied() ? null : (ReferenceAtom2)(resolved == name.NativeHandle ? name : WebAlvetor.IG.Atoms.Atom.Wrap(resolved));
-			if (last != name.NativeHandle)
+			atom = resolved.IsSatisfied() ? null : (ReferenceAtom2)(resolved == name.Handle ? name : WebAlvetor.IG.Atoms.Atom.Wrap(resolved));
+			if (last != name.Handle)
 				name = last.IsSatisfied() ? null : WebAlvetor.IG.Atoms.Atom.Wrap(last);
 			if (!found.IsSatisfied())
 				obj = ObjectFactory.CreateObject(found, this);

@@ -226,7 +226,7 @@ abstract class OperationBase : IDisposable
 
 			if (!owner.HasProcessingHandlers() && !owner.HasProcessedHandlers())
 			{
-				succeeded = NativeHandle5.alxi(handle, data) != IntPtr.Zero;
+				succeeded = NativeHandle5.Call(handle, data) != IntPtr.Zero;
 				return;
 			}
 
@@ -267,7 +267,7 @@ abstract class OperationBase : IDisposable
 				userData = query.Tag;
 			}
 
-			succeeded = NativeHandle5.alxi(handle, data) != IntPtr.Zero;
+			succeeded = NativeHandle5.Call(handle, data) != IntPtr.Zero;
 
 			if (owner.HasProcessedHandlers())
 			{

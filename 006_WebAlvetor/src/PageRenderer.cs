@@ -670,7 +670,7 @@ internal sealed class PageRenderer : IDisposable
               // looked up at most once per process.
               if (!_fontTextRenderMap.TryGetValue(name, out flag))
               {
-                InstalledFont[] installed = InstalledFont.msw(name);
+                InstalledFont[] installed = InstalledFont.FindByName(name);
                 int symbolicCount = 0;
                 foreach (InstalledFont installedFont in installed)
                 {

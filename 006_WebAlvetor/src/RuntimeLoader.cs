@@ -179,7 +179,7 @@ internal sealed class RuntimeLoader {
 	}
 
 	private static Assembly LoadConfiguredAssembly() {
-		string file = ImageGlueSettings.achg(ManifestStrings.ResolveString(-42418482));
+		string file = ImageGlueSettings.GetPrefString(ManifestStrings.ResolveString(-42418482));
 		if (!string.IsNullOrEmpty(file)) {
 			file = PathUtilities.GetFullPathSafe(file);
 			if (File.Exists(file))

@@ -11,7 +11,7 @@ internal sealed class ViewportBinding : IdentityBase
 		AffineMatrix3 matrix = metrics as AffineMatrix3;
 		this.transform = matrix == null ? metrics.GetBounds() : matrix.Clone();
 		// The second scale factor is negated, flipping the Y axis.
-		this.transform.Scale(slot.Value.GetFirst().ampy, -slot.Value.GetFirst().ampz);
+		this.transform.Scale(slot.Value.GetFirst().Width, -slot.Value.GetFirst().Height);
 		this.transform.SetOffset(0.0, -1.0);
 	}
 

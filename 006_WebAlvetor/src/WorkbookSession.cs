@@ -97,7 +97,7 @@ sealed partial class WorkbookSession : OptionsHandle, ISettingsStore {
             }
 
             try {
-                impersonation.Impersonate();
+                impersonation.Enter();
                 unc = true;
                 // The file is opened with changes never saved.
                 doc = driver.application.InvokeMethodWrapped(ManifestStrings.ResolveString(-42017063), new object[] { filename, true, false, Office.SaveOptions.pbDoNotSaveChanges });

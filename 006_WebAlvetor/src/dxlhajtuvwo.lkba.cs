@@ -125,7 +125,7 @@ internal sealed partial class XRect2 : IDisposable, IEquatable<XRect2>, ICompara
 	/// The reference rect is kept alive until the native call returns, because only its handle is
 	/// passed.
 	/// </summary>
-	internal void Apply(UnitType unit, bool firstFlag, XRect2 reference, bool secondFlag, Document2 document) { this.nativeRect.SetContext(unit.ToString(),firstFlag,(reference!=null)?reference.nativeRect.GetHandle():IntPtr.Zero,secondFlag,(document.DrawPosition!=null)?document.DrawPosition.nativePoint.ahuo():IntPtr.Zero);GC.KeepAlive(reference);GC.KeepAlive(this); }
+	internal void Apply(UnitType unit, bool firstFlag, XRect2 reference, bool secondFlag, Document2 document) { this.nativeRect.SetContext(unit.ToString(),firstFlag,(reference!=null)?reference.nativeRect.GetHandle():IntPtr.Zero,secondFlag,(document.DrawPosition!=null)?document.DrawPosition.nativePoint.GetHandle():IntPtr.Zero);GC.KeepAlive(reference);GC.KeepAlive(this); }
 
 	/// <summary> A string representation of the rectangle.</summary>
 	[Description("A string representation of the rectangle.")]

@@ -1006,10 +1006,8 @@ namespace WebAlvetor.IG.Atoms {
     internal abstract partial class Atom : ICloneable, IDisposable, IEquatable<Atom>, IComparable<Atom> {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal AtomHandle handle;
-        // The names the atom classes use for the handle above.
+        // The name the atom classes use for the handle above.
         internal ref AtomHandle Handle => ref handle;
-        internal ref AtomHandle Native => ref handle;
-        internal ref AtomHandle NativeHandle => ref handle;
 
         internal Atom() {
         }

@@ -1,5 +1,0 @@
-internal sealed partial class PixMap
-{
-	public int ampy { get { return Width; } }
-	public int ampz { get { return Height; } }
-}
