@@ -28,8 +28,8 @@ internal partial struct StrokeFlags2
 	public void SetStartCap(AlignmentKind cap) { bits = (ushort)((bits & ~(3 << StartCapShift)) | (FromCap(cap) << StartCapShift)); }
 	public AlignmentKind GetEndCap() { return ToCap((bits >> EndCapShift) & 3); }
 	public void SetEndCap(AlignmentKind cap) { bits = (ushort)((bits & ~(3 << EndCapShift)) | (FromCap(cap) << EndCapShift)); }
-	public bool ajcz(AlignmentKind cap) { return GetStartCap() == cap; }
-	public bool ajda(AlignmentKind cap) { return GetEndCap() == cap; }
+	public bool HasStartCap(AlignmentKind cap) { return GetStartCap() == cap; }
+	public bool HasEndCap(AlignmentKind cap) { return GetEndCap() == cap; }
 
 	public BlendMode GetJoin() { return ToJoin((bits >> JoinShift) & 3); }
 	public BlendMode GetMode() { return GetJoin(); }

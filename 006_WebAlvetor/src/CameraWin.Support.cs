@@ -81,7 +81,7 @@ internal sealed class LayerStack {
     {
         for (int index = 0; index < brushes.Count; index++) {
             PropertySet value = brushes[index];
-            if (value.GetZoom() == width && value.GetBuffer().GetFillKind() == 0 && value.GetBuffer().GetFillColor() == color && value.GetStream().HasJoin(mode) && value.GetStream().ajcz(startAlign) && value.GetStream().ajda(endAlign)) {
+            if (value.GetZoom() == width && value.GetBuffer().GetFillKind() == 0 && value.GetBuffer().GetFillColor() == color && value.GetStream().HasJoin(mode) && value.GetStream().HasStartCap(startAlign) && value.GetStream().HasEndCap(endAlign)) {
                 return index + 1;
             }
         }
