@@ -14,10 +14,6 @@ internal sealed partial class InstalledFont
 		return FromRecords(global::FontHandle.FindName(default(NativeFontStore), name));
 	}
 
-	public static InstalledFont[] FindByFamily(string family) { return FindFamily(family); }
-	public static InstalledFont[] Find(string name) { return FindByName(name); }
-	public static InstalledFont[] Parse(string name) { return FindByName(name); }
-
 	private static InstalledFont[] FromRecords(global::FontHandle.FontRecord[] records)
 	{
 		if (records == null || records.Length == 0)

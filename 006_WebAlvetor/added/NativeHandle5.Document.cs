@@ -74,7 +74,6 @@ internal partial struct NativeHandle5
     }
 
 
-    public static nint ReleaseList(NativeHandle4 callback, nint context) { return Call(callback, context); }
 
     public int GetLayerCount()
     {

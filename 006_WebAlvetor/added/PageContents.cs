@@ -19,7 +19,6 @@ internal partial class PageContents
 		this.document = document;
 	}
 
-	public Document2 GetPageSource() { return document; }
 	public Document2 GetDocument() { return document; }
 
 	public Dictionary<int, CacheEntry> GetLoadedEntries() { return loadedEntries; }

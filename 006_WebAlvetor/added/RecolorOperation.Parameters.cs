@@ -12,10 +12,6 @@ internal sealed partial class RecolorOperation
     }
 
 
-    internal static string BuildPipeName(string grayProfile, string rgbProfile, string cmykProfile, string outputProfile, int intent, int blackFlags)
-    {
-        return BuildProfileKey(grayProfile, rgbProfile, cmykProfile, outputProfile, intent, blackFlags);
-    }
 
     private static string BuildParameters(string grayProfile, string rgbProfile, string cmykProfile, string outputProfile, int intent, int blackFlags, string handle, int sampleCount, int preserveOptions, bool recolorAnnotations, bool allowContentIntent)
     {

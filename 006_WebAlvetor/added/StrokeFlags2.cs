@@ -17,7 +17,6 @@ internal partial struct StrokeFlags2
 
 	public bool IsFilled() { return (bits & HasFill) != 0; }
 	public void SetFilled(bool value) { SetFlag(HasFill, value); }
-	public bool HasCurve() { return IsFilled(); }
 
 	public void SetNoHorzScale(bool value) { SetFlag(NoHScale, value); }
 	public void SetNoVertScale(bool value) { SetFlag(NoVScale, value); }
@@ -32,7 +31,6 @@ internal partial struct StrokeFlags2
 	public bool HasEndCap(AlignmentKind cap) { return GetEndCap() == cap; }
 
 	public BlendMode GetJoin() { return ToJoin((bits >> JoinShift) & 3); }
-	public BlendMode GetMode() { return GetJoin(); }
 	public void SetJoin(BlendMode join) { bits = (ushort)((bits & ~(3 << JoinShift)) | (FromJoin(join) << JoinShift)); }
 	public bool HasJoin(BlendMode join) { return GetJoin() == join; }
 

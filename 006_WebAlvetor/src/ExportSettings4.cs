@@ -174,7 +174,7 @@ internal sealed partial class ExportSettings4 {
 		TextOperation operation = this.builder.GetTextExtractor();
 		// The nested option set in the constructor is replaced on every build by ForceRebuild.
 		operation.SetKeepNested(this.GetForceRebuild());
-		Document2 document = operation.GetDocument().GetPageSource();
+		Document2 document = operation.GetDocument().GetDocument();
 		ListMarkers.AutoFitEnabled = document.GetInfo(document.RootCatalogId, ManifestStrings.ResolveString(-42369726)) != ManifestStrings.ResolveString(-42026722);
 		operation.SetJustification(ListMarkers.AutoFitEnabled ? TextStyle3.Justification.Left : TextStyle3.Justification.Right);
 		List<TextLine> lines = this.builder.GetFinalLines();
@@ -283,7 +283,7 @@ internal sealed partial class ExportSettings4 {
 		writer.ObjectIdMap = sectionIds;
 		writer.Process();
 		foreach (KeyValuePair<int, StringBuilder> streamText in writer.Buffers) {
-			StreamObject stream = operation.GetDocument().GetPageSource().IndirectObjectStore[streamText.Key] as StreamObject;
+			StreamObject stream = operation.GetDocument().GetDocument().IndirectObjectStore[streamText.Key] as StreamObject;
 			if (stream != null) {
 				stream.Decode();
 				string text = streamText.Value.ToString();

@@ -403,7 +403,7 @@ internal static partial class ImageGlueHelpers2 {
       // The target pointer is cleared before the list is released.
       NativeInterop.WriteIntPtrAt(atomList,PtrSize,IntPtr.Zero);
       if (i!=count) NativeInterop.WriteInt32At(atomList,PtrSize*2+IntSize,i);
-      NativeHandle5.ReleaseList(pack,atomList);
+      NativeHandle5.Call(pack,atomList);
     }
   }
   public static NativeBuffer2 CreateAtomArray<AtomT,ArrayAtomT>(IList<AtomT> a,AtomHandle b,out int c,int d,bool e,bool f) where AtomT:IHandleProvider<AtomHandle> where ArrayAtomT:IHandleProvider<AtomHandle>,IList<AtomT> {
@@ -532,7 +532,7 @@ internal static partial class ImageGlueHelpers2 {
       }
       NativeInterop.WriteIntPtrAt(atomList,PtrSize*2,IntPtr.Zero);
       if (k!=total) NativeInterop.WriteInt32At(atomList,PtrSize*3+IntSize*2,k);
-      NativeHandle5.ReleaseList(pack,atomList);
+      NativeHandle5.Call(pack,atomList);
     }
   }
   public static void WriteStreamMetadata(ImageHandle a,DocumentHandle b,NativeHandle5 d,NativeThingHandle c,int e,bool f) {

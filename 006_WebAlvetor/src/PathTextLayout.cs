@@ -108,7 +108,7 @@ internal sealed partial class PathTextLayout
 	/// </summary>
 	private void LoadFont() {
 		if ( AddFont() ) {
-			InstalledFont[] fonts = InstalledFont.Parse( GetCanvas().Doc.GetInfo( GetFontId(), ManifestStrings.ResolveString( -42008641 ) ) );
+			InstalledFont[] fonts = InstalledFont.FindByName( GetCanvas().Doc.GetInfo( GetFontId(), ManifestStrings.ResolveString( -42008641 ) ) );
 			if ( fonts.Length >= 1 ) {
 				font = fonts[ 0 ];
 				return;

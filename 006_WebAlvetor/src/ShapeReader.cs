@@ -220,7 +220,7 @@ internal partial struct ShapeReader : IDisposable {
 
             // A non-zero mode uses the fixed timing value 3, and no timing field is read from the
             // stream.
-            if ( item.source.GetMode() != 0 )
+            if ( item.source.GetJoin() != 0 )
                 item.timing.SetInteger( 3 );
             else {
                 if ( !reader.TryReadUInt16( buffer, ref item.timing.Raw ) )
@@ -230,7 +230,7 @@ internal partial struct ShapeReader : IDisposable {
 
             // A curve flag means the record carries a full paint. Otherwise the record has two
             // inline RGBA colours stored as a solid-style paint.
-            if ( item.source.HasCurve() ) {
+            if ( item.source.IsFilled() ) {
                 var err = ReadPaint( source, ref item.curve, ref dataSize );
                 if ( err != null )
                     return err;

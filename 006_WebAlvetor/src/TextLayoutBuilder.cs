@@ -188,7 +188,7 @@ internal sealed class TextLayoutBuilder
 	{
 		if (textOperation == null)
 		{
-			textOperation = new TextOperation(pageContents.GetPageSource());
+			textOperation = new TextOperation(pageContents.GetDocument());
 			textOperation.SetDocument(pageContents);
 		}
 		return textOperation;
@@ -198,7 +198,7 @@ internal sealed class TextLayoutBuilder
 	{
 		if (linkCollector == null)
 		{
-			linkCollector = new LinkCollector(pageContents.GetPageSource());
+			linkCollector = new LinkCollector(pageContents.GetDocument());
 			linkCollector.SetDocument(pageContents);
 		}
 		return linkCollector;
@@ -394,9 +394,9 @@ internal sealed class TextLayoutBuilder
 		collector.SetIncludeLinks(false);
 		IList<TileSet> tileSets = collector.CollectLinks();
 		Dictionary<RenderTile, string> tileLinks = new Dictionary<RenderTile, string>();
-		if (pageContents.GetPageSource().webRenderer != null)
+		if (pageContents.GetDocument().webRenderer != null)
 		{
-			List<PageRenderer.JumpLink> jumpLinks = pageContents.GetPageSource().webRenderer.GetAllJumpLinks();
+			List<PageRenderer.JumpLink> jumpLinks = pageContents.GetDocument().webRenderer.GetAllJumpLinks();
 			if (jumpLinks.Count > 0)
 			{
 				Dictionary<int, List<PageRenderer.JumpLink>> linksByPage = new Dictionary<int, List<PageRenderer.JumpLink>>();
@@ -504,8 +504,8 @@ internal sealed class TextLayoutBuilder
 			// Setting PageNumber changes the current page of the shared page source, and the
 			// lookup on the next line depends on it. The page source is left on the last loaded
 			// page.
-			pageContents.GetPageSource().PageNumber = pageId;
-			PageRef page = pageContents.GetPageSource().IndirectObjectStore[pageContents.GetPageSource().CurrentPage] as PageRef;
+			pageContents.GetDocument().PageNumber = pageId;
+			PageRef page = pageContents.GetDocument().IndirectObjectStore[pageContents.GetDocument().CurrentPage] as PageRef;
 			Annotation2[] fields = page.GetFormFields();
 			if (Atom.GetChild(page.Content, "igframeset") == null)
 			{
@@ -517,7 +517,7 @@ internal sealed class TextLayoutBuilder
 				{
 					continue;
 				}
-				string text = pageContents.GetPageSource().GetInfo(field.ObjectId, "userText");
+				string text = pageContents.GetDocument().GetInfo(field.ObjectId, "userText");
 				// Text generated for a field is stored back as userText, so later builds reuse it
 				// and do not generate it again.
 				if (string.IsNullOrEmpty(text))
@@ -530,7 +530,7 @@ internal sealed class TextLayoutBuilder
 					{
 						text = field.Subtype + " split";
 					}
-					pageContents.GetPageSource().SetInfo(field.ObjectId, "userText", text);
+					pageContents.GetDocument().SetInfo(field.ObjectId, "userText", text);
 				}
 				TextLine line = new TextLine(new TextBlock(blockIndex++, page.ObjectId, field, text));
 				line.IsOpen = GetTextExtractor().GetJustification() != TextStyle3.Justification.Full;
@@ -542,7 +542,7 @@ internal sealed class TextLayoutBuilder
 
 	private void SortLinesByPage()
 	{
-		PageRef[] pages = pageContents.GetPageSource().IndirectObjectStore.Catalog.Pages.GetPageArray();
+		PageRef[] pages = pageContents.GetDocument().IndirectObjectStore.Catalog.Pages.GetPageArray();
 		SortedDictionary<int, int> pageOrder = new SortedDictionary<int, int>();
 		for (int i = 0; i < pages.Length; i++)
 		{
@@ -598,7 +598,7 @@ internal sealed class TextLayoutBuilder
 			List<Cluster> items = Cluster.WrapItems(lines, start, count);
 			// The region takes the page of its first item. If there are no items, or the item does
 			// not resolve to a PageRef, the region is skipped, but start still moves forward.
-			PageRef page = ((items.Count <= 0) ? null : (pageContents.GetPageSource().IndirectObjectStore[items[0].GetItemIndex()] as PageRef));
+			PageRef page = ((items.Count <= 0) ? null : (pageContents.GetDocument().IndirectObjectStore[items[0].GetItemIndex()] as PageRef));
 			if (page != null)
 			{
 				Cluster region = null;
@@ -1458,8 +1458,8 @@ internal sealed class TextLayoutBuilder
 		{
 			return string.Empty;
 		}
-		int currentPage = pageContents.GetPageSource().CurrentPage;
-		bool measureFromTop = pageContents.GetPageSource().MeasureFromTop;
+		int currentPage = pageContents.GetDocument().CurrentPage;
+		bool measureFromTop = pageContents.GetDocument().MeasureFromTop;
 		// The page source current page and its measuring direction are restored even if printing
 		// the tree throws.
 		try
@@ -1478,8 +1478,8 @@ internal sealed class TextLayoutBuilder
 		}
 		finally
 		{
-			pageContents.GetPageSource().CurrentPage = currentPage;
-			pageContents.GetPageSource().MeasureFromTop = measureFromTop;
+			pageContents.GetDocument().CurrentPage = currentPage;
+			pageContents.GetDocument().MeasureFromTop = measureFromTop;
 		}
 	}
 

@@ -31,9 +31,9 @@ internal abstract class XmlEntryReader {
 		foreach(KeyValuePair<int, PageContents.CacheEntry> item in Source.GetLoadedEntries()) {
 			// The shared page source is moved to each page number before that page's entries are
 			// read and processed.
-			Source.GetPageSource().PageNumber = item.Key;
-			ReadEntries(Source.GetPageSource(), item.Value.Text);
-			ProcessEntries(Source.GetPageSource());
+			Source.GetDocument().PageNumber = item.Key;
+			ReadEntries(Source.GetDocument(), item.Value.Text);
+			ProcessEntries(Source.GetDocument());
 		}
 	}
 	private void ReadEntries(Document2 context, DeferredText Data) {

@@ -1535,7 +1535,7 @@ internal sealed partial class XpsDocumentWriter : ChangeInfo, IDisposable
 			// If creating the map gives an empty handle, an empty pipe is returned and creation is
 			// tried again on the next call.
 			if (m_pipeMap.IsSatisfied()) return default(NativeHandle8);
-			string txt_id = RecolorOperation.BuildPipeName(null, null, null, null, 1, 0);
+			string txt_id = RecolorOperation.BuildProfileKey(null, null, null, null, 1, 0);
 			m_pipe = m_page.ResolveObject(m_pipeMap, txt_id, ColorOptions.CmykName, ColorOptions.GrayName);
 		}
 		return m_pipe;

@@ -682,7 +682,7 @@ internal sealed class FontDescriptor : IDisposable {
     /// </summary>
     private int[] LoadWidths() {
         if (widths == null && this.HasWidths()) {
-            InstalledFont[] fonts = InstalledFont.FindByFamily(this.GetFamilyName());
+            InstalledFont[] fonts = InstalledFont.FindFamily(this.GetFamilyName());
             if (fonts != null && fonts.Length != 0) {
                 InstalledFont rec = fonts[0];
                 widths = rec.CharWidths;

@@ -265,7 +265,7 @@ namespace WebAlvetor.ImageGlue7
 			{
         // The font id must be valid here, since the name used to look up the installed font comes
         // from the document.
-        InstalledFont[] fonts = InstalledFont.Find(this.Canvas.Doc.GetInfo(this.FontId, ManifestStrings.ResolveString(-42008641)));
+        InstalledFont[] fonts = InstalledFont.FindByName(this.Canvas.Doc.GetInfo(this.FontId, ManifestStrings.ResolveString(-42008641)));
 				if (fonts.Length >= 1)
 				{
 					mFont = fonts[0];

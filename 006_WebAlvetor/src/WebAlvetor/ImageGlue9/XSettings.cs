@@ -262,7 +262,7 @@ public static partial class XSettings
 	[Description( "Register and install trial license." )]
 	public static string[] FontUnload( string name ) {
 		var r = new List<string>();
-		foreach ( var f in InstalledFont.Find( name ) ) {
+		foreach ( var f in InstalledFont.FindByName( name ) ) {
 			try {
 				// The name is read before Release so it can still be reported. A font whose name
 				// read or release throws is skipped and left out of the result, and the result is
