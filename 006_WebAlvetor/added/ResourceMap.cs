@@ -13,7 +13,7 @@ internal partial class ResourceMap
 		Writer = writer;
 	}
 
-	public bool IsNamed
+	public bool AnyNameUnresolved
 	{
 		get { return HasUnresolvedName; }
 	}

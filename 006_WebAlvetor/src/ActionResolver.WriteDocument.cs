@@ -356,8 +356,8 @@ internal sealed partial class ActionResolver : PdfLexerBase {
 			if (chunkHandlers != null) {
 				for (int j = 0; j < chunkHandlers.Count; j++) {
 					ResourceMap map = chunkHandlers[j];
-					// Only unnamed resource maps contribute slots to the stroke-width check.
-					if (!map.IsNamed) {
+					// Only resource maps whose names all resolved contribute slots to the stroke-width check.
+					if (!map.AnyNameUnresolved) {
 						slotCount += map.Cache.Count;
 					}
 				}
@@ -374,7 +374,7 @@ internal sealed partial class ActionResolver : PdfLexerBase {
 			int position = 0;
 			for (int j = 0; j < chunkHandlers.Count; j++) {
 				ResourceMap map = chunkHandlers[j];
-				if (!map.IsNamed) {
+				if (!map.AnyNameUnresolved) {
 					foreach (KeyValuePair<string, ResourceMap.Slot> pair in map.Cache) {
 						sortedKeys[position] = pair.Value.ObjectId;
 						sortedValues[position].Set(pair.Value.Offset, map, pair.Key);
@@ -644,7 +644,7 @@ internal sealed partial class ActionResolver : PdfLexerBase {
 		if (sortedKeys != null) {
 			for (int j = 0; j < chunkHandlers.Count; j++) {
 				ResourceMap map = chunkHandlers[j];
-				if (map.IsNamed || map.Cache.Count > 0) {
+				if (map.AnyNameUnresolved || map.Cache.Count > 0) {
 					map.Writer.WriteEntry(this, IsFlagFive() ? OperatorToken.Notice() : OperatorToken.Info(), ManifestStrings.ResolveString(-42269602));
 				}
 			}

@@ -78,7 +78,7 @@ internal class ShapeElement4 : StyledElementBase
             }
             else if (Reader.LocalName == ManifestStrings.ResolveString(-42220002))
             {
-                ElementNode element = new ElementNode(Context, ParentNode);
+                ElementNode element = new ElementNode(Context, Level);
 
                 if (element.IsVisible())
                 {
