@@ -396,18 +396,18 @@ internal partial struct FontDescriptor2 : IPositionable<FontDescriptor2, FontFac
 	}
 
 	/// <summary>
-	/// Scales the size by GlyphCount/Descender before converting to pixels. A zero Descender makes
+	/// Scales the size by LineSpacing/EmHeight before converting to pixels. A zero EmHeight makes
 	/// this division yield infinity or NaN.
 	/// </summary>
 	public double Width() {
-		return UnitConversion.ConvertLength( units, NativeGraphicsUnit.Pixel, size * core.GlyphCount() / core.Descender() );
+		return UnitConversion.ConvertLength( units, NativeGraphicsUnit.Pixel, size * core.LineSpacing() / core.EmHeight() );
 	}
 
 	public double Width( double resolution ) {
-		return UnitConversion.ConvertWithResolution( units, NativeGraphicsUnit.Pixel, resolution, size * core.GlyphCount() / core.Descender() );
+		return UnitConversion.ConvertWithResolution( units, NativeGraphicsUnit.Pixel, resolution, size * core.LineSpacing() / core.EmHeight() );
 	}
 
 	public double Width( IGraphicsContext<HandleHolder> context ) {
-		return UnitConversion.ConvertWithResolution( units, context.GetBrush(), context.MiterLimit(), size * core.GlyphCount() / core.Descender() );
+		return UnitConversion.ConvertWithResolution( units, context.GetBrush(), context.MiterLimit(), size * core.LineSpacing() / core.EmHeight() );
 	}
 }

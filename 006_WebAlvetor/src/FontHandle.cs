@@ -103,19 +103,19 @@ internal partial struct FontHandle : IValidatable, System.IEquatable<FontHandle>
     public string FullName() {
         return this.GetStringOption(LookupKeys2.LookupKey017, 0);
     }
-    public int Ascender() {
+    public int Baseline() {
         return this.GetIntOption(LookupKeys2.LookupKey021, 0);
     }
-    public int Descender() {
+    public int EmHeight() {
         return this.GetIntOption(LookupKeys2.LookupKey022, 0);
     }
-    public int LineGap() {
+    public int Ascender() {
         return this.GetIntOption(LookupKeys2.LookupKey023, 0);
     }
-    public int UnitsPerEm() {
+    public int Descender() {
         return this.GetIntOption(LookupKeys2.LookupKey024, 0);
     }
-    public int GlyphCount() {
+    public int LineSpacing() {
         return this.GetIntOption(LookupKeys2.LookupKey025, 0);
     }
     public bool HasKerning() {

@@ -256,15 +256,15 @@ internal sealed class SampleFormat {
             return nativeValue.GetName();
         return fallbackName;
     }
-    public int GetByteCount(IImageData data) {
+    public int GetEmHeight(IImageData data) {
         // data must be a TextStyle at runtime, or the cast throws InvalidCastException. The same
         // applies to the two methods below.
         return nativeValue.GetEmHeight((TextStyle)data);
     }
-    public int GetRowStride(IImageData data) {
-        return nativeValue.GetWeight((TextStyle)data);
+    public int GetCellAscent(IImageData data) {
+        return nativeValue.GetCellAscent((TextStyle)data);
     }
-    public int GetChannelCount(IImageData data) {
-        return nativeValue.GetOrder((TextStyle)data);
+    public int GetCellDescent(IImageData data) {
+        return nativeValue.GetCellDescent((TextStyle)data);
     }
 }

@@ -478,22 +478,22 @@ internal partial struct FontFace : IStringAccessor<FontFace> {
             // Metric getters throw when the requested style cannot be resolved, so call
             // IsSupported first.
             if (b.IsSatisfied()){throw new ArgumentException();}
-            return b.Descender();
+            return b.EmHeight();
   }
-  public int GetWeight(TextStyle a) {
+  public int GetCellAscent(TextStyle a) {
             var b=this.GetStyledFace(a);
             if (b.IsSatisfied()){throw new ArgumentException();}
-            return b.LineGap();
+            return b.Ascender();
   }
-  public int GetOrder(TextStyle a) {
+  public int GetCellDescent(TextStyle a) {
             var b=this.GetStyledFace(a);
             if (b.IsSatisfied()){throw new ArgumentException();}
-            return -b.UnitsPerEm();
+            return -b.Descender();
   }
-  public int GetGlyphCount(TextStyle a) {
+  public int GetLineSpacing(TextStyle a) {
             var b=this.GetStyledFace(a);
             if (b.IsSatisfied()){throw new ArgumentException();}
-            return b.GlyphCount();
+            return b.LineSpacing();
   }
 }
 

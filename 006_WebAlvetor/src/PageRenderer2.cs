@@ -567,23 +567,23 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 			double boldExtra = 0.0;
 			double slantExtra = 0.0;
 
-			// Bold widens the text by 3% of the height. Synthetic slant adds 15% scaled by lineGap
-			// / descender, and a descender of zero makes that term divide by zero.
+			// Bold widens the text by 3% of the height. Synthetic slant adds 15% scaled by ascender
+			// / emHeight, and an emHeight of zero makes that term divide by zero.
 			if ((fs & TextStyle.Bold) != 0)
 				boldExtra = 0.03;
 			if (_font.IsVisible())
 				slantExtra = 0.15;
 
-			int lineGap = fc.Handle.LineGap();
-			int unitsPerEm = fc.Handle.UnitsPerEm();
+			int ascender = fc.Handle.Ascender();
 			int descender = fc.Handle.Descender();
+			int emHeight = fc.Handle.EmHeight();
 
-			fc.Handle.GlyphCount();
+			fc.Handle.LineSpacing();
 
 			// Width is in thousandths of an em. For textWidth 500 at height 12 with no
 			// adjustments, the result is 12 * 0.5 = 6.
-			f = new Point2D3(scaledHeight * ((((double)textWidth) / 1000) + boldExtra + (slantExtra * lineGap / descender)),
-				scaledWidthOfSpace * (lineGap - unitsPerEm) / descender);
+			f = new Point2D3(scaledHeight * ((((double)textWidth) / 1000) + boldExtra + (slantExtra * ascender / emHeight)),
+				scaledWidthOfSpace * (ascender - descender) / emHeight);
 		}
 
 		return f;

@@ -438,8 +438,8 @@ internal interface IStringAccessor<T>
 	string GetNameAt(int index);
 	bool IsSupported(TextStyle style);
 	int GetEmHeight(TextStyle style);
-	int GetWeight(TextStyle style);
-	int GetOrder(TextStyle style);
+	int GetCellAscent(TextStyle style);
+	int GetCellDescent(TextStyle style);
 	int GetRank(TextStyle style);
 }
 

@@ -145,14 +145,14 @@ namespace WebAlvetor.ImageGlue8 {
 		/// </summary>
 		/// <param name="style">FontStyle to test</param>
 		/// <returns>Number of Font.Unit between baseline and Ascent.</returns>
-		public int GetCellAscent(FontStyle style) { return _family.GetWeight((TextStyle)style); }
+		public int GetCellAscent(FontStyle style) { return _family.GetCellAscent((TextStyle)style); }
 
 		/// <summary>
 		/// Gets units of distance between the baseline and the descent line
 		/// </summary>
 		/// <param name="style">FontStyle to test</param>
 		/// <returns>Number of Font.Unit between baseline and Descent.</returns>
-		public int GetCellDescent(FontStyle style) { return _family.GetOrder((TextStyle)style); }
+		public int GetCellDescent(FontStyle style) { return _family.GetCellDescent((TextStyle)style); }
 
 		/// <summary>
 		/// Gets the Em height of a specified font style in the specified font family.
@@ -166,7 +166,7 @@ namespace WebAlvetor.ImageGlue8 {
 		/// </summary>
 		/// <param name="style">FontStyle to use</param>
 		/// <returns>Number of Font.Unit between line spacing.</returns>
-		public int GetLineSpacing(FontStyle style) { return _family.GetGlyphCount((TextStyle)style); }
+		public int GetLineSpacing(FontStyle style) { return _family.GetLineSpacing((TextStyle)style); }
 		#endregion
 	}
 }

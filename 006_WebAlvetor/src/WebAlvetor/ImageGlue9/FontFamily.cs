@@ -147,11 +147,11 @@ namespace WebAlvetor.ImageGlue9
 		}
 
 		public int GetCellAscent( FontStyle style ) {
-			return _family.GetWeight( (TextStyle) style );
+			return _family.GetCellAscent( (TextStyle) style );
 		}
 
 		public int GetCellDescent( FontStyle style ) {
-			return _family.GetOrder( (TextStyle) style );
+			return _family.GetCellDescent( (TextStyle) style );
 		}
 
 		public int GetEmHeight( FontStyle style ) {
@@ -159,7 +159,7 @@ namespace WebAlvetor.ImageGlue9
 		}
 
 		public int GetLineSpacing( FontStyle style ) {
-			return _family.GetGlyphCount( (TextStyle) style );
+			return _family.GetLineSpacing( (TextStyle) style );
 		}
 
 	}
