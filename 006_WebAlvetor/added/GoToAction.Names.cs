@@ -2,5 +2,5 @@
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class GoToAction {
-	internal void SetSlot(SlotElement value) { Head = SetElement<SlotElement>(ManifestStrings.ResolveString(-42023050), false, null, value); }
+	internal void SetSlot(SlotElement value) { Slot = SetElement<SlotElement>(ManifestStrings.ResolveString(-42023050), false, null, value); }
 }

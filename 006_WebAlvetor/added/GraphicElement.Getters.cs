@@ -1,10 +1,10 @@
 using WebAlvetor.IG.Elements;
 
 internal sealed partial class GraphicElement {
-	internal FormFieldElement2 GetField() { if (Transform == null) { Transform = GetElement<FormFieldElement2>(ManifestStrings.ResolveString(-42071027), false, null); } return Transform; }
+	internal FormFieldElement2 GetField() { if (Field == null) { Field = GetElement<FormFieldElement2>(ManifestStrings.ResolveString(-42071027), false, null); } return Field; }
 	internal NumericArrayElement2 GetBackground() { if (Background == null) { Background = GetElement<NumericArrayElement2>(ManifestStrings.ResolveString(-42070764), false, null); } return Background; }
-	internal ContainerElement12 GetNames() { if (Stroke == null) { Stroke = GetElement<ContainerElement12>(ManifestStrings.ResolveString(-42012017), false, null); } return Stroke; }
-	internal NamedElement6 GetLink() { if (Shadow == null) { Shadow = GetElement<NamedElement6>(ManifestStrings.ResolveString(-42011671), false, null); } return Shadow; }
+	internal ContainerElement12 GetNames() { if (Names == null) { Names = GetElement<ContainerElement12>(ManifestStrings.ResolveString(-42012017), false, null); } return Names; }
+	internal NamedElement6 GetLink() { if (Link == null) { Link = GetElement<NamedElement6>(ManifestStrings.ResolveString(-42011671), false, null); } return Link; }
 	internal ImageElement2 GetAnchor() { if (Anchor == null) { Anchor = GetElement<ImageElement2>(ManifestStrings.ResolveString(-42011693), true, null); } return Anchor; }
 	internal AtomicArrayElement<double> GetDoubleValues() { if (DoubleValues == null) { DoubleValues = GetAtomicArrayElement<double>(ManifestStrings.ResolveString(-42011725), true, AtomicTypes.Numbers); } return DoubleValues; }
 	internal AtomicArrayElement<string> GetStringValues() { if (StringValues == null) { StringValues = GetAtomicArrayElement<string>(ManifestStrings.ResolveString(-42011767), true, AtomicTypes.Names); } return StringValues; }

@@ -9,7 +9,7 @@ internal sealed partial class GoToAction : SimpleElement3
  [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
  protected AtomicArrayElement<string> Keys ;
  [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
- protected SlotElement Head ;
+ protected SlotElement Slot ;
  [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
  protected ContainerElement15 Tail ;
  [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -304,7 +304,7 @@ public override void ResetElements ()
 {
 base .ResetElements () ;
 Keys =null ;
-Head =null ;
+Slot =null ;
 Tail =null ;
 Parent =null ;
 Link =null ;
