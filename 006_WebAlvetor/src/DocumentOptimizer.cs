@@ -1056,7 +1056,7 @@ internal sealed class DocumentOptimizer
         public int TargetHeight;
         public PixMap Image;
         public CompressionMethod Filter;
-        public int Predictor;
+        public int BitsPerComponent;
         public double? Resolution;
         public double GrayTolerance;
         public ImagePlan GrayPlan;
@@ -1082,7 +1082,7 @@ internal sealed class DocumentOptimizer
             this.Image = a;
             this.Filter = b;
             this.Quality = e;
-            this.Predictor = f;
+            this.BitsPerComponent = f;
             this.Log = i;
         }
 
@@ -1117,7 +1117,7 @@ internal sealed class DocumentOptimizer
             this.Image = a;
             this.Filter = g;
             this.Quality = m;
-            this.Predictor = n;
+            this.BitsPerComponent = n;
             this.Resolution = f;
             this.Log = p;
         }
@@ -1131,7 +1131,7 @@ internal sealed class DocumentOptimizer
                 + $"{ManifestStrings.ResolveString(-42379005)}{(Image != null ? Image.ObjectId.ToString() : none)}{separator}"
                 + $"{ManifestStrings.ResolveString(-42378979)}{Filter}{separator}"
                 + $"{ManifestStrings.ResolveString(-42378912)}{Quality}{separator}"
-                + $"{ManifestStrings.ResolveString(-42378892)}{Predictor}{separator}"
+                + $"{ManifestStrings.ResolveString(-42378892)}{BitsPerComponent}{separator}"
                 + $"{ManifestStrings.ResolveString(-42378940)}{(Resolution.HasValue ? Resolution.Value.ToString(ManifestStrings.ResolveString(-42188554)) : none)}{separator}"
                 + $"{ManifestStrings.ResolveString(-42378923)}{GrayTolerance}{separator}"
                 + $"{ManifestStrings.ResolveString(-42378825)}{(GrayPlan != null ? ManifestStrings.ResolveString(-42378852) : none)}{separator}"
@@ -1268,9 +1268,9 @@ internal sealed class DocumentOptimizer
                     if (!same)
                     {
                         Image.Decompress();
-                        if (Predictor > 0)
+                        if (BitsPerComponent > 0)
                         {
-                            Image.ConvertBitsPerComponent(Predictor);
+                            Image.ConvertBitsPerComponent(BitsPerComponent);
                         }
                         Image.CanEncode();
                     }
@@ -1279,9 +1279,9 @@ internal sealed class DocumentOptimizer
                     if (!same)
                     {
                         Image.Decompress();
-                        if (Predictor > 0)
+                        if (BitsPerComponent > 0)
                         {
-                            Image.ConvertBitsPerComponent(Predictor);
+                            Image.ConvertBitsPerComponent(BitsPerComponent);
                         }
                         Image.CanDecode();
                     }
@@ -1290,9 +1290,9 @@ internal sealed class DocumentOptimizer
                     if (!same)
                     {
                         Image.Decompress();
-                        if (Predictor > 0)
+                        if (BitsPerComponent > 0)
                         {
-                            Image.ConvertBitsPerComponent(Predictor);
+                            Image.ConvertBitsPerComponent(BitsPerComponent);
                         }
                         Image.IsWellFormed();
                     }
@@ -1301,9 +1301,9 @@ internal sealed class DocumentOptimizer
                     if (!same)
                     {
                         Image.Decompress();
-                        if (Predictor > 0)
+                        if (BitsPerComponent > 0)
                         {
-                            Image.ConvertBitsPerComponent(Predictor);
+                            Image.ConvertBitsPerComponent(BitsPerComponent);
                         }
                         Image.Invert();
                     }
@@ -1315,9 +1315,9 @@ internal sealed class DocumentOptimizer
                     if (!same || Quality < 100)
                     {
                         Image.Decompress();
-                        if (Predictor > 0)
+                        if (BitsPerComponent > 0)
                         {
-                            Image.ConvertBitsPerComponent(Predictor);
+                            Image.ConvertBitsPerComponent(BitsPerComponent);
                         }
                         Image.Threshold(Quality);
                     }
@@ -1326,9 +1326,9 @@ internal sealed class DocumentOptimizer
                     if (!same || Quality < 100)
                     {
                         Image.Decompress();
-                        if (Predictor > 0)
+                        if (BitsPerComponent > 0)
                         {
-                            Image.ConvertBitsPerComponent(Predictor);
+                            Image.ConvertBitsPerComponent(BitsPerComponent);
                         }
                         Image.Posterize(Quality);
                     }
@@ -1337,9 +1337,9 @@ internal sealed class DocumentOptimizer
                     if (!same)
                     {
                         Image.Decompress();
-                        if (Predictor > 0)
+                        if (BitsPerComponent > 0)
                         {
-                            Image.ConvertBitsPerComponent(Predictor);
+                            Image.ConvertBitsPerComponent(BitsPerComponent);
                         }
                         Image.IsDecodable();
                     }
@@ -1348,9 +1348,9 @@ internal sealed class DocumentOptimizer
                     if (!same)
                     {
                         Image.Decompress();
-                        if (Predictor > 0)
+                        if (BitsPerComponent > 0)
                         {
-                            Image.ConvertBitsPerComponent(Predictor);
+                            Image.ConvertBitsPerComponent(BitsPerComponent);
                         }
                         Image.Grayscale();
                     }
