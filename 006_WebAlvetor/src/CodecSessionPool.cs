@@ -61,7 +61,7 @@ internal sealed class TiledImageEncoder<T, T2> : IDisposable
 		transform = new AffineMatrix3();
 		// The plan is set only after opening, because the image's own dimensions become both the
 		// saved size and the padded size (no padding).
-		SetTransformationPlan(imMe.GetLength(), imMe.GetHeight(), false);
+		SetTransformationPlan(imMe.GetWidth(), imMe.GetHeight(), false);
 	}
 
 	public TiledImageEncoder(DeferredTag tag, PdfImageSupport.ImageFlags flags, StateStack<T, T2>.StackFrame frame, AffineMatrix3 matrix, bool t) {

@@ -323,7 +323,7 @@ internal abstract class DisposableBase : IDisposable
 {
     public abstract void Dispose();
 
-    public abstract int GetLength();
+    public abstract int GetWidth();
 
     public abstract int GetHeight();
 }

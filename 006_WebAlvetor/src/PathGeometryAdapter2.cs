@@ -473,9 +473,9 @@ internal partial struct PathGeometryAdapter2 : PdfImageSupport.ICodec<PathGeomet
 		}
 
 		/// <summary>
-		/// GetLength returns the pixel width.
+		/// GetWidth returns the pixel width.
 		/// </summary>
-		public override int GetLength() => this.bitmap.PixelWidth;
+		public override int GetWidth() => this.bitmap.PixelWidth;
 		public override int GetHeight() => this.bitmap.PixelHeight;
 	}
 }
