@@ -2,7 +2,7 @@ using System;
 
 internal sealed partial class PixMap
 {
-    internal bool Matches(PixMap other, h flags)
+    internal bool Matches(PixMap other, PixMapCompareFlags flags)
     {
         bool result = this.NativeHandle.Compare(other.NativeHandle, (int)flags) != 0;
         GC.KeepAlive(this);
@@ -10,7 +10,7 @@ internal sealed partial class PixMap
         return result;
     }
 
-    internal int GetHash(h flags)
+    internal int GetHash(PixMapCompareFlags flags)
     {
         return GetHash((int)flags);
     }

@@ -1185,7 +1185,7 @@ internal partial class Document2 : IDisposable
 	
 	private void SaveRendered(System.IO.Stream a)
 	{
-		StreamWriter b = new StreamWriter(new l(a));
+		StreamWriter b = new StreamWriter(new NonClosingWriteStream(a));
 		try
 		{
 			int c = PageCount;

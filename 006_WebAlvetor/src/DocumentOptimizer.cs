@@ -198,7 +198,7 @@ internal sealed class DocumentOptimizer
                         {
                             // Hashes only group candidates; the full comparison decides, so a hash
                             // collision never merges different masks.
-                            if (b2.Matches(m, h.PixelFormat))
+                            if (b2.Matches(m, PixMapCompareFlags.PixelFormat))
                             {
                                 if (isAlpha) tileSet.GetPage().ImageMask = b2;
                                 else tileSet.GetPage().SoftMask = b2;
@@ -246,7 +246,7 @@ internal sealed class DocumentOptimizer
             {
                 foreach (TileSet check in shashel)
                 {
-                    if (check.GetPage().Matches(tileSet.GetPage(), h.PixelFormat))
+                    if (check.GetPage().Matches(tileSet.GetPage(), PixMapCompareFlags.PixelFormat))
                     {
                         foreach (RenderTile img in tileSet.GetTiles())
                         {
@@ -312,7 +312,7 @@ internal sealed class DocumentOptimizer
         {
             a.SetValue(ManifestStrings.ResolveString(-42377914), a.GetValue(ManifestStrings.ResolveString(-42377904)));
         }
-        return a.GetHash(h.PixelFormat);
+        return a.GetHash(PixMapCompareFlags.PixelFormat);
     }
 
     private IDictionary<int, ImagePlan> PlanImages(LinkCollector a, ICollection<TileSet> b, IDictionary<int, CancelArgs> e)

@@ -1,5 +1,5 @@
 [System.Flags]
-internal enum h
+internal enum PixMapCompareFlags
 {
     PixelFormat = 1,
 }

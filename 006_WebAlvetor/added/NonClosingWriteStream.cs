@@ -1,11 +1,11 @@
 using System;
 using System.IO;
 
-internal sealed class l : Stream
+internal sealed class NonClosingWriteStream : Stream
 {
 	private readonly Stream inner;
 
-	public l(Stream inner)
+	public NonClosingWriteStream(Stream inner)
 	{
 		this.inner = inner;
 	}
