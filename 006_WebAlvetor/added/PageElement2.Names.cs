@@ -1,5 +1,5 @@
 // PageElement2's RectangleElement entry (its one field of that type, Frame) as its subclasses' builders
-// set it (AttributedElement's form-field builders, PairElement's in aic, ActionReader and PageRenderer): SetRect stores
+// set it (AttributedElement's form-field builders, PairElement's in NativeBackedList.cs, ActionReader and PageRenderer): SetRect stores
 // with Element.SetElement under GetFrame's key and flags.
 using WebAlvetor.IG.Elements;
 

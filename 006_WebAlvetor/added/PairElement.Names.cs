@@ -1,6 +1,6 @@
-// PairElement's entries as aic's builder reads and writes them; each name is the one field of its element
+// PairElement's entries as the builder in NativeBackedList.cs reads and writes them; each name is the one field of its element
 // type: GetHeader/SetHeader = the HeaderFooterElement entry, SetBody = the ContainerElement11 entry
-// (GetTrailing; aic hands it the section it filled). Setters store with Element.SetElement under the getter's key
+// (GetTrailing; that builder hands it the section it filled). Setters store with Element.SetElement under the getter's key
 // and flags; SetRect is PageElement2's.
 using WebAlvetor.IG.Elements;
 

@@ -47,6 +47,6 @@ internal sealed partial class PdfColor
 
 
 	// ImageGlueHelpers.FormatRectangle hands a Color32 as (G, B, A, R): Color32 keeps the alpha first (R) and then red,
-	// green, blue (G, B, A), as its FromBytes callers, the transform in cxs (red scale on G, green on B, blue on A) and
+	// green, blue (G, B, A), as its FromBytes callers, the transform in ColorTransform3.cs (red scale on G, green on B, blue on A) and
 	// InvariantNumbers.FormatTriple (the colour's three bytes G, B, A) use it: red, green, blue, alpha = SetRgb's four ints.
 }

@@ -162,7 +162,7 @@ public struct Color : IEquatable<Color>
 
     public override bool Equals(object obj) => obj is Color && Equals((Color)obj);
 
-    // The callers compare colours with != (ImageGlue8 ImageGlue.NET9, ImageGlue9 file0): the value equality above.
+    // The callers compare colours with != (ImageGlue8 ImageGlue.NET9, ImageGlue9 Colors): the value equality above.
     public static bool operator ==(Color left, Color right) => left.Equals(right);
 
     public static bool operator !=(Color left, Color right) => !left.Equals(right);
