@@ -196,7 +196,7 @@ internal partial struct FontDescriptor2 : IPositionable<FontDescriptor2, FontFac
 		if ( core.IsSatisfied() ) {
 			return false;
 		}
-		family = core.FamilyName();
+		family = core.FullName();
 		original = fontName;
 		units = NativeGraphicsUnit.Point;
 		size = fontSize;
@@ -210,7 +210,7 @@ internal partial struct FontDescriptor2 : IPositionable<FontDescriptor2, FontFac
 	/// </summary>
 	public void Apply( in FontDescriptor2 other, TextStyle style ) {
 		core = DeriveOrFallback( other.core, style, false );
-		family = core.FamilyName();
+		family = core.FullName();
 		original = other.original;
 		units = other.units;
 		size = other.size;
@@ -237,7 +237,7 @@ internal partial struct FontDescriptor2 : IPositionable<FontDescriptor2, FontFac
 	public void Apply( string fontName, double fontSize, TextStyle style, NativeGraphicsUnit unit ) {
 		FontHandle found = FontHandle.Find( fontName );
 		core = found.IsSatisfied() ? FromKeywords( fontName, style ) : DeriveOrFallback( found, style, true );
-		family = core.FamilyName();
+		family = core.FullName();
 		original = fontName;
 		units = unit;
 		size = fontSize;
@@ -261,7 +261,7 @@ internal partial struct FontDescriptor2 : IPositionable<FontDescriptor2, FontFac
 	/// </summary>
 	public void Move( in FontFace face, double fontSize, TextStyle style, NativeGraphicsUnit unit ) {
 		core = DeriveOrFallback( face.BaseFace, style, face.Synthesize );
-		family = core.FamilyName();
+		family = core.FullName();
 		units = unit;
 		size = fontSize;
 		ff = style;
@@ -269,15 +269,15 @@ internal partial struct FontDescriptor2 : IPositionable<FontDescriptor2, FontFac
 
 	/// <summary>
 	/// When derivation reports IsSatisfied, it falls back to a built-in family chosen from the
-	/// source handle. Underlined goes to C, fixed pitch to A, and everything else to B.
+	/// source handle. Fixed pitch goes to C, serif to A, and everything else to B.
 	/// </summary>
 	static FontHandle DeriveOrFallback( FontHandle handle, TextStyle style, bool exact ) {
 		FontHandle derived = FontFace.DeriveFace( handle, style, exact );
 		if ( !derived.IsSatisfied() ) {
 			return derived;
 		}
-		if ( !handle.IsUnderlined() ) {
-			if ( !handle.IsFixedPitch() ) {
+		if ( !handle.IsFixedPitch() ) {
+			if ( !handle.IsSerif() ) {
 				return StyledB( style );
 			}
 			return StyledA( style );
@@ -337,12 +337,12 @@ internal partial struct FontDescriptor2 : IPositionable<FontDescriptor2, FontFac
 
 	/// <summary>
 	/// Drops the Bold and Italic bits that the face already provides, so the result lists only the
-	/// styles that still have to be simulated. Faces with a Stretch value of 700 or more count as
+	/// styles that still have to be simulated. Faces with a Weight value of 700 or more count as
 	/// bold.
 	/// </summary>
 	public TextStyle GetStyleMask() {
 		TextStyle style = ff;
-		if ( core.Stretch() >= 700 )
+		if ( core.Weight() >= 700 )
 			style &= ~TextStyle.Bold;
 		if ( core.IsItalic() )
 			style &= ~TextStyle.Italic;

@@ -73,34 +73,34 @@ internal partial struct FontHandle : IValidatable, System.IEquatable<FontHandle>
     public bool IsBold() {
         return this.GetIntOption(LookupKeys2.LookupKey009, 0) != 0;
     }
-    public int Weight() {
+    public int FontKind() {
         return this.GetIntOption(LookupKeys2.LookupKey010, 0);
     }
-    public int Stretch() {
+    public int Weight() {
         return this.GetIntOption(LookupKeys2.LookupKey012, 0);
     }
     public bool IsItalic() {
         return this.GetIntOption(LookupKeys2.LookupKey008, 0) != 0;
     }
-    public bool IsUnderlined() {
+    public bool IsFixedPitch() {
         return this.GetIntOption(LookupKeys2.LookupKey013, 0) != 0;
     }
-    public bool IsStrikeout() {
+    public bool IsScript() {
         return this.GetIntOption(LookupKeys2.LookupKey014, 0) != 0;
     }
-    public bool IsFixedPitch() {
+    public bool IsSerif() {
         return this.GetIntOption(LookupKeys2.LookupKey015, 0) != 0;
     }
-    public bool IsOutlined() {
+    public bool IsSymbolic() {
         return this.GetIntOption(LookupKeys2.LookupKey016, 0) != 0;
     }
-    public string FamilyName() {
+    public string FullName() {
         return this.GetStringOption(LookupKeys2.LookupKey018, 0);
     }
-    public string StyleName() {
+    public string FamilyName() {
         return this.GetStringOption(LookupKeys2.LookupKey019, 0);
     }
-    public string FullName() {
+    public string PostScriptName() {
         return this.GetStringOption(LookupKeys2.LookupKey017, 0);
     }
     public int Baseline() {
@@ -118,7 +118,7 @@ internal partial struct FontHandle : IValidatable, System.IEquatable<FontHandle>
     public int LineSpacing() {
         return this.GetIntOption(LookupKeys2.LookupKey025, 0);
     }
-    public bool HasKerning() {
+    public bool IsEmbeddable() {
         return this.GetIntOption(LookupKeys2.LookupKey030, 0) != 0;
     }
     public string EncodingName() {
@@ -149,7 +149,7 @@ internal partial struct FontHandle : IValidatable, System.IEquatable<FontHandle>
     }
     /// <summary>
     /// Returns the alias list split from one escaped string, with duplicates removed and order
-    /// kept. The full name is added last when it is non-empty and not already present.
+    /// kept. The PostScript name is added last when it is non-empty and not already present.
     /// StringCollection.Contains is case-sensitive, so names that differ only in case are both
     /// kept.
     /// </summary>
@@ -162,7 +162,7 @@ internal partial struct FontHandle : IValidatable, System.IEquatable<FontHandle>
                 aliases.Add(parts[i]);
             }
         }
-        name = this.FullName();
+        name = this.PostScriptName();
         if (name != string.Empty && !aliases.Contains(name)) {
             aliases.Add(name);
         }

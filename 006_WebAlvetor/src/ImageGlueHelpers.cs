@@ -201,34 +201,34 @@ internal static partial class ImageGlueHelpers {
     }
 
     /// <summary>
-    /// Picks the font whose stretch is closest to the request within +/- tolerance and whose italic
+    /// Picks the font whose weight is closest to the request within +/- tolerance and whose italic
     /// flag matches exactly. Among fonts in range, one whose IsUsableEncoding is false beats one
-    /// where it is true. Ties on distance go to the shorter family name, and among equal-length
+    /// where it is true. Ties on distance go to the shorter full name, and among equal-length
     /// names the first one seen is kept. Null entries are skipped, and null is returned when
     /// nothing matches.
     /// </summary>
-    public static XFontT SelectBestFont<XFontT>(IEnumerable<XFontT> fonts, int stretch, int tolerance, bool italic) where XFontT : class, IHandleProvider<FontHandle> {
+    public static XFontT SelectBestFont<XFontT>(IEnumerable<XFontT> fonts, int weight, int tolerance, bool italic) where XFontT : class, IHandleProvider<FontHandle> {
         if (fonts == null) {
             return null;
         }
-        int upper = stretch;
-        int lower = stretch;
+        int upper = weight;
+        int lower = weight;
         // The tolerance window saturates at int limits instead of wrapping; a zero or negative
-        // tolerance allows only an exact stretch.
+        // tolerance allows only an exact weight.
         if (tolerance > 0) {
-            upper = stretch + tolerance;
-            if (upper < stretch) {
+            upper = weight + tolerance;
+            if (upper < weight) {
                 upper = int.MaxValue;
             }
-            lower = stretch - tolerance;
-            if (lower > stretch) {
+            lower = weight - tolerance;
+            if (lower > weight) {
                 lower = int.MinValue;
             }
         }
         XFontT best = null;
         FontHandle bestHandle = default(FontHandle);
         int bestDistance = 0;
-        // Encoding usability and family name of the current best are only fetched when a
+        // Encoding usability and full name of the current best are only fetched when a
         // comparison needs them, and are cached afterwards.
         bool? bestUsable = null;
         string bestName = null;
@@ -237,11 +237,11 @@ internal static partial class ImageGlueHelpers {
                 continue;
             }
             FontHandle handle = font.NPtr;
-            int fontStretch = handle.Stretch();
-            if (fontStretch > upper || fontStretch < lower || handle.IsItalic() != italic) {
+            int fontWeight = handle.Weight();
+            if (fontWeight > upper || fontWeight < lower || handle.IsItalic() != italic) {
                 continue;
             }
-            int distance = Math.Abs(fontStretch - stretch);
+            int distance = Math.Abs(fontWeight - weight);
             if (best == null) {
                 best = font;
                 bestHandle = handle;
@@ -266,9 +266,9 @@ internal static partial class ImageGlueHelpers {
                     if (distance != bestDistance) {
                         continue;
                     }
-                    name = handle.FamilyName();
+                    name = handle.FullName();
                     if (bestName == null) {
-                        bestName = bestHandle.FamilyName();
+                        bestName = bestHandle.FullName();
                     }
                     if (name.Length >= bestName.Length) {
                         continue;

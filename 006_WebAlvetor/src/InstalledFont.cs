@@ -71,17 +71,17 @@ using System.Text;
 		/// </summary>
 		[System.ComponentModel.Category("Settings")][System.ComponentModel.Description("Whether the font has been disposed of if it is a private font. It is false if the font is installed on the system.")] public bool IsDisposed { get{ return token==NameMap.Sentinel.GetShared();} }
 		[System.ComponentModel.Category("Settings")][System.ComponentModel.Description("The complete set of names by which this font is known.")] public System.Collections.Specialized.StringCollection Names { get{ return handle.GetAliases(); } }
-		[System.ComponentModel.Category("Settings")][System.ComponentModel.Description("The weight of the font (which can be compared against the FontWeight enumeration).")] public int Weight { get{ return handle.Stretch(); } }
+		[System.ComponentModel.Category("Settings")][System.ComponentModel.Description("The weight of the font (which can be compared against the FontWeight enumeration).")] public int Weight { get{ return handle.Weight(); } }
 		[System.ComponentModel.Category("Settings")][System.ComponentModel.Description("Whether the font is in an italic style.")] public bool IsItalic { get{ return handle.IsItalic(); } }
-		[System.ComponentModel.Category("Settings")][System.ComponentModel.Description("Whether the font is in a fixed pitch (rather than proportional) style.")] public bool IsFixedPitch { get{ return handle.IsUnderlined(); } }
-		[System.ComponentModel.Category("Settings")][System.ComponentModel.Description("Whether the font is in a script style.")] public bool IsScript { get{ return handle.IsStrikeout(); } }
-		[System.ComponentModel.Category("Settings")][System.ComponentModel.Description("Whether the font is in a serif style.")] public bool IsSerif { get{ return handle.IsFixedPitch(); } }
-		[System.ComponentModel.Category("Settings")][System.ComponentModel.Description("Whether the font contains symbolic rather than Unicode glyphs.")] public bool IsSymbolic { get{ return handle.IsOutlined(); } }
-		[System.ComponentModel.Category("Settings")][System.ComponentModel.Description("The complete, hopefully unique, human readable name of the font.")] public string FullName { get{ return handle.FamilyName(); } }
-		[System.ComponentModel.Category("Settings")][System.ComponentModel.Description("The name of the family to which the font belongs.")] public string FamilyName { get{ return handle.StyleName(); } }
-		[System.ComponentModel.Category("Settings")][System.ComponentModel.Description("The name the font will be known by on a PostScript printer.")] public string PostScriptName { get{ return handle.FullName(); } }
+		[System.ComponentModel.Category("Settings")][System.ComponentModel.Description("Whether the font is in a fixed pitch (rather than proportional) style.")] public bool IsFixedPitch { get{ return handle.IsFixedPitch(); } }
+		[System.ComponentModel.Category("Settings")][System.ComponentModel.Description("Whether the font is in a script style.")] public bool IsScript { get{ return handle.IsScript(); } }
+		[System.ComponentModel.Category("Settings")][System.ComponentModel.Description("Whether the font is in a serif style.")] public bool IsSerif { get{ return handle.IsSerif(); } }
+		[System.ComponentModel.Category("Settings")][System.ComponentModel.Description("Whether the font contains symbolic rather than Unicode glyphs.")] public bool IsSymbolic { get{ return handle.IsSymbolic(); } }
+		[System.ComponentModel.Category("Settings")][System.ComponentModel.Description("The complete, hopefully unique, human readable name of the font.")] public string FullName { get{ return handle.FullName(); } }
+		[System.ComponentModel.Category("Settings")][System.ComponentModel.Description("The name of the family to which the font belongs.")] public string FamilyName { get{ return handle.FamilyName(); } }
+		[System.ComponentModel.Category("Settings")][System.ComponentModel.Description("The name the font will be known by on a PostScript printer.")] public string PostScriptName { get{ return handle.PostScriptName(); } }
 		[System.ComponentModel.Category("Settings")][System.ComponentModel.Description("The baseline of the font in thousandths of a unit.")] public int Baseline { get{ return handle.Baseline(); } }
-		[System.ComponentModel.Category("Settings")][System.ComponentModel.Description("Whether the licensing rights in the font indicate that it may be embedded. TrueType and OpenType fonts contain licensing rights flags. If this property is true it indicates that either the editable embedding or bitmap embedding flags are true.")][System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]public bool IsEmbeddable { get{ return handle.HasKerning(); } }
+		[System.ComponentModel.Category("Settings")][System.ComponentModel.Description("Whether the licensing rights in the font indicate that it may be embedded. TrueType and OpenType fonts contain licensing rights flags. If this property is true it indicates that either the editable embedding or bitmap embedding flags are true.")][System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]public bool IsEmbeddable { get{ return handle.IsEmbeddable(); } }
 		[System.ComponentModel.Category("Settings")][System.ComponentModel.Description("The paths to the files that contain the font definition. Most fonts are contained in only one font file, however PostScript fonts can consist of both a PFM and PFB file. If there is no font file this property may be null.")][System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]public string[] FilePaths { get{ return Utilities.SplitUnescape(handle.GetStringOption(LookupKeys2.LookupKey031,0),ManifestStrings.ResolveString(-42070574)); } }
 		/// <summary>
 		/// Character widths are parsed once and cached. Later calls return the same array instance.
@@ -157,9 +157,9 @@ using System.Text;
 			private void OnResolveFont(nint target,nint name,int length) { string path=name==System.IntPtr.Zero?null:length<0?NativeInterop.ReadUnicodeString(name):NativeInterop.ReadUnicodeString(name,length); InstalledFont font=path==null?null:Find(path,false);
 				if (font!=null) { NativeInterop.WriteIntPtrAt(target,font.handle.ToIntPtr()); } }
 			private void RegisterFiles(string path,InstalledFont font) { if (tempFiles==null) { tempFiles=new TempFileCache(); } tempFiles.Register(path);
-				// Only when Weight() is 1 are the font's own file paths registered as well. The
+				// Only when FontKind() is 1 are the font's own file paths registered as well. The
 				// path already registered above is skipped once, so it is not added twice.
-				if (font.handle.Weight()==1) { foreach (string file in font.FilePaths) { string fullPath=System.IO.Path.GetFullPath(file); if (path==null || fullPath!=path) { tempFiles.Register(fullPath); } else { path=null; } } } } public InstalledFont Find(string path,bool register) { InstalledFont[] all; return FindCore(path,register,false,out all); }
+				if (font.handle.FontKind()==1) { foreach (string file in font.FilePaths) { string fullPath=System.IO.Path.GetFullPath(file); if (path==null || fullPath!=path) { tempFiles.Register(fullPath); } else { path=null; } } } } public InstalledFont Find(string path,bool register) { InstalledFont[] all; return FindCore(path,register,false,out all); }
 			/// <summary>
 			/// Paths are normalized with GetFullPath first, so different spellings of the same file
 			/// share one bucket in the group map.

@@ -414,21 +414,21 @@ internal partial struct FontFace : IStringAccessor<FontFace> {
             // weight and italic flag. cachedStyles is then reset to that single bit, so every
             // other style is derived again on demand. An explicit face fills no slot and clears
             // cachedStyles, so every style is derived again on demand.
-            if (!b){var c=TextStyle.Regular;if (a.Stretch()>=700){c|=TextStyle.Bold;}if (a.IsItalic()){c|=TextStyle.Italic;}switch(c){default:this.regularFace=a;break;case TextStyle.Bold:this.boldFace=a;break;case TextStyle.Italic:this.italicFace=a;break;case TextStyle.Bold|TextStyle.Italic:this.boldItalicFace=a;break;}this.cachedStyles=1<<(int)c;}else{this.cachedStyles=0;}this.name=null;this.BaseFace=a;this.isExplicit=b;
+            if (!b){var c=TextStyle.Regular;if (a.Weight()>=700){c|=TextStyle.Bold;}if (a.IsItalic()){c|=TextStyle.Italic;}switch(c){default:this.regularFace=a;break;case TextStyle.Bold:this.boldFace=a;break;case TextStyle.Italic:this.italicFace=a;break;case TextStyle.Bold|TextStyle.Italic:this.boldItalicFace=a;break;}this.cachedStyles=1<<(int)c;}else{this.cachedStyles=0;}this.name=null;this.BaseFace=a;this.isExplicit=b;
   }
   internal static FontHandle DeriveFace(FontHandle a,TextStyle b,bool e) {
             // Returns the input face unchanged when no derivation is asked for and its weight (700
             // or more counts as bold) and italic flag already match the requested style. Otherwise
             // it asks for a variant at weight 700 or 400, and falls back to the input face when
             // the result is unsatisfied and the bold or italic condition holds.
-            if ((e==false)&&((a.Stretch()>=700==((b&TextStyle.Bold)!=0))&&(a.IsItalic()==((b&TextStyle.Italic)!=0)))){return a;}var f=a.GetFontWithStyle(default(NativeFontStore),(b&TextStyle.Bold)!=0?700:400,(b&TextStyle.Italic)!=0);var g=new FontHandle(f.Handle);if ((g.IsSatisfied())&&((((b&TextStyle.Bold)!=0||a.Stretch()<700)&&(b&TextStyle.Italic)!=0)||!(a.IsItalic()))){return a;}
+            if ((e==false)&&((a.Weight()>=700==((b&TextStyle.Bold)!=0))&&(a.IsItalic()==((b&TextStyle.Italic)!=0)))){return a;}var f=a.GetFontWithStyle(default(NativeFontStore),(b&TextStyle.Bold)!=0?700:400,(b&TextStyle.Italic)!=0);var g=new FontHandle(f.Handle);if ((g.IsSatisfied())&&((((b&TextStyle.Bold)!=0||a.Weight()<700)&&(b&TextStyle.Italic)!=0)||!(a.IsItalic()))){return a;}
             return g;
   }
   [System.Runtime.CompilerServices.SpecialName]public string GetName() {
             if (this.name==null){
               // When the regular variant is unsatisfied, the name comes from the base face. The
               // barrier makes the name visible before it is published.
-              var c=this.GetStyledFace(TextStyle.Regular);string n=c.IsSatisfied()?this.BaseFace.StyleName():c.StyleName();Thread.MemoryBarrier();this.name=n;
+              var c=this.GetStyledFace(TextStyle.Regular);string n=c.IsSatisfied()?this.BaseFace.FamilyName():c.FamilyName();Thread.MemoryBarrier();this.name=n;
             }
             return this.name;
   }

@@ -317,9 +317,9 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 
 			o = new FontEncodingInfo(encoding);
 
-			// Fonts with kerning are marked native and embedded, and that pair of flags is what
+			// Embeddable fonts are marked native and embedded, and that pair of flags is what
 			// NeedsUnicodeMap tests for.
-			if (fontObj.HasKerning())
+			if (fontObj.IsEmbeddable())
 				o.Flags |= RenderFlags.Native | RenderFlags.Embed;
 
 			this.indexMap.FontEncodings.Add(fontObj, o);
