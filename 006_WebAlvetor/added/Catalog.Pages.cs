@@ -16,7 +16,6 @@ internal partial class Catalog
         }
     }
 
-
     internal string[] GetFieldNames()
     {
         string names = Handle.GetPropString(LookupKeys3.LookupKey013, 0);

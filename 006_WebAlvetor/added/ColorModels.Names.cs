@@ -68,5 +68,4 @@ internal sealed partial class ColorModels
 		get { bool v = handle.GetDenoise(); GC.KeepAlive(parent); return v; }
 		set { AntiAliasImages = value; }
 	}
-
 }

@@ -15,5 +15,4 @@ internal partial class Document2
         GC.KeepAlive(this);
         return next;
     }
-
 }

@@ -2,7 +2,6 @@ using System;
 
 internal partial class ManagedImage
 {
-
 	internal string GetFormatName() { return ImageType; }
 
 	// HasMultipleFrames: whether the image has more than one frame.

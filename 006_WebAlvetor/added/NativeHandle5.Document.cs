@@ -73,8 +73,6 @@ internal partial struct NativeHandle5
         return Product.Uses32Bit ? NativeMethods.GenericCallback(callback, context) : NativeMethods.GenericCallback64(callback, context);
     }
 
-
-
     public int GetLayerCount()
     {
         return Product.Uses32Bit ? NativeMethods.get_LayerCount(handle) : NativeMethods.get_LayerCount64(handle);

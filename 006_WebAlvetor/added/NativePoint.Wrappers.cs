@@ -13,7 +13,6 @@ internal partial struct NativePoint
         return new NativePoint(Product.Uses32Bit ? NativeMethods.New32(NativeHandleHolder.GetHandle(), handle) : NativeMethods.New64(NativeHandleHolder.GetHandle(), handle));
     }
 
-
     public double GetX()
     {
         return Product.Uses32Bit ? NativeMethods.GetX32(handle) : NativeMethods.GetX64(handle);

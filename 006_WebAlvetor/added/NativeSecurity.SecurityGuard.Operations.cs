@@ -19,7 +19,6 @@ internal partial class NativeSecurity
 			entered = true;
 		}
 
-
 		public void Abandon()
 		{
 			entered = false;

@@ -4,7 +4,6 @@ using WebAlvetor.IG.Atoms;
 // Read and replace a page's data, beside FormXObject's GetBytes/SetData.
 partial class PageRef
 {
-
     internal StreamObject WriteData(byte[] data, int offset, int count, bool compress)
     {
         byte[] part = new byte[count];

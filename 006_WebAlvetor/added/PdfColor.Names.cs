@@ -9,7 +9,6 @@ internal sealed partial class PdfColor
 		return count;
 	}
 
-
 	internal double GetComponent(int aindex)
 	{
 		if (aindex < 0 || aindex >= this.GetComponentCount())
@@ -40,11 +39,6 @@ internal sealed partial class PdfColor
 		GC.KeepAlive(this);
 		return value;
 	}
-
-
-
-
-
 
 	// ImageGlueHelpers.FormatRectangle hands a Color32 as (G, B, A, R): Color32 keeps the alpha first (R) and then red,
 	// green, blue (G, B, A), as its FromBytes callers, the transform in ColorTransform3.cs (red scale on G, green on B, blue on A) and

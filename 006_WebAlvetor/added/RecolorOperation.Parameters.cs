@@ -11,8 +11,6 @@ internal sealed partial class RecolorOperation
         return text.ToString();
     }
 
-
-
     private static string BuildParameters(string grayProfile, string rgbProfile, string cmykProfile, string outputProfile, int intent, int blackFlags, string handle, int sampleCount, int preserveOptions, bool recolorAnnotations, bool allowContentIntent)
     {
         char[] buffer = null;

@@ -204,7 +204,6 @@ internal sealed class
             }
         }
         return
-
             false
          ;
     }
@@ -267,7 +266,6 @@ internal sealed class
             }
         }
         return
-
             removed
          ;
     }

@@ -209,7 +209,6 @@ internal sealed partial class ReferenceNode2 : Element
         GetContainer()
     {
         return
-
             GetBindingElement()
          ;
     }
@@ -219,7 +218,6 @@ internal sealed partial class ReferenceNode2 : Element
         GetName33()
     {
         return
-
             GetStringValue(ManifestStrings.ResolveString(-42045466))
          ;
     }
@@ -236,7 +234,6 @@ internal sealed partial class ReferenceNode2 : Element
         GetLabel()
     {
         return
-
             GetStringValue(ManifestStrings.ResolveString(-42070989))
          ;
     }
@@ -253,7 +250,6 @@ internal sealed partial class ReferenceNode2 : Element
         GetCount()
     {
         return
-
             GetIntValue(ManifestStrings.ResolveString(-42021577))
          ;
     }

@@ -116,7 +116,6 @@ internal sealed class
     public string FormatKey(uint pageIndex)
     {
         return
-
             String.Format(ManifestStrings.ResolveString(-42293561), pageIndex)
          ;
     }
@@ -124,7 +123,6 @@ internal sealed class
     public string GetTitle()
     {
         return
-
             title
          ;
     }
@@ -132,7 +130,6 @@ internal sealed class
     public IDictionary<uint, List<string>> GetEntries()
     {
         return
-
             entries
          ;
     }
@@ -140,7 +137,6 @@ internal sealed class
     public TextWriter GetWriter()
     {
         return
-
             writer
          ;
     }

@@ -1842,9 +1842,6 @@ nativeHandle
                 (
                 0
                 ),
-
-
-
             null,
             out
                 error
@@ -1877,9 +1874,6 @@ nativeHandle
                 (
                 0
                 ),
-
-
-
             null,
             out
                 error
@@ -1994,9 +1988,6 @@ nativeHandle
                 (
                 handle,
                 data,
-
-
-
                 length,
                 options,
                 mode,
@@ -2010,9 +2001,6 @@ nativeHandle
                 (
                 handle,
                 data,
-
-
-
                 length,
                 options,
                 mode,
