@@ -14,7 +14,7 @@ internal partial class LinkCollector
 	public bool GetIncludeLinks() { return includeObjects; }
 	public void SetIncludeLinks(bool value) { includeObjects = value; }
 
-	public PageContents GetDocument() { return operation; }
+	public PageContents GetPageContents() { return operation; }
 	public void SetDocument(PageContents value) { operation = value; }
 
 	public IList<TileSet> CollectLinks()

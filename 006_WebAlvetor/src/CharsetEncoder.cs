@@ -97,7 +97,7 @@ internal sealed class CharsetEncoder
     {
         for (int i = 0; i < fonts.Length; i++)
         {
-            Document2  map  = operation.GetDocument().GetDocument();
+            Document2  map  = operation.GetPageContents().GetDocument();
             FontObject font = fonts[i];
             if (map.GetInfo(font.ObjectId, ManifestStrings.ResolveString(-42426723)) == ManifestStrings.ResolveString(-42021363) &&
                 string.IsNullOrEmpty(map.GetInfo(font.ObjectId, ManifestStrings.ResolveString(-42242425))))
@@ -168,7 +168,7 @@ internal sealed class CharsetEncoder
             {
                 if (stream == null)
                 {
-                    stream = new StreamObject(operation.GetDocument().GetDocument().IndirectObjectStore);
+                    stream = new StreamObject(operation.GetPageContents().GetDocument().IndirectObjectStore);
                     stream.WriteText(ManifestStrings.ResolveString(-42393346));
                     stream.IsWellFormed();
                 }
@@ -188,11 +188,11 @@ internal sealed class CharsetEncoder
             if (!font.IsComposite)
                 continue;
 
-            if (operation.GetDocument().GetDocument().GetInfoInt(font.ObjectId, ManifestStrings.ResolveString(-42242489)) == 0)
+            if (operation.GetPageContents().GetDocument().GetInfoInt(font.ObjectId, ManifestStrings.ResolveString(-42242489)) == 0)
                 continue;
 
             bool identity = font.IsIdentityEncoded;
-            int  flags    = operation.GetDocument().GetDocument().GetInfoInt(font.ObjectId, ManifestStrings.ResolveString(-42392756));
+            int  flags    = operation.GetPageContents().GetDocument().GetInfoInt(font.ObjectId, ManifestStrings.ResolveString(-42392756));
             // An identity-encoded font also needs non-zero flags, and a non-identity font needs an
             // embedded file. Any other font is skipped.
             if (identity && flags == 0)
@@ -234,8 +234,8 @@ internal sealed class CharsetEncoder
     /// </summary>
     public void LoadTextRuns()
     {
-        Document2 map = operation.GetDocument().GetDocument();
-        foreach (KeyValuePair<int, PageContents.CacheEntry> p in operation.GetDocument().GetLoadedEntries())
+        Document2 map = operation.GetPageContents().GetDocument();
+        foreach (KeyValuePair<int, PageContents.CacheEntry> p in operation.GetPageContents().GetLoadedEntries())
         {
             List<TextRun> runs = ParseTextRuns(map, p.Value);
             textRuns.Add(p.Key, runs);
@@ -244,7 +244,7 @@ internal sealed class CharsetEncoder
 
     public void CollectUsedCodes()
     {
-        Document2 map = operation.GetDocument().GetDocument();
+        Document2 map = operation.GetPageContents().GetDocument();
         foreach (KeyValuePair<int, List<TextRun>> page in textRuns)
         {
             SortedSet<int> set;
@@ -402,7 +402,7 @@ internal sealed class CharsetEncoder
     /// </summary>
     public void BuildReplacements()
     {
-        Document2 map = operation.GetDocument().GetDocument();
+        Document2 map = operation.GetPageContents().GetDocument();
         foreach (KeyValuePair<int, List<TextRun>> page in textRuns)
         {
             map.PageNumber = page.Key;
@@ -512,7 +512,7 @@ internal sealed class CharsetEncoder
             int          fontId   = kvp.Key;
             TextEncoding encoding = kvp.Value;
             FontInfo     info     = fontInfos[fontId];
-            Document2    map      = operation.GetDocument().GetDocument();
+            Document2    map      = operation.GetPageContents().GetDocument();
 
             bool                     vertical       = info.Font.IsVertical;
             IDictionary<char, int>   widths         = info.Font.CharWidths;
@@ -791,7 +791,7 @@ internal sealed class CharsetEncoder
 
         foreach (KeyValuePair<int, string> kvp in savedEncodings)
         {
-            operation.GetDocument().GetDocument().SetInfo(kvp.Key, ManifestStrings.ResolveString(-42186180), kvp.Value);
+            operation.GetPageContents().GetDocument().SetInfo(kvp.Key, ManifestStrings.ResolveString(-42186180), kvp.Value);
         }
     }
 
@@ -809,7 +809,7 @@ internal sealed class CharsetEncoder
             List<Replacement> consumers = kvp.Value;
             // The key is an object id that the parsed runs point to, and the object is cast to a
             // stream without a check.
-            StreamObject      stream    = (StreamObject)operation.GetDocument().GetDocument().IndirectObjectStore[objectId];
+            StreamObject      stream    = (StreamObject)operation.GetPageContents().GetDocument().IndirectObjectStore[objectId];
 
             CancelArgs args = new CancelArgs(stream, new ProcessingInfo(OperationSource.Stream));
             operation.OnProcessing(args);

@@ -41,14 +41,14 @@ internal sealed class DocumentOptimizer
             markup.WriteMainProperties = context.GetOption9();
             markup.WriteExtraProperties = context.GetOption10();
 
-            var keys = context.GetDocument().GetLoadedEntries().Keys;
+            var keys = context.GetPageContents().GetLoadedEntries().Keys;
 
             foreach (int id in keys)
             {
                 // Changing PageNumber moves CurrentPage, which picks the page object to collect.
-                context.GetDocument().GetDocument().PageNumber = id;
+                context.GetPageContents().GetDocument().PageNumber = id;
 
-                PageRef page = (PageRef)context.GetDocument().GetDocument().IndirectObjectStore[context.GetDocument().GetDocument().CurrentPage];
+                PageRef page = (PageRef)context.GetPageContents().GetDocument().IndirectObjectStore[context.GetPageContents().GetDocument().CurrentPage];
 
                 markup.Collect(page);
             }
@@ -86,7 +86,7 @@ internal sealed class DocumentOptimizer
         if (context.GetOptimizeImages() || context.GetOption2())
         {
             // Both font steps work on the same font array, taken once.
-            f = this.context.GetDocument().GetDocument().IndirectObjectStore.Catalog.GetFontObjects();
+            f = this.context.GetPageContents().GetDocument().IndirectObjectStore.Catalog.GetFontObjects();
 
             if (context.GetOptimizeImages())
             {
@@ -115,9 +115,9 @@ internal sealed class DocumentOptimizer
 
     private void ProcessImages()
     {
-        LinkCollector d = new LinkCollector(context.GetDocument().GetDocument());
+        LinkCollector d = new LinkCollector(context.GetPageContents().GetDocument());
 
-        d.SetDocument(context.GetDocument());
+        d.SetDocument(context.GetPageContents());
 
         ICollection<TileSet> images = d.CollectLinks();
 
@@ -233,7 +233,7 @@ internal sealed class DocumentOptimizer
 
         bool foundDuplicate = false;
         PageRef pageRef = null;
-        ObjectCollection store = context.GetDocument().GetDocument().IndirectObjectStore;
+        ObjectCollection store = context.GetPageContents().GetDocument().IndirectObjectStore;
 
         foreach (TileSet tileSet in b)
         {
@@ -591,7 +591,7 @@ internal sealed class DocumentOptimizer
     {
         CancelArgs cancelArgs;
         string fontName;
-        Document2 d = this.context.GetDocument().GetDocument();
+        Document2 d = this.context.GetPageContents().GetDocument();
         // Fonts whose looked-up value starts with the tested prefix, and composite fonts with
         // identity encoding, are skipped before the callback.
         foreach (FontObject c in a)
@@ -633,7 +633,7 @@ internal sealed class DocumentOptimizer
 
     private void SubsetFonts(FontObject[] a, IDictionary<int, bool> b)
     {
-        this.context.GetDocument().LoadPages();
+        this.context.GetPageContents().LoadPages();
 
         CharsetEncoder c = new CharsetEncoder(this.context, a, b);
 
@@ -649,7 +649,7 @@ internal sealed class DocumentOptimizer
     private void ReencodeStreams()
     {
         StreamObject stream;
-        ObjectCollection store = context.GetDocument().GetDocument().IndirectObjectStore;
+        ObjectCollection store = context.GetPageContents().GetDocument().IndirectObjectStore;
         int j;
         int k;
         List<StreamObject> list1 = new List<StreamObject>();
@@ -659,7 +659,7 @@ internal sealed class DocumentOptimizer
             if (stream != null) list1.Add(stream);
         }
 
-        HashSet<int> prohibit = context.GetDocument().prohibitedObjects;
+        HashSet<int> prohibit = context.GetPageContents().prohibitedObjects;
 
         foreach (StreamObject img in list1)
         {
@@ -720,7 +720,7 @@ internal sealed class DocumentOptimizer
     {
         foreach (var kvp in a)
         {
-            context.GetDocument().ClearPageText(kvp.Key);
+            context.GetPageContents().ClearPageText(kvp.Key);
         }
     }
 

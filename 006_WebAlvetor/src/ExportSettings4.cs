@@ -30,14 +30,14 @@ internal sealed partial class ExportSettings4 {
 	public ExportSettings4(Document2 document) {
 		// The builder must exist first, because every later call reads its session or extractor.
 		this.builder = new TextLayoutBuilder(document);
-		this.GetDocument().SetOptionThree(true);
+		this.GetPageContents().SetOptionThree(true);
 		this.GetLayoutOptions().SetMergeWords(false);
 		this.GetLayoutOptions().SetKeepNested(false);
 		this.GetLayoutOptions().SetScaleFactor(0.375);
 	}
 	
 	
-	public PageContents GetDocument() {
+	public PageContents GetPageContents() {
 		return this.builder.GetImageSession();
 	}
 	

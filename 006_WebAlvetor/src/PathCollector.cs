@@ -28,7 +28,7 @@ internal sealed class PathCollector : StructureTree.TreeWalker {
 					StructureTree.ContentTag tag = new StructureTree.ContentTag(page, page);
 					tag.ParseRanges();
 					LinkCollector links = new LinkCollector(doc);
-					links.GetDocument().LoadPages(doc.PageNumber);
+					links.GetPageContents().LoadPages(doc.PageNumber);
 					IList<TileSet> tileSets = links.CollectLinks();
 					foreach(VisitRecord record in collector.hits[page]) {
 						XRect2 box = new XRect2();

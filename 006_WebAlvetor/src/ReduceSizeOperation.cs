@@ -68,7 +68,7 @@ sealed internal partial class ReduceSizeOperation : OperationBase
         document.SetOptionThree(false);
         document.SetIsCompressed(true);
     }
-    public PageContents GetDocument()
+    public PageContents GetPageContents()
     {
         return document;
     }
@@ -299,7 +299,7 @@ sealed internal partial class ReduceSizeOperation : OperationBase
         // document already holds.
         if( rename )
         {
-            GetDocument().LoadPages();
+            GetPageContents().LoadPages();
         }
         DocumentOptimizer mf = new DocumentOptimizer(this);
         mf.Execute();
