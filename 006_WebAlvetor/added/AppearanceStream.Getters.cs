@@ -13,5 +13,4 @@ partial class AppearanceStream {
 	internal DictElement<ColorSpaceElement2> GetResources() { if (Resources == null) { Resources = GetDictElement<ColorSpaceElement2>(ManifestStrings.ResolveString(-42012446), false, global::ElementFactory.CreateColorSpace); } return Resources; }
 	// The Element entry Accept reads as GetParent() right after its key; Element's own calls stay on its member.
 	internal new Element GetParent() { if (Parent == null) { Parent = GetElement<Element>(ManifestStrings.ResolveString(-42070047), false, global::ElementFactory.CreateElement); } return Parent; }
-	// FormDocument's GetBBox (a new form XObject's bounding box, set with SetRect) = the one RectangleElement entry.
 }
