@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 
 internal sealed partial class ColorModels
 {
