@@ -204,8 +204,7 @@ internal sealed class
             }
         }
         return
-            false
-         ;
+            false;
     }
 
     /// <summary>
@@ -266,8 +265,7 @@ internal sealed class
             }
         }
         return
-            removed
-         ;
+            removed;
     }
 
     public

@@ -209,8 +209,7 @@ internal sealed partial class ReferenceNode2 : Element
         GetContainer()
     {
         return
-            GetBindingElement()
-         ;
+            GetBindingElement();
     }
 
     public
@@ -218,8 +217,7 @@ internal sealed partial class ReferenceNode2 : Element
         GetName33()
     {
         return
-            GetStringValue(ManifestStrings.ResolveString(-42045466))
-         ;
+            GetStringValue(ManifestStrings.ResolveString(-42045466));
     }
 
     public
@@ -234,8 +232,7 @@ internal sealed partial class ReferenceNode2 : Element
         GetLabel()
     {
         return
-            GetStringValue(ManifestStrings.ResolveString(-42070989))
-         ;
+            GetStringValue(ManifestStrings.ResolveString(-42070989));
     }
 
     public
@@ -250,8 +247,7 @@ internal sealed partial class ReferenceNode2 : Element
         GetCount()
     {
         return
-            GetIntValue(ManifestStrings.ResolveString(-42021577))
-         ;
+            GetIntValue(ManifestStrings.ResolveString(-42021577));
     }
 
     public

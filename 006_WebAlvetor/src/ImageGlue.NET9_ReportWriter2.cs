@@ -116,28 +116,24 @@ internal sealed class
     public string FormatKey(uint pageIndex)
     {
         return
-            String.Format(ManifestStrings.ResolveString(-42293561), pageIndex)
-         ;
+            String.Format(ManifestStrings.ResolveString(-42293561), pageIndex);
     }
 
     public string GetTitle()
     {
         return
-            title
-         ;
+            title;
     }
 
     public IDictionary<uint, List<string>> GetEntries()
     {
         return
-            entries
-         ;
+            entries;
     }
 
     public TextWriter GetWriter()
     {
         return
-            writer
-         ;
+            writer;
     }
 }
