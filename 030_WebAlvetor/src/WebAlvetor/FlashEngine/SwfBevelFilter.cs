@@ -19,12 +19,12 @@ namespace WebAlvetor.FlashEngine {
     /// <summary>
     /// Alpha is taken from the color's A, so it is on the 0–255 scale.
     /// </summary>
-    Double  ISwfBevelFilter.ShadowAlpha255 {get {return ShadowColor.A; }}
+    Double  ISwfBevelFilter.ShadowAlpha255 {get {return ShadowColor.A;}}
 
     Color   ISwfBevelFilter.HighlightColor {get {return HighlightColor;}}
     /// <summary>
     /// Alpha is taken from the color's A, so it is on the 0–255 scale.
     /// </summary>
-    Double  ISwfBevelFilter.HighlightAlpha255 {get {return HighlightColor.A; }}
+    Double  ISwfBevelFilter.HighlightAlpha255 {get {return HighlightColor.A;}}
   }
 }
