@@ -12,8 +12,8 @@ internal struct StrokeState
 		}
 		else
 		{
-			// Clearing builds the mask in byte width so the complement of a single flag keeps only
-			// the other defined bits; for example clearing HasScalingStrokes (1) from 3 leaves 2.
+			// Clearing keeps every other bit of the byte; for example clearing HasScalingStrokes (1)
+			// from 3 leaves 2.
 			flags = (StrokeFlags)((byte)flags & ~(byte)flag);
 		}
 	}
