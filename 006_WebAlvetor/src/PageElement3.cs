@@ -620,7 +620,7 @@ internal sealed partial class PageElement3 : WebAlvetor.IG.Elements.Element
 		}
 		finally
 		{
-			// Always runs, so the visitor is detached and EndElement pairs with every Visit(this),
+			// Always runs, so the visitor is detached and EndElement pairs with every BeginElement(this),
 			// including early returns and errors.
 			this.SetVisitor(null);
 			visitor.EndElement(this);

@@ -87,7 +87,7 @@ internal sealed partial class PageElement4 : Element {
 	}
 
 	/// <summary>
-	/// Visits the fields in a fixed order, announcing each key before its value. If Enter(this)
+	/// Visits the fields in a fixed order, announcing each key before its value. If BeginElement(this)
 	/// declines, only the finally block runs, so EndElement is still called.
 	/// </summary>
 	public override void Accept(ContentVisitor visitor) {
