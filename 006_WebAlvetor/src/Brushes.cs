@@ -210,7 +210,7 @@ internal sealed partial class ColorSpaceElement : Element
     /// Visits each key in a fixed order. Before each key, a.Enter(key) is called, so any later
     /// report is attributed to that key. Reading a property that is then discarded still happens
     /// while the visitor is attached. Any exception is passed to ReportError rather than thrown.
-    /// The finally block always detaches the visitor and calls EndElement, even when Enter(this)
+    /// The finally block always detaches the visitor and calls EndElement, even when BeginElement(this)
     /// returns false.
     /// </summary>
     public override void Accept(ContentVisitor a)

@@ -98,7 +98,7 @@ public override ElementFlags GetKeyKind(string key)
 /// Walks the properties in a fixed order, calling visitor.Visit with each key name before handling
 /// that key, so visitors can rely on the sequence. Any exception is passed to ReportError instead
 /// of propagating, and the finally block always clears the visitor and calls EndElement, even when
-/// Visit(this) returns false.
+/// BeginElement(this) returns false.
 /// </summary>
 public override void Accept(ContentVisitor visitor)
     {

@@ -244,7 +244,7 @@ internal partial class GroupElement17 : Element
 		}
 		finally
 		{
-			// Runs on every path, including early return and error, so each Enter(this) is paired
+			// Runs on every path, including early return and error, so each BeginElement(this) is paired
 			// with EndElement.
 			SetVisitor(null);
 			visitor.EndElement(this);

@@ -50,7 +50,7 @@ sealed internal partial class IndexedListElement : Element {
   /// <summary>
   /// Keys are visited in a fixed order, and each is read through its getter so that a malformed
   /// value raises inside the try block. Any exception is handed to ReportError rather than
-  /// propagated. EndElement always runs, even when Visit(this) declines the element early.
+  /// propagated. EndElement always runs, even when BeginElement(this) declines the element early.
   /// </summary>
   public override void Accept(ContentVisitor visitor) { try {
     if (!visitor.BeginElement(this)) return;
