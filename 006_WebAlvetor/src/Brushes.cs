@@ -44,8 +44,7 @@ internal sealed class GradientBrush : Brush
         return this._root as StyleKey;
     }
     /// <summary>
-    /// This is a direct cast, so a Font value that is not a Shading throws InvalidCastException. A
-    /// null Font returns null.
+    /// Returns the root's Font slot (a Shading) as it is; a null Font returns null.
     /// </summary>
     public Shading GetPattern()
     {

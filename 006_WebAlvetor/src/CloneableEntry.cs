@@ -8,7 +8,7 @@ internal sealed class CloneableEntry : AtomBase {
      public CloneableEntry(AtomBase source) : base(source) {
      }
      /// <summary>
-     /// The cast picks the base copy constructor, which avoids this constructor calling itself.
+     /// Copies through the base copy constructor, as the AtomBase overload above does.
      /// </summary>
      public CloneableEntry(CloneableEntry source) : base(source) {
      }
