@@ -244,9 +244,9 @@ internal interface IGraphicsState : System.IDisposable
     double GetVerticalScale();
     double GetLineSpacing();
     RectangleD GetCurrentTransform();
-    ColorValue GetGraphicsMatrix();
+    ColorValue GetBackgroundColor();
 
-    void SetGraphicsMatrix
+    void SetBackgroundColor
         (ColorValue p0);
 
     int GetColorIndex(PageSelector p0);

@@ -26,7 +26,7 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 	internal GraphicsCanvas widget;
 	internal bool isOpen;
 
-	private ColorValue graphicsMatrix = ColorValue.CreateFull();
+	private ColorValue backgroundColor = ColorValue.CreateFull();
 
 	private PageRenderer2()
 	{ }
@@ -139,14 +139,14 @@ internal sealed partial class PageRenderer2 : IGraphicsState, IDisposable
 
 	public RectangleD GetCurrentTransform() { return this.bounds; }
 
-	public ColorValue GetGraphicsMatrix()
+	public ColorValue GetBackgroundColor()
 	{
-		return this.graphicsMatrix;
+		return this.backgroundColor;
 	}
 
-	public void SetGraphicsMatrix(ColorValue value)
+	public void SetBackgroundColor(ColorValue value)
 	{
-		this.graphicsMatrix = value;
+		this.backgroundColor = value;
 	}
 
 	public InterpolationKind GetCapStyle()

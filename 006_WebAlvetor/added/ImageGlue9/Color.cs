@@ -11,7 +11,7 @@ public struct Color : IEquatable<Color>
         _color = value;
     }
 
-    // Image.Backdrop wraps the canvas colour a method returns (`new Color(ToCanvas().GetBackdrop())`), which cannot be
+    // Image.Backdrop wraps the canvas colour a method returns (`new Color(ToCanvas().GetBackgroundColor())`), which cannot be
     // passed by ref.
     internal Color(ColorValue value)
     {

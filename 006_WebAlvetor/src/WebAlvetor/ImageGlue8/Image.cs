@@ -371,7 +371,7 @@ namespace WebAlvetor.ImageGlue8 {
 		/// <summary>
 		/// The background color and transparent color of this image.
 		/// </summary>
-		public Color Backdrop { get { return new Color (ToCanvas ().GetGraphicsMatrix ()); } set { ToCanvas ().SetGraphicsMatrix (value._color); } }
+		public Color Backdrop { get { return new Color (ToCanvas ().GetBackgroundColor ()); } set { ToCanvas ().SetBackgroundColor (value._color); } }
 
 		/// <summary>
 		/// Gets the pixel format of this image.

@@ -260,8 +260,8 @@ namespace WebAlvetor.ImageGlue9 {
 		public double VerticalResolution => GetFrame().VerticalResolution;
 		public SizeF PhysicalDimension => GetFrame().PhysicalBounds.Size;
 		public Color Backdrop {
-			get => new Color (ToCanvas().GetGraphicsMatrix ());
-			set => ToCanvas().SetGraphicsMatrix (value._color);
+			get => new Color (ToCanvas().GetBackgroundColor ());
+			set => ToCanvas().SetBackgroundColor (value._color);
 		}
 
 		public PixelFormat PixelFormat {
