@@ -141,7 +141,7 @@ internal sealed partial class ArrayElement3 : Element
 	/// <summary>
 	/// Visits each key in a fixed order and reports problems to the visitor. Exceptions are passed
 	/// to ReportError, not rethrown. The finally block always clears the visitor and calls
-	/// EndElement, even when Visit returns false.
+	/// EndElement, even when BeginElement returns false.
 	/// </summary>
 	public override void Accept(ContentVisitor a)
 	{

@@ -448,7 +448,7 @@ internal sealed partial class CollectionElement2 : WebAlvetor.IG.Elements.Elemen
 	}
 	public override void Accept(ContentVisitor visitor){
 		// Declining this element still triggers the finally block, so EndElement is always paired
-		// with Visit.
+		// with BeginElement.
 		try { if (!visitor.BeginElement(this)){ return; }
 		base.Accept(visitor);
 		base.SetVisitor(visitor);

@@ -278,7 +278,7 @@ internal sealed partial class GroupElement5 : Element
 		{
 			string b;
 			// Even when the visitor declines, the finally block still runs, so EndElement is
-			// always paired with the Visit call.
+			// always paired with the BeginElement call.
 			if (!a.BeginElement(this))
 			{
 				return;

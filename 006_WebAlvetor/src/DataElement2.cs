@@ -296,7 +296,7 @@ public override void Accept(ContentVisitor a) {
 
 try {
 
-// A false result from Visit skips the whole walk. The outer finally still clears the visitor and
+// A false result from BeginElement skips the whole walk. The outer finally still clears the visitor and
 // calls EndElement, so EndElement is always paired with Accept.
 if (!a.BeginElement(this)) {
 

@@ -119,7 +119,7 @@ internal sealed class DimensionElement:WebAlvetor.IG.Elements.Element {
             // finally, so EndElement is called for it too.
             if(!a.BeginElement(this))return;
             base.Accept(a);SetVisitor(a);
-            // Each getter is called right after its StartKey so the visitor set above sees the
+            // Each getter is called right after its BeginKey so the visitor set above sees the
             // value under that key; keys are visited in this fixed order.
             a.BeginKey(ManifestStrings.ResolveString(-42011885));GetNullableValue1();
             a.BeginKey(ManifestStrings.ResolveString(-42011799));GetNullableValue2();

@@ -48,7 +48,7 @@ internal abstract partial class Expression2 : RegisterOperandBase {
 
             /// <summary>
             /// This delegates to the shared SetMemberCore path. It does not go through the
-            /// attribute-writing AssignMember below.
+            /// attribute-writing SetValue below.
             /// </summary>
             public override Expression2 Declare(Evaluator2 evaluator, string name, Expression2 value) {
                 return SetMemberCore(evaluator, name, value);

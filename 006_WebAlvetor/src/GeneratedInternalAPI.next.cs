@@ -90,7 +90,7 @@ internal sealed partial class OfficeSession : OptionsHandle, ISettingsStore
     if (!retry && OfficeInstallLocator.GetInstallInfo(ProductKind.Word).MajorVersion >= 15)
       readOnlyFlag = Office.FalseValue;
     // pending is true only while the open is in progress. The finally block ends the guard with
-    // Terminate when the open failed and with Dispose when it succeeded.
+    // Abandon when the open failed and with Dispose when it succeeded.
     bool pending = false;
     guard = this.owner.CreateGuard();
     // A UNC path needs extra access granted on the guard before the open.

@@ -920,7 +920,7 @@ internal sealed class ZipEntryReader
 		{
 			return text;
 		}
-		// Frame data offsets start after the 8-byte header. ReadFrameHeader advances dataOffset
+		// Frame data offsets start after the 8-byte header. ReadFrameInfo advances dataOffset
 		// from there.
 		dataOffset = 8;
 		text = parser.ReadFrameInfo(ref header, ref dataOffset);

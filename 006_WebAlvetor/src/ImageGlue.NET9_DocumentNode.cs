@@ -240,7 +240,7 @@ internal sealed partial class DocumentNode : AttributedElement2
         }
         finally
         {
-            // Runs even when BeginEntry declined the node, so EndElement is called for every node
+            // Runs even when BeginElement declined the node, so EndElement is called for every node
             // that Accept was called on.
             SetVisitor(null);
             writer.EndElement(this);

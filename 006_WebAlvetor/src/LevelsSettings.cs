@@ -755,7 +755,7 @@ internal sealed partial class ToneCurveSampler : ContainerElement13
 
     /// <summary>
     /// Fills only the coordinates that were not read from attributes from the referenced sampler,
-    /// then the defaults 0, 0, 1, 0. IsResolved makes this run once. It always returns null.
+    /// then the defaults 0, 0, 1, 0. The active flag makes this run once. It always returns null.
     /// </summary>
     protected override ContainerElement13 ResolveReference()
     {

@@ -73,7 +73,7 @@ namespace WebAlvetor.ImageGlue8 {
 		}
 
         /// <summary>
-        /// Returns this only while the handle is shared, and NotifyChanged then calls CopyIfNeeded.
+        /// Returns this only while the handle is shared, and NotifyChanged then calls Release.
         /// An unshared handle gets no listener and changes in place.
         /// </summary>
         private ClipRegion.IChangeListener CopiesOnChange => _region.Handle.IsShared() ? this : null;

@@ -94,7 +94,7 @@ namespace WebAlvetor.ImageGlue9 {
 
 		/// <summary>
 		/// A listener is handed to the change calls only while the handle is shared, and
-		/// NotifyChanged then calls Unshare. When the handle is not shared, null is passed.
+		/// NotifyChanged then calls Release. When the handle is not shared, null is passed.
 		/// </summary>
 		private ClipRegion.IChangeListener CopiesOnChange { get { return _region.Handle.IsShared() ? this : null; } }
 		void ClipRegion.IChangeListener.NotifyChanged() { _region.Handle.Release(); }
