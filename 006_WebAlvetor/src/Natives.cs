@@ -1086,7 +1086,7 @@ internal sealed partial class ArrayNode : SampleElement
                 }
             }
             visitor.BeginKey(ManifestStrings.ResolveString(-42022955));
-            var firstValues = GetFirstValues();
+            var firstValues = GetFirstValues2();
             if (firstValues == null)
             {
                 visitor.BeginBlock();
@@ -1109,7 +1109,7 @@ internal sealed partial class ArrayNode : SampleElement
                 }
             }
             visitor.BeginKey(ManifestStrings.ResolveString(-42031188));
-            var secondValues = GetSecondValues();
+            var secondValues = GetSecondValues2();
             if (secondValues == null)
             {
                 visitor.BeginBlock();
