@@ -39,15 +39,16 @@ internal sealed class PaddedArrayElement : TypedArrayElement
 	}
 
 	/// <summary>
-	/// Every key whose base kind ranks below Raw is forced to Raw; keys at Raw or above report
-	/// None, inverting the base classification.
+	/// Every key whose base kind ranks below Raw is forced to Raw; keys at Raw or above keep the
+	/// base kind.
 	/// </summary>
 	public override ElementFlags GetKeyKind(string key)
 	{
-		if (base.GetKeyKind(key) < ElementFlags.Raw)
+		ElementFlags kind = base.GetKeyKind(key);
+		if (kind < ElementFlags.Raw)
 		{
 			return ElementFlags.Raw;
 		}
-		return ElementFlags.None;
+		return kind;
 	}
 }
