@@ -169,7 +169,7 @@ sealed class ColorSpaceConverter : IndirectObject, IEquatable<ColorSpaceConverte
         {
             // Only CalGray, CalRGB and Lab accept a point. A new object replaces the cache and
             // releases the old object's handler, so the old object no longer writes back. Setting
-            // the same instance keeps it.
+            // the same instance keeps it, and null releases it too.
             if (value != null)
             {
                 ColorSpaceKind kind = ColorSpaceType;
@@ -182,6 +182,11 @@ sealed class ColorSpaceConverter : IndirectObject, IEquatable<ColorSpaceConverte
                     WhitePointCache.SetChangeHandler(null, null);
                     WhitePointCache = null;
                 }
+            }
+            else if (WhitePointCache != null)
+            {
+                WhitePointCache.SetChangeHandler(null, null);
+                WhitePointCache = null;
             }
             // Only a three-component colour is stored. A null value, or one with another count,
             // writes the fallback value in its place.
