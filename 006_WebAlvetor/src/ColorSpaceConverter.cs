@@ -236,6 +236,11 @@ sealed class ColorSpaceConverter : IndirectObject, IEquatable<ColorSpaceConverte
                     BlackPointCache = null;
                 }
             }
+            else if (BlackPointCache != null)
+            {
+                BlackPointCache.SetChangeHandler(null, null);
+                BlackPointCache = null;
+            }
             if (value != null && value.Components.Count == 3)
             {
                 SetValue(ManifestStrings.ResolveString(-42429749), value.ToAtoms().ToString());
