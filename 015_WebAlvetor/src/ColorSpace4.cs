@@ -190,6 +190,11 @@ internal sealed partial class ColorSpace4 : ParseContext, IEquatable<ColorSpace4
 					this.WhitePointCache = null;
 				}
 			}
+			else if (this.WhitePointCache != null)
+			{
+				this.WhitePointCache.ajhc(null, null);
+				this.WhitePointCache = null;
+			}
 			// Only a three-component XYZ value is stored; anything else writes the fallback value
 			// instead.
 			if (value != null && value.anqn.Count == 3)
@@ -239,6 +244,11 @@ internal sealed partial class ColorSpace4 : ParseContext, IEquatable<ColorSpace4
 					this.BlackPointCache.ajhc(null, null);
 					this.BlackPointCache = null;
 				}
+			}
+			else if (this.BlackPointCache != null)
+			{
+				this.BlackPointCache.ajhc(null, null);
+				this.BlackPointCache = null;
 			}
 			// Only three components are kept; otherwise the entry is set to an empty string.
 			if (value != null && value.anqn.Count == 3)
