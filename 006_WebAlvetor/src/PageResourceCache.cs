@@ -71,7 +71,7 @@ internal abstract class PageResourceCache
 		dict["ITER_c"] = new NameAtom("ExtGState");
 		// Opacity maps linearly onto 0.0-1.0, for example a byte of 128 gives 128 / 255.0, about
 		// 0.502.
-		dict["CA", double.MaxValue] = a / 255.0;
+		dict["ca", double.MaxValue] = a / 255.0;
 		// Raises the object's minimum version to at least 4 and never lowers a higher value
 		// already set.
 		if (result.MinPdfVersion < 4) result.MinPdfVersion = 4;
@@ -96,8 +96,8 @@ internal abstract class PageResourceCache
 		DictAtom dict = result.Content as DictAtom;
 		if (dict == null) return null;
 		dict["ITER_c"] = new NameAtom("ExtGState");
-		// Same layout as the fill state, but under the lower-case key.
-		dict["ca", double.MaxValue] = a / 255.0;
+		// Same layout as the fill state, but under the upper-case key.
+		dict["CA", double.MaxValue] = a / 255.0;
 		if (result.MinPdfVersion < 4) result.MinPdfVersion = 4;
 		return strokeAlphaStates[a] = result;
 	}
