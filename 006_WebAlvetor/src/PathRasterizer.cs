@@ -232,7 +232,7 @@ internal sealed class PathRasterizer : IDisposable
 		// The part name comes from the context's level, so two rasterizations at the same level
 		// share one name.
 		this.uri = "/" + GetRenderContext().GetLevel().ToString();
-		this.pageWriter.GetPartWriter().AddBitmapImage(this.pageWriter.GetPageWriter(), this.uri, XpsImageType.JpegImageType, pngBitmapEncoder);
+		this.pageWriter.GetPartWriter().AddBitmapImage(this.pageWriter.GetPageWriter(), this.uri, XpsImageType.PngImageType, pngBitmapEncoder);
 	}
 
 	/// <summary>
