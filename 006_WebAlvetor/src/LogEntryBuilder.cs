@@ -28,9 +28,9 @@ internal sealed class LogEntryBuilder {
 	}
 
 	public bool Matches(PropertyBag properties, ConnectionOptions options) {
-		// ApiKey is not compared, so two option sets that differ only by key count as a match.
 		return this.Level == properties.Category() && highlighted == properties.IsHighlighted() && Watched == properties.IsWatched()
-			&& this.Rules == FormatRules(options.Sources) && Utilities.DictionaryEquals(this.Headers, options.Headers, true);
+			&& this.Rules == FormatRules(options.Sources) && Utilities.DictionaryEquals(this.Headers, options.Headers, true)
+			&& this.ApiKey == options.ApiKey;
 	}
 
 	private static string FormatRules(RuleBuilder rules) {
