@@ -145,7 +145,7 @@ internal sealed class BidiResolver
 				level = EmbeddingLevel.LeftToRight;
 				break;
 			case CharClass.LeftToRightOverride:
-				level = EmbeddingLevel.RightToLeft;
+				level = EmbeddingLevel.LeftToRight;
 				break;
 			case CharClass.RightToLeftEmbedding:
 				level = EmbeddingLevel.LeftToRight;
