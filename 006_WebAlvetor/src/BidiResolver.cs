@@ -148,7 +148,7 @@ internal sealed class BidiResolver
 				level = EmbeddingLevel.LeftToRight;
 				break;
 			case CharClass.RightToLeftEmbedding:
-				level = EmbeddingLevel.LeftToRight;
+				level = EmbeddingLevel.RightToLeft;
 				break;
 			case CharClass.RightToLeftOverride:
 				level = EmbeddingLevel.RightToLeft;
