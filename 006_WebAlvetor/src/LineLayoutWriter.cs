@@ -361,7 +361,7 @@ internal sealed class LineLayoutWriter<T0, T1> : LayoutContainer, IDisposable wh
                                                 // Count back from last char in run
                                                 for (int index = count - 1; index >= count - remove; index--)
                                                 {
-                                                    if (run.Text()[index] != ' ')
+                                                    if (run.Text()[sectionStart + index] != ' ')
                                                     {
                                                         remove = count - (index + 1);
                                                         break;
