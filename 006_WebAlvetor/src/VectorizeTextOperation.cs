@@ -53,14 +53,15 @@ OperationBase
             }
         }
         int lhdInCount = 1;
-        // One callback host serves every page and is bound to the page node's own collection
-        // rather than each page's.
+        // One callback host serves every page and is bound to each page's collection before that
+        // page runs.
         VectorizeTextOperation.NativeCallbackHost lhdCallbackContainer = new VectorizeTextOperation.NativeCallbackHost(this, lhdImages.Soup!);
         {
             KeepAliveHandle lhdContextData = new(new NativeCallback(lhdCallbackContainer.OnNativeCallback));
             string lhdFilter = lhdContextData.GetHandleText();
             {
                 foreach (PageRef lhdImage in lhdList) {
+                    lhdCallbackContainer.SetImage(lhdImage.Soup!);
                     lhdImage.Engine.RunOperation(LookupKeys2.LookupKey006, 0, lhdInCount, lhdFilter);
                     GC.KeepAlive(lhdImage);
                 }
