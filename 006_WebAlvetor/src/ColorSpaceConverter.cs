@@ -177,13 +177,8 @@ sealed class ColorSpaceConverter : IndirectObject, IEquatable<ColorSpaceConverte
                 {
                     throw new ArgumentException(ManifestStrings.ResolveString(-42429899));
                 }
-                if (WhitePointCache != null && !ReferenceEquals(value, WhitePointCache))
-                {
-                    WhitePointCache.SetChangeHandler(null, null);
-                    WhitePointCache = null;
-                }
             }
-            else if (WhitePointCache != null)
+            if (WhitePointCache != null && !ReferenceEquals(value, WhitePointCache))
             {
                 WhitePointCache.SetChangeHandler(null, null);
                 WhitePointCache = null;
@@ -230,13 +225,8 @@ sealed class ColorSpaceConverter : IndirectObject, IEquatable<ColorSpaceConverte
                 {
                     throw new ArgumentException(ManifestStrings.ResolveString(-42429809));
                 }
-                if (BlackPointCache != null && !ReferenceEquals(value, BlackPointCache))
-                {
-                    BlackPointCache.SetChangeHandler(null, null);
-                    BlackPointCache = null;
-                }
             }
-            else if (BlackPointCache != null)
+            if (BlackPointCache != null && !ReferenceEquals(value, BlackPointCache))
             {
                 BlackPointCache.SetChangeHandler(null, null);
                 BlackPointCache = null;

@@ -184,13 +184,8 @@ internal sealed partial class ColorSpace4 : ParseContext, IEquatable<ColorSpace4
 				{
 					throw new ArgumentException(StringTable.adwg(1990329115));
 				}
-				if (this.WhitePointCache != null && value != this.WhitePointCache)
-				{
-					this.WhitePointCache.ajhc(null, null);
-					this.WhitePointCache = null;
-				}
 			}
-			else if (this.WhitePointCache != null)
+			if (this.WhitePointCache != null && value != this.WhitePointCache)
 			{
 				this.WhitePointCache.ajhc(null, null);
 				this.WhitePointCache = null;
@@ -239,13 +234,8 @@ internal sealed partial class ColorSpace4 : ParseContext, IEquatable<ColorSpace4
 				{
 					throw new ArgumentException(StringTable.adwg(1990329249));
 				}
-				if (this.BlackPointCache != null && value != this.BlackPointCache)
-				{
-					this.BlackPointCache.ajhc(null, null);
-					this.BlackPointCache = null;
-				}
 			}
-			else if (this.BlackPointCache != null)
+			if (this.BlackPointCache != null && value != this.BlackPointCache)
 			{
 				this.BlackPointCache.ajhc(null, null);
 				this.BlackPointCache = null;
