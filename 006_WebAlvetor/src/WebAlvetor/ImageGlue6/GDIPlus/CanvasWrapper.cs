@@ -57,10 +57,10 @@ namespace WebAlvetor.ImageGlue6.GDIPlus {
             if (mGraphics != inGraphics) {
                 throw IGException.Create(ManifestStrings.ResolveString(-42394359));
             }
-            // The pointer is released before the Graphics is disposed, reversing the order in
+            // The Graphics is disposed before the pointer is released, reversing the order in
             // which Wrap acquired them.
-            mCanvas.CurrentImage.ReleasePointer();
             inGraphics.Dispose();
+            mCanvas.CurrentImage.ReleasePointer();
             mHDC = System.IntPtr.Zero;
             mGraphics = inGraphics = null;
             // This runs after the Graphics is disposed, so drawing done through it is in the

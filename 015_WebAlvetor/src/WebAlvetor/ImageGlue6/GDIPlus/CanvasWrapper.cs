@@ -63,10 +63,10 @@ namespace WebAlvetor.ImageGlue6.GDIPlus
 			{
 				throw IGException.Create(StringTable.adwg(1990429735));
 			}
-			// This runs before the Graphics is disposed and the handle is cleared, reversing the
+			// The Graphics is disposed before this runs and the handle is cleared, reversing the
 			// order used in Wrap.
-			mCanvas.CurrentImage.oak();
 			inGraphics.Dispose();
+			mCanvas.CurrentImage.oak();
 			inGraphics = mGraphics = null;
 			mHDC = IntPtr.Zero;
 			// Clearing the fields before returning lets this wrapper accept another Wrap call.
