@@ -120,16 +120,16 @@ namespace WebAlvetor.ImageGlue7.GDIPlus {
 				IntPtr aDC = mGraphics.GetHdc();
 				try {
 					aImg.RealImage.SetNativePointer(aDC);
+					mCanvas=new Canvas();
+					DrawOptions aOpt=new DrawOptions(mCanvas);
+					aOpt.Transparency=true;
+					aImg.SetDefaultBoundingBox();
+					aImg.Draw(mCanvas,aOpt);
 				} finally {
-					// The HDC must be released before the Graphics is used again, because GDI+
-					// rejects calls while it is held.
+					// The HDC is released once the image has been drawn from it, and before the
+					// Graphics is used again, because GDI+ rejects calls while it is held.
 					mGraphics.ReleaseHdc(aDC);
 				}
-				mCanvas=new Canvas();
-				DrawOptions aOpt=new DrawOptions(mCanvas);
-				aOpt.Transparency=true;
-				aImg.SetDefaultBoundingBox();
-				aImg.Draw(mCanvas,aOpt);
 			}
 		}
 
