@@ -616,8 +616,14 @@ namespace WebAlvetor.ImageGlue8 {
 		public void AddString (string text, Font font, RectangleF rect, StringFormat format) {
 			// The bitmap is sized from the origin to the far corner of the layout rectangle, so
 			// text placed at rect.Left/Top still lands inside it. With an origin overload the size
-			// is infinite and the cast of an infinite ceiling to int is not checked here.
-			Bitmap b = new Bitmap ((int) Math.Ceiling (rect.Right), (int) Math.Ceiling (rect.Bottom));
+			// is infinite, so the measured size of the text stands in for it.
+			SizeF size = rect.Size;
+			if (double.IsInfinity (size.Width) || double.IsInfinity (size.Height)) {
+				using (Bitmap m = new Bitmap (1, 1))
+				using (Graphics g = Graphics.FromImage (m))
+					size = g.MeasureString (text, font, format);
+			}
+			Bitmap b = new Bitmap ((int) Math.Ceiling (rect.X + size.Width), (int) Math.Ceiling (rect.Y + size.Height));
 			try {
 				using (Graphics g = Graphics.FromImage (b)) {
 					g.DrawString (text, font, Brushes.Black, rect, format);
