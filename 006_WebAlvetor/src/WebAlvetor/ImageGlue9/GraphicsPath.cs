@@ -440,9 +440,16 @@ namespace WebAlvetor.ImageGlue9
         public void AddString(string text, Font font, RectangleF rect, StringFormat format)
         {
             // The bitmap reaches from the origin to the rectangle's far corner, so the text lands
-            // at the rectangle's own coordinates. A rectangle with infinite size makes this size
-            // unbounded.
-            using (Bitmap bmp = new Bitmap((int)Math.Ceiling(rect.Right), (int)Math.Ceiling(rect.Bottom)))
+            // at the rectangle's own coordinates. A rectangle with infinite size takes the measured
+            // size of the text instead.
+            SizeF size = rect.Size;
+            if (double.IsInfinity(size.Width) || double.IsInfinity(size.Height))
+            {
+                using (Bitmap measure = new Bitmap(1, 1))
+                using (Graphics g = Graphics.FromImage(measure))
+                    size = g.MeasureString(text, font, format);
+            }
+            using (Bitmap bmp = new Bitmap((int)Math.Ceiling(rect.X + size.Width), (int)Math.Ceiling(rect.Y + size.Height)))
             {
                 using (Graphics g = Graphics.FromImage(bmp))
                     g.DrawString(text, font, Brushes.Black, rect, format);
