@@ -126,15 +126,15 @@ internal sealed partial class DrawingRecorder : IRealNumberOps {
                     break;
             }
             SanitizeFinite(ref original);
+            // A factor above 1 means an earlier term in the same column was already scaled up,
+            // so this term is brought to the same scale before being tested.
+            if (factor != 1) {
+                element = element * factor;
+            }
             // Only terms whose input value has a fractional part finer than single-float epsilon
-            // are scaled; whole or near-whole terms leave steps at zero.
+            // are scaled further; whole or near-whole terms add no steps.
             double fraction = Math.Abs(GetRemainder(original));
             if (fraction > 1.1920928955078125e-07) {
-                // A factor above 1 means an earlier term in the same column was already scaled up,
-                // so this term is brought to the same scale before being tested.
-                if (factor != 1) {
-                    element = element * factor;
-                }
                 fraction = Math.Abs(GetRemainder(element));
                 // Each pass multiplies by 32 until the remainder, times 20, no longer exceeds the
                 // column's largest magnitude, so at most about 5% of that magnitude can be lost to

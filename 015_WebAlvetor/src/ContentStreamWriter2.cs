@@ -160,16 +160,16 @@ internal sealed partial class ContentStreamWriter2 : INumericGuard
       }
 
       ReplaceNonFinite(ref p);
+      // A factor already raised by an earlier pass in the same column is applied first, so both
+      // components share one scale.
+      if (factor != 1)
+      {
+        e = e * factor;
+      }
+
       double fraction = Math.Abs(Remainder(p));
       if (fraction > 1.1920928955078125E-07)
       {
-        // A factor already raised by an earlier pass in the same column is applied first, so both
-        // components share one scale.
-        if (factor != 1)
-        {
-          e = e * factor;
-        }
-
         fraction = Math.Abs(Remainder(e));
         // Keeps multiplying by 32 until the lost fraction is under one twentieth of the column's
         // largest magnitude.
