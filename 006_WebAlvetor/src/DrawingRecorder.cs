@@ -102,6 +102,7 @@ internal sealed partial class DrawingRecorder : IRealNumberOps {
         ref int steps = ref stepsX;
         ref int factor = ref factorX;
         ref double element = ref m.ScaleX;
+        ref double first = ref m.ScaleX;
         double limit = Math.Max(Math.Abs(m.ScaleX), Math.Abs(m.ShearY));
         double original = matrix.ScaleX;
         // The four linear terms are walked in order ScaleX, ShearY (column X) then ShearX, ScaleY
@@ -118,6 +119,7 @@ internal sealed partial class DrawingRecorder : IRealNumberOps {
                     factor = ref factorY;
                     limit = Math.Max(Math.Abs(m.ShearX), Math.Abs(m.ScaleY));
                     element = ref m.ShearX;
+                    first = ref m.ShearX;
                     original = matrix.ShearX;
                     break;
                 case 3:
@@ -144,6 +146,10 @@ internal sealed partial class DrawingRecorder : IRealNumberOps {
                     factor = factor * 32;
                     limit *= 32d;
                     element = element * 32d;
+                    // The column's first term, already passed, takes each later step too.
+                    if (k == 1 || k == 3) {
+                        first = first * 32d;
+                    }
                     fraction = Math.Abs(GetRemainder(element));
                 }
             }

@@ -129,6 +129,7 @@ internal sealed partial class ContentStreamWriter2 : INumericGuard
     ref int shift = ref r;
     ref int factor = ref rFactor;
     ref double e = ref b.aite;
+    ref double first = ref b.aite;
     double x = Math.Max(Math.Abs(b.aite), Math.Abs(b.aitf));
     // The remainder test reads the original, unscaled component, while e refers to the working
     // copy.
@@ -150,6 +151,7 @@ internal sealed partial class ContentStreamWriter2 : INumericGuard
         factor = ref sFactor;
         x = Math.Max(Math.Abs(b.aitg), Math.Abs(b.aith));
         e = ref b.aitg;
+        first = ref b.aitg;
         p = a.aitg;
         break;
 
@@ -179,6 +181,11 @@ internal sealed partial class ContentStreamWriter2 : INumericGuard
           factor = factor * 32;
           x *= 32d;
           e = e * 32d;
+          // The column's first component, already passed, takes each later step too.
+          if (y == 1 || y == 3)
+          {
+            first = first * 32d;
+          }
           fraction = Math.Abs(Remainder(e));
         }
       }
