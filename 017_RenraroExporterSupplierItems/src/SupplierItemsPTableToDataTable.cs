@@ -84,9 +84,8 @@ namespace Renraro.ExporterSupplierItems
             ISupplierPortalExposedBaseFeature exposedBaseFeature = exposedBaseFeatures.GetByBaseFeatureId(pTable.BaseFeatures.FirstOrDefault()?.ID ?? pTable.LastQuery.From.SingleFeature?.ID);
 
             ICFeatures features = cache.Features;
-            // The cast throws if SupplierIdentifierFeatureId is null. That happens here, before
-            // preValidate can report the missing setting with its own exception.
-            ICFeature supplierIdentifierFeature = features.GetByID((int)supplierPortal.SupplierIdentifierFeatureId);
+            // A missing SupplierIdentifierFeatureId gives no feature here; Validate reports it.
+            ICFeature supplierIdentifierFeature = supplierPortal.SupplierIdentifierFeatureId is int identifierFeatureId ? features.GetByID(identifierFeatureId) : null;
 
             IOrganizationsCache organizationsCache = cache.Organizations;
             List<string> languages = pTable.Columns.Cultures.Languages.ToList();

@@ -24,10 +24,9 @@ namespace Renraro.ExporterSupplierItems
         public static void Validate(ISupplierPortalGeneralSettings supplierPortal, ISupplierPortalExposedBaseFeature exposedBaseFeature, IOrganizationsCache organizations, IPTable pTable, CultureInfo cultureInfo, ICache cache, out List<int> supplierItemIds)
         {
             // First get some simple facts about our export
-            string supplierKeyFeatureName = cache.Features.GetByID((int)exposedBaseFeature.KeyFeatureId)?.Name;
-            // Uses ?. so a missing feature yields a null name instead of throwing, although the
-            // (int) casts throw first when a setting id is null.
-            string supplierIdentifierFeatureName = cache.Features.GetByID((int)supplierPortal.SupplierIdentifierFeatureId)?.Name;
+            string supplierKeyFeatureName = exposedBaseFeature.KeyFeatureId is int keyFeatureId ? cache.Features.GetByID(keyFeatureId)?.Name : null;
+            // A missing setting or feature yields a null name; preValidate reports a missing setting.
+            string supplierIdentifierFeatureName = supplierPortal.SupplierIdentifierFeatureId is int identifierFeatureId ? cache.Features.GetByID(identifierFeatureId)?.Name : null;
 
             // Then perform basic prestesting
             preValidate(supplierPortal, exposedBaseFeature, pTable, cultureInfo, out List<string> languages);

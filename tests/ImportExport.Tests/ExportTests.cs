@@ -80,6 +80,10 @@ namespace ImportExport.Tests
             zip.Position = 0;
             using var archive = new ZipArchive(zip);
             Assert.Equal(new[] { "chair.jpg" }, archive.Entries.Select(e => e.FullName));
+
+            ((Cache)session.Cache).SupplierPortal = new SupplierPortalCache(new SupplierPortalGeneralSettings(1, "", null, "", null, "", "", null));
+            Assert.Throws<Renraro.ExporterSupplierItems.PExportSupplierIdentifierFeatureNotSet>(() =>
+                Renraro.ExporterSupplierItems.ExporterSupplierItems.ExportPTable(session, pTable, new CultureInfo("en"), ExportKind.All, out _, out _));
         }
     
         [Fact]
