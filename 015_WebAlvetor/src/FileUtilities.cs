@@ -410,11 +410,11 @@ internal sealed class MatchIndex
 			// index 1.
 			start = ~start - 1;
 		}
-		// A negative start here means the probe sorts before every item, or the list is empty, and
-		// the method returns no match without scanning.
+		// A negative start here means the probe sorts before every item, or the list is empty; the
+		// scan then starts at the first item, which may still begin inside the probe's range.
 		if (start < 0)
 		{
-			return null;
+			start = 0;
 		}
 		for (int i = start; i < items.Count; i++)
 		{
