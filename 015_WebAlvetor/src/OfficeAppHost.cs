@@ -21,11 +21,11 @@ internal sealed class OfficeAppHost : ComponentBase, IDocumentSession
 		m_oApp.SetProperty(StringTable.Get(1990645220), GetOptions().IsVisible());
 		m_oApp.SetProperty(StringTable.Get(1990645226), true);
 		DisableAutomationSecurity();
-		// A fresh GUID gives each host its own event name.
+		// A fresh GUID caption lets this host's window be found by its title.
 		string sEventName = Guid.NewGuid().ToString();
 		m_oApp.SetProperty(StringTable.Get(1990477347), sEventName);
-		m_handle_WaitAfterInit = SecurityContext.CreateEvent(sEventName);
-		// Construction fails if the event cannot be created or no process id is found for it.
+		m_handle_WaitAfterInit = SecurityContext.aawl(sEventName);
+		// Construction fails if no window has that caption or no process id is found for it.
 		if (m_handle_WaitAfterInit == IntPtr.Zero)
 			throw IGException.Create(StringTable.Get(1990289803));
 
