@@ -850,14 +850,14 @@ namespace WebAlvetor.ImageGlue8
 			}
 		}
 
-		// true when the image is progressive and has more than one scan
+		// true when the image is progressive, has more than one scan and lacks the end-of-image marker
 		internal bool IsTruncatedProgressive
 		{
 			get
 			{
 				// Counts SOS segments seen anywhere in the file; a progressive image with more
-				// than one scan is reported here.
-				return IsHeaderGood && IsProgressive && _segmentSOSCount > 1;
+				// than one scan and no end-of-image marker is reported here.
+				return IsHeaderGood && !IsComplete && IsProgressive && _segmentSOSCount > 1;
 			}
 		}
 

@@ -71,9 +71,9 @@ namespace WebAlvetor.ImageGlue9 {
 			}
 		}
 		/// <summary>
-		/// A progressive image with a sound header and more than one scan.
+		/// A progressive image with a sound header and more than one scan, but no end-of-image marker.
 		/// </summary>
-		internal bool IsTruncatedProgressive => IsHeaderGood && IsProgressive && _segmentSOSCount > 1;
+		internal bool IsTruncatedProgressive => IsHeaderGood && !IsComplete && IsProgressive && _segmentSOSCount > 1;
 
 		public void Save(Stream stream) {
 			if (Segments.Count == 0) { throw new Exception("required"); }

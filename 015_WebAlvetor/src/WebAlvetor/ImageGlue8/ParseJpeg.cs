@@ -673,13 +673,15 @@ namespace WebAlvetor.ImageGlue8
         }
 
         /// <summary>
-        /// A progressive file that has passed the header checks and has more than one scan.
+        /// A progressive file that has passed the header checks and has more than one scan, but no
+        /// end-of-image marker.
         /// </summary>
         internal bool IsTruncatedProgressive
         {
             get
             {
                 return (IsHeaderGood &&
+                    !IsComplete &&
                     IsProgressive &&
                     _segmentSOSCount > 1);
             }

@@ -142,13 +142,13 @@ namespace WebAlvetor.ImageGlue9
 
         /// <summary>
         /// A progressive image stores its scans one after another, so more than one SOS is expected
-        /// here. Only the scan count and the header are checked; the end-of-image marker is not.
+        /// here. The header and the scan count are checked, and the end-of-image marker is missing.
         /// </summary>
         internal bool IsTruncatedProgressive
         {
             get
             {
-                return this.IsHeaderGood && this.IsProgressive && _segmentSOSCount > 1;
+                return this.IsHeaderGood && !this.IsComplete && this.IsProgressive && _segmentSOSCount > 1;
             }
         }
 
