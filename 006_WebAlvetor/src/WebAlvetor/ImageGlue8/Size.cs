@@ -123,11 +123,11 @@ namespace WebAlvetor.ImageGlue8 {
 		}
 
 		/// <summary>
-		/// Each term is rounded before the sum. From 1 x 1 to 2 x 2 at t = 0.5 this gives 0 + 1, so
-		/// 1 x 1. A t outside 0..1 extrapolates.
+		/// The exact blend is rounded once. From 1 x 1 to 2 x 2 at t = 0.5 this gives 1.5, so
+		/// 2 x 2. A t outside 0..1 extrapolates.
 		/// </summary>
 		public static Size Tween(Size first, Size last, double t) {
-			return first * (1 - t) + last * t;
+			return Round(SizeF.Tween(first, last, t));
 		}
 
         // -- Unary --

@@ -182,10 +182,9 @@ namespace WebAlvetor.ImageGlue9 {
 			// Each component is rounded on its own with Math.Round's default midpoint-to-even
 			// rule, and so are *, / and Tween. For example, (5, 3) scaled by 0.5 gives (2, 2),
 			// since 2.5 becomes 2 and 1.5 becomes 2. Ceiling, Round and Truncate differ on halves
-			// and negatives: 2.5 gives 3, 2 and 2, and -1.5 gives -1, -2 and -1. Tween rounds each
-			// term before adding. Between (1, 1) and (2, 2) at t = 0.5 it yields (1, 1), where the
-			// exact blend of 1.5 would round to 2. t is not clamped, so values outside [0, 1]
-			// extrapolate.
+			// and negatives: 2.5 gives 3, 2 and 2, and -1.5 gives -1, -2 and -1. Tween rounds the
+			// exact blend once. Between (1, 1) and (2, 2) at t = 0.5 the blend of 1.5 rounds to 2.
+			// t is not clamped, so values outside [0, 1] extrapolate.
 			Width = (int)Math.Round( Width * sx );
 			Height = (int)Math.Round( Height * sy );
 		}
@@ -197,7 +196,7 @@ namespace WebAlvetor.ImageGlue9 {
 		/// <param name="last">The Size structure to interpolate to.</param>
 		/// <param name="t">The percentage of the interpolation, in the range [0.0, 1.0].</param>
 		/// <returns>A Size that is the result of the interpolation operation.</returns>
-		public static Size Tween( Size first, Size last, double t ) { return first * (1.0 - t) + last * t; }
+		public static Size Tween( Size first, Size last, double t ) { return Round( SizeF.Tween( first, last, t ) ); }
 
 		/// <summary>
 		/// Returns the negation of <c>a</c>.

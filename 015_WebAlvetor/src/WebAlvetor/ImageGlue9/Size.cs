@@ -243,9 +243,9 @@ namespace WebAlvetor.ImageGlue9 {
 		/// <param name="t">The factor [0..1] between one size and the other.</param>
 		/// <returns>A tween between the two sizes.</returns>
 		public static Size Tween(Size first, Size last, double t) {
-			// Each term is rounded before the add. So (1,1) to (2,2) at t = 0.5 gives 0 + 1 = 1
-			// per axis, not 2. t is not clamped, so values outside [0..1] extrapolate.
-			return first * (1 - t) + last * t;
+			// The exact blend is rounded once, so (1,1) to (1,1) at t = 0.5 gives (1,1). t is not
+			// clamped, so values outside [0..1] extrapolate.
+			return Round(SizeF.Tween(first, last, t));
 		}
 
 		/// <summary>
