@@ -6,7 +6,9 @@ using System.Runtime.InteropServices;
 
 /// <summary>
 /// The GUID and IUnknown layout bind this interface to an existing COM contract, so the order of
-/// the inherited and declared methods is part of the vtable and must not be changed.
+/// the inherited and declared methods is part of the vtable and must not be changed. Interop lays
+/// out only the methods an interface declares itself, so the inherited ones are declared again
+/// first, in their vtable order.
 /// </summary>
 [ComImport]
 [ComConversionLoss]
@@ -14,6 +16,13 @@ using System.Runtime.InteropServices;
 [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
 internal interface IComDocumentView : IComBatchProcessor, IComViewObject
 {
+	new void Draw(uint drawAspect, int index, nint aspect, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0, SizeConst = 1)] ComDataBlock[] targetDevice, nint targetDeviceContext, nint drawContext, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0, SizeConst = 1)] BoundingBox2[] bounds, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0, SizeConst = 1)] BoundingBox2[] windowBounds, [MarshalAs(UnmanagedType.FunctionPtr)] HandlePredicate continueCallback, nint continueArgument);
+	new int GetColorSet(uint drawAspect, int index, nint aspect, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0, SizeConst = 1)] ComDataBlock[] targetDevice, nint targetDeviceContext, out nint colorSet);
+	new int Freeze(uint drawAspect, int index, nint aspect, out uint freezeKey);
+	new void Unfreeze(uint freezeKey);
+	new void SetAdvise(uint aspects, uint flags, System.Runtime.InteropServices.ComTypes.IAdviseSink sink);
+	new void GetAdvise(out uint aspects, out uint flags, out System.Runtime.InteropServices.ComTypes.IAdviseSink sink);
+	new void ReadBatch(uint p0, int p1, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0, SizeConst = 1)] ComDataBlock[] p2, out IntPoint p3);
 	/// <summary>
 	/// Draw, CopyRegion and FetchItems follow GetBounds and GetFlags in the vtable; adding or
 	/// reordering members here shifts every slot after it.

@@ -1,7 +1,9 @@
 using System.Runtime.InteropServices;
 
 /// <summary>
-/// COM import; the GUID and the method order define the vtable and must not change.
+/// COM import; the GUID and the method order define the vtable and must not change. Interop lays
+/// out only the methods an interface declares itself, so the inherited ones are declared again
+/// first, in their vtable order.
 /// </summary>
 [ComImport]
 [ComConversionLoss]
@@ -9,6 +11,20 @@ using System.Runtime.InteropServices;
 [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
 internal interface IBlockStorage : IComViewObject, IComDrawTarget
 {
+	new void Draw(uint aspect, int index, nint aspectData, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0, SizeConst = 1)] BoundsRecord[] records, nint targetDevice, nint drawContext, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0, SizeConst = 1)] ScreenRect[] bounds, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0, SizeConst = 1)] ScreenRect[] windowBounds, [MarshalAs(UnmanagedType.FunctionPtr)] cby callback, nint callbackData);
+
+	new int Query(uint aspect, int index, nint aspectData, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0, SizeConst = 1)] BoundsRecord[] records, nint targetDevice, out nint result);
+
+	new int GetCount(uint aspect, int index, nint aspectData, out uint count);
+
+	new void Unadvise(uint cookie);
+
+	new void Advise(uint aspects, uint flags, System.Runtime.InteropServices.ComTypes.IAdviseSink sink);
+
+	new void EnumAdvise(out uint aspects, out uint flags, out System.Runtime.InteropServices.ComTypes.IAdviseSink sink);
+
+	new void ReadBatch(uint aspect, int index, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0, SizeConst = 1)] BoundsRecord[] records, out IntPair size);
+
 	void GetBlockRect(uint index, out ScreenRect rect);
 
 	void GetCount(out uint count);

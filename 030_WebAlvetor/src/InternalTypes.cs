@@ -689,8 +689,9 @@ internal interface IComServiceLocator
 
 
 /// <summary>
-/// This inherits IViewObjectAdvise, so in the native vtable its own methods follow all of the
-/// inherited ones. Changing the base list or the method order shifts every slot.
+/// Interop lays out only the methods an interface declares itself, so the inherited ones are
+/// declared again first, in their vtable order, and its own methods follow them. Changing the
+/// method order shifts every slot.
 /// </summary>
 [System.Runtime.InteropServices.ComImport]
 [System.Runtime.InteropServices.ComConversionLoss]
@@ -698,6 +699,13 @@ internal interface IComServiceLocator
 [System.Runtime.InteropServices.InterfaceType(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIUnknown)]
 internal interface IDataAdviseRegistry : zi, IViewObjectAdvise
 {
+    new void Advise(uint drawAspect, int index, System.IntPtr aspect, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.LPArray, SizeParamIndex = 0, SizeConst = 1)] dlb[] targetDevice, System.IntPtr targetDc, System.IntPtr drawDc, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.LPArray, SizeParamIndex = 0, SizeConst = 1)] dz[] bounds, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.LPArray, SizeParamIndex = 0, SizeConst = 1)] dz[] windowBounds, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.FunctionPtr)] csr continueCallback, System.IntPtr continueData);
+    new int EnumAdvise(uint drawAspect, int index, System.IntPtr aspect, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.LPArray, SizeParamIndex = 0, SizeConst = 1)] dlb[] targetDevice, System.IntPtr targetDc, out System.IntPtr colorSet);
+    new int GetAdviseHandle(uint drawAspect, int index, System.IntPtr aspect, out uint handle);
+    new void Unadvise(uint handle);
+    new void SetAdvise(uint aspects, uint flags, System.Runtime.InteropServices.ComTypes.IAdviseSink sink);
+    new void GetAdvise(out uint aspects, out uint flags, out System.Runtime.InteropServices.ComTypes.IAdviseSink sink);
+    void WriteBuffer(uint format, int index, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.LPArray, SizeParamIndex = 0, SizeConst = 1)] PackedBounds[] targetDevice, out IntPoint size);
     void GetConnection(uint aspect, out dz rect);
     void GetCount(out uint count);
     void Advise(uint aspect, [System.Runtime.InteropServices.In] ref dz bounds, mf point, int tolerance, out uint result);
