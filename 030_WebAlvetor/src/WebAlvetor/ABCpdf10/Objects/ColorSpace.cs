@@ -90,12 +90,12 @@ namespace WebAlvetor.ABCpdf10.Objects {
                 if (type != ColorSpaceType.CalGray && type != ColorSpaceType.CalRGB && type != ColorSpaceType.Lab) {
                     throw new System.ArgumentException(StringTable.Get(-715246318));
                 }
-                // A different colour detaches the cached one, so the cache is rebuilt from the
-                // stored value on the next read.
-                if (whitePoint != null && !object.ReferenceEquals(color, whitePoint)) {
-                    whitePoint.SetChangeHandler(null, null);
-                    whitePoint = null;
-                }
+            }
+            // A different colour, or null, detaches the cached one, so the cache is rebuilt from
+            // the stored value on the next read.
+            if (whitePoint != null && !object.ReferenceEquals(color, whitePoint)) {
+                whitePoint.SetChangeHandler(null, null);
+                whitePoint = null;
             }
             // Only a three-component colour is written; null or any other count stores the fixed
             // replacement value instead.
@@ -125,10 +125,10 @@ namespace WebAlvetor.ABCpdf10.Objects {
                 if (type != ColorSpaceType.CalGray && type != ColorSpaceType.CalRGB && type != ColorSpaceType.Lab) {
                     throw new System.ArgumentException(StringTable.Get(-715246488));
                 }
-                if (blackPoint != null && !object.ReferenceEquals(color, blackPoint)) {
-                    blackPoint.SetChangeHandler(null, null);
-                    blackPoint = null;
-                }
+            }
+            if (blackPoint != null && !object.ReferenceEquals(color, blackPoint)) {
+                blackPoint.SetChangeHandler(null, null);
+                blackPoint = null;
             }
             // As with the white point, only three components are written; otherwise the entry is
             // set to empty.

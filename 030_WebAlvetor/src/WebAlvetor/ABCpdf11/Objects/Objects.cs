@@ -361,11 +361,11 @@ namespace WebAlvetor.ABCpdf11.Objects
 				// value always clears the entry.
 				if(type != ColorSpaceType.CalGray && type != ColorSpaceType.CalRGB && type != ColorSpaceType.Lab)
 					throw new ArgumentException("Setting white point is only valid for CalGray, CalRGB and Lab color spaces.");
-				if(whitePoint != null && !Object.ReferenceEquals(value, whitePoint))
-				{
-					whitePoint.SetChangeHandler(null, null);
-					whitePoint = null;
-				}
+			}
+			if(whitePoint != null && !Object.ReferenceEquals(value, whitePoint))
+			{
+				whitePoint.SetChangeHandler(null, null);
+				whitePoint = null;
 			}
 			// Only a three-component colour is stored. Anything else writes an empty array.
 			if(value != null && value.GetComponents().Count == 3)
@@ -398,11 +398,11 @@ namespace WebAlvetor.ABCpdf11.Objects
 				ColorSpaceType type = GetSpaceType();
 				if(type != ColorSpaceType.CalGray && type != ColorSpaceType.CalRGB && type != ColorSpaceType.Lab)
 					throw new ArgumentException("Setting black point is only valid for CalGray, CalRGB and Lab color spaces.");
-				if(blackPoint != null && !Object.ReferenceEquals(value, blackPoint))
-				{
-					blackPoint.SetChangeHandler(null, null);
-					blackPoint = null;
-				}
+			}
+			if(blackPoint != null && !Object.ReferenceEquals(value, blackPoint))
+			{
+				blackPoint.SetChangeHandler(null, null);
+				blackPoint = null;
 			}
 			// Only a three-component colour is stored. Anything else writes an empty string.
 			if(value != null && value.GetComponents().Count == 3)
