@@ -56,6 +56,8 @@ namespace WebAlvetor.ABCpdf11 {
     [DebuggerBrowsable( DebuggerBrowsableState.Never )]
     private bool m_qx_svgAllowExternalRequests;
     [DebuggerBrowsable( DebuggerBrowsableState.Never )]
+    private bool m_qx_isolateLargeFileSaves;
+    [DebuggerBrowsable( DebuggerBrowsableState.Never )]
     private int m_qx_flag;
     [DebuggerBrowsable( DebuggerBrowsableState.Never )]
     private bool m_qx_unpackPortfolio;
@@ -282,11 +284,11 @@ namespace WebAlvetor.ABCpdf11 {
     }
 
     public bool ln_getIsolateLargeFileSaves() {
-      return m_qx_svgAllowExternalRequests;
+      return m_qx_isolateLargeFileSaves;
     }
 
     public void ln_setIsolateLargeFileSaves( bool value ) {
-      m_qx_svgAllowExternalRequests = value;
+      m_qx_isolateLargeFileSaves = value;
     }
 
     public bool ln_getSvgAllowExternalRequests() {
@@ -1665,6 +1667,7 @@ namespace WebAlvetor.ABCpdf11 {
         && object.Equals( m_qx_htmlOptions, other.m_qx_htmlOptions )
         && m_qx_sandbox == other.m_qx_sandbox
         && m_qx_svgAllowExternalRequests == other.m_qx_svgAllowExternalRequests
+        && m_qx_isolateLargeFileSaves == other.m_qx_isolateLargeFileSaves
         && m_qx_extension == other.m_qx_extension
         && m_qx_caption == other.m_qx_caption
         && m_qx_resolveForms == other.ln_getResolveForms()
@@ -1700,6 +1703,7 @@ namespace WebAlvetor.ABCpdf11 {
       StringUtils.CombineHash( ref hash, m_qx_htmlOptions == null ? 0 : m_qx_htmlOptions.GetHashCode() );
       StringUtils.CombineHash( ref hash, m_qx_sandbox.GetHashCode() );
       StringUtils.CombineHash( ref hash, m_qx_svgAllowExternalRequests.GetHashCode() );
+      StringUtils.CombineHash( ref hash, m_qx_isolateLargeFileSaves.GetHashCode() );
       StringUtils.CombineHash( ref hash, m_qx_extension == null ? 0 : m_qx_extension.GetHashCode() );
       StringUtils.CombineHash( ref hash, m_qx_caption == null ? 0 : m_qx_caption.GetHashCode() );
       StringUtils.CombineHash( ref hash, m_qx_resolveForms.GetHashCode() );
@@ -1737,6 +1741,7 @@ namespace WebAlvetor.ABCpdf11 {
       }
       copy.m_qx_sandbox = m_qx_sandbox;
       copy.m_qx_svgAllowExternalRequests = m_qx_svgAllowExternalRequests;
+      copy.m_qx_isolateLargeFileSaves = m_qx_isolateLargeFileSaves;
       copy.m_qx_extension = m_qx_extension;
       copy.m_qx_caption = m_qx_caption;
       copy.m_qx_resolveForms = m_qx_resolveForms;
