@@ -231,7 +231,7 @@ namespace WebAlvetor.ImageGlue8
 		/// <summary>
 		/// Linearly interpolate between two points in the target range [0,1].
 		/// </summary>
-		public static Point Tween(Point first, Point last, double t) => first * (1.0 - t) + last * t;
+		public static Point Tween(Point first, Point last, double t) => Round(PointF.Tween(first, last, t));
 
 		/// <summary>
 		/// Add two points.

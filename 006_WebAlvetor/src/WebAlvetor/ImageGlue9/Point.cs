@@ -153,10 +153,9 @@ public struct Point
     }
 
     /// <summary>
-    /// Each term is rounded before the two are added, so the result can be one off the rounded
-    /// exact blend. From (1,0) to (2,0) at t=0.5 gives 0+1=1, not 2.
+    /// The exact blend is rounded once. From (1,0) to (2,0) at t=0.5 gives 1.5, so 2.
     /// </summary>
-    public static Point Tween(Point first, Point last, double t) => first * (1.0 - t) + last * t;
+    public static Point Tween(Point first, Point last, double t) => Round(PointF.Tween(first, last, t));
 
     public static Point operator +(Point a, Point b) => new Point(a.X + b.X, a.Y + b.Y);
 
