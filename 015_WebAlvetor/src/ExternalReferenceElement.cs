@@ -49,7 +49,7 @@ internal sealed class ExternalReferenceElement : ButtonEventController
     public sealed override void Apply(ContentStreamWriter a, PageState b, DrawArgs s)
     {
         // The offset is applied to the element's transform each time it is drawn.
-        this.acse.ahms(this.offsetX.ToPoints(b.State.amzo), this.offsetY.ToPoints(b.State.amzo));
+        this.acse.ahms(this.offsetX.ToPoints(b.State.amzo), this.offsetY.ToPoints(b.State.amzp));
 
         if (this.reference != null)
         {
