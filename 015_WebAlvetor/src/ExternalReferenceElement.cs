@@ -48,8 +48,10 @@ internal sealed class ExternalReferenceElement : ButtonEventController
 
     public sealed override void Apply(ContentStreamWriter a, PageState b, DrawArgs s)
     {
-        // The offset is applied to the element's transform each time it is drawn.
-        this.acse.ahms(this.offsetX.ToPoints(b.State.amzo), this.offsetY.ToPoints(b.State.amzp));
+        // The offset is applied to the element's transform while it is drawn and taken off again
+        // afterwards, so a second drawing does not add it twice.
+        double dx = this.offsetX.ToPoints(b.State.amzo), dy = this.offsetY.ToPoints(b.State.amzp);
+        this.acse.ahms(dx, dy);
 
         if (this.reference != null)
         {
@@ -93,5 +95,7 @@ internal sealed class ExternalReferenceElement : ButtonEventController
                 }
             }
         }
+
+        this.acse.ahms(-dx, -dy);
     }
 }
