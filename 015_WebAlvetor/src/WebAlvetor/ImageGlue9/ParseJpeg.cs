@@ -142,7 +142,7 @@ namespace WebAlvetor.ImageGlue9
 
         /// <summary>
         /// A progressive image stores its scans one after another, so more than one SOS is expected
-        /// here. The header and the scan count are checked, and the end-of-image marker is missing.
+        /// here. The header and the scan count are checked, and the end-of-image marker must be absent.
         /// </summary>
         internal bool IsTruncatedProgressive
         {
