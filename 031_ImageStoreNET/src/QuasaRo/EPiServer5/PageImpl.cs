@@ -22,12 +22,11 @@ namespace QuasaRo.EPiServer5
         /// </summary>
         public bool IsPageDeleted(string pageIdentity)
         {
-            PageReference pr = parsePageIdentity(pageIdentity);
-
             PageData pd = null;
 
             try
             {
+                PageReference pr = parsePageIdentity(pageIdentity);
                 pd = GetPageNoAccess(pr);
             }
             catch
