@@ -58,7 +58,6 @@ namespace ImageStoreNET
 
         protected void InitializeData(PropertyDataCollection properties)
         {
-            InitializeData(properties);
             int imageListPropertyId = ((PropertyNumber)PropertyData).Number;
         }
 
