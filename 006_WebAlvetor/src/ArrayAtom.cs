@@ -112,18 +112,18 @@ internal sealed partial class ArrayAtom : Atom, IList<Atom>, IList, IEquatable<A
     }
     [Category("Settings")]
     public static ArrayAtom FromStrings(IList<string> items) {
-        // A null list gives null, not an empty array. Each string becomes a NameAtom here, while
-        // FromNames below builds StringAtoms.
+        // A null list gives null, not an empty array. Each string becomes a StringAtom here, while
+        // FromNames below builds NameAtoms.
         if (items==null) return null;
         var array = new ArrayAtom();
-        foreach (var item in items) array.Append(new NameAtom(item));
+        foreach (var item in items) array.Append(new StringAtom(item));
         return array;
     }
     [Category("Settings")]
     public static ArrayAtom FromNames(IList<string> items) {
         if (items==null) return null;
         var array = new ArrayAtom();
-        foreach (var item in items) array.Append(new StringAtom(item));
+        foreach (var item in items) array.Append(new NameAtom(item));
         return array;
     }
     [Category("Settings")]

@@ -438,7 +438,7 @@ sealed partial class FormField3 : IndirectObject, IEquatable<FormField3>
   internal void WriteOptions (string[] da, int[] aw)
   {
     var csv = new IntegerListElement2 (this);
-    if (da != null) csv.SetElementItems (new ArrayElement<Element> (ArrayAtom.FromNames (da), this));
+    if (da != null) csv.SetElementItems (new ArrayElement<Element> (ArrayAtom.FromStrings (da), this));
     if (aw != null) csv.SetValues(aw);
   }
 
