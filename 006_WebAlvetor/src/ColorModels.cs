@@ -730,10 +730,10 @@ internal sealed partial class ColorModels
 	[Category("Operation")]
 	public System.Drawing.Bitmap SaveToBitmap()
 	{
-		// Unlike the other save paths, this one does not call ApplySettings before extracting the
-		// bitmap.
+		// The same order as the other save paths: palette, commit, then background.
 		handle.SetTags(NativeIndexList);
 		ApplyPalette();
+		ApplySettings();
 		ApplyBackgroundColor();
 		System.Drawing.Bitmap result = ImageGlueHelpers.CreateBitmapFromSource(parent.nativeDocument);
 		GC.KeepAlive(parent);
