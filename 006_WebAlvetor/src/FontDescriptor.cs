@@ -648,7 +648,7 @@ internal sealed class FontDescriptor : IDisposable {
                 this.GetStream().Dispose();
             }
             this.SetStream(stream);
-            this.SetBold(true);
+            this.SetLoaded(true);
             return true;
         }
         return false;
