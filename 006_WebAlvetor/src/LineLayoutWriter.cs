@@ -799,9 +799,8 @@ internal sealed class LineLayoutWriter<T0, T1> : LayoutContainer, IDisposable wh
         {
             builder.CreateSpec(ManifestStrings.ResolveString(-42239165), InvariantNumbers.FormatNumber(size))
         });
-        // RunInfo is dereferenced without a null check, so this needs a style built from a real
-        // run.
-        if (style.RunInfo().Metric().IsEmbedded() && style.RunInfo().Metric().HasWidths())
+        // A default style built without a run has no run metrics, so it writes neither pair.
+        if (style.RunInfo() != null && style.RunInfo().Metric().IsEmbedded() && style.RunInfo().Metric().HasWidths())
         {
             builder.CreateElementWithAttributes(Document(), element, builder.CreateSpec(ManifestStrings.ResolveString(-42241230)), new XmlBuilder.XmlNodeSpec[]
             {
@@ -812,7 +811,7 @@ internal sealed class LineLayoutWriter<T0, T1> : LayoutContainer, IDisposable wh
                 builder.CreateSpec(ManifestStrings.ResolveString(-42239165), ManifestStrings.ResolveString(-42045803))
             });
         }
-        if (style.RunInfo().Metric().IsFixedPitch() && style.RunInfo().Metric().HasWidths())
+        if (style.RunInfo() != null && style.RunInfo().Metric().IsFixedPitch() && style.RunInfo().Metric().HasWidths())
         {
             builder.CreateElementWithAttributes(Document(), element, builder.CreateSpec(ManifestStrings.ResolveString(-42241437)), new XmlBuilder.XmlNodeSpec[]
             {
@@ -1380,8 +1379,8 @@ internal sealed class LineLayoutWriter<T0, T1> : LayoutContainer, IDisposable wh
         }
         public string FontName()
         {
-            // This needs a run; a StyleKey made without one throws here when FontName is called.
-            return InvariantNumbers.FormatTriple(run.IsStartAligned() ? style.GetPrimaryItem() : style.GetSecondaryItem());
+            // A StyleKey made without a run takes the primary item.
+            return InvariantNumbers.FormatTriple(run == null || run.IsStartAligned() ? style.GetPrimaryItem() : style.GetSecondaryItem());
         }
         public string FamilyName()
         {
