@@ -731,9 +731,9 @@ internal sealed partial class ObjectCollection :
 							obj.Dispose();
 						else
 							entry = new ObjectCollection.ObjectEntry(this, role, stream, (startOffset != 0L) ? startOffset : offset, lengthRead, lengthStreamOffset, headerOffset, nextOffset);
-						// The entry is also stored under its real start offset, so a later lookup
-						// by either offset finds the same entry.
-						if (startOffset != offset && startOffset != 0L)
+						// The entry is also stored under its real start offset, unless that offset
+						// is cached already, so a later lookup by either offset finds an entry.
+						if (startOffset != offset && startOffset != 0L && !entries.ContainsKey(startOffset))
 							entries.Add(startOffset, entry);
 					}
 					entries.Add(offset, entry);
