@@ -43,8 +43,8 @@ internal sealed class SortedCellLayout {
 		for (int i = 0; i < count; i++) {
 			XRect2 a = new XRect2(middle.Text);
 			a.Width = w;
-			// Each cell is placed at x = i * width + gutter with bottom 0, relative to the origin
-			// rather than to middle.Left or middle.Bottom.
+			// Each cell, a copy of middle, is moved right by i * width + gutter (SetBottomLeft moves
+			// by an offset), so it stays in the middle band.
 			a.SetBottomLeft(i * a.Width + gutter,0.0);
 			// The first cell is stretched to middle's left edge and the last to its right edge;
 			// with count 1 only the left edge is snapped, because the else branch is never
