@@ -24,7 +24,7 @@
 		}
 
 		/// <summary>
-		/// Returns only the red channel of Frame, as a double.
+		/// Returns the first byte of Frame, its alpha (Color32.FromArgb), as a double.
 		/// </summary>
 		double IMarkerStyle.GetScale()
 		{
