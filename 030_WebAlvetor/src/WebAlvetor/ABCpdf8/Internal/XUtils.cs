@@ -97,8 +97,8 @@ namespace WebAlvetor.ABCpdf8.Internal
 
 
 		/// <summary>
-		/// Encodes a string through native code; results of 10 bytes or fewer come back as an empty
-		/// array.
+		/// Encodes a string through native code; a negative length from native code comes back as an
+		/// empty array.
 		/// </summary>
 		public static byte[] ConvertTextToData(NDoc doc, int id, string s, bool hex, bool noBreak)
 		{
@@ -108,9 +108,8 @@ namespace WebAlvetor.ABCpdf8.Internal
 
 			doc.ConvertTextToData(id, s, s.Length, hex, noBreak, out ptr, out length, out lastErr);
 			if (lastErr != null) { throw PDFException.Create(lastErr); }
-			// Lengths of 10 or less, including negative ones, are dropped to zero and the buffer
-			// is still freed below.
-			if (length <= 10) { length = 0; }
+			// A negative length is dropped to zero and the buffer is still freed below.
+			if (length < 0) { length = 0; }
 
 			try
 			{
@@ -132,7 +131,7 @@ namespace WebAlvetor.ABCpdf8.Internal
 		}
 
 		/// <summary>
-		/// Byte-array counterpart of the string overload, with the same 10-byte cutoff.
+		/// Byte-array counterpart of the string overload, with the same handling of a negative length.
 		/// </summary>
 		public static byte[] ConvertTextToData(NDoc doc, int id, byte[] s, bool hex, bool noBreak)
 		{
@@ -142,7 +141,7 @@ namespace WebAlvetor.ABCpdf8.Internal
 
 			doc.ConvertTextToData(id, s, s.Length, hex, noBreak, out ptr, out length, out lastErr);
 			if (lastErr != null) { throw PDFException.Create(lastErr); }
-			if (length <= 10) { length = 0; }
+			if (length < 0) { length = 0; }
 
 			try
 			{
