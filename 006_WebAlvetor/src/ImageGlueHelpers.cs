@@ -337,8 +337,8 @@ internal static partial class ImageGlueHelpers {
         if (error != null) {
             throw IGException.Create(error);
         }
-        // Ten bytes or fewer is treated as no result, and an empty array is returned.
-        if (length <= 10) {
+        // A negative length is treated as no result, and an empty array is returned.
+        if (length < 0) {
             length = 0;
         }
         try {
@@ -364,7 +364,7 @@ internal static partial class ImageGlueHelpers {
         if (error != null) {
             throw IGException.Create(error);
         }
-        if (length <= 10) {
+        if (length < 0) {
             length = 0;
         }
         try {
