@@ -424,33 +424,33 @@ namespace WebAlvetor.FlashEngine {
 		/// </summary>
 		public double XScale {
 			get {
-				return Math.Sqrt(Matrix00*Matrix00 + Matrix10*Matrix10);
+				return Math.Sqrt(Matrix00*Matrix00 + Matrix01*Matrix01);
 			}
 			set {
-				if (StaticMath.DoubleIsZero(Matrix00) && StaticMath.DoubleIsZero(Matrix10)) {
+				if (StaticMath.DoubleIsZero(Matrix00) && StaticMath.DoubleIsZero(Matrix01)) {
 					Matrix00 = value;
-					Matrix10 = 0.0;
+					Matrix01 = 0.0;
 				}
 				else {
 					double v = value / XScale;
 					Matrix00 *= v;
-					Matrix10 *= v;
+					Matrix01 *= v;
 				}
 			}
 		}
 		public double YScale {
 			get {
-				return Math.Sqrt(Matrix11*Matrix11 + Matrix01*Matrix01);
+				return Math.Sqrt(Matrix11*Matrix11 + Matrix10*Matrix10);
 			}
 			set {
-				if (StaticMath.DoubleIsZero(Matrix11) && StaticMath.DoubleIsZero(Matrix01)) {
+				if (StaticMath.DoubleIsZero(Matrix11) && StaticMath.DoubleIsZero(Matrix10)) {
 					Matrix11 = value;
-					Matrix01 = 0.0;
+					Matrix10 = 0.0;
 				}
 				else {
 					double v = value / YScale;
 					Matrix11 *= v;
-					Matrix01 *= v;
+					Matrix10 *= v;
 				}
 			}
 		}
