@@ -881,11 +881,11 @@ namespace WebAlvetor.FlashEngine {
         double ISwfMatrix.XScale {
 
             // The length of the first column gives the x scale, ignoring skew. Example: ScaleX 0.6
-            // and RotateSkew1 0.8 give 1.0.
+            // and RotateSkew0 0.8 give 1.0.
             get {
 
                 double scale = this.ScaleX.Float;
-                double skew = this.RotateSkew1.Float;
+                double skew = this.RotateSkew0.Float;
                 return Math.Sqrt( scale * scale + skew * skew );
             }
         }
@@ -895,7 +895,7 @@ namespace WebAlvetor.FlashEngine {
             get {
 
                 double scale = this.ScaleY.Float;
-                double skew = this.RotateSkew0.Float;
+                double skew = this.RotateSkew1.Float;
                 return Math.Sqrt( scale * scale + skew * skew );
             }
         }
