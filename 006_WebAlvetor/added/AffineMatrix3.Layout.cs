@@ -83,12 +83,12 @@ internal sealed partial class AffineMatrix3 : ILayoutMetrics
 
     public double GetMarginLeft()
     {
-        return Math.Sqrt(M11 * M11 + M21 * M21);
+        return Math.Sqrt(M11 * M11 + M12 * M12);
     }
 
     public double GetMarginTop()
     {
-        return Math.Sqrt(M22 * M22 + M12 * M12);
+        return Math.Sqrt(M22 * M22 + M21 * M21);
     }
 
     public double GetMarginRight()
@@ -131,36 +131,36 @@ internal sealed partial class AffineMatrix3 : ILayoutMetrics
         SetOffset(-x, -y);
     }
 
-    /// <summary>MatrixD.XScale setter: rescales the image of the x-axis (M11, M21) to the given length, or sets it to
+    /// <summary>MatrixD.XScale setter: rescales the image of the x-axis (M11, M12) to the given length, or sets it to
     /// (value, 0) when it is zero.</summary>
     public void SetNormX(double value)
     {
-        if (NumericHelper.IsNearZeroSubnormal(M11) && NumericHelper.IsNearZeroSubnormal(M21))
+        if (NumericHelper.IsNearZeroSubnormal(M11) && NumericHelper.IsNearZeroSubnormal(M12))
         {
             M11 = value;
-            M21 = 0.0;
+            M12 = 0.0;
         }
         else
         {
             double k = value / GetMarginLeft();
             M11 *= k;
-            M21 *= k;
+            M12 *= k;
         }
     }
 
-    /// <summary>MatrixD.YScale setter: the same for (M22, M12).</summary>
+    /// <summary>MatrixD.YScale setter: the same for (M22, M21).</summary>
     public void SetNormY(double value)
     {
-        if (NumericHelper.IsNearZeroSubnormal(M22) && NumericHelper.IsNearZeroSubnormal(M12))
+        if (NumericHelper.IsNearZeroSubnormal(M22) && NumericHelper.IsNearZeroSubnormal(M21))
         {
             M22 = value;
-            M12 = 0.0;
+            M21 = 0.0;
         }
         else
         {
             double k = value / GetMarginTop();
             M22 *= k;
-            M12 *= k;
+            M21 *= k;
         }
     }
 

@@ -125,20 +125,20 @@ internal struct TransformState : ILayoutMetrics {
     }
 
     /// <summary>
-    /// This is the length of the column (M11, M21); for example, 3 and 4 give 5.
+    /// This is the length of the column (M11, M12); for example, 3 and 4 give 5.
     /// </summary>
     double ILayoutMetrics.GetMarginLeft() {
         var first = CornerOne.ToDouble();
-        var second = CornerFour.ToDouble();
+        var second = CornerThree.ToDouble();
         return System.Math.Sqrt(first*first + second*second);
     }
 
     /// <summary>
-    /// This is the length of (M22, M12).
+    /// This is the length of (M22, M21).
     /// </summary>
     double ILayoutMetrics.GetMarginTop() {
         var first = CornerTwo.ToDouble();
-        var second = CornerThree.ToDouble();
+        var second = CornerFour.ToDouble();
         return System.Math.Sqrt(first*first + second*second);
     }
 
