@@ -425,9 +425,11 @@ namespace WebAlvetor.FlashWrite
 
       writer.WriteUInt16(characterId);
       // The matrix undoes fontScale and moves back to the start point, so the scaled local
-      // coordinates draw at the original size and place.
+      // coordinates draw at the original size and place. Without a delegate _matrix is used as it
+      // is, as in the Matrix setter.
       var temp = new ShapeTransform(1.0 / fontScale, startX, startY);
-      swfMatrix = new SwfMatrix(_toSwfMatrix(_matrix, ref temp));
+      swfMatrix = new SwfMatrix(_toSwfMatrix != null ? _toSwfMatrix(_matrix, ref temp)
+        : new MatrixD(_matrix ?? new MatrixD(), new MatrixD(1.0 / fontScale, 0, 0, 1.0 / fontScale, startX, startY)));
       temp = new ShapeTransform(fontScale, -startX, -startY);
       if (_swfMatrix != null)
         _swfMatrix.TransformPoint(-startX * fontScale, -startY * fontScale, out temp.TranslateX, out temp.TranslateY);
