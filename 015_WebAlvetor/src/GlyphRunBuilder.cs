@@ -365,7 +365,9 @@ internal sealed class GlyphRunBuilder
       writer.tpy (0u);
       writer.tpw (id);
       ef transformScale = new ef (1d / scale, originX, originY);
-      AffineTransform matrix = new AffineTransform (transformer (baseSource, ref transformScale));
+      // Without a transformer the base source is used as it is, as in UpdateEffectiveSource.
+      AffineTransform matrix = new AffineTransform (transformer != null ? transformer (baseSource, ref transformScale)
+         : new Matrix2 (baseSource ?? new Matrix2 (), new Matrix2 (1d / scale, 0d, 0d, 1d / scale, originX, originY)));
       uint length = 5u + writer.tqi (bounds ?? new Operand2 ()) + writer.tql (ref matrix);
       writer.tpv ((byte) glyphBits);
       // At least one bit per advance is always written, even when all advances are zero.

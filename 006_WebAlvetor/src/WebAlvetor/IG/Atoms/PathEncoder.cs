@@ -409,9 +409,11 @@ internal sealed class PathEncoder {
         writer.WriteUInt32(0u);
         writer.WriteUInt16(id);
         // The transform written to the stream undoes the unit scaling and the shift to the first
-        // origin, so decoded coordinates match the originals.
+        // origin, so decoded coordinates match the originals. Without a transformer the source is
+        // used as it is, as in SetSource.
         AffineMap map = new AffineMap(1.0 / unit, originX, originY);
-        TransformState state = new TransformState(transformer(source, ref map));
+        TransformState state = new TransformState(transformer != null ? transformer(source, ref map)
+            : new AffineMatrix3(source ?? new AffineMatrix3(), new AffineMatrix3(1.0 / unit, 0.0, 0.0, 1.0 / unit, originX, originY)));
         // size adds up the body bytes after the header. The running totals below must match every
         // byte written, or the patched size will be wrong.
         uint size = 5 + writer.GetRectSize(bounds ?? new Rectangle2()) + writer.WriteCompact(ref state);
