@@ -365,7 +365,8 @@ internal sealed class GlyphRunBuilder
       writer.tpy (0u);
       writer.tpw (id);
       ef transformScale = new ef (1d / scale, originX, originY);
-      // Without a transformer the base source is used as it is, as in UpdateEffectiveSource.
+      // Without a transformer the scale and origin are undone first and the base source (identity
+      // when null) applied after them.
       AffineTransform matrix = new AffineTransform (transformer != null ? transformer (baseSource, ref transformScale)
          : new Matrix2 (baseSource ?? new Matrix2 (), new Matrix2 (1d / scale, 0d, 0d, 1d / scale, originX, originY)));
       uint length = 5u + writer.tqi (bounds ?? new Operand2 ()) + writer.tql (ref matrix);

@@ -425,8 +425,8 @@ namespace WebAlvetor.FlashWrite
 
       writer.WriteUInt16(characterId);
       // The matrix undoes fontScale and moves back to the start point, so the scaled local
-      // coordinates draw at the original size and place. Without a delegate _matrix is used as it
-      // is, as in the Matrix setter.
+      // coordinates draw at the original size and place. Without a delegate that undoing is
+      // applied first and _matrix (identity when null) after it.
       var temp = new ShapeTransform(1.0 / fontScale, startX, startY);
       swfMatrix = new SwfMatrix(_toSwfMatrix != null ? _toSwfMatrix(_matrix, ref temp)
         : new MatrixD(_matrix ?? new MatrixD(), new MatrixD(1.0 / fontScale, 0, 0, 1.0 / fontScale, startX, startY)));

@@ -409,8 +409,8 @@ internal sealed class PathEncoder {
         writer.WriteUInt32(0u);
         writer.WriteUInt16(id);
         // The transform written to the stream undoes the unit scaling and the shift to the first
-        // origin, so decoded coordinates match the originals. Without a transformer the source is
-        // used as it is, as in SetSource.
+        // origin, so decoded coordinates match the originals. Without a transformer that undoing
+        // is applied first and the source (identity when null) after it.
         AffineMap map = new AffineMap(1.0 / unit, originX, originY);
         TransformState state = new TransformState(transformer != null ? transformer(source, ref map)
             : new AffineMatrix3(source ?? new AffineMatrix3(), new AffineMatrix3(1.0 / unit, 0.0, 0.0, 1.0 / unit, originX, originY)));
